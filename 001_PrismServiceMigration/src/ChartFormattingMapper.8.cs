@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Dynamic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Dundas.Charting.WinControl;
+using Prism.Service.Migration;
+using Prism.ApplicationModel.DataHandling.Dimensions;
+using LanveRel.AppServices.QuickFilters;
+using LanveRel.Controls.ComponentLayout;
+using LanveRel.Controls.MessageBoxes;
+using LanveRel.GridServices;
+using LanveRel.InformationSharing.CanvasViews.Sheet;
+using LanveRel.InformationSharing.Controls;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSharing.Documents.Conditions;
+using LanveRel.InformationSharing.Documents.Widgets;
+using LanveRel.InformationSharing.DocumentsX.Metrics;
+using LanveRel.InformationSharing.Highlights;
+using LanveRel.IntelliAppServices.Data;
+using LanveRel.IntelliAppServices.Data.Panels;
+using LanveRel.IntelliAppServices.Data.Panels.Items;
+using LanveRel.IntelliAppServices.Data.Panels.Layout;
+using LanveRel.IntelliAppServices.Intelli.Solutions;
+using LanveRel.IStream.Model.Parsing;
+using LanveRel.Utils;
+using LanveRel.Dravovex;
+using LanveRel.Dravovex.Controls;
+using LanveRel.Xml;
+using LanveRel.Axis;
+using LanveRel.InformationChannels;
+using LanveRel.InformationChannels.ChartElements;
+using LanveRel.InformationChannels.ChartElements.FastSplunk;
+using LanveRel.InformationChannels.ChartElements.IndexTracker;
+using LanveRel.InformationChannels.ChartElements.Sheets;
+using LanveRel.InformationChannels.DataManager;
+using LanveRel.InformationChannels.DataManager.DataStructures;
+using LanveRel.InformationChannels.DataManager.Structures;
+using LanveRel.InformationChannels.DataManager.StructuresCommon;
+using LanveRel.InformationChannels.NewMekkoEngine;
+using LanveRel.InformationChannels.PixelOrbitalEngine;
+using LanveRel.InformationChannels.QueryHandling;
+using LanveRel.InformationSharing;
+using LanveRel.InformationSharing.CanvasElements;
+using LanveRel.InformationSharing.CanvasViews;
+using LanveRel.InformationSharing.Controls.Charting;
+using LanveRel.InformationSharing.Controls.DataGrid;
+using LanveRel.InformationSharing.DataLink;
+using LanveRel.InformationSharing.Documents.Widgets.Serialization;
+using LanveRel.InformationSharing.Documents.Trends;
+using LanveRel.InformationSharing.Documents.Trends.Dashboard;
+using LanveRel.InformationSharing.Documents.Trends.Scorecard;
+using LanveRel.InformationSharing.Documents.Trends.WidgetResizing;
+using LanveRel.InformationSharing.DocumentsX;
+using LanveRel.InformationSharing.DocumentsX.Fonts;
+using LanveRel.InformationSharing.DocumentsX.MetricsOld;
+using LanveRel.InformationSharing.DocumentsX.Widgets;
+using LanveRel.InformationSharing.Exceptions;
+using LanveRel.InformationSharing.InfoSource;
+using LanveRel.InformationSharing.Splitters;
+using LanveRel.InformationSharing.ToolBoxMenu;
+using LanveRel.IntelliAppServices;
+using LanveRel.IntelliAppServices.Data.DataTypes;
+using LanveRel.IntelliAppServices.Data.Filters;
+using LanveRel.IntelliAppServices.Data.Formats.ScalarFormats;
+using LanveRel.IntelliAppServices.Data.Formats.Strings;
+using LanveRel.IntelliAppServices.Data.Sources.Managment;
+using LanveRel.IntelliAppServices.Data.Sources.Managment.Translations;
+using LanveRel.IntelliAppServices.Data.Sources.Managment.Translations.ExpressionTranslation;
+using LanveRel.IntelliAppServices.Intelli.Language.Node_Solvers;
+using LanveRel.IntelliAppServices.WebServices;
+using LanveRel.IntelliAppServices.WebServices.NameSpaceU;
+using LanveRel.IntelliAppServices.WebServices.ViewSolutions;
+using LanveRel.InformationSourceHighlights;
+using LanveRel.InformationSourceManager.DataFormatting;
+using LanveRel.InformationSourceManager.DataFormatting.Conditions;
+using LanveRel.InformationSourceManager.Exceptions;
+using LanveRel.InformationSourceManager.OlapServices;
+using LanveRel.InformationSourceManager.SourceTranslatorManagement;
+using LanveRel.InformationSourceManager.SourceTranslatorManagement.Parsing;
+using LanveRel.InformationSourceManager.SourceTranslatorManagment;
+using LanveRel.IStream.Expressions.Formulas;
+using LanveRel.IStream.Model;
+using LanveRel.Localization;
+using LanveRel.RoutingServices;
+using LanveRel.RoutingServices.SolutionXDocument;
+using Prism.Libraries.QuestionComposition.MapperBuilder.Dynamic;
+using Prism.Libraries.QuestionComposition.QuestionBuilder;
+using Prism.Service.MigrationDashboards;
+using Prism.Time.AxisProperties;
+
+
+
+namespace Prism.Service.Migration
+{
+    public static partial class ChartFormattingMapper
+    {
+        private static dynamic ConvertChartDataPointFormatting(
+            ChartDocument desktopDoc,
+            WidgetDocumentX serviceChart,
+            Series s)
+        {
+            // Only pie series carry per-slice colours. A non-pie or empty series returns null,
+            // meaning there is no point formatting to emit.
+            if (!s.Type.IsPie() || s.Points.Count == 0)
+            {
+                return null;
+            }
+
+            GridDocument desktopGrid = desktopDoc.LinkedGridDocument;
+            MeasureDimension measure = desktopDoc.DataSourceDocument.DataSource.MeasureDimensions[0];
+
+            dynamic dataPointFormatting = ((dynamic)newd.Activate()).dataPointFormatting();
+
+            MaskFormat maskFormat = null;
+            DataPanel measuresPanel = serviceChart.GetXPanel();
+            DataPanelItem panelItem = null;
+            if (measuresPanel != null)
+            {
+                panelItem = measuresPanel.Items.FirstOrDefault();
+                if (panelItem != null)
+                {
+                    // The mask format is read from the first leaf of the first item only. When
+                    // that leaf has no formats, maskFormat stays null and is passed on as null.
+                    panelItem = panelItem.GetFirstLeaf();
+                    if (panelItem.HasFormats)
+                    {
+                        maskFormat = panelItem.Formats.OfType<MaskFormat>().FirstOrDefault();
+                    }
+                }
+            }
+
+            int pointIndex = 0;
+            DataPanel sizePanel = serviceChart.GetMeasuresPanel();
+            // Starts as an empty array rather than null, so GetPiePointName always receives an
+            // array even when the chart has no size panel.
+            MeasureItem[] sizeItems = new MeasureItem[] { };
+            if (sizePanel != null)
+            {
+                sizeItems = sizePanel.Items.OfType<MeasureItem>().ToArray();
+            }
+
+            // The list keeps the order in which names were found, and the output is written in
+            // that order; the dictionary only answers duplicate lookups.
+            List<Tuple<string, DataPoint>> pointHashCodes = new List<Tuple<string, DataPoint>>();
+            Dictionary<string, Tuple<string, DataPoint>> pointHashCodeMap = new Dictionary<string, Tuple<string, DataPoint>>();
+
+            foreach (DataPoint dp in s.Points.OfType<DataPoint>())
+            {
+                // pointIndex is passed by reference and shared with the bucket loop below, so
+                // numbering continues across both point sets instead of restarting at zero.
+                string pieName = GetPiePointName(desktopDoc, desktopGrid, serviceChart, s, dp, sizeItems, panelItem, maskFormat, ref pointIndex);
+
+                // A point for which no name can be built gets no colour entry.
+                if (pieName != null)
+                {
+                    var pieItem = new Tuple<string, DataPoint>(pieName, dp);
+                    pointHashCodes.Add(pieItem);
+                    // A name repeated within the series overwrites the map entry, but both tuples
+                    // stay in the list. The final loop writes each in turn, so the later point's
+                    // colour is the one left under that name.
+                    pointHashCodeMap[pieName] = pieItem;
+                }
+
+            }
+
+            Series bucketSeries;
+            if (s.Type.IsPie() && desktopDoc.ClonedSeries != null)
+            {
+                // The cloned series is looked up by the series name. A missing entry, or one that
+                // is not a Series, skips the bucket pass.
+                if ((bucketSeries = desktopDoc.ClonedSeries[s.Name] as Series) != null)
+                {
+                    // Add pies for all buckets.
+
+                    foreach (DataPoint dp in bucketSeries.Points.OfType<DataPoint>())
+                    {
+                        // The original series s is passed, not bucketSeries, so names are built in
+                        // the context of the series being converted.
+                        string pieName = GetPiePointName(desktopDoc, desktopGrid, serviceChart, s, dp, sizeItems, panelItem, maskFormat, ref pointIndex);
+
+                        // A bucket point is added only when no point of the series already has
+                        // that name, so slices present in the series keep their own colour and the
+                        // bucket points only fill in missing names.
+                        if (pieName != null && !pointHashCodeMap.ContainsKey(pieName))
+                        {
+                            var pieItem = new Tuple<string, DataPoint>(pieName, dp);
+                            pointHashCodes.Add(pieItem);
+                            pointHashCodeMap[pieName] = pieItem;
+                        }
+
+                    }
+                }
+            }
+
+            foreach (var pieItem in pointHashCodes)
+            {
+                // Each entry is keyed by the slice name and holds only the point's colour in web
+                // RGBA form.
+                dataPointFormatting[pieItem.Item1] = ((dynamic)newd.Activate()).dpoint(new { color = pieItem.Item2.Color.ToWebColorRGBA() });
+            }
+
+            return dataPointFormatting;
+
+        }
+
+        /// <summary>
+        /// Panel keys depend on chart type: scatter charts use lower-case keys and the remaining
+        /// types use upper-case ones. Pie and basic charts have no Y panel and get null.
+        /// </summary>
+        internal static DataPanel GetYPanel(this WidgetDocumentX chart)
+        {
+            if (chart is PieChartDocument || chart is BasicChartDocument)
+            {
+                return null;
+            }
+            else
+            {
+                if (chart is ScatterChartDocument)
+                {
+                    return chart.Data.Panels.TryGetValue("y");
+                }
+                else
+                {
+                    return chart.Data.Panels.TryGetValue("Y");
+                }
+            }
+        }
+
+        /// <summary>
+        /// On a pie chart the slices come from the "color" panel, so it plays the role that the X
+        /// panel plays for other types.
+        /// </summary>
+        internal static DataPanel GetXPanel(this WidgetDocumentX chart)
+        {
+            if (chart is PieChartDocument)
+            {
+                return chart.Data.Panels.TryGetValue("color");
+            }
+            else
+            {
+                if (chart is BasicChartDocument || chart is ScatterChartDocument)
+                {
+                    return chart.Data.Panels.TryGetValue("x");
+                }
+                else
+                {
+                    return chart.Data.Panels.TryGetValue("X");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Pie charts return null here because their "color" panel already serves as the X panel.
+        /// Types that are not pie, basic or scatter keep series colour in "dser".
+        /// </summary>
+        internal static DataPanel GetColorPanel(this WidgetDocumentX chart)
+        {
+            if (chart is PieChartDocument)
+            {
+                return null;
+            }
+            else if (chart is BasicChartDocument)
+            {
+                return chart.Data.Panels.TryGetValue("color");
+            }
+            else if (chart is ScatterChartDocument)
+            {
+                return chart.Data.Panels.TryGetValue("color");
+            }
+            else
+            {
+                return chart.Data.Panels.TryGetValue("dser");
+            }
+        }
+
+        /// <summary>
+        /// "filters" is preferred and "BG" is tried only when it is absent; null when neither
+        /// exists.
+        /// </summary>
+        internal static DataPanel GetBackgroundPanel(this WidgetDocumentX chart)
+        {
+            DataPanel bgPanel = chart.Data.Panels.TryGetValue("filters");
+            if (bgPanel == null)
+            {
+                bgPanel = chart.Data.Panels.TryGetValue("BG");
+            }
+            return bgPanel;
+        }
+
+        /// <summary>
+        /// Pie charts read their slice measure from the "size" panel.
+        /// </summary>
+        internal static DataPanel GetMeasuresPanel(this WidgetDocumentX chart)
+        {
+            if (chart is PieChartDocument)
+            {
+                return chart.Data.Panels.TryGetValue("size");
+            }
+            else if (chart is BasicChartDocument)
+            {
+                chart.Data.Panels.TryGetValue("measures");
+            }
+            else if (chart is ScatterChartDocument)
+            {
+                chart.Data.Panels.TryGetValue("size");
+            }
+
+            return chart.Data.Panels.TryGetValue("MEASURES");
+        }
+
+
+    }
+}

@@ -1,0 +1,29 @@
+using Abacus;
+using LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel;
+using LanveRel.Abacus.UI.Browser.Data;
+
+namespace LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel
+{
+    /// <summary>
+    /// The type argument is vmPagedTableBase rather than vmPagedTableEditable. SelectedIndex
+    /// therefore creates display pages here too.
+    /// </summary>
+    public class vmPagedTablesEditable : vmPagedTablesBase<vmPagedTableBase>
+    {                                                                               
+        #region Construction
+
+        public vmPagedTablesEditable(AbacusEnvironment abacusEnvironment,
+                                     AvailableCloud availableCloud,
+                                     vmTableEditorBase parentVM) : base(abacusEnvironment, availableCloud, parentVM)
+        {
+        }
+
+        public vmPagedTablesEditable(AbacusEnvironment     abacusEnvironment,
+                                     global::Abacus.CloudManager  cloudManager,
+                                     vmTableEditorBase    parentVM) : base(abacusEnvironment, cloudManager, parentVM)
+        {
+        }
+
+        #endregion
+    }
+}

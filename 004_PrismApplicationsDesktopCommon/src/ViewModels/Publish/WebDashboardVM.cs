@@ -1,0 +1,31 @@
+using Prism.API.ObjectModel.Resultables;
+using Prism.Applications.Desktop.Common.Models.Publish;
+using Prism.Applications.Desktop.Common.ViewModels;
+using Prism.Applications.Desktop.Common.ViewModels.Repository;
+using Prism.Repository.Lookup;
+using Prism.Service.Migration;
+using Prism.Service.Migration.Lookup;
+using Prism.Dravovex.ViewModels;
+
+namespace Prism.Applications.Desktop.Common.ViewModels.Publish
+{
+    /// <summary>
+    /// Plain wrapper over a WebDashboard with no added behaviour.
+    /// </summary>
+    public class WebDashboardVM : ViewModel<Prism.Runtime.AES.Host.Environment, WebDashboard>
+    {
+        #region Ctors
+
+        public WebDashboardVM()
+            : base()
+        {
+        }
+
+        public WebDashboardVM(WebDashboard model)
+            : base(model)
+        {
+        }
+
+        #endregion // Ctors
+    }
+}

@@ -1,0 +1,75 @@
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Prism.Libraries.QuestionComposition.Data.Slicers.Expressions.Functions;
+using Prism.Libraries.QuestionComposition.Data.Time;
+using Prism.Libraries.QuestionComposition.Data.Time.Expressions.Functions;
+using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
+using Prism.Libraries.QuestionComposition.Data.Operators;
+
+namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
+{
+	/// <summary>
+	/// Provides the difference between a measure and its value in the same quarter in the desired time frame.
+    /// In prism syntax: ([Revenue] - PastQuarter([Revenue]))
+	/// </summary>
+    public class DiffPastQuarterFunction : NumericFunctionBase, IRuntimeEvaluationFunction
+	{
+		/// <summary>
+		/// Registers the single required "Measure" parameter. GetActualFunction looks it up by this
+		/// exact name, so renaming it here breaks the lookup.
+		/// </summary>
+		public DiffPastQuarterFunction()
+			: base()
+		{
+			Parameter measure = new Parameter(this, "Measure", ParameterValueTypes.Measure, false); //Create Measure Parameter
+			Parameters.Add(measure); 
+           
+		}
+
+		/// <summary>
+		/// Chains to the parameterless constructor so the "Measure" parameter exists before the
+		/// unique ID is stored.
+		/// </summary>
+		public DiffPastQuarterFunction(string uniqueID)
+			: this()
+		{
+			this.uniqueID = uniqueID;
+		}
+
+		#region IFunction Members
+
+		public override string Name { get { return "DiffPastQuarter"; } }
+
+		#endregion
+
+		#region IRuntimeEvaluationFunction Members
+
+		/// <summary>
+		/// Rewrites the calculation as current measure minus PastQuarter of the same measure. For
+		/// example, 300 this quarter and 250 in the past quarter gives 50. The dimension and
+		/// explicit member arguments are not used.
+		/// </summary>
+		public IAssignable GetActualFunction(Query targetQuery, Axis targetAxis, IDimension dimension, IAssignable explicitMember)
+		{
+			IMemberExpression measure = (IMemberExpression)Parameters["Measure"].Value.AsIAssignable;
+
+			MeasuredValue revenueValue = MeasuredValue.CreateFromMember(measure); // Revenue 
+			// A null current value is treated as 0. This setting covers only the left operand.
+			revenueValue.ValueIfNull = 0;
+
+			PastQuarterFunction pastQuarterFunction = new PastQuarterFunction();
+			pastQuarterFunction.Parameters["Measure"].Assign(measure); //Revenue
+
+			MinusOperator finalFunction = new MinusOperator();
+			finalFunction.Parameters[0].Assign(revenueValue); //Revenue
+			// PastQuarter is expanded right away with null dimension and member, so the
+			// subtraction holds its resolved expression rather than the wrapper.
+			finalFunction.Parameters[1].Assign(pastQuarterFunction.GetActualFunction(targetQuery, targetAxis, null, null)); //PastQuarter([Revenue]) 
+            // The parentheses keep the difference grouped when it is embedded in a larger
+            // expression.
+            finalFunction.WithinParenthesis = true;
+			return finalFunction;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,98 @@
+using Prism.Libraries.QuestionComposition.Serialization;
+using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Libraries.QuestionComposition.Data.Time;
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
+
+namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
+{
+    /// <summary>
+    /// Provides a measured value of the aggregated average for the QTD
+    /// </summary>
+	public class QTDAvgFunction : NumericFunctionBase, IRuntimeEvaluationFunction, ISerializable
+	{
+		#region Constructors
+
+        /// <summary>
+        /// Constructs a default instance of QTD average
+        /// </summary>
+		public QTDAvgFunction()
+			: base()
+		{
+			Parameter parameter;
+			// The "Measure" parameter is read by name in GetActualFunction, so the name must match
+			// exactly.
+			parameter = new Parameter(this, "Measure", ParameterValueTypes.Measure, false);
+			Parameters.Add(parameter);
+		}
+
+        public QTDAvgFunction(string uniqueID)
+            : this()
+        {
+            this.uniqueID = uniqueID;
+        }
+
+		#endregion
+
+		#region Properties
+		public override string Name
+		{
+			get 
+			{
+                return "QTDAvg";
+			}
+		}
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// Provides the actual chain of slicers and functions used to obtain the quarter to date
+		/// value
+		/// </summary>
+		/// <param name="dimension">The dimension against which to obtain a value</param>
+		/// <param name="explicitMember">An explicitly defined member.</param>
+		/// <returns></returns>
+		public IAssignable GetActualFunction(Query targetQuery, Axis targetAxis, IDimension dimension, IAssignable explicitMember)
+		{
+			IMemberExpression  member;
+			// This cast assumes the measure has been assigned; it is not guarded.
+			member = (IMemberExpression) Parameters["Measure"].Value.AsIAssignable;
+			
+
+			// for QTD we need the first day of the quarter
+			ITimeDimension timeDimension;
+			// If the query has no time dimension, or that dimension has no quarter level, the
+			// result is a constant zero.
+			timeDimension = ResolveDeepestTimeDimension(targetQuery);
+			if ( (timeDimension == null) || (timeDimension.QuarterLevel == null) )
+			{
+			    return new StaticNumber(0);
+			}
+			
+			// Find the member of the quarter level
+			AncestorFunction quarterOrdinal;
+			quarterOrdinal = new AncestorFunction();
+			// The ancestor of the current leaf member at quarter level is the quarter containing
+			// it.
+			quarterOrdinal.Parameters["Member Expression"].Assign( new IAssignable[] {new CurrentFunction(timeDimension.LastLevel) } );
+			quarterOrdinal.Parameters["Level Expression"].Assign( new IAssignable[] { timeDimension.QuarterLevel });
+
+			RangeSlicer quarter;
+			quarter = new RangeSlicer();
+			quarter.Parameters["Start Member"].Assign(new IAssignable[] {quarterOrdinal});
+			// The range runs from that quarter up to the current leaf member, so only the part of
+			// the quarter reached so far is included.
+			quarter.Parameters["End Member"].Assign(new IAssignable[] {new CurrentFunction(timeDimension.LastLevel)});
+
+			AvgFunction quarterValue;
+			quarterValue = new AvgFunction();
+			quarterValue.Parameters["Of"].Assign( new IAssignable[] { quarter });
+			// The average is taken over the measure across the members of that range.
+			quarterValue.Parameters["Function Context"].Assign( new IAssignable[] { MeasuredValue.CreateFromMember(member)});
+
+			return quarterValue;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections;
+
+using Prism.Runtime.UAS.AbstractLanguage;
+
+using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
+
+namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
+{
+    /// <summary>
+    /// Static Numeric Element for example: 345, 3.56, 445.78 etc.
+    /// </summary>
+    public sealed class StaticNumericElement : Element, IStaticNumericElement
+    {
+        private object val;
+        
+        internal StaticNumericElement(object val, string name)
+		{
+			this.val =  val;	
+			this.type = "StaticNumericElement";
+			this.name = name;
+		}
+
+        #region IStaticNumericElement Members
+
+        public object Value
+        {
+            get { return val; }
+            set { val = value; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Output is culture-independent. Decimal is tried first so exact values keep their digits,
+        /// then double, then the raw text. Parsing uses the current culture, so in a culture with a
+        /// comma separator "3.56" may not parse as intended.
+        /// </summary>
+        public override string StringValue()
+        {
+            // Culture info is used because it ensures decimpal numbers use '.' and not ',' which
+            // exists in some cultures. Culture info was chosen rather than using ToString normally
+            // because of languages that use ',' instead of '.' in decimal values.
+            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-GB");
+
+            decimal d;
+            if (Decimal.TryParse(Value.ToString(), out d))
+            {
+                return d.ToString(ci);
+            }
+
+            double num;
+            if (Double.TryParse(Value.ToString(), out num))
+            {
+                return num.ToString(ci);
+            }
+            // Non-numeric values pass through unchanged and are not quoted.
+            return Value.ToString(); 
+        }
+
+        /// <summary>
+        /// Parameter values are deep-cloned, while tag values are copied as they are.
+        /// </summary>
+        public override object Clone()
+        {
+            StaticNumericElement sne = new StaticNumericElement(val, Name);
+
+            for (int ii = 0; ii < Parameters.Count; ii++)
+            {
+                Parameter p = new Parameter(((Parameter)Parameters[ii]).Name, ((Parameter)Parameters[ii]).Type);
+                p.Optional = ((Parameter)Parameters[ii]).Optional;
+                p.Structure = ((Parameter)Parameters[ii]).Structure;
+                if (((Parameter)Parameters[ii]).Value != null)
+                {
+                    p.Value = (IElement)((IElement)((Parameter)Parameters[ii]).Value).Clone();
+                }
+                sne.Parameters.Add(p);
+            }
+            for (int ii = 0; ii < Tags.Count; ii++)
+            {
+                Tag p = new Tag(((Tag)Tags[ii]).Name);
+                p.Value = ((Tag)Tags[ii]).Value;
+                sne.Tags.Add(p);
+            }
+            sne.Name = Name;
+            sne.Expression = Expression;
+            sne.Type = Type;
+            sne.NumberOfParameters = NumberOfParameters;
+            sne.NumberOfTags = NumberOfTags;
+            sne.TypesExplorer = this.TypesExplorer;
+
+            return sne;
+        }
+
+        /// <summary>
+        /// Parameter values go through ReferencesClone, so references inside them are collected.
+        /// The copy is added to referencesList only when index contains this element.
+        /// </summary>
+        public override IElement ReferencesClone(ArrayList referencesList, Hashtable index)
+        {
+            StaticNumericElement sne = new StaticNumericElement(val, Name);
+
+            for (int ii = 0; ii < Parameters.Count; ii++)
+            {
+                Parameter p = new Parameter(((Parameter)Parameters[ii]).Name, ((Parameter)Parameters[ii]).Type);
+                p.Optional = ((Parameter)Parameters[ii]).Optional;
+                p.Structure = ((Parameter)Parameters[ii]).Structure;
+                if (((Parameter)Parameters[ii]).Value != null)
+                {
+                    p.Value = ((IElement)((IElement)((Parameter)Parameters[ii]).Value).ReferencesClone(referencesList, index));
+                }
+                sne.Parameters.Add(p);
+            }
+            for (int ii = 0; ii < Tags.Count; ii++)
+            {
+                Tag p = new Tag(((Tag)Tags[ii]).Name);
+                p.Value = ((Tag)Tags[ii]).Value;
+                sne.Tags.Add(p);
+            }
+            sne.Name = Name;
+            sne.Expression = Expression;
+            sne.Type = Type;
+            sne.NumberOfParameters = NumberOfParameters;
+            sne.NumberOfTags = NumberOfTags;
+            sne.TypesExplorer = this.TypesExplorer;
+
+            if (index.Contains(this))
+            {
+
+                referencesList.Add(sne);
+            }
+            return sne;
+        }
+	}
+}

@@ -1,0 +1,59 @@
+using System;
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
+
+namespace Prism.Libraries.QuestionComposition.Databases.Translation
+{
+	/// <summary>
+	/// Date/time function node tagged with a DateTimeFunctionType. Its null fallback value is
+	/// always null.
+	/// </summary>
+	internal class DateTimeFunction : Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Function, IDateTimeFunction
+	{
+		private DateTimeFunctionType type;
+
+		public DateTimeFunction(DateTimeFunctionType type)
+		{
+			this.type = type;
+		}
+		
+
+		public DateTimeFunctionType Type
+		{
+			get { return type; }
+		}
+
+		public object ValueIfNull
+		{
+			get { return null; }
+		}
+
+		#region INumericExpression Members
+
+		/// <summary>
+		/// Deep-copies numeric-expression parameters so the clone's expression tree is independent.
+		/// Other parameters are shared by reference.
+		/// </summary>
+		Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression.Clone()
+		{
+			DateTimeFunction clone = new DateTimeFunction(Type);
+      for (int i = 0; i < this.Parameters.Count; i++)
+      {
+        object mParameter = Parameters[i];
+        if (mParameter is Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression)
+        {
+          clone.Parameters.Add((mParameter as Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression).Clone());
+        }
+        else
+        {
+          clone.Parameters.Add(mParameter);
+        }
+      }
+      clone.InParentheses = this.InParentheses;
+      return clone;
+		}
+
+		#endregion
+	}
+
+}

@@ -1,0 +1,10 @@
+namespace Prism.Libraries.QuestionComposition.Databases.Translation
+{
+    /// <summary>
+    /// Numeric literal.
+    /// </summary>
+    public interface INumber : INumericExpression
+    {
+        double Value { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using Prism.Libraries.QuestionComposition.Data.Calculations;
+using Prism.Libraries.QuestionComposition.Data.Calculations.CalculatedMembers;
+
+
+namespace Prism.Libraries.QuestionComposition.Databases.Translation {
+    class NumericExpressionTranslator {
+        public NumericExpressionTranslator() { }
+
+
+        /// <summary>
+        /// Private nested type with no members.
+        /// </summary>
+        private class MeasuredValueTranslationInfo {
+            public MeasuredValueTranslationInfo() { }
+        }
+        
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Prism.Libraries.QuestionComposition.Serialization
+{
+    /// <summary>
+    /// The values are bit flags and can be combined, for example Deep | WithDateTimeInformation is
+    /// 0x6.
+    /// </summary>
+    [Flags]
+    public enum SerializationType
+    {
+        Shallow = 0x1, // Exclude subordinate objects where ommission does not alter content deterministically.
+        Deep = 0x2, // Include all subordinate objects regardless of their effect on content.
+        WithDateTimeInformation = 0x4, // Include date-time information in serialized objects.
+    }
+}

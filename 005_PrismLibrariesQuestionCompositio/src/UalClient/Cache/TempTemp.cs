@@ -1,0 +1,19 @@
+namespace Prism.Libraries.QuestionComposition.UalClient.Cache
+{
+    using Prism.Libraries.Caching;
+    using Prism.Libraries.DiskCache;
+    using Prism.Libraries.IO;
+
+    /// <summary>
+    /// Has no members and holds no state.
+    /// </summary>
+    internal class TempTemp
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="TempTemp"/> class.
+        /// </summary>
+        public TempTemp()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution
+{
+    /// <summary>
+    /// How a slicer restricts the data.
+    /// </summary>
+    public enum SlicerTypes
+    {
+        Decenadants,
+        Filter
+    }
+}

@@ -1,0 +1,19 @@
+namespace Prism.Libraries.QuestionComposition.UalClient
+{
+    /// <summary>
+    /// Categories of query failure.
+    /// </summary>
+    public enum QueryErrorType
+    {
+        Cancelled,
+        Login,
+        MissingDatabase,
+        MissingServer,
+        Network,
+        Bug,
+        Unknown,
+        Connection,
+        Processing,
+        Overflow
+    }
+}

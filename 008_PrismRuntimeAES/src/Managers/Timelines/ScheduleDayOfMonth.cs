@@ -1,0 +1,119 @@
+using System;
+using Prism.Runtime.Base.Exceptions;
+using Prism.Runtime.Base.ObjectModel;
+
+namespace Prism.Runtime.AES.Managers.Timelines
+{
+    /// <summary>
+    /// Runs once a month on a given day at a given time of day.
+    /// </summary>
+    public class ScheduleDayOfMonth : ScheduleInfoBase
+    {
+        protected const string _xmlScheduledDay = "ScheduledDay";
+        protected const string _xmlScheduledHour = "ScheduledHour";
+        protected const string _xmlScheduledMinute = "ScheduledMinute";
+        protected const string _xmlScheduledSecond = "ScheduledSecond";
+
+        private int _day;
+        private int _hour;
+        private int _minute;
+        private int _second;
+
+        public ScheduleDayOfMonth(int day, int hour, int minute, int second)
+        {
+            _day = day;
+            _hour = hour;
+            _minute = minute;
+            _second = second;
+        }
+
+        public int Day { get { return _day; } set { _day = value; } }
+        public int Hour { get { return _hour; } set { _hour = value; } }
+        public int Minute { get { return _minute; } set { _minute = value; } }
+        public int Second { get { return _second; } set { _second = value; } }
+
+        public override DateTime NextExecution(DateTime lastExecution)
+        {
+            // The search starts in the current month, not the month of lastExecution.
+            int year = DateTime.Now.Year;
+            int month = DateTime.Now.Month;
+            int day = _day;
+            //Make sure day specified is valid (not too small nor to large for the current month)
+            if (day < 1)
+            {
+                day = 1;
+            }
+            else if (day > DateTime.DaysInMonth(year, month))
+            {
+                day = DateTime.DaysInMonth(year, month);
+            }
+            // Throws ArgumentOutOfRangeException if the stored hour, minute or second is out of
+            // range.
+            DateTime nextExecTime = new DateTime(year, month, day, _hour, _minute, _second);
+            // Steps a month at a time until not earlier than lastExecution. AddMonths clamps to
+            // month end, so the 31st moved past a 30-day month stays on the 30th for later months.
+            // A lastExecution far in the past returns the current month's date at once.
+            for (; (nextExecTime.CompareTo(lastExecution) < 0); nextExecTime = nextExecTime.AddMonths(1)) ;
+
+            return nextExecTime;
+        }
+
+        #region Clone
+
+        public override ScheduleInfoBase Clone()
+        {
+            // MemberwiseClone is enough because all fields are value types.
+            return (ScheduleDayOfMonth)MemberwiseClone();
+        }
+
+        #endregion
+
+        #region IOS
+
+        public override void ReadScheduleInfo(System.Xml.XmlReader reader)
+        {
+
+            if (!reader.MoveToAttribute(_xmlScheduledDay))
+            {
+                throw new DeserializationException("Expecting ScheduledDay");
+            }
+            // Int32.Parse throws FormatException on non-numeric text; the value is not
+            // range-checked here.
+            _day = Int32.Parse(reader.Value);
+
+
+            if (!reader.MoveToAttribute(_xmlScheduledHour))
+            {
+                throw new DeserializationException("Expecting ScheduledHour");
+            }
+            _hour = Int32.Parse(reader.Value);
+
+
+            if (!reader.MoveToAttribute(_xmlScheduledMinute))
+            {
+                throw new DeserializationException("Expecting ScheduledMinute");
+            }
+            _minute = Int32.Parse(reader.Value);
+
+
+            if (!reader.MoveToAttribute(_xmlScheduledSecond))
+            {
+                throw new DeserializationException("Expecting ScheduledSecond");
+            }
+            _second = Int32.Parse(reader.Value);
+        }
+
+        public override void WriteScheduleInfo(System.Xml.XmlWriter writer)
+        {
+            // The type attribute is what GetScheduleObject uses to pick this class on load.
+            writer.WriteAttributeString(_xmlScheduleInfoType, ScheduleTypes.DAY_OF_MONTH.ToString());
+
+            writer.WriteAttributeString(_xmlScheduledDay, _day.ToString());
+            writer.WriteAttributeString(_xmlScheduledHour, _hour.ToString());
+            writer.WriteAttributeString(_xmlScheduledMinute, _minute.ToString());
+            writer.WriteAttributeString(_xmlScheduledSecond, _second.ToString());
+        }
+
+        #endregion
+    }
+}

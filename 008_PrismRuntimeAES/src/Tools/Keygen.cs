@@ -1,0 +1,91 @@
+using System;
+using Prism.Runtime.Base.Exceptions;
+
+namespace Prism.Runtime.AES.Tools
+{
+    /// <summary>
+    /// Class that is used to generate new document keys (IDs).
+    /// </summary>
+    public class KeyGen
+    {
+        private static KeyGen _instance;
+        private Random _random;
+
+        /// <summary>
+        /// The static constructor creates the shared instance the first time KeyGen is used. Other
+        /// instances can still be made through the public constructor.
+        /// </summary>
+        static KeyGen()
+        {
+            _instance = new KeyGen();
+        }
+        public KeyGen()
+        {
+            _random = new Random();
+        }
+
+        /// <summary>
+        /// The one and single instance of the keygen.
+        /// </summary>
+        public static KeyGen Instance
+        {
+            get
+            {
+                return _instance;
+            }    
+        }
+
+        /// <summary>
+        /// Random.Next excludes the upper bound, so the suffix is always five digits from 10000 to
+        /// 99998.
+        /// </summary>
+        private int _from = 10000, _to = 99999;
+        /// <summary>
+        /// Generates a new key using the type name as a prefix.
+        /// </summary>
+        /// <param name="type">The type to use.</param>
+        /// <returns>The generate key.</returns>
+        public string GenerateNewKey(Type type)
+        {
+            PrismNullArgumentException.VerifyNotNull(type, "type");
+            // The key is the full type name plus five digits. Keys from one Random instance can
+            // repeat, and nothing here checks that they are unique.
+            return type.ToString() + _random.Next(_from, _to).ToString();
+        }
+
+        /// <summary>
+        /// Generates a new guid using a prefix sent to the method.
+        /// </summary>
+        /// <param name="prefix">Guid prefix.</param>
+        /// <returns>The generated guid.</returns>
+        public string GenerateNewGuid(string prefix)
+        {
+            PrismNullArgumentException.VerifyNotNull(prefix, "prefix");
+            // The result is always 31 characters. Prefix "AB" keeps the first 29 characters of a
+            // hyphenated GUID. A prefix longer than 31 characters makes Substring throw.
+            return prefix + Guid.NewGuid().ToString().Substring(0, 31 - prefix.Length);
+        }
+
+        /// <summary>
+        /// Generates a new key using a prefix sent to the method.
+        /// </summary>
+        /// <param name="prefix">Key prefix.</param>
+        /// <returns>The generated key.</returns>
+        public string GenerateNewKey(string prefix)
+        {
+            return prefix + _random.Next(_from, _to).ToString();
+        }
+
+        /// <summary>
+        /// Generates a new key using the guid manner.
+        /// </summary>
+        /// <returns>The generated key.</returns>
+        public string GenerateNewGuid()
+        {
+            // The result is "P" followed by 30 hex characters taken from the 32-character GUID
+            // with hyphens removed, 31 characters in total.
+            return "P" + Guid.NewGuid().ToString().Replace("-", "").Substring(0, 30);
+        }
+
+    }
+}

@@ -1,0 +1,43 @@
+using LanveRel.IntelliAppServices.Data.Results;
+using LanveRel.ResourceManagement;
+using Prism.Libraries.QuestionComposition.Data.Expressions;
+using Prism.Libraries.QuestionComposition.Data.QueryLanguage.Core;
+using LanveRel.Visualization.Canvas.Common;
+using LanveRel.Visualization.Canvas.GraphicElements;
+using Prism.Libraries.QuestionComposition.Data.Expressions.Calculations;
+using Prism.Libraries.QuestionComposition.Data.Parameterization.States;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using LanveRel.Points;
+using LanveRel.Visualization.Adapter.Resources.APIProvider;
+using LanveRel.Visualization.Resources.WPF;
+using ColorApi = LanveRel.Visualization.Adapter;
+
+namespace LanveRel.InformationSharing.CanvasViews.Sheet
+{
+    /// <summary>
+    /// ListSetItem
+    /// </summary>
+    public class ListSetItem : ListItemBase
+	{
+		/// <summary>
+		/// Constructor ListSetItem
+		/// </summary>
+		public ListSetItem(ListView view, ArrayItem dataItem)
+			: base(view, dataItem)
+		{
+			// Drawing is delegated to a single static handler shared by all set items.
+			OwnerDrawHandler = DrawingHandler;
+		}
+		/// <summary>
+		/// Wrapped set
+		/// </summary>
+		public Set Set
+		{
+			// The result object must be a Set, or this cast throws; no copy is made.
+			get { return (Set)((ResultItem)DataItem).ResultObject; }
+		}
+
+        private static readonly System.Action<TextualListItem, TextualListItemElement, ExtendedGraphics>
+            DrawingHandler = ListViewItemDrawing.DrawSetItem;
+	}
+}

@@ -1,0 +1,12 @@
+namespace LanveRel.InformationSharing.Common
+{
+    /// <summary>
+    /// How the formula editor is shown: one line, several lines, or hidden.
+    /// </summary>
+    public enum FormulaEditorMode : short
+    {
+        SingleLine,
+        MultiLine,
+        Invisible
+    }
+}

@@ -1,0 +1,11 @@
+namespace LanveRel.InformationSharing.Documents
+{
+    public enum DateComboType
+    {
+        /// <summary>
+        /// Values start at 1, so 0 is not a defined combo type.
+        /// </summary>
+        SingleMonth = 1,
+        RangeMonth = 2
+    }
+}

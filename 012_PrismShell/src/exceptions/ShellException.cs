@@ -1,0 +1,16 @@
+	using System;
+	
+	namespace Prism.Shell.exceptions
+	{
+	    /// <summary>
+	    /// Carries no message or inner exception.
+	    /// </summary>
+	    public class ShellException : Exception
+	    {
+	        public ShellException()
+	            : base()
+	        {
+	
+	        }
+	    }
+	}

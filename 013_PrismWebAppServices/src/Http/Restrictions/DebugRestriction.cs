@@ -1,0 +1,13 @@
+using System;
+using Prism.Runtime.Base;
+using Prism.Web.AppServices.Http.Session;
+
+namespace Prism.Web.AppServices.Http.Restrictions {
+	public class DebugRestriction : IAppRestriction {
+		public void Verify(ClientApplicationManifest m) {
+			if (!CommonConstants.IsDebug) {
+				throw new System.UnauthorizedAccessException(string.Format("Access to '{0}' is allowed in Debug mode only", m.Type));
+			}
+		}
+	}
+}

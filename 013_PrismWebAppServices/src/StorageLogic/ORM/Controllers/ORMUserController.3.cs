@@ -1,0 +1,167 @@
+using Prism.Localization;
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using System.Web;
+using Prism.Web.AppServices.Http;
+using System.Web.Security;
+using Prism.Web.AppServices.Http.Security;
+using Maestro.Core;
+using ValvaRo;
+using ValvaRo.Repository;
+using Newtonsoft.Json;
+using Prism.Web.AppServices.Caching;
+using Prism.Web.AppServices.StorageLogic.ORM.Models;
+using Prism.Web.AppServices.StorageLogic.Models.Modules;
+
+namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
+{
+    public partial class ORMUserController : IUserController
+    {
+
+        #region Methods
+
+        public void Update(IUserModel u)
+        {
+            var u2 = (ORMUserModel)u;
+            var user = RepositoryBase<MaestroObjectContextManager>.UserRepository.Find(Int32.Parse(u2.id));
+            if (user == null)
+            {
+                throw UserNotFoundException.GenerateDefault();
+            }
+
+            UserCache.Remove(u.id);
+
+            dynamic xt = user.comment.JsonToDynamic();
+
+            dynamic utmProfile = u2.DynamicModel;
+            foreach (var module in utmProfile.GetMemberNames())
+            {
+                if (module == "rules")
+                {
+                    if (dobject.IsNullObject(xt.Rules))
+                    {
+                        xt.Rules = newd.Activate().Rules();
+                    }
+
+                    var rulesModule = utmProfile[module];
+                    foreach (var property in rulesModule.GetMemberNames())
+                    {
+                        if (property == "canDelete")
+                        {
+                            xt.Rules["CanDeleteDashboards"] = rulesModule[property];
+                        }
+                        else if (property == "canEdit")
+                        {
+                            xt.Rules["CanEditDashboards"] = rulesModule[property];
+                        }
+                        else if (property == "canShare")
+                        {
+                            xt.Rules["CanShareDashboards"] = rulesModule[property];
+                        }
+                        else if (property == "canPublish")
+                        {
+                            xt.Rules["CanPublishDashboards"] = rulesModule[property];
+                        }
+                        else if (property == "admin")
+                        {
+                            xt.Rules["IsAdministrator"] = rulesModule[property];
+                        }
+                    }
+                }
+                else if (module == "ext")
+                {
+                    var extModule = utmProfile[module];
+                    foreach (var extProporty in extModule.GetMemberNames())
+                    {
+                        if (extProporty == "active")
+                        {
+                            xt["IsActive"] = extModule[extProporty];
+                        }
+                        else if (extProporty == "accountactivationdigest")
+                        {
+                            xt["AccountActivationDigest"] = extModule[extProporty];
+                        }
+                        else if (extProporty == "passwordrecoverydigest")
+                        {
+                            xt["PasswordRecoveryDigest"] = extModule[extProporty];
+                        }
+                        else if (extProporty == "jobtitle")
+                        {
+                            xt["JobTitle"] = extModule[extProporty];
+                        }
+                        else if (extProporty == "gender")
+                        {
+                            xt["Gender"] = extModule[extProporty];
+                        }
+                        else if (extProporty == "department")
+                        {
+                            xt["Department"] = extModule[extProporty];
+                        }
+                        else
+                        {
+                            xt[extProporty] = extModule[extProporty];
+                        }
+                    }
+                }
+            }
+
+            if (u2["loginattempts"] != null)
+                dobject.Set(xt, "loginattempts", u2["loginattempts"]);
+
+            string email = dobject.GetString(utmProfile, "email");
+            string first_name = dobject.GetString(utmProfile, "firstname");
+            string last_name = dobject.GetString(utmProfile, "lastname");
+            string username = dobject.GetString(utmProfile, "username");
+            string password = dobject.GetString(utmProfile, "password");
+            string c_password = dobject.GetString(utmProfile, "c_password");
+            string token = dobject.GetString(utmProfile, "token");
+            var InManagementMode = (bool?)dobject.GetBool(utmProfile, "InManagementMode");
+
+            if (!email.IsNullOrEmpty()) user.email = email;
+            if (!first_name.IsNullOrEmpty()) user.first_name = first_name;
+            if (!last_name.IsNullOrEmpty()) user.last_name = last_name;
+
+            var authDetails = user.psm_users_authentication.FirstOrDefault();
+            if (!username.IsNullOrEmpty()) authDetails.user_name = username;
+            if (!password.IsNullOrEmpty())
+            {
+                //mitigate the double hashing problem; keep it compatible with old code
+                if (dobject.IsNullObject(xt.IsMd5Password) && !String.IsNullOrEmpty(authDetails.password) && user.id != 4)
+                {
+                    string strPassword = Symmetric.DecryptData(authDetails.password);
+                    password = MD5.Hash(strPassword);
+                }
+                else if (authDetails.password.IsNullOrEmpty() && token.IsNullOrEmpty())
+                {
+                    password = MD5.Hash(password);
+                }
+                else if (!authDetails.password.IsNullOrEmpty() && !token.IsNullOrEmpty())
+                {
+                    string c_password_hash = MD5.Hash(authDetails.password + token);
+                    if ((InManagementMode == false || (InManagementMode == true && Session.CurrentUser.UserID == u2.id)) && c_password_hash != c_password)
+                    {
+                        throw PasswordInvalidException.GenerateDefaultInvalidCurrent();
+                    }
+                }
+                else
+                {
+                    bool? isMD5Pwd = dobject.GetBool((object)xt, "IsMd5Password");
+                    if (isMD5Pwd.HasValue && isMD5Pwd.Value)
+                        password = MD5.Hash(password);
+                }
+
+                xt["IsMd5Password"] = true;
+                authDetails.password = password;
+                xt["IsActive"] = true;
+            }
+
+            user.comment = ((dobject)xt).ToJson();
+            RepositoryBase<MaestroObjectContextManager>.UserRepository.SaveAllObjectChanges();
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Dynamic;
+using System.Xml.Linq;
+
+using Prism.Common;
+using Prism.Data;
+using Prism.Modules.Widgets.DataModel;
+using ValvaRo;
+using ValvaRo.ExpressionLanguage;
+using ValvaRo.Schema;
+using ValvaRo.Community;
+using ValvaRo.Community.Query;
+using ValvaRo.Community.Domain;
+using ValvaRo.Domain.Analysis;
+
+using ISM.ECP.Model;
+using MongoDB.Bson;
+using MongoDB.Driver;
+
+using Prism.ConnectionStrings;
+using Prism.Enums;
+using Prism.Utils;
+using Prism.Web.AppServices.StorageLogic.ORM.Helpers;
+using Prism.Utilities;
+using Prism.Question;
+using Prism.Web.AppServices.StorageLogic.ORM.Models;
+using WidgetType = Prism.Modules.Widgets.WidgetType;
+
+namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
+{
+    public class ORMWidgetController : IWidgetController
+    {       
+        internal static ORMWidgetModel Convert(psm_widget_instance ormwidget)
+        {
+            dynamic w = ((dynamic)newd.Activate()).widget();
+            // Invariant culture keeps the id text the same on every server locale, so a stored id
+            // always turns into the same string.
+            w.id = ormwidget.id.ToString(Culture.Invariant);
+            w.did = ormwidget.key;
+
+            // The url is set only when content is non-empty; otherwise it stays as the new widget
+            // left it.
+            if (!string.IsNullOrEmpty(ormwidget.content))
+            {
+                w.url = ormwidget.content;
+            }
+
+            return new ORMWidgetModel(w);
+        }
+        
+        /// <summary>
+        /// Builds a model from a widget's XML definition: did and title come from attributes, type
+        /// from the dashboard helper, width and height from the Size child.
+        /// </summary>
+        internal static ORMWidgetModel Convert(XElement widget)
+        {
+            dynamic w = ((dynamic)newd.Activate()).widget();
+            w.did = widget.GetAttString("did");
+            w.title = widget.GetAttString("title");
+            w.type = ORMDashboardHelper.GetWidgetType(widget);
+            
+            // The Size element is read without a null check, so a definition that lacks it fails
+            // here.
+            var size = widget.Element("Size");
+            w.width = size.GetAttInt("Width");
+            w.height = size.GetAttInt("Height");
+
+            return new ORMWidgetModel(w);
+        }
+        
+        public IEnumerable<IWidgetModel> GetUserWidgets(string userid, IDashboardModel dashboard)
+        {
+            return null;
+        }
+
+        public IEnumerable<IWidgetModel> GetWidgets(string userid, IDashboardModel dashboard)
+        {
+            return null;
+        }
+
+        public IWidgetModel GetWidget(string id)
+        {
+            return null;
+        }
+    }
+}

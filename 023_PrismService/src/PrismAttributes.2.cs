@@ -1,0 +1,82 @@
+using System;
+
+namespace Prism.Service
+{
+    #region PrismAppearance/Definition attributes
+
+    public enum PrismAppearanceAttributes
+    {
+        Second,
+        Minute,
+        Hour,
+        DateTimeDay,
+        DateTimeMonth,
+        DateTimeQuarter,
+        DateTimeYear,
+        DateTimeCustom,
+        CustomFieldCaptionKeys,
+        CustomFieldCaptionValues
+    }
+
+    #endregion
+
+    #region Action attributes
+
+    public enum PrismActionAttributes
+    {
+        ActionType,
+        ActionTitle,
+        ActionValue,
+        ActionDestination
+    }
+
+    #endregion
+
+    #region Widget
+
+    public enum WidgetType
+    {
+        Pivot = 1,
+        Chart,
+        DropDownSelector,
+        Indicator,
+        DateTimeCalendar,
+        DateTimeRangeDropDown,
+        DateTimeDropDown,
+        Table,
+        Button,
+        Generic,
+        List,
+        Textbox,
+        Image,
+        Panel,
+        Label,
+        Custom = 1000
+    }
+
+    #endregion
+
+    #region WidgetXCustomData attributes
+
+    /// <summary>
+    /// defines the XML format for custom appearance
+    /// </summary>
+    public enum WidgetXCustomDataAttributes
+    {
+        Widgth,
+        Height,
+        AppearanceXML,                   
+        DundasAppearanceXML,
+        Background = 5,
+        ValueColor,                
+        ScaleColor,
+        Action,
+        ActionType,
+        ActionTitle,
+        ActionValue,
+        ActionDestination,
+        IsMultiSelection
+    }
+
+    #endregion
+}

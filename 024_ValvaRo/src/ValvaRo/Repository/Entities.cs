@@ -1,0 +1,9 @@
+namespace ValvaRo.ValvaRo.Repository
+{
+	/// <summary>
+	/// Empty type with no members.
+	/// </summary>
+	internal class Entities
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace LanveRel.IntelliAppServices.Data
+{
+    /// <summary>
+    /// Flag values, so several phases can be combined with OR.
+    /// </summary>
+    [Flags]
+    public enum OperationType
+    {
+        Dummy = 0x0,
+        QueryElementPreProcess = 0x1,
+        QueryPostProcess = 0x2,
+        ResultPreIteration = 0x4,
+        ResultPostIteration = 0x8
+    }
+}

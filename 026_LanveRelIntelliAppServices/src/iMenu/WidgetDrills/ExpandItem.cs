@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LanveRel.IntelliAppServices.Data;
+using LanveRel.IntelliAppServices.Data.Panels.Items;
+using LanveRel.IntelliAppServices.iMenu.Resources;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Runtime.AES.Documents;
+
+namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
+{
+    /// <summary>
+    /// Expands the selected members in place by one level, using every child set of the hierarchy
+    /// item.
+    /// </summary>
+    public class ExpandItem : DrillDownBaseItem
+    {
+        public ExpandItem(SetItem item, IEnumerable<IMember> selection, Hierarchy hierarchy, HierarchyItem hierarchyItem)
+            : base(WidgetDrills.Expand, item, selection, hierarchy, hierarchyItem)
+        {
+            Tooltip = WidgetDrills.ExpandTooltip;
+        }
+
+        public ExpandItem(SetItem item, IEnumerable<IMember> selection)
+            : base(WidgetDrills.Expand, item, selection)
+        {
+            Tooltip = WidgetDrills.ExpandTooltip;
+        }
+
+        protected override void ExecutionBody()
+        {
+            if (HierarchyItem == null)
+                throw new InvalidOperationException("Cannot drill down without hierarchy");
+
+            var sets = HierarchyItem.Children.Select(i => i.Set);
+
+            // With a hosting element, the last Expand flag is false and the element is refreshed
+            // by command. Without one, the flag is true and is left to trigger the refresh.
+            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null)
+            {
+                Item.Expand(Selection, sets, true, false, false);
+                ((IContext)FuckFuckFuckFuckenGridChartImplementationFixProperty).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+            }
+            else
+            {
+                Item.Expand(Selection, sets, true, false, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace LanveRel.GridServices
+{
+    public enum FixedAnchor
+    {
+        vertical = 0,
+        horizontal = 0
+    }
+}

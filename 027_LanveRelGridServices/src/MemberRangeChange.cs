@@ -1,0 +1,15 @@
+namespace LanveRel.GridServices
+{
+    public enum MemberRangeChange
+    {
+        PotentialChildren = 0,
+        IsVisible = 1,
+        IsAggregate = 2,
+        Formatting = 3,
+        /// <summary>
+        /// All is 100, a separate value rather than a union of the others; this is not a flags
+        /// enum.
+        /// </summary>
+        All = 100
+    }
+}

@@ -1,0 +1,11 @@
+namespace LanveRel.GridServices
+{
+    public enum ReportMergeAction : short
+    {
+        /// <summary>
+        /// Stored as short; Drill is 0.
+        /// </summary>
+        Drill,
+        Insert
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+
+using Prism.Libraries.QuestionComposition;
+using Prism.Runtime.Common.Sorting;
+using Prism.Libraries.QuestionComposition.Data;
+
+namespace LanveRel.GridServices.Sorting
+{
+    /// <summary>
+    /// One sort rule: its sorting type, the member tuple or dimension it sorts by, and its layout
+    /// direction.
+    /// </summary>
+    public class GenericSortingInformation
+    {
+        #region Attributes
+        protected SortingType type;
+
+        protected IMember[] valuesTuple;
+
+        protected IDimension dimensionForTextualSort;
+
+        protected LayoutDirection direction;
+        
+        #endregion
+
+        #region Constructor
+        public GenericSortingInformation(SortingType sortingType, IMember[] valuesTuple, IDimension dimensionForTextualSort, LayoutDirection direction)
+        {
+            this.type = sortingType;
+            this.valuesTuple = valuesTuple;
+            this.direction = direction;
+            this.dimensionForTextualSort = dimensionForTextualSort;
+        }
+        #endregion
+
+        #region Properties
+        public SortingType Type
+        {
+            get { return type; }
+            set { type = value; }
+        }
+
+        /// <summary>
+        /// A type outside both property lists makes IsTextualSort and IsNumericSort false. No type
+        /// makes both true.
+        /// </summary>
+        public bool IsTextualSort
+        {
+            get { return type==SortingType.Alpha || type == SortingType.AlphaNumerical || type==SortingType.DimensionTextual; }
+        }
+
+        public bool IsNumericSort
+        {
+            get { return type == SortingType.Numeric || type==SortingType.InnerCrossing; }
+        }       
+
+        public IMember[] ValuesTuple
+        {
+            get { return valuesTuple; }
+            set { valuesTuple = value; }
+        }
+
+        public IDimension DimensionForTextualSort
+        {
+            get { return dimensionForTextualSort; }
+            set { dimensionForTextualSort = value; }
+        }
+
+        public LayoutDirection Direction
+        {
+            get { return direction; }
+            set { direction = value; }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Shallow copy. The clone shares the same valuesTuple array and dimension object, so
+        /// changing an element of the array affects both rules. Reassigning a property on one
+        /// affects only that one.
+        /// </summary>
+        public object Clone()
+        {
+            GenericSortingInformation newInfo = new GenericSortingInformation(type,  valuesTuple,dimensionForTextualSort, direction);
+            return newInfo;
+        }
+
+        #endregion
+
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace LanveRel.GridServices
+{
+    public enum TupleSortType
+    {
+        /// <summary>
+        /// Each ordering has an ascending and a descending member; None is 0.
+        /// </summary>
+        None,
+        Time,
+        TimeDescending,
+        Numeric,
+        NumericDescending,
+        Text,
+        TextDescending
+    }
+}

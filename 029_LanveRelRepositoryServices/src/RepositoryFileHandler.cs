@@ -1,0 +1,7 @@
+namespace LanveRel.RepositoryServices
+{
+	/// <summary>
+	/// Raised for file changes; the sender is the repository document that owns the file.
+	/// </summary>
+	public delegate void RepositoryFileHandler(RepositoryDocument sender, RepositoryFileArgs e);
+}

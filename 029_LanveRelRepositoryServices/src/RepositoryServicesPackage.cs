@@ -1,0 +1,22 @@
+using Prism.Runtime.AES;
+using Prism.Runtime.AES.Host;
+using Prism.Runtime.AES.Packages;
+
+namespace LanveRel.RepositoryServices
+{
+	/// <summary>
+	/// Declares this as the primary package and registers the repository document type and the
+	/// wrapped-object message type with the host.
+	/// </summary>
+	[PrimaryPackage(),			VersionAttribute("1.0.0"),
+	NameAttribute("LanveRel.RepositoryServices"),
+    SupportedHostTypeAttribute(HostApplicationType.AnyEnvironment),
+    ApplicationDocumentTypeAttribute(typeof(RepositoryDocument)),
+    MessageTypeAttribute(typeof(ReadWrappedSystemObjectMessage))]
+	public class RepositoryServicesPackage : Package
+	{	
+		public RepositoryServicesPackage()
+    {
+    }
+	}
+}

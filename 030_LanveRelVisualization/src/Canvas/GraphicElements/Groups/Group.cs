@@ -1,0 +1,26 @@
+#region Using directives
+
+using System.Windows.Forms;
+
+using LanveRel.Visualization.Canvas.Common;
+
+#endregion
+
+namespace LanveRel.Visualization.Canvas.GraphicElements.Groups
+{
+	/// <summary>
+	/// Empty type with no members.
+	/// </summary>
+	public class Group
+	{
+		#region Constructors
+		
+		public Group()
+		{
+
+		}
+		
+
+		#endregion // End of constructors
+	}
+}

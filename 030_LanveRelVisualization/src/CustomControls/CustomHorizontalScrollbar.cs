@@ -1,0 +1,26 @@
+using LanveRel.Visualization.Canvas;
+using LanveRel.Visualization.Canvas.Interfaces;
+using LanveRel.Visualization.Canvas.GraphicElements.ScrollBars ;
+using LanveRel.Visualization.Canvas.Exceptions;
+using Prism.Runtime.Base.Exceptions;
+
+namespace LanveRel.Visualization.CustomControls
+{
+	/// <summary>
+	/// Container hosting a horizontal custom scroll bar.
+	/// </summary>
+	public class CustomHorizontalScrollbar : CustomScrollbarBase
+	{
+
+		public		CustomHorizontalScrollbar(IScrollable parent):base()
+		{
+			// A null parent is rejected before the scroll bar element is built from it.
+			PrismNullArgumentException.VerifyNotNull(parent,"parent");
+
+			_sbar	=		new HorizontalScrollBar(this,parent);
+
+			// Makes the new bar the element this container hosts and lays out.
+			SetElement(_sbar);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.Drawing;
+using Prodige.Drawing;
+using Region = Prodige.Drawing.Region;
+
+namespace Prism.Runtime.Common.Drawing {
+    /// <summary>
+    /// Summary description for Renderer.
+    /// </summary>
+    internal class Renderer {
+
+        /// <summary>
+        /// Holds no state, and the constructor does no work.
+        /// </summary>
+        public Renderer() {
+        }
+    }
+}

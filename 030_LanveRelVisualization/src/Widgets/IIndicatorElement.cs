@@ -1,0 +1,42 @@
+namespace LanveRel.Visualization.Widgets
+{
+    /// <summary>
+    /// Bit values allow several parts to be selected at once; None is zero, so a zero mask means no
+    /// selection.
+    /// </summary>
+    public enum SelectedElements
+    {
+        None = 0,
+        Background = 0x02,
+        Border = 0x04,
+        InnerBorder = 0x08,
+        ValuesFont = 0x10,
+        MultiplierFont = 0x20,
+        Needle = 0x40,
+        CenterCircle = 0x80,
+        Scale = 0x100,
+        HeaderFont = 0x200
+    }
+
+
+    /// <summary>
+    /// None is zero, the default for an unset theme.
+    /// </summary>
+    public enum ThemeType
+    {
+        None = 0,
+        Prism = 1
+    }
+}
+
+namespace LanveRel.Visualization.Widgets.IndicatorInterfaces
+{
+    public interface IIndicatorElement
+    {
+        #region properties
+        ThemeType Theme { get; set; }
+        #endregion
+
+    }
+
+}

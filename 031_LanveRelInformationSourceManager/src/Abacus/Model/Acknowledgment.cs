@@ -1,0 +1,5 @@
+using AbacusBatch = LanveRel.InformationSourceManager.Abacus.Model.Querying.Batch;
+
+namespace LanveRel.InformationSourceManager.Abacus.Model
+{
+}

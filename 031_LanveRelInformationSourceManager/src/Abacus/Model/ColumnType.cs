@@ -1,0 +1,10 @@
+using Contract = LanveRel.InformationSourceManager.Abacus.Model.Querying.Contract;
+using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
+
+namespace LanveRel.InformationSourceManager.Abacus.Model
+{
+    /// <summary>
+    /// Defines where a column's values come from.
+    /// </summary>
+    public enum ColumnType { Base, Custom, Derived, Merged }
+}

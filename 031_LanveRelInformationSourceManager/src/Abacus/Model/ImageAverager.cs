@@ -1,0 +1,5 @@
+using System.Drawing.Imaging;
+
+namespace LanveRel.InformationSourceManager.Abacus.Model
+{
+}

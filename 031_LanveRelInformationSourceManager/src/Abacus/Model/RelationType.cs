@@ -1,0 +1,9 @@
+using LanveRel.InformationSourceManager.Abacus.Querying;
+
+namespace LanveRel.InformationSourceManager.Abacus.Model
+{
+    /// <summary>
+    /// Logical connective between conditions; None means no connective.
+    /// </summary>
+    public enum RelationType { None, And, Or }
+}

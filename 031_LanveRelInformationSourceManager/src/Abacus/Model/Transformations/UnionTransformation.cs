@@ -1,0 +1,16 @@
+using Prism.Runtime.Base.Exceptions;
+using Prism.Libraries.QuestionComposition.Scripting;
+
+namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
+{
+	/// <summary>
+	/// Built with null passed to the base constructor, so no column is attached.
+	/// </summary>
+	public class UnionTransformation : SetTransformation
+	{
+		public UnionTransformation()
+			: base(null)
+		{
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using LanveRel.InformationSourceManager.Documents;
+using LanveRel.InformationSourceManager.Expressions.Evaluators;
+using LanveRel.InformationSourceManager.Resources.Localized;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Runtime.Base.Exceptions;
+using NQuery.Runtime;
+
+namespace LanveRel.InformationSourceManager.Expressions.DataContext
+{
+	/// <summary>
+	/// the expression is representation og ual "Max(a)" function
+	/// </summary>
+	public class MaxCalculatedRef : CalculatedAggregationRef
+	{
+		#region Constructors
+
+		/// <summary>
+		/// Parameterless constructor, as the other reference types keep one for serialization.
+		/// </summary>
+		public MaxCalculatedRef()
+		{
+		}
+
+		/// <summary>
+		/// Builds the aggregation against the given datasource, with the resolver used to look up
+		/// referenced members.
+		/// </summary>
+		public MaxCalculatedRef(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
+			: base(dsdoc, refsResolver)
+		{
+		}
+
+		/// <summary>
+		/// Creates a MaxCalculatedRef using a MaxCalculatedBinding
+		/// </summary>
+		/// <param name="dsdoc">- the datasource the expression will be calculated against</param>
+		/// <param name="refsResolver">the ual refs provider (used to resolve uals/intervals)</param>
+		public MaxCalculatedRef(DataSourceDocument dsdoc, IUALRefsProvider refsResolver, MaxCalculatedBinding calculatedBinding)
+			: base(dsdoc, refsResolver, calculatedBinding)
+		{
+		}
+
+		#endregion Constructors
+
+		#region Properties
+
+		/// <summary>
+		/// Fixes this reference to the maximum; the base class decides how the aggregation is
+		/// evaluated.
+		/// </summary>
+		public override AggregationTypes AggregationType
+		{
+			get
+			{
+				return AggregationTypes.Max;
+			}
+		}
+
+		#endregion Properties
+	}
+}

@@ -1,0 +1,36 @@
+using Prism.Runtime.Base.Tools;
+using LanveRel.InformationSourceManager.Expressions.DataContext;
+
+namespace LanveRel.InformationSourceManager.Expressions.Quering
+{
+    /// <summary>
+    /// Evaluate returns bool, so the formula must be a true/false test.
+    /// </summary>
+    public class BooleanEvaluator : Evaluator<bool>
+    {
+        public BooleanEvaluator():base(){}
+        
+        public BooleanEvaluator(UalRefs context) : base(context) { }
+    }
+
+    /// <summary>
+    /// Evaluate returns double, for numeric formulas.
+    /// </summary>
+    public class DoubleEvaluator : Evaluator<double>
+    {
+        public DoubleEvaluator(): base(){}
+
+        public DoubleEvaluator(UalRefs context) : base(context) { }
+    }
+
+    /// <summary>
+    /// Returns names unchanged, so physical and logical names are the same.
+    /// </summary>
+    public class PhysicalNameConverter : IStringManipulator
+    {
+        public string Manipulate(string text)
+        {
+            return text;
+        }
+    }
+}

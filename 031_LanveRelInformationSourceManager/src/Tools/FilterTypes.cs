@@ -1,0 +1,22 @@
+using System;
+using Prism.Runtime.AES;
+using Prism.Libraries.QuestionComposition;
+using LanveRel.InformationSourceManager.Dimensions;
+using LanveRel.InformationSourceManager.Scopes;
+using Prism.Libraries.QuestionComposition.Data.Consumption;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Visual;
+using IO = System.IO;
+using Prism.Libraries.QuestionComposition.Data.UIProviders.WinForms;
+using LanveRel.InformationSourceManager.UI;
+using LanveRel.InformationSourceManager.Data;
+using RenneTia.Shared.Datasources;
+
+namespace LanveRel.InformationSourceManager.Tools
+{
+    /// <summary>
+    /// Flags in a byte; filters combine, for example ByLabel | ByValue = 0x06.
+    /// </summary>
+    [Flags]
+    public enum FilterTypes : byte { None = 0, ByMeasure = 0x01, ByLabel = 0x02, ByValue = 0x04, ByAttribute = 0x08 }
+}

@@ -1,0 +1,3 @@
+namespace LanveRel.InformationSourceManager.Tools
+{
+}

@@ -1,0 +1,11 @@
+namespace Prism.Runtime.Base
+{
+	/// <summary>
+	/// MonthView is 0 and is the default.
+	/// </summary>
+	public enum PrismDateTimeTypes
+	{
+		MonthView,
+		YearView
+	}
+}

@@ -1,0 +1,21 @@
+namespace Prism.Runtime.Base
+{
+	/// <summary>
+	/// Values follow declaration order from 0; append new types at the end to keep stored numbers
+	/// valid.
+	/// </summary>
+	public enum PrismIndicatorTypes
+	{
+		ClassicCircular,
+		ClassicHorizontalLinear,
+		HandHeld,
+		RoundNumber,
+		TrafficLight,
+		Light,
+		DigitalNumber,
+		VistaCircular,
+		PercentileCircular,
+		HalfCircle,
+		Cylinder
+	}
+}

@@ -1,0 +1,9 @@
+namespace Prism.Web
+{ 
+    public enum MinificationUsage
+    {
+        None,
+        Release,
+        All
+    }
+}

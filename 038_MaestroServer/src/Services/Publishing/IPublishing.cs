@@ -1,0 +1,5 @@
+using Prism.Service.Management;
+
+namespace Maestro.Server.Services.Publishing
+{
+}

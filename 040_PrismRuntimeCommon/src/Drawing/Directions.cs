@@ -1,0 +1,16 @@
+using System;
+namespace Prism.Runtime.Common.Drawing
+{
+	/// <summary>
+	/// Each direction is one bit, so Up | Left is 5; None is 0.
+	/// </summary>
+	[Flags]
+	public enum Directions : short
+	{
+		None = 0,
+		Up = 1,
+		Down = 2,
+		Left = 4,
+		Right = 8
+	}
+}

@@ -1,0 +1,21 @@
+namespace Prism.Runtime.Common.Drawing.Theme
+{
+	/// <summary>
+	/// Values 0 to 11 in declared order; inserting a member renumbers every later element.
+	/// </summary>
+	public enum GridThemeElementNames
+	{
+		WholeReport,
+		Header,
+		Body,
+		Values,
+		RowStripes,
+		ColumnStripes,
+		RowSubTotals,
+		ColumnSubTotals,
+		RowGrandTotals,
+		ColumnGrandTotals,
+		RowDimensions,
+		ColumnDimensions
+	}
+}

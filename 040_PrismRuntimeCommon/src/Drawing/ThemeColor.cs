@@ -1,0 +1,16 @@
+namespace Prism.Runtime.Common.Drawing
+{
+	/// <summary>
+	/// Values follow declared order, so inserting a member renumbers those after it.
+	/// </summary>
+	public enum ThemeColor
+	{
+		Black,
+		Blue,
+		NA,
+		Silver,
+		Green,
+		White,
+		Pearl
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections;
+namespace Prism.Runtime.Common.Sorting
+{
+	/// <summary>
+	/// Sorts the list in place.
+	/// </summary>
+	public interface ISorter
+	{
+		void Sort(IList list);
+	}
+}

@@ -1,0 +1,21 @@
+namespace Prism.Runtime.Common.Win32
+{
+	/// <summary>
+	/// NM_FIRST is 0 and the notification bases are negative, counting down from zero.
+	/// </summary>
+	public enum BaseCodes
+	{
+		LVM_FIRST = 4096,
+		TV_FIRST = 4352,
+		HDM_FIRST = 4608,
+		TCM_FIRST = 4864,
+		PGM_FIRST = 5120,
+		ECM_FIRST = 5376,
+		BCM_FIRST = 5632,
+		CBM_FIRST = 5888,
+		CCM_FIRST = 8192,
+		NM_FIRST = 0,
+		LVN_FIRST = -100,
+		HDN_FIRST = -300
+	}
+}
