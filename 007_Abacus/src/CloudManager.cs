@@ -10,9 +10,6 @@ using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.WCF;
 using RenneTia.Shared.Types;
 using System.Xml.Linq;
-using RenneTia.Shared.ExceptionHandling;
-using RenneTia.Shared.Extensions;
-using Prism.Runtime.Base.Extensions;
 using Exceptions = Prism.Runtime.Base.Exceptions;
 
 namespace Abacus

@@ -20,15 +20,19 @@ namespace Prism.Runtime.AES
         /// <summary>
         /// Context command - implement IContextCommand
         /// </summary>
-        context,
+        Context,
         /// <summary>
         /// Document command - implement IDocCommand
         /// </summary>
-        document, 
+        Document, 
         /// <summary>
         /// Widget/contoller command - implement IWidgetCommand
         /// </summary>
-        template
+        Template,
+        /// <summary>
+        /// Handler created by the host for a command it names itself; kept in no list
+        /// </summary>
+        UserDefined
     }
 
     /// <summary>

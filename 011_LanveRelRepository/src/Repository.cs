@@ -5,7 +5,6 @@ using LanveRel.Repository.Common;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;
 using LanveRel.Repository.Exceptions;
-using Prism.Runtime.Base.Configuration;
 
 
 namespace LanveRel.Repository

@@ -65,368 +65,416 @@ internal partial class Module1
 	public static extern unsafe void* EncodePointer(void* Ptr);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[return: MarshalAs(UnmanagedType.I1)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern bool ReadChunkerBlock(StringChunkerBase* p0, sbyte* p1, int* p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void* AllocateMemory(ulong p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal unsafe static extern bool ReadDictChunkerBlock(StringDictChunker* p0, sbyte* p1, long p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern StringDictChunker* WriteDictChunkerBlock(StringDictChunker* p0, int p1, int p2, sbyte* p3, long p4, long p5, [MarshalAs(UnmanagedType.I1)] bool p6, [MarshalAs(UnmanagedType.I1)] bool p7, [MarshalAs(UnmanagedType.I1)] bool p8);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern int __CxxQueryExceptionSize();
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern int __CxxDetectRethrow(void* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void* realloc(void* p0, ulong p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern MMFByteReader* ReadMappedFileBytes(MMFByteReader* p0, sbyte* p1, long p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal unsafe static extern bool IsMappedFileReaderAtEnd(MMFByteReader* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern DecimalChunker* WriteDecimalChunker(DecimalChunker* p0, int p1, int p2, int p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??3@YAXPEAX@Z", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void delete(void* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetMappedFileSize(MMFManipulator* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern sbyte* GetMappedFileBuffer(MMFManipulator* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern ulong GetMappedFilePosition(MMFManipulator* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetMappedFileCapacity(MMFManipulator* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void ReleaseNativeBlock(void* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern StringChunker* WriteStringChunker(StringChunker* p0, int p1, int p2, sbyte* p3, long p4, [MarshalAs(UnmanagedType.I1)] bool p5);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern int GetStringChunkerCount(StringChunker* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern DoubleDictChunker* WriteDoubleDictChunker(DoubleDictChunker* p0, int p1, [MarshalAs(UnmanagedType.I1)] bool p2, [MarshalAs(UnmanagedType.I1)] bool p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void* __RTDynamicCast(void* p0, int p1, void* p2, void* p3, int p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void* malloc(ulong p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void* calloc(ulong p0, ulong p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void FreeMemory(void* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern PrismTimestampChunker* WriteTimestampChunker(PrismTimestampChunker* p0, int p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void* AllocateTimestampBuffer(ulong p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void* memmove(void* p0, void* p1, ulong p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void FreeSByteBuffer(sbyte* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void FreeSByteArray(sbyte* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern std.exception* CopyExceptionObject(std.exception* p0, std.exception* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern std.exception* CreateExceptionFromMessage(std.exception* p0, sbyte** p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void ReleaseExceptionObject(std.exception* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern PrismTimestampDictChunker* WriteTimestampDictChunker(PrismTimestampDictChunker* p0, int p1, [MarshalAs(UnmanagedType.I1)] bool p2, [MarshalAs(UnmanagedType.I1)] bool p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern DoubleChunker* WriteDoubleChunker(DoubleChunker* p0, int p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern StringReader* OpenStringReader(StringReader* p0, sbyte* p1, sbyte* p2, int p3, ulong p4, long p5);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern StringDictReader* OpenStringDictReader(StringDictReader* p0, sbyte* p1, sbyte* p2, sbyte* p3, int p4, ulong p5, ulong p6, long p7);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern sbyte* GetBatWriterBuffer(BATWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetBatWriterPosition(BATWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal unsafe static extern bool WriteBatChunk(BATWriter* p0, BATChunk* p1, [MarshalAs(UnmanagedType.I1)] bool p2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void SetBatWriterFlag(BATWriter* p0, [MarshalAs(UnmanagedType.I1)] bool p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern BATWriter* WriteBatBytes(BATWriter* p0, sbyte* p1, ulong p2, [MarshalAs(UnmanagedType.I1)] bool p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void FlushBatWriter(BATWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern DictBATWriter* OpenDictBatWriter(DictBATWriter* p0, sbyte* p1, ulong p2, ulong p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void CloseDictBatWriter(DictBATWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern BATWriter* GetDictBatWriterIndex(DictBATWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern BATWriter* GetDictBatWriterData(DictBATWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern BATWriter* GetDictBatWriterHeader(DictBATWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern ulong GetDictBatWriterCount(DictBATWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetDictBatWriterSize(DictBATWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void DeleteCriticalSection(_RTL_CRITICAL_SECTION* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern int memcpy_s(void* p0, ulong p1, void* p2, ulong p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern PrismTimestampWriter* OpenTimestampWriter(PrismTimestampWriter* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4, sbyte* p5, sbyte* p6, [MarshalAs(UnmanagedType.I1)] bool p7, ulong p8);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern ulong GetTimestampWriterCount(PrismTimestampWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetTimestampWriterSize(PrismTimestampWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern uint GetMappedFileFlags(MMFManipulator* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern PrismTimestampDictWriter* OpenTimestampDictWriter(PrismTimestampDictWriter* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4, sbyte* p5, sbyte* p6, sbyte* p7, sbyte* p8, sbyte* p9, sbyte* p10, sbyte* p11, sbyte* p12, [MarshalAs(UnmanagedType.I1)] bool p13, ulong p14, ulong p15);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern ulong GetTimestampDictWriterCount(PrismTimestampDictWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetTimestampDictWriterSize(PrismTimestampDictWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern ulong GetTimestampDictWriterIndex(PrismTimestampDictWriter* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern ulong GetTimestampDictWriterData(PrismTimestampDictWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern StringWriter* OpenStringWriter(StringWriter* p0, sbyte* p1, sbyte* p2, [MarshalAs(UnmanagedType.I1)] bool p3, int p4, ulong p5, long p6);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(TbbLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern sbyte __TBB_machine_fetchstore1(void* p0, sbyte p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern MMFByteWriter* OpenMappedFileWriter(MMFByteWriter* p0, sbyte* p1, [MarshalAs(UnmanagedType.I1)] bool p2, long p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.I1)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern bool IsMappedFileWriterOpen(MMFByteWriter* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern void SetMappedFileWriterFlag(MMFByteWriter* p0, [MarshalAs(UnmanagedType.I1)] bool p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint SetErrorMode(uint p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern ConcurrentQueue* OpenConcurrentQueue(ConcurrentQueue* p0, sbyte* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void ClearConcurrentQueue(ConcurrentQueue* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal unsafe static extern void StartConcurrentQueue(ConcurrentQueue* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern void StopConcurrentQueue(ConcurrentQueue* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal unsafe static extern StringDictWriter* OpenStringDictWriter(StringDictWriter* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4, [MarshalAs(UnmanagedType.I1)] bool p5, int p6, ulong p7, ulong p8, long p9);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void* _getFiberPtrId();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _amsg_exit(int p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport(NativeWriterLibrary, CallingConvention = CallingConvention.Cdecl)]
 	internal static extern void __security_init_cookie();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void Sleep(uint p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal static extern void _cexit();
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	internal unsafe static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
+	[DllImport("MSVCR100.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?terminate@@YAXXZ", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void terminate();

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using ValvaRo.Configuration;
 using System.Threading;
+using System.Concurrency;
 
 namespace ValvaRo
 {

@@ -293,13 +293,13 @@ namespace ValvaRo
         /// Qualified with its full namespace; it follows the same lazy pattern as the repositories
         /// above.
         /// </summary>
-        public static ValvaRo.Repository.OpenIdUsersProvidersRespository<TManager> OpenIdUsersProvidersRespository
+        public static global::ValvaRo.Repository.OpenIdUsersProvidersRespository<TManager> OpenIdUsersProvidersRespository
         {
             get
             {
                 if (_openIdUsersProvidersRespository == null)
                 {
-                    _openIdUsersProvidersRespository = new ValvaRo.Repository.OpenIdUsersProvidersRespository<TManager>();
+                    _openIdUsersProvidersRespository = new global::ValvaRo.Repository.OpenIdUsersProvidersRespository<TManager>();
                 }
                 return _openIdUsersProvidersRespository;
             }
@@ -310,13 +310,13 @@ namespace ValvaRo
         }
 
         private static OpenIdProvidersRespository<TManager> _openIdProvidersRespository = null;
-        public static ValvaRo.Repository.OpenIdProvidersRespository<TManager> OpenIdProvidersRespository
+        public static global::ValvaRo.Repository.OpenIdProvidersRespository<TManager> OpenIdProvidersRespository
         {
             get
             {
                 if (_openIdProvidersRespository == null)
                 {
-                    _openIdProvidersRespository = new ValvaRo.Repository.OpenIdProvidersRespository<TManager>();
+                    _openIdProvidersRespository = new global::ValvaRo.Repository.OpenIdProvidersRespository<TManager>();
                 }
                 return _openIdProvidersRespository;
             }

@@ -136,21 +136,21 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_users psm_users
+        public global::ValvaRo.psm_users psm_users
         {
             get
             {
                 // The getter returns the related psm_users through the reference's Value. It
                 // yields null when no related entity is present in the reference, for example when
                 // it has not been loaded into the context.
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users").Value;
             }
             // Assigning through Value changes which psm_users this record points to, and the
             // relationship manager updates the other end of the association. Assigning null
             // removes the relationship rather than leaving it in place.
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users").Value = value;
             }
         }
     
@@ -161,11 +161,11 @@ namespace ValvaRo
         /// </summary>
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_users> psm_usersReference
+        public EntityReference<global::ValvaRo.psm_users> psm_usersReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users");
             }
             set
             {
@@ -175,7 +175,7 @@ namespace ValvaRo
                 // deserialization can reattach a reference object that was created elsewhere.
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_authentication_psm_users", "psm_users", value);
                 }
             }
         }
@@ -184,31 +184,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_users_provider psm_users_provider
+        public global::ValvaRo.psm_users_provider psm_users_provider
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_users_provider> psm_users_providerReference
+        public EntityReference<global::ValvaRo.psm_users_provider> psm_users_providerReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_users_provider>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_provider", value);
                 }
             }
         }
@@ -320,13 +320,13 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public EntityCollection<ValvaRo.psm_users_authentication> psm_users_authentication
+        public EntityCollection<global::ValvaRo.psm_users_authentication> psm_users_authentication
         {
             get
             {
                 // GetRelatedCollection always returns a collection object. When nothing is related
                 // or nothing has been loaded, that collection is empty, not null.
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<ValvaRo.psm_users_authentication>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_authentication");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::ValvaRo.psm_users_authentication>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_authentication");
             }
             set
             {
@@ -335,7 +335,7 @@ namespace ValvaRo
                 // collection can be attached to this entity.
                 if ((value != null))
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<ValvaRo.psm_users_authentication>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_authentication", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::ValvaRo.psm_users_authentication>("PrismModel.FK_psm_users_authentication_psm_users_provider", "psm_users_authentication", value);
                 }
             }
         }
@@ -422,31 +422,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_openid_providers psm_openid_providers
+        public global::ValvaRo.psm_openid_providers psm_openid_providers
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_openid_providers> psm_openid_providersReference
+        public EntityReference<global::ValvaRo.psm_openid_providers> psm_openid_providersReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_openid_providers>("PrismModel.FK_psm_users_psm_openid_providers_psm_openid_providers", "psm_openid_providers", value);
                 }
             }
         }
@@ -455,31 +455,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_users psm_users
+        public global::ValvaRo.psm_users psm_users
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_users> psm_usersReference
+        public EntityReference<global::ValvaRo.psm_users> psm_usersReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_psm_openid_providers_psm_users", "psm_users", value);
                 }
             }
         }
@@ -543,31 +543,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_roles psm_roles
+        public global::ValvaRo.psm_roles psm_roles
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_roles> psm_rolesReference
+        public EntityReference<global::ValvaRo.psm_roles> psm_rolesReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_roles>("PrismModel.FK_psm_users_roles_psm_roles", "psm_roles", value);
                 }
             }
         }
@@ -581,31 +581,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_users psm_users
+        public global::ValvaRo.psm_users psm_users
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_users> psm_usersReference
+        public EntityReference<global::ValvaRo.psm_users> psm_usersReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_users>("PrismModel.FK_psm_users_roles_psm_users_roles", "psm_users", value);
                 }
             }
         }
@@ -758,17 +758,17 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public EntityCollection<ValvaRo.psm_widget_instance> psm_widget_instance
+        public EntityCollection<global::ValvaRo.psm_widget_instance> psm_widget_instance
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget", "psm_widget_instance");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget", "psm_widget_instance");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget", "psm_widget_instance", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget", "psm_widget_instance", value);
                 }
             }
         }
@@ -781,31 +781,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_widget_type psm_widget_type
+        public global::ValvaRo.psm_widget_type psm_widget_type
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_widget_type> psm_widget_typeReference
+        public EntityReference<global::ValvaRo.psm_widget_type> psm_widget_typeReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_widget_type>("PrismModel.FK_psm_widget_psm_widget_type", "psm_widget_type", value);
                 }
             }
         }
@@ -920,31 +920,31 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public ValvaRo.psm_user_dsb psm_user_dsb
+        public global::ValvaRo.psm_user_dsb psm_user_dsb
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb").Value;
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb").Value;
             }
             set
             {
-                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb").Value = value;
+                ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb").Value = value;
             }
         }
 
         [BrowsableAttribute(false)]
         [DataMember()]
-        public EntityReference<ValvaRo.psm_user_dsb> psm_user_dsbReference
+        public EntityReference<global::ValvaRo.psm_user_dsb> psm_user_dsbReference
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb");
             }
             set
             {
                 if (value != null)
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::ValvaRo.psm_user_dsb>("PrismModel.FK_psm_widget_container_psm_user_dsb", "psm_user_dsb", value);
                 }
             }
         }
@@ -957,17 +957,17 @@ namespace ValvaRo
         [DataMember()]
         [XmlIgnoreAttribute()]
         [SoapIgnore()]
-        public EntityCollection<ValvaRo.psm_widget_instance> psm_widget_instance
+        public EntityCollection<global::ValvaRo.psm_widget_instance> psm_widget_instance
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget_container", "psm_widget_instance");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget_container", "psm_widget_instance");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget_container", "psm_widget_instance", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::ValvaRo.psm_widget_instance>("PrismModel.FK_psm_widget_instance_psm_widget_container", "psm_widget_instance", value);
                 }
             }
         }

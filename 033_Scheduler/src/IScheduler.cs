@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Prism.Runtime.Base.Reporting;
 
 namespace Scheduler
 {

@@ -1,7 +1,5 @@
 using System;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Reflection;
-using Prism.Runtime.Base.Reporting;
 
 namespace Scheduler
 {

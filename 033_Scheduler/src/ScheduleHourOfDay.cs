@@ -1,8 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Reflection;
-using Prism.Runtime.Base.Reporting;
 
 namespace Scheduler
 {

@@ -3,8 +3,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.Reflection;
-using Prism.Runtime.Base.Reporting;
 using Prism.Runtime.Base.Tools;
 
 namespace Scheduler

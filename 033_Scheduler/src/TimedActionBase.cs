@@ -4,8 +4,6 @@ using System.Threading;
 using System.Xml.Linq;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.Reflection;
-using Prism.Runtime.Base.Reporting;
 using Prism.Runtime.Base.Tools;
 using System.Globalization;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Reporting;
 
 namespace Scheduler
 {

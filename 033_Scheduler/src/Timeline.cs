@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Timers;
-using Prism.Runtime.Base.Reporting;
 
 namespace Scheduler
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using Prism.Oxygen.Exceptions;
 using Prism.Runtime.Base.Tools;
 
 namespace Prism.Oxygen

@@ -292,7 +292,7 @@ namespace Prism.Setup.UX
             {
                 // UseShellExecute with the "open" verb lets the shell choose the default handler
                 // for the address, for example the browser for a web link.
-                Process p = new Process
+                System.Diagnostics.Process p = new System.Diagnostics.Process
                 {
                     StartInfo =
                     {

@@ -637,11 +637,11 @@ namespace Abacus.SQL
       // The sort is a depth-first post-order, so dependencies land before the tables that use
       // them. For example, if C reads B and B reads A, the result is A, B, C.
       List<TableNode> sortedNode = GraphUtils.TopologicalSort(g.Nodes, g.Edges,
-        cycleNode);
-      result = new List<DataTable>();
+        out cycleNode);
+      result.Clear();
       sortedNode.ForEach(n => result.Add(n.Data));
       //check for cycles
-      cycle = new List<DataTable>();
+      cycle.Clear();
       if (cycleNode != null)
         cycleNode.ForEach(cn => cycle.Add(cn.Data));
 
@@ -692,7 +692,7 @@ namespace Abacus.SQL
           {
             int edgeNode1Index = sortedNodes.IndexOf(edge.Node2);
             int nodeIndex = sortedNodes.IndexOf(node);
-            if (edgeNode1Index < nodeIndex)
+            if (edgeNode1Index > nodeIndex)
             {
               return new List<TableNode>() { node, edge.Node2 };
             }
@@ -703,7 +703,7 @@ namespace Abacus.SQL
       }
 
       public static List<TableNode> TopologicalSort(
-        List<TableNode> nodes, List<TablesEdge> edges, List<TableNode> cycle)
+        List<TableNode> nodes, List<TablesEdge> edges, out List<TableNode> cycle)
       {
         List<TableNode> sorted = new List<TableNode>();
 

@@ -4,17 +4,13 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Prism.Runtime.AES.Events;
 using System.Windows.Input;
 using System.Xml;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Sections;
-using Prism.Runtime.AES.Transactions;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.History;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Base.Enumerations;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;
 

@@ -1,11 +1,9 @@
 using System.Windows.Forms;
 
-using Prism.Runtime.Base.Objects;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Common.Serialization;
-using BSystem = Prism.Runtime.Base.System;
 
 namespace Prism.Runtime.AES.Commands
 {

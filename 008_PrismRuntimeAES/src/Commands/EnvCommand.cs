@@ -8,7 +8,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Online.Tools;
 using System.ComponentModel;
-using Prism.Runtime.Base.Resources;
 using Prism.Runtime.Common.Resources;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

@@ -1,7 +1,6 @@
 using System;
 
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Base.Objects;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;

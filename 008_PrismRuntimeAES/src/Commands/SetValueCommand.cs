@@ -117,7 +117,7 @@ namespace Prism.Runtime.AES.Commands
 
             // When the path does not resolve, the call returns silently and the command still
             // finishes as a success, with _prevalue unchanged.
-            if (!Properties.TryResolve(this.Document, this.PropertyPath, out pi, out target)) return;
+            if (!Prism.Runtime.Base.Tools.Properties.TryResolve(this.Document, this.PropertyPath, out pi, out target)) return;
 
             // The old value is captured just before the write, so Undo can restore it.
             this._prevalue = pi.GetValue(target, null);
@@ -187,7 +187,7 @@ namespace Prism.Runtime.AES.Commands
             {
                 var prevalueElement = new XElement("PreviousValue");
 
-                _prevalue.WriteXml(prevalueElement);
+                SerializationExtensions.WriteXml(_prevalue, prevalueElement);
 
                 prevalueElement.WriteTo(writer);
                 
@@ -197,7 +197,7 @@ namespace Prism.Runtime.AES.Commands
             {
                 var valueElement = new XElement("NewValue");
 
-                _value.WriteXml(valueElement);
+                SerializationExtensions.WriteXml(_value, valueElement);
 
                 valueElement.WriteTo(writer);
             }

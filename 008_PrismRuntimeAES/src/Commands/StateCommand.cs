@@ -1,6 +1,5 @@
 using System;
 
-using Prism.Runtime.Base.Objects;
 using Prism.Runtime.Common.Serialization;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Online.Tools;

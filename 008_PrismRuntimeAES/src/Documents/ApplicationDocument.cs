@@ -6,12 +6,8 @@ using System.Collections;
 using DevComponents.DotNetBar;
 
 
-using Prism.Runtime.Common.UIRibbons;
-using Prism.Runtime.Common.UIStores;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Wrappers;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.System;
 
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Commands;

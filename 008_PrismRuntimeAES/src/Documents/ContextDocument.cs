@@ -9,8 +9,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Environments;
-using Prism.Runtime.AES.Configuration;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.IntelliTheme;

@@ -6,16 +6,12 @@ using System.Reflection;
 
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.AsyncTask;
-using Prism.Runtime.Base.AsyncTask.Producers;
 using Prism.Runtime.Base.Serialization;
 using Prism.Runtime.Base.Online;
 
-using Prism.Runtime.AES.Environments;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Configuration;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.AES.IntelliTheme;

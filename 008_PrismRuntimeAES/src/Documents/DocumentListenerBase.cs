@@ -6,7 +6,6 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Environments;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;

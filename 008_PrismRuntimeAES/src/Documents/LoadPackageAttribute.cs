@@ -1,6 +1,5 @@
 namespace Prism.Runtime.AES.Documents {
 	using System;
-	using Prism.Runtime.Common.Managers;
 	using Prism.Runtime.Base.Exceptions;
 
 

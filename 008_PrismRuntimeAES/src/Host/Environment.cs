@@ -8,20 +8,15 @@ namespace Prism.Runtime.AES.Host
 
     using Prism.Runtime.Base;
     using Prism.Runtime.Base.Online;
-    using Prism.Runtime.Base.Utilities;
-    using Prism.Runtime.Base.Service;
-    using Prism.Runtime.Base.Service.Proxy;
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.AES.Views;
     using Prism.Runtime.AES.Managers;
     using Prism.Runtime.AES.Packages;
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.AES.Windows;
-    using Prism.Runtime.AES.Util;
     using Prism.Runtime.AES.IntelliApp;
     using Prism.Runtime.AES.Commands;
     using Prism.Runtime.Base.ObjectModel;
-    using Prism.Runtime.Base.Data.Serialization;
     using Prism.Runtime.Common.Controls;
 
     /// <summary>
@@ -435,7 +430,7 @@ namespace Prism.Runtime.AES.Host
             {
                 if (_commands[i].SupportUI)
                 {
-                    _commandManager.CreateCommandHandler(_commands[i], CommandHandlerType.context);
+                    _commandManager.CreateCommandHandler(_commands[i], CommandHandlerType.Context);
                 }
             }
 

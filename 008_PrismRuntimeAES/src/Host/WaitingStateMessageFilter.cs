@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Prism.Runtime.Base.Exceptions;
 
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 
 namespace Prism.Runtime.AES.Host
 {

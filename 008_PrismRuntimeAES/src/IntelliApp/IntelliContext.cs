@@ -7,6 +7,7 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Managers.Clipboard;
 using Prism.Runtime.Common.Win32;

@@ -6,10 +6,10 @@ using System.Drawing;
 using Prism.Runtime.Common;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.BaseDef;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Serialization;
 using Prism.Runtime.Common.Drawing;
+using Prism.Runtime.Common.Drawing.Theme;
 using System.Collections.Specialized;
 
 namespace Prism.Runtime.AES.IntelliTheme

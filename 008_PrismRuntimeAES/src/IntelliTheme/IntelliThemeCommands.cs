@@ -6,9 +6,9 @@ using DevComponents.DotNetBar;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Colors;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Common.Drawing;
+using Prism.Runtime.Common.Drawing.Theme;
 using Prism.Runtime.Base;
 
 

@@ -7,10 +7,10 @@ using System.Collections;
 using System.Xml;
 
 using Prism.Runtime.Common.Drawing;
+using Prism.Runtime.Common.Drawing.Theme;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base;
-using Prism.Runtime.Common.Helpers;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Tools;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Themes;
+using KeyNotFoundException = Prism.Runtime.Base.Exceptions.KeyNotFoundException;
 
 namespace Prism.Runtime.AES.IntelliTheme
 {

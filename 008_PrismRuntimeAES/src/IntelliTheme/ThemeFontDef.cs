@@ -5,12 +5,9 @@ using System.Windows.Forms;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.CompilerServicesIntrinsics;
 using Prism.Runtime.Common.Drawing.Theme;
-using Prism.Runtime.Common.Odbc;
 using Prism.Runtime.Common.Properties;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Shared;
 using System.Xml;
 
 namespace Prism.Runtime.AES.IntelliTheme

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Prism.Runtime.AES.IntelliApp.Export;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Pluggable;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Utilities;
-using Prism.Runtime.AES.IntelliApp.IntelliContext;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
@@ -324,7 +320,7 @@ namespace Prism.Runtime.AES.Managers
                 for (int i = 0; i < docTemplate.Commands.Count; ++i)
                 {
                     _env.CommandManager.CreateCommandHandler(
-                        docTemplate.Commands[i], CommandHandlerType.document);
+                        docTemplate.Commands[i], CommandHandlerType.Document);
                 }
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Prism.Runtime.Base.Collections;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Views;

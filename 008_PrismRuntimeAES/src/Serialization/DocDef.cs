@@ -5,7 +5,6 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;
 using System.Xml;
-using Prism.Runtime.Base.Serialization.Help;
 using Prism.Runtime.Common.Tools;
 using System.Reflection;
 

@@ -8,8 +8,8 @@ using DevComponents.DotNetBar;
 using Prism.Runtime.Common.Controls.Forms;
 using System.Text;
 using Prism.Runtime.Base.Online;
-using Prism.Runtime.Common.Exceptions;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 
 namespace Prism.Runtime.AES.Tools
 {

@@ -29,7 +29,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value">Input value</param>
 		/// <returns>Output double value</returns>
-        public static double GetDoubleValue(string value)
+        public static double GetDoubleValue(this string value)
         {
             // Unparsable, null or empty input yields 0, not an error.
             double retVal = 0;
@@ -41,7 +41,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value">Input value</param>
 		/// <returns>Output integer value</returns>
-		public static int GetIntValue(string value)
+		public static int GetIntValue(this string value)
 		{
             int retVal = 0;
             int.TryParse(value, NumberStyles.Any, CommonConstants.Serialization_Culture, out retVal);
@@ -53,7 +53,7 @@ namespace Prism.Runtime.AES.Tools
         /// </summary>
         /// <param name="value">Input value</param>
         /// <returns>Output integer value</returns>
-        public static long GetLongValue(string value)
+        public static long GetLongValue(this string value)
         {
             long retVal = 0;
             long.TryParse(value, NumberStyles.Any, CommonConstants.Serialization_Culture, out retVal);
@@ -68,7 +68,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		public static bool GetBoolValue(string value)
+		public static bool GetBoolValue(this string value)
         {
             // Anything other than exactly "1", including "true" and null, reads as false.
             return (value == "1");
@@ -78,7 +78,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		public static string GetStringValue(double value)
+		public static string GetStringValue(this double value)
         {
             return value.ToString(CommonConstants.Serialization_Culture);
         }
@@ -87,7 +87,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		public static string GetStringValue(bool value)
+		public static string GetStringValue(this bool value)
         {
             return (value) ? "1" : "0";
         }
@@ -97,7 +97,7 @@ namespace Prism.Runtime.AES.Tools
 	    /// </summary>
 	    /// <param name="i"></param>
 	    /// <returns></returns>
-	    public static string GetStringValue(int i)
+	    public static string GetStringValue(this int i)
         {
             return i.ToString(CommonConstants.Serialization_Culture);
         }
@@ -106,7 +106,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		public static string GetStringValue(TimeSpan value)
+		public static string GetStringValue(this TimeSpan value)
         {
             // Written as total milliseconds so GetTimeSpan reads it back; 1.5 seconds becomes
             // "1500".
@@ -118,7 +118,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		public static string GetStringValue(DateTime value)
+		public static string GetStringValue(this DateTime value)
         {
             // Written in ticks so that GetDateTime restores it exactly; the DateTimeKind is not
             // stored.

@@ -4,7 +4,6 @@ namespace Prism.Runtime.AES.Views {
 	using Prism.Runtime.Common.Controls;
 	using Prism.Runtime.AES.Managers;
 	using Prism.Runtime.AES.Windows;
-	using Prism.Runtime.AES.Resources;
 	using System.Drawing;
 	using Prism.Runtime.AES.Tools;
 	using Prism.Runtime.Common;

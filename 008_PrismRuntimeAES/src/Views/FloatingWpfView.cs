@@ -9,7 +9,6 @@ namespace Prism.Runtime.AES.Views {
 	using Prism.Runtime.Base.Exceptions;
 	using Prism.Runtime.AES.Host;
 	using Prism.Runtime.AES.Documents;
-	using Prism.Runtime.Base.Domains;
 	using Environment = Prism.Runtime.AES.Host.Environment;
 
 

@@ -11,7 +11,7 @@ namespace Prism.Runtime.AES.Windows
     /// <summary>
     /// Top-level window that owns the context menu host, the view handler and the task pane.
     /// </summary>
-    public interface IEnvironmentWindow : IPopupOwnerWindow
+    public interface IEnvironmentWindow : IPopupOwnerWindow, IWindow, IWin32Window
 	{
 		event EventHandler Closed;
 		event EventHandler Activated;

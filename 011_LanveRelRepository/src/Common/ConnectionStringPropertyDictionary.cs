@@ -14,7 +14,7 @@ namespace LanveRel.Repository.Common {
 	///  	Use this class when accessing individual connection string properties.
 	/// 	</para>	
 	/// </summary>
-	public sealed class ConnectionStringPropertyDictionary : DictionaryBase {
+	public sealed class ConnectionStringPropertyDictionary : Prism.Runtime.Common.Collections.DictionaryBase {
 
 		#region Constructor and private methods.
 

@@ -38,7 +38,7 @@ namespace LanveRel.Repository.Common {
 		/// <summary>
 		/// Constructs the File class
 		/// </summary>
-		public File(Repository.Hdd.Repository repository,Folder folder,string name, string caption) {
+		public File(LanveRel.Repository.Hdd.Repository repository,Folder folder,string name, string caption) {
 			this.repository = repository;
 			this.folder = folder;
 			this.name =name;
@@ -106,7 +106,7 @@ namespace LanveRel.Repository.Common {
 		/// Returns a reference to the <see cref="Repository"/> class, which holds this
 		/// <see cref="File"/> instance.
 		/// </summary>
-		public Repository.Hdd.Repository Repository {
+		public LanveRel.Repository.Hdd.Repository Repository {
 			get { return repository; }
 		}
 

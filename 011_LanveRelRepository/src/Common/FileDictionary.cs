@@ -20,7 +20,7 @@ namespace LanveRel.Repository.Common {
 	///  		Use this class when manipulating a collection of <see cref="File"/> instances.
 	/// 	</para>
 	/// </summary>
-	public class FileDictionary : DictionaryBase, IFileDictionary {
+	public class FileDictionary : Prism.Runtime.Common.Collections.DictionaryBase, IFileDictionary, IReadOnlyFileDictionary {
 		private Hdd.Repository repository;
 		private Folder folder;
 		/// <summary>

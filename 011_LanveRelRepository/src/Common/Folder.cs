@@ -15,7 +15,7 @@ namespace LanveRel.Repository.Common {
 		/// <summary>
 		/// <i>Class constructor</i>
 		/// </summary>
-		public Folder(Repository.Hdd.Repository repository, Folder folder, string name, string caption) { 
+		public Folder(LanveRel.Repository.Hdd.Repository repository, Folder folder, string name, string caption) { 
 			this.repository = repository;
 			this.folder = folder;
 			this.name = name;
@@ -53,7 +53,7 @@ namespace LanveRel.Repository.Common {
 			get { return files; }
 		}
 		/// <summary>
-		/// Reference to the <see cref="Repository.Hdd.Repository"/> instance to which this
+		/// Reference to the <see cref="LanveRel.Repository.Hdd.Repository"/> instance to which this
 		/// folder belongs.
 		/// </summary>
 		public LanveRel.Repository.Hdd.Repository Repository {

@@ -16,7 +16,7 @@ namespace LanveRel.Repository.Common {
 	///  		Use this class when manipulating a collection of <see cref="Folder"/> instances.
 	/// 	</para>
 	/// </summary>
-	public class FolderDictionary : DictionaryBase, IFolderDictionary {
+	public class FolderDictionary : Prism.Runtime.Common.Collections.DictionaryBase, IFolderDictionary {
 
 		#region Private members: constructor.
 		private Hdd.Repository repository; 
@@ -79,7 +79,7 @@ namespace LanveRel.Repository.Common {
 				throw new RepositoryItemCreationException(ExceptionStrings.ItemAlreadyExists("Folder",foldername));
 			}
 			if(!Directory.Exists(foldername)) { 
-				Directory.CreateDirectory(NameFixer.Fix(foldername));
+				Directory.CreateDirectory(repository.Path.EndsWith("\\") ? repository.Path+foldername : repository.Path+"\\"+foldername);
 			}
 			Folder newFolder = new Folder(repository,folder,foldername,caption);
 			// Every new folder records its relative path as a "Path" property.

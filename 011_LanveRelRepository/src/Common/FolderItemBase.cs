@@ -17,7 +17,7 @@ namespace LanveRel.Repository.Common {
 		/// <i>Protected class member variable:</i> Reference to the <see cref="Repository"/>
 		/// instance, which holds this <see cref="FolderItemBase"/> instance.
 		/// </summary>
-		protected Repository.Hdd.Repository repository;
+		protected LanveRel.Repository.Hdd.Repository repository;
 		/// <summary>
 		/// <i>Protected class member variable:</i> Stores the name of 
 		/// this instance of a derived <see cref="FolderItemBase"/> instance.
@@ -90,7 +90,7 @@ namespace LanveRel.Repository.Common {
 		/// <summary>
 		/// <i>LInk to <see cref="IFolderItem.Folder"/></i>
 		/// </summary>
-		public Repository.Interfaces.IFolder Folder {
+		public LanveRel.Repository.Interfaces.IFolder Folder {
 			get {
 				if(isDisposed) {
 					// Only Folder checks for disposal here; Name, Caption and Properties still
@@ -104,7 +104,7 @@ namespace LanveRel.Repository.Common {
 		/// <summary>
 		/// <i>Link to <see cref="IFolder.Properties"/></i>
 		/// </summary>
-		public Repository.Interfaces.IPropertyDictionary Properties {
+		public LanveRel.Repository.Interfaces.IPropertyDictionary Properties {
 			get { return properties; }
 		}
 

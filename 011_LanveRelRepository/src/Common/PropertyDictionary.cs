@@ -16,7 +16,7 @@ namespace LanveRel.Repository.Common {
 	///  		Use this class when manipulating a collection of <see cref="Property"/> instances.
 	/// 	</para>
 	/// </summary>
-	public class PropertyDictionary : DictionaryBase, IPropertyDictionary, IEnumerable<IProperty> {
+	public class PropertyDictionary : Prism.Runtime.Common.Collections.DictionaryBase, IPropertyDictionary, IEnumerable<IProperty> {
 		#region Private members: constructor.
 		private Hdd.Repository repository;
 		private Folder folder;

@@ -5,6 +5,7 @@ using System.Runtime.ExceptionServices;
 
 using System.Xml.Serialization;
 using RenneTia;
+using Physical = RenneTia.Physical;
 
 namespace UnmanagedWrapper
 {

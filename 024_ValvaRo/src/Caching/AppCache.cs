@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Xml.Linq;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.ExtensionMethods;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 

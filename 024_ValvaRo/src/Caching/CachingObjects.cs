@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Prism.Runtime.Base.ExtensionMethods;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
 using ValvaRo.Storage;

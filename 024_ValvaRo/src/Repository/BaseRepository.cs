@@ -113,12 +113,12 @@ namespace ValvaRo.Repository
 
         public void DeleteAll(IQueryable<TEntity> obsoleteObjects)
         {
-            ObjectContext.DeleteAll<TEntity>(obsoleteObjects);
+            ObjectContext.DeleteAll(obsoleteObjects);
         }
 
         public void DeleteAll(IEnumerable<TEntity> objects)
         {
-            ObjectContext.DeleteAll<TEntity>(objects);
+            ObjectContext.DeleteAll(objects);
         }
         
         public void Refresh(TEntity Object)

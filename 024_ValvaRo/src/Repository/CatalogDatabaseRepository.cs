@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.Objects;
 
 using VistaDB.DDA;
-using VistaDB.Engine.Core;
 
 namespace ValvaRo.Repository {
     /// <summary>

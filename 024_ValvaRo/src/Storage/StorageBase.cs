@@ -569,7 +569,7 @@ namespace ValvaRo.Storage
             else if (typeof(T) == typeof(ulong))
                 d = GetUInt64(key);
             else if (typeof(T) == typeof(dobject))
-                d = GetStringCompressed(key).JsonToDynamic();
+                d = JsonExtensions.JsonToDynamic(GetStringCompressed(key));
             else if (typeof(T) == typeof(byte[]))
                 d = Get(Strings.EncodeBytes(key));
             else

@@ -1,5 +1,4 @@
 using ValvaRo.Storage;
-using Prism.Runtime.Base.ExtensionMethods;
 using Prism.Runtime.Base.Tools;
 
 namespace ValvaRo.factories

@@ -8,7 +8,7 @@ namespace Prism.Runtime.UAS.Providers
     /// <summary>
     /// Summary description for DimensionInfoDictionary.
     /// </summary>
-    public class DimensionInfoDictionary : DictionaryBase
+    public class DimensionInfoDictionary : Prism.Runtime.Common.Collections.DictionaryBase
     {
         /// <summary>
         /// The base class expects list and hashtable to be created here; with the case flag off,

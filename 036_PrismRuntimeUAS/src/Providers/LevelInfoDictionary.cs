@@ -8,7 +8,7 @@ namespace Prism.Runtime.UAS.Providers
     /// <summary>
     /// Summary description for LevelInfoDictionary.
     /// </summary>
-    public class LevelInfoDictionary : DictionaryBase
+    public class LevelInfoDictionary : Prism.Runtime.Common.Collections.DictionaryBase
     {
         /// <summary>
         /// Same setup as the dimension dictionary: ordered list, hashtable, and unique names that

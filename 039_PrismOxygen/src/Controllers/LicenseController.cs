@@ -7,7 +7,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Prism.Licensing;
-using Prism.Licensing.Domain;
 using Prism.Licensing.Tool;
 using Prism.Oxygen.Environments;
 using Prism.Runtime.Base.Tools;

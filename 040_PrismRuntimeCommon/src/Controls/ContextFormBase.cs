@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Controls.MessageFilters;
 

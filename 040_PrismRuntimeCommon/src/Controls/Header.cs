@@ -5,6 +5,8 @@ using System.Drawing.Text;
 using System.Windows.Forms;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
+using Window = Prism.Runtime.Common.Drawing.Window;
 
 namespace Prism.Runtime.Common.Controls
 {
@@ -168,7 +170,7 @@ namespace Prism.Runtime.Common.Controls
 			{
                 // CloseAction.Standart closes the owner. Any other value only hides it, so it can
                 // be shown again.
-                if (oOwner.CloseAction == CloseAction.Standart)
+                if (oOwner.CloseAction == CloseButtonAction.Standart)
                     oOwner.CloseForm();
                 else
                     oOwner.Hide();		// hide window	

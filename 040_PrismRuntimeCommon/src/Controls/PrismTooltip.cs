@@ -18,6 +18,7 @@ namespace Prism.Runtime.Common.Controls
 	using Prism.Runtime.Common.Drawing;
 	using Prism.Runtime.Common.Timers;
 	using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 
 	#endregion
 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 
 using Prodige.Drawing;
 

@@ -9,6 +9,7 @@ namespace Prism.Runtime.Common.Drawing
 		Blue,
 		NA,
 		Silver,
+		NoThemes,
 		Green,
 		White,
 		Pearl

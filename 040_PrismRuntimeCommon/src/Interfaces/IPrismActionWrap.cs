@@ -1,6 +1,7 @@
 using System;
 namespace Prism.Runtime.Common.Interfaces
 {
+	using DateTime = System.DateTime;
 	/// <summary>
 	/// One action record tied to a session by SessionId.
 	/// </summary>

@@ -1,6 +1,7 @@
 using System;
 namespace Prism.Runtime.Common.Interfaces
 {
+	using DateTime = System.DateTime;
 	/// <summary>
 	/// One session record with start and end time, keyed by SessionId.
 	/// </summary>

@@ -1,5 +1,6 @@
 namespace Prism.Runtime.Common.Interfaces
 {
+	using DateTime = System.DateTime;
     /// <summary>
     /// Prism Action Wrap
     /// </summary>

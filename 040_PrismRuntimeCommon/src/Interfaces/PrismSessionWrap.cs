@@ -2,6 +2,7 @@ using System;
 
 namespace Prism.Runtime.Common.Interfaces
 {
+	using DateTime = System.DateTime;
     /// <summary>
     /// Prism Session Wrap
     /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using DevComponents.DotNetBar;
+using LabelItem = DevComponents.DotNetBar.LabelItem;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Base.Exceptions;

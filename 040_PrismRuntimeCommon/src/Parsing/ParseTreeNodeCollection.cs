@@ -4,6 +4,7 @@ namespace Prism.Runtime.Common.Parsing
 	using System.Collections;
 
 	using Prism.Runtime.Common.Collections;
+	using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 	public class ParseTreeNodeCollection : CollectionBase
 	{

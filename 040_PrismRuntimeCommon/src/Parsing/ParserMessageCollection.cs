@@ -3,6 +3,7 @@ using System.Collections;
 using System.Text;
 
 using Prism.Runtime.Common.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 namespace Prism.Runtime.Common.Parsing {
 	/// <summary>

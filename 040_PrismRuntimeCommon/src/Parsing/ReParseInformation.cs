@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Utilities.Text;
 using Prism.Runtime.Common.Lexing;
 
 namespace Prism.Runtime.Common.Parsing

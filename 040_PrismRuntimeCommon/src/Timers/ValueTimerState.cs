@@ -6,6 +6,7 @@ namespace Prism.Runtime.Common.Timers
 	public enum ValueTimerState : byte
 	{
 		Accending,
-		Descending
+		Descending,
+		SmoothUp = Accending
 	}
 }

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
-using WixUx.Model;
 
 namespace Prism.Setup.UX.FeatureTree
 {

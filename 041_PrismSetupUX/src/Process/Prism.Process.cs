@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
-using WixUx.Model;
 using Prism.Setup.UX.Resources.Localized;
 
 namespace Prism.Setup.UX.Process
@@ -11,7 +10,7 @@ namespace Prism.Setup.UX.Process
     {
         public PrismProcesses(bool isGracefullyShuting)
         {
-            Engine.Log(LogLevel.Verbose, "PrismProcesses:Populate;");
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "PrismProcesses:Populate;");
             Populate(isGracefullyShuting);
         }
         public IEnumerable<PrismProcess> AllProcesses { get
@@ -22,7 +21,7 @@ namespace Prism.Setup.UX.Process
             yield return PrismProcess.From(Resources.Localized.Process.process_name_console, false);
             // The three RenneTia-related processes are checked only when the action isn't an
             // uninstall.
-            if (Command.Action != LaunchAction.Uninstall)
+            if (WixUx.Model.Command.Action != LaunchAction.Uninstall)
             {
                 yield return PrismProcess.From(Resources.Localized.Process.process_name_Oxygen, false);
                 yield return PrismProcess.From(Resources.Localized.Process.process_name_RenneTiaQuery, false);
@@ -51,15 +50,15 @@ namespace Prism.Setup.UX.Process
                 return;
             }
 
-            Engine.Log(LogLevel.Verbose, "PrismProcesses:getting list;");
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "PrismProcesses:getting list;");
             var promptables = allRunning.Where(p => p.IsPrompting).ToList();
             // Except uses the items' own equality; the list split is by IsPrompting, so every
             // running process lands in exactly one of the two lists.
             var killables = allRunning.Except(promptables).ToList();
 
-            Engine.Log(LogLevel.Verbose, "PrismProcesses:promptables;");
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "PrismProcesses:promptables;");
             promptables.ForEach(p => Add(p));
-            Engine.Log(LogLevel.Verbose, "PrismProcesses: kill silently.;");
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "PrismProcesses: kill silently.;");
             // Processes that don't prompt are stopped here without asking, and they are never
             // added to the collection, so the UI shows only the ones that need an answer.
             killables.ForEach(p => p.TryKillProcess());

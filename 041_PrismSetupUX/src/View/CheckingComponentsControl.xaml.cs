@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using WixUx.Model;
 
 namespace Prism.Setup.UX.View
 {

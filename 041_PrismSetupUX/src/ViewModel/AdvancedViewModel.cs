@@ -12,8 +12,6 @@ namespace Prism.Setup.UX.ViewModel
     using Prism.Setup.UX.ViewModel.Mvvm;
     using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
     using Prism.Setup.UX.Model;
-    using Prism.Setup.UX.BootstrapperApplicationModel;
-    using Prism.Setup.UX.Extension;
 
     #endregion Using Directives
 

@@ -25,6 +25,8 @@ using System.Windows.Controls;
 using System.Globalization;
 using System.Xml.Serialization;
 using Hresult = Prism.Setup.UX.ViewModel.Mvvm.Hresult;
+using ProgressEventArgs = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ProgressEventArgs;
+using ThreadTools = Prism.Runtime.Base.Tools.ThreadTools;
 using Prism.Setup.UX.ViewModel;
 using Prism.Setup.UX.ViewModel.Mvvm;
 using System.Management;

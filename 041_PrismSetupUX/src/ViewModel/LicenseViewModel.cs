@@ -7,23 +7,21 @@ using System.Windows.Media.Animation;
 using Prism.Setup.UX.Helper;
 using Prism.Setup.UX.ViewModel.Mvvm;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
-using WixUx.Model;
-using Prism.Setup.UX.Validators;
 using System.Net;
 using Prism.LanviDor.Handlers;
 using Prism.Licensing;
 using Prism.Setup.UX.Enviorments;
+using Prism.Setup.UX.Validators;
 using Prism.Setup.UX.Resources.Localized;
 using Prism.Licensing.Exceptions;
 using Prism.Licensing.Tool;
 using System.Threading.Tasks;
 using Prism.LanviDor.Lib;
 using System.IO;
-using Prism.Setup.UX.LocalHelpers;
 using Prism.Setup.UX.Model;
-using Prism.Setup.UX.Controls.Prism;
 #endregion
 
+using ThreadTools = Prism.Runtime.Base.Tools.ThreadTools;
 namespace Prism.Setup.UX.ViewModel
 {
     /// <summary>
@@ -854,7 +852,7 @@ namespace Prism.Setup.UX.ViewModel
             ThreadTools.Run("LicenseViewModel.ExecuteAsyncFirewall",
                 () =>
                 {
-                    String deobfuscatedPayload = Prism.Licensing.Tool.Encripter.DecryptFirewalledFromWeb(LicenseKey);
+                    String deobfuscatedPayload = Prism.Runtime.Base.Oxygen.Encripter.DecryptFirewalledFromWeb(LicenseKey);
 
                     LicenseManagement.Instance.TrySetDecripted(deobfuscatedPayload, true);
 

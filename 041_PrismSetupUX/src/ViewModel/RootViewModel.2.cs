@@ -1,26 +1,15 @@
 namespace Prism.Setup.UX.ViewModel
 {
-    using Queryer;
     using System.Windows;
-    using v2019.QueryLanguage;
-    using v2019.Webserver.ProductActivation;
     using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
     using Prism.Setup.UX.Helper;
-    using Prism.Setup.UX.Validator;
     using Branding;
     using Prism.Setup.UX.Model;
-    using Prism.Setup.UX.Model.MenuConfiguration;
     using Prism.Setup.UX.View;
     using System.Diagnostics.CodeAnalysis;
-    using Prism.Setup.UX.Model.Setting;
-    using Prism.Setup.UX.Templater;
-    using Templater.Core;
 #if !DEBUG
-    using ActivationStatus_Net45;
     using System.Windows.Threading;
 #else
-    using ActivationStatus_Net45;
-    using Prism.Setup.UX.View.DebugView;
     using System.Windows.Threading;
 #endif
 
@@ -108,6 +97,9 @@ namespace Prism.Setup.UX.ViewModel
         NewUser = 0x4,
         SerialNumber = 0x8,
         FireWalled = 0x10,
+        Trial = 0x20,
+        NotActivated = 0x40,
+        ExpiredActivation = 0x80,
         All = 0x1F,
     };
 

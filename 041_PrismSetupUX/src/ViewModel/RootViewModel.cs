@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
-using WixUx.Model;
 
 namespace Prism.Setup.UX.ViewModel
 {
@@ -201,7 +200,7 @@ namespace Prism.Setup.UX.ViewModel
 		/// <param name="parameter"></param>
 		public void CloseCommand_Execute(Object parameter)
         {
-            Engine.Log(LogLevel.Verbose, "Start Exit");
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "Start Exit");
             bool runPrism = false;
             // Null becomes an empty string, which fails TryParse and leaves runPrism false; only
             // text parsing as true (e.g. "True") enables the launch.
@@ -227,12 +226,12 @@ namespace Prism.Setup.UX.ViewModel
                     TryStartBIStudio();
                 }
             }
-            Engine.Log(LogLevel.Verbose, "Exit Copy Logs");
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "Exit Copy Logs");
             // The field is non-null here because the State reads above went through the lazy
             // getter. Logs must be copied before Quit ends the bootstrapper.
             _installationViewModel.CopyLogs();
-            Engine.Log(LogLevel.Verbose, "Exit quit");
-            Engine.Quit(0);
+            WixUx.Model.Engine.Log(LogLevel.Verbose, "Exit quit");
+            WixUx.Model.Engine.Quit(0);
         }
 		private ICommand _closeCommand;
 

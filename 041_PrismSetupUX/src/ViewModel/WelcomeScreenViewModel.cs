@@ -6,6 +6,7 @@ using Prism.Setup.UX.Helper;
 using Prism.Setup.UX.Model;
 using Prism.Setup.UX.ViewModel.Mvvm;
 
+using ThreadTools = Prism.Runtime.Base.Tools.ThreadTools;
 namespace Prism.Setup.UX.ViewModel
 {
     /// <summary>

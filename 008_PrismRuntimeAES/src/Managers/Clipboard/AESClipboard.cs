@@ -9,7 +9,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.UI;
 using Prism.Runtime.Base.Online;
 using System.Linq;
 using System.Reflection;
@@ -17,12 +16,6 @@ using System.Runtime.Remoting.Messaging;
 using System.Xml.Linq;
 using Application = System.Windows.Forms.Application;
 using System.IO;
-using Prism.Runtime.Base.Dproj;
-using Prism.Runtime.Common.Odbc;
-using Prism.Runtime.Common.Serialization.Struct;
-using Prism.Runtime.Common.Services;
-using Prism.Runtime.Common.Shared;
-using Prism.Runtime.Common.UI.Structs;
 
 namespace Prism.Runtime.AES.Managers.Clipboard
 {

@@ -1,7 +1,6 @@
 namespace Prism.Runtime.AES.Managers.Clipboard {
 	using Prism.Runtime.AES.Commands;
 	using Prism.Runtime.AES.Documents;
-	using Prism.Runtime.AES.Resources;
 	using Prism.Runtime.Base.ObjectModel;
 	
 	[CommandSettingsAttribute("Copy")]

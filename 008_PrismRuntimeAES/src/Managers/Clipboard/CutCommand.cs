@@ -2,8 +2,6 @@ namespace Prism.Runtime.AES.Managers.Clipboard {
 	using Prism.Runtime.AES.Commands;
 	using DevComponents.DotNetBar;
 	using Prism.Runtime.AES.Managers.EnvSettings;
-	using Prism.Runtime.AES.Resources;
-	using Prism.Runtime.AES.Tools.AESD;
 	using System.Windows;
 	using Prism.Runtime.Base.ObjectModel;
 

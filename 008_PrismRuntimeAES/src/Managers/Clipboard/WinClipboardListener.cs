@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Windows;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 
 namespace Prism.Runtime.AES.Managers.Clipboard
 {

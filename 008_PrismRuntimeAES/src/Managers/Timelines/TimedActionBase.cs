@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;

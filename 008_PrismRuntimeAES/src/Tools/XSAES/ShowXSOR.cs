@@ -1,6 +1,5 @@
 namespace Prism.Runtime.AES.Tools.XSAES {
 	using Prism.Runtime.AES.Commands;
-	using Prism.Runtime.AES.Resources;
 	using Prism.Runtime.AES.Managers.EnvSettings;
 	using Prism.Runtime.AES.Host;
 

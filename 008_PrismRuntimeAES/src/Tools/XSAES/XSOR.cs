@@ -5,7 +5,6 @@ namespace Prism.Runtime.AES.Tools.XSAES {
 	using System.Windows.Forms;
 	using Prism.Runtime.AES.Commands;
 	using Prism.Runtime.AES.Host;
-	using Prism.Runtime.AES.Resources;
 	using Prism.Runtime.AES.Views;
 	using System.Collections.Generic;
 	using Prism.Runtime.AES.Managers.EnvSettings;

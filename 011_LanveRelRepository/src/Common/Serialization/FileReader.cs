@@ -23,9 +23,9 @@ namespace LanveRel.Repository.Common.Serialization {
 			xtr.MoveToElement();
 			xtr.ReadStartElement("File");
 			Folder folder = null;
-			Repository.Hdd.Repository repository = null;
-			if(owner is Repository.Hdd.Repository) {
-				repository = owner as Repository.Hdd.Repository;
+			LanveRel.Repository.Hdd.Repository repository = null;
+			if(owner is LanveRel.Repository.Hdd.Repository) {
+				repository = owner as LanveRel.Repository.Hdd.Repository;
 			}
 			else {
 				folder = owner as Folder;

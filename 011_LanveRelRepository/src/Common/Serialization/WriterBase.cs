@@ -167,7 +167,7 @@ namespace LanveRel.Repository.Common.Serialization
 
         public override void Write(object objectToSerialize, XmlTextWriter xtw)
         {
-            Repository.Hdd.Repository repository = objectToSerialize as Repository.Hdd.Repository;
+            LanveRel.Repository.Hdd.Repository repository = objectToSerialize as LanveRel.Repository.Hdd.Repository;
 
             // RepositoryManifest wraps ManifestData, which holds root folders and then root files,
             // the order RepositoryReader consumes them in.

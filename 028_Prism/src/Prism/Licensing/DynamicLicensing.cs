@@ -8,6 +8,9 @@ using System.Globalization;
 
 using Prism.Licensing.Exceptions;
 using Prism.Licensing.Tool;
+using Prism.Runtime.Base;
+using Encripter = Prism.Runtime.Base.Oxygen.Encripter;
+using MachineID = Prism.Runtime.Base.Tools.MachineID;
 
 namespace Prism.Licensing
 {
@@ -523,7 +526,7 @@ namespace Prism.Licensing
         public static void CreateFakeMachineID(string machineID)
         {
             // file address path to put fake machine id
-            string fileAddress = Path.Combine(LicenseManagement.CommonApplicationDataSydatix, "FakeMachine.txt");
+            string fileAddress = Path.Combine(LicenseManagement.CommonApplicationDataSisene, "FakeMachine.txt");
             // Environment variable is use to address file path
             Environment.SetEnvironmentVariable(MACHINE_ID_ENV, fileAddress, EnvironmentVariableTarget.User);
 
@@ -543,7 +546,7 @@ namespace Prism.Licensing
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DeleteFakeMachineID()
         {
-            string fileAddress = Path.Combine(LicenseManagement.CommonApplicationDataSydatix, "FakeMachine.txt");
+            string fileAddress = Path.Combine(LicenseManagement.CommonApplicationDataSisene, "FakeMachine.txt");
             if (File.Exists(fileAddress))
                 File.Delete(fileAddress);
             Environment.SetEnvironmentVariable(MACHINE_ID_ENV, null, EnvironmentVariableTarget.User);

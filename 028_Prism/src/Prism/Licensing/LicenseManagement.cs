@@ -25,6 +25,16 @@ namespace Prism.Licensing
         public static readonly string LicenceFile = Path.Combine(CommonApplicationDataSisene,
                                                                     Resources.Licence_file);
 
+        /// <summary>
+        /// the encoding of the licence text served to clients (039 GlobalService)
+        /// </summary>
+        public const string CharSet = "utf-8";
+
+        /// <summary>
+        /// the content type of the licence text served to clients (039 GlobalService)
+        /// </summary>
+        public const string ContentType = "text/plain; charset=utf-8";
+
         private static readonly object _lock = new object();
 
         /// <summary>

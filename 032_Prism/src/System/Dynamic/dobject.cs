@@ -55,6 +55,20 @@ namespace System.Dynamic
             _behaviors = new Behaviors(behaviors);
         }
 
+        /// <summary>
+        /// Constructs a dynamic object of the given class name with no behaviors yet.
+        /// </summary>
+        protected dobject(String className) : this(className, null)
+        {
+        }
+
+        /// <summary>
+        /// Constructs an unnamed dynamic object with the given behaviors.
+        /// </summary>
+        public dobject(IEnumerable<IBehavior> behaviors) : this(null, behaviors)
+        {
+        }
+
         #region Fields
         private String _className;
         private DynamixPropertiesBehavior _props;

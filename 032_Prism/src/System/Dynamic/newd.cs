@@ -65,7 +65,7 @@ namespace System.Dynamic
         /// </summary>
         /// <returns>Returns the shared newd instance.</returns>
 
-        public static object Activate()
+        public static dynamic Activate()
         {
             return newd._instance;
         }
@@ -87,7 +87,9 @@ namespace System.Dynamic
         /// Creates a new empty darray.
         /// </summary>
         /// <returns>Returns new darray.</returns>
-        public static object Array() { return new darray(); }
+        public static darray Array() { return new darray(); }
+
+        private newd() : base("newd", new IBehavior[] { new ObjectFactoryBehavior() }) { }
 
         // Initialize static instance variable to new instanced of newd.
         static newd() { _instance = new newd(); }

@@ -412,7 +412,7 @@ namespace System.Dynamic
             if (o is darray)
             {
                 arr result = new arr();
-                foreach (var p in (darray)o)
+                foreach (var p in (IEnumerable<object>)o)
                 {
                     if (p is dobject)
                         result.Add(From((dobject)p));

@@ -7,7 +7,7 @@ namespace Prism.Runtime.UAS.AbstractLanguage.Tools
     /// <summary>
     /// A mid-level class that will be used by outside code like DDG and UI Editor.
     /// </summary>
-    public class ParameterCollection : CollectionBase
+    public class ParameterCollection : Prism.Runtime.Common.Collections.CollectionBase
     {
         /// <summary>
         /// The storage list is created here, so the base class uses an ArrayList.

@@ -5,13 +5,14 @@ using Prodige.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using Prodige.Drawing.Styles;
-using TopLevelFormPrism;
+using static Prism.Runtime.Common.Controls.Forms.TopLevelFormPrism;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using System.Reflection;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 using Rectangle = Prodige.Drawing.Rectangle;
 
 namespace Prism.Runtime.Common.Controls.Forms

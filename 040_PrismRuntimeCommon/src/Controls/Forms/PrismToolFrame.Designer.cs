@@ -2,6 +2,7 @@ using Prism.Runtime.Common.Controls.Forms;
 namespace Prism.Runtime.Common.Controls.Forms
 {
     using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
     using Prodige.Drawing;
     using Prodige.Drawing.Styles;
     using System.Drawing;

@@ -1,7 +1,8 @@
 using System.Drawing;
 using Prodige.Drawing;
-using TopLevelFormPrism;
+using static Prism.Runtime.Common.Controls.Forms.TopLevelFormPrism;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 using System;
 
 namespace Prism.Runtime.Common.Controls.Forms

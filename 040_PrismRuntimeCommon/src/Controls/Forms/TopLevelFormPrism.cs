@@ -6,6 +6,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 using Prism.Runtime.Common.Controls.Interfaces;
 
 namespace Prism.Runtime.Common.Controls.Forms

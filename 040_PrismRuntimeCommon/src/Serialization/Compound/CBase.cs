@@ -2,7 +2,6 @@ using System;
 using Sa=System.IO.Packaging;
 
 using System.Reflection;
-using Prism.Runtime.Base.Error;
 
 namespace Prism.Runtime.Common.Serialization.Compound
 {

@@ -5,9 +5,11 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Tools;
 using Edanmo.OleStorage;
+using Stream = System.IO.Stream;
 
 namespace Prism.Runtime.Common.Serialization.Compound
 {
+	using DateTime = System.DateTime;
   /// <summary>
   /// Représente l'equivalent d'un fichier pour un compound storage.
   /// Avec CFile, vous pouvez récupérer la taille du fichier comprimé, mais aussi

@@ -7,6 +7,7 @@ using Edanmo.OleStorage;
 
 namespace Prism.Runtime.Common.Serialization.Compound
 {
+	using DateTime = System.DateTime;
     /// <summary>
     /// représente l'équivalent d'un répertoire dans l'univers des compound storage.
     /// la classe CFolder donne accès aux fichiers et sous-dossiers d'un répertoire

@@ -7,6 +7,7 @@ using Prism.Runtime.Base.Exceptions;
 
 namespace Prism.Runtime.Common.Serialization.Compound
 {
+	using DateTime = System.DateTime;
   /// <summary>
   /// Represents a resource that can be stored in a <see cref="CResources"/> collection.
   /// </summary>

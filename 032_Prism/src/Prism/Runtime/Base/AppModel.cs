@@ -1,10 +1,4 @@
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Search;
-using Prism.Runtime.Base.Search.Tokens;
-using Prism.Runtime.Base.Data;
-using Prism.Runtime.Base.Search.Commands;
-using Prism.Runtime.Base.Security;
-using Prism.Runtime.Base.Enums;
 using Prism.Runtime.Common.Resources;
 
 namespace Prism.Runtime.Base

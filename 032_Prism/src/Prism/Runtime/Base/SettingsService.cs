@@ -50,7 +50,7 @@ namespace Prism.Runtime.Base
             serializer.DeserializeTo(valuesNode, o);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void GetValues(object o)
+        internal static void GetValues(object o)
         {
             if (_root == null)
             {

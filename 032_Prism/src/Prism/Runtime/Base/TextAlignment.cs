@@ -11,6 +11,10 @@ namespace Prism.Runtime.Base
 		Right,
 		Top,
 		Middle,
-		Bottom
+		Bottom,
+		StringAlignmentNotSet,
+		TopCenter,
+		MiddleCenter,
+		BottomCenter
 	}
 }

@@ -22,7 +22,8 @@ namespace System.Xml.Linq
 	{
 		#region fields (2)
 
-		private static readonly GridLengthConverter _gridLengthConverter;
+		// GridLengthConverter (PresentationFramework) is made only where a GridLength is read or written,
+		// so Mono, which has no WPF, loads it only then.
 		private static readonly TimeSpanConverter _timeSpanConverter;
 
 		#endregion fields
@@ -31,7 +32,7 @@ namespace System.Xml.Linq
 
 		static SerializationExtensions()
 		{
-			_gridLengthConverter = new GridLengthConverter();
+			
 			_timeSpanConverter = new TimeSpanConverter();
 		}
 
@@ -84,8 +85,8 @@ namespace System.Xml.Linq
 				root.SetAtt(attName, (bool?)o);
 			else if (typeof(int?).IsAssignableFrom(type))
 				root.SetAtt(attName, (int?)o);
-			else if (typeof(Color).IsAssignableFrom(type))
-				root.SetAtt(attName, (Color)o);
+			else if (IsWpfType(type, "System.Windows.Media.Color"))
+				SetAttColor(root, attName, o);
 			else if (typeof(DateTime).IsAssignableFrom(type))
 				root.SetAtt(attName, (DateTime)o);
 			else if (typeof(Enum).IsAssignableFrom(type))
@@ -120,8 +121,8 @@ namespace System.Xml.Linq
 				root.SetAtt(attName, (System.Windows.Point)o);
 			else if (typeof(System.Windows.Size).IsAssignableFrom(type))
 				root.SetAtt(attName, (System.Windows.Size)o);
-			else if (typeof(GridLength).IsAssignableFrom(type))
-				root.SetAtt(attName, (GridLength)o);
+			else if (IsWpfType(type, "System.Windows.GridLength"))
+				SetAttGridLength(root, attName, o);
 			else if (typeof(CultureInfo).IsAssignableFrom(type))
 				root.SetAtt(attName, (CultureInfo)o);
 			else if (typeof(TimeSpan).IsAssignableFrom(type))
@@ -134,6 +135,38 @@ namespace System.Xml.Linq
 				throw new NotImplementedException("unsupported propertyType: " + o.GetType().ToString());
 		}
 
+		/// <summary>
+		/// Compares by name, so that testing a type does not load the WPF assemblies.
+		/// </summary>
+		private static bool IsWpfType(Type type, string fullName)
+		{
+			return type != null && type.FullName == fullName;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void SetAttColor(XElement root, string attName, object o)
+		{
+			root.SetAtt(attName, (Color)o);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static object GetAttColorObject(XElement root, string attName)
+		{
+			return root.GetAttColor(attName);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static object GetAttGridLengthObject(XElement root, string attName)
+		{
+			return root.GetAttGridLength(attName);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void SetAttGridLength(XElement root, string attName, object o)
+		{
+			root.SetAtt(attName, (GridLength)o);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetAtt(this XElement root, string attName, Uri attValue)
 		{
@@ -143,7 +176,7 @@ namespace System.Xml.Linq
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetAtt(this XElement root, string attName, GridLength attValue)
 		{
-			root.SetAttributeValue(attName, _gridLengthConverter.ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
+			root.SetAttributeValue(attName, new GridLengthConverter().ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -433,8 +466,8 @@ namespace System.Xml.Linq
 				att = root.GetAttNullableBool(attName);
 			else if (typeof(int?).IsAssignableFrom(expectedType))
 				att = root.GetAttNullableInt(attName);
-			else if (typeof(Color).IsAssignableFrom(expectedType))
-				att = root.GetAttColor(attName);
+			else if (IsWpfType(expectedType, "System.Windows.Media.Color"))
+				att = GetAttColorObject(root, attName);
 			else if (typeof(DateTime).IsAssignableFrom(expectedType))
 				att = root.GetAttDateTime(attName);
 			else if (typeof(Enum).IsAssignableFrom(expectedType))
@@ -469,8 +502,8 @@ namespace System.Xml.Linq
 				att = root.GetAttPoint(attName);
 			else if (typeof(System.Windows.Size).IsAssignableFrom(expectedType))
 				att = root.GetAttSize(attName);
-			else if (typeof(GridLength).IsAssignableFrom(expectedType))
-				att = root.GetAttGridLength(attName);
+			else if (IsWpfType(expectedType, "System.Windows.GridLength"))
+				att = GetAttGridLengthObject(root, attName);
 			else if (typeof(CultureInfo).IsAssignableFrom(expectedType))
 				att = root.GetAttCultureInfo(attName);
 			else if (typeof(TimeSpan).IsAssignableFrom(expectedType))
@@ -747,7 +780,7 @@ namespace System.Xml.Linq
 			{
 				return defaultValue;
 			}
-			return (GridLength)_gridLengthConverter.ConvertFromString(null, CommonConstants.Serialization_Culture, att.Value);
+			return (GridLength)new GridLengthConverter().ConvertFromString(null, CommonConstants.Serialization_Culture, att.Value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -996,7 +1029,7 @@ namespace System.Xml.Linq
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static XmlTextWriter CreateXmlWriter(System.IO.Stream stream)
+		public static XmlTextWriter CreateXmlWriter(this System.IO.Stream stream)
 		{
 			PrismNullArgumentException.VerifyNotNull(stream, "stream");
 			if (!stream.CanWrite)
@@ -1017,7 +1050,7 @@ namespace System.Xml.Linq
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static XmlTextReader CreateXmlReader(System.IO.Stream stream)
+		public static XmlTextReader CreateXmlReader(this System.IO.Stream stream)
 		{
 			PrismNullArgumentException.VerifyNotNull(stream, "stream");
 			if (!stream.CanRead)
@@ -1041,7 +1074,7 @@ namespace System.Xml.Linq
 		{
 			if (typeof(bool).IsAssignableFrom(t) ||
 				(typeof(bool?).IsAssignableFrom(t)) ||
-				(typeof(Color).IsAssignableFrom(t)) ||
+				IsWpfType(t, "System.Windows.Media.Color") ||
 				(typeof(DateTime).IsAssignableFrom(t)) ||
 				(typeof(Enum).IsAssignableFrom(t)) ||
 				(typeof(float).IsAssignableFrom(t)) ||
@@ -1060,7 +1093,7 @@ namespace System.Xml.Linq
 				(typeof(System.Windows.Size).IsAssignableFrom(t)) ||
 				(typeof(Point).IsAssignableFrom(t)) ||
 				(typeof(Size).IsAssignableFrom(t)) ||
-				(typeof(GridLength).IsAssignableFrom(t)) ||
+				IsWpfType(t, "System.Windows.GridLength") ||
 				(typeof(CultureInfo).IsAssignableFrom(t)) ||
 				(typeof(TimeSpan).IsAssignableFrom(t)) ||
 				(typeof(string).IsAssignableFrom(t)) ||
@@ -1230,7 +1263,7 @@ namespace System.Xml.Linq
 		#region GetXmlPropertyName (2) 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string GetXmlPropertyName(string elementName, string propertyName)
+		public static string GetXmlPropertyName(this string elementName, string propertyName)
 		{
 			return GetValidXName(elementName) + '.' + GetValidXName(propertyName);
 		}

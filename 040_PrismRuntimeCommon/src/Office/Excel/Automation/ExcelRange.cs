@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace Prism.Runtime.Common.Office.Excel.Automation
 {
+	using DateTime = System.DateTime;
   /// <summary>Object for accessing a range of cells in an ExcelWorksheet.</summary>
   public class ExcelRange : ExcelComObjectWrapper
   {

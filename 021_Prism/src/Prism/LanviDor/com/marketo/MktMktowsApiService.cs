@@ -5,6 +5,7 @@ namespace Prism.LanviDor.com.marketo {
     using System.Web.Services.Protocols;
     using System;
     using System.Xml.Serialization;
+    using ValvaRoenseClient.com.marketo;
     
     
     /// <remarks/>

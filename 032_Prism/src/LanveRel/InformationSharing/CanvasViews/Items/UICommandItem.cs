@@ -5,7 +5,6 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Utility;
 
 #endregion
 

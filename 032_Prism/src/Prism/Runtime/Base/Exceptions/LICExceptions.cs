@@ -65,6 +65,11 @@ namespace Prism.Runtime.Base.Exceptions
     /// </summary>
     public class UnsupportedServerVersionException : UnsupportedVersionException
     {
+        public UnsupportedServerVersionException(Version requiredVersion)
+            : base(GenerateServerMessage(requiredVersion))
+        {
+        }
+
         private static string GenerateServerMessage(Version requiredVersion)
         {
             

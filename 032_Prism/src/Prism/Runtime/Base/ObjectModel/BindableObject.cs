@@ -34,6 +34,13 @@ namespace Prism.Runtime.Base.ObjectModel
             _propertyChangingEventArgCache = new ConcurrentDictionary<string, PropertyChangingEventArgs>();
         }
 
+        /// <summary>
+        /// No owning thread (ThreadContextType.None, the default).
+        /// </summary>
+        protected BindableObject() : this(ThreadContextType.None)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected BindableObject(ThreadContextType threadContextType) : base(threadContextType)
         {

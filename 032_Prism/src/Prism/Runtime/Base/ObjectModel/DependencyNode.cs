@@ -370,7 +370,7 @@ namespace Prism.Runtime.Base.ObjectModel
             path.Push(this);
             switch (traversalMode)
             {
-                case TraversalMode.RootNodeFirst:
+                case TraversalMode.CurrentFirst:
                     nodeAction(this, path);
                     this.TraverseCore_Drill(nodeValidation, path, marker, nodeAction, nodeFunction, traversalMode);
                     break;

@@ -53,7 +53,7 @@ namespace Prism.Runtime.Base.ObjectModel {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterHandler(Expression<Func<Object>> expression, Action<TPropertySource> handler) {
-            RegisterHandler(Properties.GetPropertyName(expression), handler);
+            RegisterHandler(Tools.Properties.GetPropertyName(expression), handler);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Prism.Runtime.Base.ObjectModel {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnregisterHandler(Expression<Func<Object>> expression) {
-            UnregisterHandler(Properties.GetPropertyName(expression));
+            UnregisterHandler(Tools.Properties.GetPropertyName(expression));
         }
 
         /// <summary>

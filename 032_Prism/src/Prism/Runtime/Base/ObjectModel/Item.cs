@@ -25,6 +25,19 @@ namespace Prism.Runtime.Base.ObjectModel
             Caption = caption;
             Tooltip = tooltip;
         }
+        public Item()
+        {
+        }
+
+        /// <summary>
+        /// An item that runs the command, showing the command's image, caption and tooltip as
+        /// they are now.
+        /// </summary>
+        public Item(UICommand command)
+            : this(command.ImageUri, command.Caption, command.Tooltip)
+        {
+            Command = command;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Item(Uri imageUri) : this()
         {

@@ -122,7 +122,7 @@ namespace Prism.Runtime.Base.ObjectModel {
 
             _observer = new PropertyObserver<SourceModelType>(source, sourceExpression, HandleSourceChanged);
             // The property is resolved once here and reused for every relay.
-            _targetProperty = Properties.GetPropertyInfo(target, targetExpression);
+            _targetProperty = Tools.Properties.GetPropertyInfo(target, targetExpression);
             _target = new WeakReference<TargetModelType>(target);
             _targetValueCreationHandler = new WeakDelegate(creationHandler);
         }

@@ -37,6 +37,14 @@ namespace Prism.Runtime.Base.ObjectModel
          Start(propertySource);
       }
 
+      /// <summary>
+      /// Watches the property named by the lambda, e.g. <c>() =&gt; source.Name</c>.
+      /// </summary>
+      public PropertyObserver(TPropertySource propertySource, System.Linq.Expressions.Expression<Func<Object>> propertyExpression, Action<TPropertySource> action)
+         : this(propertySource, Tools.Properties.GetPropertyName(propertyExpression), action)
+      {
+      }
+
       public void Stop()
       {
          if (!this.IsEnabled)
@@ -105,7 +113,7 @@ namespace Prism.Runtime.Base.ObjectModel
 
             // The value is read by reflection on every call, so it is always current and never
             // cached.
-            return Properties
+            return Tools.Properties
                .GetPropertyInfo(_source.Target, _propertyName)
                .GetValue(_source.Target, null);
          }

@@ -31,7 +31,7 @@ namespace Prism.Runtime.Base.ObjectModel
 
          // The path is resolved once here to the object that owns the final property and that
          // property's info. Later changes to intermediate path objects are not followed.
-         Properties.TryResolve(instance, property, out _propertyInfo, out _targetInstance);
+         Tools.Properties.TryResolve(instance, property, out _propertyInfo, out _targetInstance);
 
          PrismNullArgumentException.VerifyNotNull(_targetInstance, "_targetInstance");
          PrismNullArgumentException.VerifyNotNull(_propertyInfo, "_propertyInfo");

@@ -132,6 +132,18 @@ namespace Prism.Runtime.Base.ObjectModel
 
 
         /// <summary>
+        ///     Create an object from its XmlAble with the parameterless constructor; failures throw.
+        /// </summary>
+        /// <param name="root">XML Root Context</param>
+        /// <param name="ssid">string ID of binary information saved in a differnet location.</param>
+        /// <returns>Object or null</returns>
+        public static IXmlAble Create(XElement root, string ssid)
+        {
+            return Create(root, ssid, new object[0], true);
+        }
+
+
+        /// <summary>
         ///     Create an object based on the XmlAble
         /// </summary>
         /// <param name="root">XML Context</param>

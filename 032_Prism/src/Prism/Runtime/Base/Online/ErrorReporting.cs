@@ -80,7 +80,7 @@ namespace Prism.Runtime.Base.Online
         {
             if (!Debugger.IsAttached)
             {
-                Logger.Instance.AppendException(e.Exception, e.ExceptionHandler);
+                Prism.Runtime.Base.Tools.Logger.Instance.AppendException(e.Exception, e.ExceptionHandler);
             }
 
             if (CommonConstants.IsDebug && !Debugger.IsAttached)

@@ -42,7 +42,8 @@ namespace Prism.Runtime.Base.Serialization {
 		[MethodImpl(MethodImplOptions.NoInlining)]public  override Boolean CanConvert(Type objectType) {
 			
 
-			if (objectType == typeof(Color)) {
+			// Compared by name, so that asking does not load PresentationCore (absent under Mono).
+			if (objectType != null && objectType.FullName == "System.Windows.Media.Color") {
 				return true;
 			}
 			

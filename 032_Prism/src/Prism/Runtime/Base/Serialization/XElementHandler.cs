@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Prism.Runtime.Base.ObjectModel;
+using System.Xml.Linq;
 
 namespace Prism.Runtime.Base.Serialization
 {

@@ -1,5 +1,4 @@
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Globals;
 using System.Xml;
 
 namespace Prism.Runtime.Base.Online.Contacts

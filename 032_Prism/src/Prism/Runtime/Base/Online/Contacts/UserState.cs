@@ -7,6 +7,7 @@ namespace Prism.Runtime.Base.Online.Contacts
 	{
 		PrismUser,
 		NotPrismUser,
-		Pending
+		Pending,
+		Offline
 	}
 }

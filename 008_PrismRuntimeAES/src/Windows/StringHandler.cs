@@ -1,0 +1,7 @@
+namespace Prism.Runtime.AES.Windows
+{
+    /// <summary>
+    /// Marshals a one-string call (status bar texts) to the environment thread.
+    /// </summary>
+    public delegate void StringHandler(string value);
+}

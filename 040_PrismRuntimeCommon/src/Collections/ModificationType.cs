@@ -1,0 +1,18 @@
+namespace Prism.Runtime.Common.Collections
+{
+    /// <summary>
+    /// Kind of change reported by the OnModified events of the keyed collections.
+    /// </summary>
+    public enum ModificationType
+    {
+        Insert,
+        Remove,
+        Replace,
+        ItemSet,
+        ItemAdded
+    }
+
+    public delegate void DictionaryEventHandler(DictionaryEventArgs e);
+
+    public delegate void CollectionEventHandler(CollectionEventArgs e);
+}

@@ -1,0 +1,32 @@
+namespace Prism.Runtime.Common.Controls
+{
+    /// <summary>
+    /// Look of a tooltip: Def is the default frame, Neg/Pos the red/green message frames, White a
+    /// plain white frame; Help and Standard draw like Def.
+    /// </summary>
+    public enum TooltipType
+    {
+        Def,
+        Neg,
+        Pos,
+        White,
+        Help = Def,
+        Standard = Def
+    }
+
+    /// <summary>Horizontal placement of a tooltip against its anchor rectangle.</summary>
+    public enum TooltipHorizontallAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+
+    /// <summary>Vertical placement of a tooltip against its anchor rectangle.</summary>
+    public enum TooltipVerticalAlignment
+    {
+        Top,
+        Center,
+        Bottom
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for NQuery (SQL parser/evaluator library): the error a query that does not compile raises.
+using System;
+
+namespace NQuery
+{
+    public class CompilationException : Exception
+    {
+        public CompilationException(string message) : base(message) { }
+    }
+}

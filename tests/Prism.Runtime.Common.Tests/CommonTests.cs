@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml;
+using Prism.Runtime.Common.Graphs;
+using Prism.Runtime.Common.Lexing;
+using Prism.Runtime.Common.Office.Excel;
+using Prism.Runtime.Common.ValueMasks;
+using Xunit;
+
+namespace Prism.Runtime.Common.Tests
+{
+    public class LexingTests
+    {
+        [Fact]
+        public void Tokenizer_KeysWordsOperatorsAndDigits()
+        {
+            Tokenizer t = new Tokenizer();
+            t.WordTokenDefinitions.Add(new TokenDef("Sum", "sum", false));
+            t.NonWordTokenDefinitions.Add(new TokenDef("Plus", "+", false));
+            t.NonWordTokenDefinitions.Add(new TokenDef("Space", " ", true));
+            t.Insert(0, "sum + 7");
+
+            List<string> keys = new List<string>();
+            for (int i = 0; i < t.Tokens.Count; i++)
+                if (!t.Tokens[i].IsWhitespace)
+                    keys.Add(t.Tokens[i].Key + ":" + t.Tokens[i].Text);
+            Assert.Equal(new[] { "Sum:sum", "Plus:+", Tokenizer.DEFAULT_DIGIT_KEY + ":7" }, keys.ToArray());
+        }
+    }
+
+    public class ValueMaskTests
+    {
+        [Fact]
+        public void NumberMask_FormatsWithDecimalsAndSurvivesXmlRoundTrip()
+        {
+            NumberMask mask = new NumberMask(new CultureInfo("en-US"), 2, true, NumberNegativePattern.Sign);
+            Assert.Equal("1,234.50", mask.GetValue(1234.5));
+
+            StringWriter sw = new StringWriter();
+            XmlTextWriter xtw = new XmlTextWriter(sw);
+            new ValueMaskWriter().Serialize(mask, xtw);
+            xtw.Flush();
+
+            ValueMaskReader reader = new ValueMaskReader("test");
+            reader.ReadElement(new XmlTextReader(new StringReader(sw.ToString())));
+            NumberMask read = Assert.IsType<NumberMask>(reader.Mask);
+            Assert.Equal(2, read.DecimalPlaces);
+            Assert.True(read.UseTousandSeperators);
+        }
+    }
+
+    public class GraphTests
+    {
+        [Fact]
+        public void UndirectedGraph_FindsReachableVerticesAndDisjointParts()
+        {
+            UndirctedGraph<string, int> g = new UndirctedGraph<string, int>();
+            foreach (string v in new[] { "a", "b", "c", "d" })
+                g.AddVertex(v);
+            g.AddEdge("a", "b", 1, new EdgeWeight(1));
+            g.AddEdge("b", "c", 2, new EdgeWeight(1));
+
+            Assert.True(g.VerticesReachable(new List<string> { "a", "c" }));
+            Assert.False(g.VerticesReachable(new List<string> { "a", "d" }));
+            Assert.Equal(2, g.GetGetAllDisjoinedGraph().Count);
+        }
+    }
+
+    public class ExcelAssistantTests
+    {
+        [Fact]
+        public void A1Range_ConvertsToRectangleAndColumnsRoundTrip()
+        {
+            ExcelRectangle r = ExcelAssistant.ConvertExcelRangeToRectangle("B3:D10");
+            Assert.Equal(2, r.Left);
+            Assert.Equal(3, r.Top);
+            Assert.Equal(3, r.Width);
+            Assert.Equal(8, r.Height);
+            Assert.Equal("AA", ExcelAssistant.ConvertOrdinalToExcelColumn(27));
+            Assert.Equal(27, ExcelAssistant.ConvertExcelColumnToOrdinal("AA"));
+        }
+
+        [Fact]
+        public void A1Range_RejectsMalformedText()
+        {
+            Assert.Throws<FormatException>(() => ExcelAssistant.ConvertExcelRangeToRectangle("3B:D10"));
+        }
+    }
+}
