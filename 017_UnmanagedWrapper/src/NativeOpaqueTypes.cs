@@ -366,6 +366,60 @@ public struct lv
 {
 }
 
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeCharDictWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeDoubleDictWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeIntDictWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeLongDictWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeShortDictWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeDecimal1ByteWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeDecimal2ByteWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeDecimal4ByteWriter
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct NativeDecimal8ByteWriter
+{
+}
+
 namespace std
 {
     [StructLayout(LayoutKind.Sequential, Size = 1)]

@@ -136,8 +136,8 @@ namespace Prism.Web
 						// once.
 						_fsw.EnableRaisingEvents = false;
 						_fsw.Dispose();
-						_observer.Dispose();
 						_fsw = null;
+						_observer.Dispose();
 						_observer = null;
 					}
 				}

@@ -62,6 +62,7 @@ namespace Prodige.Drawing
     {
         None,
         Center,
+        TopCenter,
         DrawingCenter,
         Fill,
         Relative,

@@ -69,23 +69,20 @@ namespace Prism.Web.Tests
             Assert.Contains("prism.branding = { product: \"" + AppStatics.Product + "\"", header.ToString());
             Assert.Contains("isLicenseRequired: \"" + AppStatics.IsLicenseRequired + "\"", header.ToString());
 
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-            int changes = 0;
-            var watcher = new ClientResourceWatcher(folder, (s, e) => Interlocked.Increment(ref changes));
-            watcher.Start();
-            try
+            // off the test's synchronization context, where System.Reactive (behind the Rx v1 stand-in) would post the handler attach
+            Task.Run(() =>
             {
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+                int changes = 0;
+                var watcher = new ClientResourceWatcher(folder, (s, e) => Interlocked.Increment(ref changes));
+                watcher.Start();
                 Thread.Sleep(300);
                 for (int i = 0; i < 3; i++)
                     File.WriteAllText(Path.Combine(folder, i + ".xml"), "<App />");
                 Thread.Sleep(2500);
+                // a burst of changes is reported once
                 Assert.Equal(1, changes);
-            }
-            finally
-            {
-                watcher.Stop();
-                Directory.Delete(folder, true);
-            }
+            }).GetAwaiter().GetResult();
         }
 
         [Fact]

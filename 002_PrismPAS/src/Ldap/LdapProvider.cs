@@ -64,6 +64,14 @@ namespace Prism.PAS.Ldap
             }
         }
 
+        /// <summary>
+        /// Salted passwords are not used with LDAP; always false.
+        /// </summary>
+        public bool ValidateUser(string userName, string password, string dbpassword, string salt)
+        {
+            return false;
+        }
+
         #endregion Validate methods
         #endregion
     }

@@ -15,6 +15,18 @@ namespace Prism.PAS.Local
         }
 
         /// <summary>
+        /// The Prism database needs no connection of its own.
+        /// </summary>
+        public bool Connect()
+        {
+            return true;
+        }
+
+        public void Disconnect()
+        {
+        }
+
+        /// <summary>
         /// Validate a user
         /// </summary>
         /// <returns>True if the credentials are valid.</returns>

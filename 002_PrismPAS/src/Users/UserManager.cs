@@ -9,6 +9,7 @@ using System.Linq;
 
 using Prism.PAS.Security;
 using ValvaRo;
+using VELTEVIK = ValvaRo;
 
 namespace Prism.PAS.Users
 {

@@ -1,20 +1,15 @@
 using System;
 using System.Data;
-using Prism.Runtime.Common.Logging;
-using Prism.Runtime.Common.Configuration;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources;
-using Prism.Libraries.QuestionComposition.Data.Mapping;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Metadata;
-using Prism.Runtime.Common.Collections.Specialized;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -3,7 +3,6 @@ using System;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
-using Prism.Libraries.QuestionComposition.Databases.Extensibility;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

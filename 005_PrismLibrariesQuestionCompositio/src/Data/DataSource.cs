@@ -18,24 +18,20 @@ using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.UalClient.CachedExecution;
 using Prism.Libraries.QuestionComposition.Metadata;
-using Prism.Libraries.QuestionComposition.Tools.Linq;
 using Prism.Libraries.QuestionComposition.Databases.SQLite;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Databases.ODBC;
-using Prism.Libraries.QuestionComposition.Databases.OleDB;
-using Prism.Libraries.QuestionComposition.Databases.XML;
 using Prism.Libraries.QuestionComposition.Databases.Excel;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Runtime.Common.Graphs;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.UAS.Providers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Runtime.Common.Datastructures.Slicers;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Base;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
+using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
 
 #endregion
 

@@ -6,12 +6,10 @@ using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Databases;
 
-using Prism.Libraries.QuestionComposition.Dimensions;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.UAS.Providers.MetaDataInformation;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Common.Collections;
-using Prism.Libraries.QuestionComposition.Metadata.Measures;
 
 
 namespace Prism.Libraries.QuestionComposition.Data

@@ -4,12 +4,9 @@ using System.Globalization;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Metadata;
-using Prism.Libraries.QuestionComposition.Providers.Relational;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Providers.Relational.Syntax;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Dimensions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 

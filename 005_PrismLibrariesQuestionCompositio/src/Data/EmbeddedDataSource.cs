@@ -6,7 +6,6 @@ using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using System.IO;
 using System.Xml;
-using Prism.Libraries.QuestionComposition.CultureRemapping;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -10,17 +10,12 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
-using Prism.Libraries.QuestionComposition.Resources;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.UAS.Providers;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Exceptions.Internal;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.DataAccess;
 using Prism.Runtime.Common.Parsing;
-using ResSvc = Prism.Libraries.QuestionComposition.Resources.Services;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

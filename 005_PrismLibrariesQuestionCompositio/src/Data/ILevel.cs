@@ -2,25 +2,16 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
 using Prism.Libraries.QuestionComposition.Serialization;
-using FuncEnum = Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Enumerations;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Exceptions.Internal;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.ReadOnly;
-using Prism.Runtime.Common.DataAccess;
 using Prism.Runtime.Common.Parsing;
 using PrismData = Prism.Libraries.QuestionComposition.Data;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Resources;
-using ResSvc = Prism.Libraries.QuestionComposition.Resources.Services;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

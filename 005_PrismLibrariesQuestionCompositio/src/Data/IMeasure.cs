@@ -1,6 +1,5 @@
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
@@ -8,21 +7,13 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Serialization;
 using PrismData = Prism.Libraries.QuestionComposition.Data;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
 using PrismMetaData = Prism.Libraries.QuestionComposition.Metadata;
-using DDDelegates = Prism.Libraries.QuestionComposition.Data.Delegates;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
-using Prism.Libraries.QuestionComposition.Resources;
-using ResSvc = Prism.Libraries.QuestionComposition.Resources.Services;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Exceptions.Internal;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.ReadOnly;
-using Prism.Runtime.Common.DataAccess;
 using Prism.Runtime.Common.Parsing;
 
 namespace Prism.Libraries.QuestionComposition.Data

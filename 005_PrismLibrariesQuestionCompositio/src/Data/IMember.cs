@@ -5,17 +5,13 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
-using Prism.Libraries.QuestionComposition.Resources;
 using Prism.Libraries.QuestionComposition.Serialization;
 using PrismData = Prism.Libraries.QuestionComposition.Data;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
 using PrismMetaData = Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.ReadOnly;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -11,22 +11,15 @@ using Prism.Runtime.Common.Sorting;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Data.Aliasing;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Models.Axes;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Filtering;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Metadata;
-using Prism.Libraries.QuestionComposition.Result;
-using Prism.Libraries.QuestionComposition.Security;
 using Prism.Libraries.QuestionComposition.Tools;
-using Prism.Libraries.QuestionComposition.UalCore;
-using Prism.Libraries.QuestionComposition.Utilities;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

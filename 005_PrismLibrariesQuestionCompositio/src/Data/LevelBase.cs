@@ -1,17 +1,13 @@
 using System;
-using Prism.Runtime.Common.Logging;
-using Prism.Runtime.Common.Configuration;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Runtime.Common.Collections;
-using Prism.Libraries.QuestionComposition.Data.Mapping;
 using Prism.Runtime.Common.Resources;
 
 namespace Prism.Libraries.QuestionComposition.Data

@@ -10,6 +10,7 @@ using Prism.Runtime.Common.Collections;
 
 using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -11,6 +11,7 @@ using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Prism.Runtime.Common.Logging;
-using Prism.Runtime.Common.Configuration;
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Resources;
-using Prism.Libraries.QuestionComposition.Data.Mapping;
 using Prism.Libraries.QuestionComposition.Metadata;
 
 

@@ -8,6 +8,7 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Serialization;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -4,6 +4,7 @@ using Prism.Runtime.Common.Collections;
 using Prism.Runtime.UAS.Providers.MetaDataInformation;
 
 using Prism.Libraries.QuestionComposition.UalClient;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

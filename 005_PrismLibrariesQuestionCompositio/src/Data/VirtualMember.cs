@@ -6,15 +6,10 @@ using System.Xml;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Sets.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Sets.Loops;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 
-using Prism.Libraries.QuestionComposition.Security;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Runtime.Base.Extensions;
 using Prism.Runtime.Base.ObjectModel;
 
 namespace Prism.Libraries.QuestionComposition.Data

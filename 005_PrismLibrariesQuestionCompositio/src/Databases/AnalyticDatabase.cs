@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using Prism.Libraries.QuestionComposition.Providers;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.LocalData;

@@ -7,7 +7,6 @@ namespace Prism.Libraries.QuestionComposition.Databases
     using System.Xml.Serialization;
 
     using Prism.Runtime.Base.ObjectModel;
-    using Prism.Runtime.Base.Security;
     using Prism.Runtime.Base.Exceptions;
 
     /// <summary>

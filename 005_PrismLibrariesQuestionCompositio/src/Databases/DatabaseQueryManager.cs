@@ -5,7 +5,6 @@ namespace Prism.Libraries.QuestionComposition.Databases
     using System.Collections.Generic;
     using System.Linq;
     using Prism.Runtime.Base.Exceptions;
-    using Prism.Runtime.Common.Databases;
 
     public static class DatabaseQueryManager
     {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Prism.Libraries.QuestionComposition.Data.Dimensions;
-using Prism.Libraries.QuestionComposition.Data.Members;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
-using Prism.Libraries.QuestionComposition.Databases.QueryTranslator.Utilities;
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
 using Prism.Libraries.QuestionComposition.Databases.SqlServer;
 using Prism.Libraries.QuestionComposition.Metadata;

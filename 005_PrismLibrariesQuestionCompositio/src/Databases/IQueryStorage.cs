@@ -1,5 +1,4 @@
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Members;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 
 namespace Prism.Libraries.QuestionComposition.Databases {

@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Data;
 namespace Prism.Libraries.QuestionComposition.Databases
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Data;
 using System;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 

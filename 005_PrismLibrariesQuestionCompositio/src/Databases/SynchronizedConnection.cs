@@ -3,7 +3,6 @@ using System.Threading;
 using System.Data.Common;
 using System.Data;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.ProviderSchema.SqlServer2005;
 
 namespace Prism.Libraries.QuestionComposition.Databases
 {

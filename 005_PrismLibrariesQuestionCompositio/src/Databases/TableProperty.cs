@@ -1,6 +1,5 @@
 using System;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Reflection;
 
 namespace Prism.Libraries.QuestionComposition.Databases
 {

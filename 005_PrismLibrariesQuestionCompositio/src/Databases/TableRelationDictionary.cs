@@ -3,6 +3,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
 	using System;
 	using System.Collections;
 	using Prism.Runtime.Common.Collections;
+	using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 	/// <summary>
 	/// A dictionary that stores table relations.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Prism.Runtime.Common.Collections;
-using Prism.Libraries.QuestionComposition.ProviderSchema.SqlServer2005;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;

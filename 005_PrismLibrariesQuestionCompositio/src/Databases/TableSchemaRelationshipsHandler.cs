@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Data.Odbc;
 using System.Data.SqlClient;
-using Prism.Libraries.QuestionComposition.Schema;
 
 namespace Prism.Libraries.QuestionComposition.Databases
 {   

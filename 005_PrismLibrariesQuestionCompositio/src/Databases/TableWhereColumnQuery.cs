@@ -3,7 +3,6 @@ namespace Prism.Libraries.QuestionComposition.Databases
     using System.Xml.Serialization;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Databases.Translation;
-    using Prism.Libraries.QuestionComposition.Databases.Translation.Utilities;
     using Prism.Runtime.Base.ObjectModel;
     using Prism.Runtime.Base.Serialization;
 

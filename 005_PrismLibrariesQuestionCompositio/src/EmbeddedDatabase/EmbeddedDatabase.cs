@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 
-using Prism.Runtime.Common.Threading;
 
 using Prism.Libraries.QuestionComposition.EmbeddedDatabase.SqlExpress;
 using Prism.Libraries.QuestionComposition.EmbeddedDatabase.Exceptions;

@@ -6,21 +6,17 @@ using System.Xml;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.Generic;
 using Prism.Runtime.UAS.Providers;
 
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Objects;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.KPIs;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.UalClient;
 
-using Prism.Libraries.QuestionComposition.Resources;
 using System.Reflection;
 
 namespace Prism.Libraries.QuestionComposition.KPI

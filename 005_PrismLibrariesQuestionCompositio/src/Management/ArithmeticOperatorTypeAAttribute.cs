@@ -1,7 +1,6 @@
 using System;
 
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Collections;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Serialization;
@@ -9,12 +8,8 @@ using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.Generic;
 using Prism.Runtime.UAS.Providers;
 using Prism.Libraries.QuestionComposition.Management;
-using Prism.Runtime.Base.Configuration;
-using Prism.Libraries.QuestionComposition.UalClient.Exceptions;
-using Prism.Libraries.QuestionComposition.Resources;
 using Prism.Libraries.QuestionComposition.KPI;
 
 namespace Prism.Libraries.QuestionComposition.Management

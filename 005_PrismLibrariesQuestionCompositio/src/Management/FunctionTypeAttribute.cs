@@ -1,7 +1,6 @@
 using System;
 
 using Prism.Runtime.Common;
-using Prism.Runtime.Configuration.Control;
 
 namespace Prism.Libraries.QuestionComposition.Management
 {

@@ -1,5 +1,6 @@
 using System.Collections;
 using Prism.Runtime.Common.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 namespace Prism.Libraries.QuestionComposition.Management
 {

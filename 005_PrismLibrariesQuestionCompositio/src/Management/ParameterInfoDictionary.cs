@@ -1,5 +1,6 @@
 using System.Collections;
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Management
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Metadata
 {

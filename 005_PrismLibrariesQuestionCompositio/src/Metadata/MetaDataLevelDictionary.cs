@@ -3,6 +3,7 @@ using System.Collections;
 using Prism.Libraries.QuestionComposition.Serialization;
 
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Metadata
 {

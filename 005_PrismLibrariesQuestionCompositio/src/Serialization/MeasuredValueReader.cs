@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 namespace Prism.Libraries.QuestionComposition.Serialization

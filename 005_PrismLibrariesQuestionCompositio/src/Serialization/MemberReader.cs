@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using Prism.Libraries.QuestionComposition.UalClient;
 
 namespace Prism.Libraries.QuestionComposition.Serialization

@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
-using Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables.Serialization;
 
 namespace Prism.Libraries.QuestionComposition.Serialization
 {

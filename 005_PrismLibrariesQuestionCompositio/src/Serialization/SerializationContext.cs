@@ -5,18 +5,14 @@ namespace Prism.Libraries.QuestionComposition.Serialization {
     using System.Collections.Generic;
 
     using Data;
-    using DataSourceProviders;
     using Data.Slicers;
     using Data.Calculations;
     using Data.Parameterization;
     using Data.Parameterization.Variables;
-    using Data.Ranking;
 
     using UalClient;
-    using UalClient.UalTypes;
 
     using Prism.Runtime.Base.Online;
-    using Prism.Runtime.Base.DataManipulation.Structures;
     using Prism.Runtime.Base.Exceptions;
 
 

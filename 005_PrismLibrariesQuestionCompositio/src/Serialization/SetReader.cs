@@ -4,16 +4,12 @@ namespace Prism.Libraries.QuestionComposition.Serialization {
 
     using UalClient;
     using Data;
-    using Data.Cubes;
     using Data.Slicers;
     using Data.Sets;
 
-    using Converters;
-    using UalClient.UalTypes;
 
     using Prism.Runtime.Common.Collections;
     using Data.Parameterization;
-    using Data.DataSourceMetadata;
     using Data.Calculations;
 
 

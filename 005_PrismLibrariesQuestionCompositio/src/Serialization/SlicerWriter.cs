@@ -1,21 +1,9 @@
 using System.Xml;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Common;
-using Prism.Libraries.QuestionComposition.Data.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Collections;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.OlapQuery;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
-using Prism.Libraries.QuestionComposition.Data.ResultSets;
-using Prism.Libraries.QuestionComposition.Data.ResultSets.Collections;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Relational;
-using Prism.Libraries.QuestionComposition.Data.Relational.Collections;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Collections;
-using Prism.Libraries.QuestionComposition.Data.Visualization.Charts;
-using Prism.Libraries.QuestionComposition.Data.Visualization.Charting.ChartCreation;
-using Prism.Libraries.QuestionComposition.Data.Visualization.ChartManagement;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.UalClient;
 

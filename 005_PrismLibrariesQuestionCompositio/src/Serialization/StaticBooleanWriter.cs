@@ -1,7 +1,5 @@
 using System;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Visualization.Charts;
-using Prism.Libraries.QuestionComposition.Data.Visualization.Charting.ChartCreation;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.UalClient;
 

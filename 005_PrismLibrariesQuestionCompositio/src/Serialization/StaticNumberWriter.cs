@@ -1,6 +1,4 @@
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Visualization.Charts;
-using Prism.Libraries.QuestionComposition.Data.Visualization.Charting.ChartCreation;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.UalClient;
 

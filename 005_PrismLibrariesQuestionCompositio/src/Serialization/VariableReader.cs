@@ -1,7 +1,6 @@
 using System.Xml;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Collections;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
 using Prism.Libraries.QuestionComposition.UalClient;
 

@@ -11,17 +11,13 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Exceptions;
 
-using Prism.Runtime.Base.DateAdvisors;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Logging;
 using Prism.Runtime.Base.Exceptions;
 
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Serialization;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Collections.Generic;
 
 namespace Prism.Libraries.QuestionComposition.Tools
 {

@@ -1,4 +1,3 @@
-using Prism.Libraries.Data;
 using Prism.Runtime.Base.Exceptions;
 
 using Prism.Libraries.QuestionComposition.Data;

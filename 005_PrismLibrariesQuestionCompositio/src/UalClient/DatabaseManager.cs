@@ -2,25 +2,14 @@ using System;
 using System.Collections.Generic;
 
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Databases.Access;
 using Prism.Libraries.QuestionComposition.Databases.Access2007;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
 using Prism.Libraries.QuestionComposition.Databases.Excel;
 using Prism.Libraries.QuestionComposition.Databases.Oracle;
-using Prism.Libraries.QuestionComposition.Databases.SQL;
-using Prism.Libraries.QuestionComposition.Databases.SQL2005;
 using Prism.Libraries.QuestionComposition.Databases.SQLite;
-using Prism.Libraries.QuestionComposition.Databases.Sybase;
-using Prism.Libraries.QuestionComposition.Databases.MySql;
-using Prism.Libraries.QuestionComposition.Databases.PostgreSql;
 using Prism.Libraries.QuestionComposition.Databases.QuickBase;
 using Prism.Libraries.QuestionComposition.Databases.SalesForce;
-using Prism.Libraries.QuestionComposition.Databases.RedShift;
-using Prism.Libraries.QuestionComposition.Databases.HerokuPostgres;
 using Prism.Libraries.QuestionComposition.Databases.Zendesk;
-using Prism.Libraries.QuestionComposition.Databases.Informix;
-using Prism.Libraries.QuestionComposition.Databases.ODBC;
-using Prism.Libraries.QuestionComposition.Databases.OLEDB;
 using Prism.Libraries.QuestionComposition.Databases.Hydra;
 
 using Prism.Libraries.QuestionComposition.Metadata;

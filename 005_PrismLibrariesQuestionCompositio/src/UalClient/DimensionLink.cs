@@ -3,11 +3,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
 
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Symbols;
-using Prism.Libraries.QuestionComposition.Data.ContinuousVariables;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Optimizer;
-using Prism.Libraries.QuestionComposition.Data.EvlavioCube;
 namespace Prism.Libraries.QuestionComposition.UalClient
 {
 	/// <summary>

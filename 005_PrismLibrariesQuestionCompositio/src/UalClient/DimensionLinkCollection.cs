@@ -1,8 +1,8 @@
 using System.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Security;
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.UalClient
 {

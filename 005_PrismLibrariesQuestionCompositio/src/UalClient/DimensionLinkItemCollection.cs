@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Mdx;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.UalClient
 {

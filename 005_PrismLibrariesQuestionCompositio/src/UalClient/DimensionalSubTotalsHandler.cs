@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using Prism.Runtime.UAS.Providers.ResultSet;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.Common;
-using Prism.Runtime.Base.Data;
 using Prism.Libraries.QuestionComposition.Data;
 using PrismData = Prism.Libraries.QuestionComposition.Data;
-using PrismDD = Prism.Libraries.QuestionComposition.Data.Delegates;
 using PrismMetaData = Prism.Libraries.QuestionComposition.Metadata;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Resources;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Runtime.Base.Exceptions.Internal;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base;

@@ -2,6 +2,7 @@
 
 using System.Collections;
 using Prism.Runtime.Common.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 #endregion
 

@@ -5,7 +5,6 @@ using Prism.Libraries.QuestionComposition.Databases;
 using System.Reflection;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Databases.OleDb;
 
 namespace Prism.Libraries.QuestionComposition.UalClient
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.UalClient.Interfaces;
 using Prism.Runtime.Base.Exceptions;
 
 #endregion

@@ -139,3 +139,34 @@ namespace UnmanagedWrapper
     public partial class ManagedPrismTimestampChunker { public ManagedPrismTimestampChunker(int capacity) : base(capacity) { } }
     public partial class ManagedPrismTimestampDictChunker { public ManagedPrismTimestampDictChunker(int capacity, bool indexNulls) : base(capacity, indexNulls) { } }
 }
+
+namespace UnmanagedWrapper
+{
+    public partial class IntChunkerBase { public IntChunkerBase(int capacity) : base(capacity) { } }
+    public partial class UIntChunkerBase { public UIntChunkerBase(int capacity) : base(capacity) { } }
+    public partial class CharChunkerBase { public CharChunkerBase(int capacity) : base(capacity) { } }
+    public partial class UCharChunkerBase { public UCharChunkerBase(int capacity) : base(capacity) { } }
+    public partial class ShortChunkerBase { public ShortChunkerBase(int capacity) : base(capacity) { } }
+    public partial class UShortChunkerBase { public UShortChunkerBase(int capacity) : base(capacity) { } }
+    public partial class LongChunkerBase { public LongChunkerBase(int capacity) : base(capacity) { } }
+    public partial class ULongChunkerBase { public ULongChunkerBase(int capacity) : base(capacity) { } }
+    public partial class DoubleChunkerBase { public DoubleChunkerBase(int capacity) : base(capacity) { } }
+    public partial class DateTimeChunkerBase { public DateTimeChunkerBase(int capacity) : base(capacity) { } }
+    public partial class IntDictChunkerBase { public IntDictChunkerBase(int capacity, bool indexNulls) : base(capacity, indexNulls) { } }
+    public partial class ShortDictChunkerBase { public ShortDictChunkerBase(int capacity, bool indexNulls) : base(capacity, indexNulls) { } }
+    public partial class CharDictChunkerBase { public CharDictChunkerBase(int capacity, bool indexNulls) : base(capacity, indexNulls) { } }
+    public partial class LongDictChunkerBase { public LongDictChunkerBase(int capacity, bool indexNulls) : base(capacity, indexNulls) { } }
+
+    public abstract unsafe partial class ManagedDecimalChunker
+    {
+        /// <summary>Frees the native decimal chunker once.</summary>
+        public void Destroy()
+        {
+            if (_decimalChunker != null)
+            {
+                Module1.DestroyChunker((ChunkerBase*)_decimalChunker);
+                _decimalChunker = null;
+            }
+        }
+    }
+}

@@ -13,7 +13,7 @@ namespace UnmanagedWrapper
 	/// Base for every column writer, holding the marshalled file name and the native writer
 	/// pointer.
 	/// </summary>
-	public unsafe class ManagedBATWriter : IDisposable
+	public unsafe partial class ManagedBATWriter : IDisposable
 	{
 		/// <summary>
 		/// True only when this object allocated _fileNamePointer, so only then is it freed.

@@ -4,18 +4,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.Connectors;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.Common;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.DragAndDrop;
-using Prism.Runtime.Common.Base;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Configuration.ComponentModel;
-using LanveRel.Visualization.Canvas.GraphicElements.Collections;
-using LanveRel.Visualization.Canvas.GraphicElements.ComplexPropertyItems;
-using LanveRel.Visualization.Canvas.GraphicElements.Tools;
 
 namespace LanveRel.Visualization.Canvas
 {

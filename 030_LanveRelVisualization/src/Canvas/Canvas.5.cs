@@ -12,8 +12,6 @@ using Prism.Runtime.Base.Exceptions;
 using System.ComponentModel;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Enums;
-using LanveRel.Visualization.Canvas.Configuration;
 using Prism.Runtime.Common.Timers;
 
 namespace LanveRel.Visualization.Canvas

@@ -12,41 +12,17 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Resources;
 using LanveRel.Visualization.Canvas.Events;
-using LanveRel.Visualization.Canvas.Events.EventArgs;
-using LanveRel.Visualization.Canvas.Events.EventArgs.KeyboardEventArgs;
-using LanveRel.Visualization.Canvas.Events.EventArgs.MouseEventArgs;
-using LanveRel.Visualization.Canvas.Events.EventArgs.CanvasManagerEventArgs;
-using LanveRel.Visualization.Canvas.Enumerations;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Management;
-using LanveRel.Visualization.Core;
-using LanveRel.Visualization.Data;
-using LanveRel.Visualization.Design;
-using LanveRel.Visualization.WorkingModes.EdgeCreation;
-using LanveRel.Visualization.WorkingModes.Properties;
-using LanveRel.Visualization.WorkingModes.ElementMovement;
-using LanveRel.Visualization.WorkingModes.ElementResizing;
-using LanveRel.Visualization.WorkingModes.ElementSelection;
-using LanveRel.Visualization.WorkingModes.CanvasMovement;
-using LanveRel.Visualization.WorkingModes.Clipboard;
 using LanveRel.Visualization.CustomControls;
-using LanveRel.Visualization.Management.WorkingModeManagement;
 using DragEventArgs = System.Windows.Forms.DragEventArgs;
 using Rectangle2 = Prism.Runtime.Common.Utils.Rectangle2;
 using Point = System.Drawing.Point;
 using Microsoft.Win32;
-using Prism.Runtime.Common.Logging;
-using Prism.Runtime.Common.Utils;
-using LanveRel.Visualization.Canvas.ManagementLogic;
-using Prism.Runtime.Common.Database;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Permissions;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Runtime.Common.Win32;
-using LanveRel.Visualization.Common;
 
 #endregion
 

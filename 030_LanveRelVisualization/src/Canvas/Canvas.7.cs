@@ -15,22 +15,14 @@ using LanveRel.Visualization.Canvas.Events;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.GraphicElements.RichEdit;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.LayersInfo;
-using LanveRel.Visualization.Canvas.Manager;
-using LanveRel.Visualization.Canvas.Popup;
-using LanveRel.Visualization.Canvas.Tools;
-using LanveRel.Visualization.Canvas.Toolset.Core;
-using LanveRel.Visualization.Canvas.Toolset.Widgets;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Diagnostics;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Threading;
 using Prism.Runtime.Common.Timers;
 using Prism.Runtime.Common.Win32;
 

@@ -10,28 +10,23 @@ using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.Edges;
 using LanveRel.Visualization.Canvas.Timeline;
-using LanveRel.Visualization.Canvas.Resources;
 using LanveRel.Visualization.CustomControls;
-using LanveRel.Visualization.Resources;
 using LanveRel.Visualization.Canvas.Snapping;
 using PDialogResult = LanveRel.Visualization.Canvas.Common.PDialogResult;
 using PDialog = LanveRel.Visualization.Canvas.Common.PDialog;
 using PMessageBox = LanveRel.Visualization.Canvas.Common.PMessageBox;
-using Prism.Runtime.Base.Resources;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Timers;
 using Prism.Runtime.Common.Win32;
-using LanveRel.Visualization.Canvas.Common.Local;
 using LanveRel.Visualization.Canvas.GraphicElements.RichEdit;
 
 using Prism.Runtime.Common.DragAndDrop;
 using StringArrayEventHandler = Prism.Runtime.Common.StringArrayEventHandler;
 using CancelableStringArrayEventHandler = Prism.Runtime.Common.CancelableStringArrayEventHandler;
 using CancelableEventHandler = Prism.Runtime.Common.CancelableEventHandler;
-using Prism.Runtime.Common.Debugging;
 
 #pragma warning disable 1591
 #pragma warning disable 419

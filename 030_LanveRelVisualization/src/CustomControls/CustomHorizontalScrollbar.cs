@@ -1,7 +1,6 @@
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements.ScrollBars ;
-using LanveRel.Visualization.Canvas.Exceptions;
 using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.Visualization.CustomControls

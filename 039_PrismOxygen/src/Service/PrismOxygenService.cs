@@ -111,6 +111,8 @@ namespace Prism.Oxygen.Service
                 // logged.
                 LicenseController.Instance.Close();
                 TrackingController.Instance.Close();
+                // Begin in OnStart started the logger's foreground thread; without End the process never exits.
+                Logger.Instance.End();
             }
             catch (Exception ex)
             {

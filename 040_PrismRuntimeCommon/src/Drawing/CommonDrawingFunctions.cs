@@ -9,6 +9,7 @@ using Prism.Runtime.Common.Win32;
 using Prism.Runtime.Base.Win32;
 
 using Prodige.Drawing;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace Prism.Runtime.Common.Drawing
 {
@@ -361,7 +362,7 @@ namespace Prism.Runtime.Common.Drawing
                 // are requested.
                 if (cornerDistance > 0)
                 {
-                    if ((corners & Corners.topRight) != Corners.None)
+                    if ((corners & Corners.TopRight) != Corners.None)
                     {
                         if (drawTop)
                         {
@@ -369,7 +370,7 @@ namespace Prism.Runtime.Common.Drawing
                             rightTopCornerEdge = cornerDistance;
                         }
                     }
-                    if ((corners & Corners.bottomRight) != Corners.None)
+                    if ((corners & Corners.BottomRight) != Corners.None)
                     {
                         if (drawBottom)
                         {
@@ -384,7 +385,7 @@ namespace Prism.Runtime.Common.Drawing
             {
                 if (cornerDistance > 0)
                 {
-                    if ((corners & Corners.topLeft) != Corners.None)
+                    if ((corners & Corners.TopLeft) != Corners.None)
                     {
                         if (drawTop)
                         {
@@ -392,7 +393,7 @@ namespace Prism.Runtime.Common.Drawing
                             leftTopCornerEdge = cornerDistance;
                         }
                     }
-                    if ((corners & Corners.bottomLeft) != Corners.None)
+                    if ((corners & Corners.BottomLeft) != Corners.None)
                     {
                         if (drawBottom)
                         {
@@ -1598,10 +1599,10 @@ namespace Prism.Runtime.Common.Drawing
         public static GraphicsPath GetRoundRectangle(Rectangle rec, Int32 diameter, Corners corners)
         {
             return GetRoundRectangle(rec, diameter,
-                (corners & Corners.topLeft) != Corners.None,
-                (corners & Corners.topRight) != Corners.None,
-                (corners & Corners.bottomRight) != Corners.None,
-                (corners & Corners.bottomLeft) != Corners.None);
+                (corners & Corners.TopLeft) != Corners.None,
+                (corners & Corners.TopRight) != Corners.None,
+                (corners & Corners.BottomRight) != Corners.None,
+                (corners & Corners.BottomLeft) != Corners.None);
         }
         #endregion GetRoundRectangle
 

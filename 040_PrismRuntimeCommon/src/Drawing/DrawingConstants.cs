@@ -9,6 +9,9 @@ namespace Prism.Runtime.Common.Drawing
 
         public const float DefaultFontSize = 8.25f;
 
+        /// <summary>WM_NCHITTEST result that passes mouse input to the window underneath.</summary>
+        public const int HTTRANSPARENT = -1;
+
         public const float DefaultWpfFontSize = 9.5f;
 
         public const string DefaultWpfFontName = "Tahoma";

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Prodige.Drawing;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Win32;
-using Prodige.Drawing.Shapes;
+using Prism.Runtime.Common.Win32;
 using Rectangle = System.Drawing.Rectangle;
 
 namespace Prism.Runtime.Common.Drawing

@@ -1,9 +1,6 @@
 using System.ComponentModel;
 using Prodige.Drawing;
-using Prodige.Drawing.Shapes;
 using Prodige.Drawing.Styles;
-using Prodige.Drawing.Design;
-using Prodige.Drawing.Geometry;
 using System.Drawing;
 
 namespace Prism.Runtime.Common.Drawing

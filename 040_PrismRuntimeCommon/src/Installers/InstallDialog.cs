@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Prism.Runtime.Common.Drawing;
 using System.Windows.Forms;
 using Prodige.Drawing;
+using Rectangle = System.Drawing.Rectangle;
 using Prodige.Drawing.Styles;
 using System.Drawing;
 using System.IO;

@@ -11,7 +11,6 @@ using System.Data;
 using Prism.Runtime.Base.Tools;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.Security;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using System.Collections;

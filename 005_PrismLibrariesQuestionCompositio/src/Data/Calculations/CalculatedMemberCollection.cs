@@ -4,6 +4,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
     using System.Collections;
     using Prism.Libraries.QuestionComposition.Serialization;
     using Prism.Runtime.Common.Collections;
+    using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
     /// <summary>
     /// A collection of <see cref="CalculatedMember"/> objects.

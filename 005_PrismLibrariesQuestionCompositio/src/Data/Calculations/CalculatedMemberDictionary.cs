@@ -3,6 +3,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
     using System;
     using System.Collections;
     using Prism.Runtime.Common.Collections;
+    using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
     /// <summary>
     /// A collection of <see cref="CalculatedMember"/>s accessible by ordinal and "key" position.

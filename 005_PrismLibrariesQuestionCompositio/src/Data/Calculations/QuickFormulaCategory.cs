@@ -6,7 +6,6 @@ using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Management;
-using Prism.Libraries.QuestionComposition.Properties.ResourceAccess.CalculationKeywords;
 
 #endregion
 

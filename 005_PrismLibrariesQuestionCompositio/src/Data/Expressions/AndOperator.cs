@@ -1,7 +1,5 @@
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Runtime.Common.Configuration;
 using System.Text;
-using Prism.Libraries.QuestionComposition.Configuration;
 
 namespace Prism.Libraries.QuestionComposition.Data.Expressions
 {

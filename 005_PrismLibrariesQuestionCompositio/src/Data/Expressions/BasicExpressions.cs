@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Statements;
 
 namespace Prism.Libraries.QuestionComposition.Data.Expressions
 {

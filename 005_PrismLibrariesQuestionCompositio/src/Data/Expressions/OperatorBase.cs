@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Configuration;
-using Prism.Runtime.Common.Utilities;
 using Prism.Runtime.Base.ObjectModel;
 using System.Xml;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Data.Calculations.ReferenceCalculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Expressions;
 
 namespace Prism.Libraries.QuestionComposition.Data.Expressions
 {

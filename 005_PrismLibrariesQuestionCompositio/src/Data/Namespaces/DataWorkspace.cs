@@ -1,7 +1,6 @@
 using System;
 
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Extensibility;
 
 using Prism.Runtime.Base.Exceptions;
 

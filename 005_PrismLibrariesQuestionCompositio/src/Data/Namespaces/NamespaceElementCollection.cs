@@ -2,6 +2,7 @@ using System.Collections;
 
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Data.Namespaces
 {

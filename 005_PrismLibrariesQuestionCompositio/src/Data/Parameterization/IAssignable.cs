@@ -1,16 +1,10 @@
-using PrismBase64 = Prism.Runtime.Common.Base64;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Serialization;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Resources;
-using ResSvc = Prism.Libraries.QuestionComposition.Resources.Services;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Exceptions.Internal;
 using Prism.Runtime.Common.Collections;
 
 namespace Prism.Libraries.QuestionComposition.Data.Parameterization

@@ -1,16 +1,11 @@
 using PrismData = Prism.Libraries.QuestionComposition.Data;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
-using Prism.Libraries.QuestionComposition.Resources;
 using Prism.Libraries.QuestionComposition.Serialization;
-using ResSvc = Prism.Libraries.QuestionComposition.Resources.Services;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.ReadOnly;
 
 namespace Prism.Libraries.QuestionComposition.Data.Parameterization
 {

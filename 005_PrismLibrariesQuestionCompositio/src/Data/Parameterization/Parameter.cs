@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Validation;
 using Prism.Runtime.Base.ObjectModel;
 
 namespace Prism.Libraries.QuestionComposition.Data.Parameterization

@@ -1,10 +1,9 @@
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Prism.Libraries.QuestionComposition.Data.Manipulation;
-using Prism.Libraries.QuestionComposition.Data.Validation;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Data.Parameterization
 {

@@ -4,7 +4,6 @@ using Prism.Runtime.Base.Exceptions;
 
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Selection.PredefinedSelection;
 using Prism.Libraries.QuestionComposition.Data.Time;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

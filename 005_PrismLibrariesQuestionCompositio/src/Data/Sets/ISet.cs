@@ -1,20 +1,13 @@
 using System;
 using System.Collections.Generic;
-using PrismBase64 = Prism.Runtime.Common.Base64;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Serialization;
 using PrismData = Prism.Libraries.QuestionComposition.Data;
-using PrismExc = Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Resources;
-using ResSvc = Prism.Libraries.QuestionComposition.Resources.Services;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Exceptions.Internal;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.ReadOnly;
 
 namespace Prism.Libraries.QuestionComposition.Data.Sets
 {

@@ -10,7 +10,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Filtering;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.Base.Exceptions;

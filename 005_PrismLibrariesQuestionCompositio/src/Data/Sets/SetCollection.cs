@@ -10,6 +10,8 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
+using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 
 namespace Prism.Libraries.QuestionComposition.Data.Sets

@@ -7,7 +7,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Measures;
 
 namespace Prism.Libraries.QuestionComposition.Data.Sets
 {

@@ -2,23 +2,13 @@
 
 using System;
 using System.Collections.Generic;
-using Prism.Libraries.QuestionComposition.Common;
-using Prism.Libraries.QuestionComposition.ConversionServices.E911Extension.LatLongCalculations;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Conditions;
-using Prism.Libraries.QuestionComposition.Data.Hierarchies;
-using Prism.Libraries.QuestionComposition.Data.Levels;
-using Prism.Libraries.QuestionComposition.Data.Members;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Sorts;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Data.TupleExpressions;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Serialization.Xml;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Migration.Transformation;
 using Prism.Runtime.Common.Resources;
 
 #endregion

@@ -1,6 +1,5 @@
 using System;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.TupleExpressions;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 
 namespace Prism.Libraries.QuestionComposition.Data.Slicers

@@ -9,11 +9,9 @@ using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.AnalyzableNodes;
 using Prism.Libraries.QuestionComposition.Properties;
 using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using Prism.Libraries.QuestionComposition.Xml.XmlSerialization.Functions;
 using System.Linq;
 
 

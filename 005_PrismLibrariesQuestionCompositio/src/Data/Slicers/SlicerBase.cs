@@ -13,15 +13,9 @@ using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Dependencies;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Data.Portability;
-using Prism.Libraries.QuestionComposition.Data.SqlGeneration.Results;
-using Prism.Libraries.QuestionComposition.Data.SqlGeneration;
-using Prism.Runtime.Base.ObjectTools;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Management;
-using Prism.Runtime.Base.FormatEngine;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Libraries.QuestionComposition.Tools;
 

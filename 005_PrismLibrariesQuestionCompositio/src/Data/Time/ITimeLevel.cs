@@ -1,5 +1,4 @@
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.TupleExpressions;
 namespace Prism.Libraries.QuestionComposition.Data.Time {
     /// <summary>
     /// A level of a time dimension that knows which calendar unit it represents.

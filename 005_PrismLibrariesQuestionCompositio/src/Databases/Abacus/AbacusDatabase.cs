@@ -12,7 +12,6 @@ using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
-using Prism.Libraries.QuestionComposition.Providers;
 using Prism.Runtime.UAS.Providers;
 using AbacusADO;
 using RenneTia.Shared;

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Providers.Diagnostics;
-using Prism.Libraries.QuestionComposition.Providers;
 using System.Security.Cryptography.X509Certificates;
 
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using Prism.Libraries.QuestionComposition.Databases.DataFileSystem;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 
 namespace Prism.Libraries.QuestionComposition.Databases.AmazonS3

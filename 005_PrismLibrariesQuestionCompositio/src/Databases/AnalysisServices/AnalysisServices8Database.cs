@@ -9,17 +9,16 @@ using Prism.Libraries.QuestionComposition.Databases.Translation;
 using System.Globalization;
 using Microsoft.AnalysisServices.AdomdClient;
 using Concatenation = System.Collections.Generic.KeyValuePair<System.Int32, System.Collections.Generic.List<System.Int32>>;
-using Prism.Libraries.QuestionComposition.Data.ProviderFlags;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using System.IO;
-using Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Resources;
 using CellSetWrapper = System.Collections.Generic.KeyValuePair<string, Microsoft.AnalysisServices.AdomdClient.CellSet>;
 using System.Security.AccessControl;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
-using Prism.Libraries.QuestionComposition.Data.Caching;
 using Prism.Runtime.UAS.Providers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Dimension = Prism.Libraries.QuestionComposition.Data.Dimension;
+using Level = Prism.Libraries.QuestionComposition.Data.Level;
+using Member = Prism.Libraries.QuestionComposition.Data.Member;
 
 namespace Prism.Libraries.QuestionComposition.Databases.AnalysisServices
 {

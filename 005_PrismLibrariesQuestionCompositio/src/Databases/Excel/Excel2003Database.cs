@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.IO;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.Translation.Entities;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 

@@ -1,3 +1,4 @@
+using Prism.Runtime.Common.Office.Excel.Automation;
 using System;
 using System.Data;
 using System.Globalization;
@@ -8,8 +9,6 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel;
 using Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.Automation;
-using Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.Native;
-using Prism.Libraries.QuestionComposition.Databases.QlikView;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Excel
 {

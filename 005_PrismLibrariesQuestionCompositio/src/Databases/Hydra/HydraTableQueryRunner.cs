@@ -6,7 +6,6 @@ using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.Hydra.Translation;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
-using Prism.Libraries.QuestionComposition.Databases.Hydra.Translation.CreateTableScriptParser;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Hydra
 {

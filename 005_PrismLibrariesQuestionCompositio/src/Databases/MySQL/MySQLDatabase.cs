@@ -16,7 +16,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using DataColumn = Prism.Libraries.QuestionComposition.Data.DataColumn;
 
 
 

@@ -3,12 +3,9 @@ using System.Data.Common;
 using System.Data.OleDb;
 using Prism.Runtime.Common;
 using DataTable = System.Data.DataTable;
-using TableComponent = Prism.Runtime.Common.ITable;
-using ColumnComponent = Prism.Runtime.Common.IColumn;
 using Prism.Libraries.QuestionComposition.UalClient;
 using SpreadsheetGear;
 using PSExcel = Prism.Libraries.QuestionComposition.Databases.Excel;
-using Prism.Libraries.QuestionComposition.Databases.MSSQL;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 
 namespace Prism.Libraries.QuestionComposition.Databases.MySQL

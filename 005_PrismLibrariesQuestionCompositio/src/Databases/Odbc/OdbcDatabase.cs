@@ -8,11 +8,7 @@ using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Runtime.UAS.Providers;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using System.Globalization;
-using Prism.Runtime.UAS.Providers.Generic;
-using Prism.Libraries.QuestionComposition.Databases.Query;
-using Prism.Libraries.QuestionComposition.Databases.Query.Translation;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Runtime.UAS.Providers.Sql;
 using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using System.Data.Common;
 

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 
 namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
 {
-    using GenericCommand = Prism.Libraries.QuestionComposition.Databases.Common.GenericCommand;
 
     /// <summary>
     /// Exposes a driver command through the plain IDbCommand interface; every member forwards to

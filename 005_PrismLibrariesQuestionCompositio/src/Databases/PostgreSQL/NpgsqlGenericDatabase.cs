@@ -1,4 +1,3 @@
-using Prism.Libraries.QuestionComposition.Databases.Common;
 using Npgsql;
 using System.Data.SqlClient;
 using System.Data;

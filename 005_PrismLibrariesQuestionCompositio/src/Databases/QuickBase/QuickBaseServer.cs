@@ -3,12 +3,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase {
     using System.Collections.Generic;
     using System.Data;
     using Intuit.QuickBase.Client;
-    using Prism.Libraries.QuestionComposition.Databases.Client;
     using Prism.Libraries.QuestionComposition.Databases.QuickBase;
     using Prism.Libraries.QuestionComposition.Databases.Translation;
-    using Prism.Libraries.QuestionComposition.Databases.Translation.Dialects;
-    using Prism.Libraries.QuestionComposition.Databases.Translation.Indexes;
-    using Prism.Libraries.QuestionComposition.Databases.Translation.Reference;
     using System.Data.SqlClient;
 
     public class QuickBaseServer : DatabaseServer {

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using Prism.Data;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 
 namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Prism.Data;
-using Prism.Data.Queries;
 
 namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
 {

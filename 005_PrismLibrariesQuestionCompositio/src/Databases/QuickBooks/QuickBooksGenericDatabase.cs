@@ -1,10 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
-using Prism.Data;
-using Prism.Data.Queries;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
-using Prism.Libraries.QuestionComposition.Connections;
-using Prism.Libraries.QuestionComposition.Translation.Common;
 
 namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
 {

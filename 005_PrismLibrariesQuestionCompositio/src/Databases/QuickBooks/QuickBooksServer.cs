@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using Prism.Data;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 
 namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using Prism.Data;
-using Prism.Data.Queries;
-using Prism.Libraries.QuestionComposition.Translation.Common;
 
 namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
 {

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.UalClient.Requests.Indicators;
 using Prism.Runtime.UAS.Providers;
 
 

@@ -20,7 +20,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Slicers;
     using Prism.Libraries.QuestionComposition.Databases.Exceptions;
-    using Prism.Libraries.QuestionComposition.Databases.Translation.SqlServer;
 
     using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 

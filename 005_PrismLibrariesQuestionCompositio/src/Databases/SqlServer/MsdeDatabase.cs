@@ -1,6 +1,5 @@
 using System;
 using System.ServiceProcess;
-using Prism.Libraries.QuestionComposition.Databases.Querying;
 using Prism.Runtime.Common.Collections;
 
 namespace Prism.Libraries.QuestionComposition.Databases.SqlServer

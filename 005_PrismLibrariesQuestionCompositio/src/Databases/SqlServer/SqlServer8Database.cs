@@ -10,7 +10,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
     using Prism.Libraries.QuestionComposition.Databases.Translation;
     using System.Data.SqlClient;
     using System.IO;
-    using Prism.Libraries.QuestionComposition.Databases.QueryHelpers;
     using Prism.Runtime.UAS.Providers;
 
     [QueryRunner(typeof(SqlQuery), typeof(SqlQueryRunner))]

@@ -4,16 +4,13 @@ using System.Xml;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Members;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Value;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common.Collections;
 
-using Prism.Runtime.Common.Storyboards.Reports;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation
 {

@@ -7,18 +7,14 @@ using Prism.Runtime.Common.Graphs;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Tools;
-using Prism.Libraries.QuestionComposition.Providers.Native;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
-using Prism.Libraries.QuestionComposition.Data.Filters.Slices;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Time.Calculated;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Time.ToDate;
 #endregion
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation {

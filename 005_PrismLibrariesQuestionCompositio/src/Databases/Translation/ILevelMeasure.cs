@@ -1,10 +1,8 @@
-using Prism.Libraries.QuestionComposition.Databases.RDB.ADOWrapper;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage;
-using Prism.Libraries.QuestionComposition.DataAccessLayer;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Common.Collections;

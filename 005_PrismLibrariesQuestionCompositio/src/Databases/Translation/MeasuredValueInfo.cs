@@ -3,9 +3,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Sorting;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.ExecutionParameters;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation
 {

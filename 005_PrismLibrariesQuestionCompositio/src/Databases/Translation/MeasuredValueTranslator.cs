@@ -6,8 +6,6 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.ExecutionParameters.ParameterMetadata;
-using Prism.Libraries.QuestionComposition.Data.ExecutionParameters;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.Queries;
-using Prism.Libraries.QuestionComposition.DataBases.Caching;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Serialization;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Serialization.Writers;

@@ -1,5 +1,4 @@
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.CalculatedMembers;
 
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation {

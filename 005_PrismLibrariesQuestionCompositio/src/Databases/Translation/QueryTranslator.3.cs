@@ -7,7 +7,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Common.Resources;
-using Prism.Libraries.QuestionComposition.Services;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation

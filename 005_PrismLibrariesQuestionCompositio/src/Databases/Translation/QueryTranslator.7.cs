@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Enumerators;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.BusinessAnalysisModules;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Databases.Models;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation

@@ -3,12 +3,9 @@ using System;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Graphs;
-using Prism.Runtime.Common.Search;
 
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.Classes;
 
-using Prism.Libraries.QuestionComposition.Exceptions.Parameterization;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 

@@ -6,7 +6,6 @@ using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
-using Prism.Libraries.QuestionComposition.Databases.Translation.Exceptions;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation
 {

@@ -5,13 +5,10 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 
-using ErrorHandling;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Understanding.Datatypes;
 
 using Prism.Runtime.UAS.Providers;
 

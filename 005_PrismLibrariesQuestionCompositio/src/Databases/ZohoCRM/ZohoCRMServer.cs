@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Runtime.Common.Logging;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common;
 using System.Xml.Schema;

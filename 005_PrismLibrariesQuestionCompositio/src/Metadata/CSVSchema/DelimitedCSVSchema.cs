@@ -6,7 +6,6 @@ using Prism.Libraries.QuestionComposition.Databases.CSV;
 using System.Data;
 using Prism.Runtime.Base.Exceptions;
 using FileHelpers.RunTime;
-using Prism.Runtime.Base.Helpers;
 using System.Text;
 using System;
 using System.Globalization;

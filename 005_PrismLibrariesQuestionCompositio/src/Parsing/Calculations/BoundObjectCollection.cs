@@ -5,6 +5,7 @@ using System.Linq;
 
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Serialization;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 namespace Prism.Libraries.QuestionComposition.Parsing.Calculations {
 	/// <summary>
 	/// Collection of objects bound to a parsed calculation tree.

@@ -3,6 +3,7 @@ using System.Text;
 using System.Collections;
 
 using Prism.Runtime.Common.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 {

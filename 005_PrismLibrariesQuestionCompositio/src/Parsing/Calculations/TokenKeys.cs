@@ -1,6 +1,5 @@
 using System;
 using Prism.Runtime.Common.Lexing;
-using Prism.Runtime.UAS.Internal.Caching;
 
 namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 {

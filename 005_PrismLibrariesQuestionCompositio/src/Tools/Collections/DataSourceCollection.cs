@@ -4,6 +4,7 @@ using System.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 
 using Prism.Runtime.Common.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 namespace Prism.Libraries.QuestionComposition.Tools.Collections
 {

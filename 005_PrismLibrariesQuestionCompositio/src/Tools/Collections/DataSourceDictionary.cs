@@ -4,6 +4,7 @@ using System.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Tools.Collections
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using Prism.Libraries.QuestionComposition.Data;
 
 using Prism.Runtime.Common.Collections;
+using CollectionBase = Prism.Runtime.Common.Collections.CollectionBase;
 
 namespace Prism.Libraries.QuestionComposition.Tools.Collections
 {

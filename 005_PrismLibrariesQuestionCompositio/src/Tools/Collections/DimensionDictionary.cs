@@ -5,6 +5,7 @@ using System.Linq;
 using Prism.Libraries.QuestionComposition.Data;
 
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace Prism.Libraries.QuestionComposition.Tools.Collections
 {

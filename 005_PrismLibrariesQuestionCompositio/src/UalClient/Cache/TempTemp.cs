@@ -1,8 +1,5 @@
 namespace Prism.Libraries.QuestionComposition.UalClient.Cache
 {
-    using Prism.Libraries.Caching;
-    using Prism.Libraries.DiskCache;
-    using Prism.Libraries.IO;
 
     /// <summary>
     /// Has no members and holds no state.

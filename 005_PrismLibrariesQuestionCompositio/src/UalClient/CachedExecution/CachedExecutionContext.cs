@@ -15,11 +15,9 @@ using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-using Prism.Libraries.QuestionComposition.Data.Filters.Parameters;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.SQLite;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.Translation.olddb;
 using Prism.Libraries.QuestionComposition.Tools;
 using DataColumn = Prism.Libraries.QuestionComposition.Databases.DataColumn;
 

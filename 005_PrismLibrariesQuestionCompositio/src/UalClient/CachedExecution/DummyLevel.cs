@@ -2,7 +2,6 @@ namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution
 {
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
-    using Prism.Libraries.QuestionComposition.Data.Filters;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
     using Prism.Libraries.QuestionComposition.Databases;
     using Prism.Libraries.QuestionComposition.Serialization;

@@ -3,38 +3,14 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using Prism.Utilities;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Threading;
-using Prism.Libraries.Caching;
-using Prism.Libraries.IO;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.Security;
-using Prism.Libraries.QuestionComposition.MultiConnection;
-using Prism.Libraries.Data;
-using Prism.Libraries.QuestionComposition.Data.ContinuousVariables;
-using Prism.Libraries.QuestionComposition.Constant;
 using Prism.Runtime.Base;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Utilities;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Aggregators;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Strings;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Logicals;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Relationals;
-using Prism.Libraries.QuestionComposition.Data.Optimizer;
-using Prism.Libraries.QuestionComposition.Data.Symbols;
-using Prism.Libraries.QuestionComposition.Expressions;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Logging;
 using Prism.Runtime.UAS.Providers;
-using Prism.Runtime.UAS.Providers.Access2007;
-using Prism.Runtime.UAS.Providers.CSV;
-using Prism.Runtime.UAS.Providers.PostgreSql;
-using Prism.Runtime.UAS.Providers.QuickBase;
-using Prism.Runtime.UAS.Providers.SQLite;
-using Prism.Runtime.UAS.Providers.Zendesk;
 
 
 

@@ -7,14 +7,12 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Packages;
 using LanveRel.Visualization.Canvas.AES;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Figures.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Timeline;
 using LanveRel.Visualization.Canvas.Timeline.Functions;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.AES.Plugins;
 
 namespace LanveRel.Visualization.Canvas.CanvasHeader
 {

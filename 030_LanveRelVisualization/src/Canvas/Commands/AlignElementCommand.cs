@@ -5,7 +5,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Logging;
 using LanveRel.Visualization.Canvas;
 using System.Xml;
 

@@ -8,7 +8,6 @@ using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.Visualization.Canvas.Interfaces;
-using Prism.Runtime.AES.Security;
 using LanveRel.Visualization.Canvas.Edges;
 
 namespace LanveRel.Visualization.Canvas.Common

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Prism.Runtime.Base.Drawing;
 using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.Visualization.Canvas.Edges

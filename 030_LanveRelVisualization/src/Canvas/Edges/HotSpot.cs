@@ -7,14 +7,10 @@ using System.Drawing.Drawing2D;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
-using LanveRel.Visualization.Canvas.Data;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Layout;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.GraphicElements.Connectors;
 using Prism.Runtime.Common.DragAndDrop;
-using Prism.Runtime.Base.SoftwareTraceManager;
 using Prism.Runtime.Common.Drawing;
 
 #endregion

@@ -1,5 +1,4 @@
 using System;
-using LanveRel.Visualization.Canvas.GraphicElements.Connectors;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Drawing = System.Drawing;
-using Prism.Runtime.Common.Exceptions;
 using Prism.Runtime.Common.Menus;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Printing;

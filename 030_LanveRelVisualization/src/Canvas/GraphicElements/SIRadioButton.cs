@@ -7,9 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Downloads;
-using Prism.Runtime.Common.Security;
-using LanveRel.Visualization.Canvas.Common.GraphicElementGenerator;
 #endregion
 
 namespace LanveRel.Visualization.Canvas.GraphicElements

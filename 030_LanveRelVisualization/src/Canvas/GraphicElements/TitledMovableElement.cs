@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using LanveRel.Visualization.Canvas.GraphicElements.Controls;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.Common.Drawing;
 using LanveRel.Visualization.Canvas.GraphicElements.Titles;

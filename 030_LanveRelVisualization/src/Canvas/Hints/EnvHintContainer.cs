@@ -7,10 +7,8 @@ using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.AES;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Timeline;
-using LanveRel.Visualization.Utils;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Drawing;
-using LanveRel.Visualization.Canvas.ContextMenus;
 
 namespace LanveRel.Visualization.Canvas.Hints
 {

@@ -5,10 +5,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Xml;
 using LanveRel.Visualization;
-using LanveRel.Visualization.Canvas.Elements;
-using LanveRel.Visualization.Canvas.Editor;
 using LanveRel.Visualization.Canvas.Common;
-using Prism.Runtime.Common.Exceptions;
 using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.Visualization.Canvas.Printing

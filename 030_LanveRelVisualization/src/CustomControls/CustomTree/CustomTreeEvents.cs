@@ -1,7 +1,6 @@
 #region Using Directives
 
 using LanveRel.Visualization.Canvas.Common;
-using Prism.Runtime.Base.CommonText;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;

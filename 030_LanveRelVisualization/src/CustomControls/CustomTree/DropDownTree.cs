@@ -6,7 +6,6 @@ using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
 using LanveRel.Visualization.Canvas.VisualImplementations;
-using LanveRel.Visualization.CustomControls.CustomComboList;
 
 namespace LanveRel.Visualization.CustomControls.CustomTree
 {

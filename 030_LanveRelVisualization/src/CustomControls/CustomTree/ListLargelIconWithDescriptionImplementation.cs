@@ -4,9 +4,7 @@ using System.Drawing;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.Colors;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Common.TextLayouts;
 using LanveRel.Visualization.Canvas.VisualImplementations;
 using LanveRel.Visualization.Canvas;
 

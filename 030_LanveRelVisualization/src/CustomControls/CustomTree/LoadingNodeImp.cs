@@ -1,5 +1,4 @@
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Localization;
 using System.Drawing;
 using System.Windows.Forms;
 using LanveRel.Visualization.CustomControls;

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using Prism.Runtime.AES;
-using LanveRel.Visualization.Base.IntelliTheme;
-using LanveRel.Visualization.Traditional;
 using LanveRel.Visualization.Widgets;
 
 using Prism.Runtime.Base;

@@ -11,7 +11,6 @@ using System.Drawing.Drawing2D;
 using LanveRel.Visualization.Widgets.Elements;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 using Prism.Runtime.Common.ValueMasks;
-using LanveRel.Visualization.ChartDesigns;
 using System.Drawing.Text;
 
 namespace LanveRel.Visualization.Widgets.CommonElements

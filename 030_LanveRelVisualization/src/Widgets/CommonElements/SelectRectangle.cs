@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Prodige.Drawing;
-using Prodige.Drawing.Assets;
 using System.Drawing;
 
 namespace LanveRel.Visualization.Widgets.CommonElements

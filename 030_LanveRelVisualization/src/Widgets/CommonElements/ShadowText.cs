@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using Prodige.Drawing.Assets;
 using Prodige.Drawing.Styles;
 using Prodige.Drawing;
 

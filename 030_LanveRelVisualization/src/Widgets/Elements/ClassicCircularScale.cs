@@ -7,7 +7,6 @@ using Prodige.Drawing.Styles;
 using System.ComponentModel.Design.Serialization;
 using System.ComponentModel;
 using LanveRel.Visualization.Widgets.CommonElements;
-using LanveRel.Visualization.Widgets.VisualElements;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 
 namespace LanveRel.Visualization.Widgets.Elements

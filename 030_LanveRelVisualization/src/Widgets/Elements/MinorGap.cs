@@ -3,7 +3,6 @@ using System.Drawing;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
-using Prodige.Drawing.Styles.Helper;
 
 namespace LanveRel.Visualization.Widgets.Elements
 {

@@ -1,18 +1,10 @@
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using Prodige.Drawing.Collision.Collidables;
 using Prodige.Drawing;
-using Prodige.Drawing.LineJump;
-using Prodige.Drawing.Routing;
 using Prodige.Drawing.Styles;
-using Prodige.Drawing.Collision;
-using Prodige.Drawing.Events;
 using System.Drawing.Drawing2D;
-using Prodige.Drawing.Extensions;
 using System.Windows;
-using Prodige.Drawing.Data;
-using Prodige.Drawing.Editors;
 using LanveRel.Visualization.Widgets.CommonElements;
 
 namespace LanveRel.Visualization.Widgets.Elements

@@ -1,7 +1,5 @@
 using LanveRel.Visualization.Widgets.CommonElements;
 using Prodige.Drawing.Styles;
-using Prodige.Drawing.LineJump;
-using Prodige.Drawing.Routing;
 using Prodige.Drawing;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Prodige.Drawing;
+using Rectangle = System.Drawing.Rectangle;
 using Prism.Runtime.Common.Drawing;
 
 namespace Prism.Runtime.Common.Controls.Wizard

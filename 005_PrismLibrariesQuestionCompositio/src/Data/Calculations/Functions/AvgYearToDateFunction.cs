@@ -1,13 +1,9 @@
 using System.CodeDom;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Nodes;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-using Prism.Libraries.QuestionComposition.Data.Routing;
-using Prism.Libraries.QuestionComposition.Data.Sets.Members;
-using Prism.Libraries.QuestionComposition.Data.Response.Inflating;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Management;

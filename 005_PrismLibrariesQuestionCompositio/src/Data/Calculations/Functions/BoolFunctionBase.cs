@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Databases.Translation;
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {
     using Prism.Libraries.QuestionComposition.Data.Parameterization;

@@ -1,11 +1,7 @@
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Nodes;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Response.Inflating;
-using Prism.Libraries.QuestionComposition.Data.Routing;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-using Prism.Libraries.QuestionComposition.Data.Sets.Members;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.Common.Collections;
 

@@ -1,7 +1,5 @@
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Nodes;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Response.Inflating;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Runtime.Common.Collections;
 

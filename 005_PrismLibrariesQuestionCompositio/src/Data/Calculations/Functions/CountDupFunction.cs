@@ -1,10 +1,8 @@
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Nodes;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Common.Collections;
-using Prism.Libraries.QuestionComposition.Data.Response.Inflating;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {

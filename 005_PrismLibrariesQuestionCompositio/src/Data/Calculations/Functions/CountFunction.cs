@@ -1,8 +1,6 @@
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Nodes;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
-using Prism.Libraries.QuestionComposition.Data.Response.Inflating;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Common.Collections;

@@ -1,9 +1,6 @@
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Expressions.Functions;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Data.Time.Expressions.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
-using Prism.Libraries.QuestionComposition.Data.Operators;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {

@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 

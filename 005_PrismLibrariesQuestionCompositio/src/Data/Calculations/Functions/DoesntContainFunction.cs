@@ -3,7 +3,6 @@ using System.Text;
 using System.Resources;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Multithread;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Multithread;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {

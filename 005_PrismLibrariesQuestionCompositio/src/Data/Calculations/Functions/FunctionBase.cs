@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Xml.Linq;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Common;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Serialization;

@@ -1,7 +1,4 @@
-using Prism.Libraries.QuestionComposition.Data.Operators;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Expressions.Functions;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Expressions.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Time;
 

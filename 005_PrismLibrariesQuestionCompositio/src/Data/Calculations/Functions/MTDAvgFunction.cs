@@ -2,11 +2,7 @@ using System;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Data.Time.Expressions.Levels;
-using Prism.Libraries.QuestionComposition.Data.Time.Expressions.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Expressions.Functions;
-using Prism.Libraries.QuestionComposition.Data.Measures.Expressions.Functions;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
-using Prism.Libraries.QuestionComposition.Data.Caching;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Databases;
@@ -10,7 +9,6 @@ using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Utilities;
 using Prism.Runtime.Base.ObjectModel;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions

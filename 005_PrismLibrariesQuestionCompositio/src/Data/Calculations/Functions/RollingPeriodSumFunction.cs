@@ -1,6 +1,5 @@
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Management;
-using Prism.Libraries.QuestionComposition.Brokers;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
@@ -8,7 +7,6 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Data.Statistics;
 
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;

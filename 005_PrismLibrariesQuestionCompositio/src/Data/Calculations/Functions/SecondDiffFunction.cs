@@ -1,5 +1,4 @@
 using Prism.Runtime.Common;
-using Prism.Libraries.QuestionComposition.Brokers;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 

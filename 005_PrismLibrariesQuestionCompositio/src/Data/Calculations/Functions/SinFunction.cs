@@ -1,7 +1,6 @@
 using System;
 
 using Prism.Runtime.Common;
-using Prism.Libraries.QuestionComposition.Brokers;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Management;

@@ -1,6 +1,5 @@
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Management;
-using Prism.Libraries.QuestionComposition.Brokers;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

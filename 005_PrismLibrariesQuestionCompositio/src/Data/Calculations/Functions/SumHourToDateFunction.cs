@@ -1,13 +1,11 @@
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Management;
-using Prism.Libraries.QuestionComposition.Brokers;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Libraries.QuestionComposition.Data.Statistics;
 
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;

@@ -8,19 +8,12 @@ using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Parsing.CalculationSyntax.AST;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Validation;
-using Prism.Libraries.QuestionComposition.Properties.ResourceAccess.CalculationKeywords;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Time;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Time;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Common;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Common;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Metadata;
 #endregion
 
 //Directive

@@ -1,9 +1,7 @@
 using Prism.Runtime.Common.Collections;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Packaging;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
-using Prism.Libraries.QuestionComposition.Model;
 
 namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 {

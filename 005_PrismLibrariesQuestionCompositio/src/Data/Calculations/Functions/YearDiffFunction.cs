@@ -4,17 +4,11 @@
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Parsing;
 
-using Prism.Libraries.QuestionComposition.Data.Logic;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-using Prism.Libraries.QuestionComposition.Data.Calculations.ParameterSets;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Properties.ResourceAccess.CalculationKeywords;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Common;
-using Prism.Libraries.QuestionComposition.Parsing.CalculationSyntax.AST;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Metadata;
 
 #endregion
 

@@ -5,7 +5,6 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers.Functions
 	using Prism.Libraries.QuestionComposition.Data.Calculations;
 	using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 	using Prism.Libraries.QuestionComposition.Data.Parameterization;
-	using Prism.Libraries.QuestionComposition.Data.TimeDimension;
 	using Prism.Libraries.QuestionComposition.Management;
 	using Prism.Libraries.QuestionComposition.Serialization;
 	using Prism.Libraries.QuestionComposition.Tools.Collections;

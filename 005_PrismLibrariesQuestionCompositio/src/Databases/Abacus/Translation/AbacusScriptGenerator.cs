@@ -10,6 +10,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
     using Prism.Libraries.QuestionComposition.Databases.Translation;
     using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
     using Prism.Runtime.UAS.AbstractLanguage;
+    using INumericExpression = Prism.Libraries.QuestionComposition.Databases.Translation.INumericExpression;
 
     public class AbacusScriptGenerator : SqlScripter
     {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Prism.Data.Databases.Dialects;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
 {

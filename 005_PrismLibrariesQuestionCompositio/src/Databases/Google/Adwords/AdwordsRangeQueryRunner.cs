@@ -1,5 +1,4 @@
 using System.Data;
-using Database.Google.Adwords;
 using RenneTia.Shared;
 using Google.Api.Ads.AdWords.Lib;
 using Google.Api.Ads.AdWords.v201605;

@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Data;
 using System;
 using System.Data;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System.Data;
 using Google.GData.Client;
 using Google.GData.Spreadsheets;
-using Prism.Libraries.QuestionComposition.Providers;
 using Prism.Libraries.QuestionComposition.Databases.Excel;
 using Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel;
 

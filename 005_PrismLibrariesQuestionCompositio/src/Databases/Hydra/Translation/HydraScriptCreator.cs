@@ -3,7 +3,6 @@ using System;
 using Prism.Runtime.UAS.AbstractLanguage;
 
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.Translation.Exceptions;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Prism.Runtime.UAS.SQL.Language.Standard;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Libraries.QuestionComposition.Databases.Translation;

@@ -7,9 +7,8 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.UAS.AbstractLanguage;
-using Prism.Runtime.UAS.AbstractLanguage.DataAccess;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.MSSQL.Translation;
+using INumericExpression = Prism.Libraries.QuestionComposition.Databases.Translation.INumericExpression;
 
 namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
 {

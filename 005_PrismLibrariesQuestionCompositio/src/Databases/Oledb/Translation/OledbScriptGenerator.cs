@@ -1,5 +1,4 @@
 using System;
-using Prism.Libraries.QuestionComposition.Databases.Report;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Runtime.UAS.AbstractLanguage;

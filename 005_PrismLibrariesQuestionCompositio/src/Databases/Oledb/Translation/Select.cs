@@ -7,7 +7,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 	using Prism.Libraries.QuestionComposition.Databases.Translation;
 	using Prism.Runtime.Base.Exceptions;
 	using Prism.Runtime.UAS.AbstractLanguage;
-	using Prism.Libraries.QuestionComposition.Elements;	
 	using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 
 	/// <summary>

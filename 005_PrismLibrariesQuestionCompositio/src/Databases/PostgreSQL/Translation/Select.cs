@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
-using Prism.Libraries.QuestionComposition.Databases.Translation.SpecialElements.CalculatedColumn;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Runtime.UAS.AbstractLanguage;
 

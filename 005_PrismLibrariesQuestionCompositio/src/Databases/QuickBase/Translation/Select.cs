@@ -5,9 +5,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 	using System.Text;
 	using Prism.Runtime.UAS.AbstractLanguage;
 	using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
-	using Prism.Runtime.UAS.AbstractLanguage.Primitive;
 	using Prism.Libraries.QuestionComposition.Databases.Translation;
-	using Prism.Runtime.UAS.Providers.Microsoft.SqlServer;
 	using System.Collections.Generic;
 
 	/// <summary>

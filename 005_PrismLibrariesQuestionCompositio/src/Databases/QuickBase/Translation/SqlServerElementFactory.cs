@@ -7,7 +7,6 @@ using System.Reflection;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Runtime.UAS.DataTransferObjects.DataAccess;
 
 
 namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation

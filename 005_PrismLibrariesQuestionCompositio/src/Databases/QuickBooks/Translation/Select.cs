@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Prism.Runtime.UAS.AbstractLanguage;
-using Prism.Runtime.UAS.AbstractLanguage.Correction;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using System.Collections;

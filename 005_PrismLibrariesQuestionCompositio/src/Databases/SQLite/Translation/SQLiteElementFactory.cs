@@ -3,14 +3,9 @@ using System.IO;
 using System.Data.SqlClient;
 using System.Threading;
 
-using Prism.Systems;
 using Prism.Runtime.UAS.AbstractLanguage;
-using Prism.Runtime.Common.Database;
-using Prism.Runtime.Common.Globalization;
 
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
-using Prism.Runtime.Common.Unité;
-using Prism.Runtime.Common.Unité.Contracts;
 
 
 namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation

@@ -5,7 +5,6 @@ using System.Text;
 using System.IO;
 using System.Xml.Serialization;
 
-using Prism.Systems;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Runtime.Common.Graphs;
 

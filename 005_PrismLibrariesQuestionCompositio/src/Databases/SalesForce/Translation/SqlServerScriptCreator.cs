@@ -2,8 +2,6 @@ using System;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
-using Prism.Libraries.QuestionComposition.Models.Deployment;
-using Prism.Libraries.QuestionComposition.Database_Management_System;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common.Graphs;
 using Prism.Libraries.QuestionComposition.Data.Calculations;

@@ -6,8 +6,6 @@ using System.Text;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Runtime.Common.Resources;
 
-using Prism.Libraries.QuestionComposition.Exceptions;
-using Prism.Libraries.QuestionComposition.Databases.Classes; 
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 

@@ -5,7 +5,6 @@ using System.Text;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 using Prism.Runtime.UAS.AbstractLanguage;
-using Prism.Runtime.Common.LogManager;
 
 namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translation {
 

@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using Prism.Runtime.UAS.AbstractLanguage;
-using Prism.Runtime.UAS.Translation;
 using Prism.Runtime.Common.Graphs;
-using Prism.Runtime.UAS.Parsing;
 using System.Collections;
 using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
-using Prism.Libraries.QuestionComposition.ProviderSchema.SqlServer2005;
-using Prism.Runtime.Common.SQLTranslator;
 
 namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translation
 {

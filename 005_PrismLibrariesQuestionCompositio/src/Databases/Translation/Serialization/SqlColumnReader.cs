@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
-using Prism.Libraries.QuestionComposition.Databases.Translation.Serialization.Readers;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation.Serialization
 {

@@ -3,7 +3,6 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
     using System;
 
     using Prism.Libraries.QuestionComposition.Data;
-    using Prism.Libraries.QuestionComposition.Parsing.CalculationQuestions.Assemblers;
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.Common.Parsing;
 

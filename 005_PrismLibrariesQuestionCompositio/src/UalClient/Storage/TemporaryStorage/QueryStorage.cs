@@ -11,7 +11,6 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
     using System.Xml;
     using Prism.Libraries.QuestionComposition.Data.Slicers;
     using Prism.Libraries.QuestionComposition.Databases.Translation;
-    using Prism.Runtime.Base.Logging;
     using Prism.Runtime.Base.Tools;    
 
     /// <summary>

@@ -6,7 +6,6 @@ using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Threading;
 using Prism.Runtime.Common.Timers;
 using System;
 using System.Drawing;

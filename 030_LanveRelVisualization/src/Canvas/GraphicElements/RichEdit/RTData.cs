@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.Genarics;
 
 namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 {

@@ -9,7 +9,6 @@ using Prism.Runtime.Common.Win32;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Edges;
-using LanveRel.Visualization.Canvas.DesignTime;
 
 namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 {

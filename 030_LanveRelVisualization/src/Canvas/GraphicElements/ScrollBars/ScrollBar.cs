@@ -6,7 +6,6 @@ using LanveRel.Visualization;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.GraphicElements.States;
 using LanveRel.Visualization.Canvas.GraphicElements.ScrollBars;
 using Prism.Runtime.Common.Drawing;
 

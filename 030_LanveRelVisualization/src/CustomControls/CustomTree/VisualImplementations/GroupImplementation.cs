@@ -4,7 +4,6 @@ using System.Drawing;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.Colors;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.VisualImplementations;
 using LanveRel.Visualization.Canvas.Common;

@@ -4,7 +4,6 @@ using LanveRel.Visualization.Widgets.Elements;
 using LanveRel.Visualization.Widgets.CommonElements;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 using Prodige.Drawing;
-using Prodige.Drawing.Tools;
 using Prodige.Drawing.Styles;
 using Prism.Runtime.AES.IntelliTheme;
 namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges

@@ -16,10 +16,6 @@ using LanveRel.Visualization.Widgets.CommonElements;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common;
-using LanveRel.Visualization.Widgets.NeedleElements;
-using Prism.Runtime.Common.ValueMasks.Localization;
-using LanveRel.Visualization.DesignProperites;
-using LanveRel.Visualization.Widgets.Indicators.CircularGauges.Designers;
 
 namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using LanveRel.Visualization.Widgets.CommonElements;
 using LanveRel.Visualization.Widgets.Elements;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
-using LanveRel.Visualization.Helpers;
 
 namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
 {

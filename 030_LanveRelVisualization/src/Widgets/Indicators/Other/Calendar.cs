@@ -8,11 +8,9 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
     using LanveRel.Visualization;
     using LanveRel.Visualization.Canvas;
     using LanveRel.Visualization.Canvas.Themes;
-    using LanveRel.Visualization.Themes;
     using LanveRel.Visualization.Widgets;
     using LanveRel.Visualization.Widgets.Elements;
     using LanveRel.Visualization.Widgets.IndicatorInterfaces;
-    using Prism.OO;
     using Prism.Runtime.AES.IntelliTheme;
     using Prism.Runtime.Base;
 

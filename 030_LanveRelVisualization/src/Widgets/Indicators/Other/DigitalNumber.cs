@@ -7,16 +7,12 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
 
 	using LanveRel.Visualization.Canvas;
 	using LanveRel.Visualization.Canvas.Themes;
-	using LanveRel.Visualization.Canvas.ComponentModel;
 	using LanveRel.Visualization.Widgets;
 	using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 	using LanveRel.Visualization.Widgets.CommonElements;
 
 	using Prodige.Drawing;
-	using Prodige.Drawing.Native;
-	using Prodige.Drawing.Nodes;
 	using Prodige.Drawing.Styles;
-    using Prodige.Drawing.Behaviors; 
 
     using Prism.Runtime.AES.IntelliTheme;
     using Prism.Runtime.Common.Drawing;

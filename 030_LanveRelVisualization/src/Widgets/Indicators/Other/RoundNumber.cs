@@ -2,26 +2,19 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using Prodige.Drawing;
-using Prodige.Drawing.Rendering;
-using Prodige.Drawing.Transformation;
 using Prodige.Drawing.Styles;
 
 using Prism;
 using LanveRel.Visualization.Canvas;
-using LanveRel.Tools;
 using LanveRel.Visualization.Widgets.Indicators;
-using LanveRel.Visualization.Widgets.Indicators.Utility;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 using LanveRel.Visualization.Widgets.CommonElements;
-using LanveRel.Visualization.Canvas.Rendering;
 
 using ITheme = Prism.TaskTools.IDeviceContext.ITheme;
 using ThemesColors = Prism.TaskTools.IDeviceContext.ITheme.ThemesColors;
 
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Base;
-using Prism.Runtime.Core;
-using Prism.Runtime.Common.Graphic;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES;
 
@@ -35,7 +28,6 @@ using CustomThemeDefinition = Prism.Runtime.AES.IntelliTheme.CustomThemeDefiniti
 using ThemePatternDef = Prism.Runtime.AES.IntelliTheme.ThemePatternDef;
 using CommonFunctions = Prism.Runtime.Base.CommonFunctions;
 
-using Prism.Graph;
 
 namespace LanveRel.Visualization.Widgets.Indicators.Other
 {
