@@ -7,6 +7,8 @@ need=()
 command -v mono >/dev/null 2>&1 || need+=(mono-complete)
 command -v Xvfb >/dev/null 2>&1 || need+=(xvfb)
 ldconfig -p | grep -q 'libsqlite3.so.0 ' || need+=(libsqlite3-0)
+command -v mono-service >/dev/null 2>&1 || need+=(mono-complete)
+command -v redis-server >/dev/null 2>&1 || need+=(redis-server)
 if [ ${#need[@]} -gt 0 ]; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq
@@ -16,6 +18,8 @@ export MONO_IOMAP=all
 dotnet build Program.sln -nologo -v:q -clp:ErrorsOnly -m
 [ "${1:-}" = "test" ] || exit 0
 
+# the Redis storage tests (024) talk to a local server on loopback
+redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --daemonize yes --save '' --appendonly no >/dev/null
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 results=$(mktemp -d)
 status=0

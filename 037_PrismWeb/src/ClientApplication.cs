@@ -10,7 +10,6 @@ using Maestro.Core.Branding;
 using Maestro.Core;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Extensions;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common.Resources.Branding;
 using ValvaRo.Storage;

@@ -187,12 +187,12 @@ namespace Prism.Runtime.AES.Tests
             var app = StartApp();
             Environment env = app.CreateEnvironment(PrismEnvironmentType.Authoring);
             var doc = (TestDoc)env.RDT.FindDocument("test.doc");
-            string before = doc.Title;
+            doc.Title = "Report";
             var rename = new RenameDocumentCommand(doc);
             rename.Execute("Plan [v2]");
             Assert.Equal("Plan (v2)", doc.Title);
             env.HistoryManager.FindHistoryIndex(doc.DID).Undo();
-            Assert.Equal(before, doc.Title);
+            Assert.Equal("Report", doc.Title);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Common.Collections;
+using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
 using ISerializable = Prism.Libraries.QuestionComposition.Serialization.ISerializable;
 
 namespace Prism.Libraries.QuestionComposition.Data

@@ -170,3 +170,8 @@ namespace UnmanagedWrapper
         }
     }
 }
+
+namespace UnmanagedWrapper
+{
+    public partial class ManagedDoubleChunker { public ManagedDoubleChunker(int capacity) : base(capacity) { } }
+}

@@ -389,7 +389,7 @@ namespace UnmanagedWrapper
     }
 
 
-    public class ManagedDoubleChunker : DoubleChunkerBase
+    public partial class ManagedDoubleChunker : DoubleChunkerBase
     {
 
         /// <summary>

@@ -376,7 +376,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // input row.
             join.Type = join.JoinLeftColumns.Count > 0 
                 ? SqlTableJoinType.Inner 
-                : SqlTableJoinType.Crossjoin;
+                : SqlTableJoinType.Cross;
 			
             slicerTable.JoinInfo.Add(inputSlicerTable, join);
         }
@@ -1114,7 +1114,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             }
 
             innerJoin.Type = (innerJoin.JoinLeftColumns.Count > 0) ? 
-                SqlTableJoinType.Inner : SqlTableJoinType.Crossjoin;
+                SqlTableJoinType.Inner : SqlTableJoinType.Cross;
 			
             innerTable.JoinInfo.Add(baseTableClone2, innerJoin);
 			

@@ -9,32 +9,7 @@ using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation
 {
-    #region enums
-
-    /// <summary>
-    /// Represent the join operation type between two SqlTables
-    /// </summary>
-    public enum SqlTableJoinType
-	{ 
-		Inner,
-        LeftOuter,
-        RightOuter
-	}
-
-    /// <summary>
-    /// Represent the comparison operators
-    /// </summary>
-    public enum ComparisonOperator
-    {
-        Equal,
-        GreaterThan,
-        GreaterThanOrEqualTo,
-        LessThan,
-        LessThanOrEqualTo,
-        NotEqualTo
-    }
-
-    #endregion
+    // SqlTableJoinType and ComparisonOperator stand in SqlTableJoinType.cs and ComparisonOperator.cs.
 
     /// <summary>
     /// Scriptier for Sql DataBase
@@ -637,7 +612,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         internal IElement OperatorTranslator(ComparisonOperator comparisonOperator)
         {
             IElement operatorResult = null;
-            if (comparisonOperator == ComparisonOperator.Equal)
+            if (comparisonOperator == ComparisonOperator.EqualTo)
             {
                 operatorResult = this.ElementFactory.CreateElement("Equal");
             }

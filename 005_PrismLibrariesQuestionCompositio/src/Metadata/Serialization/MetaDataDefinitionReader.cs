@@ -5,6 +5,7 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
 using Prism.Libraries.QuestionComposition.Serialization;
+using GenericReader = Prism.Libraries.QuestionComposition.Serialization.GenericReader;
 
 namespace Prism.Libraries.QuestionComposition.Metadata.Serialization
 {

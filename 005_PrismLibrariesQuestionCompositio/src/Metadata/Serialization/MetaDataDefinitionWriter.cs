@@ -1,6 +1,7 @@
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
 using Prism.Libraries.QuestionComposition.Serialization;
+using GenericWriter = Prism.Libraries.QuestionComposition.Serialization.GenericWriter;
 
 namespace Prism.Libraries.QuestionComposition.Metadata.Serialization
 {

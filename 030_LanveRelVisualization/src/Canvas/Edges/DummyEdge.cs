@@ -64,7 +64,7 @@ namespace LanveRel.Visualization.Canvas.Edges
 			{
 				return;
 			}
-			eg.Graphics.DrawPath( Runtime.Common.Drawing.CPens.EdgeDraggedPen, oPath.Path );
+			eg.Graphics.DrawPath( Prism.Runtime.Common.Drawing.CPens.EdgeDraggedPen, oPath.Path );
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
         public SITextElement(Canvas parent)
             : base(parent)
         {
-            this.oFont = Runtime.Common.Drawing.DrawingConstants.DefaultFont;
+            this.oFont = Prism.Runtime.Common.Drawing.DrawingConstants.DefaultFont;
             this.oMouseOverForeColor = this.oForeColor = Color.Black;
             this.oText = String.Empty;            
             IsMeasuringOnTextChanged = true;

@@ -417,7 +417,7 @@ namespace LanveRel.Visualization.Canvas.Hints
                 }
             }
         }
-        void _mouseHook_MouseDown(object sender, Runtime.Common.MouseHookEventArgs e)
+        void _mouseHook_MouseDown(object sender, Prism.Runtime.Common.MouseHookEventArgs e)
         {
             Point p = PointToHint(Cursor.Position);
             // The bounds are inclusive, so a point exactly on Width or Height still counts as a
@@ -427,7 +427,7 @@ namespace LanveRel.Visualization.Canvas.Hints
                 this.TriggerMouseDown(new MouseEventArgs(e.Button, 1, p.X, p.Y, 0));
             }
         }
-        void _mouseHook_MouseMove(object sender, Runtime.Common.MouseHookEventArgs e)
+        void _mouseHook_MouseMove(object sender, Prism.Runtime.Common.MouseHookEventArgs e)
         {
             if (this.Hint == null)
                 return;

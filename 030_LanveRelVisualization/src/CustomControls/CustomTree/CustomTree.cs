@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.Visualization.Win32;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Win32;
 

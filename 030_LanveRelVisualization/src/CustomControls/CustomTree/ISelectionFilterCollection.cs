@@ -1,6 +1,7 @@
 using System.Collections;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
+using DictionaryBase = Prism.Runtime.Common.Collections.DictionaryBase;
 
 namespace LanveRel.Visualization.CustomControls.CustomTree
 {

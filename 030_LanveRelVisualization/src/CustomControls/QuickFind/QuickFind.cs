@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Visualization.CustomControls.QuickFind.Win32;
 
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common;

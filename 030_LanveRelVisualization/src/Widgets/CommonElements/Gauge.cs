@@ -42,11 +42,11 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 
 
 		
-		public Runtime.Base.TextAlignment AlignText
+		public Prism.Runtime.Base.TextAlignment AlignText
 		{
 			get 
 			{
-				return Runtime.Base.TextAlignment.Bottom;
+				return Prism.Runtime.Base.TextAlignment.Bottom;
 			}
 			set 
 			{

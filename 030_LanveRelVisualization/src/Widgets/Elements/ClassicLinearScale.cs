@@ -213,11 +213,11 @@ namespace LanveRel.Visualization.Widgets.Elements
 		}
 		#endregion
 
-        public LanveRel.Visualization.Widgets.CommonElements.ThemeType Theme
+        public LanveRel.Visualization.Widgets.ThemeType Theme
         {
             get
             {
-                return LanveRel.Visualization.Widgets.CommonElements.ThemeType.Prism;
+                return LanveRel.Visualization.Widgets.ThemeType.Prism;
             }
             set
             {

@@ -57,7 +57,7 @@ namespace LanveRel.Visualization.Widgets.Elements
 
         #region IIndicatorElement Members
 
-        public LanveRel.Visualization.Widgets.CommonElements.ThemeType Theme
+        public LanveRel.Visualization.Widgets.ThemeType Theme
 		{
 			get
 			{

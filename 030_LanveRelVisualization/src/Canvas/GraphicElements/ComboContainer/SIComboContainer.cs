@@ -1007,7 +1007,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ComboContainer
       }
     }
 
-    internal protected override void TriggerFocusLost(EventArgs e)
+    internal override void TriggerFocusLost(EventArgs e)
     {
       // Losing focus always closes an open popup.
       if (oFocused) oFocused = false;

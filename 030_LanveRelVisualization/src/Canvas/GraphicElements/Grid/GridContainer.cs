@@ -90,7 +90,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
             oHScroll.DezoomedWorld = false;
             #endregion
             IsRenderingScaleGraphics = true;
-            oAutoSize = Runtime.Base.AutoSizeTypes.Both;
+            oAutoSize = Prism.Runtime.Base.AutoSizeTypes.Both;
 
             BorderWidth = 4;
             MinSize = new Size(64, 32);

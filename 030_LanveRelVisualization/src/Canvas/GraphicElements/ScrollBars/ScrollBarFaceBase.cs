@@ -124,11 +124,11 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ScrollBars
 			{
 				eg.Graphics.FillPath( brush, _path );
 			}
-			if ( MouseStatus == Runtime.Common.Drawing.MouseStatus.MouseOver )
+			if ( MouseStatus == Prism.Runtime.Common.Drawing.MouseStatus.MouseOver )
 			{
 				eg.Graphics.FillPath( _MouseOverBrush, _path );
 			}
-			else if ( MouseStatus == Runtime.Common.Drawing.MouseStatus.MouseDown )
+			else if ( MouseStatus == Prism.Runtime.Common.Drawing.MouseStatus.MouseDown )
 			{
 				eg.Graphics.FillPath( _MouseDownBrush, _path );
 			}
@@ -149,11 +149,11 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ScrollBars
 			bool isover = IsOver( p );
 			// Reports a repaint only when hover state flips. MouseDown is replaced only on
 			// entering hover, never on leaving.
-			if ( ( isover && MouseStatus != Runtime.Common.Drawing.MouseStatus.MouseOver ) ||
-					( !isover && MouseStatus == Runtime.Common.Drawing.MouseStatus.MouseOver ) )
+			if ( ( isover && MouseStatus != Prism.Runtime.Common.Drawing.MouseStatus.MouseOver ) ||
+					( !isover && MouseStatus == Prism.Runtime.Common.Drawing.MouseStatus.MouseOver ) )
 			{
-				if ( isover ) MouseStatus = Runtime.Common.Drawing.MouseStatus.MouseOver;
-				else MouseStatus = Runtime.Common.Drawing.MouseStatus.MouseOut;
+				if ( isover ) MouseStatus = Prism.Runtime.Common.Drawing.MouseStatus.MouseOver;
+				else MouseStatus = Prism.Runtime.Common.Drawing.MouseStatus.MouseOut;
 				invalidate = true;
 			}
 			return isover;

@@ -364,7 +364,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges {
 			}
 		}
 
-        [Browsable(false), Category("Design"), DefaultValue(30)]
+        [Browsable(false), Category("Design"), System.ComponentModel.DefaultValue(30)]
 		public int CircleRadius {
 			get {
 				throw new Exception("The method or operation is not implemented.");
@@ -564,7 +564,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges {
 		}
 
 		// Scale background color cannot be set in cylinder
-		[Browsable(false),DefaultValue(typeof(Color), "")]
+		[Browsable(false),System.ComponentModel.DefaultValue(typeof(Color), "")]
 		public override Color ScaleBackColor {
 			// Always reports Color.Empty. The value is only stored, because the cylinder has no
 			// scale background to paint.

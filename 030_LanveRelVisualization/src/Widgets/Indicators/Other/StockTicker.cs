@@ -278,7 +278,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
         public void ClearSelections() { }
         #endregion
         #region IIndicator Members
-        public void SetTheme(Runtime.AES.IntelliTheme.CustomThemeDefinition customDef) { }
+        public void SetTheme(Prism.Runtime.AES.IntelliTheme.CustomThemeDefinition customDef) { }
 
         public virtual Color BorderColor
         {

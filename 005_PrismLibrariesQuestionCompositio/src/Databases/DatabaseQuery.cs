@@ -1,0 +1,25 @@
+namespace Prism.Libraries.QuestionComposition.Databases
+{
+    using System.Xml.Serialization;
+    using Prism.Runtime.Base.ObjectModel;
+
+    /// <summary>
+    /// Base of every query a database runs through <see cref="IDatabase.Query"/>; the runner is
+    /// chosen by the query's type (see <see cref="DatabaseQueryManager"/>).
+    /// </summary>
+    public abstract class DatabaseQuery : BindableObject
+    {
+        DatabaseQuery _prereqQuery;
+
+        /// <summary>
+        /// A query to run first (e.g. on the local copy) whose answer this query depends on; null
+        /// when there is none.
+        /// </summary>
+        [XmlElement]
+        public DatabaseQuery PrereqQuery
+        {
+            get { return _prereqQuery; }
+            set { UpdateOnChangeAndRaise(ref _prereqQuery, value, "PrereqQuery"); }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+#!/usr/bin/env bash
+# Starts one program of the suite (README lists them). Build first: bash build.sh
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+case "${1:-}" in
+  oxygen) mkdir -p /usr/share/Prism && exec mono-service --debug -l:/tmp/prism-oxygen.lock 039_PrismOxygen/bin/Prism.Oxygen/Debug/Prism.Oxygen.exe ;;
+  *) echo "usage: bash run.sh oxygen" >&2; exit 2 ;;
+esac
