@@ -5,5 +5,6 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 case "${1:-}" in
   oxygen) mkdir -p /usr/share/Prism && exec mono-service --debug -l:/tmp/prism-oxygen.lock 039_PrismOxygen/bin/Prism.Oxygen/Debug/Prism.Oxygen.exe ;;
-  *) echo "usage: bash run.sh oxygen" >&2; exit 2 ;;
+  server) exec mono 019_RenneTiaServer/bin/RenneTia.Server/Debug/RenneTia.Server.exe ;;
+  *) echo "usage: bash run.sh oxygen|server" >&2; exit 2 ;;
 esac

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Shapes;
 
 
-using Prism.Managers;
 using Prism.Dravovex;
 using Prism.Dravovex.Managers.Content;
 using Prism.Runtime.Base.Exceptions;

@@ -6,7 +6,6 @@ namespace Prism.Dravovex
 	using System.Windows;
 
 	using Prism.Runtime.Base.ObjectModel;
-	using Prism.Runtime.Base.Collections.Generic;
 	using Prism.Runtime.Base.Exceptions;
 
 	/// <summary>

@@ -14,7 +14,7 @@ namespace Prism.Dravovex
     /// </summary>
     public class KineticScroll : AttachedMouseBehavior<ScrollViewer>
     {
-        [DefaultValue(0.8)]
+        [System.ComponentModel.DefaultValue(0.8)]
         public double Friction { get; set; }
 
 

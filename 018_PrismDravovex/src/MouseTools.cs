@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Prism.Runtime.Base.Resources.Graphics;
 using Prism.Runtime.Base.Win32;
 using Cursor = System.Windows.Forms.Cursor;
 namespace Prism.Dravovex

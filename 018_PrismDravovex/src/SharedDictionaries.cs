@@ -38,7 +38,7 @@ namespace Prism.Dravovex
 	public static class SharedDictionaries
 	{
         private static Dictionary<String, ResourceDictionary> _dictionaries = new Dictionary<string, ResourceDictionary>();
-        private static Dictionary<String, WeakReference<ResourceDictionary>> _weakDictionaries = new Dictionary<String, WeakReference<ResourceDictionary>>();
+        private static Dictionary<String, Prism.Runtime.Base.ObjectModel.WeakReference<ResourceDictionary>> _weakDictionaries = new Dictionary<String, Prism.Runtime.Base.ObjectModel.WeakReference<ResourceDictionary>>();
 
 		/// <summary>
 		/// Attached string listing one or more sources separated by ':'. Setting it merges the
@@ -123,7 +123,7 @@ namespace Prism.Dravovex
         {
             ResourceDictionary resourceDictionary = null;
 
-            WeakReference<ResourceDictionary> reference = null;
+            Prism.Runtime.Base.ObjectModel.WeakReference<ResourceDictionary> reference = null;
             if (_weakDictionaries.TryGetValue(uri, out reference) && reference.IsAlive)
             {
                 resourceDictionary = reference.Target;
@@ -133,7 +133,7 @@ namespace Prism.Dravovex
                 // Also reached when the earlier dictionary was collected; the new one replaces the
                 // stale entry.
                 resourceDictionary = Create(uri);
-                reference = new WeakReference<ResourceDictionary>(resourceDictionary);
+                reference = new Prism.Runtime.Base.ObjectModel.WeakReference<ResourceDictionary>(resourceDictionary);
                 _weakDictionaries[uri] = reference;
             }
 

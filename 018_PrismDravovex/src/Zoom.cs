@@ -1,6 +1,5 @@
 using System.Windows;
 
-using Prism.Managers;
 using Prism.Dravovex;
 using Prism.Dravovex.Managers.Content;
 

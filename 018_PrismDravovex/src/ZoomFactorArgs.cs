@@ -2,7 +2,6 @@ using System;
 
 using System.Windows;
 
-using Prism.Managers;
 using Prism.Dravovex;
 using Prism.Dravovex.Managers.Content;
 

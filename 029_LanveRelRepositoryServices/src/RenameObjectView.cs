@@ -9,7 +9,6 @@ using Prism.Runtime.AES.Views;
 using LanveRel.Repository.Interfaces;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Views;
 using Prism.Runtime.Common.Drawing;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

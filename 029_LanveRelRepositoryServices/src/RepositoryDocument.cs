@@ -23,13 +23,6 @@ using System.Linq;
 namespace LanveRel.RepositoryServices
 {
 	/// <summary>
-	/// Delegate for repository file related events
-	/// </summary>
-	/// <param name="sender">The sender of the operation</param>
-	/// <param name="e">The event arguments</param>
-	public delegate void RepositoryFileHandler(object sender, RepositoryFileArgs e);
-
-	/// <summary>
 	/// The repository document is used to store all persisted 
 	/// data (i.e. anything and everything that is not presented globally as a 
 	/// local assembly!).

@@ -10,7 +10,7 @@ namespace LanveRel.RepositoryServices
 	/// </summary>
 	[PrimaryPackage(),			VersionAttribute("1.0.0"),
 	NameAttribute("LanveRel.RepositoryServices"),
-    SupportedHostTypeAttribute(HostApplicationType.AnyEnvironment),
+    SupportedHostType(HostApplicationType.All),
     ApplicationDocumentTypeAttribute(typeof(RepositoryDocument)),
     MessageTypeAttribute(typeof(ReadWrappedSystemObjectMessage))]
 	public class RepositoryServicesPackage : Package

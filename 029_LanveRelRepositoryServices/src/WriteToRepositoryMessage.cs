@@ -3,7 +3,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Managers.EnvSettings;
-using Prism.Runtime.AES.Managers.PPR;
 
 namespace LanveRel.RepositoryServices
 {

@@ -43,6 +43,46 @@ namespace Abacus.Tests
         public bool IsProcessSucceeded(int processID) { return processID == 7; }
         public int GetLastLogEntryID(ECube ecube, int processID) { throw new NotSupportedException(); }
         public int[] GetLastLogEntryIDs_byLogID(int processID, int fromLogID) { return new[] { 3, 9, 4 }; }
+        // operations of the contracts that CloudManager does not call
+        public Stream GetTablePreview(string cloudID, string tableName, int start, int numberOfRows) { throw new NotSupportedException(); }
+        public void AbortCloudFullStep1(string key) { throw new NotSupportedException(); }
+        public void Attach(string folder) { throw new NotSupportedException(); }
+        public int BuildCube(ECube ecube, ProcessInfo processInfo, bool isAsync) { throw new NotSupportedException(); }
+        public string CreateCloudFullStep1(Stream cloudXml) { throw new NotSupportedException(); }
+        public string CreateCloudFullStep1Zipped(Stream zippedCloudXml) { throw new NotSupportedException(); }
+        public int CreateCloudFullStep2(string key, string cloudID, ProcessInfo processInfo) { throw new NotSupportedException(); }
+        public int CreateCloudFullStep2Synchronous(string key, string cloudID, ProcessInfo processInfo) { throw new NotSupportedException(); }
+        public void Detach(ECube ecube) { throw new NotSupportedException(); }
+        public void Export(ECube ecube, string fileName) { throw new NotSupportedException(); }
+        public CloudMetaData[] GetAllClouds() { throw new NotSupportedException(); }
+        public DateTime GetCloudLastUpdateTime(CloudInfo cloudInfo) { throw new NotSupportedException(); }
+        public Stream GetCloudXML(CloudInfo cloudInfo) { throw new NotSupportedException(); }
+        public Stream GetCloudXmlCompressed(CloudInfo cloudInfo) { throw new NotSupportedException(); }
+        public ECube GetCubeMetadataOnly(string cloudID) { throw new NotSupportedException(); }
+        public ECube[] GetCubes() { throw new NotSupportedException(); }
+        public RenneTia.Shared.DataContext.UserContext GetDataContext(string cloudID, string userName) { throw new NotSupportedException(); }
+        public Stream GetLogXML(ECube ecube, int processID, int fromLogID) { throw new NotSupportedException(); }
+        public long GetNumberOfRows(string cloudID, string tableName) { throw new NotSupportedException(); }
+        public ServerPreferences GetPreferences() { throw new NotSupportedException(); }
+        public string GetProcessStatus(int processID) { throw new NotSupportedException(); }
+        public string GetSchedulingXML(string cloudID) { throw new NotSupportedException(); }
+        public string GetServerUniversalTime() { throw new NotSupportedException(); }
+        public TableInfo GetTableInfo(string cloudID, string tableName) { throw new NotSupportedException(); }
+        public bool HasCloud(string cloudID) { throw new NotSupportedException(); }
+        public void Import(string fileName) { throw new NotSupportedException(); }
+        public bool IsDeltaDetected(string key, string cloudID) { throw new NotSupportedException(); }
+        public bool IsHeadquartersInitialized() { throw new NotSupportedException(); }
+        public void RemoveCloud(CloudInfo cloudInfo) { throw new NotSupportedException(); }
+        public void RestartRenneTia(ECube ecube, bool waitForStart) { throw new NotSupportedException(); }
+        public void SetDataContext(string cloudID, string dataContext) { throw new NotSupportedException(); }
+        public void SetPreferences(ServerPreferences preferences) { throw new NotSupportedException(); }
+        public void StartRenneTia(ECube ecube) { throw new NotSupportedException(); }
+        public void StopBuildCube(ECube ecube, bool waitForStop) { throw new NotSupportedException(); }
+        public void StopRenneTia(ECube ecube) { throw new NotSupportedException(); }
+        public bool TableExists(string cloudID, string tableName) { throw new NotSupportedException(); }
+        public void UpdateSchedulingXML(CloudInfo cloudInfo, string schedulingXml) { throw new NotSupportedException(); }
+        public string GetVersion() { throw new NotSupportedException(); }
+        public void Restart(string key) { throw new NotSupportedException(); }
     }
 
     public class CloudManagerTests

@@ -5,6 +5,7 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Libraries.QuestionComposition.Serialization;
 using System.Xml;
 using Prism.Runtime.Common.Collections;
+using IBooleanExpression = Prism.Libraries.QuestionComposition.Data.Calculations.IBooleanExpression;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

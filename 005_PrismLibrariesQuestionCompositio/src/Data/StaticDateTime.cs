@@ -11,7 +11,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 	/// Wraps a constant DateTime so it can be assigned as a parameter value and written into
 	/// expressions.
 	/// </summary>
-	public class StaticDateTime : IUalExpression, IClrValueWrap
+	public class StaticDateTime : IUalExpression, IClrValueWrap, IAssignable
 	{
 		#region Fields (2)
 

@@ -12,7 +12,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 	/// Wraps a constant number, stored as a double, so it can be assigned as a numeric expression
 	/// parameter.
 	/// </summary>
-	public class StaticNumber : IUalExpression, INumericExpression, IClrValueWrap
+	public class StaticNumber : IUalExpression, INumericExpression, IClrValueWrap, IAssignable
 	{
 		#region Fields (2)
 

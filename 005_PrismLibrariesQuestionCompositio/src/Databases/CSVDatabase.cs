@@ -22,9 +22,9 @@ namespace Prism.Libraries.QuestionComposition.Databases
 	namespace CSV
 	{
 
-		[QueryRunnerAttribute(typeof(Prism.Libraries.QuestionComposition.Queries.AllQuery), typeof(CsvAllQueryRunner))]
-		[QueryRunnerAttribute(typeof(Prism.Libraries.QuestionComposition.Queries.TableQuery), typeof(CsvAllQueryRunner))]
-		[DefaultQueryAttribute(typeof(Prism.Libraries.QuestionComposition.Queries.AllQuery))]
+		[QueryRunnerAttribute(typeof(Prism.Libraries.QuestionComposition.Databases.AllQuery), typeof(CsvAllQueryRunner))]
+		[QueryRunnerAttribute(typeof(Prism.Libraries.QuestionComposition.Databases.TableQuery), typeof(CsvAllQueryRunner))]
+		[DefaultQueryAttribute(typeof(Prism.Libraries.QuestionComposition.Databases.AllQuery))]
 		public class CSVDatabase : AnalyticDatabase
 		{
             #region Fields

@@ -10,7 +10,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
 	/// Ordered list of rows that also enumerates itself through its own cursor, so two enumerations
 	/// at once share one position.
 	/// </summary>
-	public class DataRowCollection : Prism.Runtime.Common.Collections.CollectionBase, IDataRowContainer, IDataRowEnumerator
+	public class DataRowCollection : Prism.Runtime.Common.Collections.CollectionBase, IDataRowContainer, IDataRowEnumerator, ISerializableEnumerator
 	{
 		#region Initialization
 

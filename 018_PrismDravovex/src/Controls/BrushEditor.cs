@@ -11,8 +11,6 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.Properties;
 
-using Popper;
-using Popper.Controls;
 
 namespace Prism.Dravovex.Controls {
   [TemplatePart(Name = "PART_GradientBrushEditor", Type = typeof(FrameworkElement))]

@@ -3,14 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Popper;
-using Popper.Controls;
 
 using Prism.Runtime.Base.ObjectModel;
 
 namespace Prism.Dravovex.Controls {
   [TemplatePart(Name = "PART_BrushEditor", Type = typeof(BrushEditor))]
-  [TemplatePart(Name = "PART_Popper", Type = typeof(Popper.Controls.Popper))]
+  [TemplatePart(Name = "PART_Popper", Type = typeof(Popper))]
   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is a major user interface element and has to use the Editor framework.")]
   /// <summary>
   /// A control that allows the user to select a brush.
@@ -44,7 +42,7 @@ namespace Prism.Dravovex.Controls {
     /// <summary>
     /// Populated with PART_Popper template child.
     /// </summary>
-    Popper.Controls.Popper _popper;
+    Popper _popper;
     /// <summary>
     /// Populated with PART_BrushEditor template child.
     /// </summary>
@@ -125,7 +123,7 @@ namespace Prism.Dravovex.Controls {
         _editor.AutoSelectEditor(true);
       }
 
-      _popper = (Popper.Controls.Popper)GetTemplateChild("PART_Popper");
+      _popper = (Popper)GetTemplateChild("PART_Popper");
       if (_popper != null) {
         // The handler is attached on each template application and never detached.
         _popper.BeforePopup += new BeforePopupHandler(Popper_BeforePopup);
@@ -138,7 +136,7 @@ namespace Prism.Dravovex.Controls {
 			// units high the local point is (4, 22), converted to DPI-aware screen coordinates.
 			Point p = new Point(4, ActualHeight - 2);
 			args.Location = Prism.Dravovex.Visuals.PointToScreenDpiAware(this, p);
-			PopupContent pContent = _popper.PopupContent;
+			object pContent = _popper.PopupContent;
 		}
 
 

@@ -427,7 +427,7 @@ namespace Prism.Dravovex.Controls
 
         #region ILocatable Members
         public static RoutedEvent LocationChangedEvent = EventManager.RegisterRoutedEvent("LocationChanged", RoutingStrategy.Bubble, typeof(RoutedGenericHandler<Point>), typeof(LMNT));
-        public event GenericHandler<Point> LocationChanged
+        public event RoutedGenericHandler<Point> LocationChanged
         {
             add { this.AddHandler(LMNT.LocationChangedEvent, value); }
             remove { this.RemoveHandler(LMNT.LocationChangedEvent, value); }

@@ -7,9 +7,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.ObjectModel.Application.Generic;
 using Prism.Dravovex.Resources.Localized;
-using Prism.Dravovex.Resources.Styles;
 using Validation = Prism.Dravovex.Resources.Localized.Validation;
 
 namespace Prism.Dravovex.Controls

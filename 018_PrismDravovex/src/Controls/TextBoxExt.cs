@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Prism.Runtime.Base.ObjectModel.Application.Generic;
 
 namespace Prism.Dravovex.Controls
 {

@@ -6,7 +6,6 @@ using System.Runtime;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using Prism.Runtime.Common.Extensions;
 using Prism.Dravovex.Animations;
 using Prism.Dravovex.Functions;
 

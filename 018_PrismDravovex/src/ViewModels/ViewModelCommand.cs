@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using Prism.Runtime.AES.Host;
-using Prism.Dravovex.Commands.CommandStorage;
-using Prism.Dravovex.Commands.CommandTools;
 using Prism.Dravovex.ViewModels;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Exceptions;

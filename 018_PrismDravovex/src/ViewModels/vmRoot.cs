@@ -5,23 +5,14 @@ using System.Drawing.Imaging;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Const;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.GraphicElements.LandscapeElements;
 using LanveRel.Visualization.Canvas.GraphicElements.StateElement;
 using LanveRel.Visualization.Canvas.Interfaces;
-using Prism.Runtime.AES.Controls.PropertyGrid;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Ribbon;
 using Prism.Runtime.AES.Serialization;
-using Prism.Runtime.AES.Views.Common;
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.AES.Windows.Docks;
-using Prism.Runtime.AES.Windows.ElementMenu;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Dravovex.ViewModels.WeakLinksToViewModels;
-using Prism.Dravovex.Views.WeakLinksToViews.DesignElements;
 
 using Application = System.Windows.Application;
 using Prism.Runtime.AES.Commands;

@@ -7,28 +7,17 @@ using System.Windows.Controls;
 using System.Windows.Media.Effects;
 
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Controls.PropertyGrid;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.ProjectManagement.Projects;
-using Prism.Runtime.AES.Ribbon;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.AES.Views;
-using Prism.Runtime.AES.Views.Common;
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.AES.Windows.Docks;
-using Prism.Runtime.AES.Windows.ElementMenu;
-using Prism.Runtime.AES.LicensingSystem;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.ExceptionUtilities;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common;
-using Prism.Runtime.Base.Security;
 using Prism.Dravovex.Windows.Floating;
-using Prism.Runtime.Base.Admin;
-using Prism.Runtime.Base.EngineInformation;
 #endregion
 
 namespace Prism.Dravovex.Windows

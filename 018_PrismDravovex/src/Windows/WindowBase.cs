@@ -9,37 +9,14 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Notifications;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Security;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Controls.Docking;
-using Prism.Runtime.Common.Resources.Drawing;
 using Prism.Runtime.Common.Win32;
 using LanveRel.Visualization;
-using Prism.Runtime.AES.Packages.Lifecycle;
-using Prism.Runtime.AES.Windows.Core;
-using Prism.Runtime.AES.Commands.Core;
-using Prism.Runtime.AES.Views.Core;
-using Prism.Runtime.AES.Windows.Core.Commands;
-using Prism.Runtime.AES.Windows.Core.Toolstrips;
-using Prism.Runtime.Base.Services;
-using Prism.Dravovex.Effects;
-using Prism.Runtime.AES.Layout.Options;
-using Prism.Runtime.AES.Toolstrips;
-using Prism.Runtime.AES.Toolstrips.Items;
-using Prism.Runtime.AES.Toolstrips.Commands;
-using Prism.Runtime.AES.Views.Ribbons;
-using Prism.Runtime.AES.Environs.Providers.Controls;
-using Prism.Runtime.AES.Editors.Actions;
-using Prism.Runtime.AES.Toolstrips.Core;
-using Prism.Runtime.AES.Windows.Core.Docking;
-using Prism.Runtime.AES.Layout.Core;
-using Prism.Services.Controls;
 
 namespace Prism.Dravovex.Windows
 {

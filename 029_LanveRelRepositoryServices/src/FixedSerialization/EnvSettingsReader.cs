@@ -1,6 +1,5 @@
 using System.IO;
 using System.Xml;
-using LanveRel.Repository.Attributes;
 using LanveRel.Repository.Interfaces;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Managers.EnvSettings;

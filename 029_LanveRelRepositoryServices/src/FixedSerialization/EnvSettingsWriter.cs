@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using LanveRel.Repository.Attributes;
 using LanveRel.Repository.Interfaces;
 using Prism.Runtime.AES.Managers;
 using Prism.Runtime.Base.Exceptions;

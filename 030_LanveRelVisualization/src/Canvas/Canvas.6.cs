@@ -12,7 +12,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Events;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.CustomControls;
 using DragEventArgs = System.Windows.Forms.DragEventArgs;

@@ -11,7 +11,6 @@ using System.Windows.Forms.Design;
 
 using LanveRel.Visualization.Canvas.Commands;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Events;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.GraphicElements.RichEdit;
 using LanveRel.Visualization.Canvas.Interfaces;

@@ -24,6 +24,9 @@ namespace RenneTia.Shared.Configuration
         /// </summary>
         public string CatalogConnectionString { get; set; }
 
+        /// <summary>Whether a column chunk is copied into the native producer/consumer write queue (017).</summary>
+        public bool CopyInto_ProdCons_Threshold { get; set; }
+
         /// <summary>
         /// Reads the configuration file; a missing file gives an empty configuration.
         /// </summary>

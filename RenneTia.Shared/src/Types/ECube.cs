@@ -19,5 +19,10 @@ namespace RenneTia.Shared.Types
 
         [DataMember]
         public string Title { get; set; }
+
+        [DataMember]
+        public RenneTiaStatus Status { get; set; }
+
+        public bool IsProcessing { get { return (Status & RenneTiaStatus.Processing) == RenneTiaStatus.Processing; } }
     }
 }

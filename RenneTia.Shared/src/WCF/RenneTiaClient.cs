@@ -1,5 +1,7 @@
 using System;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using RenneTia.Shared.Interfaces;
 
 namespace RenneTia.Shared.WCF
 {
@@ -12,16 +14,65 @@ namespace RenneTia.Shared.WCF
 
         public TService Service { get; private set; }
 
-        RenneTiaClient(BindingType bindingType, string address, int port, string user, string password)
+        /// <summary>
+        /// Attempts Ping makes before it gives up.
+        /// </summary>
+        public int RetryCount { get; set; } = 3;
+
+        RenneTiaClient(Binding binding, EndpointAddress endpoint, string user, string password)
         {
-            _factory = new ChannelFactory<TService>(WcfBindings.GetBinding<TService>(bindingType, false));
+            _factory = new ChannelFactory<TService>(binding);
             if (user != null)
             {
                 _factory.Credentials.UserName.UserName = user;
                 _factory.Credentials.UserName.Password = password;
             }
-            Service = _factory.CreateChannel(WcfBindings.GetEndPointAddress<TService>(bindingType, address, port));
+            Service = _factory.CreateChannel(endpoint);
             ((IClientChannel)Service).Open();
+        }
+
+        public static RenneTiaClient<TService> CreateClient(BindingType bindingType, Binding binding, EndpointAddress endpoint)
+        {
+            return new RenneTiaClient<TService>(binding, endpoint, null, null);
+        }
+
+        /// <summary>
+        /// The service at scheme://server:port/directory; a port of 0 or less as in CreateClient.
+        /// </summary>
+        public static RenneTiaClient<TService> CreateClient(BindingType bindingType, string address, string directory, int port, string user, string password)
+        {
+            if (port <= 0)
+            {
+                port = WcfBindings.TryGetPort(address);
+            }
+            var uri = WcfBindings.GetEndPointAddressUri<TService>(bindingType, address, port);
+            var endpoint = new EndpointAddress(new Uri(uri, directory));
+            return new RenneTiaClient<TService>(WcfBindings.GetBinding<TService>(bindingType, false), endpoint, user, password);
+        }
+
+        /// <summary>
+        /// Calls the service's Ping up to RetryCount times. When every attempt fails it returns
+        /// false, or throws the last error if throwExceptions is set.
+        /// </summary>
+        public bool Ping(bool throwExceptions)
+        {
+            var service = Service as IService;
+            int attempts = Math.Max(1, RetryCount);
+            for (int i = 1; ; i++)
+            {
+                try
+                {
+                    return service != null ? service.Ping() : ((IClientChannel)Service).State == CommunicationState.Opened;
+                }
+                catch (Exception)
+                {
+                    if (i >= attempts)
+                    {
+                        if (throwExceptions) throw;
+                        return false;
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -33,7 +84,7 @@ namespace RenneTia.Shared.WCF
             {
                 port = WcfBindings.TryGetPort(address);
             }
-            return new RenneTiaClient<TService>(bindingType, address, port, user, password);
+            return new RenneTiaClient<TService>(WcfBindings.GetBinding<TService>(bindingType, false), WcfBindings.GetEndPointAddress<TService>(bindingType, address, port), user, password);
         }
 
         public static RenneTiaClient<TService> CreateClient(BindingType bindingType, string address)

@@ -52,6 +52,45 @@ namespace RenneTia.Shared.WCF
             return new EndpointAddress(GetEndPointAddressUri<TService>(bindingType, host, port));
         }
 
+        /// <summary>
+        /// The address text with a suffix path ("services/X.svc"): a full URL keeps its scheme,
+        /// host and port, a bare host gets the binding's scheme and the service's default port.
+        /// </summary>
+        public static EndpointAddress GetEndPointAddress<TService>(BindingType bindingType, string address, string suffix)
+        {
+            return new EndpointAddress(GetEndPointAddressUri<TService>(bindingType, address, suffix));
+        }
+
+        public static Uri GetEndPointAddressUri<TService>(BindingType bindingType, string address, string suffix)
+        {
+            Uri root;
+            if (address == null || !address.Contains("://") || !Uri.TryCreate(address, UriKind.Absolute, out root))
+            {
+                var uri = GetEndPointAddressUri<TService>(bindingType, address, TryGetPort(address));
+                root = new Uri(uri.GetLeftPart(UriPartial.Authority));
+            }
+            string path = root.AbsolutePath.TrimEnd('/');
+            return new Uri(root, path + "/" + (suffix ?? string.Empty).TrimStart('/'));
+        }
+
+        /// <summary>
+        /// The address with its port set to port ("server" or "server:810" -> "server:911";
+        /// a URL keeps its scheme and path).
+        /// </summary>
+        public static string UpdatePort(string address, int port)
+        {
+            if (string.IsNullOrEmpty(address))
+            {
+                return address;
+            }
+            Uri uri;
+            if (address.Contains("://") && Uri.TryCreate(address, UriKind.Absolute, out uri))
+            {
+                return new UriBuilder(uri) { Port = port }.Uri.ToString();
+            }
+            return StripHost(address) + ":" + port;
+        }
+
         public static Uri GetEndPointAddressUri<TService>(BindingType bindingType, string host, int port)
         {
             host = StripHost(host);

@@ -23,7 +23,7 @@ namespace Prism.Libraries.QuestionComposition.Data.MetaDataConsumers
 			this.method = method;
 		}
 
-		public void OnNewDimension(string dimensionName, string dimensionUniqueName, string dimensionCaption, long dimensionOrdinal, DimensionTypes dimensionType, string dimensionGroupID, object tag)
+		public void OnNewDimension(string dimensionName, string dimensionUniqueName, string dimensionCaption, long dimensionOrdinal, Prism.Runtime.UAS.Providers.MetaDataInformation.DimensionTypes dimensionType, string dimensionGroupID, object tag)
 		{
 			// Arguments are forwarded unchanged and in the same order.
 			method(dimensionName, dimensionUniqueName, dimensionCaption, dimensionOrdinal, dimensionType, dimensionGroupID, tag);

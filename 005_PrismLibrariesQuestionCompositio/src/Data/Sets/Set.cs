@@ -1002,6 +1002,15 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
             oMembers = members;
         }
 
+        #region Aggregate
+        // No code builds an aggregated calculated member from a set: the ISet member has no
+        // implementation of its own.
+        Prism.Libraries.QuestionComposition.Data.Calculations.CalculatedMember ISet.Aggregate(string caption, AggregationTypes type)
+        {
+            throw new NotImplementedException();
+        }
+        #endregion
+
         #region IQuery Members
 
         public Query GetQueryObject()

@@ -269,7 +269,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
       return new Excel2007Connection(this.fileName, this.filePassword) { Culture = this.Culture };
     }
 
-	  protected override IDataReader ExecuteSelectAllQuery(Data.ITableSchema tableSchema, SlicerCollection filters, int restrictRows)
+	  protected override IDataReader ExecuteSelectAllQuery(ITableSchema tableSchema, SlicerCollection filters, int restrictRows)
 	  {
 		  return base.ExecuteSelectAllQuery(tableSchema, filters, restrictRows);
 	  }

@@ -37,7 +37,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
             throw new NotSupportedException();
         }
 
-        protected override Prism.Libraries.QuestionComposition.Databases.Exceptions.IExceptionProvider GetExceptionProvider()
+        protected override Prism.Libraries.QuestionComposition.Databases.IExceptionProvider GetExceptionProvider()
         {
             throw new NotSupportedException();
         }

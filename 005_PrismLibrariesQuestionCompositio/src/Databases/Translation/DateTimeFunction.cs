@@ -8,7 +8,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 	/// Date/time function node tagged with a DateTimeFunctionType. Its null fallback value is
 	/// always null.
 	/// </summary>
-	internal class DateTimeFunction : Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Function, IDateTimeFunction
+	internal class DateTimeFunction : Function, IDateTimeFunction
 	{
 		private DateTimeFunctionType type;
 
@@ -34,7 +34,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 		/// Deep-copies numeric-expression parameters so the clone's expression tree is independent.
 		/// Other parameters are shared by reference.
 		/// </summary>
-		Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression.Clone()
+		Prism.Libraries.QuestionComposition.Databases.Translation.INumericExpression Prism.Libraries.QuestionComposition.Databases.Translation.INumericExpression.Clone()
 		{
 			DateTimeFunction clone = new DateTimeFunction(Type);
       for (int i = 0; i < this.Parameters.Count; i++)

@@ -235,12 +235,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
         #region ISerializable Members
 
-        string Prism.Libraries.QuestionComposition.Serialization.ISerializable.Serialize(Serialization.SerializationContext context, Serialization.SerializationType type)
+        string Prism.Libraries.QuestionComposition.Serialization.ISerializable.Serialize(Prism.Libraries.QuestionComposition.Serialization.SerializationContext context, Prism.Libraries.QuestionComposition.Serialization.SerializationType type)
         {
             throw new NotImplementedException();
         }
 
-        void Prism.Libraries.QuestionComposition.Serialization.ISerializable.Serialize(XmlTextWriter xtw, Serialization.SerializationContext context, Serialization.SerializationType type)
+        void Prism.Libraries.QuestionComposition.Serialization.ISerializable.Serialize(XmlTextWriter xtw, Prism.Libraries.QuestionComposition.Serialization.SerializationContext context, Prism.Libraries.QuestionComposition.Serialization.SerializationType type)
         {
             throw new NotImplementedException();
         }

@@ -5,20 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
 
-using Prism.Runtime.Base.Core;
-using Prism.Runtime.Base.Math;
-using Prism.Runtime.Base.Extensions;
-using Prism.Runtime.Base.Elements;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Events.Eventing;
 
-using LanveRel.Visualization.Hands;
-using LanveRel.Visualization.Selection;
 
 using Prism.Dravovex.Controls;
-using Prism.Dravovex.Helpers;
-using Prism.Dravovex.Extensions;
-using Prism.Dravovex.Events;
 
 namespace Prism.Dravovex.Managers.Content
 {

@@ -9,7 +9,6 @@ using Prism.Runtime.Common;
 using Prism.Dravovex.Managers.Content;
 using Prism.Dravovex.Managers.Selection;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Windows.DataStructures;
 using Prism.Runtime.Base.Online;
 using System.Runtime.CompilerServices;
 

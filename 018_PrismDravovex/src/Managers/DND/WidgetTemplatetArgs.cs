@@ -7,9 +7,6 @@ using Prism.Runtime.Common.DragAndDrop;
 using Prism.Dravovex.Managers.Selection;
 using Prism.Dravovex.Controls;
 using Prism.Dravovex.Managers.Content;
-using Prism.Dravovex.Managers.Resources;
-using Prism.Runtime.AES.Storages.Interfaces.Enums;
-using Prism.Dravovex.Managers.Canvases;
 
 
 namespace Prism.Dravovex.Managers.DND

@@ -8,7 +8,6 @@ namespace Prism.Dravovex.Managers.Edges
   using System.Windows.Media;
   using System.Windows.Media.Imaging;
   using Prism.Runtime.Base;
-  using Prism.Runtime.Base.Enums;
   using Prism.Runtime.Base.Exceptions;
   using Prism.Runtime.Common.Resources;
   using Prism.Dravovex.Controls;

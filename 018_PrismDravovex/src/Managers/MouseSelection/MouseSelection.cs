@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using Prism.Runtime.Base.Resources.Graphics;
 using Prism.Dravovex.Controls;
 using Prism.Dravovex.Managers.Content;
 using Prism.Dravovex.Managers.Selection;

@@ -1,5 +1,4 @@
 using System.Windows;
-using Prism.Dravovex.Items.Walls;
 using Prism.Dravovex.Managers.Snapping;
 
 namespace Prism.Dravovex.Managers.Scaling

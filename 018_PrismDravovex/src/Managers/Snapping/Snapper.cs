@@ -7,11 +7,9 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using Prism.Managers;
 
 using Prism.Dravovex;
 using Prism.Dravovex.Controls;
-using Prism.Dravovex.Managers.Connecting;
 using Prism.Dravovex.Managers.Content;
 using Prism.Runtime.Base.Exceptions;
 

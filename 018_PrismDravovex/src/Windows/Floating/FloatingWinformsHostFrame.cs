@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Forms;
-using LanveRel.Environment;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.AES.Views;

@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.ComponentModel;
 using System.Windows.Forms;
-using LanveRel.Affordances;
-using LanveRel.Environment;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.AES.Views;

@@ -4,9 +4,6 @@ using System.Windows.Controls;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Ribbon;
-using Prism.Runtime.AES.Theming;
-using Prism.Runtime.AES.Views.Common;
 
 namespace Prism.Dravovex.Windows.Menus
 {

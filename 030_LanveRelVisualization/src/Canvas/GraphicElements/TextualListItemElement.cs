@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Events;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.DragAndDrop;
 

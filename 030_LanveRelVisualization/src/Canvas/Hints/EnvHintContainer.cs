@@ -20,7 +20,7 @@ namespace LanveRel.Visualization.Canvas.Hints
         /// </summary>
         protected const int _ShadowMargin = 2;
 
-        Belvefen.Drawing.Rectangle _bounds;
+        Rectangle _bounds;
 
         EnvHint _content;
         protected Image _hintImage;

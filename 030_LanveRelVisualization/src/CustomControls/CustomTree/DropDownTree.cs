@@ -5,7 +5,6 @@ using Prism.Runtime.Base;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
-using LanveRel.Visualization.Canvas.VisualImplementations;
 
 namespace LanveRel.Visualization.CustomControls.CustomTree
 {

@@ -213,10 +213,10 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization.Variables
         #endregion
 
 
-            // Like LevelVariable: variables are written by their VariableWriter, not through this string form.
+        // Like LevelVariable: variables are written by their VariableWriter, not through this string form.
         public override string Serialize(SerializationContext context, SerializationType type)
         {
             throw new NotImplementedException();
         }
-}
+    }
 }

@@ -223,7 +223,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation
     /// Holds a numeric literal and renders it with a fixed culture so the decimal separator does
     /// not depend on the machine culture.
     /// </summary>
-    public sealed class StaticNumericElement : Element, Common.IStaticNumericElement
+    public sealed class StaticNumericElement : Element, Prism.Libraries.QuestionComposition.Databases.Translation.Common.IStaticNumericElement
     {
         #region Init
         internal StaticNumericElement(System.Object val, System.String name)
@@ -364,7 +364,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation
     /// <summary>
     /// Holds a string literal, quoted by default.
     /// </summary>
-    public sealed class StaticStringElement : Element, Common.IStaticStringElement
+    public sealed class StaticStringElement : Element, Prism.Libraries.QuestionComposition.Databases.Translation.Common.IStaticStringElement
     {
         #region Init
         internal StaticStringElement(String val, String name)

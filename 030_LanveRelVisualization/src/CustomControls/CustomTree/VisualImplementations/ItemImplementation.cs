@@ -5,7 +5,6 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
 using LanveRel.Visualization.Canvas;
-using LanveRel.Visualization.Canvas.VisualImplementations;
 using LanveRel.Visualization.Canvas.Common;
 
 namespace LanveRel.Visualization.CustomControls.CustomTree.VisualImplementations

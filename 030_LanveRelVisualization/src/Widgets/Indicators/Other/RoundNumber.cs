@@ -10,8 +10,6 @@ using LanveRel.Visualization.Widgets.Indicators;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 using LanveRel.Visualization.Widgets.CommonElements;
 
-using ITheme = Prism.TaskTools.IDeviceContext.ITheme;
-using ThemesColors = Prism.TaskTools.IDeviceContext.ITheme.ThemesColors;
 
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Base;
@@ -23,9 +21,7 @@ using ItemSelectionDefinition = LanveRel.Visualization.Canvas.Themes.ItemSelecti
 using ThemeBorderDef = Prism.Runtime.AES.IntelliTheme.ThemeBorderDef;
 using ThemeColorDef = Prism.Runtime.AES.IntelliTheme.ThemeColorDef;
 using ThemeFontDef = Prism.Runtime.AES.IntelliTheme.ThemeFontDef;
-using ThemeCoupleBackDef = Prism.Runtime.AES.IntelliTheme.ThemeCoupleBackDef;
 using CustomThemeDefinition = Prism.Runtime.AES.IntelliTheme.CustomThemeDefinition;
-using ThemePatternDef = Prism.Runtime.AES.IntelliTheme.ThemePatternDef;
 using CommonFunctions = Prism.Runtime.Base.CommonFunctions;
 
 

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace RenneTia.Shared.DataContext
+{
+    /// <summary>
+    /// Members of each dimension a user may see in a cube (GetDataContext).
+    /// </summary>
+    [DataContract]
+    public class UserContext
+    {
+        [DataMember] public DimensionContext[] DimensionsContext { get; set; } = new DimensionContext[0];
+    }
+
+    [DataContract]
+    public class DimensionContext
+    {
+        [DataMember] public string DimensionName { get; set; }
+        [DataMember] public string[] Members { get; set; } = new string[0];
+    }
+}
