@@ -28,7 +28,7 @@ namespace Prism.Dravovex
         }
     }
 
-    public class Rects
+    public static class Rects
     {
         public static Rect Empty
         {
@@ -146,7 +146,7 @@ namespace Prism.Dravovex
         /// gives (5,5,90,40). When shrinking would make the width or height zero or negative, r is
         /// returned unchanged.
         /// </summary>
-        public static Rect ZoomByPixels(Rect r, double v)
+        public static Rect ZoomByPixels(this Rect r, double v)
         {
             if (r.Width <= (v * -1) || r.Height <= (v * -1))
                 return r;

@@ -92,7 +92,7 @@ namespace Prism.Dravovex
             {
                 // Reads the source value before ClearBinding, so it can be written back once the
                 // binding is gone.
-                propValue = Properties.GetValue(source, sourcePropertyName);
+                propValue = Prism.Runtime.Base.Tools.Properties.GetValue(source, sourcePropertyName);
             }
 
             BindingOperations.ClearBinding(target, property);
@@ -101,7 +101,7 @@ namespace Prism.Dravovex
             // unchanged.
             if (source != null && propValue != null)
             {
-                Properties.SetValue(source, sourcePropertyName, propValue);
+                Prism.Runtime.Base.Tools.Properties.SetValue(source, sourcePropertyName, propValue);
             }
         }
 

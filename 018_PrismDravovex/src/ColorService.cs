@@ -280,7 +280,7 @@ namespace Prism.Dravovex
             // Duplicates in the document are kept.
             foreach (var fav in doc.Element("Colors").Elements())
             {
-                _favorites.Add(fav.GetColor());
+                _favorites.Add(SerializationExtensions.GetColor(fav));
             }
         }
         private void LoadRecentlyUsed()
@@ -294,7 +294,7 @@ namespace Prism.Dravovex
 
             foreach (var rcl in doc.Element("Colors").Elements())
             {
-                _recentlyUsed.Add(rcl.GetColor());
+                _recentlyUsed.Add(SerializationExtensions.GetColor(rcl));
             }
         }
 
@@ -302,13 +302,13 @@ namespace Prism.Dravovex
         {
             // Writes a new document with a single "Colors" root, children in list order: the same
             // shape the loaders read.
-            var colors = new XElement("Colors", _favorites.Select(c => c.GetElement()));
+            var colors = new XElement("Colors", _favorites.Select(c => SerializationExtensions.GetElement(c)));
 
             ResourcesService.WriteDocument(_favoritesResourceKey, new XDocument(new[] { colors }));
         }
         private void SaveRecentlyUsed()
         {
-            var colors = new XElement("Colors", _recentlyUsed.Select(c => c.GetElement()));
+            var colors = new XElement("Colors", _recentlyUsed.Select(c => SerializationExtensions.GetElement(c)));
 
             ResourcesService.WriteDocument(_recentlyUsedResourceKey, new XDocument(new[] { colors }));
         }

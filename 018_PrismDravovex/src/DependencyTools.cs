@@ -151,12 +151,12 @@ namespace Prism.Dravovex
 			return result;
 		}
 
-		public static T FindAncestor<T>(DependencyObject d) where T : FrameworkElement
+		public static T FindAncestor<T>(this DependencyObject d) where T : FrameworkElement
 		{
 			return FindAncestor<T>(d, null);
 		}
 
-		public static T FindAncestor<T>(DependencyObject d, Predicate<T> predicate) where T : FrameworkElement
+		public static T FindAncestor<T>(this DependencyObject d, Predicate<T> predicate) where T : FrameworkElement
 		{
 			T result = null;
 
@@ -182,7 +182,7 @@ namespace Prism.Dravovex
 		/// <summary>
 		/// FindAncestorPopup - .
 		/// </summary>
-		public static T FindAncestorPopup<T>(DependencyObject d) where T : Popup
+		public static T FindAncestorPopup<T>(this DependencyObject d) where T : Popup
 		{
 			T result = null;
 

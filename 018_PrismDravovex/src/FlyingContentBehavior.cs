@@ -62,7 +62,7 @@ namespace Prism.Dravovex
 		{
 			// The handler is stored through WeakEvent rather than a plain delegate field.
 			add { WeakEvent<CancelableArgs<object>>.TryAdd(ref _beforePopupEvent, "BeforePopup", value); }
-			remove { WeakEvent<CancelableArgs<object>>.TryRemove(ref _beforePopupEvent, value); }
+			remove { WeakEvent<CancelableArgs<object>>.TryRemove(_beforePopupEvent, value); }
 		}
 
 		/// <summary>

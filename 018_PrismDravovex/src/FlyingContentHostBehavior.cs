@@ -128,7 +128,7 @@ namespace Prism.Dravovex
 		public event EventHandler<CancelableArgs<FlyingContentBehavior>> Showing
 		{
 			add { WeakEvent<CancelableArgs<FlyingContentBehavior>>.TryAdd(ref _showingEvent, "Showing", value); }
-			remove { WeakEvent<CancelableArgs<FlyingContentBehavior>>.TryRemove(ref _showingEvent, value); }
+			remove { WeakEvent<CancelableArgs<FlyingContentBehavior>>.TryRemove(_showingEvent, value); }
 		}
 
 		#endregion
@@ -246,12 +246,12 @@ namespace Prism.Dravovex
 						try { _popup.IsOpen = false; }
 						catch (Exception exc3)
 						{
-							Tools.Logger.Instance.AppendException(exc3, "FlyingContentHostBehavior.HandleMouseEnterChild.IsOpen_false");
+							Prism.Runtime.Base.Tools.Logger.Instance.AppendException(exc3, "FlyingContentHostBehavior.HandleMouseEnterChild.IsOpen_false");
 						}
-						Tools.Logger.Instance.AppendException(exc2, "FlyingContentHostBehavior.HandleMouseEnterChild.Hide");
+						Prism.Runtime.Base.Tools.Logger.Instance.AppendException(exc2, "FlyingContentHostBehavior.HandleMouseEnterChild.Hide");
 					}
 					ReleasePopup();
-					Tools.Logger.Instance.AppendException(exc, "FlyingContentHostBehavior.HandleMouseEnterChild.ShowingExisting");
+					Prism.Runtime.Base.Tools.Logger.Instance.AppendException(exc, "FlyingContentHostBehavior.HandleMouseEnterChild.ShowingExisting");
 				}
 			}
 

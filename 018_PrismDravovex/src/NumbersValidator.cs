@@ -2,6 +2,7 @@ using System;
 using System.Windows.Controls;
 
 using Prism.Dravovex.Resources.Localized;
+using Validation = Prism.Dravovex.Resources.Localized.Validation;
 
 namespace Prism.Dravovex
 {

@@ -88,7 +88,7 @@ namespace Prism.Dravovex
 					var toBeRemoved = SplitMultiUri(oldUriCollection)
 						.Where(uri => _dictionaries.ContainsKey(uri))
                         .Select(uri => _dictionaries[uri]);
-                    resources.RemoveRange(toBeRemoved);
+                    Collections.RemoveRange(resources, toBeRemoved);
 				}
 			}
 			else

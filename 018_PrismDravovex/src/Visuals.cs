@@ -105,7 +105,7 @@ namespace Prism.Dravovex
 		/// <summary>
 		/// GetScreenBounds - .
 		/// </summary>
-		public static Rect GetScreenBounds(Visual v)
+		public static Rect GetScreenBounds(this Visual v)
 		{
 			return Rects.Convert(GetScreen(v).WorkingArea);
 		}
@@ -211,7 +211,7 @@ namespace Prism.Dravovex
 		/// </summary>
 		public static System.Windows.Forms.Screen GetScreen(Point p)
 		{
-			System.Windows.Forms.Point fp = Points.Convert(p); 
+			System.Drawing.Point fp = Points.Convert(p); 
 			return System.Windows.Forms.Screen.FromPoint(fp); 
 		}
 

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 using Prism.Dravovex.Windows;
 
 namespace Prism.Dravovex
@@ -24,7 +25,7 @@ namespace Prism.Dravovex
 
       public static ExtendGlassRequestResult ExtendWindowGlass(Window w, IntPtr handle, Thickness margin)
       {
-         if (!Hwnds.IsGlassEnabled)
+         if (!Hwnds.IsGlassEnabled())
          {
             return ExtendGlassRequestResult.NotSupported;
          }

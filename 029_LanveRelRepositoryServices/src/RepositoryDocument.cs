@@ -337,6 +337,16 @@ namespace LanveRel.RepositoryServices
 
 		#region Methods - Interface - Public - Extentions
 		/// <summary>
+		/// Returns the reader registered for the given object type
+		/// </summary>
+		/// <param name="type">The object type name the reader was registered under</param>
+		/// <returns>The registered reader</returns>
+		public IRepositoryReader GetObjectReader(string type)
+		{
+			return this._readers[type];
+		}
+
+		/// <summary>
 		/// Registers a new type with this service
 		/// </summary>
 		/// <param name="type">The type to register</param>
@@ -1139,11 +1149,12 @@ namespace LanveRel.RepositoryServices
 		{
 			get
 			{
-				if (type == RepositoryTypes.Local)
+				// Objects, Query and Dravovex are kinds of object kept in the local repository.
+				if (type != RepositoryTypes.Server)
 				{
 					return oLocalRepository;
 				}
-				// Only the local repository exists. Every other type throws.
+				// Only the local repository exists. The server type throws.
 				throw new NotImplementedException(type + " not supported yet!");
 			}
 		}

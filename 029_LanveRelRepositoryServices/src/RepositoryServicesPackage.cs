@@ -12,7 +12,9 @@ namespace LanveRel.RepositoryServices
 	NameAttribute("LanveRel.RepositoryServices"),
     SupportedHostType(HostApplicationType.All),
     ApplicationDocumentTypeAttribute(typeof(RepositoryDocument)),
-    MessageTypeAttribute(typeof(ReadWrappedSystemObjectMessage))]
+    MessageTypeAttribute(typeof(ReadWrappedSystemObjectMessage)),
+    MessageTypeAttribute(typeof(ReadSystemObjectMessage)),
+    MessageTypeAttribute(typeof(WriteToRepositoryMessage))]
 	public class RepositoryServicesPackage : Package
 	{	
 		public RepositoryServicesPackage()

@@ -8,7 +8,6 @@ using Prism.Runtime.AES.Commands;
 using System.Runtime.CompilerServices;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Runtime.AES.Collections;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Tools;

@@ -13,7 +13,6 @@ using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.Common.Resources;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Helpers;
 
 #endregion
 

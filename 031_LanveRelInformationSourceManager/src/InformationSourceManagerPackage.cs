@@ -35,7 +35,7 @@ namespace LanveRel.InformationSourceManager
     [FloatingViewType(typeof(CubeNotRunningView))]
     [ApplicationDocumentType(typeof(MetadataCache))]
     [ApplicationDocumentType(typeof(InformationSourceManagerDocument))]
-    [SupportedHostType(HostApplicationType.AllTypes)]
+    [SupportedHostType(HostApplicationType.All)]
     public class InformationSourceManagerPackage: Package
     {
     }

@@ -21,7 +21,14 @@ namespace Google.GData.Client
 
     public class AtomEntry
     {
+        private readonly AtomLinkCollection _links = new AtomLinkCollection();
+
         public AtomTextConstruct Title { get; set; }
+
+        public AtomLinkCollection Links
+        {
+            get { return _links; }
+        }
     }
 
     public class FeedQuery
@@ -38,9 +45,9 @@ namespace Google.GData.Client
 
     public class AtomFeed
     {
-        private readonly List<AtomEntry> _entries = new List<AtomEntry>();
+        private readonly AtomEntryCollection _entries = new AtomEntryCollection();
 
-        public IList<AtomEntry> Entries
+        public AtomEntryCollection Entries
         {
             get { return _entries; }
         }

@@ -1,5 +1,5 @@
 // Stand-in for Prodige.Drawing: Picture, a designer-built drawing of elements with named styles,
-// rendered onto a Graphics or onto the Control it is attached to.
+// rendered onto a Graphics, onto the Control it is attached to, or by the Canvas that shows it.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
@@ -19,9 +19,30 @@ namespace Prodige.Drawing
 
         public string Name { get; set; }
         public Image Image { get; set; }
+        public Image SystemImage { get { return Image; } set { Image = value; } }
     }
 
-    public class ImageDataCollection : Collection<ImageData> { }
+    public class ImageDataCollection : Collection<ImageData>
+    {
+        /// <summary>The entry with the given name, or null.</summary>
+        public ImageData this[string name]
+        {
+            get
+            {
+                foreach (ImageData d in this)
+                    if (d.Name == name) return d;
+                return null;
+            }
+        }
+
+        /// <summary>The image with the given name, or null.</summary>
+        public Image Find(string name)
+        {
+            foreach (ImageData d in this)
+                if (d.Name == name) return d.Image;
+            return null;
+        }
+    }
 
     public class Picture : Group, ISupportInitialize
     {
@@ -29,6 +50,7 @@ namespace Prodige.Drawing
         private bool _stretch;
         private Matrix _transform;
         private Control _control;
+        internal Canvas _canvas;
 
         public Picture()
         {
@@ -38,6 +60,12 @@ namespace Prodige.Drawing
         }
 
         public StyleCollection Styles { get; private set; }
+
+        /// <summary>The modifier keys held now.</summary>
+        public static Keys ModifierKeys { get { return System.Windows.Forms.Control.ModifierKeys; } }
+
+        /// <summary>Whether the picture is being edited in a designer (never, outside one).</summary>
+        protected bool DesignMode { get { return false; } }
         public ImageDataCollection ImageDataObjects { get; private set; }
         public GraphicsUnit PageUnit { get; set; }
 
@@ -52,8 +80,18 @@ namespace Prodige.Drawing
             set { base.Bounds = value; }
         }
 
+        /// <summary>The content box: the elements' bounds together with the origin.</summary>
+        protected internal override RectangleF NaturalBounds
+        {
+            get
+            {
+                RectangleF c = base.NaturalBounds;
+                return c.IsEmpty && c.X == 0f && c.Y == 0f ? c : RectangleF.Union(c, RectangleF.Empty);
+            }
+        }
+
         /// <summary>
-        /// The picture's size; until set it is the extent of the content from the origin.
+        /// The picture's size; until set it is the size of the content box (content and origin).
         /// Setting it goes through SetBoundsCore.
         /// </summary>
         public override FSize Size
@@ -61,12 +99,12 @@ namespace Prodige.Drawing
             get
             {
                 if (_size.HasValue) return _size.Value;
-                RectangleF c = base.NaturalBounds;
-                return new FSize(c.Right, c.Bottom);
+                RectangleF c = NaturalBounds;
+                return new FSize(c.Width, c.Height);
             }
             set
             {
-                if (SetBoundsCore(new FRectangle(Vector.Empty, value), BoundsChanges.Size))
+                if (SetBoundsCore(new FRectangle(Location, value), BoundsChanges.Size))
                     _size = value;
                 Invalidate();
             }
@@ -82,10 +120,17 @@ namespace Prodige.Drawing
             return true;
         }
 
-        /// <summary>A control the picture paints itself on (through its Paint event).</summary>
+        /// <summary>A control the picture paints itself on (through its Paint event); else the canvas showing it.</summary>
         public Control Control
         {
-            get { return _control; }
+            get
+            {
+                if (_control != null) return _control;
+                Element root = this;
+                while (root.Parent != null) root = root.Parent;
+                var p = root as Picture;
+                return p != null ? (Control)p._canvas ?? p._control : null;
+            }
             set
             {
                 if (_control != null) _control.Paint -= OnControlPaint;
@@ -94,11 +139,56 @@ namespace Prodige.Drawing
             }
         }
 
+        /// <summary>The canvas that shows the outermost picture containing this one, or null.</summary>
+        public Canvas GetCanvas()
+        {
+            Element root = this;
+            while (root.Parent != null) root = root.Parent;
+            var p = root as Picture;
+            return p != null ? p._canvas : null;
+        }
+
         private void OnControlPaint(object sender, PaintEventArgs e) { RenderTo(e.Graphics); }
 
+        /// <summary>Repaints the control or canvas showing this picture or an enclosing one.</summary>
         internal new void Invalidate()
         {
             if (_control != null && !_control.IsDisposed) _control.Invalidate();
+            if (_canvas != null && !_canvas.IsDisposed) _canvas.Invalidate();
+            Picture outer = PictureParent;
+            if (outer != null) outer.Invalidate();
+        }
+
+        /// <summary>
+        /// The picture's bounds in device pixels. Setting them sizes the picture and, for an
+        /// outermost picture, moves it by the world transform; a contained picture is placed in its parent.
+        /// </summary>
+        public new FRectangle DeviceBounds
+        {
+            get { return base.DeviceBounds; }
+            set
+            {
+                if (Parent == null)
+                {
+                    ResetTransformation();
+                    Size = value.Size;
+                    if (value.X != 0f || value.Y != 0f)
+                    {
+                        _transform = new Matrix();
+                        _transform.Translate(value.X, value.Y);
+                    }
+                }
+                else
+                    using (Matrix m = Parent.GetDeviceTransform())
+                        Bounds = Map(m, (RectangleF)value, true);
+                Invalidate();
+            }
+        }
+
+        /// <summary>The transformation used as the world transform when rendering.</summary>
+        public FMatrix Matrix
+        {
+            get { return _transform != null ? new FMatrix(_transform) : new FMatrix(); }
         }
 
         public void ResetTransformation()
@@ -117,6 +207,21 @@ namespace Prodige.Drawing
             }
         }
 
+        /// <summary>Page to device: the stretch of the content over the set size, then (withMatrix) the world transform.</summary>
+        internal Matrix GetViewTransform(bool withMatrix)
+        {
+            var m = new Matrix();
+            RectangleF content = NaturalBounds;
+            if (_stretch && _size.HasValue && content.Width > 0f && content.Height > 0f)
+            {
+                m.Scale(_size.Value.Width / content.Width, _size.Value.Height / content.Height);
+                m.Translate(-content.X, -content.Y);
+            }
+            if (withMatrix && _transform != null)
+                m.Multiply(_transform, MatrixOrder.Append);
+            return m;
+        }
+
         /// <summary>Draws every visible element onto g.</summary>
         public void RenderTo(Graphics g)
         {
@@ -125,18 +230,22 @@ namespace Prodige.Drawing
             {
                 if (_transform != null) g.Transform = _transform;
                 if (RenderAppearance != null) RenderAppearance.Apply(g);
-                RectangleF content = NaturalBounds;
-                if (_stretch && _size.HasValue && content.Width > 0f && content.Height > 0f)
-                {
-                    g.ScaleTransform(_size.Value.Width / content.Width, _size.Value.Height / content.Height);
-                    g.TranslateTransform(-content.X, -content.Y);
-                }
+                using (Matrix view = GetViewTransform(false))
+                    g.MultiplyTransform(view);
                 foreach (Element e in Elements) e.Render(g);
             }
             finally
             {
                 g.Restore(state);
             }
+        }
+
+        protected override void CloneCore()
+        {
+            base.CloneCore();
+            _control = null;
+            _canvas = null;
+            if (_transform != null) _transform = _transform.Clone();
         }
 
         void ISupportInitialize.BeginInit() { }

@@ -6,6 +6,7 @@ using System.Xml;
 using Prism.Runtime.Common.Graphs;
 using Prism.Runtime.Common.Lexing;
 using Prism.Runtime.Common.Office.Excel;
+using Prism.Runtime.Common.Sorting;
 using Prism.Runtime.Common.ValueMasks;
 using Xunit;
 
@@ -86,6 +87,33 @@ namespace Prism.Runtime.Common.Tests
         public void A1Range_RejectsMalformedText()
         {
             Assert.Throws<FormatException>(() => ExcelAssistant.ConvertExcelRangeToRectangle("3B:D10"));
+        }
+    }
+
+    public class SortingTests
+    {
+        private class CountingSwapper : ISwap
+        {
+            public int Moves;
+            public void Swap(System.Collections.IList a, int l, int r) { object t = a[l]; a[l] = a[r]; a[r] = t; Moves++; }
+            public void Set(System.Collections.IList a, int l, int r) { a[l] = a[r]; Moves++; }
+            public void Set(System.Collections.IList a, int l, object o) { a[l] = o; Moves++; }
+        }
+
+        [Fact]
+        public void FastQuickSorter_SortsThroughTheSwapperOnly()
+        {
+            var random = new Random(7);
+            var list = new List<int>();
+            for (int i = 0; i < 200; i++) list.Add(random.Next(50));
+            var expected = new List<int>(list);
+            expected.Sort();
+            var swapper = new CountingSwapper();
+
+            new FastQuickSorter(System.Collections.Comparer.Default, swapper).Sort(list);
+
+            Assert.Equal(expected, list);
+            Assert.True(swapper.Moves > 0);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
+using Prism.Runtime.Base;
 using Prism.Runtime.Common.Collections;
 
 namespace Prism.Libraries.QuestionComposition.Databases

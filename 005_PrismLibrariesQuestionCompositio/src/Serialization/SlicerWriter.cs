@@ -7,8 +7,6 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.UalClient;
 
-using RALVODEX.Research.Database;
-using RALVODEX.Research.Database.Collections;
 
 using Prism.Runtime.Common.Serialization;
 

@@ -235,8 +235,8 @@ namespace Prism.Dravovex.Controls {
 
       // While the modal file dialog is up, the hosting popupWindow may lose activation.
       // SuspendClosure is held for the whole dialog so the window stays open.
-      Window host = Window.GetWindow(this);
-      popupWindow p = host as popupWindow;
+      System.Windows.Window host = System.Windows.Window.GetWindow(this);
+      Popper.popupWindow p = host as Popper.popupWindow;
 
       if (p != null) {
         p.SuspendClosure = true;

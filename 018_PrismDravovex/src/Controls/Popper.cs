@@ -11,7 +11,7 @@ namespace Prism.Dravovex.Controls
 {
     public class Popper : ContentControl
     {
-        public class popupWindow : Window
+        public class popupWindow : System.Windows.Window
         {
             private Popper _host;
 
@@ -165,7 +165,7 @@ namespace Prism.Dravovex.Controls
             // A new window is built on every open and discarded on close, so no popup state
             // survives between openings.
             _popup = new popupWindow(this);
-            _popup.Owner = Window.GetWindow(this);
+            _popup.Owner = System.Windows.Window.GetWindow(this);
             _popup.DataContext = DataContext;
             _popup.Content = PopupContent;
             _popup.SizeChanged += HandlePopupSizeChanged;

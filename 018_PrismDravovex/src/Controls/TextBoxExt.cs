@@ -228,7 +228,7 @@ namespace Prism.Dravovex.Controls
 		{
 			// Swallows clicks that should not give focus: every click for NoGrant, and the first
 			// click for DoubleClick.
-			if (!IsKeyboardFocused && (FocusType == UIGrantFocusType.NoGrant || FocusType == UIGrantFocusType.DoubleClick && e.ClickCount < 2))
+			if (!IsKeyboardFocused && (FocusType == UIGrantFocusType.None || FocusType == UIGrantFocusType.DoubleClick && e.ClickCount < 2))
 			{
 				e.Handled = true;
 				return;

@@ -153,7 +153,7 @@ namespace Prism.Dravovex.Controls
         protected double GetLeg(Orientation orientation)
         {
             if (IsCustomLeg) return CustomLeg;
-            if (BorderType != BorderTypes.Default) return SmallLeg;
+            if (BorderType != BorderTypes.Interactive) return SmallLeg;
             switch (orientation)
             {
                 case Orientation.Horizontal:

@@ -22,7 +22,7 @@ namespace Prism.Dravovex.Tools
       
       #region Tooltip stuff
 
-      public static void RegisterCustom(System.Windows.Controls.ToolTip tt, CustomOrientations orientation, bool isReversed)
+      public static void RegisterCustom(System.Windows.Controls.ToolTip tt, CustomOrientations orientation, bool isReversed = false)
       {
          if (tt == null || tt.CustomPopupPlacementCallback != null)
             return;

@@ -16,6 +16,7 @@ using Prism.Runtime.Base.ObjectModel;
 
 using Application = System.Windows.Application;
 using Prism.Runtime.AES.Commands;
+using Prism.Runtime.AES;
 #endregion
 
 namespace Prism.Dravovex.ViewModels

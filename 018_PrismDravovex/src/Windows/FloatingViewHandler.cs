@@ -174,6 +174,52 @@ namespace Prism.Dravovex.Windows
 
 		#region IViewContainer
 		/// <summary>
+		/// Non-modal counterpart of ShowFloatingModal; the callback is raised once, when the frame
+		/// is disposed. A single-instance view that is already open is not shown again; it is only
+		/// reloaded with the new arguments when it asks for that.
+		/// </summary>
+		public void ShowFloatingView(string viewType, object owner, PrismDialogResultHandler callback, params object[] args)
+		{
+			if(_host.Dispatcher != System.Windows.Threading.Dispatcher.CurrentDispatcher)
+			{
+				throw new InvalidOperationException("Expecting calls from App thread only");
+			}
+			if ((owner is not null) && !(owner is Window))
+			{
+				throw new ArgumentException("Expecting Form owner, got " + owner.GetType());
+			}
+
+			if (!Types.IsRegistered(viewType))
+				throw new ArgumentException(viewType + " Isnt registered in the AES!");
+
+			Type type = Types.GetType(viewType);
+			IFloatingView singleInstanceView;
+			if (_singleInstancefloatingViewsTable.TryGetValue(type.ToString(), out singleInstanceView))
+			{
+				if (!singleInstanceView.AllowMultiInstance && singleInstanceView.ReloadWhenRecalled)
+					singleInstanceView.LoadView(args);
+				return;
+			}
+
+			Window ownerForm = FindOwner(owner as Window);
+			bool doShow = false;
+			IFloatingView view = CreateFloatingView(type, ref doShow, args);
+			if (!doShow)
+				return;
+
+			if (callback is not null)
+				_callbacks[view] = callback;
+
+			Window window = CreateFloatingFrame(view, ownerForm);
+			if (!view.AllowMultiInstance)
+				_singleInstancefloatingViewsTable.Add(type.ToString(), view);
+
+			if (ownerForm is not null)
+				window.Owner = ownerForm;
+			window.Show();
+		}
+
+		/// <summary>
 		/// Must run on the host's dispatcher thread; the owner has to be null or a WPF Window, and
 		/// the view type must be registered.
 		/// </summary>

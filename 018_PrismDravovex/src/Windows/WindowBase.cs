@@ -17,6 +17,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Win32;
 using LanveRel.Visualization;
+using Prism.Dravovex.Effects;
 
 namespace Prism.Dravovex.Windows
 {

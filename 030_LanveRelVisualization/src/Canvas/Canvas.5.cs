@@ -443,7 +443,6 @@ namespace LanveRel.Visualization.Canvas
 
         #region Mouse returns over an element
 
-        private bool _suspendNextMouseDown;
 
         /// <summary>
         /// Mouse up event handler - passes mouse up event to all the elements

@@ -15,7 +15,6 @@ using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.CustomControls;
 using DragEventArgs = System.Windows.Forms.DragEventArgs;
-using Rectangle2 = Prism.Runtime.Common.Utils.Rectangle2;
 using Point = System.Drawing.Point;
 using Microsoft.Win32;
 using Prism.Runtime.Common;
@@ -1761,7 +1760,7 @@ namespace LanveRel.Visualization.Canvas
 
 		// This is the capture password textbox (see RedrawPaste...). It's only purpose is
 		// to indicate a 'textual context copy' situation...
-		private CanvasTextbox _txCaptureBox;
+		private GraphicElements.RichEdit.RichEditTools _txCaptureBox;
 		// This represents a mode-specific message-pump...
 		private CanvasTextboxMessageFilter oTextboxMessageFilter;
 		private CanvasRichTextboxMessageFilter oRichTextboxMessageFilter;

@@ -12,9 +12,6 @@ using LanveRel.Visualization.Canvas.Edges;
 using LanveRel.Visualization.Canvas.Timeline;
 using LanveRel.Visualization.CustomControls;
 using LanveRel.Visualization.Canvas.Snapping;
-using PDialogResult = LanveRel.Visualization.Canvas.Common.PDialogResult;
-using PDialog = LanveRel.Visualization.Canvas.Common.PDialog;
-using PMessageBox = LanveRel.Visualization.Canvas.Common.PMessageBox;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES;
 using Prism.Runtime.Common.Controls;
@@ -103,13 +100,13 @@ namespace LanveRel.Visualization.Canvas
 		private int _scrollableSizeElementMargin = 0;
 		private int _gridSize = Canvas.GridSizeDefault;
 
+		protected bool _suspendNextMouseDown = false;
 		private int _pageMargin = 16;
 		private float oZoomFactor = _ZoomDefault;
 
 		private bool _allowFocus = true;
 		private bool oAllowZoom = true;
 
-		protected bool _suspendNextMouseDown = false;
 
 		protected bool _freezeCommandExecution = false;
 		private System.Windows.Forms.Cursor _flyModeCursor = null;
@@ -666,12 +663,6 @@ namespace LanveRel.Visualization.Canvas
 			remove { _zoomSessionStarted = (ZoomFactorChangedHandler)Delegate.Remove(_zoomSessionStarted, value); }
 		}
 
-		public event ZoomFactorChangedHandler ZoomSessionEnded
-		{
-			add { _zoomSessionEnded = (ZoomFactorChangedHandler)Delegate.Combine(_zoomSessionEnded, value); }
-			remove { _zoomSessionEnded = (ZoomFactorChangedHandler)Delegate.Remove(_zoomSessionEnded, value); }
-		}
-
 		public event EventHandler MinimizeCanvasComplete
 		{
 			add { _minimizeCanvasComplete = (EventHandler)Delegate.Combine(_minimizeCanvasComplete, value); }
@@ -685,7 +676,6 @@ namespace LanveRel.Visualization.Canvas
 		}
 
 		#endregion
-		private bool _isHintVisible = false;
 		internal static readonly Point _EnvHintLocation = new Point(2, 2);
 
 		/// <summary>
@@ -700,7 +690,6 @@ namespace LanveRel.Visualization.Canvas
 		private Canvas _currCanvas = null;
 		private EventHandler _contextMenuHandler;
 		private LanveRel.Visualization.Canvas.Snapping.Snapper _snapper;
-		private System.Windows.Forms.ToolTip _hint;
 
 		#region Graphic elements layers and managment
 
@@ -749,12 +738,6 @@ namespace LanveRel.Visualization.Canvas
 		{
 			add { _graphicElementsLayoutChanged = (GraphicElementsEventHandler)Delegate.Combine(_graphicElementsLayoutChanged, value); }
 			remove { _graphicElementsLayoutChanged = (GraphicElementsEventHandler)Delegate.Remove(_graphicElementsLayoutChanged, value); }
-		}
-
-		public event SelectionChangedEventHandler SelectionChanged
-		{
-			add { _selectionChanged = (SelectionChangedEventHandler)Delegate.Combine(_selectionChanged, value); }
-			remove { _selectionChanged = (SelectionChangedEventHandler)Delegate.Remove(_selectionChanged, value); }
 		}
 
 		public event GraphicElementsEIDSEventHandler DeleteKeyPressed

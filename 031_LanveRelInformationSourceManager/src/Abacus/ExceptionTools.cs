@@ -1,10 +1,10 @@
+using LanveRel.InformationSourceManager.Resources.Localized;
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.ServiceModel;
 using RenneTia.Shared;
 using LanveRel.InformationSourceManager.exceptions;
-using LanveRel.InformationSourceManager.Resources.Localized;
 using Prism.Runtime.Common.Resources.Branding;
 using Prism.Runtime.Common.Resources.Licensing;
 

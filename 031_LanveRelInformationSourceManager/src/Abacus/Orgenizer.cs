@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LanveRel.InformationSourceManager.Abacus.Model.Enum;
-using LanveRel.InformationSourceManager.Abacus.Util;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Libraries.QuestionComposition.Data;

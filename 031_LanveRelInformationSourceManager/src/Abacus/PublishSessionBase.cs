@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using System.Xml.Linq;
 using Abacus;
 using RenneTia.Shared.Types;
-using LanveRel.InformationSourceManager.Abacus.Summary;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;

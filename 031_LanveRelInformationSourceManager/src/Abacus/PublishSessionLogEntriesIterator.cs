@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base.ObjectModel;
-using LanveRel.InformationSourceManager.Abacus.Serialization;
 
 namespace LanveRel.InformationSourceManager.Abacus
 {

@@ -1,5 +1,3 @@
-using LanveRel.GeneralSupportLibrary;
-using LanveRel.ThreadUtils;
 using Prism.Runtime.Base.ObjectModel;
 using System;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Abacus;
 using AbacusADO;
-using RenneTia.Shared.Extensions;
 using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.Types;
 using RenneTia.Shared.WCF;

@@ -453,7 +453,7 @@ namespace LanveRel.InformationSourceManager.Cache
                         // The user is asked whether to replace the existing object. On
                         // confirmation, the conflicting file is removed before the new object is
                         // written, so at most one of them holds the caption at any time.
-                        if (RepositoryUI.ConfirmReplace(Runtime.AES.ApplicationInstance.Instance.ActiveEnvironment, o.Caption))
+                        if (RepositoryUI.ConfirmReplace(Prism.Runtime.AES.ApplicationInstance.Instance.ActiveEnvironment, o.Caption))
                         {
                             RepositoryDocument.GetInstance().RemoveWithoutPrompt(dups);
                         }

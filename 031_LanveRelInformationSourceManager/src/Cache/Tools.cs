@@ -3,7 +3,6 @@ using System.Data.SqlTypes;
 using System.Linq;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.Base.Exceptions;
-using RenneTia.Dom;
 using Prism.Runtime.AES;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Abacus;

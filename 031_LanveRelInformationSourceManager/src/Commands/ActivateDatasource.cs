@@ -20,7 +20,7 @@ namespace LanveRel.InformationSourceManager.Commands
 
         #region ctor & dtor
 
-        public ActivateDatasource(Runtime.AES.Documents.ApplicationDocument document)
+        public ActivateDatasource(Prism.Runtime.AES.Documents.ApplicationDocument document)
             : base(document)
         {
             // The constructor rejects any document that is not a DataSourceDocument, so the

@@ -15,7 +15,6 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Serialization;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.Common;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base;
 
 
@@ -27,7 +26,7 @@ namespace LanveRel.InformationSourceManager.Commands
         public const string Key = "ISD.AddDatasources";
 
         #region Class Members
-        Libraries.QuestionComposition.Metadata.MetaDataDefinition _metadata;
+        Prism.Libraries.QuestionComposition.Metadata.MetaDataDefinition _metadata;
 
         Abacus.Model.View _view;
         DataSourceDocument _dsdoc;
@@ -148,7 +147,7 @@ namespace LanveRel.InformationSourceManager.Commands
 
 
 
-        public void Execute(Libraries.QuestionComposition.Metadata.MetaDataDefinition metadata)
+        public void Execute(Prism.Libraries.QuestionComposition.Metadata.MetaDataDefinition metadata)
         {
             _metadata = metadata;
             this.Execute();

@@ -3,7 +3,6 @@ using System.Text;
 
 using Prism;
 using Prism.Runtime.AES;
-using LanveRel.NQuery.Abacus;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES.Documents;
@@ -13,12 +12,10 @@ using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Resources;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Controls;
-using Prism.Libraries.QuestionComposition.Questions;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Tools;
 using LanveRel.InformationSourceManager.Tools;
-using RenneTia.Shared.Dimension;
 
 namespace LanveRel.InformationSourceManager.Commands
 {
@@ -114,7 +111,7 @@ namespace LanveRel.InformationSourceManager.Commands
             RemoveAddedInfosource();
             _executionException = true;
             string message = "An unexpected error occured while Adding <b>" + oISource.Caption + "</b>.";
-            ExceptionWindow.ShowWindow(new Runtime.Base.Exceptions.PrismExceptionWrap(e, true, "Command.AddInformationSourceCommand") { AdditionalInfo = "Provider: " + oISource.Provider.ToUpper() }, message.ToString());
+            ExceptionWindow.ShowWindow(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(e, true, "Command.AddInformationSourceCommand") { AdditionalInfo = "Provider: " + oISource.Provider.ToUpper() }, message.ToString());
         }
 
         protected override void ExecutionFinished(CommandEventArgs e)
@@ -167,7 +164,7 @@ namespace LanveRel.InformationSourceManager.Commands
         /// </summary>
         public void Execute(LanveRel.InformationSourceManager.Abacus.Model.View view, string overridenCaption)
         {
-            Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull(view, "view");
+            Prism.Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull(view, "view");
             _view = view;
             this.oISource = DatasourceTools.CreateInfosourceInfo(view.Cloud);
 
@@ -187,7 +184,7 @@ namespace LanveRel.InformationSourceManager.Commands
         public override void ExecutionBody()
         {
             // With no source set, the run is reported and returns without signalling completion.
-            if (!Runtime.Base.Online.ErrorReporting.Assert( this.oISource != null, "AddInformationSourceCommand", "ExecutionBody", "oISource is null" ))
+            if (!Prism.Runtime.Base.Online.ErrorReporting.Assert( this.oISource != null, "AddInformationSourceCommand", "ExecutionBody", "oISource is null" ))
             {
                 return;
             }

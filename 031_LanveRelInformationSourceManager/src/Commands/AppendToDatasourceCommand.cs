@@ -7,7 +7,6 @@ using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.Attributes;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using LanveRel.InformationSourceManager.Controls;
@@ -18,7 +17,6 @@ using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using LanveRel.Visualization;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Libraries.QuestionComposition.Data.Dimensions;
 
 namespace LanveRel.InformationSourceManager.Commands
 {

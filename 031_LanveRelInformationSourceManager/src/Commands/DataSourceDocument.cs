@@ -5,12 +5,9 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Libraries.QuestionComposition.Data.Ual;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Embedding;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Runtime.AES.Environments;
 using System.IO;
 using LanveRel.Visualization.Canvas.Hints;
 using Prism.Runtime.Base.Online;
@@ -18,11 +15,9 @@ using System.Windows.Forms;
 using LanveRel.InformationSourceManager.Controls;
 using Prism.Runtime.Common;
 using LanveRel.Repository;
-using LanveRel.Repository.Mapping;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.Common.Resources;
 using LanveRel.RepositoryServices;
-using LanveRel.InformationSourceManager.Resources;
 using System.Collections.Concurrent;
 
 namespace LanveRel.InformationSourceManager.Commands

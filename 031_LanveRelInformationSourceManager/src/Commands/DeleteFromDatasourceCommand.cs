@@ -7,7 +7,6 @@ using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.Attributes;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using LanveRel.InformationSourceManager.Controls;

@@ -11,15 +11,11 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Data;
-using Prism.Runtime.Base.Environments;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Properties;
-using LanveRel.RepositoryServices.Exceptions;
 using Prism.Runtime.Common;
 using LanveRel.InformationSourceManager.Properties;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Actions;
 using LanveRel.InformationSourceManager.Serialization;
 using Prism.Libraries.QuestionComposition.Metadata;
 
@@ -132,7 +128,7 @@ namespace LanveRel.InformationSourceManager.Commands
 
             string exceptionCaption = "An unexpected error occured while Exporting " + this.Document.Title + ".";
 
-            ExceptionWindow.ShowWindow(new Runtime.Base.Exceptions.PrismExceptionWrap(e, true, "Command.ExportDatasourceCommand", string.Empty),
+            ExceptionWindow.ShowWindow(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(e, true, "Command.ExportDatasourceCommand", string.Empty),
                 exceptionCaption.ToString() );
         } //HandleCommandException
 

@@ -52,7 +52,7 @@ namespace LanveRel.InformationSourceManager.Commands
         {
             if (this.Document.Disposed)
             {
-                Runtime.Base.Online.ErrorReporting.Assert(false, "RemoveInformationSourceCommand", "BeforeExecution", "Document already disposed!");
+                Prism.Runtime.Base.Online.ErrorReporting.Assert(false, "RemoveInformationSourceCommand", "BeforeExecution", "Document already disposed!");
                 continueExecution = false;
                 return;
             }

@@ -10,7 +10,6 @@ using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.Attributes;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using LanveRel.InformationSourceManager.Controls;
@@ -28,7 +27,6 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Libraries.QuestionComposition.Data.Dimensions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 
 namespace LanveRel.InformationSourceManager.Commands

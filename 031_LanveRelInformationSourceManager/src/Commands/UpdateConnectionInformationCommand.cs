@@ -9,7 +9,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 
 using LanveRel.InformationSourceManager.Commands;
-using LanveRel.InformationSourceManager.Database;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Serialization;
 

@@ -179,7 +179,7 @@ namespace LanveRel.InformationSourceManager.Commands
             {
                 // The title is made unique among the sibling datasources, so the stored title may
                 // differ from the one passed in.
-                _title = Runtime.AES.Tools.TitleGeneratorFactory.GenerateNewTitle(ds.Parent.Children, _title);
+                _title = Prism.Runtime.AES.Tools.TitleGeneratorFactory.GenerateNewTitle(ds.Parent.Children, _title);
                 ds.Title = _title;
                 _isTitleUpdated = true;
             }

@@ -11,9 +11,7 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Serialization;
-using LanveRel.InformationSourceManager.Database;
 
-using Abacus.DB;
 
 namespace LanveRel.InformationSourceManager.Commands
 {

@@ -7,14 +7,12 @@ using System.Windows.Forms;
 using Prism;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Controls;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Views;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Commands;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Resources.Icons;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources;
@@ -274,17 +272,17 @@ namespace LanveRel.InformationSourceManager.Controls
             base.LoadView(args);
             if (args == null)
             {
-                throw Runtime.Base.Exceptions.Exceptions.NullReference("args");
+                throw Prism.Runtime.Base.Exceptions.Exceptions.NullReference("args");
             }
 
             if (args.Length != 1)
             {
-                throw Runtime.Base.Exceptions.Exceptions.ArgumentException("args", "Expecting ConnectionErrorArgs");
+                throw Prism.Runtime.Base.Exceptions.Exceptions.ArgumentException("args", "Expecting ConnectionErrorArgs");
             }
 
             if (!(args[0] is ConnectionErrorArgs))
             {
-                throw Runtime.Base.Exceptions.TypeErrorException.Generate(args[0].GetType(), typeof( ConnectionErrorArgs));
+                throw Prism.Runtime.Base.Exceptions.TypeErrorException.Generate(args[0].GetType(), typeof( ConnectionErrorArgs));
             }
 
             _args = args[0] as ConnectionErrorArgs;

@@ -9,12 +9,9 @@ using Prism.Runtime.Common.Drawing;
 
 using Canvas = LanveRel.Visualization.Canvas.Canvas;
 using Element = LanveRel.Visualization.Canvas.Common.SIElement;
-using Selection = LanveRel.Visualization.Canvas.Common.SISelection;
 using SIComboContainer = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.SIComboContainer;
-using IComboContainedView = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.IComboContainedView;
 using ComboContainerMultiLineView = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.ComboContainerMultiLineView;
 using ElementContainer = LanveRel.Visualization.Canvas.ElementContainer;
-using SIComboContainerItem = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.SIComboContainerItem;
 using SIComboSelectionChangedEventArgs = LanveRel.Visualization.Canvas.Common.SIComboSelectionChangedEventArgs;
 using SITree = LanveRel.Visualization.Canvas.GraphicElements.SITree;
 using TextLineCreator = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.TextLineCreator;

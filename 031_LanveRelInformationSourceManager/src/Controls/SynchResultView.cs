@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Prism.Runtime.AES.Views;
-using Prism.Runtime.AES.ViewFactory;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES;
 using Prism.Runtime.Common;

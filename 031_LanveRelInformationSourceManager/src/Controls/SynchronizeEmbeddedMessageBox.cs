@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.ViewFactory;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;

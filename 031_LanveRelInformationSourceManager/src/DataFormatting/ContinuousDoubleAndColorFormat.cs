@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Expressions;
 using LanveRel.InformationSourceManager.Expressions.DataContext;
-using Prism.Libraries.QuestionComposition.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;

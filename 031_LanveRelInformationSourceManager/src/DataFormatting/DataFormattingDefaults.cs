@@ -4,10 +4,8 @@ using LanveRel.InformationSourceManager.Tools;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Formattings;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Runtime.Base.Extensions;
 using Color = System.Windows.Media.Color;
 
 namespace LanveRel.InformationSourceManager.DataFormatting

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml.Linq;
 using LanveRel.InformationSourceManager.DataFormatting.resources;
 using LanveRel.InformationSourceManager.Tools;
-using Prism.Runtime.Base.Extensions;
 
 namespace LanveRel.InformationSourceManager.DataFormatting
 {

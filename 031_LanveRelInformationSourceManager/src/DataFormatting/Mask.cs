@@ -5,10 +5,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-using Prism.Libraries.QuestionComposition.Data.DateSources;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Datasources;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.DravovexResultTables;
 
 namespace LanveRel.InformationSourceManager.DataFormatting
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Prism.Runtime.Base.Filters;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager.DataFormatting.resources;
 using System.Windows.Media;

@@ -1,5 +1,3 @@
-using Prism.Runtime.Base.Validation;
-using Prism.Libraries.QuestionComposition.Data.Visual;
 
 namespace LanveRel.InformationSourceManager.DataFormatting
 {

@@ -12,7 +12,6 @@ using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Databases;
 using LanveRel.InformationSourceManager.Commands;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Runtime.Base.Services;
 
 namespace LanveRel.InformationSourceManager.Dimensions
 {

@@ -5,7 +5,6 @@ using Prism.Libraries.QuestionComposition.Data.Time;
 using System.Windows;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.Visualization.Actions;
 
 namespace LanveRel.InformationSourceManager.Dimensions
 {

@@ -8,7 +8,6 @@ using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES;
-using LanveRel.InformationSourceManager.Exceptions;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;
 

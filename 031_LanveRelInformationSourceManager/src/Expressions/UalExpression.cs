@@ -107,9 +107,9 @@ namespace LanveRel.InformationSourceManager.Expressions
             }
         }
 
-        public virtual IEnumerable<Libraries.QuestionComposition.Data.Parameterization.IAssignable> GetUalMetadata(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
+        public virtual IEnumerable<Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable> GetUalMetadata(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
         {
-            return new List<Libraries.QuestionComposition.Data.Parameterization.IAssignable>(0);
+            return new List<Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable>(0);
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace LanveRel.InformationSourceManager.Expressions
         {
         }
 
-        public override IEnumerable<Libraries.QuestionComposition.Data.Parameterization.IAssignable> GetUalMetadata(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
+        public override IEnumerable<Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable> GetUalMetadata(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
         {
             return Context.Evaluators.First().GetUalMetadata(dsdoc, refsResolver);
         }

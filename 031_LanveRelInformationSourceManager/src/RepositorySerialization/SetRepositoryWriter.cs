@@ -4,7 +4,6 @@ using LanveRel.Repository.Interfaces;
 using LanveRel.RepositoryServices;
 
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Logging;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Serialization;
 

@@ -1,16 +1,10 @@
 using System;
 
-using Abacus.Message;
 
-using Prism.Diagnostics;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Serialization.Writing;
 using Prism.Libraries.QuestionComposition.UalClient;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Exceptions;
-using LanveRel.InformationSourceManager.Component;
 using Prism.Libraries.QuestionComposition.Data;
-using QCDataSource = Prism.Libraries.QuestionComposition.Data.DataSource;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Serialization.Compound;
 using Prism.Runtime.Common.Serialization;

@@ -14,7 +14,6 @@ using LanveRel.InformationSourceManager.Dimensions;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Members;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;

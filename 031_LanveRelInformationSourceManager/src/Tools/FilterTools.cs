@@ -10,7 +10,6 @@ namespace LanveRel.InformationSourceManager.Tools
 	using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 	using Prism.Runtime.Base.Exceptions;
 	using Prism.Libraries.QuestionComposition.Data.Parameterization;
-	using Prism.Libraries.QuestionComposition.Data.CustomFunctions;
 
 	/// <summary>
 	/// Helper methods for creating and inspecting filter slicers and their criteria.

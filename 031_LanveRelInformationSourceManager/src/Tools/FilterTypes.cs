@@ -2,15 +2,9 @@ using System;
 using Prism.Runtime.AES;
 using Prism.Libraries.QuestionComposition;
 using LanveRel.InformationSourceManager.Dimensions;
-using LanveRel.InformationSourceManager.Scopes;
-using Prism.Libraries.QuestionComposition.Data.Consumption;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Visual;
 using IO = System.IO;
-using Prism.Libraries.QuestionComposition.Data.UIProviders.WinForms;
 using LanveRel.InformationSourceManager.UI;
-using LanveRel.InformationSourceManager.Data;
-using RenneTia.Shared.Datasources;
 
 namespace LanveRel.InformationSourceManager.Tools
 {

@@ -4,10 +4,8 @@ namespace LanveRel.InformationSourceManager.UI
     using LanveRel.InformationSourceManager;
     using LanveRel.InformationSourceManager.Documents;
     using LanveRel.InformationSourceManager.Tools;
-    using LanveRel.RepositoryManager;
     using Prism.Runtime.Base;
     using Prism.Dravovex;
-    using Prism.Runtime.Repository;
 
     /// <summary>
     /// Maps a data source document to a 16px icon URI for bindings, through a shared instance.

@@ -1,6 +1,6 @@
+using LanveRel.InformationSourceManager.Resources.Localized;
 using System;
 using System.Collections.Generic;
-using LanveRel.InformationSourceManager.Resources.Localized;
 
 namespace LanveRel.InformationSourceManager.exceptions
 {

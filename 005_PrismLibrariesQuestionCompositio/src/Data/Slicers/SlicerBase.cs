@@ -18,6 +18,7 @@ using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Libraries.QuestionComposition.Tools;
+using StringCollection = System.Collections.Specialized.StringCollection;
 
 namespace Prism.Libraries.QuestionComposition.Data.Slicers
 {

@@ -100,7 +100,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.HardDisk
             throw new NotSupportedException();
         }
 
-        internal override Exceptions.IExceptionProvider GetExceptionProvider()
+        internal override IExceptionProvider GetExceptionProvider()
         {
             return new HardDiskExceptionProvider();
         }

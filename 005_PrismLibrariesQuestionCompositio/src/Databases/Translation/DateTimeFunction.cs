@@ -8,7 +8,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 	/// Date/time function node tagged with a DateTimeFunctionType. Its null fallback value is
 	/// always null.
 	/// </summary>
-	internal class DateTimeFunction : Function, IDateTimeFunction
+	internal class DateTimeFunction : Function, IDateTimeFunction, INumericExpression
 	{
 		private DateTimeFunctionType type;
 

@@ -14,7 +14,6 @@ using Prism.Runtime.UAS.Providers;
 
 
 
-using IntuitQuickBaseClient = Intuit.QuickBase.Client;
 
 namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution
 {

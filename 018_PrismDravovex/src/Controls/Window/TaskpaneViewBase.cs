@@ -24,7 +24,7 @@ namespace Prism.Dravovex.Controls.Window
 
         public static readonly DependencyProperty ContextTypeProperty =
             DependencyProperty.Register("ContextType", typeof(PrismContextType), typeof(TaskpaneViewBase),
-                                        new FrameworkPropertyMetadata(PrismContextType.Any));
+                                        new FrameworkPropertyMetadata(PrismContextType.All));
 
         public static readonly DependencyProperty ImageProperty =
             DependencyProperty.Register("Image", typeof(ImageSource), typeof(TaskpaneViewBase),

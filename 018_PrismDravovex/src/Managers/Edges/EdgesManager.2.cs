@@ -967,7 +967,7 @@ namespace Prism.Dravovex.Managers.Edges
         public void AddEdge(Edge edge)
         {
             if (edge == null) return;
-            AddEdges(Tools.Collections.CreateList(edge));
+            AddEdges(Prism.Runtime.Base.Tools.Collections.CreateList(edge));
         }
         public void RemoveEdge(FrameworkElement a, FrameworkElement b)
         {
@@ -982,7 +982,7 @@ namespace Prism.Dravovex.Managers.Edges
         public void RemoveEdge(Edge edge)
         {
             if (edge == null) return;
-            RemoveEdges(Tools.Collections.CreateList(edge));
+            RemoveEdges(Prism.Runtime.Base.Tools.Collections.CreateList(edge));
         }
         /// <summary>
         /// Edges that are not managed here are ignored. EdgesRemoved is raised with the edges that

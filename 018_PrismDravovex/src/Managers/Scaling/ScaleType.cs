@@ -15,6 +15,9 @@ namespace Prism.Dravovex.Managers.Scaling
         Up = 1,
         Down = 2,
         Left = 4,
-        Right = 8
+        Right = 8,
+        // callers name the vertical sides Top and Bottom
+        Top = Up,
+        Bottom = Down
     }
 }

@@ -48,6 +48,33 @@ namespace Prism.Dravovex.Resources.Localized {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to &apos;{0}&apos; is not a number. Please enter digits only.
+        /// </summary>
+        public static string NaturalNumber_DigitsOnly {
+            get {
+                return ResourceManager.GetString("NaturalNumber_DigitsOnly", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please enter a value.
+        /// </summary>
+        public static string NaturalNumber_EmptyValue {
+            get {
+                return ResourceManager.GetString("NaturalNumber_EmptyValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &apos;{0}&apos; is not a positive number.
+        /// </summary>
+        public static string NaturalNumber_NonNegative {
+            get {
+                return ResourceManager.GetString("NaturalNumber_NonNegative", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The name cannot contain any of these characters: {0}.
         /// </summary>
         public static string NameValidation_InvalidCharacters {

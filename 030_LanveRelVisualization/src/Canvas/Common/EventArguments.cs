@@ -129,11 +129,11 @@ namespace LanveRel.Visualization.Canvas.Common
   public class SIComboSelectionChangedEventArgs : EventArgs
   {
 
-    protected  ComboContainer.SIComboContainerItem[] oItems;
+    protected  GraphicElements.ComboContainer.SIComboContainerItem[] oItems;
     protected  bool oCloseDropDown = false;
 
     /// <exception cref="NullReferenceException">Items is null</exception>
-    public SIComboSelectionChangedEventArgs( ComboContainer.SIComboContainerItem[] items )
+    public SIComboSelectionChangedEventArgs( GraphicElements.ComboContainer.SIComboContainerItem[] items )
     {
       // A null array is refused here with NullReferenceException rather than
       // ArgumentNullException, so callers catching argument errors will not see it.
@@ -150,12 +150,12 @@ namespace LanveRel.Visualization.Canvas.Common
 
       // Copies the items into a new array so the event keeps its own snapshot, whatever happens to
       // the selection collection later.
-      oItems = new ComboContainer.SIComboContainerItem[items.Count];
+      oItems = new GraphicElements.ComboContainer.SIComboContainerItem[items.Count];
       for ( int i = 0;i < items.Count;i++ )
       {
         // Every selected item must be a combo container item, otherwise this cast throws
         // InvalidCastException while the event is being built.
-        oItems[i] = ( ComboContainer.SIComboContainerItem )items[i];
+        oItems[i] = ( GraphicElements.ComboContainer.SIComboContainerItem )items[i];
       }
     }
 
@@ -169,7 +169,7 @@ namespace LanveRel.Visualization.Canvas.Common
       oCloseDropDown = closeDDE;
     }
 
-    public SIComboSelectionChangedEventArgs( ComboContainer.SIComboContainerItem[] items
+    public SIComboSelectionChangedEventArgs( GraphicElements.ComboContainer.SIComboContainerItem[] items
       ,  bool closeDDE )
       : this( items )
     {
@@ -189,9 +189,9 @@ namespace LanveRel.Visualization.Canvas.Common
     }
 
     /// <summary>
-    /// Gets the <see cref="ComboContainer.SIComboContainerItem"/>
+    /// Gets the <see cref="GraphicElements.ComboContainer.SIComboContainerItem"/>
     /// </summary>
-    public  ComboContainer.SIComboContainerItem[] Items
+    public  GraphicElements.ComboContainer.SIComboContainerItem[] Items
     {
       get
       {

@@ -8,7 +8,7 @@ namespace LanveRel.Visualization.Canvas.Common
 	/// <summary>
 	/// Summary description for Points.
 	/// </summary>
-	public class Points : CollectionBase
+	public class Points : Prism.Runtime.Common.Collections.CollectionBase
 	{
 		#region Constructors
 		public Points()

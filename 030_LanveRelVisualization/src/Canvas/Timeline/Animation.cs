@@ -2,6 +2,8 @@ using System;
 
 namespace LanveRel.Visualization.Canvas.Timeline
 {
+    public delegate void AnimationHandler(Animation animation);
+
     /// <summary>
     /// Base class for timeline entries. It counts ticks and reports entering and leaving a
     /// Timeline.

@@ -1,4 +1,3 @@
-using AbacusBatch = LanveRel.InformationSourceManager.Abacus.Model.Querying.Batch;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {

@@ -14,10 +14,8 @@ using System.IO;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
 using System.Xml.XPath;
 using LanveRel.InformationSourceManager.Serialization;
-using LanveRel.InformationSourceManager.Common;
-using LanveRel.InformationSourceManager.Common.Model;
 using Prism.Runtime.Base;
-using LanveRel.InformationSourceManager.Model;
+using NQuery;
 using NQuery.Abacus;
 
 

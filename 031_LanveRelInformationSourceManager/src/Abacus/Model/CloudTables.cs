@@ -4,7 +4,6 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
     using System.Xml.Linq;
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.Base.ObjectModel;
-    using Abacus.Model.Exceptions;
 
     /// <summary>
     /// Represents the manager in charge of the <see cref="Table"/> objects present in a specific <see cref="Cloud"/>

@@ -1,5 +1,3 @@
-using LanveRel.InformationSourceManager.Abacus.Interfaces;
-using LanveRel.InformationSourceManager.Abacus.Querying;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {

@@ -1,5 +1,4 @@
 using System;
-using SystemEx;
 using System.Collections;
 using System.Data;
 using System.Collections.Generic;
@@ -681,7 +680,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                 || type == SqlDbType.Xml;
         }
 
-        internal static string GetName(Libraries.QuestionComposition.Databases.IDataColumn column)
+        internal static string GetName(Prism.Libraries.QuestionComposition.Databases.IDataColumn column)
         {
             if (column == null)
                 { return String.Empty; }

@@ -1,4 +1,3 @@
-using Contract = LanveRel.InformationSourceManager.Abacus.Model.Querying.Contract;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model

@@ -1,7 +1,4 @@
 using System;
-using LanveRel.InformationSourceManager.Abacus.DAL;
-using LanveRel.InformationSourceManager.Abacus.DAL.Model;
-using Contract = LanveRel.InformationSourceManager.Abacus.Model.Querying.Contract;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {

@@ -1,15 +1,12 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using LanveRel.InformationSourceManager.Abacus.Model.Reporting;
 using Prism.Runtime.Base.ObjectModel;
 using System.Xml;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
 using LanveRel.InformationSourceManager.Abacus.Model.Relations;
 using NQuery;
-using LanveRel.Approximations;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Libraries.QuestionComposition.Queries;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {

@@ -1,4 +1,3 @@
-using LanveRel.InformationSourceManager.Abacus.Interfaces;
 using Prism.Runtime.Base.ObjectModel;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model

@@ -1,4 +1,3 @@
-using LanveRel.InformationSourceManager.Abacus.Querying;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {

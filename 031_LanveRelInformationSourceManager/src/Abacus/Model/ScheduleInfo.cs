@@ -1,34 +1,22 @@
 using System;
 using System.Linq;
-using LanveRel.InformationSourceManager.Abacus.Model.Schedual;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Databases.Access;
 using Prism.Libraries.QuestionComposition.Databases.Access2007;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
 using Prism.Libraries.QuestionComposition.Databases.Excel;
-using Prism.Libraries.QuestionComposition.Databases.MSSql;
 using Prism.Libraries.QuestionComposition.Databases.Odbc;
 using Prism.Libraries.QuestionComposition.Databases.SqlServer;
-using Prism.Libraries.QuestionComposition.Databases.SSAS;
-using Prism.Libraries.QuestionComposition.Databases.Teradata;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
 
-using QuestionComposition.Libraries.Tools;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Metadata.Data;
-using Prism.Libraries.QuestionComposition.Metadata.Commands;
-using LanveRel.UALAppProxy.Data;
-using LanveRel.UALAppProxy;
 using System.Xml.Linq;
 using LanveRel.InformationSourceManager.Abacus.Model.Exceptions;
 using Prism.Runtime.AES.Managers.Timelines;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Managers.Timelines.Body;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Dravovex.TimedAction;
 
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Linq;
-using LanveRel.InformationSourceManager.Abacus.Model.Analytics;
 using LanveRel.InformationSourceManager.Abacus.Model.Exceptions;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
 using Prism.Libraries.QuestionComposition.Databases;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Prism.Runtime.AES;
 using LanveRel.InformationSourceManager.Dimensions;
-using LanveRel.InformationSourceManager.BND;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.AES.Views;
 using System.Globalization;
@@ -75,7 +74,7 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 			InitializeComponent();
 		}
 
-		public DimensionView(Runtime.AES.Host.Environment env)
+		public DimensionView(Prism.Runtime.AES.Host.Environment env)
 			: base(env)
 		{
 			InitializeComponent();
@@ -525,7 +524,7 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 			if (!isConnectedToDB)
 			{
 				this.db = new Core.InformationSourceManager.DB(this._currentDimensionSettings.Datasource, 
-					Runtime.AES.ApplicationInstance.Instance.ActiveEnvironment);
+					Prism.Runtime.AES.ApplicationInstance.Instance.ActiveEnvironment);
 				if (!db.Connect())
 				{
 					return result.FAIL;

@@ -10,22 +10,16 @@ using System.Windows.Forms;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Controls;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Views;
 
-using Prism.Runtime.Common.Date;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.DataStructures;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.ResourceAccess;
-using Prism.Runtime.Common.Forms;
 
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Commands;
-using LanveRel.InformationSourceManager.Services;
 
 namespace LanveRel.InformationSourceManager.Controls.ISView
 {

@@ -266,7 +266,7 @@ namespace LanveRel.InformationSourceManager.Controls.Restrictions
                 RestrictionArgs args = new RestrictionArgs(dsdoc);
                 args.Title = "Unsupported Provider";
                 // The brand name fills {0} in the message.
-                args.SubTitle = BrandStringFormatter.Convert("OLAP is not included in {0} Free Account", Runtime.Common.Resources.Branding.Brand.Brand_prism);
+                args.SubTitle = BrandStringFormatter.Convert("OLAP is not included in {0} Free Account", Prism.Runtime.Common.Resources.Branding.Brand.Brand_prism);
                 args.Message = "Please review our offerings and upgrade your account...";
                 args.ShowUpgradeButton = true;
                 return args;

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Expressions.Evaluators;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

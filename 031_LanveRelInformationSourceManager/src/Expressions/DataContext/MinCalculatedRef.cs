@@ -1,6 +1,5 @@
-using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Expressions.Evaluators;
 using LanveRel.InformationSourceManager.Resources.Localized;
+using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base.Exceptions;
 using NQuery.Runtime;

@@ -4,9 +4,6 @@ using NQuery;
 using NQuery.Runtime;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Expressions;
-using Prism.Libraries.QuestionComposition.Expressions.Operations;
-using Prism.Runtime.Base.Extensions;
 
 namespace LanveRel.InformationSourceManager.Expressions.DataContext
 {

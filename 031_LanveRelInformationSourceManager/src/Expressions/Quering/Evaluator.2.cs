@@ -6,7 +6,6 @@ using NQuery;
 using NQuery.Abacus;
 using NQuery.Runtime;
 using Prism.Runtime.Base.Tools;
-using LanveRel.RepositoryServices.Runtime.Repository;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Expressions.DataContext;

@@ -5,14 +5,11 @@ using System.Xml.Serialization;
 using NQuery;
 using NQuery.Abacus;
 using NQuery.Runtime;
-using LanveRel.RepositoryServices.Runtime.Repository;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.DataSources;
 using LanveRel.InformationSourceManager.Expressions.DataContext;
 using Prism.Runtime.Base.Tools;
 using LanveRel.InformationSourceManager.Expressions.Errors;
-using Resources = Prism.Runtime.Common.Resources.Resources;
 
 namespace LanveRel.InformationSourceManager.Expressions.Quering
 {

@@ -8,7 +8,7 @@ namespace NQuery
     /// <summary>
     /// The tables a query can name, looked up by name without regard to case.
     /// </summary>
-    public class DataContext
+    public partial class DataContext
     {
         readonly Dictionary<string, DataTable> _tables = new Dictionary<string, DataTable>(StringComparer.OrdinalIgnoreCase);
 

@@ -24,7 +24,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
         private const float oMinLevel = 0.83f;
         private const float oMaxSaturation = 0.37f;
 
-        private LanveRel.Visualization.Widgets.Calc.RoundNumber oRoundNumber = new LanveRel.Visualization.Widgets.Calc.RoundNumber();
+        private LanveRel.Visualization.Widgets.Indicators.Other.RoundNumber oRoundNumber = new LanveRel.Visualization.Widgets.Indicators.Other.RoundNumber();
 
         /// <summary>
         /// Seeds every entry from a freshly built RoundNumber so an untouched theme matches the

@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
-using LanveRel.Approximations;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Metadata;

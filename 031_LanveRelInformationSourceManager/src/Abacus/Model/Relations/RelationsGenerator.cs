@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
-using Prism.Runtime.Base.Dbms;
-using LanveRel.Filtering;
-using Prism.Runtime.Base.IO;
 using System.Xml.Xsl;
 using System.Xml.Schema;
-using Prism.Runtime.Base.Net;
 using System.Data.SqlClient;
 using NQuery;
-using LanveRel.Approximations;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model.Relations
 {

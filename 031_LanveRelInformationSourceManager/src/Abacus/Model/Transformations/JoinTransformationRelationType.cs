@@ -1,4 +1,3 @@
-using Abacus = LanveRel.InformationSourceManager.Abacus.DAL.Abacus;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
 {

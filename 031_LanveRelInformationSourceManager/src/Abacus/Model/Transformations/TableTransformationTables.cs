@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Xml.Linq;
-using LanveRel.InformationSourceManager.Abacus.Model.Enum;
 using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations

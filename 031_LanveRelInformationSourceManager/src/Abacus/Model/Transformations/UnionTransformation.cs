@@ -1,5 +1,4 @@
 using Prism.Runtime.Base.Exceptions;
-using Prism.Libraries.QuestionComposition.Scripting;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
 {

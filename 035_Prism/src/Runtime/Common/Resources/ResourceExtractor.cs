@@ -27,9 +27,10 @@ namespace Prism.Runtime.Common.Resources
     {
         /// <summary>
         /// These are keyed by pack URI string. GetBitmapImage is not synchronized, so concurrent
-        /// first loads of one key can race on this dictionary.
+        /// first loads of one key can race on this dictionary. Values are BitmapImages, typed object so
+        /// that the class loads where WPF is absent (Mono) for its non-WPF members.
         /// </summary>
-        private static Dictionary<string, BitmapImage> _cachedImages = new Dictionary<string, BitmapImage>();
+        private static Dictionary<string, object> _cachedImages = new Dictionary<string, object>();
         private static Dictionary<string, AnimatedGif> _animatedgifs = new Dictionary<string, AnimatedGif>();
         private static Hashtable _images = new Hashtable();
         private static Hashtable _icons = new Hashtable();
@@ -115,8 +116,13 @@ namespace Prism.Runtime.Common.Resources
             Uri imageUri = GetResourceUri(assemblyName, localName);
             string uriAsKey = imageUri.ToString();
             BitmapImage img;
+            object cached;
 
-            if (!_cachedImages.TryGetValue(uriAsKey, out img))
+            if (_cachedImages.TryGetValue(uriAsKey, out cached))
+            {
+                img = (BitmapImage)cached;
+            }
+            else
             {
                 img = new BitmapImage();
                 img.BeginInit();

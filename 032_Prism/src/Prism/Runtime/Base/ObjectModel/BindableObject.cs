@@ -236,7 +236,7 @@ namespace Prism.Runtime.Base.ObjectModel
         /// new value.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected bool UpdateOnChangeAndRaise<T>(ref T field, T value, string dpName)
+        protected bool UpdateOnChangeAndRaise<T>(ref T field, T value, [CallerMemberName] string dpName = null)
         {
             if (!UpdateOnChange(ref field, value))
             {
