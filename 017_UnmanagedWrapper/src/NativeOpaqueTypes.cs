@@ -420,6 +420,68 @@ public struct NativeDecimal8ByteWriter
 {
 }
 
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct StringChunk
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct IntDTColumnAdderNative
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct ShortDTColumnAdderNative
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct CharDTColumnAdderNative
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct LongDTColumnAdderNative
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct DoubleDTColumnAdderNative
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct PrismTimestampDTColumnAdder
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+public struct StringDTColumnAdder
+{
+}
+
+/// <summary>Handle of a native column adder; 184 bytes like the block its constructor allocates.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 184)]
+[NativeCppClass]
+public struct IntDTColumnAdderHandle
+{
+}
+
+/// <summary>Handle of a native column adder; 184 bytes like the block its constructor allocates.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 184)]
+[NativeCppClass]
+public struct ShortDTColumnAdderHandle
+{
+}
+
 namespace std
 {
     [StructLayout(LayoutKind.Sequential, Size = 1)]

@@ -312,6 +312,7 @@ namespace Prodige.Drawing
                 Styles.Style s = ResolvedStyle;
                 RenderAppearance ra = RenderAppearance ?? (s != null ? s.GetRenderAppearance() : null);
                 if (ra != null) ra.Apply(g);
+                OnComputeClipRegion(new DrawEventArgs(g));
                 Draw(g);
             }
             finally
@@ -319,6 +320,9 @@ namespace Prodige.Drawing
                 g.Restore(state);
             }
         }
+
+        /// <summary>Called before the element draws, with the graphics already placed; an element may set a clip. Does nothing here.</summary>
+        protected virtual void OnComputeClipRegion(DrawEventArgs e) { }
 
         /// <summary>Draws the natural geometry.</summary>
         protected abstract void Draw(Graphics g);

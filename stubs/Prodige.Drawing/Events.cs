@@ -9,6 +9,14 @@ namespace Prodige.Drawing
 
     public delegate void ElementMouseEventHandler(object sender, ElementMouseEventArgs e);
 
+    /// <summary>The graphics an element is about to be drawn on.</summary>
+    public class DrawEventArgs : EventArgs
+    {
+        public DrawEventArgs(Graphics graphics) { Graphics = graphics; }
+
+        public Graphics Graphics { get; private set; }
+    }
+
     /// <summary>An input event on an element; X/Y are the pointer in device (canvas) pixels.</summary>
     public class InputEventArgs : EventArgs
     {

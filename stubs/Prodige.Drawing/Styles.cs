@@ -389,8 +389,14 @@ namespace Prodige.Drawing.Styles
         public void Dispose() { Image = null; }
     }
 
+    /// <summary>Base of the appearances (stroke, text); Clone copies one.</summary>
+    public abstract class Appearance : ICloneable
+    {
+        public virtual object Clone() { return MemberwiseClone(); }
+    }
+
     /// <summary>Something painted with a fill (a stroke, text); Color reads and sets a solid fill's colour.</summary>
-    public class FillParent
+    public class FillParent : Appearance
     {
         public Fill Fill { get; set; }
 
@@ -404,6 +410,14 @@ namespace Prodige.Drawing.Styles
         public Brush CreateBrush(RectangleF bounds, Element owner)
         {
             return (Fill ?? new SolidFill(Color.Black)).CreateBrush(bounds, owner);
+        }
+
+        /// <summary>A copy with its own copy of the fill.</summary>
+        public override object Clone()
+        {
+            var f = (FillParent)base.Clone();
+            if (Fill != null) f.Fill = Fill.Clone();
+            return f;
         }
     }
 
@@ -486,15 +500,10 @@ namespace Prodige.Drawing.Styles
             return pen;
         }
 
-        public Stroke Clone()
-        {
-            var s = (Stroke)MemberwiseClone();
-            if (Fill != null) s.Fill = Fill.Clone();
-            return s;
-        }
+        public new Stroke Clone() { return (Stroke)base.Clone(); }
     }
 
-    public class TextAppearance : FillParent, ICloneable
+    public class TextAppearance : FillParent
     {
         public TextAppearance() : this(Color.Black) { }
         public TextAppearance(Color color) : this(new SolidFill(color)) { }
@@ -561,10 +570,10 @@ namespace Prodige.Drawing.Styles
             return FillVisible ? base.CreateBrush(bounds, owner) : new SolidBrush(Color.Transparent);
         }
 
-        public object Clone()
+        /// <summary>A copy with its own copies of fill and stroke.</summary>
+        public override object Clone()
         {
-            var t = (TextAppearance)MemberwiseClone();
-            if (Fill != null) t.Fill = Fill.Clone();
+            var t = (TextAppearance)base.Clone();
             if (Stroke != null) t.Stroke = Stroke.Clone();
             return t;
         }

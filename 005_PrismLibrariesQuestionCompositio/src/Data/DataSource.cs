@@ -2236,7 +2236,7 @@ namespace Prism.Libraries.QuestionComposition.Data
             if (mdDimension == null)
                 throw new ArgumentNullException("mdDimension");
 
-            ITimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
+            CalendarTimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
             dim.IsRealDimension = mdDimension.IsRealDimension;
 
             unrealDimensions = new List<Dimension>();
@@ -2275,21 +2275,21 @@ namespace Prism.Libraries.QuestionComposition.Data
 
         private Dimension CreateDaysOfWeekDimension(MetaDataDimension mdDimension)
         {
-            ITimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
+            CalendarTimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
             dim.IsRealDimension = true;
             return dim as Dimension;
         }
 
         private Dimension CreateAggregatedMonthDimension(MetaDataDimension mdDimension)
         {
-            ITimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
+            CalendarTimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
             dim.IsRealDimension = true;
             return dim as Dimension;
         }
 
         private Dimension CreateAggregatedTimeDimension(MetaDataDimension mdDimension)
         {
-            ITimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
+            CalendarTimeDimension dim = new CalendarTimeDimension(this, mdDimension, true);
             dim.IsRealDimension = true;
             return dim as Dimension;
         }
@@ -2354,7 +2354,7 @@ namespace Prism.Libraries.QuestionComposition.Data
             for (int i = 0; i < metadataDefinition.MeasureDimensions.Count; i++)
             {
                 MetaDataDimension mdDimension = metadataDefinition.MeasureDimensions[i];
-                if (mdDimension.DimensionType == Prism.Runtime.UAS.Providers.MetaDataInformation.DimensionTypes.Measure)
+                if (mdDimension.DimensionType == DimensionTypes.Measure)
                 {
                     // A measure dimension already in the session cache under this name is reused.
                     // A new one is built only on a miss.

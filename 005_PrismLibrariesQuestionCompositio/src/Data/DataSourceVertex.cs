@@ -11,6 +11,11 @@ namespace Prism.Libraries.QuestionComposition.Data
         public string TableName { get; set; }
         public bool IsDimensionTable { get; set; }
 
+        public DataSourceVertex(string tableName)
+            : this(tableName, false)
+        {
+        }
+
         public DataSourceVertex(string tableName, bool isDimensionTable)
         {
             TableName = tableName;

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.UAS.Providers.MetaDataInformation;
 using Prism.Runtime.Common.Collections;
+using StringCollection = System.Collections.Specialized.StringCollection;
 
 
 namespace Prism.Libraries.QuestionComposition.Data

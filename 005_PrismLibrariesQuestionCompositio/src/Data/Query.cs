@@ -16,6 +16,7 @@ using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using System.Collections.Generic;
+using IFunction = Prism.Libraries.QuestionComposition.Data.Calculations.Functions.IFunction;
 
 namespace Prism.Libraries.QuestionComposition.Data
 {

@@ -16,6 +16,7 @@ using SpreadsheetGear;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common.Office;
 using Prism.Runtime.Common.Office.Excel;
+using QueryException = Prism.Libraries.QuestionComposition.Databases.Exceptions.QueryException;
 
 namespace Prism.Libraries.QuestionComposition.Databases
 {

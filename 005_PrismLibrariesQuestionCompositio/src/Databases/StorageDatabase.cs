@@ -11,6 +11,7 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
+using IBooleanExpression = Prism.Libraries.QuestionComposition.Databases.Translation.IBooleanExpression;
 
 namespace Prism.Libraries.QuestionComposition.Databases
 {

@@ -136,7 +136,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
 		/// <param name="password">
 		/// The password</param>
 		/// <returns></returns>
-		public static IDatabase GetDatabaseOld(string providerName, string server, string databaseName, string userName, string password, System.Globalization.CultureInfo culture)
+		public static IDatabase GetDatabaseOld(string providerName, string server, string databaseName, string userName, string password, System.Globalization.CultureInfo culture = null)
 		{
 			#region FileConnectionProperties
 			// CSV and Excel names are matched ignoring case.

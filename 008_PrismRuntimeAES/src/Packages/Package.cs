@@ -128,8 +128,6 @@ namespace Prism.Runtime.AES.Packages
             Assembly assembly = Assembly.GetAssembly(this.GetType());
             _manifest = new Manifest(this, assembly, Name, Version);
 
-            Type[] docTypes = assembly.GetTypes();
-
             Type appDocType = typeof(ApplicationDocument);
             var appDocAtts = (ApplicationDocumentTypeAttribute[])GetType().GetCustomAttributes(typeof(ApplicationDocumentTypeAttribute), true);
             _manifest.RegisterTypes(ExtractPackageTypes(assembly, appDocAtts, appDocType).ToArray(), ManifestDeclarationType.ApplicationDocument);

@@ -63,8 +63,16 @@ namespace Prism.Runtime.AES.Packages
 
             foreach (Type type in types)
             {
-                if (type.IsAbstract || !typeof(IPackage).IsAssignableFrom(type))
+                try
+                {
+                    if (type.IsAbstract || !typeof(IPackage).IsAssignableFrom(type))
+                        continue;
+                }
+                catch (TypeLoadException)
+                {
+                    // a type whose base cannot load here (e.g. a WPF view under Mono) is no package
                     continue;
+                }
                 if (type.GetCustomAttributes(typeof(PrimaryPackageAttribute), false).Length == 0)
                     continue;
                 RegisterPackage((IPackage)Activator.CreateInstance(type));

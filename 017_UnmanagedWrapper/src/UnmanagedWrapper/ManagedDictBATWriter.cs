@@ -10,7 +10,7 @@ namespace UnmanagedWrapper
 	/// Base for dictionary-encoded writers: the base file name is the key file, and the value and
 	/// index names are kept here for the native writers.
 	/// </summary>
-	public unsafe class ManagedDictBATWriter : ManagedBATWriter 
+	public unsafe partial class ManagedDictBATWriter : ManagedBATWriter 
 	{
 		protected		IntPtr		_valFilenamePointer;
 		protected		sbyte*		_valFilenameUnmanaged;

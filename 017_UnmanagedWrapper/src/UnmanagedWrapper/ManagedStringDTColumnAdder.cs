@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace UnmanagedWrapper
 {
-    public class ManagedStringDTColumnAdder : UnmanagedResourceBase
+    public partial class ManagedStringDTColumnAdder : UnmanagedResourceBase
     {
         /// <summary>
         /// Builds the native column adder from the given file names and sizing options. If any step

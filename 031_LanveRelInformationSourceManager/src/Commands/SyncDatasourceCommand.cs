@@ -15,7 +15,6 @@ using Prism.Runtime.Base.Online;
 using LanveRel.InformationSourceManager.Controls;
 using System.Windows.Forms;
 using Prism.Runtime.AES.Documents;
-using NQuery.Language.Specification;
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using LanveRel.Visualization;

@@ -5,7 +5,6 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Base.Online;
 using System;
 using System.Collections.Generic;
-using NQuery.Language;
 
 namespace LanveRel.InformationSourceManager.Tools
 {

@@ -9,7 +9,7 @@ namespace AbacusADO
     /// Connection to one cube through the RenneTia query service; Open makes the channel that
     /// abacusClient then exposes.
     /// </summary>
-    public class AbacusConnection : IDisposable
+    public partial class AbacusConnection : IDisposable
     {
         readonly BindingType _bindingType;
         readonly string _server;

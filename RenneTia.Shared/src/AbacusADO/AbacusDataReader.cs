@@ -9,7 +9,7 @@ namespace AbacusADO
     /// Reads the row stream of the query service: a first line of column names, then one line per
     /// row; fields are tab-separated, "\N" is null and backslash escapes \\ \t \n \r.
     /// </summary>
-    public class AbacusDataReader : IDisposable
+    public partial class AbacusDataReader : IDisposable
     {
         readonly TextReader _reader;
         readonly string[] _names;

@@ -33,6 +33,13 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
         #region --> Constructor ...........................................................
 
         /// <summary>
+        /// Creates a single-value parameter with no default value.
+        /// </summary>
+        internal Parameter(IParameterized owner, string name, ParameterValueTypes valueType)
+            : this(owner, name, valueType, false)
+        { }
+
+        /// <summary>
         /// Creates a parameter with no default value.
         /// </summary>
         internal Parameter(IParameterized owner,

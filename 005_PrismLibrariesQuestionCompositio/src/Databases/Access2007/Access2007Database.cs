@@ -8,6 +8,8 @@ using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.UalClient;
 using System.Globalization;
+using ConnectionInfo = Prism.Libraries.QuestionComposition.UalClient.ConnectionInfo;
+using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 {

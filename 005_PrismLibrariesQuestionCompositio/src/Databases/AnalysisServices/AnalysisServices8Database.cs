@@ -16,6 +16,7 @@ using System.Security.AccessControl;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Runtime.UAS.Providers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using DataRow = System.Data.DataRow;
 using Dimension = Prism.Libraries.QuestionComposition.Data.Dimension;
 using Level = Prism.Libraries.QuestionComposition.Data.Level;
 using Member = Prism.Libraries.QuestionComposition.Data.Member;

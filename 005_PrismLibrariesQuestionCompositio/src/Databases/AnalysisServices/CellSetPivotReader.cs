@@ -6,6 +6,7 @@ using Microsoft.AnalysisServices.AdomdClient;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Member = Microsoft.AnalysisServices.AdomdClient.Member;
 
 namespace Prism.Libraries.QuestionComposition.Databases.AnalysisServices
 {

@@ -11,6 +11,7 @@ using System.Globalization;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using System.Data.Common;
+using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 {

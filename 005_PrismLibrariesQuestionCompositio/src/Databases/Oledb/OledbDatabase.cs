@@ -7,6 +7,8 @@ using System.Text;
 
 using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using Prism.Libraries.QuestionComposition.UalClient;
+using ConnectionInfo = Prism.Libraries.QuestionComposition.UalClient.ConnectionInfo;
+using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 	/// <summary>

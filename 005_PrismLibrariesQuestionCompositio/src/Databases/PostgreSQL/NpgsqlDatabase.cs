@@ -13,6 +13,7 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
+using DataRow = System.Data.DataRow;
 
 
 namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL

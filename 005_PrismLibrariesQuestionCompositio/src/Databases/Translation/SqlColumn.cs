@@ -492,6 +492,20 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             }
         }
 
+        public SqlColumn (string name, SqlTable table)
+            : this (name, table, (ILevel)null)
+        {
+        }
+
+        /// <summary>
+        /// A column qualified only by a table name, with no table object behind it.
+        /// </summary>
+        public SqlColumn (string name, string tableName)
+            : this (name, (SqlTable)null, (ILevel)null)
+        {
+            this.tableName = tableName;
+        }
+
         public SqlColumn (string name, SqlTable table, ILevel level, ColumnType columnType)
             : this (name, table, level)
         {
@@ -525,6 +539,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         /// </summary>
         /// <param name="table">The table whose name qualifies the cloned column.</param>
         /// <returns>The cloned column.</returns>
+        public SqlColumn Clone ()
+        {
+            return this.Clone (null);
+        }
+
         public SqlColumn Clone (SqlTable table)
         {
             // The table argument only changes the table name; the Table reference is always copied

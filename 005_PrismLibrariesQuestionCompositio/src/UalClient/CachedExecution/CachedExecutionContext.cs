@@ -19,6 +19,9 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.SQLite;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Tools;
+using INumericExpression = Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression;
+using INumericFunction = Prism.Libraries.QuestionComposition.Data.Calculations.Functions.INumericFunction;
+using IFunction = Prism.Libraries.QuestionComposition.Data.Calculations.Functions.IFunction;
 using DataColumn = Prism.Libraries.QuestionComposition.Databases.DataColumn;
 
 namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution

@@ -1,6 +1,5 @@
 using LanveRel.Visualization.SIGrid;
 using Element = Prodige.Drawing.Element;
-using Image = Prodige.Drawing.Image;
 
 namespace LanveRel.Visualization.SIGrid.BehaviorModels {
     /// <summary>

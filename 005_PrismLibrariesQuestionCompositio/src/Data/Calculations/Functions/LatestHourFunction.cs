@@ -1,6 +1,7 @@
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Management;
+using Prism.Libraries.QuestionComposition.Parsing.Calculations;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.Common;

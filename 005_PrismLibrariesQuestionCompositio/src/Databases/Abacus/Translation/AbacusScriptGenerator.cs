@@ -10,6 +10,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
     using Prism.Libraries.QuestionComposition.Databases.Translation;
     using Prism.Libraries.QuestionComposition.Databases.Translation.Common;
     using Prism.Runtime.UAS.AbstractLanguage;
+    using IBooleanExpression = Prism.Libraries.QuestionComposition.Databases.Translation.IBooleanExpression;
     using INumericExpression = Prism.Libraries.QuestionComposition.Databases.Translation.INumericExpression;
 
     public class AbacusScriptGenerator : SqlScripter
@@ -283,8 +284,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
         protected override IElement DateTimeFunctionTranslator(IDateTimeFunction dateTimeFunction, TranslationInfo info)
         {
             IElement result = null;
-            // Only Date2 is handled; any other date-time function type returns null.
-            if (dateTimeFunction.Type == DateTimeFunctionType.Date2)
+            // Only CreateFromLevels is handled; any other date-time function type returns null.
+            if (dateTimeFunction.Type == DateTimeFunctionType.CreateFromLevels)
             {
                 IElement year = base.ElementFactory.CreateElement("DateTimeCreator");
 

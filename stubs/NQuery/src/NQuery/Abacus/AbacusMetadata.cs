@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace NQuery.Abacus
 {
-    public class AbacusMetadata
+    public partial class AbacusMetadata
     {
         [Flags]
         public enum SqlParts

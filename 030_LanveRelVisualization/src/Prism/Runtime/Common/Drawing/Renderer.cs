@@ -1,6 +1,5 @@
 using System.Drawing;
 using Prodige.Drawing;
-using Region = Prodige.Drawing.Region;
 
 namespace Prism.Runtime.Common.Drawing {
     /// <summary>

@@ -1,0 +1,63 @@
+// Stand-in for NQuery (SQL parser/evaluator library): query parameters and compile errors.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace NQuery
+{
+    public class ParameterBinding
+    {
+        public ParameterBinding(string name, Type dataType)
+        {
+            Name = name;
+            DataType = dataType;
+        }
+
+        public string Name { get; private set; }
+
+        public Type DataType { get; private set; }
+
+        public object Value { get; set; }
+    }
+
+    public class ParameterCollection : Collection<ParameterBinding>
+    {
+        /// <summary>
+        /// The parameter of that name (a leading @ and case are ignored), or null.
+        /// </summary>
+        public ParameterBinding this[string name]
+        {
+            get
+            {
+                string key = name.StartsWith("@") ? name.Substring(1) : name;
+                foreach (ParameterBinding p in this)
+                {
+                    string pn = p.Name.StartsWith("@") ? p.Name.Substring(1) : p.Name;
+                    if (string.Equals(pn, key, StringComparison.OrdinalIgnoreCase))
+                        return p;
+                }
+                return null;
+            }
+        }
+    }
+
+    public class CompilationError
+    {
+        public CompilationError(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; private set; }
+    }
+
+    public class CompilationFailedEventArgs : EventArgs
+    {
+        public CompilationFailedEventArgs(IList<CompilationError> errors)
+        {
+            CompilationErrors = new ReadOnlyCollection<CompilationError>(errors);
+        }
+
+        public ReadOnlyCollection<CompilationError> CompilationErrors { get; private set; }
+    }
+}
