@@ -25,7 +25,8 @@ results=$(mktemp -d)
 status=0
 for dll in tests/*/bin/*/Debug/*.Tests.dll; do
   name=$(basename "$dll" .dll)
-  mono "$runner" "$dll" -noshadow -parallel none -xml "$results/$name.xml" || status=1
+  # WinForms tests need a display: each assembly runs under its own virtual X server
+  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -xml "$results/$name.xml" || status=1
 done
 python3 - "$results" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET

@@ -3,14 +3,12 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Xml;
 using LanveRel.Abacus.UI.Resources.Localized;
 using Prism.Runtime.Common.Resources.Branding;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Security;
 
 namespace LanveRel.Abacus.UI
 {

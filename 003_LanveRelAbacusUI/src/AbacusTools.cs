@@ -13,9 +13,7 @@ namespace LanveRel.Abacus.UI
     using Prism.Dravovex.Windows.Messaging;
     using LanveRel.Abacus.UI.Resources.Converters;
     using LanveRel.Abacus.UI.Browser.Data;
-    using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
     using Prism.Runtime.Base;
-    using Prism.Dravovex.Windows.Theming;
     using Prism.Runtime.Base.Exceptions;
     using System.Threading;
     using System.ServiceModel;

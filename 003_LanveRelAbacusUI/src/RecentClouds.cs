@@ -1,5 +1,6 @@
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.RecentService;
+using Prism.Runtime.Base;
+using static Prism.Runtime.Base.RecentService;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -21,7 +22,7 @@ namespace LanveRel.Abacus.UI
         /// The constructor is public, so instances other than Instance can exist; the lazy Instance
         /// is not locked against concurrent first access.
         /// </summary>
-        public RecentClouds() : base(ThreadContextType.UI) { Reload(false); }
+        public RecentClouds() : base(ThreadContextType.Current) { Reload(false); }
 
         public static RecentClouds Instance
         {

@@ -2,16 +2,13 @@ using System;
 
 using System.Windows;
 using Prism.Runtime.AES;
-using Prism.Runtime.Base.IO;
 using Abacus;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Online;
 
-using LanveRel.Abacus.Control;
 using LanveRel.Abacus.UI.Window;
 using LanveRel.Abacus.UI;
 using System.Windows.Controls;
-using Prism.Dravovex.Windows.Dialogs;
 using LanveRel.Abacus.UI.Resources.Localized;
 using LanveRel.Abacus.UI.Browser.Data;
 using Prism.Runtime.Base.Exceptions;

@@ -11,14 +11,11 @@ using Prism.Runtime.Base;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.IO;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Types;
 
 using Prism.Dravovex;
-using Prism.Dravovex.Windows.Dialogs;
 using Prism.Dravovex.Windows.Messaging;
 
 using Prism.Runtime.Common.Controls;

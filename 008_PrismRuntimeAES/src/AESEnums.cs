@@ -97,7 +97,11 @@ namespace Prism.Runtime.AES
         /// <summary>
         /// All Hosts.
         /// </summary>
-        All = 63
+        All = 63,
+        /// <summary>
+        /// IntelliApp hosts: the desktop and the service both run IntelliApps.
+        /// </summary>
+        Intelli = Desktop | Service
     }
 
     /// <summary>

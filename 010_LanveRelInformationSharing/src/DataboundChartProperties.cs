@@ -12,7 +12,6 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSharing.Resources;
 using Prism.Runtime.AES.Documents;
 
-using Prism.Libraries.QuestionComposition.Data.MetaData;
 
 namespace LanveRel.InformationSharing
 {

@@ -4,11 +4,8 @@ namespace LanveRel.InformationSharing
 	using Prism.Runtime.AES.Commands;
 	using Prism.Runtime.AES.Documents;
 	using Prism.Runtime.AES.Host;
-	using Prism.Runtime.AES.Managers.Data;
 	using Prism.Runtime.AES.Managers.EnvSettings;
-	using Prism.Runtime.AES.Managers.Data.Providers;
 	using Prism.Runtime.AES.Packages;
-	using Prism.Runtime.AES.Trees;
 	using Prism.Runtime.Base;
 	using Prism.Runtime.Common.Resources;
     
@@ -28,16 +25,13 @@ namespace LanveRel.InformationSharing
 	using LanveRel.InformationSharing.Views.RenameView;
 	using LanveRel.InformationSharing.Views.MetaDataView;
 	using LanveRel.InformationSharing.Views.DatasourceReplacement;
-	using LanveRel.InformationSharing.Views.DefaultFormatting;
 	using LanveRel.InformationSharing.Views.IndicatorDataEditor;
 	using LanveRel.InformationSharing.Views.ActionEditor;
 	using LanveRel.InformationSharing.Views.Datasource;
 	using LanveRel.InformationSharing.Views.SlicerView;
 	using LanveRel.InformationSharing.Views.PageSettings;
-	using LanveRel.InformationSharing.Views.PropertyEditor;
 	using LanveRel.InformationSharing.Views.WidgetDataEditor;
 	using LanveRel.InformationSharing.Views.WidgetsView;
-	using LanveRel.InformationSharing.Tools.ElementLibrary;
 	using LanveRel.InformationSharing.Tools.PDF;
 	using LanveRel.InformationSharing.Tools.ScheduledActions;
 	using LanveRel.InformationSharing.Dialogs;

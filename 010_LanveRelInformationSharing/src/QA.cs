@@ -3,12 +3,10 @@ using System;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Documents.RDT;
 using Prism.Runtime.Base;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Commands;
-using Prism.Libraries.QuestionComposition.Consts;
 
 namespace LanveRel.InformationSharing
 {

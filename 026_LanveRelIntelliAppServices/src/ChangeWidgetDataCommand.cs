@@ -2,16 +2,12 @@ using System;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.DocTypes;
-using Prism.Runtime.AES.DragDrop;
 using Prism.Runtime.AES.Tools;
-using LanveRel.IntelliAppServices.Extensions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Base.Tools;
 using LanveRel.IntelliAppServices.Data;
 
 namespace LanveRel.IntelliAppServices {
-    using Selection;
 
     #region ChangeWidgetDataCommand
 

@@ -1,8 +1,6 @@
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Helpers;
 using Prism.Runtime.AES.Host;
 using System;
-using LanveRel.Cut;
 
 namespace LanveRel.IntelliAppServices
 {
@@ -15,7 +13,7 @@ namespace LanveRel.IntelliAppServices
         private bool _isRefreshing;
 
         #region ctor
-        public IIntelliAppBase(Runtime.AES.Host.Environment environment, string did)
+        public IIntelliAppBase(Prism.Runtime.AES.Host.Environment environment, string did)
             : base(environment, did)
         {
             InitIntelliApp();

@@ -8,7 +8,6 @@ namespace LanveRel.IntelliAppServices
   using Prism.Libraries.QuestionComposition.Data.Sets;
   using LanveRel.InformationSourceManager.Tools;
   using System.Collections.Concurrent;
-  using LanveRel.IntelliAppServices.Data.Queries;
   using Prism.Libraries.QuestionComposition.Tools;
   using Prism.Libraries.QuestionComposition.Data.Slicers;
   using LanveRel.IntelliAppServices.Tools;

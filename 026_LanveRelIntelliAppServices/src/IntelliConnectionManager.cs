@@ -19,7 +19,7 @@ namespace LanveRel.IntelliAppServices
         /// <summary>
         /// Establishes a connection to a dsdoc and invokes the callback when the connect command finishes or is canceled.
         /// </summary>
-        public virtual void EstablishConnection(DataSourceDocument dsdoc, Runtime.AES.Host.Environment executingEnvironment,
+        public virtual void EstablishConnection(DataSourceDocument dsdoc, Prism.Runtime.AES.Host.Environment executingEnvironment,
                                                 Boolean updateMetadata, Action<DataSourceDocument, Boolean> callback)
         {
             PrismNullArgumentException.VerifyNotNull(dsdoc, "dsdoc");

@@ -5,7 +5,6 @@ using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Exceptions;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;

@@ -4,9 +4,7 @@ using System.Collections;
 using LanveRel.IntelliAppServices.Serialization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Structs;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Common.Xml;
 
 namespace LanveRel.IntelliAppServices
 {

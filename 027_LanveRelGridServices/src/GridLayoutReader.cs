@@ -6,10 +6,6 @@ using Prism.Libraries;
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Security;
-using Prism.Libraries.QuestionComposition.Addressing;
-using Prism.Libraries.QuestionComposition.TableColumns;
-using Prism.Libraries.QuestionComposition.TupleHeaders;
 using Prism.Runtime.Common.Serialization;
 
 namespace LanveRel.GridServices

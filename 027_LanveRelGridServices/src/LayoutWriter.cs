@@ -4,10 +4,6 @@ using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Security;
-using Prism.Libraries.QuestionComposition.Addressing;
-using Prism.Libraries.QuestionComposition.TableColumns;
-using Prism.Libraries.QuestionComposition.TupleHeaders;
 
 namespace LanveRel.GridServices
 {

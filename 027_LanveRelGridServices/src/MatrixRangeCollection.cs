@@ -6,6 +6,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
+using LanveRel.GridServices.Appearance;
 namespace LanveRel.GridServices
 {
 	/// <summary>

@@ -5,8 +5,8 @@ using LanveRel.GridServices.Matrix;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using System.Linq;
-using LanveRel.GridServices.ExportServices;
 
+using LanveRel.GridServices.Appearance;
 namespace LanveRel.GridServices
 {
     public class MemberRange : MatrixRangeBase

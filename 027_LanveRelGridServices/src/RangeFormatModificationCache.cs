@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
+using LanveRel.GridServices.Appearance;
 namespace LanveRel.GridServices
 {
 	/// <summary>

@@ -5,7 +5,7 @@ namespace LanveRel.GridServices
     /// <summary>
     /// Value type, so copies do not share SetKey changes.
     /// </summary>
-    public struct RangePointer
+    public class RangePointer
     {
         private string key;
         private int slicerRangeSizeKey;

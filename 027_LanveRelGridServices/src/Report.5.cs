@@ -6,19 +6,13 @@ using System.Collections;
 using Prism.Runtime.Base;
 using System.Globalization;
 using LanveRel.GridServices.Appearance;
-using LanveRel.GridServices.Events;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.GridServices.Matrix;
 using Prism.Libraries.QuestionComposition.UalClient;
-using LanveRel.GridServices.Layout;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.IntelliSlices;
-using Prism.Libraries.QuestionComposition.Data.Sets.ResultCount;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.ResultSet;
-using Prism.Libraries.QuestionComposition.Data.OlapMetadata;
 
 namespace LanveRel.GridServices
 {
@@ -572,7 +566,7 @@ namespace LanveRel.GridServices
 		internal void OnNewRecord(MemberRange[] memberRanges, int valueIndex, bool isEmpty, int rowsIndex, int colsIndex, bool recordHasHiddenRowMembers, bool recordHasHiddenColMembers, PanelRange rowsPanel, PanelRange colsPanel)
 		{
 			// This value is not used further down in this method.
-			bool pageLimitReached = layout.InitiateNewBodySection;
+			bool pageLimitReached = layout.InitiateNewBodySection != null;
 
 			ReportSection css = null, crs = null;
 			#region First we test whether we want to recalculate the current col/row section...

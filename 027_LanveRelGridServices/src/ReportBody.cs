@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 
-using Prism.Libraries.QuestionComposition.Data.Axes;
 using LanveRel.GridServices.Matrix;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data;

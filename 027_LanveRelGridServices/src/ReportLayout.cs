@@ -1,4 +1,3 @@
-using Prism.Libraries.QuestionComposition.Data.Axes;
 using LanveRel.GridServices.Matrix;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.CustomGroups;
-using Prism.Libraries.QuestionComposition.Data.IntelliQuests;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
@@ -14,6 +12,7 @@ using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Common.Collections;
 
 using Calculations = Prism.Libraries.QuestionComposition.Data.Calculations;
+using UalQuery = Prism.Libraries.QuestionComposition.Data.Query;
 
 namespace LanveRel.GridServices
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using System.Drawing;
-using Prism.Runtime.Common.Expressions;
 using LanveRel.GridServices.Serialization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 

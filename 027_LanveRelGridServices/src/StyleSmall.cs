@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Prism.Runtime.Common.ValueMasks;
 using LanveRel.GridServices.Appearance;
-using LanveRel.GridServices.Grid;
 
 
 namespace LanveRel.GridServices

@@ -2,16 +2,13 @@ using Prism;
 using Prism.Runtime.Base;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Axes;
 using LanveRel.InformationSourceManager.Tools;
-using Prism.Libraries.QuestionComposition.Data.Filters;
 using LanveRel.InformationSourceManager.Dimensions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using LanveRel.GridServices.Matrix;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 
-using Prism.Libraries.QuestionComposition.Data.Operators;
 
 namespace LanveRel.GridServices
 {

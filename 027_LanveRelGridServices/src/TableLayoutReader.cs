@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.TableColumns;
 
 namespace LanveRel.GridServices
 {

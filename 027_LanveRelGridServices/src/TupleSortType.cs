@@ -11,6 +11,14 @@ namespace LanveRel.GridServices
         Numeric,
         NumericDescending,
         Text,
-        TextDescending
+        TextDescending,
+        // other names of the sorts above (FieldRange/MemberRange.GetSortType)
+        TemporalAscending = Time,
+        TemporalDescending = TimeDescending,
+        NumericAscending = Numeric,
+        TextualAscending = Text,
+        TextualDescending = TextDescending,
+        Ascending = Numeric,
+        Descending = NumericDescending
     }
 }

@@ -338,7 +338,7 @@ namespace Prodige.Drawing
             Invalidate();
         }
 
-        protected void Invalidate()
+        public void Invalidate()
         {
             Picture p = Picture;
             if (p != null) p.Invalidate();
@@ -546,13 +546,17 @@ namespace Prodige.Drawing
             }
         }
 
+        /// <summary>The text appearance used: own and style's as for fills, else the nearest picture's.</summary>
         protected TextAppearance EffectiveTextAppearance
         {
             get
             {
                 Styles.Style s = ResolvedStyle;
-                if (s == null) return TextAppearance;
-                return s.OverridesElement ? (s.GetTextAppearance() ?? TextAppearance) : (TextAppearance ?? s.GetTextAppearance());
+                TextAppearance ta = s == null ? TextAppearance
+                    : s.OverridesElement ? (s.GetTextAppearance() ?? TextAppearance) : (TextAppearance ?? s.GetTextAppearance());
+                for (Picture p = Picture; ta == null && p != null; p = p.PictureParent)
+                    ta = p.TextAppearance;
+                return ta;
             }
         }
 

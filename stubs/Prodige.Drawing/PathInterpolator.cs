@@ -11,6 +11,9 @@ namespace Prodige.Drawing
     /// <summary>A position on an outline; IsValid is false when none was found.</summary>
     public struct PathPosition
     {
+        /// <summary>The point of the position.</summary>
+        public static implicit operator Vector(PathPosition p) { return p.Point; }
+
         public bool IsValid;
         /// <summary>Fraction (0..1) of the outline's length.</summary>
         public float RelativeLength;
@@ -104,11 +107,11 @@ namespace Prodige.Drawing
             return new PathPosition();
         }
 
-        /// <summary>The point at the given distance along the outline (clamped to the outline).</summary>
-        public Vector PositionAtLength(float length)
+        /// <summary>The position at the given distance along the outline (clamped to the outline).</summary>
+        public PathPosition PositionAtLength(float length)
         {
             float total = Length;
-            return GetPosition(total > 0f ? length / total : 0f).Point;
+            return GetPosition(total > 0f ? length / total : 0f);
         }
 
         /// <summary>The outline position closest to the point, if within searchRadius of it.</summary>

@@ -61,6 +61,14 @@ namespace Prodige.Drawing
 
         public StyleCollection Styles { get; private set; }
 
+        /// <summary>Background of the picture, painted over its content box under the elements.</summary>
+        public Fill Fill { get { return _fill; } set { _fill = value; Invalidate(); } }
+        private Fill _fill;
+
+        /// <summary>Text appearance for the contained shapes that have none of their own (nor from a style).</summary>
+        public TextAppearance TextAppearance { get { return _textAppearance; } set { _textAppearance = value; Invalidate(); } }
+        private TextAppearance _textAppearance;
+
         /// <summary>The modifier keys held now.</summary>
         public static Keys ModifierKeys { get { return System.Windows.Forms.Control.ModifierKeys; } }
 
@@ -151,7 +159,7 @@ namespace Prodige.Drawing
         private void OnControlPaint(object sender, PaintEventArgs e) { RenderTo(e.Graphics); }
 
         /// <summary>Repaints the control or canvas showing this picture or an enclosing one.</summary>
-        internal new void Invalidate()
+        public new void Invalidate()
         {
             if (_control != null && !_control.IsDisposed) _control.Invalidate();
             if (_canvas != null && !_canvas.IsDisposed) _canvas.Invalidate();
@@ -232,6 +240,7 @@ namespace Prodige.Drawing
                 if (RenderAppearance != null) RenderAppearance.Apply(g);
                 using (Matrix view = GetViewTransform(false))
                     g.MultiplyTransform(view);
+                PaintBackground(g);
                 foreach (Element e in Elements) e.Render(g);
             }
             finally
@@ -240,17 +249,35 @@ namespace Prodige.Drawing
             }
         }
 
+        /// <summary>Paints Fill over the content box.</summary>
+        private void PaintBackground(Graphics g)
+        {
+            RectangleF box = NaturalBounds;
+            if (_fill == null || box.Width <= 0f || box.Height <= 0f) return;
+            using (Brush b = _fill.CreateBrush(box, this)) g.FillRectangle(b, box);
+        }
+
+        protected override void Draw(Graphics g)
+        {
+            PaintBackground(g);
+            base.Draw(g);
+        }
+
         protected override void CloneCore()
         {
             base.CloneCore();
+            if (_fill != null) _fill = _fill.Clone();
+            if (_textAppearance != null) _textAppearance = (TextAppearance)_textAppearance.Clone();
             _control = null;
             _canvas = null;
             if (_transform != null) _transform = _transform.Clone();
         }
 
-        void ISupportInitialize.BeginInit() { }
+        /// <summary>Start of designer initialisation.</summary>
+        public void BeginInit() { }
 
-        void ISupportInitialize.EndInit() { Invalidate(); }
+        /// <summary>End of designer initialisation: repaints.</summary>
+        public void EndInit() { Invalidate(); }
 
         public override void Dispose()
         {

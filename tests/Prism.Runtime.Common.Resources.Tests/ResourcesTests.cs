@@ -8,8 +8,6 @@ using Prism.Runtime.Common.Resources.Menus;
 using Prism.Runtime.Common.Resources.UI;
 using Xunit;
 
-// ResourceExtractor cannot be loaded under Mono (its static BitmapImage cache needs PresentationCore),
-// so the string tables are read through their Designer classes, as most callers do.
 public class ResourcesTests
 {
     [Fact]
@@ -21,6 +19,14 @@ public class ResourcesTests
         Assert.True(Boolean.Parse(Brand.IsLicenseRequired));
         Assert.False(Boolean.Parse(Brand.IsRebranded));
         Assert.Null(Brand.ResourceManager.GetString("NoSuchKey"));
+    }
+
+    [Fact]
+    public void ResourceExtractor_GetString_ReadsANamedTableAndGivesEmptyForAFailedLookup()
+    {
+        Assert.Equal("Prism", ResourceExtractor.GetString("Prism.Runtime.Common.Resources.Branding.Brand", "Brand_prism"));
+        // a table that is not in the assembly: the lookup fails and yields an empty string
+        Assert.Equal(string.Empty, ResourceExtractor.GetString("Prism.Runtime.Common.Resources.NoSuchTable", "Brand_prism"));
     }
 
     [Fact]

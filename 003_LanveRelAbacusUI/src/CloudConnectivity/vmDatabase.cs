@@ -10,12 +10,9 @@ using LanveRel.Abacus.UI.Resources;
 using LanveRel.Abacus.UI.Resources.Localized;
 using LanveRel.InformationSourceWizard;
 using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;
-using LanveRel.InformationSourceWizard.Views.Excel.Excel2007;
 using LanveRel.InformationSourceWizard.Views.Google;
 using LanveRel.InformationSourceWizard.Views.NewConnection;
 using LanveRel.InformationSourceWizard.Views.ODBC;
-using LanveRel.Resources;
-using LanveRel.SelectItem;
 using LanveRel.Visualization;
 
 using Prism.Libraries.QuestionComposition.Databases;
@@ -28,12 +25,10 @@ using Prism.Libraries.QuestionComposition.Databases.Odbc;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.ExceptionHandling;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Resources.Localized;
 
 using Prism.Dravovex.Windows;
 using Prism.Dravovex.Windows.Messaging;

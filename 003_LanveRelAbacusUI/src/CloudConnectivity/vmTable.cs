@@ -5,13 +5,9 @@ namespace LanveRel.Abacus.UI.CloudConnectivity
     using LanveRel.InformationSourceManager.Abacus.Model;
     using LanveRel.InformationSourceWizard.Views.Database;
     using LanveRel.InformationSourceWizard.Views.CSV;
-    using LanveRel.InformationSourceWizard.Views.EventClasses;
     using LanveRel.InformationSourceWizard.Views.Excel;
     using LanveRel.InformationSourceWizard.Views.Handlers;
-    using LanveRel.InformationSourceWizard.Views.IntegratedApp;
     using LanveRel.InformationSourceWizard.Views.NewConnection;
-    using LanveRel.InformationSourceWizard.Views.QuickBooksDB;
-    using LanveRel.InformationSourceWizard.MasterWizardData;
     using Prism.Libraries.QuestionComposition.Databases;
     using Prism.Libraries.QuestionComposition.Databases.Exceptions;
     using Prism.Libraries.QuestionComposition.Databases.Odbc;

@@ -8,14 +8,10 @@ using System.Xml.Serialization;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
-using LanveRel.InformationSourceManager.Abacus.Model.Transformations.Base;
-using LanveRel.InformationSourceManager.Abacus.Providers;
-using LanveRel.InformationSourceManager.Embedded;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Proxies;
 using Prism.Dravovex;
 
 namespace LanveRel.Abacus.UI.Diagram

@@ -1,5 +1,4 @@
 using LanveRel.InformationSourceManager.Abacus.Model;
-using LanveRel.InformationSourceManager.Abacus.Providers;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Exceptions;

@@ -18,8 +18,8 @@ namespace LanveRel.Abacus.UI.Scheduler
         /// Colours the Disabled radio label red while it is checked. Brushes come from the checked
         /// state passed in as the argument.
         /// </summary>
-        public static readonly Dravovex.GenericConverter<bool, Brush> DisabledItemHeaderBrushResolver = new Dravovex.GenericConverter<bool, Brush>(arg => (arg.Value) ? Brushes.Red : Brushes.Black);
-        public static readonly Dravovex.GenericConverter<bool, Brush> ItemHeaderBrushResolver         = new Dravovex.GenericConverter<bool, Brush>(arg => (arg.Value) ? Brushes.RoyalBlue : Brushes.Black );
+        public static readonly Prism.Dravovex.GenericConverter<bool, Brush> DisabledItemHeaderBrushResolver = new Prism.Dravovex.GenericConverter<bool, Brush>(arg => (arg.Value) ? Brushes.Red : Brushes.Black);
+        public static readonly Prism.Dravovex.GenericConverter<bool, Brush> ItemHeaderBrushResolver         = new Prism.Dravovex.GenericConverter<bool, Brush>(arg => (arg.Value) ? Brushes.RoyalBlue : Brushes.Black );
         
         #endregion
 

@@ -9,7 +9,7 @@ namespace LanveRel.Abacus.UI.TableEditor
     /// </summary>
     public class TableEditorSettings : SettingsBase
     {
-        public readonly Point DEFAULT_WINDOW_LOCATION = Dravovex.Points.Empty;
+        public readonly Point DEFAULT_WINDOW_LOCATION = Prism.Dravovex.Points.Empty;
         public readonly Size DEFAULT_WINDOW_SIZE = new Size(900, 450);
         public readonly GridLength DEFAULT_SQL_LENGTH = new GridLength(0.25, GridUnitType.Star);
         public readonly GridLength DEFAULT_DISPLAY_LENGTH = new GridLength(0.75, GridUnitType.Star);

@@ -12,7 +12,6 @@ using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.Abacus.UI.Diagram.Views;
 using LanveRel.Abacus.UI.Resources.Localized;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Base;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Base;
@@ -25,7 +24,6 @@ using Prism.Dravovex;
 using Prism.Dravovex.Controls;
 using Prism.Dravovex.Windows;
 using Prism.Dravovex.Windows.Messaging;
-using Prism.Dravovex.Windows.Toolbars;
 
 #endregion
 

@@ -5,7 +5,6 @@ using Prism.Dravovex;
 using Prism.Dravovex.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Prism.Dravovex.Helpers;
 using LanveRel.Abacus.UI.Browser.Data;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;

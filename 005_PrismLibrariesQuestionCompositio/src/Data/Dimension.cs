@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.UalClient;
 using System;
 using System.Text;
 using Prism.Runtime.Base;
@@ -506,7 +507,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 
 		Prism.Runtime.UAS.Providers.MetaDataInformation.DimensionTypes IDimensionInfo.DimensionType
 		{
-			get { return this.DimensionType; }
+			get { return (Prism.Runtime.UAS.Providers.MetaDataInformation.DimensionTypes)this.DimensionType; }
 		}
 		#endregion
 

@@ -138,7 +138,8 @@ namespace Prism.Libraries.QuestionComposition.Data
 		public enum MigrationPurpose
 		{
 			QueryScope,
-			QueryVisibleAxis
+			QueryVisibleAxis,
+			IntraPortalMigration
 		}
 
 		public enum MigrationTestResult

@@ -482,7 +482,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 			this.name = (name != null ? name : string.Empty);
 			this.caption = (caption != null ? caption.Trim() : string.Empty);
 			this.dateTime = null;
-			this.uniqueName = uniqueName;
+			this.cf = uniqueName;
 			this.hasChildren = hasChildren;
 			hasDateTime = false;
 			this.dataSource = dataSource;
@@ -536,7 +536,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 
 			this.dataSource = dataSource;
 			this.parentDimension = parentLevel.ParentDimension;
-			this.uniqueName = this.dataSource.CreateTimeMemberUniqueName(this.parentDimension, dateTimeInfo);
+			this.cf = this.dataSource.CreateTimeMemberUniqueName(this.parentDimension, dateTimeInfo);
 			this.name = string.Empty;
 			this.caption = string.Empty;
 			this.hasChildren = hasChildren;

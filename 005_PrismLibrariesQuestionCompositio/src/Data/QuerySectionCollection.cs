@@ -327,7 +327,7 @@ namespace Prism.Libraries.QuestionComposition.Data
                                 {
                                     // The parent data source is read once, before the list is
                                     // created, for its side effect.
-                                    IDataSource disregard_result_see_comments = this[i].Dimension.ParentDataSource;//the result is unused; the access loads the data source
+                                    DataSource disregard_result_see_comments = this[i].Dimension.ParentDataSource;//the result is unused; the access loads the data source
                                 }
                                 dimensions = new DimensionReadOnlyCollection();
                             }

@@ -101,12 +101,12 @@ namespace Prism.Libraries.QuestionComposition.Data
         /// </summary>
         IAssignable IAssignable.DeepClone()
         {
-            return (this as StaticBoolean)._B;
+            return (StaticBoolean)(this as StaticBoolean)._B;
         }
 
         IAssignable IAssignable.DeepClone(bool keepID)
         {
-            return (this as StaticBoolean)._B;
+            return (StaticBoolean)(this as StaticBoolean)._B;
         }
 
 		OwnerParameterReadOnlyCollection IAssignable.OwnerParameters

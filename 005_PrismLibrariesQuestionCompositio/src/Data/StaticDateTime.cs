@@ -102,12 +102,12 @@ namespace Prism.Libraries.QuestionComposition.Data
         /// </summary>
         IAssignable IAssignable.DeepClone()
         {
-            return (this as StaticDateTime)._Dt;
+            return (StaticDateTime)(this as StaticDateTime)._Dt;
         }
 
         IAssignable IAssignable.DeepClone(bool keepID)
         {
-            return (this as StaticDateTime)._Dt;
+            return (StaticDateTime)(this as StaticDateTime)._Dt;
         }
 
 		OwnerParameterReadOnlyCollection IAssignable.OwnerParameters

@@ -1030,7 +1030,7 @@ namespace Prism.Libraries.QuestionComposition.Databases {
             return CreatePivotReader(dataReader, schema, true);
           }
           else
-            return new Prism.Libraries.QuestionComposition.Providers.DbTable((TableSchema)schema);
+            return new DbTable((TableSchema)schema);
         }
         catch (System.ServiceModel.ActionNotSupportedException ex) {
           // ActionNotSupportedException is rethrown unwrapped so the public overload can retry
@@ -1154,7 +1154,7 @@ namespace Prism.Libraries.QuestionComposition.Databases {
             return CreateTableReader(dataReader, schema, true);
           }
           else
-            return new Prism.Libraries.QuestionComposition.Providers.DbTable((TableSchema)schema);
+            return new DbTable((TableSchema)schema);
         }
         catch (Exception ex) {
           Exceptions.DatabaseException dbException = GetExceptionProvider().QueryExecution(ex);

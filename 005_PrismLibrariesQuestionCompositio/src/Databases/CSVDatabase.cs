@@ -1404,6 +1404,15 @@ namespace Prism.Libraries.QuestionComposition.Databases
         {
             private string value;
             private CSVTokenType tokenType;
+            private List<CSVTokenInfo> childTokens = new List<CSVTokenInfo>();
+
+            /// <summary>
+            /// Tokens found inside a delimited section (such as a comment) of this token.
+            /// </summary>
+            public List<CSVTokenInfo> ChildTokens
+            {
+                get { return childTokens; }
+            }
 
             public CSVTokenInfo(String value, CSVTokenType tokenType)
             {

@@ -7,7 +7,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
 	/// <summary>
 	/// One row of values; it also serves as a tuple whose items are read as IMember.
 	/// </summary>
-	public class DataRow : IDataRow, ITuple
+	public class DataRow : IDataRow, ITuple, Prism.Libraries.QuestionComposition.Databases.Serialization.ISerializable
 	{
 		/// <summary>
 		/// Row whose items are tuple members; the parameterless form leaves items null.

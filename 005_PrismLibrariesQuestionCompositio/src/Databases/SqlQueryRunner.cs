@@ -36,7 +36,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
                     command,
                     command.ExecuteReader(),
                     db.Culture,
-                    columns.ToArray());
+                    columns.Select(c => (System.Data.DataColumn)c).ToArray());
             }
             else
             {

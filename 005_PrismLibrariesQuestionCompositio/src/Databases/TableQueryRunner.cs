@@ -16,7 +16,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
             if (q.RowLimit >= 0)
                 table.PagingInfo = new PagingInfo(q.RowLimit, 0L);
 
-            table.Columns.AddRange(columns.Select(c => new SqlColumn(c.ColumnName, table, (ILevel)null, TypeExtensions.ToColumnType(c.DataType))));
+            table.Columns.AddRange(columns.Select(c => new SqlColumn(c.Name, table, (ILevel)null, TypeExtensions.ToColumnType(c.NativeType))));
             table.FromTable = new SqlTable(q.Table, q.Schema);
 
             ISqlScripter scripter = db.GetSqlScripter();

@@ -91,7 +91,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 			string startNode = xtr.Name;
 			xtr.ReadStartElement();
 
-			MetaDataDefinition definitionRead = (MetaDataDefinition)this.ReadNode(xtr, "Metadata", new MetaDataDefinitionReader(), context);
+			MetaDataDefinition definitionRead = (MetaDataDefinition)this.ReadNode("Metadata", new MetaDataDefinitionReader(), context);
 			ITableSchema internalSchema = null;
 
 			if (xtr.Name == "InternalSchema")

@@ -61,6 +61,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 			if(this.xtr.NodeType != XmlNodeType.Element)
 				this.xtr.MoveToContent();
 			NameValueCollection startElementAttributes = new NameValueCollection();
+			this.startNode = this.xtr.Name;
 			bool emptyElement = this.xtr.IsEmptyElement;
 			int n = this.xtr.AttributeCount;
 			for(int i = 0; i < n; i++)
@@ -184,6 +185,22 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 		{
 			return null;
 		}
+
+		private string startNode = null;
+
+		/// <summary>
+		/// Name of the element this reader started reading at.
+		/// </summary>
+		public string StartNode
+		{
+			get { return this.startNode; }
+		}
+
+		/// <summary>
+		/// The dimension the members being read belong to; handed from a reader to the readers
+		/// it delegates to.
+		/// </summary>
+		public Prism.Libraries.QuestionComposition.Data.IDimension ContextDimension { get; set; }
 
 		public string Header
 		{

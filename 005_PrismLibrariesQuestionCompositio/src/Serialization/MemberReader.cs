@@ -93,7 +93,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
                 }
 
             }
-            else if (equalityMethod == MemberEqualityMethod.Attribute)
+            else if (equalityMethod == MemberEqualityMethod.MemberAttribute)
             {
                 string attributeName = attributes[MemberWriter.ATTR_ATTRIBUTENAME];
                 string attributeValue = attributes[MemberWriter.ATTR_ATTRIBUTEVALUE];

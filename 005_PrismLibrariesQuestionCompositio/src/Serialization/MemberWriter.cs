@@ -117,7 +117,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 
                 this.xtw.WriteAttributeString(ATTR_DATETIME, dateTimeAttribute.ToString());
             }
-            else if (vm.EqualityMethod == MemberEqualityMethod.Attribute)
+            else if (vm.EqualityMethod == MemberEqualityMethod.MemberAttribute)
             {
                 this.xtw.WriteAttributeString(ATTR_ATTRIBUTENAME, vm.AttributeName);
                 this.xtw.WriteAttributeString(ATTR_ATTRIBUTEVALUE, vm.AttributeValue);

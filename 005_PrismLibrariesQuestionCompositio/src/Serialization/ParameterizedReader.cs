@@ -32,6 +32,11 @@ namespace Prism.Libraries.QuestionComposition.Serialization
         /// Expects a Wrapper element holding exactly one child, which is read by the reader chosen
         /// from the child's name.
         /// </summary>
+        private IVariable ReadVariable(SerializationContext context)
+        {
+            return VariableReader.ReadVariable(xtr, null, null, context);
+        }
+
         private IAssignableWrapper ReadWrapper(SerializationContext context)
         {
             xtr.ReadStartElement("Wrapper");

@@ -46,7 +46,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 			string serializedDefaultValue = string.Empty;
 			if (v.DefaultValue != null)
 			{
-				serializedDefaultValue = ((Prism.Runtime.Common.Serialization.ISerializable)v.DefaultValue).Serialize(context, type);
+				serializedDefaultValue = ((Prism.Libraries.QuestionComposition.Serialization.ISerializable)v.DefaultValue).Serialize(context, type);
 			}
 			xtw.WriteStartElement("DefaultValue");
 			AddSerializedXmlString(serializedDefaultValue, xtw);

@@ -11,12 +11,9 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common;
 
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.IModerators;
-using Prism.Libraries.QuestionComposition.Data.Moderators;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 
-using Formatting.Api;
 
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Actions.Resources;

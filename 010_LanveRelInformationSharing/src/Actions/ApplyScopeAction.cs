@@ -4,7 +4,6 @@ using System.Linq;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.Collections;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Query;

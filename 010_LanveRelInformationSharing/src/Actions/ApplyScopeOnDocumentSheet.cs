@@ -8,7 +8,6 @@ using LanveRel.InformationSharing.Actions.Resources;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Actions;
-using LanveRel.IntelliAppServices.Commands;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Parameters;
 using Prism.Libraries.QuestionComposition.Data.Sets;

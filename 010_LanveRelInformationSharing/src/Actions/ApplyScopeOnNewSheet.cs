@@ -10,7 +10,6 @@ using LanveRel.IntelliAppServices.Parameters;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Runtime.Collections;
 using LanveRel.InformationSharing.Commands;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

@@ -11,7 +11,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common;
 
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Sets.Operators;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 using LanveRel.InformationSharing.Actions.Resources;

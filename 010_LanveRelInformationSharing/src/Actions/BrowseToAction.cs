@@ -10,26 +10,14 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Commands;
 
 using Prism.Runtime.Common;
-using Prism.Runtime.Collections;
-using Prism.Runtime.Enumerations;
-using Prism.Runtime.Collections.Extensions;
-using Prism.Runtime.Utils;
-using Prism.Runtime.Base.Telemetries;
-using Prism.Runtime.Base.Client.Platforms;
 using Prism.Runtime.Base.Online;
-using Prism.Runtime.Wizards;
 
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Parameters;
 
-using LanveRel.InformationSharing.CustomElements;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using LanveRel.InformationSharing.Wizards;
-using LanveRel.InformationSharing.Forms.Renderers;
-using LanveRel.InformationSharing.Forms.Metadata;
-using LanveRel.InformationSharing.Forms;
 using LanveRel.IntelliAppServices;
 using LanveRel.InformationSourceManager;
 using Prism.Libraries.QuestionComposition.Data;

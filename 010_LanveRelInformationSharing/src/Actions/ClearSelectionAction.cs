@@ -13,8 +13,6 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.Collections;
 using Prism.Runtime.Common;
-using Prism.Runtime.Collections;
-using Prism.Runtime.AES.Images;
 using System.Collections.Generic;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

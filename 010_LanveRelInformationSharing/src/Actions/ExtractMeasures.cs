@@ -13,7 +13,6 @@ using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Sets.Operators;
 
 using LanveRel.InformationSharing.Actions.Resources;
 using LanveRel.InformationSharing.Documents;

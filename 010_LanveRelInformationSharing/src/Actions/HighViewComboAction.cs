@@ -3,23 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Parameters;
-using Prism.Runtime.Base.ErrorHandling;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Data.Composition;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
-using Prism.Runtime.Base.Tools.Caching;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.AES.Tools.Extensions;
 
 namespace LanveRel.InformationSharing.Actions
 {

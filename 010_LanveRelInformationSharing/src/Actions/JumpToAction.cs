@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.ErrorHandling;
 using LanveRel.InformationSharing.Actions.Resources;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices.Actions;
@@ -11,9 +10,7 @@ using LanveRel.IntelliAppServices;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.Common;
-using Prism.Runtime.AES.Layout;
 using System.Windows.Forms;
-using LanveRel.InformationSharing.Layout;
 
 namespace LanveRel.InformationSharing.Actions
 {

@@ -7,7 +7,6 @@ using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.Tools;
 
-using Formatting.Tools;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
@@ -18,7 +17,6 @@ using Prism.Runtime.Common.Resources.Branding;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Sets.Operators;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Views.SlicerView;
 

@@ -11,20 +11,17 @@ using Prism.Runtime.Common.Interfaces;
 using Prism.Runtime.Common.Menus;
 
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Services;
 
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.ObjectHost;
 using Prism.Runtime.AES.IntelliTheme;
 
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base;
 
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.TxTextControl;
 
 using System.Windows.Media;
 using System.Windows.Input;
@@ -45,10 +42,9 @@ using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Support;
 using LanveRel.InformationSharing.Commands;
+using SizeChangedEventArgs = LanveRel.Visualization.Canvas.Common.SizeChangedEventArgs;
 
-using Prism.Runtime.Layout.SizeLayout;
 
 namespace LanveRel.InformationSharing.CanvasViews
 {

@@ -3,9 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using LanveRel.GridServices;
 using LanveRel.Visualization.SIGrid;
-using LanveRel.Visualization.SIGrid.Cells;
-using LanveRel.Visualization.SIGrid.VisualModels;
-using LanveRel.Visualization.SIGrid.Control;
 using Style = LanveRel.GridServices.Style;
 
 namespace LanveRel.InformationSharing.CanvasViews

@@ -1,7 +1,5 @@
 using LanveRel.GridServices;
 using LanveRel.Visualization.SIGrid;
-using LanveRel.Visualization.SIGrid.Cells.Virtual;
-using LanveRel.Visualization.SIGrid.VisualModels;
 
 namespace LanveRel.InformationSharing.CanvasViews
 {

@@ -15,8 +15,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Serialization;
 using LanveRel.InformationSharing.Tools;
-using LanveRel.InformationSharing.Documents.Scopes;
-using LanveRel.InformationSharing.Documents.Questions;
 using LanveRel.InformationSharing;
 
 namespace LanveRel.InformationSharing.Commands

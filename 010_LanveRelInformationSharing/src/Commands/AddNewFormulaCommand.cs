@@ -11,7 +11,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;//has ISlicer and MemberSlicer
 using Prism.Libraries.QuestionComposition.Data.Sets;//has Set
-using Prism.Libraries.QuestionComposition.Data.Calculations.Constants;
 
 //_Document	is of type IContext
 using LanveRel.InformationSharing.Documents;

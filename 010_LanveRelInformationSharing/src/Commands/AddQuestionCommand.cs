@@ -7,7 +7,6 @@ namespace LanveRel.InformationSharing.Commands
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.AES.Tools;
     using Prism.Runtime.Base.Exceptions;
-    using Prism.Runtime.Base.Pools;
     using Prism.Runtime.Common.Resources;
 	using LanveRel.InformationSharing.Documents;
     using LanveRel.InformationSharing.Serialization;

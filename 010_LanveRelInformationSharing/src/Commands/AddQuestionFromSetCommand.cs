@@ -6,12 +6,8 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Interfaces;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using LanveRel.InformationSharing.SelectionPanels;
-using Prism.Runtime.Common.Coordinates;
 
 namespace LanveRel.InformationSharing.Commands
 {

@@ -3,19 +3,14 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Attributes;
 using LanveRel.GridServices;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Cubes.Schema;
-using Prism.Libraries.QuestionComposition.Data.Constraints;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.GridServices.Utils;
 using Prism.Libraries.QuestionComposition.Serialization;
 using System.Xml;
 using LanveRel.IntelliAppServices;
-using Prism.Libraries.QuestionComposition.Data.Scales;
 
 namespace LanveRel.InformationSharing.Commands
 {

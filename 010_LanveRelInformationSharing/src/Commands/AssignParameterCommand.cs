@@ -2,7 +2,6 @@ using System;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Commands.Headers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using System.Xml;
 using Prism.Libraries.QuestionComposition.Serialization;
@@ -10,8 +9,6 @@ using LanveRel.InformationSourceManager.Documents;
 using System.Collections;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSharing.Documents.Slicers;
-using LanveRel.InformationSharing.Commands.Slicers.Headers;
-using LanveRel.RepositoryServices.ObjectFactory.Utl.Wrappers;
 using Prism.Runtime.AES;
 
 namespace LanveRel.InformationSharing.Commands

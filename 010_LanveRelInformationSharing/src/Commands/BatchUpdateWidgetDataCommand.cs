@@ -5,7 +5,6 @@ using LanveRel.InformationSharing.Views.WidgetDataEditor;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Sections;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.AES;

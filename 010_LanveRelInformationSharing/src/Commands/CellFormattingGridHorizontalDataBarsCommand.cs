@@ -6,12 +6,9 @@ using TreeView=Prism.Libraries.QuestionComposition.Data.Views.TreeView;
 using TreeViewHelper=Prism.Libraries.QuestionComposition.Data.Views.Helpers.TreeViewHelper;
 using LanveRel.GridServices;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Controls;
 using System.Windows.Forms;
 using Prism.Runtime.Common.Controls;
-using VisualizerRuntimeObjects;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Base.Resources;
 using Prism.Runtime.Common;
 
 namespace LanveRel.InformationSharing.Commands

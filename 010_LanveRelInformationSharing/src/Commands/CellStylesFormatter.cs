@@ -6,7 +6,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.InformationSharing.Documents;
 using System.Windows.Forms;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Base.Resources;
 
 namespace LanveRel.InformationSharing.Commands
 {

@@ -13,7 +13,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Slicers;//has ISlicer and MemberSlicer
 using Prism.Libraries.QuestionComposition.Data.Sets;//has Set
-using Prism.Libraries.QuestionComposition.Data.Calculations.Constants;
 
 using LanveRel.GridServices;
 using LanveRel.InformationSourceManager.Documents;

@@ -4,7 +4,6 @@ namespace LanveRel.InformationSharing.Commands
     using LanveRel.GridServices;
     using LanveRel.InformationSharing.Documents;
     using LanveRel.IntelliAppServices;
-    using Prism.Libraries.QuestionComposition.Analysis;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
     using Prism.Libraries.QuestionComposition.Data.Slicers;

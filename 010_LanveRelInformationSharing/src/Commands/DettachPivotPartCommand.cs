@@ -3,7 +3,6 @@ namespace LanveRel.InformationSharing.Commands
     using System.Windows.Forms;
 
     using LanveRel.InformationSharing.Documents;
-    using LanveRel.InformationSharing.Views.Grid;
     using LanveRel.Repository;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
 

@@ -3,13 +3,11 @@ using System.Windows.Forms;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Tools.ScheduledActions;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.CaptionsManager;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Managers.Timelines;
 using System;
-using Prism.Runtime.AES.Managers.IconManager;
 
 namespace LanveRel.InformationSharing.Commands
 {

@@ -1,5 +1,4 @@
 using System;
-using Prism.Runtime.Common.Resources.Strings;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;

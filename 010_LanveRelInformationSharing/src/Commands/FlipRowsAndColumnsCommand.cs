@@ -4,9 +4,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Assets;
-using Prism.Runtime.Base.Layout;
-using LanveRel.IntelliAppServices.Assets;
 namespace LanveRel.InformationSharing.Commands
 {
     #region FlipRowsAndColumnsCommand

@@ -1,11 +1,9 @@
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Attributes;
 using Prism.Runtime.AES.IntelliTheme;
 using LanveRel.InformationSharing.Tools.TemplateStyles;
 using Prism.Runtime.AES.Documents;
-using LanveRel.GridServices.Rendering;
 using System.Drawing;
 
 namespace LanveRel.InformationSharing.Commands

@@ -2,8 +2,6 @@ namespace LanveRel.InformationSharing.Commands
 {
     using LanveRel.GridServices;
     using LanveRel.InformationSharing.Documents;
-    using LanveRel.InformationSharing.Properties;
-    using LanveRel.InformationSharing.Views.Grid;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
     using Prism.Runtime.AES.Commands;
     using Prism.Runtime.AES.Documents;

@@ -5,7 +5,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using LanveRel.GridServices;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Members;
 
 
 namespace LanveRel.InformationSharing.Commands

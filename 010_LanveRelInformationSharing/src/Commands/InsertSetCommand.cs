@@ -5,8 +5,6 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.GridServices;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Attributes;
-using LanveRel.GridServices.Utils;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using LanveRel.InformationSourceManager.Documents;

@@ -2,7 +2,6 @@ using System;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSharing.Documents.Slicers;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Commands.Headers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using System.Xml;
 using Prism.Libraries.QuestionComposition.Serialization;

@@ -3,11 +3,9 @@ using Prism.Dravovex;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Exceptions;
 using LanveRel.InformationSharing.Documents;
 
 using System.Windows.Forms;
-using Prism.Runtime.AES.Server;
 using System.Xml.Serialization;
 using System.Drawing;
 using Prism.Runtime.Common.Drawing;

@@ -12,7 +12,6 @@ using Prism.Runtime.Common.Resources;
 using LanveRel.GridServices;
 using LanveRel.InformationSourceManager;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using LanveRel.InformationSharing.Menus;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 namespace LanveRel.InformationSharing.Commands

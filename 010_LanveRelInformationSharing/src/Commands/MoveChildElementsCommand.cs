@@ -6,7 +6,6 @@ using Prism.Runtime.AES.Documents;
 using System.Xml;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.Canvas;
-using Prism.Runtime.AES.Exceptions;
 using Prism.Runtime.Common.Serialization;
 using LanveRel.InformationSharing.Serialization;
 using System.Drawing;

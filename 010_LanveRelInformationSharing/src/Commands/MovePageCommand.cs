@@ -1,5 +1,6 @@
 namespace LanveRel.InformationSharing.Commands
 {
+    using Prism.Runtime.AES;
     using Prism.Runtime.AES.Commands;
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.Common.Serialization;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Commands.Headers;
 using Prism.Runtime.AES;
 
 namespace LanveRel.InformationSharing.Commands

@@ -1,6 +1,4 @@
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.Layout;
-using LanveRel.InformationSharing.Templates;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;

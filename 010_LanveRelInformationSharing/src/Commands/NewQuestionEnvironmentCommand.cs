@@ -6,8 +6,6 @@ using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Templates;
-using LanveRel.InformationSharing.Documents.Layout;
 using Prism.Runtime.AES.Views;
 
 namespace LanveRel.InformationSharing.Commands

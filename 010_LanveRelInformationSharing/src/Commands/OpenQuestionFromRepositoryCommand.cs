@@ -4,7 +4,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Templates;
 using LanveRel.Repository.Interfaces;
 using LanveRel.RepositoryServices;
 

@@ -1,9 +1,9 @@
 namespace LanveRel.InformationSharing.Commands
 {
+	using Prism.Runtime.AES;
 	using Prism.Runtime.AES.Commands;
 	using Prism.Runtime.AES.Documents;
 	using LanveRel.InformationSharing.Documents;
-	using LanveRel.InformationSharing.Documents.Print;
 	using System.Windows.Forms;
 
 	// ====================================================================================================

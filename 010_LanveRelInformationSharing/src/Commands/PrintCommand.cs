@@ -2,10 +2,10 @@ namespace LanveRel.InformationSharing.Commands
 {
 	using System.Windows.Forms;
 
+	using Prism.Runtime.AES;
 	using Prism.Runtime.AES.Commands;
 	using Prism.Runtime.AES.Documents;
 	using LanveRel.InformationSharing.Documents;
-	using LanveRel.InformationSharing.Documents.Print;
 
 	// ====================================================================================================
 	[CommandSettings("Print", true, false)]

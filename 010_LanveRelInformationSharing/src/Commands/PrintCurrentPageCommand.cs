@@ -1,10 +1,9 @@
 namespace LanveRel.InformationSharing.Commands
 {
+	using Prism.Runtime.AES;
 	using Prism.Runtime.AES.Commands;
 	using Prism.Runtime.AES.Documents;
 	using LanveRel.InformationSharing.Documents;
-	using Prism.Runtime.Base.Diagnostics;
-	using LanveRel.InformationSharing.Documents.Print;
 
 	// ====================================================================================================
 	[CommandSettings("PrintCurrentPage", true, true)]

@@ -1,7 +1,6 @@
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
-using Prism.Libraries.QuestionComposition.Data.Properties;
 using Prism.Runtime.Common.Serialization;
 using LanveRel.GridServices;
 using Prism.Runtime.AES.Commands;

@@ -1,6 +1,5 @@
 using System;
 using Prism.Runtime.Base;
-using Prism.Runtime.Description;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Attributes;
 using Prism.Runtime.AES;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.AES.Documents;

@@ -1,7 +1,6 @@
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Attributes;
 using Prism.Runtime.AES.Documents;
 
 namespace LanveRel.InformationSharing.Commands

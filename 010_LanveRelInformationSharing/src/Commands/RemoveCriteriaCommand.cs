@@ -1,13 +1,8 @@
 using System;
 
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Templates;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
-using Prism.Libraries.QuestionComposition.Data.Expressions.Operators;
-using Prism.Libraries.QuestionComposition.Data.Expressions.TimeRelations;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Parameters;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
 using Prism.Libraries.QuestionComposition.Serialization;
 
@@ -18,7 +13,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Extensions;
 
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;

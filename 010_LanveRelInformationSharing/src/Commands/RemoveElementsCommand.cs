@@ -6,8 +6,6 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.Questions;
-using LanveRel.InformationSharing.Documents.Scopes;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.IntelliAppServices;
@@ -15,7 +13,6 @@ using LanveRel.IntelliAppServices.Collections;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.Data;
-using Prism.Runtime.AES.Managers.HistoryManager;
 using Prism.Runtime.Base;
 
 namespace LanveRel.InformationSharing.Commands

@@ -15,17 +15,13 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.Data.Reports;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
-using Prism.PDF;
-using LanveRel.Visualization.Delegates;
 
 #endregion
 

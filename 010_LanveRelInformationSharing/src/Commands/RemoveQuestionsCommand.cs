@@ -6,7 +6,6 @@ namespace LanveRel.InformationSharing.Commands
     using Prism.Runtime.AES.Commands;
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.Base.Exceptions;
-    using Prism.Runtime.Base.Predicates;
     using Prism.Runtime.Common.Resources;
 	using LanveRel.InformationSharing.Documents;
 

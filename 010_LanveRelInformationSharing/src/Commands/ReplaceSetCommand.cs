@@ -19,8 +19,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
-using Prism.PDF;
-using LanveRel.Visualization.Delegates;
 
 #endregion
 

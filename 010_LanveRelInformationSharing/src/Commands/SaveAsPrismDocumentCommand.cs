@@ -12,7 +12,6 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Serialization;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.AES.Security;
 
 namespace LanveRel.InformationSharing.Commands
 {

@@ -4,14 +4,11 @@ using Prism.Runtime.Base;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Documents.ColumnEntities;
 using LanveRel.InformationSharing.Documents.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
-using Prism.Libraries.QuestionComposition.Data.Expressions.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using LanveRel.InformationSourceManager.Tools.FieldEntities;
 
 namespace LanveRel.InformationSharing.Commands
 {

@@ -1,7 +1,6 @@
 using System;
 using Prism.Runtime.Base;
 using Prism.Runtime.AES;
-using Prism.Runtime.Description;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;

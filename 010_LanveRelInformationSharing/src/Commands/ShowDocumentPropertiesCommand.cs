@@ -5,7 +5,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Common.UI.Dialogs;
 
 namespace LanveRel.InformationSharing.Commands
 {

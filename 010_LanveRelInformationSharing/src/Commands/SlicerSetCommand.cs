@@ -1,4 +1,5 @@
 using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Common;

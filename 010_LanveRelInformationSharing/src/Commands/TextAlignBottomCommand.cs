@@ -5,7 +5,6 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using System.Drawing;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Resources;
 
 
 namespace LanveRel.InformationSharing.Commands

@@ -7,14 +7,12 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Extensions;
 using Prism.Runtime.Base;
 
 using Prism.Runtime.Common;
 using Prism.Runtime 
     .Common.Serialization;
 using Prism.Runtime.Common.Styles;
-using Prism.Runtime.Common.Styles.Manager;
 
 namespace LanveRel.InformationSharing.Commands
 {

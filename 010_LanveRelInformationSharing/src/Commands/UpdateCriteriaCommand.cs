@@ -7,7 +7,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
-using Prism.Libraries.QuestionComposition.Data.Expressions.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 

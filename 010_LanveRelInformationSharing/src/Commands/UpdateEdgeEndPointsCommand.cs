@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Prism.Runtime.Base;
-using Prism.Runtime.Description;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;

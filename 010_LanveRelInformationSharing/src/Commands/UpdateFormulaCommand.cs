@@ -4,7 +4,6 @@ using Prism.Runtime.AES.Documents;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Constants;
 using LanveRel.InformationSharing.Documents;
 
 using Prism.Libraries.QuestionComposition.Data.Slicers;//has ISlicer and MemberSlicer

@@ -2,7 +2,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.Canvas;
-using Prism.Runtime.AES.Exceptions;
 using Prism.Runtime.Common.Serialization;
 using LanveRel.InformationSharing.Serialization;
 using Prism.Runtime.Base;

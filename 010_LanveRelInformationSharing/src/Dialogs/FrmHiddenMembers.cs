@@ -9,7 +9,6 @@ using System.Drawing.Drawing2D;
 
 using Prism.Libraries.QuestionComposition.Data;
 
-using LanveRel.Visualization.CustomControls.GlacialList;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.GridServices;

@@ -6,7 +6,6 @@ using LanveRel.Visualization.Canvas.Commands;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Commands.Args;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Serialization;

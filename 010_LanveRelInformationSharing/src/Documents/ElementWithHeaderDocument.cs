@@ -3,18 +3,15 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 
-using Prism.Platform;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
 
-using LanveRel.InformationSourceManager.PrismPackage;
 
 using GEN = System.Collections.Generic;
 using Prism.Runtime.AES.Serialization;
-using Prism.Platform.Runtime.Base;
 using LanveRel.InformationSharing.CanvasViews;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;

@@ -6,12 +6,9 @@ using System.Reflection;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Control.Events;
-using Prism.Runtime.AES.Data;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Internal;
 using Prism.Runtime.AES.Serialization;
 
 using LanveRel.Visualization.Canvas;

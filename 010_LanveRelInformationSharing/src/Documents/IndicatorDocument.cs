@@ -13,7 +13,6 @@ using Prism.Runtime.Common;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime;
-using Prism.Runtime.Host;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.AES.Documents;
@@ -21,7 +20,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Managers;
 using Prism.Runtime.Base.Exceptions;
-using PrismServices.Data;
 
 using LanveRel.Visualization.Widgets;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
@@ -56,7 +54,6 @@ using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.WidgetInput;
 using LanveRel.IntelliAppServices.Query;
-using Prism.Runtime.AppShell.Views;
 
 namespace LanveRel.InformationSharing.Documents
 {

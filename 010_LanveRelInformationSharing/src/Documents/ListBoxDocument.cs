@@ -13,10 +13,8 @@ using System.Security.Permissions;
 using System.Xml.Schema;
 
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.StatisticsServices;
 using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using Prism.Libraries.QuestionComposition.Tools.Signaling;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 

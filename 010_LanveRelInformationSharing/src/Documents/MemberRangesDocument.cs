@@ -6,29 +6,22 @@ using System.Linq;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Actions;
-using Prism.Runtime.AES.Themes;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common.Styles;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Xml;
 
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.ValueFormatting;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.Repository;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.DataFormatting;
-using LanveRel.InformationSourceManager.DataFormatting.Conversion;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Configuration;
-using Prism.Libraries.QuestionComposition.Data.Reporting;
 
 using LanveRel.GridServices;
 using LanveRel.GridServices.Appearance;
@@ -37,9 +30,7 @@ using LanveRel.GridServices.Matrix;
 using IIAS = LanveRel.IntelliAppServices;
 
 using LanveRel.Visualization;
-using LanveRel.Visualization.Events;
 using LanveRel.Visualization.SIGrid;
-using LanveRel.Visualization.SIGrid.Model;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using System.Xml.Linq;
 namespace LanveRel.InformationSharing.Documents

@@ -13,7 +13,6 @@ namespace LanveRel.InformationSharing.Documents
 	using Prism.Runtime.Common.Resources;
     using Prism.Runtime.Base.ObjectModel;
     using Prism.Runtime.Base.Exceptions;
-    using Prism.Runtime.Base.Exceptions.Exceptions;
 
     using Prism.Runtime.AES;
     using Prism.Runtime.AES.Commands;
@@ -22,17 +21,14 @@ namespace LanveRel.InformationSharing.Documents
 
     using Prism.Runtime.AES.IntelliTheme;
     using Prism.Runtime.AES.IntelliApp;
-    using Prism.Runtime.AES.IntelliApp.ValueBoxes;
     using Prism.Runtime.AES.Serialization;
 
     using LanveRel.IntelliAppServices;
     using LanveRel.IntelliAppServices.Parameters;
     using LanveRel.IntelliAppServices.Query;
     using LanveRel.IntelliAppServices.Data;
-    using LanveRel.IntelliAppServices.Data.Policies;
     using LanveRel.IntelliAppServices.Tools;
     using LanveRel.IntelliAppServices.WidgetInput;
-    using LanveRel.IntelliAppServices.Builders;
 
     using LanveRel.InformationSourceManager;
     using LanveRel.InformationSourceManager.Tools;
@@ -43,7 +39,6 @@ namespace LanveRel.InformationSharing.Documents
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
     using Prism.Libraries.QuestionComposition.Data.Slicers;
-    using Prism.Libraries.QuestionComposition.Data.Slicers.Generators;
     using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
     using Prism.Libraries.QuestionComposition.Data.Sets;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
@@ -58,9 +53,7 @@ namespace LanveRel.InformationSharing.Documents
     using LanveRel.InformationSharing.Widgets.Settings;
 
     using LanveRel.Visualization;
-    using LanveRel.Visualization.Documents;
 
-    using LanveRel.RepositoryServices.Document.Elements;
 
     using Environment = Prism.Runtime.AES.Host.Environment;
 

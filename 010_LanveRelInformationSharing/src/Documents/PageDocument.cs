@@ -21,8 +21,6 @@ using Prism.Runtime.Base.Online;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliApp;
-using LanveRel.InformationSharing.Interfaces;
-using LanveRel.InformationSharing.TableOfContents;
 
 namespace LanveRel.InformationSharing.Documents
 {

@@ -5,12 +5,9 @@ using System.Collections.Generic;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Control;
-using Prism.Runtime.AES.Data;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Internal;
 
 using LanveRel.GridServices;
 using LanveRel.IntelliAppServices;

@@ -6,24 +6,15 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using LanveRel.IntelliAppServices;
-using LanveRel.InformationSourceManager.PrismPackage;
-using LanveRel.InformationSourceManager.IntelliDataObjects;
 
 using System.Xml;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.IntelliAppServices;
 
-using Prism.Runtime.Base.Repository;
 using Prism.Runtime.Base.Exceptions;
 
 
-using LanveRel.IntelliAppServices.Calculation;
-using LanveRel.InformationSharing.ToolsetElementManager.IntelliDataObjects;
 
-using Prism.Platform;
 using System.Threading;
-using LanveRel.InformationSharing.Forms;
-using LanveRel.InformationSharing.TracesManager;
 
 namespace LanveRel.InformationSharing.Documents
 {

@@ -3,13 +3,9 @@ using System.Xml;
 using System.Xml.Linq;
 
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Online.Users;
-using Prism.Runtime.Base.Configuration;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online.Contacts;
-using Prism.Runtime.Base.Server.ServiceAgents;
 
-using LanveRel.RepositoryServices.Entities;
 using Prism.Runtime.Base;
 
 namespace LanveRel.InformationSharing.Documents

@@ -3,13 +3,10 @@ using System.Windows.Forms;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.Commands.Dumb;
-using LanveRel.InformationSharing.Commands.Windowed;
 
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Commands;
-using LanveRel.InformationSourceManager.Commands.Windowed;
 
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;

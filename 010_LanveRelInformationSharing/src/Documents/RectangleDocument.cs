@@ -4,10 +4,8 @@ using System;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Data;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Internal;
 using Prism.Runtime.AES.Serialization;
 
 using Prism.Runtime.AES.Commands;

@@ -4,7 +4,6 @@ using System;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base.Exceptions;
 
-using LanveRel.InformationSourceManager.PrismPackage;
 
 using GEN = System.Collections.Generic;
 using Prism.Runtime.AES.Serialization;

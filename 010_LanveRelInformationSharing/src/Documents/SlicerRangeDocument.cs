@@ -6,13 +6,9 @@ using LanveRel.GridServices;
 using Prism.Runtime.AES;
 
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Control;
-using Prism.Runtime.AES.Control.Events;
-using Prism.Runtime.AES.Data;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Internal;
 using Prism.Runtime.AES.Serialization;
 
 namespace LanveRel.InformationSharing.Documents

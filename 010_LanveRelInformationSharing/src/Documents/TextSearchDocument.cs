@@ -34,17 +34,11 @@ namespace LanveRel.InformationSharing.Documents
 	using Prism.Libraries.QuestionComposition;
 	using Prism.Libraries.QuestionComposition.Data;
 	using Prism.Libraries.QuestionComposition.Data.Calculations;
-	using Prism.Libraries.QuestionComposition.Data.Calculations.Definition;
-	using Prism.Libraries.QuestionComposition.Data.Calculations.Expressions;
 	using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-	using Prism.Libraries.QuestionComposition.Data.Hierarchies;
 	using Prism.Libraries.QuestionComposition.Data.Parameterization;
-	using Prism.Libraries.QuestionComposition.Data.Schema;
 	using Prism.Libraries.QuestionComposition.Data.Sets;
 	using Prism.Libraries.QuestionComposition.Data.Slicers;
     using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-	using Prism.Libraries.QuestionComposition.Data.Viz;
-	using Prism.Libraries.QuestionComposition.Extensions;
 	using Prism.Libraries.QuestionComposition.Tools.Collections;
 	using Prism.Libraries.QuestionComposition.UalClient;
 	using SpreadsheetGear;

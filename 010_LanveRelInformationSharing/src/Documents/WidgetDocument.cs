@@ -1,18 +1,15 @@
 using System;
 
 
-using Prism.Platform;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
 
-using LanveRel.InformationSourceManager.PrismPackage;
 
 using GEN = System.Collections.Generic;
 using Prism.Runtime.AES.Serialization;
-using Prism.Platform.Runtime.Base;
 using LanveRel.InformationSharing.CanvasViews;
 using Prism.Runtime.AES.Commands;
 

@@ -9,8 +9,6 @@ namespace LanveRel.InformationSharing.Documents
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.AES.Host;
     using Prism.Runtime.AES.IntelliTheme;
-    using Prism.Runtime.AES.Notifications;
-    using Prism.Runtime.Common.Exceptions;
     using Prism.Runtime.Common.Serialization;
 
     [AttachContextCommand("Prism.Runtime.AES.IntelliTheme.ChangeFontSizeCommand", PrismEnvironmentType.FullEnvironment)]

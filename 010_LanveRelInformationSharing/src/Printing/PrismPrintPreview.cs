@@ -6,20 +6,13 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Drawing;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Host.Interfaces;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.WPF;
-using Prism.Runtime.AES.Integrator;
-using Prism.Dravovex.Forms;
-using Prism.Runtime.Base.Serializer;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources.Branding;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Resources;
 using LanveRel.Visualization.Canvas.Printing;
-using Prism.Dravovex.Canvas;
-using Prism.Dravovex.Common;
 
 namespace LanveRel.InformationSharing.Printing
 {

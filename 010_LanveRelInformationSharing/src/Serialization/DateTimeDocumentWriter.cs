@@ -3,7 +3,6 @@ namespace LanveRel.InformationSharing.Serialization
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Prism.Libraries.QuestionComposition.ResourceAllocation.Serialization;
     using System.Xml;
     using LanveRel.InformationSharing.Documents;
     using Prism.Libraries.QuestionComposition.Data.Slicers;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Xml;
 using System.Xml.Linq;
 
-using LanveRel.InformationSharing.Elements;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Resources;
 using LanveRel.InformationSourceManager.Documents;

@@ -6,15 +6,12 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Plugins.PDFGeneration.Serializers;
 using Prism.Runtime.AES.IntelliApp;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Serialization.HistoryActions;
 using Prism.Runtime.AES.Tools;
-using LanveRel.InformationSharing.Elements;
 
 namespace LanveRel.InformationSharing.Serialization
 {

@@ -6,20 +6,17 @@ using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Ensemble;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using LanveRel.GridServices;
 using LanveRel.GridServices.Serialization;
 using LanveRel.GridServices.Serialization.Sorting;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSourceManager.Data;
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Serialization;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Common.Serialization;
-using Prism.Libraries.QuestionComposition.Data.Sets.Design;
 
 namespace LanveRel.InformationSharing.Serialization
 {

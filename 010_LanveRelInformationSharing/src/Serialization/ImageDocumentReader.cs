@@ -6,7 +6,6 @@ using System.Drawing;
 using Prism.Runtime.AES.Host;
 using System.IO;
 using System.Drawing.Imaging;
-using Prism.Common.Serialization;
 using System.Xml;
 using System.Windows;
 using LanveRel.InformationSharing.Documents;

@@ -6,7 +6,6 @@ using System.Xml;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Imaging;
-using Prism.Common.Serialization;
 using LanveRel.InformationSharing;
 
 namespace LanveRel.InformationSharing.Serialization

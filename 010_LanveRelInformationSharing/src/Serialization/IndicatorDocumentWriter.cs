@@ -8,8 +8,6 @@ using LanveRel.IntelliAppServices.Serialization;
 using Prism.Runtime.Common.ValueMasks;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.DataSources;
-using Prism.Libraries.QuestionComposition.Data.Measures;
 using Prism.Runtime.Base;
 
 namespace LanveRel.InformationSharing.Serialization

@@ -12,7 +12,6 @@ using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.Logging;
 using Prism.Runtime.Common.Serialization;
 using LanveRel.IntelliAppServices.Serialization;
 using LanveRel.IntelliAppServices.Tools;

@@ -14,7 +14,6 @@ using LanveRel.IntelliAppServices.Tools;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Serialization;
-using LanveRel.RepositoryServices.RepositoryStorage;
 using LanveRel.Visualization.Canvas.Printing;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;

@@ -17,7 +17,7 @@ namespace LanveRel.InformationSharing.Serialization
     /// Builds a QuestionDocument from a repository file; the parent document must be passed as the
     /// only parameter.
     /// </summary>
-    public class QuestionRepositoryReader : IRepositoryReader
+    public partial class QuestionRepositoryReader : IRepositoryReader
     {
         public QuestionRepositoryReader()
         {

@@ -1,7 +1,6 @@
 using LanveRel.InformationSharing.Documents;
 using LanveRel.RepositoryServices;
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Managers.AppLoaders;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSharing.Documents.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
@@ -13,7 +12,7 @@ using LanveRel.InformationSharing.Commands;
 
 namespace LanveRel.InformationSharing.Serialization
 {
-    public class QuestionRepositoryReader : IRepositoryReader
+    public partial class QuestionRepositoryReader : IRepositoryReader
     {
         /// <summary>
         /// Adds a filter read from the repository to the question that owns it. The document is

@@ -15,7 +15,7 @@ namespace LanveRel.InformationSharing.Serialization
     /// Writes a QuestionDocument to the repository without history, using its own SSID for each
     /// write.
     /// </summary>
-    public class QuestionRepositoryWriter : IRepositoryWriter, IWriter
+    public partial class QuestionRepositoryWriter : IRepositoryWriter, IWriter
     {
         #region constructors
 

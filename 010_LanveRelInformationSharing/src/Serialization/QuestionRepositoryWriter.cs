@@ -12,7 +12,7 @@ using Prism.Runtime.AES.Documents;
 
 namespace LanveRel.InformationSharing.Serialization
 {
-    public class QuestionRepositoryWriter : IRepositoryWriter
+    public partial class QuestionRepositoryWriter : IRepositoryWriter
     {
         #region IRepositoryWriter Members
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Xml;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices.Serialization;
-using LanveRel.IntelliAppServices.Serialization.InformationSharing;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Serialization;
 using Environment=Prism.Runtime.AES.Host.Environment;

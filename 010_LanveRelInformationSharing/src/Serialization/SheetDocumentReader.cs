@@ -12,7 +12,6 @@ using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Common.Logging;
 using Prism.Runtime.Common.Serialization;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

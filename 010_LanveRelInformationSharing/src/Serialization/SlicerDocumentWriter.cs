@@ -3,8 +3,6 @@ using System.Xml;
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices.Serialization;
-using LanveRel.IntelliAppServices.Serialization.InformationSharing;
-using LanveRel.IntelliAppServices.Serialization.Visualization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Serialization;

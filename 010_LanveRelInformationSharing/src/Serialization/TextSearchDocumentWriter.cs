@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Collections.Generic;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Enum;
 using LanveRel.IntelliAppServices.Serialization;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Tools;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using LanveRel.InformationSharing.Callbacks;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;

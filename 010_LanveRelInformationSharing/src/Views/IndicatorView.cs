@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Events;
 using Prism.Runtime.AES.IntelliTheme;
 
 using Prism.Libraries.QuestionComposition.Data;
@@ -27,7 +26,6 @@ using LanveRel.Visualization.Widgets;
 using LanveRel.Visualization.Widgets.Indicators.LinearGauges;
 using LanveRel.Visualization.Widgets.Indicators.Other;
 using LanveRel.Visualization.Widgets.Indicators.CircularGauges;
-using LanveRel.Visualization.Widgets.Indicators.SwitchViews;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
 
 using LanveRel.InformationSharing.Commands;
@@ -41,19 +39,14 @@ using LanveRel.InformationSharing.Common.Tooltips;
 using LanveRel.InformationSourceManager.Documents;
 
 using System.ComponentModel;
-using Prism.QuickLock;
 using System.Collections;
 using LanveRel.RepositoryServices;
-using LanveRel.Visualization.Widgets.Indicators.Common;
-using LanveRel.Repository.Objects;
-using LanveRel.IntelliAppServices.HeaderButtonLabelComposers;
 using LanveRel.InformationSourceManager.Tools;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using LanveRel.Visualization.Widgets.Properties;
 using ChoicesCo = System.Collections.Generic.IEnumerable<Prism.Libraries.QuestionComposition.Data.Slicers.ChoicesCategory>;
 
 namespace LanveRel.InformationSharing.Views

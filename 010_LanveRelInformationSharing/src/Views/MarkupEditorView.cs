@@ -6,7 +6,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Win32;
-using LanveRel.Visualization.GlobalServices;
 
 namespace LanveRel.InformationSharing.Views
 {

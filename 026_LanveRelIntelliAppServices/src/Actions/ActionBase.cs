@@ -378,7 +378,7 @@ namespace LanveRel.IntelliAppServices.Actions
             if (typeName == null || typeName.Equals(string.Empty))
                 throw new DeserializationException("Error Getting Action type from XML");
 
-            var asm = Runtime.Base.Assemblies.Get(assemblyName);
+            var asm = Prism.Runtime.Base.Assemblies.Get(assemblyName);
             if (asm == null)
                 throw new InvalidOperationException("Error Creating Assembly (" + assemblyName + ") from XML");
             // Maps the old type name to its current namespace so saved documents still load.

@@ -6,7 +6,7 @@ namespace LanveRel.IntelliAppServices.Actions
     /// <summary>
     /// Keeps its order and allows the same action more than once; it has no checks of its own.
     /// </summary>
-    public class ActionCollection : CollectionBase
+    public class ActionCollection : Prism.Runtime.Common.Collections.CollectionBase
     {
         public ActionCollection()
         {

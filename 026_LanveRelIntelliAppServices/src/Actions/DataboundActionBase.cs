@@ -9,7 +9,6 @@ using LanveRel.IntelliAppServices.Tools;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliApp;
-using Prism.Runtime.Base.Collections;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices.Resources;
 using Environment = Prism.Runtime.AES.Host.Environment;

@@ -41,7 +41,7 @@ namespace LanveRel.IntelliAppServices.Data
                     return new MaxAggregation();
                 case AggregationTypes.Min:
                     return new MinAggregation();
-                case AggregationTypes.CountDup:
+                case AggregationTypes.CountDuplicates:
                     return new CountDupAggregation();
                 case AggregationTypes.Count:
                     return new CountAggregation();
@@ -151,7 +151,7 @@ namespace LanveRel.IntelliAppServices.Data
     {
         public CountDupAggregation()
         {
-            this.PrimitiveType = AggregationTypes.CountDup;
+            this.PrimitiveType = AggregationTypes.CountDuplicates;
         }
     }
 

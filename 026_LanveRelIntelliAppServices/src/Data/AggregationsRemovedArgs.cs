@@ -1,7 +1,6 @@
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using System.Collections.Generic;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.InformationSourceManager.Metadata;
 
 namespace LanveRel.IntelliAppServices.Data
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Xml;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.IntelliAppServices.Visualization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Pivoting;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Runtime.Base.Exceptions;
@@ -74,9 +72,9 @@ namespace LanveRel.IntelliAppServices.Data
 			}
 
             // Only members and sets can be written; any other assignable throws.
-            if (Assignable is Libraries.QuestionComposition.Data.IMember)
+            if (Assignable is Prism.Libraries.QuestionComposition.Data.IMember)
 				new MemberWriter().Write(Assignable, writer, context, SerializationType.ApplicationItem);
-            else if (Assignable is Libraries.QuestionComposition.Data.Sets.Set) 
+            else if (Assignable is Prism.Libraries.QuestionComposition.Data.Sets.Set) 
 				new SetWriter().Write(Assignable, writer, context, SerializationType.ApplicationItem);
 			else
 				throw new NotImplementedException("Unsupport Assignable");

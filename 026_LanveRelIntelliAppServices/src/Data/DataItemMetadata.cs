@@ -3,7 +3,6 @@ namespace LanveRel.IntelliAppServices.Data
   using System;
   using LanveRel.IntelliAppServices.Data.Panels.Items;
   using LanveRel.IntelliAppServices.Data.Panels;
-  using LanveRel.IntelliAppServices.Data.Panels.Intersections;
   using Prism.Runtime.Base.Exceptions;
   using System.Dynamic;
   using System.Linq;

@@ -2,11 +2,9 @@ namespace LanveRel.IntelliAppServices.Data
 {
   using LanveRel.IntelliAppServices.Data.Panels.Items;
   using LanveRel.IntelliAppServices.Data.Panels;
-  using LanveRel.IntelliAppServices.Data.Panels.Intersections;
   using LanveRel.IntelliAppServices.Tools;
   using Prism.Libraries.QuestionComposition.Data;
   using System.Dynamic;
-  using Prism.Runtime.AES.WinForms;
 
   public class MeasureItemMetadata : DataItemMetadata<MeasureItem>
   {

@@ -6,8 +6,6 @@ namespace LanveRel.IntelliAppServices.Data
   using System;
   using LanveRel.IntelliAppServices.Query;
   using LanveRel.IntelliAppServices.Data.Results;
-  using Prism.Runtime.AES.WinForms;
-  using LanveRel.IntelliAppServices.Properties;
 
   /// <summary>
   /// A step applied to a widget query. Execute should only be called when CanExecute returns true

@@ -6,22 +6,6 @@ using Prism.Runtime.Base.Exceptions;
 namespace LanveRel.IntelliAppServices.Data
 {
 
-    // represents the order in which the local operations are applied on the result
-    public enum OperationType
-    { 
-        None = 0,
-        QueryElementPreProcess = 1,
-        ResultPostProcess = 2, 
-        /// <summary>
-        /// Values are not single bits, so the flag test in GetOperations is a bitwise overlap, not
-        /// an exact match; ResultPostProcess (2) also overlaps Ess2 (15) and Nice2 (25).
-        /// </summary>
-        Essential = 10, //A Result function - must be processed 
-        Ess2 = 15,
-        Nice = 20,  //A Nice Result function - can skip processing (debug mode)
-        Nice2 = 25,
-    }
-
     public class QueryProcessor
     {
         public IEnumerable<QueryOperation> GetOperations(OperationType type)
@@ -31,7 +15,7 @@ namespace LanveRel.IntelliAppServices.Data
             // parameterless constructor.
             foreach (var attr in _operations)
             {
-                if ((attr.OperationType & type) == OperationType.None)
+                if ((attr.OperationType & type) == OperationType.Dummy)
                     continue;
 
                 var op = (QueryOperation)Activator.CreateInstance(attr.Type, new object[0]);

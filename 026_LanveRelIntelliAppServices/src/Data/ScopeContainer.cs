@@ -25,7 +25,6 @@ using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Serialization;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.XmlAble;
 using Prism.Runtime.Common.Serialization;
 using Prism.Runtime.Common.Tools;
 using Environment = Prism.Runtime.AES.Host.Environment;

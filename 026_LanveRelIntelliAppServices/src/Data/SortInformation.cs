@@ -4,15 +4,11 @@ namespace LanveRel.IntelliAppServices.Data
   using System.Collections.Generic;
   using Prism.Runtime.AES.Tools;
   using System.Xml;
-  using LanveRel.IntelliAppServices.Data.Panels.Groups;
-  using LanveRel.IntelliAppServices.Data.Queries;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Tools;
 using Prism.Runtime.Common.Sorting;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.IntelliAppServices.Data.Panels.Grids;
-using LanveRel.IntelliAppServices.Data.Panels.Intersections;
 using Prism.Runtime.Common.Collections;
 
   public static class SortTypesExtensions

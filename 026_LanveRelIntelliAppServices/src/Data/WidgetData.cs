@@ -5,8 +5,6 @@ using System.Reflection;
 using System.Windows;
 using System.Xml;
 using LanveRel.InformationSourceManager.DataFormatting;
-using LanveRel.IntelliAppServices.Data.Outputs.Bindings;
-using Prism.Runtime.AES.Collections;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Tools;
@@ -123,7 +121,7 @@ namespace LanveRel.IntelliAppServices.Data
 		public WidgetData( IWidgetV2 host )
 			: this()
 		{
-			Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( host, "host" );
+			Prism.Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( host, "host" );
 
 			// The owning thread comes from the host's environment, so the host must already be
 			// attached to an environment when this runs.
@@ -515,18 +513,18 @@ namespace LanveRel.IntelliAppServices.Data
 		/// <param name="parent"></param>
 		public DataPanel AttachPanel( Type panelType, string overridenID, string group, int minItems, int maxItems, PanelType? targetUalPanel, string parent )
 		{
-			Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( panelType, "panelType" );
+			Prism.Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( panelType, "panelType" );
 
 			if( !typeof( DataPanel ).IsAssignableFrom( panelType ) )
 			{
-				throw Runtime.Base.Exceptions.TypeErrorException.Generate( panelType, typeof( DataPanel ) );
+				throw Prism.Runtime.Base.Exceptions.TypeErrorException.Generate( panelType, typeof( DataPanel ) );
 			}
 
 			// This checks up front that the constructor Activator will call exists, so a missing
 			// constructor gives a clear type error instead of a reflection failure.
 			if( panelType.GetConstructor( new[] { typeof( WidgetData ) } ) == null )
 			{
-				throw new Runtime.Base.Exceptions.TypeErrorException( "Expecting a DataPanel with (WidgetData ...) constructor, got " + panelType.ToString() );
+				throw new Prism.Runtime.Base.Exceptions.TypeErrorException( "Expecting a DataPanel with (WidgetData ...) constructor, got " + panelType.ToString() );
 			}
 
 			DataPanel dp = null;
@@ -576,8 +574,8 @@ namespace LanveRel.IntelliAppServices.Data
 		/// <returns></returns>
 		public Prism.Libraries.QuestionComposition.Data.IQuery SetResult( Query.IIntelliQuery iquery, Prism.Libraries.QuestionComposition.UalClient.QueryResult currentResult )
 		{
-			Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( iquery, "iquery" );
-			Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( currentResult, "currentResult" );
+			Prism.Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( iquery, "iquery" );
+			Prism.Runtime.Base.Exceptions.PrismNullArgumentException.VerifyNotNull( currentResult, "currentResult" );
 
 			// If there was no need for a new query, create a result out of the single current internal builder state
 			if( _qbuilder.SetResult( iquery, currentResult ) )
@@ -663,8 +661,8 @@ namespace LanveRel.IntelliAppServices.Data
 		/// </summary>
 		/// <param name="removedItem"></param>
 		/// <param name="newItem"></param>
-		internal void TriggerItemRemovedFromScope( Libraries.QuestionComposition.Data.Sets.Set removedItem,
-		                                           Libraries.QuestionComposition.Data.Sets.Set newItem )
+		internal void TriggerItemRemovedFromScope( Prism.Libraries.QuestionComposition.Data.Sets.Set removedItem,
+		                                           Prism.Libraries.QuestionComposition.Data.Sets.Set newItem )
 		{
 		}
 

@@ -3,7 +3,6 @@ using System.Linq;
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using LanveRel.IntelliAppServices.Data.Panels.Visitors;
 
 namespace LanveRel.IntelliAppServices.Data
 {
@@ -33,7 +32,7 @@ namespace LanveRel.IntelliAppServices.Data
         /// <param name="w"> </param>
         /// <param name="metadata"> </param>
         /// <returns> </returns>
-        public static DataPanelItem GetDataItem(this IWidgetV2 w, Libraries.QuestionComposition.Data.Parameterization.IAssignable metadata)
+        public static DataPanelItem GetDataItem(this IWidgetV2 w, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable metadata)
         {
             if (w == null) return null;
             if (metadata == null) return null;
@@ -64,7 +63,7 @@ namespace LanveRel.IntelliAppServices.Data
         /// <param name="w">The w.</param>
         /// <param name="metadata">The metadata.</param>
         /// <returns></returns>
-        public static DataPanelItem GetDataItemByRef(this IWidgetV2 w, Libraries.QuestionComposition.Data.Parameterization.IAssignable metadata)
+        public static DataPanelItem GetDataItemByRef(this IWidgetV2 w, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable metadata)
         {
             if (w == null) return null;
             if (metadata == null) return null;

@@ -5,7 +5,6 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using LanveRel.IntelliAppServices.Data.Panels.Items.Visitors;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Base.Exceptions;

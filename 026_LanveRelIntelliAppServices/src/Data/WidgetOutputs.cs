@@ -8,7 +8,6 @@ using LanveRel.IntelliAppServices.Parameters;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.IntelliAppServices.Data.Outputs.Bindings;
 using System.Collections.Generic;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.IntelliAppServices.Collections;

@@ -8,33 +8,24 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.Utilities;
 using Prism.Runtime.AES;
-using Prism.Libraries.QuestionComposition.Metrics;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Questions;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using Prism.Runtime.Common.Notifications;
 using LanveRel.IntelliAppServices.Tools;
 using LanveRel.IntelliAppServices.Tools.Collections;
-using LanveRel.IntelliAppServices.DocumentModel.Configuration;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.IntelliAppServices.Documents.Actions;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Runtime.Common.Managers;
 using LanveRel.IntelliAppServices.Collections;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Query;
-using LanveRel.IntelliAppServices.Query.Processors;
 using LanveRel.Visualization.Canvas;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.Visualization.Canvas.Commands;
-using LanveRel.IntelliAppServices.DocumentModel.Utilities;
 
 namespace LanveRel.IntelliAppServices.Parameters
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using Prism.Libraries.QuestionComposition.Definition;
 using Prism.Runtime.Common.Menus;
 
 

@@ -4,14 +4,10 @@ using System.Linq;
 using System.Xml;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Host;
-using LanveRel.IntelliAppServices.KnowledgeBase;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.Base.Core;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using LanveRel.IntelliAppServices.XLinkRepositories;
 using LanveRel.IntelliAppServices.Query;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.Interfaces;
 using Prism.Runtime.Base.Online;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

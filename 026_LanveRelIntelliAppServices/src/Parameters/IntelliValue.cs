@@ -26,7 +26,6 @@ using System.Windows.Forms;
 using Collections = Prism.Runtime.Base.Tools.Collections;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Runtime.Common.Collections;
-using LanveRel.InformationSourceManager.Connections;
 using SetCollection = Prism.Libraries.QuestionComposition.Data.Sets.SetCollection;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.AES.Documents;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Core;
-using LanveRel.IntelliAppServices.KnowledgeBase;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Environment = Prism.Runtime.AES.Host.Environment;

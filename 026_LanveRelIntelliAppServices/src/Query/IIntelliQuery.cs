@@ -81,13 +81,13 @@ namespace LanveRel.IntelliAppServices.Query
         /// </summary>
         /// <param name="result"></param>
         /// <returns></returns>
-        Libraries.QuestionComposition.Data.IQuery SetResult(Libraries.QuestionComposition.UalClient.QueryResult result);
+        Prism.Libraries.QuestionComposition.Data.IQuery SetResult(Prism.Libraries.QuestionComposition.UalClient.QueryResult result);
 
         /// <summary>
         /// Gets the query going with this iquery. This is the defining query of the 
         /// iquery.
         /// </summary>
-        Libraries.QuestionComposition.Data.IQuery Query
+        Prism.Libraries.QuestionComposition.Data.IQuery Query
         {
             // Read-only here; the defining query changes through Update or SetResult, which
             // returns an IQuery.
@@ -214,7 +214,7 @@ namespace LanveRel.IntelliAppServices.Query
         /// <summary>
         /// Gets the result of this iquery.
         /// </summary>
-        Libraries.QuestionComposition.UalClient.QueryResult Result
+        Prism.Libraries.QuestionComposition.UalClient.QueryResult Result
         {
             get;
         }

@@ -1,4 +1,3 @@
-using Prism.Libraries.QuestionComposition.Data.GdmClient;
 using Prism.Libraries.QuestionComposition.Data;
 
 namespace LanveRel.IntelliAppServices.Query

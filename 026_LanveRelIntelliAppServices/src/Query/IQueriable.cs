@@ -10,7 +10,7 @@ namespace LanveRel.IntelliAppServices.Query
     /// Delegate used for query results
     /// </summary>
     /// <param name="qresult"></param>
-    public delegate void QueryResultHandler(Libraries.QuestionComposition.UalClient.QueryResult qresult);
+    public delegate void QueryResultHandler(Prism.Libraries.QuestionComposition.UalClient.QueryResult qresult);
 
     /// <summary>
     /// Extends IIntelliDataObject, so every queriable is also an intelli data object.
@@ -24,7 +24,7 @@ namespace LanveRel.IntelliAppServices.Query
         /// 
         /// </summary>
         /// <param name="result"></param>
-        void UpdateQueriable(IIntelliQuery iquery, Libraries.QuestionComposition.UalClient.QueryResult result);
+        void UpdateQueriable(IIntelliQuery iquery, Prism.Libraries.QuestionComposition.UalClient.QueryResult result);
 
 
         /// <summary>

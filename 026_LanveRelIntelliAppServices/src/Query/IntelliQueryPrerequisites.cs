@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.QuestionUal;
-using Prism.Libraries.QuestionComposition.QuestionParser;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Base.Exceptions;
 

@@ -3,7 +3,6 @@ using System;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.XmlUtils;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.UalClient;

@@ -9,7 +9,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base;
-using Prism.Libraries.QuestionComposition.Persistence;
 using Prism.Libraries.QuestionComposition.UalClient;
 
 

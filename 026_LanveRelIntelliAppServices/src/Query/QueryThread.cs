@@ -12,6 +12,7 @@ using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.Visualization.Canvas.Hints;

@@ -15,7 +15,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.UalClient;
 
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.UtilityServices;
 using Prism.Runtime.Base.Exceptions;
 
 using Environment = Prism.Runtime.AES.Host.Environment;

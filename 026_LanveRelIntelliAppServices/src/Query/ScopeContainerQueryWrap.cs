@@ -22,7 +22,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliApp;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.SystemExtensions;
 using Prism.Runtime.Base.Tools;
 
 namespace LanveRel.IntelliAppServices.Query

@@ -3,14 +3,12 @@ using System;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.XmlUtils;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.AES.IntelliApp;
-using LanveRel.Visualization.Controllers;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.IntelliAppServices.Query

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Client;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Data.StatusHandling;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliApp;

@@ -34,7 +34,7 @@ namespace LanveRel.IntelliAppServices.Relationships {
                 throw new NullReferenceException("Non null params");
             }
 
-            this.oOutputWidgetId = (outputWidget as Runtime.AES.Documents.IDocument).DID;
+            this.oOutputWidgetId = (outputWidget as Prism.Runtime.AES.Documents.IDocument).DID;
 
         }
 

@@ -41,7 +41,7 @@ namespace LanveRel.IntelliAppServices.Serialization {
         public static void Serialize(IWidget wgt, XmlTextWriter writer) {
                         
             if (wgt == null) {
-                throw Runtime.Base.Exceptions.Exceptions.NullReference("wgt");
+                throw Prism.Runtime.Base.Exceptions.Exceptions.NullReference("wgt");
             }
             
             if (writer == null) {
@@ -72,11 +72,11 @@ namespace LanveRel.IntelliAppServices.Serialization {
         /// </summary>
         public static void Deserialize(XmlTextReader reader, Hashtable values) {            
             if (reader == null) {
-                throw Runtime.Base.Exceptions.Exceptions.NullReference("reader");
+                throw Prism.Runtime.Base.Exceptions.Exceptions.NullReference("reader");
             }
 
             if (values == null) {
-                throw Runtime.Base.Exceptions.Exceptions.NullReference("values");
+                throw Prism.Runtime.Base.Exceptions.Exceptions.NullReference("values");
             }                               
 
             //Esto es por si existen los antiguos Visualization Parameters

@@ -10,7 +10,6 @@ using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Resources.Resources;
 
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Cache;
@@ -24,10 +23,7 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Serialization;
-using Prism.Libraries.QuestionComposition.Data.Tools.NameManager;
-using Prism.Libraries.QuestionComposition.Data.Groups.CustomCalculated;
 
-using Res = Prism.Runtime.Common.Resources.Resources.IaSRes;
 
 namespace LanveRel.IntelliAppServices.Tools
 {

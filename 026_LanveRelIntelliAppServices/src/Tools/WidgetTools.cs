@@ -8,9 +8,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Workspace;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.Common.Actions;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 using System;

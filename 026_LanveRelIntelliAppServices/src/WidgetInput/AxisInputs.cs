@@ -7,6 +7,7 @@ using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Runtime.Base.Exceptions;
 using Object = System.Object;
+using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
 
 namespace LanveRel.IntelliAppServices.WidgetInput
 {

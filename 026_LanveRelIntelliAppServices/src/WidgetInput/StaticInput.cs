@@ -4,10 +4,8 @@ using System.Linq;
 using LanveRel.IntelliAppServices.Serialization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Structs;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Common.Xml;
 
 namespace LanveRel.IntelliAppServices.WidgetInput
 {

@@ -5,10 +5,8 @@ using LanveRel.IntelliAppServices.Serialization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Structs;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Common.Xml;
 
 namespace LanveRel.IntelliAppServices.WidgetInput
 {

@@ -5,6 +5,7 @@ using LanveRel.IntelliAppServices.Tools;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 

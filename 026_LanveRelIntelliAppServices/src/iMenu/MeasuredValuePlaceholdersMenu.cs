@@ -13,7 +13,6 @@ using LanveRel.IntelliAppServices.iMenu.Resources;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Common.Resources;
 using LanveRel.IntelliAppServices.Parameters;
-using Prism.Runtime.Base.Processes;
 using Prism.Libraries.QuestionComposition.Data;
 
 namespace LanveRel.IntelliAppServices.iMenu

@@ -10,7 +10,6 @@ using LanveRel.IntelliAppServices.iMenu.Resources;
 using Prism.Runtime.AES.Documents;
 using LanveRel.IntelliAppServices.Parameters;
 using System.Collections.Generic;
-using Prism.Runtime.Base.Structures;
 
 namespace LanveRel.IntelliAppServices.iMenu
 {

@@ -41,7 +41,7 @@ namespace LanveRel.IntelliAppServices.iMenu {
 
             // Aggregations
             {
-                var collection = Items.Actions.AggregateItem.CreateItems(set, env, siblings, AggregationSelected, aggregationMessage);
+                var collection = iMenu.Items.Actions.AggregateItem.CreateItems(set, env, siblings, AggregationSelected, aggregationMessage);
                 this.Add(collection);
 
                 (this.FirstItem as PrismLabelItem).IsPrismStyle = true;
@@ -64,7 +64,7 @@ namespace LanveRel.IntelliAppServices.iMenu {
 
                 this.Add(new PrismContextMenuItem("Available Measures"));
                 this.LastItem.Items.Add(
-                    Items.Metadata.MemberItem.CreateSimpleMeasureItems(env, dataSource, MeasureSelected));
+                    iMenu.Items.Metadata.MemberItem.CreateSimpleMeasureItems(env, dataSource, MeasureSelected));
                 // With no measures the submenu stays visible but disabled, with " (None Found)"
                 // added to its caption.
                 if (this.LastItem.Items.IsEmpty) {

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using Prism.Runtime.Base;
+using Runtime = Prism.Runtime;
 namespace LanveRel.GridServices.Appearance
 {
     /// <summary>

@@ -27,6 +27,7 @@ namespace LanveRel.GridServices.Appearance
     using System.Runtime.Serialization;
     using Prism.Libraries.QuestionComposition.Data.Time;
 	using Prism.Runtime.Common;
+	using DateTimeMask = LanveRel.InformationSourceManager.DataFormatting.DateTimeMask;
 	
 	/// <summary>
 	/// Summary description for Appearance.

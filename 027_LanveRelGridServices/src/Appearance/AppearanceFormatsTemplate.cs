@@ -3,9 +3,9 @@ namespace LanveRel.GridServices.Appearance
     using LanveRel.GridServices.Appearance.Styles;
     using Prism.Runtime.Base;
     using Prism.Runtime.Common;
-    using Prism.Runtime.Common.Blob;
     using Prism.Runtime.Common.Drawing;
     using Prism.Runtime.Common.Drawing.Theme;
+    using BorderEdgeType = Prism.Runtime.Base.BorderEdgeType;
     using System;
     using System.Collections.Generic;
     using System.Drawing;

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
+using Runtime = Prism.Runtime;
 namespace LanveRel.GridServices.Appearance
 {
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
+using Runtime = Prism.Runtime;
 namespace LanveRel.GridServices.Appearance
 {
     /// <summary>

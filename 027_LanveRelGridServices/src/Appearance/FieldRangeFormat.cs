@@ -16,7 +16,7 @@ namespace LanveRel.GridServices.Appearance
 			this.key= fieldRange.Key;
 		}
 
-		public FieldRangeFormat(string key, string start, string end, Styles.Style style)
+		public FieldRangeFormat(string key, string start, string end, Style style)
 			:base(key, start, end, style, RangeTypes.Fields) 
 		{
 		}

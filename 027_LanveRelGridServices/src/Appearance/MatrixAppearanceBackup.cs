@@ -75,7 +75,7 @@ namespace LanveRel.GridServices.Appearance
 			}
 		}
 
-		public LanveRel.GridServices.Appearance.MatrixRangeCollection Fields
+		public LanveRel.GridServices.MatrixRangeCollection Fields
 		{
 			get 
 			{
@@ -108,7 +108,7 @@ namespace LanveRel.GridServices.Appearance
 			}
 		}
 
-		public LanveRel.GridServices.Appearance.MatrixRangeCollection Members
+		public LanveRel.GridServices.MatrixRangeCollection Members
 		{
 			get 
 			{
@@ -116,7 +116,7 @@ namespace LanveRel.GridServices.Appearance
 			}
 		}
 
-		public LanveRel.GridServices.Appearance.MatrixRangeCollection Values
+		public LanveRel.GridServices.MatrixRangeCollection Values
 		{
 			get 
 			{
@@ -157,7 +157,7 @@ namespace LanveRel.GridServices.Appearance
 			fields = report.Matrix.GetAllFieldRanges();
 			modifiedRowHeaders = report.Matrix.ModifiedRowHeaders;
 			modifiedColumnHeaders = report.Matrix.ModifiedColumnHeaders;
-			modifiedMemberRanges = report.Matrix.ModifiedMemberRanges.Clone() as LanveRel.GridServices.Appearance.MatrixRangeCollection;
+			modifiedMemberRanges = report.Matrix.ModifiedMemberRanges.Clone() as LanveRel.GridServices.MatrixRangeCollection;
 			modifiedTupleSizes = report.Matrix.ModifiedTupleSizes.Clone() as Hashtable;
 		}
 
@@ -177,7 +177,7 @@ namespace LanveRel.GridServices.Appearance
 		public void BackupSlicerRanges() 
 		{
 
-			slicerRanges = report.Matrix.SlicerRanges.Clone() as LanveRel.GridServices.Appearance.SlicerRangeCollection;
+			slicerRanges = report.Matrix.SlicerRanges.Clone() as LanveRel.GridServices.SlicerRangeCollection;
 		}
 
 		public void RestoreAlways()

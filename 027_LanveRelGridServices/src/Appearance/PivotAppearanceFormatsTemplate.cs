@@ -3,7 +3,6 @@ namespace LanveRel.GridServices.Appearance
     using LanveRel.GridServices.Appearance.Styles;
     using Prism.Runtime.Base;
     using Prism.Runtime.Common;
-    using Prism.Runtime.Common.Blob;
     using Prism.Runtime.Common.Drawing;
     using Prism.Runtime.Common.ValueMasks;
     using System;

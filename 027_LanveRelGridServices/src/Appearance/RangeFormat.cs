@@ -170,7 +170,7 @@ namespace LanveRel.GridServices.Appearance
 			return clonedFormat;
 		}
 
-		public LanveRel.GridServices.Appearance.MatrixRangeCollection ParticipatingRanges 
+		public LanveRel.GridServices.MatrixRangeCollection ParticipatingRanges 
 		{
 			get 
 			{

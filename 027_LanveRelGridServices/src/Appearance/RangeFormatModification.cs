@@ -19,6 +19,15 @@ namespace LanveRel.GridServices.Appearance
         Grouping = 256,
 
         BorderColor = 512,
-        Any = 1024
+        Any = 1024,
+
+        // other names of the flags above, used by the formats templates
+        TextAlignment = Alignment,
+        FontFamily = FontName,
+        FontWeight = FontStyle,
+        Font = FontName | FontSize | FontStyle,
+        BorderEdges = Borders,
+        MultiColor = 2048,
+        Inherited = 4096
     }
 }

@@ -25,6 +25,9 @@ namespace LanveRel.GridServices.Appearance
         /// </summary>
         Smart = 2048,
 
+        RowMemberRange = VerticalMembers,
+        ColumnMemberRange = HorizontalMembers,
+
         Header = 5096,
         Body = 10192,
         None = 0

@@ -1,5 +1,3 @@
-using Prism.Runtime.Common.XmlUtil;
-using LanveRel.GridServices.Grid;
 
 
 namespace LanveRel.GridServices.Appearance

@@ -6,15 +6,10 @@ using System.Drawing;
 using Prism.Libraries;
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.TupleHeaders;
-using Prism.Libraries.QuestionComposition.Addressing;
-using Prism.Libraries.QuestionComposition.TableColumns;
 
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Services;
-using Prism.Runtime.Common.Security;
 
 
 namespace LanveRel.GridServices.Serialization

@@ -4,12 +4,9 @@ using System.Collections;
 
 using Prism.Libraries;
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.TupleHeaders;
-using Prism.Libraries.QuestionComposition.Addressing;
 
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Security;
 using Prism.Runtime.Common.Serialization;
 
 namespace LanveRel.GridServices.Serialization

@@ -4,9 +4,6 @@ using System.Collections;
 using Prism.Libraries;
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.TupleHeaders;
-using Prism.Libraries.QuestionComposition.TableColumns;
-using Prism.Libraries.QuestionComposition.Addressing;
 
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;

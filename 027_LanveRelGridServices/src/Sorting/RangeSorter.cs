@@ -10,11 +10,11 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using Prism.Runtime.Common.PresentationLogic.IntelliGrid.DimensionalAnalysis;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 
+using LanveRel.GridServices.Appearance;
 namespace LanveRel.GridServices.Sorting
 {
     /// <summary>

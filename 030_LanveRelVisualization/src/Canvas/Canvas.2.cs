@@ -260,7 +260,7 @@ namespace LanveRel.Visualization.Canvas
         /// </summary>
         public void ZoomIn()
         {
-            float newZoomFactor = this.oZoomFactor + this._ZoomDelta;
+            float newZoomFactor = this.oZoomFactor + _ZoomDelta;
             newZoomFactor = ((int)Math.Round(newZoomFactor * 100F)) / 100F;
             this.ZoomFactor = newZoomFactor;
         } // public void ZoomIn()
@@ -269,7 +269,7 @@ namespace LanveRel.Visualization.Canvas
         #region public ZoomOut
         public void ZoomOut()
         {
-            float newZoomFactor = this.oZoomFactor - this._ZoomDelta;
+            float newZoomFactor = this.oZoomFactor - _ZoomDelta;
             newZoomFactor = ((int)Math.Round(newZoomFactor * 100F)) / 100F;
             this.ZoomFactor = newZoomFactor;
         } // public void ZoomOut()

@@ -124,7 +124,7 @@ namespace LanveRel.Visualization.Canvas
             if(this.Theme != null && this.SizeSettings != null)
             {
                 ThemeColorDef.GenerateBrush(
-                    this.Theme.GetColorDef(ThemeBodyColorDefs.CanvasPageRectangle),
+                    this.Theme.GetColorDef(ThemeBodyColorDefs.Page),
                     this.SizeSettings.RectangleInPixels);
             }
 
@@ -733,7 +733,7 @@ namespace LanveRel.Visualization.Canvas
         {
             // The hook reports screen coordinates. They are converted to client coordinates only
             // once the canvas under the cursor is known.
-            Prism.Runtime.Common.Win32.POINT myP = new Prism.Runtime.Common.Win32.POINT();
+            Prism.Runtime.Base.Win32.POINT myP = new Prism.Runtime.Base.Win32.POINT();
             myP.x = e.X;
             myP.y = e.Y;
 

@@ -857,7 +857,7 @@ namespace LanveRel.Visualization.Canvas
 			_pageBreaksPen = new Pen(Color.Navy, 0);
 			_pageBreaksPen.DashPattern = new float[] { 2, 2 };
 
-			_gridLinesPen = new Pen(this.CanvasGridLinesColor, 0);
+			_gridLinesPen = new Pen(CanvasGridLinesColor, 0);
 			_gridLinesPen.DashPattern = new float[] { 2, 2 };
 		}
 
@@ -890,7 +890,7 @@ namespace LanveRel.Visualization.Canvas
 				Color c = _DefaultBackground;
 				if (Theme != null)
 				{
-					c = Theme.GetColorDef(ThemeBodyColorDefs.CanvasBackColor).MainColor;
+					c = Theme.GetColorDef(ThemeBodyColorDefs.Document).MainColor;
 				}
 
 				return c;

@@ -1142,7 +1142,7 @@ namespace LanveRel.Visualization.Canvas
 		{
 			base.OnPaint (e);
 			if(ElementContainer != null) if(ElementContainer.Theme != null) 
-				 BorderColor = ElementContainer.Theme.GetBorderDef(Prism.Runtime.AES.IntelliTheme.ThemeBorderDefs.PopupWindow).Color;
+				 BorderColor = ElementContainer.Theme.GetBorderDef(Prism.Runtime.AES.IntelliTheme.ThemeBorderDefs.Combo).Color;
 			e.Graphics.Clear(Color.White);
 			// A zero-width pen draws a one-pixel line, inset so it stays inside the client area.
 			using (Pen thePen = new Pen(Prism.Runtime.Common.Drawing.ThemedColors.PopupBorder, 0))

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Win32;
+using VWin32 = Prism.Runtime.Base.Win32.VWin32;
 
 namespace LanveRel.Visualization.Canvas
 {

@@ -6,6 +6,7 @@ using System.IO;
 
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Win32;
+using Win32GDI = Prism.Runtime.Common.Win32.Win32GDI;
 
 namespace LanveRel.Visualization.Canvas
 {

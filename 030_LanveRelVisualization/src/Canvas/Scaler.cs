@@ -450,7 +450,7 @@ namespace LanveRel.Visualization.Canvas
 			this.Canvas.Snapper.EndSnapSession();
 			this.Canvas.Cursor = Cursors.Default;
 			if( this.Owner is MovableGraphicElement )
-				this.Canvas.OnElementsScaleEnded( new GraphicElementsEventArgs( new GraphicElementsCollection( this.Owner as MovableGraphicElement ) ), this.Relocated );
+				this.Canvas.OnElementsScaleEnded( new GraphicElementsEventArgs( new GraphicElementsCollection( new GraphicElementBase[] { this.Owner as MovableGraphicElement } ) ), this.Relocated );
 
 			oOwner = null;
 			this.oRelocated = false;

@@ -14,7 +14,7 @@ namespace LanveRel.Visualization.Canvas
     {
         private bool oMouseOver=false;
         private Point oLocation = Point.Empty;
-        protected Size oSize = Size.Empty;
+        protected Size oSize = System.Drawing.Size.Empty;
         public VGPictureBase()
         {
         }

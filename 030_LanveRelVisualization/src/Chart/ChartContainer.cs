@@ -327,7 +327,7 @@ namespace LanveRel.Visualization.Chart
 				if (Theme == null)
 					return null;
 
-				return Theme[Prism.Runtime.AES.IntelliTheme.ThemeBorderDefs.Form, Prism.Runtime.AES.IntelliTheme.ThemeBorderDefs.Chart];
+				return Theme[Prism.Runtime.AES.IntelliTheme.ThemeBorderDefs.Panel, Prism.Runtime.AES.IntelliTheme.ThemeBorderDefs.Chart];
 			}
 		}
 		public override Prism.Runtime.AES.IntelliTheme.ThemeColorDef BodyDef

@@ -934,7 +934,7 @@ namespace LanveRel.Visualization.CustomControls
 			// never leave WndProc.
 			try
 			{
-				if(m.Msg == Win32.Stock.WM_MOUSEWHEEL)
+				if(m.Msg == Msgs.WM_MOUSEWHEEL)
 				{
 					//to resolve bug ( no mouse message so he routes to parents to be intercepted)
 					if (!Tools.ReEvaluateMouseWheel(this, ref m))

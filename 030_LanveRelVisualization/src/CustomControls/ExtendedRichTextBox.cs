@@ -50,26 +50,38 @@ namespace LanveRel.Visualization.CustomControls
 		public bool SelectionBold
 		{
 			get { return SelectionFont != null && SelectionFont.Bold; }
+			set { SetSelectionStyle(FontStyle.Bold, value); }
 		}
 
 		public bool SelectionItalic
 		{
 			get { return SelectionFont != null && SelectionFont.Italic; }
+			set { SetSelectionStyle(FontStyle.Italic, value); }
 		}
 
 		public bool SelectionUnderline
 		{
 			get { return SelectionFont != null && SelectionFont.Underline; }
+			set { SetSelectionStyle(FontStyle.Underline, value); }
 		}
 
 		public float SelectionFontSize
 		{
 			get { return SelectionFont == null ? Font.Size : SelectionFont.Size; }
+			set { Font f = SelectionFont ?? Font; SelectionFont = new Font(f.FontFamily, value, f.Style); }
 		}
 
 		public string SelectionFontName
 		{
 			get { return SelectionFont == null ? Font.Name : SelectionFont.Name; }
+			set { Font f = SelectionFont ?? Font; SelectionFont = new Font(value, f.Size, f.Style); }
+		}
+
+		/// <summary>Turns one style bit of the selected text on or off, keeping the others.</summary>
+		private void SetSelectionStyle(FontStyle style, bool on)
+		{
+			Font f = SelectionFont ?? Font;
+			SelectionFont = new Font(f, on ? f.Style | style : f.Style & ~style);
 		}
 
 		protected override void OnContentsResized(ContentsResizedEventArgs e)

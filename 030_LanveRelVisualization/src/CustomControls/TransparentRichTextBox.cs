@@ -4,11 +4,12 @@ namespace LanveRel.Visualization.CustomControls
 	using System.Windows.Forms;
 	using LanveRel.Visualization.CustomControls;
 	using Prism.Runtime.Common.Win32;
+	using VWin32 = Prism.Runtime.Base.Win32.VWin32;
 
 	/// <summary>
 	/// Prism Custom TransparentRichTextBox control has support for transparency
 	/// </summary>
-	public class TransparentRichTextBox : ExtendedRichTextBox 
+	public partial class TransparentRichTextBox : ExtendedRichTextBox 
 	{
 		public TransparentRichTextBox()
 		{

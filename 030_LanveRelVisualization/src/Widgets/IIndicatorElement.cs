@@ -15,7 +15,16 @@ namespace LanveRel.Visualization.Widgets
         Needle = 0x40,
         CenterCircle = 0x80,
         Scale = 0x100,
-        HeaderFont = 0x200
+        HeaderFont = 0x200,
+        Header = 0x400,
+        Caption = 0x800,
+        Text = 0x1000,
+        MinMax = 0x2000,
+        BorderColor = 0x4000,
+        ScaleForeColor = 0x8000,
+        // marks that a selection is shown at all, combined with the selected parts
+        SelectionsOn = 0x10000,
+        All = 0xFFFF
     }
 
 

@@ -13,7 +13,7 @@ namespace Prism.Runtime.Common.Controls
     /// <summary>
     /// A window that owns popups; it is told before a popup opens and after it closes.
     /// </summary>
-    public interface IPopupOwnerWindow
+    public interface IPopupOwnerWindow : System.Windows.Forms.IWin32Window
     {
         void TriggerBeforePopupOpen(object window);
         void TriggerAfterPopupClose(object window);

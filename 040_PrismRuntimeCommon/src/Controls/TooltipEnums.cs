@@ -19,7 +19,9 @@ namespace Prism.Runtime.Common.Controls
     {
         Left,
         Center,
-        Right
+        Right,
+        /// <summary>The alignment a new tooltip has (Left).</summary>
+        Default = Left
     }
 
     /// <summary>Vertical placement of a tooltip against its anchor rectangle.</summary>
@@ -27,6 +29,9 @@ namespace Prism.Runtime.Common.Controls
     {
         Top,
         Center,
-        Bottom
+        Bottom,
+        /// <summary>The alignment a new tooltip has (Top).</summary>
+        Default = Top,
+        Middle = Center
     }
 }

@@ -11,6 +11,13 @@ namespace Prism.Runtime.Common.Drawing
 		Up = 1,
 		Down = 2,
 		Left = 4,
-		Right = 8
+		Right = 8,
+		// Other names of the directions above.
+		Top = Up,
+		Bottom = Down,
+		North = Up,
+		South = Down,
+		West = Left,
+		East = Right
 	}
 }

@@ -9,6 +9,19 @@ namespace Prism.Runtime.Common.Drawing
 		MouseOver,
 		MouseDown,
 		MouseUp,
-		MouseDrag
+		MouseDrag,
+		// Other names of the states above.
+		Normal = Default,
+		Neutral = Default,
+		Over = MouseOver,
+		Hover = MouseOver,
+		Down = MouseDown,
+		Pushed = MouseDown,
+		// Further states.
+		Click,
+		MouseMove,
+		MouseOut,
+		MouseDownOut,
+		Passive
 	}
 }

@@ -12,6 +12,10 @@ namespace Prism.Runtime.Common.Drawing
 		NoThemes,
 		Green,
 		White,
-		Pearl
+		Pearl,
+		Normal,
+		Office2007Aqua,
+		Office2007Black,
+		Office2007Silver
 	}
 }

@@ -9,6 +9,11 @@ namespace Prism.Runtime.Common.Drawing
 		XPBlue,
 		XPGreen,
 		XPSilver,
-		Vista
+		Vista,
+		Default,
+		Normal,
+		Metal,
+		OliveGreen,
+		VisualStyle
 	}
 }

@@ -7,6 +7,16 @@ namespace Prism.Runtime.Common.Graphs
     public class EdgeWeight
     {
         /// <summary>
+        /// Standard edge costs for join paths: Min is the cheapest, Duplicate dearer, Excessive dearest.
+        /// </summary>
+        public enum Weights
+        {
+            Min = 1,
+            Duplicate = 10,
+            Excessive = 100
+        }
+
+        /// <summary>
         /// Since EdgeWeight is a class, edges that share an instance all see a change to Value.
         /// </summary>
         public int Value { get; set; }

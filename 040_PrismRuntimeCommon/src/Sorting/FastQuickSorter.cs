@@ -5,13 +5,22 @@ namespace Prism.Runtime.Common.Sorting
 {
 	/// <summary>
 	/// In-place quicksort (median-of-three pivot, insertion sort for short ranges) that compares
-	/// with the comparer and moves items only through the swapper.
+	/// with the comparer and moves items only through the swapper's Swap, so a swapper can move
+	/// other data in step with the sorted list.
 	/// </summary>
 	public class FastQuickSorter : ISorter
 	{
 		private const int InsertionLimit = 7;
 		private readonly IComparer comparer;
 		private readonly ISwap swapper;
+
+		/// <summary>
+		/// Sorts with the default comparer and plain element swaps.
+		/// </summary>
+		public FastQuickSorter()
+			: this(Comparer.Default, new DefaultSwap())
+		{
+		}
 
 		public FastQuickSorter(IComparer comparer, ISwap swapper)
 		{
@@ -27,10 +36,13 @@ namespace Prism.Runtime.Common.Sorting
 		{
 			if (list == null)
 				throw new ArgumentNullException("list");
-			QuickSort(list, 0, list.Count - 1);
+			Sort(list, comparer, swapper, 0, list.Count - 1);
 		}
 
-		private void QuickSort(IList list, int left, int right)
+		/// <summary>
+		/// Sorts list[left..right] in place.
+		/// </summary>
+		internal static void Sort(IList list, IComparer comparer, ISwap swapper, int left, int right)
 		{
 			while (right - left > InsertionLimit)
 			{
@@ -58,32 +70,53 @@ namespace Prism.Runtime.Common.Sorting
 				// Recurse into the smaller part and loop over the larger one.
 				if (j - left < right - i)
 				{
-					QuickSort(list, left, j);
+					Sort(list, comparer, swapper, left, j);
 					left = i;
 				}
 				else
 				{
-					QuickSort(list, i, right);
+					Sort(list, comparer, swapper, i, right);
 					right = j;
 				}
 			}
-			InsertionSort(list, left, right);
+			// Insertion sort by adjacent swaps.
+			for (int i = left + 1; i <= right; i++)
+				for (int j = i; j > left && comparer.Compare(list[j - 1], list[j]) > 0; j--)
+					swapper.Swap(list, j - 1, j);
+		}
+	}
+
+	/// <summary>
+	/// FastQuickSorter over all but the last IgnoreNumberOfLastRecords items (totals stay at the end);
+	/// the swapper keeps keysList in step with the sorted list.
+	/// </summary>
+	public class TupleFastQuickSorter : ISorter
+	{
+		private readonly IComparer comparer;
+		private readonly ISwap swapper;
+		private readonly IList keysList;
+
+		public TupleFastQuickSorter(IComparer comparer, ISwap swapper, IList keysList)
+		{
+			if (comparer == null)
+				throw new ArgumentNullException("comparer");
+			if (swapper == null)
+				throw new ArgumentNullException("swapper");
+			this.comparer = comparer;
+			this.swapper = swapper;
+			this.keysList = keysList;
 		}
 
-		private void InsertionSort(IList list, int left, int right)
+		/// <summary>
+		/// Number of items at the end of the list that keep their place.
+		/// </summary>
+		public int IgnoreNumberOfLastRecords { get; set; }
+
+		public void Sort(IList list)
 		{
-			for (int i = left + 1; i <= right; i++)
-			{
-				object item = list[i];
-				int j = i;
-				while (j > left && comparer.Compare(list[j - 1], item) > 0)
-				{
-					swapper.Set(list, j, j - 1);
-					j--;
-				}
-				if (j != i)
-					swapper.Set(list, j, item);
-			}
+			if (list == null)
+				throw new ArgumentNullException("list");
+			FastQuickSorter.Sort(list, comparer, swapper, 0, list.Count - 1 - Math.Max(0, IgnoreNumberOfLastRecords));
 		}
 	}
 }

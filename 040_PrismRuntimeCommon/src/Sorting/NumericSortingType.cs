@@ -7,6 +7,12 @@ namespace Prism.Runtime.Common.Sorting
 	{
 		None,
 		HighToLow,
-		LowToHigh
+		LowToHigh,
+		// Other names of the orders above.
+		Nosort = None,
+		Descending = HighToLow,
+		Ascending = LowToHigh,
+		/// <summary>The items' own (natural) order.</summary>
+		Natural
 	}
 }

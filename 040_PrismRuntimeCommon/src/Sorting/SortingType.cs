@@ -9,6 +9,30 @@ namespace Prism.Runtime.Common.Sorting
 		HighToLow,
 		LowToHigh,
 		Ascending,
-		Descending
+		Descending,
+		// Other names of the orders above.
+		Numeric_Descending = HighToLow,
+		Numeric_Ascending = LowToHigh,
+		Textual_Ascending = Ascending,
+		Textual_Descending = Descending,
+		// Kinds of sort.
+		Alpha,
+		AlphaNumerical,
+		DimensionTextual,
+		Numeric,
+		InnerCrossing,
+		/// <summary>Descending by value, without numbering.</summary>
+		DescendingNo,
+		// Orders of a dimension sort: by value (numeric), by name (textual), by caption, natural.
+		AscendingByValue = LowToHigh,
+		DescendingByValue = HighToLow,
+		AscendingByValues = LowToHigh,
+		DescendingByValues = HighToLow,
+		AscendingName = Ascending,
+		DescendingName = Descending,
+		AscendingByCaption,
+		DescendingByCaption,
+		Natural,
+		SortNaturaly = Natural
 	}
 }

@@ -7,6 +7,16 @@ namespace Prism.Runtime.Common.Sorting
 	{
 		None,
 		Ascending,
-		Descending
+		Descending,
+		// Other names of the orders above.
+		Nosort = None,
+		SortAscending = Ascending,
+		SortDescending = Descending,
+		/// <summary>The items' own (natural) order.</summary>
+		Natural,
+		NaturalSort = Natural,
+		/// <summary>By caption rather than by text.</summary>
+		CaptionAscending,
+		CaptionDescending
 	}
 }

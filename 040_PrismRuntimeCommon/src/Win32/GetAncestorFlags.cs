@@ -7,6 +7,7 @@ namespace Prism.Runtime.Common.Win32
 	{
 		GA_PARENT = 1,
 		GA_ROOT,
-		GA_ROOTOWNER
+		GA_ROOTOWNER,
+		GetRootOwner = GA_ROOTOWNER
 	}
 }

@@ -51,6 +51,11 @@ namespace Prism.Runtime.Common.Win32
         [DllImport("user32.dll")]
         public static extern IntPtr GetAncestor(IntPtr hWnd, int flags);
 
+        public static IntPtr GetAncestor(IntPtr hWnd, uint flags)
+        {
+            return GetAncestor(hWnd, (int)flags);
+        }
+
         [DllImport("user32.dll")]
         public static extern IntPtr WindowFromPoint(POINT point);
 

@@ -2,6 +2,13 @@ using System.Runtime.InteropServices;
 
 namespace Prism.Runtime.Common.Win32
 {
+    /// <summary>ShowWindow commands.</summary>
+    public enum ShowWindowFlags
+    {
+        Hide = 0,
+        Show = 5
+    }
+
     /// <summary>WM_NCHITTEST results returned by the custom form frames.</summary>
     public enum NCHITTESTResult
     {

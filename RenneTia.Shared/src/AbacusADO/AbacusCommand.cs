@@ -27,7 +27,7 @@ namespace AbacusADO
 
         public IDataReader ExecuteReader()
         {
-            return ExecuteReader(0, -1);
+            return ExecuteReader(0UL, 0UL);
         }
 
         public IDataReader ExecuteReader(CommandBehavior behavior)
@@ -36,9 +36,9 @@ namespace AbacusADO
         }
 
         /// <summary>
-        /// Reads count rows from row offset; a negative count reads all rows.
+        /// Reads count rows from row offset; a count of 0 reads all rows.
         /// </summary>
-        public IDataReader ExecuteReader(long offset, long count)
+        public IDataReader ExecuteReader(ulong offset, ulong count)
         {
             AbacusConnection connection = Connection as AbacusConnection;
             if (connection == null)
@@ -49,13 +49,13 @@ namespace AbacusADO
             {
                 connection.Open();
             }
-            Stream stream = connection.abacusClient.GetQueryPreview(connection.Cube.ID, CommandText, offset, count < 0 ? long.MaxValue : count);
+            Stream stream = connection.abacusClient.GetQueryPreview(connection.Cube.ID, CommandText, (long)offset, count == 0 ? long.MaxValue : (long)count);
             return new AbacusDataReader(new StreamReader(stream));
         }
 
         public object ExecuteScalar()
         {
-            using (IDataReader reader = ExecuteReader(0, 1))
+            using (IDataReader reader = ExecuteReader(0UL, 1UL))
             {
                 return reader.Read() && reader.FieldCount > 0 ? reader.GetValue(0) : null;
             }

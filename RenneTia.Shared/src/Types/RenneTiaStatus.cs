@@ -26,6 +26,8 @@ namespace RenneTia.Shared.Types
         [EnumMember] CubeVersionError = 8192,
         [EnumMember] WrongVersion = 16384,
         [EnumMember] BigDateOnNormalDate = 32768,
-        [EnumMember] NormalDateOnBigDate = 65536
+        [EnumMember] NormalDateOnBigDate = 65536,
+        [EnumMember] Bit32OnX64 = 131072,
+        [EnumMember] Bit64OnX32 = 262144
     }
 }

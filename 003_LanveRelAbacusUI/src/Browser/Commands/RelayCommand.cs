@@ -14,8 +14,6 @@ using System.Windows.Threading;
 
 using Prism.Runtime.Base;
 using Prism.Dravovex;
-using Prism.Dravovex.Designers;
-using Prism.Dravovex.Elements;
 using Prism.Dravovex.ViewModels;
 using LanveRel.Abacus;
 using LanveRel.Abacus.UI;

@@ -7,7 +7,6 @@ using LanveRel.InformationSourceManager;
 using LanveRel.Abacus.UI.Browser.Commands;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
-using Prism.Dravovex.Windows.Alerts;
 using Prism.Runtime.Base;
 
 namespace LanveRel.Abacus.UI.Browser.Controls

@@ -8,13 +8,9 @@ using LanveRel.Abacus.UI.Browser.Commands;
 using System.ServiceModel;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.InformationSourceManager;
-using LanveRel.Abacus.UI.Browser.AttachedProperties;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Interfaces;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Common.Interfaces.Dispose;
-using LanveRel.Abacus.UI.Local;
 
 namespace LanveRel.Abacus.UI.Browser.Controls
 {

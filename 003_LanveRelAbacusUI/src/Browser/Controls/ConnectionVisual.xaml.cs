@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using LanveRel.Abacus.UI.Browser.Commands;
 
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Interfaces;
 using Prism.Dravovex.Windows.Messaging;
 
 using LanveRel.InformationSourceManager;
@@ -21,7 +20,6 @@ using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Base.Online;
 using System.ServiceModel;
 using LanveRel.Abacus.UI.Resources.Localized;
-using LanveRel.Abacus.UI.Local;
 using Prism.Dravovex.Windows;
 using BrowserResources = LanveRel.Abacus.UI.Resources.Localized.Browser;
 

@@ -3,7 +3,6 @@ using LanveRel.Abacus.UI.Browser.Data;
 using System.Windows;
 using Prism.Dravovex;
 using Prism.Runtime.Base.Branding;
-using Prism.Runtime.Base.Types;
 
 namespace LanveRel.Abacus.UI.Browser.Controls
 {

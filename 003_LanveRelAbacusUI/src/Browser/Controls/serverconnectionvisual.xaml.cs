@@ -2,11 +2,9 @@ using System.Windows;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using LanveRel.Abacus.UI.Browser.Data;
 using System.Windows.Media;
-using Prism.Dravovex.Windows.Validation;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System;
-using LanveRel.Abacus.UI.Browser.Dialogs;
 using Prism.Runtime.Base.Branding;
 
 namespace LanveRel.Abacus.UI.Browser.Controls

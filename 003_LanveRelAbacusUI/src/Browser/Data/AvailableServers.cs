@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using LanveRel.Abacus.UI.Browser.Converters;
 using LanveRel.Abacus.UI.Resources;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base.ObjectModel;

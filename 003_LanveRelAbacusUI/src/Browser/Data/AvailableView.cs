@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using RenneTia.Shared.Types;
 using LanveRel.InformationSourceManager.Abacus.Model;
-using LanveRel.InformationSourceManager.Abacus.Model.Generators;
-using LanveRel.InformationSourceManager.Abacus.Services.RepositoryServices;
 using Prism.Runtime.Base.ObjectModel;
 
 #endregion

@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Extensions;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.Abacus.UI.Browser.Data;
-using LanveRel.Visualization.Windows;
 using LanveRel.Abacus.UI;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Abacus;

@@ -1,6 +1,5 @@
 #region Namespaces
 
-using LanveRel.InformationSourceManager.Abacus.Services.Logging;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common;
 using System;

@@ -7,7 +7,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.Abacus.UI.Browser.Data;
-using LanveRel.Visualization.Windows;
 using LanveRel.Abacus.UI;
 
 namespace LanveRel.Abacus.UI.Browser.Data

@@ -1,8 +1,6 @@
 using System;
 
 using System.Collections.ObjectModel;
-using Prism.Runtime.AES.Services.Client.FetchManager;
-using Prism.Dravovex.Fetcher;
 using Prism.Dravovex;
 
 namespace LanveRel.Abacus.UI.Browser.Data

@@ -5,11 +5,8 @@ using System.Windows.Input;
 
 using Prism.Runtime.AES.Host;
 using LanveRel.Abacus.UI.Browser.Data;
-using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
-using LanveRel.Abacus.UI.Wizard.Views;
 using Prism.Dravovex.Windows;
 using Microsoft.Win32;
-using Prism.Dravovex.WebService.Client;
 using LanveRel.Abacus.UI.Browser.Controls;
 using LanveRel.Abacus.UI.CloudConnectivity;
 using Prism.Dravovex.Controls.Window;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Prism.AES.Abacus.Managers;
 using LanveRel.InformationSourceManager.Abacus;
 using Prism.Dravovex;
 using System.Diagnostics;

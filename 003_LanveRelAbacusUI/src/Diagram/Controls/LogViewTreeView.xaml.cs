@@ -7,10 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 
 using Prism.Dravovex;
-using Prism.Dravovex.Elements;
 using Prism.Dravovex.ViewModels;
-using Prism.Dravovex.Designers;
-using Prism.Dravovex.Colors;
 
 
 using Prism.Runtime.Common;
@@ -20,10 +17,6 @@ using LanveRel.Abacus.UI;
 using LanveRel.Abacus;
 using LanveRel.Abacus.UI.Browser;
 using LanveRel.Abacus.UI.Browser.Data;
-using LanveRel.Abacus.UI.Browser.Wizard;
-using LanveRel.Abacus.UI.Browser.Wizard.Pages;
-using LanveRel.Abacus.UI.Properties;
-using LanveRel.Abacus.UI.Commands;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Abacus;
 
@@ -35,7 +28,6 @@ using Telerik.Windows.Controls;
 using WpfForms = System.Windows.Forms;
 
 
-using Prism.Runtime.Base.Consts;
 
 using System.Windows.Threading;
 using System.Windows.Media.Effects;

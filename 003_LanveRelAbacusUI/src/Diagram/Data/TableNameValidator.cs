@@ -5,7 +5,6 @@ using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.InformationSourceManager.Abacus.Providers;
 
 namespace LanveRel.Abacus.UI.Diagram.Data
 {

@@ -5,9 +5,6 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
-using LanveRel.InformationSourceManager.Abacus.Model.Transformations.Base;
-using LanveRel.InformationSourceManager.Abacus.Providers;
-using LanveRel.InformationSourceManager.Embedded;
 using Prism.Libraries.QuestionComposition.Databases;
 
 namespace LanveRel.Abacus.UI.Diagram.Data

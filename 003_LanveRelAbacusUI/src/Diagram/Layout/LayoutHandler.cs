@@ -5,9 +5,7 @@ using GraphSharp;
 using GraphSharp.Algorithms;
 using GraphSharp.Algorithms.Layout;
 using GraphSharp.Algorithms.Layout.Simple.FDP;
-using GraphSharp.Algorithms.Layout.Simple.Hierarchical;
 using GraphSharp.Algorithms.Layout.Simple.Tree;
-using GraphSharp.Algorithms.Layout.Contextual;
 using GraphSharp.Algorithms.Layout.Simple.Circular;
 using GraphSharp.Algorithms.OverlapRemoval;
 using QuickGraph;
@@ -26,8 +24,6 @@ using LanveRel.Abacus.UI.Diagram.Views;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base;
-using LanveRel.Abacus.UI.Diagram.Views.Elements;
-using LanveRel.Abacus.UI.Containers.Common;
 
 namespace LanveRel.Abacus.UI.Diagram.Layout
 {

@@ -4,20 +4,14 @@ using LanveRel.InformationSourceManager.Abacus;
 using Prism.Dravovex.Windows;
 using Prism.Runtime.Base.Exceptions;
 using Telerik.Windows.Controls;
-using LanveRel.Abacus.UI.Properties;
 using System.Windows.Markup;
 using System.ComponentModel;
 using System.Windows.Media.Animation;
-using LanveRel.Abacus.UI.Diagram.Properties;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using ActiproSoftware.Windows;
 using System.Windows.Input;
-using For_Clone_As_Is.Abacus;
 using System.IO;
-using LanveRel.Abacus.UI.Diagram.RennetiaServices;
-using Prism.VaultServiceInterface;
-using LanveRel.Abacus.Services;
 
 namespace LanveRel.Abacus.UI.Diagram.Processing
 {

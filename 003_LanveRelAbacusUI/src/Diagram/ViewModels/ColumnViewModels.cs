@@ -1,4 +1,3 @@
-using LanveRel.InformationSourceManager.Abacus.Engine;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;

@@ -1,9 +1,7 @@
-using LanveRel.Abacus.UI.Analytics;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Dravovex;
 using Prism.Dravovex.ViewModels;
-using Prism.Dravovex.Visualization.Models;
 using Prism.Dravovex.Windows;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels

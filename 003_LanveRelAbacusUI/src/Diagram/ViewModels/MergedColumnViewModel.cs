@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 
 using LanveRel.InformationSourceManager.Abacus.Model;
-using LanveRel.InformationSourceManager.Abacus.Model.Diagram;
 using Prism.Dravovex.ViewModels;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using LanveRel.Abacus.UI.Diagram.MessageBoxes;
-using LanveRel.Abacus.UI.Diagram.Models;
 using LanveRel.Abacus.UI.Diagram.Views;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Abacus.Model.Events;

@@ -6,12 +6,10 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
-using LanveRel.Abacus.UI.Analytics;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Dravovex;
 using Prism.Dravovex.ViewModels;
-using Prism.Dravovex.Visualization.Models;
 using Prism.Dravovex.Windows;
 using Prism.Dravovex.Windows.Messaging;
 using Prism.Runtime.Base;
@@ -19,13 +17,10 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
 using QuickGraph;
-using GraphSharp.Controls;
 using LanveRel.Abacus.UI.Diagram.ViewModels;
 using Prism.Libraries.QuestionComposition;
 using LanveRel.Abacus.UI.Resources;
 using LanveRel.Abacus.UI.TableEditor.Commands;
-using Prism.Dravovex.Graph;
-using Prism.Dravovex.Windows.Dialogs.PropertyWindow;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels
 {

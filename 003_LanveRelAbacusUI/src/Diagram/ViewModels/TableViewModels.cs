@@ -3,7 +3,6 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex;
 using Prism.Dravovex.ViewModels;
 using LanveRel.InformationSourceManager.Abacus.Model;
-using Prism.Runtime.Base.Data;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base;
 

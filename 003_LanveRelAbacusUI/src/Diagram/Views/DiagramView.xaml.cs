@@ -21,7 +21,6 @@ using LanveRel.Abacus.UI.Diagram.Views.Hosts;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.RepositoryServices;
-using LanveRel.RepositoryServices.Abacus;
 using LanveRel.Abacus.UI.Resources;
 using LanveRel.Abacus.UI.Resources.Converters;
 using Prism.Runtime.Base;

@@ -22,15 +22,10 @@ namespace LanveRel.Abacus.UI.Diagram.Views
     using Prism.Dravovex.WpfCanvas;
     using LanveRel.Abacus.UI.Diagram.ViewModels;
     using LanveRel.Abacus.UI.Diagram.Data;
-    using LanveRel.Abacus.UI.Diagram.Views.Content;
     using LanveRel.InformationSourceManager.Abacus.Model;
     using System.Timers;
     using LanveRel.Abacus.UI.Diagram.Views.Hosts;
-    using LanveRel.Abacus.UI.Explorer.Properties;
     
-    using Prism.Dravovex.Utilities;
-    using LanveRel.Abacus.UI.Diagram.Views.TableMetadata;
-    using LanveRel.Abacus.UI.Diagram.Views.TableMetadata.Views;
 
     /// <summary>
     /// Interaction logic for TableView.xaml

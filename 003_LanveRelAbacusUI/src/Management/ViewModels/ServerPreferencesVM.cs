@@ -10,7 +10,6 @@ using RenneTia.Shared.WCF;
 using LanveRel.Abacus.UI.Browser.Data;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Common.Resources.Localized;
 using Prism.Dravovex.ViewModels;
 
 namespace LanveRel.Abacus.UI.Management.ViewModels

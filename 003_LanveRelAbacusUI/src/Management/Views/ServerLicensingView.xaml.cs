@@ -10,7 +10,6 @@ namespace LanveRel.Abacus.UI.Management.Views
 
 	using RenneTia.Shared.Licensing;
 
-    using LanveRel.Abacus.UI.Browser.ViewModel;
     using LanveRel.Abacus.UI.Browser.Data;
     using LanveRel.Abacus.UI.Resources.Localized;
     using System.Windows.Threading;

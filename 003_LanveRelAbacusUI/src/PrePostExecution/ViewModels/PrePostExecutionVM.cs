@@ -6,7 +6,6 @@ using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 
-using LanveRel.Abacus.UI.XmlEditor.Views;
 
 
 namespace LanveRel.Abacus.UI.PrePostExecution.ViewModels

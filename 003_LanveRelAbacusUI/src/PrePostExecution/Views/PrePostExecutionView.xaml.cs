@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using LanveRel.Abacus.UI.XmlEditor.Views;
 using Telerik.Windows.Controls;
 using LanveRel.InformationSourceManager.Abacus.Model;
 

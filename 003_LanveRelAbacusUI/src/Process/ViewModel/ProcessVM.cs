@@ -1,7 +1,6 @@
 namespace LanveRel.Abacus.UI.Process.ViewModel
 {
     using LanveRel.Abacus.UI.Browser.Data;
-    using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
     using LanveRel.InformationSourceManager.Abacus;
     using Prism.Runtime.Base;
     using Prism.Runtime.Base.ObjectModel;
@@ -9,7 +8,6 @@ namespace LanveRel.Abacus.UI.Process.ViewModel
     using System.Linq;
     using System.Collections.Generic;
 
-    using RenneTia.Shared.PopupNotificationsManager;
     using RenneTia.Shared.Types;
 
     using LanveRel.Abacus.UI.Resources.Localized;

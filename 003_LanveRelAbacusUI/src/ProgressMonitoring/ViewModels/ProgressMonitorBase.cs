@@ -4,7 +4,6 @@ using LanveRel.InformationSourceManager.Abacus;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Tools;
 using System;
-using Prism.Runtime.Base.Threading;
 using Prism.Runtime.Base.ObjectModel;
 using System.Collections.Generic;
 using LanveRel.Abacus.UI.Resources.Localized;
@@ -47,7 +46,7 @@ namespace LanveRel.Abacus.UI.ProgressMonitoring.ViewModels
         // CTORS
 
         protected ProgressMonitorBase()
-            : base(ThreadContextType.UI)
+            : base(ThreadContextType.Current)
         {
             // Reads an abstract property from the base constructor, so derived overrides must not
             // depend on their own fields.
@@ -60,7 +59,7 @@ namespace LanveRel.Abacus.UI.ProgressMonitoring.ViewModels
         }
 
         protected ProgressMonitorBase(ManagementEventsSubscriber subsriber, ManagementEventsClient client)
-            : base(ThreadContextType.UI)
+            : base(ThreadContextType.Current)
         {
             // The constructor with an injected subscriber and client ignores IsShutOnEndedDefault
             // and always closes on completion.

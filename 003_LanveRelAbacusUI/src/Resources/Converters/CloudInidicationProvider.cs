@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using LanveRel.Abacus.UI.Browser.Data.AvailableCloud;
 using LanveRel.Abacus.UI.Resources.Localized;
 
 namespace LanveRel.Abacus.UI.Resources.Converters

@@ -1,5 +1,4 @@
 using System.Windows;
-using LanveRel.Abacus.UI.Cubes.ViewModels;
 using LanveRel.Abacus.UI.Diagram.Controls;
 using LanveRel.Abacus.UI.Diagram.ViewModels;
 using Prism.Dravovex.Controls;

@@ -26,12 +26,12 @@ namespace LanveRel.Abacus.UI.Resources.Converters
             switch (connectionProperties.Provider)
             {
                 case "Access2007":
-                    return Diagram.Table_OpenFileTooltip_Access;
+                    return Localized.Diagram.Table_OpenFileTooltip_Access;
                 case "Excel":
                 case "Microsoft Excel 2007":
-                    return Diagram.Table_OpenFileTooltip_Excel;
+                    return Localized.Diagram.Table_OpenFileTooltip_Excel;
                 case "CSV":
-                    return Diagram.Table_OpenFileTooltip_Csv;
+                    return Localized.Diagram.Table_OpenFileTooltip_Csv;
             }
             return DependencyProperty.UnsetValue;
         }

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Data;
 using LanveRel.Abacus.UI.Resources.Localized;
 using Prism.Runtime.Base.Branding;
-using LanveRel.InformationSourceManager.Abacus.Service;
 using Prism.Runtime.Common.Resources.Branding;
 
 namespace LanveRel.Abacus.UI.Resources.Converters

@@ -29,37 +29,37 @@ namespace LanveRel.Abacus.UI.Resources.Converters
                 // The codes are matched exactly and with case, so any variant spelling returns
                 // null.
                 case "Access2007":
-                    return Diagram.Search_Initials_Access;
+                    return Localized.Diagram.Search_Initials_Access;
                 // Both Excel codes share the same initials.
                 case "Excel":
                 case "Microsoft Excel 2007":
-                    return Diagram.Search_Initials_Excel;
+                    return Localized.Diagram.Search_Initials_Excel;
                 case "CSV":
-                    return Diagram.Search_Initials_Csv;
+                    return Localized.Diagram.Search_Initials_Csv;
                 // Both SQL Server codes share the same initials.
                 case "sql":
                 case "sql2005":
-                    return Diagram.Search_Initials_SqlServer;
+                    return Localized.Diagram.Search_Initials_SqlServer;
                 case "MySql":
-                    return Diagram.Search_Initials_MySql;
+                    return Localized.Diagram.Search_Initials_MySql;
                 case "Oracle":
-                    return Diagram.Search_Initials_Oracle;
+                    return Localized.Diagram.Search_Initials_Oracle;
                 case "OleDb":
-                    return Diagram.Search_Initials_OleDb;
+                    return Localized.Diagram.Search_Initials_OleDb;
                 case "ODBC":
-                    return Diagram.Search_Initials_ODBC;
+                    return Localized.Diagram.Search_Initials_ODBC;
                 case "GoogleAnalytics":
-                    return Diagram.Search_Initials_Analytics;
+                    return Localized.Diagram.Search_Initials_Analytics;
                 case "GoogleAdwords":
-                    return Diagram.Search_Initials_Adwords;
+                    return Localized.Diagram.Search_Initials_Adwords;
                 case "Google Spreadsheets":
-                    return Diagram.Search_Initials_gSpreadsheets;
+                    return Localized.Diagram.Search_Initials_gSpreadsheets;
                 case "Zendesk":
-                    return Diagram.ProviderInitials_ZenDesk;
+                    return Localized.Diagram.ProviderInitials_ZenDesk;
                 case "PostgreSQL":
-                    return Diagram.ProviderInitials_Postgre;
+                    return Localized.Diagram.ProviderInitials_Postgre;
                 case "Hive":
-                    return Diagram.Search_Initials_Hive;
+                    return Localized.Diagram.Search_Initials_Hive;
     default:
                     return null;
             }

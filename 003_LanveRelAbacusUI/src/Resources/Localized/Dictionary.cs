@@ -17,7 +17,7 @@ namespace LanveRel.Abacus.UI.Resources.Localized
         /// </summary>
         private Window _window = null;
         private Browser _browser = null;
-        private Logger _logger = null;
+        private Logs _logger = null;
         private Diagram _diagram = null;
         public Dictionary() { }
 
@@ -50,11 +50,11 @@ namespace LanveRel.Abacus.UI.Resources.Localized
         }
 
 
-        public Logger GetLoggerResources()
+        public Logs GetLoggerResources()
         {
             if (_logger == null)
             {
-                _logger = new Logger();
+                _logger = new Logs();
             }
 
             return _logger;

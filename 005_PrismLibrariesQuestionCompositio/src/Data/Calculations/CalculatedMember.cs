@@ -357,7 +357,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
             {
                 // A runtime function at this node is resolved before cloning, so the clone holds
                 // the actual function and not the wrapper.
-                parameterized = (parameterized as IRuntimeEvaluationFunction).GetActualFunction(
+                parameterized = (IParameterized)(parameterized as IRuntimeEvaluationFunction).GetActualFunction(
                     targetQuery, 
                     targetAxis,
                     null,
@@ -484,7 +484,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
                 }
             }
 
-            return evaluatedParameterized;
+            return (IAssignable)evaluatedParameterized;
         }
         #endregion
 
@@ -567,7 +567,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
                         newParameterized.Parameters[p].Assign(newValues);
                     }
                 }
-                assignable = newParameterized;
+                assignable = (IAssignable)newParameterized;
             }                        
 
             return assignable;

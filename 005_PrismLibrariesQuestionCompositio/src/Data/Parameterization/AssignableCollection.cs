@@ -24,7 +24,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
     /// <summary>
     /// Class AssignableCollection implements interface IAssignableCollection
     /// </summary>
-    public class AssignableCollection : CollectionBase, IAssignableCollection, ISerializableEnumerator
+    public class AssignableCollection : CollectionBase, IAssignableCollection, ISerializableEnumerator, ISerializable
     {
         #region Construction & Destruction
         /// <summary>
@@ -389,7 +389,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
     /// <summary>
     /// Class AssignableDictionary implements interface IAssignableCollection
     /// </summary>
-    public sealed class AssignableDictionary : DictionaryBase, IAssignableCollection, ISerializableEnumerator
+    public sealed class AssignableDictionary : DictionaryBase, IAssignableCollection, ISerializableEnumerator, ISerializable
     {
         #region Construction & Destruction
         public AssignableDictionary()

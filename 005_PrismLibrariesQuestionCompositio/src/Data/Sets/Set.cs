@@ -865,7 +865,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
         {
             if (sets != null)
             {
-                if (sets.FirstOrDefault(s => (s.Slicer is EmptySlicer)) != null)
+                if (sets.FirstOrDefault<Set>(s => (s.Slicer is EmptySlicer)) != null)
                 {
                     return new EmptySet(sets[0].Dimensionality);
                 }

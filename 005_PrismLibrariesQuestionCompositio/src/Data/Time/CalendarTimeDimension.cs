@@ -1,3 +1,6 @@
+using Prism.Libraries.QuestionComposition.Data.Calculations;
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using System;
 using System.Globalization;
 using System.Collections.Generic;

@@ -27,7 +27,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 	/// </summary>
 	[QueryRunner(typeof(TableWhereColumnPrereqQuery), typeof(TableWhereColumnPrereqQueryRunner))]
 	[QueryRunner(typeof(SqlQuery), typeof(SqlQueryRunner))]
-	public class AbacusDatabase : StorageDatabase
+	public class AbacusDatabase : StorageDatabase, IAbacusDatabase
 	{
 		#region Constants
 		public const string IMPORTED_CSV_FOLDER = "ImportedCSV";

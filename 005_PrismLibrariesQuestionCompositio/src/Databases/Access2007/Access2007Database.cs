@@ -9,7 +9,6 @@ using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.UalClient;
 using System.Globalization;
 using ConnectionInfo = Prism.Libraries.QuestionComposition.UalClient.ConnectionInfo;
-using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 {
@@ -516,7 +515,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 
 			for (int i=0; i<dataTable.Rows.Count; i++)
 			{
-				DataRow row = dataTable.Rows[i];
+				System.Data.DataRow row = dataTable.Rows[i];
 
 				object tableName = row["TABLE_NAME"];
 				object tableSchema = row["TABLE_SCHEMA"];
@@ -747,7 +746,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 			// matches only an empty FK_TABLE_NAME.
 			DataTable schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Foreign_Keys, null); 
 
-			DataRow[] rows = schema.Select("FK_TABLE_NAME='" + (tableName ?? string.Empty).Replace("'", "''") + "'");
+			System.Data.DataRow[] rows = schema.Select("FK_TABLE_NAME='" + (tableName ?? string.Empty).Replace("'", "''") + "'");
 
 			DataTable relations = new DataTable();
 			relations.Columns.Add("FK_COLUMN_NAME");

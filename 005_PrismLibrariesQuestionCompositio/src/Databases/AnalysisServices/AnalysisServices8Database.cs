@@ -16,7 +16,6 @@ using System.Security.AccessControl;
 using Prism.Libraries.QuestionComposition.Data.MetaDataConsumers;
 using Prism.Runtime.UAS.Providers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using DataRow = System.Data.DataRow;
 using Dimension = Prism.Libraries.QuestionComposition.Data.Dimension;
 using Level = Prism.Libraries.QuestionComposition.Data.Level;
 using Member = Prism.Libraries.QuestionComposition.Data.Member;
@@ -1225,7 +1224,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.AnalysisServices
 			AdomdConnection conn = (AdomdConnection)this.connection;
 			DataTable dt = conn.GetSchemaDataSet(AdomdSchemaGuid.Levels, new object[5] { this.databaseName,null,cubeName,null, dimensionName}).Tables[0];
 			// Levels are ordered by LEVEL_NUMBER, so the list runs from the top level down.
-			DataRow[] drList = dt.Select("", "[LEVEL_NUMBER] ASC");
+			System.Data.DataRow[] drList = dt.Select("", "[LEVEL_NUMBER] ASC");
 					
 			List<IDataColumn> dataColumns = new List<IDataColumn>();
 

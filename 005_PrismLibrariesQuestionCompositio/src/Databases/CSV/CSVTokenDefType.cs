@@ -5,6 +5,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.CSV {
     public enum CSVTokenDefType {
         Delimiter,
         String,
-        Separator
+        Separator,
+        Comment
     }
 }

@@ -217,9 +217,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 		{
 			// The connection's culture is copied back before the base close drops the connection,
 			// so Culture keeps its value afterwards.
-			if (this.connection != null && ((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.Connection).Culture != null)
+			if (this.connection != null && ((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.UnderlyingConnection).Culture != null)
 			{
-				this.culture = ((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.Connection).Culture;
+				this.culture = ((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.UnderlyingConnection).Culture;
 			}
 			base.CloseConnection();
 		}
@@ -237,7 +237,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 				}
 				else
 				{
-					return ((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.Connection).Culture;
+					return ((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.UnderlyingConnection).Culture;
 				}
 			}
 			set
@@ -248,7 +248,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 				}
 				else
 				{
-					((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.Connection).Culture = value;
+					((Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.IExcelConnection)this.UnderlyingConnection).Culture = value;
 				}
 			}
 		}

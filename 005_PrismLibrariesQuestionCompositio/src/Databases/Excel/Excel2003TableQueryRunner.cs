@@ -18,7 +18,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
             Table rawTable = db.GetRawTable(q.Table);
             // No command is passed, so Close only closes the table reader. Every column uses the
             // database culture, and the column order must match the table field order.
-            return new DatabaseReader((IDbCommand)null, (IDataReader)rawTable, db.Culture, System.Linq.Enumerable.ToArray<DataColumn>(columns));
+            return new DatabaseReader((IDbCommand)null, (IDataReader)rawTable, db.Culture, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(columns, c => (System.Data.DataColumn)c)));
         }
     }
 }

@@ -11,7 +11,6 @@ using System.Globalization;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
 using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using System.Data.Common;
-using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 {
@@ -218,7 +217,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
             // Iterate columns and add to the correct table.
             for (int i = 0; i < dataTable.Rows.Count; i++)
             {
-                DataRow c = dataTable.Rows[i];
+                System.Data.DataRow c = dataTable.Rows[i];
 
                 object oTableName = schemas[0].TableName;
                 object oSchemaName = schemas[0].SchemaName;
@@ -572,7 +571,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
             DataTable table = connection.GetSchema("ForeignKeys");
             // Quotes are doubled because the name is placed inside a DataTable.Select string
             // literal. A null name becomes an empty literal and matches no rows.
-            DataRow[] foreignKeyRows = table.Select("FK_TABLE_NAME='" + (tableName ?? string.Empty).Replace("'", "''") + "'");
+            System.Data.DataRow[] foreignKeyRows = table.Select("FK_TABLE_NAME='" + (tableName ?? string.Empty).Replace("'", "''") + "'");
 
             // Table for the results.
             DataTable resultTable = new DataTable();

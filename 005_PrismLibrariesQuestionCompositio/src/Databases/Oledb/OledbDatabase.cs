@@ -8,7 +8,6 @@ using System.Text;
 using Prism.Libraries.QuestionComposition.Databases.LocalData;
 using Prism.Libraries.QuestionComposition.UalClient;
 using ConnectionInfo = Prism.Libraries.QuestionComposition.UalClient.ConnectionInfo;
-using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 	/// <summary>
@@ -169,7 +168,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 			}
 
 			for (int i = 0; i < dataTable.Rows.Count; i++) {
-				DataRow row = dataTable.Rows[i];
+				System.Data.DataRow row = dataTable.Rows[i];
 				// Every column row is matched against the first schema in the list, not against
 				// the table named in the row, so all columns go to schemas[0]. Callers that pass
 				// several schemas get columns only on the first one.
@@ -411,7 +410,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 			DataTable keyTable = ((OleDbConnection)connection).GetOleDbSchemaTable(OleDbSchemaGuid.Foreign_Keys, null);
 
 			//get FK_TABLE_NAME as the Tables name on which the prim ary key(s) during OleDbSchemaGuid.Foreign_Keys
-			DataRow[] keyTableRow = keyTable.Select("FK_TABLE_NAME='" + (tableName ?? String.Empty).Replace("'", "''") + "'");
+			System.Data.DataRow[] keyTableRow = keyTable.Select("FK_TABLE_NAME='" + (tableName ?? String.Empty).Replace("'", "''") + "'");
 			DataTable returner = new DataTable();
 			returner.Columns.Add("FK_COLUMN_NAME");
 			returner.Columns.Add("PK_TABLE_NAME");

@@ -13,7 +13,6 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
-using DataRow = System.Data.DataRow;
 
 
 namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
@@ -903,7 +902,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
             }
             for (int i = 0; i < dataTable.Rows.Count; i++)
             {
-                DataRow row = dataTable.Rows[i];
+                System.Data.DataRow row = dataTable.Rows[i];
                 object tableName = row["tablename"];
                 object tableSchemaName = row["tableschema"];
                 if (tableName != null && tableName != DBNull.Value && tableName is string)
@@ -1147,7 +1146,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                 DataTable dt = new DataTable();
                 adap.Fill(dt);
 
-                foreach (DataRow myField in dt.Rows)
+                foreach (System.Data.DataRow myField in dt.Rows)
                 {
                     string dbType = (string)myField["data_type"];
                     SqlDbType sqlType = SqlDbType.NVarChar;
@@ -1216,7 +1215,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                 DataTable dt = new DataTable();
                 adap.Fill(dt);
 
-                foreach (DataRow myField in dt.Rows)
+                foreach (System.Data.DataRow myField in dt.Rows)
                 {
                     string dbType = (string)myField["data_type"];
                     SqlDbType sqlType = SqlDbType.NVarChar;

@@ -114,7 +114,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // BinaryNumericOperator is given the right column first, then the left; every call in
             // this file uses that order.
             retCol.NumericExpression = new BinaryNumericOperator(op, rightCol, leftCol);
-            (retCol.NumericExpression as Expression).InParentheses = (root as INumericFunction).WithinParenthesis;
+            (retCol.NumericExpression as Expression).InParentheses = (root as Data.Calculations.Functions.INumericFunction).WithinParenthesis;
 
             return retCol;
         }
@@ -340,7 +340,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             ILevel level = tData.MeasuresLevel;
             calcColumn = new SqlColumn(calcKey, null, level);
             calcColumn.NumericExpression = new BinaryNumericOperator(op, right, left);
-            (calcColumn.NumericExpression as Expression).InParentheses = (arOperator as INumericFunction).WithinParenthesis;
+            (calcColumn.NumericExpression as Expression).InParentheses = (arOperator as Data.Calculations.Functions.INumericFunction).WithinParenthesis;
         }
 
         /// <summary>
@@ -644,7 +644,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
                 // A table that already computes or aggregates is nested, so the new aggregation
                 // applies over its results and not inside them.
-                if (returnTable.Columns.ContainsCalculatedColumns || c.Aggregation != ColumnAggregation.Default)
+                if (returnTable.Columns.ContainsCalculatedColumns || c.Aggregation != ColumnAggregation.None)
                 {
                     returnTable = SqlTable.NestTable(returnTable);
                     c = returnTable.Columns[c.Key.ToString()];
@@ -867,7 +867,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
             // With Default aggregation the date difference stays per row; with any other
             // aggregation it is aggregated and the remaining columns are grouped.
-            if (defaultAggregation != ColumnAggregation.Default)
+            if (defaultAggregation != ColumnAggregation.None)
             {
                 resultColumn.Aggregation = defaultAggregation;
                 resultTable.FillGroupByColumns();

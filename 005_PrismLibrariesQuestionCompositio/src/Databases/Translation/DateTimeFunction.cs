@@ -40,9 +40,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
       for (int i = 0; i < this.Parameters.Count; i++)
       {
         object mParameter = Parameters[i];
-        if (mParameter is Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression)
+        if (mParameter is INumericExpression)
         {
-          clone.Parameters.Add((mParameter as Prism.Libraries.QuestionComposition.Data.Calculations.INumericExpression).Clone());
+          clone.Parameters.Add((mParameter as INumericExpression).Clone());
         }
         else
         {

@@ -384,7 +384,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation {
                 if( rightJoin == null || (leftJoin != null && leftJoin.Ordinal > rightJoin.Ordinal) ) {
                     
                     // Swap.
-                    SqlTable.Swap<SqlTable>( ref leftTable, ref rightTable );
+                    SqlTable.Swap( ref leftTable, ref rightTable );
                     var tempList = joinFirst;
                     joinFirst = joinSecond;
                     joinSecond = tempList;
@@ -797,7 +797,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation {
 
                 var sb = new StringBuilder();
                 sb.Append( "(" );
-                foreach( var parameter in mv.Parameters ) {
+                foreach( Prism.Libraries.QuestionComposition.Data.Parameterization.Parameter parameter in mv.Parameters ) {
                     if( parameter.IsAssigned ) {
                         var reader = parameter.Value.AsReadOnlyDictionary;
                         for( int counter = 0; counter < reader.Count; counter++ ) {

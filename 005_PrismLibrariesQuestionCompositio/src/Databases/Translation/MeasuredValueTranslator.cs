@@ -6,7 +6,6 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using DataRow = System.Data.DataRow;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Translation
 {

@@ -655,7 +655,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
                         //First replace the joins on the aggregation table.
                         measuresTable.JoinWith(overridingTable, SqlTableJoinType.Inner, tData.AddNullComparisonToJoins, tData);
-                        var axisDims = axis.GetDimensions();
+                        var axisDims = axis.Dimensions;
 
                         //Removes the dimensions which have overriding scope.  This gets them out of the GroupBy
                         measuresTable.Columns.RemoveDimensions(axisDims);

@@ -146,7 +146,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
 		// The unhandledScope will contain all context flooding that is not already handled by the expression
 		// If not specifically handled by a parent function the scope will be wrapped as a MeasuredValue around the result of this method
-		private static INumericExpression SimplifyAssignable(IAssignable assignable, Dictionary<IDimension, IAssignable> unhandledScope, ITranslationData tData, out bool scopeHandled)
+		private static Data.Calculations.INumericExpression SimplifyAssignable(IAssignable assignable, Dictionary<IDimension, IAssignable> unhandledScope, ITranslationData tData, out bool scopeHandled)
 		{
 			scopeHandled = false;
 
@@ -184,7 +184,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 				{
 					// Create a CalculatedMember to make a MeasuredValue with a formula around the measure
 					CalculatedMember cmForNull = new CalculatedMember(tData.MeasuresLevel, "");
-					cmForNull.Formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", assignable as INumericExpression);
+					cmForNull.Formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", assignable as Data.Calculations.INumericExpression);
 
 					// Create Wrapper
 					MeasuredValue mv = MeasuredValue.CreateFromMember(cmForNull);
@@ -203,7 +203,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 				}
 				else
 				{
-					return assignable as INumericExpression;
+					return assignable as Data.Calculations.INumericExpression;
 				}
 			}
 			else if (assignable is MeasuredValue)
@@ -250,7 +250,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
 					IAssignable arMeasure = mv.Parameters["Measured Value Measure"].Value.AsIAssignable;
 
-					INumericExpression calcB = SimplifyAssignable(arMeasure, unhandledScope, tData, out scopeHandled);
+					Data.Calculations.INumericExpression calcB = SimplifyAssignable(arMeasure, unhandledScope, tData, out scopeHandled);
 
 					if (additionalSlicers.Count > 0)
 					{
@@ -270,7 +270,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
 					// The simplified result keeps the parenthesis flag and null fallback of the
 					// MeasuredValue it replaces.
-					calcB.WithinParenthesis = (mv as INumericExpression).WithinParenthesis;
+					calcB.WithinParenthesis = (mv as Data.Calculations.INumericExpression).WithinParenthesis;
 					calcB.ValueIfNull = mv.ValueIfNull;
 
 					return calcB;
@@ -279,9 +279,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 				{
 					IAssignable arMeasure = mv.Parameters["Measured Value Measure"].Value.AsIAssignable;
 
-					INumericExpression ret = SimplifyAssignable(arMeasure, unhandledScope, tData, out scopeHandled);
+					Data.Calculations.INumericExpression ret = SimplifyAssignable(arMeasure, unhandledScope, tData, out scopeHandled);
 
-					ret.WithinParenthesis = (mv as INumericExpression).WithinParenthesis;
+					ret.WithinParenthesis = (mv as Data.Calculations.INumericExpression).WithinParenthesis;
 					ret.ValueIfNull = mv.ValueIfNull;
 
 					return ret;
@@ -348,7 +348,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 					assignableB = SimplifyAssignable(assignableB, leftUnhandledScope, tData, out bScopeHandled) as IAssignable;
 				}
 
-				INumericFunction op;
+				Data.Calculations.Functions.INumericFunction op;
 
 				// A new operator with the same UniqueID is built so the original expression tree
 				// is not mutated.
@@ -370,8 +370,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 				}
 				// Parenthesis and null fallback are copied so the rebuilt operator renders and
 				// evaluates like the original.
-				op.WithinParenthesis = (assignable as INumericExpression).WithinParenthesis;
-				(op as INumericExpression).ValueIfNull = (assignable as INumericExpression).ValueIfNull;
+				op.WithinParenthesis = (assignable as Data.Calculations.INumericExpression).WithinParenthesis;
+				(op as Data.Calculations.INumericExpression).ValueIfNull = (assignable as Data.Calculations.INumericExpression).ValueIfNull;
 				op.Parameters[0].Assign(assignableA);
 				op.Parameters[1].Assign(assignableB);
 
@@ -384,7 +384,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 			else if (IsAggregation(assignable))
 			{
 				ISlicer aggSlicer;
-				INumericExpression aggContext;
+				Data.Calculations.INumericExpression aggContext;
 
 				ColumnAggregation colAgg = GetAggregation(assignable, out aggSlicer, out aggContext);
 
@@ -392,10 +392,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 				// scopeHandled false.
 				if (aggContext == null) // Count (all)
 				{
-					return assignable as INumericExpression;
+					return assignable as Data.Calculations.INumericExpression;
 				}
 
-				INumericFunction aggFunction;
+				Data.Calculations.Functions.INumericFunction aggFunction;
 
 				if (colAgg == ColumnAggregation.Sum)
 				{
@@ -471,7 +471,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 			{
 				// Date difference functions are returned as they are and leave scopeHandled false,
 				// so the caller wraps the scope around them.
-				return assignable as INumericFunction;
+				return assignable as Data.Calculations.Functions.INumericFunction;
 			}
 			else
 			{

@@ -25,7 +25,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         /// <param name="slicer"></param>
         /// <param name="numericExpression"></param>
         /// <returns></returns>
-        private static ColumnAggregation GetAggregation(IAssignable aggregation, out ISlicer slicer, out INumericExpression numericExpression)
+        private static ColumnAggregation GetAggregation(IAssignable aggregation, out ISlicer slicer, out Data.Calculations.INumericExpression numericExpression)
         {
             slicer = null;
             numericExpression = null;
@@ -52,8 +52,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     IAssignable context = fnSum.Parameters["Function Context"].Value.AsIAssignable;
                     if (context is IMemberExpression) //if user chose a measure to summate
                         numericExpression = MeasuredValue.CreateFromMember(context as IMemberExpression);
-                    else if (context is INumericExpression)
-                        numericExpression = context as INumericExpression;
+                    else if (context is Data.Calculations.INumericExpression)
+                        numericExpression = context as Data.Calculations.INumericExpression;
                 }
                 else if (fnSum.Parameters["Of"].IsAssigned && !(fnSum.Parameters["Function Context"].IsAssigned))
                 {
@@ -64,8 +64,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         slicer = of as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer;
                     else if (of is IMemberExpression)
                         numericExpression = MeasuredValue.CreateFromMember(of as IMemberExpression);
-                    else if (of is INumericExpression)
-                        numericExpression = of as INumericExpression;
+                    else if (of is Data.Calculations.INumericExpression)
+                        numericExpression = of as Data.Calculations.INumericExpression;
                 }
                 return ColumnAggregation.Sum;
             }
@@ -85,8 +85,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     IAssignable context = fnAvg.Parameters["Function Context"].Value.AsIAssignable;
                     if (context is IMemberExpression) //if user chose a measure to summate
                         numericExpression = MeasuredValue.CreateFromMember(context as IMemberExpression);
-                    else if (context is INumericExpression)
-                        numericExpression = context as INumericExpression;
+                    else if (context is Data.Calculations.INumericExpression)
+                        numericExpression = context as Data.Calculations.INumericExpression;
                 }
                 else if (fnAvg.Parameters["Of"].IsAssigned && !(fnAvg.Parameters["Function Context"].IsAssigned))
                 {
@@ -97,8 +97,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         slicer = of as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer;
                     else if (of is IMemberExpression)
                         numericExpression = MeasuredValue.CreateFromMember(of as IMemberExpression);
-                    else if (of is INumericExpression)
-                        numericExpression = of as INumericExpression;
+                    else if (of is Data.Calculations.INumericExpression)
+                        numericExpression = of as Data.Calculations.INumericExpression;
                 }
                 return ColumnAggregation.Avg;
             }
@@ -118,8 +118,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     IAssignable context = fnMin.Parameters["Function Context"].Value.AsIAssignable;
                     if (context is IMemberExpression) //if user chose a measure to summate
                         numericExpression = MeasuredValue.CreateFromMember(context as IMemberExpression);
-                    else if (context is INumericExpression)
-                        numericExpression = context as INumericExpression;
+                    else if (context is Data.Calculations.INumericExpression)
+                        numericExpression = context as Data.Calculations.INumericExpression;
                 }
                 else if (fnMin.Parameters["Of"].IsAssigned && !(fnMin.Parameters["Function Context"].IsAssigned))
                 {
@@ -130,8 +130,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         slicer = of as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer;
                     else if (of is IMemberExpression)
                         numericExpression = MeasuredValue.CreateFromMember(of as IMemberExpression);
-                    else if (of is INumericExpression)
-                        numericExpression = of as INumericExpression;
+                    else if (of is Data.Calculations.INumericExpression)
+                        numericExpression = of as Data.Calculations.INumericExpression;
                 }
                 return ColumnAggregation.Min;
             }
@@ -151,8 +151,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     IAssignable context = fnMax.Parameters["Function Context"].Value.AsIAssignable;
                     if (context is IMemberExpression) //if user chose a measure to summate
                         numericExpression = MeasuredValue.CreateFromMember(context as IMemberExpression);
-                    else if (context is INumericExpression)
-                        numericExpression = context as INumericExpression;
+                    else if (context is Data.Calculations.INumericExpression)
+                        numericExpression = context as Data.Calculations.INumericExpression;
                 }
                 else if (fnMax.Parameters["Of"].IsAssigned && !(fnMax.Parameters["Function Context"].IsAssigned))
                 {
@@ -163,8 +163,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         slicer = of as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer;
                     else if (of is IMemberExpression)
                         numericExpression = MeasuredValue.CreateFromMember(of as IMemberExpression);
-                    else if (of is INumericExpression)
-                        numericExpression = of as INumericExpression;
+                    else if (of is Data.Calculations.INumericExpression)
+                        numericExpression = of as Data.Calculations.INumericExpression;
                 }
                 return ColumnAggregation.Max;
             }
@@ -184,8 +184,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     IAssignable context = fnCountDup.Parameters["Function Context"].Value.AsIAssignable;
                     if (context is IMemberExpression) //if user chose a measure to summate
                         numericExpression = MeasuredValue.CreateFromMember(context as IMemberExpression);
-                    else if (context is INumericExpression)
-                        numericExpression = context as INumericExpression;
+                    else if (context is Data.Calculations.INumericExpression)
+                        numericExpression = context as Data.Calculations.INumericExpression;
                 }
                 else if (fnCountDup.Parameters["Of"].IsAssigned && !(fnCountDup.Parameters["Function Context"].IsAssigned))
                 {
@@ -196,8 +196,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         slicer = of as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer;
                     else if (of is IMemberExpression)
                         numericExpression = MeasuredValue.CreateFromMember(of as IMemberExpression);
-                    else if (of is INumericExpression)
-                        numericExpression = of as INumericExpression;
+                    else if (of is Data.Calculations.INumericExpression)
+                        numericExpression = of as Data.Calculations.INumericExpression;
                 }
                 return ColumnAggregation.Count;
             }
@@ -217,8 +217,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     IAssignable context = fnCount.Parameters["Function Context"].Value.AsIAssignable;
                     if (context is IMemberExpression) //if user chose a measure to summate
                         numericExpression = MeasuredValue.CreateFromMember(context as IMemberExpression);
-                    else if (context is INumericExpression)
-                        numericExpression = context as INumericExpression;
+                    else if (context is Data.Calculations.INumericExpression)
+                        numericExpression = context as Data.Calculations.INumericExpression;
                 }
                 else if (fnCount.Parameters["Of"].IsAssigned && !(fnCount.Parameters["Function Context"].IsAssigned))
                 {
@@ -229,8 +229,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         slicer = of as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer;
                     else if (of is IMemberExpression)
                         numericExpression = MeasuredValue.CreateFromMember(of as IMemberExpression);
-                    else if (of is INumericExpression)
-                        numericExpression = of as INumericExpression;
+                    else if (of is Data.Calculations.INumericExpression)
+                        numericExpression = of as Data.Calculations.INumericExpression;
                 }
                 return ColumnAggregation.DistinctCount;
             }
@@ -254,7 +254,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             {
                 CalculationFormula form = (measure as CalculatedMember).EvaluatedFormula;
                 ISlicer unused;
-                INumericExpression unused1;
+                Data.Calculations.INumericExpression unused1;
                 ColumnAggregation aggregation = GetAggregation(form.NumericExpressionRootObject as IAssignable, out unused, out unused1);
                 // A calculated member is only reused directly if its root is an aggregation over a
                 // whole dimension (a DescendantsSlicer) with no separate context expression. In
@@ -270,7 +270,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 // A bare aggregation function is wrapped in a calculated member on the measures
                 // level and checked again. This returns it when it meets the rule above and null
                 // when it does not, so the recursion happens at most once.
-                CalculationFormula formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", (INumericExpression)measure);
+                CalculationFormula formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", (Data.Calculations.INumericExpression)measure);
                 return GetMeasure(new CalculatedMember(tData.MeasuresLevel, "") { Formula = formula }, tData);
             }
 
@@ -377,10 +377,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // calculated member that keeps the expression's UniqueID. Any other kind returns null.
             if (assignable is IMemberExpression)
                 return assignable as IMemberExpression;
-            else if (assignable is INumericExpression)
+            else if (assignable is Data.Calculations.INumericExpression)
             {
                 CalculatedMember expHolder = new CalculatedMember(tData.MeasuresLevel, assignable.UniqueID, "");
-                CalculationFormula formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", assignable as INumericExpression);
+                CalculationFormula formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", assignable as Data.Calculations.INumericExpression);
                 expHolder.Formula = formula;
                 return expHolder;
             }

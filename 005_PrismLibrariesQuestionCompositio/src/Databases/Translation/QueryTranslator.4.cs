@@ -277,7 +277,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     parameterized.Parameters[1].Value.AsIAssignable
                 };
 
-                bool inParentheses = (fundamental as INumericExpression).WithinParenthesis;
+                bool inParentheses = (fundamental as Data.Calculations.INumericExpression).WithinParenthesis;
 
                 ApplyBinaryFundamental(parameters, Helpers.GetNumericOperator(fundamental), inParentheses, table, out baseColumn, tData);
 
@@ -715,7 +715,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         // The second operand is passed first. CreateArithmeticFormulaColumn uses
                         // the same argument order for BinaryNumericOperator.
                         newColumn.NumericExpression = new BinaryNumericOperator(numericOperator, operand2Column, resultColumn);
-                        newColumn.InParentheses = (measures[i] as INumericExpression).WithinParenthesis;
+                        newColumn.InParentheses = (measures[i] as Data.Calculations.INumericExpression).WithinParenthesis;
 
                         newColumns.Add(newColumn);
                     }
@@ -760,7 +760,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
             // The operands are passed in the order col2, col1, matching GetFinalMeasureColumns.
             BinaryNumericOperator bno = new BinaryNumericOperator(numericOperator, col2, col1);
-            bno.InParentheses = (arOperator as INumericExpression).WithinParenthesis;
+            bno.InParentheses = (arOperator as Data.Calculations.INumericExpression).WithinParenthesis;
 
             operation.NumericExpression = bno;
 

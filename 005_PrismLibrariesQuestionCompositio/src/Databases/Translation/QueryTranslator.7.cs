@@ -51,7 +51,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     CalculatedMember calcMember = (CalculatedMember)iAble;
                     // The formula is flattened before it is used. It is stored on a deep clone, so
                     // the caller's calculated member keeps its original formula.
-                    INumericExpression numExpr = SimplifyAssignable(calcMember.EvaluatedFormula.NumericExpressionRootObject as IAssignable, new Dictionary<IDimension, IAssignable>(), tData, out evalFilters);
+                    Data.Calculations.INumericExpression numExpr = SimplifyAssignable(calcMember.EvaluatedFormula.NumericExpressionRootObject as IAssignable, new Dictionary<IDimension, IAssignable>(), tData, out evalFilters);
                     CalculatedMember newCalcMember = (CalculatedMember)calcMember.DeepClone(true);
                     newCalcMember.Formula = new CalculationFormula(calcMember.ParentDimension, string.Empty, numExpr);
                     measures2.Add(newCalcMember);
@@ -499,7 +499,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     if (axes[i].IsVisible) { visibleAxesCount++; }
                     dimensionCount += axes[i].Count;
                 }
-                IDimensionEnumerator dd = axes[i].GetDimensions();
+                IDimensionEnumerator dd = axes[i].Dimensions;
                 for (int j = 0; j < dd.Count; j++)
                 {
                     if (!dimensions.Contains(dd[j].UniqueID))

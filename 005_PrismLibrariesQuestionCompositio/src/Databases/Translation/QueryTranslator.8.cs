@@ -108,7 +108,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                             tempMember = plus;
                         }
 
-                        CalculationFormula newFormula = new CalculationFormula(measureTempSel.Dimensionality, "", (INumericExpression)tempMember);
+                        CalculationFormula newFormula = new CalculationFormula(measureTempSel.Dimensionality, "", (Data.Calculations.INumericExpression)tempMember);
                         measureTempSel = MemberSlicer.CreateFromMember(new CalculatedMember(measureTempSel.Dimensionality.LastLevel, "") { Formula = newFormula });
                     }
 

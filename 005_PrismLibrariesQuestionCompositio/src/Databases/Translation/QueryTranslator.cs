@@ -32,7 +32,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 ColumnAggregation newAggregation;
                 // An unassigned aggregation on a base measure falls back to Sum; any unrecognised
                 // type means no aggregation.
-                if (measureMeasure.AggregationType == AggregationTypes.NotAssigned) { newAggregation = ColumnAggregation.Sum; }
+                if (measureMeasure.AggregationType == AggregationTypes.Default) { newAggregation = ColumnAggregation.Sum; }
                 else if (measureMeasure.AggregationType == AggregationTypes.Avg) { newAggregation = ColumnAggregation.Avg; }
                 else if (measureMeasure.AggregationType == AggregationTypes.Min) { newAggregation = ColumnAggregation.Min; }
                 else if (measureMeasure.AggregationType == AggregationTypes.Max) { newAggregation = ColumnAggregation.Max; }
@@ -84,11 +84,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                             if (parameterExpression.ParentDimension.DimensionType == DimensionTypes.Measure) { expression = parameterExpression; }
                             else { slicer = MemberSlicer.CreateFromMember(parameterExpression); }
                         }
-                        else if (parameter is INumericExpression)
+                        else if (parameter is Data.Calculations.INumericExpression)
                         {
                             // A bare numeric expression is wrapped in an unnamed calculated member
                             // so it can be passed on as a member expression.
-                            CalculationFormula formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", parameter as INumericExpression);
+                            CalculationFormula formula = new CalculationFormula(tData.MeasuresLevel.ParentDimension, "", parameter as Data.Calculations.INumericExpression);
                             expression = new CalculatedMember(tData.MeasuresLevel, "");
                             (expression as CalculatedMember).Formula = formula;
                         }
@@ -514,7 +514,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         private static bool IsAggregation(IAssignable aggregation)
         {
             ISlicer s;
-            INumericExpression ie;
+            Data.Calculations.INumericExpression ie;
             return !(GetAggregation(aggregation, out s, out ie) == ColumnAggregation.None);
         }
 

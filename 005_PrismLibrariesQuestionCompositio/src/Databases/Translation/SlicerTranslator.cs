@@ -404,11 +404,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // LessThan ranks ascending (bottom N), anything else ranks descending (top N).
             OrderByColumn overCol = new OrderByColumn(
                 containerTable.Columns.Last, 
-                compOp == ComparisonOperator.LessThan ? OrderByDirection.Ascending : OrderByDirection.Descending);
+                compOp == ComparisonOperator.LessThan ? OrderByDirection.Asc : OrderByDirection.Desc);
 
             OrderByColumn orderCol = new OrderByColumn(
                 containerFromTable.Columns.Last, 
-                compOp == ComparisonOperator.LessThan ? OrderByDirection.Ascending : OrderByDirection.Descending);
+                compOp == ComparisonOperator.LessThan ? OrderByDirection.Asc : OrderByDirection.Desc);
             
             SqlColumnCollection partitionByColumns = containerTable.Columns.FindAllByDimension(dimension);
             SqlColumnCollection partitionByColumns1 = new SqlColumnCollection();
@@ -670,11 +670,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
             OrderByColumn overCol = new OrderByColumn(
                 containerTable.Columns.Last,
-                compOp == ComparisonOperator.LessThan ? OrderByDirection.Ascending : OrderByDirection.Descending);
+                compOp == ComparisonOperator.LessThan ? OrderByDirection.Asc : OrderByDirection.Desc);
 
             OrderByColumn orderCol = new OrderByColumn(
                 containerFromTable.Columns.Last,
-                compOp == ComparisonOperator.LessThan ? OrderByDirection.Ascending : OrderByDirection.Descending);
+                compOp == ComparisonOperator.LessThan ? OrderByDirection.Asc : OrderByDirection.Desc);
             
             SqlColumnCollection partitionByColumns = containerTable.Columns.FindAllByDimension(dimension);
             SqlColumnCollection partitionByColumns1 = new SqlColumnCollection();

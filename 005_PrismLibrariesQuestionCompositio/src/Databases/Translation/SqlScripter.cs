@@ -1395,7 +1395,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         {
             IElement element = null;
 
-            if (dateTimeFunction.Type == DateTimeFunctionType.CreateDateTime)
+            if (dateTimeFunction.Type == DateTimeFunctionType.CreateFromLevels)
             {
                 IElement dateTimeElement = elementFactory.CreateElement("DateTimeCreator");
 
@@ -2327,7 +2327,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
         protected virtual IElement ColumnAggregationTranslator(ISqlColumn sqlColumn, IElement column)
         {
-            if (sqlColumn.Aggregation != ColumnAggregation.NONE)
+            if (sqlColumn.Aggregation != ColumnAggregation.None)
             {
                 if (sqlColumn.Aggregation == ColumnAggregation.Sum)
                 {

@@ -5,7 +5,7 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
 using System.Data;
 using Prism.Runtime.Base.Exceptions;
-using FileHelpers.Dynamic;
+using FileHelpers.RunTime;
 using System.Text;
 using System;
 using System.Globalization;

@@ -276,7 +276,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			// Uses the first "Measured Value" or "Metadata Expression" expression node in the
 			// order the collection returns.
 			for(int i = 0; i < nodes.Count; i++){
-				if(nodes[i].NodeType == ParseTreeNodeTypes.Expression){
+				if(nodes[i].NodeType == ParseTreeNodeTypes.ValidNode){
 					if(nodes[i].Name == "Measured Value"){
 						realNode = nodes[i];
 						break;
@@ -331,7 +331,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			ParseTreeNodeCollection nodes = this.Nodes.FindNodesByTokenIndexRecursive(tokenindex);
 			ParseTreeNode realNode = null;
 			for(int i = 0; i < nodes.Count; i++){
-				if(nodes[i].NodeType == ParseTreeNodeTypes.Expression && 
+				if(nodes[i].NodeType == ParseTreeNodeTypes.ValidNode && 
 					this.BoundObjectDefinitions.Contains(nodes[i].Text))
 				{
 					realNode = nodes[i];
@@ -382,7 +382,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			
 			ParseTreeNode namenode = realNode.ChildNodes.FindNodeByTokenIndex(tokenindex);
 			// ChildNodes[0] is taken to be the function name node.
-			FunctionDefinition function = UAL.AllFunctions[realNode.ChildNodes[0].Text];
+			ParElementInfo function = UAL.AllFunctions[realNode.ChildNodes[0].Text];
             
 			int start = this.Tokens[realNode.TokenStartIndex].Offset;
 			// The end offset adds the length of the token under the cursor to the position of the

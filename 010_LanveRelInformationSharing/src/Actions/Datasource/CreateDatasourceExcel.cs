@@ -4,13 +4,9 @@ using System.Windows.Forms;
 using Prism.Runtime;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Wizards;
-using Prism.Runtime.AES.Images;
 using Prism.Runtime.AES.Documents;
 
 using LanveRel.IntelliAppServices.Actions;
-using Prism.Runtime.Collections;
-using Prism.Runtime.Base.Telemetries;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Actions.Datasource

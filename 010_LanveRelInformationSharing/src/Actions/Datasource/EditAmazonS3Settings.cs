@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Prism.Runtime;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Images;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources.Branding;
@@ -13,9 +12,7 @@ using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Parameters;
 
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceManager.Data;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Wizards;
 
 namespace LanveRel.InformationSharing.Actions.Datasource
 {

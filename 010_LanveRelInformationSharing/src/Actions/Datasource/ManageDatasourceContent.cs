@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Prism.Runtime;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Images;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources.Branding;
@@ -14,11 +13,8 @@ using LanveRel.IntelliAppServices.Parameters;
 
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Wizards;
 using LanveRel.InformationSharing.Actions.Resources;
 using LanveRel.InformationSharing.Documents;
-using Prism.Runtime.Collections;
-using Prism.Runtime.Collections.Extensions;
 
 namespace LanveRel.InformationSharing.Actions.Datasource
 {

@@ -5,15 +5,12 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Parameters;
-using Prism.Runtime.Base.ErrorHandling;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.AES.Documents;
-using LanveRel.IntelliAppServices.Data.Composition;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Tools;
 using LanveRel.IntelliAppServices.Data;
-using Prism.Runtime.Core.Localization;
 using Prism.Runtime.Base.Tools;
 using LanveRel.InformationSharing.Actions.Resources;
 

@@ -6,7 +6,6 @@ using LanveRel.InformationSharing.Resources;
 using LanveRel.InformationSharing.UICommands;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Widgets.Indicators;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Chart;
 using Prism.Runtime.AES;

@@ -10,6 +10,7 @@ using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.Common.Controls;
+using Canvas = LanveRel.Visualization.Canvas.Canvas;
 
 namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
 {

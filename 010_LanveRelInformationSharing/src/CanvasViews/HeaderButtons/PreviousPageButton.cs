@@ -10,6 +10,7 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.Common.Controls;
+using Canvas = LanveRel.Visualization.Canvas.Canvas;
 
 namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
 {

@@ -3,20 +3,14 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.ViewModels;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.InformationSharing.Elements;
 using LanveRel.Visualization.Canvas.Commands;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.Base.ObjectModel.Selection;
-using Prism.Runtime.Base.Enumerations;
 using LanveRel.InformationSharing.Widgets.ViewModels;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.InformationSharing.Widgets.Controllers;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
-using Prism.Runtime.Base.Messaging;
-using LanveRel.InformationSharing.Messaging.Handlers.Selection;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons

@@ -6,11 +6,11 @@ using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Messaging;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSharing.UICommands;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.CanvasViews.Items
 {

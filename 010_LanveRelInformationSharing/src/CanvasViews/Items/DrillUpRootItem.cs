@@ -1,7 +1,6 @@
 using LanveRel.InformationSharing.Resources;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Messaging;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSharing.UICommands;
 using LanveRel.IntelliAppServices.Data.Panels.Items;

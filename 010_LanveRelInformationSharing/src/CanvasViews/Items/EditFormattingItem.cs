@@ -5,7 +5,6 @@ using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSharing.UICommands;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.Formatting;
 using LanveRel.InformationSourceManager.DataFormatting;
 
 namespace LanveRel.InformationSharing.CanvasViews.Items

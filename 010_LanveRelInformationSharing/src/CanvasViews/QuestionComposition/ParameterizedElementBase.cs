@@ -6,12 +6,8 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using LanveRel.Visualization.Canvas;
-using LanveRel.Visualization.Canvas.Editbox;
 using LanveRel.Visualization.Canvas.Edges;
-using LanveRel.Visualization.Canvas.Primitives;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.ToolTips;
-using LanveRel.Visualization.Canvas.Styles;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
 
@@ -20,20 +16,16 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 
-using LanveRel.InformationSharing.Common.CanvasViewsShared;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.CanvasViews;
-using LanveRel.InformationSharing.CanvasViews.Editors;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Common;
 using LanveRel.InformationSharing.Dialogs;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Enumerations;
 
-using LanveRel.InformationSharing.Common.CanvasViewsShared.DocumentObjectEditors;
 
 using Environment = Prism.Runtime.AES.Host.Environment;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using Prism.Localization;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Menus;
@@ -18,16 +17,12 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 
 using LanveRel.Visualization.Canvas;
-using LanveRel.Visualization.Canvas.Graphics;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Overlay;
-using LanveRel.Visualization.Canvas.Events;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Edges;
 using LanveRel.Visualization.Canvas.Interfaces;
 
 using LanveRel.IntelliAppServices.Query;
-using LanveRel.IntelliAppServices.IntelliApp;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.SlicerConfigurations;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;

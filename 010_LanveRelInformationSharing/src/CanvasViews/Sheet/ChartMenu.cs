@@ -3,11 +3,8 @@ using System.Linq;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.AES.IntelliApp;
-using LanveRel.Repository.Documents;
-using LanveRel.Repository.Tree;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Hierarchies;
 using LanveRel.InformationSourceManager.Dimensions;
 using Prism.Libraries.QuestionComposition.Data;
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

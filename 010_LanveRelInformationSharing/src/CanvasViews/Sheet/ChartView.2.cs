@@ -20,23 +20,17 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.GridServices;
 
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.ObjectModel;
-using Prism.Runtime.AES.Configuration;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.IntelliTheme;
 
 using LanveRel.Visualization.Canvas.GraphicElements;
 using Prism.Runtime.Common;
 using Prism.Runtime.AES.Host;
-using LanveRel.Visualization.Canvas.Properties;
-using LanveRel.Visualization.Canvas.Resources;
 
 using LanveRel;
-using LanveRel.Visualization.Canvas.Dialogs;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Dialogs;
 using Dundas.Charting.WinControl.Design;
 #endregion
 

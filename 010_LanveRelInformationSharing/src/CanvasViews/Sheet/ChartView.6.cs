@@ -14,16 +14,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 	using LanveRel.InformationSharing.Documents.Slicers;
 	using LanveRel.IntelliAppServices;
 	using LanveRel.Visualization.Chart;
-	using LanveRel.Visualization.Interfaces.Editors;
 	using Prism.Runtime.AES.Host;
-	using Prism.Runtime.AES.InformationSourceManager.Interface;
 	using Prism.Runtime.AES.IntelliTheme;
 	using Prism.Runtime.Base;
 	using Prism.Runtime.Common.Drawing;
-	using Prism.Runtime.Base.Models;
-	using Prism.Runtime.Base.Visualization.Interface;
-	using LanveRel.InformationSharing.CanvasViews.Sheet.Chart.ChartDB;
-	using LanveRel.InformationSharing.CanvasViews.Sheet.Chart.ChartFormatting;
 	using Prism.Runtime.AES.Documents;
 
 	public partial class ChartView : CanvasChart, ITitledElement

@@ -15,45 +15,27 @@ using LanveRel.GridServices;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.InformationSharing.CanvasViews.Items;
 using LanveRel.InformationSharing.CanvasViews.Sheet.Chart;
-using LanveRel.InformationSharing.CanvasViews.Widgets;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Dialogs.Chart;
-using LanveRel.InformationSharing.Dialogs.Grids;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Extensions.MDConverters;
-using LanveRel.InformationSharing.Labels;
 using LanveRel.InformationSharing.UICommands;
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Data.Panels.Elements;
-using LanveRel.IntelliAppServices.Data.Panels.Expressions;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.IntelliAppServices.iMenu.WidgetDrills;
-using LanveRel.MDServices;
-using LanveRel.MDServices.Extensions.Filtering;
-using LanveRel.RepositoryServices.Query;
-using LanveRel.Repository.Queries.Parameters;
 using LanveRel.Visualization;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Chart;
 using LanveRel.Visualization.SIGrid;
-using LanveRel.Visualization.SIGrid.v2;
 				
-using Prism.Encodings.ClearQuest;
 				
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 				
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Controls;
-using Prism.Runtime.AES.Controls.ToolWindows;
-using Prism.Runtime.AES.Document;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Printing;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Common;
-using Prism.Runtime.Base.Diagnostics;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Tools;
@@ -64,8 +46,6 @@ using RectangleF = System.Drawing.RectangleF;
 using Point = System.Drawing.Point;
 				
 using Size = System.Drawing.Size;
-using LanveRel.Visualization.Common;
-using LanveRel.InformationSharing.Extensions;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 { public partial class ChartView : CanvasChart, ITitledElement, IElementVisual, IThemedVisual {  internal void UpdateFormattingSelection(Point p)

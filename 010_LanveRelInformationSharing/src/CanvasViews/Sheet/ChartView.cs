@@ -11,65 +11,40 @@ using System.Collections.Specialized;
 
 using Prism.Runtime.Base;
 using LanveRel.Visualization.Chart;
-using LanveRel.Visualization.Canvas.Menus;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.GraphicElements;
 
-using LanveRel.InformationSharing.Data;
-using LanveRel.InformationSharing.Rendering;
-using LanveRel.InformationSharing.Widgets.Tooltips;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet.Chart;
 
-using Prism.IntelliAppServices.Dispatcher;
-using LanveRel.ComponentLibraryHostServices;
-using LanveRel.RDT;
-using LanveRel.InformationSharing.Controls;
 
 using Dundas.Charting.WinControl;
-using LanveRel.InformationSharing.Databinding;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.Visualization.Canvas.Interfaces;
-using Prism.Runtime.Common.Commands;
 using LanveRel.InformationSharing.Commands;
-using Prism.IntelliAppServices.Data;
 using Element=Dundas.Charting.WinControl.ChartElement;
 using LanveRel.InformationSharing.Widgets;
-using LanveRel.InformationSharing.Repository;
 using Prism.Runtime.AES;
 using LanveRel.InformationSharing.CanvasViews;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 using Prism.Runtime.AES.IntelliTheme;
-using LanveRel.InformationSharing.Widgets.Menus;
 using Prism.Runtime.Base.Online;
-using DynamicActivation;
-using LanveRel.InformationSharing.ActivationHandlers;
 using Prism.Runtime.Common.Resources;
 using LanveRel.RepositoryServices;
-using LanveRel.InformationSharing.Documents.Sources;
 
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.DataAnalysis.Data.Expressions;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.AES.Documents;
-using LanveRel.AES;
-using Prism.Runtime.AES.Scope;
 
 using GChart = Dundas.Charting.WinControl.Chart;
 using GGraphics = System.Drawing.Graphics;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.Base.ScopeUtilities;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.Controls.Buttons;
 using Prism.Runtime.Common.ValueMasks;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Controls.TooltipData;
 
 using Prism.Libraries.QuestionComposition.Data;
-using LanveRel.InformationSharing.DataAnalysis;
-using Prism.Runtime.Common.Terms.Dependency;
-using LanveRel.DataAnalysis.Data;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet {

@@ -6,12 +6,10 @@ using Dundas.Charting.WinControl;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Dialogs;
 using LanveRel.Visualization.Canvas.Interfaces;
-using Prism.Interfaces;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Interfaces;
-using LanveRel.InformationSharing.Languages;
 using Prism.Runtime.Common.Drawing;
 using LanveRel.Visualization.Chart;
 

@@ -33,7 +33,6 @@ using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.Themes;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.AES.IntelliTheme;
-using LanveRel.InformationSharing.CanvasViews.Common;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

@@ -16,6 +16,7 @@ using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
 using LanveRel.Visualization.Widgets.CommonElements;
 using Prodige.Drawing;
 using Prism.Runtime.AES.IntelliTheme;
+using Canvas = LanveRel.Visualization.Canvas.Canvas;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
@@ -79,13 +80,13 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             oDateView = view;
         }
 
-        private void EndRangeMonth_CurrentMonthChanged(DateTime date)
+        private void EndRangeMonth_CurrentMonthChanged(System.DateTime date)
         {
             oRangeMonthBox.EndRangeMonth.CurrentMonth = date;
             DateView.UpdateMonthData(oRangeMonthBox.EndRangeMonth, false);
         }
 
-        private void StartRangeMonth_CurrentMonthChanged(DateTime date)
+        private void StartRangeMonth_CurrentMonthChanged(System.DateTime date)
         {
             oRangeMonthBox.StartRangeMonth.CurrentMonth = date;
             DateView.UpdateMonthData(oRangeMonthBox.StartRangeMonth, false);
@@ -146,7 +147,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
         }
 
-        private void oMonthBox_CurrentMonthChanged(DateTime date)
+        private void oMonthBox_CurrentMonthChanged(System.DateTime date)
         {
             DateComboDocument doc = oDateView.ParentDocument;
             MonthBox.CurrentMonth = date;
@@ -197,7 +198,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         #endregion Properties
 
         // gets value, whether all dates in the input list are following each other i.e. whether differences between all of them are only 1 day
-        private bool AreFollowingDates(DateTime[] dates)
+        private bool AreFollowingDates(System.DateTime[] dates)
         {
             if (dates.Length > 1)
             {
@@ -213,7 +214,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             return true;
         }
 
-        DateTime[] GetTwoDatesOnly(DateTime[] dt)
+        System.DateTime[] GetTwoDatesOnly(System.DateTime[] dt)
         {
             if (dt.Length == 2)
             {

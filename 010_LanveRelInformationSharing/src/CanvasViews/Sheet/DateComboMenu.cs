@@ -15,7 +15,6 @@ using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliApp;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Host.Frames;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Controls;

@@ -12,14 +12,10 @@ using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common.Drawing;
-using Prism.PDF.Components;
-using Prism.PDF.Objects;
 using LanveRel.Repository;
-using Prism.RepositoryServices;
 
 using DevComponents.DotNetBar.Controls;
 
-using IntelliChartWebUtilities;
 
 using Prodige.Drawing;
 
@@ -213,7 +209,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		/// Static version of the selection formatter for callers without a view. It returns the
 		/// range as inline "From: ... To: ..." text and does not set the drawing fields.
 		/// </summary>
-		public static string GetSelectionText(DateComboType selectionType, DateTime[] selectedDates)
+		public static string GetSelectionText(DateComboType selectionType, System.DateTime[] selectedDates)
 		{
 			if (selectedDates == null || selectedDates.Length == 0) return "No Selection";
 

@@ -5,36 +5,25 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.Common.Utils;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.AES.Documents.RepositoryServices.Menus;
-using Prism.Runtime.Common.Menus.MenuData.Repository;
 using Prism.Runtime.AES.IntelliApp;
 using Resources = Prism.Runtime.Common.Resources.ResourceExtractor;
 using Res = Prism.Runtime.Common.Resources;
 using iSC = LanveRel.InformationSharing.CanvasViews.Sheet;
 
 using LanveRel.Visualization.Canvas.Themes;
-using LanveRel.Visualization.Provisional;
 using LanveRel.Visualization.Widgets.CommonElements;
 
 using LanveRel.InformationSharing.CanvasViews.Sheet.Grid;
-using LanveRel.InformationSharing.CanvasViews.EditorDialogs;
-using LanveRel.InformationSharing.Common.AES;
 using LanveRel.InformationSharing.Documents;
 
 using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using LanveRel.InformationSharing.Documents.Themes;
 
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
-using LanveRel.InformationSharing.Common.Controls;
 
-using Prism.Runtime.Common.Controls.Editor.Editor;
-using Prism.Runtime.Common.CaptionMgmt.TupleResources;
-using Prism.Libraries.QuestionComposition.CMLFormulation2;
 
 using IMenBase = Prism.Runtime.Common.Menus.SEItem;
 

@@ -6,12 +6,10 @@ using LanveRel.Visualization.SIGrid;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 
 using LanveRel.GridServices;
-using LanveRel.Repository.Grid;
 
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Exceptions;
 
-using LanveRel.Visualization.Grid;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Prism.Dravovex;
 using Prism.Runtime.Base.ObjectModel;
 using Grid = System.Windows.Controls.Grid;
-using Prism.Dravovex.Common;
 using System.Windows.Controls.Primitives;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

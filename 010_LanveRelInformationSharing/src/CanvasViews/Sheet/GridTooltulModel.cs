@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Prism;
-using Prism.Logging.EAL;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.Visualization.SIGrid;
 using Prism.Runtime.AES.Host;
@@ -12,7 +11,6 @@ using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.InformationSharing.Resources;
-using LanveRel.InformationSharing.Mergelephant;
 using LanveRel.InformationSharing.UICommands;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.GridServices;
@@ -21,7 +19,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Base;
 using LanveRel.InformationSharing.Widgets.DataFormatting;
-using LanveRel.IntelliAppServices.Data.RenneTias;
 using Prism.Dravovex.ViewModels;
 
 

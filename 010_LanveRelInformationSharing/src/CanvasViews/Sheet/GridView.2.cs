@@ -7,71 +7,44 @@ using System.Drawing;
 using System.Text;
 using System.Reflection;
 
-using Prism.Runtime.Base.Logging;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.Validation;
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Diagnostics;
-using Prism.Runtime.Common.ObjectModel;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.Pickers;
 using Prism.Runtime.Common.Win32;
-using Prism.Runtime.Common.Theme;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Sorting;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Toolbars;
 using Prism.Runtime.AES.IntelliTheme;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Expression;
 
 using LanveRel.Visualization;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.GraphicElements.Events;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.SIGrid;
 
 using LanveRel.RepositoryServices;
 
 using LanveRel.GridServices;
-using LanveRel.GridServices.Hierarchy;
-using LanveRel.GridServices.Resources;
 using LanveRel.GridServices.Sorting;
 
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using LanveRel.IntelliAppServices.Data.Calculations;
-using LanveRel.IntelliAppServices.Providers.General;
 
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Utilities;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 using LanveRel.InformationSharing.CanvasViews.TopLayers.Refresh;
-using LanveRel.InformationSharing.CanvasViews.GridLayer.Menus;
-using LanveRel.InformationSharing.CanvasViews.GridLayer.Menus.Font;
-using LanveRel.InformationSharing.CanvasViews.GridLayer.Menus.Config;
-using LanveRel.InformationSharing.CanvasViews.GridLayer.Menus.Theme;
-using LanveRel.InformationSharing.CanvasViews.GridLayer.Menus.Sorting;
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.CanvasElements;
-using LanveRel.InformationSharing.Exceptions;
 
-using LanveRel.InformationSharing.Widgets.Grid;
-using LanveRel.InformationSharing.Widgets.Grid.Components;
-using LanveRel.InformationSharing.Widgets.Grid.Components.FiltersComponentView;
-using LanveRel.InformationSharing.Widgets.Grid.Components.QuickFormulaComponentView;
 
 using LanveRel.InformationSharing.Resources;
-using LanveRel.InformationSharing.Widgets.Filters;
 using LanveRel.InformationSharing.Widgets;
 using DevComponents.DotNetBar;
 using LanveRel.Repository;
-using LanveRel.Repository.Utilities;
 using Prism.Runtime.AES.Documents;
 using LanveRel.GridServices.Formatting;
 using LanveRel.GridServices.Matrix;

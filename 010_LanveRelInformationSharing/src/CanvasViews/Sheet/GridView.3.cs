@@ -10,23 +10,18 @@ using SpreadsheetGear;
 using LanveRel.GridServices;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.Repository.Entities.Visualization;
-using LanveRel.SourceManager;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.SIGrid;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.PDF;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
-using Prism.Runtime.Base.Utilities;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Timers;
-using Prism.Runtime.Common.Utilities;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
@@ -642,7 +637,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		#endregion
 
 		#region Cache related
-		private Image ExtractCachedImage(IMatrixRange range, Point position)
+		private System.Drawing.Image ExtractCachedImage(IMatrixRange range, Point position)
 		{
 			if (_cachedImages == null)
 				return null;
@@ -659,7 +654,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			return res;
 		}
 
-		private void UpdateRangeImage(IMatrixRange range, Point position, Image image)
+		private void UpdateRangeImage(IMatrixRange range, Point position, System.Drawing.Image image)
 		{
 			if (_cachedImages == null)
 			{

@@ -4,78 +4,38 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Reflection;
 
-using LanveRel.Repository.MemberFormatter;
-using LanveRel.Repository.Prism;
 using LanveRel.Repository;
-using LanveRel.GridServices.Base;
 
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.Base;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Adomd;
-using Prism.Libraries.QuestionComposition.Data.Filters;
-using Prism.Libraries.QuestionComposition.Data.Formatting;
-using Prism.Libraries.QuestionComposition.Data.PDI;
 
 using Prism;
 using LanveRel;
 using LanveRel.GridServices;
-using LanveRel.GridServices.Conditional;
-using LanveRel.GridServices.Data;
-using LanveRel.GridServices.Data.PDI;
-using LanveRel.GridServices.FieldSerializer;
 using LanveRel.GridServices.Matrix;
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceManager.AuxiliaryDefinitions;
-using LanveRel.InformationSourceManager.DataFormatting.Alerts;
-using LanveRel.InformationSourceManager.DataFormatting.CellLooks;
-using LanveRel.InformationSourceManager.DataFormatting.ConditionalMaps;
-using LanveRel.InformationSourceManager.List;
-using LanveRel.InformationSourceManager.MemberExtensions;
-using LanveRel.InformationSourceManager.MemberExtensions.PropertyCollections;
-using LanveRel.InformationSourceManager.PivotLayout;
-using LanveRel.InformationSourceManager.Styling.Stylesheets;
 
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Widgets.DataFormatting;
 using LanveRel.InformationSharing.CanvasViews;
-using LanveRel.InformationSharing.CanvasViews.Visualization.Forms.Conditional.DataFormatting;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Helpers;
 using LanveRel.InformationSharing.Widgets;
 using LanveRel.InformationSharing.Widgets.DataFormatting;
 
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Log.Events.Diagnostics;
-using Prism.Runtime.Base.MemberEditing.Calculations;
-using Prism.Runtime.Base.MemberEditing.CLG;
-using Prism.Runtime.Base.MemberEditing.Cube;
-using Prism.Runtime.Base.MemberEditing.OLAP;
-using Prism.Runtime.Base.MemberEditing.PDI;
-using Prism.Runtime.Base.MemberEditing.PDI.Measure;
 using Prism.Runtime.Base.Online;
-using Prism.Runtime.Base.Stateful;
 
 using LanveRel.Visualization;
-using LanveRel.Visualization.ChartControls;
-using LanveRel.Visualization.ChartControls.Multiple_Charts_Event;
 using LanveRel.Visualization.Canvas;
-using LanveRel.Visualization.Factory;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.GraphicElements.Markers;
 using LanveRel.Visualization.SIGrid;
 using LanveRel.Visualization.Widgets;
 
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Icm;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Utilities;
-using Prism.Runtime.Common.Utilities.Post;
-using Prism.Runtime.Common.Utilities.Post.Activation;
-using Prism.Runtime.Common.UI;
 using Prism.Runtime.Common.Win32;
 
 using Prism.Runtime.AES;
@@ -206,7 +166,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             e.Graphics.Restore(gs);
         }
         
-        private void DrawClippedImage(Graphics g, Image img, Point cloc)
+        private void DrawClippedImage(Graphics g, System.Drawing.Image img, Point cloc)
         {
             System.Drawing.RectangleF rd = new System.Drawing.Rectangle(Point.Empty, img.Size);
 
@@ -906,7 +866,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
         #region Painter
 
-        static public Image GetFilterFieldImage()
+        static public System.Drawing.Image GetFilterFieldImage()
         {
             // The image is loaded once from the embedded resource and shared by all instances. It
             // is never disposed here.
@@ -920,7 +880,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             return filterFieldImage;
         }
 
-        static public Image GetExpandImage()
+        static public System.Drawing.Image GetExpandImage()
         {
             // DrawAdorners compares against this same instance by reference, so it must not be
             // replaced while it is in use.
@@ -934,7 +894,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             return expandImage;
         }
 
-        static public Image GetCollapseImage()
+        static public System.Drawing.Image GetCollapseImage()
         {
             if (collapseImage == null)
             {

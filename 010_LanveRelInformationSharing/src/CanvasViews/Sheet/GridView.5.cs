@@ -4,27 +4,19 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Drawing.Text;
 
-using Prism.Runtime.AES.Services;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Text;
-using Prism.Runtime.Common.UI;
-using Prism.Runtime.Common.UI.Cursors;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.AES.IntelliTheme;
 
 using LanveRel.GridServices;
-using LanveRel.GridServices.Query;
-using LanveRel.GridServices.Citations;
 using LanveRel.GridServices.Serialization;
-using LanveRel.IntelliAppServices.Trace;
 using LanveRel.IntelliAppServices.Query;
 
-using LanveRel.Drawing;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements;
@@ -32,22 +24,17 @@ using LanveRel.Visualization.Canvas.GraphicElements.Grid;
 using LanveRel.Visualization.Canvas.CanvasHeader;
 
 using LanveRel.Visualization.SIGrid;
-using LanveRel.Visualization.SIGrid.Selection;
 using LanveRel.Visualization.Widgets;
-using LanveRel.Visualization.Common;
 
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
-using LanveRel.InformationSharing.Models;
-using LanveRel.InformationSharing.Exporters;
-using LanveRel.InformationSharing.Exporters.HTML;
 
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Metamodel;
 
 using Prodige.Drawing;
 using Prism.Runtime.Common.Drawing.Theme;
+using Canvas = LanveRel.Visualization.Canvas.Canvas;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

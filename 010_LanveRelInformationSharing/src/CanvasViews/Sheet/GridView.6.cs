@@ -10,37 +10,26 @@ using LanveRel.InformationSharing.CanvasViews.StateElements;
 using LanveRel.InformationSharing.Common.Tooltips;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.Pivot;
 using LanveRel.InformationSharing.Documents.Widgets.Grid.Selection;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Data.Draw;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.GridServices;
 using LanveRel.GridServices.Appearance;
-using LanveRel.GridServices.Appearance.Fragments;
-using LanveRel.GridServices.Appearance.Masks;
 using LanveRel.GridServices.Appearance.Styles;
 using LanveRel.GridServices.Matrix;
-using LanveRel.GridServices.Serializer;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Serialization.Resolver;
 using LanveRel.Visualization.SIGrid;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.IntelliTheme.Elements;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
-using Prism.Runtime.Base.System;
-using Prism.Runtime.Common.Geometry;
-using Prism.Runtime.Common.Native;
 using Prism.Runtime.Common.Win32;
-using Prism.Runtime.Common.Serializer.Resolver;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

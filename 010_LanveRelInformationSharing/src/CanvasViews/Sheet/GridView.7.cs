@@ -6,7 +6,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 	using Prism.Runtime.AES;
 	using Prism.Runtime.Base.Online;
 	using Prism.Runtime.Common;
-	using Prism.Runtime.Common.Commands;
 	using Prism.Runtime.Common.Win32;
 	using LanveRel.Visualization.SIGrid;
 	using System;

@@ -16,28 +16,19 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Widgets;
 using LanveRel.InformationSharing.Documents.Widgets.Grid;
 using LanveRel.InformationSharing.Documents.Widgets.Grid.Selection;
-using LanveRel.InformationSharing.Libraries.Links;
 using LanveRel.InformationSharing.Resources;
-using LanveRel.InformationSharing.Services.Grids;
-using LanveRel.InformationSharing.Services.Grids.Sql.Planner;
 #if HTML5
-using LanveRel.Repository.PRISMHTML;
 #endif
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.SIGrid;
-using Prism.Drawing.Brush;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.IntelliTheme.Themes;
-using Prism.Runtime.Base.BusinessActions;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.CoreServices;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Preferences;
 using Prism.Runtime.Common.Resources;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

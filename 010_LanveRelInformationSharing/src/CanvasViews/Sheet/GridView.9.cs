@@ -9,10 +9,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using Prism.Libraries.QuestionComposition.UalClient;
-using LanveRel.InformationSourceManager.Sources.RenneTia;
-using LanveRel.InformationSourceManager.Sources.Mars;
-using LanveRel.InformationSourceManager.Sources.Templates;
-using Prism.Libraries.QuestionComposition.Query.DataSets;
 using LanveRel.InformationSharing.Commands;
 
 using LanveRel.Visualization.Canvas.Common;
@@ -24,21 +20,13 @@ using LanveRel.Visualization.Widgets;
 using LanveRel.GridServices;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Query;
-using LanveRel.IntelliAppServices.Documents;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Integration;
-using LanveRel.InformationSharing.CanvasViews.Canvas;
 using LanveRel.Repository;
 
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Commands;
-using Prism.Runtime.Base.Reporting;
-using Prism.Runtime.Base.Profiling;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Forms;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Common;
-using Prism.Runtime.AES.Controls;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common;

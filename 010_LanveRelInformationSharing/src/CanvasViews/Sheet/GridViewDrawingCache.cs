@@ -3,7 +3,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
     using System.Collections;
     using Prism.Runtime.Common.Drawing;
     using LanveRel.GridServices;
-    using LanveRel.GridServices.ReportLayouting;
 
     /// <summary>
     /// Holds a Hashtable that callers read and write directly through Cache. This class sets no

@@ -8,7 +8,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 	using LanveRel.GridServices;
 
 	using Prism.Libraries.QuestionComposition.Data;
-	using Prism.Libraries.QuestionComposition.Raw;
 	using Prism.Libraries.QuestionComposition.Data.Calculations;
 
 	/// <summary>

@@ -6,9 +6,7 @@ using Prism.Runtime.Common.Menus;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.IntelliTheme.WarningDialogWizard;
 
-using Prism.Runtime.AES.UI;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;

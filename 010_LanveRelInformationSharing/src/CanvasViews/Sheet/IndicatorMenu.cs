@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Common;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Common;
 

@@ -4,10 +4,7 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Base.Tools;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using LanveRel.Points;
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.Visualization.Adapter.Resources.APIProvider;
-using LanveRel.Visualization.Resources.WPF;
 using ColorApi = LanveRel.Visualization.Adapter;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

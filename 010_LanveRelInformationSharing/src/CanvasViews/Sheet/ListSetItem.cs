@@ -1,15 +1,8 @@
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.ResourceManagement;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
-using Prism.Libraries.QuestionComposition.Data.QueryLanguage.Core;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using Prism.Libraries.QuestionComposition.Data.Expressions.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.States;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using LanveRel.Points;
-using LanveRel.Visualization.Adapter.Resources.APIProvider;
-using LanveRel.Visualization.Resources.WPF;
 using ColorApi = LanveRel.Visualization.Adapter;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

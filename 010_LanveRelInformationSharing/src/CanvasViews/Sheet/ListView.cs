@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.IntelliAppServices.Properties;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.InformationSharing.CanvasViews.StateElements;
@@ -36,9 +35,7 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.IntelliTheme;
-using LanveRel.Visualization.Canvas.GraphicElements.DataLabel;
 using LanveRel.InformationSharing.Documents.Widgets;
-using LanveRel.IntelliAppServices.Options;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 

@@ -32,7 +32,6 @@ using LanveRel.InformationSharing.Documents;
 
 using LanveRel.InformationSourceManager;
 
-using LanveRel.RepositoryServices.Providers.DataSourceProvider;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
@@ -333,7 +332,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			return CreateMemberNode(member, ISImages.GetMemberImageSmall(((IMemberExpression) member).ParentDimension), allowDrill);
 		}
 
-		protected TreeNode CreateMemberNode(IMember member, Image img , bool allowDrill)
+		protected TreeNode CreateMemberNode(IMember member, System.Drawing.Image img , bool allowDrill)
 		{
 			if (member == null)
 				return null;

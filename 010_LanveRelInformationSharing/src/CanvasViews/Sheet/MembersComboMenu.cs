@@ -3,7 +3,6 @@ using System.Linq;
 
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.Menus.ToolBars;
 
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
@@ -14,8 +13,6 @@ using Prism.Runtime.AES.IntelliApp;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using LanveRel.InformationSharing.Documents.Viz;
-using LanveRel.InformationSharing.ViewStates;
 using LanveRel.InformationSharing.Tools.MetadataMenu;
 
 using LanveRel.InformationSharing.Views;
@@ -23,17 +20,10 @@ using LanveRel.InformationSharing.Views.RenameView;
 
 using LanveRel.InformationSharing.Tools.MetadataMenu.Members;
 
-using LanveRel.InformationSharing.Views.SelectionTypeView;
-using LanveRel.InformationSharing.External.MuninnFramework.Controls;
 
-using LanveRel.GridServices.Modules.InformationSharing.Modules;
-using LanveRel.InformationSharing.Canvas.Measures;
-using LanveRel.InformationSharing.Canvas.Members;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.InformationSourceManager.Dimensions;
 using System.Windows.Forms;
-using LanveRel.InformationSharing.Canvas;
-using LanveRel.InformationSharing.Views.GridFilterView;
 using LanveRel.InformationSharing.Common;
 using LanveRel.Visualization;
 using Prism.Runtime.Common;

@@ -1,5 +1,4 @@
 using System.Text;
-using Prism.VisualizationContracts.Interactions;
 using LanveRel.Visualization.Widgets;
 using LanveRel.InformationSourceManager.Tools;
 using IModel = Prism.Libraries.QuestionComposition.Data.IMetadataElement;

@@ -4,7 +4,6 @@ using DevComponents.DotNetBar;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.Documents.Widgets;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Enumerations;
 using Prism.Runtime.Common.Menus;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

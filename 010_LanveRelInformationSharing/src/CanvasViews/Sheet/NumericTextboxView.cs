@@ -1,15 +1,12 @@
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.Documents.Widgets;
 using LanveRel.IntelliAppServices.Data.Panels;
-using LanveRel.IntelliAppServices.Data.Panels.PanelLinks;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Enumerations;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.WorkbookElements.Unspecialized;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Common.Drawing;

@@ -6,7 +6,6 @@ using Colors = Prism.Runtime.Common.Drawing.CColors;
 using Pens = Prism.Runtime.Common.Drawing.CPens;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Widgets;
-using LanveRel.Services;
 using LanveRel.GridServices;
 using LanveRel.Visualization.SIGrid;
 using System;

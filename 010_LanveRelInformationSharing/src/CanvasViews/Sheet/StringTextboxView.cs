@@ -1,12 +1,9 @@
 using System;
 using LanveRel.InformationSharing.Documents.Widgets;
-using LanveRel.InformationSharing.ResourceDictionaries;
 using LanveRel.Visualization;
 using LanveRel.Visualization.Canvas;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Resources;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.Forms;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

@@ -5,8 +5,6 @@ using System.Linq;
 using LanveRel.GridServices;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.Repository.Grid;
-using LanveRel.Visualization.Grid;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base;

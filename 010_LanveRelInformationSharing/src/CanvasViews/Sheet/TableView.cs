@@ -7,9 +7,7 @@ using LanveRel.InformationSharing.Commands;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.SIGrid;
 
-using LanveRel.Visualization.SIGrid.Renderers;
 
-using Prism.Runtime.AES.Messaging;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.Common.Menus;
 using LanveRel.InformationSharing.CanvasViews;

@@ -11,7 +11,6 @@ using Prism.Runtime.Common;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Controls;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Runtime.AES.Utilities;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

@@ -1,5 +1,4 @@
 using System;
-using LanveRel.InformationSharing.Base;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.InformationSharing.Documents;
@@ -7,22 +6,17 @@ using LanveRel.Visualization.CustomControls.QuickFind;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
-using LanveRel.InformationSharing.Base.Canvas;
 using LanveRel.InformationSharing.Commands;
-using Prism.CommonResources;
 using System.ComponentModel;
 using System.Drawing;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.InformationSharing.Views.TextColorView;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
-using LanveRel.IntelliAppServices.Common;
 using Prism.Runtime.AES.Commands;
 using LanveRel.Visualization.Canvas.CanvasHeader;
 using LanveRel.InformationSharing.Common.Tooltips;
 using System.Drawing.Drawing2D;
-using LanveRel.Visualization.Canvas.Sheet;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

@@ -1,9 +1,7 @@
 using System;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.Common.Menus;
-using Prism.CommonResources;
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.Views.DataSourceSelectorView;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.InformationSharing.Views.RenameView;
 using LanveRel.InformationSharing.Common;

@@ -61,7 +61,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
         private bool _mouseOverFindButton;
         private bool _isFindButtonVisible = true;
-        private Image _findImage;
+        private System.Drawing.Image _findImage;
 
         #region Ctors, Init & Dispose
 

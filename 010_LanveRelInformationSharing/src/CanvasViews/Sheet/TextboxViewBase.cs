@@ -11,7 +11,6 @@ using LanveRel.InformationSharing.Documents.Widgets;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.CanvasHeader;
-using LanveRel.Visualization.Canvas.Enumerations;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.AES;

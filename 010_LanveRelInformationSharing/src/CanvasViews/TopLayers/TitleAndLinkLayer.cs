@@ -6,7 +6,6 @@ namespace LanveRel.InformationSharing.CanvasViews.TopLayers
 	using System.Windows.Forms;
 	using Prism.Runtime.AES.Documents;
 	using Prism.Runtime.Common.Drawing;
-	using LanveRel.Visualization.Canvas.Events;
 	using LanveRel.Visualization.Canvas.Interfaces;
 	using LanveRel.Visualization.Canvas.GraphicElements;
 	using LanveRel.Visualization.Canvas;

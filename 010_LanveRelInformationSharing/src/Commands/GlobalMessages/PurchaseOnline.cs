@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Menus;
 using Prism.Runtime.Base.Online;
 
 namespace LanveRel.InformationSharing.Commands.GlobalMessages

@@ -1,5 +1,4 @@
 using System;
-using LanveRel.IntelliAppServices.Data.Interfaces;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Runtime.Common.Controls;

@@ -4,7 +4,6 @@ using LanveRel.InformationSharing.Common.Tooltips;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices;
 
-using Prism.Runtime.Base.Localization;
 
 namespace LanveRel.InformationSharing.Common.Tooltips
 {

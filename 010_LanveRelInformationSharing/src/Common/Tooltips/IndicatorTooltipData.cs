@@ -9,9 +9,6 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Base.Localization;
-using Prism.Libraries.QuestionComposition.Data.Aggregations.Supporting;
-using Prism.Libraries.QuestionComposition.Enumerations;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 
 namespace LanveRel.InformationSharing.Common.Tooltips

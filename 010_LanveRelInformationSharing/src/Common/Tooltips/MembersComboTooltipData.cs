@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Prism.Runtime.Base.Disposable;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;

@@ -664,14 +664,14 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 			this.ResumeLayout(false);
 		}
 		#endregion
-		internal void ChangeChartReference(Chart chart)
+		internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart)
 		{
 			this.oChart = chart;
 		}
 		/// <summary>
 		/// Loads The View.
 		/// </summary>
-		internal void LoadView(Chart chart)
+		internal void LoadView(Dundas.Charting.WinControl.Chart chart)
 		{
 			this.oEnableEvents = false;
 			this.oChart = chart;
@@ -746,7 +746,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		}
 
 
-		internal void UpdateView(Chart chart)
+		internal void UpdateView(Dundas.Charting.WinControl.Chart chart)
 		{}	
 
 

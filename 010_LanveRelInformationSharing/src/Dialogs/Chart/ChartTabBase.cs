@@ -22,7 +22,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         /// <summary>
         /// The chart the tab edits. It may be null, and members reading it must allow for that.
         /// </summary>
-        protected Chart oChart;
+        protected Dundas.Charting.WinControl.Chart oChart;
         protected bool wo = true;
         #endregion
 

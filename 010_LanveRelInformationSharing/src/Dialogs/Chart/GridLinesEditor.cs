@@ -12,7 +12,6 @@ using LanveRel.Visualization.CustomControls;
 
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.GLOBALS;
 
 
 

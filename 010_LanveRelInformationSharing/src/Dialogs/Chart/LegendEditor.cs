@@ -9,7 +9,6 @@ using Dundas.Charting.WinControl;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 
 using LanveRel.Visualization.CustomControls;
-using Prism.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
 

@@ -7,7 +7,7 @@ using Dundas.Charting.WinControl;
 namespace LanveRel.InformationSharing.Dialogs.Chart
 {
     /// The chart settings type selection tab
-    public class TemplatesEditor : ChartTabBase
+    public partial class TemplatesEditor : ChartTabBase
     {
         /// <summary>
         /// Its Checked state decides, on every call to either setter, whether all chart areas get

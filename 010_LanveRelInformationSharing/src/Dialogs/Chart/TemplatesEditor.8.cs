@@ -6,16 +6,10 @@ using System.Drawing.Drawing2D;
 
 using Prism;
 using Prism.Dravovex;
-using Prism.Dravovex.Engines.Base;
-using Prism.Dravovex.Colors;
-using Prism.Dravovex.Charting.Enums;
-using Prism.Dravovex.Datagrid;
-using Prism.Dravovex.Datagrid.Enums;
 
 using Dundas.Charting.WinControl.Formulas;
 
 using LanveRel.Repository;
-using LanveRel.VisualManipulationServices;
 
 using Prism.Runtime.Base;
 using Prism.Runtime.Common.Drawing;

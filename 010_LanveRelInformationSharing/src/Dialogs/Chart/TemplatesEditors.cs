@@ -7,7 +7,6 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
     using Dundas.Charting.WinControl;
 
-    using LanveRel.InformationSharing.Dialogs.Chart.Contracts;
     using LanveRel.Visualization;
     
     #endregion

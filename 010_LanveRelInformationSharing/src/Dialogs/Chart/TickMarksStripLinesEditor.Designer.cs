@@ -8,7 +8,6 @@ using System.Drawing.Printing;
 using Dundas.Charting.WinControl;
 using Prism.Runtime.Common.Resources;
 using SpreadsheetGear;
-using Prism.BOBuilderPage.ControlLibrary;
 
 namespace LanveRel.InformationSharing.Dialogs.Chart
 {

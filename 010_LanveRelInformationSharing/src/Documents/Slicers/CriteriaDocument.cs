@@ -4,13 +4,11 @@ namespace LanveRel.InformationSharing.Documents.Slicers
 
     using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
     using LanveRel.InformationSharing.Serialization;
-    using LanveRel.RepositoryServices.Documents.Access;
     using Prism.Libraries.QuestionComposition;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
     using Prism.Libraries.QuestionComposition.Data.Expressions;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
-    using Prism.Libraries.QuestionComposition.Metadata.Metadata;
     using Prism.Libraries.QuestionComposition.Parsing;
     using Prism.Libraries.QuestionComposition.Serialization;
     using Prism.Libraries.QuestionComposition.UalClient;

@@ -3,14 +3,12 @@ using System.Xml;
 
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Collections;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.MetaData;
 using Prism.Libraries.QuestionComposition.Serialization;
 using SerializationContext = Prism.Libraries.QuestionComposition.Serialization.SerializationContext;
 using Prism.Libraries.QuestionComposition.UalClient;

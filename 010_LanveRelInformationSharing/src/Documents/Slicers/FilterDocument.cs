@@ -5,7 +5,6 @@ using Prism.Runtime.AES.Documents;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using LanveRel.InformationSharing.Serialization;
-using LanveRel.IntelliAppServices.ExpressClubServices.Documents.Expressions;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSharing.Commands;
 

@@ -1,7 +1,6 @@
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.Common.Serialization.Xml;
 using LanveRel.InformationSharing.Serialization;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

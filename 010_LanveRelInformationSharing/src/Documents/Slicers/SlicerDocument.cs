@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using Prism.Runtime.AES.Attributes;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliApp;
@@ -15,8 +14,6 @@ using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.Commands.Dumb;
-using LanveRel.InformationSharing.Commands.Windowed;
 
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;

@@ -1,6 +1,5 @@
 using System;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.Visualization.RenderObjects;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Builders;

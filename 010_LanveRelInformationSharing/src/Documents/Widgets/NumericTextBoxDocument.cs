@@ -1,12 +1,8 @@
 using System;
-using Prism.Utils;
-using Prism.Graphboard.Schema;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Exceptions;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Serialization;
-using Prism.Runtime.AES.Serialization.Serializers;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.IntelliAppServices.Data;
@@ -14,7 +10,6 @@ using LanveRel.IntelliAppServices.Data.Builders;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.IntelliAppServices;
-using Prism.DataModel.Schema;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Documents.Widgets {

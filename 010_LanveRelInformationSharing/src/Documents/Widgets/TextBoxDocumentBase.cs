@@ -14,15 +14,9 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.MetadataRefresh;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.Exceptions;
-using Prism.Runtime.AES.Serialization.Serializers;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Graphboard.Schema;
 using Prism.Runtime.AES.Serialization;
 using Prism.Libraries.QuestionComposition.Tools;
-using Prism.Graphboard.Widgets;
-using LanveRel.Visual.VisualElements;
-using LanveRel.IntelliAppServices.Exceptions;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Documents.Widgets {

@@ -11,7 +11,6 @@ using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Host;
-using LanveRel.RepositoryServices.Serialization;
 using LanveRel.IntelliAppServices.Serialization;
 using LanveRel.IntelliAppServices.Collections;
 

@@ -10,7 +10,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Serialization;
-using LanveRel.RepositoryServices.Serialization;
 
 
 namespace LanveRel.InformationSharing.Serialization.CopyData

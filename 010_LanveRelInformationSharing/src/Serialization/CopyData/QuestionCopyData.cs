@@ -6,9 +6,7 @@ using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables.Evaluation;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using LanveRel.InformationSource;
 using LanveRel.InformationSourceManager;
 
 using LanveRel.InformationSharing.Documents.Slicers;

@@ -10,7 +10,6 @@ using Prism.Libraries.QuestionComposition.Data;
 
 
 
-using Prism.Libraries.QuestionComposition.Data.Questions;
 using Prism.Runtime.Base.Online;
 using LanveRel.InformationSharing.Tools.MetadataMenu.Resources;
 using LanveRel.InformationSourceManager.Documents;

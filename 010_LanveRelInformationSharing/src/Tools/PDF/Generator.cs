@@ -6,8 +6,6 @@ using LanveRel.InformationSharing.Documents.Widgets;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Interfaces.ElementTypes;
-using Prism.PDF;
 using Prism.Runtime.AES.IntelliTheme;
 
 namespace LanveRel.InformationSharing.Tools.PDF

@@ -3,9 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using LanveRel.IntelliAppServices.Data;
-using Prism.Runtime.Common.DataCube;
 using Prism.Runtime.Common.DragAndDrop;
-using LanveRel.IntelliAppServices.Common;
 using Prism.Dravovex;
 using Size = Prism.Runtime.Base.Size;
 

@@ -3,9 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using LanveRel.IntelliAppServices.Common;
 using LanveRel.IntelliAppServices.Data;
-using Prism.Runtime.Common.DataCube;
 using DragData = Prism.Runtime.Common.DragAndDrop.DragData;
 using UserControl = System.Windows.Controls.UserControl;
 

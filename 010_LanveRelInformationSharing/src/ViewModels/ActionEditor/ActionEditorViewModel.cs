@@ -6,7 +6,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using System;
 using LanveRel.IntelliAppServices.Parameters;
-using Prism.Runtime.Base.Outcomes;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.ActionEditor

@@ -10,6 +10,7 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
 using Prism.Dravovex.ViewModels;
 using Prism.Libraries.QuestionComposition.Data;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

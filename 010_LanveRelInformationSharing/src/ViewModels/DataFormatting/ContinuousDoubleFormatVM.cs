@@ -5,8 +5,8 @@ using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.Configuration;
 using Prism.Dravovex.ViewModels;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

@@ -7,6 +7,7 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.Interfaces;
 using Prism.Dravovex.ViewModels;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

@@ -7,6 +7,7 @@ using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.ViewModels;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

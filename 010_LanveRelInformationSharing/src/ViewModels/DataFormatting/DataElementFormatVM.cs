@@ -2,6 +2,7 @@ using System;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

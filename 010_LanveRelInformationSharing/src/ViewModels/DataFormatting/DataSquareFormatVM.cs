@@ -1,6 +1,7 @@
 using System;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

@@ -7,7 +7,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliApp;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.Sequences;
 using Prism.Runtime.Common.Menus;
 using LanveRel.InformationSharing.Resources;
 using LanveRel.IntelliAppServices.Data;

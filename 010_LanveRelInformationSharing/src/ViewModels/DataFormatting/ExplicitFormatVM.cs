@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Prism.Dravovex;
-using Prism.Dravovex.Data;
 using Prism.Dravovex.ViewModels;
-using Prism.Dravovex.ViewModels.Repository;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;

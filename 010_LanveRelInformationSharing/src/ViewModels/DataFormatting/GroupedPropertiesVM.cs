@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Prism.Dravovex;
-using Prism.Dravovex.Data;
 using Prism.Dravovex.ViewModels;
 
 using Prism.Runtime.AES;

@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using LanveRel.GridServices.Spreadsheet;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.ViewModels;
 using LanveRel.InformationSourceManager.DataFormatting;
-using Prism.Runtime.Base.Utilities;
 using SpreadsheetGear;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

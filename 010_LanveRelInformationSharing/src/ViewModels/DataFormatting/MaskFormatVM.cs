@@ -2,10 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using LanveRel.InformationSourceManager.DataFormatting;
-using Prism.Libraries.QuestionComposition.DataFormatting;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.ViewModels;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 {

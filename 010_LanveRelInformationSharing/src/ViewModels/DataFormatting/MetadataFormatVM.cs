@@ -11,7 +11,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Dravovex;
 using Prism.Dravovex.ViewModels;
 using Prism.Dravovex.Windows;
-using Prism.Dravovex.ViewModels.Repository;
 
 using Prism.Runtime.Base.ObjectModel;
 using Environment = Prism.Runtime.AES.Host.Environment;

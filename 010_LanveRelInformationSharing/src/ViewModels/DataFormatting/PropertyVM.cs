@@ -1,6 +1,5 @@
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.Extensions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.ViewModels;
 using System;

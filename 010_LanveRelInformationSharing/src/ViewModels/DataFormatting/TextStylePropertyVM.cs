@@ -1,5 +1,4 @@
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.Utilities;
 using LanveRel.InformationSourceManager.DataFormatting;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting

@@ -11,6 +11,7 @@ using Prism.Runtime.Base.Tools;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Dravovex.ViewModels;
 using LanveRel.InformationSharing.Resources;
+using DefaultValueAttribute = Prism.Runtime.Base.DefaultValueAttribute;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting

@@ -9,7 +9,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
 using LanveRel.InformationSharing.Documents;
-using Prism.Runtime.Base.Resources;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DatasourceReplacement

@@ -13,7 +13,6 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Properties;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.Repository;
-using LanveRel.Repository.Items;
 
 namespace LanveRel.InformationSharing.ViewModels.DatasourceReplacement
 {

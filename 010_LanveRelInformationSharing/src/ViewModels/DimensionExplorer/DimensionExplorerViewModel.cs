@@ -5,7 +5,6 @@ using System.Linq;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Commands;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 

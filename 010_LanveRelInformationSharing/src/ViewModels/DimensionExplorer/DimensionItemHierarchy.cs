@@ -3,7 +3,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.Outcomes;
 
 namespace LanveRel.InformationSharing.ViewModels.DimensionExplorer
 {

@@ -5,7 +5,6 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using System.Collections.Generic;
 using System.Linq;
-using Prism.Runtime.Base.Outcomes;
 using Prism.Runtime.Base.Tools;
 
 namespace LanveRel.InformationSharing.ViewModels.DimensionExplorer

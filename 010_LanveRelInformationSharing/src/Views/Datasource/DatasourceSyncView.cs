@@ -15,7 +15,6 @@ using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources.Branding;
-using Prism.Runtime.Base.Adapters.RenneTia;
 
 namespace LanveRel.InformationSharing.Views.Datasource
 {

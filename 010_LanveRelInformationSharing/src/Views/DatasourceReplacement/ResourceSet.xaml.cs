@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using LanveRel.InformationSharing.Converters;
 
 namespace LanveRel.InformationSharing.Views.DatasourceReplacement
 {

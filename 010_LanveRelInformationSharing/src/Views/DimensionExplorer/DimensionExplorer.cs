@@ -1,24 +1,17 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.MVScopeDropDownElement;
-using LanveRel.InformationSharing.Documents.MetadataSlicers;
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices.Query;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Controls.MessageFilters;
 using Prism.Runtime.Common.Win32;
-using Prism.Runtime.AES.DocumentView;
-using Prism.Dravovex.DocumentView;
-using Prism.Runtime.Base.Adapters.RenneTia;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.MVMemberEntryDropDownElement;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
 

@@ -14,10 +14,7 @@ using Prism.Runtime.Common;
 using Prism.Runtime.Common.Win32;
 using Prism.Runtime.Common.Resources.Branding;
 
-using LanveRel.Visualization.GlobalServices;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Canvas.GraphicElements.Buttons;
-using LanveRel.Visualization.Canvas.GraphicElements.FlatButtons;
 using LanveRel.InformationSharing.CanvasViews;
 using LanveRel.InformationSharing.Common.CommonControls;
 using Prism.Libraries.QuestionComposition.Data;

@@ -6,18 +6,12 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Tuples;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.CustomControls;
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Visualization.CustomControls.CustomComboMenu;
-using LanveRel.Visualization.CustomControls.Painting;
-using LanveRel.Visualization.CustomControls.TuplControl;
-using LanveRel.Visualization.Ruler.CustomSlider;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.Menus.Action;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;

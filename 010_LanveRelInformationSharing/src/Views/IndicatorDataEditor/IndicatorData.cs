@@ -30,7 +30,6 @@ using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using LanveRel.Visualization;
 using Prism.Runtime.Common.Drawing;
-using Prism.Libraries.QuestionComposition.Data.Filters;
 
 
 namespace LanveRel.InformationSharing.Views.IndicatorDataEditor

@@ -10,24 +10,14 @@ using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;
-using Prism.Components.StyledControls;
-using Prism.Components.EditingControls;
 using Prism.Runtime.Common;
-using Prism.Libraries.Windows.Forms.RasterGridView;
 using LanveRel.Visualization.Widgets;
 using LanveRel.Visualization.Widgets.IndicatorInterfaces;
-using LanveRel.Visualization.Widgets.MapInterfaces;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.CubeDocuments;
-using Prism.Runtime.Common.Shared.TypeIdentification;
 using LanveRel.InformationSharing.Widgets;
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.Documents.CubeDocuments.CubeCommands;
-using LanveRel.InformationSharing.Information;
-using LanveRel.InformationSharing.Information.Shapes;
 using LanveRel.InformationSharing.Common;
-using LanveRel.InformationSharing.Common.DockBarUIManager;
-using LanveRel.InformationSharing.Common.DockBarUIManager.Bars;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 {

@@ -18,9 +18,7 @@ using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Resources;
-using LanveRel.Visualization.CustomControls.ElementGroup;
 using Prism.Libraries.QuestionComposition.Data.Time;
-using LanveRel.Visualization.Widgets.Indicators.Gauges;
 
 namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 {

@@ -9,7 +9,6 @@ namespace LanveRel.InformationSharing.Views.MVScope {
     using LanveRel.Visualization.Canvas;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Runtime.Base.Exceptions;
-    using Prism.Runtime.Common.Win32.WM;
 
     /// <summary>
     /// Top-level borderless form that holds the measured value members popup element for an

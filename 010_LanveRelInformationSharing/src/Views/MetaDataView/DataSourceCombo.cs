@@ -13,7 +13,6 @@ using Prism.Runtime.Common;
 using Prism.Runtime.AES.Documents;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
-using LanveRel.Visualization.Canvas.Common.Drawing;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Drawing;
-using LanveRel.Visualization.CustomControls.Controls;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager.Documents;

@@ -11,7 +11,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Runtime.AES.Window;
 using LanveRel.Visualization.CustomControls;
 using LanveRel.InformationSharing.Views.MetaDataView;
 using Prism.Runtime.Base;

@@ -13,17 +13,12 @@ using Prism.Runtime.Base.Tools;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Security;
 using Prism.Runtime.Common.Drawing;
 using Prism.Libraries.QuestionComposition;
-using Prism.Libraries.QuestionComposition.Drawing;
 using Prism.Runtime.Base.Branding;
 
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using Prism.Runtime.Base.Exceptions;
-using Prism.DevControls.Collections;
-using Prism.DevControls.Interfaces;
-using Prism.DevControls.Base;
 using Prism.Runtime.Common.Resources;
 using LanveRel.InformationSharing.Resources;
 

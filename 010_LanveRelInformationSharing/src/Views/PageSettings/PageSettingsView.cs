@@ -5,7 +5,6 @@ using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
-using LanveRel.InformationSharing.Helpers;
 using LanveRel.InformationSharing.Commands;
 
 namespace LanveRel.InformationSharing.Views.PageSettings

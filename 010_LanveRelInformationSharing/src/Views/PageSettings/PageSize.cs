@@ -8,8 +8,6 @@ using System.Drawing.Drawing2D;
 using LanveRel.Visualization.Canvas;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.Helpers;
-using Prism.Runtime.AES.Documents.Commands;
 
 namespace LanveRel.InformationSharing.Views.PageSettings
 {

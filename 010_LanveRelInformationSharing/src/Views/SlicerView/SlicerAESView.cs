@@ -13,17 +13,13 @@ using Prism.Runtime.AES.Commands;
 using LanveRel.Visualization;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Windows;
-using LanveRel.InformationSharing.Views.CommonViews.DialogsAndWindows;
-using LanveRel.InformationSharing.Views.CommonViews.DialogsAndWindows.Sheet;
 using LanveRel.Visualization.Canvas;
-using LanveRel.InformationSharing.Views.CommonViews.DialogsAndWindows.Sheet.Data;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common.Drawing;
 using Prodige.Drawing;
 
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Commands.Slicers;
 
 
 namespace LanveRel.InformationSharing.Views.SlicerView

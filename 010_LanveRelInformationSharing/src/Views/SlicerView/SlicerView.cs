@@ -9,7 +9,6 @@ using System.Windows.Forms.Integration;
 
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Collections.Interfaces;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;
@@ -19,7 +18,6 @@ using Prism.Runtime.AES.Host;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Parameters;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 
@@ -30,10 +28,8 @@ using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.CompositeDocuments;
 using LanveRel.InformationSharing.DimensionColorMapper;
 using LanveRel.InformationSharing.Views.SlicerView.Editors;
-using LanveRel.InformationSharing.InformationAESHost.Design;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;

@@ -1,5 +1,4 @@
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.Resources.Applications;
 using Prism.Runtime.Common.Resources.Branding;
 
 using Prism.Libraries.QuestionComposition.Data;
@@ -8,12 +7,6 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Annotations;
-using LanveRel.IntelliAppServices.ActiveDocuments;
-using LanveRel.IntelliAppServices.Dimensionality;
-using LanveRel.InformationSourceManager.Browsing.Items;
-using LanveRel.IntelliAppServices.Document;
-using LanveRel.InformationSourceManager.IsmDocument;
 
 
 

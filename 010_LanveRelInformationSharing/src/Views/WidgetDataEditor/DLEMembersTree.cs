@@ -9,7 +9,6 @@ using System.Drawing;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.DragAndDrop;
-using Prism.Runtime.Common.MenuItems;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Controls;
 
@@ -17,18 +16,13 @@ using Prism.Runtime.Common.Controls;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSharing.Common.MenuItems;
 using LanveRel.InformationSharing.Common;
 using LanveRel.InformationSharing.Common.Tooltips;
 using LanveRel.InformationSharing.Views.MVScope;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.Repository;
-using LanveRel.Repository.Configurations;
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Visualization.CustomControls.Common;
-using LanveRel.Visualization.MenuHandling.Commands;
-using LanveRel.Visualization.MenuHandling.CustomControls;
 
 // Question Composition
 using Prism.Libraries.QuestionComposition.Data;

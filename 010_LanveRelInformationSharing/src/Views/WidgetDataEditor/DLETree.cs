@@ -13,7 +13,6 @@ using LanveRel.IntelliAppServices;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Tools;
-using Prism.Libraries.QuestionComposition.Data.Cartesian;
 using Prism.Runtime.Common;
 
 namespace LanveRel.InformationSharing.Views.WidgetDataEditor

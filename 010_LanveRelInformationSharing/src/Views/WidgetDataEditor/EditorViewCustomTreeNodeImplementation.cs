@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Visualization.CustomControls.CustomScrollableControl;
 using Prod = Prodige.Drawing;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data.Sets;
@@ -13,7 +12,6 @@ using PRNoping.Layout;
 using Prism.Runtime.Common.Controls;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition;
-using Prism.Runtime.Common.Controls.CustomResultsGrid;
 
 namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 {

@@ -1,4 +1,3 @@
-using LanveRel.InformationSharing.Controls.SetNodeItemPanel;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
 using System;

@@ -1,7 +1,5 @@
-using LanveRel.InformationSharing.Controls.WidgetSetsPanel;
 using LanveRel.InformationSharing.Views.RenameView;
 using LanveRel.InformationSharing.Views.SlicerView;
-using LanveRel.InformationSharing.Views.WidgetDataEditor.Events;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.IntelliAppServices;

@@ -17,15 +17,11 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Commands;
 using Prism.Runtime.Common.Resources;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.IntelliAppServices.Core;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.Repository.Data;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager;
-using LanveRel.Visualization.Charting;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.Common.Utilities;
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.IntelliAppServices.Collections;
 using LanveRel.IntelliAppServices.Data.Panels;
@@ -39,11 +35,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common.Drawing;
-using LanveRel.IntelliAppServices.Attributes;
-using Prism.Runtime.Common.Branding;
 using DataTable = System.Data.DataTable;
-using Prism.Runtime.Common.Utilities.Identity;
-using LanveRel.InformationSourceManager.MetadataReferencing;
 
 using System.Linq;
 

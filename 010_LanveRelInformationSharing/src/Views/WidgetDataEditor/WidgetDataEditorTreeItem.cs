@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Prod = Prodige.Drawing;
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Visualization.CustomControls.CustomScrollableControl;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using PRNoping.Visualization;
@@ -11,7 +10,6 @@ using PRNoping.Layout;
 using Prism.Runtime.Common.Controls;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition;
-using Prism.Runtime.Common.Controls.CustomResultsGrid;
 
 namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 {

@@ -10,7 +10,6 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Managers;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Contexts;
 using LanveRel.IntelliAppServices;
 using LanveRel.InformationSharing.Commands;
 

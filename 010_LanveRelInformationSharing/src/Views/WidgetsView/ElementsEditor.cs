@@ -4,10 +4,7 @@ using System.Linq;
 
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.Managers.UI.Menu.v2;
-using Prism.IntelliObjectModel;
 using System.Drawing;
-using Prism.Runtime.AES.Managers.UI.Menu;
 
 namespace LanveRel.InformationSharing.Views.WidgetsView
 {

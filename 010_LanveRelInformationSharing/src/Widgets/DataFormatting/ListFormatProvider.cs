@@ -7,7 +7,6 @@ using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data;
-using LanveRel.IntelliAppServices.Data.Panels.Base;
 
 namespace LanveRel.InformationSharing.Widgets.DataFormatting
 {

@@ -2,7 +2,6 @@ using System;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Transitions;
 using System.Xml.Linq;
 using XmlElement = System.Xml.Linq.XElement;
 using System.Windows;

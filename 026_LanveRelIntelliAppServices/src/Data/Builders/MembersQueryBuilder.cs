@@ -27,7 +27,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
     /// The members collection is composed by if the object is build by executing the query, or loaded back if the widget data is loaded
     ///   from an XML block. See the Result class below.
     /// </remarks>
-    [QueryOperation(typeof(ResolveDataMarksOp), OperationType.QueryElementPreProcess)]
+    [QueryOperation(typeof(ResolveDataMarksOp), OperationType.QueryElementPreProcess, 0)]
     public class MembersQueryBuilder : QueryBuilder
     {
         #region ctor

@@ -5,7 +5,6 @@ using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.QueryOperations;
 using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.IntelliAppServices.Query;
-using Prism.Libraries.QuestionComposition.Core;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

@@ -6,10 +6,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Parameters;
-using LanveRel.IntelliAppServices.WidgetValues;
-using LanveRel.IntelliAppServices.Values;
-using LanveRel.IntelliAppServices.Scripting;
-using LanveRel.IntelliAppServices.Scripting.Interpreters;
 using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.IntelliAppServices.Data.DataMarks

@@ -3,7 +3,6 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using LanveRel.IntelliAppServices.Data.DataMarks.Environments;
 	using LanveRel.IntelliAppServices.Data.Panels;
 	using LanveRel.IntelliAppServices.Data.Panels.Items;
 	using LanveRel.IntelliAppServices.Parameters;

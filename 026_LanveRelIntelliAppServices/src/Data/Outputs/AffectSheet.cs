@@ -1,14 +1,11 @@
 namespace LanveRel.IntelliAppServices.Data.Outputs
 {
     using System.Xml;
-    using LanveRel.IntelliAppServices.Docs.IntelliApps;
     using LanveRel.IntelliAppServices.Parameters;
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.AES.Tools;
     using Prism.Runtime.Base.Exceptions;
-    using Prism.Runtime.Base.Logging;
     using Prism.Runtime.Base.Online;
-    using Prism.Runtime.Common.Macros;
     using Prism.Runtime.Common.Menus;
 
 	/// <summary>

@@ -3,8 +3,6 @@ namespace LanveRel.IntelliAppServices.Data.Outputs
     using System;
     using System.Xml;
     using LanveRel.IntelliAppServices.Parameters;
-    using LanveRel.IntelliAppServices.Visualization.RenderDataHandlers;
-    using Prism.Runtime.AES.Visualization;
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.Base.Online;
     using Prism.Runtime.Common.Menus;

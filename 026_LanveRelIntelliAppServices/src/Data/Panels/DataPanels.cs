@@ -9,7 +9,7 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Tools.Collections;
+using static Prism.Runtime.Base.Tools.Collections;
 using Prism.Runtime.Common.Resources;
 using System.Xml;
 

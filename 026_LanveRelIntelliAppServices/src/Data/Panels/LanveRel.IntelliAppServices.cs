@@ -428,8 +428,8 @@ namespace LanveRel.IntelliAppServices.Data.Panels
             return true;
         }
         
-        public override global::LanveRel.IntelliAppServices.Data.WidgetPanel oGetOldPanelInstace() {
-            global::LanveRel.IntelliAppServices.Data.WidgetPanel panel = new global::LanveRel.IntelliAppServices.Data.WidgetPanel(global::LanveRel.IntelliAppServices.Data.PanelType.None);
+        public override global::LanveRel.IntelliAppServices.WidgetPanel oGetOldPanelInstace() {
+            global::LanveRel.IntelliAppServices.WidgetPanel panel = new global::LanveRel.IntelliAppServices.WidgetPanel(global::LanveRel.IntelliAppServices.PanelType.None);
             panel.HeaderCaption = "N/A";
             // The cast assumes that every item in this panel is a SetItem.
             for (int i = 0; (i < this.Count); i = (i + 1)) {
@@ -505,8 +505,8 @@ namespace LanveRel.IntelliAppServices.Data.Panels
             return base.CreateItem(assignable);
         }
 
-        public override global::LanveRel.IntelliAppServices.Data.WidgetPanel oGetOldPanelInstace() {
-            var panel = new global::LanveRel.IntelliAppServices.Data.WidgetPanel(global::LanveRel.IntelliAppServices.Data.PanelType.Date);
+        public override global::LanveRel.IntelliAppServices.WidgetPanel oGetOldPanelInstace() {
+            var panel = new global::LanveRel.IntelliAppServices.WidgetPanel(global::LanveRel.IntelliAppServices.PanelType.Date);
             panel.HeaderCaption = "Date";
             // With MaxItems set to 1, multiple elements are not accepted.
             panel.AcceptMultiElements = !MaxItems.HasValue || MaxItems.Value > 1;

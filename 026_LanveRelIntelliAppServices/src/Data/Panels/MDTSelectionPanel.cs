@@ -16,7 +16,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES;
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.IntelliAppServices.ScopeContainers;
 using LanveRel.InformationSourceManager.Tools;
 
 namespace LanveRel.IntelliAppServices.Data.Panels

@@ -4,13 +4,9 @@ using System.Linq;
 using System.Windows;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.Tools;
-using LanveRel.Visualization.Tools;
-using Prism.Libraries.QuestionComposition.Data.Base;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.Resources.Base;
-using Prism.Runtime.Common.Resources.Dictionaries;
 using Prism.Runtime.Common.Tools;
 
 namespace LanveRel.IntelliAppServices.Data.Panels

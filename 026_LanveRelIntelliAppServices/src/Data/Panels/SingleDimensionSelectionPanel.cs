@@ -8,7 +8,6 @@ using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.Tools;
-using LanveRel.Visualization.DataTools.Tools;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

@@ -25,9 +25,9 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
         /// </summary>
         public override bool CanExecute(WidgetData data, IIntelliQuery query, object args)
         {
-            if (args is Tuple<DataPanelItem, Libraries.QuestionComposition.Data.Parameterization.IAssignable>)
+            if (args is Tuple<DataPanelItem, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable>)
             {
-                Tuple<DataPanelItem, Libraries.QuestionComposition.Data.Parameterization.IAssignable> argTuple = (Tuple<DataPanelItem, Libraries.QuestionComposition.Data.Parameterization.IAssignable>)args;
+                Tuple<DataPanelItem, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable> argTuple = (Tuple<DataPanelItem, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable>)args;
                 SetItem setItem = argTuple.Item1 as SetItem;
 
                 // Items hosted in a background panel are excluded, as are non-set and non-measures
@@ -42,7 +42,7 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
             else if(args is MemberSlicer)
             {
                 MemberSlicer memberSlicer = (MemberSlicer)args;
-                if (memberSlicer.Dimensionality == null || memberSlicer.Dimensionality.DimensionType != Libraries.QuestionComposition.Data.DimensionTypes.Measures)
+                if (memberSlicer.Dimensionality == null || memberSlicer.Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measures)
                 {
                     return false;
                 }
@@ -108,16 +108,16 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
             }
 
             // check incoming query to determine which member can be discarded from the incoming query
-            Libraries.QuestionComposition.Data.Slicers.MemberSlicer memberSlicer = null;
+            Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer memberSlicer = null;
             // The member slicer is either the argument itself or the value half of the tuple. The
             // cast throws if that value is not a MemberSlicer.
             if (args is MemberSlicer)
             {
                 memberSlicer = (MemberSlicer)args;
             }
-            else if (args is Tuple<DataPanelItem, Libraries.QuestionComposition.Data.Parameterization.IAssignable>)
+            else if (args is Tuple<DataPanelItem, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable>)
             {
-                 memberSlicer = (Libraries.QuestionComposition.Data.Slicers.MemberSlicer)((Tuple<DataPanelItem, Libraries.QuestionComposition.Data.Parameterization.IAssignable>)args).Item2;
+                 memberSlicer = (Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer)((Tuple<DataPanelItem, Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable>)args).Item2;
             }
             if(memberSlicer == null)
             {

@@ -9,7 +9,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.Tools.Extensions;
 using System.Data;
 
 namespace LanveRel.IntelliAppServices.Data.QueryOperations

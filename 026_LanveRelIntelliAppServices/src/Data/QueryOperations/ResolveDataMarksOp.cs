@@ -4,7 +4,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.IntelliAppServices.Query;
-using Prism.Libraries.QuestionComposition.Tools.Extensions;
 using LanveRel.IntelliAppServices.Data.DataMarks;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Slicers;

@@ -7,8 +7,6 @@ namespace LanveRel.IntelliAppServices.Data.Results
     using System.Xml;
     using System.Xml.Serialization;
     using LanveRel.IntelliAppServices.Data.Panels.Items;
-    using LanveRel.IntelliAppServices.Visualization;
-    using LanveRel.IntelliAppServices.Visualization.RenderDataHandlers;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Serialization;
     using Prism.Libraries.QuestionComposition.UalClient;

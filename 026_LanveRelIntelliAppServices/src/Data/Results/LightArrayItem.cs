@@ -8,14 +8,12 @@ using System.Collections.Generic;
 
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Collections;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Serialization;
 using Prism.Runtime.Base.Online;
 
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Core;
 
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSourceManager.Documents;
@@ -31,7 +29,6 @@ using Prism.Runtime.Common.Serialization;
 
 using Prism.Libraries.QuestionComposition.Serialization;
 
-using Prism.Runtime.Common.Configurations;
 
 namespace LanveRel.IntelliAppServices.Data.Results
 {

@@ -13,7 +13,6 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Online;
 
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Configurations;
 
 using LanveRel.InformationSourceManager.DataFormatting;
 

@@ -8,13 +8,10 @@ namespace LanveRel.IntelliAppServices.Data.Results
     using LanveRel.InformationSourceManager.Documents;
     using LanveRel.IntelliAppServices.Data.Panels;
     using LanveRel.IntelliAppServices.Data.Panels.Items;
-    using LanveRel.IntelliAppServices.Visualization;
-    using LanveRel.IntelliAppServices.Visualization.RenderDataHandlers;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
     using Prism.Libraries.QuestionComposition.Data.Slicers;
     using Prism.Libraries.QuestionComposition.Serialization;
-    using Prism.Libraries.QuestionComposition.Types;
     using Prism.Runtime.AES.Documents;
     using Prism.Runtime.AES.Tools;
     using Prism.Runtime.Base.Exceptions;

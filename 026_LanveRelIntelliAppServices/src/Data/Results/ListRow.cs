@@ -9,8 +9,6 @@ namespace LanveRel.IntelliAppServices.Data.Results
     using Prism.Libraries.QuestionComposition.Serialization;
     using Prism.Runtime.Common.Serialization;
 
-    using LanveRel.IntelliAppServices.Visualization;
-    using LanveRel.IntelliAppServices.Visualization.RenderDataHandlers;
     
     /// <summary>
     /// One result row: an assignable member or set, with its value and contribution text, written

@@ -12,7 +12,6 @@ using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Serialization;
 
 using Prism.Runtime.Common.Serialization;
-using Prism.Runtime.Common.Configurations;
 
 using LanveRel.InformationSourceManager.DataFormatting;
 

@@ -6,10 +6,8 @@ using LanveRel.IntelliAppServices.Actions;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.IO;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Controls;
-using Prism.Runtime.Common.Localization;
 
 namespace LanveRel.IntelliAppServices.Views.EditActionView
 {

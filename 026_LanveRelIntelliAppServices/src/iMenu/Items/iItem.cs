@@ -1,6 +1,7 @@
 using System;
 using LanveRel.IntelliAppServices.Tools;
 using Prism.Runtime.AES.Host;
+using Environment = Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 

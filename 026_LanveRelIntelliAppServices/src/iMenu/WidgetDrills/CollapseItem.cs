@@ -1,5 +1,4 @@
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using Prism.Runtime.AES.Tasks.Commands;
 using Prism.Runtime.Common.Menus;
 using Resources =
     LanveRel.IntelliAppServices.iMenu.Resources.WidgetDrills;
@@ -9,9 +8,9 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
     public class CollapseItem : SetBaseItem {
 
         public CollapseItem(SetItem item) 
-            : base(Resources.Collapse, item) {
+            : base(Resources.WidgetDrills.Collapse, item) {
 
-            this.Tooltip = Resources.Collapse;
+            this.Tooltip = Resources.WidgetDrills.Collapse;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using Prism.Runtime.AES.Tasks.Commands;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 using System;
@@ -29,7 +28,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
                 throw new InvalidOperationException(lastToCollapse.Caption + " must be expanded.");
 
             this.LastToCollapse = lastToCollapse;
-            this.Tooltip = string.Format(Resources.CollapseToParent, lastToCollapse.Caption);
+            this.Tooltip = string.Format(Resources.WidgetDrills.CollapseToParent, lastToCollapse.Caption);
         }
 
         public SetItem LastToCollapse { get; private set; }

@@ -16,15 +16,15 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
     public class DrillDownItem : DrillDownBaseItem
     {
         public DrillDownItem(SetItem item, IEnumerable<IMember> selection, Hierarchy hierarchy, HierarchyItem hierarchyItem)
-            : base(WidgetDrills.DrillDown, item, selection, hierarchy, hierarchyItem)
+            : base(Resources.WidgetDrills.DrillDown, item, selection, hierarchy, hierarchyItem)
         {
-            Tooltip = WidgetDrills.DrillDownTooltip;
+            Tooltip = Resources.WidgetDrills.DrillDownTooltip;
         }
 
         public DrillDownItem(SetItem item, IEnumerable<IMember> selection)
-            : base(WidgetDrills.DrillDown, item, selection)
+            : base(Resources.WidgetDrills.DrillDown, item, selection)
         {
-            Tooltip = WidgetDrills.DrillDownTooltip;
+            Tooltip = Resources.WidgetDrills.DrillDownTooltip;
         }
 
         protected override void ExecutionBody()

@@ -13,13 +13,13 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
     public class DrillUpItem : SetBaseItem
     {
         public DrillUpItem(SetItem item)
-            : base(WidgetDrills.DrillUp, item)
+            : base(Resources.WidgetDrills.DrillUp, item)
         {
             // A root has no parent to drill up, so the command refuses it when it is built.
             if (item.IsRoot)
                 throw new InvalidOperationException(item.Caption + " is root and cannot be drilled up");
 
-            Tooltip = WidgetDrills.DrillUpTooltip;
+            Tooltip = Resources.WidgetDrills.DrillUpTooltip;
         }
 
         public static bool CanDrillUp(SetItem item)

@@ -17,15 +17,15 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
     public class ExpandItem : DrillDownBaseItem
     {
         public ExpandItem(SetItem item, IEnumerable<IMember> selection, Hierarchy hierarchy, HierarchyItem hierarchyItem)
-            : base(WidgetDrills.Expand, item, selection, hierarchy, hierarchyItem)
+            : base(Resources.WidgetDrills.Expand, item, selection, hierarchy, hierarchyItem)
         {
-            Tooltip = WidgetDrills.ExpandTooltip;
+            Tooltip = Resources.WidgetDrills.ExpandTooltip;
         }
 
         public ExpandItem(SetItem item, IEnumerable<IMember> selection)
-            : base(WidgetDrills.Expand, item, selection)
+            : base(Resources.WidgetDrills.Expand, item, selection)
         {
-            Tooltip = WidgetDrills.ExpandTooltip;
+            Tooltip = Resources.WidgetDrills.ExpandTooltip;
         }
 
         protected override void ExecutionBody()

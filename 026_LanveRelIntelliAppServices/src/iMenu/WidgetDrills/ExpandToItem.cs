@@ -20,7 +20,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
         public ExpandToItem(SetItem item, IEnumerable<IMember> selection, Hierarchy hierarchy, HierarchyItem hierarchyItem, LinkedList<HierarchyItem> itemsToDrill)
             : base(itemsToDrill.Last().Set.Caption, item, selection, hierarchy, hierarchyItem)
         {
-            Tooltip = WidgetDrills.DrillDownTooltip;
+            Tooltip = Resources.WidgetDrills.DrillDownTooltip;
 
             ItemsToDrill = itemsToDrill;
 
@@ -33,7 +33,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
         public ExpandToItem(SetItem item, IEnumerable<IMember> selection, LinkedList<HierarchyItem> itemsToDrill)
             : base(itemsToDrill.Last().Set.Caption, item, selection)
         {
-            Tooltip = WidgetDrills.DrillDownTooltip;
+            Tooltip = Resources.WidgetDrills.DrillDownTooltip;
 
             ItemsToDrill = itemsToDrill;
 

@@ -1,7 +1,6 @@
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Tasks.Commands;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 using System.Collections.Generic;
@@ -16,7 +15,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
     public class HideSets : SEItem {
 
         public HideSets(DataPanel panel, IEnumerable<SetItem> items)
-            : base(Resources.HideSets, Resources.HideSets) {
+            : base(Resources.WidgetDrills.HideSets, Resources.WidgetDrills.HideSets) {
 
             PrismNullArgumentException.VerifyNotNull(panel, "panel");
             PrismNullArgumentException.VerifyNotNull(items, "items");
@@ -26,7 +25,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             this.Panel = panel;
             this.Selection = items;
 
-            this.Tooltip = Resources.HideSets_Tooltip;
+            this.Tooltip = Resources.WidgetDrills.HideSets_Tooltip;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Tasks.Commands;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 using Resources = LanveRel.IntelliAppServices.iMenu.Resources.WidgetDrills;
@@ -22,12 +21,12 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             // Index may equal Count, which appends; anything outside 0..Count throws here rather
             // than when the item runs.
             if (index < 0 || index > panel.Count)
-                throw Runtime.Base.Exceptions.Exceptions.IndexOutOfRange("index", index, panel.Count);
+                throw Prism.Runtime.Base.Exceptions.Exceptions.IndexOutOfRange("index", index, panel.Count);
 
             this.Panel = panel;
             this.Item = item;
             this.Index = index;
-            this.Tooltip = Resources.HideSets_Tooltip;
+            this.Tooltip = Resources.WidgetDrills.HideSets_Tooltip;
         }
 
         public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }

@@ -2,7 +2,6 @@ using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Tasks.Commands;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Menus;
 using Resources = LanveRel.IntelliAppServices.iMenu.Resources.WidgetDrills;
@@ -25,7 +24,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             this.Panel = panel;
             this.Item = item;
             this.SetItem = existing;
-            this.Tooltip = Resources.Replace;
+            this.Tooltip = Resources.WidgetDrills.Replace;
         }
 
         public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }

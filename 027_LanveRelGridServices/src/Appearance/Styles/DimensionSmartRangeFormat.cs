@@ -7,7 +7,6 @@ using Prism.Runtime.Common.Drawing.Theme;
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using LanveRel.GridServices.MatrixPlot;
 
 namespace LanveRel.GridServices.Appearance.Styles
 {

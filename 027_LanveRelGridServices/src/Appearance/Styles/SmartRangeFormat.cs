@@ -3,6 +3,7 @@ using System.Drawing;
 using Prism.Runtime.Base;
 using LanveRel.GridServices.Appearance;
 using Prism.Runtime.Common.Drawing.Theme;
+using BorderEdgeType = Prism.Runtime.Base.BorderEdgeType;
 
 namespace LanveRel.GridServices.Appearance.Styles
 {

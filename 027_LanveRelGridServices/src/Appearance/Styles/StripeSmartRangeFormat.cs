@@ -6,6 +6,8 @@ using LanveRel.GridServices.Appearance;
 using LanveRel.GridServices;
 using System.Drawing;
 using Prism.Runtime.Base;
+using Runtime = Prism.Runtime;
+using BorderEdgeType = Prism.Runtime.Base.BorderEdgeType;
 
 namespace LanveRel.GridServices.Appearance.Styles
 {

@@ -4,6 +4,8 @@ using Prism.Runtime.Common.Drawing;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using System.Drawing;
 using Prism.Runtime.Common.Win32;
+using VWin32 = Prism.Runtime.Base.Win32.VWin32;
+using PInvoke = Prism.Runtime.Base.Win32.VWin32;
 
 namespace LanveRel.Visualization.Canvas.Common
 {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Prism.Runtime.Common.Drawing;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using Prism.Runtime.Common.Win32;
+using PInvoke = Prism.Runtime.Base.Win32.VWin32;
 
 namespace LanveRel.Visualization.Canvas.Common
 {

@@ -19,6 +19,8 @@ namespace LanveRel.Visualization.Canvas.Common
 		BottomLeft = 6,
 		BottomRight = 10,
 		All = 15,
+		TopBottom = 3,
+		ANY = All,
 	}
 
 	public enum ArrowType : short
@@ -58,6 +60,8 @@ namespace LanveRel.Visualization.Canvas.Common
 	{
 		StartPoint = 0,
 		EndPoint = 1,
+		Start = StartPoint,
+		End = EndPoint,
 	}
 
 	public enum PopupType : short
@@ -86,6 +90,13 @@ namespace LanveRel.Visualization.Canvas.Common
 		Down = 2,
 		Left = 4,
 		Right = 8,
+		// Scaler names the vertical sides Top and Bottom, CanvasGrid uses upper-case names
+		Top = Up,
+		Bottom = Down,
+		TOP = Up,
+		BOTTOM = Down,
+		LEFT = Left,
+		RIGHT = Right,
 	}
 
 	public enum ScrollBarChangeType : short

@@ -157,7 +157,7 @@ namespace LanveRel.Visualization.Canvas.Common
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				if (theme != null)
-					graphics.Clear(theme.GetColorDef(ThemeBodyColorDefs.ProgramField).MainColor);
+					graphics.Clear(theme.GetColorDef(ThemeBodyColorDefs.Document).MainColor);
 				else
 					graphics.Clear(Color.White);
 				// The canvas is shifted so that the top-left-most point lands at pixel 0,0 of the

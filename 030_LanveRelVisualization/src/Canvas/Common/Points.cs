@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Collections;
 using Prism.Runtime.Common.Collections;
 using System.Drawing.Drawing2D;
+using PointType = System.Drawing.Drawing2D.PathPointType;
 
 namespace LanveRel.Visualization.Canvas.Common
 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Win32;
+using VWin32 = Prism.Runtime.Base.Win32.VWin32;
 
 namespace LanveRel.Visualization.Canvas.GraphicElements {
   /// <summary>

@@ -14,6 +14,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		None = 0,
 		DoubleClick = 1,
 		SingleClick = 2,
+		Disabled = 3,
 	}
 
 	public enum TextBoxType : int

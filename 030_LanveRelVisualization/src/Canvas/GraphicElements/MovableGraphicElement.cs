@@ -11,6 +11,7 @@ using LanveRel.Visualization.Canvas.Commands;
 using Rectangle = System.Drawing.Rectangle;
 using Size = System.Drawing.Size;
 using Point = System.Drawing.Point;
+using Anchors = LanveRel.Visualization.Canvas.Common.AnchorType;
 
 namespace LanveRel.Visualization.Canvas.GraphicElements
 {

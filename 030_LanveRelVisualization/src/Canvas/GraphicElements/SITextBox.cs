@@ -9,6 +9,7 @@ using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.Common.Win32;
 using Prism.Runtime.Base;
+using VWin32 = Prism.Runtime.Base.Win32.VWin32;
 namespace LanveRel.Visualization.Canvas.GraphicElements
 {
 	/// <summary>
@@ -862,7 +863,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
                 VWin32.PostMessage(
                     oCanvas.InnerTextBox.Handle,
                     0x0201,
-                    wParam,
+                    new IntPtr(wParam),
                     new IntPtr(x)); 
             }
 		}

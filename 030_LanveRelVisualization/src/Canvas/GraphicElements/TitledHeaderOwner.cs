@@ -480,7 +480,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			{
 				if (Theme == null)
 					return null;
-				return Theme.TryGetColorDef(ThemeBodyColorDefs.TitleBackColor);
+				return Theme.TryGetColorDef(ThemeBodyColorDefs.WidgetHeader);
 			}
 		}
 
@@ -490,7 +490,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			{
 				if (Theme == null)
 					return null;
-				return Theme.TryGetBorderDef(ThemeBorderDefs.Border);
+				return Theme.TryGetBorderDef(ThemeBorderDefs.Widget);
 			}
 		}
 
@@ -500,7 +500,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			{
 				if (Theme == null)
 					return null;
-				return Theme.TryGetColorDef(ThemeBodyColorDefs.TitleBackColor);
+				return Theme.TryGetColorDef(ThemeBodyColorDefs.WidgetHeader);
 			}
 		}
 
@@ -578,8 +578,8 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			if (theme == null)
 				return;
 
-			ThemeFontDef titleDef = theme[ThemeFontDefs.Title];
-			ThemeColorDef colorDef = theme[ThemeBodyColorDefs.TitleBackColor];
+			ThemeFontDef titleDef = theme[ThemeFontDefs.WidgetHeader];
+			ThemeColorDef colorDef = theme[ThemeBodyColorDefs.WidgetHeader];
 
 			oTitleBox.ForeColor = titleDef.Color;
 			if (TitlePainter != null)
@@ -597,7 +597,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			if (theme == null)
 				return;
 
-			ThemeFontDef titleDef = theme[ThemeFontDefs.Title];
+			ThemeFontDef titleDef = theme[ThemeFontDefs.WidgetHeader];
 			oTitleBox.Font = titleDef.Font;
 			oTitleBox.TextAlign = titleDef.TextAlign;
 		}
@@ -608,7 +608,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			if (theme == null)
 				return;
 
-			ThemeFontDef titleDef = theme[ThemeFontDefs.Title];
+			ThemeFontDef titleDef = theme[ThemeFontDefs.WidgetHeader];
 			oTitleBox.TextAlign = titleDef.TextAlign;
 		}
 

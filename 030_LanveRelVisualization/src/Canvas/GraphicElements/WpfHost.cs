@@ -22,6 +22,7 @@ using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
+using Win32GDI = Prism.Runtime.Common.Win32.Win32GDI;
 
 namespace LanveRel.Visualization.Canvas.GraphicElements {
 	public class WpfHost:GraphicElementBase {

@@ -332,7 +332,7 @@ namespace LanveRel.Visualization.Canvas.Hints
                     g.DrawImage(_background, rect, 0, 0, _background.Width, _background.Height, GraphicsUnit.Pixel, attrs);
                 }
 
-                _content.Draw(ExtendedGraphics.CreateForScreen(g, LocalRectangle));
+                _content.Draw(ExtendedGraphics.CreateForScreen(g, LocalRectangle, null));
             }
         }
 

@@ -29,6 +29,16 @@ namespace LanveRel.Visualization.Canvas.Interfaces
 		int BorderWidth { get; }
 		int CornerDiameter { get; }
 		Corners RoundedCorners { get; }
+		Prism.Runtime.AES.IntelliTheme.ThemeColorDef BodyDef { get; }
+		Prism.Runtime.AES.IntelliTheme.ThemeBorderDef BorderDef { get; }
+	}
+
+	/// <summary>
+	/// A panel-like element (image, rectangle): the canvas records a mouse-down on it but never
+	/// selects it.
+	/// </summary>
+	public interface IPanel
+	{
 	}
 
 	/// <summary>
@@ -36,6 +46,9 @@ namespace LanveRel.Visualization.Canvas.Interfaces
 	/// </summary>
 	public interface Ilmnt
 	{
+		Canvas Canvas { get; }
+		Rectangle CanvasWorldRect { get; }
+		void Invalidate();
 	}
 
 	/// <summary>

@@ -89,7 +89,7 @@ namespace LanveRel.Visualization.Canvas.Themes
             // Saturation is capped at 0.17 and lightness raised to at least 0.96, giving a very
             // pale tint of the origin colour for the fill.
             HSL hsl = HSL.RGB_to_HSL(origin);
-            hsl.RestrictMaxSaturation(_MaxSaturation);
+            hsl.RestrictMaxSaturation(_MaxSaturation, false);
             hsl.RestrictMinBrightness(_MinLevel);
 
 

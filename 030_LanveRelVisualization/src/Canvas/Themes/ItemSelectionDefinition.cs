@@ -89,7 +89,7 @@ namespace LanveRel.Visualization.Canvas.Themes
             // Saturation is capped at 0.37 and lightness kept between 0.81 and 0.93, for a tint
             // darker than the mouse-over fill.
             HSL hsl = HSL.RGB_to_HSL(origin);
-            hsl.RestrictMaxSaturation(_MaxSaturation);
+            hsl.RestrictMaxSaturation(_MaxSaturation, false);
             hsl.RestrictBrightnessToBright(_MinLevel, 0.93F);
 
             if (!IsOverriden(_Fill))

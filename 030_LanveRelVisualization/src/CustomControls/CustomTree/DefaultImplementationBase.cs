@@ -19,6 +19,12 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 
 		#region Members
 
+		// Layout constants of the item/group implementations: the border drawn around a selected
+		// row, the margin kept from the tree's edges and the padding around image and caption.
+		protected const int Border = 1;
+		protected const int Margin = 2;
+		protected const int HPadding = 4;
+
 		// The ListElement this implementation belongs to
 		private CustomTreeNodeElement oOwner;
 

@@ -274,9 +274,9 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
                     // are read from the host's root theme, and that root theme is what gets
                     // stored.
                     _theme = _theme.Host.ThemeRoot.Theme;
-                    if (_theme.IsSupported(ThemeBorderDefs.Border))
+                    if (_theme.IsSupported(ThemeBorderDefs.Widget))
                     {
-                        _borderPen.Color = _theme[ThemeBorderDefs.Border].Color;
+                        _borderPen.Color = _theme[ThemeBorderDefs.Widget].Color;
                     }
                     if (_theme.IsSupported("ItemMouseOverDefinition"))
                     {

@@ -43,7 +43,7 @@ namespace LanveRel.Visualization.CustomControls.ScheduledTimePickers
         {
             get
             {
-                ScheduleDayOfWeek.DAYS_OF_WEEK v = ScheduleDayOfWeek.DAYS_OF_WEEK.NONE;
+                ScheduleDayOfWeek.DAYS_OF_WEEK v = ScheduleDayOfWeek.DAYS_OF_WEEK.NONEDAY;
 
                 if (this.chkBoxSunday.Checked)
                 {

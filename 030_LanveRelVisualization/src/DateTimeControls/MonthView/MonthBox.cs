@@ -1048,7 +1048,7 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
         /// </summary>
         public void SetThemeNonSerializedData(Prism.Runtime.AES.IntelliTheme.CustomThemeDefinition def)
         {
-            Prism.Runtime.AES.IntelliTheme.ThemeColorDef primaryColor = ((MonthViewDefinition)def).Theme.GetColorDef(Prism.Runtime.AES.IntelliTheme.ThemeBodyColorDefs.Body);
+            Prism.Runtime.AES.IntelliTheme.ThemeColorDef primaryColor = ((MonthViewDefinition)def).Theme.GetColorDef(Prism.Runtime.AES.IntelliTheme.ThemeBodyColorDefs.Panel);
             DateTimeControls.MonthView.MonthBox monthView = this;
             Color hoverColorBrush = primaryColor.MainColor;
             monthView.DaysOfWeekPanel.Styles["Hover"].TextAppearance.Stroke.Color = hoverColorBrush;
@@ -1067,7 +1067,7 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
         /// </summary>
         public override void SetTheme(Prism.Runtime.AES.IntelliTheme.CustomThemeDefinition def)
         {
-            Prism.Runtime.AES.IntelliTheme.ThemeColorDef primaryColor = ((MonthViewDefinition)def).Theme.GetColorDef(Prism.Runtime.AES.IntelliTheme.ThemeBodyColorDefs.Body);
+            Prism.Runtime.AES.IntelliTheme.ThemeColorDef primaryColor = ((MonthViewDefinition)def).Theme.GetColorDef(Prism.Runtime.AES.IntelliTheme.ThemeBodyColorDefs.Panel);
             this.BorderColor = ((Prism.Runtime.AES.IntelliTheme.ThemeBorderDef)def.Definitions["border"]).Color;
 
             ((LinearGradientFill)(this.Styles["HeaderBackColorEnabled"].Fill)).EndColor = primaryColor.MainColor;

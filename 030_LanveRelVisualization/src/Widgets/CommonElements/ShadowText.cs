@@ -131,6 +131,19 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 			}
 		}
 
+		/// <summary>
+		/// Appearance of the text; the shadow takes a copy of it in the shadow colour.
+		/// </summary>
+		public TextAppearance TextAppearance
+		{
+			get { return oText.TextAppearance; }
+			set
+			{
+				oText.TextAppearance = value;
+				UpdateView();
+			}
+		}
+
 		#region Private Code
 
 		private void UpdateView()

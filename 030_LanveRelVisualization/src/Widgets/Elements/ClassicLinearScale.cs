@@ -247,12 +247,12 @@ namespace LanveRel.Visualization.Widgets.Elements
 
             for (int i = 0; i < Elements.Count; i++)
             {
-                if (Elements[i].Tag != null && Elements[i].Tag is LanveRel.Visualization.Widgets.CommonElements.RangeArea)
+                if (Elements[i].Tag != null && Elements[i].Tag is LanveRel.Visualization.Widgets.RangeArea)
                 {
                     // Any child tagged with a RangeArea is assumed to be a Polyline; another shape
                     // type makes this cast throw.
                     Prodige.Drawing.Polyline p = (Prodige.Drawing.Polyline)Elements[i];
-                    LanveRel.Visualization.Widgets.CommonElements.RangeArea r = (LanveRel.Visualization.Widgets.CommonElements.RangeArea)Elements[i].Tag;
+                    LanveRel.Visualization.Widgets.RangeArea r = (LanveRel.Visualization.Widgets.RangeArea)Elements[i].Tag;
                     if (r.Min >= 0 && r.Max > 0)
                     {
                         // A Multiplier of zero or less is treated as 1. For example, with a

@@ -16,6 +16,12 @@ namespace Prism.Runtime.Common.Drawing.Theme
 		RowGrandTotals,
 		ColumnGrandTotals,
 		RowDimensions,
-		ColumnDimensions
+		ColumnDimensions,
+		// Other names of the elements above.
+		RowStripe = RowStripes,
+		ColumnStripe = ColumnStripes,
+		ValueRange = Values,
+		/// <summary>No known element.</summary>
+		Unknown = 12
 	}
 }

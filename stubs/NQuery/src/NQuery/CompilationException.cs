@@ -3,7 +3,7 @@ using System;
 
 namespace NQuery
 {
-    public class CompilationException : Exception
+    public partial class CompilationException : Exception
     {
         public CompilationException(string message) : base(message) { }
     }

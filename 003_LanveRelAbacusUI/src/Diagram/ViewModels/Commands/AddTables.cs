@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using LanveRel.Abacus.UI.Wizard;
-using LanveRel.Abacus.UI.WizardHandler;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Runtime.AES.Host;

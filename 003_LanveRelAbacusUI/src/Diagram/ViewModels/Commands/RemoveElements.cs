@@ -8,7 +8,6 @@ using Prism.Dravovex.Windows.Messaging;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using LanveRel.InformationSourceManager.Abacus.Engine;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels.Commands
 {

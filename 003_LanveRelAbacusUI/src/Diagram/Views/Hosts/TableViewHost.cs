@@ -3,23 +3,14 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using LanveRel.Abacus.UI.Diagram.Transformations;
-using LanveRel.Abacus.UI.Diagram.Transformations.BackgroundThreading;
 using LanveRel.Abacus.UI.Diagram.Transformations.Data;
 using LanveRel.Abacus.UI.Diagram.ViewModels;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Dravovex;
 using Prism.Dravovex.Controls;
-using Prism.Dravovex.Drag;
-using Prism.Dravovex.Helpers;
-using Prism.Dravovex.Managers.Eventualizer;
 using Prism.Dravovex.Managers.Scaling;
-using Prism.Dravovex.Shapes.Edges.Tapes;
 using Prism.Dravovex.WpfCanvas;
-using LanveRel.Abacus.UI.Diagram.Views.Helpers;
 using LanveRel.InformationSourceManager.Abacus.Model;
-using Telerik.Windows.Controls.DragDrop;
-using Prism.Dravovex.SnapShot;
-using LanveRel.Abacus.UI.Diagram.Views.Interfaces;
 
 namespace LanveRel.Abacus.UI.Diagram.Views.Hosts
 {

@@ -31,7 +31,7 @@ namespace LanveRel.Abacus.UI.Management.RenneTias.Views
             var state = (RenneTiaStatus)value;
 
             if (ServerStateHelper.IsIn(
-                RenneTiaStatus.BIT32ON64,
+                RenneTiaStatus.Bit32OnX64,
                 state))
             {
                 // Platform and version mismatch states are checked before the lifecycle states, so
@@ -41,7 +41,7 @@ namespace LanveRel.Abacus.UI.Management.RenneTias.Views
             }
 
             if (ServerStateHelper.IsIn(
-                RenneTiaStatus.BIT64ON32,
+                RenneTiaStatus.Bit64OnX32,
                 state))
             {
                 return BrandStringFormatter.Convert(
@@ -49,7 +49,7 @@ namespace LanveRel.Abacus.UI.Management.RenneTias.Views
             }
 
             if (ServerStateHelper.IsIn(
-                RenneTiaStatus.BDONNormal,
+                RenneTiaStatus.BigDateOnNormalDate,
                 state))
             {
                 return BrandStringFormatter.Convert(
@@ -57,7 +57,7 @@ namespace LanveRel.Abacus.UI.Management.RenneTias.Views
             }
 
             if (ServerStateHelper.IsIn(
-                RenneTiaStatus.NormalOnBD,
+                RenneTiaStatus.NormalDateOnBigDate,
                 state))
             {
                 return BrandStringFormatter.Convert(
@@ -138,7 +138,7 @@ namespace LanveRel.Abacus.UI.Management.RenneTias.Views
             // IsIn tests whether the flag's bits are all present, so an EMPTY value with no bits
             // would match every state. Keeping this check last lets every real flag win first.
             if (ServerStateHelper.IsIn(
-                RenneTiaStatus.EMPTY,
+                RenneTiaStatus.Empty,
                 state))
             {
                 return BrandStringFormatter.Convert(

@@ -8,13 +8,11 @@ using System.Windows.Input;
 using LanveRel.Abacus.UI.Browser.Data;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Dravovex.Commands;
 using Prism.Dravovex.Controls;
 using System.Windows.Media.Effects;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Dravovex.Windows.Messaging;
 using Prism.Dravovex.Effects;
-using LanveRel.Abacus.UI.Management.RenneTias.ViewModels;
 
 namespace LanveRel.Abacus.UI.Management.RenneTias.Views
 {

@@ -4,6 +4,8 @@ using LanveRel.Abacus.UI.TableEditor.Errors.Model;
 
 namespace LanveRel.Abacus.UI.TableEditor.Errors.ViewModel
 {
+    using Errors = LanveRel.Abacus.UI.TableEditor.Errors.Model.Errors;
+    using CompilationError = NQuery.CompilationError;
     /// <summary>
     /// Error list view model that accepts NQuery compile and run errors as well as plain messages.
     /// </summary>

@@ -8,6 +8,7 @@ using Prism.Runtime.Base.ObjectModel;
 
 namespace LanveRel.Abacus.UI.TableEditor.Errors.ViewModel
 {
+    using Errors = LanveRel.Abacus.UI.TableEditor.Errors.Model.Errors;
     /// <summary>
     /// Base for the error list view models: holds the collected errors, the current selection and
     /// which hints (description, line, column) the view shows.

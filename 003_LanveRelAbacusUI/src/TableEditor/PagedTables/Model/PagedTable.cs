@@ -12,8 +12,6 @@ using RenneTia.Shared;
 using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.Types;
 using RenneTia.Shared.WCF;
-using RenneTia.Shared.Enums;
-using RenneTia.IS;
 
 
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
-using LanveRel.Abacus.UI.TableEditor.Edit.SquareEditorColumn.CustomTemplate.View;
 using LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel;
 
 

@@ -7,7 +7,6 @@ using LanveRel.Abacus.UI.Browser.Data;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Serialization;
-using Prism.Wait;
 
 namespace LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.Abacus.UI.TableEditor.Syntax.Model;
-using RenneTia.InformationSource.Model;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
 using NQuery;
 using LanveRel.InformationSourceManager.Abacus.Model;

@@ -10,9 +10,7 @@ using LanveRel.InformationSourceManager.Abacus.Model;
 
 using LanveRel.Abacus.UI.Browser.Data;
 
-using LanveRel.Abacus.UI.DragAndDrop.Wrappers;
 
-using LanveRel.Abacus.UI.TableEditor.ViewModel;
 using LanveRel.Abacus.UI.TableEditor.Syntax.Model;
 using NQuery;
 #endregion

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using RenneTia.InformationSource.Model;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.Abacus.UI.TableEditor.Syntax.Model;
 using LanveRel.InformationSourceManager.Abacus.Model;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using LanveRel.Abacus.UI.Browser.Data;
-using LanveRel.Abacus.UI.Extensions;
 using LanveRel.Abacus.UI.Resources.Localized;
 using LanveRel.Abacus.UI.TableEditor.Errors.ViewModel;
 using LanveRel.Abacus.UI.TableEditor.Exceptions;

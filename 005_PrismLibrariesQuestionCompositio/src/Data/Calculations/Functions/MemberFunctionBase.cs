@@ -14,6 +14,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 		/// This is the backing field for ParentDimension, and subclasses may overwrite it.
 		/// </summary>
 		protected IDimension bx;
+		// Subclasses write the same backing field under these two names.
+		protected IDimension dimension { get { return bx; } set { bx = value; } }
+		protected IDimension parentDimension { get { return bx; } set { bx = value; } }
 		protected ILevel parentLevel;
 
 		public virtual DataSource ParentDataSource { 

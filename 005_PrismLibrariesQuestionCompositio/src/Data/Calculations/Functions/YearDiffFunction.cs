@@ -1,6 +1,7 @@
 #region Using Directives
 
 
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Parsing;
 

@@ -11,7 +11,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers.Selection
 	/// Selects the children of the member held in "Ancestor", which may be a member or a member
 	/// expression.
 	/// </summary>
-	public class ChildrenSlicer : SlicerBase
+	public class ChildrenSlicer : SlicerBase, Calculations.Functions.IFunction
 	{
 		public ChildrenSlicer()
 		{

@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
 namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
 {
     using System;

@@ -635,7 +635,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
 
             zed.Query qObj = query.GetQueryObject();
             UalConnection con = qObj.DataSource.ParentConnection;
-            IAnalyticDatabase database = (IAnalyticDatabase)QuestionComposition.Databases.DatabaseManager.GetDatabaseOld(con.UalProviderName, con.Server, con.Database, con.UserName, con.Password, qObj.DataSource.MetadataDefinition.Culture);
+            IAnalyticDatabase database = (IAnalyticDatabase)QuestionComposition.UalClient.DatabaseManager.GetDatabaseOld(con.UalProviderName, con.Server, con.Database, con.UserName, con.Password, qObj.DataSource.MetadataDefinition.Culture);
 
             try
             {

@@ -10,16 +10,11 @@ using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 
-using Prism.Runtime.Common.Data;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.Shapes;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Utils;
-using Prism.Runtime.AES.IDs;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Messaging;
 
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.Commands;

@@ -7,8 +7,6 @@ using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements;
 
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.Shapes;
-using Prism.Runtime.Common.Utils.Images;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 {

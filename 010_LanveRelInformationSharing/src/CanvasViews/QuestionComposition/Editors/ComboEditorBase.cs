@@ -19,7 +19,6 @@ using Prism.Runtime.Common.Menus;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Common.Drawing;
 using LanveRel.InformationSharing.Commands;
-using Prism.Runtime.Common.Data;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 {

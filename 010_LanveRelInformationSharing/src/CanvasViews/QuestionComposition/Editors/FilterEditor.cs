@@ -6,34 +6,27 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 
-using Prism.Dravovex.Components;
-using Prism.PDF.v4;
 
 using LanveRel.Repository;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
 
-using LanveRel.InformationSharing.Console;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
-using LanveRel.InformationSharing.Dimension.Type;
 using LanveRel.InformationSharing.DimensionColorMapper;
 
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Contents;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.AESObjectTypes;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Menus;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Controlls.Editors;
 using LanveRel.Visualization.Canvas.Interfaces;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors

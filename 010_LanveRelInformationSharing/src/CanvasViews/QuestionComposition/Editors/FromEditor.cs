@@ -16,7 +16,6 @@ using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Edges;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
-using LanveRel.Visualization.Canvas.GraphicElements.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
 
 using Prism.Runtime.Common;
@@ -25,8 +24,6 @@ using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Drawing;
 
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Elements;
-using Prism.Libraries.QuestionComposition.Data.Hierarchies;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;

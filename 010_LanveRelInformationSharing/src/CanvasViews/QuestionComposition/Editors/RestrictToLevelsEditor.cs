@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.AES.Host;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common.Resources;

@@ -8,10 +8,8 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.AES.Documents;
-using Prism.Libraries.QuestionComposition.Exceptions;
 using LanveRel.InformationSharing.Commands;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Messages;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common.Drawing;
 

@@ -7,18 +7,14 @@ using System.Drawing.Drawing2D;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 
-using Prism.Runtime.AES.Environment;
-using Prism.Runtime.AES.Aspects;
 using Prism.Runtime.AES.Documents;
 
-using Prism.Runtime.Common.Inspectors;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Serialization;
 using Prism.Runtime.Common.Interfaces;
 
-using LanveRel.InformationSharing.Interfaces;
 
 using LanveRel.InformationSharing.DimensionColorMapper;
 
@@ -28,13 +24,10 @@ using LanveRel.Visualization.Canvas.Layers;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements;
 
-using LanveRel.InformationSourceManager.SDK.Tools.InformationSource.Analysis.Filters;
-using LanveRel.InformationSourceManager.SDK.Tools.InformationSource.Analysis;
 using LanveRel.InformationSourceManager.Tools;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 
-using Prism.Runtime.AES.Documents.Visualization.UI.GraphicElements;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
     public class CriteriaGroup : GraphicElementContainer, IMinimizableElement, ILayersOwner,

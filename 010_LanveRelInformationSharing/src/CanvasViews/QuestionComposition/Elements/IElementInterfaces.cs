@@ -1,5 +1,3 @@
-using LanveRel.InformationSharing.Widgets.Interfaces;
-using Prism.Runtime.Base.ObjectModel.Collections;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 

@@ -5,8 +5,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES.Host;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using LanveRel.Visualization.Interfaces;
-using LanveRel.Presentation.Interfaces;
 using LanveRel.InformationSharing.DimensionColorMapper;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements

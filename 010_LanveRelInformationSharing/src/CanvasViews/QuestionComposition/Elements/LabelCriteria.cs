@@ -5,20 +5,16 @@ using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Resources;
 
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Assignments;
-using Prism.Libraries.QuestionComposition.Data.Properties;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
-using LanveRel.Visualization.Canvas.Collections;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
 
 using LanveRel.InformationSharing.Documents.Slicers;
-using LanveRel.InformationSharing.Documents.Controls;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 
 using DimensionContainer = LanveRel.Visualization.Canvas.GraphicElements.DimensionContainer;

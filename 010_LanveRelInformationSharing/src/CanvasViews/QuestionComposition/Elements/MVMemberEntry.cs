@@ -10,7 +10,6 @@ using Prism.Runtime.AES.Host;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Menus;
-using LanveRel.Visualization.Scaling;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Resources;
@@ -27,21 +26,12 @@ using LanveRel.InformationSourceManager.Dimensions;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using LanveRel.InformationSharing.InformationSourceManager.Dimensions;
-using Prism.Libraries.QuestionComposition.Data.Slicers.DataSlicers.Interfaces;
-using Prism.Runtime.Common.Resources.UI.QuestionComposition.Editors;
 using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Variables;
 using Prism.Libraries.QuestionComposition.Data;
-using LanveRel.IntelliAppServices.Widgets;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using LanveRel.InformationSharing.Documents.Reporting.Elements.Graphic;
-using LanveRel.InformationSourceManager.Documents.Slicer.DataSlicerDocuments;
-using Prism.Libraries.QuestionComposition.Data.Warnings;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Slicers.DataSlicers;
 
 
 

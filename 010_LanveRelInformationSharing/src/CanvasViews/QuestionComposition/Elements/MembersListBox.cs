@@ -15,7 +15,6 @@ using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors.SlicersDocument;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 using LanveRel.InformationSharing.Commands;
 using Prism.Libraries.QuestionComposition.Data.Sets;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanveRel.InformationSharing.Documents.Slicers;
-using LanveRel.InformationSharing.InputGroupings.QuestionComposition;
-using LanveRel.InformationSharing.Properties;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Dimensions;

@@ -2,26 +2,15 @@ using System.Drawing.Drawing2D;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using Prism.Common;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using LanveRel.InformationSharing.CanvasViews;
-using LanveRel.InformationSharing.CanvasViews.VisualizationBlocksCV;
-using LanveRel.InformationSharing.Documents.VisualizationInputBlocks;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.SlicerConfigurations;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.Visualization.Formats;
 using System;
-using LanveRel.Visualization.Formats.GraphicFormulas;
 using System.Windows;
 using System.Xaml;
 using System.Windows.Markup;
-using LanveRel.InformationComponents;
-using LanveRel.InformationComponents.Interfaces;
-using LanveRel.InformationFormulas.Interfaces;
-using LanveRel.InformationComponents.Base;
-using LanveRel.InformationSharing.Documents.VisualizationHyperComponents;
-using LanveRel.InformationFormulas;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.SlicerConfigurations

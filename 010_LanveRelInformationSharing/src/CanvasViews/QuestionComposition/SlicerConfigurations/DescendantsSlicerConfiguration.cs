@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using Prism.Common;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using LanveRel.InformationSharing.CanvasViews;

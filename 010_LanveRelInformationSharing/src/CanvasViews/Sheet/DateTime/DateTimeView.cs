@@ -10,22 +10,16 @@ using Prism.Runtime.AES.IntelliTheme;
 
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Controls;
-using Prism.Runtime.Common.Dialogs;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.Text;
-using Prism.Runtime.Common.Filters;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.Common.Menus.MenuData.Repository;
 using Prism.Runtime.Common.Serialization;
 
 using LanveRel.Visualization;
 using LanveRel.Visualization.Widgets;
-using LanveRel.Visualization.Charting;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Themes;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements;
-using LanveRel.Visualization.Drawing;
 using LanveRel.Visualization.DateTimeControls.MonthView;
 
 using LanveRel.InformationSharing.CanvasViews;
@@ -33,24 +27,20 @@ using Time = Prism.Libraries.QuestionComposition.Data.Time;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 using LanveRel.InformationSharing.CanvasViews.StateElements;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
-using LanveRel.InformationSharing.CanvasViews.EditorDialogs;
 using LanveRel.InformationSharing.Common.Tooltips;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Drawing;
 using LanveRel.IntelliAppServices;
 using AES = Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliApp;
 using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.IntelliAppServices.Projection;
 using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.Visualization.Canvas.CanvasHeader;
 using HCU = LanveRel.InformationSourceManager.Tools.HierarchyCaptionUtils;
 using IModel = Prism.Libraries.QuestionComposition.Data.IMetadataElement;
-using Prism.VisualizationContracts;
 
 using imp = LanveRel.Visualization.Widgets.CommonElements;
 using ICanvasElement = LanveRel.Visualization.Canvas.Interfaces.ICanvasElement;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using Prism.Runtime.AES.Messaging;
 using Prism.Runtime.AES.Commands;
 
 using Prism.Libraries.QuestionComposition;
@@ -16,14 +15,12 @@ using Prism.Runtime.AES.IntelliTheme;
 
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Navigation;
 using LanveRel.Visualization.Canvas.CanvasHeader;
 using LanveRel.Visualization.Canvas;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Extension;
 
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;

@@ -1,5 +1,4 @@
 using LanveRel.InformationSharing;
-using LanveRel.InformationSourceManager.ExceptionHandling;
 using LanveRel.InformationSourceManager.Expressions;
 using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.InformationSourceManager.DataFormatting;

@@ -13,7 +13,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.CallSigns;
 
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;

@@ -3,7 +3,6 @@ using System;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.IntelliAppServices.Query;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
-using LanveRel.Repository.Manager;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.DataReaders
 {

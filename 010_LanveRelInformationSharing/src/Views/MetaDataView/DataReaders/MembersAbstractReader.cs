@@ -4,7 +4,6 @@ using System.Drawing;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using LanveRel.IntelliAppServices.Query;
-using LanveRel.Visualization.CanvasAbstracts;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;

@@ -1,9 +1,6 @@
 using System;
 
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Repository.Manager;
-using LanveRel.IntelliAppServices.Repository;
-using LanveRel.InformationSourceManager.Metadata;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data.Sets;

@@ -4,7 +4,6 @@ using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 
 using LanveRel.IntelliAppServices.Query;
-using LanveRel.Repository.Manager;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.DataReaders
 {

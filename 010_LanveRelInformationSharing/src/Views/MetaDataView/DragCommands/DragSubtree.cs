@@ -4,7 +4,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.IntelliAppServices.Tools;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-using Prism.Libraries.QuestionComposition.Data.Sets.SetComparer;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Runtime.Common.Collections;

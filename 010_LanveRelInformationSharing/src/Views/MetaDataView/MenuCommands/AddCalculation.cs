@@ -4,18 +4,13 @@ using doc = LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES;
 using dos_calc = Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.AES.Security;
 using LanveRel.InformationSourceManager.Cache;
-using LanveRel.InformationSourceManager.DataSets;
-using Prism.Libraries.QuestionComposition.Drawing;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
 using Prism.Runtime.Common;
 using LanveRel.InformationSharing.Views.RenameView;
-using LanveRel.InformationSharing.Views.UALFormulaEditorView;
-using Prism.Runtime.AES.Core.Documents;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Common;
 

@@ -15,7 +15,6 @@ using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Dimensions;
-using Prism.Libraries.QuestionComposition.Data.Dimensions;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands

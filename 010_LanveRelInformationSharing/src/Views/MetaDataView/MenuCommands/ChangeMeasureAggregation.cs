@@ -11,7 +11,6 @@ using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.Repository.Interfaces;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
-using Prism.Libraries.QuestionComposition.Data.Dimensions;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 

@@ -21,7 +21,6 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.CustomControls;
 using Prism.Runtime.Base;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Runtime.Common.Threads;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands {

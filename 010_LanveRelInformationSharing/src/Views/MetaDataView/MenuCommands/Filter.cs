@@ -8,7 +8,6 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
     using Prism.Libraries.QuestionComposition.Data.Slicers;
     using Prism.Runtime.AES.Host;
-    using Prism.Runtime.AES.Host.Ribbon.Elements;
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.Common;
     using Prism.Libraries.QuestionComposition.Data.Sets;

@@ -1,7 +1,6 @@
 namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
 {
     using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
-    using LanveRel.InformationSourceManager.Common;
     using LanveRel.InformationSourceManager.Tools;
     using LanveRel.Visualization.CustomControls.CustomTree;
     using Prism.Libraries.QuestionComposition.Data;

@@ -12,16 +12,11 @@ using LanveRel.Visualization.CustomControls.CustomTree;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Aggregation;
-using Prism.Libraries.QuestionComposition.Data.Selection;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Factory;
 
-using Prism.PDF.PCA;
 
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Views;
-using LanveRel.InformationSharing.Events;
 
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
@@ -41,7 +36,6 @@ using Prism.Runtime.Common;
 
 using LanveRel.InformationSourceManager;
 
-using LanveRel.InformationSourceManager.Controls.DataExplorer;
 using DevComponents.DotNetBar;
 
 using Environment = Prism.Runtime.AES.Host.Environment;

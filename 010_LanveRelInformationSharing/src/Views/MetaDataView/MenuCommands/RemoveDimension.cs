@@ -12,7 +12,6 @@ using Prism.Runtime.AES.Host;
 
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Views;
-using LanveRel.InformationSharing.Events;
 
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
@@ -20,14 +19,11 @@ using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
 using LanveRel.Visualization.CustomControls.CustomTree;
 
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Selection;
 using Prism.Libraries.QuestionComposition.Data;
 
 using LanveRel.InformationSourceManager.Controls.DimensionView;
 using LanveRel.InformationSourceManager.Documents;
 
-using Prism.PDF.PCA;
-using Prism.ADS;
 
 using Environment = Prism.Runtime.AES.Host.Environment;
 

@@ -7,31 +7,24 @@ using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.InformationSharing.Views.RenameView;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager.Tools;
-using Prism.Libraries.QuestionComposition.Documents;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Repository.Interfaces;
-using Prism.Libraries.QuestionComposition.Data.WidgetData;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
-using Prism.Libraries.QuestionComposition.Facade;
 using LanveRel.IntelliAppServices;
 using LanveRel.InformationSharing.Tools.MetadataMenu.Members;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Wrappers;
 using Prism.Runtime.Base.Online;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSourceManager.Documents;
 
 using LanveRel.RepositoryServices;
-using LanveRel.Repository.Tools;
-using LanveRel.Repository.Helpers;
 using Prism.Runtime.Common.Controls;
  
 
 using DevComponents.DotNetBar;
 using System.Windows.Forms;
 using System;
-using LanveRel.Repository.Helpers.Constants;
 using LanveRel.InformationSharing.Serialization;
 using Environment = Prism.Runtime.AES.Host.Environment;
 

@@ -7,7 +7,6 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
     using LanveRel.Visualization.CustomControls.CustomTree;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
-    using Prism.Runtime.AES.Core;
     using Prism.Runtime.AES.Host;
     using Prism.Runtime.Base.Exceptions;
     using LanveRel.RepositoryServices;

@@ -3,13 +3,10 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
     using LanveRel.InformationSourceManager;
     using LanveRel.InformationSourceManager.Tools;
 	using LanveRel.Visualization.CustomControls.CustomTree;
-	using LanveRel.Visualization.Resources.Themes;
 	using Prism.Libraries.QuestionComposition.Data;
 	using Prism.Libraries.QuestionComposition.Data.Parameterization;
-	using Prism.Libraries.QuestionComposition.Data.Slicers.Metadata;
 	using Prism.Libraries.QuestionComposition.Data.Sets;
 	using Prism.Runtime.Base;
-	using Prism.Runtime.Base.Data;
     using LanveRel.InformationSharing.Documents;
     using LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations;
 

@@ -9,7 +9,6 @@ using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Documents.Resources;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.Visualization.CustomControls.CustomTree;
@@ -19,9 +18,7 @@ using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.RenneTia.QIS;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Runtime.Base.Utils;
 
 #endregion
 

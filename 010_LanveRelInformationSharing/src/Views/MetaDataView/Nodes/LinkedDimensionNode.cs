@@ -1,7 +1,6 @@
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Time;
-using LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;

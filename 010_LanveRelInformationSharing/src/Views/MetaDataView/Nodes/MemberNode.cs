@@ -9,10 +9,8 @@ using Prism.Runtime.Base.Exceptions;
 using System.Drawing;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Undo;
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.Visualization.CommonDialogs;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes {
 	public class MemberNode : CustomTreeNode, IDataExplorerNode, IMemberNode {

@@ -1,6 +1,5 @@
 using LanveRel.InformationSourceManager;
 using LanveRel.Visualization.CustomControls.CustomTree;
-using LanveRel.Visualization.CustomControls.CustomTree.Interfaces;
 using LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;

@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
 using Prism.Runtime.Common.Menus;
-using Prism.Runtime.AES.Model;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Common.Exceptions;
-using Prism.Runtime.Common.MultiLevel.Dimension;
-using Prism.Runtime.Common.MultiLevel.Level;
 using LanveRel.Visualization;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Dims;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using LanveRel.Repository;
 using LanveRel.InformationSourceManager;
@@ -20,7 +15,6 @@ using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.InformationSharing.Tools;
 using DRAGCOMMANDS = LanveRel.InformationSharing.Views.MetaDataView.DragCommands;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
-using LanveRel.InformationSharing.Forms;
 using LanveRel.InformationSharing.Views.MetaDataView.DragCommands;
 using LanveRel.InformationSharing.Views.MetaDataView.MenuCommands;
 

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 
 using Prism.Runtime.Common.Resources;
 using LanveRel.InformationSharing;
-using LanveRel.InformationSharing.Configuration;
 using LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Runtime.AES.Host;

@@ -15,13 +15,11 @@ using Prism.Runtime.Common.Resources;
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Common;
 using LanveRel.InformationSharing.Common.Tooltips;
-using LanveRel.InformationSharing.Configuration;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.AES.Host;
-using LanveRel.InformationSharing.Views.MetaDataView.Nodes.Internal;
 using Prism.Runtime.Base.Online;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations

@@ -3,10 +3,7 @@ using Prism.Runtime.AES.Host;
 using LanveRel.InformationSharing.Common.Tooltips;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 
-using Prism.IntelliObjectModel;
-using Prism.Xml;
 using System;
-using LanveRel.InformationSharing.Services.DataModel;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations

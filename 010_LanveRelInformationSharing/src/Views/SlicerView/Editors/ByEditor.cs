@@ -20,8 +20,6 @@ using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 
 using LanveRel.InformationSharing.Views.SlicerView;
-using LanveRel.InformationSharing.Views.SlicerView.Dialogs;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.Selectors;
 using LanveRel.InformationSharing.Documents.Slicers;
 
 namespace LanveRel.InformationSharing.Views.SlicerView.Editors

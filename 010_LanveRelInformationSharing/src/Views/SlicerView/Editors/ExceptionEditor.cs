@@ -10,7 +10,6 @@ using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
-using LanveRel.InformationSharing.Views.AESView;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

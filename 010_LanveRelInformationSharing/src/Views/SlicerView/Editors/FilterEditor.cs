@@ -14,7 +14,6 @@ using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
-using LanveRel.InformationSharing.Views.AESView;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 

@@ -11,7 +11,6 @@ using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.InformationSharing.Documents.Slicers;
-using LanveRel.InformationSharing.Views.AESView;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;

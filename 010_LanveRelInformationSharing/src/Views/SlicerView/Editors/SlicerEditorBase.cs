@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.Selectors;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.AES.Host;

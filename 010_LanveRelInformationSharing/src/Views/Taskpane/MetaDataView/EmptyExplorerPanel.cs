@@ -9,7 +9,6 @@ using Prism.Runtime.Base.Tools;
 using Prism.Runtime.AES.Commands;
 using Prism.Libraries.QuestionComposition;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.AES.Security;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Resources;

@@ -8,26 +8,19 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows.Media;
-using Core.Hps.Data.Panels;
 
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using Prism.Me.AnalyticalViews.Tools;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceManager.Persistence;
-using Prism.Me.AnalyticalViews.QuestionnaireManagement.Interactively;
 using LanveRel.InformationSourceManager.Tools;
-using LanveRel.DataManagement.Tools.Exporting.Data;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Extensions;
 using Prism.Runtime.Base.Tools;
-using LanveRel.IntelliAppServices.Data.Panels.Specialized;
 
 namespace LanveRel.IntelliAppServices.Data.Panels.Items
 {

@@ -9,7 +9,6 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
-using LanveRel.Data;
 using LanveRel.InformationSourceManager.Tools;
 
 using Prism.Runtime.AES.Tools;

@@ -1,7 +1,6 @@
 using LanveRel.InformationSourceManager.Cache;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Dimensionality;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;

@@ -27,7 +27,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ComboContainer
 		{
 			// Both sizes in the event arguments are empty, so handlers cannot learn the old or new
 			// size from them.
-			if(em!=null)em(this, new SizeChangedEventArgs(Size.Empty,Size.Empty));
+			if(em!=null)em(this, new SizeChangedEventArgs(System.Drawing.Size.Empty,System.Drawing.Size.Empty));
 		}
 		public void SetParentCombo(SIComboContainer parent)
 		{

@@ -1898,7 +1898,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
 
                     if (Theme != null)
                     {
-                        var backColorDef = Theme.GetColorDef(ThemeBodyColorDefs.Header_A);
+                        var backColorDef = Theme.GetColorDef(ThemeBodyColorDefs.Header);
                         frontColor = backColorDef.MainColor;
                     }
                     eg.Graphics.TranslateTransform(4 + Canvas.Zoom(BorderWidth), Canvas.Zoom(TitleBottom) + 4);
@@ -2266,7 +2266,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
                 {
                     return null;
                 }
-                return Theme.TryGetColorDef(ThemeBodyColorDefs.BackColor);
+                return Theme.TryGetColorDef(ThemeBodyColorDefs.Grid);
             }
         }
         public override ThemeBorderDef BorderDef
@@ -2277,7 +2277,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
                 {
                     return null;
                 }
-                return Theme[ThemeBorderDefs.Frame, ThemeBorderDefs.Frame_Outer];
+                return Theme[ThemeBorderDefs.Widget, ThemeBorderDefs.Panel];
             }
         }
 

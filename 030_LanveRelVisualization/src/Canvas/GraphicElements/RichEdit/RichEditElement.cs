@@ -9,6 +9,8 @@ using Prism.Runtime.Common.Win32;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Edges;
+using VWin32 = Prism.Runtime.Base.Win32.VWin32;
+using IntelliTheme = Prism.Runtime.AES.IntelliTheme;
 
 namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 {
@@ -800,7 +802,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 
 							System.Drawing.Color bc = Color.White;
 							if (eg.Theme != null)
-								bc = eg.Theme[IntelliTheme.ThemeBodyColorDefs.CanvasBackColor].MainColor;
+								bc = eg.Theme[IntelliTheme.ThemeBodyColorDefs.Document].MainColor;
 
 							iG.FillRectangle(Prism.Runtime.Common.Drawing.CBrushes.GetSolidBrush(bc), src);
 							// Shifts the drawing so that the canvas point just inside this
@@ -825,7 +827,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 								if (mov != null && layers.Contains(mov))
 									layers.Remove(mov);
 
-								layers.RenderTo(extendedGraphics);
+								layers.RenderTo(extendedGraphics, null);
 							}
 						}
 
@@ -996,7 +998,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 				}
 
 				//forward
-				VWin32.PostMessage(oCanvas.InnerTXTextWrap.RTB.Handle, 513, wpar, new IntPtr(lpar));
+				VWin32.PostMessage(oCanvas.InnerTXTextWrap.RTB.Handle, 513, new IntPtr(wpar), new IntPtr(lpar));
 			}
 		}
 		protected override void OnMouseMoveOnGE(MouseEventArgs e)

@@ -22,7 +22,7 @@ namespace Prism.Dravovex.Controls
 		public event GenericHandler<Color> Selected
 		{
 			add { WeakEvent<GenericArgs<Color>>.TryAdd(ref this._selectedEvent, "Selected", value); }
-			remove { WeakEvent<GenericArgs<Color>>.TryRemove(ref this._selectedEvent, value); }
+			remove { WeakEvent<GenericArgs<Color>>.TryRemove(this._selectedEvent, value); }
 		}
 
 		protected virtual void OnSelected()

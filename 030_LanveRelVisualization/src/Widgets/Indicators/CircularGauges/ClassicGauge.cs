@@ -258,14 +258,14 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
             this.classicCenterCircle1.CircleColor = System.Drawing.Color.Gray;
             this.classicCenterCircle1.Location = new Prodige.Drawing.Vector(148.9514F, 152.0398F);
             this.classicCenterCircle1.Size = new Prodige.Drawing.FSize(48F, 48F);
-            this.classicCenterCircle1.Theme = LanveRel.Visualization.Widgets.CommonElements.ThemeType.Prism;
+            this.classicCenterCircle1.Theme = LanveRel.Visualization.Widgets.ThemeType.Prism;
             this.classicCenterCircle1.TransformationReference = new Prodige.Drawing.TransformationReference(Prodige.Drawing.TransformationReferenceType.Element, 0F, 0F);
 
             this.oLargeNeedle.Angle = 0F;
             this.oLargeNeedle.Location = new Prodige.Drawing.Vector(173.1105F, 169.1628F);
             this.oLargeNeedle.Rotation = 270F;
             this.oLargeNeedle.Size = new Prodige.Drawing.FSize(114.1094F, 13F);
-            this.oLargeNeedle.Theme = LanveRel.Visualization.Widgets.CommonElements.ThemeType.Prism;
+            this.oLargeNeedle.Theme = LanveRel.Visualization.Widgets.ThemeType.Prism;
             this.oLargeNeedle.TransformationReference = new Prodige.Drawing.TransformationReference(Prodige.Drawing.TransformationReferenceType.ElementCentre);
 
 
@@ -367,7 +367,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
             this.classicCircularScale1.StartThresholdIncreament = 1F;
             this.classicCircularScale1.SweepAngle = 340F;
             this.classicCircularScale1.Tag = "Scale";
-            this.classicCircularScale1.Theme = LanveRel.Visualization.Widgets.CommonElements.ThemeType.Prism;
+            this.classicCircularScale1.Theme = LanveRel.Visualization.Widgets.ThemeType.Prism;
             this.classicCircularScale1.TransparentMode = false;
             this.classicCircularScale1.ValuesColor = System.Drawing.Color.Black;
             this.classicCircularScale1.ValuesFont = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Bold);

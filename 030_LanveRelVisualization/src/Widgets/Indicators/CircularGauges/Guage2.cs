@@ -242,7 +242,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
             this.classicCircularScale1.StartThresholdIncreament = 1F;
             this.classicCircularScale1.SweepAngle = 340F;
             this.classicCircularScale1.Tag = "Scale";
-            this.classicCircularScale1.Theme = LanveRel.Visualization.ThemeType.Prism;
+            this.classicCircularScale1.Theme = LanveRel.Visualization.Widgets.ThemeType.Prism;
             this.classicCircularScale1.TransparentMode = false;
             this.classicCircularScale1.ValuesColor = System.Drawing.Color.Black;
             this.classicCircularScale1.ValuesFont = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Bold);

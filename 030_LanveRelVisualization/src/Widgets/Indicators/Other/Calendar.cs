@@ -1057,7 +1057,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
         /// </summary>
         public void RepaintIndicator()
         {
-            Canvas lCanvas = GetCanvas();
+            Prodige.Drawing.Canvas lCanvas = GetCanvas();
             if (lCanvas != null)
             {
                 (lCanvas as VGCanvasWrapper).VGPaint();

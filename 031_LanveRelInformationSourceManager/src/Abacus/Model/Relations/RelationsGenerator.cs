@@ -30,7 +30,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Relations
         /// </summary>
         /// <param name="cloud">The cloud.</param>
         public RelationsGenerator(Cloud cloud)
-            : this(cloud as DataContext)
+            : this((DataContext)cloud)
         {
         }
 
@@ -232,7 +232,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Relations
         /// <returns></returns>
         public static IEnumerable<Column> GenerateRelations(Column column, Cloud cloud)
         {
-            return GenerateRelations(column, cloud as DataContext);
+            return GenerateRelations(column, (DataContext)cloud);
         }
         /// <summary>
         /// Generates relations from specified <paramref name="column"/> and <paramref name="dataContext"/>.
@@ -264,7 +264,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Relations
         /// <returns></returns>
         public static IEnumerable<Column> GenerateRelations(string sql, Cloud cloud)
         {
-            return GenerateRelations(sql, cloud as DataContext);
+            return GenerateRelations(sql, (DataContext)cloud);
         }
         /// <summary>
         /// Generates the relations.

@@ -159,7 +159,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
       if (Table == null)
         return;
       // Only the schema is read; the query is not run for data.
-      Query query = new Query(_sqlQuery, Table.Cloud, null);
+      Query query = new Query(_sqlQuery, (DataContext)Table.Cloud, null);
       DataTable schema = query.ExecuteSchemaDataTable();
       // notify is false because the SqlQuery setter raises PropertyChanged itself after this
       // returns.

@@ -41,7 +41,7 @@ namespace NQuery
         }
     }
 
-    public class CompilationError
+    public partial class CompilationError
     {
         public CompilationError(string text)
         {

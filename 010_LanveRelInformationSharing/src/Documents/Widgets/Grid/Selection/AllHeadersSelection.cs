@@ -1,10 +1,8 @@
 using System;
 using LanveRel.GridServices;
 using LanveRel.GridServices.Matrix;
-using LanveRel.GridServices.Rules;
 using LanveRel.Visualization.SIGrid;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using LanveRel.InformationSharing.CanvasViews.Base;
 using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection

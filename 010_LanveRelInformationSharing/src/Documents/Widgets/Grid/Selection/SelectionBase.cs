@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LanveRel.Visualization.SIGrid;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Links;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.GridServices;

@@ -2,7 +2,6 @@ using LanveRel.GridServices;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.DataManipulation.Docking;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Tools;

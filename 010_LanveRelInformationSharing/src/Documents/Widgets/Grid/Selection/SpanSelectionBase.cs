@@ -3,16 +3,12 @@ using System.Collections;
 using System.Linq;
 using System.Drawing;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using LanveRel.InformationSharing.CanvasViews.Base.Button;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.GridServices;
 using LanveRel.GridServices.Matrix;
-using LanveRel.GridServices.FieldDescriptors;
 using LanveRel.Visualization.SIGrid;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.CellSpecifications;
 using Prism.Runtime.Common.Resources;
-using LanveRel.InformationSharing.Documents.Widgets.Charts;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 {

@@ -6,11 +6,8 @@ using LanveRel.GridServices;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.Visualization.SIGrid;
 using LanveRel.GridServices.Matrix;
-using Prism.Libraries.QuestionComposition.CellSpecifications;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base.Exceptions;
-using LanveRel.GridServices.Rules;
-using LanveRel.InformationSharing.Attributes;
 using System.Drawing.Drawing2D;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection

@@ -5,7 +5,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Values;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Documents;

@@ -6,13 +6,11 @@ using System.Dynamic;
 using System.Reflection;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Ranking;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
-using Prism.Libraries.QuestionComposition.Data.Primitives;
 using LanveRel.InformationSourceManager.Dimensions;
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Dynamic;
-using System.Extension;
 using System.Globalization;
 using System.Linq;
 using LanveRel.InformationSourceManager;
@@ -10,16 +9,11 @@ using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.OlapBridge;
-using LanveRel.InformationSourceManager.OlapBridge.DimensionalMap;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Filters;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
-using LanveRel.InformationSourceManager.DimensionalOperations;
-using LanveRel.InformationSourceManager.Filters;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
@@ -33,7 +27,6 @@ using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 
-using SortHierByAbacus = LanveRel.InformationSourceManager.Abacus.Model.sortby;
 
 namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
 {

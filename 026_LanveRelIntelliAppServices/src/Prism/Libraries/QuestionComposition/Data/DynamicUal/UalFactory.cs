@@ -1,21 +1,16 @@
 using System.Collections.Generic;
-using System.Extension;
 using System.Linq;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.OlapBridge;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Filters;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
-using LanveRel.InformationSourceManager.DimensionalOperations;
-using LanveRel.InformationSourceManager.OlapBridge.DimensionalMap;
 using System;
-using LanveRel.InformationSourceManager.Filters;
+using System.Dynamic;
 using MemberExpression = LanveRel.InformationSourceManager.Filters.MemberExpressions.MemberExpression;
 using FilterFactory = LanveRel.InformationSourceManager.Filters.FilterFactory;
 using LanveRel.InformationSourceManager.Abacus;
@@ -29,14 +24,9 @@ using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.OlapBridge;
-using LanveRel.InformationSourceManager.Providers;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSourceManager.Filters;
-using LanveRel.InformationSourceManager.Filters.FilterExpressions;
-using LanveRel.InformationSourceManager.Filters.MemberExpressions;
 using System.Collections;
 
 namespace Prism.Libraries.QuestionComposition.Data.DynamicUal

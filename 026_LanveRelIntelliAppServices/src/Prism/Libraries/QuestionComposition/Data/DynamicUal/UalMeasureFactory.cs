@@ -7,12 +7,9 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
-using Prism.Libraries.QuestionComposition.Data.Slicers.Ranking;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-using Prism.Libraries.QuestionComposition.Data.Calculations.Functions.Mathematical;
-using Prism.Libraries.QuestionComposition.Data.Values;
 using Prism.Runtime.Base;
 #endregion
 

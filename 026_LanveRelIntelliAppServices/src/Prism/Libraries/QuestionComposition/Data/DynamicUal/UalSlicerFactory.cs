@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Linq.Expressions;
 using System.Reflection;
-using System.Tuples;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Expressions;

@@ -1,0 +1,28 @@
+namespace Prism.Runtime.Base
+{
+    /// <summary>
+    /// Sides of a grid border (027 Appearance/Border*, 010 documents). Flags: sides combine with |;
+    /// the lower-case and upper-case names are the same values (both spellings are used by callers).
+    /// </summary>
+    [System.Flags]
+    public enum BorderEdgeType : short
+    {
+        uninitialized = 0,
+        Default = uninitialized,
+        left = 1,
+        Left = left,
+        LEFT = left,
+        right = 2,
+        Right = right,
+        top = 4,
+        Top = top,
+        bottom = 8,
+        Bottom = bottom,
+        all = left | right | top | bottom,
+        All = all,
+        Internals = 16,
+        full = all | Internals,
+        Outline = 32,
+        None = 64
+    }
+}

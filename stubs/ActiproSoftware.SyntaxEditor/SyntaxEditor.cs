@@ -1,0 +1,168 @@
+// Stand-in for Actipro SyntaxEditor (WinForms): a rich-text editing control over a Document, with the
+// display options 003's designer code sets, the renderer/border settings and the semantic parser service.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ActiproSoftware.Drawing
+{
+    public enum SimpleBorderStyle { None, Solid, Flat, Fixed3D }
+
+    public class SimpleBorder
+    {
+        public SimpleBorder(SimpleBorderStyle style, Color color) { Style = style; Color = color; }
+        public SimpleBorderStyle Style { get; private set; }
+        public Color Color { get; private set; }
+    }
+}
+
+namespace ActiproSoftware.SyntaxEditor
+{
+    using ActiproSoftware.Drawing;
+
+    public enum IndentType { None, Block, Smart }
+    public enum ScrollBarType { None, Horizontal, Vertical, Both, Default }
+    public enum SyntaxEditorSplitType { None, DualHorizontal, DualVertical, FourWay }
+    public enum WordWrapType { None, Character, Word, Token }
+
+    /// <summary>Text of an editor; an editor shows and edits its Document's text.</summary>
+    public class Document
+    {
+        private string _text = string.Empty;
+        public event EventHandler TextChanged;
+        public bool AutoCaseCorrectEnabled { get; set; }
+
+        public string Text
+        {
+            get { return _text; }
+            set
+            {
+                value = value ?? string.Empty;
+                if (_text == value) return;
+                _text = value;
+                var h = TextChanged;
+                if (h != null) h(this, EventArgs.Empty);
+            }
+        }
+    }
+
+    public class VisualStudio2005SyntaxEditorRenderer
+    {
+        public SimpleBorder Border { get; set; }
+    }
+
+    public class IntelliPromptParameterInfo
+    {
+        public bool HideOnParentFormDeactivate { get; set; }
+    }
+
+    public class IntelliPrompt
+    {
+        private readonly IntelliPromptParameterInfo _parameterInfo = new IntelliPromptParameterInfo();
+        public IntelliPromptParameterInfo ParameterInfo { get { return _parameterInfo; } }
+    }
+
+    /// <summary>Background semantic parsing; this stand-in parses nothing in the background, Stop ends nothing.</summary>
+    public static class SemanticParserService
+    {
+        public static bool IsRunning { get; private set; }
+        public static void Stop() { IsRunning = false; }
+    }
+
+    public class SyntaxEditor : RichTextBox
+    {
+        private Document _document;
+        private readonly IntelliPrompt _intelliPrompt = new IntelliPrompt();
+        private bool _syncing;
+        private VisualStudio2005SyntaxEditorRenderer _renderer;
+
+        public SyntaxEditor()
+        {
+            Document = new Document();
+            AcceptsTab = true;
+        }
+
+        public Document Document
+        {
+            get { return _document; }
+            set
+            {
+                if (_document != null) _document.TextChanged -= DocumentTextChanged;
+                _document = value ?? new Document();
+                _document.TextChanged += DocumentTextChanged;
+                DocumentTextChanged(_document, EventArgs.Empty);
+            }
+        }
+
+        public IntelliPrompt IntelliPrompt { get { return _intelliPrompt; } }
+
+        public VisualStudio2005SyntaxEditorRenderer Renderer
+        {
+            get { return _renderer; }
+            set
+            {
+                _renderer = value;
+                if (value != null && value.Border != null)
+                    BorderStyle = value.Border.Style == SimpleBorderStyle.None ? BorderStyle.None
+                        : value.Border.Style == SimpleBorderStyle.Fixed3D ? BorderStyle.Fixed3D : BorderStyle.FixedSingle;
+            }
+        }
+
+        public bool BracketHighlightingInclusive { get; set; }
+        public bool BracketHighlightingVisible { get; set; }
+        public bool DefaultContextMenuEnabled { get; set; }
+        public bool IndentationGuidesVisible { get; set; }
+        public IndentType IndentType { get; set; }
+        public bool IndicatorMarginVisible { get; set; }
+        public int IndicatorMarginWidth { get; set; }
+        public int LineNumberMarginWidth { get; set; }
+        public int UserMarginWidth { get; set; }
+        public SyntaxEditorSplitType SplitType { get; set; }
+
+        public ScrollBarType ScrollBarType
+        {
+            get
+            {
+                switch (ScrollBars)
+                {
+                    case RichTextBoxScrollBars.None: return ScrollBarType.None;
+                    case RichTextBoxScrollBars.Horizontal: case RichTextBoxScrollBars.ForcedHorizontal: return ScrollBarType.Horizontal;
+                    case RichTextBoxScrollBars.Vertical: case RichTextBoxScrollBars.ForcedVertical: return ScrollBarType.Vertical;
+                    default: return ScrollBarType.Both;
+                }
+            }
+            set
+            {
+                ScrollBars = value == ScrollBarType.None ? RichTextBoxScrollBars.None
+                    : value == ScrollBarType.Horizontal ? RichTextBoxScrollBars.Horizontal
+                    : value == ScrollBarType.Vertical ? RichTextBoxScrollBars.Vertical
+                    : RichTextBoxScrollBars.Both;
+            }
+        }
+
+        public new WordWrapType WordWrap
+        {
+            get { return base.WordWrap ? WordWrapType.Token : WordWrapType.None; }
+            set { base.WordWrap = value != WordWrapType.None; }
+        }
+
+        private void DocumentTextChanged(object sender, EventArgs e)
+        {
+            if (_syncing) return;
+            _syncing = true;
+            try { if (base.Text != _document.Text) base.Text = _document.Text; }
+            finally { _syncing = false; }
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            if (!_syncing && _document != null)
+            {
+                _syncing = true;
+                try { _document.Text = base.Text; }
+                finally { _syncing = false; }
+            }
+            base.OnTextChanged(e);
+        }
+    }
+}
