@@ -59,6 +59,12 @@ namespace LanveRel.Abacus.UI
 			return typeof(DiagramWindow);
 		}
 
+		protected override Prism.Runtime.AES.Host.Environment CreateEnvironmentCore(PrismEnvironmentType envType)
+		{
+			// Every environment type gives a cube manager environment.
+			return new RenneTiaManagerEnvironment();
+		}
+
         /// <summary>
         /// Built lazily on first access; the command creates and returns a new
         /// RenneTiaManagerEnvironment each time it runs.

@@ -10,7 +10,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Oxygen;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Tools.GD;
 using Prism.Dravovex.Windows.Licensing;
 using LanveRel.Abacus.UI;
 using System.Windows;
@@ -234,7 +233,7 @@ namespace Prism.RenneTiaManager
                 // loads; the timer below closes it.
                 splash.Show(false);
 
-                AppStatics.Setup(AppType.C_AppTypeExe);
+                AppStatics.Setup(AppType.Cube);
                 AppDomain.CurrentDomain.UnhandledException += HandleUnhandledException;
                 Dispatcher.CurrentDispatcher.UnhandledException += HandleUnhandledMainDispatcherException;
                 System.Windows.Forms.Application.EnableVisualStyles();

@@ -91,7 +91,7 @@ using LanveRel.InformationSharing.DimensionColorMapper;
 	[FloatingViewTypeAttribute(typeof(ActionEditorView))]
 	[FloatingViewTypeAttribute(typeof(DatasourceReplacementView))]
     [FloatingViewTypeAttribute(typeof(UpdateDatasourceFromDiskView))]
-    [FloatingViewTypeAttribute(typeof(UpdateNamedStylesView))]
+    [FloatingViewTypeAttribute(typeof(StyleUpdateView))]
 	[FloatingViewTypeAttribute(typeof(SlicerAESView))]
 	[FloatingViewTypeAttribute(typeof(DefineDatasourceView))]
 	[FloatingViewTypeAttribute(typeof(DateRangePreferences))]

@@ -1,4 +1,5 @@
 	using System;
+	using System.Xml;
 	using System.Xml.Linq;
 	using Prism.Runtime.Base.Exceptions;
 	using Prism.Runtime.Common.Resources.Branding;

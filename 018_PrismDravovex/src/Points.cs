@@ -18,7 +18,7 @@ namespace Prism.Dravovex
         /// <summary>
         /// Converts a GDI to a WPF
         /// </summary>
-        public static Point Convert(System.Drawing.Point pt)
+        public static Point Convert(this System.Drawing.Point pt)
         {
             return new Point() {X = pt.X, Y = pt.Y};
         }

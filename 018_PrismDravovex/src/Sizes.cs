@@ -6,7 +6,7 @@ namespace Prism.Dravovex
     /// <summary>
     /// Size constants and conversions between WPF and System.Drawing sizes.
     /// </summary>
-    public class Sizes
+    public static class Sizes
     {
         public static readonly Size Empty = new Size(0, 0);
         /// <summary>
@@ -33,7 +33,7 @@ namespace Prism.Dravovex
             return new Size(Math.Max(s1.Width, s2.Width), Math.Max(s1.Height, s2.Height));
         }
 
-        public static Size Convert(System.Drawing.Size size)
+        public static Size Convert(this System.Drawing.Size size)
         {
             return new Size() {Width = size.Width, Height = size.Height};
         }

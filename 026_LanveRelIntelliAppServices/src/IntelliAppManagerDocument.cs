@@ -17,6 +17,7 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
+using Environment = System.Environment;
 using Prism.Runtime.AES.IntelliApp;
 using Prism.Runtime.Base.Exceptions;
 

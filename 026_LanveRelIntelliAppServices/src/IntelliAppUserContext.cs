@@ -200,7 +200,7 @@ namespace LanveRel.IntelliAppServices
         //if the dimension is in the scope, we need to reduce its set
         var setcol = SetTools.CreateSets(query.Scope, false);
         Set clashingSet = null;
-        if (setcol.TryGetByDimensionality(set.Dimensionality, ref clashingSet))
+        if (setcol.TryGetByDimensionality(set.Dimensionality, out clashingSet))
         {
           //no questions asked, we simply intersect
           setcol.AddAndReplace(SetTools.Intersect(clashingSet, set));

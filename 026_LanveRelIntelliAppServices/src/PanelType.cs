@@ -49,6 +49,10 @@ namespace LanveRel.IntelliAppServices
         /// represents every panel.
         /// </summary>
         /// <value>15</value>
-        All = 15
+        All = 15,
+        BG = Background,
+        Date = 16,
+        DocOnly = 32,
+        INVISIBLE = 64
     }
 }

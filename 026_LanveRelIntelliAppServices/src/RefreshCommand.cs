@@ -535,7 +535,7 @@ namespace LanveRel.IntelliAppServices
                 IWidget w = _document as IWidget;
                 ResetPagedWidget(new List<IWidget>() { w });
                 UpdateMetadata(w);
-                queries = qm.CreateQueries(w);
+                queries = qm.CreateQueries(new IQueriable[] { w });
             }
 
             if (queries != null)

@@ -12,6 +12,14 @@ namespace LanveRel.IntelliAppServices
         OneWay = 1,
         TwoWay = 2,
         AffectsScope = 3,
-        SelfAffecting = 4
+        SelfAffecting = 4,
+        Global = 8,
+        Static = 16,
+        Shared = 32,
+        ByName = 64,
+        Question = 128,
+        WithinScope = 256,
+        WidgetWorkflow = 512,
+        IntelliScopeBinding = 1024
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.UalClient;
@@ -358,6 +359,32 @@ namespace LanveRel.GridServices
                 if (backgroundSets[i] != null)
                     matrix.BackgoundSets.Add(backgroundSets[i]);
             }
+        }
+
+        /// <summary>
+        /// Document load (010 GridDocumentReader): the sets read from the document become the
+        /// matrix sets.
+        /// </summary>
+        public void AssignSetsFromDeserialization(AssignableDictionary sets)
+        {
+            matrix.Sets.Clear();
+            for (int i = 0; i < sets.Count; i++)
+                matrix.Sets.Add(sets[i]);
+        }
+
+        /// <summary>
+        /// Document load, second pass: the sets again, with the original (unfiltered) and the
+        /// filter sets the matrix keeps beside them.
+        /// </summary>
+        public void AssignSetsFromDeserialization(AssignableDictionary sets, AssignableDictionary originalSets, AssignableDictionary filterSets)
+        {
+            AssignSetsFromDeserialization(sets);
+            matrix.OriginalSets.Clear();
+            for (int i = 0; i < originalSets.Count; i++)
+                matrix.OriginalSets.Add(originalSets[i] as Set);
+            matrix.FilterSets.Clear();
+            for (int i = 0; i < filterSets.Count; i++)
+                matrix.FilterSets.Add(filterSets[i] as Set);
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Oxygen;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Tools.Extensions;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Resources.Branding;
 using Prism.Dravovex.Windows.Licensing;

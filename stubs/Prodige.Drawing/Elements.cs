@@ -307,6 +307,8 @@ namespace Prodige.Drawing
             GraphicsState state = g.Save();
             try
             {
+                FRectangle? clip = ClipInParent;
+                if (clip.HasValue) g.IntersectClip((RectangleF)clip.Value);
                 using (Matrix m = GetPlacement())
                     g.MultiplyTransform(m);
                 Styles.Style s = ResolvedStyle;
@@ -320,6 +322,9 @@ namespace Prodige.Drawing
                 g.Restore(state);
             }
         }
+
+        /// <summary>A clip, in the parent's coordinates, applied while the element renders (none here).</summary>
+        internal virtual FRectangle? ClipInParent { get { return null; } }
 
         /// <summary>Called before the element draws, with the graphics already placed; an element may set a clip. Does nothing here.</summary>
         protected virtual void OnComputeClipRegion(DrawEventArgs e) { }

@@ -1,5 +1,6 @@
 // Stand-in for Prodige.Drawing: Picture, a designer-built drawing of elements with named styles,
 // rendered onto a Graphics, onto the Control it is attached to, or by the Canvas that shows it.
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
@@ -44,6 +45,17 @@ namespace Prodige.Drawing
         }
     }
 
+    /// <summary>How a picture class is serialized by the designer; Replace writes it in place of its base.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class SerializableType : Attribute
+    {
+        public enum Mode { Replace }
+
+        public SerializableType(Mode mode) { SerializationMode = mode; }
+
+        public Mode SerializationMode { get; private set; }
+    }
+
     public class Picture : Group, ISupportInitialize
     {
         private FSize? _size;
@@ -64,6 +76,16 @@ namespace Prodige.Drawing
         /// <summary>Background of the picture, painted over its content box under the elements.</summary>
         public Fill Fill { get { return _fill; } set { _fill = value; Invalidate(); } }
         private Fill _fill;
+
+        /// <summary>Outline drawn around the picture's content box, over the elements.</summary>
+        public Stroke Stroke { get { return _stroke; } set { _stroke = value; Invalidate(); } }
+        private Stroke _stroke;
+
+        /// <summary>When set, the picture is drawn only inside this rectangle (in its parent's coordinates).</summary>
+        public FRectangle ClipRectangle { get { return _clip ?? FRectangle.Empty; } set { _clip = value; Invalidate(); } }
+        private FRectangle? _clip;
+
+        internal override FRectangle? ClipInParent { get { return _clip; } }
 
         /// <summary>Text appearance for the contained shapes that have none of their own (nor from a style).</summary>
         public TextAppearance TextAppearance { get { return _textAppearance; } set { _textAppearance = value; Invalidate(); } }
@@ -242,6 +264,7 @@ namespace Prodige.Drawing
                     g.MultiplyTransform(view);
                 PaintBackground(g);
                 foreach (Element e in Elements) e.Render(g);
+                PaintOutline(g);
             }
             finally
             {
@@ -257,16 +280,26 @@ namespace Prodige.Drawing
             using (Brush b = _fill.CreateBrush(box, this)) g.FillRectangle(b, box);
         }
 
+        /// <summary>Strokes the content box with Stroke.</summary>
+        private void PaintOutline(Graphics g)
+        {
+            RectangleF box = NaturalBounds;
+            if (_stroke == null || box.Width <= 0f || box.Height <= 0f) return;
+            using (Pen p = _stroke.CreatePen(box, this)) g.DrawRectangle(p, box.X, box.Y, box.Width, box.Height);
+        }
+
         protected override void Draw(Graphics g)
         {
             PaintBackground(g);
             base.Draw(g);
+            PaintOutline(g);
         }
 
         protected override void CloneCore()
         {
             base.CloneCore();
             if (_fill != null) _fill = _fill.Clone();
+            if (_stroke != null) _stroke = _stroke.Clone();
             if (_textAppearance != null) _textAppearance = (TextAppearance)_textAppearance.Clone();
             _control = null;
             _canvas = null;

@@ -57,8 +57,8 @@ namespace LanveRel.Abacus.UI.Window
             // Invalid file-name characters are barred, so a new cube name is always usable as a
             // file name.
             _newCubeEditor.InvalidCharacters = Path.GetInvalidFileNameChars();
-            AddHandler(Dravovex.Controls.RenameControl.RenameAppliedEvent, new RoutedGenericHandler<string>(HandleNewCubeApplied));
-            AddHandler(Dravovex.Controls.RenameControl.RenameEndedEvent, new RoutedEventHandler(HandleNewCubeEnded));
+            AddHandler(Prism.Dravovex.Controls.RenameControl.RenameAppliedEvent, new RoutedGenericHandler<string>(HandleNewCubeApplied));
+            AddHandler(Prism.Dravovex.Controls.RenameControl.RenameEndedEvent, new RoutedEventHandler(HandleNewCubeEnded));
         }
 
         #region interface
@@ -266,7 +266,7 @@ namespace LanveRel.Abacus.UI.Window
 
         private void HandleNewCubeApplied(object sender, RoutedGenericArgs<string> e)
         {
-            ((RenneTiaManagerEnvironment) GetValue(Dravovex.Windows.AppWindow.EnvironmentProperty)).
+            ((RenneTiaManagerEnvironment) GetValue(Prism.Dravovex.Windows.AppWindow.EnvironmentProperty)).
                 CreateNewCloudCommand.Execute(e.Args);
         }
         

@@ -201,6 +201,25 @@ namespace Prism.Libraries.QuestionComposition.Data
 			Measures_Level = 12,
 			Time_DaysOfWeek=13,
 			Undetermined = 10000,
+		// Other names callers use.
+		Year = Time_Years,
+		Years = Time_Years,
+		HalfYears = Time_HalfYears,
+		Quarter = Time_Quarters,
+		Quarters = Time_Quarters,
+		Month = Time_Months,
+		Months = Time_Months,
+		Day = Time_Days,
+		Days = Time_Days,
+		WeekOfYear = Time_Weeks,
+		Hour = Time_Hours,
+		Hours = Time_Hours,
+		Minute = Time_Minutes,
+		Minutes = Time_Minutes,
+		Second = Time_Seconds,
+		Seconds = Time_Seconds,
+		DayOfWeek = Time_DaysOfWeek,
+		None = Undetermined
 		}
 	
 	#endregion
@@ -296,7 +315,14 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Count,
 		DistinctCount,
 		None,
-		Default
+		Default,
+		// Other names callers use.
+		Average = Avg,
+		CountDuplicates = Count,
+		UseDefault = Default,
+		Undefined = None,
+		NativeAggregation = 8,
+		Calculated = 9
 		}
 	#endregion
 
@@ -325,7 +351,11 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Rates = 14,
 		Channel = 15,
 		Promotion = 16,
-		TimeStamp = 18
+		TimeStamp = 18,
+		// Other names callers use.
+		Measures = Measure,
+		Block = 19,
+		Attribute = 20
 	}
 	#endregion
 
@@ -386,7 +416,10 @@ namespace Prism.Libraries.QuestionComposition.Data
 	{
 		UalReader,
 		PivotReader,
-		DataReader
+		DataReader,
+		// Other names callers use.
+		Pivot = PivotReader,
+		AnchoredDataReader = 3
 	}
 
 	public delegate void QuerySectionEventHandler(object sender, QuerySectionEventArgs e);

@@ -1,3 +1,4 @@
+extern alias FHRT;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -478,7 +479,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
                     SqlDbType sqlDataType = SqlDbType.BigInt;
                     if (dataType == CSVDataType.DateTime)
                         sqlDataType = SqlDbType.DateTime;
-                    else if (dataType == CSVDataType.Decimal)
+                    else if (dataType == CSVDataType.Numeric)
                         sqlDataType = SqlDbType.Decimal;
                     else
                         sqlDataType = SqlDbType.NVarChar;
@@ -811,8 +812,8 @@ namespace Prism.Libraries.QuestionComposition.Databases
                 {
                     Type recordType = csvSchema.RecordType();
 
-                    FileHelpers.FileTransformEngine transfEngine =
-                        new FileHelpers.FileTransformEngine(recordType, recordType);
+                    FHRT::FileHelpers.FileTransformEngine transfEngine =
+                        new FHRT::FileHelpers.FileTransformEngine(recordType, recordType);
 
                     transfEngine.TransformFile(fileName, tempFileName);
 
@@ -1053,7 +1054,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
                     // Values for Decimal and Int columns are replaced by their normalized numeric
                     // string in the schema's culture. This needs a string in each such field and a
                     // tableSchema column for every field.
-                    values = fileHelper.LastRecordObjects;
+                    values = fileHelper.LastRecordValues;
 
                     for (int i = 0; i < values.Length; i++)
                     {

@@ -73,7 +73,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
                     fieldName = tableSchema.MeasuresList[axisAdjust].UniqueID;
 
                 // Typed as object so any provider value can be stored without conversion.
-                DataColumn dataColumn = new DataColumn(fieldName, typeof(object));
+                System.Data.DataColumn dataColumn = new System.Data.DataColumn(fieldName, typeof(object));
                 pivot.Columns.Add(dataColumn);
             }
             while (dataReader.Read())

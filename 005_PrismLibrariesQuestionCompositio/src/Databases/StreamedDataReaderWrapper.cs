@@ -68,7 +68,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
                 {
                     typeCastMethods[readerIndex] = methods.CastToDateTime;
                 }
-                else if (column.DataType == DataTypes.Integer)
+                else if (column.DataType == System.Data.SqlDbType.BigInt)
                 {
                     typeCastMethods[readerIndex] = methods.CastToInt64;
                 }

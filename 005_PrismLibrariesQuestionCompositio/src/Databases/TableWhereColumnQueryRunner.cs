@@ -21,11 +21,11 @@ namespace Prism.Libraries.QuestionComposition.Databases
             // zero.
             if (q.RowLimit >= 0)
             {
-                querySqlTable.PagingInfo = new PagingInfo((int) q.RowLimit);
+                querySqlTable.PagingInfo = new PagingInfo((int) q.RowLimit, 0L);
             }
             // Output columns are created from the caller's columns, so the condition column must
             // be among them or the FindByName lookup below finds nothing.
-            querySqlTable.Columns.AddRange(columns.Select(c => new SqlColumn(c.ColumnName, querySqlTable, null, c.DataType.ToColumnType())));
+            querySqlTable.Columns.AddRange(columns.Select(c => new SqlColumn(c.Name, querySqlTable, null, c.NativeType.ToColumnType())));
 
             querySqlTable.FromTable = new SqlTable(q.Table, q.Schema);
             // With no expected value there is no WHERE clause and every row, up to the row limit,

@@ -12,5 +12,13 @@ namespace Prism.Libraries.QuestionComposition.Serialization
         Shallow = 0x1, // Exclude subordinate objects where ommission does not alter content deterministically.
         Deep = 0x2, // Include all subordinate objects regardless of their effect on content.
         WithDateTimeInformation = 0x4, // Include date-time information in serialized objects.
+		// Other names callers use.
+		Storage = 0x8,
+		Node = 0x10,
+		CompleteDescription = 0x20,
+		Xml = 0x40,
+		ToStream = 0x80,
+		ApplicationItem = 0x100,
+		ForSerializeSaveSerialization = 0x200
     }
 }

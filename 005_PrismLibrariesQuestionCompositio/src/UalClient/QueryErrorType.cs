@@ -14,6 +14,12 @@ namespace Prism.Libraries.QuestionComposition.UalClient
         Unknown,
         Connection,
         Processing,
-        Overflow
+        Overflow,
+		// Other names callers use.
+		General = Unknown,
+		Unclassified = Unknown,
+		Unexpected = Bug,
+		ConnectionServerFailure = Connection,
+		ResultTooLarge = Overflow
     }
 }

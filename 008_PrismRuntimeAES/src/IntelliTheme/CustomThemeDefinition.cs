@@ -11,7 +11,6 @@ using Prism.Runtime.Common.Serialization;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Drawing.Theme;
 using System.Collections.Specialized;
-using BorderEdgeType = Prism.Runtime.Common.Drawing.Theme.BorderEdgeType;
 
 namespace Prism.Runtime.AES.IntelliTheme
 {

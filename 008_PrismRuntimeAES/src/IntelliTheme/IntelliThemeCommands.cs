@@ -10,7 +10,6 @@ using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Drawing.Theme;
 using Prism.Runtime.Base;
-using BorderEdgeType = Prism.Runtime.Common.Drawing.Theme.BorderEdgeType;
 
 
 namespace Prism.Runtime.AES.IntelliTheme

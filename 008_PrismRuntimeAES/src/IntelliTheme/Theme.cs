@@ -15,7 +15,6 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Tools;
 using Environment = Prism.Runtime.AES.Host.Environment;
-using BorderEdgeType = Prism.Runtime.Common.Drawing.Theme.BorderEdgeType;
 
 namespace Prism.Runtime.AES.IntelliTheme
 {

@@ -7,7 +7,6 @@ using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Drawing.Theme;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
-using BorderEdgeType = Prism.Runtime.Common.Drawing.Theme.BorderEdgeType;
 
 namespace Prism.Runtime.AES.IntelliTheme
 {

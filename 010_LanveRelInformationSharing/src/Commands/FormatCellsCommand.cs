@@ -51,7 +51,7 @@ namespace LanveRel.InformationSharing.Commands
             styles.Add(new NamedStyle(doc.Report.Appearance.FormattingTemplate.ValuesFormat.Style, NamedStyle.AVAILBLE_STYLE_TYPES.VALUES));
             // The callbacks are handed to the dialog, so changes reach the report only through
             // them.
-            _env.FrameManager.ShowFloatingModal(typeof(UpdateNamedStylesView), new object[] { styles,new NamedStyleUpdatedDelegate(OnNamedStyleUpdated), new ThemeUpdatedDelegate(OnThemeUpdate)});
+            _env.FrameManager.ShowFloatingModal(typeof(StyleUpdateView), new object[] { styles,new NamedStyleUpdatedDelegate(OnNamedStyleUpdated), new ThemeUpdatedDelegate(OnThemeUpdate)});
             doc.Report.Appearance.NewFormatApplied = true;
             // Raising the generation after a format change lets renderers tell that cached
             // formatting is outdated, as in OnNamedStyleUpdated.

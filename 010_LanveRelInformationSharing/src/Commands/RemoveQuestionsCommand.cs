@@ -67,7 +67,7 @@ namespace LanveRel.InformationSharing.Commands
             }
 
             // During undo or redo the removal replays without asking.
-            if (undoRedoState != UndoRedoState.none)
+            if (undoRedoState != UndoRedoState.None)
             {
                 return;
             }

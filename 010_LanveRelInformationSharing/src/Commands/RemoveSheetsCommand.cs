@@ -65,7 +65,7 @@ namespace LanveRel.InformationSharing.Commands
                 return;
 
             // Undo and redo replays never prompt.
-            if (UndoRedoState != UndoRedoState.NOT_UNDO)
+            if (UndoRedoState != UndoRedoState.None)
                 return;
 
             if (IdsToRemove.Length == 1)

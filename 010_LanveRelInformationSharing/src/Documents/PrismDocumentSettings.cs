@@ -39,7 +39,7 @@ namespace LanveRel.InformationSharing.Documents
         #region --- CONSTRUCTORS ---
 
         public PrismDocumentSettings()
-            : base(ThreadContextType.UI)
+            : base(ThreadContextType.Current)
         {
             // Both lists start with the first argument true, which GetRightsFor reads as everyone
             // being an author.
@@ -56,7 +56,7 @@ namespace LanveRel.InformationSharing.Documents
         /// query-result and publish values keep their field defaults.
         /// </summary>
         public PrismDocumentSettings(Rights rightauthors, Rights rightviewers, PrismViewerRights viewerrights, bool savelogincredentials, bool saverawdata)
-            : base(ThreadContextType.UI)
+            : base(ThreadContextType.Current)
         {
             this._rightAuthors = rightauthors;
             this._rightViewers = rightviewers;
@@ -66,7 +66,7 @@ namespace LanveRel.InformationSharing.Documents
         }
 
         public PrismDocumentSettings(XmlTextReader reader)
-            : base(ThreadContextType.UI)
+            : base(ThreadContextType.Current)
         {
             this.Deserialize(reader);
         }

@@ -151,7 +151,7 @@ namespace LanveRel.InformationSharing.Printing
         private void InitializeComponent()
         {
             this.ucPrintBar1 = new LanveRel.InformationSharing.Printing.ucPrintBar();
-            this.ucFormManagement1 = new LanveRel.InformationSharing.Printing.ucFormManagement();
+            this.ucFormManagement1 = new LanveRel.Visualization.Canvas.Printing.ucFormManagement();
             this.SuspendLayout();
             // 
             // ucPrintBar1

@@ -3,6 +3,7 @@
 	using System.ComponentModel;
 	using System.Linq;
 	using System.Reflection;
+	using System.Xml;
 	using System.Xml.Linq;
 	using Prism.Runtime.Base;
 	using Prism.Runtime.Base.Exceptions;
@@ -121,8 +122,8 @@
 	                        //get a custom attribute of type default value for current property
 	
 	                        var attributes = prop.GetCustomAttributes(true);
-	                        var defaultValueAttributes = attributes.OfType<DefaultValueAttribute>();
-	                        DefaultValueAttribute defaultValue = defaultValueAttributes.FirstOrDefault();
+	                        var defaultValueAttributes = attributes.OfType<System.ComponentModel.DefaultValueAttribute>();
+	                        System.ComponentModel.DefaultValueAttribute defaultValue = defaultValueAttributes.FirstOrDefault();
 	                        if (defaultValue != null)
 	                        {
 	                            value = defaultValue.Value;

@@ -52,7 +52,7 @@
 	        /// </summary>
 	        /// <param name="result">The result as will be encapsalted by this <see cref="ExecutionResult"/> instance</param>
 	        /// <returns>Instance of a valid results</returns>
-	        public static ExecutionResult CreateValid(object result)
+	        public static ExecutionResult CreateValid(object result = null)
 	        {
 	            // A null result is still a success, because IsError is false.
 	            return new ExecutionResult()

@@ -1,6 +1,7 @@
 	using System;
 	using System.Linq;
 	using System.Reflection;
+	using System.Xml;
 	using System.Xml.Linq;
 	using Prism.Runtime.Base;
 	using Prism.Runtime.Base.Exceptions;

@@ -638,7 +638,7 @@ namespace LanveRel.IntelliAppServices.Data
 
         Set querySet = null;
         //Try to find a query set containing the scope parameter's dimensionality
-        querySets.TryGetByDimensionality(set.Dimensionality, ref querySet);
+        querySets.TryGetByDimensionality(set.Dimensionality, out querySet);
 
         // Check input widgets (parents of the queriable) affecting this item's dimension all input widgets
         // and not only the first...

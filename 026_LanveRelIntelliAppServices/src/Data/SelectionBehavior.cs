@@ -5,6 +5,6 @@ namespace LanveRel.IntelliAppServices.Data
     /// </summary>
     public enum SelectionBehavior
     {
-        None, Always, EmptyIntersection, AnyChange
+        None, Always, EmptyIntersection, AnyChange, AlwaysNull
     }
 }

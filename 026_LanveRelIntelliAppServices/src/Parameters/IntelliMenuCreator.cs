@@ -127,7 +127,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             IntelliValue item_value = new IntelliValue(prm.Environment, IntelliValueType.Datasource, dsdoc);
 
             {
-                PropertyValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
+                IntelliValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
 
                 if (!result.IsValid)
                 {
@@ -180,7 +180,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             IntelliValue item_value = new IntelliValue(prm.Environment, IntelliValueType.ISelectionWidget, widget);
 
             {
-                PropertyValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
+                IntelliValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
                 if (!result.IsValid)
                 {
                     return null;
@@ -208,7 +208,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             IntelliValue item_value = new IntelliValue(prm.Environment, IntelliValueType.IAnalyticalPanel, panel);
 
             {
-                PropertyValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
+                IntelliValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
                 if (!result.IsValid)
                 {
                     return null;
@@ -236,7 +236,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             IntelliValue item_value = new IntelliValue(prm.Environment, IntelliValueType.IWidget, widget);
 
             {
-                PropertyValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
+                IntelliValidationResult result = prm.Host.ValidateAssignment(prm, item_value);
 
                 if (!result.IsValid)
                 {
@@ -264,7 +264,7 @@ namespace LanveRel.IntelliAppServices.Parameters
         private IntelliMenuItem CreateTupleSelectorItem(PrismCustomContextMenuItems items, IntelliParameter prm, IWidget w, IntelliValue v)
         {
             {
-                PropertyValidationResult result = prm.Host.ValidateAssignment(prm, v);
+                IntelliValidationResult result = prm.Host.ValidateAssignment(prm, v);
 
                 if (!result.IsValid)
                 {
@@ -705,7 +705,7 @@ namespace LanveRel.IntelliAppServices.Parameters
 
                         // Hidden tables and tables with the Tasks or TableExtension build behavior
                         // are never offered, and the rest are sorted by name.
-                        foreach (var table in dsdoc.AbacusData.Tables.Where(t => t.IsVisible && t.Table.BuildBehavior != Model.TableBuildBehavior.Tasks && t.Table.BuildBehavior != Model.TableBuildBehavior.TableExtension).Select(t => t.Table).OrderBy(t => t.Name))
+                        foreach (var table in dsdoc.AbacusData.Tables.Where(t => t.IsVisible && t.Table.BuildBehavior != LanveRel.InformationSourceManager.Abacus.Model.TableBuildBehavior.Tasks && t.Table.BuildBehavior != LanveRel.InformationSourceManager.Abacus.Model.TableBuildBehavior.TableExtension).Select(t => t.Table).OrderBy(t => t.Name))
                         {
                             PrismContextMenuItem item = new PrismContextMenuItem(table.Name);
                             item.IsStateControl = true;
@@ -1290,7 +1290,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             }
             else
             {
-                PropertyValidationResult result = owner_parameter.Host.ValidateAssignment(owner_parameter, item_value);
+                IntelliValidationResult result = owner_parameter.Host.ValidateAssignment(owner_parameter, item_value);
 
                 // A value that fails validation stays visible but is unchecked and disabled with a
                 // marked caption, so it cannot be picked again while this menu is open; the

@@ -59,7 +59,7 @@ namespace LanveRel.IntelliAppServices.Parameters
 
             if (type == IntelliValueType.Tuple)
             {
-                v = Collections.CreateList(source.ValueAsMeasure);
+                v = Prism.Runtime.Base.Tools.Collections.CreateList(source.ValueAsMeasure);
             }
             else if (type == IntelliValueType.Dimension)
             {
@@ -1252,7 +1252,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             }
             else
             {
-                return Collections.CreateList(this);
+                return Prism.Runtime.Base.Tools.Collections.CreateList(this);
             }
         }
 

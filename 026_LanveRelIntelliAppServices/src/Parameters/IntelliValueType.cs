@@ -82,6 +82,30 @@ namespace LanveRel.IntelliAppServices.Parameters
         /// <summary>
         /// Value of collection type.
         /// </summary>
-        Collection = 0xff
+        Collection = 0xff,
+
+        // Names the callers also use for the values above (same stored values).
+        None = Void,
+        Numeric = Double,
+        Text = String,
+        Set = Tuple,
+        Sets = Tuple,
+        Document = IWidget,
+        Error = String,
+        CIID = String,
+        Bool = Boolean,
+        DataSource = Datasource,
+        DataSourceDocument = Datasource,
+        Widget = IWidget,
+        WidgetSelection = ISelectionWidget,
+        No_Value = Void,
+
+        // Value kinds of the actions of part 010 (own values).
+        Member = 0x0f,
+        MemberSet = 0x10,
+        TupleSet = 0x11,
+        Sheet = 0x12,
+        CurrentSheet = 0x13,
+        DynamicObjectSelection = 0x14
     }
 }

@@ -12,6 +12,10 @@ namespace Prism
         EndsWith,
         NEndsWith,
         Equals,
-        NEquals
+        NEquals,
+        NotContains = NContains,
+        NotStartsWith = NStartWith,
+        NotEndsWith = NEndsWith,
+        NotEquals = NEquals
     }
 }

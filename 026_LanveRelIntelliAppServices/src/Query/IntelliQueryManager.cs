@@ -25,9 +25,7 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
-using UalDependencies = Prism.Libraries.QuestionComposition.UalClient.Dependencies;
 using Prism.Libraries.QuestionComposition.UalClient;
-using UalTablix = Prism.Libraries.QuestionComposition.UalClient.Querying.Tablix;
 
 namespace LanveRel.IntelliAppServices.Query
 {

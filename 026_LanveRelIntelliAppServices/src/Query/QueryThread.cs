@@ -464,7 +464,7 @@ namespace LanveRel.IntelliAppServices.Query
                     if (newQuery != null)
                     {
                         _queryToIIntelliQuery[newQuery] = iquery;
-                        ExecuteQueries(Collections.CreateList(newQuery));
+                        ExecuteQueries(Prism.Runtime.Base.Tools.Collections.CreateList(newQuery));
                     }
 
                     if (iquery.IsCompleted)
@@ -835,7 +835,7 @@ namespace LanveRel.IntelliAppServices.Query
 
                 // Loops until the command group reports no more results; a pass may return null
                 // results, which are skipped.
-                while (_ualCommands.GetResults(ref results))
+                while (_ualCommands.GetResults(out results))
                 {
                     //what if for some reason we get here and query is null. Should we consider this situation?
 

@@ -9,6 +9,7 @@ using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.WidgetInput;
 
 using QCS = Prism.Libraries.QuestionComposition.Serialization;
+using Prism.Libraries.QuestionComposition.Serialization;
 using QCD = Prism.Libraries.QuestionComposition.Data;
 using QCParam = Prism.Libraries.QuestionComposition.Data.Parameterization;
 

@@ -15,6 +15,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Resources;
 using Prism.Libraries.QuestionComposition.UalClient;
+using Prism.Libraries.QuestionComposition.Tools;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 
 namespace LanveRel.IntelliAppServices.Tools

@@ -8,7 +8,7 @@ namespace LanveRel.IntelliAppServices.Tools
     // pair with Intersect(Set, Set) and Union(Set, Set).
     public static partial class SetTools
     {
-        public static Set Intersect(IList<Set> sets)
+        public static Set Intersect(IEnumerable<Set> sets)
         {
             PrismNullArgumentException.VerifyNotNull(sets, "sets");
             Set result = null;
@@ -17,7 +17,7 @@ namespace LanveRel.IntelliAppServices.Tools
             return result;
         }
 
-        public static Set Union(IList<Set> sets)
+        public static Set Union(IEnumerable<Set> sets)
         {
             PrismNullArgumentException.VerifyNotNull(sets, "sets");
             Set result = null;

@@ -49,7 +49,7 @@ namespace LanveRel.IntelliAppServices.Tools
         /// Create a set that contains all member (set whose slicer is an empty member slicer).
         /// </summary>
         /// <param name="d">The Dimension of the set.</param>
-        public static Set CreateAllMembersSet(IDimension d)
+        public static Set CreateAllMembersSet(this IDimension d)
         {
             // The caption comes from the dimension, so every all-members set of a dimension shares
             // it.
@@ -60,7 +60,7 @@ namespace LanveRel.IntelliAppServices.Tools
         /// Creates groups by unifying all the member with its dimension and also create a groups with all measures. 
         /// </summary>
         /// <param name="members">The members used to create the groups.</param>
-        public static SetCollection CreateGroups(IEnumerable<IMember> members, bool supportMeasuresGroup)
+        public static SetCollection CreateGroups(this IEnumerable<IMember> members, bool supportMeasuresGroup)
         {
             SetCollection groups = new SetCollection();
             // A null input gives an empty collection rather than an exception.
@@ -170,7 +170,7 @@ namespace LanveRel.IntelliAppServices.Tools
         /// </summary>
         /// <param name="slicers">The slicer Object containing the element of the set collection.</param>
         /// <param name="clone">If we need to clone the slicer.</param>
-        public static SetCollection CreateSets(SlicerCollection slicers, Boolean clone)
+        public static SetCollection CreateSets(this SlicerCollection slicers, Boolean clone)
         {
             if (slicers == null || slicers.Count == 0)
             {
@@ -541,7 +541,7 @@ namespace LanveRel.IntelliAppServices.Tools
 		/// </summary>
 		/// <param name="sets">The set collection.</param>
 		/// <param name="jBehavior">The join behavior to perform.</param>
-		public static SetCollection Join(SetCollection sets, JoinBehavior jBehavior)
+		public static SetCollection Join(this SetCollection sets, JoinBehavior jBehavior)
 		{
 			PrismNullArgumentException.VerifyNotNull(sets, "sets");
 			SetCollection result = new SetCollection();

@@ -85,14 +85,14 @@ namespace LanveRel.IntelliAppServices.iMenu
 
       // Handlers are detached before Clear so that old items cannot call back into this menu with
       // new state. Refresh may run many times on the same menu.
-      foreach(PrismContextMenuItem item in this)
+      foreach(PrismContextMenuItem existingItem in this)
       {
-        item.CheckedStateChanged -= HandleEntireGlobalScopeItemCheckChanged;
-        item.CheckedStateChanged -= HandleWidgetItemItemCheckChanged;
+        existingItem.CheckedStateChanged -= HandleEntireGlobalScopeItemCheckChanged;
+        existingItem.CheckedStateChanged -= HandleWidgetItemItemCheckChanged;
         // Delegate.Remove works with a newly made delegate because delegates are equal when their
         // target and method match.
-        item.MouseEnterCallback = (EventHandler)Delegate.Remove(item.MouseEnterCallback, new EventHandler(HandleMouseEnterWidgetItem));
-        item.MouseLeaveCallback = (EventHandler)Delegate.Remove(item.MouseLeaveCallback, new EventHandler(HandleMouseLeaveWidgetItem));
+        existingItem.MouseEnterCallback = (EventHandler)Delegate.Remove(existingItem.MouseEnterCallback, new EventHandler(HandleMouseEnterWidgetItem));
+        existingItem.MouseLeaveCallback = (EventHandler)Delegate.Remove(existingItem.MouseLeaveCallback, new EventHandler(HandleMouseLeaveWidgetItem));
       }
       Clear();
 

@@ -78,7 +78,7 @@ namespace LanveRel.IntelliAppServices.iMenu
 
       #region Header
 
-      Items.Add( new LabelItem(null, MeasuredValuePlaceholders.GlobalScopeLabel));
+      Items.Add( new LabelItem(null, MeasuredValuePlaceholders.GlobalScopeLabel, null));
 
       #endregion Header
       #region Global Scope
@@ -94,7 +94,7 @@ namespace LanveRel.IntelliAppServices.iMenu
       widgets.Sort( (a,b) => a.Title.CompareTo(b.Title));
       if(widgets.Count > 0)
       {
-        Items.Add(new LabelItem(null,MeasuredValuePlaceholders.WidgetsLabel));
+        Items.Add(new LabelItem(null,MeasuredValuePlaceholders.WidgetsLabel, null));
         CheckItem cmditem; 
         foreach(ISelectionWidget w in widgets)
         {

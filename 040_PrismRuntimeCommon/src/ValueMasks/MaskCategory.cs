@@ -21,6 +21,8 @@ namespace Prism.Runtime.Common.ValueMasks
 		Fraction,
 		Text,
 		DataBar,
-		Indicator
+		Indicator,
+		/// <summary>Other name of Number.</summary>
+		Numeric = Number
 	}
 }

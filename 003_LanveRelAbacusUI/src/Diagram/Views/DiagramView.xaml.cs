@@ -36,6 +36,7 @@ using Rectangle = System.Windows.Shapes.Rectangle;
 using Abacus=LanveRel.Abacus.UI;
 namespace LanveRel.Abacus.UI.Diagram.Views
 {
+    using Edge = LanveRel.Abacus.UI.Diagram.Layout.Edge;
     public partial class DiagramView : UserControl
     {
         /// <summary>

@@ -7,7 +7,7 @@ using Prism.Runtime.Base;
 
 namespace LanveRel.Abacus.UI.Diagram.Views
 {
-    public class EdgeView : Dravovex.Managers.Edges.Edge, IDiagramElementView
+    public class EdgeView : Prism.Dravovex.Managers.Edges.Edge, IDiagramElementView
     {
         /// <summary>
         /// Setting the view model also makes it the DataContext, so bindings on the edge follow it.
@@ -23,12 +23,12 @@ namespace LanveRel.Abacus.UI.Diagram.Views
         }
 
         #region Constructors
-        public EdgeView(Dravovex.Managers.Edges.EndPoint source, Dravovex.Managers.Edges.EndPoint sink)
+        public EdgeView(Prism.Dravovex.Managers.Edges.EndPoint source, Prism.Dravovex.Managers.Edges.EndPoint sink)
             : base(source, sink)
         {
         }
 
-        public EdgeView(EdgeViewModel viewModel, Dravovex.Managers.Edges.EndPoint source, Dravovex.Managers.Edges.EndPoint sink)
+        public EdgeView(EdgeViewModel viewModel, Prism.Dravovex.Managers.Edges.EndPoint source, Prism.Dravovex.Managers.Edges.EndPoint sink)
             : this(source, sink)
         {
             ViewModel = viewModel;

@@ -32,7 +32,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
 
             // Handles the drag request itself and refuses it, so merged columns can never be
             // dragged.
-            this.AddHandler(Dravovex.Controls.LMNT.AllowDragEvent, new AllowDragHandler(AllowDragHandler));
+            this.AddHandler(Prism.Dravovex.Controls.LMNT.AllowDragEvent, new AllowDragHandler(AllowDragHandler));
             this.AddHandler(Selections.IsSelectedChangedEvent, new RoutedGenericHandler<bool>(HandleIsSelectedChanged));
         }
         #endregion
@@ -73,7 +73,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
         /// Positions the tooltip popup near the column, flipping it left or up when it would run
         /// past the screen edge.
         /// </summary>
-        protected override void Popper_PopupSizeChanged(object sender, Dravovex.Controls.BeforePopupArgs args)
+        protected override void Popper_PopupSizeChanged(object sender, Prism.Dravovex.Controls.BeforePopupArgs args)
         {
         	double zoomFactor = (double)GetValue(Zoom.ZoomFactorProperty);
             

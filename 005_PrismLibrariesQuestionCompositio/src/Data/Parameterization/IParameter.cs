@@ -37,7 +37,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
 		KPITextList = 524287,
 		Object = 524288,
 		Datetime = 1048576,
-		All = 2147483647
+		All = 2147483647,
+		// Other names callers use.
+		Double = Number,
+		DateTime = Datetime,
+		Function = 2097152
 	}
 
 

@@ -24,5 +24,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers
         /// Aggregation is applied after the members are evaluated.
         /// </summary>
         WithAggregationAfter = 4,
+		// Other names callers use.
+		ReturnExistingMember = 8
     }
 }

@@ -2329,7 +2329,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
         /// <summary>
         /// Gets the connection properties object that is (currently) being used to connect to this storage database.
         /// </summary>
-        public override Prism.Libraries.QuestionComposition.Data.ConnectionProperties ConnectionProperties
+        public override Prism.Libraries.QuestionComposition.Databases.ConnectionProperties ConnectionProperties
         {
             get
             {

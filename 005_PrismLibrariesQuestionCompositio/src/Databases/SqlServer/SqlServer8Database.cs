@@ -273,7 +273,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                             object numericScale = row["NUMERIC_SCALE"];
 
                             // Build the column
-                            DataColumn column = new DataColumn(columnName, columnName, type, 0);
+                            Databases.DataColumn column = new Databases.DataColumn(columnName, columnName, type, 0);
 
                             if (column.IsText)
                             {

@@ -303,7 +303,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
       }
       if (assignable is INumericFunction)
       {
-        INumericFunction function = assignable as INumericFunction;
+        Data.Calculations.Functions.INumericFunction function = assignable as Data.Calculations.Functions.INumericFunction;
         AggregationTypes aggregationType = AggregationTypes.None;
         if (function is SumFunction)
         {

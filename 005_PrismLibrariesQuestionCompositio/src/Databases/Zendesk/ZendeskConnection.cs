@@ -3,10 +3,6 @@ using System.Xml.Serialization;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using ZendeskApi_v2.Models.Search;
-using ZendeskApi_v2.Models.Tickets;
-using ZendeskApi_v2.Models.Groups;
-using ZendeskApi_v2.Models.Organizations;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
 {

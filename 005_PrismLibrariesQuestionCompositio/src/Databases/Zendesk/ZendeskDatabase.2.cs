@@ -9,7 +9,6 @@ using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using ZendeskApi_v2;
 using ZendeskApi_v2.Models.Views;
-using ZendeskApi_v2.Models.Shared;
 using System.Dynamic;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Zendesk

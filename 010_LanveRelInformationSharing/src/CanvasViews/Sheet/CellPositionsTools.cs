@@ -15,30 +15,30 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		/// </summary>
 		public static CellPositions GetCellPosition(Point gridCoord, Rectangle rangeRect, Int32 hMargin, Int32 vMargin)
 			{
-			CellPositions Result = CellPositions.NONE;
+			CellPositions Result = CellPositions.None;
 			if (gridCoord.Y >= rangeRect.Top && gridCoord.Y <= rangeRect.Top + vMargin)
 				{
-				Result |= CellPositions.TOP;
+				Result |= CellPositions.Top;
 				}
 			else if (gridCoord.Y <= rangeRect.Bottom && gridCoord.Y >= rangeRect.Bottom - vMargin)
 				{
-				Result |= CellPositions.BOTTOM;
+				Result |= CellPositions.Bottom;
 				}
 			else
 				{
-				Result |= CellPositions.YMIDDLE;
+				Result |= CellPositions.Middle;
 				}
 			if (gridCoord.X >= rangeRect.Left && gridCoord.X <= rangeRect.Left + hMargin)
 				{
-				Result |= CellPositions.LEFT;
+				Result |= CellPositions.Left;
 				}
 			else if (gridCoord.X <= rangeRect.Right && gridCoord.X >= rangeRect.Right - hMargin)
 				{
-				Result |= CellPositions.RIGHT;
+				Result |= CellPositions.Right;
 				}
 			else
 				{
-				Result |= CellPositions.XMIDDLE;
+				Result |= CellPositions.Center;
 				}
 			return Result;
 			}
@@ -61,34 +61,34 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			// Tests for exact combinations, so a value with other flags added returns false. The
 			// plain TOP value only matches if it was built without a horizontal flag, which
 			// GetCellPosition never does.
-			return cellPosition == (CellPositions.TOP | CellPositions.XMIDDLE) ||
-				   cellPosition == (CellPositions.TOP | CellPositions.LEFT) ||
-				   cellPosition == CellPositions.TOP ||
-				   cellPosition == (CellPositions.TOP | CellPositions.RIGHT);
+			return cellPosition == (CellPositions.Top | CellPositions.Center) ||
+				   cellPosition == (CellPositions.Top | CellPositions.Left) ||
+				   cellPosition == CellPositions.Top ||
+				   cellPosition == (CellPositions.Top | CellPositions.Right);
 			}
 
 		public static Boolean IsLeft(CellPositions cellPosition)
 			{
-			return cellPosition == (CellPositions.TOP | CellPositions.LEFT) ||
-				   cellPosition == (CellPositions.BOTTOM | CellPositions.LEFT) ||
-				   cellPosition == (CellPositions.YMIDDLE | CellPositions.LEFT) ||
-				   cellPosition == CellPositions.LEFT;
+			return cellPosition == (CellPositions.Top | CellPositions.Left) ||
+				   cellPosition == (CellPositions.Bottom | CellPositions.Left) ||
+				   cellPosition == (CellPositions.Middle | CellPositions.Left) ||
+				   cellPosition == CellPositions.Left;
 			}
 
 		public static Boolean IsRight(CellPositions cellPosition)
 			{
-			return cellPosition == (CellPositions.TOP | CellPositions.RIGHT) ||
-				   cellPosition == (CellPositions.BOTTOM | CellPositions.RIGHT) ||
-				   cellPosition == CellPositions.RIGHT ||
-				   cellPosition == (CellPositions.YMIDDLE | CellPositions.RIGHT);
+			return cellPosition == (CellPositions.Top | CellPositions.Right) ||
+				   cellPosition == (CellPositions.Bottom | CellPositions.Right) ||
+				   cellPosition == CellPositions.Right ||
+				   cellPosition == (CellPositions.Middle | CellPositions.Right);
 			}
 
 		public static Boolean IsBottom(CellPositions cellPosition)
 			{
-			return cellPosition == (CellPositions.BOTTOM | CellPositions.XMIDDLE) ||
-				   cellPosition == (CellPositions.BOTTOM | CellPositions.LEFT) ||
-				   cellPosition == CellPositions.BOTTOM ||
-				   cellPosition == (CellPositions.BOTTOM | CellPositions.RIGHT);
+			return cellPosition == (CellPositions.Bottom | CellPositions.Center) ||
+				   cellPosition == (CellPositions.Bottom | CellPositions.Left) ||
+				   cellPosition == CellPositions.Bottom ||
+				   cellPosition == (CellPositions.Bottom | CellPositions.Right);
 			}
     }
 }

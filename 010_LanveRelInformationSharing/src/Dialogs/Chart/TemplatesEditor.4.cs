@@ -9,11 +9,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
     /// The chart settings type selection tab
     public partial class TemplatesEditor : ChartTabBase
     {
-        /// <summary>
-        /// Its Checked state decides, on every call to either setter, whether all chart areas get
-        /// 3D enabled and which group of style numbers applies.
-        /// </summary>
-        private CheckBox ThreeDCheckBox;
+        // ThreeDCheckBox (its Checked state decides whether all chart areas get 3D enabled and which
+        // group of style numbers applies) is declared with the other controls in TemplatesEditor.cs.
 
         /// Sets the Column Chart properties. 
         /// chart Object and the chart type.

@@ -60,9 +60,9 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
                 }
 				if (this.rdBtnDisable.Checked)
                 {
-					return ScheduleInfoBase.ScheduleTypes.NONE;
+					return ScheduleInfoBase.ScheduleTypes.DISABLED;
                 }
-				return ScheduleInfoBase.ScheduleTypes.NONE;
+				return ScheduleInfoBase.ScheduleTypes.DISABLED;
 			}
 
 			set
@@ -83,7 +83,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 					case ScheduleInfoBase.ScheduleTypes.INTERVALS:
 						this.rdBtnIntervals.Checked = true;
 						break;
-					case ScheduleInfoBase.ScheduleTypes.NONE:
+					case ScheduleInfoBase.ScheduleTypes.DISABLED:
 						this.rdBtnDisable.Checked = true;
 						break;
 					default:
@@ -289,7 +289,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 				case ScheduleInfoBase.ScheduleTypes.INTERVALS:
 					SaveIntervals();
 					break;
-				case ScheduleInfoBase.ScheduleTypes.NONE:
+				case ScheduleInfoBase.ScheduleTypes.DISABLED:
 					SaveDisabled();
 					break;
 			}

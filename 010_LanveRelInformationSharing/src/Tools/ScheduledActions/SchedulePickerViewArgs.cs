@@ -32,7 +32,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
     {
       // Starts as a daily schedule at the current time of day, so an unconfigured picker fires at
       // this moment each day.
-      _type = ScheduleInfoBase.ScheduleTypes.HourOfDay; //Default type
+      _type = ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY; //Default type
       _hour = DateTime.Now.Hour;
       _minute = DateTime.Now.Minute;
       _second = DateTime.Now.Second;
@@ -184,16 +184,16 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 			ScheduleInfoBase scheduleInfo;
 			switch (_type)
 			{
-				case ScheduleInfoBase.ScheduleTypes.DayOfMonth :
+				case ScheduleInfoBase.ScheduleTypes.DAY_OF_MONTH :
 					scheduleInfo = GetDayOfMonthScheduleInfo();
 					break;
-				case ScheduleInfoBase.ScheduleTypes.DayOfWeek :
+				case ScheduleInfoBase.ScheduleTypes.DAYS_OF_WEEK :
 					scheduleInfo = GetDayOfWeekScheduleInfo();
 					break;
-				case ScheduleInfoBase.ScheduleTypes.HourOfDay :
+				case ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY :
 					scheduleInfo = GetHourOfDayScheduleInfo();
 					break;
-				case ScheduleInfoBase.ScheduleTypes.Intervals :
+				case ScheduleInfoBase.ScheduleTypes.INTERVALS :
 					scheduleInfo = GetIntervalsScheduleInfo();
 					break;
 				// Undefined or any other type yields null, and the enabled flag is then dropped.
@@ -211,7 +211,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
             // values as they were, so the getter then returns null.
             if (value == null)
             {
-                _type = ScheduleInfoBase.ScheduleTypes.Undefined;
+                _type = ScheduleInfoBase.ScheduleTypes.DISABLED;
             }
             else if (value is ScheduleDayOfMonth)
 			{
@@ -289,7 +289,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 	/// </summary>
 	private void LoadScheduleInfo(ScheduleDayOfMonth scheduleInfo)
 	{
-		ScheduleType = ScheduleInfoBase.ScheduleTypes.DayOfMonth;
+		ScheduleType = ScheduleInfoBase.ScheduleTypes.DAY_OF_MONTH;
 		DayOfMonth = scheduleInfo.Day;
 		Hour = scheduleInfo.Hour;
 		Minute = scheduleInfo.Minute;
@@ -298,7 +298,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 
 	private void LoadScheduleInfo(ScheduleDayOfWeek scheduleInfo)
 	{
-		ScheduleType = ScheduleInfoBase.ScheduleTypes.DayOfWeek;
+		ScheduleType = ScheduleInfoBase.ScheduleTypes.DAYS_OF_WEEK;
 		DaysOfWeek = scheduleInfo.Days;
 		Hour = scheduleInfo.Hour;
 		Minute = scheduleInfo.Minute;
@@ -307,7 +307,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 
 	private void LoadScheduleInfo(ScheduleHourOfDay scheduleInfo)
 	{
-		ScheduleType = ScheduleInfoBase.ScheduleTypes.HourOfDay;
+		ScheduleType = ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY;
 		Hour = scheduleInfo.Hour;
 		Minute = scheduleInfo.Minute;
 		Second = scheduleInfo.Second;
@@ -315,7 +315,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 
 	private void LoadScheduleInfo(ScheduleIntervals scheduleInfo)
 	{
-		ScheduleType = ScheduleInfoBase.ScheduleTypes.Intervals;
+		ScheduleType = ScheduleInfoBase.ScheduleTypes.INTERVALS;
 		Days = scheduleInfo.Days;
 		Hour = scheduleInfo.Hour;
 		Minute = scheduleInfo.Minute;

@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Dravovex;
-using Size = Prism.Runtime.Base.Size;
 
 // ReSharper disable RedundantOverridenMember
 

@@ -9,7 +9,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
     /// </summary>
     public class DataBarDrawingStyleVM : BindableObject
     {
-        public DataBarDrawingStyleVM() : base( ThreadContextType.UI ) { }
+        public DataBarDrawingStyleVM() : base( ThreadContextType.Current ) { }
 
         public DataBarDrawingStyleVM( DataBarDrawingStyle style ) : this()
         {

@@ -8,7 +8,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
     /// </summary>
     public class DataCircleDrawingStyleVM : BindableObject
     {
-        public DataCircleDrawingStyleVM() : base( ThreadContextType.UI ) { }
+        public DataCircleDrawingStyleVM() : base( ThreadContextType.Current ) { }
 
         public DataCircleDrawingStyleVM( DataCircleDrawingStyle style ) : this()
         {

@@ -8,7 +8,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
     /// </summary>
     public class DataSquareDrawingStyleVM : BindableObject
     {
-        public DataSquareDrawingStyleVM() : base( ThreadContextType.UI ) { }
+        public DataSquareDrawingStyleVM() : base( ThreadContextType.Current ) { }
 
         public DataSquareDrawingStyleVM( DataSquareDrawingStyle style ) : this()
         {

@@ -9,7 +9,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
     /// </summary>
     public class HorizontalAlignmentVM : BindableObject
     {
-        public HorizontalAlignmentVM() : base( ThreadContextType.UI ) { }
+        public HorizontalAlignmentVM() : base( ThreadContextType.Current ) { }
 
         public HorizontalAlignmentVM( HAlign alignment ) : this()
         {

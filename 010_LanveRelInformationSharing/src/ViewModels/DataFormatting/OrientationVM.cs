@@ -9,7 +9,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
     /// </summary>
     public class OrientationVM : BindableObject
     {
-        public OrientationVM() : base( ThreadContextType.UI ) { }
+        public OrientationVM() : base( ThreadContextType.Current ) { }
 
         public OrientationVM( Orientation orientation ) : this()
         {

@@ -5,8 +5,6 @@ using System.Security.AccessControl;
 using System.ServiceProcess;
 using System.Xml;
 using System.Xml.Linq;
-using Prism.MsAccess;
-using Prism.Properties;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common.Serialization.Compound;
@@ -15,7 +13,6 @@ using Prism.Shell.Parameters;
 using Prism.Shell.Resources;
 using System.Linq;
 using Prism.Runtime.Common.Resources;
-using Server.ABProc;
 using System.Runtime.InteropServices;
 
 namespace Prism.Shell.Commands.Psm

@@ -4,7 +4,6 @@ using System.IO;
 using System.ServiceProcess;
 using System.Xml;
 using System.Xml.Linq;
-using Prism.MsAccess;
 using Prism.Runtime.AES.Serialization;
 using Prism.Shell.Execution;
 using Prism.Runtime.Common.Serialization.Compound;

@@ -97,7 +97,7 @@ namespace Prism.Shell.Commands.RenneTia
 		/// <summary>
 		/// Gets or sets the trace level
 		/// </summary>
-		[DefaultValue(3)]
+		[System.ComponentModel.DefaultValue(3)]
 		public int TraceLevel { get; set; }
 		#endregion
 		#region IDisposable Members

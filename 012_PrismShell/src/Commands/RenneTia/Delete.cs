@@ -4,7 +4,6 @@ using RenneTia.Shared;
 using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.Types;
 using RenneTia.Shared.WCF;
-using Prism.Main;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common.Resources.Branding;
@@ -50,7 +49,7 @@ namespace Prism.Shell.Commands.RenneTia
                 m.Command.Environment.RunCode(string.Format("deleting {0}", this.Name),
                     () =>
                     {
-                        client.Service.RemoveCloud(new CloudInfo(cubeId));
+                        client.Service.RemoveCloud(new CloudInfo(cubeId, null, null));
                     });
             }
             catch (FaultException<RenneTiaNotFoundFault>)

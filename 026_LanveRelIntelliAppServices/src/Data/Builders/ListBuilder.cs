@@ -113,7 +113,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
 
         IQuery CreateSetQuery(IIntelliQuery iquery, Session session, SetItem set, MemberSlicer measures, BgPanel bgpanel)
         {
-            var result = new Query(set.Set.DataSource);
+            var result = new Prism.Libraries.QuestionComposition.Data.Query(set.Set.DataSource);
 
             if (bgpanel != null)
                 bgpanel.Items.OfType<SetItem>().Where(item => item.Dimensionality != set.Dimensionality)
@@ -130,7 +130,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
 
         IQuery CreateSetMembersQuery(IIntelliQuery iquery, Session session, SetItem set, MemberSlicer measures, BgPanel bgpanel)
         {
-            IQuery result = new Query(set.Set.DataSource);
+            IQuery result = new Prism.Libraries.QuestionComposition.Data.Query(set.Set.DataSource);
 
             if (bgpanel != null)
                 bgpanel.Items.OfType<SetItem>()
@@ -439,7 +439,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
                 bool isHighLevelMeasure;
                 ReadValue(reader, out last, out measure, out value, out isHighLevelMeasure);
 
-                if (!Collections.IsEqual(last, prevState) && prevState != null)
+                if (!Prism.Runtime.Base.Tools.Collections.IsEqual(last, prevState) && prevState != null)
                     progressedHandler(prevState, prevMeasure);
 
                 if (isHighLevelMeasure)

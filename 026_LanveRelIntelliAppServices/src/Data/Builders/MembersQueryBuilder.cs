@@ -158,7 +158,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
         /// <returns>The Query object to execute on the server.</returns>
         protected override IQuery BuildNextQueryCore(IIntelliQuery q)
         {
-            Query query = new Query( Host.Datasource.DataSource );
+            Prism.Libraries.QuestionComposition.Data.Query query = new Prism.Libraries.QuestionComposition.Data.Query( Host.Datasource.DataSource );
             // The single item in ROWS (see IsValidPanelsState) is taken as the set whose slicer
             // defines the hierarchy to list.
             Set setMembers = Host.Panels.Get<RowsPanel>("ROWS")[0].Assignable as Set;

@@ -62,7 +62,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
 				// Scope slicers of the same dimensionality are removed first so only the drill
 				// scope for that dimension stays.
 				var existing = q.Scope.OfType<ISlicer>().Where( s => s.Dimensionality == item.Dimensionality ).ToArray();
-				Collections.ForEach( existing, s => q.Scope.Remove( s ) );
+				Prism.Runtime.Base.Tools.Collections.ForEach( existing, s => q.Scope.Remove( s ) );
 				var drilled = item.DrilledSlicer;
 				if( drilled != null )
 					q.Scope.Add( QueryToolset.SetDrillScope( ( ISlicer )PreProcess( iquery, item, drilled ) ) );

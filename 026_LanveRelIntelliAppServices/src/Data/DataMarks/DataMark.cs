@@ -75,17 +75,17 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
 
             if ((valueType & ParameterValueTypes.Function) != 0)
             {
-                return Collections.CreateList<IAssignable>(CMTools.CreateIntegerFunction(datasource, 0));
+                return Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>(CMTools.CreateIntegerFunction(datasource, 0));
             }
 
             if ((valueType & ParameterValueTypes.String) != 0)
             {
-                return Collections.CreateList<IAssignable>((StaticString)string.Empty);
+                return Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticString)string.Empty);
             }
 
             if ((valueType & ParameterValueTypes.Double) != 0)
             {
-                return Collections.CreateList<IAssignable>((StaticNumber)0);
+                return Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticNumber)0);
             }
 
 
@@ -133,7 +133,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
             // overwritten by the default call, so it is always false in that case.
             if (values == null || values.Count() == 0)
             {
-                nativeValues = Collections.CreateList<object>(GetDefaultValueNative(datasource, targetType, out replaceExistingValues));
+                nativeValues = Prism.Runtime.Base.Tools.Collections.CreateList<object>(GetDefaultValueNative(datasource, targetType, out replaceExistingValues));
             }
             else
             {
@@ -162,7 +162,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
             {
                 if ((targetType & ParameterValueTypes.String) != 0)
                 {
-                    values = Collections.CreateList<IAssignable>((StaticString)sourceValue.ValueAsString);
+                    values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticString)sourceValue.ValueAsString);
                 }
                 else if ((targetType & ParameterValueTypes.Double) != 0)
                 {
@@ -170,7 +170,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
                     // default.
                     if (double.TryParse(sourceValue.ValueAsString, out double v))
                     {
-                        values = Collections.CreateList<IAssignable>((StaticNumber)v);
+                        values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticNumber)v);
                     }
                 }
             }
@@ -178,24 +178,24 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
             {
                 if ((targetType & ParameterValueTypes.Double) != 0)
                 {
-                    values = Collections.CreateList<IAssignable>((StaticNumber)sourceValue.ValueAsDouble);
+                    values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticNumber)sourceValue.ValueAsDouble);
                 }
 
                 // This check is not chained with else to the Double branch. When both String and
                 // Double flags are set, the string form overwrites the number.
                 if ((targetType & ParameterValueTypes.String) != 0)
                 {
-                    values = Collections.CreateList<IAssignable>((StaticString)sourceValue.ValueAsDouble.ToString());
+                    values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticString)sourceValue.ValueAsDouble.ToString());
                 }
                 else if ((targetType & ParameterValueTypes.Function) != 0)
                 {
-                    values = Collections.CreateList<IAssignable>(CMTools.CreateDoubleFunction(datasource, sourceValue.ValueAsDouble));
+                    values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>(CMTools.CreateDoubleFunction(datasource, sourceValue.ValueAsDouble));
                 }
                 else if ((targetType & ParameterValueTypes.Measure) != 0)
                 {
                     // The double is wrapped as a function and then cast to a member expression, so
                     // that function must also implement IMemberExpression.
-                    values = Collections.CreateList<IAssignable>(MeasuredValue.CreateFromMember((IMemberExpression)CMTools.CreateDoubleFunction(datasource, sourceValue.ValueAsDouble)));
+                    values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>(MeasuredValue.CreateFromMember((IMemberExpression)CMTools.CreateDoubleFunction(datasource, sourceValue.ValueAsDouble)));
                 }
 
             }
@@ -286,7 +286,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
                         IMemberExpression c = (IMemberExpression)tuple[0].Members.Parameters["Members Of The Same Dimension"].Value[0];
                         if (double.TryParse(c.Caption, out double v))
                         {
-                            values = Collections.CreateList<IAssignable>((StaticNumber)v);
+                            values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticNumber)v);
                         }
                     }
                 }
@@ -354,7 +354,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
                     if (!tuple.IsEmpty && tuple[0].HasMembers && tuple[0].Members.IsValid)
                     {
                         IMemberExpression c = (IMemberExpression)tuple[0].Members.Parameters["Members Of The Same Dimension"].Value[0];
-                        values = Collections.CreateList<IAssignable>((StaticString)c.Caption);
+                        values = Prism.Runtime.Base.Tools.Collections.CreateList<IAssignable>((StaticString)c.Caption);
                     }
                 }
             }

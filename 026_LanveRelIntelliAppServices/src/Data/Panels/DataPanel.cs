@@ -881,7 +881,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
                 Parent = parent;
 
             // The loaded item store replaces the one created by the constructor.
-            _data = (DataPanelItems)IobjectTools.Create(reader, ssid, this);
+            _data = (DataPanelItems)IobjectTools.Create(reader, ssid, new object[] { this });
         }
 
         /// <summary>

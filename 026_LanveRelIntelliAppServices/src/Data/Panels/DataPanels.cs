@@ -141,7 +141,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 		public void CopyDimensions(DimensionDictionary collection)
 		{
 			PrismNullArgumentException.VerifyNotNull(collection, "collection");
-			this.ForEach(panel => panel.CopyDimensions(collection));
+			((IEnumerable<DataPanel>)this).ForEach(panel => panel.CopyDimensions(collection));
 		}
 		public void UpdateAssignable(IAssignable assignable, bool updateCaption)
 		{
@@ -214,7 +214,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 		{
 			if (index < 0 || index > _list.Count)
 			{
-				throw Exceptions.IndexOutOfRange("index", index, _list.Count);
+				throw Prism.Runtime.Base.Exceptions.Exceptions.IndexOutOfRange("index", index, _list.Count);
 			}
 			_list.Insert(index, item);
 			// The list insert comes first, so a duplicate ID leaves the panel in the list but not
@@ -226,7 +226,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 		{
 			if (index < 0 || index >= _list.Count)
 			{
-				throw Exceptions.IndexOutOfRange("index", index, _list.Count);
+				throw Prism.Runtime.Base.Exceptions.Exceptions.IndexOutOfRange("index", index, _list.Count);
 			}
 			_map.Remove(_list[index].ID.ToLower());
 			_list.RemoveAt(index);

@@ -63,7 +63,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 				// case many sets that need to be united
 				else
 				{
-					panel.AddSet(Set.CreateCustomUnionSet(di.Value));
+					panel.AddSet(Prism.Libraries.QuestionComposition.Data.Sets.Set.CreateCustomUnionSet(di.Value));
 				}
 			}
 

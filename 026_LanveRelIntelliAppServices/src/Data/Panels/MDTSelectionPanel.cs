@@ -328,7 +328,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
                             {
                                 members = TEXT2UAL.CreateMembers(dataPanelItem.Dimensionality, gitemsNames, dataPanelItem.MaskFormatProvider, dataPanelItem.MaskFormatString);
                             }
-                            var set = new Set(Core.InformationSourceManager.Tools.MSTools.Create(members));
+                            var set = new Set(LanveRel.InformationSourceManager.Tools.MSTools.Create(members));
                             set.IsCustomGroup = true;
 
                             sets.Add(set);

@@ -14,7 +14,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
   public class NumericPanel : DataPanel
   {
     /// <inherit />
-    public NumericPanel(WidgetData host, String id) : base(host, id)
+    public NumericPanel(WidgetData host, String id) : base(host, id, null, null)
     {
 
     }

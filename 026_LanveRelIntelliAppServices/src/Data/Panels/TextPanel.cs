@@ -14,7 +14,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
   public class TextPanel : DataPanel
   {
     /// <inherit />
-    public TextPanel(WidgetData host, String id) : base(host, id)
+    public TextPanel(WidgetData host, String id) : base(host, id, null, null)
     {
 
     }

@@ -160,8 +160,8 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
             {
                 // The measure column is the aggregation source; the input member column receives
                 // the aggregated value.
-                DataColumn col = qresult.DataTable.Columns[d.AggregatedMeasure.UniqueID]; 
-                DataColumn copyto = qresult.DataTable.Columns[d.InputMember.UniqueID];
+                System.Data.DataColumn col = qresult.DataTable.Columns[d.AggregatedMeasure.UniqueID]; 
+                System.Data.DataColumn copyto = qresult.DataTable.Columns[d.InputMember.UniqueID];
                 if (col == null || copyto == null)
                     continue;
 

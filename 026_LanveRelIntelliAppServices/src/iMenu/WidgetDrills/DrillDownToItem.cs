@@ -60,7 +60,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
                 return;
 
             // Only the first child set of each level is used.
-            var sets = Collections.CreateList(current.Value.Children.First().Set);
+            var sets = Prism.Runtime.Base.Tools.Collections.CreateList(current.Value.Children.First().Set);
 
             var nextitem = item.DrillDown(selection, sets, true, false, false).First();
 

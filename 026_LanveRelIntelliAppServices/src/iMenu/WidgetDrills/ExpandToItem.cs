@@ -61,7 +61,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
             // Only the first child set of each level is used, even if the hierarchy item has
             // several children.
-            var sets = Collections.CreateList(current.Value.Children.First().Set);
+            var sets = Prism.Runtime.Base.Tools.Collections.CreateList(current.Value.Children.First().Set);
 
             // Only the first expanded item carries on to the next level.
             var nextitem = item.Expand(selection, sets, true, false, false).First();

@@ -209,7 +209,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
             if(HideSets.CanHide(item))
             {
-                HideItem         = new HideSets(item.Host, Collections.CreateList(item));
+                HideItem         = new HideSets(item.Host, Prism.Runtime.Base.Tools.Collections.CreateList(item));
                 HideItem.FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty;
                 // Starts a new group only when an insert or replace entry is shown above it.
                 HideItem.IsFirstInGroup = (ReplaceItem != null || InsertAfterItem != null);

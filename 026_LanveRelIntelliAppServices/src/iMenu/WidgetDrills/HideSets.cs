@@ -94,7 +94,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             }
 
             if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
-                var cmd = (ContextCommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+                var cmd = (Prism.Runtime.AES.Commands.ICommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();

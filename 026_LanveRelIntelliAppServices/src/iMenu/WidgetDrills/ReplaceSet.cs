@@ -47,7 +47,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             Panel.Insert(index, Item);
 
             if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
-                var cmd = (ContextCommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+                var cmd = (Prism.Runtime.AES.Commands.ICommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();

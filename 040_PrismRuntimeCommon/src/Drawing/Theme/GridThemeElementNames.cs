@@ -22,6 +22,11 @@ namespace Prism.Runtime.Common.Drawing.Theme
 		ColumnStripe = ColumnStripes,
 		ValueRange = Values,
 		/// <summary>No known element.</summary>
-		Unknown = 12
+		Unknown = 12,
+		HeaderRowColumn,
+		ColumnField,
+		RowField,
+		HorizontalBorder,
+		VerticalBorder
 	}
 }

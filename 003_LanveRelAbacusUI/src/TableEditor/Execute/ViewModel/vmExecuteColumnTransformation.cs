@@ -4,7 +4,6 @@ using System.Data;
 
 using NQuery;
 using NQuery.Abacus;
-using NQuery.Authoring.ColorCoder;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;

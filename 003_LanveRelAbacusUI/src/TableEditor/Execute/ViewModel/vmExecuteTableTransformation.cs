@@ -3,7 +3,6 @@ using System.Data;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using NQuery;
-using NQuery.Authoring.ColorCoder;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
 using NQuery.Abacus;
 

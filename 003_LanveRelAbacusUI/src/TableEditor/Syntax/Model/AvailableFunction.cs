@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Text;
-using LanveRel.InformationSourceWizard;
 using System.Xml.Linq;
 using System.Text.RegularExpressions;
 

@@ -17,6 +17,8 @@ using NQuery.Symbols;
 
 namespace LanveRel.Abacus.UI.TableEditor.Syntax.ViewModel
 {
+    using AvailableTable = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTable;
+    using AvailableTables = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTables;
     /// <summary>
     /// Formula view model for one computed column. The available fields are the table's other
     /// visible columns.

@@ -10,6 +10,8 @@ using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
 namespace LanveRel.Abacus.UI.TableEditor.Syntax.ViewModel
 {
+    using AvailableTable = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTable;
+    using AvailableTables = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTables;
     /// <summary>
     /// View model for editing a custom table's SQL query; the other tables with defined columns are
     /// offered as suggestions, and Lookup is the only function.

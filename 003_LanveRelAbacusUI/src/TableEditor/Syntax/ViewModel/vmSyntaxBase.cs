@@ -17,6 +17,8 @@ using NQuery;
 
 namespace LanveRel.Abacus.UI.TableEditor.Syntax.ViewModel
 {
+    using AvailableTable = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTable;
+    using AvailableTables = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTables;
     /// <summary>
     /// Shared state for a formula editor: table, cloud, data context, and lazily built function,
     /// field and table lists. Subclasses supply the expression, language, data context and lists.

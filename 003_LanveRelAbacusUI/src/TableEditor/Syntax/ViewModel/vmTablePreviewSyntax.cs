@@ -10,6 +10,8 @@ using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
 namespace LanveRel.Abacus.UI.TableEditor.Syntax.ViewModel
 {
+    using AvailableTable = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTable;
+    using AvailableTables = LanveRel.Abacus.UI.TableEditor.Syntax.Model.AvailableTables;
     /// <summary>
     /// view model of a simple table preview syntax. contains specialized syntactic behaviors relevant to the case of
     /// editing a simple table preview expression of a json table.

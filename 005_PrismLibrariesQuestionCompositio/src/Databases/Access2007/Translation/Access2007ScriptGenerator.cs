@@ -22,7 +22,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation
             // below comes from this factory.
             this.elementFactory = Access2007ElementFactory.getSqlServerElementFactory(); 
 
-            this.sqlType = Common.SqlType.SqlServer;
+            this.sqlType = Prism.Libraries.QuestionComposition.Databases.Translation.Common.SqlType.SqlServer;
 
             // Forced decimal casts default to precision 20 and scale 6, so a cast column renders
             // its type parameters as "20, 6".

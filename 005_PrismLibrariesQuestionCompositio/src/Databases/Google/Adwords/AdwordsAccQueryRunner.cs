@@ -5,7 +5,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
     /// <summary>
     /// Runs a query to a google custom query
     /// </summary>
-    public class AdwordsAccQueryRunner : DatabaseQueryRunner<AdwordsDatabase, Translation.TableWhereColumnQuery,
+    public class AdwordsAccQueryRunner : DatabaseQueryRunner<AdwordsDatabase, TableWhereColumnQuery,
         System.Collections.Generic.IEnumerable<System.Data.DataColumn>, System.Data.IDataReader>
     {
         /// <summary>
@@ -23,7 +23,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
         /// <returns>
         /// A data reader of the executed query.
         /// </returns>
-        public override System.Data.IDataReader Run(AdwordsDatabase db, Translation.TableWhereColumnQuery q,
+        public override System.Data.IDataReader Run(AdwordsDatabase db, TableWhereColumnQuery q,
             System.Collections.Generic.IEnumerable<System.Data.DataColumn> columns)
         {
             // The prerequisite query is cleared before running, so only the report query itself is

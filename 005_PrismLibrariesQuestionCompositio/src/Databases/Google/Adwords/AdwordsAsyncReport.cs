@@ -13,7 +13,6 @@ using System.IO;
 using System.IO.Compression;
 using Google.Api.Ads.AdWords.Util;
 using Google.Api.Ads.Common.Util.Reports;
-using Google.Api.Ads.Common.Logging;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using Google.Api.Ads.AdWords.v201605;
 using System.Globalization;
 using System.Linq;
 namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {

@@ -9,7 +9,6 @@ using System.Xml.Linq;
 
 using System.IO;
 using System.Reflection;
-using Google.Api.Ads.AdWords.v201605;
 using Google.Api.Ads.Common.Util.Reports;
 using Prism.Runtime.Base.Exceptions;
 using System.Collections.Concurrent;
@@ -350,7 +349,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
 			get { return PROVIDER; }
 		}
 
-		public override Prism.Runtime.Common.ConnectionProperties ConnectionProperties {
+		public override Prism.Libraries.QuestionComposition.Databases.ConnectionProperties ConnectionProperties {
 			get { return connectionProps; }
 		}
 

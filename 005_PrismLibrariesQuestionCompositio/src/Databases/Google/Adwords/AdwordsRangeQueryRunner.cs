@@ -1,7 +1,6 @@
 using System.Data;
 using RenneTia.Shared;
 using Google.Api.Ads.AdWords.Lib;
-using Google.Api.Ads.AdWords.v201605;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Collections.Generic;

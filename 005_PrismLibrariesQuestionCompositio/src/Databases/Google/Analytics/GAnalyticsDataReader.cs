@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Collections;
 
-using Google.Analytics;
 using System.Collections.Specialized;
 using Google.GData.Analytics;
 using Google.GData.Client;

@@ -15,7 +15,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
         public HydraScriptGenerator()
         {
             elementFactory = HydraElementFactory.getHydraElementFactory();
-            sqlType = Common.SqlType.HQL;
+            sqlType = Prism.Libraries.QuestionComposition.Databases.Translation.Common.SqlType.HQL;
             // These precision and scale values are also the ones applied to every average
             // aggregation, so changing them changes how averages are rendered.
             defualtBaseColumnCastInfo = new BaseColumnCastInfo(BaseColumnCast.Decimal, 20, 6);

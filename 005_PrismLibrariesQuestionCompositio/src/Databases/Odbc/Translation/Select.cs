@@ -79,8 +79,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             orderBy = new ElementCollection();
             groupBy = new ElementCollection();
 
-            type = "Select";
-            this.name = name;
+            this.Type = "Select";
+            this.Name = name;
 
             // Every new Select starts with an empty directions list, so callers can add to it
             // without a null check.
@@ -373,7 +373,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         /// <returns>ElementCollection</returns>
         public ElementCollection ColumnsClone()
         {
-            SqlServerElementFactory elementFactory = OdbcElementFactory.getSqlServerElementFactory();
+            OdbcElementFactory elementFactory = OdbcElementFactory.getSqlServerElementFactory();
             ElementCollection col = new ElementCollection();
             
             for (int i = 0; i < Columns.Count; i++)
@@ -508,7 +508,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         /// </summary>
         public override object Clone()
         {
-            Select selectInstance = new Select(name);
+            Select selectInstance = new Select(this.Name);
 
             selectInstance.TypesExplorer = this.TypesExplorer;
             selectInstance.Distinct = this.Distinct;
@@ -551,7 +551,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         /// </summary>
         public override IElement ReferencesClone(ArrayList referencesList, Hashtable index)
         {
-            Select selectInstance = new Select(name);
+            Select selectInstance = new Select(this.Name);
 
             selectInstance.TypesExplorer = this.TypesExplorer;
             selectInstance.Distinct = this.Distinct;

@@ -17,8 +17,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         internal StaticNumericElement(object val, string name)
 		{
 			this.val =  val;	
-			this.type = "StaticNumericElement";
-			this.name = name;
+			this.Type = "StaticNumericElement";
+			this.Name = name;
 		}
 
         #region IStaticNumericElement Members

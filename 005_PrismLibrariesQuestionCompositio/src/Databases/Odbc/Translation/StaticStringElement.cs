@@ -25,8 +25,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 		internal StaticStringElement(string val, string name)
 		{
 			this.val = val;
-			type = "StaticStringElement";
-			this.name= name;
+			this.Type = "StaticStringElement";
+			this.Name = name;
             this.useQuote = true;
 		}
 

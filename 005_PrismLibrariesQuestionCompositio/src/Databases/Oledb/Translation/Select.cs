@@ -468,7 +468,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 
         public Prism.Runtime.UAS.AbstractLanguage.ElementCollection ColumnsClone()
 		{
-            ElementFactory factory = OledbElementFactory.getSqlServerElementFactory();
+            OledbElementFactory factory = OledbElementFactory.getSqlServerElementFactory();
             Prism.Runtime.UAS.AbstractLanguage.ElementCollection cols = new Prism.Runtime.UAS.AbstractLanguage.ElementCollection();
 			for (int i=0;i<Columns.Count;i++)
 			{

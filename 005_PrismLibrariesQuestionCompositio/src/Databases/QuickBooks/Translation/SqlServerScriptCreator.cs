@@ -12,7 +12,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
 		public SqlServerScriptCreator()
 		{
 			elementFactory = SqlServerElementFactory.getSqlServerElementFactory();
-			sqlType = Common.SqlType.SqlServer;
+			sqlType = Prism.Libraries.QuestionComposition.Databases.Translation.Common.SqlType.SqlServer;
 		}
 
 		/// <summary>

@@ -22,7 +22,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels.Items
     /// </summary>
     /// <param name="host">The containing data panel.</param>
     /// <param name="s">A string that composes this text item.</param>
-    public TextItem(DataPanel host, StaticString s) : base(host, s)
+    public TextItem(DataPanel host, StaticString s) : base(host, (Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable)s)
     {
     }
 

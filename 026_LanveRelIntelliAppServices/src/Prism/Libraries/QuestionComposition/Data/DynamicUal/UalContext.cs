@@ -20,6 +20,7 @@ using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
+using KeyNotFoundException = System.Collections.Generic.KeyNotFoundException;
 
 
 namespace Prism.Libraries.QuestionComposition.Data.DynamicUal

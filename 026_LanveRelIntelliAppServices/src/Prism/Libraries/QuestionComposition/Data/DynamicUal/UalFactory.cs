@@ -11,8 +11,6 @@ using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.Tools;
 using System;
 using System.Dynamic;
-using MemberExpression = LanveRel.InformationSourceManager.Filters.MemberExpressions.MemberExpression;
-using FilterFactory = LanveRel.InformationSourceManager.Filters.FilterFactory;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Libraries.QuestionComposition.Data;

@@ -273,11 +273,11 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
 
                 // Lookup order is filter.members, then data, then text, then members itself. The
                 // first present one wins, and only the last step throws when it's absent.
-                if (o.TryGetPropertyChain(ref members, "filter", filtertypes.members.ToString()) == false)
+                if (o.TryGetPropertyChain(out members, "filter", filtertypes.members.ToString()) == false)
                 {
-                    if (o.TryGetPropertyChain(ref members, "data") == false)
+                    if (o.TryGetPropertyChain(out members, "data") == false)
                     {
-                        if (o.TryGetPropertyChain(ref members, "text") == false)
+                        if (o.TryGetPropertyChain(out members, "text") == false)
                         {
 
                             members = ValidateProperty(o, context, filtertypes.members);

@@ -1,0 +1,10 @@
+namespace Prism.Shell.Parameters
+{
+    /// <summary>
+    /// Checks (and may convert) the value given for a parameter.
+    /// </summary>
+    public interface IParameterValueValidator
+    {
+        ParameterValidationResult Validate(Parameter parameter, object value);
+    }
+}

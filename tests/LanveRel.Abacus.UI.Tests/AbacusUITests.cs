@@ -1,0 +1,163 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using LanveRel.Abacus.UI;
+using LanveRel.Abacus.UI.TableEditor.Errors.Model;
+using LanveRel.Abacus.UI.TableEditor.Syntax.Model;
+using Xunit;
+
+namespace LanveRel.Abacus.UI.Tests
+{
+    public class SqlEditorTests
+    {
+        // Job: custom SQL expressions - compile errors go to the editor's error list with 1-based positions.
+        [Fact]
+        public void CompilationErrorsListWithOneBasedPositionsAndIgnoredOnesDropped()
+        {
+            var shown = new NQuery.CompilationError(new NQuery.SourceRange(2, 4, 2, 9), NQuery.ErrorId.UnknownIdentifier, "Unknown column 'x'.");
+            var ignored = new NQuery.CompilationError(NQuery.SourceRange.Empty, NQuery.ErrorId.SyntaxError, "follow-up") { IsIgnored = true };
+            var errors = new Errors();
+
+            errors.Add(new NQuery.CompilationException(new[] { shown, ignored }));
+
+            var error = Assert.Single(errors);
+            Assert.Equal("Unknown column 'x'.", error.Description);
+            Assert.Equal(3, error.Line);
+            Assert.Equal(5, error.Column);
+        }
+
+        [Fact]
+        public void IgnoredClosingParenthesisErrorBecomesTheSetToNullMessage()
+        {
+            var paren = new NQuery.CompilationError(NQuery.SourceRange.Empty, NQuery.ErrorId.SyntaxError, "Found ')' but '<Expression>' expected.") { IsIgnored = true };
+            var errors = new Errors();
+
+            errors.Add(new NQuery.CompilationException(new[] { paren }));
+
+            Assert.Equal("Expression must be set to NULL in order to add remarks.", Assert.Single(errors).Description);
+        }
+
+        // Job: IntelliPrompt offers fields/functions by type - XML type names and SQL types map to editor types.
+        [Fact]
+        public void TypeNamesMapToEditorTypesAndAnyMatchesEveryType()
+        {
+            Assert.Equal(AvailableTypes.BigInt, Tools.GetAvailableType("bigint"));
+            Assert.Equal(AvailableTypes.Invalid, Tools.GetAvailableType("BIGINT"));
+            Assert.Equal(AvailableTypes.BigInt, Tools.GetAvailableType(SqlDbType.Int));
+            Assert.Equal(AvailableTypes.Invalid, Tools.GetAvailableType(SqlDbType.Bit));
+            Assert.Equal("true\\false", Tools.GetTypeDisplay(AvailableTypes.Bool));
+
+            Assert.True(Tools.IsIn(AvailableTypes.Date, AvailableTypes.Any));
+            Assert.False(Tools.IsIn(AvailableTypes.Date, AvailableTypes.Time));
+            Assert.False(Tools.IsIn(AvailableTypes.Invalid, AvailableTypes.Any));
+        }
+
+        [Fact]
+        public void UnknownFunctionGroupFallsBackToTextual()
+        {
+            Assert.Equal(AvailableFunctionGroups.DateTime, Tools.GetAvailableFunctionGroup("Date-Time"));
+            Assert.Equal(AvailableFunctionGroups.Textual, Tools.GetAvailableFunctionGroup("date-time"));
+        }
+    }
+
+    public class RecentCloudsTests
+    {
+        // Job: track recent cube files.
+        [Fact]
+        public void AddedCubeFileIsListedAndMissingFilesAreTrimmed()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "abacus-recent-" + Guid.NewGuid().ToString("N") + ".ecube");
+            File.WriteAllText(file, "<Cloud/>");
+            try
+            {
+                RecentClouds.Instance.Add(file);
+                Assert.Contains(RecentClouds.Instance.Items, r => r.Name == file);
+                Assert.True(RecentClouds.Instance.HasItems);
+
+                RecentClouds.Instance.Add(file + ".missing");
+                Assert.DoesNotContain(RecentClouds.Instance.Items, r => r.Name == file + ".missing");
+
+                int before = RecentClouds.Instance.Items.Count;
+                RecentClouds.Instance.Add("");
+                Assert.Equal(before, RecentClouds.Instance.Items.Count);
+            }
+            finally
+            {
+                RecentClouds.Instance.Remove(file);
+                File.Delete(file);
+            }
+        }
+    }
+}
+
+namespace LanveRel.Abacus.UI.Tests
+{
+    using LanveRel.Abacus.UI.Browser.Data;
+
+    public class ServerHistoryTests
+    {
+        // Job: keep an encrypted server history (servers with user and password).
+        [Fact]
+        public void ServerIsStoredOnceUpdatedInPlaceAndRemoved()
+        {
+            string server = "cube-history-" + Guid.NewGuid().ToString("N");
+            try
+            {
+                ServerHistory.Update(new ServerCredentials("Test cube server", server, "alice", "first"));
+                ServerHistory.Update(new ServerCredentials("test CUBE server", server.ToUpperInvariant(), "alice", "second"));
+
+                var history = ServerHistory.Fetch();
+                Assert.Equal(ServerHistory.LocalHost.Server, history[0].Server);
+                var stored = Assert.Single(history, c => c.Server.Equals(server, StringComparison.OrdinalIgnoreCase));
+                Assert.Equal("second", stored.Pass);
+
+                ServerHistory.Update(new ServerCredentials("Other name", server, "bob", "third"));
+                Assert.Equal(2, ServerHistory.Fetch().Count(c => c.Server.Equals(server, StringComparison.OrdinalIgnoreCase)));
+            }
+            finally
+            {
+                ServerHistory.Remove(server, "Test cube server", "alice", "second");
+                ServerHistory.Remove(server, "Other name", "bob", "third");
+            }
+            Assert.DoesNotContain(ServerHistory.Fetch(), c => c.Server.Equals(server, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+}
+
+namespace LanveRel.Abacus.UI.Tests
+{
+    using LanveRel.Abacus.UI.Management.ViewModels;
+    using Prism.Runtime.Base.ObjectModel;
+
+    public class ServiceControllerTests
+    {
+        sealed class MissingServiceController : ServiceControllerBase
+        {
+            readonly string _name = "abacus-missing-" + Guid.NewGuid().ToString("N");
+            public MissingServiceController() : base(ThreadContextType.None) { }
+            public override string ServiceName { get { return _name; } }
+            public void Poll() { UpdateServiceStatus(); }
+            public bool CanStart() { return StartCommand_CanExecute(null); }
+            public bool CanStop() { return StopCommand_CanExecute(null); }
+        }
+
+        // Job: server console - local service start/stop with status polling; a service that cannot be reached is Errored.
+        [Fact]
+        public void UnreachableServiceIsErroredAndOffersNeitherStartNorStopUntilReset()
+        {
+            using (var controller = new MissingServiceController())
+            {
+                controller.Poll();
+
+                Assert.True(controller.IsErrored);
+                Assert.False(controller.IsSolidState);
+                Assert.False(controller.CanStart());
+                Assert.False(controller.CanStop());
+
+                controller.Reset();
+                Assert.Equal(ServiceControllerBase.StatusType.None, controller.Status);
+            }
+        }
+    }
+}

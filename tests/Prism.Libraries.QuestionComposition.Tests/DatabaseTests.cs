@@ -1,0 +1,46 @@
+using System;
+using System.Data;
+using Prism.Libraries.QuestionComposition.Databases;
+using Prism.Libraries.QuestionComposition.Databases.Exceptions;
+using Prism.Libraries.QuestionComposition.Databases.SqlServer;
+using Prism.Libraries.QuestionComposition.UalClient;
+using Prism.Runtime.Base.Exceptions;
+using Xunit;
+
+namespace Prism.Libraries.QuestionComposition.Tests
+{
+    // Job: register and resolve database providers; run queries on a source.
+    public class DatabaseTests
+    {
+        [Fact]
+        public void RegisteredProviderResolvesToItsDatabase()
+        {
+            DatabaseManager.Register("TestSqlServerA", typeof(SqlServer8Database));
+            var cp = new DatabaseConnectionProperties("TestSqlServerA", "127.0.0.1", "Sales", "u", "p", null);
+
+            Assert.Equal(typeof(SqlServer8Database), DatabaseManager.GetDatabaseType(cp));
+            var db = DatabaseManager.GetDatabase(cp);
+            Assert.IsType<SqlServer8Database>(db);
+            Assert.Equal("Sales", db.DatabaseName);
+        }
+
+        [Fact]
+        public void RegistrationErrors()
+        {
+            DatabaseManager.Register("TestSqlServerB", typeof(SqlServer8Database));
+            // Names are case-insensitive, so this is a second registration of the same provider.
+            Assert.Throws<KeyAlreadyExistsException>(() => DatabaseManager.Register("testsqlserverb", typeof(SqlServer8Database)));
+            Assert.Throws<TypeErrorException>(() => DatabaseManager.Register("TestNotADatabase", typeof(string)));
+            Assert.Throws<ArgumentException>(() => DatabaseManager.GetDatabaseType(
+                new DatabaseConnectionProperties("TestUnknownProvider", "127.0.0.1", "x", "u", "p", null)));
+        }
+
+        [Fact]
+        public void QueryOnDisconnectedDatabaseFails()
+        {
+            var db = new SqlServer8Database("127.0.0.1", "Sales", "u", "p");
+            Assert.False(db.IsConnected);
+            Assert.Throws<DisconnectedDatabaseException>(() => db.Query(new SqlQuery("SELECT 1"), null));
+        }
+    }
+}

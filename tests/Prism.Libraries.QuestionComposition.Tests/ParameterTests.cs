@@ -1,0 +1,38 @@
+using System;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Xunit;
+
+namespace Prism.Libraries.QuestionComposition.Tests
+{
+    // Job: parameters on question objects (a calculated-measure operator takes its operands
+    // through named parameters).
+    public class ParameterTests
+    {
+        [Fact]
+        public void OperatorOperandsAreAssignedAndCleared()
+        {
+            var plus = new PlusOperator();
+            Parameter left = plus.Parameters["Operator Left"];
+            Assert.False(left.IsAssigned);
+            Assert.False(left.IsMultiValue);
+
+            left.Assign((StaticNumber)2);
+            plus.Parameters["Operator Right"].Assign((StaticNumber)3);
+
+            Assert.True(left.IsAssigned);
+            Assert.Equal(2, (int)(StaticNumber)left.Value.AsIAssignable);
+
+            left.Unassign();
+            Assert.False(left.IsAssigned);
+        }
+
+        [Fact]
+        public void AssigningNothingIsRejected()
+        {
+            var plus = new PlusOperator();
+            Assert.Throws<ArgumentNullException>(() => plus.Parameters["Operator Left"].Assign((IAssignable[])null));
+        }
+    }
+}

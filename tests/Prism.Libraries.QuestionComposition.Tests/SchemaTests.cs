@@ -1,0 +1,31 @@
+using System.Data;
+using Prism.Libraries.QuestionComposition.Databases;
+using Xunit;
+
+namespace Prism.Libraries.QuestionComposition.Tests
+{
+    // Job: read source tables and schemas (comparing a source schema with the stored copy).
+    public class SchemaTests
+    {
+        [Fact]
+        public void ColumnTypesFallIntoGroups()
+        {
+            Assert.Equal(TableSchemaDifferencesHandler.TYPE_GROUPS.NUMERIC, TableSchemaDifferencesHandler.GetDataTypeGroup(SqlDbType.Int));
+            Assert.Equal(TableSchemaDifferencesHandler.TYPE_GROUPS.DATE_TIME, TableSchemaDifferencesHandler.GetDataTypeGroup(SqlDbType.SmallDateTime));
+            Assert.Equal(TableSchemaDifferencesHandler.TYPE_GROUPS.TEXT, TableSchemaDifferencesHandler.GetDataTypeGroup(SqlDbType.NVarChar));
+            Assert.Equal(TableSchemaDifferencesHandler.TYPE_GROUPS.UNDECIDED, TableSchemaDifferencesHandler.GetDataTypeGroup(SqlDbType.Udt));
+            Assert.Equal(SqlDbType.BigInt, TableSchemaDifferencesHandler.GetNormalizedTypeGroup(SqlDbType.SmallInt));
+            Assert.Equal(typeof(decimal), TableSchemaDifferencesHandler.GetNormalizedClrType(SqlDbType.Money));
+        }
+
+        [Fact]
+        public void OnlyWideningCastsAreAccepted()
+        {
+            Assert.True(TableSchemaDifferencesHandler.IsEqualOrCastable(typeof(int), typeof(long)));
+            Assert.True(TableSchemaDifferencesHandler.IsEqualOrCastable(typeof(double), typeof(string)));
+            Assert.False(TableSchemaDifferencesHandler.IsEqualOrCastable(typeof(long), typeof(int)));
+            Assert.False(TableSchemaDifferencesHandler.IsEqualOrCastable(typeof(string), typeof(int)));
+            Assert.False(TableSchemaDifferencesHandler.IsSupported(SqlDbType.Structured));
+        }
+    }
+}
