@@ -19,6 +19,8 @@ namespace Prism.Runtime.AES
 		Question			= 2,
 		/// <summary> Widget can be child of a sheet</summary>
 		Sheet				= 4,
+		/// <summary> View for managing a single file's widgets</summary>
+		ManageSingleFile	= 8,
 		/// <summary>
 		/// Equals 7, every context flag set.
 		/// </summary>
@@ -42,10 +44,40 @@ namespace Prism.Runtime.AES
 		Office				= 0x4,
 		Diagram				= 0x10,
 		Service				= 0x20,
+		Desktop				= 0x40,
+		IntelliApp			= 0x80,
+		Browser				= 0x100,
+		Designer			= 0x200,
+		Presentation		= 0x400,
+		PowerBuilder		= 0x800,
+		PowerGrid			= 0x1000,
+		Prism				= 0x2000,
+		PSMStudio			= 0x4000,
+		PrismDocument		= 0x8000,
+		AuthoringHosting	= 0x10000,
+		InstrumentCreation	= 0x20000,
+		Analysis			= 0x40000,
+		AnalyticalView		= 0x80000,
+		OfficeAddinCentric	= 0x100000,
+		Visualization		= 0x200000,
+		QC					= 0x400000,
+		Production			= 0x800000,
+		Workspace			= 0x1000000,
+		WebPresenter		= 0x2000000,
+		UserFront			= 0x4000000,
+		Taskpane			= 0x8000000,
+		Dev					= 0x10000000,
+		NewFile				= 0x20000000,
+		/// <summary>The server console's window-less environment.</summary>
+		Headless			= 0x40000000,
 		/// <summary>
-		/// 0x3F sets every defined bit, including Invalid.
+		/// 0x7FFFFFFF sets every defined bit, including Invalid (bit 31 stays clear so "> 0" tests hold).
 		/// </summary>
-		All					= 0x3F
+		All					= 0x7FFFFFFF,
+		// names callers use for the same values
+		ALL = All, Any = All, Application = All, FullEnvironment = All,
+		Author = Authoring, Server = Service, FilterDump = Invalid,
+		PrismDesktop = Desktop, Client = Desktop, PrismDesigner = Designer, Presenter = Presentation, DEV = Dev
 	}
 
     public enum FloatingFrameType : byte
@@ -53,11 +85,14 @@ namespace Prism.Runtime.AES
         /// <summary>
         /// Single frame kind, stored in a byte.
         /// </summary>
-        Prism = 0x1
+        Prism = 0x1,
+        Framed = 0x2,
+        System = 0x3,
+        TITLED_FLOATING_VIEW = 0x4
     }
 
     /// <summary>
-    /// Office is 15, the four office hosts combined; All is 63, every host bit.
+    /// Office is 15, the four office hosts combined; All sets every host bit.
     /// </summary>
     [Flags]
     public enum HostApplicationType
@@ -97,11 +132,21 @@ namespace Prism.Runtime.AES
         /// <summary>
         /// All Hosts.
         /// </summary>
-        All = 63,
+        All = 0x7FFFFFFF,
         /// <summary>
         /// IntelliApp hosts: the desktop and the service both run IntelliApps.
         /// </summary>
-        Intelli = Desktop | Service
+        Intelli = Desktop | Service,
+        /// <summary>WPF application host.</summary>
+        Wpf = 64,
+        /// <summary>WPF server-console (management) host.</summary>
+        WpfManagement = 128,
+        /// <summary>Print grid host.</summary>
+        PrintGrid = 256,
+        /// <summary>The RenneTia manager program runs in both WPF hosts.</summary>
+        RenneTiaManager = Wpf | WpfManagement,
+        Office2007 = Office, Office2010 = Office, Office2013 = Office,
+        StandaloneApp = Desktop, Unknown = None
     }
 
     /// <summary>

@@ -500,6 +500,25 @@ namespace Prism.Runtime.AES {
 
 
         /// <summary>
+        /// Where the command is registered.
+        /// </summary>
+        public enum RegisterIn { PackageManager }
+        /// <summary>
+        /// Whether executing the command clears the MRB.
+        /// </summary>
+        public enum ClearMrbOnExecut { Yes, No }
+
+        /// <summary>
+        /// CommandSettingsAttribute
+        /// </summary>
+        public CommandSettingsAttribute(string name, RegisterIn registerIn, ClearMrbOnExecut clearMrb) : this(name) { }
+
+        public bool Undoable { get; set; }
+        public bool useAES { get; set; }
+        public bool requireIntellisenseData { get; set; }
+        public bool Recordable { get; set; }
+
+        /// <summary>
         /// Name
         /// </summary>
         public string Name { get { return _name; } }

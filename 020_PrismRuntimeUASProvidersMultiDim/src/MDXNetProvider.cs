@@ -12,7 +12,6 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2
 	using Prism.Runtime.Common.Collections;
 	using Prism.Runtime.UAS.AbstractLanguage;
 	using Prism.Runtime.UAS.Providers;
-	using Prism.Runtime.UAS.Providers.SourceSchema;
 	using Prism.Runtime.UAS.Providers.MetaDataConsumers;
 	using Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel;
 	using Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders;
@@ -23,12 +22,11 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2
 	using Prism.Libraries.QuestionComposition.Tools;
 	using Prism.Libraries.QuestionComposition.Tools.Collections;
 	using Prism.Libraries.QuestionComposition.Data;
-	using Prism.Libraries.QuestionComposition.Data.Common;
 	using Prism.Libraries.QuestionComposition.Data.Slicers;
 	using Prism.Libraries.QuestionComposition.Data.Parameterization;
-	using Prism.Libraries.QuestionComposition.Data.Slicers.Common;
 	using Prism.Libraries.QuestionComposition.Data.Calculations;	
 	using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
+	using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
 
 	#region MdxGenerator (class)
 

@@ -1,16 +1,12 @@
 #region Using directives
 
-using ActiproSoftware.Shared.UI;
 using ActiproSoftware.SyntaxEditor;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Content;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
-using Prism.Repositories;
 
 #endregion Using directives
 

@@ -373,7 +373,7 @@ namespace LanveRel.GridServices
                 // Each saved collection is identified by the dimension of its first range, which
                 // assumes every collection is non-empty.
                 expandedDimension = (((MemberRangeCollection)expandedDimensions[i])[0] as MemberRange).SlicerRange.DimensionRange.Dimensionality;
-                expandedRangeSlicer = FindSetByDimensionality(expandedDimension).Slicer;
+                expandedRangeSlicer = FindSetByDimensionality(expandedDimension).Slicer as SlicerBase;
 
                 matrix.ExpandableMemberRangeCollections.Add(expandedDimension.UniqueName, expandedDimensions[i]);
             }
@@ -703,7 +703,7 @@ namespace LanveRel.GridServices
             #region Dimension Ranges
             DimensionRangeCollection tempDimensionsCollection = memberRanges.DimensionRanges;
 
-            SlicerBase memberOfCalcsSlicer = (memberRanges[0] as MemberRange).SlicerRange.Slicer;
+            SlicerBase memberOfCalcsSlicer = (memberRanges[0] as MemberRange).SlicerRange.Slicer as SlicerBase;
 
             if (tempDimensionsCollection.Count > 0)
             {

@@ -30,6 +30,7 @@ namespace Prism.Runtime.AES.IntelliTheme
 		FontDef			= 1,
 		BodyColorDef	= 2,
         Custom          = 3,
+		border = BorderDef, font = FontDef, backgroundColor = BodyColorDef
 	}
 
 	/// <summary>

@@ -14,6 +14,10 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
 		/// <summary>
 		/// Set by the first constructor call so the shared cache is created once per AppDomain.
 		/// </summary>
+		public const string QUERY = "Query";
+		public const string TUPLE = "Tuple";
+		public const string AXIS = "Axis";
+
 		static bool flag = false;
 
 		static ElementsFileCaching cache;

@@ -8,7 +8,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 
-using QuestionCompositionTranslationConstants = Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.TranslationConstants;
+using QuestionCompositionTranslationConstants = Prism.Runtime.UAS.Providers.TranslationConstants;
 using Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOMD_;
 
 namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders

@@ -1,7 +1,6 @@
 using System;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel;
-using Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel.Functions;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Tuple = Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel.Tuple;

@@ -540,10 +540,10 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
           return Translate_RelativeFunction(function as RelativeFunction, dimensionContext, scope, dimensionalScope, tInfo);
 
         case DATA_NAMESPACE + ".calculations.functions.firstchildfunction":
-          return Translate_FirstLastChildFunction(function, dimensionContext, "FirstChild", scope, dimensionalScope, tInfo);
+          return Translate_FirstLastChildFunction((IFunction)function, dimensionContext, "FirstChild", scope, dimensionalScope, tInfo);
 
         case DATA_NAMESPACE + ".calculations.functions.lastchildfunction":
-          return Translate_FirstLastChildFunction(function, dimensionContext, "LastChild", scope, dimensionalScope, tInfo);
+          return Translate_FirstLastChildFunction((IFunction)function, dimensionContext, "LastChild", scope, dimensionalScope, tInfo);
 
         case DATA_NAMESPACE + ".calculations.functions.ancestorfunction":
           return Translate_AncestorFunction(function as AncestorFunction, dimensionContext, scope, dimensionalScope, tInfo, useDoubleQuotes);

@@ -1,6 +1,7 @@
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Runtime.UAS.AbstractLanguage.Tools;
+using ParameterCollection = Prism.Runtime.UAS.AbstractLanguage.Tools.ParameterCollection;
 using Prism.Runtime.Common.Collections;
 
 namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation

@@ -9,11 +9,10 @@ using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
-using Prism.Libraries.QuestionComposition.Data.ForeignModel;
 using Prism.Runtime.UAS.AbstractLanguage;
 using Prism.Runtime.UAS.AbstractLanguage.Tools;
+using ParameterCollection = Prism.Runtime.UAS.AbstractLanguage.Tools.ParameterCollection;
 using Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel;
-using MdxMember = Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel.Member;
 
 namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
 {

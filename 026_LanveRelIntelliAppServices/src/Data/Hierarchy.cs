@@ -55,7 +55,7 @@ namespace LanveRel.IntelliAppServices.Data {
 		/// </summary>
 		/// <param name="name"></param>
 		/// <param name="root"></param>
-		public Hierarchy(String name, HierarchyItem root) : base(ThreadContextType.Any)
+		public Hierarchy(String name, HierarchyItem root) : base(ThreadContextType.None)
 		{
 			this.Name = name;
 			this.Root = root;

@@ -181,13 +181,13 @@ namespace LanveRel.IntelliAppServices.Data
 		{ }
 
 		public HierarchyItem( Set set )
-            : base(ThreadContextType.Default)
+            : base(ThreadContextType.None)
         {
             this.Set = set;
         }
 
 		public HierarchyItem( Set set, Set child )
-            : base(ThreadContextType.Default)
+            : base(ThreadContextType.None)
 		{
 			this.Set = set;
 			if( child != null )
@@ -197,7 +197,7 @@ namespace LanveRel.IntelliAppServices.Data
 		}
 
 		public HierarchyItem( Set set, HierarchyItem child )
-            : base(ThreadContextType.Default)
+            : base(ThreadContextType.None)
 		{
 			this.Set = set;
 			if( child != null )

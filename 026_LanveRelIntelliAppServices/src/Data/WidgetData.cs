@@ -110,7 +110,7 @@ namespace LanveRel.IntelliAppServices.Data
 		/// default constructor
 		/// </summary>
 		public WidgetData()
-			: base( ThreadContextType.Default )
+			: base( ThreadContextType.None )
 		{
 		}
 

@@ -272,7 +272,7 @@ namespace LanveRel.GridServices.Sorting
 
             // Throws if the dimension key is missing from DimensionRanges, even though the range
             // found here is not used afterwards.
-            DimensionRange range3 = this.report.Matrix.DimensionRanges[dimension.Key as string];
+            DimensionRange range3 = this.report.Matrix.DimensionRanges[dimension.Key as string] as DimensionRange;
 
             TupleNumericComparableComparer comparer = new TupleNumericComparableComparer(sortingType);
 

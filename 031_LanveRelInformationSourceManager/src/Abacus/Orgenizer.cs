@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using Dimension = LanveRel.InformationSourceManager.Abacus.Model.Dimension;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Libraries.QuestionComposition.Data;
 

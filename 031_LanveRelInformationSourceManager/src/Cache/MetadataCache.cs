@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Text;
 using LanveRel.Repository.Interfaces;
 using LanveRel.RepositoryServices;

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using View = LanveRel.InformationSourceManager.Abacus.Model.View;
 using LanveRel.InformationSourceManager.Commands;
 using LanveRel.InformationSourceManager.Serialization;
 using LanveRel.Repository;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using Dimension = LanveRel.InformationSourceManager.Abacus.Model.Dimension;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSourceManager.UI;
 using Prism.Libraries.QuestionComposition.Data;

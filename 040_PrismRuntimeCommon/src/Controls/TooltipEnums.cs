@@ -11,7 +11,11 @@ namespace Prism.Runtime.Common.Controls
         Pos,
         White,
         Help = Def,
-        Standard = Def
+        Standard = Def,
+        /// <summary>Other name of Neg (dark red frame).</summary>
+        Error = Neg,
+        Warning,
+        Rectangle
     }
 
     /// <summary>Horizontal placement of a tooltip against its anchor rectangle.</summary>

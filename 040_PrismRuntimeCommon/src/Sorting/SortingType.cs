@@ -33,6 +33,10 @@ namespace Prism.Runtime.Common.Sorting
 		AscendingByCaption,
 		DescendingByCaption,
 		Natural,
-		SortNaturaly = Natural
+		SortNaturaly = Natural,
+		// Upper-case names of the orders above.
+		NONE = None,
+		ASCENDING = Ascending,
+		DESCENDING = Descending
 	}
 }

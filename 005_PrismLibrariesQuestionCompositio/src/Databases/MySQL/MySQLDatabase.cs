@@ -198,7 +198,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
 
             for (int i = 0; i < columnDataTable.Rows.Count; i++)
             {
-                DataRow dataRow = columnDataTable.Rows[i];
+                System.Data.DataRow dataRow = columnDataTable.Rows[i];
                 object tableName = dataRow["TABLE_NAME"];
                 object schemaName = dataRow["TABLE_SCHEMA"];
 
@@ -821,7 +821,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                     streamWriter.Write(delimiter);
                     // Null, DBNull and ErroneousRowItem all write DBNull.Value, whose text is
                     // empty, so the field is left empty between separators.
-                    if (row[i] is Prism.Libraries.QuestionComposition.ErroneousRowItem || row[i] == DBNull.Value || row[i] == null)
+                    if (row[i] is Prism.Libraries.QuestionComposition.Databases.ErroneousRowItem || row[i] == DBNull.Value || row[i] == null)
                         streamWriter.Write(DBNull.Value);
                     else if (row[i] is System.DateTime)
                     {

@@ -297,7 +297,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
 
             for (int row = 0; row < columns.Rows.Count; row++)
             {
-                DataRow dataColumn = columns.Rows[row];
+                System.Data.DataRow dataColumn = columns.Rows[row];
                 object columnTableName = dataColumn["TABLE_NAME"];
                 object columnTableSchema = dataColumn["TABLE_SCHEMA"];
                 if (columnTableName != null && columnTableName != DBNull.Value && columnTableName is String)

@@ -1044,11 +1044,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
         public override IDbConnection GetPreparedConnection()
         {
             NpgsqlConnectionStringBuilder cnnStringBuilder = new NpgsqlConnectionStringBuilder();                       
-            cnnStringBuilder.UserName = this.UserName;
+            cnnStringBuilder.Username = this.UserName;
             cnnStringBuilder.Database = this.DatabaseName;
             cnnStringBuilder.Port = GetPort(this.ServerName);
             cnnStringBuilder.Host = getServerAddress(this.ServerName);
-            cnnStringBuilder.SSL = this.SslEnable;
+            cnnStringBuilder.SslMode = (this.SslEnable) ? SslMode.Require : SslMode.Prefer;
             cnnStringBuilder.SslMode = SslMode.Require;
 
             // The connection is opened with this hand-built string and not with the builder. The
@@ -1132,7 +1132,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                 throw new ArgumentNullException("tableName");
             }
 
-            TableSchema tableSchema = new Prism.Libraries.QuestionComposition.Data.TableSchema(ProviderName, databaseName, tableName, DateTime.MinValue, DateTime.MinValue, "", schemaName);
+            TableSchema tableSchema = new Prism.Libraries.QuestionComposition.Databases.TableSchema(ProviderName, databaseName, tableName, DateTime.MinValue, DateTime.MinValue, "", schemaName);
             try
             {
                 NpgsqlConnection cnn = (NpgsqlConnection)GetPreparedConnection();
@@ -1155,7 +1155,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                         // A type name the mapper cannot resolve falls back to NVarChar, so the
                         // column is still added. The AddColumnsToSchemas path drops unknown types
                         // instead.
-                        sqlType = Prism.Libraries.QuestionComposition.SqlDbTypeMapper.FromPostgreSQLTypeName(dbType);
+                        sqlType = Prism.Libraries.QuestionComposition.Databases.SqlDbTypeMapper.FromPostgreSQLTypeName(dbType);
                     }
                     catch (Exception)
                     {
@@ -1202,7 +1202,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                 throw new ArgumentNullException("tableName");
             }
 
-            TableSchema tableSchema = new Prism.Libraries.QuestionComposition.Data.TableSchema(ProviderName, databaseName, tableName, DateTime.MinValue, DateTime.MinValue, "", string.Empty);
+            TableSchema tableSchema = new Prism.Libraries.QuestionComposition.Databases.TableSchema(ProviderName, databaseName, tableName, DateTime.MinValue, DateTime.MinValue, "", string.Empty);
             try
             {
                 NpgsqlConnection cnn = (NpgsqlConnection)GetPreparedConnection();
@@ -1224,7 +1224,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                         // A type name the mapper cannot resolve falls back to NVarChar, so the
                         // column is still added. The AddColumnsToSchemas path drops unknown types
                         // instead.
-                        sqlType = Prism.Libraries.QuestionComposition.SqlDbTypeMapper.FromPostgreSQLTypeName(dbType);
+                        sqlType = Prism.Libraries.QuestionComposition.Databases.SqlDbTypeMapper.FromPostgreSQLTypeName(dbType);
                     }
                     catch (Exception)
                     {
@@ -1911,11 +1911,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
             }
 
             NpgsqlConnectionStringBuilder cnnStringBuilder = new NpgsqlConnectionStringBuilder();
-            cnnStringBuilder.UserName = userName;
+            cnnStringBuilder.Username = userName;
             cnnStringBuilder.Database = databaseName;
             cnnStringBuilder.Port = GetPort(serverName);
             cnnStringBuilder.Host = getServerAddress(serverName);
-            cnnStringBuilder.SSL = true;
+            cnnStringBuilder.SslMode = SslMode.Require;
             cnnStringBuilder.SslMode = SslMode.Require;
                        
             // This test connection always asks for SSL with Sslmode=Require, whatever the instance

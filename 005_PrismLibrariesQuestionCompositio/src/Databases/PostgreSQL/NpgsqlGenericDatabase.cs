@@ -34,12 +34,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
         public override IDbConnection GetPreparedConnection()
         {
             NpgsqlConnectionStringBuilder sb = new NpgsqlConnectionStringBuilder();
-            sb.UserName = UserName;
+            sb.Username = UserName;
             sb.Database = DatabaseName;
             sb.Port = Port;
             sb.Host = ServerName;
             // The password goes straight into the string rather than through the builder.
-            string connStr = string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};SSL=true;Sslmode=Require", sb.Host, sb.Database,sb.UserName,password,sb.Port);
+            string connStr = string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};SSL=true;Sslmode=Require", sb.Host, sb.Database,sb.Username,password,sb.Port);
             var cs = new NpgsqlConnection(connStr);
             return cs;
         }

@@ -136,8 +136,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
         {
             var cs=new NpgsqlConnectionStringBuilder();
             string[] ipport = ServerName.Split(':');
-            cs.UserName = UserName;
-            cs.SSL = true;
+            cs.Username = UserName;
+            cs.SslMode = SslMode.Require;
             cs.SslMode = SslMode.Require;
             cs.Database = maintaindb;
             if (ipport.Length > 1)
@@ -163,11 +163,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
             // The final string adds the SSL options only when SSL is required.
             if (SSlRequired)
             {
-                connStr = string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};SSL=true;Sslmode=Require", cs.Host, cs.Database, cs.UserName, password, cs.Port);
+                connStr = string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};SSL=true;Sslmode=Require", cs.Host, cs.Database, cs.Username, password, cs.Port);
             }
             else
             {
-                connStr = string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4}", cs.Host, cs.Database, cs.UserName, password, cs.Port);
+                connStr = string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4}", cs.Host, cs.Database, cs.Username, password, cs.Port);
             }
             var cs2 = new NpgsqlConnection(connStr);            
             cs2.Open();

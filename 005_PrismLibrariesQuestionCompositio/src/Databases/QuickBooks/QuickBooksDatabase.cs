@@ -174,7 +174,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
 
 
             for (int i = 0; i < dataTable.Rows.Count; i++) {
-                DataRow row = dataTable.Rows[i];
+                System.Data.DataRow row = dataTable.Rows[i];
                 object tableName = row["TableName"];
                 object schemaName = row["SchemaName"];
                 if (tableName != null && tableName != DBNull.Value && tableName is string)
@@ -303,7 +303,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
             adapter.Fill(dataTable);
             TableSchema schema = new TableSchema(ProviderName,PROVIDER,tableName, DateTime.MinValue, DateTime.MinValue, "","");
             
-            foreach (DataRow row in dataTable.Rows)
+            foreach (System.Data.DataRow row in dataTable.Rows)
             {
                 Type dataType = (Type)row["DataType"];
 
@@ -351,7 +351,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
             adapter.Fill(dataTable);
             TableSchema schema = new TableSchema(ProviderName, PROVIDER, tableName, DateTime.MinValue, DateTime.MinValue, "", "");
 
-            foreach (DataRow row in dataTable.Rows)
+            foreach (System.Data.DataRow row in dataTable.Rows)
             {
                 // Only columns named in columnsDics are kept, and they keep the source column
                 // order rather than the dictionary order.

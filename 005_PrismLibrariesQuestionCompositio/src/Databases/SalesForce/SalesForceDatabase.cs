@@ -1106,7 +1106,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
             for (int i = 0; i < dataTable.Rows.Count; i++)
             {
                 // Get the current row
-                DataRow dataRow = dataTable.Rows[i];
+                System.Data.DataRow dataRow = dataTable.Rows[i];
 
                 object tableNameObject = dataRow["tablename"];
                 object tableSchemaObject = dataRow["tableschema"];
@@ -1158,7 +1158,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                             object scaleObject = dataRow["NUMERIC_SCALE"];
 
                             // Create the data column
-                            DataColumn column = new DataColumn(columnName, columnName, dataType, 0);
+                            Databases.DataColumn column = new Databases.DataColumn(columnName, columnName, dataType, 0);
 
                             // Check if we are a text type and set the lenth
                             if (column.IsText)
@@ -1428,7 +1428,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                 DataTable table = new DataTable();
                 adapter.Fill(table);
 
-                foreach (DataRow row in table.Rows)
+                foreach (System.Data.DataRow row in table.Rows)
                 {
                     // Convert the type if we are able to
                     bool sqlDbTypeConverted = true;
@@ -1457,7 +1457,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
 
 
                     // Create the column
-                    DataColumn column = new DataColumn(row["COLUMN_NAME"].ToString(), row["COLUMN_NAME"].ToString(), sqlDbType, (int)row["CHARACTER_MAXIMUM_LENGTH"]);
+                    Databases.DataColumn column = new Databases.DataColumn(row["COLUMN_NAME"].ToString(), row["COLUMN_NAME"].ToString(), sqlDbType, (int)row["CHARACTER_MAXIMUM_LENGTH"]);
 
                     // Add the column to the schema
                     schema.DataColumns.Add(column);

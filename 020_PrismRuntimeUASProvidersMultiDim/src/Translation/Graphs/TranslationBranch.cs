@@ -1,4 +1,4 @@
-using Slicer = Prism.Libraries.QuestionComposition.Data.Slicers.Slicer;
+using Slicer = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerBase;
 using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 

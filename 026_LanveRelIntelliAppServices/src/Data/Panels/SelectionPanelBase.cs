@@ -29,7 +29,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
             // listener alive. Handlers on short-lived objects may stop receiving the event once
             // those objects are collected.
             add { WeakEvent<SelectionChangedArgs>.TryAdd(ref _selectionChanged, "SelectionChanged", value); }
-            remove { WeakEvent<SelectionChangedArgs>.TryRemove(ref _selectionChanged, value); }
+            remove { WeakEvent<SelectionChangedArgs>.TryRemove(_selectionChanged, value); }
         }
 
         /// <summary>

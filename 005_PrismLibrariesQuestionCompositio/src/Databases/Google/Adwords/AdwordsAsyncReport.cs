@@ -241,11 +241,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
                 ReportDefinitionField[] reportFields = reportDefinitionService.getReportFields(TableNameReportType);
                 fieldsTypes = new Dictionary<string, string>();
                 fieldsTypes.Clear();
-                foreach (ReportDefinitionField field in reportFields)
+                foreach (ReportDefinitionField @field in reportFields)
                 {
                     // Only the first definition of a repeated field name is kept.
-                    if (!fieldsTypes.ContainsKey(field.fieldName))
-                        fieldsTypes.Add(field.fieldName, field.fieldType);
+                    if (!fieldsTypes.ContainsKey(@field.fieldName))
+                        fieldsTypes.Add(@field.fieldName, @field.fieldType);
                 }
                 selector.fields = SelectedFieldsNames;
                 selector.predicates = new Predicate[] { };
@@ -254,8 +254,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
                 if (missedFields.Count > 0)
                 {
                     var sb = new StringBuilder();
-                    foreach (string field in missedFields.Keys)
-                        sb.Append(field + ",");
+                    foreach (string @field in missedFields.Keys)
+                        sb.Append(@field + ",");
 
                     throw new Exception("The fields no longer given by google API, you will need to rebuild the elastic cube( " + sb.ToString().Remove(sb.Length - 1) + ")");
                 }
@@ -526,7 +526,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
             {
                 new Thread(RunSaveFile).Start();
             }
-            if (FetchingType == ReportStorageType.ByteArray)
+            if (FetchingType == ReportStorageType.InMemory)
             {
                 new Thread(Run).Start();
             }
@@ -543,7 +543,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
             {
                 RunSaveFile();
             }
-            if (FetchingType == ReportStorageType.ByteArray)
+            if (FetchingType == ReportStorageType.InMemory)
             {
                 Run();
             }

@@ -13,7 +13,7 @@ namespace Prism.Runtime.Base.ObjectModel
 {
     [Obfuscation(ApplyToMembers = true, Exclude = true)]
     [Serializable]
-    public abstract class BindableObject : ThreadAwareObject, INotifyPropertyChanged
+    public abstract partial class BindableObject : ThreadAwareObject, INotifyPropertyChanged
     {
         /// <summary>
         /// Both caches are static and shared by every instance, so each distinct property name

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Databases.CSV;
+using Xunit;
+
+namespace Prism.Libraries.QuestionComposition.Tests
+{
+    // Job: file and SaaS sources (log lines are split by the CSV tokenizer, as the CloudFront and
+    // ZohoCRM readers do) and the data-source model (joins between sources).
+    public class SourceReadingTests
+    {
+        private sealed class LogLineTokenizer : Tokenizer
+        {
+            protected override List<CSVTokenDef> GetTokenDefinitions()
+            {
+                return new List<CSVTokenDef>
+                {
+                    new CSVTokenDef("\"", "\"", CSVTokenDefType.String),
+                    new CSVTokenDef("[", "]", CSVTokenDefType.String),
+                    new CSVTokenDef("(", ")", CSVTokenDefType.Comment),
+                    new CSVTokenDef(' ', CSVTokenDefType.Separator),
+                };
+            }
+
+            public List<CSVTokenInfo> Split(string line)
+            {
+                return GetTokens(line);
+            }
+        }
+
+        [Fact]
+        public void LogLineIsSplitIntoFields()
+        {
+            var tokens = new LogLineTokenizer().Split("2024-01-02 \"GET /a b\" [10/Oct/2024 13:55] (x y)");
+
+            Assert.Equal(new[] { "2024-01-02", "GET /a b", "10/Oct/2024 13:55", "x y" }, tokens.Select(t => t.Value).ToArray());
+            Assert.Equal(new[] { "x", "y" }, tokens[3].ChildTokens.Select(t => t.Value).ToArray());
+            Assert.Empty(new LogLineTokenizer().Split(string.Empty));
+            Assert.Throws<ArgumentNullException>(() => new LogLineTokenizer().Split(null));
+        }
+
+        [Fact]
+        public void RelationshipLinksTwoSources()
+        {
+            var orders = new DataSourceRelationship("Orders", "Customers");
+            orders.GetColumns("Orders").Add("CustomerId");
+            var regions = new DataSourceRelationship("Regions", "Customers");
+
+            string other;
+            Assert.True(orders.TryGet("Customers", out other));
+            Assert.Equal("Orders", other);
+            Assert.False(orders.TryGet("Products", out other));
+            Assert.Null(other);
+            Assert.Equal("Customers", orders.GetCommonDataSource(regions));
+            Assert.Equal(new[] { "CustomerId" }, orders.GetColumns("Orders"));
+            Assert.Empty(orders.GetColumns("Products"));
+        }
+    }
+}
