@@ -14,8 +14,8 @@ namespace Prism.Runtime.Common.Controls
         Standard = Def,
         /// <summary>Other name of Neg (dark red frame).</summary>
         Error = Neg,
-        Warning,
-        Rectangle
+        Warning = 4,
+        Rectangle = 5
     }
 
     /// <summary>Horizontal placement of a tooltip against its anchor rectangle.</summary>

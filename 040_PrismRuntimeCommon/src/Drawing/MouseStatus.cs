@@ -10,18 +10,18 @@ namespace Prism.Runtime.Common.Drawing
 		MouseDown,
 		MouseUp,
 		MouseDrag,
+		// Further states.
+		Click = 5,
+		MouseMove = 6,
+		MouseOut = 7,
+		MouseDownOut = 8,
+		Passive = 9,
 		// Other names of the states above.
 		Normal = Default,
 		Neutral = Default,
 		Over = MouseOver,
 		Hover = MouseOver,
 		Down = MouseDown,
-		Pushed = MouseDown,
-		// Further states.
-		Click,
-		MouseMove,
-		MouseOut,
-		MouseDownOut,
-		Passive
+		Pushed = MouseDown
 	}
 }

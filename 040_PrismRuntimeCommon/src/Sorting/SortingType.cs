@@ -16,13 +16,13 @@ namespace Prism.Runtime.Common.Sorting
 		Textual_Ascending = Ascending,
 		Textual_Descending = Descending,
 		// Kinds of sort.
-		Alpha,
-		AlphaNumerical,
-		DimensionTextual,
-		Numeric,
-		InnerCrossing,
+		Alpha = 5,
+		AlphaNumerical = 6,
+		DimensionTextual = 7,
+		Numeric = 8,
+		InnerCrossing = 9,
 		/// <summary>Descending by value, without numbering.</summary>
-		DescendingNo,
+		DescendingNo = 10,
 		// Orders of a dimension sort: by value (numeric), by name (textual), by caption, natural.
 		AscendingByValue = LowToHigh,
 		DescendingByValue = HighToLow,
@@ -30,13 +30,16 @@ namespace Prism.Runtime.Common.Sorting
 		DescendingByValues = HighToLow,
 		AscendingName = Ascending,
 		DescendingName = Descending,
-		AscendingByCaption,
-		DescendingByCaption,
-		Natural,
+		AscendingByCaption = 11,
+		DescendingByCaption = 12,
+		Natural = 13,
 		SortNaturaly = Natural,
 		// Upper-case names of the orders above.
 		NONE = None,
 		ASCENDING = Ascending,
-		DESCENDING = Descending
+		DESCENDING = Descending,
+		/// <summary>Textual orders that ignore case.</summary>
+		IgnoreCaseAscending = 14,
+		IgnoreCaseDescending = 15
 	}
 }

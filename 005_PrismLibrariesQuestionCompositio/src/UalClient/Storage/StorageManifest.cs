@@ -11,7 +11,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage
 	/// The StorageManifest is an entity designed to hold physical table information
 	/// for the user physical and general manifest tables.
 	/// </summary>
-	public class StorageManifest
+	public partial class StorageManifest
 	{
 		private string name;
 		private IStorageDatabase database;

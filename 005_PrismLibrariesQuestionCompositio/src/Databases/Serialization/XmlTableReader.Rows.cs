@@ -1,0 +1,44 @@
+using System;
+using System.Xml;
+
+namespace Prism.Libraries.QuestionComposition.Databases.Serialization
+{
+	public partial class XmlTableReader
+	{
+		/// <summary>
+		/// Reads the Data element written by XmlTableWriter.WriteRows: the STblInfo element, then
+		/// one Rw element per row whose attributes "0", "1", ... hold the values in column order.
+		/// An empty attribute is a null value. Text columns hold the ordinals the writer put in
+		/// place of their values.
+		/// </summary>
+		private DataRowCollection ReadRows()
+		{
+			DataRowCollection rows = new DataRowCollection();
+			this.xtr.MoveToContent();
+			if (this.xtr.IsEmptyElement)
+			{
+				this.xtr.ReadStartElement(XmlTableWriter.N_DATA);
+				return rows;
+			}
+			this.xtr.ReadStartElement(XmlTableWriter.N_DATA);
+			this.xtr.MoveToContent();
+			while (this.xtr.NodeType == XmlNodeType.Element)
+			{
+				if (this.xtr.Name == XmlTableWriter.N_ROW)
+				{
+					object[] items = new object[this.xtr.AttributeCount];
+					for (int i = 0; i < items.Length; i++)
+					{
+						string value = this.xtr.GetAttribute(i.ToString());
+						items[i] = (value == null || value == XmlTableWriter.NULL) ? null : value;
+					}
+					rows.Add(items);
+				}
+				this.xtr.Skip();
+				this.xtr.MoveToContent();
+			}
+			this.xtr.ReadEndElement();
+			return rows;
+		}
+	}
+}
