@@ -6,5 +6,6 @@ export MONO_IOMAP=all
 case "${1:-}" in
   oxygen) mkdir -p /usr/share/Prism && exec mono-service --debug -l:/tmp/prism-oxygen.lock 039_PrismOxygen/bin/Prism.Oxygen/Debug/Prism.Oxygen.exe ;;
   server) exec mono 019_RenneTiaServer/bin/RenneTia.Server/Debug/RenneTia.Server.exe ;;
-  *) echo "usage: bash run.sh oxygen|server" >&2; exit 2 ;;
+  shell) shift; exec mono 012_PrismShell/bin/Prism.Shell/Debug/Prism.Shell.exe "$@" ;;
+  *) echo "usage: bash run.sh oxygen|server|shell <command ...>" >&2; exit 2 ;;
 esac
