@@ -1,37 +1,20 @@
 using System;
 using System.Drawing;
-using LanveRel.IntelliAppServices.Geo;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Selections;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.IntelliTheme.Themes;
-using Prism.Service.Components.Widget.Calendar;
-using Prism.Service.Component.Elements.Maps;
-using Prism.Service.Components.Grids;
-using Prism.Service.Components.Lookups;
-using Prism.Service.Documents;
-using Prism.Service.Documents.Widgets.Adapters;
 using Prism.Service.Serialization;
-using Prism.Service.Components.Charts;
-using Prism.Service.Components.Widget.Text;
 using LanveRel.IntelliAppServices.Data.Panels;
-using Prism.Service.Documents.Widgets;
-using Prism.Service.Actions.Widgets;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Actions;
 using LanveRel.InformationSharing.Actions.Widgets;
-using LanveRel.InformationSharing.Queries;
-using LanveRel.InformationSharing.Components.Widget.Text;
 using Prism.Runtime.Common.Drawing;
-using LanveRel.IntelliAppServices.Scheme;
 using X = LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices;
 using System.Dynamic;
 using System.Runtime.CompilerServices;
 using Prism.Runtime.AES.Host;
-using Prism.Service.Documents.Widgets.Fog;
 
 namespace Prism.Service.Migration
 {

@@ -2,37 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using LanveRel.InformationSharing.Components.Widget.BaseTypes;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.IntelliAppServices.Geo;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Selections;
 using Prism.Runtime.AES.IntelliTheme;
-using Prism.Runtime.AES.IntelliTheme.Themes;
 using Prism.Service.Actions;
-using Prism.Service.Components.Widget.Calendar;
-using Prism.Service.Component.Elements.Maps;
-using Prism.Service.Components.Grids;
-using Prism.Service.Components.Lookups;
-using Prism.Service.Documents;
-using Prism.Service.Documents.Widgets.Adapters;
 using Prism.Service.Serialization;
 using Prism.Runtime.Common.Drawing;
-using Prism.Service.Components.Charts;
-using Prism.Service.Components.Widget.Text;
-using LanveRel.IntelliAppServices.Widgets;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data.Panels;
-using Prism.Service.Documents.Widgets;
-using Prism.Service.Actions.Widgets;
-using LanveRel.InformationSharing.Queries;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.InformationSharing.Actions;
-using Prism.Service.Legend;
-using LanveRel.IntelliAppServices.Scheme;
 using X = LanveRel.IntelliAppServices;
 using System.Runtime.CompilerServices;
-using Prism.Service.Documents.Widgets.Fog;
 
 namespace Prism.Service.Migration
 {

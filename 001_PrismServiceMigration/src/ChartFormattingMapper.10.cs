@@ -14,9 +14,7 @@ namespace Prism.Service.Migration
   using FormattingHelper = LanveRel.Visualization.FormattingHelper;
   using GridColumn = LanveRel.GridServices.CrossTab.GridColumn;
   using DUID = Prism.Runtime.Common.DUID;
-  using LanveRel.GridServices.Definitions;
   using ChartRegionCollection = LanveRel.Visualization.ChartRegionCollection;
-  using LanveRel.GridServices.Adapters.Utilities;
   using TickMark = Dundas.Charting.WinControl.TickMark;
   using MapLabel = Dundas.Charting.WinControl.MapLabel;
   using MapNegative = Dundas.Charting.WinControl.MapNegative;
@@ -24,7 +22,7 @@ namespace Prism.Service.Migration
   /// <summary>
   /// Contains static methods to map Prism Desktop chart formatting options to Web formatting options.
   /// </summary>
-  public static class ChartFormattingMapper
+  public static partial class ChartFormattingMapper
   {
 
     /// <summary>

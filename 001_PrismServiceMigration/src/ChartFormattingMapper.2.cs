@@ -6,23 +6,10 @@ using System.Linq;
 
 using Dundas.Charting.WinControl;
 
-using Prism.Data;
-using Prism.Services.Charting.Layout;
-using Prism.Services.Charting.Properties;
 using LanveRel.InformationSourceManager.DataFormatting;
-using LanveRel.DalraVanervices.Data.Panels.Items;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using LanveRel.InformationSourceManager.DataObjects;
-using LanveRel.InformationSharing.ProductKeys;
 using LanveRel.InformationSourceManager;
-using LanveRel.DalraVanervices;
-using LanveRel.DalraVanervices.Engine.Resolvers;
-using LanveRel.DalraVanervices.Engine.Strategies;
-using LanveRel.DalraVanervices.Messages.Panels;
-using LanveRel.DalraVanervices.Messages;
-using Prism.Desktop.Web;
-using Prism.Runtime.Base.Text;
 
 namespace Prism.Service.Migration
 {

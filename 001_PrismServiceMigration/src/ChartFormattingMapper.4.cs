@@ -1,40 +1,16 @@
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.Views;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using LanveRel.InformationSharingGlobals;
 using prismObject = LanveRel.InformationSharing.Containers.PrismObject;
 using LanveRel.GridServices;
-using LanveRel.InformationSourceManager.Sources;
-using Prism.ExportExtensions;
 using System.Windows.Forms;
-using LanveRel.InputServices;
-using LanveRel.InformationSharing.Documents.Data;
 using Prism.Runtime.Common;
-using LanveRel.LibraryDocumentPropertyTransfer;
-using LanveRel.MaterialDocumentPropertyTransfer;
-using LanveRel.ComputationServices;
-using LanveRel.FindingsDocumentPropertyTransfer;
-using LanveRel.ReportDocumentPropertyTransfer;
-using LanveRel.InformationSharing.Documents.Data.Views;
 using Prism.Libraries.QuestionComposition;
-using LanveRel.Visualization.Client.DravovexPresentations;
-using LanveRel.Tokens;
-using Prism.Libraries.QuestionComposition.Question.Processors.Complex;
-using LanveRel.ServerSide.ThreadGrids;
-using LanveRel.InformationSharing.Containers;
-using LanveRel.DocumentAndObjectNavigation;
 using System.Drawing.Imaging;
 using Prism.Dravovex;
 using System.Dynamic;
 using dyanmicA = dynamic;
-using Prism.Service.ExportExtensions;
-using Prism.ExportExtensions.Minimals;
 using LanveRel.Visualization;
 using Dundas.Charting.WinControl;
-using LanveRel.XMLLayoutDescribtion;
-using LanveRel.XMLLayoutDescribtion.Core;
-using LanveRel.DestroyExtensions;
-using Finance.Resources.Controls;
 
 namespace Prism.Service.Migration
 {

@@ -6,11 +6,7 @@ using Dundas.Charting.WinControl;
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using LanveRel.InformationSharing.CanvasViews.Sheet.Data;
-using Prism.Interfaces.IntelliAppServices.Frameworks.Web.IntelliWebRunners;
-using Prism.Libraries.QuestionComposition.Schemas.Tags;
 using Prism.Runtime.AES;
-using Prism.Service.Utilities;
 using Prism.Dravovex;
 
 namespace Prism.Service.Migration

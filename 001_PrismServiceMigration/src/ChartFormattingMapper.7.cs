@@ -6,16 +6,10 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.InformationSourceManager.DataFormatting;
-using LanveRel.InformationSourceManager.DataFormatting.SupportObjects;
-using LanveRel.InformationSourceManager.DataFormatting.Enumerators;
 using Dundas.Charting.WinControl;
 using Prism.Libraries.QuestionComposition.Data;
 using SysCS = System.Collections.Generic;
-using Prism.Dravovex.DataMapping;
 using CoreDateTime = LanveRel.InformationSharing.Documents.DateTime;
-using Prism.Dravovex.DesktopServices.DravovexVisualization;
-using Prism.Service.Visualization;
-using LanveRel.InformationSharing.CanvasViews.Grid;
 using LanveRel.GridServices;
 using LanveRel.Visualization;
 

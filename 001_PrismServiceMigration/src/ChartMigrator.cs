@@ -7,7 +7,6 @@ namespace Prism.Service.Migration
 
     using Newtonsoft.Json;
 
-    using Prism.BcData;
     using LanveRel.GridServices.Matrix;
     using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
     using LanveRel.InformationSharing.Documents;
@@ -17,23 +16,12 @@ namespace Prism.Service.Migration
     using LanveRel.IntelliAppServices.Data.Panels;
     using LanveRel.IntelliAppServices.Data.Panels.Items;
     using LanveRel.InformationSourceManager.DataFormatting;
-    using LanveRel.InformationSourceManager.DataFormatting.ColumnFormatting;
     using LanveRel.InformationSourceManager.Tools;
     using LanveRel.Visualization.Canvas;
-    using LanveRel.Visualization.Visualization;
-    using Prism.IntelliBpoWidgetMigration.Chart;
-    using Prism.IntelliBpoWidgetMigration.Chart.Formatting;
-    using Prism.IntelliBpoWidgetMigration.Grid;
-    using Prism.BcData.Measures;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
-    using Prism.Libraries.QuestionComposition.Data.Dimensions;
-    using Prism.Libraries.QuestionComposition.Data.Levels;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
-    using Prism.Libraries.QuestionComposition.Data.Questions;
     using Prism.Libraries.QuestionComposition.Data.Slicers;
-    using Prism.Libraries.QuestionComposition.Data.Tools;
-    using Prism.Libraries.QuestionComposition.Data.Tools.Phrasing;
     using LanveRel.GridServices;
     using Prism.Service.Widgets.Data;
     using Prism.Service;

@@ -5,7 +5,6 @@ using System.Dynamic;
 using boolean = System.Boolean;
 using number = System.Double;
 using LanveRel.InformationSourceManager.DataFormatting;
-using Prism.Dravovex.Communication;
 using LanveRel.InformationSourceManager;
 
 

@@ -7,7 +7,7 @@ using Prism.Runtime.Common;
 
 namespace Prism.Service.Migration
 {
-    public class ImageMigrator : WidgetMigratorBase<LanveRel.InformationSharing.Documents.ImageDocument, Prism.Service.Migration.ImgDocument>
+    public class ImageMigrator : WidgetMigratorBase<LanveRel.InformationSharing.Documents.ImageDocument, Prism.Service.ImgDocument>
     {
 
         /// <summary>

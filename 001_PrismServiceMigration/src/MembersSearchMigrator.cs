@@ -1,13 +1,10 @@
 using System;
 using LanveRel.InformationSharing.Documents;
-using System.Recollections;
 using System.Drawing;
 using LanveRel.IntelliAppServices.Tools;
 using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Runtime.Base.ObjectModel;
-using LanveRel.GridServices.Settings.EventArg;
 using Prism.Libraries.QuestionComposition.Data;
-using LanveRel.GridServices.GridStyleManagement;
 
 namespace Prism.Service.Migration
 {

@@ -9,15 +9,10 @@ namespace Prism.Service.Migration
   using LanveRel.IntelliAppServices.Collections;
   using LanveRel.IntelliAppServices.Relationships;
   using System.Collections.Generic;
-  using LanveRel.InformationSharing.Documents.Segments.RepeaterPages;
   using System.Linq;
   using Prism.Runtime.Base.Properties;
   using LanveRel.IntelliAppServices.Data;
 
-  using PRID = LanveRel.InformationSharing.Documents.Segments.RepeaterPages.PRID;
-  using Scope = LanveRel.InformationSharing.Documents.Segments.RepeaterPages.Scope;
-  using DUID = Prism.Runtime.Common.DUID;
-  using LanveRel.InformationSharing.Documents.Segments.ScopePages;
   using Dundas.Charting.WinControl;
 
   /// <summary>

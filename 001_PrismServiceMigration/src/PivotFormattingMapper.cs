@@ -10,19 +10,14 @@ using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using LanveRel.IntelliAppServices.Data.WidgetParameters;
 using LanveRel.GridServices;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Filtering;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES;
-using LanveRel.InformationSharing.Documents.PanelDocuments;
-using LanveRel.InformationSharing.CanvasViews.Sheet.Helpers;
 
 namespace Prism.Service.Migration
 {
-    using LanveRel.InformationSharing.DataCenter.MetricInterpretation.MetricReports;
 
     public static class PivotFormattingMapper
     {

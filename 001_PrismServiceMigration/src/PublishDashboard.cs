@@ -1,16 +1,8 @@
 using System;
-using System.Recollections;
 using System.Dynamic;
 using LanveRel.InformationSourceManager.DataFormatting;
 using System.Xml;
-using LanveRel.InformationSourceManager.Client;
-using Prism.Dravovex.Schema.debug;
-using Prism.Dravovex.Schema.binding;
-using Prism.Dravovex.Schema.widget;
-using Prism.Dravovex.Schema.palette;
-using Prism.Dravovex.Schema.dimension;
 using Prism.Libraries.QuestionComposition.Data;
-using LanveRel.InformationSourceManager.Sources.Celsius;
 using Prism.Runtime.AES.IntelliTheme;
 using LanveRel.IntelliAppServices;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
@@ -31,7 +23,7 @@ namespace Prism.Service.Migration
         /// <summary>
         /// Override is 0, so it is also the default for a new instance.
         /// </summary>
-        public enum ConflictModes : int { Override = 0, Merge, Ignore }
+        public enum ConflictModes : int { Override = 0, Merge, Ignore, Block }
 
         public const string XML_NODE_MAIN = "PSMX";
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO.Compression;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Runtime.AES.Utils.Xml;
 using System.Drawing;
 using LanveRel.InformationSourceManager.Serialization;
 using Prism.Runtime.AES;

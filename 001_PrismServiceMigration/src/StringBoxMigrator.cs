@@ -15,7 +15,7 @@ namespace Prism.Service.Migration
     /// Maps a desktop text-box selector to a service text-box selector, carrying over its theme
     /// styling and its selection settings.
     /// </summary>
-    public class StringBoxMigrator : WidgetMigratorBase<LanveRel.InformationSharing.Documents.Widgets.StringTextBoxDocument, Prism.Service.Migration.StringBoxDocument>
+    public class StringBoxMigrator : WidgetMigratorBase<LanveRel.InformationSharing.Documents.Widgets.StringTextBoxDocument, Prism.Service.StringBoxDocument>
     {
         protected override object ConvertOptions(StringTextBoxDocument desktopWidget, StringBoxDocument serviceWidget, object options)
         {

@@ -8,16 +8,13 @@ namespace Prism.Service.Migration
     using LanveRel.InformationSharing;
     using LanveRel.InformationSharing.Documents;
     using LanveRel.InformationSourceManager.DataFormatting;
-    using Prism.Runtime.Base.Log;
     using Prism.Runtime.AES.IntelliTheme;
-    using LanveRel.IntelliAppServices.Widgets;
     using LanveRel.InformationSourceManager.Abacus;
     using Prism.Dravovex;
     using LanveRel.InformationSourceManager;
     using LanveRel.IntelliAppServices.Data;
     using System.Drawing;
     using Newtonsoft.Json;
-    using LanveRel.VisualizationModel.Legends;
 
     public partial class WidgetMigratorBase<TInputWidget, TOutputWidget> : IWidgetMigrator
         where TInputWidget : ElementDocument

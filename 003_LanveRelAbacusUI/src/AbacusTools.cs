@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 namespace LanveRel.Abacus.UI
 {
     using LanveRel.InformationSourceManager.Abacus;
@@ -13,6 +14,7 @@ namespace LanveRel.Abacus.UI
     using Prism.Dravovex.Windows.Messaging;
     using LanveRel.Abacus.UI.Resources.Converters;
     using LanveRel.Abacus.UI.Browser.Data;
+    using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
     using Prism.Runtime.Base;
     using Prism.Runtime.Base.Exceptions;
     using System.Threading;
@@ -36,7 +38,7 @@ namespace LanveRel.Abacus.UI
 		/// Maps each message type to a WinForms icon. Any value not listed shows nothing and
 		/// returns DialogResult.None, so callers must treat None as "no answer given".
 		/// </summary>
-		public static DialogResult ShowMessage(MessageBoxType messageType, string title, string description, MessageBoxButtons buttons, IWin32Window owner = null)
+		public static DialogResult ShowMessage(MessageBoxType messageType, string title, string description, MessageBoxButtons buttons = MessageBoxButtons.OK, IWin32Window owner = null)
         {
             // The implementation is based upon WinForms MessageBox control. It must be a native control, because in WPF there is no implementation which supports owner. Additionally,
             // the owner must be given manually as a parameter (and not as the current window)because some dialogs (mainly those made in WinForms) does not manage active windows,
@@ -216,7 +218,7 @@ namespace LanveRel.Abacus.UI
         /// <param name="calleeID">Supplys an ID of the method or a class, upon ErrorReporting requests. This param should be usefuly, because exceptions can be located
         /// on several method (not necessarily as an except clauses).</param>
         /// <returns>True means action has been execute without anny expcetion.</returns>
-        public static bool ExecuteWithErrorHandling(Action action, bool allowEditConnection, AvailableServer server, AbacusEnvironment env, string calleeID, List<IBusy> busyAcceptors)
+        public static bool ExecuteWithErrorHandling(Action action, bool allowEditConnection, AvailableServer server, AbacusEnvironment env, string calleeID, List<IBusy> busyAcceptors = null)
         {
             return ExecuteWithErrorHandling(action, allowEditConnection, server, env, calleeID, true, busyAcceptors);
         }
@@ -226,7 +228,7 @@ namespace LanveRel.Abacus.UI
         /// true only on success. isShowWaintingIndications controls the environment's waiting
         /// handler, while busyAcceptors are always toggled.
         /// </summary>
-        public static bool ExecuteWithErrorHandling(Action action, bool allowEditConnection, AvailableServer server, AbacusEnvironment env, string calleeID, bool isShowWaintingIndications, List<IBusy> busyAcceptors)
+        public static bool ExecuteWithErrorHandling(Action action, bool allowEditConnection, AvailableServer server, AbacusEnvironment env, string calleeID, bool isShowWaintingIndications, List<IBusy> busyAcceptors = null)
         {
             bool exit = false;
             // The same button instances are placed in every dialog, so the ResultButton checks

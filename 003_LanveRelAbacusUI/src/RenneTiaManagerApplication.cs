@@ -75,7 +75,7 @@ namespace LanveRel.Abacus.UI
             {
                 if (_createNewEnvironmentCommand == null)
                 {
-                    _createNewEnvironmentCommand = new Runtime.Base.ObjectModel.GenericCommand(
+                    _createNewEnvironmentCommand = new Prism.Runtime.Base.ObjectModel.GenericCommand(
                         prm => Cmd_CreateNewEnvironment_Execute(prm));
                 }
                 return _createNewEnvironmentCommand;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Collections.Generic;
 using Microsoft.Win32;
 
+using Prism;
 using Prism.Runtime.Base;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Windows;
@@ -386,7 +387,7 @@ namespace LanveRel.Abacus.UI
             {
                 var ofd = new OpenFileDialog
                 {
-                    Title = BrandStringFormatter.Convert(Diagram.OpenWindow_Title, Brand.Brand_rennetia),
+                    Title = BrandStringFormatter.Convert(Resources.Localized.Diagram.OpenWindow_Title, Brand.Brand_rennetia),
                     Multiselect = false,
                     CheckFileExists = true,
                 };
@@ -459,8 +460,8 @@ namespace LanveRel.Abacus.UI
                     button.IsDefault = true;
 
                     MessageCustomBox message = new MessageCustomBox(
-                        new MessageCustomBoxArgs(Diagram.Message_ECubeAlreadyOpened_Title,
-                        BrandStringFormatter.Convert(Diagram.Message_ECubeAlreadyOpened, Brand.Brand_rennetia,cloudName),
+                        new MessageCustomBoxArgs(Resources.Localized.Diagram.Message_ECubeAlreadyOpened_Title,
+                        BrandStringFormatter.Convert(Resources.Localized.Diagram.Message_ECubeAlreadyOpened, Brand.Brand_rennetia,cloudName),
                         new ButtonsWrapper(new[] { button })));
                     DiagramWindow.ShowChildDialog(message);
 
@@ -488,8 +489,8 @@ namespace LanveRel.Abacus.UI
                 button.IsDefault = true;
 
                 MessageCustomBox message = new MessageCustomBox(
-                    new MessageCustomBoxArgs(Diagram.OpenWindow_ErrorTitle,
-                    string.Format(Diagram.OpenWindow_ErrorMessage, Path.GetFileName(filename), ex.Message),
+                    new MessageCustomBoxArgs(Resources.Localized.Diagram.OpenWindow_ErrorTitle,
+                    string.Format(Resources.Localized.Diagram.OpenWindow_ErrorMessage, Path.GetFileName(filename), ex.Message),
                     new ButtonsWrapper(new[] { button })));
                 DiagramWindow.ShowChildDialog(message);
             }

@@ -149,7 +149,7 @@ namespace LanveRel.Abacus.UI
             // The cloud URI is built from the parent server name and the cloud name, so a cloud
             // without a parent server fails here.
             var uri = new CloudUri(selectedCloud.ParentViewModel.Name, selectedCloud.Name);
-            AbacusTools.OpenElasiCube(uri.CloudUriString);
+            Prism.Runtime.Base.Tools.AbacusTools.OpenElasiCube(uri.CloudUriString);
             // Return the parameter
             return selectedCloud;
         }

@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using Prism;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 
@@ -71,7 +72,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            var data = new ExpandoObject();
+            var data = new obj();
             data.Add(att_ecid, cube.ID);
             OxygenTracking.Instance.WriteTrack(dwopen, data);
         }
@@ -89,7 +90,7 @@ namespace LanveRel.Abacus.UI
 
             // Empty or missing provider and view are reported as "unknown" so the cancel record
             // always carries both keys.
-            OxygenTracking.Instance.WriteTrack(dwcancel, dwcancel, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(dwcancel, dwcancel, new obj()
                 .Set(att_ecid, cube.ID)
                 .Set(att_provider, dw_provider)
                 .Set(att_lastView, dw_lastView)
@@ -100,7 +101,7 @@ namespace LanveRel.Abacus.UI
         /// The caller builds the payload; it is forwarded as given, so it need not contain the cube
         /// id.
         /// </summary>
-        internal static void DataWizard_Success(Cloud cube, ExpandoObject data)
+        internal static void DataWizard_Success(Cloud cube, obj data)
         {
             if (cube == null)
                 return;
@@ -113,7 +114,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecm_fsave, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecm_fsave, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -123,7 +124,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecm_new, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecm_new, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -133,7 +134,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecm_fopen, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecm_fopen, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -143,7 +144,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecm_load, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecm_load, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -293,7 +294,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecbstart, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecbstart, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -310,7 +311,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null || logs == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack("ecm_buildend", new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack("ecm_buildend", new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -320,7 +321,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecdatacontext, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecdatacontext, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -330,7 +331,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecschedule, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecschedule, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -340,7 +341,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ecplugins, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ecplugins, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }
@@ -350,7 +351,7 @@ namespace LanveRel.Abacus.UI
             if (cube == null)
                 return;
 
-            OxygenTracking.Instance.WriteTrack(ectconn, new ExpandoObject()
+            OxygenTracking.Instance.WriteTrack(ectconn, new obj()
                 .Set(att_ecid, cube.ID)
             );
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using Prism.Dravovex.ViewModels;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.Abacus.UI.Browser.Data;
+using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
 using Prism.Dravovex.Windows;
 using LanveRel.Abacus.UI.Management.Views;
 using Prism.Runtime.Base;

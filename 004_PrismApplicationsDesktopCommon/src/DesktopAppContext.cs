@@ -1,6 +1,5 @@
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Presentation;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Base;
 using Prism.Dravovex;

@@ -32,7 +32,10 @@ namespace Prism.Runtime.AES
         /// <summary>
         /// Handler created by the host for a command it names itself; kept in no list
         /// </summary>
-        UserDefined
+        UserDefined,
+        // Other names callers use.
+        Contexted = Context
+
     }
 
     /// <summary>

@@ -24,7 +24,12 @@ namespace Prism.Runtime.AES
 		/// <summary>
 		/// Equals 7, every context flag set.
 		/// </summary>
-		All					= Empty | Question | Sheet 
+		All					= Empty | Question | Sheet,
+		// Other names callers use.
+		Datasource = 16,
+		_None = None
+
+ 
 	}
 
 
@@ -77,7 +82,27 @@ namespace Prism.Runtime.AES
 		// names callers use for the same values
 		ALL = All, Any = All, Application = All, FullEnvironment = All,
 		Author = Authoring, Server = Service, FilterDump = Invalid,
-		PrismDesktop = Desktop, Client = Desktop, PrismDesigner = Designer, Presenter = Presentation, DEV = Dev
+		PrismDesktop = Desktop, Client = Desktop, PrismDesigner = Designer, Presenter = Presentation, DEV = Dev,
+		// Other names callers use.
+		Viewer = ReadOnly,
+		Cancel = Invalid,
+		N_FailedToStart = Invalid,
+		None = Invalid,
+		Studio = PSMStudio,
+		App = PSMStudio,
+		Viz = Visualization,
+		Dataviz = Visualization,
+		Abacus = Diagram,
+		DBF = Diagram,
+		UserDefinedType = Service,
+		IsApp = IntelliApp,
+		Standalone = Desktop,
+		Unknown = Invalid,
+		VisualizationChild = Visualization,
+		MonitorClient = Invalid,
+		Oxygen = Invalid
+
+
 	}
 
     public enum FloatingFrameType : byte
@@ -88,7 +113,36 @@ namespace Prism.Runtime.AES
         Prism = 0x1,
         Framed = 0x2,
         System = 0x3,
-        TITLED_FLOATING_VIEW = 0x4
+        TITLED_FLOATING_VIEW = 0x4,
+        Dialog = 0x5,
+        // Other names callers use.
+        Form = 6,
+        FixedSize = 7,
+        FrameWithShadow = 8,
+        Normal = 9,
+        TopLeft = 10,
+        NoToolbarsAndStatusBar = 11,
+        Tool = 12,
+        BorderlessScreen = 13,
+        ApplicationModal = 14,
+        FixedSizeDialog = 15,
+        IMPLICIT = 16,
+        Medium = 17,
+        Modal = 18,
+        ModalFloatingForm = 19,
+        Positive = 20,
+        SidePanel = 21,
+        FrameBorderOnly = 22,
+        ModalCustomize = 23,
+        Rectangular = 24,
+        PlainStyle = 25,
+        Secondary = 26,
+        SIZEABLE = 27,
+        MINIMIZED = 28,
+        ACRYLIC = 29,
+        ACRYLIC_TOOL = 30,
+        PostableTool = 31
+
     }
 
     /// <summary>
@@ -146,7 +200,24 @@ namespace Prism.Runtime.AES
         /// <summary>The RenneTia manager program runs in both WPF hosts.</summary>
         RenneTiaManager = Wpf | WpfManagement,
         Office2007 = Office, Office2010 = Office, Office2013 = Office,
-        StandaloneApp = Desktop, Unknown = None
+        StandaloneApp = Desktop, Unknown = None,
+        // Other names callers use.
+        AppManager = 0x200,
+        TestHost = 0x400,
+        DataExplorerV2 = 0x800,
+        EQWinterms = 0x1000,
+        Headless = 0x2000,
+        Portal = 0x4000,
+        WinForms = 0x8000,
+        IntelliAPP = Desktop,
+        Studio = Desktop,
+        BISTUDIO = Desktop,
+        BIVIEWER = Desktop,
+        INFOSUITE = Desktop,
+        BISERVER = Service,
+        CLOUD = Service,
+        DISOLVESLICK = Wpf
+
     }
 
     /// <summary>
@@ -155,6 +226,10 @@ namespace Prism.Runtime.AES
     public enum EnvironmentLockState : short
     {
         None = 0,
-        FormulaEditorLock = 1
+        FormulaEditorLock = 1,
+        // Other names callers use.
+        Editor = 2,
+        Unlocked = None
+
     }
 }

@@ -42,12 +42,13 @@ using LanveRel.InformationSharing.DimensionColorMapper;
 	// Prism Hosting environment
 	using LanveRel.Visualization;
 	using LanveRel.Visualization.Canvas.AES;
+	using LanveRel.Visualization.Canvas.CanvasHeader;
     using LanveRel.InformationSharing.Tools.TemplateStyles;
     using LanveRel.InformationSharing.Documents;
 /// <summary>
 	/// The InformationSharing package holds all of this product application's functionality.
 	/// </summary>
-	[SupportedHostTypeAttribute(HostApplicationType.Office2007 |
+	[SupportedHostType(HostApplicationType.Office2007 |
 										HostApplicationType.PrintGrid |
 										HostApplicationType.StandaloneApp |
 										HostApplicationType.Unknown |

@@ -26,9 +26,7 @@ namespace Prism.Shell
 		/// </summary>
 		static DebugEnvironment()
 		{
-#if ISM_PROVIDERS // defined by the project once 031 compiles ProvidersService
 			ProvidersService.RegisterProviders();
-#endif
 		} 
 		#endregion
 

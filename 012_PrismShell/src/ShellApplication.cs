@@ -67,9 +67,7 @@
 	                    Logger.Instance.Begin();
 	
 	                    // registers all the provider in the application
-#if ISM_PROVIDERS // defined by the project once 031 compiles ProvidersService
 	                    ProvidersService.RegisterProviders();
-#endif
 	
 	                    // creates the environment instance
 	                    Environment = new alphaEnvironment();

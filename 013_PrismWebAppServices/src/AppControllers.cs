@@ -2,8 +2,8 @@
 
 using System;
 using MongoDB.Driver;
-using LanveRel.IntelliAppServices.Controllers.ORM;
-using LanveRel.IntelliAppServices.Controllers.Widget;
+// (namespace LanveRel.IntelliAppServices.Controllers.ORM is declared nowhere and nothing from it is used) using LanveRel.IntelliAppServices.Controllers.ORM;
+// (namespace LanveRel.IntelliAppServices.Controllers.Widget is declared nowhere and nothing from it is used) using LanveRel.IntelliAppServices.Controllers.Widget;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic;

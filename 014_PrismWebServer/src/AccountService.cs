@@ -1,6 +1,7 @@
 using Prism.PAS.Configuration;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using System;
 using System.Dynamic;
 using System.Net;

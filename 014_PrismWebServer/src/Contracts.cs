@@ -17,7 +17,7 @@ namespace Prism.Web.Server {
         /// The dashboard and widget ids are passed as separate strings alongside the token. The
         /// returned result object tells the caller what was written.
         /// </summary>
-        WidgetQueryResultRendererResult Render(Stream outputStream, string token, string dashboardID, string widgetDID, dynamic request);
+        WidgetQueryResultRendererResult Render(Stream outputStream, string token, string dashboardID, string widgetDID, System.Dynamic.obj request);
     }
 
     /// <summary>

@@ -6,6 +6,7 @@ using System.Dynamic;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Dashboarding;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic;
 using Prism.Libraries.QuestionComposition.Data.DynamicUal;
 using Prism.Service;

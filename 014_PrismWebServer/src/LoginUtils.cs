@@ -10,7 +10,7 @@ using Maestro.Core;
 using Newtonsoft.Json;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.ActiveDirectory;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 using Prism.Web.AppServices.Http;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.AppServices.Http.Session;

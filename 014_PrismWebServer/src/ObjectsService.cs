@@ -15,6 +15,7 @@ namespace Prism.Web.Server
 
     using Prism.Web.AppServices;
     using Prism.Web.AppServices.Http;
+    using Session = Prism.Web.AppServices.Http.Session;
     using Prism.Web.AppServices.Http.Security;
     using Prism.Web.AppServices.Security;
     using Prism.Web.AppServices.Mail;

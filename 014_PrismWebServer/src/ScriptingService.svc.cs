@@ -7,7 +7,8 @@ using System.Text;
 using System.Web;
 using System.Dynamic;
 using Prism.Web.AppServices.Http;
-using Prism.Web.AppServices.AppControllers;
+using Session = Prism.Web.AppServices.Http.Session;
+using static Prism.Web.AppServices.AppControllers;
 
 
 namespace Prism.Web.Server

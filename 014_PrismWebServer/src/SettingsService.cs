@@ -15,6 +15,7 @@ using Prism.Runtime.Base.Interfaces;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Configuration;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Mail;
 
 namespace Prism.Web.Server

@@ -14,6 +14,7 @@ using Prism.Web.AppServices;
 using Prism.Web.AppServices.ActiveDirectory;
 using Prism.Web.AppServices.Caching;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.AppServices.Mail;
 using Prism.Web.AppServices.StorageLogic;

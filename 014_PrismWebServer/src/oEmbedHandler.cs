@@ -27,6 +27,7 @@ using Prism.Runtime.Base.GraphicPalette.FlexPalette;
 using Prism.Services.Processor.DataRowProcessors;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.Server.Routing;
 using Prism.Services.DataStructures.SystemMetadata;

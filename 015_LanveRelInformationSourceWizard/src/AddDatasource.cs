@@ -34,7 +34,7 @@ namespace LanveRel.InformationSourceWizard
 
         }
 
-        private AddDatasource(Runtime.AES.Documents.Messenger doc)
+        private AddDatasource(Prism.Runtime.AES.Documents.Messenger doc)
             : base(doc)
         {
             SaveExecutingEnvironment = true;

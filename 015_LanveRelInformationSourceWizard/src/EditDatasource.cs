@@ -74,9 +74,9 @@ namespace LanveRel.InformationSourceWizard
             DataSourceDocument dsd = GetValue(PARAM_INFO_SOURCE) as DataSourceDocument;
 
             if (!ValidDataSource(dsd)) {
-                _env.FrameManager.ShowErrorMessageBox(Runtime.Base.Branding.BrandStringFormatter.Convert("Cannot perform this operation:" +
+                _env.FrameManager.ShowErrorMessageBox(Prism.Runtime.Base.Branding.BrandStringFormatter.Convert("Cannot perform this operation:" +
                                                                                 "\n\nThis DataSource was created with a very old beta version of {0}.",
-                                                                                Runtime.Common.Resources.Branding.Brand.Brand_prism),
+                                                                                Prism.Runtime.Common.Resources.Branding.Brand.Brand_prism),
                                                                 "Failed to Edit", System.Windows.Forms.MessageBoxButtons.OK);
                 return;
             }

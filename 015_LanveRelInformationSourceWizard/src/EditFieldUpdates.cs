@@ -136,7 +136,7 @@ namespace LanveRel.InformationSourceWizard
                 CreateUpdatedDefaultMDD(args);
 
                 // Compares the stored schema with the live one, matching fields automatically.
-                args.FieldDifferences = args.DSD.Definition.TableSchema.Compare(args.UpdatedSchema, Libraries.QuestionComposition.Databases.TableSchemaDifferencesHandler.MatchTypes.ByAutoMatch);
+                args.FieldDifferences = args.DSD.Definition.TableSchema.Compare(args.UpdatedSchema, Prism.Libraries.QuestionComposition.Databases.TableSchemaDifferencesHandler.MatchTypes.ByAutoMatch);
 
                 // With no structural change there is nothing to manage; this early return leaves
                 // the opened connection open.
@@ -152,7 +152,7 @@ namespace LanveRel.InformationSourceWizard
                 {
                     args.Tracer.End();
 
-                    if (args.Tracer.Result == Core.InformationSourceManager.Tools.WizardTracer.RESULT.FAILURE)
+                    if (args.Tracer.Result == LanveRel.InformationSourceManager.Tools.WizardTracer.RESULT.FAILURE)
                     {
                         args.Tracer.SendReport();
                     }
@@ -262,7 +262,7 @@ namespace LanveRel.InformationSourceWizard
                     {
                         // The direct connection flag, service id and port are read from args,
                         // which this command never fills, so they keep their defaults.
-                        Args.DataBaseServer = new Libraries.QuestionComposition.Databases.Oracle.OracleServer(Args.ISD.Server, Args.UserName, Args.Password, Args.IsUsingDirectConnection,Args.ServiceId,Args.Port);
+                        Args.DataBaseServer = new Prism.Libraries.QuestionComposition.Databases.Oracle.OracleServer(Args.ISD.Server, Args.UserName, Args.Password, Args.IsUsingDirectConnection,Args.ServiceId,Args.Port);
                     }
                     else if (Args.Provider.ToLower() == "sql".ToLower())
                     {
@@ -300,7 +300,7 @@ namespace LanveRel.InformationSourceWizard
 
                         for (int i = 0; i < Args.UpdatedSchema.DataColumns.Count; i++)
                         {
-                            Libraries.QuestionComposition.Databases.DataColumn field = Args.UpdatedSchema.DataColumns[i];
+                            Prism.Libraries.QuestionComposition.Databases.DataColumn field = Args.UpdatedSchema.DataColumns[i];
 
                             // Numeric fields are measures and are keyed by their OLAP measure
                             // unique name; other fields keep their plain name.
@@ -309,21 +309,21 @@ namespace LanveRel.InformationSourceWizard
                             Levels levels = Args.LevelFields.Add(name, field.DataType); // "name" will be a unique name for the MS OLAP (ie.. [@ABC])
 
                             //pull from remote database's
-                            List<Libraries.QuestionComposition.Databases.IDataColumn> alevels = null;
+                            List<Prism.Libraries.QuestionComposition.Databases.IDataColumn> alevels = null;
 
                             // Only non-numeric fields have levels; the cast assumes an OnServer
                             // source always uses an AnalysisServices8 database or a subclass,
                             // otherwise it yields null and throws.
                             if (!field.IsNumeric)
                             {
-                                alevels = (Args.DataBase as Libraries.QuestionComposition.Databases.AnalysisServices.AnalysisServices8Database).GetLevels(Args.UpdatedSchema.TableName, field.Name);
+                                alevels = (Args.DataBase as Prism.Libraries.QuestionComposition.Databases.AnalysisServices.AnalysisServices8Database).GetLevels(Args.UpdatedSchema.TableName, field.Name);
                             }
 
                             if (alevels != null)
                             {
                                 for (int j = 0; j < alevels.Count; j++)
                                 {
-                                    levels.Add(alevels[j].Name, alevels[j].Alias, (Libraries.QuestionComposition.Data.LevelTypes)alevels[j].ExtendedProperties["LevelType"].Value);
+                                    levels.Add(alevels[j].Name, alevels[j].Alias, (Prism.Libraries.QuestionComposition.Data.LevelTypes)alevels[j].ExtendedProperties["LevelType"].Value);
                                 }
                             }
 
@@ -360,7 +360,7 @@ namespace LanveRel.InformationSourceWizard
                 {
                     // A login failure asks for new credentials; saving them retries the whole
                     // connect step with the updated user and password.
-                    if (ex is Libraries.QuestionComposition.Databases.Exceptions.AuthenticationException)
+                    if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.AuthenticationException)
                     {
                         var oPrismDialogResult = this._env.FrameManager.ShowFloatingModal(typeof(EnterUsernamePasswordView), new object[] { Args.ISD });
 
@@ -381,23 +381,23 @@ namespace LanveRel.InformationSourceWizard
                         // are also sent to error reporting.
                         string failMessage = "General failure.";
 
-                        if (ex is Libraries.QuestionComposition.Databases.Exceptions.MissingDatabaseException)
+                        if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.MissingDatabaseException)
                         {
                             failMessage = "Missing file.";
                         }
-                        else if (ex is Libraries.QuestionComposition.Databases.Exceptions.NetworkException)
+                        else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.NetworkException)
                         {
                             failMessage = "No connectivity.";
                         }
-                        else if (ex is Libraries.QuestionComposition.Databases.Exceptions.MissingTableException)
+                        else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.MissingTableException)
                         {
                             failMessage = "Missing table.";
                         }
-                        else if (ex is Libraries.QuestionComposition.Databases.Exceptions.MissingServerException)
+                        else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.MissingServerException)
                         {
                             failMessage = "Missing server connection.";
                         }
-                        else if (ex is Libraries.QuestionComposition.Databases.Exceptions.DatabaseException)
+                        else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.DatabaseException)
                         {
                             failMessage = "Unable to connect to server";
                         }
@@ -407,33 +407,33 @@ namespace LanveRel.InformationSourceWizard
                             // be traced to this wizard.
                             ErrorReporting.ReportException(new PrismExceptionWrap(ex, true, "Wizard." + EditFieldUpdates.Key));
 
-                            if (ex is Libraries.QuestionComposition.Databases.Exceptions.BugException)
+                            if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.BugException)
                             {
                                 failMessage = "Failed to access the provider.";
                             }
-                            else if (ex is Libraries.QuestionComposition.Databases.Exceptions.FetchingException ||
-                                ex is Libraries.QuestionComposition.Databases.Exceptions.InvalidQueryException ||
-                                ex is Libraries.QuestionComposition.Databases.Exceptions.QueryException)
+                            else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.FetchingException ||
+                                ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.InvalidQueryException ||
+                                ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.QueryException)
                             {
                                 failMessage = "Failed to query the provider.";
                             }
-                            else if (ex is Libraries.QuestionComposition.Databases.Exceptions.MissingColumnException)
+                            else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.MissingColumnException)
                             {
                                 failMessage = "No Connectivity.";
                             }
-                            else if (ex is Libraries.QuestionComposition.Databases.Exceptions.MissingComponentException)
+                            else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.MissingComponentException)
                             {
                                 failMessage = "Missing connectivity component.";
                             }
-                            else if (ex is Libraries.QuestionComposition.Databases.Exceptions.StorageException)
+                            else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.StorageException)
                             {
                                 failMessage = "Storage failure.";
                             }
-                            else if (ex is Libraries.QuestionComposition.Databases.Exceptions.SynchronizationException)
+                            else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.SynchronizationException)
                             {
                                 failMessage = "Synchronization failure.";
                             }
-                            else if (ex is Libraries.QuestionComposition.Databases.Exceptions.TranslationException)
+                            else if (ex is Prism.Libraries.QuestionComposition.Databases.Exceptions.TranslationException)
                             {
                                 failMessage = "Reading data failure.";
                             }

@@ -4,7 +4,6 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Commands;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.InfosourceMetaDataDefinition;
 using LanveRel.InformationSourceWizard.Handlers;
 using LanveRel.InformationSourceWizard.Views.ConnectionProperties;
 using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;
@@ -68,7 +67,7 @@ namespace LanveRel.InformationSourceWizard
                 command.Execute(info);
                 Result = new object[] { currISD };
                 // The tracer is marked finished only on OK, but it is ended in every case.
-                args.Tracer.Result = Core.InformationSourceManager.Tools.WizardTracer.RESULT.FINISHED;
+                args.Tracer.Result = LanveRel.InformationSourceManager.Tools.WizardTracer.RESULT.FINISHED;
             }
             args.Tracer.End();
         }
@@ -150,7 +149,7 @@ namespace LanveRel.InformationSourceWizard
                 // Result is set only on OK, so callers get the edited document only when a change
                 // was applied.
                 Result = new object[] { currISD };
-                args.Tracer.Result = Core.InformationSourceManager.Tools.WizardTracer.RESULT.FINISHED;
+                args.Tracer.Result = LanveRel.InformationSourceManager.Tools.WizardTracer.RESULT.FINISHED;
 
             }
             args.Tracer.End();

@@ -7,20 +7,16 @@ using LanveRel.InformationSourceWizard.Views.ODBC;
 using LanveRel.InformationSourceWizard.Views.Excel;
 using LanveRel.InformationSourceWizard.Views.CSV;
 using LanveRel.InformationSourceWizard.Views.Database;
-using LanveRel.InformationSourceWizard.Views.Filter;
 using LanveRel.InformationSourceWizard.Views.NewConnection;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;
 using LanveRel.InformationSourceWizard.Views.ConnectionProperties;
 using LanveRel.InformationSourceWizard.Views.DatasourceProperties;
 using LanveRel.InformationSourceWizard.Views.ManageDataSourceContent;
-using LanveRel.InformationSourceWizard.Views.Format;
 using LanveRel.InformationSourceWizard.Views.Google;
 using LanveRel.InformationSourceWizard.Views;
-using LanveRel.InformationSourceWizard.Views.ClearData;
 using LanveRel.InformationSourceWizard.Handlers;
 using LanveRel.InformationSourceManager.Tools;
-using LanveRel.InformationSourceWizard.Managers;
 using LanveRel.InformationSourceManager;
 
 namespace LanveRel.InformationSourceWizard
@@ -51,12 +47,12 @@ namespace LanveRel.InformationSourceWizard
     [FloatingViewType(typeof(FilterView))]
 
     [SupportedHostType(
-        Runtime.AES.HostApplicationType.BISERVER |
-        Runtime.AES.HostApplicationType.BISTUDIO |
-        Runtime.AES.HostApplicationType.CLOUD |
-        Runtime.AES.HostApplicationType.BIVIEWER |
-        Runtime.AES.HostApplicationType.DISOLVESLICK |
-        Runtime.AES.HostApplicationType.INFOSUITE)]
+        Prism.Runtime.AES.HostApplicationType.BISERVER |
+        Prism.Runtime.AES.HostApplicationType.BISTUDIO |
+        Prism.Runtime.AES.HostApplicationType.CLOUD |
+        Prism.Runtime.AES.HostApplicationType.BIVIEWER |
+        Prism.Runtime.AES.HostApplicationType.DISOLVESLICK |
+        Prism.Runtime.AES.HostApplicationType.INFOSUITE)]
 
     [MessageType(typeof(CreateInfosource))]
     [MessageType(typeof(EditInfosource))]

@@ -9,7 +9,6 @@ using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;
 using LanveRel.InformationSourceWizard.Views.Database;
 using LanveRel.InformationSourceWizard.Views.ODBC;
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceManager.Visualizers;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Google.Adwords;
 using Prism.Libraries.QuestionComposition.Databases.Google.Analytics;
@@ -21,6 +20,8 @@ using Prism.Libraries.QuestionComposition.Databases.QuickBase;
 using Prism.Libraries.QuestionComposition.Databases.SalesForce;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
+using Tables = LanveRel.InformationSourceWizard.Views.Database.Tables;
+using Prism.Libraries.QuestionComposition.Databases.QuickBooks;
 
 namespace LanveRel.InformationSourceWizard
 {
@@ -33,7 +34,11 @@ namespace LanveRel.InformationSourceWizard
         public enum RESULT
         {
             FAIL,
-            SUCCESS
+            SUCCESS,
+            // names callers use for a wizard closed without a connection
+            FAILURE = FAIL,
+            CANCEL = FAIL,
+            Cancel = FAIL
         }
 
 
@@ -54,6 +59,12 @@ namespace LanveRel.InformationSourceWizard
             AbacusChangeTable,
             ABACUS_CHANGE_PROVIDER_DATABASE,
             ABACUS_CHANGE_PROVIDER_TABLE,
+            // 003 CloudConnectivity: choose another provider/database for a cube's tables
+            MODE_GET_DATA_FROM = ABACUS_CHANGE_PROVIDER_DATABASE,
+            // 003 CloudConnectivity vmTable: another provider / another database for one table
+            NewConnection = ABACUS_CHANGE_PROVIDER_TABLE,
+            ChangeDatabase = AbacusChangeTable,
+            REPLACE = APPENDREPLACE_REPLACE,
         };
 
         /// <summary>
@@ -143,7 +154,7 @@ namespace LanveRel.InformationSourceWizard
                 _port = dbCp.Port;
                 // Access databases are local files, so the database value is stored as the file
                 // name.
-                if (Core.InformationSourceManager.ProvidersService.IsAccessProvider(Provider))
+                if (LanveRel.InformationSourceManager.ProvidersService.IsAccessProvider(Provider))
                 {
                     //Local Access
                     _fileName = dbCp.Database;

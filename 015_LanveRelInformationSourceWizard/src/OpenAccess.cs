@@ -126,12 +126,12 @@ namespace LanveRel.InformationSourceWizard
 
                 // A connection name that matches no existing source counts as a newly created
                 // source, otherwise as one added to an existing connection.
-                if (args.Tracer.Result == Core.InformationSourceManager.Tools.WizardTracer.RESULT.SUCCESS)
+                if (args.Tracer.Result == LanveRel.InformationSourceManager.Tools.WizardTracer.RESULT.SUCCESS)
                 {
                     if (IsNewConnection(connectionProperties.ConnectionName))
-                        args.Tracer.Mode = Core.InformationSourceManager.Tools.WizardTracer.MODE.CREATE_DATASOURCE;
+                        args.Tracer.Mode = LanveRel.InformationSourceManager.Tools.WizardTracer.MODE.CREATE_DATASOURCE;
                     else
-                        args.Tracer.Mode = Core.InformationSourceManager.Tools.WizardTracer.MODE.ADD_DATASOURCE;
+                        args.Tracer.Mode = LanveRel.InformationSourceManager.Tools.WizardTracer.MODE.ADD_DATASOURCE;
                 }
 
                 args.Tracer.SendReport();

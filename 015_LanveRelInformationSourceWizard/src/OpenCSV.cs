@@ -2,7 +2,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.InfosourceMetaDataDefinition;
 using LanveRel.InformationSourceWizard.Handlers;
 using LanveRel.InformationSourceWizard.Views.ConnectionProperties;
 using LanveRel.IntelliAppServices;
@@ -97,13 +96,13 @@ namespace LanveRel.InformationSourceWizard
             if (wizardData.Tracer != null && !wizardData.Tracer.HasEnded)
             {
                 wizardData.Tracer.End();
-                if (wizardData.Tracer.Result == Core.InformationSourceManager.Tools.WizardTracer.RESULT.FINISHED)
+                if (wizardData.Tracer.Result == LanveRel.InformationSourceManager.Tools.WizardTracer.RESULT.FINISHED)
                 {
                     // A finished run counts as NEW only when no existing source has the same name.
                     if (IsNewConnection(args.ConnectionName))
-                        wizardData.Tracer.Mode = Core.InformationSourceManager.Tools.WizardTracer.MODE.NEW;
+                        wizardData.Tracer.Mode = LanveRel.InformationSourceManager.Tools.WizardTracer.MODE.NEW;
                     else
-                        wizardData.Tracer.Mode = Core.InformationSourceManager.Tools.WizardTracer.MODE.EDIT;
+                        wizardData.Tracer.Mode = LanveRel.InformationSourceManager.Tools.WizardTracer.MODE.EDIT;
                 }
                 wizardData.Tracer.SendReport();
             }

@@ -14,7 +14,6 @@ using LanveRel.InformationSourceWizard.Views.ConnectionProperties;
 using Prism.Libraries.QuestionComposition.Databases;
 
 using Prism.Libraries.QuestionComposition.Databases.Excel;
-using Prism.Libraries.QuestionComposition.Databases.Excel2007;
 
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Exceptions;
@@ -139,12 +138,12 @@ namespace LanveRel.InformationSourceWizard
 
                 // A name matching no existing source is reported as a new source, otherwise as one
                 // added to that connection.
-                if (args.Tracer.Result == Core.InformationSourceManager.Tools.WizardTracer.RESULT.SUCCESS)
+                if (args.Tracer.Result == LanveRel.InformationSourceManager.Tools.WizardTracer.RESULT.SUCCESS)
                 {
                     if (IsNewConnection(propsArgs.ConnectionName))
-                        args.Tracer.Mode = Core.InformationSourceManager.Tools.WizardTracer.MODE.CREATE_DATASOURCE;
+                        args.Tracer.Mode = LanveRel.InformationSourceManager.Tools.WizardTracer.MODE.CREATE_DATASOURCE;
                     else
-                        args.Tracer.Mode = Core.InformationSourceManager.Tools.WizardTracer.MODE.ADD_DATASOURCE;
+                        args.Tracer.Mode = LanveRel.InformationSourceManager.Tools.WizardTracer.MODE.ADD_DATASOURCE;
                 }
 
                 args.Tracer.SendReport();

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceWizard.Views.NewConnection;
 using LanveRel.InformationSourceWizard.Views.NewDataSource;
-using LanveRel.InformationSourceWizard.Views.ModelOrigin;
 using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Metadata;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
-using RenneTia.Shared.Common;
 using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.WCF;
 using LanveRel.InformationSourceManager.Abacus;
@@ -14,7 +13,10 @@ using Prism.Runtime.Base.Tools;
 
 namespace Prism.StudioModel
 {
-    public class ConnectionManager : Core.IntelliAppServices.IntelliConnectionManager
+    // the Abacus service tools of 031, not the Prism.Service namespace
+    using Service = LanveRel.InformationSourceManager.Abacus.Service;
+
+    public class ConnectionManager : LanveRel.IntelliAppServices.IntelliConnectionManager
     {
         /// <summary>
         /// Both throttles are 15 seconds held as milliseconds (15 * 1000 = 15000) so they compare

@@ -1,11 +1,7 @@
 using Prism.Applications.Desktop.Common.AppWindow.Viewer;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.AppEnvMenu;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Menu;
-using Prism.Runtime.AES.Plugins;
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.Base.Logging;
 
 namespace Prism.StudioModel
 {

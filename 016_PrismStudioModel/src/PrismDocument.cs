@@ -21,14 +21,14 @@ namespace Prism.StudioModel {
     /// <remarks>
     /// You must call Dispose when done.
     /// </remarks>
-    public sealed class PrismDocument : ModelWrapBase<Core.InformationSharing.Documents.PrismDocument> {
+    public sealed class PrismDocument : ModelWrapBase<LanveRel.InformationSharing.Documents.PrismDocument> {
         // List of pages in the document.
         private List<PrismPage> _pages = new List<PrismPage>();
 
         /// <summary>
         /// Construct a Prism doc based on an existing native doc
         /// </summary>
-        internal PrismDocument(Core.InformationSharing.Documents.PrismDocument pdoc)
+        internal PrismDocument(LanveRel.InformationSharing.Documents.PrismDocument pdoc)
             : base(pdoc) {
             /* Add all the existing pages (SheetDocuments) */
             foreach(var sheet in pdoc.Children.OfType<SheetDocument>())
@@ -206,7 +206,7 @@ namespace Prism.StudioModel {
             // anything fails, before rethrowing.
             var env = ApplicationInstance.Instance.CreateEnvironment(PrismEnvironmentType.Dataviz);
             try {
-                Core.InformationSharing.Documents.PrismDocument doc;
+                LanveRel.InformationSharing.Documents.PrismDocument doc;
                 using (var pds = new PrismDocumentStorage(lockedfilename)) {
                     pds.Connect(true);
                     doc = pds.CreateDocument(env);

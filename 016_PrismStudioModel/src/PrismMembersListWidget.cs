@@ -34,7 +34,7 @@ namespace Prism.StudioModel
                 VerifyNotDisposed();
                 // Only the first item of the list panel is read; with no items the caption is
                 // null, not an exception.
-                var dataPanelItem = UnderlyingList.Data.Panels.Get<Core.IntelliAppServices.Data.Panels.ListPanel>().Items.FirstOrDefault();
+                var dataPanelItem = UnderlyingList.Data.Panels.Get<LanveRel.IntelliAppServices.Data.Panels.ListPanel>().Items.FirstOrDefault();
 
                 return dataPanelItem == null ? null : dataPanelItem.Caption;
             }
@@ -45,7 +45,7 @@ namespace Prism.StudioModel
             get
             {
                 VerifyNotDisposed();
-                var dataPanelItem = UnderlyingList.Data.Panels.Get<Core.IntelliAppServices.Data.Panels.ListPanel>().Items.FirstOrDefault();
+                var dataPanelItem = UnderlyingList.Data.Panels.Get<LanveRel.IntelliAppServices.Data.Panels.ListPanel>().Items.FirstOrDefault();
 
                 return dataPanelItem == null ? null : dataPanelItem.Dimensionality.Caption;
             }
@@ -58,7 +58,7 @@ namespace Prism.StudioModel
                 VerifyNotDisposed();
                 // Members come from the last query result; if it is not an ArrayResult, for
                 // example before any query has run, the list is empty.
-                var result = UnderlyingList.Data.QueryResult as Core.IntelliAppServices.Data.Results.ArrayResult;
+                var result = UnderlyingList.Data.QueryResult as LanveRel.IntelliAppServices.Data.Results.ArrayResult;
 
                 return result == null
                     ? Enumerable.Empty<string>()
@@ -90,7 +90,7 @@ namespace Prism.StudioModel
             VerifyNotDisposed();
             // A null members argument skips the result lookup, which sends it into the
             // empty-candidates branch and clears the selection.
-            var result = members == null ? null : UnderlyingList.Data.QueryResult as Core.IntelliAppServices.Data.Results.ArrayResult;
+            var result = members == null ? null : UnderlyingList.Data.QueryResult as LanveRel.IntelliAppServices.Data.Results.ArrayResult;
 
             IEnumerable<Libraries.QuestionComposition.Data.IMember> selectedCandidates;
             // A missing or empty result also leads to an empty replacement, which clears the

@@ -1,6 +1,5 @@
 using System;
 using LanveRel.InformationSharing.Documents.Widgets;
-using Prism.Runtime.Base.Logging;
 using System.Collections.Generic;
 using System.Threading;
 using System.Linq;

@@ -22,7 +22,7 @@ namespace Prism.Dravovex
         /// Creates a binding from source.sourceProperty to the target dependency property. Any
         /// existing binding on that property is replaced.
         /// </summary>
-        public static void Bind(object source, string sourceProperty, DependencyObject target,
+        public static void Bind(this object source, string sourceProperty, DependencyObject target,
                                 DependencyProperty property, BindingMode mode)
         {
             PrismNullArgumentException.VerifyNotNull(source, "source");
@@ -58,7 +58,7 @@ namespace Prism.Dravovex
         /// </summary>
         /// <param name="target"></param>
         /// <param name="property"></param>
-        public static void UnBind(DependencyObject target, DependencyProperty property)
+        public static void UnBind(this DependencyObject target, DependencyProperty property)
         {
             if (target == null || property == null)
             {

@@ -12,7 +12,7 @@ namespace Prism.Dravovex
     /// Static helpers that read mouse button state, pointer position and hit status against WPF
     /// elements.
     /// </summary>
-    public class MouseTools
+    public static class MouseTools
     {
         [StructLayout(LayoutKind.Sequential)]
         private struct Win32Point
@@ -95,7 +95,7 @@ namespace Prism.Dravovex
         /// <summary>
         /// Whether the left-mouse-button is pressed, only.
         /// </summary>
-        public static bool IsLeft(MouseEventArgs e)
+        public static bool IsLeft(this MouseEventArgs e)
         {
             if (e == null)
                 return false;

@@ -183,9 +183,18 @@ namespace Prism.Dravovex
 		}
 
 		/// <summary>
+		/// The element's offset inside its visual parent.
+		/// </summary>
+		public static Point GetPosition(this Visual v)
+		{
+			Vector offset = VisualTreeHelper.GetOffset(v);
+			return new Point(offset.X, offset.Y);
+		}
+
+		/// <summary>
 		/// GetElementDesktopBounds - .
 		/// </summary>
-		public static Rect GetElementDesktopBounds(UIElement v)
+		public static Rect GetElementDesktopBounds(this UIElement v)
 		{
 			if (PresentationSource.FromDependencyObject(v) == null)
 				return Rects.Empty;

@@ -1,7 +1,6 @@
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Parameters;
 using LanveRel.IntelliAppServices.Actions;
-using LanveRel.IntelliAppServices.Scripting;
 using Prism.Runtime.AES.Documents;
 using System.Dynamic;
 

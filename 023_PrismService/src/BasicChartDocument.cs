@@ -4,6 +4,7 @@ using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.AES.Documents;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 namespace Prism.Service
 {

@@ -7,6 +7,7 @@ using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Runtime.AES.Documents;
 using LanveRel.IntelliAppServices;
 using Prism.Libraries.QuestionComposition.Data;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 namespace Prism.Service
 {

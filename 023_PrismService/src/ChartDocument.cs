@@ -5,6 +5,7 @@ using Prism.Runtime.AES.Documents;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using System.Dynamic;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 namespace Prism.Service
 {

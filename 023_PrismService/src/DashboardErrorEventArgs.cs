@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using LanveRel.VELTEVIK.Gallery;
 
 namespace Prism.Service
 {

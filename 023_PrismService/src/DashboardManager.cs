@@ -1,4 +1,5 @@
 using System;
+using System.Concurrency;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Parameters;
 using Prism.Runtime.AES;

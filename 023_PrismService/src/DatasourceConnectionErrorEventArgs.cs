@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
-using LanveRel.VELTEVIK.Gallery;
 using Prism.Service.Widgets;
+using Prism.Service.Management.Resources;
 using LanveRel.InformationSourceManager.Documents;
 
 namespace Prism.Service

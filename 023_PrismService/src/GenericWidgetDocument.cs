@@ -11,6 +11,7 @@ using System.Dynamic;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Newtonsoft.Json;
+using LanveRel.IntelliAppServices.Parameters;
 
 namespace Prism.Service
 {
@@ -34,7 +35,7 @@ namespace Prism.Service
         /// Sends the "simple" panel definitions into the form of s5 panels.
         /// MUST be widget agnostic!!!
         /// </summary>
-        public override Core.IntelliAppServices.WidgetPanel[] Panels
+        public override LanveRel.IntelliAppServices.WidgetPanel[] Panels
         {
             get
             {

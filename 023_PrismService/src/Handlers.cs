@@ -4,16 +4,12 @@ using System.Dynamic;
 using System.Linq;
 using System.ServiceModel.Web;
 using LanveRel.Abacus.UI;
-using LanveRel.Communication;
-using LanveRel.Communication.Payloads.Interpretation;
-using LanveRel.Communication.Payloads.Responses;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Validation;
 using LanveRel.IntelliAppServices;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.DynamicUal;
@@ -23,8 +19,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 namespace Prism.Service
 {
     using LanveRel.IntelliAppServices.Parameters;
-    using Prism.Localization.DeploymentLocale.Messages.Dashboard;
-    using Prism.Localization.DeploymentLocale.Receivers;
     using Prism.Service.UDD;
 
     [ServiceHandler("DataHierarchy__Collapse")]
@@ -94,7 +88,7 @@ namespace Prism.Service
 
             // A missing key and an explicit null both arrive here as null. Either way, handling is
             // delegated to clearing the selection.
-            requestArguments.TryGetValue(PropertyName__Selection, ref selection);
+            requestArguments.TryGetValue(PropertyName__Selection, out selection);
             if (selection == null)
             {
                 var handler = new ClearSelectionHandler();

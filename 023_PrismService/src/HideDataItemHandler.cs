@@ -2,14 +2,9 @@ using System.Collections.Generic;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Actions;
-using LanveRel.IntelliAppServices.Analytics.Contracts;
-using LanveRel.IntelliAppServices.Analytics;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Runtime.Base.ObjectModel;
-using PrismCav = LanveRel.Abacus.Visualization;
-using LanveRel.Abacus.UI.Worksheets.BaseElements;
-using LanveRel.Abacus.UI.Worksheets;
 
 
 namespace Prism.Service

@@ -12,6 +12,7 @@ using LanveRel.IntelliAppServices.Data;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common.Resources;
 using Prism.Service.Internals;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 
 

@@ -3,14 +3,13 @@ using System.Linq;
 
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Data.Aggregation;
 using LanveRel.IntelliAppServices.Data.Builders;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Results;
 using Prism.Runtime.AES.Documents;
 using Prism.Libraries.QuestionComposition.Data;
 using System.Dynamic;
-using RenneTia.Runtime;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 namespace Prism.Service
 {

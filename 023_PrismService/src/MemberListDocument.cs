@@ -7,6 +7,7 @@ using LanveRel.IntelliAppServices.Data.Results;
 using Prism.Runtime.AES.Documents;
 using Prism.Libraries.QuestionComposition.Data;
 using System.Dynamic;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 namespace Prism.Service
 {

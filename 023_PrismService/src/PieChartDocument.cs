@@ -1,7 +1,6 @@
 using System;
 using System.Dynamic;
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Charting;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Results;
@@ -9,7 +8,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.DynamicUal;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Xml;
 using Prism.Service.Widgets.Data;
 
 

@@ -4,18 +4,13 @@ using System.Dynamic;
 
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Data.Aggregation.Managers;
 using LanveRel.IntelliAppServices.Data.Builders;
-using LanveRel.IntelliAppServices.Data.Definitions;
-using LanveRel.IntelliAppServices.Data.Filters;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.IntelliAppServices.Data.Sorting;
-using LanveRel.IntelliAppServices.Data.Yoda;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.AES.Documents;
 using Prism.Service.Widgets.Data;
-using RenneTia.Runtime;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 namespace Prism.Service
 {

@@ -5,7 +5,6 @@ using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.IntelliAppServices.Infra;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.DynamicUal;
 using Prism.Libraries.QuestionComposition.UalClient;

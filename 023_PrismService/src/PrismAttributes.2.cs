@@ -51,7 +51,29 @@ namespace Prism.Service
         Image,
         Panel,
         Label,
-        Custom = 1000
+        Custom = 1000,
+
+        // Other names the desktop migration (001) and the Maestro widget factory (025) use for
+        // the same widget kinds.
+        ActionButton = Button,
+        SubmitButton = Button,
+        ChartingWebControl = Chart,
+        Calendar = DateTimeCalendar,
+        Selector_DatepickerSelector = DateTimeDropDown,
+        DatePicker = DateTimeDropDown,
+        Selector_DaterangepickerSelector = DateTimeRangeDropDown,
+        DateRangePicker = DateTimeRangeDropDown,
+        MdData = DropDownSelector,
+        DownDropCombo = DropDownSelector,
+        Gauge = Indicator,
+        KPITile = Indicator,
+        Formatting_Image = Image,
+        MembersSelector = List,
+        ListBox = List,
+        TableWebControl = Table,
+        SelectorNumericBox = Textbox,
+        Selector_TextSelector = Textbox,
+        TextBox = Textbox
     }
 
     #endregion

@@ -1,12 +1,8 @@
 using System;
-using AdHocReporting.Types;
-using AdHocReporting.Core;
-using AdHocReporting.Interfaces;
 using System.Windows.Markup;
 using System.Windows;
 using SpreadsheetGear;
 using Newtonsoft.Json;
-using Pelrebex.Shared.Server;
 
 namespace Prism.Service
 {

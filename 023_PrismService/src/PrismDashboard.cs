@@ -302,7 +302,7 @@ namespace Prism.Service
 		public void RemoveWidget(string did)
 		{
 			PrismNullArgumentException.VerifyNotNullOrEmpty(did, "did");
-			UnderlyingSheet.RemoveDocumentChildren( did );
+			UnderlyingSheet.RemoveDocumentChildren( new[] { did } );
 		}
 
 		/// <summary>

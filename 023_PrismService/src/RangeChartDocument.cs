@@ -5,8 +5,8 @@ using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.IntelliAppServices.Parameters;
-using Prism.Libraries.QuestionComposition.Data.SetLogic;
 using Prism.Service.Widgets.Data;
+using DynamicUal = Prism.Libraries.QuestionComposition.Data.DynamicUal;
 
 
 namespace Prism.Service

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Data.Dependency;
 using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

@@ -93,7 +93,7 @@ namespace Prism.Service
         public static HandlerResult ValidateJaql(this IRequestHandler handler, Prism.Runtime.Base.ObjectModel.PropertyBag bag, string valuePropertyName, bool acceptsnull, out object jaql)
         {
             jaql = null;
-            if (!bag.TryGetValue(valuePropertyName, ref jaql))
+            if (!bag.TryGetValue(valuePropertyName, out jaql))
             {
                 return HandlerResult.Abort(handler, string.Format(HandlersAbortMessages.MissingProperty, valuePropertyName));
             }

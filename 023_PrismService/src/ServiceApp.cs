@@ -5,7 +5,6 @@ using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices;
 using LanveRel.RepositoryServices;
-using Prism.Service.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Packages;
@@ -111,6 +110,35 @@ namespace Prism.Service
             // Force load each ISM document with empty settings
             InformationSourceManagerDocument.GetManager().ForceDatasourceLoad();
             Logger.Instance.Append("init ok: Datasources loaded");
+        }
+
+        /// <summary>
+        /// Every environment of the service is a headless <see cref="ServiceEnvironment"/>.
+        /// </summary>
+        protected override Environment CreateEnvironmentCore(PrismEnvironmentType envType)
+        {
+            return new ServiceEnvironment();
+        }
+
+        /// <summary>
+        /// The service opens dashboards from their xml, never from files: every document counts as a
+        /// service document the caller may read.
+        /// </summary>
+        public override PrismEnvironmentType DetermineEnvType(string document, bool handleErrors, out DocumentRight documentRight, out string documentOwner)
+        {
+            documentRight = DocumentRight.Read;
+            documentOwner = String.Empty;
+            return PrismEnvironmentType.Service;
+        }
+
+        public override bool CanCreateEnvironment(PrismEnvironmentType envType)
+        {
+            return true;
+        }
+
+        protected override Type DetermineEnvWindowType(PrismEnvironmentType envType)
+        {
+            return typeof(Internals.EnvironmentWindow);
         }
 
         /// <summary>

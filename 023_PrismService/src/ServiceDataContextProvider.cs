@@ -2,13 +2,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceManager.Types;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.InformationSourceManager.Documents;
 using RenneTia.Shared.DataContext;
-using LanveRel.InformationSourceManager.Procedure;
 using RenneTia.Shared.WCF;
 using RenneTia.Shared.Interfaces;
 using Prism.Runtime.AES.Documents;
@@ -77,7 +75,7 @@ namespace Prism.Service
       }
       else
       {
-        using (RenneTiaClient<IRenneTiaService> client = Core.InformationSourceManager.Abacus.Service.CreateClient<IRenneTiaService>(dsd))
+        using (RenneTiaClient<IRenneTiaService> client = LanveRel.InformationSourceManager.Abacus.Service.CreateClient<IRenneTiaService>(dsd))
         {
           context = client.Service.GetDataContext(dsd.AbacusData.Cloud.ID, username);
           // A null reply is cached as an empty context so the next call does not query the service

@@ -1,27 +1,18 @@
 using LanveRel.Abacus.UI;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices;
-using LanveRel.RepositoryServices.Documents;
-using Prism.Runtime.AES.Gallery;
-using Prism.Runtime.AES.ContentViews;
-using Prism.Runtime.AES.Flexible.Widgets;
 using Prism.Runtime.AES.Managers;
 using Prism.Runtime.AES.Packages;
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.Base.Collections;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Logging;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Common.AES.Ctveloper;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using Prism.Service.Internals;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.Base.ObjectModel.ActiveDirectory;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.CommandLine.Parsers;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace Prism.Service
@@ -72,7 +63,7 @@ namespace Prism.Service
 		/// A new GUID key makes each default environment distinct.
 		/// </summary>
 		public ServiceEnvironment(bool storeDashboard)
-			: this(Guid.NewGuid().ToString(), DashboardManager.GetEmpty(storeDashboard), storeDashboard) { }
+			: this(System.Guid.NewGuid().ToString(), DashboardManager.GetEmpty(storeDashboard), storeDashboard) { }
 		public ServiceEnvironment(string key, PrismDashboard dboard, bool storeDashboard)
 			: base(null, null, key)
 		{

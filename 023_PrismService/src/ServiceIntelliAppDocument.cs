@@ -4,7 +4,6 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using LanveRel.IntelliAppServices;
 using LanveRel.InformationSharing.Serialization;
-using LanveRel.IntelliAppServices.Documents;
 using LanveRel.IntelliAppServices.Data;
 
 namespace Prism.Service

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.VisualManagement;
 using LanveRel.Visualization.Canvas.Printing;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.AES;
@@ -13,10 +12,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Service.Widgets;
 using Prism.Service.Widgets.Data;
-using Prism.Service.Widgets.Visualizations.Common;
-using Prism.Service.Widgets.Visualizations.Tabular.Local;
 using LanveRel.IntelliAppServices.Query;
-using LanveRel.Visualization.ControlLayer.Visualization;
 
 namespace Prism.Service
 {   

@@ -5,11 +5,9 @@ using LanveRel.IntelliAppServices.Serialization;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Licensing;
 using Prism.Runtime.Common.Serialization;
 using System.Linq;
 using System;
-using Prism.Variables;
 
 namespace Prism.Service
 {

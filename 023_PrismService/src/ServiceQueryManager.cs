@@ -7,7 +7,6 @@ using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Query;
 using Prism.Service.Widgets;
 using Prism.Service.Widgets.Data;
-using Prism.Runtime.Base.Licensing;
 
 namespace Prism.Service
 {

@@ -1,37 +1,23 @@
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Applications;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager;
-using LanveRel.IntelliAppServices.Documents;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Actions;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.AES.Views;
-using LanveRel.IntelliAppServices.Management;
-using LanveRel.IntelliAppServices.DataMarts.ComputedColumns;
-using LanveRel.Information.Support.RenneTia;
-using LanveRel.Information.Tries;
-using LanveRel.IntelliAppServices.Commands;
-using LanveRel.IntelliAppServices.Addons;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES.IntelliTheme;
 using LanveRel.InformationSharing.Views;
 using LanveRel.IntelliAppServices.Data.Panels;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Datatypes;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Extensions;
 
-using Prism.Libraries.QuestionComposition.Data.Jaql;
 using LanveRel.IntelliAppServices.Parameters;
-using LanveRel.IntelliAppServices.Plugins;
 using LanveRel.IntelliAppServices.Resources;
-using Prism.Libraries.QuestionComposition.Data.Properties;
-using Prism.Libraries.QuestionComposition.Data.Items;
 
 namespace Prism.Service
 {

@@ -1,20 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LanveRel.Abacus.Visualization.VisualRepresentations;
-using LanveRel.Abacus.Visualization;
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Analytics.Contracts;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.IntelliAppServices.Actions;
-using LanveRel.IntelliAppServices.Analytics;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 
 
-using PrismCav = LanveRel.Abacus.Visualization;
-using LanveRel.Abacus.UI.Worksheets.BaseElements;
-using LanveRel.Abacus.UI.Worksheets;
 using Prism.Libraries.QuestionComposition.Data;
 
 namespace Prism.Service

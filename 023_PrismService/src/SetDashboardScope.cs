@@ -1,4 +1,3 @@
-using LanveRel.IntelliAppServices.Commands;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.AES.Documents;

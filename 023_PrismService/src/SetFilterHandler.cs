@@ -1,9 +1,7 @@
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.InformationSourceManager.Documents;
-using Prism.Libraries.QuestionComposition.Data.Jaql;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Restricting;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.AES.Documents;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using LanveRel;
-using LanveRel.Abacus.Visualization.VisualRepresentations;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Runtime.Base.ObjectModel;

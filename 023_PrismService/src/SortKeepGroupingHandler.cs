@@ -33,14 +33,14 @@ namespace Prism.Service
 
       // Sorting is cleared on every other item, so the chosen field keeps the only sort.
       foreach (DataPanelItem dpi in widget.Data.Panels.EnumerateAll().Where((dpi) => dpi != field))
-        if (modified = !Core.IntelliAppServices.Data.SortInformation.IsEqual(dpi.SortInfo, null))
+        if (modified = !LanveRel.IntelliAppServices.Data.SortInformation.IsEqual(dpi.SortInfo, null))
           dpi.SortInfo = null;
 
       var newSortInfo = field.SortInfo;
       if (newSortInfo == null)
-        newSortInfo = new Core.IntelliAppServices.Data.SortInformation(Core.IntelliAppServices.Data.SortTypes.AllItems);
+        newSortInfo = new LanveRel.IntelliAppServices.Data.SortInformation(LanveRel.IntelliAppServices.Data.SortTypes.AllItems);
       newSortInfo.IsKeepingGroups = newval;
-      modified |= Core.IntelliAppServices.Data.SortInformation.IsEqual(newSortInfo, field.SortInfo);
+      modified |= LanveRel.IntelliAppServices.Data.SortInformation.IsEqual(newSortInfo, field.SortInfo);
 
       // When nothing is modified the refresh step is skipped and the result reports no async
       // refresh.

@@ -1,5 +1,6 @@
 using Prism.Runtime.AES.Documents;
 using LanveRel.IntelliAppServices.Data.Panels;
+using LanveRel.IntelliAppServices.Data;
 
 namespace Prism.Service
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using LanveRel.IntelliAppServices.Data.Schema;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 

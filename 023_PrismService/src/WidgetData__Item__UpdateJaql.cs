@@ -4,12 +4,11 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
-using LanveRel.IntelliAppServices.Data.Schema;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Formulas;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Base.ObjectModel;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
 
 namespace Prism.Service
 {

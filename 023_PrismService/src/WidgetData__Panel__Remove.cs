@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using LanveRel.IntelliAppServices.Data.Panels;
-using LanveRel.IntelliAppServices.Data.Schema;
-using LanveRel.IntelliAppServices.Data.Schema.Measures;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using Prism.Libraries.QuestionComposition.Data.Parameterization.Formulas;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base;
 

@@ -61,8 +61,8 @@ namespace Prism.Service
         public WidgetMetadataItemUpdatedEventArgs(string widgetdid, string widgetid) : 
             base("Widget_ItemUpdated", widgetdid, widgetid){}
 
-        public WidgetMetadataItemUpdatedEventArgs( LanveRel.IntelliAppServices.Data.IWidgetV2 w,Prism
-            .Core.IntelliAppServices.Data.MetadataItemUpdatedArgs iappevent) : 
+        public WidgetMetadataItemUpdatedEventArgs( LanveRel.IntelliAppServices.Data.IWidgetV2 w,LanveRel
+            .IntelliAppServices.Data.MetadataItemUpdatedArgs iappevent) : 
             this(w.DID,null)
         {  
             if (iappevent.Item != null)
@@ -89,8 +89,8 @@ namespace Prism.Service
         /// <summary>
         /// StartIndex is passed so clients can tell where in the list the removed range begins.
         /// </summary>
-        public WidgetMetadataRemovedEventArgs(LanveRel.IntelliAppServices.Data.IWidgetV2 w, Prism
-            .Core.IntelliAppServices.Data.MetadataRemovedArgs iappevent) :
+        public WidgetMetadataRemovedEventArgs(LanveRel.IntelliAppServices.Data.IWidgetV2 w, LanveRel
+            .IntelliAppServices.Data.MetadataRemovedArgs iappevent) :
             this(w.DID, null)
         {  
             if (iappevent.Items != null)

@@ -3,26 +3,16 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Xml;
 
-using Prism.Interactivity.DataWidget;
-using Prism.Interactivity.AbacusWidget;
 using Prism.Service.Widgets;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSharing.Interactivity;
 using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Widgets;
 using LanveRel.InformationSharing.Serialization;
-using Prism.Interactivity.QuestionComposition;
-using Prism.Interactivity.QuestionComposition.Widgets;
-using Prism.Interactivity.IntelliFilter;
 
 using LanveRel.RepositoryServices;
-using LanveRel.Visualization.Sharing;
-using LanveRel.Visualization.Abacus.UI;
-using LanveRel.Visualization.Abacus.Binding.Binders;
-using LanveRel.Visualization.Abacus.UI.Containers;
 
 using Newtonsoft.Json;
 

@@ -14,6 +14,7 @@ using Prism.Web.AppServices.Http.Security;
 using Prism.Web.Server.Routing;
 using Prism.Web.AppServices;
 using System;
+using System.Net;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using Maestro.Web.UI;

@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.IO;
 using Prism.Web.AppServices.StorageLogic;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 using Prism.Runtime.Base.Tools;
 using Prism.Web.AppServices.Http.Session;
 using Prism.Web.Server.Routing;

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web;
 using System.Web.Routing;
 using System.IO;

@@ -11,6 +11,7 @@ using Prism.Web.Server.Routing;
 using Prism.Web.AppServices;
 using Maestro.Core;
 using System;
+using System.Net;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using System.Collections;

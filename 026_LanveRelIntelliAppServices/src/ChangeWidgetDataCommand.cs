@@ -18,6 +18,7 @@ namespace LanveRel.IntelliAppServices {
     public class ChangeWidgetDataCommand : DocCommand
     {
         public const string Key = "ChangeWidgetData";
+        public const string CommandName = Key;
 
         #region private data
 

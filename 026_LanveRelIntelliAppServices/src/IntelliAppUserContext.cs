@@ -182,7 +182,7 @@ namespace LanveRel.IntelliAppServices
       //it is only relevant in hierarchycal dimensions, thats why we pass it
 
       var sgts = GenerateDisjoinedSubGraphTableSet(query);
-      if (sgts == null || sgts.IsEmpty())
+      if (sgts == null || sgts.Count == 0)
         return;
       foreach (var set in ustatus.Item1)
       {

@@ -20,6 +20,15 @@ namespace LanveRel.IntelliAppServices
         Question = 128,
         WithinScope = 256,
         WidgetWorkflow = 512,
-        IntelliScopeBinding = 1024
+        IntelliScopeBinding = 1024,
+        // Refresh mode flags of selection widgets (004 scope view).
+        AutoRefresh = 2048,
+        ManualRefresh = 4096,
+        // Names 010's widget readers use: the old "IsSelectionAppliedToScopeHierarchy" flag maps
+        // to affecting the scope, or to no binding.
+        IsScopedAttribute = AffectsScope, IsScopedDataSource = AffectsScope, UseScopeMembers = AffectsScope,
+        BoundToScope = AffectsScope, SelectionCombo = AffectsScope, NamedColumns = AffectsScope,
+        NotBoundToScope = None, IgnoreScopeMembers = None, Branch = None, OutOfScope = None, Isolated = None, Local = None,
+        Realtime = TwoWay
     }
 }

@@ -10,6 +10,8 @@ namespace LanveRel.GridServices
         /// All is 100, a separate value rather than a union of the others; this is not a flags
         /// enum.
         /// </summary>
-        All = 100
+        All = 100,
+        // Name 010 uses when a total (aggregation) is removed.
+        Aggregation = IsAggregate
     }
 }

@@ -24,6 +24,11 @@ namespace LanveRel.GridServices
         /// </summary>
         SpecificValuesOnly,
         SpecificMembersSpecificValues,
-        HeaderRanges
+        HeaderRanges,
+        // 010's grid selection modes (own values; the click-cycle steps are bits that 010 combines).
+        None = Default,
+        SelectLevel = HeaderRanges + 1, SlicerSelect, SlicerAxisSelect, MemberRange, ValueRange, Cell, HierarchyRange,
+        Spanned, DimensionPattern, SlicerTotal, SpannedRow,
+        Second = 0x100, Third = 0x200, Fourth = 0x400, Sixth = 0x1000
     }
 }

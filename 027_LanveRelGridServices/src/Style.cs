@@ -17,7 +17,7 @@ namespace LanveRel.GridServices
 		public string Key { get { return this.key; } }
 		private string key = "keyDefault";
 
-		public enum StyleBehavior { regular, select, highlight };
+		public enum StyleBehavior { regular, select, highlight, Fixed };
 
 		[Flags]
 		public enum StyleMode : short { None = 0, Numbers = 1, DataBars = 2, Indicators = 4, All = 8 };

@@ -19,6 +19,11 @@ namespace LanveRel.GridServices
         TextualAscending = Text,
         TextualDescending = TextDescending,
         Ascending = Numeric,
-        Descending = NumericDescending
+        Descending = NumericDescending,
+        // Names 010 uses (grid view sort menu, sort commands).
+        NoSorting = None,
+        Number = Numeric, NumberDescending = NumericDescending, ExplicitAscendingNumeric = Numeric, ExplicitDescendingNumeric = NumericDescending,
+        Date = Time, DateDescending = TimeDescending, ImplicitAscending = Time, ImplicitDescending = TimeDescending,
+        Alphabetical = Text, AlphabeticalDescending = TextDescending, ExplicitAscending = Text, ExplicitDescending = TextDescending
     }
 }

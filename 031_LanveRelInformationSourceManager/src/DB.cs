@@ -232,13 +232,13 @@ namespace LanveRel.InformationSourceManager
 
             // A SynchronizationException is treated as a sync error. It is then unwrapped so that
             // the branches below classify its inner exception.
-            isSyncError |= exception is Libraries.QuestionComposition.Databases.Exceptions.SynchronizationException;
+            isSyncError |= exception is Prism.Libraries.QuestionComposition.Databases.Exceptions.SynchronizationException;
             if (isSyncError)
             {
                 errArgs.IsSyncError = true;
                 errArgs.Title = "Synchronization Error";
                 errArgs.SubTitle = "an error occured while trying to synchronize";
-                if (exception is Libraries.QuestionComposition.Databases.Exceptions.SynchronizationException)
+                if (exception is Prism.Libraries.QuestionComposition.Databases.Exceptions.SynchronizationException)
                     exception = exception.InnerException;
             }
 

@@ -9,7 +9,7 @@ namespace LanveRel.InformationSourceManager
     /// Binds to one data source through its DID string; DataSourceDocument is the resolved document
     /// for that id.
     /// </summary>
-    public interface IDatasourceConsumer : IIntelliDataObject
+    public interface IDatasourceConsumer : IIntelliDataObject, IContext
     {
         string DataSourceDID { get; set; }
         bool Enabled { get; set; }

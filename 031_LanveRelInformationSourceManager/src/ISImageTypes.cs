@@ -70,6 +70,56 @@ namespace LanveRel.InformationSourceManager
         AbacusDatasourceLarge,
         AbacusDatasourceSmall,
         ZohoCrmDataSourceLarge,
-        ZohoCrmDataSourceSmall
+        ZohoCrmDataSourceSmall,
+
+        /// <summary>
+        /// Images with no older counterpart; the names after them are other names callers use
+        /// for the values above (each value is added to the image table once).
+        /// </summary>
+        DataSourceAmazonRedShiftLarge = 100,
+        DataSourceAmazonRedShiftSmall,
+        SetLarge,
+        SetSmall,
+        Folder,
+        Total,
+        Refresh,
+
+        Hierarchy = HierarchySmall,
+        Dimension = DimensionSmall,
+        expressionSmall16x16 = TimeMemberSmall,
+        MeasureAggregatedMemberSmall = CalculatedMeasure,
+        MemberAggregatedMemberSmall = CalculatedMember,
+        AggregationTypeMaxSmall = Aggregation_Max,
+        AggregationTypeMinSmall = Aggregation_Min,
+        AggregationTypeAvgSmall = Aggregation_Avg,
+        AggregationTypeSumSmall = Aggregation_Sum,
+        AggregationCountSmall = Aggregation_Count,
+        AggregationDistinctCountSmall = Aggregation_DistCount,
+        InformationSourceSmall = InformationSource,
+        InformationSourceExcelSmall = ExcelInfoSource,
+        InformationSourceAmazonS3Small = S3InfoSource,
+        InformationSourceAccessSmall = AccessInfoSource,
+        InformationSourceAbacusSmall = AbacusInfosource,
+        UndefinedDataSourceLarge = DataSourceLarge,
+        UndefinedDataSourceSmall = DataSourceSmall,
+        TempDataSourceLarge = TemporaryDataSourceLarge,
+        TempDataSourceSmall = TemporaryDataSourceSmall,
+        DataSourceExcelLarge = ExcelDataSourceLarge,
+        DataSourceExcelSmall = ExcelDataSourceSmall,
+        DataSourceAccessLarge = AccessDataSourceLarge,
+        DataSourceAccessSmall = AccessDataSourceSmall,
+        DataSourceAmazonS3Large = S3DataSourceLarge,
+        DataSourceAmazonS3Small = S3DataSourceSmall,
+        DataSourceGoogleSpreadsheetsLarge = GoogleSpreadsheetDataSourceLarge,
+        DataSourceGoogleSpreadsheetsSmall = GoogleSpreadsheetDataSourceSmall,
+        DataSourceAbacusLarge = AbacusDatasourceLarge,
+        DataSourceAbacusSmall = AbacusDatasourceSmall,
+        DataSourceCrmLarge = ZohoCrmDataSourceLarge,
+        DataSourceCrmSmall = ZohoCrmDataSourceSmall,
+        AbacusDatasource = AbacusDatasourceSmall,
+        DataBaseDatasource = DataSourceSmall,
+        ExcelDatasource = ExcelDataSourceSmall,
+        WebServiceDatasource = ZohoCrmDataSourceSmall,
+        ODBCDatasource = DataSourceSmall
     }
 }

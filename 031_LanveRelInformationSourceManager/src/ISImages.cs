@@ -136,6 +136,9 @@ namespace LanveRel.InformationSourceManager
             _table.Add((byte)ISImageTypes.SetSmall, ResourceExtractor.GetImage( "ISM.set_small.png"));
             _table.Add((byte)ISImageTypes.GroupLarge, ResourceExtractor.GetImage( "ISM.group_large.png"));
             _table.Add((byte)ISImageTypes.GroupSmall, ResourceExtractor.GetImage( "ISM.group_small.png"));
+            _table.Add((byte)ISImageTypes.Folder, ResourceExtractor.GetImage( "ISM.folder_small.png"));
+            _table.Add((byte)ISImageTypes.Total, ResourceExtractor.GetImage( "ISM.total_small.png"));
+            _table.Add((byte)ISImageTypes.Refresh, ResourceExtractor.GetImage( "ISM.Commands.refresh.png"));
 
             //Commands
             _commandsTable.Add((int)ISCommands.ImportDataSource, ResourceExtractor.GetImage( "ISM.Commands.import.png"));
@@ -311,27 +314,27 @@ namespace LanveRel.InformationSourceManager
         /// </summary>
         public static Image GetAggregationImageSmall(AggregationTypes aggType)
         {
-            if (aggType == AggregationTypes.AVG)
+            if (aggType == AggregationTypes.Avg)
             {
                 return _table[(int)ISImageTypes.AggregationTypeAvgSmall];
             }
-            if (aggType == AggregationTypes.MAX)
+            if (aggType == AggregationTypes.Max)
             {
                 return _table[(int)ISImageTypes.AggregationTypeMaxSmall];
             }
-            if (aggType == AggregationTypes.MIN)
+            if (aggType == AggregationTypes.Min)
             {
                 return _table[(int)ISImageTypes.AggregationTypeMinSmall];
             }
-            if (aggType == AggregationTypes.SUM)
+            if (aggType == AggregationTypes.Sum)
             {
                 return _table[(int)ISImageTypes.AggregationTypeSumSmall];
             }
-            if (aggType == AggregationTypes.CNT)
+            if (aggType == AggregationTypes.Count)
             {
                 return _table[(int)ISImageTypes.AggregationCountSmall];
             }
-            if (aggType == AggregationTypes.DCNT)
+            if (aggType == AggregationTypes.DistinctCount)
             {
                 return _table[(int)ISImageTypes.AggregationDistinctCountSmall];
             }
@@ -359,9 +362,9 @@ namespace LanveRel.InformationSourceManager
                 IParameterized parameterized = (member.Formula.NumericExpressionRootObject as IParameterized);
                 // The count test comes before the indexer, so a formula with no parameters never
                 // reaches the MeasuredValue lookup.
-                if (parameterized.Parameters.Count > 0 && parameterized.Parameters[ParameterizedNames.MeasuredValue].IsAssigned)
+                if (parameterized.Parameters.Count > 0 && parameterized.Parameters[ParameterNames.MeasuredValue].IsAssigned)
                 {
-                    var measured = parameterized.Parameters[ParameterizedNames.MeasuredValue].Value.AsIAssignable as MeasuredValue;
+                    var measured = parameterized.Parameters[ParameterNames.MeasuredValue].Value.AsIAssignable as MeasuredValue;
 
                     if (measured != null)
                     {
@@ -385,7 +388,7 @@ namespace LanveRel.InformationSourceManager
 
             // Formula measures get the measure icon here, because GetAggregationImageSmall has no
             // formula-specific entry.
-            if (measure.AggregationType == AggregationTypes.Formula)
+            if (measure.AggregationType == AggregationTypes.Calculated)
             {
                 return _table[(int)ISImageTypes.MeasureSmall];
             }

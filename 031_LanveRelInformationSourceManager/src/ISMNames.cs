@@ -67,7 +67,7 @@ namespace LanveRel.InformationSourceManager
                 dsdoc.Server.ToUpper().Hash_old() + '_' + dsdoc.Parent.Provider.ToUpper();
         }
 
-        public static string GetUniqueName(View view)
+        public static string GetUniqueName(this View view)
         {
             PrismNullArgumentException.VerifyNotNull(view, "view");
 

@@ -80,14 +80,14 @@ namespace LanveRel.InformationSourceManager
             else if (dsource != null)
             {
                 writer.WriteStartElement("DatasourceObject");
-                DataSourceWriter dsw = new Libraries.QuestionComposition.Serialization.DataSourceWriter();
+                DataSourceWriter dsw = new Prism.Libraries.QuestionComposition.Serialization.DataSourceWriter();
                 {
                     // Only the definition is written, without embedded data or a metadata
                     // declaration, so the stored element stays small.
                     dsw.SerializeEmbeddedData = false;
                     dsw.SerializeMetadataDeclaration = false;
                 }
-                dsw.Write(dsource, writer, InformationSourceManagerDocument.GetManager().SCMAP.GenerateSC(), Libraries.QuestionComposition.Serialization.SerializationType.CopyLocation);
+                dsw.Write(dsource, writer, InformationSourceManagerDocument.GetManager().SCMAP.GenerateSC(), Prism.Libraries.QuestionComposition.Serialization.SerializationType.CopyLocation);
                 writer.WriteEndElement();
             }
             if (syncinfo != null)
@@ -428,13 +428,13 @@ namespace LanveRel.InformationSourceManager
         public static void SaveDatasource(DataSourceDocument dsdoc)
         {
             PrismNullArgumentException.VerifyNotNull(dsdoc, "dsdoc");
-            AppTools.RunCultureSafe(WriteDatasource, dsdoc);
+            AppTools.RunCultureSafe(WriteDatasource, dsdoc, false);
         }
 
         public static void SaveInfosource(InformationSourceDocument isdoc)
         {
             PrismNullArgumentException.VerifyNotNull(isdoc, "isdoc");
-            AppTools.RunCultureSafe(WriteInfosourceCore, isdoc);
+            AppTools.RunCultureSafe(WriteInfosourceCore, isdoc, false);
         }
 
         public static void Save()

@@ -735,7 +735,7 @@ namespace LanveRel.InformationSourceManager
 			return r;
 		}
 				
-		public static string GetProviderFriendlyName(InformationSourceDocument isdoc)
+		public static string GetProviderFriendlyName(this InformationSourceDocument isdoc)
 		{
 			PrismNullArgumentException.VerifyNotNull(isdoc, "isdoc");
 			if (_providerNamesDetailed == null)

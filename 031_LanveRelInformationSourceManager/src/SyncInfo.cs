@@ -290,7 +290,7 @@ namespace LanveRel.InformationSourceManager
             // Amazon S3 sources default to appending; every other provider defaults to a full
             // refresh. This is only the starting value, and the SyncOption setter can change it
             // later.
-            return SynchronizationOption.Full;
+            return SynchronizationOption.Replace;
         }
         public void LoadFrom(SyncInfo syncInfo)
         {
@@ -442,7 +442,7 @@ namespace LanveRel.InformationSourceManager
             public void Reload(SetCollection sets)
             {
                 _sets.Clear();
-                _sets.Add(sets);
+                _sets.Add((IEnumerable<Set>)sets);
             }
             /// <summary>
             /// Unlike Reload, this keeps the existing sets and replaces only those that share a
@@ -598,7 +598,7 @@ namespace LanveRel.InformationSourceManager
                         // With a Full refresh, the time range is skipped unless it is set to apply
                         // in every mode. It is applied for other options, or when
                         // ApplyWhenAppendingOnly is false.
-                        if (_scope.Host.SyncOption == SynchronizationOption.Full && _applyWhenAppendingOnly)
+                        if (_scope.Host.SyncOption == SynchronizationOption.Replace && _applyWhenAppendingOnly)
                         {
                             return false;
                         }
@@ -665,12 +665,12 @@ namespace LanveRel.InformationSourceManager
 
                         // Requires a time dimension; callers reach this through ShouldApply, which
                         // returns false when the dimension is null.
-                        IMember startMember = Member.CreateDayMember(_timeDemension.DataSource,
+                        IMember startMember = Member.CreateDayMember(_timeDemension.ParentDataSource,
                                                                 _timeDemension,
                                                                 startDate.Year,
                                                                 startDate.Month,
                                                                 startDate.Day);
-                        IMember endMember = Member.CreateDayMember(_timeDemension.DataSource,
+                        IMember endMember = Member.CreateDayMember(_timeDemension.ParentDataSource,
                                                                 _timeDemension,
                                                                 endDate.Year,
                                                                 endDate.Month,

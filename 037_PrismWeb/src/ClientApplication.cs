@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using Maestro.Core.Branding;
 using Maestro.Core;
+using Logger = Prism.Runtime.Base.Tools.Logger;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;

@@ -11,6 +11,7 @@ using Prism.Service;
 using Prism.Web;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic;
 
 using Prism.Runtime;

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using ComponentArt.Web.Visualization.Gauges;
+using TextStyle = ComponentArt.Web.Visualization.Gauges.TextStyle;
 using Newtonsoft.Json;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Interfaces;
@@ -26,7 +27,7 @@ namespace Maestro.Server {
         /// Writes a PNG of the widget's KPI gauge to outputStream. It uses stored data when it
         /// exists, and otherwise asks for a synchronous result.
         /// </summary>
-        public WidgetQueryResultRendererResult Render(System.IO.Stream outputStream, string token, string dashboardID, string widgetdid, dynamic request) {
+        public WidgetQueryResultRendererResult Render(System.IO.Stream outputStream, string token, string dashboardID, string widgetdid, obj request) {
             var result = new WidgetQueryResultRendererResult();
 
 

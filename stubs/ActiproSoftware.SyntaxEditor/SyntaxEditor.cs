@@ -21,12 +21,12 @@ namespace ActiproSoftware.SyntaxEditor
     using ActiproSoftware.Drawing;
 
     public enum IndentType { None, Block, Smart }
-    public enum ScrollBarType { None, Horizontal, Vertical, Both, Default }
+    public enum ScrollBarType { None, Horizontal, Vertical, Both, Default, VerticalAutoHide }
     public enum SyntaxEditorSplitType { None, DualHorizontal, DualVertical, FourWay }
     public enum WordWrapType { None, Character, Word, Token }
 
     /// <summary>Text of an editor; an editor shows and edits its Document's text.</summary>
-    public class Document
+    public partial class Document
     {
         private string _text = string.Empty;
         public event EventHandler TextChanged;
@@ -40,6 +40,7 @@ namespace ActiproSoftware.SyntaxEditor
                 value = value ?? string.Empty;
                 if (_text == value) return;
                 _text = value;
+                InvalidateTokens();
                 var h = TextChanged;
                 if (h != null) h(this, EventArgs.Empty);
             }
@@ -51,25 +52,25 @@ namespace ActiproSoftware.SyntaxEditor
         public SimpleBorder Border { get; set; }
     }
 
-    public class IntelliPromptParameterInfo
+    public partial class IntelliPromptParameterInfo
     {
         public bool HideOnParentFormDeactivate { get; set; }
     }
 
-    public class IntelliPrompt
+    public partial class IntelliPrompt
     {
         private readonly IntelliPromptParameterInfo _parameterInfo = new IntelliPromptParameterInfo();
         public IntelliPromptParameterInfo ParameterInfo { get { return _parameterInfo; } }
     }
 
     /// <summary>Background semantic parsing; this stand-in parses nothing in the background, Stop ends nothing.</summary>
-    public static class SemanticParserService
+    public static partial class SemanticParserService
     {
         public static bool IsRunning { get; private set; }
         public static void Stop() { IsRunning = false; }
     }
 
-    public class SyntaxEditor : RichTextBox
+    public partial class SyntaxEditor : RichTextBox
     {
         private Document _document;
         private readonly IntelliPrompt _intelliPrompt = new IntelliPrompt();
@@ -80,6 +81,7 @@ namespace ActiproSoftware.SyntaxEditor
         {
             Document = new Document();
             AcceptsTab = true;
+            _intelliPrompt.Attach(this);
         }
 
         public Document Document
@@ -87,10 +89,10 @@ namespace ActiproSoftware.SyntaxEditor
             get { return _document; }
             set
             {
-                if (_document != null) _document.TextChanged -= DocumentTextChanged;
+                if (_document != null) _document.TextChanged -= OnDocumentTextChanged;
                 _document = value ?? new Document();
-                _document.TextChanged += DocumentTextChanged;
-                DocumentTextChanged(_document, EventArgs.Empty);
+                _document.TextChanged += OnDocumentTextChanged;
+                OnDocumentTextChanged(_document, EventArgs.Empty);
             }
         }
 
@@ -135,7 +137,7 @@ namespace ActiproSoftware.SyntaxEditor
             {
                 ScrollBars = value == ScrollBarType.None ? RichTextBoxScrollBars.None
                     : value == ScrollBarType.Horizontal ? RichTextBoxScrollBars.Horizontal
-                    : value == ScrollBarType.Vertical ? RichTextBoxScrollBars.Vertical
+                    : value == ScrollBarType.Vertical || value == ScrollBarType.VerticalAutoHide ? RichTextBoxScrollBars.Vertical
                     : RichTextBoxScrollBars.Both;
             }
         }
@@ -146,7 +148,7 @@ namespace ActiproSoftware.SyntaxEditor
             set { base.WordWrap = value != WordWrapType.None; }
         }
 
-        private void DocumentTextChanged(object sender, EventArgs e)
+        private void OnDocumentTextChanged(object sender, EventArgs e)
         {
             if (_syncing) return;
             _syncing = true;
@@ -162,6 +164,8 @@ namespace ActiproSoftware.SyntaxEditor
                 try { _document.Text = base.Text; }
                 finally { _syncing = false; }
             }
+            var changed = DocumentTextChanged;
+            if (changed != null) changed(this, new DocumentModificationEventArgs());
             base.OnTextChanged(e);
         }
     }

@@ -236,7 +236,7 @@ namespace DevComponents.DotNetBar
         public int Width { get => _bar.Width; set => _bar.Width = value; }
         public int Height { get => _bar.Height; set => _bar.Height = value; }
         public eProgressItemType ProgressType { get => _bar.Style == ProgressBarStyle.Marquee ? eProgressItemType.Marquee : eProgressItemType.Standard; set => _bar.Style = value == eProgressItemType.Marquee ? ProgressBarStyle.Marquee : ProgressBarStyle.Continuous; }
-        public int ChunkGradientAngle { get; set; }
+        public float ChunkGradientAngle { get; set; }
         public bool RecentlyUsed { get; set; }
         public void PerformStep() => _bar.PerformStep();
         public void Increment(int v) => _bar.Increment(v);

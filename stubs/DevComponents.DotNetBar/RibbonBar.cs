@@ -5,6 +5,11 @@ namespace DevComponents.DotNetBar
 {
     public class RibbonBar : ItemControl
     {
+        public RibbonBar()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
         public bool AutoOverflowEnabled { get; set; }
         public ElementStyle BackgroundMouseOverStyle { get; } = new ElementStyle();
         public ElementStyle TitleStyle { get; } = new ElementStyle();

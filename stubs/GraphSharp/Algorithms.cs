@@ -66,3 +66,9 @@ namespace GraphSharp.Algorithms
         }
     }
 }
+
+namespace GraphSharp
+{
+    /// <summary>Kinds of edges in a layered (Sugiyama) layout.</summary>
+    public enum EdgeTypes { Hierarchical, General }
+}

@@ -54,5 +54,14 @@ namespace System.Concurrency
                 RxObservable.FromEventPattern<TDelegate, TEventArgs>(conversion, addHandler, removeHandler),
                 e => (IEvent<TEventArgs>)new Event<TEventArgs>(e.Sender, e.EventArgs));
         }
+
+        /// <summary>The event named eventName of target (found by reflection), as an observable of its raises.</summary>
+        public static IObservable<IEvent<TEventArgs>> FromEvent<TEventArgs>(object target, string eventName)
+            where TEventArgs : EventArgs
+        {
+            return RxObservable.Select(
+                RxObservable.FromEventPattern<TEventArgs>(target, eventName),
+                e => (IEvent<TEventArgs>)new Event<TEventArgs>(e.Sender, e.EventArgs));
+        }
     }
 }

@@ -18,6 +18,24 @@ namespace Telerik.Windows.Controls
 
     public class RadTreeView : TreeView
     {
+        /// <summary>The scroll viewer of the control's template; null until the template is applied.</summary>
+        public ScrollViewer ScrollViewer
+        {
+            get { return FindScrollViewer(this); }
+        }
+
+        private static ScrollViewer FindScrollViewer(DependencyObject parent)
+        {
+            for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                DependencyObject child = System.Windows.Media.VisualTreeHelper.GetChild(parent, i);
+                ScrollViewer found = child as ScrollViewer ?? FindScrollViewer(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         public static readonly RoutedEvent ItemPreparedEvent = EventManager.RegisterRoutedEvent(
             "ItemPrepared", RoutingStrategy.Bubble, typeof(RadTreeViewItemPreparedEventHandler), typeof(RadTreeView));
 

@@ -53,6 +53,24 @@ namespace LanveRel.Abacus.UI.Tests
             Assert.False(Tools.IsIn(AvailableTypes.Invalid, AvailableTypes.Any));
         }
 
+        // Job: IntelliPrompt lists the catalogue's functions by group and by return type; discarded names are left out.
+        [Fact]
+        public void FunctionCatalogueLoadsAndFiltersByGroupTypeAndDiscardList()
+        {
+            var functions = new AvailableFunctions();
+            Assert.True(functions.Exists("round"));
+
+            var math = functions.GetSortedFunctions(AvailableFunctionGroups.Mathematic);
+            Assert.Contains("ABS", math.Keys);
+            Assert.DoesNotContain("UPPER", math.Keys);
+            Assert.NotNull(functions[AvailableTypes.String]["UPPER"]);
+            Assert.Null(functions[AvailableTypes.String]["ABS"]);
+
+            var withoutRound = new AvailableFunctions(new System.Collections.Generic.List<string> { "ROUND" }, true);
+            Assert.False(withoutRound.Exists("ROUND"));
+            Assert.Equal(functions.Count - 1, withoutRound.Count);
+        }
+
         [Fact]
         public void UnknownFunctionGroupFallsBackToTextual()
         {

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using LanveRel.InformationSourceWizard.Handlers;
 using LanveRel.InformationSourceWizard.Views.ODBC;
+using Prism.Libraries.QuestionComposition.Data;
 using Xunit;
 
 public class WizardTests
@@ -50,5 +52,47 @@ public class WizardTests
             Assert.Equal("Unresolved", args[1].ToString());
         }
         finally { File.Delete(notPe); }
+    }
+
+    // Job: map dimensions, measures and levels - each field keeps its own level list, a level name once.
+    [Fact]
+    public void Levels_PerFieldAndTypeAndUndetermined()
+    {
+        var fields = new LevelFields();
+        Levels date = fields.Add("OrderDate", System.Data.SqlDbType.DateTime);
+        fields.Add("OrderDate", System.Data.SqlDbType.NVarChar);
+        date.Add("Year", "Year", LevelTypes.Time_Years);
+        date.Add("Year", "Other", LevelTypes.Time_Months);
+        Assert.Equal(1, date.Count);
+        Assert.Same(date, fields["OrderDate", System.Data.SqlDbType.DateTime]);
+        Assert.Null(date["Year", LevelTypes.Time_Months]);
+        Assert.False(date.IsAllLevelTypesUndetermined());
+
+        var text = new Levels("OrderDate", System.Data.SqlDbType.NVarChar);
+        text.Add("Raw", "Raw", LevelTypes.UNDETERMINED);
+        Assert.True(text.IsAllLevelTypesUndetermined());
+
+        // Replace drops the first list of that field name and appends the new one.
+        fields.Replace(date, text);
+        Assert.Equal(2, fields.Count);
+        Assert.Equal(System.Data.SqlDbType.NVarChar, fields["OrderDate"].FieldDataType);
+    }
+
+    // Job: synchronisation properties - refresh interval and unit; units outside the list are ignored.
+    [Fact]
+    public void SynchronizationProperties_IntervalAndUnit()
+    {
+        using (var sync = new LanveRel.InformationSourceWizard.Views.DatasourceProperties.SynchronizationProperties())
+        {
+            Assert.Equal(5, sync.TimeToRefresh);
+            Assert.Equal("Minutes", sync.TimeToRefreshUnits);
+
+            sync.TimeToRefreshUnits = "hours";
+            Assert.Equal("Minutes", sync.TimeToRefreshUnits);
+            sync.TimeToRefreshUnits = "Hours";
+            sync.TimeToRefresh = 12;
+            Assert.Equal("Hours", sync.TimeToRefreshUnits);
+            Assert.Equal(12, sync.TimeToRefresh);
+        }
     }
 }

@@ -32,6 +32,7 @@ using Prism.Runtime.Common.Resources;
 
 using Prism.Dravovex.Windows;
 using Prism.Dravovex.Windows.Messaging;
+using ConnectionProperties = Prism.Libraries.QuestionComposition.Databases.ConnectionProperties;
 
 #endregion
 

@@ -3,6 +3,7 @@ namespace LanveRel.Abacus.UI.CloudConnectivity
     #region NameSpce
     
     using LanveRel.InformationSourceManager.Abacus.Model;
+    using LanveRel.InformationSourceWizard;
     using LanveRel.InformationSourceWizard.Views.Database;
     using LanveRel.InformationSourceWizard.Views.CSV;
     using LanveRel.InformationSourceWizard.Views.Excel;
@@ -18,10 +19,11 @@ namespace LanveRel.Abacus.UI.CloudConnectivity
     using Prism.Runtime.Base.ObjectModel;
     using Prism.Runtime.Base.Online;
     using Prism.Dravovex.Windows.Messaging;
-    using SystemEx;
     using System;
     using System.Collections.Generic;
     using System.ServiceModel;
+    using ConnectionProperties = Prism.Libraries.QuestionComposition.Databases.ConnectionProperties;
+    using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
     #endregion
 
@@ -778,7 +780,7 @@ namespace LanveRel.Abacus.UI.CloudConnectivity
         /// Turns the wizard's answers into the info object that Table.Update applies. Requires
         /// args.MDD and args.DataBase to be set by the wizard.
         /// </summary>
-        private Core.InformationSourceManager.InfosourceInfo GetISI(MasterWizardData args)
+        private LanveRel.InformationSourceManager.InfosourceInfo GetISI(MasterWizardData args)
         {
             var declaration = new MetaDataDeclaration();
             declaration.Definitions.Add(args.MDD);
@@ -804,7 +806,7 @@ namespace LanveRel.Abacus.UI.CloudConnectivity
                 serverName = args.DataBase.ServerName;
             }
             
-            var info = new Core.InformationSourceManager.InfosourceInfo(args.Provider, serverName,
+            var info = new LanveRel.InformationSourceManager.InfosourceInfo(args.Provider, serverName,
                 databaseName, args.MDD.Name, args.UserName, args.Password, args.UseWindowsAuthentication,
                 declaration, args.IsUsingDirectConnection, args.ServiceId, args.Port);
 
@@ -1064,7 +1066,7 @@ namespace LanveRel.Abacus.UI.CloudConnectivity
             Environment.WaitingHandler.SetWaiting(true, true, true);
             try
             {
-                Core.InformationSourceManager.InfosourceInfo newInfoSource = LanveRel.Abacus.UI.Wizard.Handlers.TableUpdateHandler.GetUpdatedISI(Table);
+                LanveRel.InformationSourceManager.InfosourceInfo newInfoSource = LanveRel.Abacus.UI.Wizard.Handlers.TableUpdateHandler.GetUpdatedISI(Table);
 
                 if (newInfoSource == null)
                     return null;

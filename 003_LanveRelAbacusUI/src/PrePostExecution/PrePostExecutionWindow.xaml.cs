@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Prism.Dravovex.Windows;
+using LanveRel.Abacus.UI.XmlEditor.Views;
 
 using LanveRel.Abacus.UI.PrePostExecution.ViewModels;
 using LanveRel.Abacus.UI.PrePostExecution.Views;

@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 #region Namespaces
 
 using System;
@@ -1104,7 +1105,7 @@ namespace LanveRel.Abacus.UI.Window
         /// window itself, so they work no matter which tab is active.
         /// </summary>
         public override void LoadWindow(
-            Runtime.AES.Host.Environment environment,
+            Prism.Runtime.AES.Host.Environment environment,
             WindowLoadBehavior loadBehavior)
         {
             base.LoadWindow(environment, loadBehavior);

@@ -1,5 +1,6 @@
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.Abacus.UI.Scheduler;
+using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
 using Prism.Runtime.Common.Resources.Branding;
 using Prism.Dravovex.Windows;
 using System;

@@ -4,6 +4,7 @@ using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceWizard.Views.Database;
+using Tables = LanveRel.InformationSourceWizard.Views.Database.Tables;
 
 namespace LanveRel.Abacus.UI.Wizard
 {

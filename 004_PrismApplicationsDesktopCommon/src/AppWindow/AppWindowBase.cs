@@ -13,7 +13,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.AES.Observation;
 using Prism.Runtime.AES.IntelliApp;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Views;
@@ -21,29 +20,24 @@ using Prism.Runtime.AES.Views;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Oxygen;
-using Prism.Runtime.Base.Commands;
 using Prism.Runtime.Base.Exceptions;
 
 using Prism.Runtime.Common.Win32;
-using Prism.Runtime.Common.Gdi;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Drawing.Window;
 using Prism.Runtime.Common.Resources.Branding;
-using Prism.Runtime.Common.Resources.Strings;
 
 using Prism.Dravovex;
 
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.ViewModels.DataFormatting;
 using LanveRel.InformationSourceManager.DataFormatting;
-using LanveRel.InformationSourceManager.DataFormatting.Formats;
 
 using Prism.Applications.Desktop.Common.AppWindow.MainView;
 using Prism.Applications.Desktop.Common.AppWindow.Menus;
 using Prism.Applications.Desktop.Common.AppWindow.Welcome;
 using Prism.Applications.Desktop.Common.Commands;
 using Prism.Applications.Desktop.Common.Controls.WelcomeView;
-using Prism.Applications.Desktop.Common.Resources.Strings;
 using Prism.Applications.Desktop.Common.Views.DataFormatting;
 
 namespace Prism.Applications.Desktop.Common.AppWindow

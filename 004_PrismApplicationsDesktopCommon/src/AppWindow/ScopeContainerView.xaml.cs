@@ -14,7 +14,6 @@ using Prism.Runtime.Common.Drawing.Window;
 using Prism.Dravovex;
 using LanveRel.InformationSharing.Documents;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Settings;
 using Prism.Runtime.Base;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using Colors = Prism.Runtime.Common.Drawing.Window.Colors;

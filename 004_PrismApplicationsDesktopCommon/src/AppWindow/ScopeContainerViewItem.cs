@@ -6,16 +6,10 @@ namespace Prism.Applications.Desktop.Common.AppWindow
     using LanveRel.IntelliAppServices.Parameters;
     using LanveRel.IntelliAppServices.Tools;
     using LanveRel.InformationSharing.Documents;
-    using LanveRel.InformationSharing.DSLViewModels.Sets;
-    using LanveRel.InformationSharing.Groups;
-    using LanveRel.InformationSharing.Setting;
-    using LanveRel.InformationSharing.Tags;
     using LanveRel.InformationSharing.Views.RenameView;
-    using LanveRel.InformationSharing.WidgetsHandlers;
     using LanveRel.InformationSourceManager.Cache;
     using LanveRel.InformationSourceManager.Documents;
     using LanveRel.InformationSourceManager.Tools;
-    using LanveRel.RepositoryServices.Qds;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Sets;
     using Prism.Runtime.AES.Documents;
@@ -24,7 +18,6 @@ namespace Prism.Applications.Desktop.Common.AppWindow
     using System.Text;
     using System;
     using Prism.Applications.Desktop.Common.Resources;
-    using Prism.Runtime.Base.ContentsHost;
     using Prism.Runtime.Base;
     using Prism.Runtime.Common;
     using System.Windows.Forms;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Prism.Applications.Desktop.Common.AppWindow.Floating;
 using Prism.Runtime.AES;
-using Prism.Runtime.AES.HelperForms;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Tools;
 using Prism.Runtime.AES.Views;
@@ -16,7 +15,6 @@ using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common;
 using LanveRel.InformationSharing.Views.SlicerView;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.AES.Assignments.Output;
 
 namespace Prism.Applications.Desktop.Common.AppWindow
 {

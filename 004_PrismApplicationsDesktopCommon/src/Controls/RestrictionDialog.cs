@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using Prism.Runtime.Common.Controls.Forms;
-using LanveRel.InformationSourceWizard.Wizard;
 using LanveRel.InformationSourceManager.Controls.Restrictions;
 using Prism.Runtime.Base.Online;
 

@@ -5,7 +5,6 @@ using System.ServiceModel;
 
 
 using Prism.Runtime.AES.Views;
-using Prism.Runtime.AES.Controllers;
 using Prism.Runtime.AES.Host;
 
 namespace Prism.Applications.Desktop.Common.Controls

@@ -1,11 +1,10 @@
 using System;
 using System.Text;
-using LanveRel.InformationSourceManager.Controls.Restrictions.RestrictionDialog;
-using Prism.Runtime.AES.Managers.InformationSourceManager;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Resources.Branding;
-using Prism.Dravovex.Managers.InformationSourceManager.StorageManagement;
 using System.IO;
+using LanveRel.InformationSourceManager.Controls.Restrictions;
+using Prism.Runtime.Base;
 
 namespace Prism.Applications.Desktop.Common.Execution
 {

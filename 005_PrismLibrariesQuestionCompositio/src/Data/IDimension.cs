@@ -200,8 +200,11 @@ namespace Prism.Libraries.QuestionComposition.Data
 			All_Level = 11,
 			Measures_Level = 12,
 			Time_DaysOfWeek=13,
+			Regular = 14,
 			Undetermined = 10000,
 		// Other names callers use.
+		UNDETERMINED = Undetermined,
+		Week = Time_Weeks,
 		Year = Time_Years,
 		Years = Time_Years,
 		HalfYears = Time_HalfYears,
@@ -219,7 +222,12 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Second = Time_Seconds,
 		Seconds = Time_Seconds,
 		DayOfWeek = Time_DaysOfWeek,
-		None = Undetermined
+		None = Undetermined,
+		DateRange = 15,
+		Date = Time_Days,
+		Weekday = Time_DaysOfWeek,
+		WeekDays = Time_DaysOfWeek
+
 		}
 	
 	#endregion
@@ -268,7 +276,12 @@ namespace Prism.Libraries.QuestionComposition.Data
 		public enum SynchronizationOption
 		{
 			Append,
-			Replace
+			Replace,
+			// Other names callers use.
+			DeleteAndAdd = 2,
+			Appended = Append,
+			Replaced = Replace
+
 		}
 
 	#endregion
@@ -279,7 +292,11 @@ namespace Prism.Libraries.QuestionComposition.Data
 		{
 			MemberAttribute,
 			MemberCaption,
-			DateTime
+			DateTime,
+			// Other names callers use.
+			Caption = MemberCaption,
+			Attribute = MemberAttribute,
+			AttributeName = MemberAttribute
 		}
 	#endregion
 		#region -------------------------------------------------------- VirtualMemberApplicationMethod -------------------------------------------------------
@@ -297,7 +314,14 @@ namespace Prism.Libraries.QuestionComposition.Data
 	{
 		Columns,
 		Rows,
-		None
+		None,
+		Scope,
+		Background,
+		// Other names callers use.
+		x = Columns,
+		y = Rows,
+		Column = Columns,
+		Row = Rows
 	}
 	#endregion
 
@@ -318,11 +342,18 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Default,
 		// Other names callers use.
 		Average = Avg,
-		CountDuplicates = Count,
+		CountDuplicates = 10,
+		Maximum = Max,
+		Minimum = Min,
+		count = Count,
+		sum = Sum,
 		UseDefault = Default,
 		Undefined = None,
 		NativeAggregation = 8,
-		Calculated = 9
+		Calculated = 9,
+		CSum = 11,
+		Unique = DistinctCount
+
 		}
 	#endregion
 
@@ -355,7 +386,36 @@ namespace Prism.Libraries.QuestionComposition.Data
 		// Other names callers use.
 		Measures = Measure,
 		Block = 19,
-		Attribute = 20
+		Attribute = 20,
+		Status = 21,
+		DateTime = 22,
+		Metadata = 23,
+		Internal = 24,
+		Background = 25,
+		MultipleSelector = 26,
+		Linked = 27,
+		MEASURE = Measure,
+		MeasureDimension = Measure,
+		Simple = Standard,
+		Dimension = Standard,
+		Common = Standard,
+		Default = 28,
+		Dependent = 29,
+		Calculated = 30,
+		Calculation = Calculated,
+		CalculationMeasureBySum = 31,
+		Aggregation = 32,
+		Cube = 33,
+		NonPivotInput = 34,
+		Order = 35,
+		User = 36,
+		Measured = Measure,
+		None = Unknown,
+		Regular = Standard,
+		TimeDimension = Time,
+		TimeHierarchy = Time,
+		Timestamp = TimeStamp
+
 	}
 	#endregion
 
@@ -375,7 +435,8 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Time,
 		String,
 		Variant,
-		Unknown
+		Unknown,
+		Double
 
 	}
 	#endregion

@@ -154,6 +154,11 @@ namespace Prism.Libraries.QuestionComposition.Data
             }
         }
 
+        public MeasuredValue(IMember measure)
+            : this(measure, null)
+        {
+        }
+
         /// <summary>
         /// Initializes a new instance of the <see cref="MeasuredValue"/> class.
         /// </summary>

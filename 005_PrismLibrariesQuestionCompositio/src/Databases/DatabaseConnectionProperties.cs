@@ -25,6 +25,11 @@ namespace Prism.Libraries.QuestionComposition.Databases
         {
         }
 
+        public DatabaseConnectionProperties(String provider)
+            : this(provider, (CultureInfo)null)
+        {
+        }
+
         /// <summary>
         /// Initializes a new instance of the <see cref="DatabaseConnectionProperties"/> class.
         /// </summary>

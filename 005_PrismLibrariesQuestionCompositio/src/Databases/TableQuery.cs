@@ -10,7 +10,6 @@ namespace Prism.Libraries.QuestionComposition.Databases
     {
         string _table;
         string _schema;
-        long _rowLimit = -1;
 
         public TableQuery()
             : this(string.Empty, string.Empty)
@@ -40,13 +39,6 @@ namespace Prism.Libraries.QuestionComposition.Databases
         {
             get { return _schema; }
             set { UpdateOnChangeAndRaise(ref _schema, value, "Schema"); }
-        }
-
-        [XmlAttribute]
-        public long RowLimit
-        {
-            get { return _rowLimit; }
-            set { UpdateOnChangeAndRaise(ref _rowLimit, value, "RowLimit"); }
         }
     }
 }

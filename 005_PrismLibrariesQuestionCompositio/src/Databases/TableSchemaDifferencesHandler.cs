@@ -48,12 +48,24 @@ namespace Prism.Libraries.QuestionComposition.Databases
             TEXT,
             NUMERIC,
             DATE_TIME,
-            UNDECIDED
+            UNDECIDED,
+            // Other names callers use.
+            NUMERICAL = NUMERIC,
+            TEXTUAL = TEXT,
+            TIME = DATE_TIME
+
         }
         /// <summary>
         /// Chooses whether columns are matched by their Alias or by their Name.
         /// </summary>
-        public enum MatchTypes { Alias, BaseColumn };
+        public enum MatchTypes { Alias, BaseColumn,
+        // Other names callers use.
+        ByAutoMatch = Alias,
+        AliasMatchName = Alias,
+        ByColumnCount = BaseColumn,
+        COLUMN_NAMES_ONLY = BaseColumn,
+        _e_no_match = 2
+ };
         #endregion
 
         #region methods

@@ -18,6 +18,9 @@ namespace Prism.Libraries.QuestionComposition.Databases
             None,
             Name,
             Custom,
+            // Other names callers use.
+            _e_using_prefix = 3
+
         }
 
         private MatchTypes _matchType;

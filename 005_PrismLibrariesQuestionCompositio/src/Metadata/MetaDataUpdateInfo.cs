@@ -314,7 +314,7 @@ namespace Prism.Libraries.QuestionComposition.Metadata
         /// Same lookup for measures, by base column only, with a pair of nulls when nothing
         /// matches.
         /// </summary>
-        public KeyValuePair<MetaDataMeasure, MetaDataMeasure> GetMeasurePair(String baseColumn, By by)
+        public KeyValuePair<MetaDataMeasure, MetaDataMeasure> GetMeasurePair(String baseColumn, By by = By.New)
         {
             KeyValuePair<MetaDataMeasure, MetaDataMeasure> toReturn = new KeyValuePair<MetaDataMeasure, MetaDataMeasure>(null, null);
 

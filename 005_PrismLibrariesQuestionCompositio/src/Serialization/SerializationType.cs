@@ -19,6 +19,29 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 		Xml = 0x40,
 		ToStream = 0x80,
 		ApplicationItem = 0x100,
-		ForSerializeSaveSerialization = 0x200
+		ForSerializeSaveSerialization = 0x200,
+		Definition = 0x400,
+		DatasourceDefinition = 0x800,
+		Datasource = 0x1000,
+		Data = 0x2000,
+		RepositoryWriter = 0x4000,
+		CopyLocation = 0x8000,
+		Normal = Shallow,
+		Declaration = Shallow,
+		Changed = Shallow,
+		All = Deep,
+		Full = Deep,
+		Extended = Deep,
+		Document = Xml,
+		Layout = Xml,
+		Templated = Xml,
+		Net = ToStream,
+		ThinClient = ToStream,
+		ClientToServer = ToStream,
+		Server = Storage,
+		ServerState = Storage,
+		Database = Storage,
+		LINK = Node
+
     }
 }

@@ -20,6 +20,12 @@ namespace Prism.Libraries.QuestionComposition.UalClient
 		Unclassified = Unknown,
 		Unexpected = Bug,
 		ConnectionServerFailure = Connection,
-		ResultTooLarge = Overflow
+		ResultTooLarge = Overflow,
+		ConnectionServerResultTooLarge = Overflow,
+		ConnectionServerBug = Bug,
+		ConnectionServerCancelled = Cancelled,
+		ChartFatalException = Bug,
+		ChartOverflowException = Overflow
+
     }
 }

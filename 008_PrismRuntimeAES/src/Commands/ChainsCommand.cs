@@ -42,7 +42,7 @@ namespace Prism.Runtime.AES.Commands
 
 
 
-    public virtual void AddCommand(IDocCommand cmd, object[] prms)
+    public virtual void AddCommand(IDocCommand cmd, params object[] prms)
     {
       // The chain undo the commands by itself (Avoid double undo execution)
       cmd.SupportUndo = false;

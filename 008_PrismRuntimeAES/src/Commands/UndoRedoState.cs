@@ -7,6 +7,14 @@ namespace Prism.Runtime.AES.Commands
 	{
 		None	= 0x00,
 		Undo	= 0x01,
-		Redo	= 0x02
+		Redo	= 0x02,
+		// Other names callers use.
+		AppliedNew = 0x04,
+		Initialization = 0x08,
+		Undefined = 0x10,
+		Nothing = None,
+		undo = Undo,
+		redo = Redo
+
 	}
 }

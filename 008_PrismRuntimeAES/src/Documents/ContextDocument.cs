@@ -608,7 +608,7 @@ namespace Prism.Runtime.AES.Documents
         /// Updates the contextual information of a document and all attached document children
         /// </summary>
         /// <param name="values"></param>
-        virtual public void UpdateContext(string[] values)
+        virtual public void UpdateContext(params string[] values)
         {
             if (Disposed) return;
 

@@ -398,7 +398,7 @@ namespace Prism.Runtime.AES.Host
         /// <param name="forceCursor">True to force the cursor to remain the wait cursor.</param>
         /// <param name="suspendMenus">True to suspend menu updates while in waiting state.</param>
         /// <param name="restrictOwnedForms">True to restrict owned forms.</param>
-        public void SetWaitingStacked(bool forceCursor, bool suspendMenus, bool restrictOwnedForms)
+        public void SetWaitingStacked(bool forceCursor, bool suspendMenus = true, bool restrictOwnedForms = true)
         {
             // Keeps the count and the matching Set or Release call atomic when stacked calls come
             // from several threads.

@@ -12,7 +12,13 @@ namespace Prism.Runtime.AES.IntelliApp
         None = 0x000,
         Sheet = 0x0001,
         Question = 0x0002,
-        QuestionAndSheet = 0x0003
+        QuestionAndSheet = 0x0003,
+        // Other names callers use.
+        Storyline = 0x0004,
+        SheetPageType = Sheet,
+        ReportPageType = Question
+
+
     }
 
     public interface IIntelliPage : Documents.IContext

@@ -8,7 +8,17 @@ namespace Prism.Runtime.AES.Serialization
     public enum SerializationMethod
     {
         SaveLoad,
-        Duplicate
+        Duplicate,
+        // Other names callers use.
+        Components = 2,
+        Database = 3,
+        NotSet = 4,
+        Copy = Duplicate,
+        Normal = SaveLoad,
+        Serialize = SaveLoad,
+        Full = SaveLoad,
+        Document = SaveLoad
+
     }
 
     public interface IDocumentSerialize 

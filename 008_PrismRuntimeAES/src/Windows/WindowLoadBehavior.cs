@@ -7,6 +7,16 @@ namespace Prism.Runtime.AES.Windows
     {
         None,
         Show,
-        ShowModal
+        ShowModal,
+        // Other names callers use.
+        UnhideOnly = 3,
+        NoPlugins = 4,
+        LoadAndShow = Show,
+        LoadAndShowModal = ShowModal,
+        Open = ShowModal,
+        LoadFromType = None,
+        Lazy = None,
+        DeferredLoaded = None
+
     }           
 }

@@ -3,7 +3,7 @@ using PrismDrawing = Prism.Runtime.Common.Drawing;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common.Drawing.Theme;
 
-namespace LanveRel.InformationSharing.CanvasViews
+namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
     /// <summary>
     /// Adds five grid elements, keyed 1 to 5, built from the definitions for prefixes 2 to 6.

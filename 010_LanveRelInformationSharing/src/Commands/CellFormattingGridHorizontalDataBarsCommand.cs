@@ -2,8 +2,6 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSharing.Documents;
-using TreeView=Prism.Libraries.QuestionComposition.Data.Views.TreeView;
-using TreeViewHelper=Prism.Libraries.QuestionComposition.Data.Views.Helpers.TreeViewHelper;
 using LanveRel.GridServices;
 using Prism.Runtime.Base;
 using System.Windows.Forms;

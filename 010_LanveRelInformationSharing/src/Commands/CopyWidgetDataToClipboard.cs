@@ -55,7 +55,7 @@ namespace LanveRel.InformationSharing.Commands
 				sb.Append(rows[i]);
 				if (i < rows.Count - 1)
 				{
-					sb.Append(Environment.NewLine);
+					sb.Append(System.Environment.NewLine);
 				}
 			}
 
@@ -78,7 +78,7 @@ namespace LanveRel.InformationSharing.Commands
 			{
 				if (!isFirst)
 				{
-					sb.Append(Environment.NewLine);
+					sb.Append(System.Environment.NewLine);
 				}
                 sb.Append(captionResolver(member));
 				isFirst = false;
@@ -107,7 +107,7 @@ namespace LanveRel.InformationSharing.Commands
                 {
                     if (isFirst == true)
                     {
-                        sb.Append(Environment.NewLine);
+                        sb.Append(System.Environment.NewLine);
                     }
                     sb.Append( member.Caption);
                     isFirst = true;

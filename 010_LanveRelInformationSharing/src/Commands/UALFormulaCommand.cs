@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Common;
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;

@@ -7,6 +7,10 @@ namespace LanveRel.InformationSharing.Common
     {
         SingleLine,
         MultiLine,
-        Invisible
+        Invisible,
+        // Names 004 (AppWindow/FormulaPane.cs) and 022 use.
+        Expanded = MultiLine,
+        Minimized = SingleLine,
+        Hidden = Invisible
     }
 }

@@ -17,6 +17,7 @@ using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Drawing;
 
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.GridServices.Matrix;
 
 using LanveRel.Visualization.Canvas;

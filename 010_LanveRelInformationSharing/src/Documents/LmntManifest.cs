@@ -148,7 +148,8 @@ namespace LanveRel.InformationSharing.Documents
 		bool _visible;
 		readonly Dictionary<int, LmntVisualManifest> _appearances;
 
-		public LmntManifest(Type element, Type page, Type writer, Type reader, string xmlroot, string group, bool visible) : this() {
+		public LmntManifest(Type element, Type page, Type writer, Type reader, string xmlroot, string group = null, bool visible = true, bool da = false) : this() {
+			IsDataAware = da;
 			_element = element;
 			_page = page;
 			_writer = writer;
@@ -157,6 +158,9 @@ namespace LanveRel.InformationSharing.Documents
 			_group = group;
 			IsVisible = visible;
 		}
+
+		/// <summary>True for widgets registered as data aware (pivot, chart and the other data widgets).</summary>
+		public bool IsDataAware { get; private set; }
 
 		public LmntManifest() {
 			_appearances = new Dictionary<int, LmntVisualManifest>();

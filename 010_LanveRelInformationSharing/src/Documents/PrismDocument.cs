@@ -7,6 +7,7 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.IntelliAppServices;
 using LanveRel.Visualization.Canvas.Printing;
 using Prism.Runtime.AES;
+using Host = Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Managers;
@@ -258,7 +259,7 @@ namespace LanveRel.InformationSharing.Documents
 
             // Any user holding Share or Write rights counts as an author. The author check above
             // is an exact, case-sensitive string comparison.
-            return (_settings.GetRightsFor(useremail, out inherited) & (ERights.Share | ERights.Write)) != 0;
+            return _settings.GetRightsFor(useremail, out inherited) == Prism.Runtime.Base.DocumentRight.Author;
         }
 
         #region IShareDocument

@@ -389,6 +389,28 @@ namespace LanveRel.InformationSharing.Documents
             return null;
         }
 
+        /// <summary>
+        /// True when the parameter's value holds the assignable (variable) with this unique id.
+        /// </summary>
+        private static bool LocateVariableAtParam(Prism.Libraries.QuestionComposition.Data.Parameterization.Parameter parameter, string uniqueId)
+        {
+            return parameter != null && parameter.Value != null && parameter.Value.ContainsUniqueId(uniqueId);
+        }
+
+        /// <summary>
+        /// Puts newVar in place of the variable with this unique id, at the same position of the
+        /// parameter's value. Returns false when the parameter does not hold that variable.
+        /// </summary>
+        private static bool UpdateVariableAtParam(Prism.Libraries.QuestionComposition.Data.Parameterization.Parameter parameter, string uniqueId, IVariable newVar)
+        {
+            if (!LocateVariableAtParam(parameter, uniqueId))
+                return false;
+            int index = parameter.Value.IndexOf(uniqueId);
+            parameter.Value.RemoveAt(index);
+            parameter.Value.Insert(index, newVar);
+            return true;
+        }
+
         public bool IsVariableAssignedInSubElements(string uniqueId)
         {
             for (int i = 0; i < base.Children.Count; i++)

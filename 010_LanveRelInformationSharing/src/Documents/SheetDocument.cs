@@ -43,6 +43,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
+using Hierarchy = Prism.Runtime.AES.Host.Hierarchy;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Serialization;
 using Prism.Runtime.AES.IntelliApp;

@@ -13,6 +13,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
 using Environment = Prism.Runtime.AES.Host.Environment;
+using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
 #endregion
 

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Prism.Libraries.QuestionComposition.Data;
 using Environment = Prism.Runtime.AES.Host.Environment;
+using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
 namespace LanveRel.InformationSharing.UICommands
 {

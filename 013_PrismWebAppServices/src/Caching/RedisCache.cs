@@ -53,7 +53,7 @@ namespace Prism.Web.AppServices.Caching
 
         private RedisStorage GetStorage()
         {
-            return new RedisStorage(Host + ':' + Port);
+            return new RedisStorage(Host + ':' + Port, RedisStorage.DefaultDb);
         }
 
         /// <summary>

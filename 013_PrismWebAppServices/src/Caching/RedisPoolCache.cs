@@ -102,7 +102,7 @@ namespace Prism.Web.AppServices.Caching
             {
                 item = new RedisPoolItem();
                 item.Thread  = Thread.CurrentThread;
-                item.Storage = new RedisStorage(Host + ':' + Port);
+                item.Storage = new RedisStorage(Host + ':' + Port, RedisStorage.DefaultDb);
                 _pool[Thread.CurrentThread] = item;
             }
 

@@ -6,6 +6,7 @@ using System.Web.Routing;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Http.Security;
 
 namespace Prism.Web.Server.Routing

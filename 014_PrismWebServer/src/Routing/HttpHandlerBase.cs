@@ -125,7 +125,7 @@ namespace Prism.Web.Server.Routing
         /// other T throw NotImplementedException. Numbers parse with the invariant culture, so
         /// "1.5" works regardless of server locale.
         /// </summary>
-        protected virtual T ValidateQueryParam<T>(HttpRequest request, string paramname, bool throwExceotuins)
+        protected virtual T ValidateQueryParam<T>(HttpRequest request, string paramname, bool throwExceotuins = true)
         {
             var value = request.QueryString[paramname];
             if (string.IsNullOrEmpty(value))

@@ -14,6 +14,7 @@ using Prism.Web.Server;
 using Prism.Web.Server.Routing;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Http.WebFormatter;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.AppServices.Dashboarding.ServiceProxy;

@@ -11,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 
 namespace Prism.Web.Server.Widget
 {

@@ -5,7 +5,6 @@ using LanveRel.InformationSourceManager.Commands;
 using Prism.Runtime.AES.Host;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Databases;
-using Prism.Libraries.QuestionComposition.DataServices;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSourceWizard.Handlers

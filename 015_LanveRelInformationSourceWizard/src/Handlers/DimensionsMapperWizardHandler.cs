@@ -13,8 +13,6 @@ using Prism.Runtime.Common;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common.Collections;
-using Prism.Runtime.Common.Configuration;
-using Prism.Libraries.QuestionComposition.Databases.Tools;
 
 namespace LanveRel.InformationSourceWizard.Handlers
 {

@@ -7,7 +7,6 @@ using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
 using Prism.Libraries.QuestionComposition.Databases;
-using LanveRel.Visualization.Canvas.GraphicElements.TextBox;
 using Prism.Runtime.Common.Drawing;
 
 namespace LanveRel.InformationSourceWizard.Views

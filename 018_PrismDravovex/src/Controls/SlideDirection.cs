@@ -20,6 +20,11 @@ namespace Prism.Dravovex.Controls
         /// <summary>
         /// Slides to the top.
         /// </summary>
-        BottomToTop
+        BottomToTop,
+        // Other names callers use.
+        Forward = RightToLeft,
+        Backward = LeftToRight,
+        Left = RightToLeft
+
     }
 }

@@ -17,12 +17,18 @@ namespace Prism.Dravovex.Tools
       public enum CustomOrientations
       {
          Vertical,
-         Horizontal
+         Horizontal,
+         // above the target is Vertical; the others place it as named
+         Bottom,
+         TopLeft,
+         ColumnTooltip,
+         ColumnTooltipMergedTable,
+         BottomLeftPlacementRectangleBottomRightDialog
       }
       
       #region Tooltip stuff
 
-      public static void RegisterCustom(System.Windows.Controls.ToolTip tt, CustomOrientations orientation, bool isReversed = false)
+      public static void RegisterCustom(System.Windows.Controls.ToolTip tt, CustomOrientations orientation = CustomOrientations.Vertical, bool isReversed = false)
       {
          if (tt == null || tt.CustomPopupPlacementCallback != null)
             return;
@@ -35,12 +41,37 @@ namespace Prism.Dravovex.Tools
                };
                break;
             case CustomOrientations.Horizontal:
+            case CustomOrientations.ColumnTooltip:
                tt.CustomPopupPlacementCallback = delegate(Size ttpSize, Size targetSize, Point offset)
                {
                   return ToolTipTools.PlaceCustomHorizontally(ttpSize, targetSize, offset, tt);
                };
                break;
+            case CustomOrientations.Bottom:
+               tt.CustomPopupPlacementCallback = delegate(Size ttpSize, Size targetSize, Point offset)
+               {
+                  return ToolTipTools.PlaceCustomVertically(ttpSize, targetSize, offset, tt, true);
+               };
+               break;
+            case CustomOrientations.TopLeft:
+               // above the target, left edges aligned
+               tt.CustomPopupPlacementCallback = (ttpSize, targetSize, offset) => PlaceAt(new Point(0, -ttpSize.Height));
+               break;
+            case CustomOrientations.ColumnTooltipMergedTable:
+               // right of the column, tops aligned
+               tt.CustomPopupPlacementCallback = (ttpSize, targetSize, offset) => PlaceAt(new Point(targetSize.Width, 0));
+               break;
+            case CustomOrientations.BottomLeftPlacementRectangleBottomRightDialog:
+               // below the target (above it when reversed), right edges aligned
+               tt.CustomPopupPlacementCallback = (ttpSize, targetSize, offset) =>
+                  PlaceAt(new Point(targetSize.Width - ttpSize.Width, isReversed ? targetSize.Height : -ttpSize.Height));
+               break;
          }
+      }
+
+      private static System.Windows.Controls.Primitives.CustomPopupPlacement[] PlaceAt(Point p)
+      {
+         return new[] { new System.Windows.Controls.Primitives.CustomPopupPlacement(p, System.Windows.Controls.Primitives.PopupPrimaryAxis.None) };
       }
 
       private static System.Windows.Controls.Primitives.CustomPopupPlacement[] PlaceCustomVertically(Size ttpSize, Size targetSize, Point offset, System.Windows.Controls.ToolTip tip, bool isReversed)

@@ -40,7 +40,7 @@ namespace Prism.Dravovex.ViewModels
         /// When attachOwningThread is true and the model is a BindableObject, the owning thread is
         /// set from the model.
         /// </summary>
-        public virtual void AttachModel(TModel model, bool attachOwningThread)
+        public virtual void AttachModel(TModel model, bool attachOwningThread = true)
         {
             if (model != null && AttachToModel && IsAttachedingToModel)
             {

@@ -22,7 +22,7 @@ namespace Prism.Dravovex.ViewModels
       {
       }
 
-      public virtual void AttachEnvironment(TEnvironment env, bool attachOwningThread)
+      public virtual void AttachEnvironment(TEnvironment env, bool attachOwningThread = true)
       {
          Environment = env;
          if (attachOwningThread && env != null)

@@ -17,6 +17,11 @@ namespace Prism.Dravovex.ViewModels
         {
         }
 
+        public ViewModelHierarchyItem(TEnvironment env)
+            : base(env, default(TModel))
+        {
+        }
+
         public ViewModelHierarchyItem(TParent parent, TModel model)
             : base(model)
         {
@@ -33,7 +38,7 @@ namespace Prism.Dravovex.ViewModels
         /// Sets the parent first. The owning thread is taken from the parent only when
         /// attachOwningThread is true and the parent is not null.
         /// </summary>
-        public virtual void AttachParent(TParent parent, bool attachOwningThread)
+        public virtual void AttachParent(TParent parent, bool attachOwningThread = true)
         {
             ParentViewModel = parent;
 

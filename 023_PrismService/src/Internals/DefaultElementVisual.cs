@@ -1,9 +1,7 @@
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Serialization;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
-using Prism.Runtime.AES.Controls;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.IntelliTheme;

@@ -2,16 +2,11 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reactive.Disposables;
 
-using LanveRel.IntelliAppServices.UI;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.GraphicElements.StateElement;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Utils;
-using LanveRel.Visualization.Documents;
-using LanveRel.Visualization.Elements.Documents;
-using LanveRel.Visualization.Exceptions;
 
 using Prism.Runtime.Common;
 using Prism.Runtime.AES;

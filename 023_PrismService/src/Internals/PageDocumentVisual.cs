@@ -3,18 +3,13 @@ using System.Drawing.Imaging;
 using System.Collections.Generic;
 
 using LanveRel.InformationSharing.Documents;
-using LanveRel.Visualization.Documents;
-using LanveRel.Visualization.Exceptions;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Interfaces;
-using LanveRel.Visualization.Canvas.Utils;
 
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.Base.ObjectModel;
-using LanveRel.IntelliAppServices.UI;
 using System.Xml.Linq;
-using LanveRel.Visualization.FormatExtension;
 
 namespace Prism.Service.Internals
 {

@@ -1,7 +1,5 @@
 using System.Xml.Linq;
 
-using LanveRel.Visualization.Documents;
-using LanveRel.Visualization.Elements.Documents;
 
 using LanveRel.InformationSharing.Documents;
 

@@ -2,16 +2,6 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Prism.Runtime.Base;
-using Prism.Exceptions;
-using AdHocReporting.Types;
-using AdHocReporting.Interfaces;
-using AdHocReporting.Core;
-using Rennetia.PerformanceCounters;
-using Pelrebex.Shared.Server;
-using Pelrebex.Shared;
-using Prism.Generator.Services;
-using Rennetia.Security;
-using Prism.Security;
 
 
 

@@ -1,5 +1,4 @@
 using System;
-using Prism.Service.Widgets.Data;
 using Prism.Runtime.Base.ObjectModel;
 
 namespace Prism.Service.UDD

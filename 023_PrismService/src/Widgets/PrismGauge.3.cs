@@ -42,7 +42,22 @@ namespace Prism.Service.Widgets
         VistaCircular,
         PercentileCircular,
         HalfCircle,
-		Cylinder
+		Cylinder,
+        // Kinds written by the desktop migration (001) and read by the KPI renderer (038); the
+        // lower-cased name is the web indicator type.
+        NumericLegacy,
+        Circle,
+        RoundedNumeric,
+        RoundedColorHarmonized,
+        NoLegacyLine,
+        Number,
+        RadialMini,
+        DonutGauge,
+        HalfDonutWithLeftPanel,
+        HalfDonutWithRightPanel,
+        QuarterDonutGauge,
+        BulletGraph,
+        VerticalBulletGraph
     }
 
     #endregion Enums

@@ -1,6 +1,6 @@
 using System;
 using Maestro.Core;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 using Prism.Web.AppServices.Http;
 using Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic;

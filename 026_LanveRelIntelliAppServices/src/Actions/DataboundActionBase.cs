@@ -55,7 +55,7 @@ namespace LanveRel.IntelliAppServices.Actions
       PrismNullArgumentException.VerifyNotNull(p, "p");
 
       var whole = (from SetCollection sets in p.ResolvedValues.OfType<SetCollection>()
-                   select sets).SelectMany(sets => sets);
+                   select sets).SelectMany<SetCollection, Set>(sets => sets);
 
       var tuple = new SetCollection(whole);
       var joined = SetTools.Join(tuple, joinBehavior);

@@ -408,7 +408,7 @@ namespace LanveRel.IntelliAppServices.Data
 			if( attributes[ "hasChildren" ].GetBoolValue() )
 			{
 				// Children are read only when the writer flagged them, matching Serialize.
-				this._children = ( HierarchyItems )reader.Create( ssid, this );
+				this._children = ( HierarchyItems )IobjectTools.Create( reader, ssid, new object[] { this } );
 			}
 		}
 

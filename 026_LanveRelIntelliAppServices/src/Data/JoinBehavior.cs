@@ -5,6 +5,11 @@ namespace LanveRel.IntelliAppServices.Data
     /// </summary>
     public enum JoinBehavior
     {
-        IgnoreNew, IgnoreExisting, Intersect, Union, Exclude
+        IgnoreNew, IgnoreExisting, Intersect, Union, Exclude,
+        // No join: sets of one dimension are not merged (010 CombineTuples); Advanced is 023's
+        // filter update (own values).
+        None, Advanced,
+        // Names other parts use for the values above.
+        Ignore = IgnoreNew, Overwrite = IgnoreExisting, Intersection = Intersect, Or = Union
     }
 }

@@ -12,6 +12,10 @@ namespace LanveRel.IntelliAppServices.Data
         QueryElementPreProcess = 0x1,
         QueryPostProcess = 0x2,
         ResultPreIteration = 0x4,
-        ResultPostIteration = 0x8
+        ResultPostIteration = 0x8,
+        // Names 023's query builders use: operations on the built query, and on the result.
+        Query = QueryElementPreProcess, PreIteration = QueryElementPreProcess, Get = QueryElementPreProcess,
+        Result = ResultPostIteration, RelativeResult = ResultPostIteration, PostIterationResult = ResultPostIteration,
+        Build = ResultPostIteration, Post = ResultPostIteration
     }
 }

@@ -101,7 +101,7 @@ namespace LanveRel.IntelliAppServices.Data
     /// <summary>Gets all the intelliSets this container holds.</summary>
     public IEnumerable<Set> Sets
     {
-      get { return _list.SelectMany(ivalue => ivalue.ValueAsTuple); }
+      get { return _list.SelectMany<IntelliValue, Set>(ivalue => ivalue.ValueAsTuple); }
     }
 
     /// <summary>Gets all the intelliValues this container holds.</summary>
@@ -142,7 +142,7 @@ namespace LanveRel.IntelliAppServices.Data
           // A value that fails to migrate is reported and skipped. The sets of the remaining
           // values are still returned.
           var valueMigrated = _list[i].TryMigrate(dsdoc);
-          validSets.Add(valueMigrated.ValueAsTuple);
+          validSets.Add((IEnumerable<Set>)valueMigrated.ValueAsTuple);
         }
         catch (Exception e)
         {
@@ -159,7 +159,7 @@ namespace LanveRel.IntelliAppServices.Data
     /// <param name="ownerId">The owner id.</param>
     public IEnumerable<Set> GetSetsBy(string ownerId)
     {
-      return _list.SelectMany(ivalue => ivalue.ValueAsTuple).Where(set => set.Owner == ownerId);
+      return _list.SelectMany<IntelliValue, Set>(ivalue => ivalue.ValueAsTuple).Where(set => set.Owner == ownerId);
     }
 
     /// <summary>Gets all the intelliSets by the given dataSource.</summary>
@@ -167,7 +167,7 @@ namespace LanveRel.IntelliAppServices.Data
     /// <returns>All the set bounded to the passed datasource.</returns>
     public IEnumerable<Set> GetSetsBy(DataSource dsource)
     {
-      return _list.SelectMany(ivalue => ivalue.ValueAsTuple).Where(set => set.DataSource == dsource);
+      return _list.SelectMany<IntelliValue, Set>(ivalue => ivalue.ValueAsTuple).Where(set => set.DataSource == dsource);
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ namespace LanveRel.IntelliAppServices.Data
     internal IntelliValue GetValue(Set set)
     {
       return _list.FirstOrDefault(
-        ivalue => ivalue.ValueAsTuple.FirstOrDefault(s => s.UniqueID.Equals(set.UniqueID)) != null);
+        ivalue => ivalue.ValueAsTuple.FirstOrDefault<Set>(s => s.UniqueID.Equals(set.UniqueID)) != null);
     }
 
     /// <summary>
@@ -305,7 +305,7 @@ namespace LanveRel.IntelliAppServices.Data
     {
       // If no value holds a set with that UniqueID, item is null and is passed on as is.
       var item = _list.FirstOrDefault(
-          ivalue => ivalue.ValueAsTuple.FirstOrDefault(s => s.UniqueID.Equals(existingItem.UniqueID)) != null);
+          ivalue => ivalue.ValueAsTuple.FirstOrDefault<Set>(s => s.UniqueID.Equals(existingItem.UniqueID)) != null);
 
       RemoveItemCore(item, newItem);
     }
@@ -516,7 +516,7 @@ namespace LanveRel.IntelliAppServices.Data
     /// <param name="updateOutgoingWidget">if set to <c>true</c> [update outgoing widget].</param>
     /// <param name="updateScopeHierarchy">if set to <c>true</c> [update scope hierarchy].</param>
     /// <param name="refresh">if set to <c>true</c> [refresh].</param>
-    public void ApplyScopeToWidget(ISelectionWidget w, IEnumerable<Set> overridenSets, bool updateOutgoingWidget, bool updateScopeHierarchy, bool refresh)
+    public void ApplyScopeToWidget(ISelectionWidget w, IEnumerable<Set> overridenSets = null, bool updateOutgoingWidget = true, bool updateScopeHierarchy = false, bool refresh = true)
     {
       //Collect the already applied scopes on the scope container on this widget.
       var currentScope = w.CurrentValue;
@@ -760,7 +760,7 @@ namespace LanveRel.IntelliAppServices.Data
       // The previous behaviour worked when non sets were specified, which caused the other not-overridable
       // sets to be also removed. Now only the specified dimensions will be removed.
       removeSelection = _list.Where(
-        ivalue => ivalue.ValueAsTuple.FirstOrDefault(
+        ivalue => ivalue.ValueAsTuple.FirstOrDefault<Set>(
           s => !string.IsNullOrEmpty(ownerId) && s.Owner == ownerId && (sets == null || !dimensions.ContainsKey(s.Dimensionality))) != null);
 
       // We have ungathered required values from the scope hierarchy.
@@ -852,7 +852,7 @@ namespace LanveRel.IntelliAppServices.Data
         return;
       }
 
-      RemoveAll(ivalue => ivalue.ValueAsTuple.FirstOrDefault(s => s.Owner == ownerId) != null);
+      RemoveAll(ivalue => ivalue.ValueAsTuple.FirstOrDefault<Set>(s => s.Owner == ownerId) != null);
     }
 
     /// <summary>Removes a value based on the given set.</summary>
@@ -864,7 +864,7 @@ namespace LanveRel.IntelliAppServices.Data
       {
         return;
       }
-      RemoveAll(ivalue => ivalue.ValueAsTuple.FirstOrDefault(s => s.UniqueID.Equals(set.UniqueID)) != null);
+      RemoveAll(ivalue => ivalue.ValueAsTuple.FirstOrDefault<Set>(s => s.UniqueID.Equals(set.UniqueID)) != null);
 
       // Refrech the environment after that
       if (refresh)
@@ -884,7 +884,7 @@ namespace LanveRel.IntelliAppServices.Data
       {
         return;
       }
-      RemoveAll(ivalue => ivalue.ValueAsTuple.FirstOrDefault(s => s.Dimensionality == dimensionality) != null);
+      RemoveAll(ivalue => ivalue.ValueAsTuple.FirstOrDefault<Set>(s => s.Dimensionality == dimensionality) != null);
 
       // Refrech the environment after that
       if (refresh)

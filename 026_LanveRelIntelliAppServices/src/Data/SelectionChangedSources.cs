@@ -6,6 +6,12 @@ namespace LanveRel.IntelliAppServices.Data
     public enum SelectionChangedSources
     {
         ui = 0,
-        environment = 2
+        environment = 2,
+        // A programmatic change that is neither the user's nor the environment's (016 automation API).
+        None = 1,
+        // Names other parts use for the values above.
+        User = ui, UserAction = ui, Selection = ui,
+        Host = environment, INTERNAL = environment, Creation = environment,
+        Undefined = None
     }
 }

@@ -9,6 +9,10 @@ namespace LanveRel.IntelliAppServices.Data
         Empty,
         All,
         FirstMember,
-        LastMember
+        LastMember,
+        // Names 010 uses for the auto-selection modes above.
+        Total = All,
+        First = FirstMember,
+        Last = LastMember
     }
 }

@@ -148,7 +148,7 @@ namespace LanveRel.IntelliAppServices.Data
             if (Item.IsExpanded || Item.IsDrilled)
             {
                 d["children"] = DynamicMetadataFactory.CreateDynamic(
-                    Item.Children, insertAMPosition: 0, showDeploymentState: true);
+                    Item.Children, startIndex: 0, inclueMeasuresSlicers: true);
                 d["context"] = DynamicSlicerFactory.CreateDynamic(
                     new UalContext(Item.Host.Host.Datasource), Item.DrilledSlicer);
             }

@@ -7,6 +7,10 @@ namespace LanveRel.IntelliAppServices.Data
     {
         nat,        
         asc,
-        desc
+        desc,
+        // Names other parts use (023 sort handlers parse these names too).
+        Natural = nat, None = nat, AllItems = nat,
+        Ascending = asc,
+        Descending = desc, Desc = desc
     }
 }

@@ -4,7 +4,6 @@ using System.Globalization;
 
 using LanveRel.IntelliAppServices.Data.Results;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
-using LanveRel.IntelliAppServices.Data.Panels.Items;
 
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Serialization;

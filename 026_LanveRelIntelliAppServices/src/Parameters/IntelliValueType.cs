@@ -106,6 +106,21 @@ namespace LanveRel.IntelliAppServices.Parameters
         TupleSet = 0x11,
         Sheet = 0x12,
         CurrentSheet = 0x13,
-        DynamicObjectSelection = 0x14
+        DynamicObjectSelection = 0x14,
+        // Names other parts use (010 actions and widgets, 023 action results).
+        Undefined = Void, NONE = Void, Null = Void,
+        Int32 = Integer, Enum_Index = Integer,
+        Object = Dynamic, Array = Collection, AssignableList = Collection,
+        All = Tuple, Both = Tuple, SingleValue = Tuple, DataSelection = Tuple, TupleCollection = Tuple,
+        WidgetsSet = IWidget, WidgetRuntime = IWidget,
+        // Plain value kinds of action results (own values).
+        Int64 = 0x15,
+        Decimal = 0x16,
+        Date = 0x17,
+        DateTime = 0x18,
+        TimeSpan = 0x19,
+        Table = 0x1a,
+        Virtual = 0x1b,
+        Unknown = 0x1c
     }
 }

@@ -16,6 +16,15 @@ namespace Prism
         NotContains = NContains,
         NotStartsWith = NStartWith,
         NotEndsWith = NEndsWith,
-        NotEquals = NEquals
+        NotEquals = NEquals,
+        // 010 text search widget: each kind combined with And (the kinds above) or with Or.
+        ContainsAnd = Contains,
+        BeginsWithAnd = StartsWith,
+        EndsWithAnd = EndsWith,
+        ExactlyMatchesAnd = Equals,
+        ContainsOr = 8,
+        BeginsWithOr = 9,
+        EndsWithOr = 10,
+        ExactlyMatchesOr = 11
     }
 }

@@ -451,7 +451,7 @@ namespace LanveRel.IntelliAppServices.Query
                             // Background sets are added only for IDs not already in the row scope,
                             // so a widget's background never replaces existing sets. The next line
                             // does replace by the widget's own scope set.
-                            rowscopeSets.Add(colsscope.Where(set => !rowscopeSets.ContainsKey(set.UniqueID)), forceJoin: false);
+                            rowscopeSets.Add(colsscope.Where(set => !rowscopeSets.ContainsKey(set.UniqueID)), overrideExisting: false);
                         }
                     }
                     rowscopeSets.AddAndReplace(s);
@@ -465,11 +465,11 @@ namespace LanveRel.IntelliAppServices.Query
                 // are dropped first, and the rest are deep-cloned so the scope container's own
                 // sets are not changed.
                 rowscopeSets = SetTools.Join(new SetCollection(GetQueryElements(rowscopeSets)), JoinBehavior.Intersect);
-                rowscopeSets.ForEach(s => query.Rows.Add(new QuerySection(s.Slicer)));
+                rowscopeSets.ForEach<Set>(s => query.Rows.Add(new QuerySection(s.Slicer)));
                 // Only the initiating widget's sets become the query's column scope. Without an
                 // initiating widget the scope stays empty.
                 bgRowscopeSets = SetTools.Join(new SetCollection(GetQueryElements(bgRowscopeSets)), JoinBehavior.Intersect);
-                bgRowscopeSets.ForEach(s => query.Scope.Add(s.Slicer)); // Column scope
+                bgRowscopeSets.ForEach<Set>(s => query.Scope.Add(s.Slicer)); // Column scope
                 return new ScopeContainerQueryWrap(scontainer, initiatingWidget, query);
         }
 

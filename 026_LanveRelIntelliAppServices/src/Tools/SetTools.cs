@@ -285,7 +285,7 @@ namespace LanveRel.IntelliAppServices.Tools
 		/// </summary>
 		/// <param name="a">The first set.</param>
 		/// <param name="b">The second set.</param>
-		public static Set Intersect(Set a, Set b)
+		public static Set Intersect(this Set a, Set b)
 		{
 			PrismNullArgumentException.VerifyNotNull(a, "a");
 			PrismNullArgumentException.VerifyNotNull(b, "b");
@@ -367,7 +367,7 @@ namespace LanveRel.IntelliAppServices.Tools
 		/// </summary>
 		/// <param name="a">The first set.</param>
 		/// <param name="b">The second set.</param>
-		public static Set Union(Set a, Set b)
+		public static Set Union(this Set a, Set b)
 		{
 			PrismNullArgumentException.VerifyNotNull(a, "a");
 			PrismNullArgumentException.VerifyNotNull(b, "b");
@@ -486,7 +486,7 @@ namespace LanveRel.IntelliAppServices.Tools
 		/// </summary>
 		/// <param name="a">The first set.</param>
 		/// <param name="b">The second set.</param>
-		public static Set Exclude(Set a, Set b)
+		public static Set Exclude(this Set a, Set b)
 		{
 			PrismNullArgumentException.VerifyNotNull(a, "a");
 			PrismNullArgumentException.VerifyNotNull(b, "b");

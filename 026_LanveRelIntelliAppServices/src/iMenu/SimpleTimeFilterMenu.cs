@@ -44,7 +44,9 @@ namespace LanveRel.IntelliAppServices.iMenu
             Months = 4,
             Quarters = 8,
             Years = 16,
-            All = int.MaxValue
+            All = int.MaxValue,
+            // Singular names 010 uses.
+            Day = Days, Month = Months, Quarter = Quarters, Year = Years
         }
 
         #region Constructors

@@ -28,6 +28,8 @@ namespace LanveRel.GridServices.Appearance
         Font = FontName | FontSize | FontStyle,
         BorderEdges = Borders,
         MultiColor = 2048,
-        Inherited = 4096
+        Inherited = 4096,
+        // Name 010 uses when it creates a range format for a style change.
+        Style = Any
     }
 }

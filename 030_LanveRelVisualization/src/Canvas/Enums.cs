@@ -25,5 +25,9 @@ namespace LanveRel.Visualization.Canvas
 		Predefined = 0,
 		Custom = 1,
 		AutoSize = 2,
+		// Other names callers use.
+		PreDefined = Predefined,
+		Auto = AutoSize
+
 	}
 }

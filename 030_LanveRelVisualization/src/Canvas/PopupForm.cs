@@ -233,7 +233,7 @@ namespace LanveRel.Visualization.Canvas
             {
                 // If the helper returns false, the wheel message is dropped and not processed
                 // further.
-                if (!Tools.ReEvaluateMouseWheel(this, ref m)) return;
+                if (!Prism.Runtime.Base.Win32.Tools.ReEvaluateMouseWheel(this, ref m)) return;
             }
 
             //Popup?

@@ -937,7 +937,7 @@ namespace LanveRel.Visualization.CustomControls
 				if(m.Msg == Msgs.WM_MOUSEWHEEL)
 				{
 					//to resolve bug ( no mouse message so he routes to parents to be intercepted)
-					if (!Tools.ReEvaluateMouseWheel(this, ref m))
+					if (!Prism.Runtime.Base.Win32.Tools.ReEvaluateMouseWheel(this, ref m))
 						return;
 				}
 

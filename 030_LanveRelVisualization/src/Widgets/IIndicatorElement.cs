@@ -24,7 +24,26 @@ namespace LanveRel.Visualization.Widgets
         ScaleForeColor = 0x8000,
         // marks that a selection is shown at all, combined with the selected parts
         SelectionsOn = 0x10000,
-        All = 0xFFFF
+        All = 0xFFFF,
+        // Other names callers use.
+        AllElements = All,
+        Defaults = None,
+        Base = Background,
+        ScaleBackground = Background,
+        CenterBack = CenterCircle,
+        MultiplierBackground = Background,
+        Indicator = Needle,
+        IndicatorText = ValuesFont,
+        IndicatorValues = ValuesFont,
+        Value = ValuesFont,
+        Values = ValuesFont,
+        Multiplier = MultiplierFont,
+        MultiplierText = MultiplierFont,
+        ScaleText = ScaleForeColor,
+        TrafficLightRange = Scale,
+        Days = Text,
+        Others = Caption
+
     }
 
 

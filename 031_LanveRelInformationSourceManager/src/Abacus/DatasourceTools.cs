@@ -54,7 +54,7 @@ namespace LanveRel.InformationSourceManager.Abacus
 
             for (var i = 0; i < view.Dimensions.Count; i++)
             {
-                schema.DataColumns.Add(view.Dimensions[i].Column.Column);
+                schema.DataColumns.Add((Prism.Libraries.QuestionComposition.Databases.DataColumn)view.Dimensions[i].Column.Column);
             }
             return schema;
         }
@@ -290,7 +290,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             switch (dimType)
             {
                 case DimensionType.DateTime_AggWeekOfYear:
-                    return LevelTypes.Week;
+                    return LevelTypes.Time_Weeks;
                 case DimensionType.DateTime_AggMonthOfYear:
                     return LevelTypes.Month;
                 case DimensionType.DateTime_AggDayOfWeek:
@@ -298,7 +298,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                 case DimensionType.DateTime_AggHourOfDay:
                     return LevelTypes.Hour;
                 default:
-                    return LevelTypes.Unspecified;
+                    return LevelTypes.Undetermined;
             }
         }
 
@@ -343,7 +343,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                 case AvailableUnrealTypes.Days:
                     return LevelTypes.Day;
                 default:
-                    return LevelTypes.Unspecified;
+                    return LevelTypes.Undetermined;
             }
         }
 
@@ -510,15 +510,15 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// </summary>
         private static MetaDataDimension CreateStandardDimension(MetaDataDefinition mdd, Dimension abacusDim, string originalName)
         {
-            var dimType = abacusDim.Type == DimensionType.DateTime_Stamp ? DimensionTypes.Date_Time : DimensionTypes.Standard;
+            var dimType = abacusDim.Type == DimensionType.DateTime_Stamp ? DimensionTypes.TimeStamp : DimensionTypes.Standard;
             var caption = GetDimensionCaption(originalName, abacusDim.Type);
             var dimensionId = GetDimensionId(caption);
             var dim = mdd.CreateDimension(abacusDim.Column.Column.FullPhyiscalName, caption, dimType, dimensionId);
             dim.Tag = abacusDim;
             dim.CreateLevel(
                 dim.BaseColumn,
-                GetLevelCaption(caption, abacusDim.Type, LevelTypes.Unspecified),
-                GetLevelKey(caption, abacusDim.Type, LevelTypes.Unspecified));
+                GetLevelCaption(caption, abacusDim.Type, LevelTypes.Undetermined),
+                GetLevelKey(caption, abacusDim.Type, LevelTypes.Undetermined));
             dim.IsNumeric = abacusDim.IsNumeric;
             dim.IsVisible = abacusDim.Visible;
             return dim;
@@ -619,7 +619,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// </summary>
         public static string GetAliasMeasureName(string name, AggregationTypes aggType)
         {
-            if (aggType == AggregationTypes.CountNotNull)
+            if (aggType == AggregationTypes.CountDuplicates)
             {
                 return "Count " + name + " (duplicates)";
             }
@@ -652,13 +652,13 @@ namespace LanveRel.InformationSourceManager.Abacus
             var measureMetadataDim = mdd.CreateDimension(
                 Dimensions_Resources.MEASURE_DIMENSION_NAME,
                 Dimensions_Resources.MEASURE_DIMENSION_NAME,
-                DimensionTypes.ProcessingMeasures,
+                DimensionTypes.Measure,
                 Dimensions_Resources.MEASURE_DIMENSION_NAME);
             var measureMetadataLevel = measureMetadataDim.CreateLevel(
                 Dimensions_Resources.MEASURE_DIMENSION_NAME,
                 Dimensions_Resources.MEASURE_LEVEL_NAME,
                 Dimensions_Resources.MEASURE_LEVEL_NAME,
-                LevelTypes.ProcessingMeasures);
+                LevelTypes.Measures_Level);
             return measureMetadataLevel;
         }
 
@@ -682,7 +682,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             numericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.CSum), AggregationTypes.CSum, true, visibleMeasures.Contains(AggregationTypes.CSum)));
             numericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.Min), AggregationTypes.Min, true, visibleMeasures.Contains(AggregationTypes.Min)));
             numericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.Max), AggregationTypes.Max, true, visibleMeasures.Contains(AggregationTypes.Max)));
-            numericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.CountNotNull), AggregationTypes.CountNotNull, true, visibleMeasures.Contains(AggregationTypes.CountNotNull)));
+            numericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.CountDuplicates), AggregationTypes.CountDuplicates, true, visibleMeasures.Contains(AggregationTypes.CountDuplicates)));
             numericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.Count), AggregationTypes.Count, true, visibleMeasures.Contains(AggregationTypes.Count)));
             return numericMeasures;
         }
@@ -694,7 +694,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         {
             var nonNumericMeasures = new List<MetaDataMeasure>();
             var name = abacusNonNumericDimension.Name;
-            nonNumericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.CountNotNull), AggregationTypes.CountNotNull, false, visibleMeasures.Contains(AggregationTypes.CountNotNull)));
+            nonNumericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.CountDuplicates), AggregationTypes.CountDuplicates, false, visibleMeasures.Contains(AggregationTypes.CountDuplicates)));
             nonNumericMeasures.Add(CreateMeasureAggregation(measureLevel, name, GetAliasMeasureName(name, AggregationTypes.Count), AggregationTypes.Count, false, visibleMeasures.Contains(AggregationTypes.Count)));
             return nonNumericMeasures;
         }

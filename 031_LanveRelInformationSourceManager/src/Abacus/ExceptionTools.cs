@@ -16,7 +16,7 @@ namespace LanveRel.InformationSourceManager.Abacus
     /// <summary>
     /// General tools for exceptions.
     /// </summary>
-    public class ExceptionTools
+    public static class ExceptionTools
     {
         /// <summary>
         /// Checks whether exception is a known web exception.
@@ -119,7 +119,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// </remarks>
         /// <param name="ex">Exception object.</param>
         /// <returns>True if known, false otherwise.</returns>
-        public static bool IsKnownException(Exception ex)
+        public static bool IsKnownException(this Exception ex)
         {
             // Web exceptions are judged by status, not by type, so the type lookup in the mapper
             // never applies to them.
@@ -256,7 +256,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// </summary>
         /// <param name="ex">Exception object to get message for.</param>
         /// <returns>Standard formatted message.</returns>
-        public static string GetMessage(Exception ex)
+        public static string GetMessage(this Exception ex)
         {
             // Web exceptions always get a web message, even when IsUnknownException would call
             // them unknown.

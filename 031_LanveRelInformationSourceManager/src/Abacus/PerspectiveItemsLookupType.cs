@@ -6,5 +6,5 @@ namespace LanveRel.InformationSourceManager.Abacus
     /// <summary>
     /// Direction for looking up perspective items: only this one, or down or up the hierarchy.
     /// </summary>
-    public enum PerspectiveItemsLookupType { This, Down, Up }
+    public enum PerspectiveItemsLookupType { This, Down, Up, TableItems = This }
 }

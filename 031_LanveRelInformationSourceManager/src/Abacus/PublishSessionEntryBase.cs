@@ -8,6 +8,23 @@ namespace LanveRel.InformationSourceManager.Abacus
 {
     public abstract class PublishSessionEntryBase : PropertyBag
     {
+        /// <summary>
+        /// Width the log view gives each entry's row (set on the tree items from the tree's
+        /// ActualWidth; the entry templates size to it).
+        /// </summary>
+        public static readonly System.Windows.DependencyProperty RelativeWidthProperty =
+            System.Windows.DependencyProperty.RegisterAttached("RelativeWidth", typeof(double), typeof(PublishSessionEntryBase), new System.Windows.PropertyMetadata(0.0));
+
+        public static double GetRelativeWidth(System.Windows.DependencyObject element)
+        {
+            return (double)element.GetValue(RelativeWidthProperty);
+        }
+
+        public static void SetRelativeWidth(System.Windows.DependencyObject element, double value)
+        {
+            element.SetValue(RelativeWidthProperty, value);
+        }
+
         PublishSessionEntryBase _parent;
         PublishSessionLogEntries _children;
         int _rank = 0;

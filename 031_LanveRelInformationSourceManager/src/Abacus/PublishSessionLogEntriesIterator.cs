@@ -236,7 +236,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                             publishEntry.StartTime = end.StartTime;
                         }
 
-                    end.UpdateDuration(end.LatestValidTime, trueForForceFalseForAuto: true, byTrueForIncluesiveFalseForEndPoint: false, belowRank: end.Rank);
+                    end.UpdateDuration(end.LatestValidTime, true, false, end.Rank);
                 }
             }
         }
@@ -438,7 +438,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             AddSibling(node);
             if (publishCurrent != null)
             {
-                publishCurrent.UpdateDuration(publishCurrent.LatestValidTime, trueForForceFalseForAuto: true, byTrueForIncluesiveFalseForEndPoint: true, belowRank: node.Rank);
+                publishCurrent.UpdateDuration(publishCurrent.LatestValidTime, true, true, node.Rank);
             }
         }
 
@@ -561,7 +561,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             newNode.GroupedPrevSiblings.Add(currentNode);
             currentNode.Parent.Children[currentNode.EntriesID] = newNode;
             newNode.Parent = currentNode.Parent;
-            newNode.UpdateDuration(newNode.LatestValidTime, trueForForceFalseForAuto: true, byTrueForIncluesiveFalseForEndPoint: false, belowRank: newNode.Rank);
+            newNode.UpdateDuration(newNode.LatestValidTime, true, false, newNode.Rank);
             ClimbGroupingNotifications(newNode);
             Current = newNode;
         }
@@ -579,7 +579,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             }
 
             currentNode.IsClosedGroup = true;
-            currentNode.UpdateDuration(currentNode.LatestValidTime, trueForForceFalseForAuto: true, byTrueForIncluesiveFalseForEndPoint: true, belowRank: newNode.Rank);
+            currentNode.UpdateDuration(currentNode.LatestValidTime, true, true, newNode.Rank);
 
             if (currentNode.IsChunkInputLog
                 && !currentNode.IsValidChunkProperties

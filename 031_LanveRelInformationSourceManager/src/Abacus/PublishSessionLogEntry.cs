@@ -600,7 +600,23 @@ namespace LanveRel.InformationSourceManager.Abacus
             PhysicalColumn,
             CustomTable,
             CustomColumn,
-            MergedDimension
+            MergedDimension,
+            Relationship,
+            Dimension,
+            DataModel,
+            // Other names callers use.
+            None = General,
+            Table = PhysicalTable,
+            Column = PhysicalColumn,
+            MergedColumn = MergedDimension
+        }
+        /// <summary>
+        /// Ranks of entries in the publish log tree: 1 the session, 2 a step, 3 and deeper the
+        /// log lines the server writes ("LOG APPLICATION").
+        /// </summary>
+        public static class ElementRankTypes
+        {
+            public const int Log = 3;
         }
     }
 }

@@ -38,7 +38,12 @@ namespace LanveRel.InformationSourceManager.Abacus
             UploadingData,
             CallingBuild,
             Finished,
-            Errored
+            Errored,
+            CreatingSession,
+            // Other names callers use.
+            Compressing = CompressingData,
+            Uploading = UploadingData,
+            Done = Finished
         }
 
         /// <summary>
@@ -347,7 +352,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             Cloud cloud = null;
             // The XML stream is disposed right after Cloud.Create returns, so Create must read
             // everything it needs before returning.
-            using (Stream xml = client.Service.GetCloudXML(new CloudInfo(dsdoc.AbacusData.Cloud.ID)))
+            using (Stream xml = client.Service.GetCloudXML(new CloudInfo { CloudID = dsdoc.AbacusData.Cloud.ID }))
                 cloud = Cloud.Create(xml);
 
             if (cloud != null)
@@ -400,7 +405,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             {
                 // When handleExceptions is true, a failed fetch or parse returns null instead of
                 // throwing.
-                stream = manager.cloudManager.GetCloudXML(new CloudInfo(id));
+                stream = manager.cloudManager.GetCloudXML(new CloudInfo { CloudID = id });
                 cloud = Cloud.Create(stream);
             }
             catch (Exception ex)
@@ -424,7 +429,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// <param name="manager">The manager.</param>
         /// <param name="handleExceptions">if set to <c>true</c> [handle exceptions].</param>
         /// <returns></returns>
-        public static bool IsProcessSuccessfull(ECube ecube, int processId, CloudManager manager, bool handleExceptions)
+        public static bool IsProcessSuccessfull(ECube ecube, int processId, CloudManager manager, bool handleExceptions = true)
         {
             if (manager == null)
                 return false;
@@ -740,7 +745,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                 // The delta check runs only when a callback is supplied and a full build was
                 // requested. Callers that pass null, such as the two-argument Process overload,
                 // always keep the requested publish type.
-                if (transformToDeltaFunc != null && processInfo.PublishType == ProcessType.Full)
+                if (transformToDeltaFunc != null && processInfo.ProcessType == ProcessType.Full)
                 {
                     // if any of the tables is acumulate sync table, and delta is detected
                     if (cloud.Tables.Any(t=>t.BuildBehavior == TableBuildBehavior.AccumulativeSync))
@@ -761,7 +766,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                                     // if Delta was selected but would be changed to full by the server
                                     // the server would throw a transfer error, therefore we need to
                                     // make sure this will NOT happen: tell the server to process as Delta/Full
-                                    processInfo.PublishType = ProcessType.PartialLast;
+                                    processInfo.ProcessType = ProcessType.PartialLast;
                                 }
                                 else
                                 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.Repository.Interfaces;
+using KeyNotFoundException = Prism.Runtime.Base.Exceptions.KeyNotFoundException;
 
 namespace LanveRel.InformationSourceManager.Cache
 {

@@ -490,7 +490,7 @@ namespace LanveRel.InformationSourceManager.Cache
                         //need to update the default measure
                         if (dimality != null && dimality.DefaultMember != null && ((IAssignable)dimality.DefaultMember).UniqueID.Equals(o.ObjectKey))
                         {
-                            doc.SetDefaultMember(GetObjectByKey(((CalculatedMember)o).ObjectKey).GetCloneCachedObject() as IMember);
+                            doc.SetDefaultMember(GetObjectByKey(((IModifiable)(CalculatedMember)o).ObjectKey).GetCloneCachedObject() as IMember);
                         }
                     }
                 }
@@ -643,7 +643,7 @@ namespace LanveRel.InformationSourceManager.Cache
                     throw new NullReferenceException("Non null file");
                 }
 
-                DimensionTypes type = DimensionTypes.Normal;
+                DimensionTypes type = DimensionTypes.Standard;
 
                 if (file.Properties.Contains(DimensionalityType))
                 {

@@ -47,7 +47,7 @@ namespace LanveRel.InformationSourceManager.Commands
         {
             // An empty slicer collection (capacity 0) means no slicers are applied during the
             // replace.
-            Sync_SetCustomData(database, tableSchema, SynchronizationOption.Incremental, new SlicerCollection(0));
+            Sync_SetCustomData(database, tableSchema, SynchronizationOption.Append, new SlicerCollection(0));
             base.Execute();
         }
 
@@ -987,13 +987,14 @@ namespace LanveRel.InformationSourceManager.Commands
             // Repeats only while not connected and HandleException asked for a retry. A connect
             // that throws nothing but leaves the document disconnected ends the loop after one
             // pass.
+            bool retry = false;
             do
             {
                 // Each pass shows a new hint. The catch block hides and disposes it before a
                 // retry, so hints do not pile up.
                 ShowConnectStatus();
                 UpdateStatus(GetStatusString(Document.Title));
-                bool retry = false;
+                retry = false;
                 try
                 {
                     // The UAL connection is opened before the data source connects.

@@ -8,6 +8,7 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 
 using Prism.Runtime.AES.Host;
+using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Controls;
 using Prism.Runtime.Common.Resources;

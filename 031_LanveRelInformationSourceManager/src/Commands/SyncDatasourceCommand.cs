@@ -361,17 +361,17 @@ namespace LanveRel.InformationSourceManager.Commands
 			{
 				// Any other dialog result leaves each item's Behaviour as it was.
 				for (int i = 0; i < erroneousItems.Count; i++)
-					erroneousItems[i].Behaviour = InsertionErrorBehaviour.ContinueInsertion;
+					erroneousItems[i].Behaviour = InsertionErrorBehaviour.Skip;
 			}
 			else if (result.DialogResult == System.Windows.Forms.DialogResult.Retry)
 			{
 				for (int i = 0; i < erroneousItems.Count; i++)
-					erroneousItems[i].Behaviour = InsertionErrorBehaviour.AbortInsertion;
+					erroneousItems[i].Behaviour = InsertionErrorBehaviour.Cancel;
 			}
 			else if (result.DialogResult == System.Windows.Forms.DialogResult.Cancel)
 			{
 				for (int i = 0; i < erroneousItems.Count; i++)
-					erroneousItems[i].Behaviour = InsertionErrorBehaviour.AbortInsertion;
+					erroneousItems[i].Behaviour = InsertionErrorBehaviour.Cancel;
 				UpdateStatusHost("Canceling..");
 				this._canceledByUser = true;
 				this._executionAborted = true;
@@ -586,7 +586,7 @@ namespace LanveRel.InformationSourceManager.Commands
 				return;
 			}
 
-			if (embedded.SourceDataStatus == SourceDataStatus.Synchronized || embedded.SourceDataStatus == SourceDataStatus.Unavailable)
+			if (embedded.SourceDataStatus == SourceDataStatus.Synchronized || embedded.SourceDataStatus == SourceDataStatus.NotAvailable)
 				continueExecution = false;
 		}
 

@@ -20,6 +20,7 @@ namespace LanveRel.InformationSourceManager.Commands
         #region ClassMembers
 
         public const string _Key = "DSD.Update";
+        public const string Key = _Key;
 
         private bool _autoSync = true;
         private bool _isMddUpdated = false;

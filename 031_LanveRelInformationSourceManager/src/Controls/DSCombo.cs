@@ -8,7 +8,7 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
 
 using Canvas = LanveRel.Visualization.Canvas.Canvas;
-using Element = LanveRel.Visualization.Canvas.Common.SIElement;
+using Element = LanveRel.Visualization.Canvas.GraphicElements.GraphicElementBase;
 using SIComboContainer = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.SIComboContainer;
 using ComboContainerMultiLineView = LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.ComboContainerMultiLineView;
 using ElementContainer = LanveRel.Visualization.Canvas.ElementContainer;

@@ -409,7 +409,7 @@ namespace LanveRel.InformationSourceManager.Controls
         private void _passBox_HandleCreated(object sender, EventArgs e)
         {
             // only set focus on the box, if there is some text there.
-            VWin32.SetFocus(this._passBox.Handle);
+            Prism.Runtime.Base.Win32.VWin32.SetFocus(this._passBox.Handle);
         }
 
         /// <summary>

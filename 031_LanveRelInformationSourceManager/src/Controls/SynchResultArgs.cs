@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Prism.Runtime.Common;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Databases;
 
 namespace LanveRel.InformationSourceManager.Controls
 {

@@ -45,13 +45,13 @@ namespace LanveRel.InformationSourceManager.Controls
 			// No is the default, so closing the dialog any way other than Yes or Always reports
 			// No.
 			this.PrismDialogResult = new Prism.Runtime.Common.PrismDialogResultArgs(System.Windows.Forms.DialogResult.No);
-			_question.Text = ResourceExtractor.GetString(Resources.UI.InformationSourceManager,"SynchronizeEmbedded.Question");
-			this.Title = ResourceExtractor.GetString(Resources.UI.InformationSourceManager,"SynchronizeEmbedded.Title");
+			_question.Text = ResourceExtractor.GetString(InformationSourceManagerDocument.cISMResource,"SynchronizeEmbedded.Question");
+			this.Title = ResourceExtractor.GetString(InformationSourceManagerDocument.cISMResource,"SynchronizeEmbedded.Title");
 			this.SubTitle = "the source data was changed";
 			
-			_yesButton.Text =ResourceExtractor.GetString(Resources.UI.Common,"YES");
-			_noButton.Text = ResourceExtractor.GetString(Resources.UI.Common,"NO");
-			_alwaysButton.Text = ResourceExtractor.GetString(Resources.UI.Common,"ALWAYS");
+			_yesButton.Text =ResourceExtractor.GetString(ResourceNames.CommonResources,"YES");
+			_noButton.Text = ResourceExtractor.GetString(ResourceNames.CommonResources,"NO");
+			_alwaysButton.Text = ResourceExtractor.GetString(ResourceNames.CommonResources,"ALWAYS");
 		}
 		
 		public SynchronizeEmbeddedMessageBox()
@@ -165,7 +165,7 @@ namespace LanveRel.InformationSourceManager.Controls
 			// The caption is shown in bold through LabelX markup. The resource text gets the brand
 			// name as its {0}.
 			this._content.Text = "<b>" + _dsdoc.Caption + "</b> " +
-				String.Format(Prism.Runtime.Common.Resources.ResourceExtractor.GetString(Resources.UI.InformationSourceManager,"SynchronizeEmbedded.Text"), Prism.Runtime.Common.Resources.Branding.Brand.Brand_prism);
+				String.Format(Prism.Runtime.Common.Resources.ResourceExtractor.GetString(InformationSourceManagerDocument.cISMResource,"SynchronizeEmbedded.Text"), Prism.Runtime.Common.Resources.Branding.Brand.Brand_prism);
 			return true;
 		}
 

@@ -51,7 +51,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
         /// Lets every format write into one fresh style in list order, so a later format overrides
         /// properties set by an earlier one.
         /// </summary>
-        public DataBoundStyle CreateStyle(FormatEvaluationArgs args, DataBoundStyle defaultValue)
+        public DataBoundStyle CreateStyle(FormatEvaluationArgs args, DataBoundStyle defaultValue = null)
         {
             if(_formats == null || _formats.Count == 0)
                 return defaultValue;

@@ -87,7 +87,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
                 case LevelTypes.Month:
                     ret.MaskString = "MMMMM yyyy";
                     break;
-                case LevelTypes.Date:
+                case LevelTypes.Day:
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
                     break;
                 case LevelTypes.Hour:

@@ -29,7 +29,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
 			{
 				if (_instance == null)
 				{
-					_instance = CreateNew<Settings__Data__DataFormatting>();
+					_instance = Get<Settings__Data__DataFormatting>();
 				}
 
 				return _instance;

@@ -59,7 +59,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             var tmp = GetValue(property);
             if(tmp is System.Windows.Media.Color && typeof(TResult) == typeof(System.Drawing.Color))
             {
-                tmp = Dravovex.ColorTools.ConvertToGdi((System.Windows.Media.Color)tmp);
+                tmp = Prism.Dravovex.ColorTools.ConvertToGdi((System.Windows.Media.Color)tmp);
             }
             return (TResult)tmp;
         }
@@ -122,7 +122,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             if(property.Metadata.DefaultValue is TValue)
                 defValue = (TValue)property.Metadata.DefaultValue;
             else if(typeof(TValue) == typeof(System.Drawing.Color) && property.Metadata.DefaultValue is System.Windows.Media.Color)
-                defValue = (TValue)(object)Dravovex.ColorTools.ConvertToGdi((System.Windows.Media.Color)property.Metadata.DefaultValue);
+                defValue = (TValue)(object)Prism.Dravovex.ColorTools.ConvertToGdi((System.Windows.Media.Color)property.Metadata.DefaultValue);
 
             return TryGetValue<TValue>(property, defValue, out value);
         }
@@ -157,7 +157,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             {
                 if(tmp is System.Windows.Media.Color && typeof(TValue) == typeof(System.Drawing.Color))
                 {
-                    value = (TValue)(object)Dravovex.ColorTools.ConvertToGdi((System.Windows.Media.Color)tmp);
+                    value = (TValue)(object)Prism.Dravovex.ColorTools.ConvertToGdi((System.Windows.Media.Color)tmp);
                 }
                 else
                 {

@@ -37,6 +37,15 @@ namespace LanveRel.InformationSourceManager.Dimensions
 			get { return _dim.OLAPSortAsNumeric; }
 			set { _dim.OLAPSortAsNumeric = value; }
 		}
+		/// <summary>
+		/// Culture of the (OLAP time) dimension's members; like the two above it goes straight to
+		/// the dimension.
+		/// </summary>
+		public System.Globalization.CultureInfo Culture
+		{
+			get { return _dim.Culture; }
+			set { _dim.Culture = value; }
+		}
 
         public IDataColumn Column
         {
@@ -101,7 +110,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 				if (DimensionSettings.IsTimeDimension(_dim))
 					return false;
 
-				if (_dim.DimensionType == DimensionTypes.Hierarchical)
+				if (_dim.DimensionType == DimensionTypes.Time)
 					return false;
 
 				if (_dim.DimensionType == DimensionTypes.Default)
@@ -439,7 +448,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 			if (dim.DimensionType == DimensionTypes.Default)
 				return false;
 
-			if ((dim.DimensionType == DimensionTypes.Hierarchical) && (!IsTimeDimension(dim)))
+			if ((dim.DimensionType == DimensionTypes.Time) && (!IsTimeDimension(dim)))
                 return false;
 
             return true;
@@ -460,7 +469,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 		public static bool IsTimeDimension(IDimension dim)
 		{
 			PrismNullArgumentException.VerifyNotNull(dim, "dim");
-			return ((dim.DimensionType == DimensionTypes.Hierarchical) && (dim as ITimeDimension) != null && (dim as ITimeDimension).HasDateTimeMembers);
+			return ((dim.DimensionType == DimensionTypes.Time) && (dim as ITimeDimension) != null && (dim as ITimeDimension).HasDateTimeMembers);
 		}
 
 		public static bool IsPrismDimension(IDimension dim)
@@ -490,7 +499,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
             PrismNullArgumentException.VerifyNotNull(dim, "dim");
             return (dim.IsNumeric
                 && (dim.DimensionType != DimensionTypes.Default)
-                && (dim.DimensionType != DimensionTypes.Hierarchical)
+                && (dim.DimensionType != DimensionTypes.Time)
                 && String.IsNullOrEmpty(dim.LookupTable)
                 && String.IsNullOrEmpty(dim.LookupResultColumn)
                 && String.IsNullOrEmpty(dim.LookupJoinColumn));
@@ -660,7 +669,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 				caption = GetHoursCaption(dimcaption);
             else if (leveltype == LevelTypes.Days)
 				caption = GetDaysCaption(dimcaption);
-            else if (leveltype == LevelTypes.Weeks)
+            else if (leveltype == LevelTypes.Time_Weeks)
 				caption = GetWeeksCaption(dimcaption);
 			else if (leveltype == LevelTypes.Months)
 				caption = GetMonthsCaption(dimcaption);
@@ -668,7 +677,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 				caption = GetQuartersCaption(dimcaption);
 			else if (leveltype == LevelTypes.Years)
 				caption = GetYearsCaption(dimcaption);
-			else if (leveltype == LevelTypes.All)
+			else if (leveltype == LevelTypes.All_Level)
 				caption = GetAllLevelCaption(dimcaption);
 			
 			return caption;
@@ -723,13 +732,13 @@ namespace LanveRel.InformationSourceManager.Dimensions
                     ITimeDimension timedim = dimensions[i] as ITimeDimension;
                     if (!timedim.HasDateTimeMembers)
                     {
-                        if (timedim.LastLevel.LevelType == LevelTypes.AggregatedWeekday)
+                        if (timedim.LastLevel.LevelType == LevelTypes.DayOfWeek)
                             RenameDefaultDimension(timedim, GetAggWeekdaysCaption(newcaption));
                         else if (timedim.LastLevel.LevelType == LevelTypes.Months)
                             RenameDefaultDimension(timedim, GetAggMonthsCaption(newcaption));
                         else if (timedim.LastLevel.LevelType == LevelTypes.Hours)
                             RenameDefaultDimension(timedim, GetHoursCaption(newcaption));
-                        else if (timedim.LastLevel.LevelType == LevelTypes.Weeks)
+                        else if (timedim.LastLevel.LevelType == LevelTypes.Time_Weeks)
                             RenameDefaultDimension(timedim, GetWeeksCaption(newcaption));
                     }
                     else

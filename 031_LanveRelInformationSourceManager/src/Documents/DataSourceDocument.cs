@@ -713,7 +713,7 @@ namespace LanveRel.InformationSourceManager.Documents
 		{
 			PrismNullArgumentException.VerifyNotNull(dim, "dim");
 
-			return GetLinkedDimensions(dim).FirstOrDefault(d => d.DimensionType == DimensionTypes.Timestamp);
+			return GetLinkedDimensions(dim).FirstOrDefault(d => d.DimensionType == DimensionTypes.TimeStamp);
 		}
 
 		/// <returns>day dimension</returns>
@@ -1625,9 +1625,9 @@ namespace LanveRel.InformationSourceManager.Documents
 			{
 				if (dims[i].Caption.Equals(name, StringComparison.OrdinalIgnoreCase) || dims[i].UniqueID.Equals(name, StringComparison.OrdinalIgnoreCase))
 				{
-					// LevelTypes.Unknown returns the matched dimension itself; otherwise the
+					// LevelTypes.Undetermined returns the matched dimension itself; otherwise the
 					// linked dimension whose last level has that type, or null.
-					if (level == LevelTypes.Unknown)
+					if (level == LevelTypes.Undetermined)
 					{
 						return dims[i] as Data.Dimension;
 					}

@@ -392,7 +392,7 @@ namespace LanveRel.InformationSourceManager.Documents
                         else
                             unique = value + " (" + this.Server + " - {0})";
 
-                        unique = unique.GetUniqueUsingFormat(this.Parent.Children.Select(d => d.Title));
+                        unique = StringTools.GetUniqueUsingFormat(unique, this.Parent.Children.Select(d => d.Title));
                     }
 
                     value = unique;

@@ -309,7 +309,7 @@ namespace LanveRel.InformationSourceManager.Serialization
 					if (!_repositories.TryGetValue(dsfolder.Name, out repository))
 						repository = new RepositoryStorage(this, dsfolder);
 					repository.WriteIfOutdated(
-						Core.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedObjectsByDatasource(dsdoc.DID).GetFiles()
+						LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedObjectsByDatasource(dsdoc.DID).GetFiles()
 						);
 				}
 			}

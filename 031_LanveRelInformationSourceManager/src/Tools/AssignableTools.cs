@@ -33,7 +33,7 @@ namespace LanveRel.InformationSourceManager.Tools
             List<ISlicer> slicers = new List<ISlicer>();
             // Collects the slicer and, recursively, every slicer held in an assigned input
             // parameter; the visit order of the Drill overload decides the list order.
-            slicer.Drill(s => slicers.Add(s), 
+            Prism.Runtime.Base.Tools.Collections.Drill(slicer, s => slicers.Add(s), 
                          s => true, 
                          s => s.InputParameter != null && s.InputParameter.IsAssigned ? s.InputParameter.Value.OfType<ISlicer>() : Enumerable.Empty<ISlicer>());
             return slicers;
@@ -339,7 +339,7 @@ namespace LanveRel.InformationSourceManager.Tools
             return e;
         }
 
-        public static void WriteAssignable(XmlTextWriter writer, string name, IAssignable assiganble, string ssid, bool clearMetadataBeforeWrite)
+        public static void WriteAssignable(this XmlTextWriter writer, string name, IAssignable assiganble, string ssid, bool clearMetadataBeforeWrite = false)
         {
             PrismNullArgumentException.VerifyNotNull(assiganble, "assiganble");
             var collection = new AssignableCollection(1);
@@ -347,7 +347,7 @@ namespace LanveRel.InformationSourceManager.Tools
             Write(writer, name, collection, ssid, clearMetadataBeforeWrite);
         }
 
-        public static IAssignable ReadAssignable(XmlTextReader reader, string name, string datasourceId, string ssid, bool clearMetadataBeforeRead)
+        public static IAssignable ReadAssignable(this XmlTextReader reader, string name, string datasourceId, string ssid, bool clearMetadataBeforeRead = false)
         {
             PrismNullArgumentException.VerifyNotNull(reader, "reader");
             DeserializationException.VerifyNode(reader, name);

@@ -456,7 +456,7 @@ namespace LanveRel.InformationSourceManager.Tools
         /// <param name="caption">The caption.</param>
         /// <param name="parentDimension">The parent dimension.</param>
         /// <returns></returns>
-        public static string GetUniqueId(string caption, IDimension parentDimension)
+        public static string GetUniqueId(this string caption, IDimension parentDimension)
         {
             PrismNullArgumentException.VerifyNotNull(parentDimension, "parentDimension");
             return GetUniqueId(caption, parentDimension.UniqueID, parentDimension.ParentDataSource.Tag);
@@ -552,7 +552,7 @@ namespace LanveRel.InformationSourceManager.Tools
                 CalculatedMember cm = (CalculatedMember)m;
                 // An explicit aggregation type takes priority over anything inferred from the
                 // formula.
-                if (cm.IsAggregation || cm.AggregationType != AggregationTypes.Unknown)
+                if (cm.IsAggregation || cm.AggregationType != AggregationTypes.None)
                 {
                     aggregationType = cm.AggregationType;
                 }
@@ -606,7 +606,7 @@ namespace LanveRel.InformationSourceManager.Tools
         /// <param name="number">The double number.</param>
         /// <returns></returns>
         /// <remarks>Needs <see cref="CalcParseTree.GetObjectDefinitionWithStatic"/>, so that it can cast the double to static decimal. </remarks>
-        public static CalculatedMember CreateDoubleFunction(DataSource dsource, double number)
+        public static CalculatedMember CreateDoubleFunction(this DataSource dsource, double number)
         {
             PrismNullArgumentException.VerifyNotNull(dsource, "dsource");
             // The caption uses the current culture's number format. For example, 1.5 may turn into
@@ -812,7 +812,7 @@ namespace LanveRel.InformationSourceManager.Tools
         /// <param name="aggtype">The aggregate type.</param>
         /// <param name="siblings">A collection of strings, that we know already exist so that aggregation would get unique name of set + aggregation name.</param>
         /// <returns></returns>
-        public static CalculatedMember Aggregate(IDimension dim, AggregationTypes aggtype, IEnumerable<string> siblings)
+        public static CalculatedMember Aggregate(IDimension dim, AggregationTypes aggtype, IEnumerable<string> siblings = null)
         {
             return Aggregate(dim, null, aggtype, null, siblings);
         }
@@ -884,7 +884,7 @@ namespace LanveRel.InformationSourceManager.Tools
             PrismNullArgumentException.VerifyNotNull(measure, "measure");
             // Only Sum, Average, Min and Max are accepted for measures. Count types and Unknown
             // throw.
-            if (aggtype == AggregationTypes.Unknown || aggtype == AggregationTypes.CountDuplicates || aggtype == AggregationTypes.Count)
+            if (aggtype == AggregationTypes.None || aggtype == AggregationTypes.CountDuplicates || aggtype == AggregationTypes.Count)
             {
                 throw new ArgumentException(string.Format("Aggregation of type '{0}' does not support measure input", aggtype));
             }

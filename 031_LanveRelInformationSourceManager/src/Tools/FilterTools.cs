@@ -303,9 +303,9 @@ namespace LanveRel.InformationSourceManager.Tools
 			PrismNullArgumentException.VerifyNotNull(dim, "dim");
 			// Label filters apply only to text-like members. Date, time and numeric dimensions are
 			// excluded.
-			return dim.DimensionType != DimensionTypes.DateTime &&
+			return dim.DimensionType != DimensionTypes.TimeStamp &&
 				   dim.DimensionType != DimensionTypes.Time &&
-				   dim.DimensionType != DimensionTypes.Date &&
+				   dim.DimensionType != DimensionTypes.Time &&
 				   !DimensionSettings.IsNumericDimension(dim);
 		}
 

@@ -12,5 +12,7 @@ namespace LanveRel.InformationSourceManager.Tools
     /// Flags in a byte; filters combine, for example ByLabel | ByValue = 0x06.
     /// </summary>
     [Flags]
-    public enum FilterTypes : byte { None = 0, ByMeasure = 0x01, ByLabel = 0x02, ByValue = 0x04, ByAttribute = 0x08 }
+    public enum FilterTypes : byte { None = 0, ByMeasure = 0x01, ByLabel = 0x02, ByValue = 0x04, ByAttribute = 0x08,
+        // Other names callers use: a measure value, the member's own value and its name.
+        NumericValue = ByMeasure, ElementNumericValue = ByValue, ElementName = ByLabel, Label = ByLabel }
 }

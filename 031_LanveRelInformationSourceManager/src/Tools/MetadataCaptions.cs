@@ -51,7 +51,7 @@ namespace LanveRel.InformationSourceManager.Tools
                 case LevelTypes.Days:
                     return Dimensions_Resources.Days;
 
-                case LevelTypes.Weeks:
+                case LevelTypes.Time_Weeks:
                     return Dimensions_Resources.Weeks;
 
                 case LevelTypes.Months:
@@ -237,8 +237,8 @@ namespace LanveRel.InformationSourceManager.Tools
                 // "Sales.Amount" on table "Sales" gives "Amount". The prefix test trims the
                 // caption, but the cut is made on the caption as it stands.
                 string dimName = abacusDimension.Column.Table.Table.Name.Trim() + '.';
-                if (((ICaptioned)dim).Caption.Trim().StartsWith(dimName))
-                    return ((ICaptioned)dim).Caption.Substring(dimName.Length);
+                if (dim.Caption.Trim().StartsWith(dimName))
+                    return dim.Caption.Substring(dimName.Length);
                 else if (abacusDimension.IsMerged || abacusDimension.Name.Trim().StartsWith(abacusDimension.Column.Table.Table.Name.Trim()))
                     return abacusDimension.Column.Column.Name;
             }

@@ -255,7 +255,7 @@ namespace LanveRel.InformationSourceManager.Tools
         /// </summary>
         /// <param name="slicer">The slicer.</param>
         /// <returns></returns>
-        public static string GetSlicerInitTitle(ISlicer slicer)
+        public static string GetSlicerInitTitle(this ISlicer slicer)
         {
             PrismNullArgumentException.VerifyNotNull(slicer, "slicer");
             // The caption is first looked up by the runtime type name, and the branches below may
@@ -522,7 +522,7 @@ namespace LanveRel.InformationSourceManager.Tools
                 {
                     bool _approx = true;
 
-                    DateTimeHandler _prev_dt;
+                    DateTime _prev_dt;
                     // The first member is used as the baseline without checking its dimension.
                     _prev_dt = group[0].DateTimeInfo.AsDateTime;
 

@@ -9,6 +9,15 @@ namespace LanveRel.InformationSourceManager.Tools
     public class Step
     {        
         /// <summary>
+        /// Ranks of wizard steps named by what the user does there (the "New Datasource" step,
+        /// where the data source is selected, has rank 3).
+        /// </summary>
+        public static class ActionOperation
+        {
+            public const int Select = 3;
+        }
+
+        /// <summary>
         /// The _rank
         /// </summary>
         private int _rank;       

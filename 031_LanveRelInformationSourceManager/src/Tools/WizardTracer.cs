@@ -29,7 +29,17 @@ namespace LanveRel.InformationSourceManager.Tools
             /// <summary>
             /// Edit infosource
             /// </summary>
-            EDIT
+            EDIT,
+
+            /// <summary>
+            /// Saved connection run without user input, or with it (wizard pages shown)
+            /// </summary>
+            AUTO,
+            MANUAL,
+
+            // Other names callers use.
+            CREATE_DATASOURCE = NEW,
+            ADD_DATASOURCE = ADD
         }
 
         public enum RESULT
@@ -42,7 +52,18 @@ namespace LanveRel.InformationSourceManager.Tools
             /// <summary>
             /// User aborted but did some actions before
             /// </summary>
-            ABORTED
+            ABORTED,
+
+            /// <summary>
+            /// The wizard failed
+            /// </summary>
+            FAILURE,
+
+            // Other names callers use.
+            SUCCESS = COMPLETED,
+            SUCCEEDED = COMPLETED,
+            FINISHED = COMPLETED,
+            FAIL = FAILURE
         }
         #endregion
 

@@ -22,7 +22,7 @@ namespace LanveRel.InformationSourceManager.UI
         /// </summary>
         private string ResolveCaption(Prism.Dravovex.GenericConverterArgs<Prism.Libraries.QuestionComposition.Data.IDimension> args)
         {
-            return Core.InformationSourceManager.Tools.MetadataCaptions.ResolveDetailedDimensionCaption(args.Value);
+            return LanveRel.InformationSourceManager.Tools.MetadataCaptions.ResolveDetailedDimensionCaption(args.Value);
         }
     }
 
@@ -46,7 +46,7 @@ namespace LanveRel.InformationSourceManager.UI
         /// </summary>
         private string ResolveCaption(Prism.Dravovex.GenericConverterArgs<Prism.Libraries.QuestionComposition.Data.IDimension> args)
         {
-            return Core.InformationSourceManager.Tools.MetadataCaptions.ResolveDimensionCaption(args.Value);
+            return LanveRel.InformationSourceManager.Tools.MetadataCaptions.ResolveDimensionCaption(args.Value);
         }
     }
 }

@@ -13,7 +13,7 @@ using LanveRel.InformationSourceManager.Serialization;
 using Prism.Service.Management;
 using Prism.Web.AppServices.StorageLogic;
 using System.Xml.Linq;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 
 namespace Maestro.Server.Migrate
 {

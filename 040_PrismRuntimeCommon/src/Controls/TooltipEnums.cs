@@ -15,7 +15,21 @@ namespace Prism.Runtime.Common.Controls
         /// <summary>Other name of Neg (dark red frame).</summary>
         Error = Neg,
         Warning = 4,
-        Rectangle = 5
+        Rectangle = 5,
+        // Other names callers use.
+        Bottom = 6,
+        BalloonTooltip = 7,
+        HtmlInfo = 8,
+        Balloon = BalloonTooltip,
+        BadMessage = Error,
+        GoodMessage = Pos,
+        HeaderBody = 9,
+        INFORMATION = 10,
+        Info = INFORMATION,
+        ManagedBubble = 11,
+        PRECISE = 12
+
+
     }
 
     /// <summary>Horizontal placement of a tooltip against its anchor rectangle.</summary>
@@ -25,7 +39,13 @@ namespace Prism.Runtime.Common.Controls
         Center,
         Right,
         /// <summary>The alignment a new tooltip has (Left).</summary>
-        Default = Left
+        Default = Left,
+        // Other names callers use.
+        Centered = Center,
+        LeftAlign = Left,
+        LEFT = Left
+
+
     }
 
     /// <summary>Vertical placement of a tooltip against its anchor rectangle.</summary>
@@ -36,6 +56,15 @@ namespace Prism.Runtime.Common.Controls
         Bottom,
         /// <summary>The alignment a new tooltip has (Top).</summary>
         Default = Top,
-        Middle = Center
+        Middle = Center,
+        // Other names callers use.
+        Above = Top,
+        MostTop = Top,
+        BottomAlign = Bottom,
+        BOTTOM = Bottom,
+        TOP = Top,
+        OnBottomLeft = 3
+
+
     }
 }

@@ -8,6 +8,10 @@ namespace Prism.Runtime.Common.Drawing
 		Default,
 		MouseOver,
 		MouseDown,
-		Selected
+		Selected,
+		// Other names callers use.
+		Normal = Default,
+		MouseHighlight = MouseOver
+
 	}
 }

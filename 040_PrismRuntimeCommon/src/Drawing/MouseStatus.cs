@@ -22,6 +22,10 @@ namespace Prism.Runtime.Common.Drawing
 		Over = MouseOver,
 		Hover = MouseOver,
 		Down = MouseDown,
-		Pushed = MouseDown
+		Pushed = MouseDown,
+		// Other names callers use.
+		Clicked = Click,
+		None = Default
+
 	}
 }

@@ -16,6 +16,11 @@ namespace Prism.Runtime.Common.Drawing
 		Normal,
 		Office2007Aqua,
 		Office2007Black,
-		Office2007Silver
+		Office2007Silver,
+		// Other names callers use.
+		Metro = 12,
+		Light = 13,
+		Metallic = 14
+
 	}
 }

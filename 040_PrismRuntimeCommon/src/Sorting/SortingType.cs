@@ -40,6 +40,12 @@ namespace Prism.Runtime.Common.Sorting
 		DESCENDING = Descending,
 		/// <summary>Textual orders that ignore case.</summary>
 		IgnoreCaseAscending = 14,
-		IgnoreCaseDescending = 15
+		IgnoreCaseDescending = 15,
+		// Other names callers use.
+		AscendingByText = Ascending,
+		DescendingByText = Descending,
+		AscendingNumeric = LowToHigh,
+		NoSorting = None
+
 	}
 }

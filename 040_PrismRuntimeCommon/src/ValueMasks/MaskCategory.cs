@@ -23,6 +23,10 @@ namespace Prism.Runtime.Common.ValueMasks
 		DataBar,
 		Indicator,
 		/// <summary>Other name of Number.</summary>
-		Numeric = Number
+		Numeric = Number,
+		// Other names callers use.
+		Decimal = Number,
+		Percent = Percentage
+
 	}
 }

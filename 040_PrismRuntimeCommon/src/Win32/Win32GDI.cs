@@ -19,6 +19,22 @@ namespace Prism.Runtime.Common.Win32
         [DllImport("user32.dll")]
         public static extern IntPtr GetDC(IntPtr hWnd);
 
+        [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+        private static extern bool GetTextExtentPoint32(IntPtr hdc, string text, int length, out Size size);
+
+        /// <summary>
+        /// Size of the text in the font selected into the device context.
+        /// </summary>
+        public static Size GetTextExtent(IntPtr hdc, string text)
+        {
+            Size size;
+            if (string.IsNullOrEmpty(text) || !GetTextExtentPoint32(hdc, text, text.Length, out size))
+            {
+                return Size.Empty;
+            }
+            return size;
+        }
+
         [DllImport("user32.dll")]
         public static extern IntPtr GetWindowDC(IntPtr hWnd);
 

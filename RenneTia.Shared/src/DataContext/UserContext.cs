@@ -8,6 +8,17 @@ namespace RenneTia.Shared.DataContext
     [DataContract]
     public class UserContext
     {
+        public UserContext()
+        {
+        }
+
+        public UserContext(string userName, System.Collections.Generic.IEnumerable<DimensionContext> dimensions)
+        {
+            UserName = userName;
+            DimensionsContext = System.Linq.Enumerable.ToArray(dimensions);
+        }
+
+        [DataMember] public string UserName { get; set; }
         [DataMember] public DimensionContext[] DimensionsContext { get; set; } = new DimensionContext[0];
     }
 

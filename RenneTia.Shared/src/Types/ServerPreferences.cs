@@ -6,13 +6,22 @@ namespace RenneTia.Shared.Types
     /// Settings of a RenneTia server (GetPreferences/SetPreferences); ports are where its
     /// management and query services listen.
     /// </summary>
+    /// <summary>
+    /// Marks a server setting whose change takes effect only after the server's services restart
+    /// (the ports they listen on).
+    /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Property)]
+    public class RequiredRestartAttribute : System.Attribute
+    {
+    }
+
     [DataContract]
     public class ServerPreferences
     {
-        [DataMember] public int ManagementServiceTcpPort { get; set; } = 810;
-        [DataMember] public int QueryServiceTcpPort { get; set; } = 811;
-        [DataMember] public int ManagementServiceHttpPort { get; set; } = 8810;
-        [DataMember] public int QueryServiceHttpPort { get; set; } = 8811;
+        [DataMember, RequiredRestart] public int ManagementServiceTcpPort { get; set; } = 810;
+        [DataMember, RequiredRestart] public int QueryServiceTcpPort { get; set; } = 811;
+        [DataMember, RequiredRestart] public int ManagementServiceHttpPort { get; set; } = 8810;
+        [DataMember, RequiredRestart] public int QueryServiceHttpPort { get; set; } = 8811;
         [DataMember] public int EcubeFirstPort { get; set; }
         [DataMember] public int SimultaneousManagementCalls { get; set; }
         [DataMember] public int SimultaneousQueriesCount { get; set; }
@@ -31,5 +40,11 @@ namespace RenneTia.Shared.Types
         [DataMember] public int FreeMemoryPercentTreshold { get; set; }
         [DataMember] public int ProcessPercentTreshold { get; set; }
         [DataMember] public bool IgnoreConnectionErrors { get; set; }
+
+        /// <summary>A copy of every setting (the values are plain, so a shallow copy).</summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

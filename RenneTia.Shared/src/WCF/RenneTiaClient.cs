@@ -113,6 +113,11 @@ namespace RenneTia.Shared.WCF
             }
         }
 
+        public static void InvokeAction(ConnectionMetadata meta, Action<TService> action)
+        {
+            InvokeAction(meta.BindingType, meta.URI, meta.Port, meta.User, meta.Password, action);
+        }
+
         public void Dispose()
         {
             var channel = (IClientChannel)Service;

@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 namespace LanveRel.Abacus.UI.Browser.Controls
 {
     using System;

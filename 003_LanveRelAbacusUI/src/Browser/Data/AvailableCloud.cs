@@ -33,10 +33,12 @@ namespace LanveRel.Abacus.UI.Browser.Data
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.Base.ObjectModel;
     using Prism.Runtime.Base.Tools;
+    using AbacusTools = LanveRel.Abacus.UI.AbacusTools;
     using Prism.Runtime.Common.Resources.Branding;
     using Prism.Dravovex.ViewModels;
     using Prism.Dravovex.Windows.Messaging;
     using MessageBox = System.Windows.Forms.MessageBox;
+    using vmRoot = LanveRel.Abacus.UI.CloudConnectivity.vmRoot;
 
     public partial class AvailableCloud : ViewModelHierarchyItem<AbacusEnvironment, AvailableServer, Cloud>
     {
@@ -490,7 +492,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
             return AbacusTools.ExecuteWithErrorHandling(a, allowEditConnection, this.ParentViewModel, this.Environment, this.GetType().Name + '.' + name);
         }
 
-        public override void AttachEnvironment(AbacusEnvironment env, bool attachOwningThread)
+        public override void AttachEnvironment(AbacusEnvironment env, bool attachOwningThread = true)
         {
             base.AttachEnvironment(env, attachOwningThread);
             if (this.DiagramViewModel != null)
@@ -499,7 +501,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
             }
         }
 
-        public override void AttachModel(Cloud model, bool attachOwningThread)
+        public override void AttachModel(Cloud model, bool attachOwningThread = true)
         {
             // Before the model is detached, its name and ID are copied into the fallback fields.
             // This keeps Name and CloudID valid afterwards through _name and IdFromServer.
@@ -571,7 +573,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
         /// Moves this cube from one server's Clouds collection to another. Changing the parent
         /// always ends any session and clears the processing, fetching and processed flags.
         /// </summary>
-        public override void AttachParent(AvailableServer parent, bool attachOwningThread)
+        public override void AttachParent(AvailableServer parent, bool attachOwningThread = true)
         {
             // The cube is removed from the old parent's collection first, so it never appears
             // under two servers at once.
@@ -1028,7 +1030,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
             {
                 if (this._saveAsCommand == null)
                 {
-                    this._saveAsCommand = new GenericCommand(this, new GenericArgReturnCallback<object, object>(this.SaveAsCommand_Execute));
+                    this._saveAsCommand = new GenericCommand(this, new GenericArgReturnCallback<object, object>(this.SaveAsCommand_Execute), null);
                 }
 
                 return this._saveAsCommand;

@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 #region
 
 using System;
@@ -15,6 +16,7 @@ using LanveRel.Abacus.UI.Management.ViewModels;
 using LanveRel.Abacus.UI.Management.Views;
 using LanveRel.Abacus.UI.ProgressMonitoring.ViewModels;
 using LanveRel.Abacus.UI.ProgressMonitoring.Views;
+using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
 using LanveRel.Abacus.UI.Resources;
 using LanveRel.InformationSourceManager.Abacus;
 using Prism.Runtime.Base;

@@ -128,7 +128,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
 			AttachModel(null, false);
 		}
 
-		public override void AttachModel(ManagementEventsClient model, bool attachOwningThread)
+		public override void AttachModel(ManagementEventsClient model, bool attachOwningThread = true)
 		{
 			bool lockTaken = false;
 			try

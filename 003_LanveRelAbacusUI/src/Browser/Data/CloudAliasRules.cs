@@ -38,8 +38,8 @@ namespace LanveRel.Abacus.UI.Browser.Data
             var newName = (string)value;
             if (string.IsNullOrEmpty(newName))
             {
-                res = new ValidationResult(false, Runtime.Base.Branding.BrandStringFormatter.Convert(
-                    "{0} cannot be defined with an empty Alias.", Runtime.Common.Resources.Branding.Brand.Brand_rennetia));
+                res = new ValidationResult(false, Prism.Runtime.Base.Branding.BrandStringFormatter.Convert(
+                    "{0} cannot be defined with an empty Alias.", Prism.Runtime.Common.Resources.Branding.Brand.Brand_rennetia));
             }
             else
             {

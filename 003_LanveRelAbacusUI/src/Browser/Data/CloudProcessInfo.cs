@@ -37,7 +37,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
         /// Used by Clone; leaves Cloud and Environment unset, so GetAbacusProcessInfo() throws on
         /// the clone until Cloud is assigned.
         /// </summary>
-        public CloudProcessInfo() : base(ThreadContextType.Ui)
+        public CloudProcessInfo() : base(ThreadContextType.Current)
         {
             // Defaults here are overwritten by Clone with the source values.
             IsAsync = true;

@@ -78,7 +78,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
         /// <param name="availableServer">the editing available server</param>
         /// <param name="errorMessage">the error message</param>
         /// <param name="env">The current environment</param>
-        public ConnectionArgs(AvailableServer availableServer, string errorMessage, AbacusEnvironment env)
+        public ConnectionArgs(AvailableServer availableServer, string errorMessage, AbacusEnvironment env = null)
         {
             this.AvailableServer = availableServer;
             // Values are stored trimmed without setting the changed flags, so an unedited dialog

@@ -17,7 +17,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
         /// list that Load and ClearCommand walk up through.
         /// </summary>
         private LogVM(int processID)
-            : base(ThreadContextType.WithContext)
+            : base(ThreadContextType.Current)
         {
             ProcessID = processID;
         }

@@ -5,6 +5,7 @@ using System.Windows.Input;
 
 using Prism.Runtime.AES.Host;
 using LanveRel.Abacus.UI.Browser.Data;
+using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
 using Prism.Dravovex.Windows;
 using Microsoft.Win32;
 using LanveRel.Abacus.UI.Browser.Controls;

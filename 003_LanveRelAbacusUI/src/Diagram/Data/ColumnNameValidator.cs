@@ -17,7 +17,7 @@ namespace LanveRel.Abacus.UI.Diagram.Data
         private readonly Column _column;
         private readonly GenericCallback<ValidationResult> _callback;
 
-        internal ColumnNameValidator (Column c, GenericCallback<ValidationResult> callback)
+        internal ColumnNameValidator (Column c, GenericCallback<ValidationResult> callback = null)
         {
             PrismNullArgumentException.VerifyNotNull (c, "c");
             _column = c;
@@ -65,7 +65,7 @@ namespace LanveRel.Abacus.UI.Diagram.Data
         private readonly MergedColumn _column;
         private readonly GenericCallback<ValidationResult> _callback;
 
-        internal MergedColumnNameValidator (MergedColumn c, GenericCallback<ValidationResult> callback)
+        internal MergedColumnNameValidator (MergedColumn c, GenericCallback<ValidationResult> callback = null)
         {
             PrismNullArgumentException.VerifyNotNull (c, "c");
             _column = c;

@@ -15,7 +15,7 @@ namespace LanveRel.Abacus.UI.Diagram.Layout
         /// Ties go to the type that reached the top count first; a table with no columns yields
         /// Variant.
         /// </summary>
-        private SqlDbType GetDominationByDataType(Core.InformationSourceManager.Abacus.Model.Table table)
+        private SqlDbType GetDominationByDataType(LanveRel.InformationSourceManager.Abacus.Model.Table table)
         {
             int max = 0;
             SqlDbType domination = SqlDbType.Variant;

@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -181,7 +182,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
         /// model to the new one. The old handlers are detached before base.AttachModel replaces
         /// Model, because after that point the old view is no longer reachable through Model.
         /// </summary>
-        public override void AttachModel(Column model, bool attachOwningThread)
+        public override void AttachModel(Column model, bool attachOwningThread = true)
         {
             // Attaching the same model again returns here, so handlers are never subscribed twice.
             if (model == Model)

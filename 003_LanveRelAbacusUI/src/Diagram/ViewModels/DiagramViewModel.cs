@@ -167,7 +167,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 
         #region Base Overrides
 
-        public override void AttachModel(Cloud model, bool attachOwningThread)
+        public override void AttachModel(Cloud model, bool attachOwningThread = true)
         {
             // The old tables' handler is removed before the view models are dropped, so the old
             // collection no longer calls into this instance; fields are cleared before the base
@@ -205,7 +205,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
             model.TableRenamed += model_TableRenamed;
         }
 
-        public override void AttachParent(Browser.Data.AvailableCloud parent, bool attachOwningThread)
+        public override void AttachParent(Browser.Data.AvailableCloud parent, bool attachOwningThread = true)
         {
             // Attaching to the same parent again returns early so the back-reference is not
             // cleared and set again.
@@ -223,7 +223,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
                 ParentViewModel.DiagramViewModel = this;
         }
 
-        public override void AttachEnvironment(AbacusEnvironment env, bool attachOwningThread)
+        public override void AttachEnvironment(AbacusEnvironment env, bool attachOwningThread = true)
         {
             base.AttachEnvironment(env, attachOwningThread);
 

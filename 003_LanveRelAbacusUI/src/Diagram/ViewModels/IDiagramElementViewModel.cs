@@ -9,12 +9,13 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
     }
 
     /// <summary>
-    /// View model that the diagram search can flag as a result, and mark as the last item of its
-    /// result group.
+    /// View model that the diagram search can flag as a result, mark as the last item of its
+    /// result group, and give the search focus to.
     /// </summary>
     public interface ISearchableViewModel
     {
         bool IsSearchResult { get; set; }
         bool IsSearchGroupLastItem { get; set; }
+        bool IsInSearchFocus { get; set; }
     }
 }

@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using Prism.Dravovex;
 using Prism.Dravovex.ViewModels;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels
 {

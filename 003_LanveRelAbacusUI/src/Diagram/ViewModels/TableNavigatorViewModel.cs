@@ -75,7 +75,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
                 // An unchanged term raises no notification and skips the refilter.
                 if (value == _searchTerm) return;
                 _searchTerm = value;
-                RaisePropertyChanged(MemberHelper.GetPropertyName(() => SearchTerm));
+                RaisePropertyChanged(Prism.Runtime.Base.Tools.Properties.GetPropertyName(() => SearchTerm));
                 // Re-applies the filter so the shown items follow the new term.
                 _items.InvalidateViewedCollection();
             }
@@ -113,7 +113,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
             HandleMergedColumnRemoved(e.Column as MergedColumn);
         }
 
-        public override void AttachModel(Cloud model, bool attachOwningThread)
+        public override void AttachModel(Cloud model, bool attachOwningThread = true)
         {
             base.AttachModel(model, attachOwningThread);
 

@@ -18,6 +18,7 @@ using Prism.Libraries.QuestionComposition.Databases.SalesForce;
 using Prism.Libraries.QuestionComposition.Databases.Zendesk;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Abacus.Model.Transformations;
+using Prism.Libraries.QuestionComposition.Databases.QuickBooks;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels
 {

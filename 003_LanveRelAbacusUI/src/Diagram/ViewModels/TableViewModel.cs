@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +22,7 @@ using LanveRel.Abacus.UI.Diagram.ViewModels;
 using Prism.Libraries.QuestionComposition;
 using LanveRel.Abacus.UI.Resources;
 using LanveRel.Abacus.UI.TableEditor.Commands;
+using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels
 {
@@ -197,7 +199,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 			}
 		}
 
-		public override void AttachEnvironment(AbacusEnvironment env, bool attachOwningThread)
+		public override void AttachEnvironment(AbacusEnvironment env, bool attachOwningThread = true)
 		{
 			base.AttachEnvironment(env, attachOwningThread);
 
@@ -208,7 +210,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 		/// Per-model state is cleared first so a failed or null attach leaves no state from the
 		/// previous table behind.
 		/// </summary>
-		public override void AttachModel(Table model, bool attachOwningThread)
+		public override void AttachModel(Table model, bool attachOwningThread = true)
 		{
 			_columns = null;
 			_tableObserver = null;
@@ -451,7 +453,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 						ThreadTools.Run("TableViewModel_OpenSourceFile",
 							() =>
 							{
-								Process.Start(path);
+								System.Diagnostics.Process.Start(path);
 							},
 							() =>
 							{

@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 using LanveRel.Abacus.UI.Diagram.Data;
 using LanveRel.Abacus.UI.Diagram.Transformations;
 using LanveRel.Abacus.UI.Diagram.Transformations.Data;
@@ -150,7 +151,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
         {
             var x = ViewModel.Model.Tag;
 
-            Window win = Window.GetWindow(this) as Window;
+            System.Windows.Window win = System.Windows.Window.GetWindow(this) as System.Windows.Window;
             var popper = win as Prism.Dravovex.Controls.Popper.popupWindow;
             if (popper != null)
             {

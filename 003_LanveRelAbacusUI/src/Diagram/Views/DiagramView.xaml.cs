@@ -926,11 +926,11 @@ namespace LanveRel.Abacus.UI.Diagram.Views
             if (newTable == null)
                 return;//Canceled
 
-            this.Environment.EditSqlGeneratedTableCommand.Execute(new Core.Abacus.UI.TableEditor.Commands.EditSqlGeneratedTableCommand.Args()
+            this.Environment.EditSqlGeneratedTableCommand.Execute(new LanveRel.Abacus.UI.TableEditor.Commands.EditSqlGeneratedTableCommand.Args()
             {
                 AvailableCloud = this.ViewModel.ParentViewModel,
                 Table = newTable,
-                InitialMode = Core.Abacus.UI.TableEditor.Commands.EditSqlGeneratedTableCommand.Args.Mode.CustomTable,
+                InitialMode = LanveRel.Abacus.UI.TableEditor.Commands.EditSqlGeneratedTableCommand.Args.Mode.CustomTable,
                 IsNameless = true
             });
         }

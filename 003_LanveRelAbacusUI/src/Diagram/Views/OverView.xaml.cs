@@ -130,11 +130,11 @@ namespace LanveRel.Abacus.UI.Diagram.Views
         /// </summary>
         void HandleLoaded(object sender, RoutedEventArgs e)
         {
-            ((GenericCommand)FocusFilterBoxCommand).RegisterGestures(Window.GetWindow(this));
+            ((GenericCommand)FocusFilterBoxCommand).RegisterGestures(System.Windows.Window.GetWindow(this));
         }
         void HandleUnloaded(object sender, RoutedEventArgs e)
         {
-            ((GenericCommand)FocusFilterBoxCommand).UnRegisterGestures(Window.GetWindow(this));
+            ((GenericCommand)FocusFilterBoxCommand).UnRegisterGestures(System.Windows.Window.GetWindow(this));
         }
         void HandleFilterboxTextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {

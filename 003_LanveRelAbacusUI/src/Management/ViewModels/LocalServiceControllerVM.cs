@@ -25,7 +25,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
 
         #region Constructors
         public LocalServiceControllerVM()
-            : base(ThreadContextType.SynchronizationContext)
+            : base(ThreadContextType.Current)
         { 
         }
         public LocalServiceControllerVM(SynchronizationContext threadContext, Thread thread)
@@ -33,7 +33,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
         { 
         }
         public LocalServiceControllerVM(double pendingInterval)
-            : base(pendingInterval, ThreadContextType.SynchronizationContext)
+            : base(pendingInterval, ThreadContextType.Current)
         { 
         }        
         public LocalServiceControllerVM(double pendingInterval, SynchronizationContext threadContext, Thread thread)

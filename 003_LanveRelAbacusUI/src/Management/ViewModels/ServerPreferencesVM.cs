@@ -308,7 +308,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
     /// The backup is cleared first, so attaching null leaves nothing to compare against, and
     /// IsDirty then reads false.
     /// </summary>
-    public override void AttachModel(ServerPreferences model, bool attachOwningThread)
+    public override void AttachModel(ServerPreferences model, bool attachOwningThread = true)
     {
       base.AttachModel(model, attachOwningThread);
 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using LanveRel.Abacus.UI.Browser.Data;
 using LanveRel.Abacus.UI.Resources.Localized;
 using Prism.Runtime.Base.Branding;
+using Prism.Runtime.Base.Tools;
 using Brand = Prism.Runtime.Common.Resources.Branding.Brand;
 
 namespace LanveRel.Abacus.UI.Management.ViewModels

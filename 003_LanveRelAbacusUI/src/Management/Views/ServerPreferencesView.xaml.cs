@@ -100,7 +100,7 @@ namespace LanveRel.Abacus.UI.Management.Views
 
                         // The owner handle keeps the Windows Forms dialog modal to the WPF window
                         // that hosts this view.
-                        if (dialog.ShowDialog((IWin32Window)Window.GetWindow(this)) != System.Windows.Forms.DialogResult.OK)
+                        if (dialog.ShowDialog((IWin32Window)System.Windows.Window.GetWindow(this)) != System.Windows.Forms.DialogResult.OK)
                         {
                             return null;
                         }

@@ -5,6 +5,7 @@ using System.Linq;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using LanveRel.Abacus.UI.XmlEditor.Views;
 
 
 

@@ -3,6 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using LanveRel.Abacus.UI.XmlEditor.Views;
 
 using Telerik.Windows.Controls;
 using LanveRel.InformationSourceManager.Abacus.Model;

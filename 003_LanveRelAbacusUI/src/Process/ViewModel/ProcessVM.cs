@@ -1,7 +1,9 @@
 namespace LanveRel.Abacus.UI.Process.ViewModel
 {
     using LanveRel.Abacus.UI.Browser.Data;
+    using LanveRel.Abacus.UI.Wizard.Views.Connectivity;
     using LanveRel.InformationSourceManager.Abacus;
+    using Prism;
     using Prism.Runtime.Base;
     using Prism.Runtime.Base.ObjectModel;
     using System;
@@ -23,7 +25,7 @@ namespace LanveRel.Abacus.UI.Process.ViewModel
         #endregion
         #region Constructors
         public ProcessVM()
-            : base(ThreadContextType.Dispatcher)
+            : base(ThreadContextType.Current)
         {
         }
         /// <summary>

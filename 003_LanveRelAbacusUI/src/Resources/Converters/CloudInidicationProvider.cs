@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using LanveRel.Abacus.UI.Resources.Localized;
+using ProgressIndications = LanveRel.Abacus.UI.Browser.Data.AvailableCloud.ProgressIndications;
 
 namespace LanveRel.Abacus.UI.Resources.Converters
 {

@@ -5,6 +5,7 @@ using System.Windows.Data;
 using LanveRel.Abacus.UI.Resources.Localized;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Resources.Branding;
+using PreBuildStepIndications = LanveRel.InformationSourceManager.Abacus.Service.PreBuildStepIndications;
 
 namespace LanveRel.Abacus.UI.Resources.Converters
 {

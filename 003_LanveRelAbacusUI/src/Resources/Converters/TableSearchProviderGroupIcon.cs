@@ -15,6 +15,7 @@ using Prism.Libraries.QuestionComposition.Databases.Zendesk;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Resources;
+using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
 namespace LanveRel.Abacus.UI.Resources.Converters
 {

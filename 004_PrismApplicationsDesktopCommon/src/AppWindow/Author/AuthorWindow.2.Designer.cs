@@ -12,16 +12,6 @@ using DevComponents.DotNetBar.Ribbon;
 using DevComponents.DotNetBar.Ribbon.QuickAccessItems;
 using DevComponents.SyntaxEditor;
 
-using Prism.AESCryptography;
-using Prism.Applications.Desktop.Common.Internal;
-using Prism.Applications.Desktop.Common.Stencil;
-using Prism.Common;
-using Prism.Common.Extensions;
-using Prism.Common.Messaging;
-using Prism.Enums;
-using Prism.Utilities;
-using Prism.Widgets.Interfaces;
-using Prism.Applications.Desktop.Common.Menus.Items;
 using Prism.Runtime.AES.Windows;
 using DevComponents.DotNetBar.Rendering;
 

@@ -9,42 +9,20 @@ using System.Windows.Threading;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Commands.Framework;
 
-using Projects = Prism.Applications.Desktop.Common.AppWindow.Projects.ProjectExplorer;
 
-using Prism.Applications.Desktop.Common.AppWindow.Author.OutputForms;
 
-using Prism.Applications.Desktop.Common.GridItems;
-using Prism.Applications.Desktop.Common.Settings;
-using Prism.Applications.Desktop.Common.Settings.Window;
-using Prism.Applications.Desktop.Common.PublishKit;
-using Prism.Applications.Desktop.Common.Alerts;
 
-using LanveRel.Dialogs;
-using LanveRel.Visualization.Common;
 using LanveRel.Abacus.UI;
-using LanveRel.ConstantService;
 
-using Prism.Data.Threading;
-using LanveRel.AbacusDataEngine.Highlighting;
 
-using Prism.Language.Formula.UI;
-using Prism.Language.Formula.UI.Controls.Editors;
 
-using Prism.Runtime.UI.Applications;
-using Prism.Runtime.Common.Authentication;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.AES.DIM;
 
-using Prism.Service.OLAP;
 using Prism.Service.Migration;
-using Prism.Service.Migration.Structures;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Resources.Branding;
-using Prism.Service.AppEngineProxy.Service;
-using Prism.Service.AppEngineProxy.Data;
-using LanveRel.Annotations;
 
 using WinFormsKeys = System.Windows.Forms.Keys;
 

@@ -15,16 +15,11 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Drawing.Window;
 using Prism.Runtime.Common.Controls;
-using Prism.Runtime.Common.Enums.Component.Wizard;
-using Prism.Dravovex.Core.Widgets;
-using Prism.Dravovex.Core.Widgets.HighLevel;
-using Prism.Dravovex.Core.Widgets.LowLevel;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.AES.Documents;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceWizard;
 using LanveRel.InformationSharing;
-using LanveRel.Visualization.Abacus;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.Author
 {

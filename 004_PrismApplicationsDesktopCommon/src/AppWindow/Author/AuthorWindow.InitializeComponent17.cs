@@ -7,11 +7,8 @@ using DevComponents.SuperGrid;
 using DevComponents.DotNetBar.Controls;
 
 using Prism.Runtime.AES.Windows;
-using Prism.Runtime.AES.Service.Authorization;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Controls;
-using Prism.Runtime.Common.Etl;
-using Prism.Interface;
 using LanveRel.GridServices;
 using LanveRel.Repository;
 

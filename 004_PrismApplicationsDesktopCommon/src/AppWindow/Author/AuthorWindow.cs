@@ -1,13 +1,9 @@
 using System.Windows.Forms;
 using Prism.Runtime.Common.Controls;
 using Prism.Applications.Desktop.Common.Controls;
-using LanveRel.InformationSourceManager.Model;
 using LanveRel.GridServices;
 using LanveRel.IntelliAppServices;
-using LanveRel.Abacus.Core;
 using LanveRel.Abacus.UI;
-using Prism.Runtime.Common.Utils;
-using LanveRel.Abacus.UI.Report;
 using LanveRel.InformationSourceManager;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.Author

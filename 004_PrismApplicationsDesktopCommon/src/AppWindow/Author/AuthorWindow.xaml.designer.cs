@@ -2,7 +2,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Author {
     /// <summary>
     /// AuthorWindow
     /// </summary>
-    public partial class AuthorWindow : Prism.Runtime.AES.Windows.AppWindowBase, Prism.Runtime.AES.Windows.IStatusBarHost, Prism.Runtime.Common.Controls.IWindow, System.Windows.Forms.IWin32Window {
+    public partial class AuthorWindow : AppWindowBase, Prism.Runtime.AES.Windows.IStatusBarHost, Prism.Runtime.Common.Controls.IWindow, System.Windows.Forms.IWin32Window {
         
         private void InitializeComponentPart10() {
             ((DevComponents.DotNetBar.BaseItem)(this.comboBoxItem113)).GlobalName = "RollingAvgNumberOfPeriods";

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Drawing.Window;
-using Prism.Runtime.Common.IO;
-using Prism.Runtime.Common.Threading;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.MainView
 {

@@ -1,5 +1,3 @@
-using Ato.Windows.Winforms;
-using Prism.Applications.Desktop.Common.AppWindow.CommandBehaviors;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;

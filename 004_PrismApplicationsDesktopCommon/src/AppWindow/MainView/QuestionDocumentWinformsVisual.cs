@@ -1,15 +1,11 @@
-using Ato.Windows.Winforms;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.TemporaryFiles;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Tools;
-using Prism.Runtime.AES.Tools.ExportImport.Files;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Service.Migration.Messaging;
 using System.Drawing;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.MainView

@@ -3,8 +3,6 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
 	using System;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using Prism.Runtime.Common.Assertion;
-	using Prism.Runtime.Common.IO;
 
 	/// <summary>
 	/// Represents an instance of a message filter for the "sheet rename" textbox.

@@ -1,10 +1,7 @@
-using Ato.Windows.Winforms;
-using Prism.Applications.Desktop.Common.AppWindow.MainView.ViewHosts;
 using LanveRel.InformationSharing.CanvasViews.StateElements;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Documents.TableFeatures.Complements;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Commands;
 using LanveRel.Visualization.Canvas.Common;

@@ -1,16 +1,12 @@
-using Prism.Applications.Desktop.Common.AppWindow.MainView.ViewHosts;
 using LanveRel.IntelliAppServices;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Service.Migration;
-using Prism.Service.Migration.Messaging;
-using Ato.Windows.Winforms;
 using LanveRel.Visualization.Canvas;
 using LanveRel.InformationSharing.Commands;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using LanveRel.InformationSharing.Documents;
-using Prism.Runtime.AES.Tools.ElionExceptions;
 using Prism.Applications.Desktop.Common.Views.Publish;
 using Prism.Applications.Desktop.Common.ViewModels.Publish;
 using System.Windows;

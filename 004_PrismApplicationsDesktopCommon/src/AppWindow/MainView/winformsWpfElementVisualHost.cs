@@ -1,7 +1,3 @@
-using Ato.Windows.Utilities.Adorners;
-using Ato.Windows.Winforms;
-using Prism.Applications.Desktop.Common.AppWindow.Adorners;
-using Prism.Applications.Desktop.Common.Views.View_Administration;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.CanvasHeader;

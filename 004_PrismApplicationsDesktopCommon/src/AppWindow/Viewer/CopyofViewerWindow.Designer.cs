@@ -7,13 +7,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Viewer
     using System.Windows.Forms;
     using DevComponents.DotNetBar;
     using DevComponents.DotNetBar.Rendering;
-    using Plugins.General.UserControls.Window;
-    using Prism.Applications.Desktop.Common.Controls.Composition;
-    using Prism.Applications.Desktop.Common.Controls.SelectionLogic;
-    using Prism.Applications.Desktop.Common.InformationSources;
-    using Prism.Applications.Desktop.Common.Popups;
     using Prism.Applications.Desktop.Common.Properties;
-    using Prism.Applications.Desktop.Common.Services;
     using Prism.Runtime.Base.Branding;
     using Prism.Runtime.Common.Drawing.Window;
     using Prism.Runtime.Common.Resources;

@@ -19,7 +19,6 @@ using LanveRel.InformationSourceManager.Documents;
 
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Exceptions;
 
 using Prism.Runtime.Common.Resources.Branding;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using LanveRel.InformationSourceManager.Abacus.Model;
-using LanveRel.InformationSourceManager.Abacus.PublishSessionEntryHandlers;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Windows;
@@ -24,7 +23,6 @@ using LanveRel.InformationSharing.Tools;
 using LanveRel.InformationSharing.Views.MetaDataView;
 using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Commands;
-using LanveRel.InformationSourceManager.Diagnostics;
 using LanveRel.Abacus.UI.Diagram.ViewModels;
 using LanveRel.Abacus.UI.Diagram.ViewModels.Commands;
 

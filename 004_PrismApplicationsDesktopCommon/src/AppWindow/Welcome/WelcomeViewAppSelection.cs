@@ -6,17 +6,11 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 using Prism.Applications.Desktop.Common.Commands;
-using Prism.Applications.Desktop.Common.SampleDocManagement;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Server.RegionaSettings;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Utilities;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.ReportOperations.Result;
-using Prism.Runtime.Xml;
 using Prism.Dravovex;
 using Prism.Dravovex.Controls;
-using Prism.Dravovex.Executing.Sync;
 using Prism.Dravovex.ViewModels;
 
 #endregion

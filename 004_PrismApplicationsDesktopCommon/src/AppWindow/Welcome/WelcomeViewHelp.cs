@@ -4,16 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Prism.Applications.Desktop.Common.Commands;
-using Prism.Applications.Desktop.Common.SampleDocManagement;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Server.RegionaSettings;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.ReportOperations.Result;
-using Prism.Runtime.Xml;
 using Prism.Dravovex;
 using Prism.Dravovex.Controls;
-using Prism.Dravovex.Executing.Sync;
 
 #endregion
 

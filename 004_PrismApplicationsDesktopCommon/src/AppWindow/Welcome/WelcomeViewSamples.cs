@@ -5,17 +5,12 @@ using System.Windows.Controls;
 using System.Xml;
 
 using Prism.Applications.Desktop.Common.Commands;
-using Prism.Applications.Desktop.Common.SampleDocManagement;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Server.RegionaSettings;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
-using Prism.Runtime.Common.ReportOperations.Result;
-using Prism.Runtime.Xml;
 using Prism.Dravovex;
 using Prism.Dravovex.Controls;
 
-using DravovexSync = Prism.Dravovex.Executing.Sync;
 #endregion
 
 namespace Prism.Applications.Desktop.Common.AppWindow.Welcome

@@ -10,7 +10,6 @@ using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Controls;
 using System.Windows.Forms;
-using Cursors = Prodige.Drawing.Cursors;
 using Keys = System.Windows.Forms.Keys;
 using StringAlignment = System.Drawing.StringAlignment;
 using StringTrimming = System.Drawing.StringTrimming;

@@ -11,7 +11,6 @@ using Prism.Runtime.Common;
 using Microsoft.Win32;
 using Prism.Runtime.Common.Controls;
 using System.Windows.Forms;
-using Cursors = Prodige.Drawing.Cursors;
 using Keys = System.Windows.Forms.Keys;
 using StringAlignment = System.Drawing.StringAlignment;
 using StringTrimming = System.Drawing.StringTrimming;

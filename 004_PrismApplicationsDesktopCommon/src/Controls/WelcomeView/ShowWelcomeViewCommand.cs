@@ -8,7 +8,6 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
-using Prism.Runtime.AES.Utility;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.Common.Controls.Forms;
 using Prism.Applications.Desktop.Common.AppWindow;

@@ -4,12 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
-using Prodige.Drawing.Input;
 using System.Drawing;
 
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Drawing.ThemedDrawing;
+using static Prism.Runtime.Common.Drawing.ThemedDrawing;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Controls.Forms;

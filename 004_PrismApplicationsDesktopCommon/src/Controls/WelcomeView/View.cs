@@ -7,15 +7,10 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Branding;
-using Prism.Runtime.Base.Oxygen.OxygenLicensing;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Common.Helpers;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Common.Resources.ApiHelp;
 using Prism.Runtime.Common.Resources.Branding;
 using Prism.Runtime.Common.Resources.Licensing;
-using Prism.Runtime.Sql;
-using Prism.Dravovex.Controls.Popups.Page;
 using Prism.Dravovex.Windows;
 
 

@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.Security;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Dravovex;

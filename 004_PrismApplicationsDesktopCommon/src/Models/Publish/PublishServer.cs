@@ -1,7 +1,6 @@
 using Prism.Runtime.Base.ObjectModel;
 using System;
 using System.Xml.Linq;
-using Prism.Runtime.Base.Extensions;
 using Prism.Dravovex;
 using System.Security.Cryptography;
 using System.Xml.Serialization;

@@ -7,7 +7,6 @@ using Prism.Applications.Desktop.Common.ViewModels.Publish;
 using Prism.Runtime.Common;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Runtime.Base.Diagnostics;
 using Prism.Service.Migration;
 using Prism.Dravovex.ViewModels;
 

@@ -25,6 +25,7 @@ using Prism.Dravovex.ViewModels;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using ExceptionMessages = LanveRel.InformationSourceManager.Resources.Localized.ExceptionMessage;
 using Newtonsoft.Json;
+using Localized = Prism.Applications.Desktop.Common.Resources.Localized;
 
 namespace Prism.Applications.Desktop.Common.ViewModels.Publish
 {

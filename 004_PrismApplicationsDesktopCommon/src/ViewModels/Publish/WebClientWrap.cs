@@ -3,15 +3,10 @@ using System.ServiceModel;
 
 using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.WCF;
-using Prism.API.ObjectModel.Resultables;
 using Prism.Applications.Desktop.Common.Properties;
-using Prism.Common.ObjectModel;
-using Prism.Repository;
-using Prism.Repository.Lookup;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
 using Prism.Service.Management;
-using Prism.Service.Migration.Lookup;
 
 
 namespace Prism.Applications.Desktop.Common.ViewModels.Publish

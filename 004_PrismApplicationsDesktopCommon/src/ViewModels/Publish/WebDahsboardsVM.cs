@@ -1,12 +1,8 @@
-using Prism.API.ObjectModel.Resultables;
 using Prism.Applications.Desktop.Common.Models.Publish;
 using Prism.Applications.Desktop.Common.ViewModels;
-using Prism.Applications.Desktop.Common.ViewModels.Repository;
-using Prism.Repository.Lookup;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Service.Migration;
-using Prism.Service.Migration.Lookup;
 using Prism.Dravovex.ViewModels;
 
 namespace Prism.Applications.Desktop.Common.ViewModels.Publish

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.ServiceModel;
 
-using Prism.API.ObjectModel.Exceptions;
 using Prism.Applications.Desktop.Common.Models.Publish;
-using Prism.Repository.Lookup;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;

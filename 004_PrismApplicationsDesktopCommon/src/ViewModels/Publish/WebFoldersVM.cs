@@ -2,15 +2,10 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
 
-using Prism.API.ObjectModel.Resultables;
 using Prism.Applications.Desktop.Common.Models.Publish;
 using Prism.Applications.Desktop.Common.ViewModels;
-using Prism.Applications.Desktop.Common.ViewModels.Repository;
-using Prism.Repository;
-using Prism.Repository.Lookup;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.ObjectModel;
-using Prism.Service.Migration.Lookup;
 using Prism.Dravovex.ViewModels;
 
 namespace Prism.Applications.Desktop.Common.ViewModels.Publish

@@ -4,9 +4,7 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
     using LanveRel.InformationSharing.ViewModels.DataFormatting;
-    using Prism.Dravovex.Buttons;
     using Prism.Dravovex.Windows;
-    using LanveRel.InformationSharing.ViewModels.ApplicationManager;
 
     /// <summary>
     /// This windows handle metdata format manager ui

@@ -41,7 +41,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
 		// Other names callers use.
 		Double = Number,
 		DateTime = Datetime,
-		Function = 2097152
+		Function = 2097152,
+		ILevelCollection = 4194304
+
 	}
 
 

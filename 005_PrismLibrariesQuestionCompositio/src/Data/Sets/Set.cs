@@ -1375,9 +1375,19 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
 
         #region IAssignable Members
 
-        public ISet DeepClone()
+        public Set DeepClone()
         {
-            return (((IAssignable)this).DeepClone(true) as ISet);
+            return (((IAssignable)this).DeepClone(true) as Set);
+        }
+
+        public Set DeepClone(bool keepID)
+        {
+            return (((IAssignable)this).DeepClone(keepID) as Set);
+        }
+
+        ISet ISet.DeepClone()
+        {
+            return (DeepClone());
         }
 
         public void UpdateId(string uniqueId)

@@ -625,6 +625,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
         {
             return BContainsKey(key);
         }
+
+        public bool ContainsKey(object key)
+        {
+            return ContainsKey(key as string);
+        }
         #endregion
 
         /// <summary>

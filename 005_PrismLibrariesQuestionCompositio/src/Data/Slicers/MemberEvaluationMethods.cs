@@ -25,6 +25,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers
         /// </summary>
         WithAggregationAfter = 4,
 		// Other names callers use.
-		ReturnExistingMember = 8
+		ReturnExistingMember = 8,
+		AllMembersInHierarchy = 16,
+		ValueBlock = 32
+
     }
 }

@@ -24,7 +24,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra
             {
                 gTable.PagingInfo = new PagingInfo((int) q.RowLimit, 0);
             }
-            gTable.Columns.AddRange(columns.Select<DataColumn, SqlColumn>(c => new SqlColumn(c.ColumnName, gTable, null, c.DataType.ToColumnType())));
+            gTable.Columns.AddRange(columns.Select<DataColumn, SqlColumn>(c => new SqlColumn(c.Name, gTable, null, TypeExtensions.ToColumnType(c.NativeType))));
             gTable.FromTable = new SqlTable(q.Table, q.Schema);
             // Schema's column count decides whether the optimized script path applies.
             var tableSchema = db.GetRawTableSchema(q.Table, q.Schema);
@@ -44,7 +44,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra
                 str = scripter.GenerateScript(gTable);
             }
 
-            return (db as IDatabase).Query(new SqlQuery(str), columns);
+            return (IDataReader)(db as IDatabase).Query(new SqlQuery(str), columns);
         }
     }
 }

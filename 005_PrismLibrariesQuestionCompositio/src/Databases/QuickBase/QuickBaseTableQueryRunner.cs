@@ -13,7 +13,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
         /// </summary>
         public override IDataReader Run(QuickBaseDatabase db, TableQuery q, IEnumerable<DataColumn> columns)
         {
-            IDataReader dr = db.ExecuteReportReader(q.Table, columns);
+            // QuickBase reads its fields by column name, which the schema keeps as the alias (the name is the field id).
+            IDataReader dr = db.ExecuteReportReader(q.Table, System.Linq.Enumerable.Select(columns, c => new System.Data.DataColumn(c.Alias, c.NativeType)));
             return dr;
         }
     }

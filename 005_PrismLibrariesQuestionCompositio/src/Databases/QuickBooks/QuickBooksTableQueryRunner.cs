@@ -11,7 +11,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
 	{
 		public override IDataReader Run(QuickBooksDatabase db, TableQuery q, IEnumerable<DataColumn> columns)
 		{
-			var res = 	db.ExecuteReportReader(q.Table, columns);
+			var res = 	db.ExecuteReportReader(q.Table, System.Linq.Enumerable.Select(columns, c => (System.Data.DataColumn)c));
 			return res;
 		}
 	}

@@ -5,6 +5,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
     /// </summary>
     public enum DateTimeFunctionType
     {
-        CreateFromLevels
+        CreateFromLevels,
+        // Other names callers use: a date-time made of its year, month, day, hour, minute and
+        // second parts.
+        Make_Date_Time = CreateFromLevels
     }
 }

@@ -280,7 +280,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                     else
                     {
                         return zendeskTable.GetcTable(conn.ZenDeskApi,
-                            ZendeskServer.DatabasesNamesandIdDics[this.DatabaseName], ConnectionProperties.Culture, zendeskAllTables.FieldsFixValue, columns,int.MaxValue,true);
+                            ZendeskServer.DatabasesNamesandIdDics[this.DatabaseName], ConnectionProperties.Culture, zendeskAllTables.FieldsFixValue, System.Linq.Enumerable.Select(columns, c => (System.Data.DataColumn)c),int.MaxValue,true);
                     }
                 }
             }
@@ -299,7 +299,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
             {
                 if (zendeskTable.name == tableName)
                 {
-                    return zendeskTable.GetTableSchema(zendeskAllTables.FieldsFixValue, columns); 
+                    return zendeskTable.GetTableSchema(zendeskAllTables.FieldsFixValue, columns == null ? null : System.Linq.Enumerable.Select(columns, c => (System.Data.DataColumn)c)); 
                 }
             }
             return new TableSchema();

@@ -11,6 +11,7 @@ using LanveRel.InformationSharing.UICommands;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Environment = Prism.Runtime.AES.Host.Environment;
+using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
 namespace LanveRel.InformationSharing.CanvasViews.Items
 {

@@ -9,6 +9,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
+using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
 namespace LanveRel.InformationSharing.CanvasViews.Items
 {

@@ -12,6 +12,7 @@ using Dundas.Charting.WinControl.ChartTypes;
 using Microsoft.Win32;
 				
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.InformationSharing.CanvasViews.Items;
 using LanveRel.InformationSharing.CanvasViews.Sheet.Chart;

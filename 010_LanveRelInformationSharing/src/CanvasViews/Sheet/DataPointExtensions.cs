@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Dundas.Charting.WinControl;
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.InformationSharing.Documents;

@@ -112,7 +112,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 // Resets both month pages and the selection to the dates stored in the document
                 // before the drop-down is closed.
                 rangeMonthBox.StartRangeMonth.CurrentMonth = oDoc.FirstSelectedDate;
-                rangeMonthBox.SelectedDates = new DateTime[] { oDoc.FirstSelectedDate, oDoc.LastSelectedDate };
+                rangeMonthBox.SelectedDates = new System.DateTime[] { oDoc.FirstSelectedDate, oDoc.LastSelectedDate };
                 rangeMonthBox.EndRangeMonth.CurrentMonth = oDoc.LastSelectedDate;
 
                 this.Combo.PullUp();
@@ -267,14 +267,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             if (!((((ParentDocument.Parent).Parent) as PrismDocument).Loading))
             {
                 DateComboCanvasContainer ddmb = Combo.DroppedDownElement as DateComboCanvasContainer;
-                DateTime date = oDoc.FirstSelectedDate;
+                System.DateTime date = oDoc.FirstSelectedDate;
 
                 if (oDoc.ComboType == DateComboType.RangeMonth)
                 {
                     if (ddmb.RangeMonthBox != null)
                     {
-                        DateTime first = oDoc.FirstSelectedDate;
-                        DateTime last = oDoc.LastSelectedDate;
+                        System.DateTime first = oDoc.FirstSelectedDate;
+                        System.DateTime last = oDoc.LastSelectedDate;
 
                         // The calendar's MinSupportedDateTime means "no date chosen". The range
                         // only counts as defined when both ends differ from it.
@@ -296,14 +296,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                         // Only update the selection when the PrismDates range is defined.
                         if (arePrismDatesRangeDefined)
-                            ddmb.RangeMonthBox.SelectedDates = new DateTime[] { oDoc.FirstSelectedDate, oDoc.LastSelectedDate };
+                            ddmb.RangeMonthBox.SelectedDates = new System.DateTime[] { oDoc.FirstSelectedDate, oDoc.LastSelectedDate };
                     }
                 }
                 else
                 {
                     if (ddmb.MonthBox != null)
                     {
-                        DateTime currentMonth = oDoc.FirstSelectedDate;
+                        System.DateTime currentMonth = oDoc.FirstSelectedDate;
      
                         // A first date equal to MinSupportedDateTime means no selection, so the
                         // page falls back to the document's current month.
@@ -312,7 +312,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                        
                         ddmb.MonthBox.CurrentMonth = currentMonth;
                         UpdateMonthData(ddmb.MonthBox, fromCache);
-                        List<DateTime> selDate = new List<DateTime>();
+                        List<System.DateTime> selDate = new List<System.DateTime>();
                         // Expands the stored span into every single day. For example, 3 March to 5
                         // March gives three dates. If the last date is before the first, the list
                         // stays empty.
@@ -338,10 +338,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             TimeValueCollection availableDays = oDoc.GetDays(month.CurrentMonth, fromCache);
            
-            DateTime first = new DateTime(month.CurrentMonth.Year, month.CurrentMonth.Month, 1);
+            System.DateTime first = new System.DateTime(month.CurrentMonth.Year, month.CurrentMonth.Month, 1);
             // The number of days in the shown month. For example, February 2024 gives 29 and April
             // gives 30.
-            int count = DateTime.DaysInMonth(month.CurrentMonth.Year, month.CurrentMonth.Month);
+            int count = System.DateTime.DaysInMonth(month.CurrentMonth.Year, month.CurrentMonth.Month);
             for (int i = 1; i <= count; i++)
             {
                 // Each day is checked against the available values, starting from the first of the

@@ -65,7 +65,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 CurrentMaximalHeight = (int)oRangeMonthBox.Height;
                 if (view.ParentDocument.SelectedDates.Length > 0)
                 {
-                    oRangeMonthBox.SelectedDates = new DateTime[] { view.ParentDocument.SelectedDates[0], view.ParentDocument.SelectedDates[view.ParentDocument.SelectedDates.Length - 1] };
+                    oRangeMonthBox.SelectedDates = new System.DateTime[] { view.ParentDocument.SelectedDates[0], view.ParentDocument.SelectedDates[view.ParentDocument.SelectedDates.Length - 1] };
                 }
             }
 
@@ -100,8 +100,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (doc.AllTimeValueCollection.ContainsKey(RangeMonthBox.StartRangeMonth.CurrentMonth.Year))
                 {
                     doc.oTimeValueCollection = (TimeValueCollection)doc.AllTimeValueCollection[RangeMonthBox.StartRangeMonth.CurrentMonth.Year];
-                    int totalDaysInCurrentMonth = DateTime.DaysInMonth(RangeMonthBox.StartRangeMonth.CurrentMonth.Year, RangeMonthBox.StartRangeMonth.CurrentMonth.Month);
-                    DateTime date = new DateTime(RangeMonthBox.StartRangeMonth.CurrentMonth.Year, RangeMonthBox.StartRangeMonth.CurrentMonth.Month, 1);
+                    int totalDaysInCurrentMonth = System.DateTime.DaysInMonth(RangeMonthBox.StartRangeMonth.CurrentMonth.Year, RangeMonthBox.StartRangeMonth.CurrentMonth.Month);
+                    System.DateTime date = new System.DateTime(RangeMonthBox.StartRangeMonth.CurrentMonth.Year, RangeMonthBox.StartRangeMonth.CurrentMonth.Month, 1);
                     for (int i = 1; i <= totalDaysInCurrentMonth; i++)
                     {
                         if (doc.oTimeValueCollection.ContainsDate(date))
@@ -115,8 +115,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (doc.AllTimeValueCollection.ContainsKey(RangeMonthBox.EndRangeMonth.CurrentMonth.Year))
                 {
                     doc.oTimeValueCollection = (TimeValueCollection)doc.AllTimeValueCollection[RangeMonthBox.EndRangeMonth.CurrentMonth.Year];
-                    int totalDaysInCurrentMonth = DateTime.DaysInMonth(RangeMonthBox.EndRangeMonth.CurrentMonth.Year, RangeMonthBox.EndRangeMonth.CurrentMonth.Month);
-                    DateTime date = new DateTime(RangeMonthBox.EndRangeMonth.CurrentMonth.Year, RangeMonthBox.EndRangeMonth.CurrentMonth.Month, 1);
+                    int totalDaysInCurrentMonth = System.DateTime.DaysInMonth(RangeMonthBox.EndRangeMonth.CurrentMonth.Year, RangeMonthBox.EndRangeMonth.CurrentMonth.Month);
+                    System.DateTime date = new System.DateTime(RangeMonthBox.EndRangeMonth.CurrentMonth.Year, RangeMonthBox.EndRangeMonth.CurrentMonth.Month, 1);
                     for (int i = 1; i <= totalDaysInCurrentMonth; i++)
                     {
                         if (doc.oTimeValueCollection.ContainsDate(date))
@@ -133,8 +133,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (doc.AllTimeValueCollection.ContainsKey(MonthBox.CurrentMonth.Year))
                 {
                     doc.oTimeValueCollection = (TimeValueCollection)doc.AllTimeValueCollection[MonthBox.CurrentMonth.Year];
-                    int totalDaysInCurrentMonth = DateTime.DaysInMonth(MonthBox.CurrentMonth.Year, MonthBox.CurrentMonth.Month);
-                    DateTime date = new DateTime(MonthBox.CurrentMonth.Year, MonthBox.CurrentMonth.Month, 1);
+                    int totalDaysInCurrentMonth = System.DateTime.DaysInMonth(MonthBox.CurrentMonth.Year, MonthBox.CurrentMonth.Month);
+                    System.DateTime date = new System.DateTime(MonthBox.CurrentMonth.Year, MonthBox.CurrentMonth.Month, 1);
                     for (int i = 1; i <= totalDaysInCurrentMonth; i++)
                     {
                         if (doc.oTimeValueCollection.ContainsDate(date))
@@ -202,7 +202,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             if (dates.Length > 1)
             {
-                DateTime previousTime = dates[0];
+                System.DateTime previousTime = dates[0];
                 for (int i = 1; i < dates.Length; i++)
                 {
                     //add a day to the last
@@ -218,28 +218,28 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             if (dt.Length == 2)
             {
-                return new DateTime[]{ dt[0], dt[1] };
+                return new System.DateTime[]{ dt[0], dt[1] };
             }
 
             if (dt.Length == 1)
             {
-                return new DateTime[] { dt[0], dt[0] };         
+                return new System.DateTime[] { dt[0], dt[0] };         
             }
 
             if (dt.Length > 2)
             {
-                DateTime minDate = System.Globalization.CultureInfo.CurrentCulture.Calendar.MaxSupportedDateTime.Date;
-                DateTime maxDate = System.Globalization.CultureInfo.CurrentCulture.Calendar.MinSupportedDateTime.Date;
+                System.DateTime minDate = System.Globalization.CultureInfo.CurrentCulture.Calendar.MaxSupportedDateTime.Date;
+                System.DateTime maxDate = System.Globalization.CultureInfo.CurrentCulture.Calendar.MinSupportedDateTime.Date;
 
                 for (int i = 0; i < dt.Length; i++)
                 {
                     if (dt[i].Ticks > maxDate.Ticks) { maxDate = dt[i]; }
                     if (dt[i].Ticks < minDate.Ticks) { minDate = dt[i]; }
                 }
-                return new DateTime[] { minDate, maxDate };
+                return new System.DateTime[] { minDate, maxDate };
             }
 
-            return new DateTime[] { System.DateTime.Now, System.DateTime.Now };         
+            return new System.DateTime[] { System.DateTime.Now, System.DateTime.Now };         
         }
 
         internal void UpdateDropDownMonth()

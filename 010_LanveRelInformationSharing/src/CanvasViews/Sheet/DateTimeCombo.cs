@@ -215,15 +215,15 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 			StringBuilder returnValue = new StringBuilder();
 
-			DateTime lastDate = new DateTime(0);
-			DateTime lastBetweenDate = new DateTime(0);
-			DateTime currentDate;
+			System.DateTime lastDate = new System.DateTime(0);
+			System.DateTime lastBetweenDate = new System.DateTime(0);
+			System.DateTime currentDate;
 
 			string monthName;
 
 			if (selectionType == DateComboType.SingleMonth)
 			{
-				currentDate = DateTime.Now;
+				currentDate = System.DateTime.Now;
 				monthName = MonthBox.GetMonthName(selectedDates[0]);
 
 				for (int i = 0; i < selectedDates.Length; i++)
@@ -243,7 +243,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 						// across a month boundary, such as 31 to 1, starts a new run.
 						if ((currentDate.Day - 1) == lastBetweenDate.Day)
 						{
-							lastBetweenDate = new DateTime(currentDate.Ticks);
+							lastBetweenDate = new System.DateTime(currentDate.Ticks);
 						}
 						else
 						{
@@ -260,17 +260,17 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 							{
 								returnValue.Append(lastDate.Day.ToString());
 							}
-							lastDate = new DateTime(currentDate.Ticks);
+							lastDate = new System.DateTime(currentDate.Ticks);
 							if (i < selectedDates.Length - 1)
 							{
-								lastBetweenDate = new DateTime(currentDate.Ticks);
+								lastBetweenDate = new System.DateTime(currentDate.Ticks);
 							}
 							else
 							{
 								// On the last element that breaks a run, the end is cleared to
 								// ticks 0, so the closing branch below prints it as a single day
 								// and not as a range.
-								lastBetweenDate = new DateTime(0);
+								lastBetweenDate = new System.DateTime(0);
 							}
 						}
 					}
@@ -344,9 +344,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				oEndDate = null;
 				return NO_SELECTION_TEXT;
 			}
-			DateTime lastDate = new DateTime(0);
-			DateTime lastBetweenDate = new DateTime(0);
-			DateTime currentDate = DateTime.Now;
+			System.DateTime lastDate = new System.DateTime(0);
+			System.DateTime lastBetweenDate = new System.DateTime(0);
+			System.DateTime currentDate = System.DateTime.Now;
 
 			if (doc.ComboType == DateComboType.SingleMonth)
 			{
@@ -370,7 +370,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 							currentDate = doc.SelectedDates[i];
 							if ((currentDate.Day - 1) == lastBetweenDate.Day)
 							{
-								lastBetweenDate = new DateTime(currentDate.Ticks);
+								lastBetweenDate = new System.DateTime(currentDate.Ticks);
 							}
 							else
 							{
@@ -387,14 +387,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 								{
 									returnValue.Append(lastDate.Day.ToString());
 								}
-								lastDate = new DateTime(currentDate.Ticks);
+								lastDate = new System.DateTime(currentDate.Ticks);
 								if (i < doc.SelectedDates.Length - 1)
 								{
-									lastBetweenDate = new DateTime(currentDate.Ticks);
+									lastBetweenDate = new System.DateTime(currentDate.Ticks);
 								}
 								else
 								{
-									lastBetweenDate = new DateTime(0);
+									lastBetweenDate = new System.DateTime(0);
 								}
 							}
 						}
@@ -422,7 +422,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			}
 			else
 			{
-				DateTime tempDateTime;
+				System.DateTime tempDateTime;
 				lastDate = CultureInfo.CurrentCulture.Calendar.MaxSupportedDateTime.Date;
 				lastBetweenDate = CultureInfo.CurrentCulture.Calendar.MinSupportedDateTime.Date;
 

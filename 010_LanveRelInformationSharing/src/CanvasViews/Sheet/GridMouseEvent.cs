@@ -13,6 +13,7 @@ using Prism.Runtime.Base.Exceptions;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
 	/// <summary>
 	/// 	State class describing the current grid event.
 	/// </summary>

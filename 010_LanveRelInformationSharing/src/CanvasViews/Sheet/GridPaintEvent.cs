@@ -12,6 +12,7 @@ using LanveRel.InformationSharing.Documents;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     public class GridPaintEvent : PaintEventArgs
     {
         #region Data Members

@@ -20,6 +20,7 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Base;
 using LanveRel.InformationSharing.Widgets.DataFormatting;
 using Prism.Dravovex.ViewModels;
+using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet

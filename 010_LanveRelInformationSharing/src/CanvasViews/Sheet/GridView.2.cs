@@ -48,9 +48,11 @@ using LanveRel.Repository;
 using Prism.Runtime.AES.Documents;
 using LanveRel.GridServices.Formatting;
 using LanveRel.GridServices.Matrix;
+using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     public partial class GridView : CanvasGrid, ITitledElement, IElementVisual, IThemedVisual
     {
         #region Menus

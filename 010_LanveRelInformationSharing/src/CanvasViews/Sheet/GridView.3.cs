@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using SpreadsheetGear;
 
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.Canvas.GraphicElements;
@@ -642,7 +643,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			if (_cachedImages == null)
 				return null;
 
-			Image res = null;
+			System.Drawing.Image res = null;
 			if (position.X < _cachedImages.Count)
 			{
 				if (_cachedImages[position.X] != null)
@@ -658,21 +659,21 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		{
 			if (_cachedImages == null)
 			{
-				_cachedImages = new List<Dictionary<int, Image>>(Columns.Count);
+				_cachedImages = new List<Dictionary<int, System.Drawing.Image>>(Columns.Count);
 				for (int i = 0; i < Columns.Count; i++)
 				{
 					_cachedImages.Add(null);
 				}
 			}
 
-			Dictionary<int, Image> columnCache = null;
+			Dictionary<int, System.Drawing.Image> columnCache = null;
 			if (position.X < _cachedImages.Count)
 			{
 				if (_cachedImages[position.X] != null)
 				{
 					// Any image already stored for this cell is disposed before being replaced, so
 					// the cache owns every image it holds and callers must not dispose them.
-					Image prevImage = null;
+					System.Drawing.Image prevImage = null;
 					columnCache = _cachedImages[position.X];
 					columnCache.TryGetValue(position.Y, out prevImage);
 					if (prevImage != null)
@@ -698,7 +699,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 					_cachedImages.Add(null);
 				}
 
-				columnCache = new Dictionary<int, Image>();
+				columnCache = new Dictionary<int, System.Drawing.Image>();
 				_cachedImages[position.X] = columnCache;
 			}
 			columnCache[position.Y] = image;
@@ -713,7 +714,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			{
 				if (_cachedImages[i] != null)
 				{
-					foreach (KeyValuePair<int, Image> pair in _cachedImages[i])
+					foreach (KeyValuePair<int, System.Drawing.Image> pair in _cachedImages[i])
 					{
 						if (pair.Value != null)
 						{
@@ -735,7 +736,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			if (_cachedImages == null)
 				return;
 
-			Image img;
+			System.Drawing.Image img;
 			for (int i = 0; i < _cachedImages.Count; i++)
 			{
 				if (_cachedImages[i] != null)
@@ -766,7 +767,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 			if (_cachedImages[col] != null)
 			{
-				foreach (KeyValuePair<int, Image> pair in _cachedImages[col])
+				foreach (KeyValuePair<int, System.Drawing.Image> pair in _cachedImages[col])
 				{
 					if (pair.Value != null)
 					{
@@ -788,8 +789,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			if (_cachedImages == null)
 				return;
 
-			Image img;
-			Dictionary<int, Image> columnCache;
+			System.Drawing.Image img;
+			Dictionary<int, System.Drawing.Image> columnCache;
 			int colInd, rowInd;
 
 			// A vertical range sits in one column, so the column index comes from its first cell

@@ -48,6 +48,7 @@ using Microsoft.Win32;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     public partial class GridView : CanvasGrid, ITitledElement, LanveRel.Visualization.Canvas.Interfaces.IElementVisual, Prism.Runtime.AES.IntelliTheme.IThemedVisual
     {
         protected GridView()
@@ -588,7 +589,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // The bitmap is sized in zoomed device pixels and rounded up, so at zoom 1.5 a 101 by
             // 20 cell gives a 152 by 30 bitmap. DrawCachedImage later compares against this same
             // rounded size to decide whether it can copy pixel for pixel.
-            Image img = new Bitmap(
+            System.Drawing.Image img = new Bitmap(
                     (int)Math.Ceiling(e.CurrBounds.Width * zoom),
                     (int)Math.Ceiling(e.CurrBounds.Height * zoom));
 

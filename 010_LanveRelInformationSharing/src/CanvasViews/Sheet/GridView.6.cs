@@ -33,6 +33,7 @@ using Prism.Runtime.Common.Win32;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     public partial class GridView : CanvasGrid, ITitledElement
     {
         public virtual void HandleCommandAfterExecution(ICommand cmd, CommandEventArgs e)

@@ -22,6 +22,7 @@ using LanveRel.InformationSharing.Resources;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.SIGrid;
+using LanveRel.GridServices.Appearance;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Base.Exceptions;
@@ -33,6 +34,7 @@ using Prism.Runtime.Common.Resources;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     ///  GridView displays contents of the grid level.
     /// </summary>

@@ -33,6 +33,7 @@ using Prism.Runtime.Common;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
 	public partial class GridView: CanvasGrid, ITitledElement, IElementVisual, IThemedVisual
 	{
 		protected static System.Drawing.Image expandImage = null;

@@ -26,6 +26,7 @@ using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Timers;
 using Prism.Runtime.Common.Controls;
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.GridServices.Matrix;
 using LanveRel.InformationSharing.CanvasViews.Integration;
 using LanveRel.InformationSharing.Resources;

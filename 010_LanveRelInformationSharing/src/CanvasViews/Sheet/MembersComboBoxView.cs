@@ -424,7 +424,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			if (doc.ShowTotal)
 				_tree.Nodes.Add(CreateTotalNode(doc.Total));
 
-			Image img = ISImages.GetMemberImageSmall(slicer.Dimensionality);
+			System.Drawing.Image img = ISImages.GetMemberImageSmall(slicer.Dimensionality);
 
 			ParameterValue members = slicer.Parameters[0].Value;
 			for (int i = 0; i < members.Count; i++)
@@ -965,7 +965,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				return;
 			}
 
-			Image img = ISImages.GetMemberImageSmall(wrap.Set.Dimensionality);
+			System.Drawing.Image img = ISImages.GetMemberImageSmall(wrap.Set.Dimensionality);
 
 			parent.TreeView.BeginUpdate();
 			parent.Nodes.Clear();

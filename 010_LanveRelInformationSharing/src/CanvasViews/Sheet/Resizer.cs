@@ -7,6 +7,7 @@ using Pens = Prism.Runtime.Common.Drawing.CPens;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Widgets;
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.Visualization.SIGrid;
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// Tracks one drag-resize of a row or column border: a hover over a border arms it, mouse down
     /// starts the session, moves resize live and mouse up writes the size into the report's

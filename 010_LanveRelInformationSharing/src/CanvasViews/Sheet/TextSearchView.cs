@@ -760,7 +760,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             if (_isFindButtonVisible)
             {
-                Image iToDraw = _findImage;
+                System.Drawing.Image iToDraw = _findImage;
 
                 // draw find button background
                 Rectangle rect = new Rectangle(FindSeparatorXCoord + 1, 1, this.Width - FindSeparatorXCoord - 2, this.Height - 2);

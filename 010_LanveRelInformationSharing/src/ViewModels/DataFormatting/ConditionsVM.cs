@@ -2,6 +2,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting {
     using LanveRel.InformationSourceManager.DataFormatting;
     using Prism.Runtime.AES.Host;
     using Prism.Runtime.Base.ObjectModel;
+    using Dravovex = Prism.Dravovex;
     using System.Linq;
 
     // Represents environment-oriented bindable WPF view models over conditions.

@@ -19,7 +19,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
     /// </summary>
     public class IconPacksVM : SelectableViewModelCollection<Environment, IconPack, IconPackVM>
     {
-        public IconPacksVM(BindableCollection<IconPack> model) : base()
+        public IconPacksVM(BindableCollection<IconPack> model = null) : base()
         { }
 
         protected override IconPackVM GetNewInstance(IconPack model, Environment env)

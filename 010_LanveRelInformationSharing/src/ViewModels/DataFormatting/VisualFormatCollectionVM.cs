@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Prism.Runtime.Base;
 using Prism.Runtime.Base.ObjectModel;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Dravovex.ViewModels;

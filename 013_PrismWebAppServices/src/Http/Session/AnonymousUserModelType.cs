@@ -7,5 +7,7 @@ namespace Prism.Web.AppServices.Http.Session
     {
         Null = 0,
         Instance = 1,
+        // The web services (014) ask for the anonymous user's model under this name.
+        Guest = Instance,
     }
 }

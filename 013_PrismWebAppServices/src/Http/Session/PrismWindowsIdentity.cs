@@ -5,8 +5,8 @@ using System.Runtime.Serialization;
 
 using Prism.PAS.Configuration;
 using Prism.Web.AppServices.Http.Security;
-using Prism.Mapping;
-using Prism.DDI;
+// (namespace Prism.Mapping is declared nowhere and nothing from it is used) using Prism.Mapping;
+// (namespace Prism.DDI is declared nowhere and nothing from it is used) using Prism.DDI;
 
 namespace Prism.Web.AppServices.Http.Session
 {

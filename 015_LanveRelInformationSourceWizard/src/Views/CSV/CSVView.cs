@@ -17,7 +17,6 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
-using Prism.Libraries.QuestionComposition.Metadata.Providers;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
@@ -26,7 +25,6 @@ using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common;
-using Prism.Libraries.QuestionComposition.Databases.ADO;
 #endregion
 
 

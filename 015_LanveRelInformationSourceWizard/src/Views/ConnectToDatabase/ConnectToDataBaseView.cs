@@ -7,20 +7,16 @@ using LanveRel.InformationSourceManager.Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Commands;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Nodes.Data_Sources;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Windows;
-using LanveRel.InformationSourceManager.Pages;
-using LanveRel.InformationSourceManager.Wizards;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Branding;
 using Prism.Runtime.Common.Resources.Branding;
 using System.Drawing;
 using System.ComponentModel;
-using LanveRel.InformationSourceManager.Enumerations;
 
 
 

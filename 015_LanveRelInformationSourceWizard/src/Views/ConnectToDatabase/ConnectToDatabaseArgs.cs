@@ -5,10 +5,11 @@ using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceWizard.Properties;
-using LanveRel.InformationSourceWizard.Views.ChooseDatabase;
 
 namespace LanveRel.InformationSourceWizard.Views.ConnectToDatabase
 {
+    using ConnectionProperties = Prism.Libraries.QuestionComposition.Databases.ConnectionProperties;
+    using Prism.Libraries.QuestionComposition.Databases.QuickBooks;
 	/// <summary>
 	/// Carries what the data-source wizard has gathered between its views. Most string settings
 	/// start as empty strings, but ConnectionString, DSN, ServiceId, Version, DeveloperToken,
@@ -24,7 +25,9 @@ namespace LanveRel.InformationSourceWizard.Views.ConnectToDatabase
 			NEW_USER,
 			APPEND,
 			REPLACE,
-			AbacusChangeDatabase
+			AbacusChangeDatabase,
+			// 003 CloudConnectivity: pick another database for a cube's tables
+			GET_A_DATABASE = AbacusChangeDatabase
 		}
 
 		public ConnectToDatabaseArgs()

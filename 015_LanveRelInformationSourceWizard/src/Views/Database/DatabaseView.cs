@@ -1,14 +1,11 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using LanveRel.InformationSourceManager.Views;
-using LanveRel.InformationSourceManager.Handlers;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceWizard.Handlers;
-using LanveRel.InformationSourceWizard.Views.Database.Odbc;
 using LanveRel.InformationSourceWizard.Views.NewDataSource;
 using LanveRel.InformationSourceWizard.Views.ManageDataSourceContent;
 using LanveRel.InformationSourceWizard.Views.Handlers;
@@ -27,8 +24,6 @@ using System.Drawing;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.AES.Documents;
-using LanveRel.InformationSourceWizard.Views.TextDelimited;
-using LanveRel.InformationSourceManager.Discovery.Helpers;
 
 
 namespace LanveRel.InformationSourceWizard.Views.Database 

@@ -5,6 +5,7 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Metadata;
 using LanveRel.InformationSourceManager;
 using AbacusModel = LanveRel.InformationSourceManager.Abacus.Model;
+using TableQuery = LanveRel.InformationSourceWizard.Views.ODBC.TableQuery;
 
 
 namespace LanveRel.InformationSourceWizard.Views.Database

@@ -5,6 +5,7 @@ using System.Linq;
 using LanveRel.InformationSourceWizard.Views.ODBC;
 using Prism.Libraries.QuestionComposition.Databases;
 using AbacusModel = LanveRel.InformationSourceManager.Abacus.Model;
+using TableQuery = LanveRel.InformationSourceWizard.Views.ODBC.TableQuery;
 
 
 namespace LanveRel.InformationSourceWizard.Views.Database

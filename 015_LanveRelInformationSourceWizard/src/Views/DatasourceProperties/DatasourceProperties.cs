@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Databases;
-using LanveRel.SharedTools;
 using System.ComponentModel;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
 using LanveRel.InformationSourceWizard.Handlers;

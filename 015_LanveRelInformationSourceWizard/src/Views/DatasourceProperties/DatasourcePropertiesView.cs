@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using LanveRel.InformationSourceManager.Documents;
-using LanveRel.InformationSourceManager.Enums;
 using LanveRel.InformationSourceManager.Tools;
-using LanveRel.SharedTools;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
@@ -42,7 +40,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
     public DatasourcePropertiesView(Environment env)
       : base(env)
     {
-      FloatingFrameType = Runtime.AES.FloatingFrameType.Dialog;
+      FloatingFrameType = Prism.Runtime.AES.FloatingFrameType.Dialog;
 
       InitializeComponent();
 			

@@ -13,7 +13,6 @@ using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.AES;
 using DevComponents.DotNetBar.Controls;
-using Prism.Runtime.Common.UIInteraction;
 using Prism.Runtime.Common.Resources;
 using TreeNode = LanveRel.Visualization.Canvas.GraphicElements.TreeNode;
 

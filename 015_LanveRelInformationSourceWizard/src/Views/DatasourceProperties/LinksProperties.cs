@@ -1,26 +1,10 @@
 using System.Windows.Forms;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceWizard.Views.DatasourceProperties.SideBar;
-using LanveRel.InformationSourceWizard.Views.DatasourceMapping;
-using Prism.Runtime.Common.Controls.PopUp;
-using Prism.Runtime.Common.Resources.Images16x16;
-using Macroscope;
-using LanveRel.Engines;
 using Prism.Runtime.Common;
-using LanveRel.InformationSourceWizard.Views.Transformations.View;
-using LanveRel.InformationSourceWizard.Views.Transformations.View.Transf;
-using LanveRel.InformationSourceWizard.Views.Files;
 using LanveRel.InformationSourceWizard;
 using LanveRel.InformationSourceWizard.Views.Database;
-using LanveRel.InformationSourceWizard.Views.Database.SelectDatasource;
-using LanveRel.InformationSourceWizard.Views.Database.ODBC;
-using LanveRel.InformationSourceWizard.Views.Database.OLEDB;
-using LanveRel.InformationSourceWizard.Server;
 using Intuit.QuickBase.Core;
-using Prism.Runtime.Common.Controls.QuickBase;
-using LanveRel.InformationSourceWizard.Views.Transformations;
-using LanveRel.InformationSourceWizard.Views.Transformations.Properties;
-using LanveRel.InformationSourceWizard.Views.Transformations.Properties.Refer;
 
 namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
 {

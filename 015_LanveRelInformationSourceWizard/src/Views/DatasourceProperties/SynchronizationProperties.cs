@@ -1,33 +1,14 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using LanveRel.InformationSourceWizard.Views.Files;
-using Prism.Runtime.Common.FileSystem.SQLDb.Objects;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data.Odbc;
 using Prism.Runtime.Common.Controls.Forms;
-using Prism.Runtime.Common.Controls.QuickBase;
-using LanveRel.InformationSourceWizard.Data.QuickBase;
 using Intuit.QuickBase.Core;
-using LanveRel.Engines;
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceWizard.Views.Transformations.View;
-using LanveRel.InformationSourceWizard.Views.Transformations.View.Transf;
 using LanveRel.InformationSourceWizard;
-using LanveRel.InformationSourceWizard.Views.Annotation;
 using LanveRel.InformationSourceWizard.Views.Database;
-using LanveRel.InformationSourceWizard.Views.Database.SelectDatasource;
-using LanveRel.InformationSourceWizard.Views.Database.ODBC;
-using LanveRel.InformationSourceWizard.Views.Database.OLEDB;
-using LanveRel.InformationSourceWizard.Server;
-using Macroscope;
-using LanveRel.InformationSourceWizard.Views.Transformations;
-using LanveRel.InformationSourceWizard.Views.Transformations.Properties;
-using LanveRel.InformationSourceWizard.Views.Transformations.Properties.Refer;
-using LanveRel.InformationSourceWizard.Views.DatasourceMapping;
-using LanveRel.InformationSourceWizard.Views.Database.Explorer;
-using Prism.Runtime.Common.Controls.PopUp;
 using Abacus;
 
 

@@ -12,6 +12,7 @@ using Prism.Runtime.AES.Host;
 
 namespace LanveRel.InformationSourceWizard.Views.Google
 {
+    using ConnectionProperties = Prism.Libraries.QuestionComposition.Databases.ConnectionProperties;
     /// <summary>
     /// Carries the login, date range, accounts or profiles, and the resulting server and database
     /// between the wizard and this dialog. The view writes the results back here on OK.
@@ -166,7 +167,12 @@ namespace LanveRel.InformationSourceWizard.Views.Google
         public enum MODES
         {
             NEW,
-            EDIT
+            EDIT,
+            // 003 CloudConnectivity: pick another Google database (profile/account) for a cube's tables
+            DATABASE,
+            // which application opened the wizard (NewConnection.cs:668): the cube manager or the desktop
+            ABACUS,
+            PRISM
         }
     }
     public partial class ConnectToGoogleDatabaseView : Prism.Runtime.AES.Views.FloatingView

@@ -341,7 +341,7 @@ namespace LanveRel.InformationSourceWizard.Views.NewConnection
                 // Authentication failures are shown to the user but not sent to error reporting.
                 // All other exceptions are both reported and shown.
                 if (!(ex is AuthenticationException))
-                    ErrorReporting.ReportException(new Runtime.Base.Exceptions.PrismExceptionWrap(ex, true, "Wizard." + DIALOG_ID + ".OpenFileConnection"));
+                    ErrorReporting.ReportException(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(ex, true, "Wizard." + DIALOG_ID + ".OpenFileConnection"));
 
                 _env.FrameManager.ShowMessageBox("Error opening the file: " + isd.Database + ".\n\n" +
                     "Verify file exists and edit the connection", "Error loading file",
@@ -421,7 +421,7 @@ namespace LanveRel.InformationSourceWizard.Views.NewConnection
                 // Authentication, network and missing-table errors are expected user-side
                 // failures. They get the message box but are not reported.
                 if (!(ex is AuthenticationException) && !(ex is NetworkException) && !(ex is MissingTableException))
-                    ErrorReporting.ReportException(new Runtime.Base.Exceptions.PrismExceptionWrap(ex, true, "Wizard." + DIALOG_ID + ".OpenServerConnection"));
+                    ErrorReporting.ReportException(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(ex, true, "Wizard." + DIALOG_ID + ".OpenServerConnection"));
 
                 _env.FrameManager.ShowMessageBox("Error connecting to database: " + isd.Database + ".\n\n" +
                     "Verify database and connection properties.", "Error connecting to database",

@@ -325,7 +325,7 @@ namespace LanveRel.InformationSourceWizard.Views.NewConnection
 			Cursor = Cursors.WaitCursor;
 			try
 			{
-				Runtime.Base.Tools.AbacusTools.OpenElasiCubeManager(true);
+				Prism.Runtime.Base.Tools.AbacusTools.OpenElasiCubeManager(true);
 				btnClose_Click(null, null);
 			}
 			catch (Exception e)

@@ -22,7 +22,6 @@ using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Resources.Branding;
 using LanveRel.InformationSourceWizard.Handlers;
-using LanveRel.InformationSourceWizard.Views.Common;
 
 namespace LanveRel.InformationSourceWizard.Views.NewDataSource
 {

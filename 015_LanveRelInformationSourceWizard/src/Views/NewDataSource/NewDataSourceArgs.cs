@@ -1,6 +1,5 @@
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Metadata;
-using Prism.Libraries.QuestionComposition.Commands;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Databases; 
 namespace LanveRel.InformationSourceWizard.Views.NewDataSource

@@ -16,13 +16,11 @@ using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Databases;
-using LanveRel.Visualization.Resources;
 using LanveRel.IntelliAppServices;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Commands;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSourceWizard.Handlers;
-using LanveRel.InformationSourceWizard.Views.MasterWizard;
 
 namespace LanveRel.InformationSourceWizard.Views.NewDataSource
 {

@@ -57,7 +57,7 @@ namespace Prism.Dravovex.Managers.Edges
 		{
 			get
 			{
-				return this.Result == ResultType.Valid;
+				return this.Result == ResultType.Valid || this.Result == ResultType.Confirm;
 			}
 		}
 
@@ -81,7 +81,12 @@ namespace Prism.Dravovex.Managers.Edges
 		{
 			Invalid_Hide,
 			Invalid_Hint,
-			Valid
+			Valid,
+			// allowed once the user confirms Message; IsValid is true
+			Confirm,
+			// Other names callers use.
+			Allowed = Valid,
+			Forbidden = Invalid_Hint
 		}
 	}
 }

@@ -18,6 +18,10 @@ namespace Prism.Dravovex.Managers.Scaling
         Right = 8,
         // callers name the vertical sides Top and Bottom
         Top = Up,
-        Bottom = Down
+        Bottom = Down,
+        // Small: a view that is never resized (no side bit, so the scaler ignores it);
+        // Normal: no side under the pointer
+        Small = 16,
+        Normal = None
     }
 }

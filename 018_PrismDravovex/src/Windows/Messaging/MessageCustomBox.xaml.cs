@@ -336,7 +336,8 @@ namespace Prism.Dravovex.Windows.Messaging {
 
     #region Constructors
 
-    public ButtonWrapper(string name, string caption, string tooltip, bool isVisible, bool isEnabled, bool isCloseDialogOnHit, bool isCancel, bool isDefault, System.Action actionOnHit) {
+    public ButtonWrapper(string name, string caption, string tooltip, bool isVisible, bool isEnabled = true, bool isCloseDialogOnHit = true, bool isCancel = false, bool isDefault = false, System.Action action = null) {
+      System.Action actionOnHit = action;
       this.Name = name;
       this.Caption = caption;
       this.Tooltip = tooltip;
@@ -378,6 +379,8 @@ namespace Prism.Dravovex.Windows.Messaging {
     #region Constructors
 
     public ButtonsWrapper() : base() { }
+
+    public ButtonsWrapper(params ButtonWrapper[] buttons) : base(buttons) { }
 
     public ButtonsWrapper(System.Collections.Generic.IEnumerable<ButtonWrapper> collection) : base(collection) { }
 

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using Newtonsoft.Json.Linq;
-using LanveRel.Visualization.Widgets.Visualizations.Tabular.Local;
-using Prism.Service.Extensions;
 using Prism.Service.Widgets.Data;
-using Prism.Service.Widgets.Visualizations.Tabular.Local.Column;
 using SpreadsheetGear;
 
 namespace Newtonsoft.Json

@@ -6,8 +6,6 @@ using LanveRel.IntelliAppServices.Data.QueryOperations;
 using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.IntelliAppServices.Resources;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.SetManipulations;
-using Prism.Libraries.QuestionComposition.Data.SetTransformations;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Tools;
 

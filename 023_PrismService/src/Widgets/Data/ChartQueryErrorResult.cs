@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Xml.Serialization;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Infra;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.AES.Tools;
-using Prism.Runtime.AES.Xml;
 
 namespace Prism.Service.Widgets.Data
 {

@@ -7,8 +7,6 @@ using System.Reactive.Subjects;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Results;
-using LanveRel.IntelliAppServices.Infra;
-using Prism.Runtime.AES.Xml;
 
 namespace Prism.Service.Widgets.Data
 {

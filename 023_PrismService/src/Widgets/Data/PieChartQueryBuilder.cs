@@ -5,7 +5,6 @@ using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.QueryOperations;
 using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.IntelliAppServices.Resources;
-using Prism.Libraries.QuestionComposition.Data.SetTransformations;
 using Prism.Runtime.Base.Exceptions;
 
 namespace Prism.Service.Widgets.Data

@@ -1,4 +1,3 @@
-using LanveRel.IntelliAppServices.Charting;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Results;
 

@@ -91,7 +91,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
 
                             if (!HasMetadataMeasures && rows.Count == 1)
                             {
-                                result.InsertResultItem(0, rows[0].Assignable.DeepClone(), resultObject: rows[0]);
+                                result.InsertResultItem(0, rows[0].Assignable.DeepClone(), ownerItem: (SetItem)rows[0]);
                                 Host.SimulateQuery();
                             }
                             else
@@ -120,7 +120,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
                     .Select(item => PreProcess(iquery, item, item.Set.Slicer)).Cast<ISlicer>().ForEach(
                         s => result.Scope.Add(s));
 
-            result.Scope.Add(PreProcess(iquery, set, set.Set.Slicer));
+            result.Scope.Add((ISlicer)PreProcess(iquery, set, set.Set.Slicer));
             if (measures != null)
                 result.Columns.Add(new QuerySection(measures.DeepClone(true)));
 
@@ -130,14 +130,14 @@ namespace LanveRel.IntelliAppServices.Data.Builders
 
         IQuery CreateSetMembersQuery(IIntelliQuery iquery, Session session, SetItem set, MemberSlicer measures, BgPanel bgpanel)
         {
-            IQuery result = new Prism.Libraries.QuestionComposition.Data.Query(set.Set.DataSource);
+            var result = new Prism.Libraries.QuestionComposition.Data.Query(set.Set.DataSource);
 
             if (bgpanel != null)
                 bgpanel.Items.OfType<SetItem>()
                     .Select(item => PreProcess(iquery, item, item.Set.Slicer)).Cast<ISlicer>().ForEach(
                         s => result.Scope.Add(s));
 
-            result.Rows.Add(new QuerySection(PreProcess(iquery, set, set.Set.Slicer)));
+            result.Rows.Add(new QuerySection((ISlicer)PreProcess(iquery, set, set.Set.Slicer)));
 
             //for the measures
             if (measures != null)
@@ -152,7 +152,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
             var result = new ArrayResult(Host, PanelNames.ROWS, Enumerable.Empty<ArrayItem>());
 
             foreach (var mbr in measures.Set.Members.Parameters["Members Of The Same Dimension"].Value.OfType<IMemberExpression>())
-                result.AddResultItem(mbr, resultObject: measures);
+                result.AddResultItem(mbr, ownerItem: measures);
 
             Host.SimulateQuery(result);
         }
@@ -216,7 +216,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
                     if (!session.Pending[session.Currset].Set.IsSingleMember)
                         session.Result.AddResultItem(
                             sitem.Set.DeepClone(),
-                            resultObject: sitem);
+                            ownerItem: sitem);
 
             string displayMeasure = null;
 

@@ -258,7 +258,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
                                                     DataPanelItem item,
                                                     IAssignable assignable,
                                                     IEnumerable<QueryOperation> whiteList,
-                                                    IEnumerable<QueryOperation> blackList)
+                                                    IEnumerable<QueryOperation> blackList = null)
         {
             PrismNullArgumentException.VerifyNotNull(item, "item");
             PrismNullArgumentException.VerifyNotNull(whiteList, "whiteList");

@@ -212,7 +212,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
                     // A function target takes only the first measure member of the first group set
                     // whose slicer is valid; if no such set exists, the value stays null and the
                     // caller falls back to a default.
-                    Set unionSet = tuple.FirstOrDefault(s => s.IsGroup && s.Slicer.IsValid && s.Dimensionality.DimensionType == DimensionTypes.Measures);
+                    Set unionSet = tuple.FirstOrDefault<Set>(s => s.IsGroup && s.Slicer.IsValid && s.Dimensionality.DimensionType == DimensionTypes.Measures);
                     if (unionSet != null)
                     {
                         values = ((MemberSlicer)unionSet.Slicer).Members.OfType<IAssignable>().Take(1);

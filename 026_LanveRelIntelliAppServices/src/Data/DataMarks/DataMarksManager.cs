@@ -210,7 +210,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
             // Discards all existing marks and rebuilds them from every item in every panel.
             this._dataMarks = new List<DataMark>();
             var p = new WidgetUalRefsProvider(this.Host);
-            foreach (var i in Host.Panels.SelectMany(p1 => p1.Items))
+            foreach (var i in Host.Panels.SelectMany<DataPanel, DataPanelItem>(p1 => p1.Items))
             {
                 this.EvaluateOnAddition(i, p);
             }

@@ -672,13 +672,13 @@ namespace LanveRel.IntelliAppServices.Data.Panels
                     // The selection is narrowed by the background set whose dimensionality matches
                     // it. The other background sets are exposed next to it unchanged, and the
                     // narrowed selection always comes first.
-                    var backgroundSetWithMatchingDimensionality = backgroundSets.FirstOrDefault(set => set.Dimensionality == selection.Dimensionality);
+                    var backgroundSetWithMatchingDimensionality = backgroundSets.FirstOrDefault<Set>(set => set.Dimensionality == selection.Dimensionality);
                     if (backgroundSetWithMatchingDimensionality != null)
                     {
                         selection = SetTools.Intersect(backgroundSetWithMatchingDimensionality, selection);
                     }
                     exposedSelection.Add(selection);
-                    foreach (var backgroundSet in backgroundSets.Where(set => set != backgroundSetWithMatchingDimensionality))
+                    foreach (var backgroundSet in backgroundSets.Where<Set>(set => set != backgroundSetWithMatchingDimensionality))
                     {
                         exposedSelection.Add(backgroundSet);
                     }

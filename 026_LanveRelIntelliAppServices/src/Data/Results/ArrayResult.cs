@@ -30,7 +30,7 @@ namespace LanveRel.IntelliAppServices.Data.Results
 			_items = new List<ArrayItem>();
 		}
 
-		public ArrayResult(WidgetData host, string panelName, IEnumerable<ArrayItem> items) : this(host)
+		public ArrayResult(WidgetData host, string panelName, IEnumerable<ArrayItem> items = null) : this(host)
 		{
 			_panelName = panelName;
 			if (items == null)
@@ -59,13 +59,13 @@ namespace LanveRel.IntelliAppServices.Data.Results
 		/// Appending keeps Index consistent because the new item's index is the count before the
 		/// add.
 		/// </summary>
-		internal void AddResultItem(object resultObject, double? resultValue, DataBoundStyle style, SetItem ownerItem)
+		internal void AddResultItem(object resultObject, double? resultValue = null, DataBoundStyle style = null, SetItem ownerItem = null)
 		{
 			var result = new ArrayItem(Host, this, resultObject, resultValue, style, _items.Count, ownerItem.Guid);
 			_items.Add(result);
 		}
 
-		internal void InsertResultItem(int index, object resultObject, double? resultValue, DataBoundStyle style, SetItem ownerItem)
+		internal void InsertResultItem(int index, object resultObject, double? resultValue = null, DataBoundStyle style = null, SetItem ownerItem = null)
 		{
 			// Every item after the insertion point shifts by one, so their Index values are
 			// rewritten; inserting at 2 in a list of 5 renumbers the items now at 3 through 5.

@@ -54,11 +54,11 @@ namespace LanveRel.IntelliAppServices.Data.Results
 
             if (reader.Name == "Set")
             {
-                Assignable = new SetReader(dsdoc.Parent.UalSession, dsdoc.DataSource.Name).Read(reader, context);
+                Assignable = (IAssignable)new SetReader(dsdoc.Parent.UalSession, dsdoc.DataSource.Name).Read(reader, context);
             }
             else
             {
-                Assignable = new MemberReader(dsdoc.Parent.UalSession, dsdoc.DataSource.Name).Read(reader, context);
+                Assignable = (IAssignable)new MemberReader(dsdoc.Parent.UalSession, dsdoc.DataSource.Name).Read(reader, context);
             }
             // Steps past the row's end element.
             reader.Read();

@@ -49,7 +49,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             Selection     = selection;
             FuckFuckFuckFuckenGridChartImplementationFixProperty = fuckfuck;
             //for axies of widget
-            WidgetDimensions = selection.First().Host.Host.Panels.Where(p =>
+            WidgetDimensions = selection.First().Host.Host.Panels.Where<DataPanel>(p =>
                 {
                     return !p.ID.Equals("BG") && (!(p is MeasuresPanel) || !((MeasuresPanel)p).IsReadonly);
                 }).SelectMany(p => p.GetDimensions());

@@ -47,7 +47,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 			// measures panels; a level in one of these dimensions is not offered as a drill
 			// target. The query is deferred and is evaluated again on every use.
 			WidgetDimensions =
-				item.Host.Host.Panels.Where(p => !p.ID.Equals("BG") &&
+				item.Host.Host.Panels.Where<DataPanel>(p => !p.ID.Equals("BG") &&
 				!(p is MeasuresPanel && ((MeasuresPanel)p).IsReadonly)).SelectMany(p => p.GetDimensions());
 
 			FuckFuckFuckFuckenGridChartImplementationFixProperty = drekdrek;
@@ -67,7 +67,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 			HierarchyManager.GetHierarchyData(item, out _participatingHierarchies);
 
 			WidgetDimensions =
-				item.Host.Host.Panels.Where(p => !p.ID.Equals("BG") &&
+				item.Host.Host.Panels.Where<DataPanel>(p => !p.ID.Equals("BG") &&
 				!(p is MeasuresPanel && ((MeasuresPanel)p).IsReadonly)).SelectMany(p => p.GetDimensions());
 
 			CreateItems();
@@ -267,7 +267,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 		/// Preorder walk: action runs on an item before its children, and a true stopCondition
 		/// skips that item and its whole subtree.
 		/// </summary>
-		public static void DrillDownHelper(HierarchyItem item, System.Action<HierarchyItem> action, System.Predicate<HierarchyItem> stopCondition)
+		public static void DrillDownHelper(this HierarchyItem item, System.Action<HierarchyItem> action, System.Predicate<HierarchyItem> stopCondition)
 		{
 			if (item == null)
 				return;

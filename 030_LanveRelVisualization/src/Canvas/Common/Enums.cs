@@ -21,6 +21,9 @@ namespace LanveRel.Visualization.Canvas.Common
 		All = 15,
 		TopBottom = 3,
 		ANY = All,
+		// Other names callers use.
+		Center = None
+
 	}
 
 	public enum ArrowType : short
@@ -54,6 +57,10 @@ namespace LanveRel.Visualization.Canvas.Common
 		PrismSimpleArrow = 0,
 		Windows = 1,
 		None = 2,
+		// Other names callers use.
+		RightCustom = 3,
+		ThreeDeeWithWedge = 4
+
 	}
 
 	public enum EndPointTypes : byte
@@ -62,6 +69,12 @@ namespace LanveRel.Visualization.Canvas.Common
 		EndPoint = 1,
 		Start = StartPoint,
 		End = EndPoint,
+		// Other names callers use.
+		Source = StartPoint,
+		Dest = EndPoint,
+		Begin = StartPoint
+
+
 	}
 
 	public enum PopupType : short
@@ -76,6 +89,11 @@ namespace LanveRel.Visualization.Canvas.Common
 		SIComboContainer = 1,
 		SIHiddenCombo = 2,
 		SIGraphicCombo = 3,
+		// Other names callers use.
+		Column = 4,
+		User = 5,
+		UserElement = User
+
 	}
 
 	/// <summary>
@@ -118,6 +136,9 @@ namespace LanveRel.Visualization.Canvas.Common
 		Remove = 1,
 		Change = 2,
 		Clear = 3,
+		// Other names callers use.
+		Select = Add
+
 	}
 
 	public enum TextAllignment : short

@@ -15,6 +15,15 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		DoubleClick = 1,
 		SingleClick = 2,
 		Disabled = 3,
+		// Other names callers use.
+		Editable = DoubleClick,
+		IfEditable = DoubleClick,
+		FocusBoth = SingleClick,
+		ReadOnly = Disabled,
+		Unselectable = None,
+		tpNone = None,
+		tpCustom = 4
+
 	}
 
 	public enum TextBoxType : int
@@ -23,5 +32,17 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		Integer = 1,
 		Natural = 2,
 		Double = 3,
+		// Other names callers use.
+		Text = String,
+		TextInvalidable = String,
+		NoBorders = String,
+		NoMarkers = String,
+		Number = Natural,
+		Numeric = Natural,
+		TextNumeric = Natural,
+		SignedNumber = Integer,
+		SignedFloat = Double,
+		DoubleValidator = Double
+
 	}
 }

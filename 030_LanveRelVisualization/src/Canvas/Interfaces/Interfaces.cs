@@ -16,6 +16,11 @@ namespace LanveRel.Visualization.Canvas.Interfaces
 	{
 		Vertical = 0,
 		Horizontal = 1,
+		// Other names callers use.
+		Top = Horizontal,
+		Base = Horizontal,
+		FromRightToLeft = 2
+
 	}
 
 	public interface IAutoScrollOwner

@@ -44,6 +44,7 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 		ICommand CurrentDragCommand { get; set; }
 		ICommandCollection DragCommands { get; }
 		ICommandCollection AvailableDragCommands { get; }
+		object GeneratedSelection { get; }
 	}
 
 	/// <summary>

@@ -35,7 +35,12 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 		{
 			Disabled,
 			Forced,
-			Default
+			Default,
+			// Other names callers use.
+			NONE = Disabled,
+			FIXED = Forced,
+			FROMCURSOR = Default
+
 		}
 
 		#endregion

@@ -32,14 +32,14 @@ namespace LanveRel.InformationSourceManager.Abacus.Execution
         public void LoadXml(XElement root)
         {
             // Missing or null input leaves the collection untouched instead of clearing it.
-            root = root.Get(this);
+            root = root.Get(this, true);
             if (root == null)
                 return;
             if (!IsEmpty)
                 Clear();
             // Each child element is turned into a concrete item by XmlAble.Create. Loading
             // replaces the current contents and does not merge with them.
-            this.AddRange(root.Elements().Select(e => (ExecutionItem)XmlAble.Create(e)));
+            this.AddRange(root.Elements().Select(e => (ExecutionItem)XmlAble.Create(e, true)));
         }
     }
 }

@@ -641,7 +641,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
 
 
-        public static explicit operator DataContext(Cloud cloud)
+        public static implicit operator DataContext(Cloud cloud)
         {
             if (cloud == null)
             {

@@ -375,7 +375,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 				Clear();
 			}
 
-			root = root.Get("DimensionTables");
+			root = root.Get("DimensionTables", false);
 			foreach (var elem in root.Elements())
 			{
 				Add(new DimensionTable(_cloud, elem));

@@ -4,6 +4,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
     using System.Xml.Linq;
     using Prism.Runtime.Base.Exceptions;
     using Prism.Runtime.Base.ObjectModel;
+    using LanveRel.InformationSourceManager.Abacus.Model.Exceptions;
 
     /// <summary>
     /// Represents the manager in charge of the <see cref="Table"/> objects present in a specific <see cref="Cloud"/>
@@ -133,7 +134,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                 Clear();
 
             // root may be the Tables element itself or its parent, as long as Get resolves it.
-            root = root.Get("Tables");
+            root = root.Get("Tables", false);
             foreach (var e in root.Elements())
                 Add(new Table(_cloud, e));
         }

@@ -154,7 +154,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 				Clear();
 			}
 
-			root = root.Get("Views");
+			root = root.Get("Views", false);
 			foreach (var elem in root.Elements())
 			{
 				// Each Add goes through InsertItem, so a duplicate name in the XML throws and

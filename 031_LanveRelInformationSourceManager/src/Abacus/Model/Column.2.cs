@@ -680,7 +680,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                 || type == SqlDbType.Xml;
         }
 
-        internal static string GetName(Prism.Libraries.QuestionComposition.Databases.IDataColumn column)
+        internal static string GetName(this Prism.Libraries.QuestionComposition.Databases.IDataColumn column)
         {
             if (column == null)
                 { return String.Empty; }

@@ -1276,7 +1276,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             // materialized.
             if (attachment != null && !attachment.IsEmpty)
             {
-                Attachment = XmlAble.Create(attachment.Elements().First());
+                Attachment = XmlAble.Create(attachment.Elements().First(), true);
             }
 
             var transformations = root.Element("Column.Transformations");

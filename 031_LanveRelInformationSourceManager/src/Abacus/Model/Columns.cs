@@ -293,7 +293,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             root.VerifyNotNull("root");
             cloud.VerifyNotNull("cloud");
 
-            root = root.Get("Columns");
+            root = root.Get("Columns", false);
             var elms = root.Elements();
             // Filtered-out elements are skipped before lookup. A column the cloud cannot resolve
             // is dropped without error.
@@ -326,7 +326,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             root.VerifyNotNull("root");
             tables.VerifyNotNull("tables");
 
-            root = root.Get("Columns");
+            root = root.Get("Columns", false);
             foreach (var e in root.Elements())
             {
                 var tableName = e.GetAttString("TableName");

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
+using RenneTia.Shared.VirtualMergedColumns;
 
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {
@@ -201,7 +202,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
         // Source ids and indices are saved so LoadFromLinkedXml can link each entry back to the
         // cloud's existing columns.
-        columns.Add(columnsCollection.GetLinkedXml(saveSourceUniqueId: true, saveIndices: true));
+        columns.Add(columnsCollection.GetLinkedXml(true, true));
         root.Add(columns);
       }
 

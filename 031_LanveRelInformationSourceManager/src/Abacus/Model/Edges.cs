@@ -267,7 +267,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 				Clear();
 			}
 
-			root = root.Get("Edges");
+			root = root.Get("Edges", false);
 			IsReadonly = false;
 			foreach (var elem in root.Elements())
 			{

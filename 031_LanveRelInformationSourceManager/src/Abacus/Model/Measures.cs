@@ -190,7 +190,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         {
             return
                 LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(parentDimension,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
 
@@ -389,7 +389,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             if (dim == null) return null;
             return
                 LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(dim,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
 
@@ -408,7 +408,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             if (dim == null) return null;
             return
                 LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(dim,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
 
@@ -427,7 +427,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             if (dim == null) return null;
             return
                 LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(dim,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
 
@@ -445,7 +445,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             if (dim == null) return null;
             return
                 LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(dim,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
 
@@ -463,7 +463,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                 parentDimension);
             if (dim == null) return null;
             return LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(dim,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
 
@@ -480,7 +480,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             var dim = LanveRel.InformationSourceManager.Documents.DataSourceDocument.GetWeeksDimension(parentDimension);
             if (dim == null) return null;
             return LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(dim,
-                            Prism.Libraries.QuestionComposition.Data.AggregationTypes.UniqueCount);
+                            Prism.Libraries.QuestionComposition.Data.AggregationTypes.DistinctCount);
         }
     }
     #endregion

@@ -38,7 +38,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 			{
 				Clear();
 			}
-			root = root.Get(this);
+			root = root.Get(this, false);
 			foreach (var item in root.Elements())
 			{
 				// Every child element is read as a PluginPartRef, whatever its name.

@@ -2,7 +2,8 @@
 namespace LanveRel.InformationSourceManager.Abacus.Model
 {
     /// <summary>
-    /// Logical connective between conditions; None means no connective.
+    /// Logical connective between conditions (None means no connective), or the direction of a
+    /// relation (Direct, Inverted).
     /// </summary>
-    public enum RelationType { None, And, Or }
+    public enum RelationType { None, And, Or, Direct, Inverted }
 }

@@ -35,7 +35,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
     #region Methods
     public override TimedActionBase.Result ExecutionBody()
     {
-      return Result.Success;      
+      return Result.SUCCESS;      
     }
 
     #endregion
@@ -47,7 +47,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
   public static class ConnectivityTools
   {
     #region Conversion
-    internal static ConnectionProperties ToConnectionProperties(XElement connectivityPropertiesXml)
+    internal static ConnectionProperties ToConnectionProperties(this XElement connectivityPropertiesXml)
     {
       // The settings are loaded into this Empty instance and then mapped to a provider-specific
       // definition.
@@ -171,21 +171,21 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
       var prereq = new TableWhereColumnPrereqQuery(c.Table.PhysicalName, c.Cloud.ID, c.PhysicalName);
       {
-        prereq.ColumnValue = KnownColumnValues.Maximum;
+        prereq.ColumnValue = KnownColumnValues.Max;
         prereq.ColumnType = c.DataType;
       }
 
       var query = new TableWhereColumnQuery(c.Table.OriginalName);
       {
         query.ColumnName = c.OriginalName;
-        query.Operator = ComparisonOperator.LessOrEqual;
+        query.Operator = ComparisonOperator.LessThanOrEqualTo;
       }
 
       if (c.IsDateTime && c.Table.ConnectionProperties is IAccumulativeTableProperties)
       {
         var cleanupMethod = new TableWhereColumnPrereqQuery.DateTimeCleanUpMethod(
           TableWhereColumnPrereqQuery.DateTimeCleanUpMethod.DateTimeLevels.Day, 0) { Delta = -2 };
-        query.Operator = ComparisonOperator.Less;
+        query.Operator = ComparisonOperator.LessThan;
         prereq.CleanUpMethod = cleanupMethod;
       }
 

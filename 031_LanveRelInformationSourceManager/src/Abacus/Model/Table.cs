@@ -177,7 +177,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                 
                 Columns.Where((c) => { return c.IsVisible && !c.IsInEdit; }).ToList().ForEach((c) =>
                                                                                                   {
-                                                                                                      dtable.Columns.Add(c);
+                                                                                                      dtable.Columns.Add((System.Data.DataColumn)c);
                                                                                                   });
                 return dtable;
             }
@@ -514,7 +514,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             // attempt to create oridinal match:
             for (int i = 0; i < dCols.Count; i++)
             {
-                DataColumn dCol = dCols[i];
+                DataColumn dCol = (DataColumn)dCols[i];
                 
                 // The first non-custom column matching source column i is moved to index i. A
                 // source column with no match leaves the order unchanged for that index.

@@ -434,6 +434,15 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             return new View(c) { Name = c.Name }; 
         }
         #endregion
+
+        /// <summary>
+        /// Result of publishing a view; ItemRank is the level a publish log entry is shown at
+        /// (1 is the session itself, higher values are lower, more detailed levels).
+        /// </summary>
+        public static class PublishResult
+        {
+            public enum ItemRank { Session = 1, Warning = 2, Error = 3 }
+        }
     }
 
     /// <summary>
@@ -661,7 +670,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         {
 
             // Check to see if condition related to the upgrade applies
-            root = root.Get(this);
+            root = root.Get(this, false);
 
             // Visibility defaults to true when the attribute is missing.
             _isVisible = root.GetAttBool("IsVisible", true);

@@ -184,7 +184,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         {
             PrismNullArgumentException.VerifyNotNull(root, "root");
             PrismNullArgumentException.VerifyNotNull(view, "view");
-            root = root.Get("Columns");
+            root = root.Get("Columns", false);
             foreach (var e in root.Elements())
             {
                 // Reads the TableName and ColumnName attributes, while GetLinkedXml on a column

@@ -2,6 +2,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 {
     using System.Xml.Linq;
     using Prism.Runtime.Base.ObjectModel;
+    using Prism;
 
     /// <summary>
     /// Saves the rights information on a block for a specific view
@@ -35,7 +36,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         internal void Load(XElement root)
         {
             // Get(this) finds this object's element, whose name is the type name GetXml writes.
-            root = root.Get(this);
+            root = root.Get(this, false);
 
             // An existing creator is always replaced by what was stored.
             _creator = root.GetAttString("Creator");

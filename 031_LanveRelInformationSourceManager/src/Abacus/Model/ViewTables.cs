@@ -160,7 +160,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             // tables.
             if (!IsEmpty)
                 Clear();
-            root = root.Get("Tables");
+            root = root.Get("Tables", false);
             foreach (XElement e in root.Elements())
                 Add(new ViewTable(_view, e));
         }

@@ -523,7 +523,7 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 			// false, so the next call tries again.
 			if (!isConnectedToDB)
 			{
-				this.db = new Core.InformationSourceManager.DB(this._currentDimensionSettings.Datasource, 
+				this.db = new LanveRel.InformationSourceManager.DB(this._currentDimensionSettings.Datasource, 
 					Prism.Runtime.AES.ApplicationInstance.Instance.ActiveEnvironment);
 				if (!db.Connect())
 				{

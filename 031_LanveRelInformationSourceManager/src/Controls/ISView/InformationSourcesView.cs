@@ -12,6 +12,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Views;
+using Message = Prism.Runtime.AES.Commands.Message;
 
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources;

@@ -45,7 +45,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
         {
             // Counts distinct values of the first member over the scope, as built in the base
             // class.
-            get { return AggregationTypes.CountDistinct; }
+            get { return AggregationTypes.DistinctCount; }
         }
     }
 }

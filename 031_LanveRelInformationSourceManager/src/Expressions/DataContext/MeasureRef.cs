@@ -36,7 +36,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
             // Assumes the data source has at least one measure dimension and that it has a level
             // 0.
             var measures = dsdoc.DataSource.MeasureDimensions[0];
-            var item = Cache.CacheGateway.GetCalculation(dsdid, measures.UniqueID, CMTools.GetUniqueId(Name, measures.UniqueID, dsdid));
+            Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable item = Cache.CacheGateway.GetCalculation(dsdid, measures.UniqueID, CMTools.GetUniqueId(Name, measures.UniqueID, dsdid));
             if (item == null)
                 item = measures.Levels[0L].Members.OfType<Prism.Libraries.QuestionComposition.Data.IMember>().FirstOrDefault(m => m.Caption.Equals(Name, StringComparison.OrdinalIgnoreCase));
             return item;

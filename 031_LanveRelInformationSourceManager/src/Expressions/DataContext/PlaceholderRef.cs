@@ -57,7 +57,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
 				// matching branch decides the result.
 				if (DataType.IsNumeric())
 				{
-					return ParameterValueTypes.Numeric;
+					return ParameterValueTypes.Number;
 				}
 
 				if (DataType == typeof(DateTime))
@@ -65,7 +65,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
 					return ParameterValueTypes.Datetime;
 				}
 
-				return ParameterValueTypes.Boolean;
+				return ParameterValueTypes.BooleanExpression;
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
         public XElement GetXml()
         {
             XElement root = new XElement(XML_REFS_ROOT);
-            root.AddXmlAbleAttributes(this);
+            XmlAble.AddXmlAbleAttributes(root, this);
             ForEach(r => root.Add(r.GetXml()));
             return root;
         }

@@ -133,7 +133,7 @@ namespace Newtonsoft.Json
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static dobject JsonToDynamic(string json)
+        public static dobject JsonToDynamic(this string json)
         {
             // Null or empty text gives a value built by newd.Activate().nothing() and not null, so
             // callers need no null check.
@@ -450,7 +450,7 @@ namespace Newtonsoft.Json
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static object ReadDynamic(Stream s)
+        public static object ReadDynamic(this Stream s)
         {
             object result = null;
 

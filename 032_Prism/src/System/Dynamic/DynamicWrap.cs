@@ -11,7 +11,7 @@ namespace System.Dynamic
 		/// <summary>
 		/// The property bag that represents the inner model of the object
 		/// </summary>
-		object DynamicModel { get; }
+		dynamic DynamicModel { get; }
 	}
 
 	/// <summary>
@@ -24,7 +24,7 @@ namespace System.Dynamic
 		/// <remarks>
 		/// The property has an additional level of indirection as it is used by the Binding mechanism
 		/// </remarks>
-		public object DynamicModel { get; private set; }
+		public dynamic DynamicModel { get; private set; }
 
 		#endregion properties
 
@@ -37,5 +37,19 @@ namespace System.Dynamic
 		}
 
 		#endregion constructors
+	}
+}
+
+namespace System.Dynamic
+{
+	/// <summary>
+	/// Extension form of <see cref="obj.As{T}(object)"/>.
+	/// </summary>
+	public static class ObjectAsExtensions
+	{
+		public static T As<T>(this object input)
+		{
+			return obj.As<T>(input);
+		}
 	}
 }

@@ -12,6 +12,7 @@ namespace Maestro.Server.Data.Combo
     using Prism.Runtime.Base.Tools;
     using Prism.Service;
     using Prism.Web.AppServices;
+    using Http = Prism.Web.AppServices.Http;
     using Telerik.Web.UI;
     using SACO = Prism.Web.AppServices.AppControllers.SharedObjects;
 

@@ -5,10 +5,11 @@ using System.Net;
 using LanveRel.IntelliAppServices.Data.Results;
 using Prism.Runtime.Base.Tools;
 using Prism.Web.AppServices;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 using Prism.Web.Server;
 using Telerik.Web.UI;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 

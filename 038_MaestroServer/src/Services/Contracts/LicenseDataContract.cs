@@ -2,7 +2,7 @@ using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using Prism.Runtime.Base;
 using LanveRel.IntelliAppServices;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using System.Dynamic;

@@ -11,7 +11,7 @@ using Prism.Service;
 using Prism.Service.Management;
 using ValvaRo;
 using Prism.Web;
-using Prism.Web.AppServices.AppControllers;
+using static Prism.Web.AppServices.AppControllers;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES.Documents;

@@ -18,6 +18,11 @@ namespace Prism.Runtime.Common.Drawing.Window
         public static Color MainTabSelectedFore { get { return Color.Black; } }
         public static Color MainTabHot { get { return Color.FromArgb(105, 105, 105); } }
         public static Color MainTabHotFore { get { return Color.White; } }
+        // Top and bottom stops of the two-stop tab gradients: a lighter top over the base colour.
+        public static Color MainTabHot1 { get { return System.Windows.Forms.ControlPaint.Light(MainTabHot); } }
+        public static Color MainTabHot2 { get { return MainTabHot; } }
+        public static Color MainTabSelected1 { get { return System.Windows.Forms.ControlPaint.Light(MainTabSelected); } }
+        public static Color MainTabSelected2 { get { return MainTabSelected; } }
         public static Color MainTabFore { get { return Color.Gainsboro; } }
         public static Color FormTitle { get { return Color.White; } }
         public static Color FormSubtitleFore { get { return Color.FromArgb(255, 255, 213); } }

@@ -10,6 +10,9 @@ namespace NQuery
     {
         TableCollection _tableCollection;
 
+        /// <summary>Whether the last query schema read over this context has an ORDER BY.</summary>
+        public bool IsOrdered { get; set; }
+
         /// <summary>
         /// The tables of this context; adding one makes it visible to GetTable under its TableName.
         /// </summary>
@@ -28,6 +31,23 @@ namespace NQuery
             }
 
             public int Count { get { return _tables.Count; } }
+
+            /// <summary>The table of that name; null when there is none.</summary>
+            public DataTable this[string name]
+            {
+                get
+                {
+                    DataTable table;
+                    return name != null && _tables.TryGetValue(name, out table) ? table : null;
+                }
+            }
+
+            /// <summary>Removes the table (by its TableName); a null table is ignored.</summary>
+            public void Remove(DataTable table)
+            {
+                if (table != null)
+                    _tables.Remove(table.TableName);
+            }
 
             public void Add(DataTable table)
             {

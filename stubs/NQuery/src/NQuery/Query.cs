@@ -36,10 +36,36 @@ namespace NQuery
         public DataTable ExecuteSchemaDataTable()
         {
             var tokens = SqlToken.Tokenize(Text ?? string.Empty).Where(t => t.IsSignificant).ToList();
-            return Schema(tokens, 0, tokens.Count);
+            ResultNameMapping.Clear();
+            if (DataContext != null)
+                DataContext.IsOrdered = Find(tokens, 0, tokens.Count, "ORDER") >= 0;
+            return Schema(tokens, 0, tokens.Count, ResultNameMapping);
+        }
+
+        /// <summary>
+        /// One entry per result column of the last ExecuteSchemaDataTable: the name of the source
+        /// column it reads, or ExpressionN for a computed column.
+        /// </summary>
+        public List<ResultName> ResultNameMapping { get; } = new List<ResultName>();
+
+        public class ResultName
+        {
+            public ResultName(string originalName, string resultName)
+            {
+                OriginalName = originalName;
+                Name = resultName;
+            }
+
+            public string OriginalName { get; private set; }
+            public string Name { get; private set; }
         }
 
         DataTable Schema(List<SqlToken> tokens, int start, int end)
+        {
+            return Schema(tokens, start, end, null);
+        }
+
+        DataTable Schema(List<SqlToken> tokens, int start, int end, List<ResultName> mapping)
         {
             int select = Find(tokens, start, end, "SELECT");
             if (select < 0) throw new CompilationException("SELECT expected.");
@@ -57,7 +83,7 @@ namespace NQuery
             if (i < end && tokens[i].Is("TOP")) i += 2;
             var result = new DataTable("Result");
             foreach (var item in Split(tokens, i, from < 0 ? fromEnd : from))
-                AddItem(result, tokens, item.Key, item.Value, tables);
+                AddItem(result, tokens, item.Key, item.Value, tables, mapping);
             return result;
         }
 
@@ -116,19 +142,19 @@ namespace NQuery
             return null;
         }
 
-        void AddItem(DataTable result, List<SqlToken> tokens, int start, int end, List<KeyValuePair<string, DataTable>> tables)
+        void AddItem(DataTable result, List<SqlToken> tokens, int start, int end, List<KeyValuePair<string, DataTable>> tables, List<ResultName> mapping)
         {
             int n = end - start;
             if (n == 1 && tokens[start].Text == "*")
             {
-                foreach (var t in tables) AddColumns(result, t.Value);
+                foreach (var t in tables) AddColumns(result, t.Value, mapping);
                 return;
             }
             if (n == 3 && tokens[start + 2].Text == "*" && tokens[start + 1].Text == ".")
             {
                 var t = tables.FirstOrDefault(x => string.Equals(x.Key, tokens[start].Name, StringComparison.OrdinalIgnoreCase));
                 if (t.Value == null) throw new CompilationException("Unknown table '" + tokens[start].Name + "'.");
-                AddColumns(result, t.Value);
+                AddColumns(result, t.Value, mapping);
                 return;
             }
             string alias = null;
@@ -145,11 +171,18 @@ namespace NQuery
             Type type = column != null ? column.DataType : TypeOf(tokens, start, end, tables);
             string name = alias ?? (column != null ? column.ColumnName : "Column" + (result.Columns.Count + 1));
             result.Columns.Add(Unique(result, name), type);
+            if (mapping != null)
+                mapping.Add(new ResultName(column != null ? column.ColumnName : "Expression" + (mapping.Count + 1), result.Columns[result.Columns.Count - 1].ColumnName));
         }
 
-        static void AddColumns(DataTable result, DataTable table)
+        static void AddColumns(DataTable result, DataTable table, List<ResultName> mapping)
         {
-            foreach (DataColumn c in table.Columns) result.Columns.Add(Unique(result, c.ColumnName), c.DataType);
+            foreach (DataColumn c in table.Columns)
+            {
+                result.Columns.Add(Unique(result, c.ColumnName), c.DataType);
+                if (mapping != null)
+                    mapping.Add(new ResultName(c.ColumnName, result.Columns[result.Columns.Count - 1].ColumnName));
+            }
         }
 
         static string Unique(DataTable result, string name)

@@ -123,7 +123,7 @@ namespace LanveRel.Abacus.UI.Diagram.Transformations.Data
         //--------------------------------------------------------------
 
         //Methods
-        public string DisplayAs(AvailableDisplay displayType, int parameterIndex)
+        public string DisplayAs(AvailableDisplay displayType, int parameterIndex = -1)
         {
             StringBuilder sb = new StringBuilder();
             switch (displayType)

@@ -11,6 +11,7 @@ using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common.Resources;
 using Prism.Dravovex.ViewModels;
+using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
 
 namespace LanveRel.Abacus.UI.Diagram.ViewModels.Commands
 {
@@ -327,7 +328,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels.Commands
             // add to the model
             ViewModel.Model.Tables.Add(t);
             return
-                Tools.Collections.CreateList(ViewModel.Tables[t] as IDiagramElementViewModel);
+                Prism.Runtime.Base.Tools.Collections.CreateList(ViewModel.Tables[t] as IDiagramElementViewModel);
         }
 
         private object ExecutionCore(object args)

@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 using Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using Prism.Runtime.Base;

@@ -33,7 +33,7 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.Model
     /// </summary>
     public class PagedTable : BindableObject
     {
-        public PagedTable(PagedTables parentPagedTables) : base(ThreadContextType.UIThread) { 
+        public PagedTable(PagedTables parentPagedTables) : base(ThreadContextType.Current) { 
             Table = new DataTable();
             ParentTables = parentPagedTables;
             MaxRows = MaxRowsDefaultValue;

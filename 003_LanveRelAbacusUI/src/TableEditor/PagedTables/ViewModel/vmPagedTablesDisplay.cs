@@ -14,7 +14,7 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel
 
         public vmPagedTablesDisplay(AbacusEnvironment abacusEnvironment,
                                     AvailableCloud availableCloud,
-                                    vmTableEditorBase parentVM) : base(abacusEnvironment, availableCloud, parentVM)
+                                    vmTableEditorBase parentVM = null) : base(abacusEnvironment, availableCloud, parentVM)
         {
         }
 

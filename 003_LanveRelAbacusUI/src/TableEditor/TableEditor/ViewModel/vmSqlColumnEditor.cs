@@ -80,7 +80,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
             UpdateQuery();
 
             // Clear child view models
-            Clear(ChildViewModels.vmPagedTables);
+            Clear(ChildViewModels.PagedTables);
 
             // Create the executer object
             vmExecute = new vmExecuteColumnTransformation(vmSyntax.Query, AvailableCloud, Table, vmColumnSyntax.Transformation);

@@ -89,7 +89,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
             UpdateQuery();
 
             // Clear child view models
-            Clear(ChildViewModels.vmPagedTables);
+            Clear(ChildViewModels.PagedTables);
 
             // Create the executer object
             vmExecute = new vmExecuteTableTransformation(vmSyntax.Query, AvailableCloud, Table);

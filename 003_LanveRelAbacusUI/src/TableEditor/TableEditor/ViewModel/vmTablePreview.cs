@@ -1,3 +1,4 @@
+using Localized = LanveRel.Abacus.UI.Resources.Localized;
 using System;
 using System.Collections.Generic;
 using System.Data;

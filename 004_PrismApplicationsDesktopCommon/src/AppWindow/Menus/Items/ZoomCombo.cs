@@ -7,7 +7,6 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.Canvas.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Tools.Menus;
-using Prism.Runtime.AES.Tools.Windows;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Drawing;
 

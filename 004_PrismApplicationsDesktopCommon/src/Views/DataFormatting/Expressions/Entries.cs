@@ -3,7 +3,6 @@ using System;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using System.Windows.Media.Imaging;
-using LanveRel.UALFormulaEditor.IntelliPrompt;
 using System.Windows;
 
 

@@ -5,11 +5,11 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 
-using ExpressionSyntax = LanveRel.InformationSourceManager.Expressions.Syntax;
-
 using ActiproSoftware.Text;
 using ActiproSoftware.Text.Implementation;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
+using ExpressionSyntax = LanveRel.InformationSourceManager.Expressions.Syntax;
+
 
 using NQuery;
 

@@ -8,7 +8,6 @@ using LanveRel.InformationSharing.ViewModels.DataFormatting;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex;
-using Prism.Dravovex.Common;
 using Prism.Dravovex.Windows;
 using Prism.Dravovex.Windows.Messaging;
 

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Prism.Service.Migration.PublishDashboard;
+using static Prism.Service.Migration.PublishDashboard;
 
 namespace Prism.Applications.Desktop.Common.Views.Publish.Converters
 {

@@ -50,7 +50,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
 		/// instead of the XML files, and only fields whose name matches a requested column are
 		/// kept.
 		/// </summary>
-		private void LoadTabelsAndFieldsFromXml(string tableName, IEnumerable<DataColumn> columns, out string realTableName, out string aggregationType, out XmlFieldCollection xfields) {
+		private void LoadTabelsAndFieldsFromXml(string tableName, IEnumerable<System.Data.DataColumn> columns, out string realTableName, out string aggregationType, out XmlFieldCollection xfields) {
 			realTableName = null;
 			aggregationType = null;
 			xfields = new XmlFieldCollection();
@@ -73,7 +73,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
 
 				realTableName = table.Properties["report_type"].Value;
 				aggregationType = table.Properties["aggregation_type"].Value;
-				foreach (DataColumn column in columns) {
+				foreach (System.Data.DataColumn column in columns) {
 					// Fields are added in column order, so the reader's ordinals follow the order
 					// of the columns passed in.
 					xfields.Add(table.Fields[column.ColumnName]);
@@ -365,7 +365,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
 			base.CloseConnection();
 		}
 
-		public AdwordsDataReader ExecuteReportReader(string tableName, IEnumerable<DataColumn> columns, DateTime start, DateTime end) {
+		public AdwordsDataReader ExecuteReportReader(string tableName, IEnumerable<System.Data.DataColumn> columns, DateTime start, DateTime end) {
 			// 1. Products an XmlFieldCollection from the table name and columns in input
 			string realTableName;
 			string aggregationType;

@@ -18,11 +18,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
 			var cp = (AdwordsConnectionProperties) db.ConnectionProperties;
 
 
-			var reportReader = db.ExecuteReportReader(q.Table, columns, cp.StartDate, cp.EndDate);
+			System.Data.DataColumn[] targetColumns = columns.Select(c => (System.Data.DataColumn)c).ToArray();
+			var reportReader = db.ExecuteReportReader(q.Table, targetColumns, cp.StartDate, cp.EndDate);
 
 			// The columns go along as an array so DatabaseReader sees the same order used for the
 			// report fields.
-			return new DatabaseReader(null, reportReader, db.Culture, columns.ToArray());
+			return new DatabaseReader(null, reportReader, db.Culture, targetColumns);
 		}
 	}
 }

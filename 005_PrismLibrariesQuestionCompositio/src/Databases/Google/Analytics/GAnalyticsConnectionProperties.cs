@@ -40,6 +40,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
 
         public string[] ProfileIDs { get; set; }
 
+        /// <summary>Display names of the profiles, paired by index with ProfileIDs.</summary>
+        public string[] ProfileNames { get; set; }
+
         [XmlAttribute]
         public DateTime StartDate { get; set; }
 

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using Google.GData.Analytics;
 using Google.GData.Client;
+using Dimension = Google.GData.Analytics.Dimension;
 
 using Prism.Runtime.Base.Tools;
 

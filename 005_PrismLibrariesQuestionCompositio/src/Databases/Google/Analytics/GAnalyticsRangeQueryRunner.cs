@@ -15,9 +15,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
         {
             var connectionProperties = (GAnalyticsConnectionProperties)db.ConnectionProperties;
 
-            var reader = db.ExecuteReportReader(q.Table, columns, connectionProperties.StartDate, connectionProperties.EndDate);
+            System.Data.DataColumn[] targetColumns = columns.Select(c => (System.Data.DataColumn)c).ToArray();
+            var reader = db.ExecuteReportReader(q.Table, targetColumns, connectionProperties.StartDate, connectionProperties.EndDate);
 
-            return new DatabaseReader(null, reader, db.Culture, columns.ToArray());
+            return new DatabaseReader(null, reader, db.Culture, targetColumns);
         }
     }
 }

@@ -19,6 +19,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
     using global::Google.Apis.Authentication.OAuth2.DotNetOpenAuth;
     using global::Google.Apis.Util;
     using global::DotNetOpenAuth.OAuth2;
+    using AnalyticsService = global::Google.Apis.Analytics.v3.AnalyticsService;
 
     /// <summary>
     /// Holds the Analytics sign-in details and builds connections and per-profile databases from

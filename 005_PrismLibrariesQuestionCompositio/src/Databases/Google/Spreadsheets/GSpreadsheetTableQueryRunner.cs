@@ -13,8 +13,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Spreadsheets
         /// </summary>
         public override IDataReader Run(GSpreadsheetDatabase db, TableQuery q, IEnumerable<DataColumn> columns)
         {
-            Table rawTable = db.GetRawTable(q.Table, columns);
-            return new DatabaseReader(null, rawTable, db.Culture, columns.ToArray());
+            System.Data.DataColumn[] targetColumns = columns.Select(c => (System.Data.DataColumn)c).ToArray();
+            Table rawTable = db.GetRawTable(q.Table, targetColumns);
+            return new DatabaseReader(null, rawTable, db.Culture, targetColumns);
         }
 
     }

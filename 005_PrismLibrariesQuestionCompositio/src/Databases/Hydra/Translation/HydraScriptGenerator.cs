@@ -150,12 +150,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             // element.
             if (dateTimeFunction.Type == DateTimeFunctionType.Make_Date_Time)
             {
-                string yearStr = ColumnTranslator(dateTimeFunction.Parameters[0], false, info).StringValue();
-                string monthStr = ColumnTranslator(dateTimeFunction.Parameters[1], false, info).StringValue();
-                string dayStr = ColumnTranslator(dateTimeFunction.Parameters[2], false, info).StringValue();
-                string hourStr = ColumnTranslator(dateTimeFunction.Parameters[3], false, info).StringValue();
-                string minStr = ColumnTranslator(dateTimeFunction.Parameters[4], false, info).StringValue();
-                string secStr = ColumnTranslator(dateTimeFunction.Parameters[5], false, info).StringValue();
+                string yearStr = ColumnTranslator((ISqlColumn)dateTimeFunction.Parameters[0], false, info).StringValue();
+                string monthStr = ColumnTranslator((ISqlColumn)dateTimeFunction.Parameters[1], false, info).StringValue();
+                string dayStr = ColumnTranslator((ISqlColumn)dateTimeFunction.Parameters[2], false, info).StringValue();
+                string hourStr = ColumnTranslator((ISqlColumn)dateTimeFunction.Parameters[3], false, info).StringValue();
+                string minStr = ColumnTranslator((ISqlColumn)dateTimeFunction.Parameters[4], false, info).StringValue();
+                string secStr = ColumnTranslator((ISqlColumn)dateTimeFunction.Parameters[5], false, info).StringValue();
                 // Parts are joined without zero padding. For example, year 2020, month 3, day 5,
                 // hour 7, minute 0 and second 9 give UNIX_TIMESTAMP("2020-3-5 7:0:9").
                 string timestamp = string.Format("UNIX_TIMESTAMP(\"{0}-{1}-{2} {3}:{4}:{5}\")", yearStr, monthStr, dayStr, hourStr, minStr, secStr);

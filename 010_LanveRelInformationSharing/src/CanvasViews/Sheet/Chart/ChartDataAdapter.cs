@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Globalization;
 
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;

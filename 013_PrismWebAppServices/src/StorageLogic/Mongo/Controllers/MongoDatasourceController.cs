@@ -14,7 +14,7 @@ using System.Runtime.Caching;
 using System.Xml.Linq;
 using Maestro.Framework;
 using Prism.Web.AppServices.StorageLogic.Mongo.Models;
-using Prism.Web.AppServices.Jobs;
+// (namespace Prism.Web.AppServices.Jobs is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Jobs;
 using System.Dynamic;
 using RenneTia.Shared;
 

@@ -11,11 +11,12 @@ using System.Net;
 using System.Xml.Linq;
 using Prism.Web.AppServices.Caching;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic.Mongo.Models;
 
 namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 {
-    public class MongoSharedObjectsController : MongoControllerBase, AppControllers.ISharedObjectsController
+    public class MongoSharedObjectsController : MongoControllerBase, ISharedObjectsController
     {
         public MongoSharedObjectsController( MongoGateway gateway )
             : base( gateway )
@@ -39,7 +40,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
         #region ISharedObjectsController Members
 
-        public IEnumerable<AppControllers.ISharedObjectModel> GetTags( string userid )
+        public IEnumerable<ISharedObjectModel> GetTags( string userid )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             var query =
@@ -52,7 +53,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             return Gateway.Tags.Find( query ).Select( f => new MongoSharedObject( f ) );
         }
 
-        public AppControllers.ISharedObjectModel GetTag( string userid, string id )
+        public ISharedObjectModel GetTag( string userid, string id )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             VerifyArgument_NonNullOrEmptyString( id, "id" );
@@ -82,7 +83,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             VerifyResponse_NoError( Gateway.Tags.Remove( Query.EQ( "_id", tagid ) ) );
         }
 
-        public AppControllers.ISharedObjectModel CreateTag( string userid, string title, params string[] tags )
+        public ISharedObjectModel CreateTag( string userid, string title, params string[] tags )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             VerifyArgument_NonNullOrEmptyString( title, "title" );
@@ -132,7 +133,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             return obj.Shares.IsPublic();
         }
 
-        public AppControllers.IDashboardModel CreateDashboard( string userid, AppControllers.ISharedObjectModel tag, string did, string title, string psmx )
+        public IDashboardModel CreateDashboard( string userid, ISharedObjectModel tag, string did, string title, string psmx )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             VerifyArgument_NonNullOrEmptyString( did, "did" );
@@ -177,7 +178,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             return dash;
 
         }
-        public AppControllers.IDashboardModel ResetDashboardPsmx( string userid, string folderid, string id, string psmx )
+        public IDashboardModel ResetDashboardPsmx( string userid, string folderid, string id, string psmx )
         {
             VerifyArgument_NonNullOrEmptyString( psmx, "psmx" );
 
@@ -219,7 +220,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             return dash;
 
         }
-        public AppControllers.IDashboardModel SetDashboardPsmx( string userid, string folderid, string id, string psmx )
+        public IDashboardModel SetDashboardPsmx( string userid, string folderid, string id, string psmx )
         {
             VerifyArgument_NonNullOrEmptyString( psmx, "psmx" );
 
@@ -258,7 +259,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             return dash;
         }
 
-        public AppControllers.IDashboardModel GetDashboard( string userid, string dashboardid, bool fetchWidgets )
+        public IDashboardModel GetDashboard( string userid, string dashboardid, bool fetchWidgets )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             VerifyArgument_NonNullOrEmptyString( dashboardid, "dashboardid" );
@@ -383,14 +384,14 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
         }
 
-        public IEnumerable<AppControllers.IWidgetModel> GetWidgets( string dashboardid )
+        public IEnumerable<IWidgetModel> GetWidgets( string dashboardid )
         {
             VerifyArgument_NonNullOrEmptyString( dashboardid, "dashboardid" );
 
             return FetchAndWrapMany<MongoWidget>( () => Gateway.PsmxWidgets.Find( Query.EQ( "tags", new BsonObjectId( dashboardid ) ) ), "dashboard" );
         }
 
-        public IEnumerable<AppControllers.ISharedObjectModel> GetSharedObjectsByTagId( string userid, string tagid, string type, int offset, int count, string sortby )
+        public IEnumerable<ISharedObjectModel> GetSharedObjectsByTagId( string userid, string tagid, string type, int offset, int count, string sortby )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             VerifyArgument_NonNullOrEmptyString( tagid, "tagid" );
@@ -416,7 +417,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             return cursor.Select( o => new MongoSharedObject( o ) ).ToArrayOptimized();
         }
 
-        public IEnumerable<AppControllers.ISharedObjectModel> GetSharedObjects( string userid, int offset, int count, string type, string titlefilter, string sortby )
+        public IEnumerable<ISharedObjectModel> GetSharedObjects( string userid, int offset, int count, string type, string titlefilter, string sortby )
         {
             VerifyArgument_NonNullOrEmptyString( userid, "userid" );
             VerifyArgument_NonNullOrEmptyString( type, "type" );
@@ -450,7 +451,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
         #region IShareableObjectsController Members
 
-        public IEnumerable<PsmxControllers.IUserModel> GetShares( string id )
+        public IEnumerable<IUserModel> GetShares( string id )
         {
             throw new NotSupportedException();
         }

@@ -13,6 +13,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
     using Prism.Web.AppServices.Dashboarding.ServiceProxy;
     using Prism.Web.AppServices.Dashboarding.ServiceProxy.ServiceWidgetMetadata;
     using Prism.Web.AppServices.Http;
+    using Session = Prism.Web.AppServices.Http.Session;
     using Prism.Web.AppServices.Http.Security;
     using Prism.Web.AppServices.StorageLogic.ORM.Models;
     using Prism.Web.AppServices.Utility;

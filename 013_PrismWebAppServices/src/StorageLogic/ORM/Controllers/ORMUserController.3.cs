@@ -5,6 +5,7 @@ using System.Dynamic;
 using System.Linq;
 using System.Web;
 using Prism.Web.AppServices.Http;
+using Session = Prism.Web.AppServices.Http.Session;
 using System.Web.Security;
 using Prism.Web.AppServices.Http.Security;
 using Maestro.Core;

@@ -3,23 +3,10 @@ using Prodige.Drawing;
 using Prodige.Drawing.Styles;
 using System.Windows.Forms;
 using LanveRel.InformationSourceManager;
-using LanveRel.InformationSourceWizard.Views.Database.Explorer;
-using Prism.Runtime.Common.Controls.PopUp;
 using Abacus;
-using LanveRel.Engines;
-using Prism.Runtime.Common.Resources.Images16x16;
-using LanveRel.InformationSourceWizard.Views.Transformations.View.Transf;
-using LanveRel.InformationSourceWizard.Views.Files;
 using LanveRel.InformationSourceWizard;
-using LanveRel.InformationSourceWizard.Views.Transformations.View;
 using LanveRel.InformationSourceWizard.Views.Database;
-using LanveRel.InformationSourceWizard.Views.Database.SelectDatasource;
-using LanveRel.InformationSourceWizard.Views.Database.ODBC;
-using LanveRel.InformationSourceWizard.Views.Database.OLEDB;
-using LanveRel.InformationSourceWizard.Server;
-using LanveRel.InformationSourceWizard.Views.Transformations;
 using LanveRel.InformationSourceWizard.Views.DatasourceProperties;
-using LanveRel.InformationSourceWizard.Views.Links;
 
 namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties.SideBar
 {

@@ -191,7 +191,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Data
 		/// Sets this first / last to <paramref name="dim"/>.
 		/// </summary>
 		/// <param name="dim">The dim to set first and last from this.</param>
-		public void SetToDatasource(Dimension dim)
+		public void SetToDatasource(Prism.Libraries.QuestionComposition.Data.Dimension dim)
 		{
 			// Non-time dimensions and time dimensions without date values are left unchanged.
 			if (!(dim is ITimeDimension))

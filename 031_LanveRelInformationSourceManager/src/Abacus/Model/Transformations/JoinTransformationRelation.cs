@@ -164,7 +164,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
             // transformation must be set before Load.
             PrismNullArgumentException.VerifyNotNull(Transformation, "Transformation");
 
-            root = root.Get(this);
+            root = root.Get(this, false);
             // Fields are set directly so loading does not mark the cloud dirty or raise property
             // changes.
             _type = root.GetAttEnum<JoinTransformationRelationType>("Type");

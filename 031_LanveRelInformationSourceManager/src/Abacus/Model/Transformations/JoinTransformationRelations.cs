@@ -103,7 +103,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
             PrismNullArgumentException.VerifyNotNull(root, "root");
             
             // Loaded relations are appended; relations already in the collection are kept.
-            root = root.Get("Relations");
+            root = root.Get("Relations", false);
 
             foreach (XElement r in root.Elements())
                 Add(new JoinTransformationRelation(Transformation, r));

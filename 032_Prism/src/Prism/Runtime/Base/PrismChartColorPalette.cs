@@ -17,6 +17,17 @@ namespace Prism.Runtime.Base
 		SeaGreen,
 		SemiTransparent,
 		Theme,
-		Custom
+		Custom,
+		// Other names callers use.
+		DEFAULT = Prism,
+		Default = Prism,
+		Visualization = Prism,
+		None = Prism,
+		ExcelLike = Excel,
+		GreenBlue = SeaGreen,
+		Iridescent = 13,
+		LightBeige = 14,
+		LightSteelBlue = 15
+
 	}
 }

@@ -9,6 +9,9 @@ namespace Prism.Runtime.Base
 		Increasing,
 		Decreasing,
 		Oscillating,
-		Random
+		Random,
+		// Other names callers use.
+		NoColorScale = None
+
 	}
 }

@@ -10,6 +10,9 @@ namespace Prism.Runtime.Base
 		DashDot,
 		DashDotDot,
 		Dot,
-		Solid
+		Solid,
+		// Other names callers use.
+		NoLine = NotSet
+
 	}
 }

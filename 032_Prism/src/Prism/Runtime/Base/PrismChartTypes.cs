@@ -39,6 +39,18 @@ namespace Prism.Runtime.Base
 		StackedColumn100,
 		StepLine,
 		Stock,
-		ThreeLineBreak
+		ThreeLineBreak,
+		Columns2DGrid,
+		// Other names callers use.
+		BarFunnel = 35,
+		BarPyramid = 36,
+		ComparisonBubble = 37,
+		ComparisonPoint = 38,
+		FunnelArea = 39,
+		FunnelHeight = 40,
+		FunnelWeight = 41,
+		StackedBarColumn = 42,
+		StackedLine = 43
+
 	}
 }

@@ -6,6 +6,10 @@ namespace Prism.Runtime.Base
 	public enum PrismDateTimeTypes
 	{
 		MonthView,
-		YearView
+		YearView,
+		// Other names callers use.
+		EMonth = MonthView,
+		EYear = YearView
+
 	}
 }

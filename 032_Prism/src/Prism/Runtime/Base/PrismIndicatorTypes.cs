@@ -16,6 +16,16 @@ namespace Prism.Runtime.Base
 		VistaCircular,
 		PercentileCircular,
 		HalfCircle,
-		Cylinder
+		Cylinder,
+		// Other names callers use.
+		ClassicGauge = ClassicCircular,
+		ClassicLinear = ClassicHorizontalLinear,
+		HandHead = HandHeld,
+		Speedometer = HalfCircle,
+		Percentile = PercentileCircular,
+		TrafficLightLinear = TrafficLight,
+		LED_Sectioned = DigitalNumber,
+		IndicatorLabel = RoundNumber
+
 	}
 }

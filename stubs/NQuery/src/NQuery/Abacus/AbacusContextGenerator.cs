@@ -27,6 +27,11 @@ namespace NQuery.Abacus
         readonly IStringManipulator _tableConverter;
         readonly IStringManipulator _columnConverter;
 
+        public AbacusContextGenerator(Query query, IStringManipulator tableConverter, IStringManipulator columnConverter)
+            : this(query.DataContext, tableConverter, columnConverter)
+        {
+        }
+
         public AbacusContextGenerator(DataContext dataContext, IStringManipulator tableConverter, IStringManipulator columnConverter)
         {
             _dataContext = dataContext;

@@ -7,6 +7,7 @@ using Prism.Applications.Desktop.Common.Resources;
 using LanveRel.InformationSharing.ViewModels.DataFormatting;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Dravovex.Windows.Messaging;
+using Localized = Prism.Applications.Desktop.Common.Resources.Localized;
 
 namespace Prism.Applications.Desktop.Common.Views.DataFormatting.VisualFormat.Conditional
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using LanveRel.InformationSharing.ViewModels.DataFormatting;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Dravovex;
-using Prism.Dravovex.Common;
 
 namespace Prism.Applications.Desktop.Common.Views.DataFormatting.VisualFormat.IconPack
 {

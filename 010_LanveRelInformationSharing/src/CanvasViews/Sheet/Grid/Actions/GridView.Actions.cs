@@ -37,6 +37,7 @@ using Tools = LanveRel.InformationSharing.Documents.Widgets.Grid.Tools;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet.Grid.Actions
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// Menu action that turns the current cell selection into a selection of whole columns,
     /// spanning from the leftmost to the rightmost column touched.

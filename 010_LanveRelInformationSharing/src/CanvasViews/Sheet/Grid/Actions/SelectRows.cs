@@ -7,6 +7,7 @@ using Prism.Runtime.Common.Menus;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet.Grid.Actions
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// Represents select entire rows action
     /// </summary>

@@ -5,6 +5,7 @@ using LanveRel.Visualization.SIGrid;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// Represents the row span selection kind.
     /// </summary>

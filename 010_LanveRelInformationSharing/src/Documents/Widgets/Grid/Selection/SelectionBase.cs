@@ -10,6 +10,7 @@ using LanveRel.GridServices;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// A rectangular grid selection between Start and End, minus any excluded ranges. Derived
     /// results are cached and must be cleared whenever Start, End or the exclusions change.

@@ -1,4 +1,5 @@
 using LanveRel.GridServices;
+using LanveRel.GridServices.Appearance;
 using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.Commands;
@@ -22,6 +23,7 @@ using System.Xml;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
 	public class Selector
 	{
 		internal const int Span_Drawing_Padding = 5;

@@ -12,6 +12,7 @@ using Prism.Runtime.Common.Resources;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// Shared base for selections that run a column span the full height of the grid; it adds no
     /// behavior of its own.

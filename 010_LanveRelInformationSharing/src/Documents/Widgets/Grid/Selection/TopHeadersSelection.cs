@@ -12,6 +12,7 @@ using System.Drawing.Drawing2D;
 
 namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 {
+    using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
     /// <summary>
     /// Represents the selection of all top headers (including nested) in the report.
     /// </summary>

@@ -75,7 +75,7 @@ namespace Prism.Libraries.QuestionComposition.Data
                     else if (_val is String)
                     {
                         DateTime _d = default(DateTime);
-                        if (DateTimeConverter.TryFromText((string)_val, formatProvider, format, ref _d))
+                        if (DateTimeConverter.TryFromText((string)_val, formatProvider, format, out _d))
                         {
                             _members.Add(Member.CreateDateTimeMember(d.ParentDataSource, _td, _d));
                         }

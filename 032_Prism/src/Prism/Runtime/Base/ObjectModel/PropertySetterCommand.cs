@@ -20,6 +20,11 @@ namespace Prism.Runtime.Base.ObjectModel
       /// Base handlers are passed as null because SetValue needs fields that are only resolved
       /// further down in this constructor.
       /// </summary>
+      public PropertySetterCommand(object instance, string property)
+         : this(instance, new PropertyPath(property))
+      {
+      }
+
       public PropertySetterCommand(object instance, PropertyPath property)
          : base((GenericArgReturnCallback<object, object>)null, (Predicate<object>)null)
       {

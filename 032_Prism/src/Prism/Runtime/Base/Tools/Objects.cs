@@ -53,7 +53,7 @@ namespace Prism.Runtime.Base.Tools
     /// <param name="b">The b.</param>
     /// <returns></returns>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static bool ComparePropertyValues(object a, object b, System.Predicate<PropertyInfo> propertyFilter)
+    public static bool ComparePropertyValues(this object a, object b, System.Predicate<PropertyInfo> propertyFilter)
     {
       PrismNullArgumentException.VerifyNotNull(a, nameof(a));
       PrismNullArgumentException.VerifyNotNull(b, nameof(b));

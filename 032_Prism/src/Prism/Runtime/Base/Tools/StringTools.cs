@@ -111,7 +111,7 @@ namespace Prism.Runtime.Base.Tools
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string Hash_old(string s)
+		public static string Hash_old(this string s)
 		{
 			if (string.IsNullOrEmpty(s)) return string.Empty;
 
@@ -167,7 +167,7 @@ namespace Prism.Runtime.Base.Tools
 			return result;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string GetUnique(string name, IEnumerable<string> existing)
+		public static string GetUnique(this string name, IEnumerable<string> existing)
 		{
 			if (string.IsNullOrEmpty(name) || existing == null ) 
 				return name;
@@ -241,7 +241,7 @@ namespace Prism.Runtime.Base.Tools
 		/// => Return true if both are null
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool IsEqual(this string a, string b, bool caseSensitive)
+		public static bool IsEqual(this string a, string b, bool caseSensitive = false)
 		{
 			// Null and empty strings are treated as equal to each other.
 			if (string.IsNullOrEmpty(a) && string.IsNullOrEmpty(b))
@@ -279,7 +279,7 @@ namespace Prism.Runtime.Base.Tools
 		/// The physical name are now unique
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string GetPhysicalName(string s)
+		public static string GetPhysicalName(this string s)
 		{
 			if (string.IsNullOrEmpty(s))
 				return s;
@@ -325,7 +325,7 @@ namespace Prism.Runtime.Base.Tools
 		/// </remarks>
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string ToCharactersOnlyKeepLength(string s)
+		public static string ToCharactersOnlyKeepLength(this string s)
 		{
 			if (string.IsNullOrEmpty(s))
 				return string.Empty;
@@ -341,7 +341,7 @@ namespace Prism.Runtime.Base.Tools
 		/// </remarks>
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string ToCharactersOnlyKeepLength(string s, int maxLength)
+		public static string ToCharactersOnlyKeepLength(this string s, int maxLength)
 		{
 			if (string.IsNullOrEmpty(s))
 				return s;

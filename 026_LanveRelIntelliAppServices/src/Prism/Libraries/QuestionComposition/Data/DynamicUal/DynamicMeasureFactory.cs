@@ -94,7 +94,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
                 var jaqlbo = new obj();
                 if (member.Formula.HasBoundObjects)
                 {
-                    foreach (var bo in member.Formula.BoundObjects)
+                    foreach (var bo in (System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, object>>)member.Formula.BoundObjects)
                     {
                         jaqlbo[bo.Key] = DynamicUalFactory.CreateDynamic(context, bo.Value);
                     }

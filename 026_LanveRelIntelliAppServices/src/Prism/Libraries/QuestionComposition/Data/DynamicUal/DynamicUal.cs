@@ -166,7 +166,11 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         /// any equals dimension | measure (1 | 2 = 3), so a flag test against any matches either
         /// kind.
         /// </summary>
-        any = 3
+        any = 3,
+        // Kinds 023's data panels declare; each is its own bit because the panel's kind is sent to
+        // the client by name (HierarchyManifest "ualtype").
+        Attribute = 4, All = 8, Measure = 16, LEVEL = 32, MEASURESE = 64, dimensional = 128,
+        Analytics = 256, Metric = 512, Downward = 1024, Across = 2048, none = 4096
     }
 
 
@@ -185,6 +189,8 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         /// by any unless it is updated.
         /// </summary>
         any = 7,
+        // Data kinds 023's data panels declare, sent to the client by name ("datatype").
+        Scalar = 8, NUMERIC = 16, DATETIME = 32, category = 64, none = 128, Text = 256, Variable = 512, Numeric = 1024
     }
 
 

@@ -607,7 +607,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
                 throw new ArgumentException(string.Format("'{0}' property was expected but not found", property));
             }
 
-            percentileslicer.Parameters["Percentile"].Assign(per == null ? (StaticNumber)null : ((double)per));
+            percentileslicer.Parameters["Percentile"].Assign(per == null ? (StaticNumber)null : (StaticNumber)((double)per));
             percentileslicer.Parameters["By"].Assign(MVTools.Create(by));
 
             return percentileslicer;
@@ -655,7 +655,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
                 throw new ArgumentException(string.Format("'{0}' property was expected but not found", property));
             }
 
-            rankingslicer.Parameters["Maximum Records To Return"].Assign(val == null ? (StaticNumber)null : ((double)val));
+            rankingslicer.Parameters["Maximum Records To Return"].Assign(val == null ? (StaticNumber)null : (StaticNumber)((double)val));
             rankingslicer.Parameters["By"].Assign(MVTools.Create(by));
 
             return rankingslicer;

@@ -1,0 +1,69 @@
+using System.IO;
+using Prism.Service.UDD;
+using Xunit;
+
+namespace Prism.Service.Tests
+{
+    public class UserDefinedDatasetTests
+    {
+        static string WriteDataset(string dir, string name, string panel, string csv, string delimiter = ",")
+        {
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, name + ".csv"), csv);
+            string xml = Path.Combine(dir, name + ".xml");
+            File.WriteAllText(xml,
+                "<DataSet><Format>csv</Format><Key>{0}|{0}\\\\\\{1}</Key><Value>{2}</Value>" +
+                "<Delimiter>" + delimiter + "</Delimiter>" +
+                "<Columns><C Name=\"Region\" Export=\"false\"/><C Name=\"City\" Export=\"true\"/><C Name=\"Sales\" Export=\"true\"/></Columns>" +
+                "<Panels><P>" + panel + "</P></Panels></DataSet>");
+            return xml;
+        }
+
+        static string TempDir()
+        {
+            return Path.Combine(Path.GetTempPath(), "udd" + System.Guid.NewGuid().ToString("N"));
+        }
+
+        [Fact]
+        public void CsvDatasetLoadsThroughManagerByPanel()
+        {
+            string dir = TempDir();
+            var header = FileDataSetHeader.CreateFromXml(WriteDataset(dir, "sales", "pnlSales",
+                "Region,City,Sales\nNorth,Oslo,10\nSouth,Rome,20\n"));
+            UDDManager.AddOrUpdate(FileDataSet.Create(header));
+
+            IUserDefinedDataSet ds = UDDManager.Get("PNLSALES", null);
+
+            Assert.True(ds.IsLoaded);
+            Assert.Equal("20", ds.GetValue("south"));                       // keys are case-insensitive
+            Assert.Equal("10", ds.GetValue(new[] { "north", "Oslo" }));     // hierarchical key path
+            Assert.Equal("rome", ds.GetValue("South", "City"));             // indexed columns are lower-cased
+            Assert.Null(ds.GetValue("South", "Region"));                    // not exported
+            Assert.Null(UDDManager.Get("otherPanel", null));
+            UDDManager.Remove("sales");
+        }
+
+        [Fact]
+        public void DatasetsOfOnePanelAreUnited()
+        {
+            string dir = TempDir();
+            UDDManager.AddOrUpdate(FileDataSet.Create(FileDataSetHeader.CreateFromXml(WriteDataset(dir, "a", "pnlU", "R,C,S\nEast,Oslo,1\n"))));
+            UDDManager.AddOrUpdate(FileDataSet.Create(FileDataSetHeader.CreateFromXml(WriteDataset(dir, "b", "pnlU", "R,C,S\nWest,Rome,2\n"))));
+
+            IUserDefinedDataSet ds = UDDManager.Get("pnlU", null);
+
+            Assert.IsType<UnionDataSet>(ds);
+            Assert.Equal("1", ds.GetValue("east"));
+            Assert.Equal("2", ds.GetValue("west"));
+            UDDManager.Remove("a");
+            UDDManager.Remove("b");
+        }
+
+        [Fact]
+        public void HeaderRejectsMultiCharacterDelimiter()
+        {
+            string xml = WriteDataset(TempDir(), "bad", "p", "R,C,S\n", ";;");
+            Assert.Throws<InvalidDataException>(() => FileDataSetHeader.CreateFromXml(xml));
+        }
+    }
+}
