@@ -106,10 +106,10 @@ namespace Prism.Service.Migration
                 style.backgroundColor = CColors.Avg(color.C1, color.C2).ToWebColor(WebColorTransparentMode.Include);
                 style.borderColor = (borderDef.Color).ToWebColor();
             }
-            fontDef.ApplyToStyle(style);
+            fontDef.ApplyToStyle((object)style);
             options.style = style;
 
-            return base.ConvertOptions(desktopWidget, serviceWidget, options);
+            return base.ConvertOptions(desktopWidget, serviceWidget, (object)options);
         }
     }
 }

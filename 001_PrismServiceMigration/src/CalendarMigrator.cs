@@ -58,7 +58,7 @@ namespace Prism.Service.Migration
             // Set before the base call so the base conversion receives options that already carry
             // the month.
             options.currentMonth = desktopWidget.CurrentMonth;
-            return base.ConvertOptions(desktopWidget, serviceWidget, options);
+            return base.ConvertOptions(desktopWidget, serviceWidget, (object)options);
         }
     }
 }

@@ -18,6 +18,7 @@ using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.CanvasViews;
 using LanveRel.IntelliAppServices;
 using LanveRel.InformationSourceManager.DataFormatting;
+using MaskFormat = LanveRel.InformationSourceManager.DataFormatting.MaskFormat;
 
 
 

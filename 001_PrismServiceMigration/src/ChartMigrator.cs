@@ -25,6 +25,7 @@ namespace Prism.Service.Migration
     using LanveRel.GridServices;
     using Prism.Service.Widgets.Data;
     using Prism.Service;
+    using ChartDocument = Prism.Service.ChartDocument;
     using LanveRel.InformationSharing.CanvasViews.Sheet;
 
 
@@ -100,12 +101,12 @@ namespace Prism.Service.Migration
 
                 if (item != null && sort != TupleSortType.None)
                 {
-                    var itemSort = SortTypes.Ascending;
+                    var itemSort = SortTypes.asc;
                     // Response-based sorts map to Descending, just as a plain Descending sort
                     // does. Every other non-None value maps to Ascending.
                     if (sort == TupleSortType.Descending || sort == TupleSortType.ResponseAscending || sort == TupleSortType.ResponseDescending)
                     {
-                        itemSort = SortTypes.Descending;
+                        itemSort = SortTypes.desc;
                     }
 
                     // Bar charts take the opposite direction from the desktop sort.

@@ -76,13 +76,13 @@ namespace Prism.Service.Migration
                 // sort type except the descending variants becomes Ascending.
                 if (variable != null && sortType != TupleSortType.None)
                 {
-                    var serviceSort = SortTypes.Ascending;
+                    var serviceSort = SortTypes.asc;
                     switch (sortType)
                     {
                         case TupleSortType.Descending:
                         case TupleSortType.AlphaDescending:
                         case TupleSortType.NumericDescending:
-                            serviceSort = SortTypes.Descending;
+                            serviceSort = SortTypes.desc;
                             break;
                     }
                     // For bar charts the service sort direction is flipped relative to the desktop

@@ -4,6 +4,7 @@ using LanveRel.Visualization.Canvas.GraphicElements.RichEdit;
 using Prism.Service.Migration;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager;
+using DataFormatting = LanveRel.InformationSourceManager.DataFormatting;
 
 namespace Prism.Service.Migration
 {
@@ -55,7 +56,7 @@ namespace Prism.Service.Migration
             }
 
             // Base conversion runs last, after text and style are filled in.
-            return base.ConvertOptions(desktopWidget, serviceWidget, options);
+            return base.ConvertOptions(desktopWidget, serviceWidget, (object)options);
         }
 
         

@@ -163,7 +163,7 @@ namespace Prism.Service.Migration
             options.isDropdownArrowVisible = desktopWidget.IsDropdownArrowVisible;
             // The base implementation receives the options after style and arrow visibility are
             // set, and its result is what gets returned.
-            return base.ConvertOptions(desktopWidget, serviceWidget, options);
+            return base.ConvertOptions(desktopWidget, serviceWidget, (object)options);
         }
 
         #endregion

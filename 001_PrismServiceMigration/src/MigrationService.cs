@@ -109,7 +109,7 @@ namespace Prism.Service.Migration
 
           foreach (var element in desktopSheet.Children.OfType<ElementDocument>())
           {
-            element.SetLocation(new System.Drawing.Point(element.Left - leftEdge, element.Top - topEdge));
+            element.SetLocation(new System.Drawing.Point(element.Left - leftEdge, element.Top - topEdge), false);
           }
         }
 
@@ -130,7 +130,7 @@ namespace Prism.Service.Migration
         //we need to avoid duplicated keys (there's a clone of each color entry along the custom definitions (keyed by name)
         webSheet.Theme.CustomDefinitions.Clear();
 
-        webSheet.ScopeContainer.AddSets(desktopSheet.ScopeContainer.Sets);
+        webSheet.ScopeContainer.AddSets(desktopSheet.ScopeContainer.Sets, JoinBehavior.Default, false);
 
         var dictInvalidMigrations = new Dictionary<string, bool>();
 
@@ -155,7 +155,7 @@ namespace Prism.Service.Migration
           {
             // Migrated widgets must keep their desktop DID, because relationships look them up by
             // that DID in the web sheet.
-            webSheet.Children.Add(migrator.Migrate(element, webSheet));
+            webSheet.Children.Add((Prism.Runtime.AES.Documents.IDocument)migrator.Migrate(element, webSheet));
           }
         }
         #endregion Craete Sheet Migration
@@ -196,7 +196,7 @@ namespace Prism.Service.Migration
               // output of its own relationship.
               if (chart != null && !relationship.InputWidgetId.Equals(chart.DID))
               {
-                ChartDocument newChart = webSheet.Children[chart.DID] as ChartDocument;
+                IWidget newChart = webSheet.Children[chart.DID] as IWidget;
 
                 if (newChart != null)
                 {

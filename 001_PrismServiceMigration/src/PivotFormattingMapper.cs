@@ -243,18 +243,18 @@ namespace Prism.Service.Migration
             // Don't attempt to treat formatting as trimmed unless there's actually sorting
             if (sortType != TupleSortType.NoSort)
             {
-                SortTypes temp = SortTypes.Ascending;
+                SortTypes temp = SortTypes.asc;
                 switch (sortType)
                 {
                     case TupleSortType.Ascending:
                     case TupleSortType.AscendingTemporal:
                     case TupleSortType.AscendingGaps:
-                        temp = SortTypes.Ascending;
+                        temp = SortTypes.asc;
                         break;
                     case TupleSortType.Descending:
                     case TupleSortType.DescendingTemporal:
                     case TupleSortType.DescendingGaps:
-                        temp = SortTypes.Descending;
+                        temp = SortTypes.desc;
                         break;
                 }
                 item.SortInfo = new SortInformation(temp);

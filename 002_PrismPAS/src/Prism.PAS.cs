@@ -111,6 +111,9 @@ namespace Prism.PAS {
     public enum UserProviderType {
         Default = 1,
         ActiveDirectory,
-        OpenId
+        OpenId,
+        // Other names callers use for the locally stored account.
+        Prism = Default,
+        Standart = Default
     }
 }

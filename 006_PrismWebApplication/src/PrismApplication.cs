@@ -21,6 +21,8 @@ using Prism.Web.AppServices.Caching;
 using Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Jaql;
 
+[assembly: System.Web.PreApplicationStartMethod(typeof(Prism.Web.Application.PrismApplication), "Start")]
+
 namespace Prism.Web.Application
 {
     public static class PrismApplication
@@ -125,7 +127,7 @@ namespace Prism.Web.Application
                 }
                 else
                 {
-                    AppControllers.Init(AppControllers.StorageType.Sqlite, null);
+                    AppControllers.Init(AppControllers.StorageType.ORM, null);
                 }
             })) return;
 
@@ -168,6 +170,9 @@ namespace Prism.Web.Application
                     () => ((IAppInitializer)(Activator.CreateInstance(initializertype))).Run()))
                     return;
             }
+
+            //flush and stop the session tracker when the web application shuts down
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Kill();
 
             //set running state
             State = AppState.Running;

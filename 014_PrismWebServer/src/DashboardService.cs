@@ -125,6 +125,15 @@ namespace Prism.Web.Server
             });
         }
 
+        /// <summary>
+        /// Gets the layout (position and size) of one widget of the current user's dashboard.
+        /// </summary>
+        public System.IO.Stream GetWidgetLayout(string dashboardid, string widgetid)
+        {
+            return StreamOutSafe(() =>
+                AppControllers.GetUserDashboardController().GetDashboard(Session.CurrentUser.UserID, dashboardid, true).Layout.GetWidgetLayout(widgetid));
+        }
+
         public void Restore(string id)
         {
             RunSafe(() =>

@@ -8,19 +8,19 @@ using System.ComponentModel;
 using System.Dynamic;
 
 using ValvaRo;
-using ValvaRo.DAL;
+// (namespace ValvaRo.DAL is declared nowhere and nothing from it is used) using ValvaRo.DAL;
 using Prism.Web.AppServices;
 using Prism.Service;
-using Prism.Runtime.Base.Sessions;
-using Prism.Runtime.Base.Users;
-using Prism.Runtime.Base.Resources;
+// (namespace Prism.Runtime.Base.Sessions is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Sessions;
+// (namespace Prism.Runtime.Base.Users is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Users;
+// (namespace Prism.Runtime.Base.Resources is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Resources;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Users.Filters;
+// (namespace Prism.Runtime.Base.Users.Filters is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Users.Filters;
 using Prism.Runtime.Base;
-using Prism.Runtime.Common.StateKeys;
-using Prism.Runtime.Base.Objects;
+// (namespace Prism.Runtime.Common.StateKeys is declared nowhere and nothing from it is used) using Prism.Runtime.Common.StateKeys;
+// (namespace Prism.Runtime.Base.Objects is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Objects;
 using Prism.PAS;
-using Prism.PAS.Models;
+// (namespace Prism.PAS.Models is declared nowhere and nothing from it is used) using Prism.PAS.Models;
 
 namespace Prism.Web.Server
 {

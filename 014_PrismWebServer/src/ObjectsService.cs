@@ -1,7 +1,7 @@
 namespace Prism.Web.Server
 {
     using System;
-    using System.ComponentModel.Composition;
+    // (namespace System.ComponentModel.Composition is declared nowhere and nothing from it is used) using System.ComponentModel.Composition;
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
     using System.Linq;
@@ -17,13 +17,13 @@ namespace Prism.Web.Server
     using Prism.Web.AppServices.Http;
     using Session = Prism.Web.AppServices.Http.Session;
     using Prism.Web.AppServices.Http.Security;
-    using Prism.Web.AppServices.Security;
+    // (namespace Prism.Web.AppServices.Security is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Security;
     using Prism.Web.AppServices.Mail;
     using Prism.Web.AppServices.StorageLogic;
     using Prism.Web.AppServices.StorageLogic.ORM.Controllers;
     using Prism.PAS;
-    using Prism.PAS.Provider.Asip;
-    using Prism.PAS.Provider.Ntlm;
+    // (namespace Prism.PAS.Provider.Asip is declared nowhere and nothing from it is used) using Prism.PAS.Provider.Asip;
+    // (namespace Prism.PAS.Provider.Ntlm is declared nowhere and nothing from it is used) using Prism.PAS.Provider.Ntlm;
     using Prism.PAS.Configuration;
 
     /// <summary>
@@ -446,12 +446,12 @@ namespace Prism.Web.Server
                     var sfName = owner.firstname;
                     var slName = owner.lastname;
 
-                    users.Where(su => !su.IsEmptyOrDummyEmail && su.IsActionTaken(ORMSharedObjectsController.SharedUser.ActionTypes.IsNotificationSent))
+                    users.Where(su => !su.IsEmptyOrDummyEmail && su.IsActionTaken(ORMSharedObjectsController.SharedUser.ActionTypes.RuleCreated))
                         .ToList()
                         .ForEach((su) =>
                             {
-                                var isNew = su.IsActionTaken(ORMSharedObjectsController.SharedUser.ActionTypes.IsNewUser);
-                                var sharedUrl = PrepareSharedUrl(su.PsmUser, UserProviderType.Session, url, isNew);
+                                var isNew = su.IsActionTaken(ORMSharedObjectsController.SharedUser.ActionTypes.UserCreated);
+                                var sharedUrl = PrepareSharedUrl(su.PsmUser, UserProviderType.Default, url, isNew);
                                 MailSharedUser(sharedUrl, su.PsmContainer.title, sfName, slName, su.Email, su.PsmUser.first_name, isNew);
                             });
                 }))
@@ -514,7 +514,7 @@ namespace Prism.Web.Server
                         .ForEach(um =>
                         {
                             var usr = ValvaRo.RepositoryBase<ValvaRo.MaestroObjectContextManager>.UserRepository.Find(int.Parse(um.id));
-                            var sharedUrl = PrepareSharedUrl(usr, UserProviderType.Session, url, false);
+                            var sharedUrl = PrepareSharedUrl(usr, UserProviderType.Default, url, false);
                             MailSharedUser(sharedUrl, folderName, sfName, slName, um.email, um.firstname, false);
                         });
 
@@ -548,15 +548,15 @@ namespace Prism.Web.Server
             string from = (string.IsNullOrWhiteSpace(slName) || slName.Equals(sfName)) ? sfName : sfName + ' ' + slName;
 
             string htmlTemlate;
-            string asciiTemplate;
+            string fromName;
             string fromEmail;
             string subject;
             
             EmailSender.Generate(template,
                 new { url = ApplicationInfo.GetOuter(url), user = ToCapital(uName), owner = from, owneremail = email, message = string.Empty, share = folderName, expiration = SecurityConfigHelper.Handler.ActivationLinkExpiration }.Transform(),
-                out htmlTemlate, out asciiTemplate, out fromEmail, out subject);
+                out subject, out htmlTemlate, out fromEmail, out fromName);
 
-            EmailSender.Get().Send(fromEmail, email, htmlTemlate, asciiTemplate, subject, out sent);
+            EmailSender.Get().Send(fromName, fromEmail, email, subject, htmlTemlate, ref sent);
 
             return sent;
         }

@@ -135,6 +135,42 @@ namespace Prism.Web.Server
         }
 
         /// <summary>
+        /// Whether the text argument is given; when it is missing or empty the answer is 400.
+        /// </summary>
+        protected bool VerifyInputstringNullOrEmpty(string value, string name)
+        {
+            if (!string.IsNullOrEmpty(value)) return true;
+            Return(HttpStatusCode.BadRequest, string.Format(CommonResources.Error_ArgumentMissing, name));
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the argument is an e-mail address (name@host); 400 otherwise.
+        /// </summary>
+        protected bool ValidateEmailArgument(string email)
+        {
+            if (!VerifyInputstringNullOrEmpty(email, "email")) return false;
+            try
+            {
+                if (new System.Net.Mail.MailAddress(email).Address == email) return true;
+            }
+            catch (FormatException)
+            {
+            }
+            Return(HttpStatusCode.BadRequest, string.Format(CommonResources.Error_UnexpectedArgumentValue, "email"));
+            return false;
+        }
+
+        /// <summary>
+        /// The value of a header of the incoming request; null outside a web operation.
+        /// </summary>
+        protected string GetHeaderValue(HttpRequestHeader header)
+        {
+            var context = WebOperationContext.Current;
+            return context == null ? null : context.IncomingRequest.Headers[header];
+        }
+
+        /// <summary>
         /// Whether a user is signed in; 401 otherwise.
         /// </summary>
         protected bool CheckLoggedIn()

@@ -9,9 +9,9 @@ using System.Web;
 using System.Xml.Linq;
 using Maestro.Core;
 using Newtonsoft.Json;
-using Prism.PAS.BusinessObjects;
+// (namespace Prism.PAS.BusinessObjects is declared nowhere and nothing from it is used) using Prism.PAS.BusinessObjects;
 using Prism.PAS.Ldap;
-using Prism.Runtime.Base.Interfaces;
+// (namespace Prism.Runtime.Base.Interfaces is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Interfaces;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Configuration;
 using Prism.Web.AppServices.Http;
@@ -83,7 +83,7 @@ namespace Prism.Web.Server
                 }
                 // "ssl" may arrive as a JSON bool or as a string; a string other than "true" or
                 // "false" makes bool.Parse throw here, outside RunSafe.
-                if (dobject.TryGet(settings, "ssl", ref value))
+                if (dobject.TryGet(settings, "ssl", out value))
                 {
                     if (value is bool)
                     {

@@ -424,7 +424,7 @@ namespace Prism.Web.Server
                     new { key = "%user%", value = user.firstname },
                     new { key = "%expiration%", value = SecurityConfigHelper.Handler.ActivationLinkExpiration.ToString() },
             }.ToDictionary(item => item.key, item => item.value), out subject, out content, out sender, out senderName);
-            EmailSender.Get().Send(content, subject, senderName, sender, user.email, ref success);
+            EmailSender.Get().Send(senderName, sender, user.email, subject, content, ref success);
         }
  
         private void Add_SendEmail(IUserModel user, IUserModel owner, ref bool success)
@@ -458,7 +458,7 @@ namespace Prism.Web.Server
                     new { key = "%owneremail%", value = owner.email },
                     new { key = "%expiration%", value = SecurityConfigHelper.Handler.ActivationLinkExpiration.ToString() },
             }.ToDictionary(item => item.key, item => item.value), out subject, out content, out sender, out senderName);
-            EmailSender.Get().Send(content, subject, senderName, sender, user.email, ref success);
+            EmailSender.Get().Send(senderName, sender, user.email, subject, content, ref success);
         }
     }
 }

@@ -11,29 +11,29 @@ using System.Drawing.Imaging;
 
 
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Caching;
+// (namespace Prism.Runtime.Base.Caching is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Caching;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Resources;
-using Prism.Localization;
-using Prism.Services;
-using Prism.Services.Data;
-using Prism.Services.DataStructures;
-using Prism.Services.Metadata.DataQueries;
+// (namespace Prism.Localization is declared nowhere and nothing from it is used) using Prism.Localization;
+// (namespace Prism.Services is declared nowhere and nothing from it is used) using Prism.Services;
+// (namespace Prism.Services.Data is declared nowhere and nothing from it is used) using Prism.Services.Data;
+// (namespace Prism.Services.DataStructures is declared nowhere and nothing from it is used) using Prism.Services.DataStructures;
+// (namespace Prism.Services.Metadata.DataQueries is declared nowhere and nothing from it is used) using Prism.Services.Metadata.DataQueries;
 
-using Prism.Runtime.Base.GraphicPalette;
-using Prism.Runtime.Base.GraphicPalette.FlexPalette;
+// (namespace Prism.Runtime.Base.GraphicPalette is declared nowhere and nothing from it is used) using Prism.Runtime.Base.GraphicPalette;
+// (namespace Prism.Runtime.Base.GraphicPalette.FlexPalette is declared nowhere and nothing from it is used) using Prism.Runtime.Base.GraphicPalette.FlexPalette;
 
 
-using Prism.Services.Processor.DataRowProcessors;
+// (namespace Prism.Services.Processor.DataRowProcessors is declared nowhere and nothing from it is used) using Prism.Services.Processor.DataRowProcessors;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
 using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.Server.Routing;
-using Prism.Services.DataStructures.SystemMetadata;
-using Prism.Services.Metadata;
-using Prism.Web.AppServices.Http.Metadata.DataQueries;
-using Prism.Web.AppServices.Http.InformationSource;
+// (namespace Prism.Services.DataStructures.SystemMetadata is declared nowhere and nothing from it is used) using Prism.Services.DataStructures.SystemMetadata;
+// (namespace Prism.Services.Metadata is declared nowhere and nothing from it is used) using Prism.Services.Metadata;
+// (namespace Prism.Web.AppServices.Http.Metadata.DataQueries is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Http.Metadata.DataQueries;
+// (namespace Prism.Web.AppServices.Http.InformationSource is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Http.InformationSource;
 using Maestro.Core.Branding;
 
 

@@ -7,6 +7,7 @@ using LanveRel.InformationSourceWizard.Views.ODBC;
 using LanveRel.InformationSourceWizard.Views.Excel;
 using LanveRel.InformationSourceWizard.Views.CSV;
 using LanveRel.InformationSourceWizard.Views.Database;
+using LanveRel.InformationSourceWizard.Views.Filter;
 using LanveRel.InformationSourceWizard.Views.NewConnection;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;

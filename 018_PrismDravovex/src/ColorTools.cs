@@ -230,7 +230,7 @@ namespace Prism.Dravovex
       return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
     }
 
-    public static System.Drawing.Color ConvertToGdi(System.Windows.Media.Color color)
+    public static System.Drawing.Color ConvertToGdi(this System.Windows.Media.Color color)
     {
       return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
     }

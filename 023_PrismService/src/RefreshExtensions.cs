@@ -24,7 +24,7 @@ namespace Prism.Service
         /// <summary>
         /// Refresh the specified <paramref name="widget"/>.
         /// </summary>
-        public static void Refresh(this IServiceWidget widget, bool updateMetadata, bool resetPage)
+        public static void Refresh(this IServiceWidget widget, bool updateMetadata = true, bool resetPage = true)
         {
             // Goes through the widget's own dashboard, so only that widget is refreshed with the
             // dashboard's document.

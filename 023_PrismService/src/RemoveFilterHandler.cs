@@ -25,7 +25,7 @@ namespace Prism.Service
     {
         foreach (var filter in filters.OfType<ISlicer>())
           dashboard.UnderlyingSheet.ScopeContainer.RemoveValueBy(
-            filter.Dimensionality, notifyScopeChange: false);
+            filter.Dimensionality, refresh: false);
 
         if (refresh) RefreshCommand.ExecuteUpdateStateOnly(
           dashboard.UnderlyingSheet, dashboard.Widgets);

@@ -210,7 +210,7 @@ namespace Prism.Service
                 // SetItems flagged IsMeasures are always excluded, so a measures set can never be
                 // chosen by name here.
                 var fields = ritems.OfType<TItemType>().
-                    Where(dpi => !(dpi is SetItem) || !((SetItem)dpi).IsMeasures);
+                    Where(dpi => !(dpi is SetItem) || !((SetItem)(object)dpi).IsMeasures);
 
                 field = fields.FirstOrDefault(
                     dpi =>

@@ -29,7 +29,7 @@ namespace Prism.Service
     [DataPanel(typeof(MetadataPanel), ID = "color", Index = 7, TargetUalPanel = PanelType.Measures, UalType = types.Metric, MaxItems = 1, Group = "point")]
     [DataPanel(typeof(MetadataPanel), ID = "label", Index = 8, TargetUalPanel = PanelType.Data, Group = "point")]
     [DataPanel(typeof(MetadataPanel), ID = "tooltip", Index = 9, TargetUalPanel = PanelType.Data, Group = "point")]
-    [GenericQueryBuilder(SortingPanel = "size", Sort = SortTypes.Desc)]
+    [GenericQueryBuilder(SortingPanel = "size", Sort = SortTypes.desc)]
     public class ScatterMapDocument : GenericWidgetDocument
     {
         // Same constructor shapes as the other widget documents; nothing is added beyond the base.

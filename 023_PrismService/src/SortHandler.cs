@@ -17,9 +17,9 @@ namespace Prism.Service
     {
         #region Consts
  
-        public static readonly string SortType_Accending = SortTypes.Ascending.ToString();
-        public static readonly string SortType_Descending = SortTypes.Descending.ToString();
-        public static readonly string SortType_Natural = SortTypes.Natural.ToString();
+        public static readonly string SortType_Accending = SortTypes.asc.ToString();
+        public static readonly string SortType_Descending = SortTypes.desc.ToString();
+        public static readonly string SortType_Natural = SortTypes.nat.ToString();
 
         public const string PropertyName__IsKeepingGroups = "IsKeepingGroups";
         public const string PropertyName__Type = "Type";
@@ -41,11 +41,11 @@ namespace Prism.Service
 
             bool anychanged = false;
 
-            SortTypes sorttype = SortTypes.Natural;
+            SortTypes sorttype = SortTypes.nat;
             string sorttypeStr;
             // A missing or unparseable type falls back to Natural, which removes the sort.
             if (!requestArguments.TryGetValue<string>(PropertyName__Type, out sorttypeStr) || !Enum.TryParse<SortTypes>(sorttypeStr, true, out sorttype))
-                sorttype = SortTypes.Natural;
+                sorttype = SortTypes.nat;
 
             bool? isKeepingGroups = null;
  
@@ -72,7 +72,7 @@ namespace Prism.Service
            
             SortInformation newSortInfo = null;
             // Natural is stored as a null SortInfo instead of a SortInformation object.
-            if (sorttype != SortTypes.Natural)
+            if (sorttype != SortTypes.nat)
             {
                 newSortInfo = new SortInformation(sorttype);
                 if (isKeepingGroups != null)

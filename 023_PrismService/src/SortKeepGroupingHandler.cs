@@ -38,7 +38,7 @@ namespace Prism.Service
 
       var newSortInfo = field.SortInfo;
       if (newSortInfo == null)
-        newSortInfo = new LanveRel.IntelliAppServices.Data.SortInformation(LanveRel.IntelliAppServices.Data.SortTypes.AllItems);
+        newSortInfo = new LanveRel.IntelliAppServices.Data.SortInformation(LanveRel.IntelliAppServices.Data.SortTypes.nat);
       newSortInfo.IsKeepingGroups = newval;
       modified |= LanveRel.IntelliAppServices.Data.SortInformation.IsEqual(newSortInfo, field.SortInfo);
 

@@ -84,7 +84,7 @@ namespace Prism.Service
 		protected virtual object GetQueryResult()
 		{
 			// Results that can be reduced to a light form are sent in that form.
-			var res = Data.QueryResult;
+			object res = Data.QueryResult;
 
 			if (res is IConvertibleToLightResult<object>)
 				res = ((IConvertibleToLightResult<object>)res).GetLightResult();

@@ -71,12 +71,12 @@ namespace Prism.Service
                 if (isRange)
                 {
                     ((CalendarSelectionPanel)widget.Data.SelectionPanel).SetRange(
-                        rangeStart: membersByDimensionality.Get<string>("rangeStart"),
-                        rangeEnd: membersByDimensionality.Get<string>("rangeEnd"),
+                        start: membersByDimensionality.Get<string>("rangeStart"),
+                        end: membersByDimensionality.Get<string>("rangeEnd"),
                         formatProvider: formatProvider,
-                        timeBreak: "YYYY,MM,DD",
-                        useTimeBreak: true,
-                        strict: true,
+                        format: null,
+                        updateOutgoingWidgets: true,
+                        updateScopeHierarchy: true,
                         refresh: refresh);
 
                     return;

@@ -334,3 +334,13 @@ namespace ValvaRo
     {
     }
 }
+
+namespace ValvaRo
+{
+    /// <summary>
+    /// The repositories of the Maestro object context (RepositoryBase.DashboardRepository, ...).
+    /// </summary>
+    public class RepositoryBase : RepositoryBase<MaestroObjectContextManager>
+    {
+    }
+}

@@ -1,12 +1,12 @@
 using Newtonsoft.Json;
 using Prism.Runtime.AES;
 using Prism.Web.AppServices.ActiveDirectory;
-using Prism.Web.AppServices.ActiveDirectory.ImportModels;
-using Prism.Web.AppServices.Config.Prism.Web;
-using Prism.Web.AppServices.Config.Prism.Web.Settings.Conversions;
+// (namespace Prism.Web.AppServices.ActiveDirectory.ImportModels is declared nowhere and nothing from it is used) using Prism.Web.AppServices.ActiveDirectory.ImportModels;
+// (namespace Prism.Web.AppServices.Config.Prism.Web is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Config.Prism.Web;
+// (namespace Prism.Web.AppServices.Config.Prism.Web.Settings.Conversions is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Config.Prism.Web.Settings.Conversions;
 using Prism.Web.AppServices.Http;
 using Prism.Web.AppServices.Http.Security;
-using Prism.Web.AppServices.Management.DomainModels;
+// (namespace Prism.Web.AppServices.Management.DomainModels is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Management.DomainModels;
 using Prism.Web.AppServices.StorageLogic;
 using IDictionary = System.Collections.Generic.IDictionary<string, string>;
 using IDictionaryInternal = System.Collections.Generic.IDictionary<string, object>;

@@ -1,7 +1,7 @@
 using Maestro.Core;
-using Prism.Utilities;
+// (namespace Prism.Utilities is declared nowhere and nothing from it is used) using Prism.Utilities;
 using Prism.Web.AppServices.ActiveDirectory;
-using Prism.Web.AppServices.ResourceManagement;
+// (namespace Prism.Web.AppServices.ResourceManagement is declared nowhere and nothing from it is used) using Prism.Web.AppServices.ResourceManagement;
 using Prism.Web.AppServices.StorageLogic;
 using Prism.Web.Server;
 using Prism.Web.Server.Routing;

@@ -180,7 +180,7 @@ namespace Maestro.Web
         {
             get 
             {
-                if (!Core.StringExtension.IsNullOrEmpty(_fileExtention))
+                if (!Core.StringExtensions.IsNullOrEmpty(_fileExtention))
                 {
                     if (_fileExtention == ".jpg" || _fileExtention == ".jpeg")
                         return "image/jpeg";

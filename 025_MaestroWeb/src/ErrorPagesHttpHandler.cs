@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using Prism.Runtime.AES;
 using Prism.Web.AppServices.ActiveDirectory;
-using Prism.Web.AppServices.ActiveDirectory.ImportModels;
+// (namespace Prism.Web.AppServices.ActiveDirectory.ImportModels is declared nowhere and nothing from it is used) using Prism.Web.AppServices.ActiveDirectory.ImportModels;
 using Maestro.Core;
 using Prism.Web.AppServices.Http;
 using Prism.Web.AppServices.Http.Security;

@@ -6,7 +6,7 @@ using System.IO;
 using Prism.Web;
 using Prism.Web.AppServices;
 using System.Threading;
-using Prism.Web.ResourcesProxy;
+// (namespace Prism.Web.ResourcesProxy is declared nowhere and nothing from it is used) using Prism.Web.ResourcesProxy;
 using Prism.Web.Server.Routing;
 
 namespace Maestro.Web

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base;
 using Prism.Web.AppServices.ActiveDirectory;
-using Prism.Web.AppServices.ActiveDirectory.ImportModels;
+// (namespace Prism.Web.AppServices.ActiveDirectory.ImportModels is declared nowhere and nothing from it is used) using Prism.Web.AppServices.ActiveDirectory.ImportModels;
 using Prism.Web.AppServices.StorageLogic;
 using IDictionary = System.Collections.Generic.IDictionary<string, string>;
 using IDictionaryInternal = System.Collections.Generic.IDictionary<string, object>;

@@ -8,7 +8,7 @@ namespace Maestro.Web
     using Prism.Web.Server;
     using Newtonsoft.Json;
 
-    public class Login : HttpHandlerBase
+    public class Login : HttpHandlerBase, IHttpHandlerBase, IHttpHandler
     {
         public void ProcessRequest(HttpContext context)
         {

@@ -10,7 +10,7 @@ using Maestro.Core;
 
 namespace Maestro.Web
 {
-    public class Logout : HttpHandlerBase
+    public class Logout : HttpHandlerBase, IHttpHandlerBase, IHttpHandler
     {
         public void ProcessRequest(HttpContext context)
         {

@@ -2,7 +2,7 @@ using Prism.PAS;
 using Newtonsoft.Json;
 using Prism.Runtime.AES;
 using Prism.Web.AppServices.Http;
-using Prism.Web.AppServices.Management.DomainModels;
+// (namespace Prism.Web.AppServices.Management.DomainModels is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Management.DomainModels;
 using Prism.Web.AppServices.StorageLogic;
 using IDictionary = System.Collections.Generic.IDictionary<string, string>;
 using IDictionaryInternal = System.Collections.Generic.IDictionary<string, object>;

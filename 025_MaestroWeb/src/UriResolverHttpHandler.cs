@@ -70,7 +70,7 @@ namespace Maestro.Web
                                 context.Request.QueryString["p"].Replace(" ", "+"));
 
                             LoginAttemptResult result = LoginUtils.LoginPublishUser(context, userName, password);
-                            if (result != LoginAttemptResult.NoError)
+                            if (result != LoginAttemptResult.Success)
                                 Redirect.ToLogin(context,redirectUrl);
                             else
                                 Redirect.ToDashboards(context, redirectUrl);

@@ -60,7 +60,7 @@ namespace LanveRel.IntelliAppServices
         BY = Background, Filter = Background, Filters = Background, filters = Background, StaticFilters = Background, DynamicScope = Background,
         WidgetInputs = Background, Scope = Background, SLICERS = Background, ExternalSlicer = Background, InputSelector = Background,
         MEASURE = Measures, Values = Measures, Series = Measures, series = Measures, Z = Measures, Body = Measures, CellPanel = Measures,
-        Pages = Measures, Tension = Measures, Calculations = Measures, Aggregation = Measures,
+        Pages = Measures, Tension = Measures, Calculations = Measures, Aggregation = Measures, Results = Measures,
         Tool = Selection, Page = Selection, Sheet = Selection, Input = Selection, UniversalSelector = Selection, Header = Selection,
         NONE = None, NA = None, Any = All,
         // Panels that hold no query sets (images, maps, options).

@@ -6,5 +6,5 @@ namespace LanveRel.InformationSourceManager
     /// </summary>
     public enum ISCommands : byte { EditSource=1, AddDataSource=2, Connect=3, Disconnect=5, Synchronize=6, Import=7, Refresh=10,
         // Other names callers use.
-        EditDatasource=EditSource, AddDatasource=AddDataSource, OpenConnection=Connect, CloseConnection=Disconnect, MergeDatasources=Synchronize, ImportContent=Import, ImportDataSource=Import, RefreshISMetadata=Refresh, Reload=Refresh };
+        EditDatasource=EditSource, AddDatasource=AddDataSource, OpenConnection=Connect, CloseConnection=Disconnect, MergeDatasources=Synchronize, ImportContent=Import, ImportDataSource=Import, RefreshISMetadata=Refresh, Reload=Refresh, ReplaceEmbeddedContentCommand=Synchronize };
 }

@@ -25,8 +25,12 @@ namespace LanveRel.InformationSourceManager
         private readonly FileSystemWatcher _watcher;
         private readonly Dictionary<string, DateTime> _ownWrites = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>
+        /// Uses the ISM folder of the product data folder; where the application may not touch
+        /// files (no product data folder) the store can neither read nor write.
+        /// </summary>
         public LocalFileSystemStorage(bool isWatching)
-            : this(Path.Combine(AppStatics.ProductDataFolder, ISMStorage.FOLDER_ISMRoot), isWatching)
+            : this(string.IsNullOrEmpty(AppStatics.ProductDataFolder) ? null : Path.Combine(AppStatics.ProductDataFolder, ISMStorage.FOLDER_ISMRoot), isWatching)
         {
         }
 

@@ -2,7 +2,7 @@ using System.Dynamic;
 using System.IO;
 using Newtonsoft.Json;
 using Prism.Web.Server;
-using Prism.Runtime.Base.Api;
+// (namespace Prism.Runtime.Base.Api is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Api;
 using Prism.Service;
 using LanveRel.IntelliAppServices.Data;
 
@@ -23,7 +23,7 @@ namespace Maestro.Server {
 
             if (data is IErrorResult) {
                 // Error results go out as JSON; any other result is written through its ToString.
-                data = data.AsJson();
+                data = JsonExtensions.AsJson(data);
             }
 
             using (var streamWriter = new StreamWriter(outputStream)) {

@@ -3,7 +3,7 @@ using System.IO;
 using Newtonsoft.Json;
 using Prism.Service;
 using Prism.Web.Server;
-using Prism.Runtime.Base.Api;
+// (namespace Prism.Runtime.Base.Api is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Api;
 using LanveRel.IntelliAppServices.Data;
 
 namespace Maestro.Server {
@@ -25,7 +25,7 @@ namespace Maestro.Server {
 
             if (data is IErrorResult)
             {
-                data = data.AsJson();
+                data = JsonExtensions.AsJson(data);
             }
 
             // Disposing the writer closes outputStream.

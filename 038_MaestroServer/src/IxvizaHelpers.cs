@@ -15,9 +15,9 @@ using Session = Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic;
 
 using Prism.Runtime;
-using Prism.Runtime.Http;
-using Prism.Service.Helpers;
-using Prism.Client;
+// (namespace Prism.Runtime.Http is declared nowhere and nothing from it is used) using Prism.Runtime.Http;
+// (namespace Prism.Service.Helpers is declared nowhere and nothing from it is used) using Prism.Service.Helpers;
+// (namespace Prism.Client is declared nowhere and nothing from it is used) using Prism.Client;
 
 
 namespace Maestro.Server

@@ -9,7 +9,7 @@ using ComponentArt.Web.Visualization.Gauges;
 using TextStyle = ComponentArt.Web.Visualization.Gauges.TextStyle;
 using Newtonsoft.Json;
 using LanveRel.IntelliAppServices.Data;
-using LanveRel.IntelliAppServices.Data.Interfaces;
+// (namespace LanveRel.IntelliAppServices.Data.Interfaces is declared nowhere and nothing from it is used) using LanveRel.IntelliAppServices.Data.Interfaces;
 using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Runtime.Common;
@@ -84,7 +84,7 @@ namespace Maestro.Server {
                     // height of 300 with a "40px" title gives 260. Only heights ending in "px" are
                     // subtracted.
                     if (dobject.GetBool(titlestyle, "visible") == true) {
-                        var titleheightstr = dobject.GetString(titlestyle, "height");
+                        string titleheightstr = dobject.GetString(titlestyle, "height");
                         int titleheight;
                         if (
                             titleheightstr != null &&
@@ -364,7 +364,7 @@ namespace Maestro.Server {
                     if (!Transformations.IsNumeric(pGauge)) {
                         // A mask counts as percent if its style is Percent or its mask string
                         // holds a "p" in any case. Percent values skip the magnitude scaling.
-                        var ispercentile = (valuemask != null && (valuemask.NumberStyle == NumberStyle.Percent || valuemask.MaskString.IndexOf("p", StringComparison.OrdinalIgnoreCase) > -1)) ? true : false;
+                        var ispercentile = (valuemask != null && (valuemask.NumberStyle == NumberStyle.Percentage || valuemask.MaskString.IndexOf("p", StringComparison.OrdinalIgnoreCase) > -1)) ? true : false;
                         string multipliertext = "";
                         if (Transformations.ApplyMultiplier(pGauge, ispercentile, ref value, out multipliertext, out Multipler)) {
                             // add annotation

@@ -18,9 +18,9 @@ using LanveRel.InformationSourceManager.DataFormatting;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Service;
 using Prism.Service.Widgets.Data;
-using Prism.Service.Widgets.Reports;
-using Prism.Service.Widgets.Utilities;
-using Prism.Service.Widgets.Widgets;
+// (namespace Prism.Service.Widgets.Reports is declared nowhere and nothing from it is used) using Prism.Service.Widgets.Reports;
+// (namespace Prism.Service.Widgets.Utilities is declared nowhere and nothing from it is used) using Prism.Service.Widgets.Utilities;
+// (namespace Prism.Service.Widgets.Widgets is declared nowhere and nothing from it is used) using Prism.Service.Widgets.Widgets;
 using Maestro.Core;
 
 
@@ -987,7 +987,7 @@ namespace Maestro.Server
             {
                 writer.Write("font-style:italic;");
             }
-            if ((fontStyle & TextStyle.Strikethrough) != 0)
+            if ((fontStyle & TextStyle.Strikeout) != 0)
             {
                 writer.Write("text-decoration:line-through;");
             }

@@ -10,6 +10,7 @@ namespace Maestro.Server {
     using Newtonsoft.Json;
     using LanveRel.IntelliAppServices.Data;
     using Prism.Runtime.Base.Tools;
+    using Logger = Prism.Runtime.Base.Tools.Logger;
     using Prism.Service;
     using Prism.Web.Server;
     using System.Dynamic;

@@ -2,14 +2,14 @@ using System;
 using System.Dynamic;
 using System.Linq;
 using System.Web;
-using Maestro.Core.Entities;
-using LanveRel.InformationSharing.Configuration;
+// (namespace Maestro.Core.Entities is declared nowhere and nothing from it is used) using Maestro.Core.Entities;
+// (namespace LanveRel.InformationSharing.Configuration is declared nowhere and nothing from it is used) using LanveRel.InformationSharing.Configuration;
 using LanveRel.InformationSourceManager.DataFormatting;
-using LanveRel.InformationSourceManager.QueryGeneration;
-using LanveRel.Model.Timing;
+// (namespace LanveRel.InformationSourceManager.QueryGeneration is declared nowhere and nothing from it is used) using LanveRel.InformationSourceManager.QueryGeneration;
+// (namespace LanveRel.Model.Timing is declared nowhere and nothing from it is used) using LanveRel.Model.Timing;
 using Prism.Service.Widgets.Data;
-using MC = LanveRel.Model.Timing.TimeUnit;
-using PI = Prism.Runtime.Common.PrismLocalization;
+// (alias of a type declared nowhere, not used here) using MC = LanveRel.Model.Timing.TimeUnit;
+// (alias of a type declared nowhere, not used here) using PI = Prism.Runtime.Common.PrismLocalization;
 using System.Data.SqlClient;
 using Prism.Runtime.Common.Drawing;
 using System.Drawing;
@@ -17,7 +17,7 @@ using DevExpress.Web.ASPxPivotGrid;
 using DevExpress.Web.ASPxPivotGrid.HtmlControls;
 using DevExpress.XtraPivotGrid;
 using System.Web.UI.WebControls;
-using Prism.Runtime.Common.Localization;
+// (namespace Prism.Runtime.Common.Localization is declared nowhere and nothing from it is used) using Prism.Runtime.Common.Localization;
 using DevExpress.Data.Labels;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPivotGrid.Data;
@@ -26,16 +26,16 @@ using LanveRel.IntelliAppServices.Data.Results;
 using LanveRel.InformationSharing.Common;
 using LanveRel.InformationSourceManager;
 using ValvaRo;
-using ValvaRo.Analysis.Expressions;
-using ValvaRo.Cube;
-using ValvaRo.Context;
-using ValvaRo.Parameters;
-using QC = LanveRel.InformationSourceManager.QueryGeneration.QueryColumn;
-using QT = LanveRel.InformationSourceManager.QueryGeneration.QueryTable;
-using ValvaRo.Ordering;
+// (namespace ValvaRo.Analysis.Expressions is declared nowhere and nothing from it is used) using ValvaRo.Analysis.Expressions;
+// (namespace ValvaRo.Cube is declared nowhere and nothing from it is used) using ValvaRo.Cube;
+// (namespace ValvaRo.Context is declared nowhere and nothing from it is used) using ValvaRo.Context;
+// (namespace ValvaRo.Parameters is declared nowhere and nothing from it is used) using ValvaRo.Parameters;
+// (alias of a type declared nowhere, not used here) using QC = LanveRel.InformationSourceManager.QueryGeneration.QueryColumn;
+// (alias of a type declared nowhere, not used here) using QT = LanveRel.InformationSourceManager.QueryGeneration.QueryTable;
+// (namespace ValvaRo.Ordering is declared nowhere and nothing from it is used) using ValvaRo.Ordering;
 using Prism.Service;
 using RenneTia.Shared.Dagger;
-using ValvaRo.Analysis;
+// (namespace ValvaRo.Analysis is declared nowhere and nothing from it is used) using ValvaRo.Analysis;
 
 namespace Maestro.Server {
     /// <summary>
@@ -60,7 +60,7 @@ namespace Maestro.Server {
                     case HAlign.Right: {
                             return System.Web.UI.WebControls.HorizontalAlign.Right;
                         }
-                    case HAlign.Justified: {
+                    case HAlign.Stretch: {
                             return System.Web.UI.WebControls.HorizontalAlign.Justify;
                         }
                     default: {
@@ -178,7 +178,7 @@ namespace Maestro.Server {
         /// <summary>
         /// Darkens a colour by a factor of 0.05.
         /// </summary>
-        private static readonly Func<Color, Color> _colorDarker = c => c.Dark(.05f);
+        private static readonly Func<Color, Color> _colorDarker = c => CColors.Dark(c, .05f);
         /// <summary>
         /// Sets width and height on a cell from the client formatting stored under the field's
         /// title, for the given formatting type ("header", "values", "smembers" or "svalues").

@@ -405,16 +405,18 @@ namespace ActiproSoftware.SyntaxEditor
         public void Show(int selectedIndex)
         {
             if (Editor == null || _info.Count == 0) return;
+            Visible = true;
+            // The tip is drawn only while the editor is on a shown form.
+            if (!Editor.IsHandleCreated || Editor.FindForm() == null) return;
             if (_tip == null) _tip = new ToolTip();
             string text = _info[Math.Max(0, Math.Min(selectedIndex, _info.Count - 1))];
             var p = Editor.GetPositionFromCharIndex(Math.Max(0, Math.Min(Editor.Caret.Offset, Editor.TextLength - 1)));
             _tip.Show(text, Editor, p.X, p.Y - Editor.Font.Height - 4);
-            Visible = true;
         }
 
         public void Hide()
         {
-            if (_tip != null && Editor != null) _tip.Hide(Editor);
+            if (_tip != null && Editor != null && Editor.IsHandleCreated) _tip.Hide(Editor);
             Visible = false;
         }
     }

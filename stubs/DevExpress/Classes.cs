@@ -136,12 +136,12 @@ namespace DevExpress.Web.ASPxPager
 
 namespace DevExpress.XtraPrinting
 {
-	/// <summary>Text alignment of exported cells.</summary>
+	/// <summary>Text alignment of exported cells (the suite imports this namespace and calls nothing in it).</summary>
 	public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
 }
 
 namespace DevExpress.Data.Labels
 {
-	/// <summary>Placement of data labels.</summary>
+	/// <summary>Placement of data labels (the suite imports this namespace and calls nothing in it).</summary>
 	public enum LabelPosition { Auto, Inside, Outside }
 }

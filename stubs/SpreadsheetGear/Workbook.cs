@@ -21,6 +21,12 @@ namespace SpreadsheetGear
     /// <summary>Kind of a cell's number format.</summary>
     public enum NumberFormatType { None, General, Number, Currency, Percent, Scientific, Fraction, Date, Time, DateTime, Text }
 
+    /// <summary>Width of a cell border.</summary>
+    public enum BorderWeight { Hairline, Thin, Medium, Thick }
+
+    /// <summary>Dash style of a cell border.</summary>
+    public enum LineStyle { Continuous, Dash, DashDot, DashDotDot, Dot }
+
     public interface IWorkbookSet
     {
         IWorkbooks Workbooks { get; }

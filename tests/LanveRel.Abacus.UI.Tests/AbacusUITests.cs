@@ -179,3 +179,35 @@ namespace LanveRel.Abacus.UI.Tests
         }
     }
 }
+
+namespace LanveRel.Abacus.UI.Tests
+{
+    using LanveRel.Abacus.UI.Diagram.Transformations;
+
+    public class TransformationEditorTests
+    {
+        // Job: custom column expressions - a function picked from the catalogue is written at the
+        // caret (the start of a freshly set text) as its call; undo takes the insertion back.
+        [Fact]
+        public void FunctionInsertedAtCaretAndUndone()
+        {
+            using (var editor = new TransformationsSyntaxEditorControl())
+            {
+                var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud();
+                var table = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+                cloud.Tables.Add(table);
+                editor.Initialize(table, null);
+                editor.Text = "1 + ";
+                var abs = editor.AvailableFunctions["ABS"];
+                Assert.NotNull(abs);
+
+                editor.InsertFunctionOnCaret(abs);
+
+                Assert.Equal("ABS(1 + ", editor.Text);
+                Assert.True(editor.IsUndoEnabled);
+                editor.Undo();
+                Assert.Equal("1 + ", editor.Text);
+            }
+        }
+    }
+}

@@ -1,6 +1,8 @@
-using System.Linq;
+using System.Drawing;
 using System.Xml.Linq;
 using LanveRel.GridServices;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Runtime.Common.DragAndDrop;
 using Xunit;
 
 namespace LanveRel.GridServices.Tests
@@ -27,6 +29,19 @@ namespace LanveRel.GridServices.Tests
             var grid = new PivotGrid();
 
             Assert.Null(grid.Matrix.FindRangeFromPosition(5, 5));
+        }
+
+        // Drag and drop: only one set or one slicer dropped on a cell position can be placed.
+        [Fact]
+        public void Drop_needs_a_cell_position_and_a_single_slicer()
+        {
+            var grid = new PivotGrid();
+            var one = new DragData(new ISlicer[] { new MemberSlicer() });
+
+            Assert.False(grid.IsDropAllowed(new Point(0, 0), CellPositions.None, one));
+            Assert.False(grid.IsDropAllowed(new Point(0, 0), CellPositions.Center, new DragData("text")));
+            Assert.False(grid.IsDropAllowed(new Point(0, 0), CellPositions.Center,
+                new DragData(new ISlicer[] { new MemberSlicer(), new MemberSlicer() })));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace LanveRel.InformationSourceManager.Tests
         {
             Assert.Equal("Count Price (duplicates)", DatasourceTools.GetAliasMeasureName("Price", AggregationTypes.CountDuplicates));
             Assert.Equal("Count Price", DatasourceTools.GetAliasMeasureName("Price", AggregationTypes.Count));
-            Assert.Equal("Max Price", DatasourceTools.GetAliasMeasureName("Price", AggregationTypes.Max));
+            Assert.Equal("Avg Price", DatasourceTools.GetAliasMeasureName("Price", AggregationTypes.Avg));
         }
 
         // Job: calculated-member factory - ids are data source, dimension and caption.

@@ -1,5 +1,6 @@
 using System.Data;
 using Prism.Libraries.QuestionComposition.Databases;
+using Prism.Libraries.QuestionComposition.Databases.Hydra;
 using Prism.Libraries.QuestionComposition.Databases.QuickBooks;
 using Prism.Libraries.QuestionComposition.Databases.Zendesk;
 using Xunit;
@@ -51,6 +52,16 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.True(reader.Read());
             Assert.Equal("Bolt", reader.GetValue(1));
             Assert.False(reader.Read());
+        }
+    
+
+        [Fact]
+        public void HydraConnectionReportsTheEngineError()
+        {
+            // The native Hydra engine is not installed here: opening fails with its message inside.
+            var ex = Assert.Throws<System.Exception>(() => new HydraConnection("warehouse").Open());
+            Assert.Equal("Error Connecting to warehouse", ex.Message);
+            Assert.False(string.IsNullOrEmpty(ex.InnerException.Message));
         }
     }
 }

@@ -50,6 +50,15 @@ namespace Prism.Runtime.Common.Tests
             Assert.Equal(2, read.DecimalPlaces);
             Assert.True(read.UseTousandSeperators);
         }
+
+        [Fact]
+        public void Factory_GivesAFreshMaskPerCategory()
+        {
+            IValueMask first = ValueMaskFactory.GetMask(MaskCategory.DateTime, true);
+            Assert.IsType<DateTimeMask>(first);
+            Assert.NotSame(first, ValueMaskFactory.GetMask(MaskCategory.DateTime, true));
+            Assert.IsType<NumberMask>(ValueMaskFactory.GetMask(MaskCategory.Numeric, true));
+        }
     }
 
     public class GraphTests

@@ -39,6 +39,7 @@ using Prism.Applications.Desktop.Common.AppWindow.Welcome;
 using Prism.Applications.Desktop.Common.Commands;
 using Prism.Applications.Desktop.Common.Controls.WelcomeView;
 using Prism.Applications.Desktop.Common.Views.DataFormatting;
+using Message = System.Windows.Forms.Message;
 
 namespace Prism.Applications.Desktop.Common.AppWindow
 {

@@ -125,7 +125,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
         private void SetVisiblity(ITaskPaneView view, bool visibility)
         {
 			if (view is Control)
-				((view as Control).Visible = visibility);
+				(view as Control).Visible = visibility;
 
             // WPF views are shown or hidden both on the element and on its ElementHost. That
             // lookup assumes the view was added through AddView, or it throws.

@@ -21,6 +21,7 @@ using LanveRel.InformationSharing.Views.SlicerView;
 using LanveRel.InformationSharing.Views;
 using Prism.Applications.Desktop.Common.AppWindow.Floating;
 using Environment = Prism.Runtime.AES.Host.Environment;
+using Message = Prism.Runtime.AES.Commands.Message;
 
 
 namespace Prism.Applications.Desktop.Common.Commands

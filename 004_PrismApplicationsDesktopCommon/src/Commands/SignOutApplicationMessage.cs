@@ -5,6 +5,7 @@ namespace Prism.Applications.Desktop.Common.Commands
     using Prism.Runtime.AES;
     using Prism.Runtime.AES.Commands;
     using Prism.Runtime.AES.Documents;
+    using Message = Prism.Runtime.AES.Commands.Message;
 
     /// <summary>
     /// Message to display when the application is signing off.

@@ -226,7 +226,21 @@ namespace Prism.Libraries.QuestionComposition.Data
 		DateRange = 15,
 		Date = Time_Days,
 		Weekday = Time_DaysOfWeek,
-		WeekDays = Time_DaysOfWeek
+		WeekDays = Time_DaysOfWeek,
+		RegularTimeYear = Time_Years,
+		RegularTimeQuarter = Time_Quarters,
+		RegularTimeMonth = Time_Months,
+		RegularTimeWeek = Time_Weeks,
+		RegularTimeDay = Time_Days,
+		RegularTimeDayOfWeek = Time_DaysOfWeek,
+		RegularTimeHour = Time_Hours,
+		RegularAllDistinct = All_Level,
+		FullCalendar = 16,
+		FullQuarter = 17,
+		MonthOfYear = 18,
+		MeasureDimension = Measures_Level
+
+
 
 		}
 	
@@ -345,14 +359,19 @@ namespace Prism.Libraries.QuestionComposition.Data
 		CountDuplicates = 10,
 		Maximum = Max,
 		Minimum = Min,
-		count = Count,
-		sum = Sum,
 		UseDefault = Default,
 		Undefined = None,
 		NativeAggregation = 8,
 		Calculated = 9,
 		CSum = 11,
-		Unique = DistinctCount
+		Unique = DistinctCount,
+		ServerAggregate = NativeAggregation,
+		IDENTITY = 12,
+		NumericRange = 13,
+		Ranges = 14
+
+
+
 
 		}
 	#endregion
@@ -414,7 +433,14 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Regular = Standard,
 		TimeDimension = Time,
 		TimeHierarchy = Time,
-		Timestamp = TimeStamp
+		Timestamp = TimeStamp,
+		StandardDimension = Standard,
+		CalendarDateTime = Time,
+		RegularDateTime = DateTime,
+		Other = Standard,
+		Integer = 37
+
+
 
 	}
 	#endregion

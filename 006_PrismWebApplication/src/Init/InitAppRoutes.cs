@@ -94,7 +94,7 @@ namespace Prism.Web.Application.Init
 
             //server side html
             RouteTable.Routes.Add("dashboards", new Route("dashboards/{*Params}",
-                new GenericRouteHandler("text/html", new DashboardsHttpHandler(), false, true)));
+                new GenericRouteHandler("text/html", new DashboardsHttpHandler().ProcessRequest, false, true)));
 
             RouteTable.Routes.Add("dashboard", new Route("dashboard/{*args}",
                 new GenericRouteHandler<DashboardHostHttpHandler>(HandlerType.AspSessionStateRequired)));

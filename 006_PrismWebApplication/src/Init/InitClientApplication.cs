@@ -1,8 +1,8 @@
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.ClientApp;
+// (namespace Prism.Runtime.Base.ClientApp is declared nowhere: the client application types stand in Prism.Web, 037) using Prism.Runtime.Base.ClientApp;
 using Prism.Runtime.Base.Tools;
 using Prism.Web.AppServices.Configuration;
-using Prism.Web.AppServices.Dashboards;
+// (namespace Prism.Web.AppServices.Dashboards is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Dashboards;
 using System;
 using System.Collections.Generic;
 using System.IO;

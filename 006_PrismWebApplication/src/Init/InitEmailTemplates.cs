@@ -1,5 +1,5 @@
 using Prism.Runtime.Base;
-using Prism.Runtime.Base.ClientApp;
+// (namespace Prism.Runtime.Base.ClientApp is declared nowhere and nothing from it is used) using Prism.Runtime.Base.ClientApp;
 using Prism.Runtime.Base.Tools;
 using System;
 using System.IO;

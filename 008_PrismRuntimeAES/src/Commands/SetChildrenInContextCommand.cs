@@ -102,7 +102,7 @@ namespace Prism.Runtime.AES.Commands
 			documentsIDInContext = new string[1];
 			documentsIDInContext[0] = DID;
 		}
-		public void SetDocumentsIDInContext(string[] values)
+		public void SetDocumentsIDInContext(params string[] values)
 		{
 			documentsIDInContext = new string[values.Length];
 			// Copies so later changes to the caller's array do not alter the command.

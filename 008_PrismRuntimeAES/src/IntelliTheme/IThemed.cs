@@ -38,7 +38,13 @@ namespace Prism.Runtime.AES.IntelliTheme
 		OptionListItemsEditor = Label,
 		TextButton = Button,
 		Title = WidgetHeader,
-		WidgetTitle = WidgetHeader
+		WidgetTitle = WidgetHeader,
+		ContentFont = Label,
+		ExpMemberList = Combo,
+		GridLabel = Label,
+		Normal = Label,
+		SelectorControlText = Combo
+
 
 	}
 
@@ -122,7 +128,18 @@ namespace Prism.Runtime.AES.IntelliTheme
         ValueBorderColor = Label,
         Visualization = Panel,
         WidgetDashedBorder = Widget,
-        WidgetThickBorder = Widget
+        WidgetThickBorder = Widget,
+        Active = Panel,
+        BorderLeft = Panel,
+        BorderLocalKind1 = Panel,
+        BorderMixedColor = Panel,
+        BorderStyleDefault = Panel,
+        Bottom = Panel,
+        ContentBorder = Panel,
+        SelectorControlText = Combo,
+        WidgetBorder = Widget,
+        WidgetMemberList = List
+
 
 	}
 
@@ -189,7 +206,15 @@ namespace Prism.Runtime.AES.IntelliTheme
 		TextButton = Button,
 		Widget = Panel,
 		WidgetHeaderBackground = WidgetHeader,
-		WidgetTreeColor = Panel
+		WidgetTreeColor = Panel,
+		ContentBackground = Document,
+		ExpMemberList = Combo,
+		Foreground = Label,
+		GridHeading = Grid,
+		MainColor = Document,
+		SelectorControlText = Combo,
+		TitleBarBodyBackground = Header
+
 
 	}
 

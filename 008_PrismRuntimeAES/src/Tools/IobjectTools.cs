@@ -156,7 +156,7 @@ namespace Prism.Runtime.AES.Tools
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		public static string GetStringValue(string value)
+		public static string GetStringValue(this string value)
 		{
 			if(value == null)
 				return string.Empty;

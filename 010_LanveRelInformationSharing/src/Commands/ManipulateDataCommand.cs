@@ -158,7 +158,7 @@ namespace LanveRel.InformationSharing.Commands
                 }
                 if (success) break;
             }
-            BatchUpdateWidgetDataCommand bwcmd = gridDocument.CreateContextCommand(BatchUpdateWidgetDataCommand.Key) as BatchUpdateWidgetDataCommand;
+            BatchUpdateWidgetDataCommand bwcmd = gridDocument.CreateContextCommand(BatchUpdateWidgetDataCommand.key) as BatchUpdateWidgetDataCommand;
             bwcmd.SupportUndo = true;
             bwcmd.Execute(oPanels, gridDocument.DataSourceDID);
         }
@@ -210,7 +210,7 @@ namespace LanveRel.InformationSharing.Commands
                 }
                 if (success) break;
             }
-            BatchUpdateWidgetDataCommand bwcmd = gridDocument.CreateContextCommand(BatchUpdateWidgetDataCommand.Key) as BatchUpdateWidgetDataCommand;
+            BatchUpdateWidgetDataCommand bwcmd = gridDocument.CreateContextCommand(BatchUpdateWidgetDataCommand.key) as BatchUpdateWidgetDataCommand;
             bwcmd.SupportUndo = true;
             bwcmd.Execute(oPanels, gridDocument.DataSourceDID);
         }

@@ -602,25 +602,25 @@ namespace LanveRel.InformationSharing.Documents
             this.oAppearanceType = (int)comboType;
             if (comboType == DateComboType.RangeMonth)
             {
-                ((this.ContextCommands["UpdateComboToSingleMonth"] as
-                    AES.Commands.StateCommand).State = false);
-                ((this.ContextCommands["UpdateComboToRangeMonth"] as
-                    AES.Commands.StateCommand).State = true);
+                (this.ContextCommands["UpdateComboToSingleMonth"] as
+                    AES.Commands.StateCommand).State = false;
+                (this.ContextCommands["UpdateComboToRangeMonth"] as
+                    AES.Commands.StateCommand).State = true;
             }
             else if (comboType == DateComboType.SingleMonth)
             {
-                ((this.ContextCommands["UpdateComboToSingleMonth"] as
-                    AES.Commands.StateCommand).State = true);
-                ((this.ContextCommands["UpdateComboToRangeMonth"] as
-                    AES.Commands.StateCommand).State = false);
+                (this.ContextCommands["UpdateComboToSingleMonth"] as
+                    AES.Commands.StateCommand).State = true;
+                (this.ContextCommands["UpdateComboToRangeMonth"] as
+                    AES.Commands.StateCommand).State = false;
             }
             else
             {
                 this.oComboType = DateComboType.SingleMonth;
-                ((this.ContextCommands["UpdateComboToSingleMonth"] as
-                    AES.Commands.StateCommand).State = true);
-                ((this.ContextCommands["UpdateComboToRangeMonth"] as
-                    AES.Commands.StateCommand).State = false);
+                (this.ContextCommands["UpdateComboToSingleMonth"] as
+                    AES.Commands.StateCommand).State = true;
+                (this.ContextCommands["UpdateComboToRangeMonth"] as
+                    AES.Commands.StateCommand).State = false;
             }
         }
 

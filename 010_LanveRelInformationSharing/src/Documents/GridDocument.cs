@@ -59,6 +59,8 @@ using Prism.Runtime.Common.Drawing.Theme;
 using Prism.Runtime.Common.Resources;
 using Prism.Runtime.Common.Sorting;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Common.Timers;
+using IVisualFormatProvider = LanveRel.GridServices.IVisualFormatProvider;
 
 namespace LanveRel.InformationSharing.Documents {
     /// <summary>
@@ -437,6 +439,25 @@ namespace LanveRel.InformationSharing.Documents {
             return true;
         }
 
+        /// <summary>
+        /// Selects the members of a tuple value in the grid (as ChartDocument does for its points),
+        /// repaints and passes the change on. Other values, or members the grid does not show,
+        /// leave nothing selected and report no change.
+        /// </summary>
+        public bool SetSelection(SelectionChangedSources source, IntelliValue value, bool updateOutgoingWidgets, bool updateScopeHierarchy, bool refresh)
+        {
+            if (value == null || !value.IsTuple || Selector == null)
+                return false;
+            Selector.ClearBackup();
+            bool result = Selector.SelectMembers(value.ValueAsTuple);
+            if (result)
+            {
+                this.CreateContextCommand("Element_Refresh").Execute();
+                Root.IntelliApp.QueryManager.ChangeWidgetsData(this, updateOutgoingWidgets, updateScopeHierarchy, refresh);
+            }
+            return result;
+        }
+
         public IntelliValue CurrentValue
         {
             get
@@ -706,7 +727,7 @@ namespace LanveRel.InformationSharing.Documents {
             data.Panels.Add(new RowsPanel(data));
             data.Panels.Add(new ColumnsPanel(data));
             data.Panels.Add(new BgPanel(data));
-            data.Panels.Add(new MeasuresPanel(data, "ROWS", "COLUMNS"));
+            data.Panels.Add(new MeasuresPanel(data, new[] { "ROWS", "COLUMNS" }));
             data.QueryBuilder = new PivotQueryBuilder(data);
             data.QueryBuilder.IsPagedQuery = false;
 
@@ -757,7 +778,7 @@ namespace LanveRel.InformationSharing.Documents {
                 _isUpdatingWidgetData = true;
                 if (mPanel == null)
                 {
-                    mPanel = new MeasuresPanel(wData, "ROWS", "COLUMNS");
+                    mPanel = new MeasuresPanel(wData, new[] { "ROWS", "COLUMNS" });
                     wData.Panels.Add(mPanel);
                 }
                 DataSourceDocument ds = wData.Datasource;
@@ -2020,9 +2041,9 @@ namespace LanveRel.InformationSharing.Documents {
                                 memberRangesDocument.MemberRanges.Add(m1);
                             }
 
-                            if (!hashTblForLevels.ContainsKey((m1.Member as IMetadataElement).ParentLevel.UniqueName))
+                            if (!hashTblForLevels.ContainsKey((m1.Member as IMember).ParentLevel.UniqueName))
                             {
-                                hashTblForLevels.Add((m1.Member as IMetadataElement).ParentLevel.UniqueName, null);
+                                hashTblForLevels.Add((m1.Member as IMember).ParentLevel.UniqueName, null);
                                 levelCount++;
                             }
 
@@ -2772,7 +2793,7 @@ namespace LanveRel.InformationSharing.Documents {
             object value = null;
             bool fixedEntry = false;
 
-            ISelectionWidget selector = Data.Siblings.GetWidget(r.Name);
+            ISelectionWidget selector = LanveRel.IntelliAppServices.Data.DataMarks.SelectionWidgetDataMark.GetWidget(Data.Siblings, r.Name);
 
             DataSource ds = DataSourceDocument.DataSource;
 

@@ -478,7 +478,7 @@ namespace LanveRel.InformationSharing.Documents
                 // A selection widget pasted from another page carries its current tuple into this
                 // sheet's selection scope, joined with Or. Widgets affected by that scope are then
                 // queued for refresh, and widgets already queued are not added twice.
-                if (data.OriginPageId != DID && (selectWidget != null) && ((selectWidget.ScopeBinding & LanveRel.IntelliAppServices.Data.PrismScopeType.SelectionScope) != 0))
+                if (data.OriginPageId != DID && (selectWidget != null) && ((selectWidget.ScopeBinding & LanveRel.IntelliAppServices.ScopeBindings.AffectsScope) != 0))
                 {
                     IntelliValue iValue = selectWidget.CurrentValue;
 

@@ -11,7 +11,7 @@ namespace LanveRel.InformationSharing.UICommands
         /// Initializes a new instance of the <see cref="CopyTextToClipboardCommand"/> class.
         /// </summary>
         public CopyTextToClipboardCommand()
-            : base(null)
+            : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null)
         {
             ExecuteHandler = ExecutionBodyCore;
             CanExecuteHandler = CanExecuteCore;

@@ -6,6 +6,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 
 namespace LanveRel.InformationSharing.Views
 {

@@ -4,7 +4,7 @@ using System.Text;
 
 using Maestro;
 using Prism.Web.AppServices;
-using Prism.Service.Web.JSRequestV2;
+// (namespace Prism.Service.Web.JSRequestV2 is declared nowhere and nothing from it is used) using Prism.Service.Web.JSRequestV2;
 using Prism.Web.AppServices.StorageLogic;
 
 namespace Prism.Web.AppServices.Dashboarding

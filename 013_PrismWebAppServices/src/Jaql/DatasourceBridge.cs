@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using ValvaRo.JaqlServices;
-using Prism.Service.Common.ServiceTypes;
+// (namespace ValvaRo.JaqlServices is declared nowhere and nothing from it is used) using ValvaRo.JaqlServices;
+// (namespace Prism.Service.Common.ServiceTypes is declared nowhere and nothing from it is used) using Prism.Service.Common.ServiceTypes;
 using Prism.Web.AppServices;
 using System.Xml.Linq;
 using LanveRel.InformationSourceManager;

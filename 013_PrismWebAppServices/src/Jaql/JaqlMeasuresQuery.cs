@@ -4,6 +4,7 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.DataFormatting;
 using System.Data;
 using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.Base.Exceptions;
 

@@ -60,7 +60,7 @@ namespace Prism.Web.AppServices.Jaql
             var sf = q.SQLSortInfo;
             // Only the first element with a sort is applied; each call overwrites SQLSortInfo, so
             // the measures call in BeginQueryProcessCore wins over rows and columns.
-            var vmnt = lmnts.FirstOrDefault(e => e.Sort != SortTypes.None);
+            var vmnt = lmnts.FirstOrDefault(e => e.Sort != SortTypes.nat);
             if (vmnt == null)
                 return;
             if (vmnt is JaqlMeasureElement)

@@ -42,7 +42,7 @@ namespace Prism.Web.AppServices.Jaql
                 // set after construction by Create, so an early read sees no format.
                 if (_mask == null && !string.IsNullOrEmpty(Format))
                 {
-                    var dim = Assignable.GetDimensionality();
+                    var dim = DataSourceDocument.GetDimensionality(Assignable);
                     if (dim != null)
                     {
                         // Integer dimensions get a numeric mask even when IsNumericDimension does
@@ -117,11 +117,11 @@ namespace Prism.Web.AppServices.Jaql
         {
             // Slicers are checked before members, so an assignable that is both is treated as a
             // slicer; a member is only accepted when its dimensionality is a measure.
-            var  ass = jaql.GetAssignable(context);
+            var  ass = UalFactory.GetAssignable(jaql, context);
             JaqlQueryElementBase elem = null;
             if (ass is ISlicer)
                 elem = new JaqlSlicerElement(jaql, ass as ISlicer);
-            else if (ass is Prism.Libraries.QuestionComposition.Data.IMember && ass.GetDimensionality().IsMeasure())
+            else if (ass is Prism.Libraries.QuestionComposition.Data.IMember && DataSourceDocument.GetDimensionality(ass).IsMeasure())
                 elem = new JaqlMeasureElement(jaql, ass as Prism.Libraries.QuestionComposition.Data.IMember);
             else if(ass == null)
                 throw new NotImplementedException(string.Format("failed to deserialize assignable. json: {0}", jaql));

@@ -7,6 +7,7 @@ using Prism.Libraries.QuestionComposition.Databases;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Abacus;
 using RenneTia.Shared.AbacusADO;
+using AbacusADO;
 using RenneTia.Shared.WCF;
 using RenneTia.Shared.Interfaces;
 

@@ -4,7 +4,7 @@ using System.Net;
 using System.Net.Mail;
 using Maestro.Core.Exceptions;
 using Prism.Runtime.Base.Exceptions;
-using Prism.Runtime.Base.Internationalization;
+// (namespace Prism.Runtime.Base.Internationalization is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Internationalization;
 using Prism.Runtime.Base.Tools;
 using Prism.Web.AppServices.Configuration;
 using System.Web.UI.WebControls;

@@ -5,11 +5,11 @@ using System.Net;
 using ValvaRo;
 using ValvaRo.Caching;
 using ValvaRo.Repository;
-using ValvaRo.Session;
-using ValvaRo.MaestroExtensions;
+// (namespace ValvaRo.Session is declared nowhere and nothing from it is used) using ValvaRo.Session;
+// (namespace ValvaRo.MaestroExtensions is declared nowhere and nothing from it is used) using ValvaRo.MaestroExtensions;
 using Prism.Web.AppServices.Http.Session;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
-using Prism.Web.AppServices.StorageLogic.IntelliObjects.Models;
+// (namespace Prism.Web.AppServices.StorageLogic.IntelliObjects.Models is declared nowhere and nothing from it is used) using Prism.Web.AppServices.StorageLogic.IntelliObjects.Models;
 using Prism.Web.AppServices.StorageLogic;
 
 namespace Prism.Web.AppServices.StorageLogic

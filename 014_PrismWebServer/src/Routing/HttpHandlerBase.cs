@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Linq.Dynamic;
+// (namespace System.Linq.Dynamic is declared nowhere and nothing from it is used) using System.Linq.Dynamic;
 using System.Net;
 using System.Web;
 using System.Web.Caching;

@@ -18,7 +18,14 @@ namespace Prism.Web.Server.Routing
         Resource,
         Startup,
         Secure,
-        API
+        API,
+        // Names the route table of the web application (006 Init/InitAppRoutes.cs) gives its
+        // handlers; no handler reads them beyond the cache rules of HttpHandlerBase.PrepareResponse.
+        None,
+        PrintAssemblyVersion,
+        AspSessionStateEnabled,
+        AspSessionStateRequired,
+        HttpAPI = API
     }
 
     public interface IHttpHandlerBase : IHttpHandler

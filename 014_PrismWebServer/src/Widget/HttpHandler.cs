@@ -15,41 +15,42 @@ using Prism.Web.Server.Routing;
 using Prism.Web.AppServices;
 using Prism.Web.AppServices.Http;
 using Session = Prism.Web.AppServices.Http.Session;
-using Prism.Web.AppServices.Http.WebFormatter;
+// (namespace Prism.Web.AppServices.Http.WebFormatter is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Http.WebFormatter;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.AppServices.Dashboarding.ServiceProxy;
 using Prism.Web.AppServices.Dashboarding;
-using Prism.Web.AppServices.Dashboard;
+// (namespace Prism.Web.AppServices.Dashboard is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Dashboard;
 
 using ValvaRo;
-using Prism.Runtime.Base.Sessions;
+// (namespace Prism.Runtime.Base.Sessions is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Sessions;
 using Prism.Runtime.Base.Tools;
-using Prism.Runtime.Base.Users;
+using Logger = Prism.Runtime.Base.Tools.Logger;
+// (namespace Prism.Runtime.Base.Users is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Users;
 using Prism.Runtime.Base;
-using Prism.PAS.Proxy;
+// (namespace Prism.PAS.Proxy is declared nowhere and nothing from it is used) using Prism.PAS.Proxy;
 using Prism.PAS;
 
 using Maestro.Core;
-using Maestro.Core.Interfaces;
-using Maestro.Core.Runtime;
-using Maestro.Core.Managers;
+// (namespace Maestro.Core.Interfaces is declared nowhere and nothing from it is used) using Maestro.Core.Interfaces;
+// (namespace Maestro.Core.Runtime is declared nowhere and nothing from it is used) using Maestro.Core.Runtime;
+// (namespace Maestro.Core.Managers is declared nowhere and nothing from it is used) using Maestro.Core.Managers;
 using Maestro.Core.Helpers;
-using Maestro.AppServices.EElements;
-using Maestro.Core.Core;
+// (namespace Maestro.AppServices.EElements is declared nowhere and nothing from it is used) using Maestro.AppServices.EElements;
+// (namespace Maestro.Core.Core is declared nowhere and nothing from it is used) using Maestro.Core.Core;
 using Prism.Runtime.Common.Resources;
 
 using LanveRel.IntelliAppServices;
-using LanveRel.IntelliAppServices.Visualization.Elements;
-using Prism.Libraries.QuestionComposition.Visualization.Elements;
+// (namespace LanveRel.IntelliAppServices.Visualization.Elements is declared nowhere and nothing from it is used) using LanveRel.IntelliAppServices.Visualization.Elements;
+// (namespace Prism.Libraries.QuestionComposition.Visualization.Elements is declared nowhere and nothing from it is used) using Prism.Libraries.QuestionComposition.Visualization.Elements;
 using Prism.Service;
-using Prism.Runtime.Base.Sessions.SessionObjects;
+// (namespace Prism.Runtime.Base.Sessions.SessionObjects is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Sessions.SessionObjects;
 using Prism.Service.Widgets.Data;
 using LanveRel.IntelliAppServices.Data;
-using Prism.Runtime.Base.Elements;
-using LanveRel.InformationSourceManager.Engines.DotNet;
-using LanveRel.IntelliAppServices.Dashboard.Elements;
-using Prism.Libraries.GenericPages.TagLib.Properties;
-using LanveRel.InformationSourceManager.Abacus.Resources;
+// (namespace Prism.Runtime.Base.Elements is declared nowhere and nothing from it is used) using Prism.Runtime.Base.Elements;
+// (namespace LanveRel.InformationSourceManager.Engines.DotNet is declared nowhere and nothing from it is used) using LanveRel.InformationSourceManager.Engines.DotNet;
+// (namespace LanveRel.IntelliAppServices.Dashboard.Elements is declared nowhere and nothing from it is used) using LanveRel.IntelliAppServices.Dashboard.Elements;
+// (namespace Prism.Libraries.GenericPages.TagLib.Properties is declared nowhere and nothing from it is used) using Prism.Libraries.GenericPages.TagLib.Properties;
+// (namespace LanveRel.InformationSourceManager.Abacus.Resources is declared nowhere and nothing from it is used) using LanveRel.InformationSourceManager.Abacus.Resources;
 
 namespace Prism.Web.Server.Widget
 {
@@ -110,7 +111,7 @@ namespace Prism.Web.Server.Widget
                         result.DataTable.WriteExcel(context.Response.OutputStream);
                         break;
                     case ResponseTypes.csv:
-                        result.DataTable.WriteCSV(context.Response.Output);
+                        result.DataTable.WriteCSV(context.Response.Output, ',');
                         break;
                     case ResponseTypes.json:
                         result.DataTable.ToJson(context.Response.Output);

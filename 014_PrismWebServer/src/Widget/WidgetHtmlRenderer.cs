@@ -1,7 +1,7 @@
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Web.AppServices;
-using Prism.Web.AppServices.Application;
+// (namespace Prism.Web.AppServices.Application is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Application;
 using Prism.Web.AppServices.Dashboarding.ServiceProxy;
 using Prism.Web.AppServices.StorageLogic;
 using Prism.Web.AppServices.StorageLogic.Serialization;

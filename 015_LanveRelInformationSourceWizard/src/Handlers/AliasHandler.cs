@@ -311,7 +311,7 @@ namespace LanveRel.InformationSourceWizard.Handlers
                 //Attempting to find the pair in the ality maps (where at least one value must exist)
                 //if the value was found CrateDimension function will find a better dimension
                 //to (re)use, otherwise it will create a new one
-                KeyValuePair<MetaDataDimension, MetaDataDimension> oldPair = oldMapper.GetDimenionPair(oldDim.BaseColumn, oldDim.Levels[0].LevelType);
+                KeyValuePair<MetaDataDimension, MetaDataDimension> oldPair = oldMapper.GetDimenionPair(oldDim.BaseColumn, oldDim.Levels[0].LevelType, MetaDataUpdateInfo.By.New);
                 MetaDataDimension oldOrigDim = null;
                 // With no earlier pairing, null is added. The new dimension then has no link to
                 // the old model.

@@ -40,6 +40,15 @@ namespace Prism.Dravovex.ViewModels
         /// When attachOwningThread is true and the model is a BindableObject, the owning thread is
         /// set from the model.
         /// </summary>
+        /// <summary>
+        /// Same as AttachModel(model, true); lets overrides of the two-argument form be called
+        /// with the model only.
+        /// </summary>
+        public void AttachModel(TModel model)
+        {
+            AttachModel(model, true);
+        }
+
         public virtual void AttachModel(TModel model, bool attachOwningThread = true)
         {
             if (model != null && AttachToModel && IsAttachedingToModel)

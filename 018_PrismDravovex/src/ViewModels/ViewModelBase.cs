@@ -22,6 +22,11 @@ namespace Prism.Dravovex.ViewModels
       {
       }
 
+      public void AttachEnvironment(TEnvironment env)
+      {
+         AttachEnvironment(env, true);
+      }
+
       public virtual void AttachEnvironment(TEnvironment env, bool attachOwningThread = true)
       {
          Environment = env;

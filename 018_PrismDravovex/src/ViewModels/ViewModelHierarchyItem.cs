@@ -38,6 +38,11 @@ namespace Prism.Dravovex.ViewModels
         /// Sets the parent first. The owning thread is taken from the parent only when
         /// attachOwningThread is true and the parent is not null.
         /// </summary>
+        public void AttachParent(TParent parent)
+        {
+            AttachParent(parent, true);
+        }
+
         public virtual void AttachParent(TParent parent, bool attachOwningThread = true)
         {
             ParentViewModel = parent;

@@ -63,7 +63,7 @@ namespace Prism.Service.Actions
                     var sb = new StringBuilder();
                     // Only group sets count; for members "A" and "B" with sep "," the entry is
                     // "A,B".
-                    foreach (IMember imember in sc.OfType<Set>().Where(s => s.IsGroup).SelectMany(s => s.Members.Members).OfType<IMember>())
+                    foreach (IMember imember in sc.OfType<Set>().Where(s => s.IsGroup).SelectMany<Set, Prism.Libraries.QuestionComposition.Data.Calculations.IMemberExpression>(s => s.Members.Members).OfType<IMember>())
                     {
                         if (sb.Length > 0)
                         {

@@ -10,6 +10,6 @@ namespace LanveRel.IntelliAppServices.Data
         // filter update (own values).
         None, Advanced,
         // Names other parts use for the values above.
-        Ignore = IgnoreNew, Overwrite = IgnoreExisting, Intersection = Intersect, Or = Union
+        Ignore = IgnoreNew, Overwrite = IgnoreExisting, Default = IgnoreExisting, Intersection = Intersect, Or = Union
     }
 }

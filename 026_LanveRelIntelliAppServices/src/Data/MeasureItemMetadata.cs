@@ -35,8 +35,8 @@ namespace LanveRel.IntelliAppServices.Data
     {
       var mitem = new MeasureItemMetadata(item);
       var agg = LanveRel.InformationSourceManager.Tools.CMTools.GetDefaultAggregationType(item.Measure);
-      if (agg == AggregationTypes.count)
-        agg = AggregationTypes.sum;
+      if (agg == AggregationTypes.Count)
+        agg = AggregationTypes.Sum;
       mitem.AggregationType = agg;
       return mitem;
     }

@@ -7,10 +7,6 @@ namespace LanveRel.IntelliAppServices.Data
     {
         nat,        
         asc,
-        desc,
-        // Names other parts use (023 sort handlers parse these names too).
-        Natural = nat, None = nat, AllItems = nat,
-        Ascending = asc,
-        Descending = desc, Desc = desc
+        desc
     }
 }

@@ -627,7 +627,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             {
                 return "Count " + name;
             }
-            return aggType + " " + name;
+            return Tools.EnumNames.Of(aggType) + " " + name;
         }
 
         /// <summary>

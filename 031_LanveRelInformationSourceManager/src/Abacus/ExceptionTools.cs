@@ -138,7 +138,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// </summary>
         /// <param name="ex">Exception object.</param>
         /// <returns>True if unknown.</returns>
-        public static bool IsUnknownException(Exception ex)
+        public static bool IsUnknownException(this Exception ex)
         {
             // Explicit Unknown and Known wrappers take precedence over the mapper lookup.
             if (ex is UnknownException)

@@ -607,7 +607,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// <typeparam name="TService">The type of the service.</typeparam>
         /// <param name="dsdoc">The service reference.</param>
         /// <returns></returns>
-        public static RenneTiaClient<TService> CreateClient<TService>(DataSourceDocument dsdoc) where TService : class
+        public static RenneTiaClient<TService> CreateClient<TService>(this DataSourceDocument dsdoc) where TService : class
         {
             // The binding type is chosen from the server address. Passing -1 here matches the
             // CreateCloudManager and CreateAbacusConnection calls.

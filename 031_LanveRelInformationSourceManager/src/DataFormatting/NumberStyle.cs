@@ -4,6 +4,6 @@ namespace LanveRel.InformationSourceManager.DataFormatting
     /// How a number is displayed.
     /// </summary>
     public enum NumberStyle { Numeric, Percentage, Currency, Custom,
-        // Other names callers use for the plain number style.
-        Number = Numeric, Float = Numeric, None = Numeric }
+        // Other names callers use.
+        Number = Numeric, Float = Numeric, None = Numeric, N = Numeric, C = Currency, P = Percentage, Percentage1 = Percentage }
 }

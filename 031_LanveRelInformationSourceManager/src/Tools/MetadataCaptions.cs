@@ -225,7 +225,7 @@ namespace LanveRel.InformationSourceManager.Tools
             {
                 // Using reflection, get the dimension string representation.
                 template = (string)typeof(Dimensions_Resources)
-                    .GetProperty("DimensionCaption_" + dim.LastLevel.LevelType).GetValue(null, null);
+                    .GetProperty("DimensionCaption_" + EnumNames.Of(dim.LastLevel.LevelType)).GetValue(null, null);
 
                 // Generates the resulting caption.
                 return string.Format(template, abacusDimension.Column.Column.Name);                    

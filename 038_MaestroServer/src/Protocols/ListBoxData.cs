@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Prism.Web.AppServices;
-using Prism.Web.AppServices.Protocol;
+// (namespace Prism.Web.AppServices.Protocol is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Protocol;
 
 namespace Maestro.Server.Protocols
 {

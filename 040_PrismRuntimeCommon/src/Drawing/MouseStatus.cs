@@ -25,7 +25,10 @@ namespace Prism.Runtime.Common.Drawing
 		Pushed = MouseDown,
 		// Other names callers use.
 		Clicked = Click,
-		None = Default
+		None = Default,
+		OVER_RECT = MouseOver,
+		NOT_OVER_RECT = Default
+
 
 	}
 }

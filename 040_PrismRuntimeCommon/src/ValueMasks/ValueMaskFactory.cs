@@ -45,6 +45,8 @@ namespace Prism.Runtime.Common.ValueMasks
 
             mask = new PercentageMask();
             table.Add(mask.Category, mask);
+            mask = new DateTimeMask();
+            table.Add(mask.Category, mask);
 		}
 		#endregion Constructors
 
@@ -114,6 +116,9 @@ namespace Prism.Runtime.Common.ValueMasks
 
                 case MaskCategory.Custom:
                     mask = new CurrencyMask();
+                    break;
+                case MaskCategory.DateTime:
+                    mask = new DateTimeMask();
                     break;
 			}
 

@@ -20,6 +20,7 @@ using Prism.Applications.Desktop;
 using Prism.Applications.Desktop.Common;
 using LanveRel.Visualization;
 using Environment = Prism.Runtime.AES.Host.Environment;
+using Size = System.Drawing.Size;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.Floating {
   /// <summary>

@@ -53,6 +53,8 @@ using System.Windows.Threading;
 
 
 using Win32GDI = Prism.Runtime.Base.Win32.Win32GDI;
+using Message = System.Windows.Forms.Message;
+using View = Prism.Runtime.AES.Views.View;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.MainView
 {

@@ -29,9 +29,12 @@ using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Resources.Branding;
 using Environment=Prism.Runtime.AES.Host.Environment;
+using LabelItem = DevComponents.DotNetBar.LabelItem;
 
 namespace Prism.Applications.Desktop.Common.AppWindow.Menus
 {
+    // the exception factory of 032, not this part's Exceptions namespace
+    using Exceptions = Prism.Runtime.Base.Exceptions.Exceptions;
     public class MenuTranslator : IContextMenuHost, IDisposable, IMenuManager
     {
         #region Members

@@ -16,6 +16,7 @@ using LanveRel.InformationSharing.Commands;
 using Prism.Runtime.AES.Host;
 using System.Windows.Forms;
 using Rectangle = Prodige.Drawing.Rectangle;
+using Path = System.IO.Path;
 namespace Prism.Applications.Desktop.Common.Controls.WelcomeView
 {
 	public class Tab_Samples : Prod::Drawing.Picture

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Prodige.Drawing;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace Prism.Applications.Desktop.Common.Controls.WelcomeView
 {

@@ -322,7 +322,7 @@ namespace Prism.Applications.Desktop.Common.ViewModels.Publish
             WebClientWrap client = null;
             try
             {
-                client = new WebClientWrap(new HttpRestClient(WcfBindings.GetEndPointAddressUri<IManagementServiceV2>(bindingType, address, "studioservice")));
+                client = new WebClientWrap(new HttpRestClient(WcfBindings.GetEndPointAddressUri<IManagementServiceV2>(bindingType, address, "studioservice").ToString()));
                 client.Ping();
             }
             catch

@@ -82,7 +82,7 @@ namespace Prism.Applications.Desktop.Common.ViewModels.Publish
         /// When throwExceptions is false, a v2 failure reports false instead of throwing, matching
         /// how the WCF client's Ping is called.
         /// </summary>
-        public bool Ping(bool throwExceptions)
+        public bool Ping(bool throwExceptions = true)
         {
             if (IsV2())
             {

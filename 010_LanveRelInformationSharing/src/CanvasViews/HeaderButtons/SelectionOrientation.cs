@@ -22,6 +22,9 @@ namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
     public enum SelectionOrientation
     {
         Formatting,
-        Data
+        Data,
+        // Names the grid selector (Layout: selecting for layout/formatting) and the chart use.
+        Layout = Formatting,
+        Preview = 2
     }
 }

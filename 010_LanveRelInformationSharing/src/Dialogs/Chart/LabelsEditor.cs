@@ -32,6 +32,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         private System.Windows.Forms.Label LabelStyleLabel;
         private System.Windows.Forms.CheckBox WordWrapCheckBox;
         private Axis oSelectedAxis;
+        private bool bLoading;
         private System.Windows.Forms.Label LabelStyleAngleValueLabel;
         private System.Windows.Forms.CheckBox OffsetLabelsCheckBox;
         private LanveRel.Visualization.CustomControls.SeparatorLine separatorLine1;

@@ -65,7 +65,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 {
                     if (Controls[i] is TrackBarTimered)
                     {
-                        ((Controls[i] as TrackBarTimered).Step = 1);
+                        (Controls[i] as TrackBarTimered).Step = 1;
                     }
                     else
                     {

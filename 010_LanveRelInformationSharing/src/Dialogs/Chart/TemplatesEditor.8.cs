@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using Prism;
 using Prism.Dravovex;
 
-using Dundas.Charting.WinControl.Formulas;
 
 using LanveRel.Repository;
 

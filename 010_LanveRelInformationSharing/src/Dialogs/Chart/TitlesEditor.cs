@@ -32,6 +32,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		private System.ComponentModel.Container components;
 		private System.Windows.Forms.ComboBox TitleAlignmentCombobox;
 		private Axis oSelectedAxis;
+		private bool isLoaded;
 		private SeparatorLine separatorLine1;
 		private SeparatorLine separatorLine2;
 		private GradientColorPicker TitleColorGradientControl;

@@ -126,7 +126,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 			{
 				Conditions.AttachModel(cond.Conditions);
 			}
-			RaisePropertiesChanged(() => Conditions);
+			RaisePropertyChanged(() => Conditions);
 		}
 
 		#endregion

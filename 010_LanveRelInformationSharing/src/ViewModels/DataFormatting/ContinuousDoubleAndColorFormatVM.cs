@@ -160,7 +160,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 				{
 					// Walks four levels of parents to reach metadata and the reference provider,
 					// so this requires the full parent chain to be set.
-					var color = DataFormattingDefaults.SetDefaultMeasureBackgroundColorConditions(new ConditionalHighlightFormat() as ConditionalFormat, ParentViewModel.ParentViewModel.Model.Metadata, ParentViewModel.ParentViewModel.ParentViewModel.ParentViewModel.Model.UALRefsProvider);
+					var color = DataFormattingDefaults.SetDefaultMeasureBackgroundColorConditions(new ConditionalHighlightFormat() as ConditionalFormat, (IMember)ParentViewModel.ParentViewModel.Model.Metadata, ParentViewModel.ParentViewModel.ParentViewModel.ParentViewModel.Model.UALRefsProvider);
 					ColorConditionalFormatViewModel.AttachModel(color);
 					// Expression contexts are reloaded off the calling thread after the default
 					// model is attached.
@@ -191,7 +191,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 				// instead.
 				if (ColorFormatViewModel.Model == null)
 				{
-					var color = DataFormattingDefaults.GetDefaultContinuousColorFormat(ParentViewModel.ParentViewModel.Model.Metadata, ParentViewModel.ParentViewModel.ParentViewModel.ParentViewModel.Model.UALRefsProvider);
+					var color = DataFormattingDefaults.GetDefaultContinuousColorFormat((IMember)ParentViewModel.ParentViewModel.Model.Metadata, ParentViewModel.ParentViewModel.ParentViewModel.ParentViewModel.Model.UALRefsProvider);
 					ColorFormatViewModel.AttachModel(color);
 					ThreadTools.Run("ReloadConditionsContext", () =>
 					{

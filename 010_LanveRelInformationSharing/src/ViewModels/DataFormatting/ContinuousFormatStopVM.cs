@@ -112,7 +112,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 		/// </summary>
 		public bool SaveCommand_CanExecute(object parameter)
 		{
-			return Model != null && UalExpressionVM != null && UalExpressionVM.SaveCommand.CanExecute();
+			return Model != null && UalExpressionVM != null && UalExpressionVM.SaveCommand.CanExecute(null);
 		}
 
 		public object SaveCommand_Execute(object parameter)

@@ -11,7 +11,7 @@ using Prism.Runtime.Base.ObjectModel;
 
 using LanveRel.InformationSourceManager.DataFormatting;
 using FormatSet = System.Collections.Generic.Dictionary
-<Prism.Libraries.QuestionComposition.Data.Infrastructure.DataTypes, LanveRel.InformationSourceManager.DataFormatting.ExplicitFormat>;
+<Prism.Libraries.QuestionComposition.Data.DataTypes, LanveRel.InformationSourceManager.DataFormatting.ExplicitFormat>;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.ViewModels.DataFormatting

@@ -16,7 +16,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting {
         /// <summary>
         /// Initializes a new instance of the PasteFormatsCommand class.
         /// </summary>
-        public PasteFormatsCommand() : base(null) {
+        public PasteFormatsCommand() : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null) {
             this.ExecuteHandler = this.ExecutionBodyCore;
             this.CanExecuteHandler = this.CanExecuteCore;
 
@@ -50,7 +50,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting {
         /// <summary>
         /// Initializes a new instance of the CopyFormatsCommand class.
         /// </summary>
-        public CopyFormatsCommand() : base(null) {
+        public CopyFormatsCommand() : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null) {
             this.ExecuteHandler = this.ExecutionBodyCore;
             this.CanExecuteHandler = this.CanExecuteCore;
 

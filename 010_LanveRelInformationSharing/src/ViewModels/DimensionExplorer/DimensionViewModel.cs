@@ -6,6 +6,7 @@ using Prism.Libraries.QuestionComposition.Data.Sets;
 using System.Collections.Generic;
 using System.Linq;
 using Prism.Runtime.Base.Tools;
+using Host = Prism.Runtime.AES.Host;
 
 namespace LanveRel.InformationSharing.ViewModels.DimensionExplorer
 {

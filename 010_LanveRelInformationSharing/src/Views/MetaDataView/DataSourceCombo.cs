@@ -60,7 +60,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 			// The base container creates the element; this code assumes it is an SIComboContainer
 			// and would fail here if it were not.
 			SIComboContainer oCombo = oElement as SIComboContainer;
-			oCombo.WindowsSchemeType				= SIComboContainer.WindowsStyleSchemeType.OfficeScheme;
+			oCombo.WindowsSchemeType				= SIComboContainer.WindowsStyleSchemeType.Office2007;
 			oCombo.ArrowType						= ComboArrowType.ThreeDeeWithWedge;
 			oCombo.FillMouseOverGradient			= false;
 			oCombo.NotifyNewSelectionNotModified	= true;

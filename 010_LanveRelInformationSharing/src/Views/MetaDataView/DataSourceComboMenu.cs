@@ -270,7 +270,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 
         void Exe_Disconnect(object sender, EventArgs e)
         {
-            ApplicationCommand command = _dscombo.CurrentDataSourceDocument.CreateCommand("DSD.Disconnect");
+            ApplicationCommand command = _dscombo.CurrentDataSourceDocument.CreateCommand("DSD.Disconnect") as ApplicationCommand;
             command.Execute();
         }
         #endregion
@@ -363,7 +363,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
             {
                 // Any failure while fetching the view is shown to the user instead of being thrown
                 // out of the menu callback.
-                DataSourceDocument.UpdateDatasource(_dscombo.CurrentDataSourceDocument, Abacus.Service.GetView(_dscombo.CurrentDataSourceDocument));
+                DataSourceDocument.UpdateDatasource(_dscombo.CurrentDataSourceDocument, LanveRel.InformationSourceManager.Abacus.Service.GetView(_dscombo.CurrentDataSourceDocument));
 
             }
             catch (Exception exc)
@@ -375,7 +375,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
         void Exe_EditCloud(object sender, EventArgs e)
         {
             // The source's cloud is resolved to a URI string and opened in the external editor.
-            AbacusTools.OpenElasiCube(Abacus.Service.GetCloudUri(_dscombo.CurrentDataSourceDocument.AbacusData.Cloud).CloudUriString);
+            AbacusTools.OpenElasiCube(LanveRel.InformationSourceManager.Abacus.Service.GetCloudUri(_dscombo.CurrentDataSourceDocument.AbacusData.Cloud).CloudUriString);
         }
 
         void Exe_EditContent(object sender, EventArgs e)

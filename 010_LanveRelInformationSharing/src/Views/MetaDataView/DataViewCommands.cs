@@ -4,7 +4,6 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.Visualization.CustomControls.CustomTree;
-using StaticLo = LanveRel.InformationSharing.Localization.Localizer;
 using Prism.Runtime.AES.Documents;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.AES;

@@ -117,7 +117,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 
                 // This assumes the current document is abacus. That holds because the node is only
                 // in the tree when IsAbacus was true at the last update.
-                AbacusTools.OpenElasiCube(Abacus.Service.GetCloudUri(_host.DataSourceCombo.CurrentDataSourceDocument.AbacusData.Cloud).CloudUriString);
+                AbacusTools.OpenElasiCube(LanveRel.InformationSourceManager.Abacus.Service.GetCloudUri(_host.DataSourceCombo.CurrentDataSourceDocument.AbacusData.Cloud).CloudUriString);
             });
 
             // Index 0 is the connect item. The edit item goes in at index 1, ahead of this

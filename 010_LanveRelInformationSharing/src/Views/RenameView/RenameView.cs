@@ -13,6 +13,7 @@ using Prism.Runtime.Common.Win32;
 
 using Environment=Prism.Runtime.AES.Host.Environment;
 using Keys=System.Windows.Forms.Keys;
+using Prism.Runtime.Base.Win32;
 
 namespace LanveRel.InformationSharing.Views.RenameView
 {

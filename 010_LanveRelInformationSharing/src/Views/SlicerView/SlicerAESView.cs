@@ -17,6 +17,8 @@ using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common.Drawing;
 using Prodige.Drawing;
+using Canvas = LanveRel.Visualization.Canvas.Canvas;
+using Rectangle = System.Drawing.Rectangle;
 
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.Documents;

@@ -30,6 +30,10 @@ using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.DimensionColorMapper;
 using LanveRel.InformationSharing.Views.SlicerView.Editors;
+using ByEditor = LanveRel.InformationSharing.Views.SlicerView.Editors.ByEditor;
+using FilterEditor = LanveRel.InformationSharing.Views.SlicerView.Editors.FilterEditor;
+using ExceptionEditor = LanveRel.InformationSharing.Views.SlicerView.Editors.ExceptionEditor;
+using FromEditor = LanveRel.InformationSharing.Views.SlicerView.Editors.FromEditor;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Common;

@@ -30,6 +30,7 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
+using Host = Prism.Runtime.AES.Host;
 
 namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 {

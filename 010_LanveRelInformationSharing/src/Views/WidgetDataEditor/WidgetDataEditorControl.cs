@@ -803,7 +803,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             // The warning is shown when any sets panel holds a non-leaf item; the first match is
             // enough.
             foreach (DataPanelItem set in from panel in w.Data.Panels.OfType<SetsPanel>()
-                                          from set in panel
+                                          from set in panel.Items
                                           where false == set.IsLeaf
                                           select set)
             {

@@ -46,7 +46,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
         /// </summary>
         public void ResetWidget()
         {
-            IEnumerable<SetItem> allItems = from panel in Widget.Data.Panels
+            IEnumerable<SetItem> allItems = from DataPanel panel in Widget.Data.Panels
                                             from item in panel
                                             where item is SetItem && item.IsLeaf == false
                                             select item as SetItem;

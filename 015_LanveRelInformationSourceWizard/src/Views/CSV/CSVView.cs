@@ -789,7 +789,7 @@ namespace LanveRel.InformationSourceWizard.Views.CSV
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            this.loadingPleaseWait1 = new LanveRel.InformationSourceWizard.Views.CSV.LoadingPleaseWait();
+            this.loadingPleaseWait1 = new LanveRel.InformationSourceWizard.Views.LoadingPleaseWait();
             this.spreadSheet = new LanveRel.InformationSourceWizard.Views.CSV.CSV();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();

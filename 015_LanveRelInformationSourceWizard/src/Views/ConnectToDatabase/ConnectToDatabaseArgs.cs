@@ -27,7 +27,9 @@ namespace LanveRel.InformationSourceWizard.Views.ConnectToDatabase
 			REPLACE,
 			AbacusChangeDatabase,
 			// 003 CloudConnectivity: pick another database for a cube's tables
-			GET_A_DATABASE = AbacusChangeDatabase
+			GET_A_DATABASE = AbacusChangeDatabase,
+			// ManageDataSourceContentView: connect to the source to append its data
+			CONNECT
 		}
 
 		public ConnectToDatabaseArgs()

@@ -32,7 +32,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
       this.btnOK = new System.Windows.Forms.Button();
       this.btnCancel = new System.Windows.Forms.Button();
       this.panel1 = new System.Windows.Forms.Panel();
-      this.loadingPleaseWait1 = new LanveRel.InformationSourceWizard.Views.DatasourceProperties.LoadingPleaseWait();
+      this.loadingPleaseWait1 = new LanveRel.InformationSourceWizard.Views.LoadingPleaseWait();
       this.datasourceProperties = new LanveRel.InformationSourceWizard.Views.DatasourceProperties.DatasourceProperties();
       this.SuspendLayout();
       // 

@@ -18,7 +18,7 @@ namespace LanveRel.InformationSourceWizard.Views.Excel
         private System.Windows.Forms.TextBox txtBoxStaticRange;
         private System.Windows.Forms.Label lblCulture;
         private System.Windows.Forms.ComboBox cmbBoxCulture;
-        private LanveRel.InformationSourceWizard.Views.Excel.CheckedCombo cmbBoxFields;
+        private LanveRel.InformationSourceWizard.Views.CheckedCombo cmbBoxFields;
         private LanveRel.InformationSourceManager.Controls.Wizard.DataGrid.GridReader grid;
         private System.Windows.Forms.Label lblNamedRanges;
         private System.Windows.Forms.ComboBox cmbBoxNamedRanges;
@@ -67,7 +67,7 @@ namespace LanveRel.InformationSourceWizard.Views.Excel
             this.picStaticRangeTooltip = new System.Windows.Forms.PictureBox();
             this.lblCheckAll = new System.Windows.Forms.Label();
             this.lblUncheckAll = new System.Windows.Forms.Label();
-            this.cmbBoxFields = new LanveRel.InformationSourceWizard.Views.Excel.CheckedCombo();
+            this.cmbBoxFields = new LanveRel.InformationSourceWizard.Views.CheckedCombo();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             ((System.ComponentModel.ISupportInitialize)(this.picStaticRangeTooltip)).BeginInit();

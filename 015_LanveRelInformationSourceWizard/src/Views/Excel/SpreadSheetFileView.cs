@@ -790,7 +790,7 @@ namespace LanveRel.InformationSourceWizard.Views.Excel
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
 			this.spreadSheet = new LanveRel.InformationSourceWizard.Views.Excel.SpreadSheetFile();
-			this.loadingPleaseWait1 = new LanveRel.InformationSourceWizard.Views.Excel.LoadingPleaseWait();
+			this.loadingPleaseWait1 = new LanveRel.InformationSourceWizard.Views.LoadingPleaseWait();
 			this.tableLayoutPanel1.SuspendLayout();
 			this.SuspendLayout();
 			// 

@@ -168,6 +168,8 @@ namespace LanveRel.InformationSourceWizard.Views.Google
         {
             NEW,
             EDIT,
+            // the Google wizard's default mode: create a new source (= NEW)
+            CREATE = NEW,
             // 003 CloudConnectivity: pick another Google database (profile/account) for a cube's tables
             DATABASE,
             // which application opened the wizard (NewConnection.cs:668): the cube manager or the desktop

@@ -14,6 +14,7 @@ using LanveRel.InformationSourceWizard.Views.ConnectToDatabase;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Resources;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSourceWizard.Views.Google
 {

@@ -837,10 +837,10 @@ namespace LanveRel.InformationSourceWizard.Views.NewConnection
 			{
 				CustomTreeNode node = tree.Nodes[i];
 				if (node.Implementation is ListLargelIconWithTriangularButton)
-					((node.Implementation as ListLargelIconWithTriangularButton).HighlightMode = mode);
+					(node.Implementation as ListLargelIconWithTriangularButton).HighlightMode = mode;
                 else
                     if (node.Implementation is ListLargeIconImplementation)
-                        ((node.Implementation as ListLargeIconImplementation).HighlightMode = mode);
+                        (node.Implementation as ListLargeIconImplementation).HighlightMode = mode;
 			}
 		}
 

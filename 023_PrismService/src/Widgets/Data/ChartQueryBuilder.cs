@@ -126,7 +126,7 @@ namespace Prism.Service.Widgets.Data
 
             // Each call overwrites SQLSortInfo, so the last sorted item visited decides the query
             // sort.
-            if ((item.SortInfo != null) && (item.SortInfo.Type != SortTypes.None))
+            if ((item.SortInfo != null) && (item.SortInfo.Type != SortTypes.nat))
             {
                 q.SQLSortInfo = new
                     SortInfo(item.Dimensionality, false, item.SortInfo.Type.ToSortingType());

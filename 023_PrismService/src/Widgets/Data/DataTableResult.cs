@@ -6,6 +6,7 @@ using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using LanveRel.IntelliAppServices.Data.Results;
+using DataMarks = LanveRel.IntelliAppServices.Data.DataMarks;
 using LanveRel.Visualization;
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
@@ -16,6 +17,7 @@ using Prism.Runtime.AES.Documents;
 using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
+using Prism.Runtime.Base.Tools;
 using Prism.Runtime.Common;
 using ValvaRo;
 using Prism.Service.UDD;
@@ -96,7 +98,7 @@ namespace Prism.Service.Widgets.Data
 
                 if (result == null)
                 {
-                    result = DataMarks.DataMark.GetDefaultValueNative(Host.Datasource.DataSource, placeholder.RequestedType, ref dontCare);
+                    result = DataMarks.DataMark.GetDefaultValueNative(Host.Datasource.DataSource, placeholder.RequestedType, out dontCare);
                 }
             }
             else if (_rowValues != null)
@@ -144,7 +146,7 @@ namespace Prism.Service.Widgets.Data
             for (int col = 0; col < columnIds.Length; col++)
             {
                 panelItem = DataTable.Columns[col].GetDataPanelItem();
-                ExpandoObject fmd = DataTable.Columns[col].GetFieldMetadata(false);
+                obj fmd = DataTable.Columns[col].GetFieldMetadata(false);
                 if (panelItem != null && panelItem is SetItem)
                 {
                     columnIds[col] = panelItem.Dimensionality.Caption;
@@ -518,7 +520,7 @@ namespace Prism.Service.Widgets.Data
             {
                 // When the style carries a numeric or date mask, the stored caption is dropped so
                 // the next Caption call builds it again through the mask.
-                if (Style.TryGetValue(ref _mask, StyleProperties.NumericMaskProperty, StyleProperties.DateTimeMaskProperty))
+                if (Style.TryGetValue(out _mask, StyleProperties.NumericMaskProperty, StyleProperties.DateTimeMaskProperty))
                 {
                     _caption = null;
                 }

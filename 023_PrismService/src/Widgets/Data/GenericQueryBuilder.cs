@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Builders;
 using LanveRel.IntelliAppServices.Data.Panels;
@@ -166,11 +167,11 @@ namespace Prism.Service.Widgets.Data
 				}
 				// The last sorted item visited wins, since each assignment overwrites SQLSortInfo.
 				// An item's own sort beats the attribute's panel sort.
-				if (item.SortInfo != null && item.SortInfo.Type != SortTypes.None)
+				if (item.SortInfo != null && item.SortInfo.Type != SortTypes.nat)
 				{
 					ualQuery.SQLSortInfo = new SortInfo(item.Dimensionality, true, item.SortInfo.Type.ToSortingType());
 				}
-				else if (_attribute != null && (_attribute.SortingPanel == item.Host.ID && _attribute.Sort != SortTypes.None))
+				else if (_attribute != null && (_attribute.SortingPanel == item.Host.ID && _attribute.Sort != SortTypes.nat))
 				{
 					ualQuery.SQLSortInfo = new SortInfo(item.Dimensionality, true, _attribute.Sort.ToSortingType());
 				}
@@ -254,11 +255,11 @@ namespace Prism.Service.Widgets.Data
 					item = dpis[((IAssignable)measure).UniqueID];
 				if (item == null)
 					item = new MeasureItem(new DataPanel(Host), measure);
-				if (item.SortInfo != null && item.SortInfo.Type != SortTypes.None && measure != null)
+				if (item.SortInfo != null && item.SortInfo.Type != SortTypes.nat && measure != null)
 				{
 					ualQuery.SQLSortInfo = new SortInfo(measure, true, item.SortInfo.Type.ToSortingType());
 				}
-				else if (_attribute != null && (_attribute.SortingPanel == item.Host.ID && _attribute.Sort != SortTypes.None))
+				else if (_attribute != null && (_attribute.SortingPanel == item.Host.ID && _attribute.Sort != SortTypes.nat))
 				{
 					ualQuery.SQLSortInfo = new SortInfo(measure, true, _attribute.Sort.ToSortingType());
 				}
@@ -284,7 +285,7 @@ namespace Prism.Service.Widgets.Data
 						 {
 							 ReturnTimeLevelColumns = false,
 							 IsFilteringMeasures = false,
-							 QueryReaderType = QueryReaderType.Streaming
+							 QueryReaderType = QueryReaderType.DataReader
 						 };
 			// The table is named after the host document's DID. The session must exist before
 			// ApplyPanels, which adds columns to its result.

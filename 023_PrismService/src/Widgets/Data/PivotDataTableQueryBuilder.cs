@@ -89,7 +89,7 @@ namespace Prism.Service.Widgets.Data
 
 			// Rule 2: One sorted row field
 			var sortedItem = ( from item in rows.Enumerate()
-							   where item.SortInfo != null && item.SortInfo.Type != SortTypes.None
+							   where item.SortInfo != null && item.SortInfo.Type != SortTypes.nat
 							   && ( item is SetItem == false || ( ( SetItem ) item ).IsDrilled == false )
 							   select item ).FirstOrDefault();
 			if ( sortedItem == null ) return;
@@ -118,7 +118,7 @@ namespace Prism.Service.Widgets.Data
 			int index = 0;
 			for ( int i = 0; i < q.Rows.Count; i++ )
 			{
-				if ( q.Rows[0].Slicers[0].Dimensionality.DimensionType == DimensionTypes.Msr )
+				if ( q.Rows[0].Slicers[0].Dimensionality.DimensionType == DimensionTypes.Measure )
 				{
 					isMsrsRow = true;
 					break;
@@ -129,7 +129,7 @@ namespace Prism.Service.Widgets.Data
 			{
 				for ( int i = 0; i < q.Columns.Count; i++ )
 				{
-					if ( q.Columns[0].Slicers[0].Dimensionality.DimensionType == DimensionTypes.Msr )
+					if ( q.Columns[0].Slicers[0].Dimensionality.DimensionType == DimensionTypes.Measure )
 						break;
 					index++;
 				}
@@ -172,7 +172,7 @@ namespace Prism.Service.Widgets.Data
 					item = columns.FirstOrDefault(m => m.Key == measure.UniqueID);
 				if (item == null)
 					item = new DataPanelItem(columns, measure);
-				if (hasJustOneMeasurePanel && item.SortInfo != null && item.SortInfo.Type != SortTypes.None)
+				if (hasJustOneMeasurePanel && item.SortInfo != null && item.SortInfo.Type != SortTypes.nat)
 					builtQuery.SQLSortInfo = new SortInfo(measure, true, item.SortInfo.Type.ToSortingType());
 
 				result.AddColumn(item, measure);

@@ -92,7 +92,9 @@ namespace LanveRel.Visualization.Canvas.Common
 		// Other names callers use.
 		Column = 4,
 		User = 5,
-		UserElement = User
+		UserElement = User,
+		Text = 6
+
 
 	}
 

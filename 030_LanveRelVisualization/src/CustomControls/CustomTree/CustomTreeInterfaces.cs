@@ -12,6 +12,8 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 	/// </summary>
 	public interface ICustomTreeNodeImplementation : ICloneable
 	{
+		event System.Windows.Forms.PaintEventHandler AfterPaint;
+		event System.Windows.Forms.MouseEventHandler MouseUp;
 		void Invalidate();
 		Rectangle Bounds { get; }
 		CustomTreeNodeElement Owner { get; }

@@ -214,6 +214,14 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
         }
 
         /// <summary>
+        /// Sorts all nodes by caption.
+        /// </summary>
+        public void SortByCaption()
+        {
+            SortByCaption(0, this.Count);
+        }
+
+        /// <summary>
         /// Sorts by caption
         /// </summary>
         /// <param name="index">index</param>

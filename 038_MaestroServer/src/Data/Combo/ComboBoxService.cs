@@ -14,7 +14,7 @@ namespace Maestro.Server.Data.Combo
     using Prism.Web.AppServices;
     using Http = Prism.Web.AppServices.Http;
     using Telerik.Web.UI;
-    using SACO = Prism.Web.AppServices.AppControllers.SharedObjects;
+    // (SharedObjects is a property of AppControllers, not a type: called in full below) using SACO = Prism.Web.AppServices.AppControllers.SharedObjects;
 
     /// <summary>
     ///     Serves paged combo box items for dashboard filter widgets
@@ -56,7 +56,7 @@ namespace Maestro.Server.Data.Combo
 
                 // Access is checked per dashboard before any widget data is read; a failure is
                 // thrown so the catch below can map it to 401.
-                if ( !SACO.CheckDashboardAccess( Http.Session.CurrentUser.UserID, dashboardId ) ) {
+                if ( !Prism.Web.AppServices.AppControllers.SharedObjects.CheckDashboardAccess( Http.Session.CurrentUser.UserID, dashboardId ) ) {
                     throw new WebProtocolException( HttpStatusCode.Unauthorized );
                 }
 

@@ -9,6 +9,7 @@ using Prism.Runtime.Base;
 using LanveRel.IntelliAppServices;
 using Prism.Service;
 using Prism.Service.Management;
+using Prism.Service.Management.Resources;
 using ValvaRo;
 using Prism.Web;
 using static Prism.Web.AppServices.AppControllers;

@@ -3,6 +3,7 @@ using System;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using Prism.Runtime.Common.Collections;
+using System.Collections.Specialized;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSourceManager.Cache;
 using Prism.Runtime.Base.Exceptions;

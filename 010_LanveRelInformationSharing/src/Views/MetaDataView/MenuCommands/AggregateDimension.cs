@@ -10,6 +10,7 @@ using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common;
+using Prism.Runtime.Common.Controls;
 using Drawing = System.Drawing;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands

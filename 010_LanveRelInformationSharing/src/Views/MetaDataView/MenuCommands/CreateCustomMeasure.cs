@@ -130,7 +130,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
             if(_currvalue == null)
                 return;
 
-			MetaDataDocument doc = InformationSourceManager.Documents.InformationSourceManagerDocument.GetManager().GetDataSource(_currvalue.ParentDataSource);
+			DataSourceDocument doc = InformationSourceManager.Documents.InformationSourceManagerDocument.GetManager().GetDataSource(_currvalue.ParentDataSource);
 			MemberCollection colection = MetadataCache.Instance.GetCalculatedMeasures(((ApplicationDocument)doc).DID);
             // Names are compared without regard to case, so "Sales" and "sales" clash.
             string toLowerName = e.NewCaption.ToLower();

@@ -1,5 +1,6 @@
 namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
 {
+    using LanveRel.InformationSharing.Documents;
     using LanveRel.InformationSharing.Documents.Slicers;
     using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
     using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;

@@ -4,6 +4,7 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Base.Exceptions;
+using Dimension = LanveRel.InformationSourceManager.Abacus.Model.Dimension;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
 {

@@ -1,6 +1,7 @@
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Time;
+using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
@@ -110,5 +111,11 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
 		}
 
 		#endregion
+
+		// the short level names used above, on 026's SimpleTimeFilterMenu.TimeLevels that ExpressionFactory takes
+		private static class TimeLevels
+		{
+			internal const SimpleTimeFilterMenu.TimeLevels Yr = SimpleTimeFilterMenu.TimeLevels.Years, Qtr = SimpleTimeFilterMenu.TimeLevels.Quarters, MTH = SimpleTimeFilterMenu.TimeLevels.Months, Day = SimpleTimeFilterMenu.TimeLevels.Days;
+		}
 	}
 }

@@ -5,6 +5,7 @@ using LanveRel.RepositoryServices;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Collections;
+using System.Collections.Specialized;
 using System.Drawing;
 using System.Windows.Forms;
 using Cursors = System.Windows.Forms.Cursors;

@@ -19,7 +19,7 @@ using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.IntelliAppServices.iMenu;
 using LanveRel.InformationSharing.Tools;
-using lOptions = Prism.Libraries.QuestionComposition.Options;
+using Host = Prism.Runtime.AES.Host;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 {
@@ -82,7 +82,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 
         public IDimension Dimension { get { return _generatedSelection as IDimension; } }
 
-        public override void GenerateContextMenu(CustomTree.CustomTree tree, PrismCustomContextMenuItems items)
+        public override void GenerateContextMenu(LanveRel.Visualization.CustomControls.CustomTree.CustomTree tree, PrismCustomContextMenuItems items)
         {
             if (tree == null)
             {

@@ -17,6 +17,7 @@ using DRAGCOMMANDS = LanveRel.InformationSharing.Views.MetaDataView.DragCommands
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Views.MetaDataView.DragCommands;
 using LanveRel.InformationSharing.Views.MetaDataView.MenuCommands;
+using Host = Prism.Runtime.AES.Host;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 {
@@ -66,7 +67,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 
         public ILevel Level { get { return _generatedSelection as ILevel; } }
 
-        public override void GenerateContextMenu(CustomTree.CustomTree tree, PrismCustomContextMenuItems items)
+        public override void GenerateContextMenu(LanveRel.Visualization.CustomControls.CustomTree.CustomTree tree, PrismCustomContextMenuItems items)
         {
             if (tree == null)
             {

@@ -18,8 +18,8 @@ using LanveRel.InformationSourceManager.Tools;
 using LanveRel.InformationSourceManager.Dimensions;
 using LanveRel.InformationSharing.Tools;
 using LanveRel.IntelliAppServices.iMenu;
-using lOptions = Prism.Libraries.QuestionComposition.Options;
 using DRAGCOMMANDS = LanveRel.InformationSharing.Views.MetaDataView.DragCommands;
+using Host = Prism.Runtime.AES.Host;
 
 namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 {
@@ -67,7 +67,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 
 		public IDimension Dimension { get { return _generatedSelection as IDimension; } }
 
-		public override void GenerateContextMenu(CustomTree.CustomTree tree, PrismCustomContextMenuItems items)
+		public override void GenerateContextMenu(LanveRel.Visualization.CustomControls.CustomTree.CustomTree tree, PrismCustomContextMenuItems items)
 		{
 			if (tree == null)
 			{

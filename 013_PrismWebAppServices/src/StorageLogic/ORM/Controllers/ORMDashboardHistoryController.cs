@@ -9,7 +9,7 @@ using Newtonsoft.Json.Linq;
 using Prism.Service;
 using ValvaRo;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
-using Prism.Localization;
+// (namespace Prism.Localization is declared nowhere and nothing from it is used) using Prism.Localization;
 
 namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 {

@@ -7,12 +7,12 @@ using System.Data.Objects;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
 using Prism.Web.AppServices.Http.Session;
 using System.Linq;
-using ValvaRo.MaestroExtensions;
+// (namespace ValvaRo.MaestroExtensions is declared nowhere and nothing from it is used) using ValvaRo.MaestroExtensions;
 using System.Net;
-using Prism.CoreEx;
+// (namespace Prism.CoreEx is declared nowhere and nothing from it is used) using Prism.CoreEx;
 using System.Globalization;
 
-using Prism.ContentManager.Stores;
+// (namespace Prism.ContentManager.Stores is declared nowhere and nothing from it is used) using Prism.ContentManager.Stores;
 
 namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 {

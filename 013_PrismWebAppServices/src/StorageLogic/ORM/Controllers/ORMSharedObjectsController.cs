@@ -2,11 +2,11 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 {
     using Newtonsoft.Json;
     using Prism.PAS;
-    using Prism.PAS.DTO;
+    // (namespace Prism.PAS.DTO is declared nowhere and nothing from it is used) using Prism.PAS.DTO;
     using Prism.PAS.Users;
     using Prism.Runtime.Base;
-    using Prism.Runtime.Base.DSB;
-    using Prism.Runtime.Base.FileSystem;
+    // (namespace Prism.Runtime.Base.DSB is declared nowhere and nothing from it is used) using Prism.Runtime.Base.DSB;
+    // (namespace Prism.Runtime.Base.FileSystem is declared nowhere and nothing from it is used) using Prism.Runtime.Base.FileSystem;
     using ValvaRo;
     using ValvaRo.Repository;
     using Prism.Web.AppServices.Dashboarding;
@@ -16,7 +16,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
     using Session = Prism.Web.AppServices.Http.Session;
     using Prism.Web.AppServices.Http.Security;
     using Prism.Web.AppServices.StorageLogic.ORM.Models;
-    using Prism.Web.AppServices.Utility;
+    // (namespace Prism.Web.AppServices.Utility is declared nowhere and nothing from it is used) using Prism.Web.AppServices.Utility;
     using System;
     using System.Collections.Generic;
     using System.Dynamic;
@@ -156,7 +156,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 
             var list = new List<ISharedObjectModel>();
 
-            var folders = (from c in RepositoryBase<MaestroObjectContextManager>.DashboardContainersRepository.FindByUserID(id, shared: true)
+            var folders = (from c in RepositoryBase<MaestroObjectContextManager>.DashboardContainersRepository.FindByUserID(id, includePublics: true)
                            orderby c.title
                            select c).ToArray();
 
@@ -497,7 +497,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             if (string.IsNullOrEmpty(sortby))
                 sortby = "title";
 
-            var folders = RepositoryBase<MaestroObjectContextManager>.DashboardContainersRepository.FindByUserID(usrid, shared: true);
+            IEnumerable<psm_dsb_container> folders = RepositoryBase<MaestroObjectContextManager>.DashboardContainersRepository.FindByUserID(usrid, includePublics: true);
 
             var list = new List<ISharedObjectModel>();
 
@@ -763,11 +763,11 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 
             public SharedUser(object dUser, psm_dsb_container psmContainer)
             {
-                Id = dUser.GetInt("id") ?? INVALID_ID;
-                Email = dUser.GetString("email");
-                LastName = dUser.GetString("lastname");
-                FirstName = dUser.GetString("firstname");
-                UserName = dUser.GetString("username");
+                Id = dobject.GetInt(dUser, "id") ?? INVALID_ID;
+                Email = dobject.GetString(dUser, "email");
+                LastName = dobject.GetString(dUser, "lastname");
+                FirstName = dobject.GetString(dUser, "firstname");
+                UserName = dobject.GetString(dUser, "username");
                 PsmContainer = psmContainer;
 
                 LoadSettings();

@@ -1,4 +1,4 @@
-using Prism.Localization;
+// (namespace Prism.Localization is declared nowhere and nothing from it is used) using Prism.Localization;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
@@ -14,7 +14,7 @@ using ValvaRo.Repository;
 using Newtonsoft.Json;
 using Prism.Web.AppServices.Caching;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
-using Prism.Web.AppServices.StorageLogic.Models.Modules;
+// (namespace Prism.Web.AppServices.StorageLogic.Models.Modules is declared nowhere and nothing from it is used) using Prism.Web.AppServices.StorageLogic.Models.Modules;
 
 namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 {

@@ -10,12 +10,12 @@ using Prism.Web.AppServices.Caching;
 using Prism.Web.AppServices.Http.Security;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
 using ValvaRo;
-using Prism.Localization;
+// (namespace Prism.Localization is declared nowhere and nothing from it is used) using Prism.Localization;
 using ValvaRo.Repository;
-using Prism.Internationalization;
-using Prism.Exceptions;
-using Prism.DebugUtil;
-using Prism.Common;
+// (namespace Prism.Internationalization is declared nowhere and nothing from it is used) using Prism.Internationalization;
+// (namespace Prism.Exceptions is declared nowhere and nothing from it is used) using Prism.Exceptions;
+// (namespace Prism.DebugUtil is declared nowhere and nothing from it is used) using Prism.DebugUtil;
+// (namespace Prism.Common is declared nowhere and nothing from it is used) using Prism.Common;
 
 namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 {
@@ -52,7 +52,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             // columns; readers must parse this shape.
             var jsonExtInfo = Newtonsoft.Json.JsonExtensions.ToJson(extInfo);
 
-            var dbUser = PAS.Users.UserManager.Instance.CreateUser(user.username, user.password, user.email, user.firstname, user.lastname, "", jsonExtInfo, PAS.Users.UserManager.Instance.GetUserProvider(providerType), ra, out errors);
+            var dbUser = PAS.Users.UserManager.Instance.CreateUser(user.username, user.password, user.email, user.firstname, user.lastname, "", jsonExtInfo, PAS.Users.UserManager.Instance.GetUserProvider(providerType), ra, ref errors);
             // A creation failure is reported as an exception built from the status, and in that
             // case the cache is not reset.
             if (errors != PAS.Users.UserCreateStatus.NoError)

@@ -3,7 +3,7 @@ using System.Data.EntityClient;
 using System.Data.Objects.SqlClient;
 using System.Dynamic;
 using System.Linq;
-using Prism.Security;
+// (namespace Prism.Security is declared nowhere and nothing from it is used) using Prism.Security;
 using ValvaRo;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
 using System.Data.Objects;

@@ -1,4 +1,4 @@
-using Maestro.Core.Web.AppServices;
+// (namespace Maestro.Core.Web.AppServices is declared nowhere and nothing from it is used) using Maestro.Core.Web.AppServices;
 using ValvaRo;
 using System;
 using System.Collections.Generic;
@@ -127,10 +127,10 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             // The widget's key is matched against each element's "did" attribute; FirstOrDefault
             // leaves wlmnt null when no element matches, so callers dereference it at their own
             // risk.
-            var did = widget.key;
+            var wdid = widget.key;
             // Only the first Sheet under Pages is searched, so widgets placed on later sheets are
             // never found here.
-            wlmnt = psmx.Element("Pages").Elements("Sheet").FirstOrDefault().Element("Elements").Elements().FirstOrDefault(e => e.GetAttString("did") == did);
+            wlmnt = psmx.Element("Pages").Elements("Sheet").FirstOrDefault().Element("Elements").Elements().FirstOrDefault(e => e.GetAttString("did") == wdid);
         }
 
         public IDashboardModel GetDashboard(string userid, string dashboardid, bool fetchWidgets)
@@ -219,6 +219,29 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             // already rejected.
             dashboard["isOwner"] = userDasboard.psm_dsb.psm_dsb_container.publish_user.Value == uid;
             return dashboard;
+        }
+
+        /// <summary>
+        /// The widgets of the user's copy of the dashboard (tagid), one per widget container.
+        /// </summary>
+        public IEnumerable<IWidgetModel> GetWidgets(string userid, string tagid)
+        {
+            int uid, did;
+            if (!Int32.TryParse(userid, NumberStyles.Any, Culture.Invariant, out uid) || !Int32.TryParse(tagid, NumberStyles.Any, Culture.Invariant, out did))
+                throw new WebProtocolException(HttpStatusCode.BadRequest);
+
+            var widgets = new List<IWidgetModel>();
+            foreach (var wp in GetUserDashboard(uid, did).psm_widget_container)
+            {
+                wp.psm_widget_instance.Load(MergeOption.OverwriteChanges);
+                var psmWidgetInstance = wp.psm_widget_instance.FirstOrDefault();
+                if (psmWidgetInstance != null)
+                {
+                    psmWidgetInstance.psm_widgetReference.Load(MergeOption.OverwriteChanges);
+                    widgets.Add(ORMWidgetController.Convert(psmWidgetInstance));
+                }
+            }
+            return widgets;
         }
 
         public void SetPsmx(string userid, string dashboardid, string xml)

@@ -4,29 +4,29 @@ using System.Data.SqlClient;
 using System.Dynamic;
 using System.Xml.Linq;
 
-using Prism.Common;
-using Prism.Data;
-using Prism.Modules.Widgets.DataModel;
+// (namespace Prism.Common is declared nowhere and nothing from it is used) using Prism.Common;
+// (namespace Prism.Data is declared nowhere and nothing from it is used) using Prism.Data;
+// (namespace Prism.Modules.Widgets.DataModel is declared nowhere and nothing from it is used) using Prism.Modules.Widgets.DataModel;
 using ValvaRo;
-using ValvaRo.ExpressionLanguage;
-using ValvaRo.Schema;
-using ValvaRo.Community;
-using ValvaRo.Community.Query;
-using ValvaRo.Community.Domain;
-using ValvaRo.Domain.Analysis;
+// (namespace ValvaRo.ExpressionLanguage is declared nowhere and nothing from it is used) using ValvaRo.ExpressionLanguage;
+// (namespace ValvaRo.Schema is declared nowhere and nothing from it is used) using ValvaRo.Schema;
+// (namespace ValvaRo.Community is declared nowhere and nothing from it is used) using ValvaRo.Community;
+// (namespace ValvaRo.Community.Query is declared nowhere and nothing from it is used) using ValvaRo.Community.Query;
+// (namespace ValvaRo.Community.Domain is declared nowhere and nothing from it is used) using ValvaRo.Community.Domain;
+// (namespace ValvaRo.Domain.Analysis is declared nowhere and nothing from it is used) using ValvaRo.Domain.Analysis;
 
-using ISM.ECP.Model;
+// (namespace ISM.ECP.Model is declared nowhere and nothing from it is used) using ISM.ECP.Model;
 using MongoDB.Bson;
 using MongoDB.Driver;
 
-using Prism.ConnectionStrings;
-using Prism.Enums;
-using Prism.Utils;
-using Prism.Web.AppServices.StorageLogic.ORM.Helpers;
-using Prism.Utilities;
-using Prism.Question;
+// (namespace Prism.ConnectionStrings is declared nowhere and nothing from it is used) using Prism.ConnectionStrings;
+// (namespace Prism.Enums is declared nowhere and nothing from it is used) using Prism.Enums;
+// (namespace Prism.Utils is declared nowhere and nothing from it is used) using Prism.Utils;
+// (namespace Prism.Web.AppServices.StorageLogic.ORM.Helpers is declared nowhere and nothing from it is used) using Prism.Web.AppServices.StorageLogic.ORM.Helpers;
+// (namespace Prism.Utilities is declared nowhere and nothing from it is used) using Prism.Utilities;
+// (namespace Prism.Question is declared nowhere and nothing from it is used) using Prism.Question;
 using Prism.Web.AppServices.StorageLogic.ORM.Models;
-using WidgetType = Prism.Modules.Widgets.WidgetType;
+// (alias of Prism.Modules.Widgets.WidgetType, declared nowhere and not used here) using WidgetType = Prism.Modules.Widgets.WidgetType;
 
 namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 {

@@ -31,7 +31,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Models
                 _dashboard.DynamicModel.Set("layout", layoutmodel);
             }
             // A layout already stored for this widget id is replaced.
-            layoutmodel.Get("widgets").Set(widgetid, layout);
+            dobject.Set(dobject.Get(layoutmodel, "widgets"), widgetid, layout);
         }
 
         public Object GetWidgetLayout(String widgetid)

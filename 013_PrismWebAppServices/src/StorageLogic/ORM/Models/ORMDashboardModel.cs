@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LanveRel.InformationSharing.Documents.Layouts;
+// (namespace LanveRel.InformationSharing.Documents.Layouts is declared nowhere and nothing from it is used) using LanveRel.InformationSharing.Documents.Layouts;
 using Prism.Runtime.Base.Exceptions;
 using LanveRel.InformationSharing.Documents.Widgets;
 
@@ -17,7 +17,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Models
         /// Wraps each stored widget entry, so the widget models share the entries of the underlying
         /// list.
         /// </summary>
-        public ORMDashboardModel( dynamic model ) : base( model )
+        public ORMDashboardModel( dynamic model ) : base( (object)model )
         {
             type = "dashboard";
             _layout = new ORMCanvasLayoutModel( this );

@@ -18,7 +18,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Models
 		{
 		}
 
-        public Object UnderlyingModel
+        public dynamic UnderlyingModel
         {
 			get { return DynamicModel;  }
 		}

@@ -1,9 +1,9 @@
 using System;
 using System.Dynamic;
 
-using Prism.Interfaces;
+// (namespace Prism.Interfaces is declared nowhere and nothing from it is used) using Prism.Interfaces;
 using ValvaRo.Repository;
-using Prism.Web.AppServices.StorageLogic.ORM.Repository;
+// (namespace Prism.Web.AppServices.StorageLogic.ORM.Repository is declared nowhere and nothing from it is used) using Prism.Web.AppServices.StorageLogic.ORM.Repository;
 
 namespace Prism.Web.AppServices.StorageLogic.ORM.Models
 {

@@ -19,7 +19,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Models
         public String department { get { return DynamicModel.GetString("department"); } set { DynamicModel.Set("department", value); } }
         public String jobtitle { get { return DynamicModel.GetString("jobtitle"); } set { DynamicModel.Set("jobtitle", value); } }
         public String gender { get { return DynamicModel.GetString("gender"); } set { DynamicModel.Set("gender", value); } }
-        public Object rules { get { return DynamicModel.Get("rules"); } set { DynamicModel.Set("rules", value); } }
+        public dynamic rules { get { return DynamicModel.Get("rules"); } set { DynamicModel.Set("rules", value); } }
         public Object authentication { get { return DynamicModel.Get("authentication"); } set { DynamicModel.Set("authentication", value); } }
         public String id { get { return DynamicModel.GetString("id"); } set { DynamicModel.Set("id", value); } }
         public String firstname { get { return DynamicModel.GetString("firstname"); } set { DynamicModel.Set("firstname", value); } }

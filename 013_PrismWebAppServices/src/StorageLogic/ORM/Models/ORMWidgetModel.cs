@@ -1,10 +1,11 @@
 #region
 
 using System;
+using System.Dynamic;
 using Newtonsoft.Json;
 using LanveRel.InformationSharing.Documents.Widgets;
 using LanveRel.IntelliAppServices.Data;
-using Prism.Runtime.AES.Enumerators;
+// (namespace Prism.Runtime.AES.Enumerators is declared nowhere and nothing from it is used) using Prism.Runtime.AES.Enumerators;
 using Prism.Service;
 using System.Xml.Serialization;
 
@@ -18,9 +19,16 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Models
     /// </summary>
     public class ORMWidgetModel : ORMSharedObjectModel, IWidgetModel
     {
-        public ORMWidgetModel( dynamic model ) : base( model )
+        public ORMWidgetModel( dynamic model ) : base( (object)model )
         {
             type = "widget";
+        }
+
+        /// <summary>
+        /// A model over a new empty widget object, filled by UpdateFrom.
+        /// </summary>
+        public ORMWidgetModel() : this( (object)((dynamic)newd.Activate()).widget() )
+        {
         }
 
         public dynamic metadata

@@ -23,7 +23,7 @@ namespace Prism.Runtime.Base
 		HandHead = HandHeld,
 		Speedometer = HalfCircle,
 		Percentile = PercentileCircular,
-		TrafficLightLinear = TrafficLight,
+		TrafficLightLinear = 11,
 		LED_Sectioned = DigitalNumber,
 		IndicatorLabel = RoundNumber
 

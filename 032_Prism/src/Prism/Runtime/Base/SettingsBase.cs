@@ -15,9 +15,15 @@ namespace Prism.Runtime.Base
     {
         private bool _loading;
 
-        protected SettingsBase() : base(ThreadContextType.None)
+        protected SettingsBase() : base(SynchronizationContextType)
         {
         }
+
+        /// <summary>
+        /// Thread context of the settings objects made from now on (None unless the host sets
+        /// it, e.g. Process for the web server: notifications on whatever thread changes them).
+        /// </summary>
+        public static ThreadContextType SynchronizationContextType { get; set; } = ThreadContextType.None;
 
         public static T Get<T>() where T : SettingsBase, new()
         {

@@ -174,12 +174,6 @@ namespace System.Xml.Linq
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetAtt(this XElement root, string attName, GridLength attValue)
-		{
-			root.SetAttributeValue(attName, new GridLengthConverter().ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetAtt(this XElement root, string attName, TimeSpan attValue)
 		{
 			root.SetAttributeValue(attName, _timeSpanConverter.ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
@@ -219,14 +213,6 @@ namespace System.Xml.Linq
 		public static void SetAtt(this XElement root, string attName, byte attValue)
 		{
 			root.SetAttributeValue(attName, attValue.ToString(CommonConstants.Serialization_Culture));
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetAtt(this XElement root, string attName, Color attValue)
-		{
-			root.SetAttributeValue(attName,
-				attValue.ToString()
-				);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1333,5 +1319,27 @@ namespace System.Xml.Linq
 		#endregion Extension Methods
 
 		#endregion Methods
+	}
+
+	/// <summary>
+	/// The SetAtt overloads whose parameter is a WPF type (GridLength, System.Windows.Media.Color).
+	/// They live apart from SerializationExtensions because Mono, which has no WPF, cannot JIT a
+	/// method that calls any SetAtt while an overload of that class names a WPF type.
+	/// </summary>
+	public static class WpfSerializationExtensions
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetAtt(this XElement root, string attName, GridLength attValue)
+		{
+			root.SetAttributeValue(attName, new GridLengthConverter().ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetAtt(this XElement root, string attName, Color attValue)
+		{
+			root.SetAttributeValue(attName,
+				attValue.ToString()
+				);
+		}
 	}
 }

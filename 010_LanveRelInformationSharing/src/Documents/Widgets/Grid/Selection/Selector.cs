@@ -117,7 +117,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 				if (!_host.IsInitializing && value == SelectionOrientation.Layout)
 				{
 					_host.ClearSelection(SelectionChangedSources.Creation,
-						updateGraph:true, raiseChangedEvent:true, deselectRanges:true);
+						true, true, true);
 				}
 				_selectionOrientation = value;
 
@@ -336,6 +336,35 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 				_backup = SetTools.CreateGroups(allMembers, true);
 			}
 		}
+		/// <summary>
+		/// Replaces the selection with the members of the given sets, each member selected on its
+		/// range like RestoreSelection does; members not shown in the grid are skipped. Used by
+		/// GridDocument.SetSelection (selection pushed from other widgets or the scope).
+		/// </summary>
+		internal bool SelectMembers(SetCollection sets)
+		{
+			Clear(false);
+			foreach (Set set in sets)
+			{
+				DimensionRange dReport = _host.Report.Matrix.GetDimensionRange(set.Dimensionality);
+				if (dReport == null)
+					continue;
+				foreach (IMember member in set.Members.Members)
+				{
+					IMatrixRange range;
+					if (!dReport.SlicerRanges[0].Children.TryGetValue(member.UniqueID, out range) || !(range is MemberRange))
+						continue;
+					MemberRange mr = range as MemberRange;
+					SelectionBase.SelectionType selectionType = (mr.SlicerRange.DimensionRange.Direction == LayoutDirection.Column) ?
+						SelectionBase.SelectionType.SingleDimensionColumnMembersOnly : SelectionBase.SelectionType.SingleDimensionRowMembersOnly;
+					SelectionBase selection = SelectionBase.CreateSelection(selectionType, _host.Report, new Range(mr.Cells.FirstCell.GetRectangle()));
+					if (selection != null)
+						_selections.Add(selection);
+				}
+			}
+			return _selections.Count > 0;
+		}
+
 		public void RestoreSelection()
 		{
 			if (_backup == null)

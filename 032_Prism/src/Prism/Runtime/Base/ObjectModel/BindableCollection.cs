@@ -149,7 +149,7 @@ namespace Prism.Runtime.Base.ObjectModel
                 this._freezedCollectionChangedArgs = null;
             };
             if (!dispatcher.CheckAccess())
-                dispatcher.Invoke(action);
+                dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, action);
             else
                 action();
         }

@@ -482,8 +482,8 @@ namespace Prism.Runtime.Base.ObjectModel
                     }
 
                     if (dispatcher != null)
-                        dispatcher.Invoke(
-                            delegate()
+                        dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send,
+                            (Action)delegate()
                             {
                                 GenericCommandExecutedArgs args = new GenericCommandExecutedArgs(this, parameter, commandResult);
                                 // IsCompleted and CommandResult are set on the screen thread
@@ -558,6 +558,15 @@ namespace Prism.Runtime.Base.ObjectModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UICommand(GenericArgReturnCallback<object, object> executeHandler)
             : this(null, null, executeHandler, null, null)
+        {
+        }
+
+        /// <summary>
+        /// A command of the host whose handlers, caption, tooltip and image the subclass sets.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public UICommand(ICommandHierarchyMember host)
+            : this(null, host, null, null, null)
         {
         }
 

@@ -17,6 +17,10 @@ namespace Prism.Runtime.Base.ObjectModel
 		Sync = Current,
 		Full = Current,
 		Primary = Current,
-		Creation = Current
+		Creation = Current,
+		Any = None,
+		Process = 5
+
+
 	}
 }

@@ -1,0 +1,41 @@
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Metadata;
+using Prism.Libraries.QuestionComposition.Metadata.Serialization;
+using Prism.Libraries.QuestionComposition.Serialization;
+using Xunit;
+
+namespace Prism.Libraries.QuestionComposition.Tests
+{
+    // Job: metadata definitions (how a source is turned into dimensions) and their XML form.
+    public class MetadataTests
+    {
+        [Fact]
+        public void DefinitionSettingsSurviveXmlRoundTrip()
+        {
+            var def = new MetaDataDefinition("Sales", "Sales_phys", "CSV", "db", "orders", null);
+            def.IgnoreFirstRows = 2;
+            def.FirstRowAsFieldsName = false;
+
+            string xml = new MetaDataDefinitionWriter().Write(def, new SerializationContext(), SerializationType.Deep);
+            var back = (MetaDataDefinition)new MetaDataDefinitionReader().Read(xml, new SerializationContext());
+
+            Assert.Equal("Sales", back.Name);
+            Assert.Equal("Sales_phys", back.PhysicalName);
+            Assert.Equal("CSV", back.Provider);
+            Assert.Equal("orders", back.OriginalTable);
+            Assert.Equal(2, back.IgnoreFirstRows);
+            Assert.False(back.FirstRowAsFieldsName);
+        }
+
+        [Fact]
+        public void DimensionsGoToTheirCollectionByType()
+        {
+            var def = new MetaDataDefinition("Sales", "Sales", "CSV", "db", "orders", null);
+            def.CreateDimension("Region", "Region", DimensionTypes.Standard).CreateLevel("Region", "Region");
+            def.CreateDimension("Amount", "Amount", DimensionTypes.Measure);
+
+            Assert.Equal(1, def.Dimensions.Count);
+            Assert.Equal(1, def.MeasureDimensions.Count);
+        }
+    }
+}
