@@ -10,9 +10,13 @@ using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSourceManager;
+using LanveRel.IntelliAppServices.Data.Panels.Items;
 
 namespace Prism.Service.Migration
 {
+    // the desktop chart (Prism.Service.ChartDocument of the enclosing namespace is the service one)
+    using ChartDocument = LanveRel.InformationSharing.Documents.ChartDocument;
+
     public static partial class ChartFormattingMapper
     {
 

@@ -1,6 +1,5 @@
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
-using prismObject = LanveRel.InformationSharing.Containers.PrismObject;
 using LanveRel.GridServices;
 using System.Windows.Forms;
 using Prism.Runtime.Common;
@@ -14,6 +13,9 @@ using Dundas.Charting.WinControl;
 
 namespace Prism.Service.Migration
 {
+    // the desktop chart (Prism.Service.ChartDocument of the enclosing namespace is the service one)
+    using ChartDocument = LanveRel.InformationSharing.Documents.ChartDocument;
+
     public static partial class ChartFormattingMapper
     {
         #region ChartStyling

@@ -11,6 +11,9 @@ using Prism.Dravovex;
 
 namespace Prism.Service.Migration
 {
+    // the desktop chart (Prism.Service.ChartDocument of the enclosing namespace is the service one)
+    using ChartDocument = LanveRel.InformationSharing.Documents.ChartDocument;
+
     public static partial class ChartFormattingMapper
     {
         static object ConvertChartAxes(

@@ -9,7 +9,6 @@ using LanveRel.InformationSourceManager.DataFormatting;
 using Dundas.Charting.WinControl;
 using Prism.Libraries.QuestionComposition.Data;
 using SysCS = System.Collections.Generic;
-using CoreDateTime = LanveRel.InformationSharing.Documents.DateTime;
 using LanveRel.GridServices;
 using LanveRel.Visualization;
 

@@ -24,6 +24,9 @@ using MaskFormat = LanveRel.InformationSourceManager.DataFormatting.MaskFormat;
 
 namespace Prism.Service.Migration
 {
+    // the desktop chart (Prism.Service.ChartDocument of the enclosing namespace is the service one)
+    using ChartDocument = LanveRel.InformationSharing.Documents.ChartDocument;
+
     public static partial class ChartFormattingMapper
     {
         private static dynamic ConvertChartDataPointFormatting(
@@ -39,7 +42,7 @@ namespace Prism.Service.Migration
             }
 
             GridDocument desktopGrid = desktopDoc.LinkedGridDocument;
-            MeasureDimension measure = desktopDoc.DataSourceDocument.DataSource.MeasureDimensions[0];
+            var measure = desktopDoc.DataSourceDocument.DataSource.MeasureDimensions[0];
 
             dynamic dataPointFormatting = ((dynamic)newd.Activate()).dataPointFormatting();
 

@@ -180,7 +180,7 @@ namespace Prism.Service.Migration
                                     var member_text = desktopMeasureName.RemoveAll(new[] { dim.Dimensionality.UniqueName, desktopMeasure.Caption, "\\" });
                                     var rng = member_text.Trim('[', ']');
                                     if (!dim.IsDateTime)
-                                        member = TEXT2UAL.CreateMembers(dim.Dimensionality, new[] { rng }).FirstOrDefault();
+                                        member = TEXT2UAL.CreateMembers(dim.Dimensionality, new[] { rng }, null, null).FirstOrDefault();
                                 }
                             }
                         }

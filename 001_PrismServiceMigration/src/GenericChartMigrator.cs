@@ -22,6 +22,9 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 
 namespace Prism.Service.Migration
 {
+    // the desktop chart (Prism.Service.ChartDocument of the enclosing namespace is the service one)
+    using ChartDocument = LanveRel.InformationSharing.Documents.ChartDocument;
+
     public class GenericChartMigrator : WidgetMigratorBase<ChartDocument, GenericWidgetDocument>
     {
         ChartView _view;

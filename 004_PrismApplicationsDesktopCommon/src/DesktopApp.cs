@@ -86,7 +86,7 @@ namespace Prism.Applications.Desktop.Common
             Assemblies.Register(typeof(LanveRel.UALFormulaEditor.UALFormulaEditorPackage).Assembly);
 			Assemblies.Register(typeof(DesktopPackage).Assembly);
 			Assemblies.Register(typeof(VisuPackage).Assembly);
-			Assemblies.Register(typeof(Package).Assembly);
+			Assemblies.Register(typeof(LanveRel.Abacus.UI.Package).Assembly);
 			Assemblies.Register(typeof(LanveRel.Repository.Repository).Assembly);
 			Assemblies.Register(typeof(CommonConstants).Assembly);
             Assemblies.Register(typeof(IModifiable).Assembly);

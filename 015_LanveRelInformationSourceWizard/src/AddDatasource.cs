@@ -6,6 +6,7 @@ using LanveRel.InformationSourceWizard.Handlers;
 using LanveRel.InformationSourceWizard.Views.NewConnection;
 using LanveRel.InformationSourceManager.Tools;
 using Point = System.Drawing.Point;
+using Message = Prism.Runtime.AES.Commands.Message;
 
 namespace LanveRel.InformationSourceWizard
 {

@@ -9,7 +9,7 @@ namespace Prism.StudioModel
         /// <summary>
         /// A chart exports the data of its linked grid document.
         /// </summary>
-        protected override PivotDocument GetUnderlyingPivot()
+        protected override GridDocument GetUnderlyingPivot()
         {
             return ((ChartDocument)Widget.UnderlyingModel).LinkedGridDocument;
         }

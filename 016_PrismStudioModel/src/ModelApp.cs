@@ -45,7 +45,7 @@ namespace Prism.StudioModel
             Assemblies.Register(typeof(InformationSharingPackage).Assembly);
             Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
             Assemblies.Register(typeof(DesktopPackage).Assembly);
-            Assemblies.Register(typeof(Package).Assembly);
+            Assemblies.Register(typeof(LanveRel.Abacus.UI.Package).Assembly);
             Assemblies.Register(typeof(CommonConstants).Assembly);
             Assemblies.Register(typeof(IModifiable).Assembly);
             Assemblies.Register(typeof(Report).Assembly);

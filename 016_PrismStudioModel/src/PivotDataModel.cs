@@ -13,7 +13,7 @@ namespace Prism.StudioModel
 
         public PivotDataModel(PrismWidget widget) : base(widget) { }
 
-        protected virtual PivotDocument GetUnderlyingPivot()
+        protected virtual GridDocument GetUnderlyingPivot()
         {
             return (PivotDocument)Widget.UnderlyingModel;
         }

@@ -79,7 +79,7 @@ namespace Prism.StudioModel
                 return;
 
             var cp = page.ParentPrismDocument;
-            if (cp.ContextDocuments.Count == 1 && cp.ContextDocuments == page)
+            if (cp.ContextDocuments.Count == 1 && cp.ContextDocuments[0] == page)
                 return;
 
             SetChildrenInContextCommand.Execute(page);

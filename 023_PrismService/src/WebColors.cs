@@ -71,6 +71,14 @@ namespace Prism.Service
             return color.ToWebColorString(mode);
         }
 
+        /// <summary>"rgba(r,g,b,a)" with alpha from 0 to 1 (series and data point colors of the migrated charts); an alpha given (0-255) replaces the color's own.</summary>
+        public static string ToWebColorRGBA(this Color color, int? alpha = null)
+        {
+            if (alpha.HasValue)
+                color = Color.FromArgb(alpha.Value, color);
+            return color.ToWebColorString(WebColorTransparentMode.Include);
+        }
+
         public static string ToWebColorHexString(this Color color, WebColorTransparentMode mode = WebColorTransparentMode.Default)
         {
             return color.ToWebColorString(mode);

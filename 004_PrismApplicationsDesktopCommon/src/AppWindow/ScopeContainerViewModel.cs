@@ -39,7 +39,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow {
 			PrismNullArgumentException.VerifyNotNull(vmsheet, "vmsheet");
 
 			Environment = vmsheet.Document.GetEnvironment();
-			ScopeHost = vmsheet.Document;
+			ScopeHost = (SheetDocument)vmsheet.Document;
 			Scope = ScopeHost.ScopeContainer;
 			SheetViewModel = vmsheet;
 

@@ -60,7 +60,9 @@ namespace Prism.Runtime.AES.Views {
 		}
 
 		#region Properties
-		public System.Windows.Window Window { get; set; }
+		// Kept as object so the class layout names no WPF type (the type then loads under Mono).
+		object _window;
+		public System.Windows.Window Window { get { return (System.Windows.Window)_window; } set { _window = value; } }
 		/// <summary>
 		/// Gets the frame where this view has been put on it.
 		/// </summary>

@@ -93,7 +93,7 @@ namespace LanveRel.InformationSharing.Actions
             // Every selected member from all input widgets is merged into one flat sequence, so
             // the destination widgets all receive the same combined selection whichever input it
             // came from.
-            var sets = InputWidgetsParameter.ResolvedValues.OfType<Prism.Libraries.QuestionComposition.Data.Sets.SetCollection>().SelectMany(collection => collection);
+            var sets = InputWidgetsParameter.ResolvedValues.OfType<Prism.Libraries.QuestionComposition.Data.Sets.SetCollection>().SelectMany<Prism.Libraries.QuestionComposition.Data.Sets.SetCollection, Prism.Libraries.QuestionComposition.Data.Sets.Set>(collection => collection);
             var val = new IntelliValue(Env, IntelliValueType.Member, sets);
 
             PrismDocument doc = null;

@@ -143,7 +143,7 @@ namespace LanveRel.InformationSharing.Actions
             List<string> ownersList = new List<string>();
             // SelectMany flattens every SetCollection from every input widget into one sequence;
             // non-SetCollection values are skipped.
-            IEnumerable<Set> finalset = InputWidgetsParameter.ResolvedValues.OfType<SetCollection>().SelectMany(c => c);
+            IEnumerable<Set> finalset = InputWidgetsParameter.ResolvedValues.OfType<SetCollection>().SelectMany<SetCollection, Set>(c => c);
 
             // The global scope is only added when this action's own sheet resolves; if it does
             // not, the input sets are applied alone.

@@ -80,7 +80,7 @@ namespace LanveRel.InformationSharing.Actions
             var measures = MeasuresParameter.ResolvedValues.OfType<IMember>();
             // All scope tuples are flattened into one collection before the join, so two selected
             // tuples narrow each other rather than giving separate results.
-            var scope = new SetCollection(ScopeParameter.ResolvedValues.OfType<SetCollection>().SelectMany(sets => sets));
+            var scope = new SetCollection(ScopeParameter.ResolvedValues.OfType<SetCollection>().SelectMany<SetCollection, Set>(sets => sets));
             var joinedScope = scope.Join(JoinBehavior.Intersect);
             var measureValues = new List<IntelliValue>();
             foreach (IMember m in measures)

@@ -113,7 +113,7 @@ namespace LanveRel.InformationSharing.Actions
                 foreach (var setCollection in Parameters[_ParameterName_PARAM].ResolvedValues.OfType<SetCollection>())
                 {
                     var sb = new StringBuilder();
-                    var sets = setCollection.OfType<Set>().Where(s => s.IsGroup).SelectMany(s => s.Members.Members);
+                    var sets = setCollection.OfType<Set>().Where(s => s.IsGroup).SelectMany(s => s.Members.Members.OfType<IMember>());
                     foreach (var m in sets.OfType<IMember>())
                     {
                         if (sb.Length > 0)

@@ -62,7 +62,7 @@ namespace LanveRel.InformationSharing.Actions
         protected override ActionResult ExecutionBody(ActionArgs args)
         {
             var scopes = InputTupleParameter.ResolvedValues.OfType<SetCollection>();
-            var sets = scopes.SelectMany(scope => scope);
+            var sets = scopes.SelectMany<SetCollection, Set>(scope => scope);
             var measureValues = new List<IntelliValue>();
 
             var measuresMap = new Dictionary<string, IMember>();

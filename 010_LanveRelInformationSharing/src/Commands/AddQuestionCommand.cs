@@ -90,7 +90,7 @@ namespace LanveRel.InformationSharing.Commands
             // A missing title falls back to the localized default question name.
             if (string.IsNullOrEmpty(Title))
             {
-                Title = UI.DocumentHeirarchy.Question;
+                Title = Prism.Runtime.Common.Resources.UI.DocumentHeirarchy.Question;
             }
 
             // The title is made unique among the existing children.

@@ -1,4 +1,5 @@
 using System;
+using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.InformationSharing.Documents;
 using Prism.Runtime.AES;

@@ -77,7 +77,7 @@ namespace LanveRel.InformationSharing.Commands
 
             // The title is generated from the existing children so the new sheet does not reuse a
             // sibling's title.
-            return new SheetDocument(TitleGeneratorFactory.GenerateNewTitle(Document.Children, UI.DocumentHeirarchy.Sheet), _document);
+            return new SheetDocument(TitleGeneratorFactory.GenerateNewTitle(Document.Children, Prism.Runtime.Common.Resources.UI.DocumentHeirarchy.Sheet), _document);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace LanveRel.InformationSharing.Commands
                 IStateCommand stcmd = Document.ContextCommands[AutoSelectFirstMemberCommand.Key] as IStateCommand;
                 stcmd.State = true;
 
-                Command cmd = Document.CreateContextCommand(AutoSelectFirstMemberCommand.Key);
+                Command cmd = (Command)Document.CreateContextCommand(AutoSelectFirstMemberCommand.Key);
                 cmd.Execute();
 
                 // Stops here so the last-member setting is not applied when the state is false.

@@ -4,6 +4,7 @@ namespace LanveRel.InformationSharing.Commands
     using LanveRel.GridServices;
     using LanveRel.InformationSharing.Documents;
     using LanveRel.IntelliAppServices;
+    using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
     using Prism.Libraries.QuestionComposition.Data.Slicers;

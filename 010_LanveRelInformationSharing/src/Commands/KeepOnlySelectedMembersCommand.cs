@@ -1,6 +1,7 @@
 #region Using directives
 
 using System.Collections.Generic;
+using ISet = Prism.Libraries.QuestionComposition.Data.Sets.ISet;
 using System.Windows.Forms;
 
 using Prism.Libraries.QuestionComposition;

@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using ISet = Prism.Libraries.QuestionComposition.Data.Sets.ISet;
 using System.Windows.Forms;
 
 using Prism.Libraries.QuestionComposition;

@@ -85,7 +85,7 @@ namespace LanveRel.InformationSharing.Commands
             // The first sheet is given a generated title that does not clash with existing
             // children, and it is attached to the new document.
             SheetDocument sheet = new SheetDocument(
-                TitleGeneratorFactory.GenerateNewTitle(_pdoc.Children, UI.DocumentHeirarchy.Sheet), _pdoc);
+                TitleGeneratorFactory.GenerateNewTitle(_pdoc.Children, Prism.Runtime.Common.Resources.UI.DocumentHeirarchy.Sheet), _pdoc);
 
 
             _pdoc.Loading = false;

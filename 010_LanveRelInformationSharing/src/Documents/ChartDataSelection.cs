@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Xml;
 using Dundas.Charting.WinControl;
+using Axis = Dundas.Charting.WinControl.Axis;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
@@ -22,6 +23,7 @@ using LanveRel.GridServices.Matrix;
 
 using LanveRel.Visualization.Canvas;
 using LanveRel.InformationSharing.CanvasViews;
+using LanveRel.InformationSharing.CanvasViews.HeaderButtons;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.CanvasViews.TopLayers.Refresh;
 
@@ -370,8 +372,8 @@ namespace LanveRel.InformationSharing.Documents
                 PrismDocument root = _host.Root;
                 if (allowChange && root.ReadOnly)
                 {
-                    allowChange = ((_host.ScopeBinding & (ScopeBinding.AllowChangedFilters |
-                                                          ScopeBinding.AllowEnteredFilters)) != 0 ||
+                    allowChange = ((_host.ScopeBinding & (ScopeBindings.AllowChangedFilters |
+                                                          ScopeBindings.AllowEnteredFilters)) != 0 ||
                                                           _host.Root.IntelliApp.HasOutgoingRelations(_host));
                 }
 
@@ -644,7 +646,7 @@ namespace LanveRel.InformationSharing.Documents
 
             // if linked to another widget
             //
-            if (_host.SelectionOrientation != HeaderButtons.SelectionOrientation.Data)
+            if (_host.SelectionOrientation != SelectionOrientation.Data)
             {
                 return false;
             }
@@ -703,7 +705,7 @@ namespace LanveRel.InformationSharing.Documents
 
             // if linked to another widget
             //
-            if (_host.SelectionOrientation != HeaderButtons.SelectionOrientation.Data)
+            if (_host.SelectionOrientation != SelectionOrientation.Data)
             {
                 return;
             }

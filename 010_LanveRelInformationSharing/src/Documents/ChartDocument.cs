@@ -50,6 +50,8 @@ using DialogResult = System.Windows.Forms.DialogResult;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using HybridDictionary = System.Collections.Specialized.HybridDictionary;
 using MessageBox = System.Windows.Forms.MessageBox;
+using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
+using PrismGradientType = Dundas.Charting.WinControl.GradientType;
 
 namespace LanveRel.InformationSharing.Documents
 {
@@ -100,7 +102,7 @@ namespace LanveRel.InformationSharing.Documents
 	[DefaultScopeBinding(ScopeBindings.IntelliScopeBinding)]
 
     [FormatProvider(typeof(ChartFormatProvider))]
-    public class ChartDocument : SelectionWidgetDocument, IPrismMetadataOwner, IQueriable, IDatasourceConsumer
+    public class ChartDocument : SelectionWidgetDocument, IPrismMetadataOwner, IQueriable, IDatasourceConsumer, ISelectionWidget
     {
         #region Delegates
 
@@ -3739,7 +3741,7 @@ namespace LanveRel.InformationSharing.Documents
         /// </summary>
         /// <param name="item">The item.</param>
         /// <returns></returns>
-        private ReportPanel GetPanelFromEditorPanel(WidgetDataEditor.WidgetEditorDataItem item)
+        private ReportPanel GetPanelFromEditorPanel(Views.WidgetDataEditor.WidgetEditorDataItem item)
         {
             // The first report panel whose direction matches the item type is returned. Columns
             // match Column, Rows match Row, and Background matches Page. The result is null when

@@ -33,6 +33,7 @@ using Prism.Libraries.QuestionComposition.Data.Slicers.Functions;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.Data.Time;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
+using SlicerCollection = Prism.Libraries.QuestionComposition.Data.Slicers.SlicerCollection;
 using Prism.Libraries.QuestionComposition.UalClient;
 
 using LanveRel.InformationSourceManager.Documents;
@@ -1602,7 +1603,7 @@ namespace LanveRel.InformationSharing.Documents
                                     // Example: a value of 30 with MinScale 10 and MaxScale 50
                                     // becomes 50. If MaxScale equals MinScale, the divisor is
                                     // zero.
-                                    if (RangesNumericType == RangesNumericTypes.Percent)
+                                    if (RangesNumericType == NumericType.Precent)
                                         temp = (timeValue.Value - tempTimeBox.MinScale) / (tempTimeBox.MaxScale - tempTimeBox.MinScale) * 100;
                                     else
                                         temp = timeValue.Value;

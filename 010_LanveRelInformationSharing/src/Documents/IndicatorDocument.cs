@@ -191,7 +191,7 @@ namespace LanveRel.InformationSharing.Documents
             // documents skip these steps, so the saved values are kept.
             oInputs = new WidgetInputs(this, PanelType.Background);
             SetSize(_DefaultSize, false);
-            Theme[IntelliTheme.ThemeFontDefs.Title].TextAlign = HorizontalAlignment.Center;
+            Theme[Prism.Runtime.AES.IntelliTheme.ThemeFontDefs.Title].TextAlign = HorizontalAlignment.Center;
             ShowTitle = true;
             SupportHeaderBackcolor = false;
             ElementWithHeaderDocument.UpdateForecolor(this, null, true);

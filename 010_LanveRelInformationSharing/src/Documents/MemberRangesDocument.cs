@@ -2303,7 +2303,7 @@ namespace LanveRel.InformationSharing.Documents
 				if (sr == null)
 					return;
 
-				Slicer sl = doc.Report.Matrix.SlicerRanges.FindSlicerRangeByDimensionality(dim.UniqueName).Slicer;
+				Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer sl = doc.Report.Matrix.SlicerRanges.FindSlicerRangeByDimensionality(dim.UniqueName).Slicer;
                 
 				if ((set = doc.Report.FindSetByDimensionality(dim)) == null)
 					return;

@@ -124,7 +124,7 @@ namespace LanveRel.InformationSharing.Documents
             {
                 UpdateWidgetDataCommand cmd = source as UpdateWidgetDataCommand;
 
-                WidgetDataItem wdi = cmd.DataItem;
+                Views.WidgetDataEditor.WidgetEditorDataItem wdi = cmd.DataItem;
                 // The first data item on a panel gets a new set appended, while later items are
                 // inserted after the slicer of the existing item.
                 if( cmd.IsFirstOnPanel )

@@ -29,7 +29,7 @@ namespace LanveRel.InformationSharing.Documents
     [AttachContextCommand("Prism.Runtime.AES.IntelliTheme.ChangeFontToUnderlineCommand", PrismEnvironmentType.Application)]
     [AttachContextCommand("LanveRel.InformationSharing.Commands.TextAlignLeftCommand", PrismEnvironmentType.Application)]
     [AttachContextCommand("LanveRel.InformationSharing.Commands.TextAlignRightCommand", PrismEnvironmentType.Application)]
-    public class RTBElementDocument : ElementDocument, IRichTextDocument
+    public class RTBElementDocument : ElementDocument, IRichTextDocument, IThemed
     {
         private Theme _theme;
         public const string _RtfNode = "RTF";

@@ -2,6 +2,7 @@
 
 using System;
 
+using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;

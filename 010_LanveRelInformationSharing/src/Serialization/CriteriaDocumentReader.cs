@@ -37,7 +37,7 @@ namespace LanveRel.InformationSharing.Serialization
 
                 ObjectToRead = new CriteriaDocument(parentDocument as CriteriaGroupDocument, (String)values["did"]);
 
-                newDocument = ObjectToRead;
+                newDocument = (IDocument)ObjectToRead;
                 SetDocumentValues();
 
                 if (this.IsDeserializeHistory)

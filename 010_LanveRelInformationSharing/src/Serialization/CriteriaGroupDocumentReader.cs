@@ -46,7 +46,7 @@ namespace LanveRel.InformationSharing.Serialization
                 // Parent must be a FilterDocument, otherwise null is passed.
                 ObjectToRead = new CriteriaGroupDocument(parentDocument as FilterDocument, (String)values["did"]);
 
-                newDocument = ObjectToRead;
+                newDocument = (IDocument)ObjectToRead;
                 SetDocumentValues();
 
                 if (this.IsDeserializeHistory)

@@ -122,7 +122,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
                     // The new document is published to the base before SetDocumentValues, which
                     // reads newDocument.
-                    newDocument = base.ObjectToRead = doc;
+                    newDocument = (IDocument)(base.ObjectToRead = doc);
                     doc.IsInitializing = true;
                     AssignableDictionary array = null;
                     if (values.ContainsKey("SelectedMembers"))

@@ -57,7 +57,7 @@ namespace LanveRel.InformationSharing.Serialization
                 // with a null parent.
                 base.ObjectToRead = new FilterDocument((IContext)parentDocument as SlicerDocument, (string)values["did"]);
 
-                newDocument = (AbstractDocument)ObjectToRead;
+                newDocument = (IDocument)ObjectToRead;
 
                 SetDocumentValues();
 

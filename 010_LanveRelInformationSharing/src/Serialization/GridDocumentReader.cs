@@ -513,7 +513,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 			// The default data bar color comes from the theme's grid definition, overriding
 			// whatever the appearance element held.
-			GridThemeDefinition gtb = ((GridDocument)this.gridDoc).Theme.GetCustomDef("GridTheme") as GridThemeDefinition;
+			CanvasViews.GridThemeDefinition gtb = ((GridDocument)this.gridDoc).Theme.GetCustomDef("GridTheme") as CanvasViews.GridThemeDefinition;
 			((GridDocument)this.gridDoc).Report.Appearance.DefaultDataBarFormat.Style.DataBarColor = gtb.TmpBody.MainColor;
 
 			if(values.ContainsKey("doc:supportSorting"))
@@ -562,7 +562,7 @@ namespace LanveRel.InformationSharing.Serialization
             
 			if (Prism.Runtime.AES.Tools.IobjectTools.IsAt(reader, typeof(WidgetData)))
 			{
-				WidgetData wd = (WidgetData)Prism.Runtime.AES.Tools.IobjectTools.Create(reader, this.SSID, this.gridDoc);
+				WidgetData wd = (WidgetData)Prism.Runtime.AES.Tools.IobjectTools.Create(reader, this.SSID, new object[] { this.gridDoc });
 				((GridDocument)this.gridDoc).SetWidgetDataFromDeserialization(wd);
 				// An exact type test, so a QueryBuilder subclass already in the data is kept and
 				// only the base type is replaced with a pivot query builder.

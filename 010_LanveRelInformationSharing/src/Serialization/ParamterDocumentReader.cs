@@ -40,7 +40,7 @@ namespace LanveRel.InformationSharing.Serialization
                 // parameter has no parent.
                 base.ObjectToRead = new ParameterDocument((string)values["title"], (IDocument)(parentDocument as IParameterizedDocument), (string)values["did"]);
 
-                newDocument = (AbstractDocument)ObjectToRead;
+                newDocument = (IDocument)ObjectToRead;
 
                 SetDocumentValues();
 

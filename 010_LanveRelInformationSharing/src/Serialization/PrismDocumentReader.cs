@@ -101,11 +101,11 @@ namespace LanveRel.InformationSharing.Serialization
             {
                 return (PrismDocument)environment.Invoke(
                     new GenericReturnCallback<PrismDocument>(delegate()
-                    { return new PrismDocument(environment, did, settings, atts); })
+                    { return new PrismDocument(environment, did, settings, atts, new Printing.PrintingManger()); })
                     );
             }
             else
-                return new PrismDocument(environment, did, settings, atts);
+                return new PrismDocument(environment, did, settings, atts, new Printing.PrintingManger());
         }
         #endregion
 

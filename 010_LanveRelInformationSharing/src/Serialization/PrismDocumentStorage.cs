@@ -337,7 +337,7 @@ namespace LanveRel.InformationSharing.Serialization
 
             if (new Version(CommonConstants.Version) < _atts.MinRequiredVersion)
             {
-                throw new Runtime.Base.Exceptions.UnsupportedVersionException(_atts.MinRequiredVersion);
+                throw new Runtime.Base.Exceptions.UnsupportedVersionException(_atts.MinRequiredVersion.ToString());
             }
 
             if (_atts.LastSavedBy.Equals(OxygenLicense.Instance.Info.Email, StringComparison.OrdinalIgnoreCase)
@@ -1770,7 +1770,7 @@ namespace LanveRel.InformationSharing.Serialization
                 if (!ProgressTreeMoveNext())
                     return null;
 
-                ISMLoadArgs loadargs = new ISMLoadArgs(FileName, new RepositoryLoadArgs());
+                ISMLoadArgs loadargs = new ISMLoadArgs(FileName, new LanveRel.RepositoryServices.RepositoryStorage.RepositoryLoadArgs());
                 LoadDataHost(loadargs, document);
 
                 if (loadargs.Canceled || CancelRequested)

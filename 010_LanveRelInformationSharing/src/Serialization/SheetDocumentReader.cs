@@ -110,7 +110,7 @@ namespace LanveRel.InformationSharing.Serialization
 
                 if (IobjectTools.IsAt(reader, typeof(ScopeContainer)))
                 {
-                    _sheet.ScopeContainer = (ScopeContainer) IobjectTools.Create(reader,SSID, environment, _sheet);
+                    _sheet.ScopeContainer = (ScopeContainer) IobjectTools.Create(reader,SSID, new object[] { environment, _sheet });
                 }
 
                 _sheet.Loading = false;

@@ -109,7 +109,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 			//GET DATA FROM XML
 			if (IobjectTools.IsAt(reader, typeof(WidgetData)))
-				Widget.Data = (WidgetData)IobjectTools.Create(reader, this.SSID, this.Widget);
+				Widget.Data = (WidgetData)IobjectTools.Create(reader, this.SSID, new object[] { this.Widget });
 		}
 
 		/// <summary>

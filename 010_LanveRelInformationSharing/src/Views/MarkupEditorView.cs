@@ -133,7 +133,7 @@ namespace LanveRel.InformationSharing.Views
         /// </summary>
         public override bool LoadView(params object[] args)
         {
-            InvalidLoadViewArgs.Verify(this, args, 1, typeof(Args));
+            InvalidLoadViewArgs.Verify(this, args, 1, new[] { typeof(Args) });
             _args = args[0] as Args;
             _tbox.Text = _args.Text;
             Title = _args.FormCaption;

@@ -170,7 +170,7 @@ namespace LanveRel.InformationSharing.Views
             base.LoadView(args);
 
             // assign argument
-            InvalidLoadViewArgs.Verify(this, args, 1, typeof(Args));
+            InvalidLoadViewArgs.Verify(this, args, 1, new[] { typeof(Args) });
             // The argument is checked by InvalidLoadViewArgs.Verify before this cast.
             _args = args[0] as Args;
 

@@ -12,6 +12,8 @@ namespace LanveRel.IntelliAppServices.Data
         // Names other parts use for the values above.
         User = ui, UserAction = ui, Selection = ui,
         Host = environment, INTERNAL = environment, Creation = environment,
-        Undefined = None
+        Undefined = None,
+        // 001 migration: a selection copied from the desktop selector (as its user set it) or set while the widget initializes.
+        Selector = ui, Initialization = environment, InitialConnections = environment
     }
 }

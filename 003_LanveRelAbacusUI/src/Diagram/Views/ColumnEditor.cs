@@ -14,6 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
+using EditColumnTransformationArgs = LanveRel.Abacus.UI.TableEditor.Syntax.Model.EditColumnTransformationArgs;
 
 namespace LanveRel.Abacus.UI.Diagram.Views
 {

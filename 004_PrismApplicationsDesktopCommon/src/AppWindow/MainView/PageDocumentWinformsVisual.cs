@@ -155,7 +155,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
 
             // A failed view-model creation returns null, which again causes CreateElements to
             // delete the document.
-            if (!HierarchyFactory.CreateViewModels(edoc, _view.Canvas))
+            if (!HierarchyFactory.CreateViewModels(edoc, _view.Canvas, true))
                 return null;
 
             if (edoc is IWidget)
@@ -311,6 +311,13 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
                 return;
             if (command is LanveRel.Visualization.Canvas.Commands.AlignElementCommand)
                 e.ContinueExecution = !_view.Canvas.Selections.IsEmpty;
+        }
+
+        /// <summary>
+        /// A plain page reacts to no executed command; sheets override this (highlighting).
+        /// </summary>
+        public virtual void HandleCommandAfterExecution(Prism.Runtime.AES.Commands.ICommand command, CommandEventArgs e)
+        {
         }
     }
 }

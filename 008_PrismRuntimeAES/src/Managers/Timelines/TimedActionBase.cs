@@ -25,7 +25,9 @@ namespace Prism.Runtime.AES.Managers.Timelines
         public enum Result
         {
             FAIL = 0,
-            SUCCESS
+            SUCCESS,
+            // Started and still running: the last execution time is not moved.
+            Active
         }
 
         protected const string _xmlTimedActionRoot = "TimedAction";

@@ -6,7 +6,7 @@ using Prism.Runtime.AES.Documents;
 namespace LanveRel.InformationSharing.Actions.Datasource
 {
     [Caption("Create Data source")]
-    [ImageFromResource("Prism.Runtime.Common.Resources", Image = "Prism.Runtime.Common.Resources.Images.TaskpaneViews.Actions.png")]    
+    [ImageFromResource("Prism.Runtime.Common.Resources", "Prism.Runtime.Common.Resources.Images.TaskpaneViews.Actions.png")]    
     public class CreateDatasource : ActionBase
     {
         #region Constructor Parameters

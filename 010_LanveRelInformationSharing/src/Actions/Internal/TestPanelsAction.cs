@@ -5,7 +5,7 @@ using Prism.Runtime.Common;
 namespace LanveRel.InformationSharing.Actions.Internal
 {
     [Caption("Test Panels2")]
-    [ImageFromResource("Prism.Runtime.Common.Resources", Image = "Prism.Runtime.Common.Resources.Images.Actions.apply_scope.png")]    
+    [ImageFromResource("Prism.Runtime.Common.Resources", "Prism.Runtime.Common.Resources.Images.Actions.apply_scope.png")]    
     public class TestPanelsAction : DataboundActionBase
     {
         public TestPanelsAction(Runtime.AES.Host.Environment env)

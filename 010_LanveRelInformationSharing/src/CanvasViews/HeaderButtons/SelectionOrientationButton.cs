@@ -170,7 +170,7 @@ namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
 
 			UpdateTooltipText();
 			int showTooltipDelayTime = 0;
-			PrepareTooltip(Tooltip, ref showTooltipDelayTime);
+			PrepareTooltip(Tooltip, out showTooltipDelayTime);
 			_owner.ShowTooltipDelayed(Tooltip, showTooltipDelayTime);
 		}
 

@@ -30,14 +30,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
       // All four flags start false and are filled by AbsPointToValues; any one of them being set
       // means the point lies outside the plotting area.
       outside = false; beforex = false; beforey = false; afterx = false;
-      System.Drawing.PointF vals = AbsPointToValues(coord, out outside, out beforex, out beforey, out afterx);
+      System.Drawing.PointF vals = AbsPointToValues(coord, ref outside, ref beforex, ref beforey, ref afterx);
       if (outside || beforex || beforey || afterx)
       {
         HideTooltip();
         return;
       }
       float maxXVal = 0;
-      var dataPointsAndSeries = GetDataPointsAndSeriesFromXValue(vals.X, out maxXVal);
+      var dataPointsAndSeries = GetDataPointsAndSeriesFromXValue(vals.X, ref maxXVal);
 
       if (dataPointsAndSeries.Count == 0)
       {
@@ -420,7 +420,5 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
     #endregion
 
-    public delegate void ChartDimensionsModifiedHandler(bool ChangedTo3D);
-    public delegate void ChartTypeModifiedHandler(Dundas.Charting.WinControl.SeriesChartType oldType, Dundas.Charting.WinControl.SeriesChartType newChartType);
   }
 }

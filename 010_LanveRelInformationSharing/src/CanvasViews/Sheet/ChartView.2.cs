@@ -200,7 +200,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     oChartDataAdapter.oSeriesCollection.Clear();
                 }
 
-                PostPaint -= new Dundas.Charting.WinControl.PaintEventHandler(ChartView_PostPaint);
+                PostPaint -= new Dundas.Charting.WinControl.ChartPaintEventHandler(ChartView_PostPaint);
                 SizeChanged -= new EventHandler(ChartView_SizeChanged);
 
                 // References are cleared after the handlers are detached, so later calls find null
@@ -375,10 +375,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // Legend visibility, docking and border are applied to the legend named by the default
             // series, not to every legend.
             Legends[series.Legend].Enabled = doc.LegendVisible;
-            chartArea.AxisX.Enabled = doc.XAxisVisible;
-            chartArea.AxisX2.Enabled = doc.X2AxisVisible;
-            chartArea.AxisY.Enabled = doc.YAxisVisible;
-            chartArea.AxisY2.Enabled = doc.Y2AxisVisible;
+            chartArea.AxisX.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.XAxisVisible.ToString());
+            chartArea.AxisX2.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.X2AxisVisible.ToString());
+            chartArea.AxisY.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.YAxisVisible.ToString());
+            chartArea.AxisY2.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.Y2AxisVisible.ToString());
 
             chartArea.AxisX.LabelStyle.Enabled = doc.XAxisLabelsVisible;
             chartArea.AxisX2.LabelStyle.Enabled = doc.X2AxisLabelsVisible;
@@ -390,9 +390,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             chartArea.AxisX.MinorGrid.Enabled = doc.XAxisMinorGridLinesVisible;
             chartArea.AxisY.MinorGrid.Enabled = doc.YAxisMinorGridLinesVisible;
 
-            Legends[series.Legend].Docking = doc.LegendLocation;
+            Legends[series.Legend].Docking = (Dundas.Charting.WinControl.LegendDocking)doc.LegendLocation;
 
-            Legends[series.Legend].BorderStyle = doc.LegendBorderLineDrawStyle;
+            Legends[series.Legend].BorderStyle = (Dundas.Charting.WinControl.ChartDashStyle)doc.LegendBorderLineDrawStyle;
             Legends[series.Legend].BorderColor = doc.LegendBorderColor;
             Legends[series.Legend].BorderWidth = doc.LegendBorderThickness;
             //============================================================================

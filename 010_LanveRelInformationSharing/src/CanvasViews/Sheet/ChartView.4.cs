@@ -489,7 +489,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     // The context string is type, point index and series name, joined by
                     // SEPERATE_CHARS.
                     case ChartElementType.DataLabel:
-                        (oSelectedHitTestChartObject.Object as Label).Font = (cmd.ModifyFont((oSelectedHitTestChartObject.Object as Label).Font));
+                        (oSelectedHitTestChartObject.Object as LabelStyle).Font = (cmd.ModifyFont((oSelectedHitTestChartObject.Object as LabelStyle).Font));
                         cmd.CustomContext = ((int)oSelectedChartElementType).ToString() + SEPERATE_CHARS + oSelectedHitTestChartObject.PointIndex + SEPERATE_CHARS + oSelectedHitTestChartObject.Series.Name;
                         break;
                 }

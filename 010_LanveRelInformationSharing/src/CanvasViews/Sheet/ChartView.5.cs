@@ -111,7 +111,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (this.Series.Count == 0)
                 {
                     this.ChartAreas[0].ReCalc();
-                    this.oOwner.MakeDirty();
+                    this.oOwner.MakeDirty(false);
                     return;
                 }
                 // The dummy flag is consumed here, so the dummy-only handling happens once per
@@ -381,7 +381,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 {
                     SetDummyChart();
                     this.ChartAreas[0].ReCalc();
-                    this.oOwner.MakeDirty();
+                    this.oOwner.MakeDirty(false);
                     return;
                 }
 
@@ -394,7 +394,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 UpdateYaxisLabels();
                 this.ChartDoc.DataSelection.RestoreSelection();
 
-                this.oOwner.MakeDirty();
+                this.oOwner.MakeDirty(false);
             }
             catch (Exception ex)
             {
@@ -525,7 +525,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         // sum, percentage stays 0 and only the slice count decides.
                         if (seriescount > 6 || percentage > 0.50) //there is a good chance that many colors/pieces are going to break the pie or there is one piece taking more than half of the pie's magnitude.
                         {
-                            var result = Theme.GeneratePallete(seriescount - 1, new Tuple<System.Drawing.Color, System.Drawing.Color, System.Drawing.Color>[] { PaletteBaseColors[0] }, color_die: true).ToList();
+                            var result = Theme.GeneratePallete(seriescount - 1, new Tuple<System.Drawing.Color, System.Drawing.Color, System.Drawing.Color>[] { PaletteBaseColors[0] }, forcemongo: true).ToList();
                             // The generated palette has seriescount - 1 colours. Inserting the
                             // fourth base colour at the index of the largest point brings it back
                             // to seriescount, so that slice gets a distinct colour. If

@@ -8,6 +8,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 	using System;
 
 	using Dundas.Charting.WinControl;
+using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 
 	using LanveRel.InformationSharing.CanvasViews.Sheet.Chart;
 	using LanveRel.InformationSharing.Documents;
@@ -994,7 +995,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		}
 		public PrismChartTypes GetChartType()
 		{
-			return base.Series[1].Type;
+			return (PrismChartTypes)Enum.Parse(typeof(PrismChartTypes), base.Series[1].Type.ToString());
 		}
 		private void doc_DocumentRemoved(object sender, EventArgs e)
 		{

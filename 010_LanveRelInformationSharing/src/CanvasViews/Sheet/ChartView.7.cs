@@ -320,7 +320,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             oChartPaintEventArgs = e;
         }
 
-        public QuestionComposition.Data.Sets.SetCollection ColumnsSets
+        public Prism.Libraries.QuestionComposition.Data.Sets.SetCollection ColumnsSets
         {
             get
             {
@@ -330,7 +330,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
         }
 
-        public QuestionComposition.Data.Sets.SetCollection RowsSets
+        public Prism.Libraries.QuestionComposition.Data.Sets.SetCollection RowsSets
         {
             get
             {
@@ -338,7 +338,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
         }
 
-        public QuestionComposition.Data.Sets.SetCollection BackgroundSets
+        public Prism.Libraries.QuestionComposition.Data.Sets.SetCollection BackgroundSets
         {
             get
             {
@@ -346,14 +346,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
         }
 
-        private static QuestionComposition.Data.Sets.SetCollection ArrayListToSetCollection(ArrayList input)
+        private static Prism.Libraries.QuestionComposition.Data.Sets.SetCollection ArrayListToSetCollection(ArrayList input)
         {
-            QuestionComposition.Data.Sets.SetCollection output = new Prism.Libraries.QuestionComposition.Data.Sets.SetCollection(input.Count);
+            Prism.Libraries.QuestionComposition.Data.Sets.SetCollection output = new Prism.Libraries.QuestionComposition.Data.Sets.SetCollection(input.Count);
             for (int j = 0; j < input.Count; j++)
             {
                 // Items that are not a Set are added as null rather than skipped, so the output
                 // always has input.Count entries.
-                output.Add(input[j] as QuestionComposition.Data.Sets.Set);
+                output.Add(input[j] as Prism.Libraries.QuestionComposition.Data.Sets.Set);
             }
             return output;
         }

@@ -317,9 +317,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 						// A legend-area hit is recorded as LegendItem, so the rest of the view
 						// treats the whole legend like a legend entry.
 						oSelectedChartElementType=ChartElementType.LegendItem;
-						(oChartDoc.ContextCommands["ChangeFont"] as IntelliTheme.ChangeFontCommand).SetFont((htr.Object as Legend).Font);
+						(oChartDoc.ContextCommands["ChangeFont"] as Prism.Runtime.AES.IntelliTheme.ChangeFontCommand).SetFont((htr.Object as Legend).Font);
 						(oChartDoc.ContextCommands["ChangeFontColor"] as ChangeFontColorCommand).SetColor((htr.Object as Legend).FontColor);
-						(oChartDoc.ContextCommands["ChangeBackColor"] as IntelliTheme.ChangeBackColorCommand).SetColor((htr.Object as Legend).BackColor);
+						(oChartDoc.ContextCommands["ChangeBackColor"] as Prism.Runtime.AES.IntelliTheme.ChangeBackColorCommand).SetColor((htr.Object as Legend).BackColor);
 						oChartDoc.ContextCommands["SetCommaStyle"].Enabled=false;
 						oChartDoc.ContextCommands["SetCurrencyStyle"].Enabled=false;
 						oChartDoc.ContextCommands["SetPercentageStyle"].Enabled=false;
@@ -330,7 +330,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				{
 					if (htr.Object is Title)
 					{
-						(oChartDoc.ContextCommands["ChangeFont"] as IntelliTheme.ChangeFontCommand).SetFont((htr.Object as Title).Font);
+						(oChartDoc.ContextCommands["ChangeFont"] as Prism.Runtime.AES.IntelliTheme.ChangeFontCommand).SetFont((htr.Object as Title).Font);
 						(oChartDoc.ContextCommands["ChangeFontColor"] as ChangeFontColorCommand).SetColor((htr.Object as Title).Color);
 						oChartDoc.ContextCommands["ChangeBackColor"].Enabled=false;
 						oChartDoc.ContextCommands["SetCommaStyle"].Enabled=false;

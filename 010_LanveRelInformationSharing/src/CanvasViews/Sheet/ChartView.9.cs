@@ -360,7 +360,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 menu.Items = new PrismCustomContextMenuItems();
                 // AppendNoResultsMenu fills menu.Items; the default chart menu is used only when
                 // it adds nothing.
-                GridView.AppendNoResultsMenu(oChartDoc.LinkedGridDocument, oChartDoc, append: true, menu: ref menu);
+                GridView.AppendNoResultsMenu(oChartDoc.LinkedGridDocument, oChartDoc, isCurrentSelectionMenu: true, menu: ref menu);
                 if (!menu.Items.IsEmpty)
                 {
                     oOwner.Canvas.ShowPopupMenu(menu.Items);

@@ -38,6 +38,7 @@ using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.AES.Documents;
 
 using GChart = Dundas.Charting.WinControl.Chart;
+using Axis = Dundas.Charting.WinControl.Axis;
 using GGraphics = System.Drawing.Graphics;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.Common.Menus;
@@ -136,7 +137,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet {
             doc.ContextGained += doc_ContextGained;
             doc.ContextLost += doc_ContextLost;
 
-            this.PostPaint += new Dundas.Charting.WinControl.PaintEventHandler(ChartView_PostPaint);
+            this.PostPaint += new Dundas.Charting.WinControl.ChartPaintEventHandler(ChartView_PostPaint);
 
             this.SizeChanged += new EventHandler(ChartView_SizeChanged);
 

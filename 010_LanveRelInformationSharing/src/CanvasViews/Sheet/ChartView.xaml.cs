@@ -244,10 +244,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                             (oSelectedHitTestChartObject.Object as DataPoint).Font = cmd.ModifyFont((oSelectedHitTestChartObject.Object as DataPoint).Font);
                         }
                     }
-                    else if (oSelectedHitTestChartObject.Object is Dundas.Charting.WinControl.Label)
+                    else if (oSelectedHitTestChartObject.Object is Dundas.Charting.WinControl.LabelStyle)
                     {
-                        cmd.PreviousFont = (oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.Label).Font;
-                        (oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.Label).Font = cmd.ModifyFont((oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.Label).Font);
+                        cmd.PreviousFont = (oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.LabelStyle).Font;
+                        (oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.LabelStyle).Font = cmd.ModifyFont((oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.LabelStyle).Font);
                     }
                     
                     // Holds only the series name; a replay sets the font on the series itself, not

@@ -18,6 +18,7 @@ using DevComponents.DotNetBar.Controls;
 
 
 using Prodige.Drawing;
+using Rectangle = System.Drawing.Rectangle;
 
 using LanveRel.Visualization;
 

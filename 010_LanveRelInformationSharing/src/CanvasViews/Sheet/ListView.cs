@@ -78,7 +78,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			this.CornerDiameter					= 2;
 
 			this.Size = doc.Size + new Size(cPadding, cPadding);
-			_ximage = ResourceExtractor.GetImage("cross_small.png");
+			_ximage = (Bitmap)ResourceExtractor.GetImage("cross_small.png");
 
 			this.TitlePainter						= new SolidTitle();
 			this.ShowTitleBox								= true;

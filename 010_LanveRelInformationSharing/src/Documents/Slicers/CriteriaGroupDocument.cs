@@ -190,7 +190,7 @@ namespace LanveRel.InformationSharing.Documents.Slicers
         {
             CriteriaDocument cd = GetCriteriaDocument(id);
             string did = cd.DID;
-            base.RemoveDocumentChildren(did);
+            base.RemoveDocumentChildren(new[] { did });
             oAndOp.Parameters[0].Value.RemoveByUniqueId(id);
             return did;
         }

@@ -85,7 +85,7 @@ namespace LanveRel.InformationSharing.Documents.Slicers
         internal string RemoveAndOperator(string id)
         {
             string uid = this.GetGroup(id).DID;
-            this.RemoveDocumentChildren(uid);
+            this.RemoveDocumentChildren(new[] { uid });
             this.Parameter.Value.RemoveByUniqueId(id);
             return uid;
         }

@@ -366,7 +366,7 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
             {
                 // The custom exception is thrown only after HasOriginId has checked the key, so a
                 // null id fails in that check first.
-                throw KeyNotFoundException.Generate(originid);
+                throw Prism.Runtime.Base.Exceptions.KeyNotFoundException.Generate(originid);
             }
 
             return _originToNew[originid];
@@ -379,7 +379,7 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
         {
             if (!this.HasNewId(newid))
             {
-                throw KeyNotFoundException.Generate(newid);
+                throw Prism.Runtime.Base.Exceptions.KeyNotFoundException.Generate(newid);
             }
 
             return _newToOrigin[newid];

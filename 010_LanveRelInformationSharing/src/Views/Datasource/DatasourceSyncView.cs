@@ -506,7 +506,7 @@ namespace LanveRel.InformationSharing.Views.Datasource
         public override bool LoadView(params object[] args)
         {
             // Requires exactly one argument of type Args.
-            InvalidLoadViewArgs.Verify(this, args, 1, typeof(Args));
+            InvalidLoadViewArgs.Verify(this, args, 1, new[] { typeof(Args) });
             string errMsg;
             bool flag = this.Init(args[0] as Args, out errMsg);
 

@@ -313,7 +313,7 @@ namespace LanveRel.InformationSharing.Views.Elements
         /// </summary>
         public override bool LoadView(params object[] args)
         {
-            InvalidLoadViewArgs.Verify(this, args, 1, typeof(Args));
+            InvalidLoadViewArgs.Verify(this, args, 1, new[] { typeof(Args) });
             bool ret = Init(args[0] as Args);
             if (ret == false)
             {

@@ -20,6 +20,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Resources;
 using Abacus;
 using LanveRel.InformationSourceManager.Abacus.Model;
+using View = LanveRel.InformationSourceManager.Abacus.Model.View;
 using System.Drawing;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Windows;

@@ -990,7 +990,7 @@ namespace LanveRel.InformationSourceWizard.Views.ManageDataSourceContent
             }
             // Passing true lets the alias check report problems to the user; a bad alias stops the
             // replace before any metadata is touched.
-            bool isGoodByAlias = CompareSchemasHandler.ValidSchemaAliases(destinationSchema, true, _env);
+            bool isGoodByAlias = CompareSchemasHandler.ValidSchemaAliases(destinationSchema, true, _env, 6);
             if (!isGoodByAlias)
             {
                 return Result.FAIL;
@@ -1410,7 +1410,7 @@ namespace LanveRel.InformationSourceWizard.Views.ManageDataSourceContent
                         {
                             // The last argument is true only when both user name and password are
                             // null or empty.
-                            ConnectionWizardHandler.UpdateConnection(_masterData.DSD.Parent, _env, GetProviderName(_provider), _lastSource, _lastSource, _masterData.DSD.Parent.Title, _masterData.UserName, _masterData.Password, String.IsNullOrEmpty(_masterData.UserName) && String.IsNullOrEmpty(_masterData.Password));
+                            ConnectionWizardHandler.UpdateConnection(_masterData.DSD.Parent, _env, GetProviderName(_provider), _lastSource, _lastSource, _masterData.DSD.Parent.Title, _masterData.UserName, _masterData.Password, String.IsNullOrEmpty(_masterData.UserName) && String.IsNullOrEmpty(_masterData.Password), null, _masterData.DataBase != null ? _masterData.DataBase.ConnectionProperties : null);
                         }
                     }
                     return result;
@@ -1423,7 +1423,7 @@ namespace LanveRel.InformationSourceWizard.Views.ManageDataSourceContent
                     // still leaves the connection pointing at the new origin.
                     if (lastSourceDifferent)
                     {
-                        ConnectionWizardHandler.UpdateConnection(_masterData.DSD.Parent, _env, GetProviderName(_provider), _lastSource, _lastSource, _masterData.DSD.Parent.Title, _masterData.UserName, _masterData.Password, String.IsNullOrEmpty(_masterData.UserName) && String.IsNullOrEmpty(_masterData.Password));
+                        ConnectionWizardHandler.UpdateConnection(_masterData.DSD.Parent, _env, GetProviderName(_provider), _lastSource, _lastSource, _masterData.DSD.Parent.Title, _masterData.UserName, _masterData.Password, String.IsNullOrEmpty(_masterData.UserName) && String.IsNullOrEmpty(_masterData.Password), null, _masterData.DataBase != null ? _masterData.DataBase.ConnectionProperties : null);
                     }
 
                     result = Replace();

@@ -93,7 +93,7 @@ namespace LanveRel.InformationSourceWizard.Views.NewDataSource
             this.newDataSource.Location = new System.Drawing.Point(12, 12);
             this.newDataSource.Mapper = null;
             this.newDataSource.Margin = new System.Windows.Forms.Padding(12);
-            this.newDataSource.Mode = LanveRel.InformationSourceWizard.Views.MasterWizard.MasterWizardData.MODES.NEW;
+            this.newDataSource.Mode = LanveRel.InformationSourceWizard.MasterWizardData.MODES.NEW;
             this.newDataSource.Name = "newDataSource";
             this.newDataSource.NewMDD = null;
             this.newDataSource.OriginalMDD = null;

@@ -68,7 +68,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
         /// queryThread must not be null; host is stored without a check but is required whenever a
         /// click, drop test or dimension lookup runs.
         /// </summary>
-        internal ExceptionSummery(IExceptionSummeryHost host, QueryThread queryThread,Canvas.Canvas  canvas):base(canvas )
+        internal ExceptionSummery(IExceptionSummeryHost host, QueryThread queryThread,LanveRel.Visualization.Canvas.Canvas  canvas):base(canvas )
         {
             PrismNullArgumentException.VerifyNotNull(queryThread, "queryThread");
             _queryThread = queryThread;

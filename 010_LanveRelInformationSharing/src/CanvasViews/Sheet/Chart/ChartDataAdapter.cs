@@ -20,6 +20,7 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Common.Resources;
 
 using Dundas.Charting.WinControl;
+using Axis = Dundas.Charting.WinControl.Axis;
 
 using SpreadsheetGear;
 using LanveRel.InformationSharing.CanvasViews;

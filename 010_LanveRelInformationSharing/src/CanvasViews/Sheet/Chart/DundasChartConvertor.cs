@@ -141,7 +141,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     // but does not show.
                     chart.ChartAreas[iAreaCount].BackGradientType = GradientType.None;
                     chart.ChartAreas[iAreaCount].BorderColor = doc.AreaBorderColor;
-                    chart.ChartAreas[iAreaCount].BorderStyle = doc.AreaBorderStyle;
+                    chart.ChartAreas[iAreaCount].BorderStyle = (Dundas.Charting.WinControl.ChartDashStyle)doc.AreaBorderStyle;
                 }
 
                 for (int seriesCount = 0; seriesCount < chart.Series.Count; seriesCount++)
@@ -246,11 +246,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     // not applied.
                     chart.Legends[legendCount].Font = (Font)(fnt != null ? fnt : doc.LegendFont);
                     chart.Legends[legendCount].FontColor = doc.LegendFontColor;
-                    chart.Legends[legendCount].Docking = doc.LegendLocation;
+                    chart.Legends[legendCount].Docking = (Dundas.Charting.WinControl.LegendDocking)doc.LegendLocation;
                     chart.Legends[legendCount].BorderWidth = doc.LegendBorderThickness;
                     chart.Legends[legendCount].BackColor = Color.Transparent;
                     chart.Legends[legendCount].BorderColor = doc.LegendBorderColor;
-                    chart.Legends[legendCount].BorderStyle = doc.LegendBorderLineDrawStyle;
+                    chart.Legends[legendCount].BorderStyle = (Dundas.Charting.WinControl.ChartDashStyle)doc.LegendBorderLineDrawStyle;
                     chart.Legends[legendCount].LegendStyle = doc.LegendStyle;
                     // Legends are always docked outside the plot area, whatever the document
                     // holds.
@@ -281,10 +281,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     chart.ChartAreas[areaCount].AxisY2.MinorTickMark.LineColor = doc.Y2AxisColor;
                     chart.ChartAreas[areaCount].AxisX2.MajorTickMark.LineColor = doc.X2AxisColor;
                     chart.ChartAreas[areaCount].AxisX2.MinorTickMark.LineColor = doc.X2AxisColor;
-                    chart.ChartAreas[areaCount].AxisX.Enabled = doc.XAxisVisible;
-                    chart.ChartAreas[areaCount].AxisX2.Enabled = doc.X2AxisVisible;
-                    chart.ChartAreas[areaCount].AxisY.Enabled = doc.YAxisVisible;
-                    chart.ChartAreas[areaCount].AxisY2.Enabled = doc.Y2AxisVisible;
+                    chart.ChartAreas[areaCount].AxisX.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.XAxisVisible.ToString());
+                    chart.ChartAreas[areaCount].AxisX2.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.X2AxisVisible.ToString());
+                    chart.ChartAreas[areaCount].AxisY.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.YAxisVisible.ToString());
+                    chart.ChartAreas[areaCount].AxisY2.Enabled = (Dundas.Charting.WinControl.AxisEnabled)Enum.Parse(typeof(Dundas.Charting.WinControl.AxisEnabled), doc.Y2AxisVisible.ToString());
                     chart.ChartAreas[areaCount].AxisX.Reverse = doc.XAxisReverse;
                     chart.ChartAreas[areaCount].AxisX2.Reverse = doc.X2AxisReverse;
                     chart.ChartAreas[areaCount].AxisY.Reverse = doc.YAxisReverse;
@@ -425,7 +425,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     doc.ChartAreaBackGradientEndColor = chart.ChartAreas[iAreaCount].BackGradientEndColor;
                     doc.ChartAreaGradientType = chart.ChartAreas[iAreaCount].BackGradientType;
                     doc.AreaBorderColor = chart.ChartAreas[iAreaCount].BorderColor;
-                    doc.AreaBorderStyle = chart.ChartAreas[iAreaCount].BorderStyle;
+                    doc.AreaBorderStyle = (Prism.Runtime.Base.PrismChartLineDrawStyle)chart.ChartAreas[iAreaCount].BorderStyle;
                 }
 
                 // With several series, the type, label flag and drawing style come from the last
@@ -473,26 +473,26 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     doc.LegendFont = chart.Legends[iLegendCount].Font;
                     doc.LegendFontColor = chart.Legends[iLegendCount].FontColor;
                     doc.DockInsideChartArea = chart.Legends[iLegendCount].DockInsideChartArea;
-                    doc.LegendLocation = chart.Legends[iLegendCount].Docking;
+                    doc.LegendLocation = (Prism.Runtime.Base.PrismChartLegendLocation)chart.Legends[iLegendCount].Docking;
                     doc.LegendBorderThickness = chart.Legends[iLegendCount].BorderWidth;
                     doc.LegendBackColor = chart.Legends[iLegendCount].BackColor;
                     doc.LegendBorderColor = chart.Legends[iLegendCount].BorderColor;
-                    doc.LegendBorderLineDrawStyle = chart.Legends[iLegendCount].BorderStyle;
+                    doc.LegendBorderLineDrawStyle = (Prism.Runtime.Base.PrismChartLineDrawStyle)chart.Legends[iLegendCount].BorderStyle;
                     doc.LegendStyle = chart.Legends[iLegendCount].LegendStyle;
                     doc.DockInsideChartArea = chart.Legends[iLegendCount].DockInsideChartArea;
                     // Only the legend's width and height are kept from its position. Its placement
                     // is described by LegendLocation and LegendAlignment.
                     doc.LegendSize = new SizeF(chart.Legends[iLegendCount].Position.Width, chart.Legends[iLegendCount].Position.Height);
                     doc.LegendAlignment = chart.Legends[iLegendCount].Alignment;
-                    doc.PrismLegendStyle = chart.Legends[iLegendCount].LegendStyle;
+                    doc.PrismLegendStyle = (Prism.Runtime.Base.PrismLegendStyle)chart.Legends[iLegendCount].LegendStyle;
                 }
 
                 for (int iAreaCount = 0; iAreaCount < chart.ChartAreas.Count; iAreaCount++)
                 {
-                    doc.XAxisVisible = chart.ChartAreas[iAreaCount].AxisX.Enabled;
-                    doc.X2AxisVisible = chart.ChartAreas[iAreaCount].AxisX2.Enabled;
-                    doc.YAxisVisible = chart.ChartAreas[iAreaCount].AxisY.Enabled;
-                    doc.Y2AxisVisible = chart.ChartAreas[iAreaCount].AxisY2.Enabled;
+                    doc.XAxisVisible = (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas[iAreaCount].AxisX.Enabled.ToString());
+                    doc.X2AxisVisible = (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas[iAreaCount].AxisX2.Enabled.ToString());
+                    doc.YAxisVisible = (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas[iAreaCount].AxisY.Enabled.ToString());
+                    doc.Y2AxisVisible = (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas[iAreaCount].AxisY2.Enabled.ToString());
                     doc.XAxisReverse = chart.ChartAreas[iAreaCount].AxisX.Reverse;
                     doc.X2AxisReverse = chart.ChartAreas[iAreaCount].AxisX2.Reverse;
                     doc.YAxisReverse = chart.ChartAreas[iAreaCount].AxisY.Reverse;
@@ -710,7 +710,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     diffDic.Add("AreaBorderColor", CommonFunctions.AssignColor("Color", chart.ChartAreas["Default"].BorderColor));
                 }
 
-                if (doc.AreaBorderStyle != chart.ChartAreas["Default"].BorderStyle)
+                if (doc.AreaBorderStyle != (Prism.Runtime.Base.PrismChartLineDrawStyle)chart.ChartAreas["Default"].BorderStyle)
                 {
                     diffDic.Add("AreaBorderStyle", ((int)chart.ChartAreas["Default"].BorderStyle).ToString());
                 }
@@ -775,7 +775,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     diffDic.Add("DockInsideChartArea", chart.Legends[0].DockInsideChartArea.ToString());
                 }
 
-                if (doc.LegendLocation != chart.Legends[0].Docking)
+                if (doc.LegendLocation != (Prism.Runtime.Base.PrismChartLegendLocation)chart.Legends[0].Docking)
                 {
                     diffDic.Add("LegendLocation", ((int)chart.Legends[0].Docking).ToString());
                 }
@@ -795,7 +795,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     diffDic.Add("LegendBorderColor", CommonFunctions.AssignColor("Color", chart.Legends[0].BorderColor));
                 }
 
-                if (doc.LegendBorderLineDrawStyle != chart.Legends[0].BorderStyle)
+                if (doc.LegendBorderLineDrawStyle != (Prism.Runtime.Base.PrismChartLineDrawStyle)chart.Legends[0].BorderStyle)
                 {
                     diffDic.Add("LegendBorderLineDrawStyle", ((int)chart.Legends[0].BorderStyle).ToString());
                 }
@@ -810,27 +810,27 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     diffDic.Add("LegendAlignment", ((int)chart.Legends[0].Alignment).ToString());
                 }
 
-                if (doc.PrismLegendStyle != chart.Legends[0].LegendStyle)
+                if (doc.PrismLegendStyle != (Prism.Runtime.Base.PrismLegendStyle)chart.Legends[0].LegendStyle)
                 {
                     diffDic.Add("PrismLegendStyle", ((int)chart.Legends[0].LegendStyle).ToString());
                 }
 
-                if (doc.XAxisVisible != chart.ChartAreas["Default"].AxisX.Enabled)
+                if (doc.XAxisVisible != (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas["Default"].AxisX.Enabled.ToString()))
                 {
                     diffDic.Add("XAxisVisible", ((int)chart.ChartAreas["Default"].AxisX.Enabled).ToString());
                 }
 
-                if (doc.X2AxisVisible != chart.ChartAreas["Default"].AxisX2.Enabled)
+                if (doc.X2AxisVisible != (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas["Default"].AxisX2.Enabled.ToString()))
                 {
                     diffDic.Add("X2AxisVisible", ((int)chart.ChartAreas["Default"].AxisX2.Enabled).ToString());
                 }
 
-                if (doc.YAxisVisible != chart.ChartAreas["Default"].AxisY.Enabled)
+                if (doc.YAxisVisible != (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas["Default"].AxisY.Enabled.ToString()))
                 {
                     diffDic.Add("YAxisVisible", ((int)chart.ChartAreas["Default"].AxisY.Enabled).ToString());
                 }
 
-                if (doc.Y2AxisVisible != chart.ChartAreas["Default"].AxisY2.Enabled)
+                if (doc.Y2AxisVisible != (Prism.Runtime.Base.PrismChartAxisEnabled)Enum.Parse(typeof(Prism.Runtime.Base.PrismChartAxisEnabled), chart.ChartAreas["Default"].AxisY2.Enabled.ToString()))
                 {
                     diffDic.Add("Y2AxisVisible", ((int)chart.ChartAreas["Default"].AxisY2.Enabled).ToString());
                 }
