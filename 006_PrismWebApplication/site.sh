@@ -1,6 +1,6 @@
 #!/bin/bash
 # Assembles the Prism Web site (006 Prism.Web.Application with 013/014/025/038) from the build
-# output into 006_PrismWebApplication/bin/site and starts it under Mono (host/PrismWebHost.cs, in place of xsp4).
+# output into 006_PrismWebApplication/bin/site and starts it under Mono (stubs/xsp4/PrismWebHost.cs, in place of xsp4).
 # usage: bash 006_PrismWebApplication/site.sh [port]      (default port 8080)
 set -e
 cd "$(dirname "$0")"
@@ -10,7 +10,7 @@ cp site/web.config "$SITE/"
 cp bin/Prism.Web.Application/Debug/*.dll "$SITE/bin/"
 # Maestro.Server is loaded by reflection (014 widget renderers) and serves the combo box endpoints
 cp -n ../038_MaestroServer/bin/Maestro.Server/Debug/*.dll "$SITE/bin/"
-# Debian's xsp4 4.2 does not start on Mono 6.8 (mono/mono#18500); host/PrismWebHost.cs stands in for it
-mcs -nologo -out:"$SITE/bin/PrismWebHost.exe" -r:System.Web.dll host/PrismWebHost.cs
+# Debian's xsp4 4.2 does not start on Mono 6.8 (mono/mono#18500); stubs/xsp4/PrismWebHost.cs stands in for it
+mcs -nologo -out:"$SITE/bin/PrismWebHost.exe" -r:System.Web.dll ../stubs/xsp4/PrismWebHost.cs
 cd "$SITE"
 exec mono bin/PrismWebHost.exe . "${1:-8080}"

@@ -16,6 +16,7 @@ using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.IntelliAppServices;
 using LanveRel.GridServices.Ranges;
+using LanveRel.GridServices.Appearance;
 using LanveRel.InformationSourceManager.Cache;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;

@@ -24,6 +24,9 @@ namespace LanveRel.IntelliAppServices
         // Refresh mode flags of selection widgets (004 scope view).
         AutoRefresh = 2048,
         ManualRefresh = 4096,
+        // Filter flags a chart's data selection reads (010 ChartDataSelection).
+        AllowChangedFilters = 8192,
+        AllowEnteredFilters = 16384,
         // Names 010's widget readers use: the old "IsSelectionAppliedToScopeHierarchy" flag maps
         // to affecting the scope, or to no binding.
         IsScopedAttribute = AffectsScope, IsScopedDataSource = AffectsScope, UseScopeMembers = AffectsScope,

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Prism.Runtime.Common;
 using LanveRel.IntelliAppServices.Actions;
 using LanveRel.IntelliAppServices.Parameters;
 using Prism.Runtime.AES.Tools;
@@ -24,8 +25,8 @@ namespace LanveRel.InformationSharing.Actions
 {
     [DeclareResult(IntelliValueType.TupleSet)]
     [DeclareParameter(CombineTuples.Parameter_Tuples, "Input Tuples", "Select the input tuples to combine.",
-                      AllowMultiple = true, DenyEmpty = true, ValueType = IntelliValueType.TupleSet)]
-    [ImageFromResource("Prism.Runtime.Common.Resources", Image = "Prism.Runtime.Common.Resources.Images.Actions.apply_scope.png")]
+                      IntelliValueType.TupleSet, true, true)]
+    [ImageFromResource("Prism.Runtime.Common.Resources", "Prism.Runtime.Common.Resources.Images.Actions.apply_scope.png")]
     public class CombineTuples : DataboundActionBase
     {
         public const string Parameter_Tuples = "Tuples";
@@ -54,7 +55,7 @@ namespace LanveRel.InformationSharing.Actions
             IEnumerable<SetCollection> inTuples = InputTupleParameter.ResolvedValues.OfType<SetCollection>();
             // All sets from all selected collections are flattened into one collection before a
             // single join.
-            SetCollection allTuples = new SetCollection(from sets in inTuples from set in sets select set);
+            SetCollection allTuples = new SetCollection(from sets in inTuples from set in (System.Collections.Generic.IEnumerable<Set>)sets select set);
             // JoinBehavior.None is passed, so no special join mode applies when the tuples are
             // combined.
             SetCollection outTuple = SetTools.Join(allTuples, IntelliAppServices.Data.JoinBehavior.None);

@@ -16,11 +16,12 @@ using Prism.Runtime.Common;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.IntelliAppServices.Data;
 using Prism.Runtime.Base.Tools;
+using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 namespace LanveRel.InformationSharing.Actions
 {
     [DeclareResult(IntelliValueType.MemberSet)]
-    [ImageFromResource("Prism.Runtime.Common.Resources", Image = "Prism.Runtime.Common.Resources.Images.Actions.apply_scope.png")]
+    [ImageFromResource("Prism.Runtime.Common.Resources", "Prism.Runtime.Common.Resources.Images.Actions.apply_scope.png")]
     public class HighViewComboAction : DataboundActionBase
     {
         public HighViewComboAction(Runtime.AES.Host.Environment env)
@@ -35,8 +36,8 @@ namespace LanveRel.InformationSharing.Actions
             AddParameter(new IntelliParameter(env, this, "showDiff", "Show Difference", "Un/Check to create different between generated measures.", IntelliValueType.Bool, true, false));
             AddParameter(new IntelliParameter(env, this, "customCalculations", "Custom Calculations", "", IntelliValueType.String, true, false));
             AddParameter(new IntelliParameter(env, this, "customCalculationsCaptions", "Custom Calculations Captions", "", IntelliValueType.String, true, false));
-            AddParameter(new IntelliParameter(env, this, "widgetScope", "Widget Scope", "widgets to affect the output widgets scope.", IntelliValueType.MemberSet, DenyEmpty: true, AllowMultiple: true));
-            AddParameter(new IntelliParameter(env, this, "outputWidgets", "Output Widgets", "", IntelliValueType.WidgetsSet, DenyEmpty: true, AllowMultiple: true));
+            AddParameter(new IntelliParameter(env, this, "widgetScope", "Widget Scope", "widgets to affect the output widgets scope.", IntelliValueType.MemberSet, isRequired: true, isMultiValue: true));
+            AddParameter(new IntelliParameter(env, this, "outputWidgets", "Output Widgets", "", IntelliValueType.WidgetsSet, isRequired: true, isMultiValue: true));
         }
 
         public IntelliParameter CustomCalculationsParameter { get { return Parameters["customCalculations"]; } }
@@ -82,8 +83,8 @@ namespace LanveRel.InformationSharing.Actions
 
             // Flattens every set from every resolved collection into one scope, so several
             // selections act as a single filter.
-            SetCollection set1 = new SetCollection(from sets in Scope1Parameter.ResolvedValues.OfType<SetCollection>() from set in sets select set);
-            SetCollection set2 = new SetCollection(from sets in Scope2Parameter.ResolvedValues.OfType<SetCollection>() from set in sets select set);
+            SetCollection set1 = new SetCollection(from sets in Scope1Parameter.ResolvedValues.OfType<SetCollection>() from set in (System.Collections.Generic.IEnumerable<Set>)sets select set);
+            SetCollection set2 = new SetCollection(from sets in Scope2Parameter.ResolvedValues.OfType<SetCollection>() from set in (System.Collections.Generic.IEnumerable<Set>)sets select set);
             bool showDiff = true;
             if (Parameters.Contains("showDiff"))
             {
@@ -202,7 +203,7 @@ namespace LanveRel.InformationSharing.Actions
 
         public IEnumerable<Set> GetScope()
         {
-            IEnumerable<Set> scope = from sets in WidgetScopeParameter.ResolvedValues.OfType<SetCollection>() from set in sets select set;
+            IEnumerable<Set> scope = from sets in WidgetScopeParameter.ResolvedValues.OfType<SetCollection>() from set in (System.Collections.Generic.IEnumerable<Set>)sets select set;
             if (scope == null)
             {
                 return new List<Set>(0);

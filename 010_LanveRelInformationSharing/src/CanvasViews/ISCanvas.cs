@@ -807,7 +807,7 @@ namespace LanveRel.InformationSharing.CanvasViews
             }
         }
 
-        private void HandleEmptyPageControlSizeChanged(object sender, SizeChangedEventArgs e)
+        private void HandleEmptyPageControlSizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
         {
             if (_isUpdateingEmptyPageSize) return;
             SetEmptyPageControlLocation();

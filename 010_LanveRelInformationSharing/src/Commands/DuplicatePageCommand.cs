@@ -66,7 +66,7 @@ namespace LanveRel.InformationSharing.Commands
             if (Document is SheetDocument)
             {
                 data = new SheetCopyData(CID, _env, reader);
-                data.IsExecutingOnPaste = false;
+                ((SheetCopyData)data).IsExecutingOnPaste = false;
             }
             else if (Document is QuestionDocument)
             {
@@ -92,7 +92,7 @@ namespace LanveRel.InformationSharing.Commands
             if (Document is SheetDocument)
             {
                 data = new SheetCopyData(_document as SheetDocument);
-                data.IsExecutingOnPaste = false;
+                ((SheetCopyData)data).IsExecutingOnPaste = false;
             }
             else if (Document is QuestionDocument)
             {

@@ -214,10 +214,10 @@ namespace LanveRel.InformationSharing.Commands
                 _env.WaitingHandler.SetWaiting(true, false, false);
                 Generator gen = new Generator(this._args);
                 gen.Generate();
-                OxygenTracking.Instance.WriteTrack("psm", "bis_pdf", new
+                OxygenTracking.Instance.WriteTrack("psm", "bis_pdf", new System.Dynamic.obj(new
                 {
                     psm = this._args.Document.Title
-                });
+                }));
             }
             catch (Exception e)
             {

@@ -243,10 +243,10 @@ namespace LanveRel.InformationSharing.Commands
                 _env.WaitingHandler.SetWaiting(true, false, false);
                 Generator gen = new Generator(this._args);
                 gen.Generate();
-                OxygenTracking.Instance.WriteTrack("psm_pdfexport", new
+                OxygenTracking.Instance.WriteTrack("psm_pdfexport", new System.Dynamic.obj(new
                 {
                     psm = this._args.Document.Title
-                });
+                }));
             }
             catch (Exception e)
             {

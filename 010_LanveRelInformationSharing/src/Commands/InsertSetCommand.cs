@@ -31,14 +31,14 @@ namespace LanveRel.InformationSharing.Commands
         #endregion
 
         #region Constructors
-        public InsertSetCommand(IContext document)
+        public InsertSetCommand(Prism.Runtime.AES.Documents.IContext document)
             : base(document)
         {
             SupportUndo = false;
             ShowHourGlass = false;
         }
 
-        public InsertSetCommand(IContext document, object[] args)
+        public InsertSetCommand(Prism.Runtime.AES.Documents.IContext document, object[] args)
             : base(document, args)
         {
             SupportUndo = false;

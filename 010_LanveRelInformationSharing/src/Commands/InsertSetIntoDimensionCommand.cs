@@ -89,7 +89,7 @@ namespace LanveRel.InformationSharing.Commands
             GridDocument gridDocument = _document as GridDocument;
             // The grid document is assumed to be a GridDocument with a report; any other document
             // type makes this cast yield null and fails on first use.
-            Prism.Libraries.QuestionComposition.Data.Reports.Report report = gridDocument.Report;
+            LanveRel.GridServices.Report report = gridDocument.Report;
 
             // Find the set corresponding to the current dimension
             Set set = gridDocument.Report.FindSetByDimensionality(existingMemberRange.Member.ParentDimension);

@@ -72,7 +72,7 @@ namespace LanveRel.InformationSharing.Commands
             {
                 activeDoc = new PrismDocument(environment);
                 // The title is built from the brand name, so it follows the current branding.
-                activeDoc.Title = BrandStringFormatter.Convert("{0} Question", Branding.Brand.Brand_prism);
+                activeDoc.Title = BrandStringFormatter.Convert("{0} Question", Prism.Runtime.Common.Resources.Branding.Brand.Brand_prism);
                 environment.RDT.AddDocument(activeDoc);
                 activeDoc.CreateContextCommand("PDoc_LoadedCommand").Execute();
                 activeDoc.Activate();

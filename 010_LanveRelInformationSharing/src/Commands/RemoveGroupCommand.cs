@@ -191,7 +191,7 @@ namespace LanveRel.InformationSharing.Commands
 			AssignableCollectionWriter afW = new AssignableCollectionWriter();
 			// The operator is serialized after removal so the content reflects the operator that
 			// was removed; the next run uses it if the ID no longer resolves.
-			oAndOpContent = afW.Write(new AssignableCollection(new IAssignable[] { op }), sc2);
+			oAndOpContent = afW.Write(new AssignableCollection(new IAssignable[] { op }), sc2, Prism.Libraries.QuestionComposition.Serialization.SerializationType.Templated);
 			#endregion
         }
 

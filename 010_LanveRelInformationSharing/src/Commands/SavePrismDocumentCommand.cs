@@ -419,7 +419,7 @@ namespace LanveRel.InformationSharing.Commands
                 _env.GetEnvironmentWindow().UpdateTitle(Document);
                 Prism.Runtime.Base.RecentService.Add("psms", Document.FullPath);
 
-                OxygenTracking.Instance.WriteTrack("psm", "bis_psmsave", new { psm = Document.Title });
+                OxygenTracking.Instance.WriteTrack("psm", "bis_psmsave", new System.Dynamic.obj(new { psm = Document.Title }));
                 
             }
         }

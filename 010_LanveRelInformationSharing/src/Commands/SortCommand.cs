@@ -151,7 +151,7 @@ namespace LanveRel.InformationSharing.Commands
                     // For a member range, the column tuple is the whole tuple at the explicit
                     // column, not just the member range.
                     selDR = gridDocument.Report.Matrix.DimensionRanges[((ExplicitRange as MemberRange).Member as IMemberExpression).ParentDimension.UniqueName] as DimensionRange;
-                    firstColumn = gridDocument.Report.Matrix.GetRangeTupleByColumn(ExplicitPosition.Column);
+                    firstColumn = gridDocument.Report.Matrix.GetRangeTupleByColumn(ExplicitPosition.Column, LanveRel.GridServices.Appearance.RangeTypes.Member);
                 }
             }
             else

@@ -59,7 +59,7 @@ namespace LanveRel.InformationSharing.Commands
             _executedSilentrly = true;
 
         	IIntelliApp ia = (IIntelliApp)(_document).Root;
-            IntelliApp app = ia.IntelliApp;
+            var app = ia.IntelliApp;
 
             PageDocument page = base.Document.Parent as PageDocument;
             MembersComboBoxDocument combo = base.Document as MembersComboBoxDocument;

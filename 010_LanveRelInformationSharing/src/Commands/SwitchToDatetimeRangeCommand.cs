@@ -57,7 +57,7 @@ namespace LanveRel.InformationSharing.Commands
             _executedSilentrly = true;
 
         	IIntelliApp ia = (IIntelliApp)(_document).Root;
-            IntelliApp app = ia.IntelliApp;
+            var app = ia.IntelliApp;
 
             // The combo must sit directly on a PageDocument, since the chain is created from its
             // parent page.
@@ -74,7 +74,7 @@ namespace LanveRel.InformationSharing.Commands
             add.InitLocation = combo.Location; // Z1536 -- New datetime controls appear in same place as previous
             add.InitSize = combo.Size;         // Z1536 -- New datetime controls have same size as previous
             add.AppearanceType = (int)ApplicationTypeClass.Controls;
-            add.InitElementData = SetTools.CreateAllMembersSet(set);
+            add.InitElementData = LanveRel.IntelliAppServices.Tools.SetTools.CreateAllMembersSet(set);
             // This overrides the Controls value set above; Graphs is the one that reaches the add
             // command.
             add.AppearanceType = (int)ApplicationTypeClass.Graphs;    // HACK -- So that controls will hook up to the parent

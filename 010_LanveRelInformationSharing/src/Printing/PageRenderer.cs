@@ -9,6 +9,7 @@ using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.Canvas;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Win32;
+using Prism.Runtime.Common.Win32;
 using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.Common.Drawing;
 using LanveRel.Visualization.Canvas.Edges;

@@ -73,7 +73,7 @@ namespace LanveRel.InformationSharing.Resources
 			return linearGradientBrush;
 		});
 
-		private static System.Windows.ResourceDictionary Instance => SharedDictionaries.Get("/LanveRel.InformationSharing;component/Resources/WpfTooltulResources.xaml");
+		private static System.Windows.ResourceDictionary Instance => Prism.Dravovex.SharedDictionaries.Get("/LanveRel.InformationSharing;component/Resources/WpfTooltulResources.xaml");
 
 		public static System.Windows.Style ExpandablePanelPopupStyle => (System.Windows.Style)Instance["expandablePanelPopupStyle"];
 

@@ -8,5 +8,8 @@ namespace LanveRel.InformationSharing.Serialization
         None,
         CollectData,
         Full,
+        // The service (023) writes a dashboard with its data sources kept as settings only; the
+        // writer then writes no data source elements, as for None.
+        Settings,
     }
 }

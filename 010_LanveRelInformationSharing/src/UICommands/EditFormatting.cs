@@ -23,17 +23,17 @@ namespace LanveRel.InformationSharing.UICommands
         private Prism.Runtime.AES.Host.Environment _env;
         public static readonly Uri ItemImageUri = new Uri("/LanveRel.InformationSharing;component/Resources/images/colored_cubes_16.png", UriKind.RelativeOrAbsolute);
 
-        public EditFormatting(Prism.Runtime.AES.Host.Environment env, IWidgetV2 widget, IWidget overridenWidget) : base()
+        public EditFormatting(Prism.Runtime.AES.Host.Environment env, IWidgetV2 widget, IWidget overridenWidget) : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null)
         {
             Init(widget, null, env, overridenWidget, null);
         }
 
-        public EditFormatting(Prism.Runtime.AES.Host.Environment env, IWidgetV2 widget) : base()
+        public EditFormatting(Prism.Runtime.AES.Host.Environment env, IWidgetV2 widget) : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null)
         {
             Init(widget, null, env, null, null);
         }
 
-        public EditFormatting(Prism.Runtime.AES.Host.Environment env, DataPanelItem item, IWidgetV2 widget) : base()
+        public EditFormatting(Prism.Runtime.AES.Host.Environment env, DataPanelItem item, IWidgetV2 widget) : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null)
         {
             Init(widget, item, env, null, null);
         }
@@ -49,7 +49,7 @@ namespace LanveRel.InformationSharing.UICommands
         public EditFormatting(Prism.Runtime.AES.Host.Environment env, DataPanelItem item, VisualFormatMetadata editRequest): this(env, item, item.Host.Host.Host, null, editRequest)
         {}
 
-        public EditFormatting(Prism.Runtime.AES.Host.Environment env, DataPanelItem item, IWidgetV2 widget, IWidget overridenWidget, VisualFormatMetadata editRequest) : base()
+        public EditFormatting(Prism.Runtime.AES.Host.Environment env, DataPanelItem item, IWidgetV2 widget, IWidget overridenWidget, VisualFormatMetadata editRequest) : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null)
         {
             // The widget argument is ignored. The widget always comes from item.Host.Host.Host,
             // which means item must not be null here.
@@ -107,7 +107,7 @@ namespace LanveRel.InformationSharing.UICommands
                              select mf;
 
             var styleManager = new StyleManager(mdxFormats.ToArray(), ApplyFormats, CancelFormats);
-            var widgetToUse = Widget;
+            IWidget widgetToUse = Widget;
             // An overriding widget only changes which widget the format provider and the refresh
             // use. Data still comes from Widget.
             if (this.OverridenWidget != null)

@@ -222,7 +222,7 @@ using GenConv = Prism.Dravovex.GenericConverter<int, System.Windows.Visibility>;
 				return;
 			}
 
-			Set set = e.Data.GetDraggedData<Set>();
+			Set set = Prism.Dravovex.DragAndDrop.GetDraggedData<Set>(e.Data);
 
 			if (set == null)
 			{
@@ -242,7 +242,7 @@ using GenConv = Prism.Dravovex.GenericConverter<int, System.Windows.Visibility>;
 		protected override void OnPreviewDrop(DragEventArgs e)
 		{
 			base.OnPreviewDrop(e);
-			Set set = e.Data.GetDraggedData<Set>();
+			Set set = Prism.Dravovex.DragAndDrop.GetDraggedData<Set>(e.Data);
 			UIElement target = GetDropTarget(e);
 			
 			// A drop on a tree item replaces its children, a drop on the empty part of the tree
@@ -267,7 +267,7 @@ using GenConv = Prism.Dravovex.GenericConverter<int, System.Windows.Visibility>;
 			base.OnPreviewDragOver(e);
 			e.Handled = true;
 
-			Set set = e.Data.GetDraggedData<Set>();
+			Set set = Prism.Dravovex.DragAndDrop.GetDraggedData<Set>(e.Data);
 
 			if (set == null)
 			{

@@ -47,7 +47,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using ChoicesCo = System.Collections.Generic.IEnumerable<Prism.Libraries.QuestionComposition.Data.Slicers.ChoicesCategory>;
 
 namespace LanveRel.InformationSharing.Views
 {
@@ -149,7 +148,7 @@ namespace LanveRel.InformationSharing.Views
                 this.MinSize = new Size(CYLINDER_SIZE.Width, CYLINDER_SIZE.Height);
                 this.ProportionalRatio = ((float)CYLINDER_SIZE.Width / (float)CYLINDER_SIZE.Height);
             }
-            else if (oDoc.IndicatorElement is ClassicGauge)
+            else if (oDoc.IndicatorElement is LanveRel.Visualization.Widgets.Indicators.LinearGauges.ClassicGauge)
             {
                 this.ProportionalResize = true;
                 this.MinSize = LINEAR_INDICATOR_SIZE;

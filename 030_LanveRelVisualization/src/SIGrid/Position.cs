@@ -43,6 +43,12 @@ namespace LanveRel.Visualization.SIGrid
 		{
 			return "Row:" + _row + ", Column:" + _column;
 		}
+
+		/// <summary>x = column, y = row.</summary>
+		public System.Drawing.Point ToPoint()
+		{
+			return new System.Drawing.Point(_column, _row);
+		}
 	}
 
 	/// <summary>
@@ -103,6 +109,69 @@ namespace LanveRel.Visualization.SIGrid
 		public bool Contains(Range r)
 		{
 			return !r.IsEmpty() && Contains(r.Start) && Contains(r.End);
+		}
+
+		public System.Drawing.Point TopLeftPoint { get { return new System.Drawing.Point(Left, Top); } }
+
+		public bool ContainsRow(int row)
+		{
+			return Top <= row && row <= Bottom;
+		}
+
+		public bool ContainsColumn(int column)
+		{
+			return Left <= column && column <= Right;
+		}
+
+		public bool IntersectsWith(Range r)
+		{
+			return !Intersect(r).IsEmpty();
+		}
+
+		/// <summary>
+		/// The smallest range covering both; an empty one gives the other.
+		/// </summary>
+		public static Range Union(Range a, Range b)
+		{
+			if (a.IsEmpty())
+				return b;
+			if (b.IsEmpty())
+				return a;
+			return new Range(Math.Min(a.Top, b.Top), Math.Min(a.Left, b.Left), Math.Max(a.Bottom, b.Bottom), Math.Max(a.Right, b.Right));
+		}
+
+		/// <summary>
+		/// Clips End to the last row/column of a grid of the given size.
+		/// </summary>
+		public void FitTo(int rowsCount, int columnsCount)
+		{
+			_end = new Position(Math.Min(_end.Row, rowsCount - 1), Math.Min(_end.Column, columnsCount - 1));
+		}
+
+		/// <summary>Grid-space rectangle of the range.</summary>
+		public System.Drawing.Rectangle GetBounds(GridVirtual grid)
+		{
+			return grid.ConvertIndexToGrid(this);
+		}
+
+		/// <summary>
+		/// Writes the four indexes as attributes prefix+"T", "L", "B", "R" of the current element.
+		/// </summary>
+		public void Serialize(System.Xml.XmlTextWriter writer, string prefix)
+		{
+			writer.WriteAttributeString(prefix + "T", Top.ToString());
+			writer.WriteAttributeString(prefix + "L", Left.ToString());
+			writer.WriteAttributeString(prefix + "B", Bottom.ToString());
+			writer.WriteAttributeString(prefix + "R", Right.ToString());
+		}
+
+		/// <summary>
+		/// Reads the attributes Serialize wrote on the current element into this range.
+		/// </summary>
+		public void Deserialize(System.Xml.XmlTextReader reader, string prefix)
+		{
+			_start = new Position(int.Parse(reader.GetAttribute(prefix + "T")), int.Parse(reader.GetAttribute(prefix + "L")));
+			_end = new Position(int.Parse(reader.GetAttribute(prefix + "B")), int.Parse(reader.GetAttribute(prefix + "R")));
 		}
 
 		/// <summary>

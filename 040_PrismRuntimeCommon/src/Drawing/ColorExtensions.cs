@@ -45,5 +45,23 @@ namespace Prism.Runtime.Common.Drawing
 		{
 			return c.A < 255 || (c.R == 255 && c.G == 255 && c.B == 255);
 		}
+
+		/// <summary>
+		/// The colour with its HSL brightness set to the value (0..1), as HSL.SetBrightness.
+		/// </summary>
+		public static Color SetBrightness(this Color c, double brightness)
+		{
+			return HSL.SetBrightness(c, brightness);
+		}
+
+		/// <summary>
+		/// The colour with its HSL brightness multiplied by the factor (kept within 0..1).
+		/// </summary>
+		public static Color Facorize(this Color c, float factor)
+		{
+			HSL hsl = HSL.RGB_to_HSL(c);
+			hsl.L = hsl.L * factor;
+			return HSL.HSL_to_RGB(hsl);
+		}
 	}
 }

@@ -23,6 +23,7 @@ using LanveRel.InformationSharing;
 using LanveRel.InformationSharing.CanvasViews;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition;
 using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Commands.Application;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.Serialization;
@@ -680,7 +681,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
 
         public void ActivatePage(PageDocument pDoc)
         {
-            if (pDoc == null) throw Exceptions.NullReference("pDoc");
+            if (pDoc == null) throw Prism.Runtime.Base.Exceptions.Exceptions.NullReference("pDoc");
             if (pDoc.DID.Equals(Canvas.ID)) return;
 
             if (((EnvironmentDocument)pDoc.Parent).Loading)
@@ -760,7 +761,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
 
         public void UpdatePageTitle(string pdocID, string title)
         {
-            if (pdocID == null) throw Exceptions.NullReference("pdocID");
+            if (pdocID == null) throw Prism.Runtime.Base.Exceptions.Exceptions.NullReference("pdocID");
             if (title == null) return;
             
             TabItem tp = GetTab(pdocID);
@@ -806,7 +807,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
                         PrismDialogResultArgs res = _env.FrameManager.ShowFloatingModal(typeof(DefineDatasourceView));
                         if (res.DialogResult == DialogResult.No || res.ReturnValues == null || !(res.ReturnValues[0] is DataSourceDocument))
                         {
-                            qdoc.RemoveDocumentChildren(slicer.DID);
+                            qdoc.RemoveDocumentChildren(new[] { slicer.DID });
                             this.oCanvas.Remove(slicer.DID, false);
                             (oCanvas.PageDocument.Visual as PageDocumentWinformsVisual).RemoveChild_Internal(slicer.DID);
                             return;

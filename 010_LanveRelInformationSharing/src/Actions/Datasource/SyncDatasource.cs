@@ -16,11 +16,11 @@ using LanveRel.InformationSharing.Actions.Resources;
 
 namespace LanveRel.InformationSharing.Actions.Datasource
 {
-    [DeclareParameter(SyncDatasource.Prm_Datasource, "Datasource to Synchronize", "Selected Data sources to Synchronize when clicked.", Caption = "Datasources to Synchronize", ValueType = IntelliValueType.DataSourceDocument, AllowMultiple = true, DenyEmpty = true)]
+    [DeclareParameter(SyncDatasource.Prm_Datasource, "Datasource to Synchronize", "Selected Data sources to Synchronize when clicked.", IntelliValueType.DataSourceDocument, true, true)]
     [DeclareParameter(SyncDatasource.Prm_AutoRefresh, "Refresh Entire Document",             
         "Defines whether the entire Document will be refreshed after the synchronization ends.", 
-        Caption = "Refresh Entire Document", DenyEmpty=false, ValueType = IntelliValueType.Bool, AllowMultiple = false)]
-    [ImageFromResource("LanveRel.InformationSharing", Image = "LanveRel.InformationSharing.Actions.Resources.Images.syncDatasource.png")]
+        IntelliValueType.Bool, false, false)]
+    [ImageFromResource("LanveRel.InformationSharing", "LanveRel.InformationSharing.Actions.Resources.Images.syncDatasource.png")]
     public class SyncDatasource : ActionBase
     {
         #region Constructor Parameters

@@ -13,6 +13,8 @@ using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Chart;
 using IElements = LanveRel.Visualization.Canvas.Interfaces;
 
+using CanvasHeader = LanveRel.Visualization.Canvas.CanvasHeader;
+
 namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
 {
     /// <summary>

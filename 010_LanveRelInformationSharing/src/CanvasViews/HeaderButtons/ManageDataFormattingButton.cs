@@ -13,6 +13,8 @@ using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Resources;
 using IElements = LanveRel.Visualization.Canvas.Interfaces;
 
+using CanvasHeader = LanveRel.Visualization.Canvas.CanvasHeader;
+
 namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
 {
    /// <summary>
@@ -66,7 +68,7 @@ namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
             {
                 // For a chart the formatting is edited on its linked grid, while the chart itself
                 // is passed as the overriding widget and supplies the tooltip title.
-                ChartDocument chart = (ChartDocument)(_element as ChartContainer).Chart.Document;
+                ChartDocument chart = (ChartDocument)((IElements.IElementVisual)(_element as ChartContainer).Chart).Document;
                 _overridenWidget = chart;
                 _widget = chart.LinkedGridDocument;
             }

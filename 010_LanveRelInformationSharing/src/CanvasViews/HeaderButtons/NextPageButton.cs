@@ -43,7 +43,7 @@ namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
 
             if (_nastyChart != null)
             {
-                RefreshCommand.Execute(_nastyChart, new IWidget[] { _nastyChart });
+                RefreshCommand.Execute(_nastyChart, new IWidget[] { _nastyChart }, false, false, false);
             }
             else
             {

@@ -47,7 +47,7 @@ namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
             // refreshed.
             if (_nastyChart != null)
             {
-                RefreshCommand.Execute(_nastyChart, new IWidget[] { _nastyChart });
+                RefreshCommand.Execute(_nastyChart, new IWidget[] { _nastyChart }, false, false, false);
             }
             else
             {

@@ -17,8 +17,9 @@ using Prism.Runtime.AES.IntelliTheme;
 using Binding = System.Windows.Data.Binding;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using MarkupExtension = System.Windows.Markup.MarkupExtension;
-using MessageBox = DevComponents.DotNetBar.MessageBox;
 using Size = System.Drawing.Size;
+using Canvas = LanveRel.Visualization.Canvas.Canvas;
+using FilterCriteriaGroup = LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.CriteriaGroup;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.DimensionColorMapper;
 

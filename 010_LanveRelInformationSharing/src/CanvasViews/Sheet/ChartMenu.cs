@@ -83,7 +83,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     {
                         // A refresh runs only after OK; a cancelled dialog leaves the chart
                         // unchanged.
-                        Core.IntelliAppServices.RefreshCommand.Execute(_host, true, false, false);
+                        Core.IntelliAppServices.RefreshCommand.Execute((ChartDocument)_host, true, false, false);
                     }
                 };
 

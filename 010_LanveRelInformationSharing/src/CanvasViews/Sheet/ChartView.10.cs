@@ -267,7 +267,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
       {
         // Only background sets are listed that have a dimensionality, are not whole dimensions,
         // and are not already covered by the row or column sets.
-        if ((backSets[i].Dimensionality == null) || (backSets[i].IsDimension || (rowsSets.IsHigher(backSets[i].Dimensionality) || columnsSets.IsHigher(backSets[i].Dimensionality))))
+        if ((backSets[i].Dimensionality == null) || (backSets[i].IsDimension || (rowsSets.IsHigher(backSets[i].Dimensionality, false) || columnsSets.IsHigher(backSets[i].Dimensionality, false))))
         {
           continue;
         }

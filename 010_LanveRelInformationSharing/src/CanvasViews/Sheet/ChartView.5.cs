@@ -536,7 +536,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         }
                     }
 
-                    return Theme.GeneratePallete(seriescount, PaletteBaseColors, color_die: false);
+                    return Theme.GeneratePallete(seriescount, PaletteBaseColors, forcemongo: false);
                 }
                 else
                 {
@@ -583,7 +583,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     return (from DataPoint p in this.oChartDoc.ClonedSeries.Values.OfType<Series>().First().Points
                             select p.Color).ToArray();
                 }
-                else return this.oChartDoc.ClonedSeries.Values.OfType<Series>().OrderBy(s => Series.IndexOf(Series.OfType<Series>().Where(ss => ss.Name == s.Name))).Select(s => s.Color).ToArray();
+                else return this.oChartDoc.ClonedSeries.Values.OfType<Series>().OrderBy(s => Series.IndexOf(Series.OfType<Series>().First(ss => ss.Name == s.Name))).Select(s => s.Color).ToArray();
             }
         }
 

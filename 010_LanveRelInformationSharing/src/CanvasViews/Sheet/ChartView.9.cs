@@ -423,7 +423,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 // Leaving data mode clears the data selection, together with the other selection
                 // objects, and repaints both the header buttons and the chart.
-                oChartDoc.ClearSelection(reason: SelectionChangedSources.UserAction, shouldClearOtherSelectionObjects: true, headerButtonRepaint: true, chartRepaint: true);
+                oChartDoc.ClearSelection(SelectionChangedSources.UserAction, true, true, true);
                 oChartDoc.SelectionOrientation = SelectionOrientation.Formatting;
             }
             Owner.Invalidate();

@@ -53,7 +53,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         #region Constructors & Destructors
         //******************************************************************
 
-        public DateComboBoxView(DateComboDocument doc, Canvas.Canvas  canvas) : base(doc, canvas)
+        public DateComboBoxView(DateComboDocument doc, LanveRel.Visualization.Canvas.Canvas  canvas) : base(doc, canvas)
         {
             oDoc = doc;
             MonthBox monthBox = (Combo.DroppedDownElement as DateComboCanvasContainer).MonthBox;
@@ -389,7 +389,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             base.oCombo_DropDownChanged(sender, e);
             if (this.Combo.IsDroppedDown)
             {
-                Canvas.Canvas oCanvas = (Combo.DroppedDownElement as DateComboCanvasContainer).Canvas;
+                LanveRel.Visualization.Canvas.Canvas oCanvas = (Combo.DroppedDownElement as DateComboCanvasContainer).Canvas;
                 // The drop-down draws on its own canvas, so it takes the sheet canvas theme each
                 // time it opens.
                 oCanvas.Theme = this.Canvas.Theme;
@@ -492,7 +492,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         //******************************************************************
         #region Overriden Methods
         //******************************************************************
-        public override void HandleCommandAfterExecution(ICommand cmd, CommandEventArgs e)
+        public override void HandleCommandAfterExecution(ICommand cmd, Prism.Runtime.AES.CommandEventArgs e)
         {
             // A begin-update command puts a refresh layer on top of the view instead of taking the
             // base handling.
@@ -612,12 +612,12 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         #endregion
         #region Ref Mehods
 
-        protected override IComboContainedView CreateView(Canvas.Canvas canvas)
+        protected override IComboContainedView CreateView(LanveRel.Visualization.Canvas.Canvas canvas)
         {
             return new DateTimeCombo(this);
         }
 
-        protected override IComboContainedElement CreateDropDown(Canvas.Canvas canvas)
+        protected override IComboContainedElement CreateDropDown(LanveRel.Visualization.Canvas.Canvas canvas)
         {
             return new DateComboCanvasContainer(canvas, this);
         }

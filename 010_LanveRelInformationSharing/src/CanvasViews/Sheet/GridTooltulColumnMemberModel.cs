@@ -11,7 +11,6 @@ using Prism.Runtime.Base;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Runtime.Base.Tools;
-using CommonResources = LanveRel.InformationSharing.UICommands.Resources.CommonResources;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

@@ -11,7 +11,6 @@ using LanveRel.InformationSharing.CanvasViews.Items;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Runtime.Common.Sorting;
-using Tools = LanveRel.IntelliAppServices.Data.Panels.Tools;
 using LanveRel.InformationSharing.Documents.Widgets.Grid;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
@@ -33,7 +32,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             this._range = range;
             
             //set
-            this.InitItems(this.Grid.GetWidgetData().Panels["ROWS"][this._range.Dimensionality]);
+            this.InitItems((SetItem)this.Grid.GetWidgetData().Panels["ROWS"][this._range.Dimensionality]);
         }
 
         /// <summary>
@@ -199,7 +198,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             this._member = range.Member;
             // The member is cast to IMemberExpression to reach its parent dimension, which selects
             // the row panel entry.
-            InitItems(this.Grid.GetWidgetData().Panels["ROWS"][((IMemberExpression)this._member).ParentDimension]);
+            InitItems((SetItem)this.Grid.GetWidgetData().Panels["ROWS"][((IMemberExpression)this._member).ParentDimension]);
         }
 
 		private int CreateNavigationItems()

@@ -105,7 +105,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             var itemGroupPastValues = new Item(
                     null,
-                    WpfTooltulItems.QuickFunctionGroupName_PastValues
+                    WpfTooltulItems.QuickFunctionGroupName_PastValues, null
                     );
             itemGroupPastValues.Items.Add(
                     new GridQuickFunctionCheckedItem(new MeasureQuickFunction(
@@ -127,7 +127,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             var itemGroupChangeOverTime = new Item(
                     null,
-                    WpfTooltulItems.QuickFunctionGroup_ChangeOverTime
+                    WpfTooltulItems.QuickFunctionGroup_ChangeOverTime, null
                     );
             itemGroupChangeOverTime.Items.Add(
                     new GridQuickFunctionCheckedItem(new MeasureQuickFunction(
@@ -152,7 +152,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             var itemGroupPercentileChangeOverTime = new Item(
                     null,
-                    WpfTooltulItems.QuickFunctionGroup_PercentileChangeOverTime
+                    WpfTooltulItems.QuickFunctionGroup_PercentileChangeOverTime, null
                     );
             // Percentage growth functions pass a percentage number style with the value 2, unlike
             // the other functions, which use the constructor defaults.
@@ -181,7 +181,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             var itemGroupRunningSum = new Item(
                     null,
-                    WpfTooltulItems.QuickFunctionGroup_RunningSum
+                    WpfTooltulItems.QuickFunctionGroup_RunningSum, null
                     );
             itemGroupRunningSum.Items.Add(
                    new GridQuickFunctionCheckedItem(new MeasureQuickFunction(
@@ -197,7 +197,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             var itemGroupRunningAverage = new Item(
                     null,
-                    WpfTooltulItems.QuickFunctionGroup_RunningAverage
+                    WpfTooltulItems.QuickFunctionGroup_RunningAverage, null
                     );
             itemGroupRunningAverage.Items.Add(
                    new GridQuickFunctionCheckedItem(new MeasureQuickFunction(
@@ -307,7 +307,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // Panels with ID "BG" and measure panels are left out, so only dimension panels
             // contribute. WidgetDimensions is a deferred query that is evaluated again on each
             // enumeration.
-            WidgetDimensions = SetItem.Host.Host.Panels.Where(
+            WidgetDimensions = ((IList<DataPanel>)SetItem.Host.Host.Panels).Where(
                 p => !p.ID.Equals("BG") && !(p is MeasuresPanel)).SelectMany(
                 p => p.GetDimensions());
 

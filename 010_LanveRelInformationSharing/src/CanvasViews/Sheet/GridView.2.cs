@@ -50,6 +50,8 @@ using LanveRel.GridServices.Formatting;
 using LanveRel.GridServices.Matrix;
 using Hierarchy = LanveRel.IntelliAppServices.Data.Hierarchy;
 
+using Utility = Prism.Runtime.Common.Styles.AlignmentManager;
+
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
     using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
@@ -529,7 +531,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // keys the matrix stores ranges under.
             String key = position.Row.ToString() + "_" + position.Column.ToString();
             IMatrixRange matrixRange;
-            matrixRange = report.Matrix.FindRangeFromPosition(key, ref columnIndex, ref rowIndex, ref isPointer);
+            matrixRange = report.Matrix.FindRangeFromPosition(key, out columnIndex, out rowIndex, out isPointer);
 
             if (matrixRange == null)
             {
@@ -541,8 +543,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 {
                     isPointer = true;
                     matrixRange = report.Matrix[pointer.Key];
-                    position.Row = pointer.Row;
-                    position.Column = pointer.Col;
+                    position = new Position(pointer.Row, pointer.Col);
                 }
                 else
                 {
@@ -627,7 +628,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             IEnumerable<KeyValuePair<Hierarchy, HierarchyItem>> hierarchies = null;
 
-            HierarchyManager.GetHierarchyData(setItem, ref hierarchies);
+            HierarchyManager.GetHierarchyData(setItem, out hierarchies);
             if (hierarchies == null)
             {
                 hierarchies = new List<KeyValuePair<Hierarchy, HierarchyItem>>(0);
@@ -744,7 +745,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             g.ReleaseHdc(hdc);
 
-            point = Utility.CalculateObjAlignment(Utility.StringFormatoToContentAlignment(e.CurrStringFormat),
+            point = Utility.CalculateObjAlignment(Utility.StringFormaToContentAlignment(e.CurrStringFormat),
                 rect.Left, rect.Top, rect.Width, rect.Height,
                 textSize.Width, textSize.Height);
 

@@ -55,7 +55,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 					// its dimension's unique name in ExpandableMemberRangeCollections; both
 					// lookups are needed because the inner collection may be absent.
 					if (report.Matrix.ExpandableMemberRangeCollections.ContainsKey(dimUName) &&
-						report.Matrix.ExpandableMemberRangeCollections[dimUName].ContainsKey(mrange.Key))
+						((MemberRangeCollection)report.Matrix.ExpandableMemberRangeCollections[dimUName]).ContainsKey(mrange.Key))
 					{
 						op = MemberExpansionOp.Collapse;
 					}
@@ -313,7 +313,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 PanelRange rowsPanel = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
                 Rectangle colsRect = Rectangle.Empty;
                 Rectangle rowsRect = Rectangle.Empty;
-                Header currHeader = null;
+                LanveRel.GridServices.Header currHeader = null;
                 FieldRange currFieldRange = null;
 
                 if (colsPanel != null) colsRect = colsPanel.GetRectangle();

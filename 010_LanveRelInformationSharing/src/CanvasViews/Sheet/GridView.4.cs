@@ -46,6 +46,8 @@ using Microsoft.Win32;
 
 
 
+using Utility = Prism.Runtime.Common.Styles.AlignmentManager;
+
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
     using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range
@@ -357,7 +359,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     Size tSize = Win32GDI.GetTextExtent(hdc, e.CurrMatrixRange.Value);
                     e.Graphics.ReleaseHdc(hdc);
 
-                    PointF p = Utility.CalculateObjAlignment(Utility.StringFormatoToContentAlignment(e.CurrStringFormat),
+                    PointF p = Utility.CalculateObjAlignment(Utility.StringFormaToContentAlignment(e.CurrStringFormat),
                         cellBounds.Left, cellBounds.Top, cellBounds.Width, cellBounds.Height,
                       tSize.Width, tSize.Height);
 
@@ -650,8 +652,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             if (!e.IsValidRange)
                 return;
 
-            LanveRel.Visualization.SIGrid.Range imageCachingRange = LanveRel.Visualization.SIGrid.Range.Intersect(
-                            e.CurrRange,
+            LanveRel.Visualization.SIGrid.Range imageCachingRange = e.CurrRange.Intersect(
+                            
                             e.VisibleRange);
 
             // The cell is only partly visible. A cached image of the whole cell would not line up,

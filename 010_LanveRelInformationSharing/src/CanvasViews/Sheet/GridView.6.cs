@@ -31,6 +31,8 @@ using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
 using Prism.Runtime.Common.Win32;
 
+using TooltipButtonArgs = LanveRel.Visualization.Canvas.CanvasHeader.TooltipButtonArgs;
+
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
     using Range = LanveRel.Visualization.SIGrid.Range; // PivotRanges.cs declares a LanveRel.InformationSharing.Range

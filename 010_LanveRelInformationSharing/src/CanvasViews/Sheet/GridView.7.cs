@@ -1,3 +1,7 @@
+using IElementVisual = LanveRel.Visualization.Canvas.Interfaces.IElementVisual;
+using IThemedVisual = Prism.Runtime.AES.IntelliTheme.IThemedVisual;
+using RangeFormatModification = LanveRel.GridServices.Appearance.RangeFormatModification;
+
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
 	using LanveRel.GridServices;
@@ -630,7 +634,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		{
 			if (!KeepSelectionAfterRefresh && !_isInitializing)
 			{
-				if (GridDocument.Selector.SelectionOrientation == LanveRel.Visualization.Canvas.SelectionOrientation.Cell)
+				if (GridDocument.Selector.SelectionOrientation == LanveRel.InformationSharing.CanvasViews.HeaderButtons.SelectionOrientation.Layout)
 				{
 					GridDocument.Selector.Clear(true);
 				}

@@ -22,6 +22,7 @@ using LanveRel.InformationSharing.Resources;
 using LanveRel.Visualization.Canvas;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.Visualization.SIGrid;
+using LanveRel.GridServices;
 using LanveRel.GridServices.Appearance;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.IntelliTheme;
@@ -619,7 +620,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 
 
-        public void DrawEdgeBorder(LanveRel.InformationSharing.Services.Grids.GridPaintEvent e)
+        public void DrawEdgeBorder(GridPaintEvent e)
         {
             Pen penStyle = null;
             SmoothingMode oldSmoothingMode = e.Graphics.SmoothingMode;
@@ -683,7 +684,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         }
 
 
-        private void DrawDataSelection(LanveRel.InformationSharing.Services.Grids.GridPaintEvent e)
+        private void DrawDataSelection(GridPaintEvent e)
         {
             if (!e.Document.Selector.IsDataSelection)
                 return;

@@ -30,6 +30,8 @@ using Dundas.Charting.WinControl;
 using LanveRel.IntelliAppServices.iMenu;
 using Prism.Runtime.Common;
 
+using CanvasGrid = LanveRel.Visualization.SIGrid.CanvasGrid;
+
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
     /// <summary>
@@ -153,7 +155,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         if((isSingleDimension) && !isMeasureMemberHeader && widgetData != null)
         {
             // Check columns dimension to see if a member is found, otherwise fall back to look for it across rows
-            IDataPanelElement panelElement = widgetData.Panels["COLUMNS"][dimensions[0]];
+            DataPanelItem panelElement = widgetData.Panels["COLUMNS"][dimensions[0]];
             if (panelElement == null)
                 panelElement = widgetData.Panels["ROWS"][dimensions[0]];
 

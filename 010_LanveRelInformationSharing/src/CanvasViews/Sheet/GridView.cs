@@ -39,17 +39,16 @@ using LanveRel.IntelliAppServices.iMenu;
 using Prism.Runtime.AES.IntelliTheme;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Dravovex;
-using Overlay = LanveRel.InformationSharing.CanvasViews.Notes.PadOverlay;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
-using DrillDownEventArg = LanveRel.IntelliAppServices.Data.Panels.Items.DrillDownEventArg;
 using MessageBox = System.Windows.Forms.MessageBox;
 using TextAlignment = System.Windows.TextAlignment;
 using Button = System.Windows.Controls.Button;
 using Color = System.Drawing.Color;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;
-using Point32F = Prism.Runtime.Base.PointF;
 using WorldUnit = System.Double;
+
+using IElementVisual = LanveRel.Visualization.Canvas.Interfaces.IElementVisual;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
@@ -462,7 +461,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                     IEnumerable<SetItem> items = panel.OfType<SetItem>();
 
-                    Prism.Runtime.Base.Tools.Collections.Drill(items, item =>
+                    Prism.Runtime.Base.Tools.Collections.Drill<SetItem>(items, item =>
                     {
                         // The dictionary keeps an expanded item from being listed twice when the
                         // same item is reached more than once.
@@ -491,7 +490,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                             }
                         }
                     },
-                    (item) =>
+                    null, (item) =>
                     {
                         // Returning null for leaves ends the descent; for other items the walk
                         // goes into their SetItem children.

@@ -5,7 +5,6 @@ using Prism.Runtime.Base.Tools;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using LanveRel.IntelliAppServices.Data.Results;
-using ColorApi = LanveRel.Visualization.Adapter;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

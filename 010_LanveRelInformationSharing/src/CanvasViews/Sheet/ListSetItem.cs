@@ -3,7 +3,6 @@ using Prism.Libraries.QuestionComposition.Data.Expressions;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using ColorApi = LanveRel.Visualization.Adapter;
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {

@@ -61,7 +61,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			{
 				// Clears the selection with the selection source; the three boolean flags are
 				// passed through to the host unchanged.
-				_host.ClearSelection(LanveRel.IntelliAppServices.Data.SelectionChangedSources.Selection, true, true, true);
+				((LanveRel.IntelliAppServices.ISelectionWidget)_host).ClearSelection(LanveRel.IntelliAppServices.Data.SelectionChangedSources.Selection, true, true, true);
 			};
 			_resetSelection.IsFirstInGroup = true;
 			// Copy is added before Clear Selection, so Clear Selection ends up second in the data
@@ -162,7 +162,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			_rename.ExecutionCallback = (o, e) =>
 			{
 				RenameViewArgs args = new RenameViewArgs(_host.Title, "Change widget title", "Rename Widget", null);
-				Prism.Runtime.Common.PrismDialogResultArgs dh = _host.GetEnvironment().FrameManager.ShowFloatingModal(typeof(RenameView.RenameView), args);
+				Prism.Runtime.Common.PrismDialogResultArgs dh = _host.GetEnvironment().FrameManager.ShowFloatingModal(typeof(Views.RenameView.RenameView), args);
 				if (dh.DialogResult == System.Windows.Forms.DialogResult.OK)
 				{
 					RenameDocumentCommand command = (RenameDocumentCommand)_host.CreateContextCommand("Document_Rename");

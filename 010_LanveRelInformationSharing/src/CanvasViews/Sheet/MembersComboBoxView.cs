@@ -43,6 +43,8 @@ using Prism.Runtime.Base.Exceptions;
 
 using TreeNode = LanveRel.Visualization.Canvas.GraphicElements.TreeNode;
 
+using DataSourceDocument = LanveRel.InformationSourceManager.Documents.DataSourceDocument;
+
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
 	public class MembersComboBoxView : ComboBoxView, IDropable, IQFOwner
@@ -61,7 +63,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		private SITree _tree;
 		private QuickFind _qf;
 
-        private LanveRel.InformationSharing.Menus.MembersComboMenu _widgetMenu;
+        private MembersComboMenu _widgetMenu;
 		#endregion
 
 		#region Constructors
@@ -72,7 +74,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			Combo.KeyDown += new KeyEventHandler(Combo_KeyDown);
 			Combo.KeyPress += new KeyPressEventHandler(Combo_KeyPress);
 
-            _widgetMenu = new LanveRel.InformationSharing.Menus.MembersComboMenu(doc);
+            _widgetMenu = new MembersComboMenu(doc);
 			RefreshView();
 		}
 
@@ -1024,7 +1026,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				if (doc.CurrentSelection != null && doc.CurrentSelection.Count == 1 && doc.CurrentSelection[0] == m)
                     return;
 				
-				Combo.ResetSelection(_tree.FindByTag(m) as SIComboContainerItem);
+				Combo.ResetSelection((SIComboContainerItem)_tree.FindByTag(m));
 				Invalidate();
 				InvokeSelectionChanged();
 				// The selection is applied again through SelectMembers so the tree marks match,

@@ -39,7 +39,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                 if (result != null && result.Cells.FirstCell != null)
                 {
-                    position = new Position(result.Cells.FirstCell.GetRectangle().Location);
+                    position = new Position(result.Cells.FirstCell.GetRectangle().Y, result.Cells.FirstCell.GetRectangle().X);
                 }
             }
             else

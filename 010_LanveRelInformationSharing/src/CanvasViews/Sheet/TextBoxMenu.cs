@@ -28,7 +28,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			_rename.ExecutionCallback = (o, e) =>
 			{
 				RenameViewArgs args = new RenameViewArgs(_host.Title, "Change widget title", "Rename Widget", null);
-				Prism.Runtime.Common.PrismDialogResultArgs dh = _host.GetEnvironment().FrameManager.ShowFloatingModal(typeof(RenameView.RenameView), args);
+				Prism.Runtime.Common.PrismDialogResultArgs dh = _host.GetEnvironment().FrameManager.ShowFloatingModal(typeof(Views.RenameView.RenameView), args);
 				if (dh.DialogResult == System.Windows.Forms.DialogResult.OK)
 				{
 					RenameDocumentCommand command = (RenameDocumentCommand)_host.CreateContextCommand("Document_Rename");

@@ -100,7 +100,7 @@ namespace LanveRel.InformationSharing.Tools.PDF
             }
             // The rendered bitmap is disposed after it is added, so the creator must not keep
             // relying on it after Add returns.
-            using (Image img = element.RenderToBitmap(graphicElements,theme))
+            using (Image img = (element as GraphicElementContainer).RenderToBitmap(graphicElements,theme))
             {
                 _creator.Add(img as Bitmap, elementDocument.Location.X, elementDocument.Location.Y, img.Width, img.Height, GetBookmarkTitle(elementDocument));
             }

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 
 using LanveRel.InformationSharing.Documents;
-using np = LanveRel.InformationSharing.NamingPolicy.Graphical;
 using LanveRel.IntelliAppServices;
 using System.Drawing;
 using Environment = Prism.Runtime.AES.Host.Environment;

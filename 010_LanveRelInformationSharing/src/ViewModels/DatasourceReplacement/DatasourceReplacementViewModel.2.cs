@@ -199,7 +199,7 @@ namespace LanveRel.InformationSharing.ViewModels.DatasourceReplacement
     public class ReplaceDatasourcesCommand : GenericCommand
     {
         internal ReplaceDatasourcesCommand(DatasourceReplacementViewModel host)
-            : base()
+            : base((Prism.Runtime.Base.GenericArgReturnCallback<object, object>)null)
         {
             PrismNullArgumentException.VerifyNotNull(host, "host");
             this.Host = host;

@@ -38,6 +38,14 @@ namespace LanveRel.InformationSharing.ViewModels.DatasourceReplacement
         Comparison _comparison;
         PropertyObserver<DocumentDatasourceViewModel> _targetDatasourceListener;
 
+        public ComparisonViewModel(DocumentDatasourceViewModel parent)
+        {
+            PrismNullArgumentException.VerifyNotNull(parent, "parent");
+
+            Parent = parent;
+            _targetDatasourceListener = new PropertyObserver<DocumentDatasourceViewModel>(parent, "TargetDatasource", HandleTargetChanged);
+        }
+
         #region Behaviors
         /// <summary>
         /// Recomputes the comparison whenever the target changes. The comparison object is built

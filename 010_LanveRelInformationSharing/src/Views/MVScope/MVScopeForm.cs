@@ -139,7 +139,7 @@ namespace LanveRel.InformationSharing.Views.MVScope {
             // On deactivation, where wParam is zero, the popup hides. The exception is when the
             // window being activated belongs to a form owned by this one, such as a child
             // dropdown.
-            if (m.Msg == (uint) WMFlag.WM_ACTIVATE || m.Msg == (uint) WMFlag.WM_ACTIVATEAPP) {
+            if (m.Msg == (uint) Prism.Runtime.Common.Win32.Hwnds.WindowsMessages.WM_ACTIVATE || m.Msg == (uint) Prism.Runtime.Common.Win32.Hwnds.WindowsMessages.WM_ACTIVATEAPP) {
                 Control ctrl;
                 if (m.WParam.Equals(IntPtr.Zero)) {
                     if (m.LParam != IntPtr.Zero) {

@@ -66,7 +66,7 @@ namespace LanveRel.InformationSharing.Views.RenameView
 
                 // The key is combined with the repository folder path; the two lengths together
                 // must not exceed 240 characters.
-                if (e.NewCaption != null && (AppStatics.RepositoryFolder.Length + key.Length > 240))
+                if (e.NewCaption != null && (Prism.Runtime.Base.AppStatics.RepositoryFolder.Length + key.Length > 240))
                 {
                     e.Cancel = true;
                     e.ErrorMsg = "Caption exceeds maximum allowed length.";

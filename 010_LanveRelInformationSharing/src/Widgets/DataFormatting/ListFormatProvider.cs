@@ -77,17 +77,17 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
             yield return new VisualFormatMetadata(
                 typeof(ListItemHighlightFormat),
                 Resources.DataboundProperties.ListItemHighlightFormatName,
-                metadata.Metadata);
+                metadata.Metadata, null);
 
             yield return new VisualFormatMetadata(
                 typeof(ListItemFormat),
                 Resources.DataboundProperties.ListItemFormatName,
-                metadata.Metadata);
+                metadata.Metadata, null);
 
             yield return new VisualFormatMetadata(
                 typeof(NumericMaskFormat),
                 LanveRel.InformationSourceManager.DataFormatting.resources.FormatResources.NumericMaskFormatName,
-                metadata.Metadata);
+                metadata.Metadata, null);
         }
 
         /// <summary>

@@ -11,6 +11,20 @@ namespace NQuery
     {
         public static readonly SourceRange Empty = new SourceRange(0, 0, 0, 0);
 
+        /// <summary>No position in the text (an error found without one).</summary>
+        public static readonly SourceRange None = new SourceRange(-1, -1, -1, -1);
+
+        public static bool operator ==(SourceRange a, SourceRange b)
+        {
+            return a.StartLine == b.StartLine && a.StartColumn == b.StartColumn && a.EndLine == b.EndLine && a.EndColumn == b.EndColumn;
+        }
+
+        public static bool operator !=(SourceRange a, SourceRange b) { return !(a == b); }
+
+        public override bool Equals(object obj) { return obj is SourceRange && this == (SourceRange)obj; }
+
+        public override int GetHashCode() { return StartLine ^ (StartColumn << 8) ^ (EndLine << 16) ^ (EndColumn << 24); }
+
         public SourceRange(int startLine, int startColumn, int endLine, int endColumn)
         {
             StartLine = startLine;

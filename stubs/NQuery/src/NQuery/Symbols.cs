@@ -3,7 +3,7 @@
 // NQuery.Compilation / NQuery.Symbols namespaces callers import.
 using System;
 
-namespace NQuery
+namespace NQuery.Runtime
 {
     /// <summary>A named symbol of a query.</summary>
     public abstract class Binding
@@ -80,12 +80,18 @@ namespace NQuery
         public AggregateBinding(string name) : base(name) { }
     }
 
-    public class FunctionBinding : Binding
+    /// <summary>A callable symbol (function or method); overloads share a name.</summary>
+    public abstract class InvocableBinding : Binding
+    {
+        protected InvocableBinding(string name) : base(name) { }
+    }
+
+    public class FunctionBinding : InvocableBinding
     {
         public FunctionBinding(string name) : base(name) { }
     }
 
-    public class MethodBinding : Binding
+    public class MethodBinding : InvocableBinding
     {
         public MethodBinding(string name) : base(name) { }
     }
@@ -110,6 +116,10 @@ namespace NQuery
     {
     }
 
+}
+
+namespace NQuery
+{
     public static class FormattingHelpers
     {
         /// <summary>The SQL name of a .NET type for messages (INT, VARCHAR, ...); other types by their name.</summary>

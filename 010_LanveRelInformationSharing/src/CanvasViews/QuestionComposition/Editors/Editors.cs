@@ -31,6 +31,7 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
 using LanveRel.InformationSharing.DimensionColorMapper;
+using Menus = Prism.Runtime.Common.Resources.Menus;
 
 #endregion // Using Directives
 

@@ -148,7 +148,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 			String key = (String)((PrismContextMenuItem)sender).Key;
 			bool done = false;
 
-			if (key.Equals(Resources.Menus.IS_QuestionComposition.FilterEditor_RemoveCriteriaGroup))
+			if (key.Equals(Prism.Runtime.Common.Resources.Menus.IS_QuestionComposition.FilterEditor_RemoveCriteriaGroup))
 			{
 				if (oContextMenuElement != null)
 					FireRemoveGroup(oContextMenuElement);
@@ -220,7 +220,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 
 				if (oGroups.Count > 1 && oContextMenuElement != null)
 				{
-					items.Add(new PrismContextMenuItem(Resources.Menus.IS_QuestionComposition.FilterEditor_RemoveCriteriaGroup, Resources.Menus.IS_QuestionComposition.FilterEditor_RemoveCriteriaGroup));
+					items.Add(new PrismContextMenuItem(Prism.Runtime.Common.Resources.Menus.IS_QuestionComposition.FilterEditor_RemoveCriteriaGroup, Prism.Runtime.Common.Resources.Menus.IS_QuestionComposition.FilterEditor_RemoveCriteriaGroup));
 				}
 
 				return items;
@@ -228,7 +228,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 
 		}
 
-		public override Editors.EditorTypes EditorType
+		public override EditorTypes EditorType
 		{
 			get { return EditorTypes.Filter; }
 		}
@@ -389,6 +389,11 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 			{
 				return oEnv.RDT.GetDocument(EID) as FilterDocument;
 			}
+		}
+
+		public Prism.Runtime.AES.Host.Environment Env
+		{
+			get { return oEnv; }
 		}
 
 		public bool GiveContextToCriterias

@@ -377,7 +377,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 					oCanvas.Edges.RemoveIncommingEdges(ParentElement.ConnectionsManager, true);
 
 					//Connect the slicer with its paremeter
-					ConnectableElementBase slicerConnectableElement = oCanvas.Elements[slicerDocument.DID];
+					ConnectableElementBase slicerConnectableElement = (ConnectableElementBase)oCanvas.Elements[slicerDocument.DID];
 
 					Edge edge = new Edge(oCanvas, new EndPoint(EndPointTypes.Source, slicerDocument.View.ConnectionsManager.GetAnyHotSpot()), new EndPoint(EndPointTypes.Dest, ParentElement.ConnectionsManager.GetAnyHotSpot()));
 					oCanvas.Edges.Add(edge, true);
@@ -472,7 +472,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 		public override void UnAssign()
 		{
 			ConnectableElementBase canvasElement = ParentElement;
-			IContext parentDoc = ((IDocument)(oEnv.RDT.GetDocument(oParent.EID) as IContext)).Parent;
+			IContext parentDoc = (IContext)((IDocument)(oEnv.RDT.GetDocument(oParent.EID) as IContext)).Parent;
 			
 			// Allow editing of TextBox when in UnAssigned mode
 			oCombo.ReadOnly = false;

@@ -12,6 +12,7 @@ using LanveRel.InformationSharing.Commands;
 using Prism.Runtime.AES.Commands;
 using LanveRel.Visualization.Canvas.Common;
 using Prism.Runtime.Common.Drawing;
+using Menus = Prism.Runtime.Common.Resources.Menus;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 {

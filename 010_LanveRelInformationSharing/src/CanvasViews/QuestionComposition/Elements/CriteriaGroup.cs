@@ -27,6 +27,7 @@ using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.InformationSourceManager.Tools;
 
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
+using Menus = Prism.Runtime.Common.Resources.Menus;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
@@ -661,7 +662,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
         #region IContextMenuOwner Members
 
         public bool OnMenuItemExecuted(object sender, EventArgs args) {
-            string key = (sender as PrismContextMenuItem).Key;
+            string key = (string)(sender as PrismContextMenuItem).Key;
             bool ret = false;
             // Removal is handled here and returns true. Any other item is forwarded to the
             // criteria that was under the mouse.

@@ -24,7 +24,7 @@ using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.DragAndDrop;
 using Environment=Prism.Runtime.AES.Host.Environment;
 using Prism.Runtime.Common.Collections;
-using MVMemberEntryDropDownElement=LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.QueryGetMetadata.MVMemberEntryDropDownElement;
+using MVMemberEntryDropDownElement=LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements.MVMemberEntryDropDownElement;
 using Prism.Runtime.Common.Resources;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
@@ -209,7 +209,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             }
         }
 
-        protected override void OnSizeChanged(Canvas.Common.SizeChangedEventArgs e)
+        protected override void OnSizeChanged(LanveRel.Visualization.Canvas.Common.SizeChangedEventArgs e)
         {
             base.OnSizeChanged(e);
             if(_textElement == null)
@@ -279,7 +279,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 p.Y += this.Height + 1;
                 // Repaints so the field is drawn in the pressed state while the popup exists.
                 Invalidate();
-                Canvas.ElementContainer cnt = new LanveRel.Visualization.Canvas.ElementContainer(_popup);
+                LanveRel.Visualization.Canvas.ElementContainer cnt = new LanveRel.Visualization.Canvas.ElementContainer(_popup);
                 cnt.BackColor = Color.White;
                 cnt.BorderPen = null;
                 oCanvas.ShowSubCanvas(cnt, p, this, _PopupTitle);

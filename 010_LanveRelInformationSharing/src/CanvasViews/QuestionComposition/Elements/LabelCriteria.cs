@@ -17,7 +17,6 @@ using LanveRel.Visualization.Canvas.GraphicElements.ComboContainer;
 using LanveRel.InformationSharing.Documents.Slicers;
 using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors;
 
-using DimensionContainer = LanveRel.Visualization.Canvas.GraphicElements.DimensionContainer;
 
 namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 {
@@ -217,7 +216,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 				equals = false;
 			}
 
-			op.Parameters[1].Assign(equals);
+			op.Parameters[1].Assign(new IAssignable[] { (StaticBoolean)equals });
 			// A new function of the item's type is made each time, so the shared instances on the
 			// items are never placed in a document.
 			IAssignable func = Activator.CreateInstance(selection.Tag.GetType()) as IAssignable;

@@ -762,7 +762,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
       DescendantsSlicer ds = DescendantsSlicer.Create(creationDimension.LastLevel);
       ds.Caption = creationDimension.LastLevel.Caption;
 
-      SlicerView.SlicerViewArgs args = new SlicerView.SlicerViewArgs(null, ds);
+      Views.SlicerView.SlicerViewArgs args = new Views.SlicerView.SlicerViewArgs(null, ds);
       args.ShowCaptionBox = true;
       args.Title = "Create a filter to apply on " + creationDimension.Caption;
       PrismDialogResultArgs result = this.Env.FrameManager.ShowFloatingModal(typeof(LanveRel.InformationSharing.Views.SlicerView.SlicerAESView), new object[] { args });

@@ -791,10 +791,10 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             ScrollBarBase sbb = null;
             switch (type)
             {
-                case ScrollBarType.HorizontatalScrollBar:
+                case ScrollBarType.Horizontal:
                     return;
 
-                case ScrollBarType.VerticalScrollBar:
+                case ScrollBarType.Vertical:
                     sbb = this.oVScroll;
                     break;
 
@@ -866,7 +866,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             if (oVScroll == null)
             {
                 oVScroll = new VerticalScrollBar(oCanvas, this);
-                OnScrollBarsChanged(new ScrollbarStatusChangedEventArgs(ScrollBarType.VerticalScrollBar, ScrollBarChangeType.Added));
+                OnScrollBarsChanged(new ScrollbarStatusChangedEventArgs(ScrollBarType.Vertical, ScrollBarChangeType.Added));
             }
             oVScroll.SuspendLayout();
             oVScroll.Height = (int)System.Math.Ceiling(this.Height * this.ZoomFactor);

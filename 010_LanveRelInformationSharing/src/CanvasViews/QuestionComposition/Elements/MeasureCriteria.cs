@@ -474,7 +474,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
         private bool LeftElementMatchParam0(OperatorBase op)
         {
             IAssignable param0Value = op.Parameters[0].Value.AsIAssignable;
-            ParameterType param0Type = op.Parameters[0].ValueType;
+            ParameterValueTypes param0Type = op.Parameters[0].ValueType;
 
             if ((param0Value is MeasuredValue) && (oLeftElement != null) && oLeftElement.MeasuredValue.Equals(param0Value as MeasuredValue))
             {
@@ -488,7 +488,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
         {
 
             IAssignable param1Value = op.Parameters[1].Value.AsIAssignable;
-               ParameterType param1Type = op.Parameters[1].ValueType;
+               ParameterValueTypes param1Type = op.Parameters[1].ValueType;
 
             if ((param1Value is MeasuredValue) && (oRightElement is MeasuredValueSummeryElement))
             {

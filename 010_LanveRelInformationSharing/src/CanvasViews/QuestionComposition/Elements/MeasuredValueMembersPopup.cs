@@ -22,7 +22,6 @@ using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Prism.Runtime.AES.Host;
 using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Common.Drawing;
-using SlicerParameterManager = LanveRel.InformationSourceManager.Cache.SlicerParameters.SlicerParameterManager;
 
 #endregion
 

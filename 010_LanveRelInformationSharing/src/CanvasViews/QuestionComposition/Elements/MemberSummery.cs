@@ -519,7 +519,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 return;
             }
 
-            IDataSourceDocument ds = _host.Datasource.DataSource;
+            var ds = _host.Datasource.DataSource;
             oMembersPopup = new MeasuredValueMembersPopup(
                 _queryThread,
                 oCanvas,

@@ -902,7 +902,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
         private Rectangle GetValuesPanelLocation()
         {
             Report report = (oEnv.RDT.GetDocument(oCdoc.GridID) as GridDocument).Report;
-            Rectangle rect = new Rectangle(report.Layout.Body.ValuesSections[0].GetLocation(), new Size(report.Layout.Body.ValuesSections[0].Width, report.Layout.Body.ValuesSections[0].Height));
+            ReportValuesSection valuesSection = (ReportValuesSection)report.Layout.Body.ValuesSections[0];
+            Rectangle rect = new Rectangle(valuesSection.GetLocation(), new Size(valuesSection.Width, valuesSection.Height));
             return rect;
         }
 

@@ -16,9 +16,11 @@ using Prism.Runtime.Common.Serialization;
 
 using LanveRel.Visualization;
 using LanveRel.Visualization.Widgets;
+using LanveRel.Visualization.Widgets.CommonElements;
 using LanveRel.Visualization.Canvas.Common;
 using LanveRel.Visualization.Canvas.Themes;
 using LanveRel.Visualization.Canvas.Interfaces;
+using Prism.Runtime.Common.DragAndDrop;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.DateTimeControls.MonthView;
 
@@ -39,11 +41,9 @@ using Prism.Libraries.QuestionComposition.Data;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.Visualization.Canvas.CanvasHeader;
-using HCU = LanveRel.InformationSourceManager.Tools.HierarchyCaptionUtils;
 using IModel = Prism.Libraries.QuestionComposition.Data.IMetadataElement;
 
 using imp = LanveRel.Visualization.Widgets.CommonElements;
-using ICanvasElement = LanveRel.Visualization.Canvas.Interfaces.ICanvasElement;
 using IElementVisual = LanveRel.Visualization.Canvas.Interfaces.IElementVisual;
 using LanveRel.InformationSharing.Commands;
 using Prism.Runtime.AES.Host;
@@ -63,7 +63,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.DateTime
     #region Cunstructors
     /// <param name="doc"></param>
     /// <param name="canvas"></param>
-        public DateTimeView(DateTimeDocument doc, Canvas.Canvas canvas)
+        public DateTimeView(DateTimeDocument doc, LanveRel.Visualization.Canvas.Canvas canvas)
             : base(canvas, doc.DID)
         {
 
@@ -196,7 +196,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.DateTime
                 MakeDirty(false);
             }
            
-            else if (cmd is IntelliTheme.ThemeOriginModifiedCommand || cmd is IntelliTheme.UpdateThemeOriginCommand)
+            else if (cmd is Prism.Runtime.AES.IntelliTheme.ThemeOriginModifiedCommand || cmd is Prism.Runtime.AES.IntelliTheme.UpdateThemeOriginCommand)
             {
                 oHeaderPropagator.ApplyCommand(cmd);
                 // On a theme change, selections are cleared before the new theme and selection

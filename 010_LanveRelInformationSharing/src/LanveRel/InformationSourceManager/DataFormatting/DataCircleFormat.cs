@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Xml.Serialization;
-using RD = Prism.Runtime.Common.RulesDefinitions;
 
 
 namespace LanveRel.InformationSourceManager.DataFormatting

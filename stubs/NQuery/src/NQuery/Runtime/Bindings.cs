@@ -5,16 +5,14 @@ using NQuery.Abacus;
 
 namespace NQuery.Runtime
 {
-    public abstract class MemberBinding
+    public abstract class MemberBinding : Binding
     {
         protected MemberBinding(string name, string uniqueName, Type returnType)
+            : base(name)
         {
-            Name = name;
             UniqueName = uniqueName;
             ReturnType = returnType;
         }
-
-        public string Name { get; private set; }
 
         public string UniqueName { get; private set; }
 
@@ -41,7 +39,20 @@ namespace NQuery.Runtime
         /// </summary>
         public static DimensionBinding FromType(Type dataType, string name, string id)
         {
-            return new DimensionBinding(name, id, dataType ?? typeof(string));
+            // The kind follows the member type: date/time, numeric or text.
+            Type t = dataType == null ? typeof(string) : (Nullable.GetUnderlyingType(dataType) ?? dataType);
+            if (t == typeof(string))
+                return new TextDimensionBinding(name, id);
+            if (t == typeof(DateTime))
+                return new TimeDimensionBinding(name, id);
+            switch (Type.GetTypeCode(t))
+            {
+                case TypeCode.SByte: case TypeCode.Byte: case TypeCode.Int16: case TypeCode.UInt16:
+                case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64: case TypeCode.UInt64:
+                case TypeCode.Single: case TypeCode.Double: case TypeCode.Decimal:
+                    return new NumericDimensionBinding(name, id, dataType);
+            }
+            return new DimensionBinding(name, id, dataType);
         }
     }
 
@@ -50,7 +61,11 @@ namespace NQuery.Runtime
         public PlaceholderBinding(string name, Type dataType, AbacusMetadata metadata)
             : base(name, name, dataType ?? typeof(object))
         {
+            AbacusMDD = metadata;
         }
+
+        /// <summary>The metadata the placeholder was bound with.</summary>
+        public AbacusMetadata AbacusMDD { get; private set; }
     }
 
     /// <summary>

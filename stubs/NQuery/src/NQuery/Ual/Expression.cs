@@ -31,6 +31,10 @@ namespace NQuery
         }
 
         public event EventHandler<EventArgs> CompilationSucceeded;
+        /// <summary>Raised when DataContext changes (it is set once, in the constructor).</summary>
+#pragma warning disable 67
+        public event EventHandler<EventArgs> DataContextChanged;
+#pragma warning restore 67
         public event EventHandler<CompilationFailedEventArgs> CompilationFailed;
 
         public string Text
@@ -233,6 +237,18 @@ namespace NQuery
             if (errors.Count > 0)
                 throw new CompilationException(errors[0].Text);
             return used;
+        }
+
+        /// <summary>
+        /// Compiles the text against the context; throws CompilationException with every error found.
+        /// </summary>
+        public void EnsureCompiled()
+        {
+            var errors = new List<CompilationError>();
+            string unused;
+            Bind(UalParser.Parse(Text), errors, out unused);
+            if (errors.Count > 0)
+                throw new CompilationException(errors);
         }
 
         public CompilationContext GenerateCompilationContext()

@@ -3,22 +3,25 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-namespace NQuery
+namespace NQuery.Runtime
 {
-    public class ParameterBinding
+    public class ParameterBinding : Binding
     {
         public ParameterBinding(string name, Type dataType)
+            : base(name)
         {
-            Name = name;
             DataType = dataType;
         }
-
-        public string Name { get; private set; }
 
         public Type DataType { get; private set; }
 
         public object Value { get; set; }
     }
+}
+
+namespace NQuery
+{
+    using NQuery.Runtime;
 
     public class ParameterCollection : Collection<ParameterBinding>
     {
@@ -46,6 +49,7 @@ namespace NQuery
         public CompilationError(string text)
         {
             Text = text;
+            SourceRange = SourceRange.None;
         }
 
         public string Text { get; private set; }

@@ -32,7 +32,6 @@ using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Menus;
 using Prism.Runtime.Common.Sorting;
 using Prism.Dravovex;
-using Tools = LanveRel.InformationSharing.Documents.Widgets.Grid.Tools;
 
 
 namespace LanveRel.InformationSharing.CanvasViews.Sheet.Grid.Actions

@@ -47,6 +47,14 @@ namespace Prism.Runtime.Base.Exceptions
         }
 
         /// <summary>
+        /// Recoverable, auto-reporting on.
+        /// </summary>
+        public ExceptionHandler(string handlerName)
+            : this(handlerName, true)
+        {
+        }
+
+        /// <summary>
         /// Auto-reporting is on by default for this overload.
         /// </summary>
         public ExceptionHandler(

@@ -1,0 +1,34 @@
+using System.Data;
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Prism.Service.Serialization;
+using Prism.Service.Widgets.Data;
+using Xunit;
+
+namespace Prism.Service.Tests
+{
+    public class DataTableJsonTests
+    {
+        [Fact]
+        public void TableGoesOutAsMetadataAndRowsWithoutHighLevelColumns()
+        {
+            var table = new DataTable("t");
+            table.Columns.Add("year", typeof(object)).ExtendedProperties["MD"] = "{\"title\":\"Year\"}";
+            table.Columns.Add("total", typeof(object)).ExtendedProperties["MD"] = "{\"title\":\"Total\",\"isHighLevel\":true}";
+            table.Rows.Add(new DataTableValue(2024, "2024", false), new DataTableValue(10, "10", false));
+
+            var light = new StringWriter();
+            table.ToLightJson(light);
+            var json = JObject.Parse(light.ToString());
+            Assert.Single((JArray)json["metadata"]);
+            Assert.Equal("Year", (string)json["metadata"][0]["title"]);
+            Assert.Equal(2024, (int)json["data"][0][0]);
+            Assert.Single((JArray)json["data"][0]);
+
+            var full = JObject.Parse(JsonConvert.SerializeObject(table, DataTableConverter.Instance));
+            Assert.Equal("2024", (string)full["data"][0][0]["text"]);
+            Assert.Equal(2024, (int)full["data"][0][0]["data"]);
+        }
+    }
+}
