@@ -232,4 +232,13 @@ namespace Prism.Runtime.AES
         Unlocked = None
 
     }
+
+    /// <summary>
+    /// The environment kinds a command checks on Environment.Type, as bits of PrismEnvironmentType:
+    /// Page is the environment of a dashboard document and its pages.
+    /// </summary>
+    public enum ExecutionEnvironmentType
+    {
+        Page = PrismEnvironmentType.PrismDocument
+    }
 }

@@ -202,9 +202,9 @@ namespace LanveRel.InformationSharing
 			element.GetEnvironment().Activate();
 			element.Root.Activate();
 			PageDocument page = element.Parent as PageDocument;
-			(page.Parent as IContext).CreateContextCommand("SetChildrenInContext").
+			((SetChildrenInContextCommand)(page.Parent as IContext).CreateContextCommand("SetChildrenInContext")).
 				ExecuteWithIds(page.DID);
-			(page as IContext).CreateContextCommand("SetChildrenInContext").
+			((SetChildrenInContextCommand)(page as IContext).CreateContextCommand("SetChildrenInContext")).
 				ExecuteWithIds(  element.DID);
 
 			// Returns the part of the title after the first "-", for example "3-Sales" gives
@@ -228,9 +228,9 @@ namespace LanveRel.InformationSharing
 			element.GetEnvironment().Activate();
 			element.Root.Activate();
 			PageDocument page = element.Parent as PageDocument;
-			(page.Parent as IContext).CreateContextCommand("SetChildrenInContext").
+			((SetChildrenInContextCommand)(page.Parent as IContext).CreateContextCommand("SetChildrenInContext")).
 				ExecuteWithIds(page.DID);
-			(page as IContext).CreateContextCommand("SetChildrenInContext").
+			((SetChildrenInContextCommand)(page as IContext).CreateContextCommand("SetChildrenInContext")).
 				ExecuteWithIds(element.DID);
 
 			return true;

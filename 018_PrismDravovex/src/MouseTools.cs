@@ -138,7 +138,7 @@ namespace Prism.Dravovex
         /// <summary>
         /// Will return true if the mouse is over an object on the screen.
         /// </summary>
-        public static bool IsOver(FrameworkElement lmnt)
+        public static bool IsOver(this FrameworkElement lmnt)
         {
             if (lmnt == null || !lmnt.IsLoaded)
                 return false;

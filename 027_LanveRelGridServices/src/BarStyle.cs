@@ -11,7 +11,9 @@ namespace LanveRel.GridServices
         TopLeftLight,
         FrameBorder,
         Solid,
-        SemiTransparent
+        SemiTransparent,
+        // a data bar over positive and negative values (GridView), painted as Normal
+        BarPositiveAndNegative = Normal
 
     }
 }

@@ -11,6 +11,8 @@ namespace LanveRel.GridServices
         Gant,
         Circle,
         Square,
-        Image
+        Image,
+        // the plain bar of a data bar format (GridView), painted as Normal
+        Regular = Normal
     }
 }

@@ -32,7 +32,9 @@ namespace LanveRel.GridServices
         CenterBottom = 34,
         RightMiddle = 24,
         RightTop = 9,
-        RightBottom = 10
+        RightBottom = 10,
+        // A field range taken as a whole (the grid's field selection), away from its edges.
+        FieldRange = CenterMiddle
 
 
     }

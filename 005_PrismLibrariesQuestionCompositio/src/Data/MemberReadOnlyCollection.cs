@@ -35,6 +35,14 @@ namespace Prism.Libraries.QuestionComposition.Data
             caseSensitive = true;
         }
 
+        /// <summary>
+        /// The dimension of the members (that of the first one); null when there are none.
+        /// </summary>
+        public IDimension Dimension
+        {
+            get { return Count > 0 ? this[0].ParentDimension : null; }
+        }
+
         internal void Add(IMember member)
         {
             BAdd(member);

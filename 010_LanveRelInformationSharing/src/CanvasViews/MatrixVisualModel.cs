@@ -7,6 +7,8 @@ using Style = LanveRel.GridServices.Style;
 
 namespace LanveRel.InformationSharing.CanvasViews
 {
+    using Common = LanveRel.Visualization.SIGrid.VisualModels.Common;
+
     /// <summary>
     /// Builds one Common visual model per report style, keyed by the style key. Styles is the
     /// lookup table the grid uses to find a cell's look.

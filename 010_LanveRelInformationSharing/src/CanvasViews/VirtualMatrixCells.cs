@@ -3,6 +3,8 @@ using LanveRel.Visualization.SIGrid;
 
 namespace LanveRel.InformationSharing.CanvasViews
 {
+    using Common = LanveRel.Visualization.SIGrid.VisualModels.Common;
+
     /// <summary>
     /// Exposes the report matrix to the grid as virtual cells, reading and writing values straight
     /// through to the matrix.

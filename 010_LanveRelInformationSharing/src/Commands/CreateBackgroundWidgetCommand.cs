@@ -45,7 +45,7 @@ namespace LanveRel.InformationSharing.Commands
 
         public override void ExecutionBody()
         {
-            IContainable container = ((GridDocument)(Document as GridDocument)).Parent;
+            IDocument container = ((GridDocument)(Document as GridDocument)).Parent;
             if (container is SheetDocument)
             {
                 SheetDocument parent = container as SheetDocument;

@@ -121,7 +121,8 @@ namespace LanveRel.InformationSharing.Commands
             // the same way as a user-added chart, with the simple chart appearance.
             AddElementCommand addElement = page.CreateContextCommand("AddElement") as AddElementCommand;
             addElement.NewElementType = LanveRel.InformationSharing.Documents.ElementTypes.Chart;
-            addElement.AppearanceType = (int)LanveRel.InformationSharing.Views.Canvas.Elements.ChartElement.Appearance.Simple;
+            // The simple chart is the column chart, the first appearance of the chart manifest.
+            addElement.AppearanceType = 5;
             // The type passed to Execute selects ChartDocument as the new element's document
             // class; NewDocument is read below as that type.
             addElement.Execute(typeof(LanveRel.InformationSharing.Documents.ChartDocument));

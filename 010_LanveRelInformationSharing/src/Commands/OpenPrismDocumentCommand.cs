@@ -154,7 +154,7 @@ namespace LanveRel.InformationSharing.Commands {
             string msg = null;
             bool specificLicensing = true;
             DocumentRight rights = default(DocumentRight);
-            PrismEnvironmentType envType = Prism.Runtime.AES.ApplicationInstance.Instance.DetermineEnvType(_filename, specificLicensing, ref rights, ref msg);
+            PrismEnvironmentType envType = Prism.Runtime.AES.ApplicationInstance.Instance.DetermineEnvType(_filename, specificLicensing, out rights, out msg);
             // A PowerGrid result is lowered to PowerBuilder when PowerBuilder was requested or the
             // source environment is read-only.
             if (envType != PrismEnvironmentType.FilterDump) {

@@ -50,7 +50,7 @@ namespace LanveRel.InformationSharing.Commands
             // Marked silent so the switch itself leaves no separate entry; the chain below carries
             // the undo.
             _executedSilentrly = true;
-            IIntelliApp intelliapp = ((IIntelliApp)_document.Root).IntelliApp;
+            IntelliAppManagerDocument intelliapp = ((IIntelliApp)_document.Root).IntelliApp;
 
             PageDocument page = _document.Parent as PageDocument;
             DateComboDocument datecombo = Document as DateComboDocument;

@@ -347,7 +347,7 @@ namespace LanveRel.InformationSharing.Dialogs
 			get{ return isModified; }
 		}
 
-		public LanveRel.GridServices.IDialogPage[] Pages
+		public IDialogPage[] Pages
 		{
 			get{ return pages; }
 		}

@@ -10,6 +10,7 @@ using System.Drawing.Drawing2D;
 using Prism.Libraries.QuestionComposition.Data;
 
 using LanveRel.Visualization.CustomControls.CustomTree;
+using LanveRel.Visualization.CustomControls.GlacialList;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.GridServices;
 

@@ -26,9 +26,6 @@ namespace LanveRel.InformationSharing.Documents
 	using InformationSourceManager.Documents;
 	using InformationSourceManager.MetadataRefresh;
 	using InformationSourceManager.Tools;
-	using IntelliAppServices.AnalyticalPanes;
-	using IntelliAppServices.AnalyticalPanes.Document;
-	using IntelliAppServices.AnalyticalPanes.DataVisualization;
 	using IntelliAppServices.WidgetInput;
 	using IntelliAppServices.Query;
 	using Prism.Libraries.QuestionComposition;

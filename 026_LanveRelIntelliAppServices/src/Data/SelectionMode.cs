@@ -13,6 +13,9 @@ namespace LanveRel.IntelliAppServices.Data
         // Names 010 uses for the auto-selection modes above.
         Total = All,
         First = FirstMember,
-        Last = LastMember
+        Last = LastMember,
+        // The list widgets' stored default (Settings__Widgets__List): a new list starts with no
+        // automatic selection, as MembersListDocument sets it.
+        Points = None
     }
 }

@@ -30,6 +30,8 @@ namespace LanveRel.GridServices.Appearance
         MultiColor = 2048,
         Inherited = 4096,
         // Name 010 uses when it creates a range format for a style change.
-        Style = Any
+        Style = Any,
+        // Name 010 uses when it asks for the format of one value range (any modification).
+        Specific = Any
     }
 }

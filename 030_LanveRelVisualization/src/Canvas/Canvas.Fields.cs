@@ -59,7 +59,7 @@ namespace LanveRel.Visualization.Canvas
 		// mouse state
 		private bool oMouseOver;
 		private bool oMouseDown;
-		internal GraphicElementBase oLastMouseDown;
+		protected internal GraphicElementBase oLastMouseDown;
 		internal Point oLastMousePosition;
 		private Point oMouseMoveDelta;
 		private int _lastmouseDownClickCount;

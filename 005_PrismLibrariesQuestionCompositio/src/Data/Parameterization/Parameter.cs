@@ -16,6 +16,14 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
         : Runtime.Common.Collections.IDictionaryElement,
           ISerializable
     {
+        /// <summary>
+        /// The value kinds of a parameter under the names that the count editors compare with.
+        /// </summary>
+        public static class DependencyWrapperValueType
+        {
+            public const ParameterValueTypes Integer = ParameterValueTypes.Number;
+        }
+
         #region --> Private Member Declarations ...........................................
 
         private string name;

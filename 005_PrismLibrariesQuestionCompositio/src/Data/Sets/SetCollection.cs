@@ -544,6 +544,14 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
         }
 
         /// <summary>
+        /// Appends the sets of another set collection.
+        /// </summary>
+        public void Add(SetCollection c)
+        {
+            Add((IEnumerable<Set>)c);
+        }
+
+        /// <summary>
         /// Appends a collection to this list...no matter what the specifics are
         /// </summary>
         /// <param name="c">The collection whose sets are appended</param>

@@ -69,7 +69,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
            
             // Takes the first non-calculated member of this dimension found in the column tuple
             // and then the row tuple. Returns null when there is none.
-            var entry = (from range in m2.Union(m3).OfType<IMember>()
+            var entry = (from range in m2.Union<IAssignable>(m3).OfType<IMember>()
                     where !(range is CalculatedMember) && range.ParentDimension == dimension
                     select range).FirstOrDefault();
             return entry;

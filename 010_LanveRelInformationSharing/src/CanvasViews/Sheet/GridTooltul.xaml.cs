@@ -40,6 +40,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             this.Model = model;
         }
 
+        /// <summary>
+        /// The flyout host named FlyingContent in the control's resources.
+        /// </summary>
+        internal Prism.Dravovex.FlyingContentHostBehavior FlyingContent
+        {
+            get { return (Prism.Dravovex.FlyingContentHostBehavior)Resources["FlyingContentHost"]; }
+        }
+
         public GridTooltul()
         {
 

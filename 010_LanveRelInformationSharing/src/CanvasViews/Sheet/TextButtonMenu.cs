@@ -102,7 +102,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			_editAction.Enabled = d.Action != null;
             _refreshAction.Enabled = d.Action != null;
 
-            ItemsGroup gs = AddGroup(GroupName_Settings);
+            Prism.Runtime.Common.Menus.VirtualGroup gs = AddGroup(GroupName_Settings);
             // The Parameters group is removed and added again, so menu items left over from a
             // previous action do not pile up.
             RemoveGroup(GroupName_Parameters);

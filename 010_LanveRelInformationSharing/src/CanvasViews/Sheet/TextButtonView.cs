@@ -1,4 +1,5 @@
 using System;
+using Prism.Runtime.AES;
 using LanveRel.Visualization.Canvas.GraphicElements;
 using LanveRel.Visualization.Canvas.Interfaces;
 using LanveRel.InformationSharing.Documents;
@@ -37,6 +38,35 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
         PropertyObserver<TextButtonDocument> _enabledBinder;
         #endregion Fields
+
+        /// <summary>
+        /// The visual of a button widget, made by HierarchyFactory from the document's manifest:
+        /// the button shows the action's caption, runs the action when clicked and follows the
+        /// document's enabled state.
+        /// </summary>
+        public TextButtonView(TextButtonDocument doc, LanveRel.Visualization.Canvas.Canvas canvas)
+            : base(canvas, doc.DID)
+        {
+            _doc = doc;
+            _env = doc.GetEnvironment();
+            Content = this;
+            Freezed = true;
+            DrawShadow = false;
+            MoveToFrontOnClick = false;
+            Location = doc.Location;
+            _widgetMenu = new TextButtonMenu(doc);
+
+            _button = new ButtonWrapper(canvas, this);
+            _button.Clicked += _button_Clicked;
+            Add(_button);
+            Size = doc.Size;
+            LoadAction(doc.Action);
+            UpdateButtonEnabled(doc);
+            _enabledBinder = new PropertyObserver<TextButtonDocument>(doc, "IsEnabled", UpdateButtonEnabled);
+
+            HeaderButtonsKeys.Add("HeaderButton_Menu");
+            Freezed = false;
+        }
 
         /// <summary>
         /// A null action leaves the button blank and disabled rather than showing an old caption.

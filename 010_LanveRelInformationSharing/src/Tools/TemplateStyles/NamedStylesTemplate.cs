@@ -1,16 +1,13 @@
 using System;
 using Style = LanveRel.GridServices.Style;
-using Font = LanveRel.GridServices.Font;
 using System.Windows.Threading;
 using LanveRel.GridServices;
 using System.Collections.Generic;
 using LanveRel.Repository.Interfaces;
 using System.Windows.Forms;
 using System.Drawing;
-using NamedStyles = LanveRel.GridServices.NamedStyles;
 using NamedStylesTemplates = LanveRel.InformationSharing.Tools.TemplateStyles.NamedStylesTemplates;
 using NamedStylesTemplate = LanveRel.InformationSharing.Tools.TemplateStyles.NamedStylesTemplate;
-using WidgetTemplates = LanveRel.InformationSharing.Tools.TemplateStyles.WidgetTemplates;
 using Prism.Runtime.Common.Drawing;
 
 namespace LanveRel.InformationSharing.Tools.TemplateStyles

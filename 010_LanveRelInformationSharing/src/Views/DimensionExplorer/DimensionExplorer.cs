@@ -14,6 +14,7 @@ using Prism.Runtime.Common.Controls.MessageFilters;
 using Prism.Runtime.Common.Win32;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSharing.Documents.Slicers;
+using LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements;
 
 namespace LanveRel.InformationSharing.Views.DimensionExplorer
 {

@@ -1869,7 +1869,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					EditorViewCustomTreeNodeImplementation impTreeNode = new EditorViewCustomTreeNodeImplementation(new EventHandler(this.NodeClicked));
 					inode.Implementation = impTreeNode;
 					
-					(this.oValueScopes["MeasureScope"] as MeasureScope).Scopes.Add(inode, inode);
+					((MeasureScope)this.oValueScopes["MeasureScope"]).Scopes.Add(inode, inode);
 
 					if(insertBefore != null)
 					{
@@ -1908,7 +1908,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 							EditorViewCustomTreeNodeImplementation impTreeNode = new EditorViewCustomTreeNodeImplementation(new EventHandler(this.NodeClicked));
 							inode.Implementation = impTreeNode;
 
-							(this.oValueScopes["MeasureScope"] as MeasureScope).Scopes.Add(inode, inode);
+							((MeasureScope)this.oValueScopes["MeasureScope"]).Scopes.Add(inode, inode);
 							
 							if(insertBefore != null)
 							{

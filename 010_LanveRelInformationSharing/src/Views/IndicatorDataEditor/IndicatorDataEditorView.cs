@@ -334,7 +334,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 
                 ChainsCommand cc1 = oDoc.CreateContextCommand("ChainsC") as ChainsCommand;
 
-                IIntelliApp intelliapp = oDoc.Root.IntelliApp;
+                LanveRel.IntelliAppServices.IntelliAppManagerDocument intelliapp = oDoc.Root.IntelliApp;
 
 
                 ElementPropertiesChangedCommand epce = oDoc.CreateContextCommand("ElementPropertiesChanged")

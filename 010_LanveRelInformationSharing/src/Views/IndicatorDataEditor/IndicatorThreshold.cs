@@ -1065,7 +1065,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 		private void LoadDataFromDocument()
 		{
 			oEnableEvents = false;
-			IndicatorElement i = oDoc.IndicatorElement;
+			IIndicator i = oDoc.IndicatorElement;
 
 			IEnumerator enumerator = oDoc.ValueScopes.GetEnumerator();
 

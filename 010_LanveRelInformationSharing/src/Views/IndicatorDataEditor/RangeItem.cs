@@ -5,10 +5,8 @@ using Prodige;
 
 namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 {
-    using Prodige.Drawing.Tools;
     using Prodige.Drawing;
     using System.Drawing;
-    using Prodige.Drawing.IO;
     using Prism.Runtime.Common.Drawing;
     using Prodige.Drawing.Styles;
     using System.Drawing.Drawing2D;

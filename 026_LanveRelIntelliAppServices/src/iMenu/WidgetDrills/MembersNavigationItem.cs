@@ -234,7 +234,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 		/// Builds the path from the root down to leaf inclusive; a null root passes a null
 		/// dimension to GetParents.
 		/// </summary>
-		public static LinkedList<HierarchyItem> GetDrillDownToParents(HierarchyItem leaf, HierarchyItem root)
+		public static LinkedList<HierarchyItem> GetDrillDownToParents(this HierarchyItem leaf, HierarchyItem root)
 		{
 			IDimension dim = null;
 			if (root != null)

@@ -44,6 +44,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		private bool oDrawCheckBoxes;
 		private bool oHighlightEntireRow;
 		private bool oDisableHorizontalScrolling;
+		private bool oShowExpansionIndicator = true;
 		private SIComboContainer oParentCombo;
 
 		public SITree(Canvas canvas) : base(canvas)
@@ -134,6 +135,13 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		{
 			get { return oDrawCheckBoxes; }
 			set { oDrawCheckBoxes = value; TriggerUpdateVisibleNodes(); }
+		}
+
+		/// <summary>Whether nodes draw their expand/collapse box; a flat list of nodes sets it off.</summary>
+		public bool ShowExpansionIndicator
+		{
+			get { return oShowExpansionIndicator; }
+			set { oShowExpansionIndicator = value; TriggerUpdateVisibleNodes(); }
 		}
 
 		public bool HighlightEntireRow

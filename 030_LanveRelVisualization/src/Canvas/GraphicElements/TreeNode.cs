@@ -201,7 +201,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
     /// </summary>
     public bool DrawNodeExpansionbox
     {
-      get { return this._drawNodeExpansionbox; }
+      get { return this._drawNodeExpansionbox && (TreeView == null || TreeView.ShowExpansionIndicator); }
       set { this._drawNodeExpansionbox = value; }
     }
     //------------------------------------------------------------------------
@@ -1154,5 +1154,18 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
       set { _canConnectFrom = value; }
     }
     //========================================================================
+  }
+}
+
+namespace LanveRel.Visualization.Canvas.GraphicElements
+{
+  /// <summary>
+  /// Values of <see cref="TreeNode.Type"/> shared by the trees; owners number their own kinds apart
+  /// from these.
+  /// </summary>
+  public static class TreeNodeType
+  {
+    /// <summary>A plain node, the type a new node has.</summary>
+    public const int Node = 0;
   }
 }

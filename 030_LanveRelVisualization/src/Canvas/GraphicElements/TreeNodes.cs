@@ -441,6 +441,11 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
         /// </summary>
         /// <param name="index">Position to be get or set</param>
         /// <returns>node at specified index</returns>
+        public System.Collections.Generic.IEnumerator<TreeNode> GetEnumerator()
+        {
+            return oItems.GetEnumerator();
+        }
+
         public TreeNode this[int index]
         {
             get

@@ -4,7 +4,7 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
 {
 	/// <summary>
 	/// The default finder of a QuickFind: holds a list of items and returns those whose text
-	/// contains the search term (all of them for an empty term).
+	/// matches the search term as FindType says (contains by default; all of them for an empty term).
 	/// </summary>
 	public class QFFinder : IQuickFinder
 	{
@@ -15,6 +15,9 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
 		{
 			_qf = qf;
 		}
+
+		/// <summary>How an item's text is matched with the search term.</summary>
+		public Prism.TextSearchType FindType { get; set; }
 
 		public List<QFItem> Items
 		{
@@ -37,7 +40,7 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
 			string term = text == null ? string.Empty : text.ToLower();
 			for (int i = 0; i < _items.Count && !canceled; i++)
 			{
-				if (term.Length == 0 || _items[i].LowercaseText.Contains(term))
+				if (term.Length == 0 || Prism.TextSearchTypeExtensions.IsValid(FindType, term, _items[i].LowercaseText))
 					result.Add(_items[i]);
 			}
 			return result;

@@ -30,6 +30,14 @@ namespace Prism.Runtime.Common.Tools.ProgressReporting
             Type = type;
         }
 
+        /// <summary>
+        /// A node that stands alone, first of its siblings.
+        /// </summary>
+        public ProgNode(string caption, string modelName, string type)
+            : this(caption, modelName, type, 0)
+        {
+        }
+
         public ProgNode CreateChild(string caption, string modelName, string type, object tag)
         {
             var ret = CreateChild(caption, modelName, type);

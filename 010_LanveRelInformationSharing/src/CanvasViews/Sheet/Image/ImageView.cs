@@ -154,10 +154,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Image
 
             // A short click or a Ctrl-click selects the widget, unless a rubber-band selection
             // moved or the document is read-only.
-            if (Canvas.MouseDownDuration < 0.5 || ModifierKeys == Keys.Control)
+            if (Canvas.MouseDownDuration < 0.5 || System.Windows.Forms.Control.ModifierKeys == Keys.Control)
             {
                 if (!Canvas.MouseSelection.IsModified && !Document.ReadOnly)
-                    Canvas.TriggerElementSelectionFromUI(true, this, this);
+                    Canvas.TriggerElementSelectionFromUI(true, this, this, 1);
             }
 
 
