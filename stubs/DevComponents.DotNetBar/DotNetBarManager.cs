@@ -53,7 +53,7 @@ namespace DevComponents.DotNetBar
         public bool MdiSystemItemVisible { get; set; }
         public bool ShowCustomizeContextMenu { get; set; }
         public string LicenseKey { get; set; }
-        public UserControl ParentUserControl { get; set; }
+        public Control ParentUserControl { get; set; }
         /// <summary>Shortcuts left to the focused text control instead of running an item.</summary>
         public ShortcutsCollection AutoDispatchShortcuts { get; } = new ShortcutsCollection();
         public delegate void PopupOpenEventHandler(object sender, PopupOpenEventArgs e);

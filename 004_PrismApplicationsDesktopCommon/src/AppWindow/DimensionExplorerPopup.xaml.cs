@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using LanveRel.InformationSharing.UI.DimensionExplorer;
 using Prism.Runtime.AES.Host;
-using LanveRel.AppContext_;
 using LanveRel.InformationSourceManager;
 
 namespace Prism.Applications.Desktop.Common.AppWindow

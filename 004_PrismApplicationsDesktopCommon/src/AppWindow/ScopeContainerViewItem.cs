@@ -346,7 +346,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
             }
 
             // get the app
-            IIntelliApp app = this.Container.ScopeHost.Root.IntelliApp;
+            IntelliAppManagerDocument app = this.Container.ScopeHost.Root.IntelliApp;
 
             // Add all members of non-measure dimensions
             bool selectionMade = false;

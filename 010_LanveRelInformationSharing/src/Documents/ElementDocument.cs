@@ -107,6 +107,14 @@ namespace LanveRel.InformationSharing.Documents
             RaisePropertyChanged("AppearanceType");
         }
 
+        /// <summary>
+        /// Sets one of the canvas appearance keys without marking the document modified.
+        /// </summary>
+        public void SetAppearanceType(LanveRel.Visualization.Canvas.CCanvasGraphicElementAppearanceTypes value)
+        {
+            SetAppearanceType((int)value, false);
+        }
+
         public void SetIsMinimized(bool value, bool makeDirty)
         {
             if (oMinimized == value) return;

@@ -120,7 +120,7 @@ namespace LanveRel.IntelliAppServices.Tools
         /// </summary>
         /// <param name="a">The first set.</param>
         /// <param name="b">The second set.</param>
-        public static Boolean IsEqual(Set a, Set b)
+        public static Boolean IsEqual(this Set a, Set b)
         {
             // Only the slicers are compared, so captions, tags and descriptions do not affect
             // equality.

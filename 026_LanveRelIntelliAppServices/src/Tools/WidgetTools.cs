@@ -68,7 +68,7 @@ namespace LanveRel.IntelliAppServices.Tools {
 		/// <summary>
 		/// Collects all the selection-type widgets embedded in the given document
 		/// </summary>
-		public static IEnumerable<ISelectionWidget> GetSelectionWidgets(IDocument parent, IDimension selectionDimension) {
+		public static IEnumerable<ISelectionWidget> GetSelectionWidgets(this IDocument parent, IDimension selectionDimension) {
 			if(!ErrorReporting.Assert(parent != null, "WidgetTools", "GetSelectionWidgets", "null parent")) {
 				return new List<ISelectionWidget>(0);
 			}

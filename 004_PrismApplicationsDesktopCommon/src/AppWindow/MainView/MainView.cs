@@ -53,7 +53,7 @@ using System.Xml.Linq;
 using System.Windows.Threading;
 
 
-using Win32GDI = Prism.Runtime.Base.Win32.Win32GDI;
+using Win32GDI = Prism.Runtime.Common.Win32.Win32GDI;
 using Message = System.Windows.Forms.Message;
 using View = Prism.Runtime.AES.Views.View;
 
@@ -820,6 +820,15 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
                 }
                 (slicer as ElementDocument).SetElementData(widget);
             }
+        }
+
+        /// <summary>
+        /// The element added for a dropped set (members combo or indicator) takes the set as its data.
+        /// </summary>
+        private void SetDataForDroppedDocument(ElementDocument edoc, Set set)
+        {
+            if (edoc != null)
+                edoc.SetElementData(set);
         }
 
         private void HandleDropOnSheet(PageDocument pdoc, ControlBoxDropEventArgs e)

@@ -444,7 +444,7 @@ namespace Prism.Applications.Desktop.Common.Controls.WelcomeView
                 // The form is unregistered by its hash code, so the key must match the one it was
                 // registered under.
                 _env.GetEnvironmentWindow().UnregisterSubWindow(_hostintForm.GetHashCode());
-                _env.GetEnvironmentWindow().RemoveOwnedForm(_hostintForm);
+                ((Form)_env.GetEnvironmentWindow()).RemoveOwnedForm(_hostintForm);
                 // Disposing the form also disposes this picture and its canvas through the
                 // Disposed handler in WrapWithForm.
                 _hostintForm.Dispose();

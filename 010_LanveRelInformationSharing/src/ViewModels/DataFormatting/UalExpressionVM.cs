@@ -22,7 +22,10 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
         {
             None,
             Success,
-            Fail
+            Fail,
+            // Other names callers use.
+            Failure = Fail,
+            Untested = None
         }
 
         #region private data members

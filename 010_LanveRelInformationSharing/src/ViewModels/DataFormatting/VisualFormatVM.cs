@@ -44,7 +44,9 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
             /// All must be widened whenever a new flag is added, or IsInstructed(All) stops
             /// covering it.
             /// </summary>
-            All = EditWhenLoaded
+            All = EditWhenLoaded,
+            // Other name callers use.
+            Editable = EditWhenLoaded
         }
 
         #endregion

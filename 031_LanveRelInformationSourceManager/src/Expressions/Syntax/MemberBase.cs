@@ -117,7 +117,7 @@ namespace LanveRel.InformationSourceManager.Expressions.Syntax
 
 		#region Methods
 
-		public string DisplayAs(DisplayType displayType, int parameterIndex)
+		public string DisplayAs(DisplayType displayType, int parameterIndex = -1)
 		{
 			StringBuilder toolTip = new StringBuilder();
 			int pInd;
