@@ -43,7 +43,7 @@ namespace Prism.Service.Migration
         void ConvertSort(ChartDocument desktopWidget, GenericWidgetDocument serviceWidget)
         {
             var report = desktopWidget.LinkedGridDocument.Report;
-            var measures = serviceWidget.Data.Panels.SelectMany(p => p.Items.OfType<MeasureItem>()).ToArray();
+            var measures = serviceWidget.Data.Panels.OfType<DataPanel>().SelectMany(p => p.Items.OfType<MeasureItem>()).ToArray();
             foreach (var range in report.Matrix.GetRanges().Where(r => r is MemberRange || r is DimensionFieldRange))
             {
                 DataPanelItem variable = null;
@@ -84,7 +84,6 @@ namespace Prism.Service.Migration
                     {
                         case TupleSortType.Descending:
                         case TupleSortType.AlphaDescending:
-                        case TupleSortType.NumericDescending:
                             serviceSort = SortTypes.desc;
                             break;
                     }

@@ -53,7 +53,7 @@ namespace Prism.Service.Migration
             // The desktop body colour is cleared to transparent before the base title styling
             // runs, so the title is styled against a transparent body rather than the indicator's
             // own body colour.
-            desktopWidget.Theme[IntelliTheme.ThemeBodyColorDefs.Body].MainColor = System.Drawing.Color.Transparent;
+            desktopWidget.Theme[Prism.Runtime.AES.IntelliTheme.ThemeBodyColorDefs.Body].MainColor = System.Drawing.Color.Transparent;
             base.SetTitleStyle(desktopWidget, serviceWidget);
         }
 
@@ -264,7 +264,7 @@ namespace Prism.Service.Migration
             PrismGaugeKind kind = PrismGaugeKind.NumericLegacy;
             widgettype = null;
 
-            switch (desktopWidget.AppearanceType)
+            switch ((PrismIndicatorTypes)desktopWidget.AppearanceType)
             {
                 case PrismIndicatorTypes.Circle:
                     kind = PrismGaugeKind.Circle;

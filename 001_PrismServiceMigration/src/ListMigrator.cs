@@ -30,9 +30,9 @@ namespace Prism.Service.Migration
             // Items are deep cloned so the service widget does not share assignables with the
             // desktop document. Desktop measures and background panels are looked up by the
             // literal names "MEASURES" and "BG".
-            serviceWidget.Data.Panels.Get<ListPanel>(PanelTag.ROWS.ToString()).AddRange(desktopWidget.ListPanel.Items.Select(s => s.Assignable.DeepClone(true)));
-            serviceWidget.Data.Panels.Get<MeasuresPanel>(PanelTag.MEASURES.ToString()).AddRange(desktopWidget.Data.Panels["MEASURES"].Items.Select(s => s.Assignable.DeepClone(true)));
-            serviceWidget.Data.Panels.Get<BgPanel>(PanelTag.BG.ToString()).AddRange(desktopWidget.Data.Panels["BG"].Items.Select(s => s.Assignable.DeepClone(true)));
+            serviceWidget.Data.Panels.Get<ListPanel>(PanelNames.ROWS.ToString()).AddRange(desktopWidget.ListPanel.Items.Select(s => s.Assignable.DeepClone(true)));
+            serviceWidget.Data.Panels.Get<MeasuresPanel>(PanelNames.MEASURES.ToString()).AddRange(desktopWidget.Data.Panels["MEASURES"].Items.Select(s => s.Assignable.DeepClone(true)));
+            serviceWidget.Data.Panels.Get<BgPanel>(PanelNames.BG.ToString()).AddRange(desktopWidget.Data.Panels["BG"].Items.Select(s => s.Assignable.DeepClone(true)));
 
             serviceWidget.Data.EndLoad();
 
@@ -70,11 +70,11 @@ namespace Prism.Service.Migration
             // only when neither is set.
             if (sp.IsAllSelected)
             {
-                nsp.SelectAll(); 
+                nsp.SelectAll(SelectionChangedSources.Initialization); 
             }
             else if (sp.IsEmptyMemberSelected)
             {
-                nsp.SelectNothing();
+                nsp.SelectNothing(SelectionChangedSources.Initialization);
             }
             else
             {
@@ -85,7 +85,7 @@ namespace Prism.Service.Migration
                 if (list != null)               
                 {
                     var members = sp.SelectedMembers.Select(m => new MDTSelectionItem(list, (IAssignable)m));
-                    nsp.ReplaceSelection(members);
+                    nsp.ReplaceSelection(members, false, false, false);
                 }
                 
             }

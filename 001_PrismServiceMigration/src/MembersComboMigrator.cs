@@ -49,8 +49,8 @@ namespace Prism.Service.Migration
 #pragma warning disable 0618
             serviceWidget.WidgetTypeTEMPSUPPORT = WidgetType.MdData;
 #pragma warning restore 0618
-            var selectedItem = serviceWidget.Data.SelectionPanel;
-            var query = serviceWidget.Data.QueryBuilder;
+            var selectedItem = serviceWidget.SelectionPanel;
+            var query = serviceWidget.QueryBuilder;
 
             // Convert fixed parameters
             selectedItem.IsMultiSelection = desktopWidget.ComboType == ComboType.Checkbox;

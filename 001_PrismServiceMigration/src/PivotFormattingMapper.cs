@@ -380,7 +380,7 @@ namespace Prism.Service.Migration
                         {
                             continue;
                         }
-                        ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, ref ignored), pivotPos,
+                        ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, out ignored), pivotPos,
                             metadata, columnFormattingData, "header", view.Columns[column].Width, view.Rows[row].Height, backgroundMeasure);
                     }
                 }
@@ -394,7 +394,7 @@ namespace Prism.Service.Migration
                     for (int column = 0; column < view.Columns.Count; column++)
                     {
                         var pivotPos = new LanveRel.Visualization.SIGrid.Position(headersEnd, column);
-                        ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, ref ignored), pivotPos,
+                        ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, out ignored), pivotPos,
                             metadata, columnFormattingData, "values", view.Columns[column].Width, view.Rows[headersEnd].Height, backgroundMeasure);
                     }
 
@@ -402,7 +402,7 @@ namespace Prism.Service.Migration
                         for (int column = 0; column < view.Columns.Count; column++)
                         {
                             var pivotPos = new LanveRel.Visualization.SIGrid.Position(row, column);
-                            var range = GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, ref ignored) as MemberRange;
+                            var range = GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, out ignored) as MemberRange;
 
                             if (range != null)
                             {
@@ -414,7 +414,7 @@ namespace Prism.Service.Migration
                                     ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, range, pivotPos,
                                         metadata, columnFormattingData, "header", view.Columns[column].Width, view.Rows[row].Height, backgroundMeasure);
                                     pivotPos = new LanveRel.Visualization.SIGrid.Position(row, rowstart);
-                                    ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, ref ignored), pivotPos,
+                                    ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, GridView.GetMatrixRangeFromPosition(desktopDoc.Report, ref pivotPos, out ignored), pivotPos,
                                         metadata, columnFormattingData, "values", view.Columns[rowstart].Width, view.Rows[row].Height, backgroundMeasure);
                                 }
                             }

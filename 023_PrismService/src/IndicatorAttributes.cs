@@ -21,6 +21,7 @@ namespace Prism.Service
         ThresholdStartColor,
         ThresholdEndColor,
         ThresholdItems,
+        ThresholdsV4,
         
         ValueMaskDecimalPoints = 17,
         ValueMaskUseThousandSep,

@@ -64,6 +64,8 @@ namespace LanveRel.IntelliAppServices
         Tool = Selection, Page = Selection, Sheet = Selection, Input = Selection, UniversalSelector = Selection, Header = Selection,
         NONE = None, NA = None, Any = All,
         // Panels that hold no query sets (images, maps, options).
-        Image = 128, MapPanel = Image, OPTIONS = Image
+        Image = 128, MapPanel = Image, OPTIONS = Image,
+        // 001's migrators read a widget's background (base filter) panel under these names.
+        KPI = Background, Banner = Background
     }
 }

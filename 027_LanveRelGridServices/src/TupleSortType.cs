@@ -24,6 +24,9 @@ namespace LanveRel.GridServices
         NoSorting = None,
         Number = Numeric, NumberDescending = NumericDescending, ExplicitAscendingNumeric = Numeric, ExplicitDescendingNumeric = NumericDescending,
         Date = Time, DateDescending = TimeDescending, ImplicitAscending = Time, ImplicitDescending = TimeDescending,
-        Alphabetical = Text, AlphabeticalDescending = TextDescending, ExplicitAscending = Text, ExplicitDescending = TextDescending
+        Alphabetical = Text, AlphabeticalDescending = TextDescending, ExplicitAscending = Text, ExplicitDescending = TextDescending,
+        // Names 001's migrators use.
+        NoSort = None, AlphaDescending = TextDescending, AscendingTemporal = Time, DescendingTemporal = TimeDescending,
+        ResponseAscending = 7, ResponseDescending, AscendingGaps, DescendingGaps
     }
 }

@@ -438,7 +438,9 @@ namespace Prism.Libraries.QuestionComposition.Data
 		CalendarDateTime = Time,
 		RegularDateTime = DateTime,
 		Other = Standard,
-		Integer = 37
+		Integer = 37,
+		// The measures dimension, as 001's pivot migrator names it.
+		Numeric = Measure
 
 
 

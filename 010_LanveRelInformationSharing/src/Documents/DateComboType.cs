@@ -6,6 +6,9 @@ namespace LanveRel.InformationSharing.Documents
         /// Values start at 1, so 0 is not a defined combo type.
         /// </summary>
         SingleMonth = 1,
-        RangeMonth = 2
+        RangeMonth = 2,
+        // Names 001's date combo migrator uses.
+        Single = SingleMonth,
+        Range = RangeMonth
     }
 }

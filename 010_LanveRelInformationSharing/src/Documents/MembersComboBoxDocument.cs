@@ -1565,13 +1565,17 @@ namespace LanveRel.InformationSharing.Documents
 	public enum ComboType
 	{
 		MultiSelection = 0,
-		SingleSelection = 1
+		SingleSelection = 1,
+		// The check-box combo of 001's combo migrator.
+		Checkbox = MultiSelection
 	}
 
 	public enum AutoSelectionType
 	{
 		None = 0,
 		FirstMember = 1,
-		LastMember = 2
+		LastMember = 2,
+		SingleCategory = 3,
+		SingleCardinalCategory = 4
 	}
 }

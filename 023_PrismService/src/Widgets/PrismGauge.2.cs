@@ -15,7 +15,9 @@ namespace Prism.Service.Widgets
 
 		Mechanical,
 
-		LCD
+		LCD,
+
+		Legacy
 	}
 	#endregion
 

@@ -5,6 +5,8 @@ namespace LanveRel.IntelliAppServices.Data
     /// </summary>
     public enum SelectionBehavior
     {
-        None, Always, EmptyIntersection, AnyChange, AlwaysNull
+        None, Always, EmptyIntersection, AnyChange, AlwaysNull,
+        // Behaviours 001's migrators give the service selectors and charts.
+        Panel, OnQueryExecution, Member, All, AutoselectSingleCategory, Nothing
     }
 }

@@ -16,6 +16,9 @@ namespace LanveRel.IntelliAppServices.Data
         Last = LastMember,
         // The list widgets' stored default (Settings__Widgets__List): a new list starts with no
         // automatic selection, as MembersListDocument sets it.
-        Points = None
+        Points = None,
+        // Modes 001's migrators give the service selectors and charts.
+        Panel = 5, Include, MultipleSelecteion, AutomaticNetOrSingleCategory, AutomaticNetOrSingleCat_Net, AutomaticNetOrAll,
+        SelectAll = All
     }
 }

@@ -26,7 +26,8 @@ namespace Prism.Runtime.Common.ValueMasks
 		Numeric = Number,
 		// Other names callers use.
 		Decimal = Number,
-		Percent = Percentage
+		Percent = Percentage,
+		BasicInput = 15
 
 	}
 }

@@ -25,7 +25,10 @@ namespace Prism.Runtime.Base
 		Percentile = PercentileCircular,
 		TrafficLightLinear = 11,
 		LED_Sectioned = DigitalNumber,
-		IndicatorLabel = RoundNumber
+		IndicatorLabel = RoundNumber,
+		// Names 001's indicator migrator uses.
+		Circle = ClassicCircular, Half = HalfCircle, Rounded = RoundNumber,
+		Generic = 12, Simple, SuperRound, SuperSimple, Quarter
 
 	}
 }
