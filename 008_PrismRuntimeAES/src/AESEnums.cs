@@ -229,7 +229,9 @@ namespace Prism.Runtime.AES
         FormulaEditorLock = 1,
         // Other names callers use.
         Editor = 2,
-        Unlocked = None
+        Unlocked = None,
+        // locked by the formula editor while a formula is edited
+        Locked = FormulaEditorLock
 
     }
 

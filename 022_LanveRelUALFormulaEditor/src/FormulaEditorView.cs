@@ -15,7 +15,6 @@ using LanveRel.GridServices;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using LanveRel.IntelliAppServices;
-using LanveRel.GridServices.Ranges;
 using LanveRel.GridServices.Appearance;
 using LanveRel.InformationSourceManager.Cache;
 using Prism.Libraries.QuestionComposition.Data;
@@ -26,14 +25,13 @@ using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
 using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Commands.Application;
 using LanveRel.InformationSharing.Views.SlicerView;
 using LanveRel.InformationSharing.Views.RenameView;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.RepositoryServices;
 using Prism.Libraries.QuestionComposition.Management;
-using LanveRel.InformationSourceManager.Cache.Configuration;
 using UALIntelliSenseFunctionTypes = Prism.Libraries.QuestionComposition.Management.UALIntelliSense.UALIntelliSenseFunctionTypes;
-using IntelliSense = Prism.Libraries.QuestionComposition.Management.UALIntelliSense.IntelliSense;
 using LanveRel.InformationSharing.Common;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSharing.Views.MVScope;
@@ -41,7 +39,6 @@ using Prism.Runtime.AES;
 using ApplicationInstance = Prism.Runtime.AES.ApplicationInstance;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
-using Prism.Runtime.AES.Icons;
 using Prism.Runtime.AES.Managers;
 using Prism.Runtime.AES.Views;
 using Prism.Runtime.AES.Windows;
@@ -51,11 +48,8 @@ using Prism.Runtime.Common.Controls;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.Timers;
 using Prism.Runtime.Common.Resources;
-using Prism.Runtime.Base.Contracts;
-using Prism.Runtime.Base.Components;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Base.Online;
-using Prism.Runtime.Base.Online.Debugging;
 
 
 namespace LanveRel.UALFormulaEditor
@@ -1082,6 +1076,13 @@ namespace LanveRel.UALFormulaEditor
 			
 		}
 
+		/// <summary>
+		/// Pasted or dropped text goes into the formula as it is.
+		/// </summary>
+		private void txtExpression_PasteDragDrop(object sender, PasteDragDropEventArgs e)
+		{
+		}
+
 
 		/// <summary>
 		/// Each insert handler unsubscribes itself. When the formula has bound objects, the element
@@ -1491,7 +1492,7 @@ namespace LanveRel.UALFormulaEditor
 						{
 							if(functionInfo.FunctionElement.ParameterConfigurations[i].Parameters.Count > paramIndex)
 							{
-								int type = functionInfo.FunctionElement.ParameterConfigurations[i].Parameters[paramIndex].Type;
+								ParTypeBase type = functionInfo.FunctionElement.ParameterConfigurations[i].Parameters[paramIndex].Type;
 								string toolTip = UALIntelliSense.GetFunctionToolTip(functionInfo.FunctionElement.Name, paramIndex, functionInfo.FunctionElement.ParameterConfigurations[i].Parameters.Count + 1);
 								txtExpression.IntelliPrompt.ParameterInfo.Info.Add(toolTip);
 							}
@@ -1506,7 +1507,7 @@ namespace LanveRel.UALFormulaEditor
 						{
 							if(functionInfo.FunctionElement.ParameterConfigurations[i].Parameters.Count > paramIndex)
 							{
-								int type = functionInfo.FunctionElement.ParameterConfigurations[i].Parameters[paramIndex].Type;
+								ParTypeBase type = functionInfo.FunctionElement.ParameterConfigurations[i].Parameters[paramIndex].Type;
 
 								string toolTip = UALIntelliSense.GetFunctionToolTip(functionInfo.FunctionElement.Name, 0, functionInfo.FunctionElement.ParameterConfigurations[i].Parameters.Count + 1);
 								txtExpression.IntelliPrompt.ParameterInfo.Info.Add(toolTip);
@@ -1589,7 +1590,7 @@ namespace LanveRel.UALFormulaEditor
 					configuration = function.ParameterConfigurations[i];
 					if(configuration.Parameters.Count > paramIndex)
 					{
-						int type = configuration.Parameters[paramIndex].Type;
+						ParTypeBase type = configuration.Parameters[paramIndex].Type;
 						descriptions[j++] = this.GetFunctionToolTip(function, paramIndex, configuration.Parameters.Count);
 					}
 				}
@@ -2745,7 +2746,7 @@ namespace LanveRel.UALFormulaEditor
 		private void InitializeComponent()
 		{
 			var resources = new ComponentResourceManager(typeof(FormulaEditorView));
-			var document1 = new Document();
+			var document1 = new ActiproSoftware.SyntaxEditor.Document();
 			var visualStudio2005SyntaxEditorRenderer1 = new ActiproSoftware.SyntaxEditor.VisualStudio2005SyntaxEditorRenderer();
 
 			var editorViewButtonCommand1 = new EditorViewButtonCommand();
@@ -3451,7 +3452,7 @@ namespace LanveRel.UALFormulaEditor
 			}
 			else
 			{
-				ArrayList funcs = IntelliSense.GetFunctionsByType(intelliType);
+				ArrayList funcs = UALIntelliSense.IntelliSense.GetFunctionsByType(intelliType);
 				int imageIndex = 15;
 				IntelliPromptMemberList set = this.txtExpression.IntelliPrompt.MemberList;
 				set.ImageList = SyntaxEditor.ReflectionImageList;

@@ -7,25 +7,20 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 
-using ActiproSoftware.Shared.UI;
 using ActiproSoftware.SyntaxEditor;
-using ActiproSoftware.WinUICore;
 using Prism.Runtime.Common.Win32;
+using Prism.Runtime.Base.Win32;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.InformationSourceManager.Tools;
 using Prism.Runtime.Common.Drawing;
-using Prism.Libraries.QuestionComposition.Commands;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
-using Prism.Libraries.QuestionComposition.Data.Content;
-using Prism.Libraries.QuestionComposition.Data.Metadata;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
-using Prism.Repositories;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Management.Types;
-using Prism.Libraries.QuestionComposition.Management.UALIntelliSense;
+using static Prism.Libraries.QuestionComposition.Management.UALIntelliSense;
 
 #endregion Using directives
 
@@ -943,9 +938,9 @@ namespace LanveRel.UALFormulaEditor
                 {
                     //need to allow this to happen so that windows knows that we have a legit context switch
                     //but Only if the context didnt lose focus to a smart tag...
-                    IntPtr hwnd = Hwnds.GetAncestor(this.Handle, GAH.GA_ROOT);
+                    IntPtr hwnd = Hwnds.GetAncestor(this.Handle, VWin32.GA_ROOT);
 
-                    IntPtr newHwnd = Hwnds.GetAncestor(m.WParam, GAH.GA_ROOT);
+                    IntPtr newHwnd = Hwnds.GetAncestor(m.WParam, VWin32.GA_ROOT);
 
                     if (hwnd == newHwnd || newHwnd == _smartTagHandle)
                     {
@@ -966,7 +961,7 @@ namespace LanveRel.UALFormulaEditor
             {
                 // A false result means the wheel message is dropped and never reaches the base
                 // editor.
-                if (!Prism.Runtime.Common.Win32.Tools.ReEvaluateMouseWheel(this, ref m))
+                if (!Prism.Runtime.Base.Win32.Tools.ReEvaluateMouseWheel(this, ref m))
                     return;
             }
 

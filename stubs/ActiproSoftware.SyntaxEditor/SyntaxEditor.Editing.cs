@@ -20,6 +20,8 @@ namespace ActiproSoftware.SyntaxEditor.Commands
     public abstract class EditCommand { }
     public class MoveLeftCommand : EditCommand { }
     public class MoveRightCommand : EditCommand { }
+    public class CollapseSelectionCommand : EditCommand { }
+    public class InsertLineBreakCommand : EditCommand { }
     public class IntelliPromptCompleteWordCommand : EditCommand { }
 }
 
@@ -27,7 +29,8 @@ namespace ActiproSoftware.SyntaxEditor
 {
     using ActiproSoftware.SyntaxEditor.Commands;
 
-    public enum DocumentModificationType { Typing, Delete, Paste, Overtype, CollapseUndoUnit, Replace, Custom }
+    public enum DocumentModificationType { Typing, Delete, Paste, Overtype, CollapseUndoUnit, Replace, Custom,
+        InsertText, DeleteText, ReplaceText, SelectText, DeleteAll, DropDeleteText, DocumentExtension }
     public enum OutliningMode { None, Automatic, Manual, CStyleManual }
 
     /// <summary>A lexical token: its key (kind) and its span in the document text.</summary>
@@ -37,6 +40,9 @@ namespace ActiproSoftware.SyntaxEditor
         int StartOffset { get; }
         int EndOffset { get; }
         int Length { get; }
+        /// <summary>The token's id: the index of its key among the token keys (see Token.Keys).</summary>
+        int ID { get; }
+        TextRange TextRange { get; }
     }
 
     internal sealed class Token : IToken
@@ -46,6 +52,12 @@ namespace ActiproSoftware.SyntaxEditor
         public int StartOffset { get; private set; }
         public int EndOffset { get; private set; }
         public int Length { get { return EndOffset - StartOffset; } }
+        // Ids follow the order of the token keys; IdentifierToken is 2.
+        internal static readonly string[] Keys = { "WhitespaceToken", "PunctuationToken", "IdentifierToken", "FunctionToken",
+            "NumberToken", "StringDefaultToken", "OpenParenthesisToken", "CloseParenthesisToken", "FunctionDelimiterToken",
+            "SquareStringStartToken", "SquareStringDefaultToken", "SquareStringEndToken" };
+        public int ID { get { return Array.IndexOf(Keys, Key); } }
+        public TextRange TextRange { get { return new TextRange(StartOffset, EndOffset); } }
     }
 
     /// <summary>The tokens of a document, in text order.</summary>
@@ -77,6 +89,7 @@ namespace ActiproSoftware.SyntaxEditor
         }
         public int Position { get; set; }
         public IToken Read() { return Position < _tokens.Count ? _tokens[Position++] : null; }
+        public IToken Peek() { return Position < _tokens.Count ? _tokens[Position] : null; }
         public IToken ReadReverse() { return Position > 0 ? _tokens[--Position] : null; }
         public void Dispose() { }
     }
@@ -87,7 +100,7 @@ namespace ActiproSoftware.SyntaxEditor
         public string Key { get; internal set; }
     }
 
-    public class Outlining
+    public partial class Outlining
     {
         public OutliningMode Mode { get; set; }
     }
@@ -232,19 +245,28 @@ namespace ActiproSoftware.SyntaxEditor
         }
     }
 
-    public class Selection
+    public partial class Selection
     {
         private readonly SyntaxEditor _editor;
         internal Selection(SyntaxEditor editor) { _editor = editor; }
-        public int StartOffset { get { return _editor.SelectionStart; } }
-        public int EndOffset { get { return _editor.SelectionStart + _editor.SelectionLength; } }
+        public int StartOffset
+        {
+            get { return _editor.SelectionStart; }
+            set { _editor.Select(Math.Max(0, Math.Min(value, _editor.TextLength)), 0); }
+        }
+        /// <summary>Setting it selects from StartOffset up to the value.</summary>
+        public int EndOffset
+        {
+            get { return _editor.SelectionStart + _editor.SelectionLength; }
+            set { _editor.Select(StartOffset, Math.Max(0, Math.Min(value, _editor.TextLength) - StartOffset)); }
+        }
         public int FirstOffset { get { return _editor.SelectionStart; } }
         public int LastOffset { get { return EndOffset; } }
         public int Length { get { return _editor.SelectionLength; } }
     }
 
     /// <summary>The editor's view: selection, current word, caret visibility.</summary>
-    public class EditorView
+    public partial class EditorView
     {
         private readonly SyntaxEditor _editor;
         internal EditorView(SyntaxEditor editor) { _editor = editor; Selection = new Selection(editor); }
@@ -294,6 +316,19 @@ namespace ActiproSoftware.SyntaxEditor
         {
             Text = text; ImageIndex = imageIndex; Description = description;
         }
+        /// <summary>An item that writes preText before the caret and postText after it.</summary>
+        public IntelliPromptMemberListItem(string text, int imageIndex, string description, string preText, string postText)
+            : this(text, imageIndex, description)
+        {
+            PreText = preText; PostText = postText;
+        }
+        public IntelliPromptMemberListItem(string text, int imageIndex, string description, string preText, string postText, object tag)
+            : this(text, imageIndex, description, preText, postText)
+        {
+            Tag = tag;
+        }
+        public string PreText { get; set; }
+        public string PostText { get; set; }
         public string Text { get; set; }
         public int ImageIndex { get; set; }
         public string Description { get; set; }
@@ -362,10 +397,35 @@ namespace ActiproSoftware.SyntaxEditor
             Hide();
         }
 
+        /// <summary>The item chosen last (or highlighted in the shown list).</summary>
+        public IntelliPromptMemberListItem SelectedItem
+        {
+            get
+            {
+                if (Visible && _box.SelectedIndex >= 0 && _box.SelectedIndex < Count) return this[_box.SelectedIndex];
+                return _selectedItem;
+            }
+        }
+        private IntelliPromptMemberListItem _selectedItem;
+
+        /// <summary>Closes the list without writing an item.</summary>
+        public void Abort()
+        {
+            _selectedItem = null;
+            Hide();
+        }
+
         private void Write(IntelliPromptMemberListItem item)
         {
+            _selectedItem = item;
             _editor.Select(_wordStart, _wordLength);
-            _editor.SelectedView.ReplaceSelectedText(DocumentModificationType.Typing, item.Text);
+            if (item.PreText == null && item.PostText == null)
+            {
+                _editor.SelectedView.ReplaceSelectedText(DocumentModificationType.Typing, item.Text);
+                return;
+            }
+            _editor.SelectedView.ReplaceSelectedText(DocumentModificationType.Typing, (item.PreText ?? string.Empty) + (item.PostText ?? string.Empty));
+            _editor.Caret.Offset = _wordStart + (item.PreText ?? string.Empty).Length;
         }
 
         public void Hide()
@@ -373,7 +433,11 @@ namespace ActiproSoftware.SyntaxEditor
             if (!Visible) return;
             var args = new CancelEventArgs();
             _editor.RaiseMemberListClosing(args);
-            if (!args.Cancel) _box.Visible = false;
+            if (!args.Cancel)
+            {
+                _box.Visible = false;
+                _editor.RaiseMemberListClosed(args);
+            }
         }
     }
 
@@ -449,9 +513,12 @@ namespace ActiproSoftware.SyntaxEditor
         public Trigger Trigger { get; private set; }
     }
 
+    public enum SyntaxEditorHitTestTarget { None, Editor }
+
     public class HitTestResult
     {
-        public HitTestResult(IToken token, int offset) { Token = token; Offset = offset; }
+        public HitTestResult(IToken token, int offset) { Token = token; Offset = offset; Target = offset >= 0 ? SyntaxEditorHitTestTarget.Editor : SyntaxEditorHitTestTarget.None; }
+        public SyntaxEditorHitTestTarget Target { get; private set; }
         public IToken Token { get; private set; }
         public int Offset { get; private set; }
     }
@@ -459,6 +526,8 @@ namespace ActiproSoftware.SyntaxEditor
     public class EditorViewMouseEventArgs : EventArgs
     {
         public EditorViewMouseEventArgs(HitTestResult hit) { HitTestResult = hit; }
+        public EditorViewMouseEventArgs(HitTestResult hit, System.Drawing.Point location) { HitTestResult = hit; Location = location; }
+        public System.Drawing.Point Location { get; private set; }
         public HitTestResult HitTestResult { get; private set; }
         /// <summary>Text a handler sets to be shown as the hover tooltip.</summary>
         public string ToolTipText { get; set; }
@@ -468,8 +537,11 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class KeyTypingEventArgs : CancelEventArgs
     {
-        public KeyTypingEventArgs(KeyEventArgs keyData) { KeyData = keyData; }
+        public KeyTypingEventArgs(KeyEventArgs keyData) : this(keyData, null) { }
+        public KeyTypingEventArgs(KeyEventArgs keyData, EditCommand command) { KeyData = keyData; Command = command; }
         public KeyEventArgs KeyData { get; private set; }
+        /// <summary>The editing command the key is about to run (null when it only types text).</summary>
+        public EditCommand Command { get; private set; }
     }
 
     public class KeyTypedEventArgs : EventArgs
@@ -480,7 +552,25 @@ namespace ActiproSoftware.SyntaxEditor
         public EditCommand Command { get; private set; }
     }
 
-    public class DocumentModificationEventArgs : EventArgs { }
+    /// <summary>One change of a document's text: its kind, where it starts and the text it put in.</summary>
+    public class DocumentModification
+    {
+        public DocumentModification(DocumentModificationType type, int startOffset, string insertedText, string deletedText)
+        {
+            Type = type; StartOffset = startOffset; InsertedText = insertedText ?? string.Empty; DeletedText = deletedText ?? string.Empty;
+        }
+        public DocumentModificationType Type { get; private set; }
+        public int StartOffset { get; private set; }
+        public string InsertedText { get; private set; }
+        public string DeletedText { get; private set; }
+    }
+
+    public class DocumentModificationEventArgs : EventArgs
+    {
+        public DocumentModificationEventArgs() : this(new DocumentModification(DocumentModificationType.Custom, 0, null, null)) { }
+        public DocumentModificationEventArgs(DocumentModification modification) { Modification = modification; }
+        public DocumentModification Modification { get; private set; }
+    }
     public class AutoReplaceEventArgs : EventArgs { }
 
     public delegate void EditorViewMouseEventHandler(object sender, EditorViewMouseEventArgs e);
@@ -516,11 +606,15 @@ namespace ActiproSoftware.SyntaxEditor
         private ToolTip _hoverTip;
 
         internal void RaiseMemberListClosing(CancelEventArgs e) { var h = IntelliPromptMemberListClosing; if (h != null) h(this, e); }
+        internal void RaiseMemberListClosed(CancelEventArgs e) { var h = IntelliPromptMemberListClosed; if (h != null) h(this, e); }
+        public event CancelEventHandler IntelliPromptMemberListClosed;
         internal void RaiseParameterIndexChanged() { var h = IntelliPromptParameterInfoParameterIndexChanged; if (h != null) h(this, EventArgs.Empty); }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            var typing = new KeyTypingEventArgs(e);
+            EditCommand pending = e.KeyCode == Keys.Enter ? new InsertLineBreakCommand()
+                : e.KeyCode == Keys.Escape ? (EditCommand)new CollapseSelectionCommand() : null;
+            var typing = new KeyTypingEventArgs(e, pending);
             var h = KeyTyping; if (h != null) h(this, typing);
             if (typing.Cancel) { e.Handled = true; return; }
             if (e.KeyCode == Keys.Enter && IntelliPrompt.MemberList != null && IntelliPrompt.MemberList.Visible)

@@ -21,8 +21,8 @@ namespace ActiproSoftware.SyntaxEditor
     using ActiproSoftware.Drawing;
 
     public enum IndentType { None, Block, Smart }
-    public enum ScrollBarType { None, Horizontal, Vertical, Both, Default, VerticalAutoHide }
-    public enum SyntaxEditorSplitType { None, DualHorizontal, DualVertical, FourWay }
+    public enum ScrollBarType { None, Horizontal, Vertical, Both, Default, VerticalAutoHide, Smooth }
+    public enum SyntaxEditorSplitType { None, DualHorizontal, DualVertical, FourWay, NoSplit = None /* no split: the same as None */ }
     public enum WordWrapType { None, Character, Word, Token }
 
     /// <summary>Text of an editor; an editor shows and edits its Document's text.</summary>
@@ -47,7 +47,7 @@ namespace ActiproSoftware.SyntaxEditor
         }
     }
 
-    public class VisualStudio2005SyntaxEditorRenderer
+    public partial class VisualStudio2005SyntaxEditorRenderer
     {
         public SimpleBorder Border { get; set; }
     }
@@ -89,10 +89,12 @@ namespace ActiproSoftware.SyntaxEditor
             get { return _document; }
             set
             {
-                if (_document != null) _document.TextChanged -= OnDocumentTextChanged;
+                if (_document != null) { _document.TextChanged -= OnDocumentTextChanged; _document.ReadOnlyChanged -= OnDocumentReadOnlyChanged; }
                 _document = value ?? new Document();
                 _document.TextChanged += OnDocumentTextChanged;
+                _document.ReadOnlyChanged += OnDocumentReadOnlyChanged;
                 OnDocumentTextChanged(_document, EventArgs.Empty);
+                OnDocumentSet();
             }
         }
 
@@ -156,8 +158,15 @@ namespace ActiproSoftware.SyntaxEditor
             finally { _syncing = false; }
         }
 
+        private string _lastText = string.Empty;
+
         protected override void OnTextChanged(EventArgs e)
         {
+            // The change is told as one modification: the text between the common start and end of the old and new text.
+            var modification = Modification(_lastText, base.Text);
+            _lastText = base.Text;
+            var changing = DocumentTextChanging;
+            if (changing != null) changing(this, new DocumentModificationEventArgs(modification));
             if (!_syncing && _document != null)
             {
                 _syncing = true;
@@ -165,8 +174,22 @@ namespace ActiproSoftware.SyntaxEditor
                 finally { _syncing = false; }
             }
             var changed = DocumentTextChanged;
-            if (changed != null) changed(this, new DocumentModificationEventArgs());
+            if (changed != null) changed(this, new DocumentModificationEventArgs(modification));
             base.OnTextChanged(e);
+        }
+
+        private static DocumentModification Modification(string before, string after)
+        {
+            int start = 0;
+            while (start < before.Length && start < after.Length && before[start] == after[start]) start++;
+            int end = 0;
+            while (end < before.Length - start && end < after.Length - start
+                && before[before.Length - 1 - end] == after[after.Length - 1 - end]) end++;
+            string deleted = before.Substring(start, before.Length - start - end);
+            string inserted = after.Substring(start, after.Length - start - end);
+            var type = deleted.Length == 0 ? DocumentModificationType.InsertText
+                : inserted.Length == 0 ? DocumentModificationType.DeleteText : DocumentModificationType.ReplaceText;
+            return new DocumentModification(type, start, inserted, deleted);
         }
     }
 }

@@ -368,7 +368,9 @@ namespace Prism.Libraries.QuestionComposition.Data
 		ServerAggregate = NativeAggregation,
 		IDENTITY = 12,
 		NumericRange = 13,
-		Ranges = 14
+		Ranges = 14,
+		// members aggregated into one named set (the formula editor's "[A & B]")
+		Set = 15
 
 
 

@@ -12,6 +12,9 @@ namespace LanveRel.InformationSharing.Commands
         MeasuredValues,
         SubTotals,
         SpannedMembers,
-        SpannedValues
+        SpannedValues,
+        // metadata (members, levels, dimensions, sets) and filters inserted into a formula
+        MetadataUAL,
+        Filter
     }
 }

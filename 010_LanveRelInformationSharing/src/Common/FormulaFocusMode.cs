@@ -8,5 +8,10 @@ namespace LanveRel.InformationSharing.Common
         NoFocus,
         InFocus,
         InEditMode,
+        // the names the formula editor (022) uses: Inactive hides it, MakeActive shows the formula
+        // without edit buttons, WithFocus edits it
+        Inactive = NoFocus,
+        MakeActive = InFocus,
+        WithFocus = InEditMode,
     }
 }

@@ -41,6 +41,9 @@ namespace Prism.Runtime.Common.Win32
     public static class WM
     {
         public const int ACTIVATE = 0x0006;
+        public const int SETFOCUS = 0x0007;
+        public const int KILLFOCUS = 0x0008;
+        public const int MOUSEWHEEL = 0x020A;
         public const int ERASEBKGND = 0x0014;
         public const int NCCALCSIZE = 0x0083;
         public const int NCPAINT = 0x0085;

@@ -20,7 +20,13 @@ namespace LanveRel.InformationSharing.Commands.Application
 
         public EnvironmentLockState LockState { get; set; }
 
-        internal void Execute(EnvironmentLockState lockState)
+        /// <summary>The widget the formula editor locks the environment for (null for none).</summary>
+        public string WidgetDID { get; set; }
+
+        /// <summary>What the lock is for, e.g. the caption of the formula being edited.</summary>
+        public string Tag { get; set; }
+
+        public void Execute(EnvironmentLockState lockState)
         {
             LockState = lockState;
             base.Execute();
