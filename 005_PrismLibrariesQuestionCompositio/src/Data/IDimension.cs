@@ -368,7 +368,9 @@ namespace Prism.Libraries.QuestionComposition.Data
 		ServerAggregate = NativeAggregation,
 		IDENTITY = 12,
 		NumericRange = 13,
-		Ranges = 14
+		Ranges = 14,
+		// members aggregated into one named set (the formula editor's "[A & B]")
+		Set = 15
 
 
 
@@ -438,7 +440,9 @@ namespace Prism.Libraries.QuestionComposition.Data
 		CalendarDateTime = Time,
 		RegularDateTime = DateTime,
 		Other = Standard,
-		Integer = 37
+		Integer = 37,
+		// The measures dimension, as 001's pivot migrator names it.
+		Numeric = Measure
 
 
 
