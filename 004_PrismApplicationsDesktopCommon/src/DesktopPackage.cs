@@ -29,6 +29,7 @@ namespace Prism.Applications.Desktop.Common
 	[SupportedHostType(HostApplicationType.Desktop)]
 	[Name("Prism.Applications.Desktop.Common")]
 	[FloatingViewType(typeof(Controls.Feedbacks.ReportBugView))]
+	[FloatingViewType(typeof(Controls.TestingWpfViews))]
 	[TaskpaneViewType(typeof(LanveRel.InformationSharing.Views.MetaDataView.DataView))]
 	[TaskpaneViewType(typeof(LanveRel.InformationSharing.Views.WidgetsView.WidgetsView))]
 	[TaskpaneViewType(typeof(LanveRel.InformationSharing.Views.FiltersView.FiltersView))]
