@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Text;
+using System.Threading;
+using LanveRel.InformationSourceManager.DataFormatting;
+using LanveRel.InformationSourceManager.Expressions.Syntax;
+using Prism.Applications.Desktop.Common.Commands;
+using Prism.Applications.Desktop.Common.Execution;
+using Prism.Applications.Desktop.Common.Models.Publish;
+using Prism.Applications.Desktop.Common.ViewModels.Publish;
+using Prism.Applications.Desktop.Common.Views.DataFormatting.Expressions;
+using Prism.Runtime.AES;
+using Prism.Runtime.Base;
+using Prism.Service.Management;
+using Xunit;
+
+namespace Prism.Applications.Desktop.Common.Tests
+{
+    public class DesktopAppTests
+    {
+        // Launch: a document the user may write opens in the author window; with the viewer switch
+        // on the command line the author window is refused and the same document opens in the viewer.
+        [Fact]
+        public void DocumentOpensInAuthorUnlessTheViewerSwitchIsGiven()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                var app = DesktopApp.DesktopAppInstance ?? new DesktopApp();
+                DocumentRight rights;
+                string owner;
+
+                ApplicationInstanceCmdArgs.ParseCommandLineArgs(new[] { file });
+                Assert.True(app.CanCreateEnvironment(PrismEnvironmentType.Author));
+                Assert.Equal(PrismEnvironmentType.Author, app.DetermineEnvType(file, false, out rights, out owner));
+                Assert.Equal(DocumentRight.Write, rights);
+
+                ApplicationInstanceCmdArgs.ParseCommandLineArgs(new[] { "/viewer", file });
+                Assert.False(app.CanCreateEnvironment(PrismEnvironmentType.Author));
+                Assert.True(app.CanCreateEnvironment(PrismEnvironmentType.Viewer));
+                Assert.Equal(PrismEnvironmentType.Viewer, app.DetermineEnvType(file, false, out rights, out owner));
+            }
+            finally
+            {
+                ApplicationInstanceCmdArgs.ParsedArgs.RemoveArgument("viewer");
+                File.Delete(file);
+            }
+        }
+    }
+
+    public class PublishConnectionTests
+    {
+        // Publish: connecting to the web server pings its studio service and validates the user;
+        // a wrong password comes back as the server's credential fault, a user who may not upload
+        // as its rights fault.
+        [Fact]
+        public void ConnectionChecksTheUserWithTheServer()
+        {
+            using (var server = new StudioService())
+            {
+                PublishServerVM.CloseConnection(PublishServerVM.GetPreparedConnection(server.Address, "me@corp.com", "right"));
+                Assert.Equal("/studioservice/validate?u=me%40corp.com&p=right", server.Requests[server.Requests.Count - 1]);
+
+                var wrong = Assert.Throws<FaultException<InvalidCredentialFault>>(() => PublishServerVM.GetPreparedConnection(server.Address, "me@corp.com", "wrong"));
+                Assert.Contains("me@corp.com", wrong.Detail.Message);
+
+                Assert.Throws<FaultException<InvalidRightsFault>>(() => PublishServerVM.GetPreparedConnection(server.Address, "viewer@corp.com", "right"));
+            }
+        }
+
+        // A server without an address (or user or password) cannot be connected to.
+        [Fact]
+        public void ServerWithoutAddressCannotConnect()
+        {
+            Assert.False(new PublishServerVM(new PublishServer("", "me@corp.com", "pw"), null).ConnectCommand_CanExecute(null));
+            Assert.False(new PublishServerVM(new PublishServer("http://host", "me@corp.com", " "), null).ConnectCommand_CanExecute(null));
+            Assert.True(new PublishServerVM(new PublishServer("http://host", "me@corp.com", "pw"), null).ConnectCommand_CanExecute(null));
+        }
+
+        /// <summary>The web server's studio service on a free loopback port: ping, and validate
+        /// (valid for the password "right", upload only for me@corp.com).</summary>
+        sealed class StudioService : IDisposable
+        {
+            readonly HttpListener _listener = new HttpListener();
+            readonly Thread _thread;
+            public readonly List<string> Requests = new List<string>();
+            public string Address;
+
+            public StudioService()
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Address = "http://127.0.0.1:" + port;
+                _listener.Prefixes.Add(Address + "/");
+                _listener.Start();
+                _thread = new Thread(Serve) { IsBackground = true };
+                _thread.Start();
+            }
+
+            void Serve()
+            {
+                while (_listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = _listener.GetContext(); } catch { return; }
+                    lock (Requests) Requests.Add(ctx.Request.Url.PathAndQuery);
+                    string body = "true";
+                    if (ctx.Request.Url.AbsolutePath.EndsWith("/validate"))
+                    {
+                        bool valid = ctx.Request.QueryString["p"] == "right";
+                        bool upload = valid && ctx.Request.QueryString["u"] == "me@corp.com";
+                        body = "{\"IsValid\":" + (valid ? "true" : "false") + ",\"CanUpload\":" + (upload ? "true" : "false") + "}";
+                    }
+                    byte[] bytes = Encoding.UTF8.GetBytes(body);
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            }
+
+            public void Dispose()
+            {
+                _listener.Close();
+            }
+        }
+    }
+
+    public class DataFormattingTests
+    {
+        // Edit data formats, icon packs: the desktop registers its icon packs at start, read on first
+        // use from its own manifest; the default "3flags" pack has one icon per default condition
+        // (positive, zero, negative).
+        [Fact]
+        public void DesktopIconPacksAreLoadedOnFirstUse()
+        {
+            // the pack: URI scheme of the icons, registered in the desktop program by WPF
+            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            HierarchyManifest.RegisterIconPacks();
+            Assert.True(IconPacks.ContainsPack("3flags"));
+            IconPack pack = IconPacks.GetPack("3flags");
+            Assert.Equal(3, pack.Icons.Length);
+            Assert.Equal("pack://application:,,,/Prism.Applications.Desktop.Common;component/Resources/images/DataFormatting/IconPacks/flag_green.png", pack.Icons[0].OriginalString);
+            Assert.EndsWith("flag_red.png", pack.Icons[2].OriginalString);
+        }
+
+        // Edit data formats, UAL expressions: the IntelliPrompt tooltip of one function is its
+        // signature; several candidates are listed under an "n Options" header.
+        [Fact]
+        public void ExpressionTooltipsListEveryCandidate()
+        {
+            var display = new MemberDisplay(Functions.Instance, Calculations.Instance);
+            var round = (Function)Functions.Instance["ROUND"];
+            var iif = (Function)Functions.Instance["IIF"];
+
+            string one = ((ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation.HtmlContentProvider)display.GetFunctionsDescription(new List<Function> { round })).HtmlSnippet;
+            Assert.Contains("ROUND", one);
+            Assert.DoesNotContain("Options", one);
+
+            string two = ((ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation.HtmlContentProvider)display.GetFunctionsDescription(new List<Function> { round, iif })).HtmlSnippet;
+            Assert.StartsWith("<span style=\"text-decoration: underline; color: #009900\">2 Options:</span>", two);
+            Assert.True(two.IndexOf("ROUND") < two.IndexOf("IIF"));
+
+            Assert.Null(display.GetFunctionsDescription(new List<Function>()));
+        }
+    }
+}
