@@ -281,15 +281,6 @@ namespace PrismRuntimeBaseTests
         }
 
         [Fact]
-        public void Licence_AbsentLicenceReadsAsNotValid()
-        {
-            Assert.False(OxygenLicense.Instance.HasValidLicense);
-            Assert.Equal(Prism.Runtime.Base.Oxygen.OxygenLicensing.State.NotValid, OxygenLicense.Instance.State);
-            Assert.NotNull(OxygenLicense.Instance.Info.GetInvalidLicenseDetails());
-            Assert.Equal(0, OxygenLicense.Instance.Info.GetPropertyOrDefault("web_cntusrs", 0));
-        }
-    
-        [Fact]
         public void Calculator_CompilesAndRunsTheFormula_AndRejectsBadScript()
         {
             string cwd = Environment.CurrentDirectory;

@@ -1,14 +1,18 @@
-// Licence details kept for OxygenLicense (see the stand-in note there): with no licence served,
-// the property bag stays empty and the state stays NotValid.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
 using Prism.Runtime.Base.Online;
+using Prism.Runtime.Base.Tools;
 
 namespace Prism.Runtime.Base.Oxygen
 {
     /// <summary>
     /// State and properties of the installation's licence. Properties are read by key
     /// (e.g. "email", "web_cntusrs"); a missing key gives the caller's default.
+    /// The licence text is the one Prism.Licensing keeps in the licence file: the licence
+    /// elements under one root element, encrypted with the machine id.
     /// </summary>
     public class OxygenLicensing
     {
@@ -53,9 +57,9 @@ namespace Prism.Runtime.Base.Oxygen
         /// </summary>
         private const int AboutToExpireDays = 14;
 
-        private readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
+        private volatile Dictionary<string, object> _properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-        private State _state = State.NotValid;
+        private State _state = State.Initialization;
 
         public event ChangeStateEventHandler LicenseStateChange;
 
@@ -111,11 +115,132 @@ namespace Prism.Runtime.Base.Oxygen
         public T GetPropertyOrDefault<T>(string key, T defaultValue)
         {
             object value;
-            if (_properties.TryGetValue(key, out value) && value is T)
+            if (!_properties.TryGetValue(key, out value))
+            {
+                return defaultValue;
+            }
+            if (value is T)
             {
                 return (T)value;
             }
+            // Licence elements are kept as their text; a flag or count is read from it.
+            string text = value as string;
+            if (text != null)
+            {
+                try
+                {
+                    return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                }
+                catch (Exception)
+                {
+                }
+            }
             return defaultValue;
+        }
+
+        /// <summary>
+        /// Takes the licence text the Oxygen service served and sets the properties and the state
+        /// from it: empty, unreadable or another machine's gives NotValid with no properties; a
+        /// licence past its expiry date (or with none) gives Expired.
+        /// The checks are those of Prism.Licensing.DynamicLicensing (SetEncrypted, IsExpired).
+        /// </summary>
+        internal void Load(string licenseText)
+        {
+            string machine = MachineID.Value;
+            IDictionary<string, object> license = Read(licenseText, machine);
+            if (license == null || !license.ContainsKey("Licence") || !license.ContainsKey("LicenseType") ||
+                !license.ContainsKey("Customer") || !license.ContainsKey("Machine") || !machine.Equals(license["Machine"]))
+            {
+                Clear(State.NotValid);
+                return;
+            }
+
+            Dictionary<string, object> properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            foreach (KeyValuePair<string, object> pair in license)
+            {
+                if (pair.Value is string)
+                {
+                    properties[pair.Key] = pair.Value;
+                }
+            }
+            IDictionary<string, object> user = license.ContainsKey("User") ? license["User"] as IDictionary<string, object> : null;
+            if (user != null)
+            {
+                CopyText(user, "Email", properties, "email");
+                CopyText(user, "FName", properties, "firstname");
+            }
+            CopyText(license, "Customer", properties, "account");
+            bool flag;
+            properties["trial"] = bool.TryParse(license["LicenseType"] as string, out flag) && flag;
+            properties["web_anonyms"] = license.ContainsKey("IsMultiUser") && bool.TryParse(license["IsMultiUser"] as string, out flag) && flag;
+            int count;
+            properties["web_cntusrs"] = license.ContainsKey("NoGeneratablePassword") && int.TryParse(license["NoGeneratablePassword"] as string, out count) ? Math.Max(0, count) : 0;
+            DateTime date;
+            if (TryGetDate(license, "Issued", out date))
+            {
+                properties["updated"] = date;
+            }
+            bool hasExpiry = TryGetDate(license, "ExpirationDate", out date);
+            if (hasExpiry)
+            {
+                properties["expires"] = date;
+            }
+
+            _properties = properties;
+            LicenseState = hasExpiry && date.ToUniversalTime() >= DateTime.UtcNow ? State.Valid : State.Expired;
+        }
+
+        /// <summary>
+        /// Drops the properties and sets the state: no licence was read.
+        /// </summary>
+        internal void Clear(State state)
+        {
+            _properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            LicenseState = state;
+        }
+
+        private static IDictionary<string, object> Read(string licenseText, string machine)
+        {
+            if (string.IsNullOrWhiteSpace(licenseText))
+            {
+                return null;
+            }
+            try
+            {
+                string xml = Encripter.Decrypt(licenseText, machine);
+                using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
+                {
+                    return XmlConverter.GetExpandoFromXml(stream) as IDictionary<string, object>;
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        private static void CopyText(IDictionary<string, object> from, string fromKey, IDictionary<string, object> to, string toKey)
+        {
+            object value;
+            if (from.TryGetValue(fromKey, out value) && value is string)
+            {
+                to[toKey] = value;
+            }
+        }
+
+        /// <summary>
+        /// Dates are read as Prism.Licensing reads them, and kept in local time.
+        /// </summary>
+        private static bool TryGetDate(IDictionary<string, object> license, string key, out DateTime date)
+        {
+            date = DateTime.MinValue;
+            object value;
+            if (!license.TryGetValue(key, out value) || !(value is string) || !DateTime.TryParse((string)value, out date))
+            {
+                return false;
+            }
+            date = date.ToUniversalTime().ToLocalTime();
+            return true;
         }
 
         /// <summary>

@@ -186,7 +186,11 @@ namespace Prism.Runtime.Base.Tools
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return Generate();
+                // Worked out once per process and kept in _value: where the hardware cannot be
+                // read, Generate gives a random id, which must not change between calls.
+                if (_value == null)
+                    System.Threading.Interlocked.CompareExchange(ref _value, Generate(), null);
+                return _value;
             }
         }
     }
