@@ -74,7 +74,17 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType))
                 {
-                    if (!baseType.IsAssignableFrom(atts[i].Type))
+                    bool assignable;
+                    try
+                    {
+                        assignable = baseType.IsAssignableFrom(atts[i].Type);
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // a part whose base cannot load here (e.g. a WPF view under Mono) is left out
+                        continue;
+                    }
+                    if (!assignable)
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);
                 }
@@ -108,7 +118,17 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType) && ((atts[i].SupportedHosts & supportedHosts) != 0))
                 {
-                    if (!baseType.IsAssignableFrom(atts[i].Type))
+                    bool assignable;
+                    try
+                    {
+                        assignable = baseType.IsAssignableFrom(atts[i].Type);
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // a part whose base cannot load here (e.g. a WPF view under Mono) is left out
+                        continue;
+                    }
+                    if (!assignable)
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);
                 }
