@@ -1053,9 +1053,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
 
             // The connection is opened with this hand-built string and not with the builder. The
             // builder is used only to split host and port. Both forms set a 400-second command and
-            // connect timeout. ConnectionLifeTime=0 leaves pooled connections with no age limit.
-            string cnnString = (this.SslEnable) ? string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};SSL=true;Sslmode=Require;;CommandTimeout=400;ConnectionLifeTime=0;Timeout=400", cnnStringBuilder.Host, cnnStringBuilder.Database, userName, password, cnnStringBuilder.Port)
-                : string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};CommandTimeout=400;ConnectionLifeTime=0;Timeout=400", cnnStringBuilder.Host, cnnStringBuilder.Database, userName, password, cnnStringBuilder.Port);
+            // connect timeout; pooled connections have no age limit.
+            string cnnString = (this.SslEnable) ? string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};Sslmode=Require;;CommandTimeout=400;Timeout=400", cnnStringBuilder.Host, cnnStringBuilder.Database, userName, password, cnnStringBuilder.Port)
+                : string.Format("Server={0};Database={1};UID={2};PWD={3};Port={4};CommandTimeout=400;Timeout=400", cnnStringBuilder.Host, cnnStringBuilder.Database, userName, password, cnnStringBuilder.Port);
 
             NpgsqlConnection cnn = new NpgsqlConnection(cnnString);
             

@@ -7,7 +7,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
 {
     /// <summary>
     /// A named expression column; it renders either as a reference to its name or as the full
-    /// "(expression) AS [name]" declaration.
+    /// "(expression) AS "name"" declaration.
     /// </summary>
     public sealed class CalculatedColumn : Element, ICalculatedColumn
     {
@@ -58,11 +58,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
 
         /// <summary>
         /// Value must be set, or this throws NullReferenceException. Example: value a+b and name
-        /// total give "(a+b) AS [total]".
+        /// total give "(a+b) AS "total"".
         /// </summary>
         public string DecalrationValue()
         {
-            return "(" + Value.StringValue() + ") AS [" + Name + "]";
+            return "(" + Value.StringValue() + ") AS \"" + Name + "\"";
         }
 
         /// <summary>

@@ -279,7 +279,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             ICalculatedColumn result = (ICalculatedColumn)ElementFactory.CreateElement("CalculatedColumn");
             result.Value = columnElement;
             ((IElement)result).Name = GetElementName(sqlColumn.Alias);
-            return (IElement)result;
+            return (IElement)result.DeclarationColumn();
 
         }
         #endregion
