@@ -1,4 +1,3 @@
-using Prism.Runtime.Common.Office.Excel.Automation;
 using System;
 using System.Data;
 using System.Globalization;
