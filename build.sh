@@ -9,6 +9,8 @@ command -v Xvfb >/dev/null 2>&1 || need+=(xvfb)
 ldconfig -p | grep -q 'libsqlite3.so.0 ' || need+=(libsqlite3-0)
 command -v mono-service >/dev/null 2>&1 || need+=(mono-complete)
 command -v redis-server >/dev/null 2>&1 || need+=(redis-server)
+command -v pg_ctlcluster >/dev/null 2>&1 || need+=(postgresql)
+command -v mariadbd >/dev/null 2>&1 || need+=(mariadb-server)
 if [ ${#need[@]} -gt 0 ]; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq
@@ -20,6 +22,13 @@ dotnet build Program.sln -nologo -v:q -clp:ErrorsOnly -m
 
 # the Redis storage tests (024) talk to a local server on loopback
 redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --daemonize yes --save '' --appendonly no >/dev/null
+# the SQL translation tests (005) run their questions on PostgreSQL and MariaDB on loopback, as
+# user prism (password prism) in database prism_test
+pg_lsclusters -h | grep -q online || pg_ctlcluster "$(pg_lsclusters -h | awk 'NR==1 {print $1}')" main start
+su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname = 'prism'\"" | grep -q 1 || su postgres -c "psql -qc \"CREATE ROLE prism LOGIN PASSWORD 'prism'\""
+su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname = 'prism_test'\"" | grep -q 1 || su postgres -c "createdb -O prism prism_test"
+mysqladmin ping >/dev/null 2>&1 || service mariadb start >/dev/null
+mysql -e "CREATE DATABASE IF NOT EXISTS prism_test; CREATE USER IF NOT EXISTS 'prism'@'localhost' IDENTIFIED BY 'prism'; GRANT ALL ON prism_test.* TO 'prism'@'localhost'"
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 results=$(mktemp -d)
 status=0

@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 case "${1:-}" in
   oxygen) mkdir -p /usr/share/Prism && exec mono-service --debug -l:/tmp/prism-oxygen.lock 039_PrismOxygen/bin/Prism.Oxygen/Debug/Prism.Oxygen.exe ;;
-  server) exec mono 019_RenneTiaServer/bin/RenneTia.Server/Debug/RenneTia.Server.exe ;;
+  server) exec xvfb-run -a mono 019_RenneTiaServer/bin/RenneTia.Server/Debug/RenneTia.Server.exe ;;
   shell) shift; exec mono 012_PrismShell/bin/Prism.Shell/Debug/Prism.Shell.exe "$@" ;;
   web) exec bash 006_PrismWebApplication/site.sh "${2:-8080}" ;;
   console) exec xvfb-run -a mono 034_PrismServerConsole/bin/Prism.ServerConsole/Debug/Prism.ServerConsole.exe /nosplash ;;
