@@ -1,9 +1,11 @@
+using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
 using Xunit;
 
 namespace Prism.Libraries.QuestionComposition.Tests
 {
-    // Job: parse formula text (the UAL calculation grammar).
+    // Jobs: parse formula text (the UAL calculation grammar); formula function catalogue and
+    // IntelliSense read from the embedded UALFunctions.xml.
     public class FormulaTests
     {
         private static bool Parses(string text)
@@ -25,6 +27,24 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.False(Parses("(1 + 2"));
             Assert.False(Parses("1 +"));
             Assert.False(Parses("1 2"));
+        }
+    
+        [Fact]
+        public void IntelliSenseListsTheFunctionsOfTheCatalogue()
+        {
+            UALIntelliSense intelliSense = UALIntelliSense.IntelliSense;
+
+            var numeric = intelliSense.GetFunctionsByType(UALIntelliSense.UALIntelliSenseFunctionTypes.Numeric);
+            Assert.Equal(UAL.NumericFunctions.Count, numeric.Count);
+            Assert.Contains(numeric.ToArray(), f => ((UALIntelliSenseFunction)f).Name == "SumYTD");
+            Assert.Equal(UAL.MemberFunctions.Count, intelliSense.GetFunctionsByType(UALIntelliSense.UALIntelliSenseFunctionTypes.Member).Count);
+            // Range is both a set function and a slicer, and is listed once.
+            Assert.Equal(UAL.AllFunctions.Count + UAL.AllSlicers.Count - 1,
+                intelliSense.GetFunctionsByType(UALIntelliSense.UALIntelliSenseFunctionTypes.All).Count);
+
+            Assert.Equal("Sum Description.", UALIntelliSense.GetFunctionDescription("Sum"));
+            Assert.StartsWith("Range(Start Member, <b>End Member</b>)", UALIntelliSense.GetFunctionToolTip("Range", 1, 3));
+            Assert.Equal("no description for Nothing", UALIntelliSense.GetFunctionDescription("Nothing"));
         }
     }
 }

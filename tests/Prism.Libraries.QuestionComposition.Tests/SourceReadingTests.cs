@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
+using Prism.Libraries.QuestionComposition.Databases.Excel;
+using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Xunit;
 
 namespace Prism.Libraries.QuestionComposition.Tests
 {
     // Job: file and SaaS sources (log lines are split by the CSV tokenizer, as the CloudFront and
-    // ZohoCRM readers do) and the data-source model (joins between sources).
+    // ZohoCRM readers do), the Excel 2007 source (Excel driven through COM automation) and the
+    // data-source model (joins between sources).
     public class SourceReadingTests
     {
         private sealed class LogLineTokenizer : Tokenizer
@@ -56,6 +60,27 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.Equal("Customers", orders.GetCommonDataSource(regions));
             Assert.Equal(new[] { "CustomerId" }, orders.GetColumns("Orders"));
             Assert.Empty(orders.GetColumns("Products"));
+        }
+    
+        [Fact]
+        public void Excel2007SourceReportsMissingExcelAsAConnectionError()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                var source = new Excel2007Database(file, null);
+                // Opening only checks the file; Excel is started when the workbook is first read.
+                source.OpenConnection();
+                var error = Assert.Throws<DatabaseException>(() => source.GetAllTables(true, false));
+                Assert.NotNull(error.InnerException);
+                source.CloseConnection();
+
+                Assert.Throws<MissingDatabaseException>(() => new Excel2007Database(file + ".missing", null).OpenConnection());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
