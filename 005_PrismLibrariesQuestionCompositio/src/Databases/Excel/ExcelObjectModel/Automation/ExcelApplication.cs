@@ -52,6 +52,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.A
                 object book = XLGetProperty(workbooks, "Item", i);
                 if (string.Equals((string)XLGetProperty(book, "FullName"), fileName, StringComparison.OrdinalIgnoreCase))
                 {
+                    Marshal.ReleaseComObject(workbooks);
                     application = app;
                     workbook = new ExcelWorkbook(book);
                     return true;
@@ -59,6 +60,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.A
                 Marshal.ReleaseComObject(book);
             }
 
+            Marshal.ReleaseComObject(workbooks);
             app.Dispose();
             return false;
         }
