@@ -73,7 +73,14 @@ namespace Prism.Service
         TableWebControl = Table,
         SelectorNumericBox = Textbox,
         Selector_TextSelector = Textbox,
-        TextBox = Textbox
+        TextBox = Textbox,
+        // Names the web storage (013 ORMDashboardHelper) uses for the same widget kinds.
+        Datepicker = DateTimeCalendar,
+        Datetimepicker = DateTimeDropDown,
+        Dropdown = DropDownSelector,
+        Kpi = Indicator,
+        Listbox = List,
+        TextArea = Textbox
     }
 
     #endregion

@@ -11,7 +11,11 @@ namespace Prism.Service
         Circular = 0,
         LinearHorizontal = 1,
         LinearVertical = 2,
-        Numeric = 3
+        Numeric = 3,
+        // Gauge palettes the KPI renderer (038) names.
+        GaugePalette = 4,
+        LinearPalette = 5,
+        SliderPalette = 6
     };
 
     /// <summary>
@@ -21,7 +25,11 @@ namespace Prism.Service
     {
         ScaleValues = 0,
         Multiplier = 1,
-        Values = 2
+        Values = 2,
+        // Text styles the KPI renderer (038) names.
+        MainText = 3,
+        MeasureText = 4,
+        MeasureBoldText = 5
     };
 
     #endregion

@@ -13,6 +13,7 @@ namespace Prism.Runtime.AES.Serialization
         Components = 2,
         Database = 3,
         NotSet = 4,
+        IncludeType = 5,
         Copy = Duplicate,
         Normal = SaveLoad,
         Serialize = SaveLoad,

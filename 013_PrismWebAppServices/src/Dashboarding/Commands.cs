@@ -14,6 +14,7 @@ namespace Prism.Web.AppServices.Dashboarding
     using System.Linq;
     using System.Net;
     using System.Reflection;
+    using Newtonsoft.Json;
 
     public static class Commands
     {
@@ -89,7 +90,7 @@ namespace Prism.Web.AppServices.Dashboarding
                 return;
             }
             // Currently only process 'pivotarg' and 'charttarg'.
-            if ((!(e.Args is PivotDocument)) && (!(e.Args is ChartDocument)))
+            if ((!(e.Args is Prism.Service.PivotDocument)) && (!(e.Args is Prism.Service.ChartDocument)))
             {
                 return;
             }
@@ -105,14 +106,14 @@ namespace Prism.Web.AppServices.Dashboarding
         internal static void GetDashboard(IUserModel user, string dashboardId, string token, out IDashboardModel userDashboard, out PrismDashboard dboard)
         {
             dboard = null;
-            userDashboard = AppControllers.GetUserDashboardController().GetDashboard(user.id, dashboardId);
+            userDashboard = AppControllers.GetUserDashboardController().GetDashboard(user.id, dashboardId, false);
             if (userDashboard == null)
             {
                 return;
             }
 
             // Following section deserializes dboard instance.
-            dboard = DashboardManager.GetDashboard(token, userDashboard.psmx, Prism.Web.AppServices.Http.Session.CurrentUser.UserName);
+            dboard = DashboardManager.GetDashboard(token, userDashboard.psmx, Prism.Web.AppServices.Http.Session.CurrentUser.UserName, false);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace Prism.Web.AppServices.Jaql
             obj.Set("aggTypes", GetDynamicEnumInstance<LibAbVis.aggtypes>(false));
             // Dimension and level type keys are lower-cased; the other enums keep their names as
             // keys.
-            obj.Set("dimTypes", GetDynamicEnumInstance<Core.InformationSourceManager.Abacus.Model.DimensionType>(true));
+            obj.Set("dimTypes", GetDynamicEnumInstance<LanveRel.InformationSourceManager.Abacus.Model.DimensionType>(true));
             obj.Set("levelTypes", GetDynamicEnumInstance<LibAbVis.leveltypes>(true));
             obj.Set("filterTypes", GetDynamicEnumInstance<LibAbVis.filtertypes>(false));
             obj.Set("dateTimeFormats", GetDynamicStaticClassInstance(typeof(LibAbVis.DateTimeFormats), false));

@@ -113,9 +113,9 @@ namespace Prism.Web.Server.Widget
             {
                 widget.UpdateFrom(widgetx);
                 object layout = dashboard.Layout.GetWidgetLayout(widget.id);
-                if (!layout.IsNullObject())
+                if (!dobject.IsNullObject(layout))
                 {
-                    ((object)widget.options).Set("layout", layout);
+                    dobject.Set(widget.options, "layout", layout);
                 }
 
                 widget["stretch"] = HttpContext.Current.HasQueryParamValue("stretch", "1", true);

@@ -57,7 +57,21 @@ namespace Prism.Service.Widgets
         HalfDonutWithRightPanel,
         QuarterDonutGauge,
         BulletGraph,
-        VerticalBulletGraph
+        VerticalBulletGraph,
+        // Numbered donut variants the KPI renderer (038) draws.
+        DonutGauge4,
+        HalfDonutWithLeftPanel1,
+        HalfDonutWithLeftPanel2,
+        HalfDonutWithRightPanel1,
+        HalfDonutWithRightPanel2,
+        QuarterDonutGauge1,
+        QuarterDonutGauge2,
+        QuarterDonutGauge3,
+        QuarterDonutGauge4,
+        QuarterDonutGauge5,
+        QuarterDonutGauge6,
+        QuarterDonutGauge7,
+        QuarterDonutGauge8
     }
 
     #endregion Enums

@@ -77,7 +77,7 @@ namespace Maestro.Web.UI
             // WidgetDocumentV2.
             WidgetDocumentV2 document = (WidgetDocumentV2)this.WidgetDocumentX;
             
-            bool isMultiSelection = document.Data.SelectionPanel.IsMultiSelection;
+            bool isMultiSelection = (document.Data.SelectionPanel as IMultiSelectionPanel)?.IsMultiSelection == true;
             // Only single selection gets the change handler; multi selection leaves the choice to
             // other client handlers.
             if (!isMultiSelection)
@@ -282,7 +282,7 @@ namespace Maestro.Web.UI
 
             // Throws InvalidCastException if the document is not a MemberListDocument.
             MemberListDocument document = (MemberListDocument)this.WidgetDocumentX;
-            bool isMultiSelection = document.Data.SelectionPanel.IsMultiSelection;
+            bool isMultiSelection = (document.Data.SelectionPanel as IMultiSelectionPanel)?.IsMultiSelection == true;
 
             ListBox.ID = "lb" + host.WidgetModel.id.ToString();
 

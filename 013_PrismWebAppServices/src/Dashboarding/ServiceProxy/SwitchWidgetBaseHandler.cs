@@ -8,7 +8,7 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
     using Prism.Runtime.AES.Serialization;
     using Prism.Runtime.Base;
     using Prism.Runtime.Base.ObjectModel;
-    using Prism.RuntimePerspective;
+    // (namespace Prism.RuntimePerspective is declared nowhere and nothing from it is used) using Prism.RuntimePerspective;
     using Prism.Service;
     using System;
     using System.Collections.Generic;
@@ -37,7 +37,7 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
                 // element whose name and type attribute pick the reader.
                 xtr.WhitespaceHandling = WhitespaceHandling.Significant;
                 xtr.Read();
-                var r = HierarchyFactory.GetReader(Guid.NewGuid().ToString(), xtr.Name, xtr.GetAttribute("type"), dashboard.PageDocument, SerializationMethod.IncludeType);
+                var r = HierarchyFactory.GetReader(Guid.NewGuid().ToString(), xtr.Name, xtr.GetAttribute("type"), dashboard.PageDocument, SerializationMethod.IncludeType, false);
                 r.IsDeserializeHistory = false;
                 // The serialized DID is kept so the widget keeps its identity rather than getting
                 // a new one.

@@ -6,8 +6,8 @@ using System.Web;
 using Maestro.System.Text;
 using Prism.Runtime.Base.ObjectModel;
 using Prism.Service;
-using Prism.Service.Web.RestRequestV2Sources;
-using Prism.Service.Web.RestRequestV2Sources.Models;
+// (namespace Prism.Service.Web.RestRequestV2Sources is declared nowhere and nothing from it is used) using Prism.Service.Web.RestRequestV2Sources;
+// (namespace Prism.Service.Web.RestRequestV2Sources.Models is declared nowhere and nothing from it is used) using Prism.Service.Web.RestRequestV2Sources.Models;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.InformationSourceManager;
 using Prism.Web.AppServices.StorageLogic;
@@ -101,7 +101,7 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
 					string originalDashboard = AppControllers.History.GetOriginalDashboard(udm.id);
 					if (string.IsNullOrEmpty(originalDashboard))
 					{
-						originalDashboard = AppControllers.SharedObjects.GetDashboard(user.id, udm.id).psmx;
+						originalDashboard = AppControllers.SharedObjects.GetDashboard(user.id, udm.id, false).psmx;
 						AppControllers.History.SetOriginalDashboard(udm.id, originalDashboard);
 					}
 
@@ -109,7 +109,7 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
 					{
 						// A throwaway copy under a new GUID is used only to read the original
 						// widget's data and is disposed right after.
-						using (var copydashboard = DashboardManager.GetDashboard(Guid.NewGuid().ToString(), originalDashboard, user.email))
+						using (var copydashboard = DashboardManager.GetDashboard(Guid.NewGuid().ToString(), originalDashboard, user.email, false))
 						{
 							var copywdg = copydashboard.GetWidget(widget.DID);
 							data = copywdg.Data;
@@ -144,7 +144,7 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
 				newwidget.Refresh(false, true)
 			);
 
-			return new HandlerResult(this, null, async);
+			return new HandlerResult(this, null, async, true);
 		}
 	}
 }
