@@ -6,7 +6,7 @@ set -e
 cd "$(dirname "$0")"
 SITE=bin/site
 rm -rf "$SITE"; mkdir -p "$SITE/bin"
-cp site/web.config "$SITE/"
+cp -r site/. "$SITE/"
 cp bin/Prism.Web.Application/Debug/*.dll "$SITE/bin/"
 # Maestro.Server is loaded by reflection (014 widget renderers) and serves the combo box endpoints
 cp -n ../038_MaestroServer/bin/Maestro.Server/Debug/*.dll "$SITE/bin/"

@@ -15,9 +15,15 @@ public class PrismWebHost : MarshalByRefObject
     {
         string root = Path.GetFullPath(args.Length > 0 ? args[0] : ".");
         int port = args.Length > 1 ? int.Parse(args[1]) : 8080;
-        var host = (PrismWebHost)ApplicationHost.CreateApplicationHost(typeof(PrismWebHost), "/", root);
-        Console.WriteLine("Listening on port: " + port + ", root directory: " + root);
-        host.Serve(port);
+        // Like xsp4, a new application domain is made when ASP.NET unloads the site's domain (a file of
+        // the site changed); its listener went with the old domain.
+        while (true)
+        {
+            var host = (PrismWebHost)ApplicationHost.CreateApplicationHost(typeof(PrismWebHost), "/", root);
+            Console.WriteLine("Listening on port: " + port + ", root directory: " + root);
+            try { host.Serve(port); }
+            catch (AppDomainUnloadedException) { Console.WriteLine("The site's application domain was unloaded; restarting it."); }
+        }
     }
 
     public override object InitializeLifetimeService() { return null; }
@@ -27,6 +33,7 @@ public class PrismWebHost : MarshalByRefObject
         var listener = new HttpListener();
         listener.Prefixes.Add("http://*:" + port + "/");
         listener.Start();
+        AppDomain.CurrentDomain.DomainUnload += (s, e) => listener.Close();
         while (true)
         {
             var context = listener.GetContext();
