@@ -77,7 +77,9 @@ namespace Prism.Web.Server
             {
                 context.OutgoingResponse.ContentType = "application/json; charset=utf-8";
             }
-            string json = o == null ? "null" : JsonExtensions.AsJson(o);
+            // The write-only serializer takes the dynamic models (dobject, obj, arrays) with its
+            // converters and plain or anonymous objects by their public properties.
+            string json = o == null ? "null" : JsonConvert.SerializeObject(o, JsonExtensions.WriteOnlySettings);
             return new MemoryStream(Encoding.UTF8.GetBytes(json));
         }
 

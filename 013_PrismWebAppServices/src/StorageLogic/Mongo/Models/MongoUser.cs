@@ -169,7 +169,9 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
 		{
 			get
 			{
-                return Get<string>("lp");
+                // A user stored without a login provider is a local one: the sign-in checks
+                // (LoginAPI, the publish login) ask for "default".
+                return Get<string>("lp") ?? "default";
 			}
 			set
 			{
