@@ -262,14 +262,14 @@ namespace Prism.Web.Server
                 return;
             }
  
-            var username = dobject.GetString(args, "username");
+            string username = dobject.GetString(args, "username");
             if (String.IsNullOrEmpty(username))
             {
                 Return(HttpStatusCode.BadRequest, String.Format(CommonResources.Error_NullArgument, "username"));
                 return;
             }
  
-            var password = dobject.GetString(args, "password");
+            string password = dobject.GetString(args, "password");
             if (String.IsNullOrEmpty(password))
             {
                 Return(HttpStatusCode.BadRequest, String.Format(CommonResources.Error_NullArgument, "password"));

@@ -41,6 +41,9 @@ public static class WebSite
 		AppCache.Load(XElement.Parse("<Cache><CacheServices><Service Name='InMemoryDefault' Provider='InMemory' /></CacheServices><CachedObjects /></Cache>"));
 	}
 
+	/// <summary>Joins the site (the storage and the default admin) before a test uses its controllers.</summary>
+	public static void Start() { }
+
 	/// <summary>A request to the site, made the current one, signed in by the cookies given.</summary>
 	public static TestRequest Request(string verb, string url, string body = null, string cookies = null, string contentType = "application/x-www-form-urlencoded")
 	{

@@ -70,7 +70,9 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
                 user_read = true,
                 user_write = true,
                 user_admin = true,
-                lipsyncappreview = true
+                lipsyncappreview = true,
+                // the administrator rule IsAdministrator reads
+                admin = true
             }).ToBsonDocument();
             admin.active = true;
             admin.email = String.Format("{0}@{1}.com", username, "unknown");
