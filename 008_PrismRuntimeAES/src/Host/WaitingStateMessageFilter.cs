@@ -304,8 +304,7 @@ namespace Prism.Runtime.AES.Host
             }
 
             // set the application's wait cursor too
-            if (System.Windows.Application.Current != null)
-                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+            SetWpfWaitCursor(true);
 
             // prepare the mouse move dispatch
             this._lastMouseMoveMessage = Message.Create(IntPtr.Zero, 0, IntPtr.Zero, IntPtr.Zero);
@@ -318,6 +317,14 @@ namespace Prism.Runtime.AES.Host
 
             // notify the app that we've changed
             OnWaitingStateChanged();
+        }
+
+        // The WPF cursor is set apart, so SetWaiting and ReleaseWaiting name no WPF type (they then
+        // compile under Mono, where a disabled filter returns before this is reached).
+        private static void SetWpfWaitCursor(bool wait)
+        {
+            if (System.Windows.Application.Current != null)
+                Mouse.OverrideCursor = wait ? System.Windows.Input.Cursors.Wait : null;
         }
 
         /// <summary>
@@ -370,8 +377,7 @@ namespace Prism.Runtime.AES.Host
             _env.CommandManager.EndUpdate();
 
             // reset the wait cursor to let mouse control pass back to the MFC app.
-            if (System.Windows.Application.Current != null)
-                Mouse.OverrideCursor = null;
+            SetWpfWaitCursor(false);
 
             // notify the app that we've changed
             OnWaitingStateChanged();

@@ -83,6 +83,23 @@ namespace Prism.Runtime.AES.Packages
             return types;
         }
 
+        private static bool CanLoad(Type baseType, Type type)
+        {
+            try
+            {
+                baseType.IsAssignableFrom(type);
+                return true;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return false;
+            }
+        }
+
         private void ExtractPackageDocumentTypes(Assembly assembly, DocumentTypeAttribute[] atts, List<Type> docs, List<Type> docsToCreate)
         {
             Type type = typeof(IDocument);
@@ -108,6 +125,10 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType) && ((atts[i].SupportedHosts & supportedHosts) != 0))
                 {
+                    // A view built on a UI framework this runtime lacks (WPF under Mono) cannot
+                    // load, so it is left out of the manifest.
+                    if (!CanLoad(baseType, atts[i].Type))
+                        continue;
                     if (!baseType.IsAssignableFrom(atts[i].Type))
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);

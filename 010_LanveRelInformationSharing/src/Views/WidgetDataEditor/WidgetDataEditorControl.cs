@@ -1046,6 +1046,11 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             }
         }
 
+        private void ClearWidgetV2Editor()
+        {
+            ((DataEditorControl)_widgetV2Editor).Widget = null;
+        }
+
         internal void ClearView()
         {
             this.oRowsTree.ClearTree();
@@ -1058,7 +1063,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             {
                 _widgetV2EditorHost.Visible = false;
                 _widgetV2EditorHost.SendToBack();
-                _widgetV2Editor.Widget = null;
+                ClearWidgetV2Editor();
             }
             this.oEditorPanels = null;
             this.Datasource = null;
@@ -1633,8 +1638,10 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
         private Label oMeasuresLabel;
         private Button btnClose;
         private Button btnUpdate;
-        private DataEditorControl _widgetV2Editor;
-        private System.Windows.Forms.Integration.ElementHost _widgetV2EditorHost;
+        // The WPF editor of V2 widgets and its ElementHost are kept as object and Control, so the
+        // class layout names no WPF type (the control then loads under Mono).
+        private object _widgetV2Editor;
+        private Control _widgetV2EditorHost;
 
         #endregion
 
