@@ -1,54 +1,97 @@
 using System;
-using System.Linq;
 using System.Windows.Forms;
-using LanveRel.InformationSharing.Documents;
-using LanveRel.InformationSharing.Views.PageSettings;
-using LanveRel.Visualization.Canvas;
-using Prism.Runtime.AES.Documents;
+using LanveRel.InformationSharing.Views.RenameView;
+using Prism.Runtime.AES;
 using Prism.Runtime.AES.Views;
+using Prism.Runtime.Common;
 using Xunit;
+using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.InformationSharing.Tests
 {
-    // The WinForms views and dialogs of the dashboard, each opened by the command or menu that opens it,
-    // on a new dashboard, and driven as the user would.
-    [Collection("Views")]
+    // The WinForms views of the dashboard, shown through the environment's frame manager (as their
+    // callers show them) in a headless application under Xvfb, and driven as the user would.
     public class ViewsTests
     {
-        static T Find<T>(IFloatingView view, string name) where T : Control
+        /// <summary>A control of the view, by its field name.</summary>
+        internal static T Find<T>(object view, string name) where T : class
         {
-            return (T)((Control)view).Controls.Find(name, true).Single();
+            for (var type = view.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+                if (field != null) return (T)field.GetValue(view);
+            }
+            throw new MissingFieldException(view.GetType().Name, name);
         }
 
-        static void Drive(Action<IFloatingView> driver)
+        internal static void Drive(Action<IFloatingView> driver)
         {
             ViewsTestViewHandler.DriverError = null;
             ViewsTestViewHandler.Driver = driver;
         }
 
-        static void Check()
+        internal static void Check()
         {
             if (ViewsTestViewHandler.DriverError != null) throw new Exception("driver", ViewsTestViewHandler.DriverError);
         }
 
-        // Job: page setup - the sheet's page settings dialog turns the page to landscape on OK.
-        [Fact]
-        public void PageSettings_OkStoresTheOrientationOnTheSheet()
+        internal static Environment NewEnvironment()
         {
-            var doc = ViewsTestApp.NewDocument();
-            var sheet = (SheetDocument)doc.Children[0];
-            Assert.Equal(PageOrientation.Portrait, sheet.SizeSettings.PageOrientation);
+            return ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
+        }
 
+        // Job: rename (a widget title, a set, a measure) - the rename box returns the caption typed on OK.
+        [Fact]
+        public void RenameView_OkReturnsTheTypedCaption()
+        {
+            var env = NewEnvironment();
             Drive(view =>
             {
-                Find<RadioButton>(view, "_landscapeButton").Checked = true;
-                Find<Button>(view, "_okButton").PerformClick();
+                Assert.Equal("Sales", Find<TextBox>(view, "oCaptionBox").Text);
+                Find<TextBox>(view, "oCaptionBox").Text = "Revenue";
+                Find<Button>(view, "oOkButton").PerformClick();
             });
-            sheet.CreateContextCommand("PageDocument_ShowPageSettings").Execute();
+            var result = env.FrameManager.ShowFloatingModal(typeof(RenameView),
+                new RenameViewArgs("Sales", "Change widget title", "Rename Widget", null));
             Check();
 
-            Assert.IsType<PageSettingsView>(ViewsTestViewHandler.LastShown);
-            Assert.Equal(PageOrientation.Landscape, sheet.SizeSettings.PageOrientation);
+            Assert.Equal(DialogResult.OK, result.DialogResult);
+            Assert.Equal("Revenue", ((object[])result.ReturnValues)[0]);
+        }
+
+        // Error paths: an empty caption, a forbidden character or a caption the caller refuses keep OK
+        // disabled and show why; Cancel returns no caption.
+        [Fact]
+        public void RenameView_RefusesEmptyForbiddenAndTakenCaptions()
+        {
+            var env = NewEnvironment();
+            string shownForEmpty = null;
+            var args = new RenameViewArgs("Sales", "Change widget title", "Rename Widget", (sender, e) =>
+            {
+                if (e.NewCaption == "Costs") { e.Cancel = true; e.ErrorMsg = "taken"; }
+            });
+            args.IsValidatingOnTextChange = true;
+            Drive(view =>
+            {
+                var box = Find<TextBox>(view, "oCaptionBox");
+                var ok = Find<Button>(view, "oOkButton");
+                box.Text = "";
+                Assert.False(ok.Enabled);
+                shownForEmpty = Find<DevComponents.DotNetBar.LabelX>(view, "_alreadyExistsLbl").Text;
+                box.Text = "a[b]";
+                Assert.False(ok.Enabled);
+                box.Text = "Costs";
+                Assert.False(ok.Enabled);
+                box.Text = "Margin";
+                Assert.True(ok.Enabled);
+                Find<Button>(view, "oCancelButton").PerformClick();
+            });
+            var result = env.FrameManager.ShowFloatingModal(typeof(RenameView), args);
+            Check();
+
+            Assert.Contains("Caption must be non-empty", shownForEmpty);
+            Assert.Equal(DialogResult.Cancel, result.DialogResult);
+            Assert.Null(result.ReturnValues);
         }
     }
 }

@@ -304,7 +304,8 @@ namespace Prism.Runtime.AES.Host
             }
 
             // set the application's wait cursor too
-            SetWpfWaitCursor(true);
+            if (System.Windows.Application.Current != null)
+                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
             // prepare the mouse move dispatch
             this._lastMouseMoveMessage = Message.Create(IntPtr.Zero, 0, IntPtr.Zero, IntPtr.Zero);
@@ -317,14 +318,6 @@ namespace Prism.Runtime.AES.Host
 
             // notify the app that we've changed
             OnWaitingStateChanged();
-        }
-
-        // The WPF cursor is set apart, so SetWaiting and ReleaseWaiting name no WPF type (they then
-        // compile under Mono, where a disabled filter returns before this is reached).
-        private static void SetWpfWaitCursor(bool wait)
-        {
-            if (System.Windows.Application.Current != null)
-                Mouse.OverrideCursor = wait ? System.Windows.Input.Cursors.Wait : null;
         }
 
         /// <summary>
@@ -377,7 +370,8 @@ namespace Prism.Runtime.AES.Host
             _env.CommandManager.EndUpdate();
 
             // reset the wait cursor to let mouse control pass back to the MFC app.
-            SetWpfWaitCursor(false);
+            if (System.Windows.Application.Current != null)
+                Mouse.OverrideCursor = null;
 
             // notify the app that we've changed
             OnWaitingStateChanged();

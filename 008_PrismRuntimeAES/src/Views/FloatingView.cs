@@ -70,8 +70,9 @@ namespace Prism.Runtime.AES.Views {
 			get {
 				// A set Window takes priority over Parent; if that Window isn't a frame, the
 				// result is null and the parent Form is not tried.
-				if (Window != null) 
-					return Window as IFloatingToolFrame;
+				// (read through the field, so this names no WPF type and runs under Mono)
+				if (_window != null) 
+					return _window as IFloatingToolFrame;
 				if (Parent is Form)
 					return Parent as IFloatingToolFrame;
 				return null;
@@ -115,10 +116,16 @@ namespace Prism.Runtime.AES.Views {
 				if(ParentFrame is Form) {
 					((Form)ParentFrame).Text = value;
 					((Form)ParentFrame).Refresh();
-				} else if (ParentFrame is System.Windows.Window) {
-					((System.Windows.Window)ParentFrame).Title = value;
+				} else if (ParentFrame != null) {
+					SetWpfFrameTitle(value);
 				}
 			}
+		}
+
+		// Apart from the Title setter, so that setter names no WPF type (it then runs under Mono).
+		void SetWpfFrameTitle(string value) {
+			if (ParentFrame is System.Windows.Window)
+				((System.Windows.Window)ParentFrame).Title = value;
 		}
 
 		public Environment GetEnvironment() {

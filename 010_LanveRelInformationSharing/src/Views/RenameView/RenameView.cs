@@ -191,7 +191,8 @@ namespace LanveRel.InformationSharing.Views.RenameView
             oCaptionBox.HandleCreated -= new EventHandler(this.oCaptionBox_HandleCreated);
 
             oCaptionBox.SelectAll();
-            VWin32.SetFocus(oCaptionBox.Handle);
+            // managed focus (the user32 call is not there under Mono)
+            oCaptionBox.Focus();
         }
 
         /// <summary>

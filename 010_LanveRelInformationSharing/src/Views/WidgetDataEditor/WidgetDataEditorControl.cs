@@ -1046,11 +1046,6 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             }
         }
 
-        private void ClearWidgetV2Editor()
-        {
-            ((DataEditorControl)_widgetV2Editor).Widget = null;
-        }
-
         internal void ClearView()
         {
             this.oRowsTree.ClearTree();
@@ -1063,7 +1058,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             {
                 _widgetV2EditorHost.Visible = false;
                 _widgetV2EditorHost.SendToBack();
-                ClearWidgetV2Editor();
+                _widgetV2Editor.Widget = null;
             }
             this.oEditorPanels = null;
             this.Datasource = null;
@@ -1638,10 +1633,8 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
         private Label oMeasuresLabel;
         private Button btnClose;
         private Button btnUpdate;
-        // The WPF editor of V2 widgets and its ElementHost are kept as object and Control, so the
-        // class layout names no WPF type (the control then loads under Mono).
-        private object _widgetV2Editor;
-        private Control _widgetV2EditorHost;
+        private DataEditorControl _widgetV2Editor;
+        private System.Windows.Forms.Integration.ElementHost _widgetV2EditorHost;
 
         #endregion
 
