@@ -66,6 +66,8 @@ using LanveRel.InformationSharing.DimensionColorMapper;
 	[DocumentTypeAttribute(typeof(QuestionDocument))]
 	[DocumentTypeAttribute(typeof(PrismDocument))]
 	[DocumentTypeAttribute(typeof(PivotDocument))]
+	// the grid documents the formula editor and the widget data editor attach to by name
+	[DocumentTypeAttribute(typeof(GridDocument))]
 	[DocumentTypeAttribute(typeof(QuestionHostDocument))]
 	[DocumentTypeAttribute(typeof(SheetDocument))]
 	[DocumentTypeAttribute(typeof(DateComboDocument))]

@@ -1,10 +1,17 @@
 namespace LanveRel.UALFormulaEditor
 {
+	using Prism.Runtime.AES.Packages;
+
 	/// <summary>
 	/// The AES package of the UAL formula editor assembly; hosts register its assembly
 	/// (Assemblies.Register(typeof(UALFormulaEditorPackage).Assembly), 004 DesktopApp) so the
-	/// package manager finds the formula editor's views and commands.
+	/// package manager finds the formula editor's views and commands. The formula editor view is
+	/// declared here, as 010 opens it by name (EditCalculation: "LanveRel.UALFormulaEditor.FormulaEditorView").
 	/// </summary>
+	[PrimaryPackage]
+	[Name("LanveRel.UALFormulaEditor")]
+	[Version("1.0.0")]
+	[FloatingViewType(typeof(FormulaEditorView))]
 	public class UALFormulaEditorPackage : Prism.Runtime.AES.Packages.Package
 	{
 		public UALFormulaEditorPackage()
