@@ -153,6 +153,7 @@ namespace LanveRel.InformationSharing.Tests
                 frame.Shown += (s, e) =>
                 {
                     timeout.Start();
+                    view.TriggerAfterShown();
                     frame.BeginInvoke(new Action(() =>
                     {
                         try

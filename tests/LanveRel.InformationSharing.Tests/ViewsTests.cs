@@ -93,5 +93,51 @@ namespace LanveRel.InformationSharing.Tests
             Assert.Equal(DialogResult.Cancel, result.DialogResult);
             Assert.Null(result.ReturnValues);
         }
+
+        // Job: rich text / markup editing - the markup editor returns the text typed, its line breaks as <br></br>.
+        [Fact]
+        public void MarkupEditor_OkReturnsTheTextAsMarkup()
+        {
+            var env = NewEnvironment();
+            var args = new LanveRel.InformationSharing.Views.MarkupEditorView.Args { Text = "Sales", FormCaption = "Edit Title" };
+            Drive(view =>
+            {
+                Assert.Equal("Sales", Find<TextBox>(view, "_tbox").Text);
+                Find<TextBox>(view, "_tbox").Text = "Sales" + System.Environment.NewLine + "by region";
+                Find<Button>(view, "_ok").PerformClick();
+            });
+            var result = env.FrameManager.ShowFloatingModal(typeof(LanveRel.InformationSharing.Views.MarkupEditorView), args);
+            Check();
+
+            Assert.Equal(DialogResult.OK, result.DialogResult);
+            Assert.Equal("Sales<br></br>by region", args.Text);
+        }
+
+        // Job: schedule an automatic refresh - the schedule picker stores the type and time chosen on OK.
+        [Fact]
+        public void SchedulePicker_OkStoresTheChosenSchedule()
+        {
+            var env = NewEnvironment();
+            var args = new LanveRel.InformationSharing.Tools.ScheduledActions.SchedulePickerViewArgs(
+                Prism.Runtime.AES.Managers.Timelines.ScheduleInfoBase.ScheduleTypes.INTERVALS, true, 0, 1, 0, 0, 1,
+                default(Prism.Runtime.AES.Managers.Timelines.ScheduleDayOfWeek.DAYS_OF_WEEK), "Refresh", "Schedule the refresh");
+            Drive(view =>
+            {
+                Assert.True(Find<RadioButton>(view, "rdBtnIntervals").Checked);
+                Find<RadioButton>(view, "rdBtnHourOfDay").Checked = true;
+                dynamic picker = Find<Control>(view, "hourOfDayPicker");
+                picker.Hour = 7;
+                picker.Minute = 30;
+                Find<Button>(view, "btnOK").PerformClick();
+            });
+            var result = env.FrameManager.ShowFloatingModal(typeof(LanveRel.InformationSharing.Tools.ScheduledActions.SchedulePickerView), args);
+            Check();
+
+            Assert.Equal(DialogResult.OK, result.DialogResult);
+            Assert.Equal(Prism.Runtime.AES.Managers.Timelines.ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY, args.ScheduleType);
+            Assert.Equal(7, args.Hour);
+            Assert.Equal(30, args.Minute);
+            Assert.True(args.Enabled);
+        }
     }
 }

@@ -147,7 +147,8 @@ namespace LanveRel.InformationSharing.Views
             // creation.
             _tbox.HandleCreated -= new EventHandler(_tbox_HandleCreated);
             _tbox.SelectAll();
-            VWin32.SetFocus(_tbox.Handle);
+            // managed focus (the user32 call is not there under Mono)
+            _tbox.Focus();
         }
 
         private void _tbox_TextChanged(object sender, EventArgs e)
