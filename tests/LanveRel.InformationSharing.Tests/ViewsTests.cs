@@ -139,5 +139,6 @@ namespace LanveRel.InformationSharing.Tests
             Assert.Equal(30, args.Minute);
             Assert.True(args.Enabled);
         }
+
     }
 }
