@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices;
 using LanveRel.RepositoryServices;
@@ -21,6 +20,8 @@ namespace LanveRel.InformationSharing.Tests
 {
     // A headless desktop application for the view tests: the packages are registered as 016/023 do,
     // and the environment window shows floating views in plain WinForms frames (under Xvfb).
+    // (The 010 dashboard documents do not load under Mono yet - their types name WPF types - so the
+    // views are shown with the arguments their commands build.)
 
     [ApplicationInstanceHostType(HostApplicationType.StandaloneApp)]
     public class ViewsTestApp : ApplicationInstance
@@ -64,7 +65,7 @@ namespace LanveRel.InformationSharing.Tests
 
         static ViewsTestApp _app;
 
-        /// <summary>One application for all view tests; each test opens its own environment and document.</summary>
+        /// <summary>One application for all view tests; each test opens its own environment.</summary>
         public static ViewsTestApp Start()
         {
             if (_app == null)
@@ -73,15 +74,6 @@ namespace LanveRel.InformationSharing.Tests
                 _app.Init();
             }
             return _app;
-        }
-
-        /// <summary>A new dashboard (with its first sheet) in a new environment of the type.</summary>
-        public static PrismDocument NewDocument(PrismEnvironmentType envType = PrismEnvironmentType.Desktop)
-        {
-            var env = Start().CreateEnvironment(envType);
-            var command = LanveRel.InformationSharing.Commands.NewPrismDocumentCommand.GetCommand(env);
-            command.Execute();
-            return command.CreatedDocument;
         }
     }
 
