@@ -3433,7 +3433,7 @@ namespace LanveRel.UALFormulaEditor
 		protected void DisplayIntelliSensePopupList(UALIntelliSenseFunctionTypes intelliType)
         {
 			this.UpdateFormulaStringWithExpression();
-			if(intelliType == UALIntelliSenseFunctionTypes.CalculatedMeasure)
+			if(intelliType == UALIntelliSenseFunctionTypes.Formulas)
 			{
 				var manager = InformationSourceManagerDocument.GetManager();
                 var dsDocument = manager.GetDataSource(this.txtExpression.DataSource);
@@ -3510,25 +3510,25 @@ namespace LanveRel.UALFormulaEditor
 			imageIndex = IMAGE_FOLDER;
 			IntelliPromptMemberListItem item = null;
 			item = new IntelliPromptMemberListItem("All Functions", imageIndex, "List of all functions");
-			item.Tag = UALIntelliSenseFunctionTypes.ALLFUNCTIONS;
+			item.Tag = UALIntelliSenseFunctionTypes.All;
 			set.Add(item);
 			item = new IntelliPromptMemberListItem("Set Functions", imageIndex, "Functions that return a set of members and can be used instead of explicit sets");
-			item.Tag = UALIntelliSenseFunctionTypes.SET;
+			item.Tag = UALIntelliSenseFunctionTypes.Set;
 			set.Add(item);
 			item = new IntelliPromptMemberListItem("Numeric Functions", imageIndex, "Functions that return a number");
-			item.Tag = UALIntelliSenseFunctionTypes.NUMERIC;
+			item.Tag = UALIntelliSenseFunctionTypes.Numeric;
 			set.Add(item);
 			item = new IntelliPromptMemberListItem("Member Functions", imageIndex, "Functions that return a single member and can be used instead of explicit members");
-			item.Tag = UALIntelliSenseFunctionTypes.MEMBER;
+			item.Tag = UALIntelliSenseFunctionTypes.Member;
 			set.Add(item);
 			item = new IntelliPromptMemberListItem("Text Functions", imageIndex, "List of all functions that return text");
-			item.Tag = UALIntelliSenseFunctionTypes.TEXT;
+			item.Tag = UALIntelliSenseFunctionTypes.Text;
 			set.Add(item);
             item = new IntelliPromptMemberListItem("Time Functions", imageIndex, "List of all functions that return a time member");
-			item.Tag = UALIntelliSenseFunctionTypes.TIME;
+			item.Tag = UALIntelliSenseFunctionTypes.Time;
 			set.Add(item);
             item = new IntelliPromptMemberListItem("Formulas", imageIndex, "List of all custom made formulas");
-            item.Tag = UALIntelliSenseFunctionTypes.CalculatedMeasure;
+            item.Tag = UALIntelliSenseFunctionTypes.Formulas;
             set.Add(item);
 
 			var token = this.txtExpression.Document.GetTokenStream(this.txtExpression.Document.Tokens.IndexOf(txtExpression.SelectedView.Selection.EndOffset - 1)).Peek();

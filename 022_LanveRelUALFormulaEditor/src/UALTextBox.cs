@@ -835,7 +835,7 @@ namespace LanveRel.UALFormulaEditor
             }
             else if (type is NumberType)
             {
-                return UALIntelliSenseFunctionTypes.NumberValue;
+                return UALIntelliSenseFunctionTypes.Number;
             }
             else if (type is LevelExpressionType)
             {
@@ -851,11 +851,11 @@ namespace LanveRel.UALFormulaEditor
             }
             else if (type is NonNegativeNumberType)
             {
-                return UALIntelliSenseFunctionTypes.NonNegativeNumber;
+                return UALIntelliSenseFunctionTypes.PositiveNumber;
             }
             else if (type is StringType)
             {
-                return UALIntelliSenseFunctionTypes.String;
+                return UALIntelliSenseFunctionTypes.Text;
             }
             else if (type is BooleanExpressionType)
             {

@@ -28,18 +28,7 @@ namespace Prism.Libraries.QuestionComposition.Management
 			Time,
 			All,
 			// a parameter type with no function group of its own (GetFunctionsByType gives no functions)
-			Generic,
-			// the names the formula editor (022) uses for the groups above
-			ALLFUNCTIONS = All,
-			SET = Set,
-			NUMERIC = Numeric,
-			MEMBER = Member,
-			TEXT = Text,
-			TIME = Time,
-			CalculatedMeasure = Formulas,
-			NumberValue = Number,
-			NonNegativeNumber = PositiveNumber,
-			String = Text
+			Generic
 		}
 
 		private static UALIntelliSenseXmlReader intelliSenseReader;
