@@ -74,23 +74,34 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType))
                 {
-                    bool assignable;
-                    try
-                    {
-                        assignable = baseType.IsAssignableFrom(atts[i].Type);
-                    }
-                    catch (TypeLoadException)
-                    {
-                        // a part whose base cannot load here (e.g. a WPF view under Mono) is left out
+                    // A part built on a UI framework this runtime lacks (WPF under Mono) cannot
+                    // load, so it is left out of the manifest.
+                    if (!CanLoad(baseType, atts[i].Type))
                         continue;
-                    }
-                    if (!assignable)
+                    if (!baseType.IsAssignableFrom(atts[i].Type))
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);
                 }
             }
 
             return types;
+        }
+
+        private static bool CanLoad(Type baseType, Type type)
+        {
+            try
+            {
+                baseType.IsAssignableFrom(type);
+                return true;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return false;
+            }
         }
 
         private void ExtractPackageDocumentTypes(Assembly assembly, DocumentTypeAttribute[] atts, List<Type> docs, List<Type> docsToCreate)
@@ -118,17 +129,11 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType) && ((atts[i].SupportedHosts & supportedHosts) != 0))
                 {
-                    bool assignable;
-                    try
-                    {
-                        assignable = baseType.IsAssignableFrom(atts[i].Type);
-                    }
-                    catch (TypeLoadException)
-                    {
-                        // a part whose base cannot load here (e.g. a WPF view under Mono) is left out
+                    // A view built on a UI framework this runtime lacks (WPF under Mono) cannot
+                    // load, so it is left out of the manifest.
+                    if (!CanLoad(baseType, atts[i].Type))
                         continue;
-                    }
-                    if (!assignable)
+                    if (!baseType.IsAssignableFrom(atts[i].Type))
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);
                 }
