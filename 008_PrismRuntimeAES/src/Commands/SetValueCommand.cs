@@ -60,10 +60,13 @@ namespace Prism.Runtime.AES.Commands
 
         #region Properties
 
+        // Kept as object so the class layout names no WPF type (the command then loads under Mono).
+        private object _propertyPath;
+
         public PropertyPath PropertyPath
         {
-            get;
-            private set;
+            get { return (PropertyPath)_propertyPath; }
+            private set { _propertyPath = value; }
         }
 
         public object Value

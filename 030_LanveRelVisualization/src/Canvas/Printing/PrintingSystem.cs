@@ -155,12 +155,7 @@ namespace LanveRel.Visualization.Canvas.Printing
 		
 		private void LoadProperties()
 		{
-            oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
-
-            oPrintDocument.DefaultPageSettings.Margins.Bottom = BottomMargin;
-            oPrintDocument.DefaultPageSettings.Margins.Top = TopMargin;
-            oPrintDocument.DefaultPageSettings.Margins.Left = LeftMargin;
-            oPrintDocument.DefaultPageSettings.Margins.Right = RightMargin;
+            SetDocProperties();
 
             oPrintDocument.PrintPage += new PrintPageEventHandler(oPrintDocument_PrintPage);
             oPrintDocument.BeginPrint += new PrintEventHandler(oPrintDocument_BeginPrint);
@@ -168,6 +163,10 @@ namespace LanveRel.Visualization.Canvas.Printing
 
         public void SetDocProperties()
         {
+            // The page settings belong to a printer; with none installed (Mono then throws on
+            // them) they are left as they are, as the constructor does for the paper size.
+            if (!oPrintDocument.PrinterSettings.IsValid)
+                return;
             oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
 
             oPrintDocument.DefaultPageSettings.Margins.Bottom = BottomMargin;

@@ -16,7 +16,8 @@ namespace Prism.Runtime.Base.ObjectModel
         private string _caption;
         private string _tooltip;
         private object _tag;
-        private Style _overridenStyle;
+        // Kept as object so the class layout names no WPF type (items then load under Mono).
+        private object _overridenStyle;
         protected LicenseRestriction _restriction;
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Item(Uri imageUri, string caption, string tooltip)
@@ -199,17 +200,18 @@ namespace Prism.Runtime.Base.ObjectModel
                 RaisePropertyChanged("Tag");
             }
         }
-        public virtual Style OverridenStyle
+        // Not virtual: a virtual member naming a WPF type fails the vtable of every subclass under Mono.
+        public Style OverridenStyle
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return _overridenStyle;
+                return (Style)_overridenStyle;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (_overridenStyle == value)
+                if (_overridenStyle == (object)value)
                 {
                     return;
                 }
