@@ -265,7 +265,7 @@ namespace Prism.Service.Migration
                     // With compression the caller's stream is wrapped; the rewind at the end then
                     // tests the gzip stream, which cannot seek.
                     if (compress)
-                        target = new GZipStream(target, CompressionMode.Compress);
+                        target = new GZipStream(target, CompressionMode.Compress, true);
                     env = new ServiceEnvironment();
                     // Two progress steps per selected sheet: one for conversion and one for
                     // writing.
@@ -333,6 +333,10 @@ namespace Prism.Service.Migration
 
                     xw.WriteEndElement();
                     xw.Flush();
+                    // The gzip stream writes its last block and trailer only when closed; the
+                    // caller's stream stays open.
+                    if (compress)
+                        target.Dispose();
                     // get rid off migrated docs
                     foreach (var doc in migrated)
                         doc.Item2.GetEnvironment().RDT.RemoveDocument(doc.Item2);
