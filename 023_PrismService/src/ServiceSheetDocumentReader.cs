@@ -47,6 +47,10 @@ namespace Prism.Service
             DeserializationException.VerifyNode(reader, "Sheet");
 
             this.DeserializeRequiredValues(reader);
+            // Reading the attributes leaves the reader on the last one; the theme and scope below
+            // are the sheet's first child elements.
+            reader.MoveToElement();
+            reader.Read();
 
             // The document and ObjectToRead are set before child reads, which may refer to the
             // sheet under construction.

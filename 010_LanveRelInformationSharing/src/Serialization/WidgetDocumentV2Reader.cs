@@ -142,6 +142,9 @@ namespace LanveRel.InformationSharing.Serialization
 			// Steps run in stream order: required values, then document creation, theme and data,
 			// custom nodes, history. Reordering desynchronizes the reader.
 			PrismNullArgumentException.VerifyNotNull(reader, "reader");
+			// Kept so the closing tag is found wherever the custom nodes and history leave the reader.
+			string elementName = reader.Name;
+			int elementDepth = reader.Depth;
 
 			try
 			{
@@ -164,7 +167,7 @@ namespace LanveRel.InformationSharing.Serialization
 				DeserializeHistory(reader);
 
 				// Consumes the document's closing tag.
-				reader.Read();
+				ReadAfterSt(reader, elementName, XmlNodeType.EndElement, elementDepth);
 			}
 			finally
 			{
