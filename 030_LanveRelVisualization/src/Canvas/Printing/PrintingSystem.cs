@@ -155,7 +155,17 @@ namespace LanveRel.Visualization.Canvas.Printing
 		
 		private void LoadProperties()
 		{
-            SetDocProperties();
+            // The page settings belong to a printer; with none installed (Mono then throws on
+            // them) they are left as they are, as the constructor does for the paper size.
+            if (oPrintDocument.PrinterSettings.IsValid)
+            {
+                oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
+
+                oPrintDocument.DefaultPageSettings.Margins.Bottom = BottomMargin;
+                oPrintDocument.DefaultPageSettings.Margins.Top = TopMargin;
+                oPrintDocument.DefaultPageSettings.Margins.Left = LeftMargin;
+                oPrintDocument.DefaultPageSettings.Margins.Right = RightMargin;
+            }
 
             oPrintDocument.PrintPage += new PrintPageEventHandler(oPrintDocument_PrintPage);
             oPrintDocument.BeginPrint += new PrintEventHandler(oPrintDocument_BeginPrint);
@@ -163,8 +173,7 @@ namespace LanveRel.Visualization.Canvas.Printing
 
         public void SetDocProperties()
         {
-            // The page settings belong to a printer; with none installed (Mono then throws on
-            // them) they are left as they are, as the constructor does for the paper size.
+            // As in LoadProperties: without a printer the page settings are left as they are.
             if (!oPrintDocument.PrinterSettings.IsValid)
                 return;
             oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
