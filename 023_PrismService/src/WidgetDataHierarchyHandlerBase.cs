@@ -56,11 +56,15 @@ namespace Prism.Service
             string targetItem;          
             requestArguments.TryGetValue<string>("target", out targetItem);
             
+            HandlerResult coreResult = null;
             var active = RequestHandlerToolset.DetermineAsyncRefreshActive(this, dashboard, delegate 
             {
-                HandleRequestCore(widget, field, members, targetItem);
+                coreResult = HandleRequestCore(widget, field, members, targetItem);
             });
 
+            // A refusal of the item (not expanded, a leaf, a root) reaches the client as the abort.
+            if (coreResult != null && coreResult.IsOperationAborted)
+                return coreResult;
             return new HandlerResult(this, null, active, true);
         }
 

@@ -1,8 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Xunit;
 
 namespace Prism.Service.Tests
@@ -102,6 +105,57 @@ namespace Prism.Service.Tests
             Assert.True(list.SelectionPanel.IsAllSelected);
             ServiceHost.Run("WidgetSelection_Clear", dashboard, listWidget);
             Assert.False(list.SelectionPanel.IsAllSelected);
+        }
+
+        [Fact]
+        public void HierarchyCommandsDrillDownAndUpOrRefuse()
+        {
+            var dashboard = ServiceHost.NewDashboard();
+            var pivot = Pivot(dashboard);
+            var region = pivot.Data.Panels["ROWS"].Items.OfType<SetItem>().Single();
+            // The widget's drill path: Region, then Product.
+            pivot.Data.HierarchyManager.Hierarchies.Add(new Hierarchy("Geography", new HierarchyItem(
+                new Set((ISlicer)ServiceHost.Slicer("[Orders.Region]")), new Set((ISlicer)ServiceHost.Slicer("[Orders.Product]")))));
+            string field = "{\"widgetdid\":\"" + pivot.DID + "\",\"field\":\"" + region.Caption + "\"";
+
+            var refused = ServiceHost.Run("DataHierarchy__Collapse", dashboard, field + "}");
+            Assert.True(refused.IsOperationAborted);
+            Assert.Contains("not expanded", refused.AbortMessage);
+
+            Assert.False(ServiceHost.Run("DataHierarchy__DrillDown", dashboard, field + ",\"Members\":[\"East\"]}").IsOperationAborted);
+            Assert.True(region.IsDrilled);
+            var product = pivot.Data.Panels.EnumerateAll().OfType<SetItem>().Single(i => i.Dimensionality.UniqueID == "[Orders.Product]");
+
+            ServiceHost.Run("DataHierarchy__DrillUp", dashboard, "{\"widgetdid\":\"" + pivot.DID + "\",\"field\":\"" + product.Caption + "\"}");
+            Assert.False(region.IsDrilled);
+        }
+
+        [Fact]
+        public void RefreshCommandsQueryTheWidgetsDataSource()
+        {
+            var dashboard = ServiceHost.NewDashboard();
+            var events = new List<DashboardEventArgs>();
+            dashboard.DashboardEvent += (sender, e) => events.Add(e);
+
+            Assert.False(ServiceHost.Run("RefreshWidget", dashboard, "{\"widgetdid\":\"" + Pivot(dashboard).DID + "\"}").IsOperationAborted);
+            Assert.False(ServiceHost.Run("RefreshDashboard", dashboard, "{}").IsOperationAborted);
+
+            // The query reached the data source; no cube server answers here.
+            var error = events.OfType<DatasourceConnectionErrorEventArgs>().First();
+            Assert.Equal(ServiceHost.Sales.DID, error.DatasourceId);
+            Assert.True(error.IsError);
+        }
+
+        [Fact]
+        public void ExecuteActionRefusesAWidgetWithoutAction()
+        {
+            var dashboard = ServiceHost.NewDashboard();
+            var button = (ActionDocument)dashboard.CreateWidget(typeof(ActionDocument));
+
+            var result = ServiceHost.Run("ExecuteAction", dashboard, "{\"widgetdid\":\"" + button.DID + "\"}");
+
+            Assert.True(result.IsOperationAborted);
+            Assert.Equal(string.Format(HandlersAbortMessages.InvalidActionExecute_NullAction, button.Title), result.AbortMessage);
         }
     }
 }

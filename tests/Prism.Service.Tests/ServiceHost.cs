@@ -45,6 +45,11 @@ namespace Prism.Service.Tests
             return obj.FromJson(json);
         }
 
+        public static object Slicer(string dimension)
+        {
+            return UalFactory.GetAssignable(Json("{\"dim\":\"" + dimension + "\"}"), new UalContext(Sales));
+        }
+
         public static void Add(WidgetDocumentX widget, string panel, string jaql)
         {
             widget.Data.Panels[panel].AddRange(UalFactory.GetAssignables(Json(jaql), new UalContext(Sales)));

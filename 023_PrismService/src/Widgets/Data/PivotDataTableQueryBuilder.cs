@@ -75,8 +75,8 @@ namespace Prism.Service.Widgets.Data
 		/// <summary>
 		/// Sets SQL sorting from a row field only when the columns hold exactly one set and it is
 		/// measures, and no sort has been set yet. Drilled sets are passed over. A sorted item that
-		/// keeps groups while sharing its panel with other items leaves the query unsorted. First()
-		/// throws when the columns panel is empty.
+		/// keeps groups while sharing its panel with other items leaves the query unsorted. An empty
+		/// columns panel (measures in their own panel) leaves it unsorted too.
 		/// </summary>
 		protected virtual void TryApplyRowFieldSort( Query builtQuery, SetsPanel rows, SetsPanel columns, IIntelliQuery iquery )
 		{
@@ -84,7 +84,7 @@ namespace Prism.Service.Widgets.Data
 			if ( builtQuery.SQLSortInfo != null ) return;
 
 			// Rule 1: One measures on column
-			if ( columns.Count > 1 || columns.OfType<SetItem>().First().IsMeasures == false )
+			if ( columns.Count != 1 || columns.OfType<SetItem>().All( item => item.IsMeasures == false ) )
 				return;
 
 			// Rule 2: One sorted row field
