@@ -1,5 +1,6 @@
 using System.Data;
 using System.IO;
+using System.IO.Compression;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Prism.Service.Serialization;
@@ -29,6 +30,28 @@ namespace Prism.Service.Tests
             var full = JObject.Parse(JsonConvert.SerializeObject(table, DataTableConverter.Instance));
             Assert.Equal("2024", (string)full["data"][0][0]["text"]);
             Assert.Equal(2024, (int)full["data"][0][0]["data"]);
+        }
+
+        [Fact]
+        public void TableGoesOutAsXlsxCaptionsWithoutHighLevelColumns()
+        {
+            var table = new DataTable("Sales/2024");
+            table.Columns.Add("year", typeof(object)).Caption = "Year";
+            // A high-level column, as the pivot's result marks one.
+            table.Columns.Add("total", typeof(object)).ExtendedProperties["HL"] = true;
+            table.Rows.Add(new DataTableValue(2024, "FY 2024", false), new DataTableValue(10, "10", false));
+
+            var xlsx = new MemoryStream();
+            table.WriteExcel(xlsx);
+
+            using (var package = new ZipArchive(new MemoryStream(xlsx.ToArray())))
+            {
+                string sheet = new StreamReader(package.GetEntry("xl/worksheets/sheet1.xml").Open()).ReadToEnd();
+                Assert.Contains("Year", sheet);
+                Assert.Contains("FY 2024", sheet);
+                Assert.DoesNotContain(">10<", sheet);
+                Assert.Contains("Sales2024", new StreamReader(package.GetEntry("xl/workbook.xml").Open()).ReadToEnd());
+            }
         }
     }
 }
