@@ -199,7 +199,7 @@ namespace Prism.Runtime.AES.IntelliTheme
 		PageBackground = Page,
 		PanelBorderColor = Panel,
 		Placeholder = Panel,
-		Preview = Panel,
+		Preview = Page,
 		SearchBoxBodyDef = Textbox,
 		Sheet = Page,
 		TextBoxBackNormal = Textbox,

@@ -1,0 +1,28 @@
+// Stand-in for WPF's Application (PresentationFramework, System.Windows). Headless programs make
+// no WPF application, so Current stays null unless one is constructed; nothing runs a message loop.
+using System.Windows.Threading;
+
+namespace System.Windows
+{
+    public class Application : DispatcherObject
+    {
+        static Application _current;
+
+        public Application()
+        {
+            lock (typeof(Application))
+            {
+                if (_current != null)
+                    throw new InvalidOperationException("Cannot create more than one System.Windows.Application instance in the same AppDomain.");
+                _current = this;
+            }
+        }
+
+        public static Application Current
+        {
+            get { return _current; }
+        }
+
+        public event DispatcherUnhandledExceptionEventHandler DispatcherUnhandledException;
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for WPF's framework elements and controls (PresentationFramework): the element and
+// control classes the parts derive from or keep in fields, holding their properties as values.
+// Nothing is laid out or drawn headless.
+using System.Windows.Threading;
+
+namespace System.Windows
+{
+    public class FrameworkElement : UIElement
+    {
+    }
+
+    public class Style : DispatcherObject
+    {
+    }
+
+    public class Window : System.Windows.Controls.ContentControl
+    {
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public enum PlacementMode
+    {
+        Absolute = 0,
+        Relative = 1,
+        Bottom = 2,
+        Center = 3,
+        Right = 4,
+        AbsolutePoint = 5,
+        RelativePoint = 6,
+        Mouse = 7,
+        MousePoint = 8,
+        Left = 9,
+        Top = 10,
+        Custom = 11
+    }
+}
+
+namespace System.Windows.Controls
+{
+    using System.Windows.Controls.Primitives;
+
+    public class Control : FrameworkElement
+    {
+    }
+
+    public class ContentControl : Control
+    {
+        object _content;
+
+        public object Content
+        {
+            get { return _content; }
+            set
+            {
+                object old = _content;
+                _content = value;
+                OnContentChanged(old, value);
+            }
+        }
+
+        protected virtual void OnContentChanged(object oldContent, object newContent)
+        {
+        }
+    }
+
+    public class UserControl : ContentControl
+    {
+    }
+
+    public class ToolTip : ContentControl
+    {
+        public bool HasDropShadow { get; set; }
+        public bool IsOpen { get; set; }
+        public PlacementMode Placement { get; set; }
+    }
+}

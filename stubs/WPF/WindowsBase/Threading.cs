@@ -1,0 +1,210 @@
+// Stand-in for WPF's dispatcher types (WindowsBase, System.Windows.Threading). No message loop runs
+// under Mono here: a dispatcher belongs to the thread that first asked for it, work sent to it runs
+// at once on the calling thread, and timers keep their settings and handlers but never tick.
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+
+namespace System.Windows.Threading
+{
+    public enum DispatcherPriority
+    {
+        Invalid = -1,
+        Inactive = 0,
+        SystemIdle,
+        ApplicationIdle,
+        ContextIdle,
+        Background,
+        Input,
+        Loaded,
+        Render,
+        DataBind,
+        Normal,
+        Send
+    }
+
+    public delegate void DispatcherUnhandledExceptionEventHandler(object sender, DispatcherUnhandledExceptionEventArgs e);
+
+    public sealed class DispatcherUnhandledExceptionEventArgs : EventArgs
+    {
+        internal DispatcherUnhandledExceptionEventArgs(Dispatcher dispatcher, Exception exception)
+        {
+            Dispatcher = dispatcher;
+            Exception = exception;
+        }
+
+        public Dispatcher Dispatcher { get; private set; }
+        public Exception Exception { get; private set; }
+        public bool Handled { get; set; }
+    }
+
+    public sealed class Dispatcher
+    {
+        static readonly ConditionalWeakTable<Thread, Dispatcher> _byThread = new ConditionalWeakTable<Thread, Dispatcher>();
+
+        Dispatcher(Thread thread)
+        {
+            Thread = thread;
+        }
+
+        public Thread Thread { get; private set; }
+
+        // The dispatcher of the calling thread, made on first use.
+        public static Dispatcher CurrentDispatcher
+        {
+            get { return _byThread.GetValue(Thread.CurrentThread, t => new Dispatcher(t)); }
+        }
+
+        public static Dispatcher FromThread(Thread thread)
+        {
+            Dispatcher d;
+            return thread != null && _byThread.TryGetValue(thread, out d) ? d : null;
+        }
+
+        public event DispatcherUnhandledExceptionEventHandler UnhandledException;
+
+        public bool CheckAccess()
+        {
+            return Thread == Thread.CurrentThread;
+        }
+
+        public void VerifyAccess()
+        {
+            if (!CheckAccess())
+                throw new InvalidOperationException("The calling thread cannot access this object because a different thread owns it.");
+        }
+
+        public object Invoke(Delegate method, params object[] args)
+        {
+            return Run(method, args);
+        }
+
+        public object Invoke(DispatcherPriority priority, Delegate method)
+        {
+            return Run(method, null);
+        }
+
+        // An exception thrown by the work goes to the UnhandledException handlers first; one that
+        // none of them marks handled reaches the caller unchanged.
+        object Run(Delegate method, object[] args)
+        {
+            try
+            {
+                return method.DynamicInvoke(args);
+            }
+            catch (TargetInvocationException e)
+            {
+                var handler = UnhandledException;
+                if (handler != null)
+                {
+                    var ue = new DispatcherUnhandledExceptionEventArgs(this, e.InnerException);
+                    handler(this, ue);
+                    if (ue.Handled)
+                        return null;
+                }
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+        }
+    }
+
+    public abstract class DispatcherObject
+    {
+        readonly Dispatcher _dispatcher;
+
+        protected DispatcherObject()
+        {
+            _dispatcher = Dispatcher.CurrentDispatcher;
+        }
+
+        public Dispatcher Dispatcher
+        {
+            get { return _dispatcher; }
+        }
+
+        public bool CheckAccess()
+        {
+            return _dispatcher.CheckAccess();
+        }
+
+        public void VerifyAccess()
+        {
+            _dispatcher.VerifyAccess();
+        }
+    }
+
+    public sealed class DispatcherSynchronizationContext : SynchronizationContext
+    {
+        readonly Dispatcher _dispatcher;
+
+        public DispatcherSynchronizationContext(Dispatcher dispatcher)
+        {
+            _dispatcher = dispatcher;
+        }
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            _dispatcher.Invoke(d, state);
+        }
+
+        public override SynchronizationContext CreateCopy()
+        {
+            return new DispatcherSynchronizationContext(_dispatcher);
+        }
+    }
+
+    public class DispatcherTimer
+    {
+        TimeSpan _interval;
+
+        public DispatcherTimer()
+            : this(DispatcherPriority.Background, Dispatcher.CurrentDispatcher)
+        {
+        }
+
+        public DispatcherTimer(DispatcherPriority priority, Dispatcher dispatcher)
+        {
+            Priority = priority;
+            Dispatcher = dispatcher ?? Dispatcher.CurrentDispatcher;
+        }
+
+        public DispatcherTimer(TimeSpan interval, DispatcherPriority priority, EventHandler callback, Dispatcher dispatcher)
+            : this(priority, dispatcher)
+        {
+            if (callback == null)
+                throw new ArgumentNullException("callback");
+            Interval = interval;
+            Tick += callback;
+        }
+
+        public Dispatcher Dispatcher { get; private set; }
+        public DispatcherPriority Priority { get; private set; }
+        public object Tag { get; set; }
+        public bool IsEnabled { get; set; }
+
+        public TimeSpan Interval
+        {
+            get { return _interval; }
+            set
+            {
+                if (value < TimeSpan.Zero || value.TotalMilliseconds > int.MaxValue)
+                    throw new ArgumentOutOfRangeException("value");
+                _interval = value;
+            }
+        }
+
+        public event EventHandler Tick;
+
+        public void Start()
+        {
+            IsEnabled = true;
+        }
+
+        public void Stop()
+        {
+            IsEnabled = false;
+        }
+    }
+}
