@@ -151,10 +151,38 @@ namespace Edanmo.OleStorage
                 Inner.Delete(s.Name);
         }
 
-        /// <summary>Copies every element of this storage into <paramref name="destination"/>.</summary>
+        /// <summary>Copies every element of this storage into <paramref name="destination"/>, merged
+        /// with what it holds: a stream replaces the destination's stream of that name, a storage is
+        /// copied into the destination's storage of that name.</summary>
         public void CopyTo(Storage destination)
         {
-            Inner.CopyTo(destination.Inner);
+            Merge(Inner, destination.Inner);
+        }
+
+        static void Merge(Mcdf.Storage source, Mcdf.Storage destination)
+        {
+            foreach (Mcdf.EntryInfo e in source.EnumerateEntries())
+            {
+                if (e.Type == Mcdf.EntryType.Storage)
+                {
+                    Mcdf.Storage target;
+                    if (!destination.TryOpenStorage(e.Name, out target))
+                    {
+                        if (destination.ContainsEntry(e.Name))
+                            destination.Delete(e.Name);
+                        target = destination.CreateStorage(e.Name);
+                    }
+                    Merge(source.OpenStorage(e.Name), target);
+                }
+                else
+                {
+                    if (destination.ContainsEntry(e.Name))
+                        destination.Delete(e.Name);
+                    using (System.IO.Stream from = source.OpenStream(e.Name))
+                    using (System.IO.Stream to = destination.CreateStream(e.Name))
+                        from.CopyTo(to);
+                }
+            }
         }
 
         public void Flush(CommitFlags flags)

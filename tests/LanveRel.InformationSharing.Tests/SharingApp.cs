@@ -1,11 +1,16 @@
 using System;
+using System.Diagnostics;
+using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Windows.Forms;
 using LanveRel.InformationSharing.Serialization;
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices;
 using LanveRel.RepositoryServices;
 using LanveRel.Visualization.Canvas.AES;
 using Prism.Runtime.AES;
+using Prism.Runtime.AES.Commands;
+using Prism.Runtime.AES.Host;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Base;
 using Environment = Prism.Runtime.AES.Host.Environment;
@@ -13,31 +18,84 @@ using Environment = Prism.Runtime.AES.Host.Environment;
 namespace LanveRel.InformationSharing.Tests
 {
     // A headless host application: it registers the packages as the desktop program (004) and the
-    // service (023) do, and its environments have a hidden window.
+    // service (023) do, and its environments have a hidden window. Like the desktop program it owns
+    // a window-message thread: commands run there, background work reports back to it.
     [ApplicationInstanceHostType(HostApplicationType.Desktop)]
     public class SharingApp : ApplicationInstance
     {
         static SharingApp _app;
 
-        SharingApp() : base(new SynchronizationContext(), Thread.CurrentThread)
+        SharingApp() : base(SynchronizationContext.Current, Thread.CurrentThread)
         {
             SettingsManager.Enabled = false;
         }
 
-        // Starts the application once for all tests.
+        // Starts the application once for all tests, on its own message thread.
         public static SharingApp Start()
         {
             if (_app != null)
                 return _app;
-            Assemblies.Register(typeof(VisualizationPackage).Assembly);
-            Assemblies.Register(typeof(RepositoryServicesPackage).Assembly);
-            Assemblies.Register(typeof(InformationSourceManagerPackage).Assembly);
-            Assemblies.Register(typeof(InformationSharingPackage).Assembly);
-            Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
-            Assemblies.Register(typeof(ApplicationInstance).Assembly);
-            _app = new SharingApp();
-            _app.Init();
+            Exception failed = null;
+            var ready = new ManualResetEventSlim();
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    Assemblies.Register(typeof(VisualizationPackage).Assembly);
+                    Assemblies.Register(typeof(RepositoryServicesPackage).Assembly);
+                    Assemblies.Register(typeof(InformationSourceManagerPackage).Assembly);
+                    Assemblies.Register(typeof(InformationSharingPackage).Assembly);
+                    Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
+                    Assemblies.Register(typeof(ApplicationInstance).Assembly);
+                    // headless: no window takes user input, so no waiting state filters it
+                    WaitingStateMessageFilter.IsEnabled = false;
+                    var app = new SharingApp();
+                    app.Init();
+                    _app = app;
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
+                ready.Set();
+                Application.Run();
+            });
+            ui.IsBackground = true;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ready.Wait();
+            if (failed != null)
+                ExceptionDispatchInfo.Capture(failed).Throw();
             return _app;
+        }
+
+        // Runs work on the application's thread, as the program's window events do.
+        public void Run(Action work)
+        {
+            Exception error = null;
+            SynchronizationContext.Send(_ =>
+            {
+                try { work(); }
+                catch (Exception e) { error = e; }
+            }, null);
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        // Executes a command and lets the window messages run until it has finished: a command
+        // that works in the background finishes on this thread.
+        public static void Execute(ICommand command)
+        {
+            command.Execute();
+            var waited = Stopwatch.StartNew();
+            while (command.Running)
+            {
+                if (waited.Elapsed > TimeSpan.FromMinutes(2))
+                    throw new TimeoutException(command.Name + " did not finish");
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
         }
 
         protected override Environment CreateEnvironmentCore(PrismEnvironmentType envType)

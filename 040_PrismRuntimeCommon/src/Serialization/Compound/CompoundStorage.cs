@@ -149,6 +149,8 @@ namespace Prism.Runtime.Common.Serialization.Compound
                 // before its attributes can be changed.
                 storageTmp._folderStorage.Flush(Storage.CommitFlags.ENone);
                 storageTmp._folderStorage.Close();
+                // fiTmp was read before the file existed; its attributes are read again from disk.
+                fiTmp.Refresh();
 
                 //remove the read-only attribute
                 fiTmp.Attributes &= ~System.IO.FileAttributes.ReadOnly;
