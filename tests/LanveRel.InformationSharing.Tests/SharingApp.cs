@@ -1,9 +1,13 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
+using LanveRel.InformationSharing.CanvasViews.Sheet;
+using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Serialization;
+using LanveRel.InformationSharing.Views;
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices;
 using LanveRel.RepositoryServices;
@@ -48,6 +52,9 @@ namespace LanveRel.InformationSharing.Tests
                     Assemblies.Register(typeof(InformationSharingPackage).Assembly);
                     Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
                     Assemblies.Register(typeof(ApplicationInstance).Assembly);
+                    // the programs' first steps: data providers, then the element manifests
+                    ProvidersService.RegisterProviders();
+                    RegisterHierarchy();
                     // headless: no window takes user input, so no waiting state filters it
                     WaitingStateMessageFilter.IsEnabled = false;
                     var app = new SharingApp();
@@ -70,6 +77,29 @@ namespace LanveRel.InformationSharing.Tests
             return _app;
         }
 
+        // The widgets the jobs use, registered as the desktop program's HierarchyManifest (004)
+        // does, with the sizes it gives them.
+        static void RegisterHierarchy()
+        {
+            var size = new Size(424, 264);
+            var manifest = new LmntManifest(typeof(PivotDocument), typeof(SheetDocument), typeof(PivotDocumentWriter), typeof(PivotDocumentReader), "Pivot", da: true);
+            manifest.AddAppearance(new LmntVisualManifest(typeof(GridView), 0, "Pivot", size));
+            HierarchyFactory.Register(manifest);
+
+            manifest = new LmntManifest(typeof(ChartDocument), typeof(SheetDocument), typeof(ChartDocumentWriter), typeof(ChartDocumentReader), "Chart", da: true);
+            manifest.AddAppearance(new LmntVisualManifest(typeof(ChartView), 5, "Column", size));
+            manifest.AddAppearance(new LmntVisualManifest(typeof(ChartView), 13, "Pie", size));
+            HierarchyFactory.Register(manifest);
+
+            manifest = new LmntManifest(typeof(IndicatorDocument), typeof(SheetDocument), typeof(IndicatorDocumentWriter), typeof(IndicatorDocumentReader), "IndicatorDocument", da: true);
+            manifest.AddAppearance(new LmntVisualManifest(typeof(IndicatorView), 0, "Round Scale", new Size(176, 201)));
+            HierarchyFactory.Register(manifest);
+
+            manifest = new LmntManifest(typeof(MembersComboBoxDocument), typeof(SheetDocument), typeof(MembersComboBoxDocumentWriter), typeof(MembersComboBoxDocumentReader), "ComboBoxDocument", da: true);
+            manifest.AddAppearance(new LmntVisualManifest(typeof(MembersComboBoxView), 0, "Members Picker", new Size(200, 26)));
+            HierarchyFactory.Register(manifest);
+        }
+
         // Runs work on the application's thread, as the program's window events do.
         public void Run(Action work)
         {
@@ -85,13 +115,16 @@ namespace LanveRel.InformationSharing.Tests
 
         // Executes a command and lets the window messages run until it has finished: a command
         // that works in the background finishes on this thread.
-        public static void Execute(ICommand command)
+        public static void Execute(ICommand command, Action start = null)
         {
-            command.Execute();
+            if (start != null)
+                start();
+            else
+                command.Execute();
             var waited = Stopwatch.StartNew();
             while (command.Running)
             {
-                if (waited.Elapsed > TimeSpan.FromMinutes(2))
+                if (waited.Elapsed > TimeSpan.FromSeconds(30))
                     throw new TimeoutException(command.Name + " did not finish");
                 Application.DoEvents();
                 Thread.Sleep(5);

@@ -901,7 +901,7 @@ namespace LanveRel.InformationSharing.Documents
             {
                 // Pasting is blocked while a textbox is being edited, so text paste goes to the
                 // textbox.
-                return (!ReadOnly && !_visual.HasFocusedTextbox);
+                return (!ReadOnly && !(_visual != null && _visual.HasFocusedTextbox));
             }
         }
 
@@ -914,7 +914,7 @@ namespace LanveRel.InformationSharing.Documents
             get
             {
                 // Copying needs a selection, an editable page and no textbox being edited.
-                return (!ContextDocuments.IsEmpty && !ReadOnly && !_visual.HasFocusedTextbox);
+                return (!ContextDocuments.IsEmpty && !ReadOnly && !(_visual != null && _visual.HasFocusedTextbox));
             }
         }
 
