@@ -20,6 +20,19 @@ dotnet build Program.sln -nologo -v:q -clp:ErrorsOnly -m
 
 # the Redis storage tests (024) talk to a local server on loopback
 redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --daemonize yes --save '' --appendonly no >/dev/null
+
+# a new dashboard (010) reads the page margins of the default printer, which Mono asks CUPS for:
+# the tests get a CUPS scheduler with a queue that prints to nothing
+if ! command -v lpadmin >/dev/null 2>&1 || [ ! -x /usr/sbin/cupsd ]; then
+  export DEBIAN_FRONTEND=noninteractive
+  apt-get update -qq
+  apt-get install -y -qq cups-daemon cups-client >/dev/null
+fi
+if [ "$(lpstat -r 2>/dev/null)" != "scheduler is running" ]; then
+  /usr/sbin/cupsd
+  for _ in 1 2 3 4 5 6 7 8 9 10; do [ "$(lpstat -r 2>/dev/null)" = "scheduler is running" ] && break; sleep 1; done
+fi
+lpstat -p PrismTest >/dev/null 2>&1 || lpadmin -p PrismTest -E -v file:/dev/null -m raw 2>/dev/null
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 results=$(mktemp -d)
 status=0

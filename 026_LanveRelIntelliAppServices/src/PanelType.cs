@@ -57,9 +57,9 @@ namespace LanveRel.IntelliAppServices
         // Names other parts (010 widgets, 023 data panels, 004) use for the panels above.
         ROW = Rows, ROWS = Rows, RowPanel = Rows, RowsScope = Rows, RowsAvailable = Rows, Y = Rows, ListItems = Rows, Data = Rows, Axis = Rows, axes = Rows,
         COLUMN = Columns, COLUMNS = Columns, Column = Columns, ColumnPanel = Columns, X = Columns, Constant = Columns, StaticScope = Columns,
-        BY = Background, Z = Background, Filter = Background, Filters = Background, filters = Background, StaticFilters = Background, DynamicScope = Background,
+        BY = Background, Filter = Background, Filters = Background, filters = Background, StaticFilters = Background, DynamicScope = Background,
         WidgetInputs = Background, Scope = Background, SLICERS = Background, ExternalSlicer = Background, InputSelector = Background,
-        MEASURE = Measures, Values = Measures, Series = Measures, series = Measures, Body = Measures, CellPanel = Measures,
+        MEASURE = Measures, Values = Measures, Series = Measures, series = Measures, Z = Measures, Body = Measures, CellPanel = Measures,
         Pages = Measures, Tension = Measures, Calculations = Measures, Aggregation = Measures, Results = Measures,
         Tool = Selection, Page = Selection, Sheet = Selection, Input = Selection, UniversalSelector = Selection, Header = Selection,
         NONE = None, NA = None, Any = All,

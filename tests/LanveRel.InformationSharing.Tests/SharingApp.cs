@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Serialization;
-using LanveRel.InformationSharing.Views;
 using LanveRel.InformationSourceManager;
 using LanveRel.IntelliAppServices;
 using LanveRel.RepositoryServices;
@@ -28,6 +27,8 @@ namespace LanveRel.InformationSharing.Tests
     public class SharingApp : ApplicationInstance
     {
         static SharingApp _app;
+        // what went wrong in work the window messages ran (the program reports these)
+        static readonly System.Collections.Concurrent.ConcurrentQueue<Exception> _failures = new System.Collections.Concurrent.ConcurrentQueue<Exception>();
 
         SharingApp() : base(SynchronizationContext.Current, Thread.CurrentThread)
         {
@@ -46,14 +47,14 @@ namespace LanveRel.InformationSharing.Tests
                 try
                 {
                     SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    Application.ThreadException += (s, e) => _failures.Enqueue(e.Exception);
                     Assemblies.Register(typeof(VisualizationPackage).Assembly);
                     Assemblies.Register(typeof(RepositoryServicesPackage).Assembly);
                     Assemblies.Register(typeof(InformationSourceManagerPackage).Assembly);
                     Assemblies.Register(typeof(InformationSharingPackage).Assembly);
                     Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
                     Assemblies.Register(typeof(ApplicationInstance).Assembly);
-                    // the programs' first steps: data providers, then the element manifests
-                    ProvidersService.RegisterProviders();
+                    // the desktop program's first step: the element manifests
                     RegisterHierarchy();
                     // headless: no window takes user input, so no waiting state filters it
                     WaitingStateMessageFilter.IsEnabled = false;
@@ -82,21 +83,17 @@ namespace LanveRel.InformationSharing.Tests
         static void RegisterHierarchy()
         {
             var size = new Size(424, 264);
-            var manifest = new LmntManifest(typeof(PivotDocument), typeof(SheetDocument), typeof(PivotDocumentWriter), typeof(PivotDocumentReader), "Pivot", da: true);
+            var manifest = new LmntManifest(typeof(GridDocument), typeof(SheetDocument), typeof(GridDocumentWriter), typeof(GridDocumentReader), "Grid");
+            manifest.AddAppearance(new LmntVisualManifest(typeof(GridView), 0, "Grid", size));
+            HierarchyFactory.Register(manifest);
+
+            manifest = new LmntManifest(typeof(PivotDocument), typeof(SheetDocument), typeof(PivotDocumentWriter), typeof(PivotDocumentReader), "Pivot", da: true);
             manifest.AddAppearance(new LmntVisualManifest(typeof(GridView), 0, "Pivot", size));
             HierarchyFactory.Register(manifest);
 
             manifest = new LmntManifest(typeof(ChartDocument), typeof(SheetDocument), typeof(ChartDocumentWriter), typeof(ChartDocumentReader), "Chart", da: true);
             manifest.AddAppearance(new LmntVisualManifest(typeof(ChartView), 5, "Column", size));
             manifest.AddAppearance(new LmntVisualManifest(typeof(ChartView), 13, "Pie", size));
-            HierarchyFactory.Register(manifest);
-
-            manifest = new LmntManifest(typeof(IndicatorDocument), typeof(SheetDocument), typeof(IndicatorDocumentWriter), typeof(IndicatorDocumentReader), "IndicatorDocument", da: true);
-            manifest.AddAppearance(new LmntVisualManifest(typeof(IndicatorView), 0, "Round Scale", new Size(176, 201)));
-            HierarchyFactory.Register(manifest);
-
-            manifest = new LmntManifest(typeof(MembersComboBoxDocument), typeof(SheetDocument), typeof(MembersComboBoxDocumentWriter), typeof(MembersComboBoxDocumentReader), "ComboBoxDocument", da: true);
-            manifest.AddAppearance(new LmntVisualManifest(typeof(MembersComboBoxView), 0, "Members Picker", new Size(200, 26)));
             HierarchyFactory.Register(manifest);
         }
 
@@ -121,11 +118,20 @@ namespace LanveRel.InformationSharing.Tests
                 start();
             else
                 command.Execute();
+            WaitFor(() => !command.Running, command.Name + " did not finish");
+        }
+
+        // Lets the window messages run until the condition holds.
+        public static void WaitFor(Func<bool> condition, string timeout)
+        {
             var waited = Stopwatch.StartNew();
-            while (command.Running)
+            while (!condition())
             {
+                Exception failure;
+                if (_failures.TryDequeue(out failure))
+                    ExceptionDispatchInfo.Capture(failure).Throw();
                 if (waited.Elapsed > TimeSpan.FromSeconds(30))
-                    throw new TimeoutException(command.Name + " did not finish");
+                    throw new TimeoutException(timeout);
                 Application.DoEvents();
                 Thread.Sleep(5);
             }

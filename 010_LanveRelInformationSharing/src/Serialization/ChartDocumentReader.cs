@@ -103,9 +103,11 @@ namespace LanveRel.InformationSharing.Serialization
 				if ((ObjectToRead as ChartDocument).IsStandAlone)
 				{
 					// A standalone chart owns its embedded grid, so the grid is parented to the
-					// chart and its report is executed before it is linked.
+					// chart and its report is executed before it is linked; a chart bound to no
+					// data has nothing to execute.
 					linked.SetParent(newDocument as ContextDocument);
-					linked.Report.Execute(false);
+					if (linked.Report.Query.DataSource != null)
+						linked.Report.Execute(false);
 
 					(ObjectToRead as ChartDocument).LinkedGridDocument = linked;
 				}

@@ -145,7 +145,7 @@ namespace LanveRel.InformationSharing.Serialization
 					(oChartDocument.View.Host as GraphicElementBase).MakeDirty(false);
 				}
 			}
-			else if (oChartDocument.SerializationContent.Length > 0)
+			else if (oChartDocument.SerializationContent != null && oChartDocument.SerializationContent.Length > 0)
 			{
                 AddSerializedXmlString(oChartDocument.SerializationContent.ToString().Replace(oChartDocument.COMPONENT_XML_TAG, ""), xtw);
 			}

@@ -20,6 +20,10 @@ namespace System.Windows
 
 namespace System.Windows.Controls.Primitives
 {
+    public class Popup : FrameworkElement
+    {
+    }
+
     public enum PlacementMode
     {
         Absolute = 0,

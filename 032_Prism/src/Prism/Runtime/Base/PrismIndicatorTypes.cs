@@ -21,7 +21,7 @@ namespace Prism.Runtime.Base
 		ClassicGauge = ClassicCircular,
 		ClassicLinear = ClassicHorizontalLinear,
 		HandHead = HandHeld,
-		Speedometer = ClassicCircular,
+		Speedometer = HalfCircle,
 		Percentile = PercentileCircular,
 		TrafficLightLinear = 11,
 		LED_Sectioned = DigitalNumber,
