@@ -9,6 +9,8 @@ command -v Xvfb >/dev/null 2>&1 || need+=(xvfb)
 ldconfig -p | grep -q 'libsqlite3.so.0 ' || need+=(libsqlite3-0)
 command -v mono-service >/dev/null 2>&1 || need+=(mono-complete)
 command -v redis-server >/dev/null 2>&1 || need+=(redis-server)
+command -v lpadmin >/dev/null 2>&1 || need+=(cups-client)
+[ -x /usr/sbin/cupsd ] || need+=(cups-daemon)
 command -v pg_ctlcluster >/dev/null 2>&1 || need+=(postgresql)
 command -v mariadbd >/dev/null 2>&1 || need+=(mariadb-server)
 if [ ${#need[@]} -gt 0 ]; then
@@ -29,20 +31,32 @@ su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname = 'prism'\"" | 
 su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname = 'prism_test'\"" | grep -q 1 || su postgres -c "createdb -O prism prism_test"
 mysqladmin ping >/dev/null 2>&1 || service mariadb start >/dev/null
 mysql -e "CREATE DATABASE IF NOT EXISTS prism_test; CREATE USER IF NOT EXISTS 'prism'@'localhost' IDENTIFIED BY 'prism'; GRANT ALL ON prism_test.* TO 'prism'@'localhost'"
+
+# a new dashboard (010) reads the page margins of the default printer, which Mono asks CUPS for:
+# the tests get a CUPS scheduler with a queue that prints to nothing
+if [ "$(lpstat -r 2>/dev/null)" != "scheduler is running" ]; then
+  /usr/sbin/cupsd
+  for _ in 1 2 3 4 5 6 7 8 9 10; do [ "$(lpstat -r 2>/dev/null)" = "scheduler is running" ] && break; sleep 1; done
+fi
+lpstat -p PrismTest >/dev/null 2>&1 || lpadmin -p PrismTest -E -v file:/dev/null -m raw 2>/dev/null
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 results=$(mktemp -d)
 status=0
 for dll in tests/*/bin/*/Debug/*.Tests.dll; do
   name=$(basename "$dll" .dll)
-  # WinForms tests need a display: each assembly runs under its own virtual X server
-  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -xml "$results/$name.xml" || status=1
+  # WinForms tests need a display: each assembly runs under its own virtual X server. A Mono
+  # process may hang at shutdown after its results are written, so each run has a time limit and
+  # the results files, not the exit codes, say what passed; a run that wrote none has failed.
+  timeout -k 10 1200 xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -xml "$results/$name.xml" || true
+  [ -s "$results/$name.xml" ] || { echo "$name: no results"; status=1; }
 done
-python3 - "$results" <<'PY'
+python3 - "$results" <<'PY' || status=1
 import glob, sys, xml.etree.ElementTree as ET
 passed = failed = skipped = 0
 for f in glob.glob(sys.argv[1] + "/*.xml"):
     for a in ET.parse(f).getroot().iter("assembly"):
         passed += int(a.get("passed", 0)); failed += int(a.get("failed", 0)) + int(a.get("errors", 0)); skipped += int(a.get("skipped", 0))
 print(f"{passed} passed, {failed} failed" + (f", {skipped} skipped" if skipped else ""))
+sys.exit(1 if failed else 0)
 PY
 exit $status

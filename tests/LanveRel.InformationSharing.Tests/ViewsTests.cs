@@ -35,9 +35,25 @@ namespace LanveRel.InformationSharing.Tests
             if (ViewsTestViewHandler.DriverError != null) throw new Exception("driver", ViewsTestViewHandler.DriverError);
         }
 
+        // An environment of the tests' application whose window shows floating views in frames.
         internal static Environment NewEnvironment()
         {
-            return ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
+            var app = SharingApp.Start();
+            Environment env = null;
+            app.Run(() =>
+            {
+                env = app.CreateEnvironment(PrismEnvironmentType.Desktop);
+                ((Prism.Runtime.AES.Windows.EmptyEnvWindow)env.GetEnvironmentWindow()).ViewHandler = new ViewsTestViewHandler { Env = env };
+            });
+            return env;
+        }
+
+        // Shows a view modally on the application's thread, as its callers do.
+        internal static PrismDialogResultArgs ShowModal(Environment env, Type view, params object[] args)
+        {
+            PrismDialogResultArgs result = null;
+            SharingApp.Start().Run(() => result = env.FrameManager.ShowFloatingModal(view, args));
+            return result;
         }
 
         // Job: rename (a widget title, a set, a measure) - the rename box returns the caption typed on OK.
@@ -51,7 +67,7 @@ namespace LanveRel.InformationSharing.Tests
                 Find<TextBox>(view, "oCaptionBox").Text = "Revenue";
                 Find<Button>(view, "oOkButton").PerformClick();
             });
-            var result = env.FrameManager.ShowFloatingModal(typeof(RenameView),
+            var result = ShowModal(env, typeof(RenameView),
                 new RenameViewArgs("Sales", "Change widget title", "Rename Widget", null));
             Check();
 
@@ -86,7 +102,7 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.True(ok.Enabled);
                 Find<Button>(view, "oCancelButton").PerformClick();
             });
-            var result = env.FrameManager.ShowFloatingModal(typeof(RenameView), args);
+            var result = ShowModal(env, typeof(RenameView), args);
             Check();
 
             Assert.Contains("Caption must be non-empty", shownForEmpty);
@@ -106,7 +122,7 @@ namespace LanveRel.InformationSharing.Tests
                 Find<TextBox>(view, "_tbox").Text = "Sales" + System.Environment.NewLine + "by region";
                 Find<Button>(view, "_ok").PerformClick();
             });
-            var result = env.FrameManager.ShowFloatingModal(typeof(LanveRel.InformationSharing.Views.MarkupEditorView), args);
+            var result = ShowModal(env, typeof(LanveRel.InformationSharing.Views.MarkupEditorView), args);
             Check();
 
             Assert.Equal(DialogResult.OK, result.DialogResult);
@@ -130,7 +146,7 @@ namespace LanveRel.InformationSharing.Tests
                 picker.Minute = 30;
                 Find<Button>(view, "btnOK").PerformClick();
             });
-            var result = env.FrameManager.ShowFloatingModal(typeof(LanveRel.InformationSharing.Tools.ScheduledActions.SchedulePickerView), args);
+            var result = ShowModal(env, typeof(LanveRel.InformationSharing.Tools.ScheduledActions.SchedulePickerView), args);
             Check();
 
             Assert.Equal(DialogResult.OK, result.DialogResult);

@@ -6,6 +6,8 @@ public class RequestHelperTests
 {
 	private static HttpContext Context(string query)
 	{
+		// the site's sections are read before a request gives the domain an application path
+		WebSite.Start();
 		return new HttpContext(new HttpRequest("default.aspx", "http://127.0.0.1/default.aspx?" + query, query), new HttpResponse(new StringWriter()));
 	}
 
