@@ -165,16 +165,16 @@ namespace Prism.Service.Migration
                         if (ind > -1)
                         {
                             member = dataSource.ParentConnection.Session.Cache.GetMember(dataSource, desktopMeasureName.Substring(ind + 1));
-                            if (member == null || member.ParentDimension.DimensionType == DimensionTypes.Measures)
+                            if (member == null || member.ParentDimension.DimensionType == DimensionTypes.Measure)
                                 member = dataSource.ParentConnection.Session.Cache.GetMember(dataSource, desktopMeasureName.Substring(0, ind));
                             // Last resort: strip the first non-measure column dimension's unique
                             // name, the measure caption and the backslashes from the series name,
                             // remove outer brackets and build the member from the text that
                             // remains. Date-time dimensions are left unresolved.
-                            if (member == null || member.ParentDimension.DimensionType == DimensionTypes.Measures)
+                            if (member == null || member.ParentDimension.DimensionType == DimensionTypes.Measure)
                             {
                                 var dim = desktopDoc.LinkedGridDocument.Data.Panels.Get<ColumnsPanel>().Items.OfType<SetItem>()
-                                    .Where(x => x.Dimensionality.DimensionType != DimensionTypes.Measures).FirstOrDefault();
+                                    .Where(x => x.Dimensionality.DimensionType != DimensionTypes.Measure).FirstOrDefault();
                                 if (dim != null)
                                 {
                                     var member_text = desktopMeasureName.RemoveAll(new[] { dim.Dimensionality.UniqueName, desktopMeasure.Caption, "\\" });

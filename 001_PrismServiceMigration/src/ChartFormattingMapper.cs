@@ -169,7 +169,7 @@ namespace Prism.Service.Migration {
                 int startindex = labelStyle.IndexOf("{P") + 2;
                 int endindex = labelStyle.IndexOf("}");
 
-                numberStyle = NumberStyle.Percentage1;
+                numberStyle = NumberStyle.Percentage;
                 decimalPlaces = int.Parse(labelStyle.Substring(startindex, endindex - startindex));
                 format = "px";
             } //e.g. #PERCENT{P1}#AXISLABEL => Percent (0 or 1 dp)
@@ -178,35 +178,35 @@ namespace Prism.Service.Migration {
                 int startindex = labelStyle.IndexOf("{P") + 2;
                 int endindex = labelStyle.IndexOf("}");
 
-                numberStyle = NumberStyle.Percentage1;
+                numberStyle = NumberStyle.Percentage;
                 decimalPlaces = int.Parse(labelStyle.Substring(startindex, endindex - startindex));
                 format = "p";
             } // e.g. #JUSTPERCENT{P0} Percent (0 DP)
             else if (labelStyle.StartsWith("#JUSTPERCENT{P")) {
                 int startindex = labelStyle.IndexOf("{P") + 2;
                 int endindex = labelStyle.IndexOf("}");
-                numberStyle = NumberStyle.Percentage1;
+                numberStyle = NumberStyle.Percentage;
                 decimalPlaces = int.Parse(labelStyle.Substring(startindex, endindex - startindex));
                 format = "y";
             } else if (labelStyle.StartsWith("#PERCENT{P") && labelStyle.EndsWith("#AXISLABEL")) {
                 int startindex = labelStyle.IndexOf("{P") + 2;
                 int endindex = labelStyle.IndexOf("}");
 
-                numberStyle = NumberStyle.Percentage1;
+                numberStyle = NumberStyle.Percentage;
                 decimalPlaces = int.Parse(labelStyle.Substring(startindex, endindex - startindex));
                 format = "px";
             } else if (labelStyle.StartsWith("#PERCENT{P")) {
                 int startindex = labelStyle.IndexOf("{P") + 2;
                 int endindex = labelStyle.IndexOf("}");
 
-                numberStyle = NumberStyle.Percentage1;
+                numberStyle = NumberStyle.Percentage;
                 decimalPlaces = int.Parse(labelStyle.Substring(startindex, endindex - startindex));
                 format = "p";
                 // e.g. P2 => Percentage decimal places 2
             } else if (labelStyle.StartsWith("P")) {
                 int startindex = labelStyle.IndexOf("P") + 1;
 
-                numberStyle = NumberStyle.Percentage1;
+                numberStyle = NumberStyle.Percentage;
                 decimalPlaces = int.Parse(labelStyle.Substring(startindex, labelStyle.Length - startindex));
                 format = "y";
             }

@@ -239,7 +239,7 @@ namespace Prism.Service.Migration
                             numfm.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.Percentage;
                             break;
                         case MaskCategory.BasicInput:
-                            numfm.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.Number;
+                            numfm.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.Numeric;
                             break;
                     }
 

@@ -62,7 +62,7 @@ namespace Prism.Service.Migration
             else
             {
                 nsp.AutoSelectionBehavior = SelectionBehavior.All;
-                nsp.DefaultSelectionMode = SelectionMode.SelectAll;
+                nsp.DefaultSelectionMode = SelectionMode.All;
                
             }
 

@@ -114,7 +114,7 @@ namespace Prism.Service.Migration
             {
                 var drange = (DimensionFieldRange)range;
                 sortType = drange.GetSortType(r);
-                if (drange.Dimensionality.DimensionType != DimensionTypes.Numeric)
+                if (drange.Dimensionality.DimensionType != DimensionTypes.Measure)
                 {
                     item = metadata.Values.Where(v => !(v.Host is LanveRel.IntelliAppServices.Data.Panels.BgPanel)
                             && v.Dimensionality.UniqueID.Equals(drange.Dimensionality.UniqueID) ).FirstOrDefault();
@@ -133,7 +133,7 @@ namespace Prism.Service.Migration
                 var mrange = range as MemberRange;
                 if (formattingType == "header")
                 {
-                    if (mrange.Member.ParentDimension.DimensionType == DimensionTypes.Numeric)
+                    if (mrange.Member.ParentDimension.DimensionType == DimensionTypes.Measure)
                     {
                         sortType = mrange.GetSortType(r, pos.Row, pos.Column);
                         DataPanelItem tmp;
@@ -169,7 +169,7 @@ namespace Prism.Service.Migration
                     vrange = GridView.GetMatrixRangeFromPosition(r, i, pos.Column) as MemberRange;
                     if (vrange != null)
                     {
-                        if (vrange.Member.ParentDimension.DimensionType == DimensionTypes.Numeric)
+                        if (vrange.Member.ParentDimension.DimensionType == DimensionTypes.Measure)
                             break;
                         vrange = null;
                     }
@@ -186,7 +186,7 @@ namespace Prism.Service.Migration
                         vrange = GridView.GetMatrixRangeFromPosition(r, pos.Row, i) as MemberRange;
                         if (vrange != null)
                         {
-                            if (vrange.Member.ParentDimension.DimensionType == DimensionTypes.Numeric)
+                            if (vrange.Member.ParentDimension.DimensionType == DimensionTypes.Measure)
                                 break;
                             vrange = null;
                         }
@@ -409,7 +409,7 @@ namespace Prism.Service.Migration
                                 // A numeric member down the row axis is a measure label; its
                                 // header style is taken from that cell and its value style from
                                 // the first data column on the same row.
-                                if (range.Member.ParentDimension.DimensionType == DimensionTypes.Numeric)
+                                if (range.Member.ParentDimension.DimensionType == DimensionTypes.Measure)
                                 {
                                     ConvertRange(desktopDoc, serviceDoc, desktopDoc.Report, range, pivotPos,
                                         metadata, columnFormattingData, "header", view.Columns[column].Width, view.Rows[row].Height, backgroundMeasure);

@@ -181,7 +181,7 @@ namespace LanveRel.Abacus.UI
                     // removed, so it is always 6 characters. Different tables can share an id if
                     // their hashes collide.
                     var tableId = Convert.ToBase64String(BitConverter.GetBytes(table.Guid.GetHashCode())).Replace("=", "");
-                    if (table.Type == TableType.Connection)
+                    if (table.Type == TableType.Base)
                         message.Add(new KeyValuePair<string, string>(String.Format(att_tableprovider, tableId), table.ConnectionProperties.Provider));
                     else
                         message.Add(new KeyValuePair<string, string>(String.Format(att_tableprovider, tableId), "customsql"));

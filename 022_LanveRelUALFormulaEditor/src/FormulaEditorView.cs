@@ -1801,7 +1801,7 @@ namespace LanveRel.UALFormulaEditor
 		{
             MemberRange range = null;
 
-            if (rangeTypes == RangeTypes.Member)
+            if (rangeTypes == RangeTypes.Members)
             {
                 for (int i = 0; i < items.Count; i++)
                 {

@@ -520,7 +520,7 @@ namespace LanveRel.IntelliAppServices
 					{
 						// Measure dimensions are skipped when mapping across data sources, so they
 						// are never removed from the output here.
-						if ( inputWidgetDimensions[j].DimensionType == DimensionTypes.MeasureDimension )
+						if ( inputWidgetDimensions[j].DimensionType == DimensionTypes.Measure )
 						{
 							continue;
 						}

@@ -26,12 +26,6 @@ namespace LanveRel.IntelliAppServices
         ManualRefresh = 4096,
         // Filter flags a chart's data selection reads (010 ChartDataSelection).
         AllowChangedFilters = 8192,
-        AllowEnteredFilters = 16384,
-        // Names 010's widget readers use: the old "IsSelectionAppliedToScopeHierarchy" flag maps
-        // to affecting the scope, or to no binding.
-        IsScopedAttribute = AffectsScope, IsScopedDataSource = AffectsScope, UseScopeMembers = AffectsScope,
-        BoundToScope = AffectsScope, SelectionCombo = AffectsScope, NamedColumns = AffectsScope,
-        NotBoundToScope = None, IgnoreScopeMembers = None, Branch = None, OutOfScope = None, Isolated = None, Local = None,
-        Realtime = TwoWay
+        AllowEnteredFilters = 16384
     }
 }

@@ -11,9 +11,7 @@ namespace LanveRel.GridServices
         TopLeftLight,
         FrameBorder,
         Solid,
-        SemiTransparent,
-        // a data bar over positive and negative values (GridView), painted as Normal
-        BarPositiveAndNegative = Normal
+        SemiTransparent
 
     }
 }

@@ -11,8 +11,6 @@ namespace LanveRel.GridServices
         Gant,
         Circle,
         Square,
-        Image,
-        // the plain bar of a data bar format (GridView), painted as Normal
-        Regular = Normal
+        Image
     }
 }

@@ -8,12 +8,7 @@ namespace LanveRel.GridServices
         none = 0,
         vertical = 1,
         horizontal = 2,
-        // Names 010 uses: rows run vertically, columns horizontally; a page (background) slicer
-        // has no direction; Result is the values area.
-        None = none, Vertical = vertical, Horizontal = horizontal,
-        Row = vertical, Rows = vertical, RowWise = vertical,
-        Column = horizontal, Columns = horizontal, Col = horizontal,
-        Page = none,
+        // Result is the values area (010).
         Result = 3
     }
 }

@@ -61,7 +61,7 @@ namespace LanveRel.GridServices
 				mRange = this.list[i] as MemberRange;
 				if (mRange != null && mRange.Member != null)
 				{
-					if (mRange.Member.ParentDimension.DimensionType == DimensionTypes.Measures && !dict.ContainsKey(mRange.Member))
+					if (mRange.Member.ParentDimension.DimensionType == DimensionTypes.Measure && !dict.ContainsKey(mRange.Member))
 					{
 						list.Add(mRange.Member);
 						dict.Add(mRange.Member, true);
@@ -128,7 +128,7 @@ namespace LanveRel.GridServices
 					rtype |= RangeTypes.Members;
 					MemberRange mr = mRange as MemberRange;
 					// This is true only for members of the measures dimension.
-					bool isCustomMember = mr.Member != null && mr.Member.ParentDimension.DimensionType == DimensionTypes.Measures;
+					bool isCustomMember = mr.Member != null && mr.Member.ParentDimension.DimensionType == DimensionTypes.Measure;
 					if (isCustomMember)
 					{
 						rtype |= RangeTypes.Measures;

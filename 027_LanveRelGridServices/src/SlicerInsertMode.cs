@@ -11,10 +11,6 @@ namespace LanveRel.GridServices
         Replace,
         BeforeMember,
         AfterMember,
-        ReplaceMember,
-        // Names 010 uses: insert before the existing set, or add after it (Inside: a restored
-        // slicer goes after the previous one of its section).
-        InsertBefore = Before, Insert = Before,
-        InsertAfter = After, Add = After, Inside = After
+        ReplaceMember
     }
 }

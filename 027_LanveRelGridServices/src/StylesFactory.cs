@@ -174,7 +174,7 @@ namespace LanveRel.GridServices
             MR_style.ForeColor = Color.Black;
             MR_style.Border.Color = ThemedColors.PanelDarkColor;
             MR_style.Border.Width = 1;
-            MR_style.Border = new AdvancedBorder(BorderEdgeType.LEFT);
+            MR_style.Border = new AdvancedBorder(BorderEdgeType.Left);
 
             // Vertical members use 8pt with top-left text. The horizontal variant uses 9pt with
             // bottom-left text.
@@ -214,7 +214,7 @@ namespace LanveRel.GridServices
             MR_style.ForeColor = Color.Black;
             MR_style.Border.Color = ThemedColors.PanelDarkColor;
             MR_style.Border.Width = 1;
-            MR_style.Border = new AdvancedBorder(BorderEdgeType.LEFT);
+            MR_style.Border = new AdvancedBorder(BorderEdgeType.Left);
 
             MR_style.TextAlignment = ContentAlignment.BottomLeft;
             Font font = new Font("Tahoma", 9, FontStyle.Regular);

@@ -1218,7 +1218,7 @@ namespace Maestro.Server
                     return;
                 }
                 
-                AggregationTypes aggType = AggregationTypes.Undefined;
+                AggregationTypes aggType = AggregationTypes.None;
                 dynamic attr = PivotFactory.GetAttributes(e.DataField);
                 
                 if (attr != null)
@@ -1232,7 +1232,7 @@ namespace Maestro.Server
                     }
                 }
 
-                if (aggType == AggregationTypes.Undefined)
+                if (aggType == AggregationTypes.None)
                 {
                     aggType = AggregationTypes.Default;
                 }
@@ -1249,7 +1249,7 @@ namespace Maestro.Server
                 {
                     switch (aggType)
                     {
-                        case AggregationTypes.Average:
+                        case AggregationTypes.Avg:
                             // A value that cannot be converted to double becomes NaN. NaN then
                             // spreads through the whole average, and the NaN check below catches
                             // it.

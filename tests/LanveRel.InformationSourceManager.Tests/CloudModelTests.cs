@@ -17,6 +17,11 @@ namespace LanveRel.InformationSourceManager.Tests
             table.Columns.Add(new Column(table, ColumnType.Base, "Region", SqlDbType.NVarChar));
             cloud.Tables.Add(table);
 
+            // the table's kind and build behavior are written by name
+            var tableXml = cloud.GetXml().Descendants().First(e => e.Attribute("BuildBehavior") != null);
+            Assert.Equal("Sync", (string)tableXml.Attribute("BuildBehavior"));
+            Assert.Equal("Base", (string)tableXml.Attribute("Type"));
+
             Cloud copy = Cloud.Create(cloud.GetXml().ToString());
             Assert.Equal("Sales", copy.Name);
             Table orders = copy.Tables.Single();

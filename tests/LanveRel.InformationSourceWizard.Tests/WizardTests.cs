@@ -69,13 +69,32 @@ public class WizardTests
         Assert.False(date.IsAllLevelTypesUndetermined());
 
         var text = new Levels("OrderDate", System.Data.SqlDbType.NVarChar);
-        text.Add("Raw", "Raw", LevelTypes.UNDETERMINED);
+        text.Add("Raw", "Raw", LevelTypes.Undetermined);
         Assert.True(text.IsAllLevelTypesUndetermined());
 
         // Replace drops the first list of that field name and appends the new one.
         fields.Replace(date, text);
         Assert.Equal(2, fields.Count);
         Assert.Equal(System.Data.SqlDbType.NVarChar, fields["OrderDate"].FieldDataType);
+    }
+
+    // Job: map a date field - its calendar and single-part time dimensions get level columns named
+    // after the field and the level type ("OrderDate.Time_Years").
+    [Fact]
+    public void DateField_LevelColumnsNameTheLevelTypes()
+    {
+        Type handler = typeof(TableQuery).Assembly.GetType("LanveRel.InformationSourceWizard.Views.Handlers.DimensionsWizardHandler");
+        var def = new Prism.Libraries.QuestionComposition.Metadata.MetaDataDefinition("Sales", "Sales", "CSV", "db", "orders", null);
+        var field = new Prism.Libraries.QuestionComposition.Databases.DataColumn("OrderDate", "OrderDate", System.Data.SqlDbType.DateTime, 8);
+        handler.GetMethod("CreateDateTimeDimension").Invoke(Activator.CreateInstance(handler, true), new object[] { def, field, true });
+
+        var columns = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < def.Dimensions.Count; i++)
+            for (int j = 0; j < def.Dimensions[i].Levels.Count; j++)
+                columns.Add(def.Dimensions[i].Levels[j].BaseColumn);
+        columns.Sort(StringComparer.Ordinal);
+        Assert.Equal(new[] { "OrderDate.Time_Days", "OrderDate.Time_DaysOfWeek", "OrderDate.Time_Hours", "OrderDate.Time_Months",
+            "OrderDate.Time_Months", "OrderDate.Time_Quarters", "OrderDate.Time_Weeks", "OrderDate.Time_Years" }, columns.ToArray());
     }
 
     // Job: synchronisation properties - refresh interval and unit; units outside the list are ignored.

@@ -11,7 +11,7 @@ namespace LanveRel.IntelliAppServices.Tests
         [Fact]
         public void AggregationsRoundTripAndUnknownOnesGoOutAsSum()
         {
-            Assert.Equal(aggtypes.avg, AggregationTypes.Average.ToDynamic());
+            Assert.Equal(aggtypes.avg, AggregationTypes.Avg.ToDynamic());
             Assert.Equal(aggtypes.countduplicates, AggregationTypes.CountDuplicates.ToDynamic());
             Assert.Equal(AggregationTypes.Count, aggtypes.count.ToUal());
             Assert.Equal(AggregationTypes.CountDuplicates, aggtypes.countduplicates.ToUal());
@@ -22,12 +22,12 @@ namespace LanveRel.IntelliAppServices.Tests
         [Fact]
         public void WeeksReadBackAsWeekOfYearButWeekOfYearIsNotReadBack()
         {
-            Assert.Equal(leveltypes.months, LevelTypes.Months.ToDynamic());
-            Assert.Equal(LevelTypes.Months, leveltypes.months.ToUal());
+            Assert.Equal(leveltypes.months, LevelTypes.Time_Months.ToDynamic());
+            Assert.Equal(LevelTypes.Time_Months, leveltypes.months.ToUal());
 
-            Assert.Equal(LevelTypes.WeekOfYear, leveltypes.weeks.ToUal());
-            Assert.Equal(leveltypes.weekOfYear, LevelTypes.WeekOfYear.ToDynamic());
-            Assert.Equal(LevelTypes.None, leveltypes.weekOfYear.ToUal());
+            Assert.Equal(LevelTypes.Time_Weeks, leveltypes.weeks.ToUal());
+            Assert.Equal(leveltypes.weekOfYear, LevelTypes.Time_Weeks.ToDynamic());
+            Assert.Equal(LevelTypes.Undetermined, leveltypes.weekOfYear.ToUal());
         }
 
         [Fact]

@@ -272,6 +272,26 @@ namespace Prism.Runtime.AES.Tests
             Assert.Equal(0, off.Runs);
         }
 
+        // A timed action keeps its schedule as attributes: the schedule kind is matched by name
+        // when read, and the week days are written by name.
+        [Fact]
+        public void Timed_action_schedule_is_stored_by_name_and_read_back()
+        {
+            var days = ScheduleDayOfWeek.DAYS_OF_WEEK.MONDAY | ScheduleDayOfWeek.DAYS_OF_WEEK.FRIDAY;
+            XElement weekly = new CountingAction(new ScheduleDayOfWeek(days, 9, 30, 0)).GetXml();
+            Assert.Equal("DAYS_OF_WEEK", (string)weekly.Attribute("ScheduleInfoType"));
+            Assert.Equal("MONDAY, FRIDAY", (string)weekly.Attribute("ScheduledDays"));
+
+            var read = new CountingAction(new ScheduleIntervals(0, 0, 0, 1));
+            read.LoadXml(weekly);
+            Assert.Equal(days, ((ScheduleDayOfWeek)read.ScheduleInfo).Days);
+
+            XElement intervals = new CountingAction(new ScheduleIntervals(0, 0, 0, 1)).GetXml();
+            Assert.Equal("INTERVALS", (string)intervals.Attribute("ScheduleInfoType"));
+            read.LoadXml(intervals);
+            Assert.IsType<ScheduleIntervals>(read.ScheduleInfo);
+        }
+
         [Fact]
         public void Prerequisites_stop_at_the_first_failure()
         {

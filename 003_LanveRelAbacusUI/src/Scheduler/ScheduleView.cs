@@ -351,11 +351,11 @@ namespace LanveRel.Abacus.UI.Scheduler
         /// </summary>
         private AES.ScheduleInfoBase.ScheduleTypes GetCurrentScheduleType()
         {
-            if (IsInDayOfMonth)  return AES.ScheduleInfoBase.ScheduleTypes.DayOfMonth;
-            if (IsInDaysOfWeek)  return AES.ScheduleInfoBase.ScheduleTypes.DayOfWeek;
-            if (IsInTimeOfDay)   return AES.ScheduleInfoBase.ScheduleTypes.HourOfDay;
-            if (IsInIntervals)   return AES.ScheduleInfoBase.ScheduleTypes.Intervals;
-            return AES.ScheduleInfoBase.ScheduleTypes.Disabled;
+            if (IsInDayOfMonth)  return AES.ScheduleInfoBase.ScheduleTypes.DAY_OF_MONTH;
+            if (IsInDaysOfWeek)  return AES.ScheduleInfoBase.ScheduleTypes.DAYS_OF_WEEK;
+            if (IsInTimeOfDay)   return AES.ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY;
+            if (IsInIntervals)   return AES.ScheduleInfoBase.ScheduleTypes.INTERVALS;
+            return AES.ScheduleInfoBase.ScheduleTypes.DISABLED;
         }
 
         /// <summary>
@@ -364,13 +364,13 @@ namespace LanveRel.Abacus.UI.Scheduler
         /// </summary>
         private AES.ScheduleInfoBase.ScheduleTypes GetScheduleType(AES.ScheduleInfoBase info)
         {
-            if (info == null)                          return AES.ScheduleInfoBase.ScheduleTypes.Disabled;
-            if (info is AES.ScheduleDayOfMonth)        return AES.ScheduleInfoBase.ScheduleTypes.DayOfMonth;
-            if (info is AES.ScheduleDayOfWeek)         return AES.ScheduleInfoBase.ScheduleTypes.DayOfWeek;
-            if (info is AES.ScheduleHourOfDay)         return AES.ScheduleInfoBase.ScheduleTypes.HourOfDay;
-            if (info is AES.ScheduleIntervals)         return AES.ScheduleInfoBase.ScheduleTypes.Intervals;
+            if (info == null)                          return AES.ScheduleInfoBase.ScheduleTypes.DISABLED;
+            if (info is AES.ScheduleDayOfMonth)        return AES.ScheduleInfoBase.ScheduleTypes.DAY_OF_MONTH;
+            if (info is AES.ScheduleDayOfWeek)         return AES.ScheduleInfoBase.ScheduleTypes.DAYS_OF_WEEK;
+            if (info is AES.ScheduleHourOfDay)         return AES.ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY;
+            if (info is AES.ScheduleIntervals)         return AES.ScheduleInfoBase.ScheduleTypes.INTERVALS;
             
-            return AES.ScheduleInfoBase.ScheduleTypes.Disabled;
+            return AES.ScheduleInfoBase.ScheduleTypes.DISABLED;
         }
 
         private AES.ScheduleDayOfWeek.DAYS_OF_WEEK GetDaysOfWeek()
@@ -477,10 +477,10 @@ namespace LanveRel.Abacus.UI.Scheduler
             AES.ScheduleInfoBase result = null;
             switch (GetCurrentScheduleType())
             {
-                case AES.ScheduleInfoBase.ScheduleTypes.DayOfMonth : result = GetScheduleDayOfMonth();  break;
-                case AES.ScheduleInfoBase.ScheduleTypes.DayOfWeek  : result = GetScheduleDayOfWeek() ;  break;
-                case AES.ScheduleInfoBase.ScheduleTypes.HourOfDay  : result = GetScheduleTimeOfDay() ;  break;
-                case AES.ScheduleInfoBase.ScheduleTypes.Intervals  : result = GetScheduleIntervals() ;  break;
+                case AES.ScheduleInfoBase.ScheduleTypes.DAY_OF_MONTH : result = GetScheduleDayOfMonth();  break;
+                case AES.ScheduleInfoBase.ScheduleTypes.DAYS_OF_WEEK  : result = GetScheduleDayOfWeek() ;  break;
+                case AES.ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY  : result = GetScheduleTimeOfDay() ;  break;
+                case AES.ScheduleInfoBase.ScheduleTypes.INTERVALS  : result = GetScheduleIntervals() ;  break;
                 // Disabled returns null straight away. It never reaches the Enabled assignment
                 // below, which would fail on a null result.
                 default: return null;
@@ -544,10 +544,10 @@ namespace LanveRel.Abacus.UI.Scheduler
         {
             switch (GetScheduleType(info))
             {
-                case AES.ScheduleInfoBase.ScheduleTypes.DayOfMonth    : LoadScheduleInfo(info as AES.ScheduleDayOfMonth); break;
-                case AES.ScheduleInfoBase.ScheduleTypes.DayOfWeek     : LoadScheduleInfo(info as AES.ScheduleDayOfWeek); break;
-                case AES.ScheduleInfoBase.ScheduleTypes.HourOfDay     : LoadScheduleInfo(info as AES.ScheduleHourOfDay) ; break;
-                case AES.ScheduleInfoBase.ScheduleTypes.Intervals     : LoadScheduleInfo(info as AES.ScheduleIntervals) ; break;
+                case AES.ScheduleInfoBase.ScheduleTypes.DAY_OF_MONTH    : LoadScheduleInfo(info as AES.ScheduleDayOfMonth); break;
+                case AES.ScheduleInfoBase.ScheduleTypes.DAYS_OF_WEEK     : LoadScheduleInfo(info as AES.ScheduleDayOfWeek); break;
+                case AES.ScheduleInfoBase.ScheduleTypes.HOUR_OF_DAY     : LoadScheduleInfo(info as AES.ScheduleHourOfDay) ; break;
+                case AES.ScheduleInfoBase.ScheduleTypes.INTERVALS     : LoadScheduleInfo(info as AES.ScheduleIntervals) ; break;
                 // For an unknown schedule type, the fields are left as they were and IsDisabled is
                 // not touched.
                 default : return;

@@ -63,7 +63,7 @@ namespace LanveRel.InformationSharing.Actions
                     return new List<IMember>(0);
                 }
                 SetCollection valueMSS = MeasuresParameter.ResolvedValues.OfType<SetCollection>().FirstOrDefault();
-                if (valueMSS == null || valueMSS.IsEmpty || !valueMSS[0].IsGroup || valueMSS[0].Dimensionality.DimensionType != DimensionTypes.Measures)
+                if (valueMSS == null || valueMSS.IsEmpty || !valueMSS[0].IsGroup || valueMSS[0].Dimensionality.DimensionType != DimensionTypes.Measure)
                 {
                     return new List<IMember>(0);
                 }

@@ -85,7 +85,7 @@ namespace LanveRel.InformationSharing.CanvasViews
 
             float fontSize = 0;
             String family = null;
-            TextStyle textStyle = TextStyle.Normal;
+            TextStyle textStyle = TextStyle.Regular;
 
             bool getData = style.TryGetValue<float>(StyleProperties.FontSizeProperty, out fontSize);
             getData |= style.TryGetValue<string>(StyleProperties.FontFamilyNameProperty, out family);

@@ -124,11 +124,11 @@ namespace LanveRel.InformationSharing.Commands
             GridDocument doc = _document as GridDocument;
             // The stored panel may be stale after Undo, so the current row or column panel is
             // looked up by direction.
-            if (panel.Direction == LayoutDirection.Row)
+            if (panel.Direction == LayoutDirection.vertical)
             {
                 panel = doc.Report.RowPanel;
             }
-            else if (panel.Direction == LayoutDirection.Col)
+            else if (panel.Direction == LayoutDirection.horizontal)
             {
                 panel = doc.Report.ColumnPanel;
             }

@@ -271,7 +271,7 @@ namespace LanveRel.InformationSharing.Commands
                 ReportPanel panel = (ReportPanel)doc.Report.Layout.Body.Panels[i];
                 if (panel.IsEmpty)
                 {
-                    if (panel.Direction == LayoutDirection.Vertical)
+                    if (panel.Direction == LayoutDirection.vertical)
                     {
                         IRange columnrange =
                                 worksheet.Range[panel.Location.Y + verticalPos, panel.Location.X, 
@@ -279,7 +279,7 @@ namespace LanveRel.InformationSharing.Commands
                         columnrange.Merge();
                         columnrange.Value = ((IReportElement)doc.Report.Layout.Body.Panels[i]).Name;
                     }
-                    else if (panel.Direction == LayoutDirection.Horizontal)
+                    else if (panel.Direction == LayoutDirection.horizontal)
                     {
                         IRange rowrange =
                             worksheet.Range[panel.Location.Y + verticalPos, panel.Location.X, 
@@ -319,11 +319,11 @@ namespace LanveRel.InformationSharing.Commands
                         // A matrix range is a run of cells along one direction, so the cell is
                         // picked by column index for horizontal runs and by row index for vertical
                         // runs; any other direction is skipped.
-                        if (range.Direction == LayoutDirection.Horizontal)
+                        if (range.Direction == LayoutDirection.horizontal)
                         {
                             formattedCell = (IFormattedCell)range.Cells[i];
                         }
-                        else if (range.Direction == LayoutDirection.Vertical)
+                        else if (range.Direction == LayoutDirection.vertical)
                         {
                             formattedCell = (IFormattedCell)range.Cells[j];
                         }

@@ -72,7 +72,7 @@ namespace LanveRel.InformationSharing.Commands
             this.dimension = iSet.Dimensionality;
 
             // Any direction other than row or column is treated as an external slicer panel.
-            PanelType panelType = panel.Direction == LayoutDirection.Row ? PanelType.ROW : (panel.Direction == LayoutDirection.Col ? PanelType.COLUMN : PanelType.ExternalSlicer);
+            PanelType panelType = panel.Direction == LayoutDirection.vertical ? PanelType.ROW : (panel.Direction == LayoutDirection.horizontal ? PanelType.COLUMN : PanelType.ExternalSlicer);
             DimensionDictionary dDictionary = doc.GetDimensions(panelType);
             // The new dimension is registered on the panel's dimension dictionary before
             // insertion.

@@ -143,12 +143,12 @@ namespace LanveRel.InformationSharing.Commands
             int startingPosition = 0;
 
             // Insert before
-            if (insertMode == SlicerInsertMode.InsertBefore)
+            if (insertMode == SlicerInsertMode.Before)
             {
                 startingPosition = sortOrder;
             }
             // Insert after
-            else if (insertMode == SlicerInsertMode.InsertAfter)
+            else if (insertMode == SlicerInsertMode.After)
             {
                 // Example: an anchor at index 2 gives a start of 3 for InsertAfter and 2 for
                 // InsertBefore.

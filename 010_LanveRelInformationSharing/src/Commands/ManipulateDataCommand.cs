@@ -187,7 +187,7 @@ namespace LanveRel.InformationSharing.Commands
                         {
                             success = true;
 
-                            if (insertMode == SlicerInsertMode.Insert)
+                            if (insertMode == SlicerInsertMode.Before)
                             {
                                 // Both branches insert at index j; the zero case differs only in
                                 // the cast.
@@ -200,7 +200,7 @@ namespace LanveRel.InformationSharing.Commands
                                     widget.Sets.Insert(j, (nSet as IAssignable).DeepClone(true));
                                 }
                             }
-                            else if (insertMode == SlicerInsertMode.Add)
+                            else if (insertMode == SlicerInsertMode.After)
                             {
                                 widget.Sets.Add((nSet as IAssignable).DeepClone(true) as Prism.Libraries.QuestionComposition.Data.Sets.Set);
                             }

@@ -243,7 +243,7 @@ namespace LanveRel.InformationSharing.Commands
                                 foreach (IntelliParameter param in actionHost.Action.Parameters)
                                     param.Remove(removedWidgetValue, true);
 
-                        if (widgetToRemove is ISelectionWidget && (((widgetToRemove as ISelectionWidget).ScopeBinding & LanveRel.IntelliAppServices.ScopeBindings.BoundToScope) != LanveRel.IntelliAppServices.ScopeBindings.None))
+                        if (widgetToRemove is ISelectionWidget && (((widgetToRemove as ISelectionWidget).ScopeBinding & LanveRel.IntelliAppServices.ScopeBindings.AffectsScope) != LanveRel.IntelliAppServices.ScopeBindings.None))
                         {
                             ISelectionWidget sel = widgetToRemove as ISelectionWidget;
                             sheet.ScopeContainer.RemoveValuesBy(sel.DID);

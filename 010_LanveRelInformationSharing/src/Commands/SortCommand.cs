@@ -41,7 +41,7 @@ namespace LanveRel.InformationSharing.Commands
 
 
         protected bool state = false;
-        protected SortingType sortingType = SortingType.NoSorting;
+        protected SortingType sortingType = SortingType.None;
         protected SortingType undoSortingType;
         protected string undoColumnTupleKey = string.Empty;
         /// <summary>
@@ -151,7 +151,7 @@ namespace LanveRel.InformationSharing.Commands
                     // For a member range, the column tuple is the whole tuple at the explicit
                     // column, not just the member range.
                     selDR = gridDocument.Report.Matrix.DimensionRanges[((ExplicitRange as MemberRange).Member as IMemberExpression).ParentDimension.UniqueName] as DimensionRange;
-                    firstColumn = gridDocument.Report.Matrix.GetRangeTupleByColumn(ExplicitPosition.Column, LanveRel.GridServices.Appearance.RangeTypes.Member);
+                    firstColumn = gridDocument.Report.Matrix.GetRangeTupleByColumn(ExplicitPosition.Column, LanveRel.GridServices.Appearance.RangeTypes.Members);
                 }
             }
             else
@@ -201,11 +201,11 @@ namespace LanveRel.InformationSharing.Commands
             
             // Value sorts are keyed by the column tuple. Text sorts and NoSorting are keyed by a
             // dimension, so selDR must be resolved for those types.
-            if (sortingType == SortingType.AscendingByValues || sortingType == SortingType.DescendingByValues)
+            if (sortingType == SortingType.LowToHigh || sortingType == SortingType.HighToLow)
             {
                 redoSortinginfo = (ApplyNumericSort(sortingType, firstColumn)).Clone() as SortingInformation;
             }
-            else if (sortingType == SortingType.AscendingByText || sortingType == SortingType.DescendingByText || sortingType == SortingType.NoSorting)
+            else if (sortingType == SortingType.Ascending || sortingType == SortingType.Descending || sortingType == SortingType.None)
             {
                 redoSortinginfo = (ApplyTextSort(sortingType, selDR.Dimensionality)).Clone() as SortingInformation;
             }
@@ -240,7 +240,7 @@ namespace LanveRel.InformationSharing.Commands
                 {
                     RemoveTextualSortingInfo(redoSortinginfo.DimensionForTextualSort);
                     si = new SortingInformation();
-                    si.Type = SortingType.NoSorting;
+                    si.Type = SortingType.None;
                     si.DimensionForTextualSort = redoSortinginfo.DimensionForTextualSort;
 
                     gridDocument.Report.Matrix.SortingInfoCollection.Add(si);
@@ -251,7 +251,7 @@ namespace LanveRel.InformationSharing.Commands
                         // A value sort orders the innermost vertical dimension, which is the last
                         // dimension range in the vertical panel. That dimension gets a NoSorting
                         // entry unless a text sort for it already exists.
-                        PanelRange pr = gridDocument.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
+                        PanelRange pr = gridDocument.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
                         IDimension idDim = null;
                         if (pr.DimensionRanges.Count>0)
                         {
@@ -259,7 +259,7 @@ namespace LanveRel.InformationSharing.Commands
                             if (FindTextualSortInfo(idDim)==null)
                             {
                                 si = new SortingInformation();
-                                si.Type = SortingType.NoSorting;
+                                si.Type = SortingType.None;
                                 si.DimensionForTextualSort = idDim;
 
                                 gridDocument.Report.Matrix.SortingInfoCollection.Add(si);
@@ -419,7 +419,7 @@ namespace LanveRel.InformationSharing.Commands
             SortingInformation si = null;
 
             SortingInformationCollection sic = new SortingInformationCollection();
-            PanelRange pr = gridDocument.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);//get vertical panel
+            PanelRange pr = gridDocument.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);//get vertical panel
             IDimension innerDim = null;
             // With no vertical dimension ranges, innerDim stays null. In that case a textual entry
             // is dropped only if its dimension is null too.
@@ -586,7 +586,7 @@ namespace LanveRel.InformationSharing.Commands
             }
             
             SortingInformation info = new SortingInformation();
-            info.Type = SortingType.NoSorting;
+            info.Type = SortingType.None;
             info.DimensionForTextualSort = dimension;
             gridDocument.Report.Matrix.SortingInfoCollection.Add(info);
 

@@ -22,7 +22,7 @@ namespace LanveRel.InformationSharing.Commands
 	{
 		#region Constructors
 		public TotalAverageCommand(IContext document) : base(document) {
-          aggType = AggregationTypes.Average;
+          aggType = AggregationTypes.Avg;
           title = "Average";
         }
 
@@ -35,7 +35,7 @@ namespace LanveRel.InformationSharing.Commands
 
         public TotalAverageCommand(IContext document, object[] args)
 			: base(document, args) {
-          aggType = AggregationTypes.Average;
+          aggType = AggregationTypes.Avg;
           title = "Average";
 		}
 		#endregion	

@@ -1016,13 +1016,13 @@ namespace LanveRel.InformationSharing.Commands{
                 // loop. For a MemberRange and a LevelRange the result is Member | Level.
                 for (int i = 0; i < this.ranges.Count; i++)
                     if (this.ranges[i] is MemberRange) {
-                        this.rangeTypes = this.rangeTypes | RangeTypes.Member;
+                        this.rangeTypes = this.rangeTypes | RangeTypes.Members;
                         mr = true;
                     } else if (this.ranges[i] is ValueRange) {
-                        this.rangeTypes = this.rangeTypes | RangeTypes.Value;
+                        this.rangeTypes = this.rangeTypes | RangeTypes.Values;
                         vr = true;
                     } else if (this.ranges[i] is FieldRange) {
-                        this.rangeTypes = this.rangeTypes | RangeTypes.Field;
+                        this.rangeTypes = this.rangeTypes | RangeTypes.Fields;
                         fr = true;
                     } else if (this.ranges[i] is LevelRange) {
                         lr = true;
@@ -1031,13 +1031,13 @@ namespace LanveRel.InformationSharing.Commands{
                     }
 
                 if (mr)
-                    this.rangeTypes = this.rangeTypes | RangeTypes.Member;
+                    this.rangeTypes = this.rangeTypes | RangeTypes.Members;
                 if (vr)
-                    this.rangeTypes = this.rangeTypes | RangeTypes.Value;
+                    this.rangeTypes = this.rangeTypes | RangeTypes.Values;
                 if (fr)
-                    this.rangeTypes = this.rangeTypes | RangeTypes.Field;
+                    this.rangeTypes = this.rangeTypes | RangeTypes.Fields;
                 if (lr)
-                    this.rangeTypes = this.rangeTypes | RangeTypes.Level;
+                    this.rangeTypes = this.rangeTypes | RangeTypes.Levels;
                 if (dr)
                     this.rangeTypes = this.rangeTypes | RangeTypes.Dimension;
             }
@@ -1069,7 +1069,7 @@ namespace LanveRel.InformationSharing.Commands{
             // Point.Empty is (0,0), so the default position passes this test and selects column 0.
             // Only a negative coordinate skips it.
             if (this.startingPosition.X >= 0 && this.startingPosition.Y >= 0) {
-                dgd.Report.Matrix.SelectedColumnTuple = dgd.Report.Matrix.GetRangeTupleByColumn(this.startingPosition.X, RangeTypes.Member);
+                dgd.Report.Matrix.SelectedColumnTuple = dgd.Report.Matrix.GetRangeTupleByColumn(this.startingPosition.X, RangeTypes.Members);
             }
         }
 

@@ -192,7 +192,7 @@ namespace LanveRel.InformationSharing.Dialogs
 						accountMask.DecimalPlaces = (int)selectDecimalPlaces.Value;
 						accountMask.UseTousandSeperators = true;
 
-						accountMask.NegativePattern = NumberNegativePattern.Percentage;
+						accountMask.NegativePattern = NumberNegativePattern.SignSpace;
 						
 						accountMask.Symbol = ((String[])symbols[selectSymbol.SelectedIndex])[0];
 						accountMask.SymbolIndex = selectSymbol.SelectedIndex;
@@ -295,8 +295,8 @@ namespace LanveRel.InformationSharing.Dialogs
 			// of negativeControl.
 			if(currentValueMask is NumberMask)
 			{
-				if((currentValueMask as NumberMask).NegativePattern.Equals(NumberNegativePattern.CurrencySymbolRight) ||
-					(currentValueMask as NumberMask).NegativePattern.Equals(NumberNegativePattern.CurrencySymbolRightSpace))
+				if((currentValueMask as NumberMask).NegativePattern.Equals(NumberNegativePattern.PostSign) ||
+					(currentValueMask as NumberMask).NegativePattern.Equals(NumberNegativePattern.PostSignSpace))
 				{
 					PreviewLabel.ForeColor = Color.Red;
 				}
@@ -310,13 +310,13 @@ namespace LanveRel.InformationSharing.Dialogs
 		{
 			switch(pattern)
 			{
-				case NumberNegativePattern.CurrencySymbolLeft:
+				case NumberNegativePattern.Sign:
 					return(0);
-				case NumberNegativePattern.CurrencySymbolRightSpace:
+				case NumberNegativePattern.PostSignSpace:
 					return(1);
-				case NumberNegativePattern.Parenthesis:
+				case NumberNegativePattern.Brackets:
 					return(2);
-				case NumberNegativePattern.CurrencySymbolRight:
+				case NumberNegativePattern.PostSign:
 					return(3);
 				default:
 					return(0);
@@ -330,16 +330,16 @@ namespace LanveRel.InformationSharing.Dialogs
             switch(negativeControl.SelectedNodes[0].Index)
             {
                 case 0:
-                    return(NumberNegativePattern.CurrencySymbolLeft);
+                    return(NumberNegativePattern.Sign);
                 case 1:
-                    return(NumberNegativePattern.CurrencySymbolRightSpace);
+                    return(NumberNegativePattern.PostSignSpace);
                 case 2:
-                    return(NumberNegativePattern.Parenthesis);
+                    return(NumberNegativePattern.Brackets);
                 case 3:
-                    return(NumberNegativePattern.CurrencySymbolRight);
+                    return(NumberNegativePattern.PostSign);
                 default:
                     // Only reached if a node beyond the four built in the constructor is selected.
-                    return(NumberNegativePattern.Percentage);
+                    return(NumberNegativePattern.SignSpace);
             }
         }
 		#endregion

@@ -82,7 +82,7 @@ namespace LanveRel.InformationSharing.DimensionColorMapper
 			if (dimension != null)
 				switch (dimension.DimensionType) 
 				{
-					case DimensionTypes.Measures:
+					case DimensionTypes.Measure:
 						colorKey = cMeasureDimensionKey;
 						break;
 					case DimensionTypes.Time:

@@ -217,7 +217,7 @@ namespace LanveRel.InformationSharing.Documents
             DimensionRange drange;
             GridDocument gridDoc = _host.LinkedGridDocument;
 
-            PanelRange p = gridDoc.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.Column);
+            PanelRange p = gridDoc.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
             Rectangle boundary = p.GetRectangle();
 
             foreach (MemberSlicer mslicer in members.Where(mslicer => mslicer != null))
@@ -309,7 +309,7 @@ namespace LanveRel.InformationSharing.Documents
             DimensionRange drange;
             GridDocument gridDoc = _host.LinkedGridDocument;
 
-            PanelRange c = gridDoc.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.Column);
+            PanelRange c = gridDoc.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
             Rectangle boundary = c.GetRectangle();
 
             // Any set or member that no longer resolves in the grid marks the selection as
@@ -512,7 +512,7 @@ namespace LanveRel.InformationSharing.Documents
                     // The point's X coordinate is used as a grid column and its Y coordinate as a
                     // row, and calculated members are left out; a member can appear more than once
                     // if several points share a column or row.
-                    mc = doc.Report.Matrix.GetRangeTupleByColumn(kvp.Key.X, RangeTypes.Member);
+                    mc = doc.Report.Matrix.GetRangeTupleByColumn(kvp.Key.X, RangeTypes.Members);
                     for (Int32 d = 0; d < mc.Count; d++)
                     {
                         if (!((mc[d] as MemberRange).Member is CalculatedMember))
@@ -521,7 +521,7 @@ namespace LanveRel.InformationSharing.Documents
                         }
                     }
 
-                    mc = doc.Report.Matrix.GetRangeTupleByRow(kvp.Key.Y, RangeTypes.Member);
+                    mc = doc.Report.Matrix.GetRangeTupleByRow(kvp.Key.Y, RangeTypes.Members);
                     for (Int32 d = 0; d < mc.Count; d++)
                     {
                         if (!((mc[d] as MemberRange).Member is CalculatedMember))

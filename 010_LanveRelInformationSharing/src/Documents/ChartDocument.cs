@@ -3435,7 +3435,7 @@ namespace LanveRel.InformationSharing.Documents
             Is3D = false;
             ShowLabelAsValue = false;
             oShouldCreateGroups = true;
-            oChartColorModelStyle = PrismChartColorPalette.DEFAULT;
+            oChartColorModelStyle = PrismChartColorPalette.Prism;
             oChartAreaBackColor = Color.Transparent;
 
             oFlipState = false;
@@ -3750,15 +3750,15 @@ namespace LanveRel.InformationSharing.Documents
             {
                 var panel = LinkedGridDocument.Report.Layout.Body.Panels[i] as ReportPanel;
 
-                if (item.Type == PanelType.Columns && panel.Direction == LayoutDirection.Column)
+                if (item.Type == PanelType.Columns && panel.Direction == LayoutDirection.horizontal)
                 {
                     return panel;
                 }
-                if (item.Type == PanelType.Rows && panel.Direction == LayoutDirection.Row)
+                if (item.Type == PanelType.Rows && panel.Direction == LayoutDirection.vertical)
                 {
                     return panel;
                 }
-                if (item.Type == PanelType.Background && panel.Direction == LayoutDirection.Page)
+                if (item.Type == PanelType.Background && panel.Direction == LayoutDirection.none)
                 {
                     return panel;
                 }

@@ -527,7 +527,7 @@ namespace LanveRel.InformationSharing.Documents
                     while (dict.MoveNext())
                     {
                         IMember day_year = dict.Current.Value;
-                        if (day_year.ParentLevel.LevelType == QC.Data.LevelTypes.Year)
+                        if (day_year.ParentLevel.LevelType == QC.Data.LevelTypes.Time_Years)
                         {
                             if (!years.Contains(day_year))
                                 years.Add(day_year);
@@ -1525,7 +1525,7 @@ namespace LanveRel.InformationSharing.Documents
         }
 
         Boolean _isInScopeHierarchy = false;
-        APP.ScopeBindings _scopeBinding = APP.ScopeBindings.OutOfScope;
+        APP.ScopeBindings _scopeBinding = APP.ScopeBindings.None;
 
         Boolean oHasSelection= false;
 

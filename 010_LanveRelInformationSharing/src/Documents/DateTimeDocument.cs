@@ -100,7 +100,7 @@ namespace LanveRel.InformationSharing.Documents
             oRangesSceame = "Three Ranges";
             IsAutoUpdateEnabled = true;
             IsInScopeHierarchy = false;
-            _scopeBinding = ScopeBindings.Realtime;
+            _scopeBinding = ScopeBindings.TwoWay;
         }
 
         public DateTimeDocument(IContext parent)
@@ -112,7 +112,7 @@ namespace LanveRel.InformationSharing.Documents
             : base(title, parent, DID)
         {
             IsAutoUpdateEnabled = true;
-            _scopeBinding = ScopeBindings.Realtime;
+            _scopeBinding = ScopeBindings.TwoWay;
         }
 
         public DateTimeDocument(IContext parent, string did)
@@ -120,7 +120,7 @@ namespace LanveRel.InformationSharing.Documents
         {
             IsAutoUpdateEnabled = true;
             IsInScopeHierarchy = false;
-            _scopeBinding = ScopeBindings.Realtime;
+            _scopeBinding = ScopeBindings.TwoWay;
         }
 
         public DateTimeDocument(Prism.Runtime.AES.Host.Environment env, string did)
@@ -128,7 +128,7 @@ namespace LanveRel.InformationSharing.Documents
         {
             IsAutoUpdateEnabled = true;
             IsInScopeHierarchy = false;
-            _scopeBinding = ScopeBindings.Realtime;
+            _scopeBinding = ScopeBindings.TwoWay;
         }
 
         public override void ActivateContext()

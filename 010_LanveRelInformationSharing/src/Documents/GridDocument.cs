@@ -534,7 +534,7 @@ namespace LanveRel.InformationSharing.Documents {
 
             this.IsAutoUpdateEnabled = true;
             this._isInScopeHierarchy = true;
-            this._scopeBinding = ScopeBindings.Local;
+            this._scopeBinding = ScopeBindings.None;
         }
 
         /// <summary>
@@ -553,7 +553,7 @@ namespace LanveRel.InformationSharing.Documents {
             _selector = new Selector(this);
             this.IsAutoUpdateEnabled = true;
             this._isInScopeHierarchy = true;
-            this._scopeBinding = ScopeBindings.Local;
+            this._scopeBinding = ScopeBindings.None;
             widgetXData = GetDefaultWidgetData();
         }
 
@@ -572,7 +572,7 @@ namespace LanveRel.InformationSharing.Documents {
             _selector = new Selector(this);
             this.IsAutoUpdateEnabled = true;
             this._isInScopeHierarchy = true;
-            this._scopeBinding = ScopeBindings.Local;
+            this._scopeBinding = ScopeBindings.None;
             widgetXData = GetDefaultWidgetData();
         }
 
@@ -592,7 +592,7 @@ namespace LanveRel.InformationSharing.Documents {
             _selector = new Selector(this);
             this.IsAutoUpdateEnabled = true;
             this._isInScopeHierarchy = true;
-            this._scopeBinding = ScopeBindings.Local;
+            this._scopeBinding = ScopeBindings.None;
 
             newFormulaCounter = formulaCounter;
             widgetXData = GetDefaultWidgetData();
@@ -612,7 +612,7 @@ namespace LanveRel.InformationSharing.Documents {
             _selector = new Selector(this);
             this.IsAutoUpdateEnabled = true;
             this._isInScopeHierarchy = true;
-            this._scopeBinding = ScopeBindings.Local;
+            this._scopeBinding = ScopeBindings.None;
             widgetXData = GetDefaultWidgetData();
         }
 
@@ -976,8 +976,8 @@ namespace LanveRel.InformationSharing.Documents {
             }
             else
             {
-                PanelRange mbrPR = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-                PanelRange colPR = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+                PanelRange mbrPR = report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+                PanelRange colPR = report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 
                 int maxRows = 0, maxColumnWidth = 0;
 
@@ -1051,15 +1051,15 @@ namespace LanveRel.InformationSharing.Documents {
             if ((source is AddNewFormulaCommand) && !Report.AsyncBatchRefresh)
                 (this.CreateContextCommand("RefreshGrid") as RefreshGridCommand).EmulatedExecute();
 
-            if ((source is CellFormattingGridVerticalDataBarsCommand) && (report.Appearance.DataBarsDirection != LayoutDirection.Vertical))
+            if ((source is CellFormattingGridVerticalDataBarsCommand) && (report.Appearance.DataBarsDirection != LayoutDirection.vertical))
             {
-                report.Appearance.DataBarsDirection = LayoutDirection.Vertical;
+                report.Appearance.DataBarsDirection = LayoutDirection.vertical;
                 widgetRefreshOnCellFormat = true;
             }
 
-            if ((source is CellFormattingGridHorizontalDataBarsCommand) && (report.Appearance.DataBarsDirection != LayoutDirection.Horizontal))
+            if ((source is CellFormattingGridHorizontalDataBarsCommand) && (report.Appearance.DataBarsDirection != LayoutDirection.horizontal))
             {
-                report.Appearance.DataBarsDirection = LayoutDirection.Horizontal;
+                report.Appearance.DataBarsDirection = LayoutDirection.horizontal;
                 widgetRefreshOnCellFormat = true;
             }
 
@@ -1093,7 +1093,7 @@ namespace LanveRel.InformationSharing.Documents {
                         // that its cached formats are stale.
                         Report.Appearance.CurrentGeneration++;
                         Report.Appearance.AddModifiedMemberRange(totalRange);
-                        IRangeFormat memberRangeFormat = report.Appearance.CreateNewMemberRangeFormat(totalRange, RangeFormatModification.Style);
+                        IRangeFormat memberRangeFormat = report.Appearance.CreateNewMemberRangeFormat(totalRange, RangeFormatModification.Any);
                         memberRangeFormat.Style.TextFont = Prism.Runtime.Common.Styles.FontManager.ChangeFontStyle(memberRangeFormat.Style.TextFont, FontStyle.Bold, true);
                         memberRangeFormat.Style.TextAlignment = ContentAlignment.BottomRight;
 
@@ -1651,11 +1651,11 @@ namespace LanveRel.InformationSharing.Documents {
                     object[] args = cmd.Arguments;
 
                     _ = formula.ParentDimension;
-                    LayoutDirection dropDirection = LayoutDirection.Vertical;
+                    LayoutDirection dropDirection = LayoutDirection.vertical;
                     SetItem dropTarget = (SetItem)widgetXData.Panels["ROWS"][DataSourceDocument.DataSource.MeasureDimensions[0]];
                     if (dropTarget == null)
                     {
-                        dropDirection = LayoutDirection.Horizontal;
+                        dropDirection = LayoutDirection.horizontal;
                         dropTarget = (SetItem)widgetXData.Panels["COLUMNS"][DataSourceDocument.DataSource.MeasureDimensions[0]];
                     }
 
@@ -1825,7 +1825,7 @@ namespace LanveRel.InformationSharing.Documents {
         {
             List<FormulaUALExpression> foundExpressions = new List<FormulaUALExpression>();
             FormulaUALExpression fe = null;
-            if (rangeTypes == RangeTypes.MemberRange)
+            if (rangeTypes == RangeTypes.Members)
             {
                 fe = new FormulaUALExpression();
                 for (int i = 0; i < elements.Count; i++)
@@ -1834,7 +1834,7 @@ namespace LanveRel.InformationSharing.Documents {
                 }
                 fe.UALTypes = UALExpressionForFormulaTypes.Members;
             }
-            else if (rangeTypes == RangeTypes.DimensionFieldRange)
+            else if (rangeTypes == RangeTypes.Fields)
             {
                 fe = new FormulaUALExpression();
                 for (int i = 0; i < elements.Count; i++)
@@ -1898,9 +1898,9 @@ namespace LanveRel.InformationSharing.Documents {
 
                 // Equals tests for a single exact range type, so a selection that mixes several
                 // types falls into the final else and turns the commands off.
-                if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.MemberRange) ||
-                    (((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.LevelRange) ||
-                    (((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.DimensionRange) ||
+                if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Members) ||
+                    (((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Levels) ||
+                    (((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Dimension) ||
                     (((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.MemberValueRange)
                     )
                 {
@@ -1930,11 +1930,11 @@ namespace LanveRel.InformationSharing.Documents {
 
                     if ((source as SelectRangesCommand).Ranges.Count > 0)
                     {
-                        if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.LevelRange))
+                        if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Levels))
                             slicer = ((source as SelectRangesCommand).Ranges[0] as LevelRange).DimensionRange.SlicerRanges[0].Slicer;
-                        else if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.DimensionRange))
+                        else if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Dimension))
                             slicer = ((source as SelectRangesCommand).Ranges[0] as DimensionRange).SlicerRanges[0].Slicer;
-                        else if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.MemberRange))
+                        else if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Members))
                         {
                             IMember m = ((source as SelectRangesCommand).Ranges[0] as MemberRange).Member;
                             slicer = report.FindSetByDimensionality(m.ParentDimension).Slicer;
@@ -1966,7 +1966,7 @@ namespace LanveRel.InformationSharing.Documents {
                         base.ContextCommands["EditFormula"].Enabled = !isAggregation && !isMember;
                     }
                 }
-                else if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.DimensionFieldRange) == true)
+                else if ((((source as SelectRangesCommand)).AvailableRangeTypes).Equals(RangeTypes.Fields) == true)
                 {
                     base.ContextCommands["RefreshGrid"].Enabled = false;
                     base.ContextCommands["ExpandMember"].Enabled = false;
@@ -2151,11 +2151,11 @@ namespace LanveRel.InformationSharing.Documents {
 
                     // The bit tests allow sorting when the selection includes a dimension-field
                     // range or a member range.
-                    if ((long)(((source as SelectRangesCommand).AvailableRangeTypes) & RangeTypes.DimensionFieldRange) == 4)
+                    if ((long)(((source as SelectRangesCommand).AvailableRangeTypes) & RangeTypes.Fields) == 4)
                     {
                         ascendingSortingState = true;
                     }
-                    else if ((long)(((source as SelectRangesCommand).AvailableRangeTypes) & RangeTypes.MemberRange) == 1)
+                    else if ((long)(((source as SelectRangesCommand).AvailableRangeTypes) & RangeTypes.Members) == 1)
                     {
                         ascendingSortingState = true;
                     }
@@ -2184,7 +2184,7 @@ namespace LanveRel.InformationSharing.Documents {
 
         public override void ActivateContext()
         {
-            if (Report.Appearance.DataBarsDirection.Equals(LayoutDirection.Vertical))
+            if (Report.Appearance.DataBarsDirection.Equals(LayoutDirection.vertical))
             {
                 (base.ContextCommands["CellFormattingGridVerticalDataBars"] as CellFormattingGridVerticalDataBarsCommand).State = true;
                 (base.ContextCommands["CellFormattingGridHorizontalDataBars"] as CellFormattingGridHorizontalDataBarsCommand).State = false;
@@ -2264,11 +2264,11 @@ namespace LanveRel.InformationSharing.Documents {
                 ReportPanel rp = report.Layout.Body.Panels[i] as ReportPanel;
                 // Y maps to the vertical panel, X to the horizontal panel and Z to the panel with
                 // no direction. Null means there is no such panel.
-                if (item.Type == PanelType.Y && rp.Direction == LayoutDirection.Vertical)
+                if (item.Type == PanelType.Y && rp.Direction == LayoutDirection.vertical)
                     return rp;
-                else if (item.Type == PanelType.X && rp.Direction == LayoutDirection.Horizontal)
+                else if (item.Type == PanelType.X && rp.Direction == LayoutDirection.horizontal)
                     return rp;
-                else if (item.Type == PanelType.Z && rp.Direction == LayoutDirection.None)
+                else if (item.Type == PanelType.Z && rp.Direction == LayoutDirection.none)
                     return rp;
             }
             return null;
@@ -2934,9 +2934,9 @@ namespace LanveRel.InformationSharing.Documents {
                     {
                         // columnHeaderRow is the Y location of the last non-empty vertical panel.
                         // It marks how many leading matrix rows are headers.
-                        case LayoutDirection.Vertical: columnHeaderRow = rp.Location.Y;
+                        case LayoutDirection.vertical: columnHeaderRow = rp.Location.Y;
                             break;
-                        case LayoutDirection.Horizontal:
+                        case LayoutDirection.horizontal:
                             break;
                     }
                 }

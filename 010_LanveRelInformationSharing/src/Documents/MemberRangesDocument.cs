@@ -154,7 +154,7 @@ namespace LanveRel.InformationSharing.Documents
 						{							
 							// A default format is never edited in place. A new format is created
 							// for the range, and only that new format receives the change.
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -163,7 +163,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else if (format is FieldRangeFormat)
 					{
-						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Style);
+						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Any);
 					}
 					else if (format is DimensionRangeFormat)
 					{
@@ -247,7 +247,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -256,7 +256,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else if (format is FieldRangeFormat)
 					{
-						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Style);
+						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Any);
 					}
 					else if (format is DimensionRangeFormat)
 					{
@@ -318,7 +318,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -387,7 +387,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -396,7 +396,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else if (format is FieldRangeFormat)
 					{
-						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Style);
+						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Any);
 					}
 					else if (format is DimensionRangeFormat)
 					{
@@ -458,7 +458,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -467,7 +467,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else if (format is FieldRangeFormat)
 					{
-						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Style);
+						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Any);
 					}
 					else if (format is DimensionRangeFormat)
 					{
@@ -525,7 +525,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -596,7 +596,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -605,7 +605,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else if (format is FieldRangeFormat)
 					{
-						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Style);
+						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Any);
 					}
 					else if (format is DimensionRangeFormat)
 					{
@@ -671,7 +671,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -746,7 +746,7 @@ namespace LanveRel.InformationSharing.Documents
 						}
 						else
 						{							
-							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Style);
+							format = doc.Report.Appearance.CreateNewMemberRangeFormat(range as MemberRange, RangeFormatModification.Any);
 						}
 					}
 					else if (format is ValueRangeFormat)
@@ -759,7 +759,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else if (format is FieldRangeFormat)
 					{
-						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Style);
+						format = doc.Report.Appearance.CreateNewFieldRangeFormat(range as FieldRange, RangeFormatModification.Any);
 					}
 					else if (format is SpannedMemberRangeFormat)
 					{
@@ -1670,7 +1670,7 @@ namespace LanveRel.InformationSharing.Documents
 				{
 					// Comma style clears the currency or percentage style, since only one number
 					// style is active at a time.
-					mask.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.None;
+					mask.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.Numeric;
                     mask.ShowCommaSeparators = (source as SetCommaStyleCommand).State;
 					this.RefreshContextedMask(mask);
 				}
@@ -1687,7 +1687,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else
 					{
-						mask.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.None;
+						mask.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.Numeric;
 						// Turning currency off also resets the comma setting to unset, so the mask
 						// goes back to its default separators.
 						mask.ShowCommaSeparators = null;
@@ -1708,7 +1708,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					else
 					{
-						mask.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.None;
+						mask.NumberStyle = LanveRel.InformationSourceManager.DataFormatting.NumberStyle.Numeric;
 						mask.ShowCommaSeparators = null;
 					}
 					this.RefreshContextedMask(mask);
@@ -2176,7 +2176,7 @@ namespace LanveRel.InformationSharing.Documents
 					{
 						// Comma style shows as checked when there is no number style and the comma
 						// setting is unset or true. An unset value therefore counts as on.
-						this.UpdateStateCommand("SetCommaStyle", mask.NumberStyle == NumberStyle.None && ((!mask.ShowCommaSeparators.HasValue) || mask.ShowCommaSeparators.Value));
+						this.UpdateStateCommand("SetCommaStyle", mask.NumberStyle == NumberStyle.Numeric && ((!mask.ShowCommaSeparators.HasValue) || mask.ShowCommaSeparators.Value));
 						this.UpdateStateCommand("SetCurrencyStyle", mask.NumberStyle == NumberStyle.Currency);
 						this.UpdateStateCommand("SetPercentageStyle", mask.NumberStyle == NumberStyle.Percentage);
 						// Decrease decimal is turned on only when the mask has more than 0 decimal
@@ -2315,7 +2315,7 @@ namespace LanveRel.InformationSharing.Documents
 						case AggregationTypes.Sum:
 							(doc.ContextCommands["TotalSum"] as StateCommand).State = true;
 							break;
-						case AggregationTypes.Average:
+						case AggregationTypes.Avg:
 							(doc.ContextCommands["TotalAverage"] as StateCommand).State = true;
 							break;
 						case AggregationTypes.Count:
@@ -2337,7 +2337,7 @@ namespace LanveRel.InformationSharing.Documents
 						case AggregationTypes.Sum:
 							(doc.ContextCommands["TotalSum"] as StateCommand).State = true;
 							break;
-						case AggregationTypes.Average:
+						case AggregationTypes.Avg:
 							(doc.ContextCommands["TotalAverage"] as StateCommand).State = true;
 							break;
 						case AggregationTypes.Count:

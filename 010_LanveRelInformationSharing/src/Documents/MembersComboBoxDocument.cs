@@ -211,7 +211,7 @@ namespace LanveRel.InformationSharing.Documents
             
 			base.UpdateCommandState(
 				"Combo_ShowTotal",
-				set != null && (set.Dimensionality.DimensionType != DimensionTypes.Measures));
+				set != null && (set.Dimensionality.DimensionType != DimensionTypes.Measure));
             
 			base.UpdateCommandState("Widget_CopyDataToClipboard", set != null);
         }
@@ -360,7 +360,7 @@ namespace LanveRel.InformationSharing.Documents
                     if (total != null &&
                         total.IsAggregation &&
                         total.AggregatedSlicer != null &&
-                        total.ParentDimension.DimensionType != DimensionTypes.Measures)
+                        total.ParentDimension.DimensionType != DimensionTypes.Measure)
 					{
 						oCurrentSelction = new AssignableDictionary();
 						oCurrentSelction.Add(total);
@@ -444,7 +444,7 @@ namespace LanveRel.InformationSharing.Documents
 				Set set = Set;
 				return set != null &&
 					   set.Dimensionality != null &&
-					   Set.Dimensionality.DimensionType == DimensionTypes.Measures;
+					   Set.Dimensionality.DimensionType == DimensionTypes.Measure;
 			}
 		}
 
@@ -463,7 +463,7 @@ namespace LanveRel.InformationSharing.Documents
 						Set != null &&
 						oCurrentSelction != null && oCurrentSelction.Count == 1 &&
 						oCurrentSelction[0] is CalculatedMember
-						&& (oCurrentSelction[0] as CalculatedMember).ParentDimension.DimensionType != DimensionTypes.Measures);
+						&& (oCurrentSelction[0] as CalculatedMember).ParentDimension.DimensionType != DimensionTypes.Measure);
 			}
 		}
 
@@ -767,7 +767,7 @@ namespace LanveRel.InformationSharing.Documents
 
 					// Measures never show a total, so ShowTotal is switched off before the set is
 					// stored.
-					if (value.Dimensionality.DimensionType == DimensionTypes.Measures)
+					if (value.Dimensionality.DimensionType == DimensionTypes.Measure)
 						ShowTotal = false;
 
 					oInputs[PanelType.StaticScope].StaticInput.Data.Add(value);
@@ -776,7 +776,7 @@ namespace LanveRel.InformationSharing.Documents
 
 					// Set here is read back from the static input just added, so it is the new
 					// value.
-					if (Set.Dimensionality.DimensionType == DimensionTypes.Measures)
+					if (Set.Dimensionality.DimensionType == DimensionTypes.Measure)
 						this.CreateContextCommand("IntelliApp.EndUpdate").Execute();
 
 
@@ -891,7 +891,7 @@ namespace LanveRel.InformationSharing.Documents
 									   || !(oCurrentSelction[0] as Set).IsDimension);
 				oCurrentSelction = new AssignableDictionary();
 
-				if (Set.Dimensionality.DimensionType == DimensionTypes.Measures)
+				if (Set.Dimensionality.DimensionType == DimensionTypes.Measure)
 				{
 					if (_total == null)
 						UpdateTotal();
@@ -976,7 +976,7 @@ namespace LanveRel.InformationSharing.Documents
 			bool selectionHasChanged = (oCurrentSelction == null || oCurrentSelction.Count == 0 || !(oCurrentSelction[0] is Set) || !(oCurrentSelction[0] as Set).IsDimension);
 			oCurrentSelction = new AssignableDictionary();
 
-			if (Set.Dimensionality.DimensionType == DimensionTypes.Measures)
+			if (Set.Dimensionality.DimensionType == DimensionTypes.Measure)
 			{
 				if (_total == null)
 					UpdateTotal();
@@ -1035,12 +1035,12 @@ namespace LanveRel.InformationSharing.Documents
 						if (_total != null)
 						{
 							if (IsTotalSelected ||
-								(Set.Dimensionality.DimensionType == DimensionTypes.Measures &&
+								(Set.Dimensionality.DimensionType == DimensionTypes.Measure &&
 								oCurrentSelction[0] is CalculatedMember &&
 								(oCurrentSelction[0] as CalculatedMember).AggregatedSlicer != null &&
 								(oCurrentSelction[0] as CalculatedMember).AggregatedSlicer.UniqueID == Set.Members.UniqueID))
 							{
-								if (Set.Dimensionality.DimensionType == DimensionTypes.Measures)
+								if (Set.Dimensionality.DimensionType == DimensionTypes.Measure)
 								{
 									sets.Add(new Set(this.Set.Members));
 								}
@@ -1073,7 +1073,7 @@ namespace LanveRel.InformationSharing.Documents
 				else if (
                     Set != null &&
                     Set.Members != null &&
-                    Set.Dimensionality.DimensionType == DimensionTypes.Measures)
+                    Set.Dimensionality.DimensionType == DimensionTypes.Measure)
 				{
 					sets.Add(new Set(this.Set.Members));
 				}
@@ -1117,7 +1117,7 @@ namespace LanveRel.InformationSharing.Documents
 
 				// Measures are never queried; null is returned for them.
 				if (set == null || set.Dimensionality == null ||
-					set.Dimensionality.DimensionType == DimensionTypes.Measures)
+					set.Dimensionality.DimensionType == DimensionTypes.Measure)
 				{
 					return null;
 				}

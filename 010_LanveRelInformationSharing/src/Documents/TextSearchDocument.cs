@@ -84,7 +84,7 @@ namespace LanveRel.InformationSharing.Documents
 
             IsAutoUpdateEnabled = true;
             IsInScopeHierarchy = false;
-            this._scopeBinding = ScopeBindings.Isolated;
+            this._scopeBinding = ScopeBindings.None;
 		}
 
 
@@ -108,7 +108,7 @@ namespace LanveRel.InformationSharing.Documents
 		public TextSearchDocument(IContext parent, string DID) : base(parent, DID) {
             IsAutoUpdateEnabled = true;
             IsInScopeHierarchy = false;
-            this._scopeBinding = ScopeBindings.Isolated;
+            this._scopeBinding = ScopeBindings.None;
         }
 
 		/// <summary>
@@ -123,7 +123,7 @@ namespace LanveRel.InformationSharing.Documents
 		public TextSearchDocument(Environment env, string DID) : base(env, DID) {
             IsAutoUpdateEnabled = true;
             IsInScopeHierarchy = false;
-            this._scopeBinding = ScopeBindings.Isolated;
+            this._scopeBinding = ScopeBindings.None;
         }
 
 		#endregion

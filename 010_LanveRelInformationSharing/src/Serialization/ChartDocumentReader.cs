@@ -514,7 +514,7 @@ namespace LanveRel.InformationSharing.Serialization
 				//Old scope properties, keeped for deprecation
 				if (atts.ContainsKey("IsSelectionAppliedToScopeHierarchy"))
 				{
-					document.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ? ScopeBindings.IsScopedAttribute : ScopeBindings.None;
+					document.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ? ScopeBindings.AffectsScope : ScopeBindings.None;
 				}
 
                 if (atts.ContainsKey("ScopeBinding"))

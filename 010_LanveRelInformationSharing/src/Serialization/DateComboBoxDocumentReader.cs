@@ -459,7 +459,7 @@ namespace LanveRel.InformationSharing.Serialization
             if (atts.ContainsKey("IsSelectionAppliedToScopeHierarchy"))
             {
                 document.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1"
-                                            ? ScopeBindings.SelectionCombo
+                                            ? ScopeBindings.AffectsScope
                                             : ScopeBindings.None;
             }
 

@@ -664,7 +664,7 @@ namespace LanveRel.InformationSharing.Serialization
                     // Branch. A ScopeBinding attribute, read next, overrides it when both are
                     // present.
                     document.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ?
-                        ScopeBindings.NamedColumns : ScopeBindings.Branch;
+                        ScopeBindings.AffectsScope : ScopeBindings.None;
                 }
                 if (atts.ContainsKey("ScopeBinding"))
                 {

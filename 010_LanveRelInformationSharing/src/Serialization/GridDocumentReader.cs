@@ -284,7 +284,7 @@ namespace LanveRel.InformationSharing.Serialization
 
                 if (atts.ContainsKey("IsSelectionAppliedToScopeHierarchy"))
                 {
-                    selWidg.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ? ScopeBindings.UseScopeMembers : ScopeBindings.IgnoreScopeMembers;
+                    selWidg.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ? ScopeBindings.AffectsScope : ScopeBindings.None;
                 }
 
                 // An explicit ScopeBinding value is applied after the older boolean attribute, so

@@ -440,7 +440,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
                     else
                     {
-                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(rowsPanel, slicer, null, prev, SlicerInsertMode.Inside);
+                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(rowsPanel, slicer, null, prev, SlicerInsertMode.After);
                         prev = slicer;
                     }
                 }
@@ -600,7 +600,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
                     else
                     {
-                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(rowsPanel, slicer, null, prev, SlicerInsertMode.Inside);
+                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(rowsPanel, slicer, null, prev, SlicerInsertMode.After);
                         prev = slicer;
                     }
                 }
@@ -615,7 +615,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
                     else
                     {
-                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(columsPanel, slicer, null, prev, SlicerInsertMode.Inside);
+                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(columsPanel, slicer, null, prev, SlicerInsertMode.After);
                         prev = slicer;
                     }
                 }
@@ -771,7 +771,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
                     else
                     {
-                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(rowsPanel, slicer, null, prev, SlicerInsertMode.Inside);
+                        addedSlicerRanges[ranges++] = gridDoc.Report.InsertDeserializedSlicer(rowsPanel, slicer, null, prev, SlicerInsertMode.After);
                         prev = slicer;
                     }
                 }

@@ -68,7 +68,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 			if (atts.ContainsKey("IsSelectionAppliedToScopeHierarchy"))
 			{
-				members.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ? ScopeBindings.IsScopedDataSource : ScopeBindings.None;
+				members.ScopeBinding = atts["IsSelectionAppliedToScopeHierarchy"] == "1" ? ScopeBindings.AffectsScope : ScopeBindings.None;
 			}
 
 			if (atts.ContainsKey("ScopeBinding"))

@@ -66,8 +66,8 @@ namespace LanveRel.InformationSharing.Serialization
 
 		/// <summary>
 		/// A numeric ScopeBinding attribute takes precedence. Without it,
-		/// IsSelectionAppliedToScopeHierarchy equal to "1" gives BoundToScope and any other value
-		/// gives NotBoundToScope. With neither attribute, the default is BoundToScope.
+		/// IsSelectionAppliedToScopeHierarchy equal to "1" gives AffectsScope and any other value
+		/// gives None. With neither attribute, the default is AffectsScope.
 		/// </summary>
 		internal ScopeBindings ScopeBinding
 		{
@@ -80,13 +80,13 @@ namespace LanveRel.InformationSharing.Serialization
 				if (_atts.ContainsKey("IsSelectionAppliedToScopeHierarchy"))
 				{
 					if (_atts["IsSelectionAppliedToScopeHierarchy"] == "1")
-						return ScopeBindings.BoundToScope;
+						return ScopeBindings.AffectsScope;
 					else
-						return ScopeBindings.NotBoundToScope;
+						return ScopeBindings.None;
 				}
 
 
-				return ScopeBindings.BoundToScope;
+				return ScopeBindings.AffectsScope;
 			}
 		}
 

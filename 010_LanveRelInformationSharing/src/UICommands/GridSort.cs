@@ -202,7 +202,7 @@ namespace LanveRel.InformationSharing.UICommands
         {
             get
             {
-                return (SortingType == SortingType.Ascending || SortingType == SortingType.AscendingNumeric);
+                return (SortingType == SortingType.Ascending || SortingType == SortingType.LowToHigh);
             }
         }
 

@@ -107,18 +107,18 @@ namespace LanveRel.InformationSharing.Views
                 // Quarter, Month and Day nested in that order.
                 var last = item.Dimensionality.LastLevel;
 
-                if (last.LevelType == LevelTypes.Year)
+                if (last.LevelType == LevelTypes.Time_Years)
                 {
                     item.Children.Add(new HierarchyItem(SetTools.CreateAllMembersSet(quarters),
                         new HierarchyItem(SetTools.CreateAllMembersSet(months),
                         new HierarchyItem(SetTools.CreateAllMembersSet(days)))));
                 }
-                else if (last.LevelType == LevelTypes.Quarter)
+                else if (last.LevelType == LevelTypes.Time_Quarters)
                 {
                     item.Children.Add(new HierarchyItem(SetTools.CreateAllMembersSet(months),
                         new HierarchyItem(SetTools.CreateAllMembersSet(days))));
                 }
-                else if (last.LevelType == LevelTypes.Month)
+                else if (last.LevelType == LevelTypes.Time_Months)
                 {
                     // A Month root only needs Day below it; other level types such as Day get
                     // nothing.

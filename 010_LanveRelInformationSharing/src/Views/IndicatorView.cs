@@ -622,7 +622,7 @@ namespace LanveRel.InformationSharing.Views
 
             Set set = dd.Data as Set;
 
-            if (set.Dimensionality.DimensionType == DimensionTypes.Measures)
+            if (set.Dimensionality.DimensionType == DimensionTypes.Measure)
             {
                 AttachSetCommand command = (this.oDoc.CreateContextCommand("ISetConsumer.AttachSet") as AttachSetCommand);
                 command.Execute(set);

@@ -412,7 +412,7 @@ namespace LanveRel.InformationSourceWizard.Handlers
 
             foreach ( LevelProperties level in _levels )
             {
-                if ( level.LevelType != LevelTypes.UNDETERMINED )
+                if ( level.LevelType != LevelTypes.Undetermined )
                 {
                     return false;
                 }

@@ -1048,16 +1048,16 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                 case Data.AggregationTypes.Sum:
                     aggregationFunction = MDXElementFactory.CreateElement("Sum");
                     break;
-                case Data.AggregationTypes.Average:
+                case Data.AggregationTypes.Avg:
                     aggregationFunction = MDXElementFactory.CreateElement("Avg");
                     break;
                 case Data.AggregationTypes.Count:
                     aggregationFunction = MDXElementFactory.CreateElement("CountSet");
                     break;
-                case Data.AggregationTypes.Maximum:
+                case Data.AggregationTypes.Max:
                     aggregationFunction = MDXElementFactory.CreateElement("Max");
                     break;
-                case Data.AggregationTypes.Minimum:
+                case Data.AggregationTypes.Min:
                     aggregationFunction = MDXElementFactory.CreateElement("Min");
                     break;
                 default:

@@ -355,7 +355,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
             // the wrong axis of the tuple.
             if (countExpression.Dimensions.Contains(dimensionContext.UniqueName) == false)    // This isn't in the measured value source, so put a default.
             {
-                if (dimensionContext.DimensionType == DimensionTypes.Measures)
+                if (dimensionContext.DimensionType == DimensionTypes.Measure)
                 {
                     countExpression.Parameters["Measured Value Measure"].Assign(dimensionContext.DefaultMember);
                 }

@@ -29,7 +29,7 @@ namespace LanveRel.IntelliAppServices.Data
 
 
         /// <summary>
-        /// Any type without a dedicated class, including UseDefault, maps to the plain Aggregation.
+        /// Any type without a dedicated class, including Default, maps to the plain Aggregation.
         /// </summary>
         public static AggregationBase CreatePrimitive(AggregationTypes aggtype)
         {
@@ -122,7 +122,7 @@ namespace LanveRel.IntelliAppServices.Data
     {
         public Aggregation()
         {
-            this.PrimitiveType = AggregationTypes.UseDefault;
+            this.PrimitiveType = AggregationTypes.Default;
         }
     }
 

@@ -187,7 +187,7 @@ namespace LanveRel.IntelliAppServices.Data
                 if(IsSatisfying(d, expression, dtype, leveltype, withMerged))
                 {
                     /// parent dimension
-                    if(d.DimensionType == DimensionTypes.Dimension &&
+                    if(d.DimensionType == DimensionTypes.Standard &&
                         d.Levels.Count > 2)
                     {
                         bool cont = false;

@@ -105,7 +105,7 @@ namespace LanveRel.IntelliAppServices.Data {
 				// Only panels other than the BG panel are scanned, and only non-OLAP sets whose
 				// dimension is not Common. Any set whose dimension or caption already has a
 				// hierarchy is skipped, so a user-defined hierarchy takes priority over a default.
-				var sets = from DataPanel panel in _host.Panels where !(panel is BgPanel) from set in panel.Items.OfType<SetItem>() where !set.Datasource.DataSource.ParentConnection.IsOlap && set.Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Common && ! this.Hierarchies.Contains(set.Dimensionality) && ! this.Hierarchies.Contains(set.Set.Caption) select set;
+				var sets = from DataPanel panel in _host.Panels where !(panel is BgPanel) from set in panel.Items.OfType<SetItem>() where !set.Datasource.DataSource.ParentConnection.IsOlap && set.Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Standard && ! this.Hierarchies.Contains(set.Dimensionality) && ! this.Hierarchies.Contains(set.Set.Caption) select set;
 
 				// create and assign default hierarchy instances
 				this.Hierarchies.AddRange(from set in sets select Hierarchy.CreateDefault(set.Set));

@@ -29,10 +29,10 @@ using Prism.Runtime.Common.Collections;
     {
       switch (t)
       {
-        case SortTypes.desc: return SortingType.DESCENDING;
-        case SortTypes.asc: return SortingType.ASCENDING;
+        case SortTypes.desc: return SortingType.Descending;
+        case SortTypes.asc: return SortingType.Ascending;
       }
-      return SortingType.NONE;
+      return SortingType.None;
     }
   }
 

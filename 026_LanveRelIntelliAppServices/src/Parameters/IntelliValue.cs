@@ -880,7 +880,7 @@ namespace LanveRel.IntelliAppServices.Parameters
             {
                 foreach (IDimension dim in Defaultdims)
                 {
-                    if (dim.DimensionType != DimensionTypes.Measures)
+                    if (dim.DimensionType != DimensionTypes.Measure)
                     {
                         sets.Add(dim.CreateAllMembersSet());
                     }
@@ -1413,7 +1413,7 @@ namespace LanveRel.IntelliAppServices.Parameters
                     sets.RemoveAt(i);
                     continue;
                 }
-                if (sets[i].Dimensionality.DimensionType == DimensionTypes.Measures)
+                if (sets[i].Dimensionality.DimensionType == DimensionTypes.Measure)
                 {
                     sets.RemoveAt(i);
                     continue;

@@ -77,7 +77,7 @@ namespace LanveRel.IntelliAppServices.Tools
             {
                 // Members of the measures dimension are skipped unless a measures group is
                 // supported.
-                if (!supportMeasuresGroup && member.ParentDimension.DimensionType == DimensionTypes.Measures)
+                if (!supportMeasuresGroup && member.ParentDimension.DimensionType == DimensionTypes.Measure)
                 {
                     continue;
                 }
@@ -196,7 +196,7 @@ namespace LanveRel.IntelliAppServices.Tools
 		public static Boolean IsMeasures(Set set)
 		{
 			// Returns false for null sets and for sets without dimensionality instead of throwing.
-			return set != null && set.Dimensionality != null && set.Dimensionality.DimensionType == DimensionTypes.Measures;
+			return set != null && set.Dimensionality != null && set.Dimensionality.DimensionType == DimensionTypes.Measure;
 		}
 
 		/// <summary>

@@ -58,13 +58,13 @@ namespace LanveRel.IntelliAppServices.iMenu
             : base(Resources.TimeFilters.Title, "EM")
         {
             var levels = TimeLevels.None;
-            if (levelTypes == LevelTypes.Day)
+            if (levelTypes == LevelTypes.Time_Days)
             { levels = TimeLevels.Days; }
-            else if (levelTypes == LevelTypes.Month)
+            else if (levelTypes == LevelTypes.Time_Months)
             { levels = TimeLevels.Months; }
-            else if (levelTypes == LevelTypes.Quarter)
+            else if (levelTypes == LevelTypes.Time_Quarters)
             { levels = TimeLevels.Quarters; }
-            else if (levelTypes == LevelTypes.Year)
+            else if (levelTypes == LevelTypes.Time_Years)
             { levels = TimeLevels.Years; }
 
             Init(dimension, handler, levels);

@@ -25,15 +25,15 @@ namespace LanveRel.GridServices.Appearance
         {
             IBorderEdge edge=null;
 
-            if (borderEdgeType == Runtime.Base.BorderEdgeType.left)
+            if (borderEdgeType == Runtime.Base.BorderEdgeType.Left)
                 edge = leftEdge;
-            if (borderEdgeType == Runtime.Base.BorderEdgeType.right)
+            if (borderEdgeType == Runtime.Base.BorderEdgeType.Right)
                 edge =  rightEdge;
-            if (borderEdgeType == Runtime.Base.BorderEdgeType.top)
+            if (borderEdgeType == Runtime.Base.BorderEdgeType.Top)
                 edge =  topEdge;
-            if (borderEdgeType == Runtime.Base.BorderEdgeType.bottom)
+            if (borderEdgeType == Runtime.Base.BorderEdgeType.Bottom)
                 edge =  bottomEdge;
-            if (borderEdgeType == Runtime.Base.BorderEdgeType.all)
+            if (borderEdgeType == Runtime.Base.BorderEdgeType.All)
                 edge =  defaultBorderEdge;
             if (borderEdgeType == Runtime.Base.BorderEdgeType.full)
                 edge =  defaultBorderEdge;
@@ -85,60 +85,60 @@ namespace LanveRel.GridServices.Appearance
         /// </summary>
         public void ApplyBorderEdge(Runtime.Base.BorderEdgeType borderEdgeType)
         {
-            if ((borderEdgeType & Runtime.Base.BorderEdgeType.left) == Runtime.Base.BorderEdgeType.left)
+            if ((borderEdgeType & Runtime.Base.BorderEdgeType.Left) == Runtime.Base.BorderEdgeType.Left)
             {
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized)
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.left;
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default)
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Left;
                 else
-                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.left;
+                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Left;
 
-                leftEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.left, defaultBorderEdge.DashStyle);
+                leftEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Left, defaultBorderEdge.DashStyle);
                 leftEdge.Rank = defaultBorderEdge.Rank;
             }
-            if ((borderEdgeType & Runtime.Base.BorderEdgeType.right) == Runtime.Base.BorderEdgeType.right)
+            if ((borderEdgeType & Runtime.Base.BorderEdgeType.Right) == Runtime.Base.BorderEdgeType.Right)
             {
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized)
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.right;
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default)
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Right;
                 else
-                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.right;
+                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Right;
 
-                rightEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.right, defaultBorderEdge.DashStyle);
+                rightEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Right, defaultBorderEdge.DashStyle);
                 rightEdge.Rank = defaultBorderEdge.Rank;
             }
-            if ((borderEdgeType & Runtime.Base.BorderEdgeType.top) == Runtime.Base.BorderEdgeType.top)
+            if ((borderEdgeType & Runtime.Base.BorderEdgeType.Top) == Runtime.Base.BorderEdgeType.Top)
             {
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized)
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.top;
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default)
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Top;
                 else
-                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.top;
+                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Top;
 
-                topEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.top, defaultBorderEdge.DashStyle);
+                topEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Top, defaultBorderEdge.DashStyle);
                 topEdge.Rank = defaultBorderEdge.Rank;
             }
-            if ((borderEdgeType & Runtime.Base.BorderEdgeType.bottom) == Runtime.Base.BorderEdgeType.bottom)
+            if ((borderEdgeType & Runtime.Base.BorderEdgeType.Bottom) == Runtime.Base.BorderEdgeType.Bottom)
             {
                 // The bottom edge is created before the type is updated; this order has no effect
                 // because only width, colour and dash style are copied.
-                bottomEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.bottom, defaultBorderEdge.DashStyle);
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized)
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.bottom;
+                bottomEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Bottom, defaultBorderEdge.DashStyle);
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default)
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Bottom;
                 else
-                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.bottom;
+                    defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Bottom;
 
                 bottomEdge.Rank = defaultBorderEdge.Rank;
             }
             // The all branch rebuilds every side and then replaces the default edge with a new one
             // of type all. That drops any flags set earlier in this call, while the saved rank is
             // restored.
-            if ((borderEdgeType & Runtime.Base.BorderEdgeType.all) == Runtime.Base.BorderEdgeType.all)
+            if ((borderEdgeType & Runtime.Base.BorderEdgeType.All) == Runtime.Base.BorderEdgeType.All)
             {
-                leftEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.left, defaultBorderEdge.DashStyle);
-                rightEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.right, defaultBorderEdge.DashStyle);
-                topEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.top, defaultBorderEdge.DashStyle);
-                bottomEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.bottom, defaultBorderEdge.DashStyle);
+                leftEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Left, defaultBorderEdge.DashStyle);
+                rightEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Right, defaultBorderEdge.DashStyle);
+                topEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Top, defaultBorderEdge.DashStyle);
+                bottomEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.Bottom, defaultBorderEdge.DashStyle);
                 int rank = defaultBorderEdge.Rank;
                 UpdateEdgesRank(defaultBorderEdge.Rank);
-                defaultBorderEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.all, defaultBorderEdge.DashStyle);
+                defaultBorderEdge = new BorderEdge(defaultBorderEdge.Width, defaultBorderEdge.Color, Runtime.Base.BorderEdgeType.All, defaultBorderEdge.DashStyle);
                 defaultBorderEdge.Rank = rank;
             }
         }
@@ -195,14 +195,14 @@ namespace LanveRel.GridServices.Appearance
             set
             {
                 leftEdge = value;
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized && value != null)
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default && value != null)
                 {
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.left;
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Left;
                 }
                 else
                 {
                     if (leftEdge != null)
-                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.left;
+                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Left;
                 }
             }
         }
@@ -212,14 +212,14 @@ namespace LanveRel.GridServices.Appearance
             set
             {
                 rightEdge = value;
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized && value != null)
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default && value != null)
                 {
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.right;
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Right;
                 }
                 else
                 {
                     if (rightEdge != null)
-                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.right;
+                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Right;
                 }
             }
         }
@@ -229,14 +229,14 @@ namespace LanveRel.GridServices.Appearance
             set
             {
                 topEdge = value;
-                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.uninitialized && value != null)
+                if (defaultBorderEdge.Type == Runtime.Base.BorderEdgeType.Default && value != null)
                 {
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.top;
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Top;
                 }
                 else
                 {
                     if (topEdge != null)
-                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.top;
+                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Top;
                 }
             }
         }
@@ -248,14 +248,14 @@ namespace LanveRel.GridServices.Appearance
                 bottomEdge = value;
                 // Reads through the DefaultBorderEdge property, which returns the same field the
                 // other setters use.
-                if (DefaultBorderEdge.Type == BorderEdgeType.uninitialized && value != null)
+                if (DefaultBorderEdge.Type == BorderEdgeType.Default && value != null)
                 {
-                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.bottom;
+                    defaultBorderEdge.Type = Runtime.Base.BorderEdgeType.Bottom;
                 }
                 else
                 {
                     if (bottomEdge != null)
-                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.bottom;
+                        defaultBorderEdge.Type |= Runtime.Base.BorderEdgeType.Bottom;
                 }
             }
         }

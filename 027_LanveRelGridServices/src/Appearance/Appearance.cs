@@ -3570,10 +3570,10 @@ namespace LanveRel.GridServices.Appearance
             {
                 dateCultureInfo = System.Globalization.CultureInfo.CurrentCulture;
             }
-		    if(levelType == LevelTypes.Year && dateFormatInfo.HasYear)
+		    if(levelType == LevelTypes.Time_Years && dateFormatInfo.HasYear)
 		    {
                 return new DateTimeMask(dateFormatInfo.YearFormat, this.dateCultureInfo.LCID );
-            }else if(levelType == LevelTypes.Quarter && dateFormatInfo.HasQuarter)
+            }else if(levelType == LevelTypes.Time_Quarters && dateFormatInfo.HasQuarter)
 		    {
 			    // A quarter mask keeps the year pattern after the quarter token and drops it for
 			    // any unknown pattern. Example: "yy" becomes "QQ yy".
@@ -3592,22 +3592,22 @@ namespace LanveRel.GridServices.Appearance
 			    {
                     return new DateTimeMask("QQ", this.dateCultureInfo.LCID);
 			    }			
-		    }else if(levelType == LevelTypes.Month && dateFormatInfo.HasMonth)
+		    }else if(levelType == LevelTypes.Time_Months && dateFormatInfo.HasMonth)
 		    {
                 return new DateTimeMask(dateFormatInfo.MonthFormat, this.dateCultureInfo.LCID);
-		    }else if(levelType == LevelTypes.Week && dateFormatInfo.HasWeek)
+		    }else if(levelType == LevelTypes.Time_Weeks && dateFormatInfo.HasWeek)
 		    {
                 return new DateTimeMask(dateFormatInfo.WeekFormat, this.dateCultureInfo.LCID);
-		    }else if(levelType == LevelTypes.Day && dateFormatInfo.HasDay)
+		    }else if(levelType == LevelTypes.Time_Days && dateFormatInfo.HasDay)
 		    {
                 return new DateTimeMask(dateFormatInfo.DayFormat, this.dateCultureInfo.LCID);
-		    }else if(levelType == LevelTypes.Hour && dateFormatInfo.HasHour)
+		    }else if(levelType == LevelTypes.Time_Hours && dateFormatInfo.HasHour)
 		    {
                 return new DateTimeMask(dateFormatInfo.HourFormat, this.dateCultureInfo.LCID);
-		    }else if(levelType == LevelTypes.Minute && dateFormatInfo.HasMinute)
+		    }else if(levelType == LevelTypes.Time_Minutes && dateFormatInfo.HasMinute)
 		    {
                 return new DateTimeMask(dateFormatInfo.MinuteFormat, this.dateCultureInfo.LCID);
-		    }else if(levelType == LevelTypes.Second && dateFormatInfo.HasSecond)
+		    }else if(levelType == LevelTypes.Time_Seconds && dateFormatInfo.HasSecond)
 		    {
                 return new DateTimeMask(dateFormatInfo.SecondFormat, this.dateCultureInfo.LCID);
 		    }
@@ -3678,11 +3678,11 @@ namespace LanveRel.GridServices.Appearance
                 }
                 dt = member.DateTimeInfo.AsDateTime;
                 bindableValue = mRange.Value;
-                if (member.ParentLevel.LevelType == LevelTypes.Year && dateFormatInfo.HasYear)
+                if (member.ParentLevel.LevelType == LevelTypes.Time_Years && dateFormatInfo.HasYear)
                 {
                     bindableValue = dt.ToString(dateFormatInfo.YearFormat);
                 }
-                else if (member.ParentLevel.LevelType == LevelTypes.Quarter)
+                else if (member.ParentLevel.LevelType == LevelTypes.Time_Quarters)
                 {
                     // Quarter captions are built by hand as "Q" plus the quarter number, then " ,"
                     // and the formatted year. Example: quarter 3 with the "Q" pattern gives "Q3".
@@ -3711,19 +3711,19 @@ namespace LanveRel.GridServices.Appearance
                         bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + pinr;
                     }
                 }
-                else if (member.ParentLevel.LevelType == LevelTypes.Month && dateFormatInfo.HasMonth)
+                else if (member.ParentLevel.LevelType == LevelTypes.Time_Months && dateFormatInfo.HasMonth)
                 {
                     bindableValue = dt.ToString(dateFormatInfo.MonthFormat);
                 }
-                else if (member.ParentLevel.LevelType == LevelTypes.Day && dateFormatInfo.HasDay)
+                else if (member.ParentLevel.LevelType == LevelTypes.Time_Days && dateFormatInfo.HasDay)
                 {
                     bindableValue = dt.ToString(dateFormatInfo.DayFormat);
                 }
-                else if (member.ParentLevel.LevelType == LevelTypes.Hour)
+                else if (member.ParentLevel.LevelType == LevelTypes.Time_Hours)
                 {
                     
                 }
-                else if (member.ParentLevel.LevelType == LevelTypes.Minute)
+                else if (member.ParentLevel.LevelType == LevelTypes.Time_Minutes)
                 {
                     
                 }

@@ -14,7 +14,7 @@ namespace LanveRel.GridServices.Appearance
         /// </summary>
         public Border()
         {
-            defaultBorderEdge = new BorderEdge(BorderEdgeDefaults.DEFAULTWIDTH, BorderEdgeDefaults.DEFAULTCOLOR, Runtime.Base.BorderEdgeType.uninitialized, BorderEdgeDefaults.DEFAULTDASHSTYLE);
+            defaultBorderEdge = new BorderEdge(BorderEdgeDefaults.DEFAULTWIDTH, BorderEdgeDefaults.DEFAULTCOLOR, Runtime.Base.BorderEdgeType.Default, BorderEdgeDefaults.DEFAULTDASHSTYLE);
         }
         public Border(Runtime.Base.BorderEdgeType borderEdgeType)
         {
@@ -64,11 +64,11 @@ namespace LanveRel.GridServices.Appearance
         {
             if (defaultBorderEdge==null)
             {
-                defaultBorderEdge = new BorderEdge(BorderEdgeDefaults.DEFAULTWIDTH, BorderEdgeDefaults.DEFAULTCOLOR, Runtime.Base.BorderEdgeType.uninitialized, BorderEdgeDefaults.DEFAULTDASHSTYLE);
+                defaultBorderEdge = new BorderEdge(BorderEdgeDefaults.DEFAULTWIDTH, BorderEdgeDefaults.DEFAULTCOLOR, Runtime.Base.BorderEdgeType.Default, BorderEdgeDefaults.DEFAULTDASHSTYLE);
             }
             else
             {
-                defaultBorderEdge = new BorderEdge(this.Width, this.Color, Runtime.Base.BorderEdgeType.uninitialized, this.DashStyle);
+                defaultBorderEdge = new BorderEdge(this.Width, this.Color, Runtime.Base.BorderEdgeType.Default, this.DashStyle);
                 
             }
         }

@@ -18,7 +18,7 @@ namespace LanveRel.GridServices.Appearance
             width = BorderEdgeDefaults.DEFAULTWIDTH;
             dashStyle = BorderEdgeDefaults.DEFAULTDASHSTYLE;
             color = BorderEdgeDefaults.DEFAULTCOLOR;
-            borderEdgeType = Runtime.Base.BorderEdgeType.uninitialized;
+            borderEdgeType = Runtime.Base.BorderEdgeType.Default;
 
         }
         /// <summary>

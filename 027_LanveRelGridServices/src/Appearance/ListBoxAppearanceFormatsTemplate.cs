@@ -29,8 +29,8 @@ namespace LanveRel.GridServices.Appearance
             // The default edge is created with type all, and each per-edge block below ORs its own
             // flag into it, so the default edge's type ends up as the union of every edge set
             // here.
-            bodyStyle.Border.DefaultBorderEdge = new BorderEdge(BorderEdgeType.all);
-            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.all;
+            bodyStyle.Border.DefaultBorderEdge = new BorderEdge(BorderEdgeType.All);
+            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.All;
             // Width is set explicitly because the shared default width is default(int), which is
             // zero.
             bodyStyle.Border.DefaultBorderEdge.Width = 0x1;
@@ -40,44 +40,44 @@ namespace LanveRel.GridServices.Appearance
 
             // Each per-edge object carries the same colour, width, dash style and rank as the
             // default edge, so changing the look means editing all five blocks.
-            bodyStyle.Border.TopEdge = new BorderEdge(BorderEdgeType.top);
+            bodyStyle.Border.TopEdge = new BorderEdge(BorderEdgeType.Top);
             bodyStyle.Border.TopEdge.Color = Color.FromArgb(55, 96, 145);
             bodyStyle.Border.TopEdge.Width = 0x1;
             bodyStyle.Border.TopEdge.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             bodyStyle.Border.TopEdge.Rank = 0;
 
-            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.top;
+            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.Top;
 
-            bodyStyle.Border.BottomEdge = new BorderEdge(BorderEdgeType.bottom);
+            bodyStyle.Border.BottomEdge = new BorderEdge(BorderEdgeType.Bottom);
             bodyStyle.Border.BottomEdge.Color = Color.FromArgb(55, 96, 145);
             bodyStyle.Border.BottomEdge.Width = 0x1;
             bodyStyle.Border.BottomEdge.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             bodyStyle.Border.BottomEdge.Rank = 0;
 
-            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.bottom;
+            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.Bottom;
 
-            bodyStyle.Border.LeftEdge = new BorderEdge(BorderEdgeType.left);
+            bodyStyle.Border.LeftEdge = new BorderEdge(BorderEdgeType.Left);
             bodyStyle.Border.LeftEdge.Color = Color.FromArgb(55, 96, 145);
             bodyStyle.Border.LeftEdge.Width = 0x1;
             bodyStyle.Border.LeftEdge.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             bodyStyle.Border.LeftEdge.Rank = 0;
 
-            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.left;
+            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.Left;
 
-            bodyStyle.Border.RightEdge = new BorderEdge(BorderEdgeType.right);
+            bodyStyle.Border.RightEdge = new BorderEdge(BorderEdgeType.Right);
             bodyStyle.Border.RightEdge.Color = Color.FromArgb(55, 96, 145);
             bodyStyle.Border.RightEdge.Width = 0x1;
             bodyStyle.Border.RightEdge.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             bodyStyle.Border.RightEdge.Rank = 0;
 
-            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.right;
+            bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.Right;
 
             // Modifications lists which style properties this format applies; ForeColor is ORed in
             // twice, which has no further effect because it is a flag set.
             bodyFormat = new BodySmartRangeFormat(appearance, bodyStyle);
             bodyFormat.Modifications = RangeFormatModification.ForeColor;
             bodyFormat.Modifications |= RangeFormatModification.Font;
-            bodyFormat.Modifications |= RangeFormatModification.BorderEdges;
+            bodyFormat.Modifications |= RangeFormatModification.Borders;
             bodyFormat.Modifications |= RangeFormatModification.Alignment;
             bodyFormat.Modifications |= RangeFormatModification.ForeColor;
             bodyFormat.Modifications |= RangeFormatModification.BackColor;

@@ -55,11 +55,11 @@ namespace LanveRel.GridServices.Appearance
             // Modifications selects which style properties this format applies. Only the flagged
             // properties are taken from headerStyle.
             this.headerFormat.Modifications = RangeFormatModification.ForeColor;
-            this.headerFormat.Modifications |= RangeFormatModification.TextAlignment;
+            this.headerFormat.Modifications |= RangeFormatModification.Alignment;
             this.headerFormat.Modifications |= RangeFormatModification.Borders;
-            this.headerFormat.Modifications |= RangeFormatModification.FontFamily;
+            this.headerFormat.Modifications |= RangeFormatModification.FontName;
             this.headerFormat.Modifications |= RangeFormatModification.FontSize;
-            this.headerFormat.Modifications |= RangeFormatModification.FontWeight;
+            this.headerFormat.Modifications |= RangeFormatModification.FontStyle;
             this.headerFormat.Modifications |= RangeFormatModification.BackColor;
             this.formats.Add(this.headerFormat);
             #endregion
@@ -73,10 +73,10 @@ namespace LanveRel.GridServices.Appearance
             bodyStyle.TextFont = new Font("Tahoma", defaultFontSize - 1, FontStyle.Regular);
             this.bodyFormat = new BodySmartRangeFormat(appearance, bodyStyle);
             this.bodyFormat.Modifications = RangeFormatModification.ForeColor;
-            this.bodyFormat.Modifications |= RangeFormatModification.TextAlignment;
-            this.bodyFormat.Modifications |= RangeFormatModification.FontFamily;
+            this.bodyFormat.Modifications |= RangeFormatModification.Alignment;
+            this.bodyFormat.Modifications |= RangeFormatModification.FontName;
             this.bodyFormat.Modifications |= RangeFormatModification.FontSize;
-            this.bodyFormat.Modifications |= RangeFormatModification.FontWeight;
+            this.bodyFormat.Modifications |= RangeFormatModification.FontStyle;
             this.bodyFormat.Modifications |= RangeFormatModification.BackColor;
             this.formats.Add(this.bodyFormat);
             #endregion
@@ -107,7 +107,7 @@ namespace LanveRel.GridServices.Appearance
             this.valuesFormat.Modifications = RangeFormatModification.FontSize;
             this.valuesFormat.Modifications = RangeFormatModification.BackColor;
             this.valuesFormat.Modifications |= RangeFormatModification.Alignment;
-            this.valuesFormat.Modifications |= RangeFormatModification.FontFamily;
+            this.valuesFormat.Modifications |= RangeFormatModification.FontName;
             this.valuesFormat.Modifications |= RangeFormatModification.MultiColor;
             this.formats.Add(this.valuesFormat);
             #endregion

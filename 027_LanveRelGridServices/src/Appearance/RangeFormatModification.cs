@@ -22,16 +22,8 @@ namespace LanveRel.GridServices.Appearance
         Any = 1024,
 
         // other names of the flags above, used by the formats templates
-        TextAlignment = Alignment,
-        FontFamily = FontName,
-        FontWeight = FontStyle,
         Font = FontName | FontSize | FontStyle,
-        BorderEdges = Borders,
         MultiColor = 2048,
         Inherited = 4096,
-        // Name 010 uses when it creates a range format for a style change.
-        Style = Any,
-        // Name 010 uses when it asks for the format of one value range (any modification).
-        Specific = Any
     }
 }

@@ -25,29 +25,13 @@ namespace LanveRel.GridServices.Appearance
         /// </summary>
         Smart = 2048,
 
-        RowMemberRange = VerticalMembers,
-        ColumnMemberRange = HorizontalMembers,
 
         // Other names callers use (010 selection and menus, 022 formula editor).
-        Member = Members,
-        MemberRange = Members,
-        Value = Values,
-        Cell = Values,
-        CellRange = Values,
         MemberValueRange = Members | Values,
-        Field = Fields,
-        FieldRange = Fields,
-        DimensionFieldRange = Fields,
-        Level = Levels,
-        LevelRange = Levels,
-        DimensionRange = Dimension,
-        Column = HorizontalMembers,
-        R = RowMemberRange,
         Full = Members | Values | Fields | Levels | Dimension,
 
         Header = 5096,
         Body = 10192,
-        HeaderCell = Header,
         None = 0
     }
 }

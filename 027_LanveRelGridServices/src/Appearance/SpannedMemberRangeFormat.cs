@@ -16,7 +16,7 @@ namespace LanveRel.GridServices.Appearance
 		/// Vertical member ranges become row member formats, all others column member formats.
 		/// </summary>
 		public SpannedMemberRangeFormat(IMatrixRange memberRange, RangeSelectionMode selectionMode)
-			: base(memberRange, memberRange, (memberRange.Direction == LayoutDirection.vertical) ? RangeTypes.RowMemberRange : RangeTypes.ColumnMemberRange)
+			: base(memberRange, memberRange, (memberRange.Direction == LayoutDirection.vertical) ? RangeTypes.VerticalMembers : RangeTypes.HorizontalMembers)
 		{
 			// A member range with no key falls back to KeyPrefix.
 			this.key = (memberRange.Key == null ? SpannedMemberRangeFormat.KeyPrefix : memberRange.Key);

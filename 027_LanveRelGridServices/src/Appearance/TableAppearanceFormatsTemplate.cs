@@ -63,9 +63,9 @@ namespace LanveRel.GridServices.Appearance
             // Unlike the pivot header, FontWeight is not in the flag set, so this format does not
             // apply font weight.
             this.headerFormat.Modifications = RangeFormatModification.ForeColor;
-            this.headerFormat.Modifications |= RangeFormatModification.TextAlignment;
+            this.headerFormat.Modifications |= RangeFormatModification.Alignment;
             this.headerFormat.Modifications |= RangeFormatModification.Borders;
-            this.headerFormat.Modifications |= RangeFormatModification.FontFamily;
+            this.headerFormat.Modifications |= RangeFormatModification.FontName;
             this.headerFormat.Modifications |= RangeFormatModification.FontSize;
             this.headerFormat.Modifications |= RangeFormatModification.BackColor;
             this.formats.Add(this.headerFormat);
@@ -111,8 +111,8 @@ namespace LanveRel.GridServices.Appearance
             bodyStyle.Border.DefaultBorderEdge.Type |= BorderEdgeType.Right;
             this.bodyFormat = new BodySmartRangeFormat(appearance, bodyStyle);
             this.bodyFormat.Modifications = RangeFormatModification.ForeColor;
-            this.bodyFormat.Modifications |= RangeFormatModification.TextAlignment;
-            this.bodyFormat.Modifications |= RangeFormatModification.FontFamily;
+            this.bodyFormat.Modifications |= RangeFormatModification.Alignment;
+            this.bodyFormat.Modifications |= RangeFormatModification.FontName;
             this.bodyFormat.Modifications |= RangeFormatModification.FontSize;
             this.bodyFormat.Modifications |= RangeFormatModification.BackColor;
             this.bodyFormat.Modifications |= RangeFormatModification.Borders;

@@ -790,7 +790,7 @@ namespace LanveRel.GridServices.Sorting
 						{
 							this.TextSort(tempDimension, Prism.Runtime.Common.Sorting.TextualSortingType.CaptionDescending);
 						}
-						else if (textualSortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.SortNaturaly) && this.matrixSortInfo.VerticalDimensions.Contains(tempDimension))
+						else if (textualSortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.Natural) && this.matrixSortInfo.VerticalDimensions.Contains(tempDimension))
 						{
 							this.TextSort(tempDimension, Prism.Runtime.Common.Sorting.TextualSortingType.Nosort);
 						}
@@ -833,11 +833,11 @@ namespace LanveRel.GridServices.Sorting
 					// cannot be matched and no sort runs.
 					if (numericTypedSortingInfo.ValuesTuple != null && numericTypedSortingInfo.ValuesTuple.Length == this.matrixSortInfo.HorizontalDimensions.Count)
 					{
-						if (numericTypedSortingInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.AscendingByValue))
+						if (numericTypedSortingInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.LowToHigh))
 						{
 							this.NumericSort(numericTypedSortDimension, numericTypedSortingInfo.ValuesTuple, Prism.Runtime.Common.Sorting.NumericSortingType.Ascending);
 						}
-						else if (numericTypedSortingInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.DescendingByValue))
+						else if (numericTypedSortingInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.HighToLow))
 						{
 							this.NumericSort(numericTypedSortDimension, numericTypedSortingInfo.ValuesTuple, Prism.Runtime.Common.Sorting.NumericSortingType.Descending);
 						}
@@ -910,11 +910,11 @@ namespace LanveRel.GridServices.Sorting
 							}
 							if (valueTupleMatchFound)
 							{
-								if (sortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.AscendingByValue))
+								if (sortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.LowToHigh))
 								{
 									this.NumericSort(numericSortDimension, sortInfo.ValuesTuple, Prism.Runtime.Common.Sorting.NumericSortingType.Ascending);
 								}
-								else if (sortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.DescendingByValue))
+								else if (sortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.HighToLow))
 								{
 									this.NumericSort(numericSortDimension, sortInfo.ValuesTuple, Prism.Runtime.Common.Sorting.NumericSortingType.Descending);
 								}
@@ -952,7 +952,7 @@ namespace LanveRel.GridServices.Sorting
 					{
 						this.TextSort(textualSortDimension, Prism.Runtime.Common.Sorting.TextualSortingType.CaptionDescending);
 					}
-					else if (sortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.SortNaturaly) && sortInfo.Direction != LayoutDirection.horizontal)
+					else if (sortInfo.Type.Equals(Prism.Runtime.Common.Sorting.SortingType.Natural) && sortInfo.Direction != LayoutDirection.horizontal)
 					{
 						this.TextSort(textualSortDimension, Prism.Runtime.Common.Sorting.TextualSortingType.Nosort);
 					}

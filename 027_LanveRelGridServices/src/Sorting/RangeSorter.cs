@@ -1341,11 +1341,11 @@ namespace LanveRel.GridServices.Sorting
                     {
                         outOfSortingItems.Add(i);
                     }
-                    else if (currSortInfo.Type.Equals(SortingType.AscendingName))
+                    else if (currSortInfo.Type.Equals(SortingType.Ascending))
                     {
                         this.TextSort(range2, TextualSortingType.Ascending);
                     }
-                    else if (currSortInfo.Type.Equals(SortingType.DescendingName))
+                    else if (currSortInfo.Type.Equals(SortingType.Descending))
                     {
                         this.TextSort(range2, TextualSortingType.Descending);
                     }

@@ -7,8 +7,8 @@ namespace LanveRel.Visualization.Widgets
 	public enum BarPosition { Left, Center, Right }
 
 	/// <summary>How a bar is painted.</summary>
-	public enum BarStyle { Normal, Cylinder, DoubleCylinder, FrameBorder, SemiTransparent, Solid, TopLeftLight, BarPositiveAndNegative = Normal }
+	public enum BarStyle { Normal, Cylinder, DoubleCylinder, FrameBorder, SemiTransparent, Solid, TopLeftLight }
 
 	/// <summary>Shape of a bar.</summary>
-	public enum BarType { Normal, Circle, Gant, ProgressBar, Square, Star, Regular = Normal }
+	public enum BarType { Normal, Circle, Gant, ProgressBar, Square, Star }
 }

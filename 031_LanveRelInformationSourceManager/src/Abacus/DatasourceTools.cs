@@ -211,13 +211,13 @@ namespace LanveRel.InformationSourceManager.Abacus
             {
                 switch (levelType)
                 {
-                    case LevelTypes.Year:
+                    case LevelTypes.Time_Years:
                         return dimCaption + SEPARATOR + Dimensions_Resources.PREFIX_Years;
-                    case LevelTypes.Quarter:
+                    case LevelTypes.Time_Quarters:
                         return dimCaption + SEPARATOR + Dimensions_Resources.PREFIX_Quarters;
-                    case LevelTypes.Month:
+                    case LevelTypes.Time_Months:
                         return dimCaption + SEPARATOR + Dimensions_Resources.PREFIX_Months;
-                    case LevelTypes.Day:
+                    case LevelTypes.Time_Days:
                         return dimCaption + SEPARATOR + Dimensions_Resources.PREFIX_Days;
                     default:
                         break;
@@ -292,11 +292,11 @@ namespace LanveRel.InformationSourceManager.Abacus
                 case DimensionType.DateTime_AggWeekOfYear:
                     return LevelTypes.Time_Weeks;
                 case DimensionType.DateTime_AggMonthOfYear:
-                    return LevelTypes.Month;
+                    return LevelTypes.Time_Months;
                 case DimensionType.DateTime_AggDayOfWeek:
-                    return LevelTypes.DayOfWeek;
+                    return LevelTypes.Time_DaysOfWeek;
                 case DimensionType.DateTime_AggHourOfDay:
-                    return LevelTypes.Hour;
+                    return LevelTypes.Time_Hours;
                 default:
                     return LevelTypes.Undetermined;
             }
@@ -311,13 +311,13 @@ namespace LanveRel.InformationSourceManager.Abacus
             {
                 switch (levelType)
                 {
-                    case LevelTypes.Year:
+                    case LevelTypes.Time_Years:
                         return localDim + SEPARATOR + InBrackets(Dimensions_Resources.PREFIX_Years, BracketsType.Rectangular);
-                    case LevelTypes.Quarter:
+                    case LevelTypes.Time_Quarters:
                         return localDim + SEPARATOR + InBrackets(Dimensions_Resources.PREFIX_Quarters, BracketsType.Rectangular);
-                    case LevelTypes.Month:
+                    case LevelTypes.Time_Months:
                         return localDim + SEPARATOR + InBrackets(Dimensions_Resources.PREFIX_Months, BracketsType.Rectangular);
-                    case LevelTypes.Day:
+                    case LevelTypes.Time_Days:
                         return localDim + SEPARATOR + InBrackets(Dimensions_Resources.PREFIX_Days, BracketsType.Rectangular);
                     default:
                         break;
@@ -335,13 +335,13 @@ namespace LanveRel.InformationSourceManager.Abacus
             switch (availableLevelType)
             {
                 case AvailableUnrealTypes.Years:
-                    return LevelTypes.Year;
+                    return LevelTypes.Time_Years;
                 case AvailableUnrealTypes.Quarters:
-                    return LevelTypes.Quarter;
+                    return LevelTypes.Time_Quarters;
                 case AvailableUnrealTypes.Months:
-                    return LevelTypes.Month;
+                    return LevelTypes.Time_Months;
                 case AvailableUnrealTypes.Days:
-                    return LevelTypes.Day;
+                    return LevelTypes.Time_Days;
                 default:
                     return LevelTypes.Undetermined;
             }
@@ -434,27 +434,27 @@ namespace LanveRel.InformationSourceManager.Abacus
 
             dim.CreateLevel(
                 dim.BaseColumn,
-                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Year),
-                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Year),
-                LevelTypes.Year);
+                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Years),
+                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Years),
+                LevelTypes.Time_Years);
 
             dim.CreateLevel(
                 dim.BaseColumn,
-                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Quarter),
-                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Quarter),
-                LevelTypes.Quarter);
+                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Quarters),
+                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Quarters),
+                LevelTypes.Time_Quarters);
 
             dim.CreateLevel(
                 dim.BaseColumn,
-                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Month),
-                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Month),
-                LevelTypes.Month);
+                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Months),
+                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Months),
+                LevelTypes.Time_Months);
 
             dim.CreateLevel(
                 dim.BaseColumn,
-                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Day),
-                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Day),
-                LevelTypes.Day);
+                GetLevelCaption(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Days),
+                GetLevelKey(dim.Caption, DimensionType.DateTime_Calendar, LevelTypes.Time_Days),
+                LevelTypes.Time_Days);
 
             dim.IsNumeric = false;
             dim.IsVisible = abacusDim.Visible;
@@ -627,7 +627,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             {
                 return "Count " + name;
             }
-            return Tools.EnumNames.Of(aggType) + " " + name;
+            return aggType + " " + name;
         }
 
         /// <summary>

@@ -78,28 +78,28 @@ namespace LanveRel.InformationSourceManager.DataFormatting
 
             switch(level)
             {
-                case LevelTypes.Year:
+                case LevelTypes.Time_Years:
                     ret.MaskString = "yyyy";
                     break;
-                case LevelTypes.Quarter:
+                case LevelTypes.Time_Quarters:
                     ret.MaskString = "QQ yyyy";
                     break;
-                case LevelTypes.Month:
+                case LevelTypes.Time_Months:
                     ret.MaskString = "MMMMM yyyy";
                     break;
-                case LevelTypes.Day:
+                case LevelTypes.Time_Days:
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
                     break;
-                case LevelTypes.Hour:
+                case LevelTypes.Time_Hours:
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " hh";
                     break;
-                case LevelTypes.Minute:
+                case LevelTypes.Time_Minutes:
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " hh:mm";
                     break;
-                case LevelTypes.Seconds:
+                case LevelTypes.Time_Seconds:
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FullDateTimePattern;
                     break;
-                case LevelTypes.DayOfWeek:
+                case LevelTypes.Time_DaysOfWeek:
                     ret.MaskString = "ddd d MMMM";
                     break;
             }

@@ -3,5 +3,5 @@ namespace LanveRel.InformationSourceManager.DataFormatting
     /// <summary>
     /// Horizontal alignment; Stretch fills the width.
     /// </summary>
-    public enum HAlign { Left, Center, Right, Stretch, Fit = Stretch }
+    public enum HAlign { Left, Center, Right, Stretch }
 }

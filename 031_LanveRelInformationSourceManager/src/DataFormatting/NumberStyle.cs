@@ -4,6 +4,6 @@ namespace LanveRel.InformationSourceManager.DataFormatting
     /// How a number is displayed.
     /// </summary>
     public enum NumberStyle { Numeric, Percentage, Currency, Custom,
-        // Other names callers use.
-        Number = Numeric, Float = Numeric, None = Numeric, N = Numeric, C = Currency, P = Percentage, Percentage1 = Percentage }
+        // The web number-format codes 001's chart migrator writes (their names in lower case).
+        N, C, P }
 }

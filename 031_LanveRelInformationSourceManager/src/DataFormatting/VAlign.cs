@@ -3,5 +3,5 @@ namespace LanveRel.InformationSourceManager.DataFormatting
     /// <summary>
     /// Vertical alignment; Stretch fills the height.
     /// </summary>
-    public enum VAlign { Top, Center, Bottom, Stretch, Middle = Center, Fit = Stretch }
+    public enum VAlign { Top, Center, Bottom, Stretch }
 }

@@ -392,7 +392,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 					return AggTypes.None;
 				case AggregationTypes.Sum:
 					return AggTypes.Sum;
-				case AggregationTypes.Average:
+				case AggregationTypes.Avg:
 					return AggTypes.Average;
 				case AggregationTypes.Max:
 					return AggTypes.Max;
@@ -412,7 +412,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 			switch (aggType)
 			{
 				case AggTypes.Average:
-					return AggregationTypes.Average;
+					return AggregationTypes.Avg;
 				case AggTypes.Count:
 					return AggregationTypes.Count;
 				case AggTypes.DistinctCount:
@@ -661,21 +661,21 @@ namespace LanveRel.InformationSourceManager.Dimensions
 		public static string GetLevelCaption(LevelTypes leveltype, string dimcaption)
 		{
 			string caption = dimcaption;
-			if (leveltype == LevelTypes.Seconds)
+			if (leveltype == LevelTypes.Time_Seconds)
 				caption = GetSecondsCaption(dimcaption);
-			else if (leveltype == LevelTypes.Minutes)
+			else if (leveltype == LevelTypes.Time_Minutes)
 				caption = GetMinutesCaption(dimcaption);
-            else if (leveltype == LevelTypes.Hours)
+            else if (leveltype == LevelTypes.Time_Hours)
 				caption = GetHoursCaption(dimcaption);
-            else if (leveltype == LevelTypes.Days)
+            else if (leveltype == LevelTypes.Time_Days)
 				caption = GetDaysCaption(dimcaption);
             else if (leveltype == LevelTypes.Time_Weeks)
 				caption = GetWeeksCaption(dimcaption);
-			else if (leveltype == LevelTypes.Months)
+			else if (leveltype == LevelTypes.Time_Months)
 				caption = GetMonthsCaption(dimcaption);
-			else if (leveltype == LevelTypes.Quarters)
+			else if (leveltype == LevelTypes.Time_Quarters)
 				caption = GetQuartersCaption(dimcaption);
-			else if (leveltype == LevelTypes.Years)
+			else if (leveltype == LevelTypes.Time_Years)
 				caption = GetYearsCaption(dimcaption);
 			else if (leveltype == LevelTypes.All_Level)
 				caption = GetAllLevelCaption(dimcaption);
@@ -732,11 +732,11 @@ namespace LanveRel.InformationSourceManager.Dimensions
                     ITimeDimension timedim = dimensions[i] as ITimeDimension;
                     if (!timedim.HasDateTimeMembers)
                     {
-                        if (timedim.LastLevel.LevelType == LevelTypes.DayOfWeek)
+                        if (timedim.LastLevel.LevelType == LevelTypes.Time_DaysOfWeek)
                             RenameDefaultDimension(timedim, GetAggWeekdaysCaption(newcaption));
-                        else if (timedim.LastLevel.LevelType == LevelTypes.Months)
+                        else if (timedim.LastLevel.LevelType == LevelTypes.Time_Months)
                             RenameDefaultDimension(timedim, GetAggMonthsCaption(newcaption));
-                        else if (timedim.LastLevel.LevelType == LevelTypes.Hours)
+                        else if (timedim.LastLevel.LevelType == LevelTypes.Time_Hours)
                             RenameDefaultDimension(timedim, GetHoursCaption(newcaption));
                         else if (timedim.LastLevel.LevelType == LevelTypes.Time_Weeks)
                             RenameDefaultDimension(timedim, GetWeeksCaption(newcaption));

@@ -831,16 +831,16 @@ namespace LanveRel.InformationSourceManager.Documents
 			List<IDimension> ar = new List<IDimension>();
 			// For a last level of Days, Months or Quarters, returns the finer-grained dimensions,
 			// dropping nulls; any other level type gives an empty sequence.
-			if (dim.LastLevel.LevelType == LevelTypes.Days)
+			if (dim.LastLevel.LevelType == LevelTypes.Time_Days)
 			{
 				ar.Add(GetDaysDimension(dim));
 			}
-			else if (dim.LastLevel.LevelType == LevelTypes.Months)
+			else if (dim.LastLevel.LevelType == LevelTypes.Time_Months)
 			{
 				ar.Add(GetMonthsDimension(dim));
 				ar.Add(GetDaysDimension(dim));
 			}
-			else if (dim.LastLevel.LevelType == LevelTypes.Quarters)
+			else if (dim.LastLevel.LevelType == LevelTypes.Time_Quarters)
 			{
 				ar.Add(GetQuartersDimension(dim));
 				ar.Add(GetMonthsDimension(dim));

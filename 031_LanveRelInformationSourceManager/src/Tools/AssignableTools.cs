@@ -41,12 +41,12 @@ namespace LanveRel.InformationSourceManager.Tools
 
         public static bool IsMeasure(this IDimension d)
         {
-            return d.DimensionType == DimensionTypes.Measures;
+            return d.DimensionType == DimensionTypes.Measure;
         }
 
         public static bool IsMeasure(this IMemberExpression m)
         {
-            return m.ParentDimension.DimensionType == DimensionTypes.Measures;
+            return m.ParentDimension.DimensionType == DimensionTypes.Measure;
         }
 
         public static bool IsDateTime(this IMemberExpression m)

@@ -159,7 +159,7 @@ namespace LanveRel.InformationSourceManager.Tools
             // caption.
             switch (aggType)
             {
-                case AggregationTypes.Average:
+                case AggregationTypes.Avg:
                     return "avg";
                 case AggregationTypes.CountDuplicates:
                     return "dupcount";
@@ -199,7 +199,7 @@ namespace LanveRel.InformationSourceManager.Tools
         {
             switch (aggType)
             {
-                case AggregationTypes.Average:
+                case AggregationTypes.Avg:
                     return Dimensions.Dimensions_Resources.Avg;
                 case AggregationTypes.CountDuplicates:
                     return Dimensions.Dimensions_Resources.CountDuplicates;
@@ -295,7 +295,7 @@ namespace LanveRel.InformationSourceManager.Tools
             if (!customBehaviour &&  DimensionSettings.IsNumericDimension(dimension))
             {
                 yield return AggregationTypes.Sum;
-                yield return AggregationTypes.Average;
+                yield return AggregationTypes.Avg;
                 yield return AggregationTypes.Min;
                 yield return AggregationTypes.Max;
             }

@@ -39,31 +39,31 @@ namespace LanveRel.InformationSourceManager.Tools
             // shows its parent dimension's caption.
             switch (level.LevelType)
             {
-                case LevelTypes.Seconds:
+                case LevelTypes.Time_Seconds:
                     return Dimensions_Resources.Seconds;
 
-                case LevelTypes.Minutes:
+                case LevelTypes.Time_Minutes:
                     return Dimensions_Resources.Minutes;
 
-                case LevelTypes.Hours:
+                case LevelTypes.Time_Hours:
                     return Dimensions_Resources.Hours;
 
-                case LevelTypes.Days:
+                case LevelTypes.Time_Days:
                     return Dimensions_Resources.Days;
 
                 case LevelTypes.Time_Weeks:
                     return Dimensions_Resources.Weeks;
 
-                case LevelTypes.Months:
+                case LevelTypes.Time_Months:
                     return Dimensions_Resources.Months;
 
-                case LevelTypes.Quarters:
+                case LevelTypes.Time_Quarters:
                     return Dimensions_Resources.Quarters;
 
-                case LevelTypes.Years:
+                case LevelTypes.Time_Years:
                     return Dimensions_Resources.Years;
 
-                case LevelTypes.DayOfWeek:
+                case LevelTypes.Time_DaysOfWeek:
                     return Dimensions_Resources.DaysOfWeek;
 
                 default:
@@ -225,7 +225,7 @@ namespace LanveRel.InformationSourceManager.Tools
             {
                 // Using reflection, get the dimension string representation.
                 template = (string)typeof(Dimensions_Resources)
-                    .GetProperty("DimensionCaption_" + EnumNames.Of(dim.LastLevel.LevelType)).GetValue(null, null);
+                    .GetProperty("DimensionCaption_" + dim.LastLevel.LevelType).GetValue(null, null);
 
                 // Generates the resulting caption.
                 return string.Format(template, abacusDimension.Column.Column.Name);                    

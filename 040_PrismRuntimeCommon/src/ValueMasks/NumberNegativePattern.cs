@@ -14,13 +14,6 @@ namespace Prism.Runtime.Common.ValueMasks
 		PostSignSpace,
 		RedBrackets,
 		RedNoSign,
-		None = 100,
-		// Names the currency and accounting editors use; they stay within the five .NET number
-		// negative patterns (0-4) that NumberMask hands to NumberFormatInfo.
-		Parenthesis = Brackets,
-		CurrencySymbolLeft = Sign,
-		Percentage = SignSpace,
-		CurrencySymbolRight = PostSign,
-		CurrencySymbolRightSpace = PostSignSpace
+		None = 100
 	}
 }

@@ -178,7 +178,7 @@ namespace LanveRel.Abacus.UI.Diagram.Edges
 
 
             //  we need to check temporal tables
-            if (targetColumn.Table.BuildBehavior == TableBuildBehavior.Auto)
+            if (targetColumn.Table.BuildBehavior == TableBuildBehavior.Temporary)
             {
                 return new EdgeDropValidationResult(EdgeDropValidationResult.ResultType.Forbidden,
                     Resources.Localized.Diagram.DND_merged_temporaryTable);

@@ -109,11 +109,11 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 		{
 			get
 			{
-				return Model.BuildBehavior == TableBuildBehavior.Accumulated;
+				return Model.BuildBehavior == TableBuildBehavior.AccumulativeSync;
 			}
 			set
 			{
-				if (value) Model.BuildBehavior = TableBuildBehavior.Accumulated;
+				if (value) Model.BuildBehavior = TableBuildBehavior.AccumulativeSync;
 				else Model.BuildBehavior = TableBuildBehavior.Sync;
 			}
 		}
@@ -122,11 +122,11 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 		{
 			get
 			{
-				return Model.BuildBehavior == TableBuildBehavior.AccumulationFollowed;
+				return Model.BuildBehavior == TableBuildBehavior.Temporary;
 			}
 			set
 			{
-				if (value) Model.BuildBehavior = TableBuildBehavior.AccumulationFollowed;
+				if (value) Model.BuildBehavior = TableBuildBehavior.Temporary;
 				else Model.BuildBehavior = TableBuildBehavior.Sync;
 			}
 		}
@@ -135,11 +135,11 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 		{
 			get
 			{
-				return Model.BuildBehavior == TableBuildBehavior.Ignored;
+				return Model.BuildBehavior == TableBuildBehavior.Ignore;
 			}
 			set
 			{
-				if (value) Model.BuildBehavior = TableBuildBehavior.Ignored;
+				if (value) Model.BuildBehavior = TableBuildBehavior.Ignore;
 				else Model.BuildBehavior = TableBuildBehavior.Sync;
 			}
 		}
@@ -156,7 +156,7 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 			set
 			{
 				if (value) Model.BuildBehavior = TableBuildBehavior.Sync;
-				else Model.BuildBehavior = TableBuildBehavior.Ignored;
+				else Model.BuildBehavior = TableBuildBehavior.Ignore;
 			}
 		}
 

@@ -17,7 +17,6 @@ namespace Prism.Runtime.AES.Managers.Timelines
         public enum DAYS_OF_WEEK
         {
             NONEDAY = 0,
-            NONE = NONEDAY,
             SUNDAY = 0x1,
             MONDAY = 0x2,
             TUESDAY = 0x4,

@@ -24,14 +24,7 @@ namespace Prism.Runtime.AES.Managers.Timelines
             /// No subclass or factory case exists for DISABLED, so both factories return null for
             /// it.
             /// </summary>
-            DISABLED,
-            // Other names callers use.
-            Intervals = INTERVALS,
-            DayOfMonth = DAY_OF_MONTH,
-            DayOfWeek = DAYS_OF_WEEK,
-            HourOfDay = HOUR_OF_DAY,
-            Disabled = DISABLED
-
+            DISABLED
         };
 
         protected const string _xmlScheduleInfoType = "ScheduleInfoType";

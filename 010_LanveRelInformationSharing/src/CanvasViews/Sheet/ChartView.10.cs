@@ -237,7 +237,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
       // Chart X values are shifted by the number of column sets to reach the matching row in the
       // grid matrix.
-      var memberRangeTupleForPoint = oChartDoc.LinkedGridDocument.Report.Matrix.GetRangeTupleByRow(GetXValue(dp) + colSetCount, LanveRel.GridServices.Appearance.RangeTypes.R);
+      var memberRangeTupleForPoint = oChartDoc.LinkedGridDocument.Report.Matrix.GetRangeTupleByRow(GetXValue(dp) + colSetCount, LanveRel.GridServices.Appearance.RangeTypes.VerticalMembers);
       if (memberRangeTupleForPoint == null)
       {
         return;

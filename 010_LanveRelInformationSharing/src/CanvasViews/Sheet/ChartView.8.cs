@@ -471,7 +471,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             var xValue = GetXValue (dataPoint);
             // Matrix rows include the column header rows, so the x value is offset by the number
             // of column sets. For example, x value 2 with 3 column sets reads matrix row 5.
-            var matrixRanges = doc.Report.Matrix.GetRangeTupleByRow (xValue + oChartDoc.LinkedGridDocument.Report.ColumnSets.Count , RangeTypes.MemberRange);
+            var matrixRanges = doc.Report.Matrix.GetRangeTupleByRow (xValue + oChartDoc.LinkedGridDocument.Report.ColumnSets.Count , RangeTypes.Members);
 
             // A point with no member range behind it gets no drill menu.
             if (matrixRanges == null || matrixRanges.Count == 0) return null;

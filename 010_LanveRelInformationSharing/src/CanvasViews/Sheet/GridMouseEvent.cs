@@ -209,11 +209,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		public bool IsOverColumnsPanel {
 			// A range laid out by rows sits in the columns panel, and one laid out by columns sits
 			// in the rows panel; the names are crossed on purpose to match the layout.
-			get { return (this._matrixRange != null) && (this._matrixRange.Direction == LayoutDirection.Row); }
+			get { return (this._matrixRange != null) && (this._matrixRange.Direction == LayoutDirection.vertical); }
 		}
 
 		public bool IsOverRowsPanel {
-			get { return (this._matrixRange != null) && (this._matrixRange.Direction == LayoutDirection.Column); }
+			get { return (this._matrixRange != null) && (this._matrixRange.Direction == LayoutDirection.horizontal); }
 		}
 
 		/// <summary>

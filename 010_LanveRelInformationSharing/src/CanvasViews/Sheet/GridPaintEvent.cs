@@ -181,14 +181,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         // grows by 2 and Height shrinks by 20.
                         if (ident > 0)
                         {
-                            if (memberRange.Direction == LayoutDirection.Vertical)
+                            if (memberRange.Direction == LayoutDirection.vertical)
                             {
                                 _currIdentedTextBounds = new Rectangle(_currIdentedTextBounds.X + GridView.GetExpandImage().Width,
                                                                        _currIdentedTextBounds.Y + ident,
                                                                        _currIdentedTextBounds.Width,
                                                                        _currIdentedTextBounds.Height - (memberRange.DefaultStyle.Ident * ident));
                             }
-                            else if (memberRange.Direction == LayoutDirection.Horizontal)
+                            else if (memberRange.Direction == LayoutDirection.horizontal)
                             {
                                 _currIdentedTextBounds = new Rectangle(_currIdentedTextBounds.X + ident,
                                                                        _currIdentedTextBounds.Y,

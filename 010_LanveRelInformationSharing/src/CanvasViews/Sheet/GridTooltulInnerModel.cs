@@ -104,7 +104,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             Item itemSubRoot = new Item(UICommands.GridSubtotal.SubtitalIamgeUri, Resources.WpfTooltulItems.GridSubtotal_Header, Resources.WpfTooltulItems.GridSubtotal_Header);
             itemSubRoot.Items.Add(new GridSubtotalCheckedItem(new UICommands.GridSubtotal(this.Environment, this.Grid, this.SetItem, "TotalSum", AggregationTypes.Sum, this)));
-            itemSubRoot.Items.Add(new GridSubtotalCheckedItem(new UICommands.GridSubtotal(this.Environment, this.Grid, this.SetItem, "TotalAverage", AggregationTypes.Average, this)));
+            itemSubRoot.Items.Add(new GridSubtotalCheckedItem(new UICommands.GridSubtotal(this.Environment, this.Grid, this.SetItem, "TotalAverage", AggregationTypes.Avg, this)));
             itemSubRoot.Items.Add(new GridSubtotalCheckedItem(new UICommands.GridSubtotal(this.Environment, this.Grid, this.SetItem, "TotalCount", AggregationTypes.Count, this)));
             itemSubRoot.Items.Add(new GridSubtotalCheckedItem(new UICommands.GridSubtotal(this.Environment, this.Grid, this.SetItem, "TotalMax", AggregationTypes.Max, this)));
             itemSubRoot.Items.Add(new GridSubtotalCheckedItem(new UICommands.GridSubtotal(this.Environment, this.Grid, this.SetItem, "TotalMin", AggregationTypes.Min, this)));

@@ -77,16 +77,16 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
             // The Tag holds a SortingType name that the handler parses with Enum.Parse. It must
             // stay a valid member name, or "RowBasedSorting" for the toggle item.
-            tmpSortAtoZ.Tag = SortingType.Textual_Ascending.ToString();
+            tmpSortAtoZ.Tag = SortingType.Ascending.ToString();
             tmpSortAtoZ.IsFirstInGroup = true;
             tmpSortAtoZ.Image = ResourceExtractor.GetImage(GridImageLocations.SortAscending);
 
-            tmpSortZtoA.Tag = SortingType.Textual_Descending.ToString();
+            tmpSortZtoA.Tag = SortingType.Descending.ToString();
             tmpSortZtoA.IsFirstInGroup = false;
             tmpSortZtoA.Image = ResourceExtractor.GetImage(GridImageLocations.SortDescending);
 
             PrismContextMenuItem noSortItem = new PrismContextMenuItem("Restore Order", SortOptionsCommand.Key, grid.ItemExecute_AtoZSorting);
-            noSortItem.Tag = SortingType.NoSorting.ToString();
+            noSortItem.Tag = SortingType.None.ToString();
             noSortItem.IsFirstInGroup = true;
 
             #region Apply Row Based Sorting Flag for Normal Sortings
@@ -144,13 +144,13 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (grid.report.Matrix.SortingInfoCollection[i].IsTextualSort &&
                     grid.report.Matrix.SortingInfoCollection[i].DimensionForTextualSort == dimensionToSortBy)
                 {
-                    if (grid.report.Matrix.SortingInfoCollection[i].Type.Equals(SortingType.Textual_Ascending))
+                    if (grid.report.Matrix.SortingInfoCollection[i].Type.Equals(SortingType.Ascending))
                     {
                         tmpSortAtoZ.Checked = true;
                         tmpSortAtoZ.IsStateControl = true;
                         hasNormalSorting = true;
                     }
-                    else if (grid.report.Matrix.SortingInfoCollection[i].Type.Equals(SortingType.Textual_Descending))
+                    else if (grid.report.Matrix.SortingInfoCollection[i].Type.Equals(SortingType.Descending))
                     {
                         tmpSortZtoA.Checked = true;
                         tmpSortZtoA.IsStateControl = true;
@@ -190,12 +190,12 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             SortingInformation sortInfo = null;
 
             PrismContextMenuItem tmpSortLtoS = new PrismContextMenuItem("Largest to Smallest", SortCommand.Key, grid.ItemExecute_NumericSorting);
-            tmpSortLtoS.Tag = SortingType.Numeric_Descending.ToString();
+            tmpSortLtoS.Tag = SortingType.HighToLow.ToString();
             tmpSortLtoS.IsFirstInGroup = true;
             tmpSortLtoS.IsStateControl = true;
 
             PrismContextMenuItem tmpSortStoL = new PrismContextMenuItem("Smallest to Largest", SortCommand.Key, grid.ItemExecute_NumericSorting);
-            tmpSortStoL.Tag = SortingType.Numeric_Ascending.ToString();
+            tmpSortStoL.Tag = SortingType.LowToHigh.ToString();
             tmpSortStoL.IsFirstInGroup = false;
             tmpSortStoL.IsStateControl = true;
 
@@ -252,11 +252,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     if (grid.report.Matrix.SortingInfoCollection[i].IsNumericSort &&
                         tuple == sortInfo.ValuesTuple.ToString())
                     {
-                        if (sortInfo.Type.Equals(SortingType.Numeric_Descending))
+                        if (sortInfo.Type.Equals(SortingType.HighToLow))
                         {
                             tmpSortLtoS.Checked = true;
                         }
-                        else if (sortInfo.Type.Equals(SortingType.Numeric_Ascending))
+                        else if (sortInfo.Type.Equals(SortingType.LowToHigh))
                         {
                             tmpSortStoL.Checked = true;
                         }
@@ -701,7 +701,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // 2 with Ident 10 takes 20 pixels off.
             if (level > 0)
             {
-                if (mrange.Direction == LayoutDirection.Vertical)
+                if (mrange.Direction == LayoutDirection.vertical)
                 {
                     rect = new Rectangle(
                                             rect.X + GetExpandImage().Width,
@@ -709,7 +709,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                             rect.Width,
                                             rect.Height - mrange.DefaultStyle.Ident * level);
                 }
-                else if (mrange.Direction == LayoutDirection.Horizontal)
+                else if (mrange.Direction == LayoutDirection.horizontal)
                 {
                     rect = new Rectangle(
                                             rect.X + level,

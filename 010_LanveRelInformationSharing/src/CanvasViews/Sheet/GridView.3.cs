@@ -309,8 +309,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				}
 
                 string tupleUN = string.Empty;
-                PanelRange colsPanel = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-                PanelRange rowsPanel = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+                PanelRange colsPanel = report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+                PanelRange rowsPanel = report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
                 Rectangle colsRect = Rectangle.Empty;
                 Rectangle rowsRect = Rectangle.Empty;
                 LanveRel.GridServices.Header currHeader = null;
@@ -409,7 +409,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			PrismNullArgumentException.VerifyNotNull(range, "range");
 			// Field ranges and horizontally laid out member ranges are headers; vertical member
 			// ranges are not.
-			return range is FieldRange || (range is MemberRange && range.Direction == LayoutDirection.Horizontal);
+			return range is FieldRange || (range is MemberRange && range.Direction == LayoutDirection.horizontal);
 		}
 
 		/// <summary>
@@ -419,7 +419,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		/// <returns>Height of the column headers panel.</returns>
 		public static int GetColumnsPanelHeight(Report report)
 		{
-			var rng = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal) as PanelRange;
+			var rng = report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal) as PanelRange;
 			if (rng == null)
 				return 0;
 
@@ -598,7 +598,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			Point absGridCoord = new Point(Columns[position.Column].Left, Rows[position.Row].Top);
 			StringBuilder builder = new StringBuilder();
 
-			GridDocument.Report.Matrix.GetRangeTupleByColumn(position.Column, RangeTypes.Value);
+			GridDocument.Report.Matrix.GetRangeTupleByColumn(position.Column, RangeTypes.Values);
 
 			TooltipData res = Tooltip_GenerateBasic(builder.ToString(), absGridCoord);
 			return res;
@@ -796,7 +796,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			// A vertical range sits in one column, so the column index comes from its first cell
 			// and only the row varies per cell. A horizontal range can span columns, so each
 			// cell's own X and Y are used.
-			if (range.Direction == LayoutDirection.Vertical)
+			if (range.Direction == LayoutDirection.vertical)
 			{
 				IDictionaryEnumerator enm = range.Cells.GetEnumerator();
 				LanveRel.GridServices.Matrix.ICell cell = null;
@@ -829,7 +829,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 					}
 				}
 			}
-			else if (range.Direction == LayoutDirection.Horizontal)
+			else if (range.Direction == LayoutDirection.horizontal)
 			{
 				IDictionaryEnumerator enm = range.Cells.GetEnumerator();
 				LanveRel.GridServices.Matrix.ICell cell = null;

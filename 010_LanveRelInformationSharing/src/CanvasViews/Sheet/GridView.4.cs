@@ -807,11 +807,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                 // Reset its alignment if necessary
 
-                if (this.report.Appearance.DataBarsDirection == LanveRel.GridServices.LayoutDirection.Horizontal)
+                if (this.report.Appearance.DataBarsDirection == LanveRel.GridServices.LayoutDirection.horizontal)
                 {
                     this.barPainter.PainterAlignment = LanveRel.Visualization.Widgets.BarAlignment.Horizontal;
                 }
-                else if(this.report.Appearance.DataBarsDirection == LanveRel.GridServices.LayoutDirection.Vertical)
+                else if(this.report.Appearance.DataBarsDirection == LanveRel.GridServices.LayoutDirection.vertical)
                 {
                     this.barPainter.PainterAlignment = LanveRel.Visualization.Widgets.BarAlignment.Vertical;
                 }

@@ -108,8 +108,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             barPainter = new RectangleBarPainter();
             // The bar type and style are converted between the two enum types of the same name by
             // their text. This throws if a name exists in GridServices but not in Widgets.
-            barPainter.PainterType = (LanveRel.Visualization.Widgets.BarType)Enum.Parse(typeof(LanveRel.Visualization.Widgets.BarType), LanveRel.GridServices.BarType.Regular.ToString());
-            barPainter.PainterStyle = (LanveRel.Visualization.Widgets.BarStyle)Enum.Parse(typeof(LanveRel.Visualization.Widgets.BarStyle), LanveRel.GridServices.BarStyle.BarPositiveAndNegative.ToString());
+            barPainter.PainterType = (LanveRel.Visualization.Widgets.BarType)Enum.Parse(typeof(LanveRel.Visualization.Widgets.BarType), LanveRel.GridServices.BarType.Normal.ToString());
+            barPainter.PainterStyle = (LanveRel.Visualization.Widgets.BarStyle)Enum.Parse(typeof(LanveRel.Visualization.Widgets.BarStyle), LanveRel.GridServices.BarStyle.Normal.ToString());
             quickFunctionsState = new QuickFunctionsState();
             quickFunctionsState.NewlyGeneratedFunctionCallback = this.OnNewQuickFunction;
             var theme = ((TitledHeaderOwner)this.oOwner).Theme.GetCustomDef("GridTheme") as IThemeTemplate;

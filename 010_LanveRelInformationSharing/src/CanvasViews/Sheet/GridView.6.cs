@@ -119,7 +119,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         Hashtable columnList = new Hashtable();
                         FieldRange columnFieldRange = null;
                         string colTuple = null;
-                        PanelRange vPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
+                        PanelRange vPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
                         // Stays -1 when there are no vertical header rows. The header row resize
                         // below then does not run.
                         int verticalTopRow = -1;
@@ -153,7 +153,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                             matrixRange = scmd.Ranges[i];
                             IEnumerator it = matrixRange.Cells.Values.GetEnumerator();
 
-                            if (matrixRange.Direction == LayoutDirection.Vertical)
+                            if (matrixRange.Direction == LayoutDirection.vertical)
                             {
                                 while (it.MoveNext())
                                 {
@@ -166,7 +166,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                         if (columnFieldRange == null)
                                         {
                                             //there is no column based field Range -> getting tuple based on the column index
-                                            colTuple = report.Matrix.GetRangeTupleByColumn(rec.X, RangeTypes.HeaderCell).ToString();
+                                            colTuple = report.Matrix.GetRangeTupleByColumn(rec.X, RangeTypes.Header).ToString();
                                             // An empty tuple string is never looked up and falls
                                             // through to measuring.
                                             if (colTuple.Length > 0 && report.Appearance.ModifiedTupleSizes.ContainsKey(colTuple))
@@ -175,7 +175,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                                 UpdateCellsSize(new int[] { rec.X }, true, true);
                                         }
                                         //identify vertical dimension by fieldRange
-                                        else if (columnFieldRange.Direction == LayoutDirection.Vertical)
+                                        else if (columnFieldRange.Direction == LayoutDirection.vertical)
                                         {
                                             if (report.Appearance.ModifiedTupleSizes.ContainsKey(columnFieldRange.Key))
                                             {
@@ -186,7 +186,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                     }
                                 }
                             }
-                            else if (matrixRange.Direction == LayoutDirection.Horizontal)
+                            else if (matrixRange.Direction == LayoutDirection.horizontal)
                             {
                                 while (it.MoveNext())
                                 {
@@ -512,7 +512,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             bool forceAllCalculations = (colIndexes.Length > Rows.Count);
 
             // retrieving needed objects
-            PanelRange vPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
+            PanelRange vPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
             // Returns before any column width is touched when the vertical panel is missing.
             if (!ErrorReporting.Assert(vPanelRange != null, "GridView", "UpdateCellsSize", "vPanelRange is null"))
                 return;
@@ -523,7 +523,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 vPanelRect = vPanelRange.GetRectangle();
             }
 
-            PanelRange hPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+            PanelRange hPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
             if (!ErrorReporting.Assert(hPanelRange != null, "GridView", "UpdateCellsSize", "hRange is null"))
                 return;
 
@@ -536,7 +536,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             if (hPanelRange != null)
             {
-                hPanelRect = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal).GetRectangle();
+                hPanelRect = report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal).GetRectangle();
             }
 
             GridDocument doc = this.GridDocument;
@@ -759,7 +759,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                     dataBarsWidth = (currRange as MemberRange).LevelIdent;
                                     // For horizontal members that are not left (near) aligned, the
                                     // level indent is not added to the width.
-                                    if (((currRange as MemberRange).Direction == LayoutDirection.Horizontal)
+                                    if (((currRange as MemberRange).Direction == LayoutDirection.horizontal)
                                         && !strFormat.Alignment.Equals(StringAlignment.Near))
                                     {
                                         dataBarsWidth = 0;

@@ -35,8 +35,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			Header vHeader = null;
 			Header hHeader = null;
 
-			PanelRange vPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-			PanelRange hPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+			PanelRange vPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+			PanelRange hPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 
 			if (!ErrorReporting.Assert(vPanel != null, "GridView", "UpdateRowAndColumnSizeAfterExecutionFinished", "vPanel is null")) return;
 			if (!ErrorReporting.Assert(hPanel != null, "GridView", "UpdateRowAndColumnSizeAfterExecutionFinished", "hPanel is null")) return;
@@ -118,12 +118,12 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 					vRow.Height = pRange.Panel.EmptyHeight;
 					vHeader.Size = pRange.Panel.EmptyHeight;
 
-					if (pRange.Direction == LayoutDirection.Vertical)
+					if (pRange.Direction == LayoutDirection.vertical)
 					{
 						vPanelColumn = pRange.Panel.Location.X;
 					}
 
-					if (pRange.Direction == LayoutDirection.Horizontal)
+					if (pRange.Direction == LayoutDirection.horizontal)
 					{
 						hPanelColumn = pRange.Panel.Location.X;
 					}
@@ -247,8 +247,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			FieldRange fieldRange;
 			Header rowHeader;
 			Header colHeader;
-			this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-			PanelRange hPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+			this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+			PanelRange hPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 			Graphics grap = this.CreateGraphics();
 			string[] searchHelper = new string[this.Columns.Count];
 			string tempRange = string.Empty;
@@ -258,14 +258,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			bool isFirstColumn = this.Columns.Count > this.Rows.Count;
 
 			//"Real" VRectangle 
-			PanelRange vPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
+			PanelRange vPanel = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
 			Rectangle vRectangle = Rectangle.Empty;
 			if (vPanel != null)
 				vRectangle = vPanel.GetRectangle();
 
 			Rectangle hRectangle = Rectangle.Empty;
 			if (hPanel != null)
-				hRectangle = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal).GetRectangle();
+				hRectangle = this.report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal).GetRectangle();
 
 			int fieldsRowHeight = -1;
 			ReportRow fRow = null;
@@ -525,7 +525,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				{
 					// Member cells are keyed by the row index for vertical ranges and by the
 					// column index for horizontal ones.
-					int MatrixPosition = (((range as MemberRange).Direction).Equals(LayoutDirection.Vertical) ? row : i);
+					int MatrixPosition = (((range as MemberRange).Direction).Equals(LayoutDirection.vertical) ? row : i);
 
 					if (((Hashtable)range.Cells).ContainsKey(MatrixPosition))
 					{
@@ -551,7 +551,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				{
 					if ((range as ValueRange).CurrentStyle == null || (range as ValueRange).Generation < report.Appearance.CurrentGeneration)
 					{
-						LanveRel.GridServices.Appearance.IRangeFormat format = report.Appearance.GetFormatForValueRange(range as ValueRange, new Point(i, row), RangeFormatModification.Specific);
+						LanveRel.GridServices.Appearance.IRangeFormat format = report.Appearance.GetFormatForValueRange(range as ValueRange, new Point(i, row), RangeFormatModification.Any);
 
 						if (format != null)
 						{
@@ -827,7 +827,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		{
 			ContentAlignment ret = style.TextAlignment;
 
-			if (mRange.Direction == LayoutDirection.Vertical)
+			if (mRange.Direction == LayoutDirection.vertical)
 			{
 				PanelRange pRange = this.report.Matrix.FindPanelRangeByDirection(mRange.Direction);
 
@@ -864,7 +864,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 					}
 				}
 			}
-			else if (mRange.Direction == LayoutDirection.Horizontal)
+			else if (mRange.Direction == LayoutDirection.horizontal)
 			{
 				if (mRange.SlicerRange.Slicer.GetLevels().Count == 1)
 				{

@@ -45,7 +45,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             System.Drawing.ContentAlignment contentAlignment = style.TextAlignment;
 
-            if (mRange.Direction == LayoutDirection.Vertical)
+            if (mRange.Direction == LayoutDirection.vertical)
             {
                 LanveRel.GridServices.PanelRange parentpanelrange = report.Matrix.FindPanelRangeByDirection(mRange.Direction);
 
@@ -89,7 +89,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     contentAlignment = System.Drawing.ContentAlignment.TopRight;
                 }
             }
-            else if (mRange.Direction == LayoutDirection.Horizontal)
+            else if (mRange.Direction == LayoutDirection.horizontal)
             {
                 if (mRange.SlicerRange.Slicer.GetLevels().Count == 1)
                 {

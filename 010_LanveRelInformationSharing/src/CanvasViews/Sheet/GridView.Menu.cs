@@ -69,7 +69,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         // selection is checked for emptiness.
         bool isDateTimeDimension = ((dimensions[0] is ITimeDimension) ? ((ITimeDimension)dimensions[0]).HasDateTimeMembers : false);
         bool isColumnMemberHeader = memberRange.IsColumnHeader;
-        bool isMeasureMemberHeader =  dimensions[0].DimensionType == DimensionTypes.Measures;
+        bool isMeasureMemberHeader =  dimensions[0].DimensionType == DimensionTypes.Measure;
         // Every check below that uses this flag also relies on a single selection, so
         // memberRange.Member is the only member shown in the repository item caption.
         bool isElementMemberOfOneCalculatedMember = (isSingleSelection && isMeasureMemberHeader && memberRange.Member is CalculatedMember);
@@ -431,7 +431,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         bool isSingleSelection = selectedRanges.Count == 1;
         // A horizontal first range is treated as a column heading. Later checks use this to gate
         // sorting, filter, subtotals and remove.
-        bool isColumn = selectedRanges[0].Direction == LayoutDirection.Horizontal;
+        bool isColumn = selectedRanges[0].Direction == LayoutDirection.horizontal;
         bool isDateTimeDimension = ((dimensions[0] is ITimeDimension) ? ((ITimeDimension)dimensions[0]).HasDateTimeMembers : false);
         bool hasSpanSelection = grid.GridDocument.Selector.HasSpanSelection();
 
@@ -504,7 +504,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 if ((isColumn))
                 {
-                    if (dimensions[0].DimensionType != DimensionTypes.Measures)
+                    if (dimensions[0].DimensionType != DimensionTypes.Measure)
                     {
                         // Inject the filter button next to column heading
                         if (!selectionInSameDimension)

@@ -394,22 +394,22 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // Only pure cell selections or pure field selections get their menus here. Member
             // menus are used when members are selected without fields, even if other range kinds
             // are mixed in.
-            if (rangeTypes == RangeTypes.CellRange)
+            if (rangeTypes == RangeTypes.Values)
             {
 
                 GridView.AppendValuesMenu(grid, selectedRanges, isCurrentSelectionMenu, ref menu);
 
 
             }
-            else if (rangeTypes == RangeTypes.FieldRange)
+            else if (rangeTypes == RangeTypes.Fields)
             {
 
                 GridView.AppendFieldsMenu(grid, selectedRanges, participatingDimensions, isCurrentSelectionMenu, ref menu);
 
 
             }
-            else if (((rangeTypes & RangeTypes.MemberRange) == RangeTypes.MemberRange) &&
-                     ((rangeTypes & RangeTypes.FieldRange) != RangeTypes.FieldRange))
+            else if (((rangeTypes & RangeTypes.Members) == RangeTypes.Members) &&
+                     ((rangeTypes & RangeTypes.Fields) != RangeTypes.Fields))
             {
 
                 GridView.AppendMembersMenu(grid, selectedRanges, participatingDimensions, isCurrentSelectionMenu, ref menu);

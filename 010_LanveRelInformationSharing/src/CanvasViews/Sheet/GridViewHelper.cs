@@ -131,7 +131,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			if (current == null)
 				return range;
 
-			if (current.Direction == LayoutDirection.Columns)
+			if (current.Direction == LayoutDirection.horizontal)
 			{
 				for (int r = rect.Y; r < rect.Bottom; r++)
 				{
@@ -141,7 +141,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 						range.Add (current);
 				}
 			}
-			else if (current.Direction == LayoutDirection.Rows)
+			else if (current.Direction == LayoutDirection.vertical)
 			{
 				for (int c = rect.X; c < rect.Right; c++)
 				{

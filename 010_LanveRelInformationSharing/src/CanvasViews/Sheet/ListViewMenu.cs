@@ -112,7 +112,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			{
 				// The four auto-select items behave like radio buttons only because
 				// UpdatePreferencesItems checks exactly the one matching AutoSelectionMode.
-				Settings__Widgets__List.Instance.Default_AutoSelectionMode = doc.SelectionPanel.AutoSelectionMode = LanveRel.IntelliAppServices.Data.SelectionMode.Total;
+				Settings__Widgets__List.Instance.Default_AutoSelectionMode = doc.SelectionPanel.AutoSelectionMode = LanveRel.IntelliAppServices.Data.SelectionMode.All;
 				doc.IsDirty = true;
 			};
 			_preferences.Items.Add(_autoSelectTotal);
@@ -120,7 +120,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			_autoSelectFirst.IsStateControl = true;
 			_autoSelectFirst.ExecutionCallback = (o, e) =>
 			{
-				Settings__Widgets__List.Instance.Default_AutoSelectionMode = doc.SelectionPanel.AutoSelectionMode = LanveRel.IntelliAppServices.Data.SelectionMode.First;
+				Settings__Widgets__List.Instance.Default_AutoSelectionMode = doc.SelectionPanel.AutoSelectionMode = LanveRel.IntelliAppServices.Data.SelectionMode.FirstMember;
 				doc.IsDirty = true;
 			};
 			_preferences.Items.Add(_autoSelectFirst);
@@ -128,7 +128,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			_autoSelectLast.IsStateControl = true;
 			_autoSelectLast.ExecutionCallback = (o, e) =>
 			{
-				Settings__Widgets__List.Instance.Default_AutoSelectionMode = doc.SelectionPanel.AutoSelectionMode = LanveRel.IntelliAppServices.Data.SelectionMode.Last;
+				Settings__Widgets__List.Instance.Default_AutoSelectionMode = doc.SelectionPanel.AutoSelectionMode = LanveRel.IntelliAppServices.Data.SelectionMode.LastMember;
 				doc.IsDirty = true;
 			};
 			_preferences.Items.Add(_autoSelectLast);
@@ -211,9 +211,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			// callbacks do not uncheck sibling items.
 			_singleSelection.Checked = !doc.SelectionPanel.IsMultiSelection;
 			_multiSelection.Checked = doc.SelectionPanel.IsMultiSelection;
-			_autoSelectTotal.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.Total;
-			_autoSelectFirst.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.First;
-			_autoSelectLast.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.Last;
+			_autoSelectTotal.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.All;
+			_autoSelectFirst.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.FirstMember;
+			_autoSelectLast.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.LastMember;
 			_autoSelectNone.Checked = doc.SelectionPanel.AutoSelectionMode == LanveRel.IntelliAppServices.Data.SelectionMode.None;
 			_showTotal.Checked = doc.QueryBuilder.IsShowingSets;
 			_searchType.UpdateItems(doc.SearchType);

@@ -159,7 +159,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         }
                     }
                     
-                    if (dimensions[i].DimensionType == DimensionTypes.Regular || dimensions[i].DimensionType == DimensionTypes.Scenario)
+                    if (dimensions[i].DimensionType == DimensionTypes.Standard || dimensions[i].DimensionType == DimensionTypes.Scenario)
                     {
                         regularDimensions.Add(dimensions[i]);
                     }
@@ -176,7 +176,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                             indexOfTime = i;
                         }
                     }
-                    else if (dimensions[i].DimensionType == DimensionTypes.Regular || dimensions[i].DimensionType == DimensionTypes.Scenario)
+                    else if (dimensions[i].DimensionType == DimensionTypes.Standard || dimensions[i].DimensionType == DimensionTypes.Scenario)
                     {
                         regularDimensions.Add(dimensions[i]);
 
@@ -462,31 +462,31 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 // parallel-period builders below.
                 for (int j = 0; j < dim.Levels.Count; j++)
                 {
-                    if (dim.Levels[j].LevelType == LevelTypes.Year)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Years)
                     {
                         year = dim.Levels[j];
                     }
-                    if (dim.Levels[j].LevelType == LevelTypes.Quarter)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Quarters)
                     {
                         quarter = dim.Levels[j];
                     }
-                    if (dim.Levels[j].LevelType == LevelTypes.Month)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Months)
                     {
                         month = dim.Levels[j];
                     }
-                    if (dim.Levels[j].LevelType == LevelTypes.Day)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Days)
                     {
                         day = dim.Levels[j];
                     }
-                    if (dim.Levels[j].LevelType == LevelTypes.Hour)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Hours)
                     {
                         hour = dim.Levels[j];
                     }
-                    if (dim.Levels[j].LevelType == LevelTypes.Minute)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Minutes)
                     {
                         min = dim.Levels[j];
                     }
-                    if (dim.Levels[j].LevelType == LevelTypes.Second)
+                    if (dim.Levels[j].LevelType == LevelTypes.Time_Seconds)
                     {
                         sec = dim.Levels[j];
                     }
@@ -619,7 +619,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             for (int i = 0; i < dimensionReadOnlyCollection.Count; i++)
             {
-                if (dimensionReadOnlyCollection[i].DimensionType == DimensionTypes.Regular || dimensionReadOnlyCollection[i].DimensionType == DimensionTypes.Scenario)
+                if (dimensionReadOnlyCollection[i].DimensionType == DimensionTypes.Standard || dimensionReadOnlyCollection[i].DimensionType == DimensionTypes.Scenario)
                 {
                     regularDimUniqueNames[i] = dimensionReadOnlyCollection[i].Caption;
                     regularDimensions.Add(dimensionReadOnlyCollection[i]);

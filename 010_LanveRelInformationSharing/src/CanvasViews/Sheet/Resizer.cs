@@ -77,7 +77,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 // Returns -1 unless a column border is armed, so callers can test for a column
                 // resize without checking the direction first.
-                if (_direction != LayoutDirection.Horizontal)
+                if (_direction != LayoutDirection.horizontal)
                 {
                     return -1;
                 }
@@ -89,7 +89,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             get
             {
-                if (_direction != LayoutDirection.Vertical)
+                if (_direction != LayoutDirection.vertical)
                 {
                     return -1;
                 }
@@ -128,7 +128,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 // Both a direction and a position must have been set by the last hover over a
                 // border; mouse down and double-click do nothing otherwise.
-                return _direction != LayoutDirection.None && !_coordinate.IsEmpty();
+                return _direction != LayoutDirection.none && !_coordinate.IsEmpty();
             }
         }
 
@@ -156,11 +156,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		public static Cursor GetCursor(LayoutDirection direction)
 		{
 			Cursor Result = Cursors.Default;
-			if (direction == LayoutDirection.Horizontal)
+			if (direction == LayoutDirection.horizontal)
 			{
 				Result = Cursors.VSplit;
 			}
-			else if (direction == LayoutDirection.Vertical)
+			else if (direction == LayoutDirection.vertical)
 			{
 				Result = Cursors.HSplit;
 			}
@@ -180,9 +180,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			Header Header = null;
 			_host.Rows.AutoCalculateTop = false;
 			_host.Columns.AutoCalculateLeft = false;
-			PanelRange rowPanelRange = _host.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
-			PanelRange columnPanelRange = _host.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-			if (rowPanelRange != null && panelLayout == LayoutDirection.Horizontal)
+			PanelRange rowPanelRange = _host.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
+			PanelRange columnPanelRange = _host.Report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+			if (rowPanelRange != null && panelLayout == LayoutDirection.horizontal)
 			{
 				// Holds size refresh back while many rows change, and releases it after the loop.
 				_host.FreezeSizeRefresh = true;
@@ -219,7 +219,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				}
 				_host.FreezeSizeRefresh = false;
 			}
-			if (columnPanelRange != null && panelLayout == LayoutDirection.Vertical)
+			if (columnPanelRange != null && panelLayout == LayoutDirection.vertical)
 			{
 				_host.FreezeSizeRefresh = true;
 				Rectangle rect = columnPanelRange.GetRectangle();
@@ -267,14 +267,14 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             _isSessionStarted = false;
             _wasResized = false;
             _coordinate = Position.Empty;
-            _direction = LayoutDirection.None;
+            _direction = LayoutDirection.none;
         }
 
 		public void Draw(PaintEventArgs e)
 		{
 			PrismNullArgumentException.VerifyNotNull(e, "e");
 			Rectangle tmpRangeRectangle = Rectangle.Empty;
-			if (_direction == LayoutDirection.Horizontal)
+			if (_direction == LayoutDirection.horizontal)
 			{
 			    if (_drawColumnResize)
 			    {
@@ -285,7 +285,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			        tmpRangeRectangle.Width = 0;
 			    }
 			}
-			else if (_direction == LayoutDirection.Vertical)
+			else if (_direction == LayoutDirection.vertical)
 			{
 			    if (_drawRowResize)
 			    {
@@ -354,7 +354,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             IMatrixRange row = null;
             if (fieldRange == null)
             {
-                mrcOfColumn = _host.Report.Matrix.GetRangeTupleByColumn(_coordinate.Column, RangeTypes.Column);
+                mrcOfColumn = _host.Report.Matrix.GetRangeTupleByColumn(_coordinate.Column, RangeTypes.HorizontalMembers);
                 if (mrcOfColumn.Count > 0)
                 {
                     _host.Report.Appearance.ModifiedTupleSizes.Remove(mrcOfColumn.ToString());
@@ -397,7 +397,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             bool forceInvalidation = false;
 
             e.Cursor = GetCursor(_direction);
-            if (_direction == LayoutDirection.Vertical)
+            if (_direction == LayoutDirection.vertical)
             {
                 int newSize = CalculateRowHeight(_coordinate.Row, e.GridCoord.Y);
                 // Sizes are stored only on mouse up. A header row with fields updates the shared
@@ -413,11 +413,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 {
                     forceInvalidation = true;
                     invalidateGrid = true;
-                    Resize_UpdateRowHeight(_coordinate.Row, LayoutDirection.Horizontal);
+                    Resize_UpdateRowHeight(_coordinate.Row, LayoutDirection.horizontal);
                     _host.Report.Appearance.GlobalRowHeight = newSize;
                 }
             }
-            else if (_direction == LayoutDirection.Horizontal)
+            else if (_direction == LayoutDirection.horizontal)
             {
                 // Clamped to the range 1 to MaxColumnWidth; a drag to the left of the column's
                 // start still gives width 1.
@@ -439,7 +439,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 }
                 else
                 {
-                    MatrixRangeCollection rangeTupleByColumn = _host.Report.Matrix.GetRangeTupleByColumn(_coordinate.Column, RangeTypes.Column);
+                    MatrixRangeCollection rangeTupleByColumn = _host.Report.Matrix.GetRangeTupleByColumn(_coordinate.Column, RangeTypes.HorizontalMembers);
                     if (rangeTupleByColumn != null && rangeTupleByColumn.Count > 0)
                     {
                         _host.Report.Appearance.AddModifiedTupleSize(rangeTupleByColumn, newSize);
@@ -472,7 +472,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // The armed state is cleared on every hover, so it only holds while the pointer rests
             // on a valid border with no button pressed.
             _coordinate = Position.Empty;
-            _direction = LayoutDirection.None;
+            _direction = LayoutDirection.none;
             if (e.Button != MouseButtons.None)
             {
                 return;
@@ -496,7 +496,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             if (e.CellEdge == CellEdge.Right && _host.ResizeHorizontally)
             {
                 _coordinate = e.Position;
-                _direction = LayoutDirection.Horizontal;
+                _direction = LayoutDirection.horizontal;
             }
             else if (e.CellEdge == CellEdge.Left && _host.ResizeHorizontally)
             {
@@ -505,13 +505,13 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (e.Position.Column > 0)
                 {
                     _coordinate = new Position(e.Position.Row, e.Position.Column - 1);
-                    _direction = LayoutDirection.Horizontal;
+                    _direction = LayoutDirection.horizontal;
                 }
             }
             else if (e.CellEdge ==  CellEdge.Bottom && _host.ResizeVertically)
             {
                 _coordinate = e.Position;
-                _direction = LayoutDirection.Vertical;
+                _direction = LayoutDirection.vertical;
             }
             else if (e.CellEdge == CellEdge.Top && _host.ResizeVertically)
             {
@@ -527,7 +527,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     {
 						_coordinate = new Position(e.Position.Row - 1, e.Position.Column);
                     }
-                    _direction = LayoutDirection.Vertical;
+                    _direction = LayoutDirection.vertical;
                 }
             }
             e.Cursor = GetCursor(_direction);
@@ -545,7 +545,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             _wasResized = true;
             bool invalidateGrid = false;
             e.Cursor = GetCursor(_direction);
-            if (_direction == LayoutDirection.Horizontal)
+            if (_direction == LayoutDirection.horizontal)
             {
                 int newSize = Math.Max(1, Math.Min(e.GridCoord.X - _host.Columns[_coordinate.Column].Left, MaxColumnWidth));
                 if (newSize > 0)

@@ -49,7 +49,7 @@ namespace LanveRel.InformationSharing.Common.Tooltips
             {
                 // Calculated members under the Measures dimension carry a formula. Calculated
                 // members elsewhere are described as an aggregation over a slicer.
-                if ((member as CalculatedMember).ParentDimension.DimensionType == DimensionTypes.Measures)
+                if ((member as CalculatedMember).ParentDimension.DimensionType == DimensionTypes.Measure)
                 {
                     BodyText = GenerateCalcMeasureText(member as CalculatedMember);
                 }
@@ -122,7 +122,7 @@ namespace LanveRel.InformationSharing.Common.Tooltips
             {
                 // On a day-level dimension the weekday is prefixed, e.g. "Monday, " followed by
                 // the caption.
-                if (member.ParentDimension.LastLevel.LevelType == LevelTypes.Day)
+                if (member.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Days)
                 {
                     result = member.DateTimeInfo.AsDateTime.DayOfWeek + ", " + member.Caption;
                 }

@@ -351,7 +351,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         /// </summary>
         private void SetExcelLikeAppearance(Dundas.Charting.WinControl.Chart chart)
         {
-            SetSeriesColors(PrismChartColorPalette.ExcelLike, chart);
+            SetSeriesColors(PrismChartColorPalette.Excel, chart);
             ((System.Windows.Forms.Control)chart).BackColor = Color.Transparent;
             chart.BackGradientType = GradientType.None;
             chart.BackGradientEndColor = Color.Transparent;

@@ -300,7 +300,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             // Colours and gridlines are set for every area, then replaced for 3D areas further
             // down. The order matters: moving the 3D block above the general settings would lose
             // the 3D colours.
-            SetSeriesColors(PrismChartColorPalette.GreenBlue, chart);
+            SetSeriesColors(PrismChartColorPalette.SeaGreen, chart);
 
             chart.BackColor = Color.Transparent;
             chart.BackGradientType = GradientType.None;
@@ -398,7 +398,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         {
             // This is the same sequence as the other styles: palette first, then chart frame,
             // areas, legends and series, with each later step able to override an earlier one.
-            SetSeriesColors(PrismChartColorPalette.Default, chart);
+            SetSeriesColors(PrismChartColorPalette.Prism, chart);
 
             chart.BackColor = Color.Transparent;
             chart.BackGradientType = GradientType.None;

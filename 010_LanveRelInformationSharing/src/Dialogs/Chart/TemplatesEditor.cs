@@ -484,7 +484,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
     {
       // PrismChartColorPalette.None applies no scheme. Any value not listed here gets the default
       // appearance.
-      if (templateName == PrismChartColorPalette.Visualization)
+      if (templateName == PrismChartColorPalette.Prism)
       {
         SetPrismChartAppearance(chart);
       }
@@ -504,7 +504,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
       {
         SetSemiTransparentAppearance(chart);
       }
-      else if (templateName == PrismChartColorPalette.ExcelLike)
+      else if (templateName == PrismChartColorPalette.Excel)
       {
         SetExcelLikeAppearance(chart);
       }
@@ -524,7 +524,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
       {
         SetBerryAppearance(chart);
       }
-      else if (templateName == PrismChartColorPalette.GreenBlue)
+      else if (templateName == PrismChartColorPalette.SeaGreen)
       {
         SetGreenBlueAppearance(chart);
       }
@@ -593,7 +593,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
     private void SetPrismChartAppearance(Chart chart)
     {
 
-      SetSeriesColors(PrismChartColorPalette.Visualization, chart);
+      SetSeriesColors(PrismChartColorPalette.Prism, chart);
 
       chart.BackColor = System.Drawing.Color.Transparent;
       chart.BackGradientType = GradientType.None;

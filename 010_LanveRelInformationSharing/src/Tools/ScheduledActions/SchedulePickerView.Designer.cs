@@ -200,7 +200,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
 			// dayOfWeekPicker
 			// 
 			this.dayOfWeekPicker.BackColor = System.Drawing.Color.Transparent;
-			this.dayOfWeekPicker.DaysOfWeek = Prism.Runtime.AES.Managers.Timelines.ScheduleDayOfWeek.DAYS_OF_WEEK.NONE;
+			this.dayOfWeekPicker.DaysOfWeek = Prism.Runtime.AES.Managers.Timelines.ScheduleDayOfWeek.DAYS_OF_WEEK.NONEDAY;
 			this.dayOfWeekPicker.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.dayOfWeekPicker.Hour = 13;
 			this.dayOfWeekPicker.Location = new System.Drawing.Point(154, 47);

@@ -38,7 +38,7 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
       _second = DateTime.Now.Second;
       // Today's day number can be 29 to 31, which not every month has.
       _dayOfMonth = DateTime.Now.Day;
-      _daysOfWeek = ScheduleDayOfWeek.DAYS_OF_WEEK.NONE;
+      _daysOfWeek = ScheduleDayOfWeek.DAYS_OF_WEEK.NONEDAY;
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
                     _numericMaskViewModel = new NumericMaskFormatVM();
                     // Float style is preselected so enabling without a loaded mask has a mask to
                     // use.
-                    _numericMaskViewModel.Selected = _numericMaskViewModel.Masks.FirstOrDefault(m => m.NumberStyle == NumberStyle.Float);
+                    _numericMaskViewModel.Selected = _numericMaskViewModel.Masks.FirstOrDefault(m => m.NumberStyle == NumberStyle.Numeric);
                     _numericMaskViewModel.PropertyChanged += _numericMaskViewModel_PropertyChanged;
                 }
                 return _numericMaskViewModel;

@@ -95,8 +95,8 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
         }
 
         /// <summary>
-        /// Overridden to return <see cref="NumberStyle.Number"/> since this <see cref="NumericMaskVM"/> will 
-        /// always address <see cref="NumberStyle.Number"/>.
+        /// Overridden to return <see cref="NumberStyle.Numeric"/> since this <see cref="NumericMaskVM"/> will 
+        /// always address <see cref="NumberStyle.Numeric"/>.
         /// </summary>
         public override NumberStyle NumberStyle
         {
@@ -104,7 +104,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 	        {
 		         // Fixed regardless of the mask passed to Set, so this model only ever describes
 		         // plain numbers.
-		         return NumberStyle.Number;
+		         return NumberStyle.Numeric;
 	        }
         }
 

@@ -1004,7 +1004,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 
 					ITimeDimension tmp = set.Slicer.Dimensionality as ITimeDimension;
 					
-					if (set.Slicer.Dimensionality.DimensionType == DimensionTypes.TimeDimension)
+					if (set.Slicer.Dimensionality.DimensionType == DimensionTypes.Time)
 					{
 						Prism.Libraries.QuestionComposition.Data.LevelReadOnlyCollection levels = set.Slicer.GetLevels();
 						
@@ -1048,7 +1048,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 
 							}
 
-							if (!this.oWidgetEditorDataItems.ContainsDimensionality(set2.Dimensionality) && set2.Dimensionality.DimensionType == DimensionTypes.TimeDimension)
+							if (!this.oWidgetEditorDataItems.ContainsDimensionality(set2.Dimensionality) && set2.Dimensionality.DimensionType == DimensionTypes.Time)
 							{
 								e.Effect = DragDropEffects.All;
 								return;
@@ -1059,7 +1059,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				else if ((data as DragData).Data is ISlicer)
 				{
 					if (!this.oWidgetEditorDataItems.ContainsDimensionality(((data as DragData).Data as ISlicer).Dimensionality)
-						&& ((data as DragData).Data as ISlicer).Dimensionality.DimensionType == DimensionTypes.TimeDimension)
+						&& ((data as DragData).Data as ISlicer).Dimensionality.DimensionType == DimensionTypes.Time)
 					{
 						e.Effect = DragDropEffects.All;
 						return;
@@ -1453,7 +1453,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 						return;
 					}
 
-					if (!this.oWidgetEditorDataItems.ContainsDimensionality(set.Dimensionality)&& set.Dimensionality.DimensionType == DimensionTypes.MeasureDimension)
+					if (!this.oWidgetEditorDataItems.ContainsDimensionality(set.Dimensionality)&& set.Dimensionality.DimensionType == DimensionTypes.Measure)
 					{
 						e.Effect = DragDropEffects.All;
 						return;
@@ -1482,7 +1482,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 
 							}
 							
-							if (!this.oWidgetEditorDataItems.ContainsDimensionality(set2.Dimensionality) && set2.Dimensionality.DimensionType == DimensionTypes.MeasureDimension)
+							if (!this.oWidgetEditorDataItems.ContainsDimensionality(set2.Dimensionality) && set2.Dimensionality.DimensionType == DimensionTypes.Measure)
 							{
 								e.Effect = DragDropEffects.All;
 								return;
@@ -1492,7 +1492,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				}
 				else if ((data as DragData).Data is ISlicer)
 				{
-					if (!this.oWidgetEditorDataItems.ContainsDimensionality(((data as DragData).Data as ISlicer).Dimensionality) && ((data as DragData).Data as ISlicer).Dimensionality.DimensionType == DimensionTypes.MeasureDimension)
+					if (!this.oWidgetEditorDataItems.ContainsDimensionality(((data as DragData).Data as ISlicer).Dimensionality) && ((data as DragData).Data as ISlicer).Dimensionality.DimensionType == DimensionTypes.Measure)
 					{
 						e.Effect = DragDropEffects.All;
 						return;
@@ -1762,7 +1762,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					// failing that of the measure or time. Measure dimensions are rejected, and
 					// each dimension may appear in the tree only once.
 					if (this.ScopeFromSameDataSource(set2.Slicer)
-						&& set2.Dimensionality.DimensionType != DimensionTypes.MeasureDimension
+						&& set2.Dimensionality.DimensionType != DimensionTypes.Measure
 						&& (!this.ContainsDimensionality(this.oScopeTree, set2.Dimensionality)))
 					{
 						e.Cancel = false;
@@ -1781,7 +1781,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 							Set set2 = objArray[i] as Set;
 
 							//Check if the dimensionality already exists on the tree.
-							if (set2.Dimensionality.DimensionType != DimensionTypes.MeasureDimension && 
+							if (set2.Dimensionality.DimensionType != DimensionTypes.Measure && 
 								(!this.ContainsDimensionality(this.oScopeTree, set2.Dimensionality)))
 							{
 								e.Cancel = false;
@@ -1793,7 +1793,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				else if ((data as DragData).Data is ISlicer)
 				{
 					if (!this.oWidgetEditorDataItems.ContainsDimensionality(((data as DragData).Data as ISlicer).Dimensionality)
-						&& ((data as DragData).Data as ISlicer).Dimensionality.DimensionType != DimensionTypes.MeasureDimension
+						&& ((data as DragData).Data as ISlicer).Dimensionality.DimensionType != DimensionTypes.Measure
 						&& (!this.ContainsDimensionality(this.oScopeTree, ((data as DragData).Data as ISlicer).Dimensionality)))
 					{
 						e.Cancel = false;

@@ -254,14 +254,14 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
             else if (this._tree.SelectedNodes[0] is DimensionNode && !this._activeDatasource.IsAbacus)
             {
                 DimensionNode node = this._tree.SelectedNodes[0] as DimensionNode;
-                if (!(this._tree.SelectedNodes[0] is LinkedDimensionNode) && node.Dimension.DimensionType != DimensionTypes.MeasureDimension)
+                if (!(this._tree.SelectedNodes[0] is LinkedDimensionNode) && node.Dimension.DimensionType != DimensionTypes.Measure)
                     this._tree.MenuManager.Commands["DX_Menu_RenameDimension"].Execute(this._tree, this._tree.SelectionFilter, this._tree.SelectedNodes);
             }
             else if (this._tree.SelectedNodes[0] is MemberNode && !this._activeDatasource.IsAbacus)
             {
                 // Only members of the measure dimension can be renamed this way; plain dimension
                 // members are not.
-                if (((MemberNode)this._tree.SelectedNodes[0]).Member.ParentDimension.DimensionType == DimensionTypes.MeasureDimension)
+                if (((MemberNode)this._tree.SelectedNodes[0]).Member.ParentDimension.DimensionType == DimensionTypes.Measure)
                     this._tree.MenuManager.Commands["DX_Menu_RenameMeasure"].Execute(this._tree, this._tree.SelectionFilter, this._tree.SelectedNodes);
             }
             else if (this._tree.SelectedNodes[0] is WidgetNode)
@@ -400,7 +400,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
                     if (hirs.TryGetValue(dim.Hierarchy, out hnode) == false)
                     {
                         bool isTime = LanveRel.InformationSourceManager.Dimensions.DimensionSettings.IsTimeDimension(dim)
-                            || dim.DimensionType == DimensionTypes.TimeHierarchy;
+                            || dim.DimensionType == DimensionTypes.Time;
                         if (isTime)
                             hnode = new TimeHierarchyNode(dim.Hierarchy);
                         else
@@ -735,7 +735,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 
             // Abacus measure dimensions list calculations directly among their children; other
             // sources keep them under the calcs node, which must be expanded to populate.
-            if (_activeDatasource.IsAbacus && dimNode.Dimension.DimensionType == DimensionTypes.MeasureDimension)
+            if (_activeDatasource.IsAbacus && dimNode.Dimension.DimensionType == DimensionTypes.Measure)
                 calcNode = dimNode.Nodes.GetNodeByCaptionNonCaseSensitive(caption);
             else
             {

@@ -95,7 +95,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 
         /// <summary>
         /// Defines the type of Dimension supported by this WidgetPanel.
-        /// Set to <see cref="DimensionTypes.None"/> to disable this check.
+        /// Set to <see cref="DimensionTypes.Unknown"/> to disable this check.
         /// When supporting multiple types, use the logical '|' operator
         /// </summary>
         public DimensionTypes SupportedDimensionType
@@ -444,7 +444,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
                 }
 
                 // Check against Accouptable dimension type for this Panel
-                if (this._supportedDimensionType != DimensionTypes.None &&
+                if (this._supportedDimensionType != DimensionTypes.Unknown &&
                     s.Dimensionality.DimensionType != this._supportedDimensionType)
                 {
                     this.ShowDropTooltip(new SingleDimensionalityDefinedTooltip(_widgetPanel.HeaderCaption + " Panel", this._supportedDimensionType, s.Dimensionality));

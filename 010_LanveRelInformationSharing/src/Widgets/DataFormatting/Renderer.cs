@@ -47,9 +47,9 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
             // alignment drops the 22 cap, and both Fit branches give min(inner width, inner
             // height).
             int maxWidth = Limit(DefaultMaxSymmetricShapeSize, innerBounds.Height, innerBounds.Width);
-            if (valign == DFDrawing.VAlign.Fit)
+            if (valign == DFDrawing.VAlign.Stretch)
                 maxWidth = Limit(innerBounds.Height, innerBounds.Width);
-            if (halign == DFDrawing.HAlign.Fit)
+            if (halign == DFDrawing.HAlign.Stretch)
                 maxWidth = Limit(innerBounds.Width, innerBounds.Height);
             // The padding is taken off here and added back below, so Value scales only the part
             // above the 4 px minimum. For an inner 40x30 without Fit, maxWidth is 22 - 4 = 18. A
@@ -67,7 +67,7 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                     break;
                 case DFDrawing.HAlign.Left:
                     break;
-                case DFDrawing.HAlign.Fit:
+                case DFDrawing.HAlign.Stretch:
                 case DFDrawing.HAlign.Center:
                     squareBounds.X = innerBounds.X + (innerBounds.Width - squareBounds.Width) / 2;
                     break;
@@ -81,8 +81,8 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                 case DFDrawing.VAlign.Bottom:
                     squareBounds.Y = innerBounds.Bottom - squareBounds.Height;
                     break;
-                case DFDrawing.VAlign.Middle:
-                case DFDrawing.VAlign.Fit:
+                case DFDrawing.VAlign.Center:
+                case DFDrawing.VAlign.Stretch:
                     squareBounds.Y = innerBounds.Y + (innerBounds.Height - squareBounds.Height) / 2;
                     break;
             }
@@ -127,7 +127,7 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                         break;
                     case DFDrawing.HAlign.Left:
                         break;
-                    case DFDrawing.HAlign.Fit:
+                    case DFDrawing.HAlign.Stretch:
                         break;
                 }
 
@@ -135,13 +135,13 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                 // for example, Middle in a 30 px cell gives Y = bounds.Y + 6.
                 switch (dbar.VerticalAlignment)
                 {
-                    case DFDrawing.VAlign.Fit:
+                    case DFDrawing.VAlign.Stretch:
                         break;
                     case DFDrawing.VAlign.Top:
                         barBounds.Height = DefaultBarSize;
                         barBounds.Y = bounds.Y;
                         break;
-                    case DFDrawing.VAlign.Middle:
+                    case DFDrawing.VAlign.Center:
                         barBounds.Height = DefaultBarSize;
                         barBounds.Y = bounds.Y + (bounds.Height - barBounds.Height) / 2;
                         break;
@@ -162,7 +162,7 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                 squareBounds.Height = 1;
                 switch (dbar.VerticalAlignment)
                 {
-                    case DFDrawing.VAlign.Middle:
+                    case DFDrawing.VAlign.Center:
                         barBounds.Y = bounds.Y + (bounds.Height - barBounds.Height) / 2;
                         break;
                     case DFDrawing.VAlign.Bottom:
@@ -170,7 +170,7 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                         break;
                     case DFDrawing.VAlign.Top:
                         break;
-                    case DFDrawing.VAlign.Fit:
+                    case DFDrawing.VAlign.Stretch:
                         break;
                 }
                 // Across a vertical bar the thickness is a fixed 18 px, except with Fit, which
@@ -189,7 +189,7 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
                         barBounds.Width = DefaultBarSize;
                         barBounds.X = bounds.X;
                         break;
-                    case DFDrawing.HAlign.Fit:
+                    case DFDrawing.HAlign.Stretch:
                         break;
                 }
             }
@@ -197,7 +197,7 @@ namespace LanveRel.InformationSharing.Widgets.DataFormatting
             g.FillRectangle(barBrush1, barBounds);
 
             // The outline is drawn only when either alignment is Fit.
-            if (dbar.HorizontalAlignment == DFDrawing.HAlign.Fit || dbar.VerticalAlignment == DFDrawing.VAlign.Fit)
+            if (dbar.HorizontalAlignment == DFDrawing.HAlign.Stretch || dbar.VerticalAlignment == DFDrawing.VAlign.Stretch)
                 g.DrawRectangle(Prism.Runtime.Common.Drawing.CPens.GetPen(1, borderColor), barBounds);
         }
 

@@ -20,7 +20,7 @@ namespace LanveRel.InformationSharing.Widgets.Settings
         [DefaultValue(false), XmlAttribute]
         public bool Default_IsShowingTotals { get; set; }
 
-        [DefaultValue(SelectionMode.Points), XmlAttribute]
+        [DefaultValue(SelectionMode.None), XmlAttribute]
         public SelectionMode Default_AutoSelectionMode { get; set; }
 
         [DefaultValue(false), XmlAttribute]

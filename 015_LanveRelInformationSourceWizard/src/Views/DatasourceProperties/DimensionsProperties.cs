@@ -109,7 +109,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
         {
             string origName = dim.Caption;
 
-            if (dim.DimensionType == DimensionTypes.Regular || dim.DimensionType == DimensionTypes.Other)
+            if (dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.Standard)
             {
                 return origName;
             }
@@ -151,9 +151,9 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             dimArgs.FieldName = GetDimensionOriginalName(dim);
             // Time dimensions are breakdowns, so only regular and other types count as the field
             // being a dimension itself.
-            dimArgs.IsDimension = dim.DimensionType == DimensionTypes.Regular || dim.DimensionType == DimensionTypes.Other;
+            dimArgs.IsDimension = dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.Standard;
             dimArgs.IsNumeric = dim.IsNumeric;
-            dimArgs.IsTime = dim.DimensionType == DimensionTypes.Other || dim.DimensionType == DimensionTypes.Time;
+            dimArgs.IsTime = dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.Time;
             dimArgs.HasCalendar = dim.Caption.EndsWith("(Calendar)");
             dimArgs.HasMonths= dim.Caption.EndsWith("(Months)");
             dimArgs.HasWeekDays= dim.Caption.EndsWith("(Weekdays)");
@@ -242,7 +242,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
         {
             // Merges one more metadata dimension into an existing row. Flags are only ever set,
             // never cleared, so each breakdown found adds to the row.
-            if (dim.DimensionType == DimensionTypes.Other)
+            if (dim.DimensionType == DimensionTypes.Standard)
             {
                 args.IsDimension = true;
             }
@@ -250,7 +250,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             if (dim.IsNumeric)
                 args.IsNumeric = true;
 
-            if (dim.DimensionType == DimensionTypes.Time || dim.DimensionType == DimensionTypes.Other)
+            if (dim.DimensionType == DimensionTypes.Time || dim.DimensionType == DimensionTypes.Standard)
             {
                 args.IsTime = true;
             }
@@ -281,7 +281,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
         {
             switch (aggType)
             {
-                case AggregationTypes.Average:
+                case AggregationTypes.Avg:
                     dimArgs.HasAvg = true;
                     break;
                 case AggregationTypes.Count:
@@ -290,10 +290,10 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
                 case AggregationTypes.DistinctCount:
                     dimArgs.HasDistinctCount = true;
                     break;
-                case AggregationTypes.Maximum:
+                case AggregationTypes.Max:
                     dimArgs.HasMax = true;
                     break;
-                case AggregationTypes.Minimum:
+                case AggregationTypes.Min:
                     dimArgs.HasMin = true;
                     break;
                 case AggregationTypes.Sum:
@@ -399,7 +399,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.FullCalendar), DimensionSettings.GetLevelCaption(LevelTypes.FullCalendar, dimArgs.FieldName), LevelTypes.FullCalendar);
             tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.FullQuarter), DimensionSettings.GetLevelCaption(LevelTypes.FullQuarter, dimArgs.FieldName), LevelTypes.FullQuarter);
             tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.MonthOfYear), DimensionSettings.GetLevelCaption(LevelTypes.MonthOfYear, dimArgs.FieldName), LevelTypes.MonthOfYear);
-            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.Day), DimensionSettings.GetLevelCaption(LevelTypes.Day, dimArgs.FieldName), LevelTypes.Day);
+            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.Time_Days), DimensionSettings.GetLevelCaption(LevelTypes.Time_Days, dimArgs.FieldName), LevelTypes.Time_Days);
 
             // A dead field's breakdowns are always hidden. Otherwise each breakdown is visible if
             // it was chosen or if visibility is forced.
@@ -413,19 +413,19 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             tempDim.IsDeadDimension = dimArgs.IsDead;
 
             tempDim = newMDD.CreateDimension(dimArgs.BaseColumn, DimensionSettings.GetAggWeekdaysCaption(dimArgs.FieldName), DimensionTypes.Time);
-            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.DayOfWeek), WizardHandler.DAYOFWEEK_LEVEL_CAPTION, LevelTypes.DayOfWeek);
+            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.Time_DaysOfWeek), WizardHandler.DAYOFWEEK_LEVEL_CAPTION, LevelTypes.Time_DaysOfWeek);
             tempDim.IsVisible = dimArgs.IsDead ? false : dimArgs.HasWeekDays || forceVisibility;
             tempDim.IsNumeric = true;
             tempDim.IsDeadDimension = dimArgs.IsDead;
 
             tempDim = newMDD.CreateDimension(dimArgs.BaseColumn, DimensionSettings.GetWeeksCaption(dimArgs.FieldName), DimensionTypes.Time);
-            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.WeekOfYear), WizardHandler.WEEKS_LEVEL_CAPTION, LevelTypes.WeekOfYear);
+            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.Time_Weeks), WizardHandler.WEEKS_LEVEL_CAPTION, LevelTypes.Time_Weeks);
             tempDim.IsVisible = dimArgs.IsDead ? false : dimArgs.HasWeeks || forceVisibility;
             tempDim.IsNumeric = true;
             tempDim.IsDeadDimension = dimArgs.IsDead;
 
             tempDim = newMDD.CreateDimension(dimArgs.BaseColumn, DimensionSettings.GetHoursCaption(dimArgs.FieldName), DimensionTypes.Time);
-            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.Hour), WizardHandler.HOURS_LEVEL_CAPTION, LevelTypes.Hour);
+            tempDim.CreateLevel(GetTimeLevelBaseColumn(dimArgs.FieldName, LevelTypes.Time_Hours), WizardHandler.HOURS_LEVEL_CAPTION, LevelTypes.Time_Hours);
             tempDim.IsVisible = dimArgs.IsDead ? false : dimArgs.HasHours || forceVisibility;
             tempDim.IsNumeric = true;
             tempDim.IsDeadDimension = dimArgs.IsDead;
@@ -447,7 +447,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
 
         private void CreateRegularDimension(DimensionArgs dimArgs, MetaDataDefinition newMDD)
         {
-            DimensionTypes dimType = dimArgs.IsTime ? DimensionTypes.Other : DimensionTypes.Regular;
+            DimensionTypes dimType = dimArgs.IsTime ? DimensionTypes.Standard : DimensionTypes.Standard;
             MetaDataDimension dim = newMDD.CreateDimension(dimArgs.BaseColumn, dimArgs.FieldName, dimType);
             dim.IsNumeric = dimArgs.IsNumeric;
             dim.CreateLevel(dimArgs.BaseColumn, dimArgs.FieldName);
@@ -465,15 +465,15 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             measure.IsNumeric = true;
             measure.IsVisible = !dimArgs.IsDead && dimArgs.HasSum;
 
-            measure = measureLevel.CreateMeasure(dimArgs.BaseColumn, handler.GetAliasMeasureName(dimArgs.FieldName, AggregationTypes.Average), AggregationTypes.Average);
+            measure = measureLevel.CreateMeasure(dimArgs.BaseColumn, handler.GetAliasMeasureName(dimArgs.FieldName, AggregationTypes.Avg), AggregationTypes.Avg);
             measure.IsNumeric = true;
             measure.IsVisible = !dimArgs.IsDead && dimArgs.HasAvg;
 
-            measure = measureLevel.CreateMeasure(dimArgs.BaseColumn, handler.GetAliasMeasureName(dimArgs.FieldName, AggregationTypes.Minimum), AggregationTypes.Minimum);
+            measure = measureLevel.CreateMeasure(dimArgs.BaseColumn, handler.GetAliasMeasureName(dimArgs.FieldName, AggregationTypes.Min), AggregationTypes.Min);
             measure.IsNumeric = true;
             measure.IsVisible = !dimArgs.IsDead && dimArgs.HasMin;
 
-            measure = measureLevel.CreateMeasure(dimArgs.BaseColumn, handler.GetAliasMeasureName(dimArgs.FieldName, AggregationTypes.Maximum), AggregationTypes.Maximum);
+            measure = measureLevel.CreateMeasure(dimArgs.BaseColumn, handler.GetAliasMeasureName(dimArgs.FieldName, AggregationTypes.Max), AggregationTypes.Max);
             measure.IsNumeric = true;
             measure.IsVisible = !dimArgs.IsDead && dimArgs.HasMax;
 
@@ -509,7 +509,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             // create new measure dimension
             MetaDataDimension dim = newMDD.CreateDimension(WizardHandler.MEASURE_DIMENSION_NAME, WizardHandler.MEASURE_DIMENSION_CAPTION, DimensionTypes.Measure);
             // create a level in that dimension
-            MetaDataLevel measureLevel = dim.CreateLevel(WizardHandler.MEASURE_LEVEL_NAME, WizardHandler.MEASURE_LEVEL_CAPTION, LevelTypes.MeasureDimension);
+            MetaDataLevel measureLevel = dim.CreateLevel(WizardHandler.MEASURE_LEVEL_NAME, WizardHandler.MEASURE_LEVEL_CAPTION, LevelTypes.Measures_Level);
             // return this level, since the measures need to be added to it
             return measureLevel;
         }
@@ -788,7 +788,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
 
             for (int i = 0; i < measureDim.Levels.Count; i++)
             {
-                if (measureDim.Levels[i].LevelType == LevelTypes.MeasureDimension)
+                if (measureDim.Levels[i].LevelType == LevelTypes.Measures_Level)
                 {
                     return measureDim.Levels[i];
                 }
@@ -816,7 +816,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             MetaDataLevel measureLevel = null;
             for (int i = 0; i < measureDim.Levels.Count; i++)
             {
-                if (measureDim.Levels[i].LevelType == LevelTypes.MeasureDimension)
+                if (measureDim.Levels[i].LevelType == LevelTypes.Measures_Level)
                 {
                     measureLevel = measureDim.Levels[i];
                     break;
@@ -910,17 +910,17 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
                                 dimArgs.HasMonths = currDim.IsVisible;
                             }
                             else if (currDim.Levels.Count == 1 &&
-                                currDim.Levels[0].LevelType == LevelTypes.DayOfWeek)
+                                currDim.Levels[0].LevelType == LevelTypes.Time_DaysOfWeek)
                             {
                                 dimArgs.HasWeekDays = currDim.IsVisible;
                             }
                             else if (currDim.Levels.Count == 1 &&
-                                currDim.Levels[0].LevelType == LevelTypes.WeekOfYear)
+                                currDim.Levels[0].LevelType == LevelTypes.Time_Weeks)
                             {
                                 dimArgs.HasWeeks = currDim.IsVisible;
                             }
                             else if (currDim.Levels.Count == 1 &&
-                                currDim.Levels[0].LevelType == LevelTypes.Hour)
+                                currDim.Levels[0].LevelType == LevelTypes.Time_Hours)
                             {
                                 dimArgs.HasHours = currDim.IsVisible;
                             }

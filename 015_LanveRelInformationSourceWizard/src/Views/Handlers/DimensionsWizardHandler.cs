@@ -105,7 +105,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
 
         /// <summary>
         /// Count gets the suffix " (duplicates)", and DistinctCount is shown simply as "Count X".
-        /// Every other type uses its enum name, so Average gives "Average X", not "Avg X".
+        /// Every other type uses its enum name, so Avg gives "Avg X".
         /// </summary>
         public string GetAliasMeasureName(string fieldName, AggregationTypes aggType)
         {
@@ -185,8 +185,8 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
         public static string SEPARATOR = ".";
 
         /// <summary>
-        /// Joins with a literal "." and the enum name, for example ("OrderDate", RegularTimeYear)
-        /// gives "OrderDate.RegularTimeYear".
+        /// Joins with a literal "." and the enum name, for example ("OrderDate", Time_Years)
+        /// gives "OrderDate.Time_Years".
         /// </summary>
         public static string GetTimeLevelBaseColumn(string caption, LevelTypes levelType)
         {
@@ -196,15 +196,15 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
         #region Native
 
         /// <summary>
-        /// A date column is typed RegularDateTime here, in addition to the calendar dimensions made
+        /// A date column is typed DateTime here, in addition to the calendar dimensions made
         /// by CreateDateTimeDimension.
         /// </summary>
         public void CreateRegularDimension(MetaDataDefinition mdd, IDataColumn field, bool visible)
         {
-            DimensionTypes dimType = DimensionTypes.StandardDimension;
+            DimensionTypes dimType = DimensionTypes.Standard;
             if (field.IsDateTime)
             {
-                dimType = DimensionTypes.RegularDateTime;
+                dimType = DimensionTypes.DateTime;
             }
             string caption = GetValidFieldName(field.Name, field.Alias);
 
@@ -230,7 +230,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             MetaDataLevel level = measures.CreateLevel(
                 MEASURE_LEVEL_NAME,
                 MEASURE_LEVEL_CAPTION,
-                LevelTypes.RegularAllDistinct);
+                LevelTypes.All_Level);
 
             return level;
         }
@@ -245,7 +245,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             MetaDataLevel level = measures.CreateLevel(
                 MEASURE_LEVEL_NAME,
                 MEASURE_LEVEL_CAPTION,
-                LevelTypes.RegularAllDistinct);
+                LevelTypes.All_Level);
 
             return level;
         }
@@ -267,8 +267,8 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
 
             // Avg
             measure = measureLevel.CreateMeasure(field.Name,
-                GetAliasMeasureName(caption, AggregationTypes.Average),
-                AggregationTypes.Average);
+                GetAliasMeasureName(caption, AggregationTypes.Avg),
+                AggregationTypes.Avg);
             measure.IsNumeric = true;
             measure.IsVisible = false;
 
@@ -338,37 +338,37 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
 
             MetaDataDimension dim = mdd.CreateDimension(field.Name,
                 DimensionSettings.GetCalendarCaption(caption),
-                DimensionTypes.CalendarDateTime);
+                DimensionTypes.Time);
             dim.IsNumeric = false;
 
             // The main calendar hierarchy runs from year down to day, in this order, and is marked
             // non-numeric.
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeYear), DimensionSettings.GetLevelCaption(LevelTypes.RegularTimeYear, caption), LevelTypes.RegularTimeYear);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeQuarter), DimensionSettings.GetLevelCaption(LevelTypes.RegularTimeQuarter, caption), LevelTypes.RegularTimeQuarter);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeMonth), DimensionSettings.GetLevelCaption(LevelTypes.RegularTimeMonth, caption), LevelTypes.RegularTimeMonth);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeDay), DimensionSettings.GetLevelCaption(LevelTypes.RegularTimeDay, caption), LevelTypes.RegularTimeDay);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Years), DimensionSettings.GetLevelCaption(LevelTypes.Time_Years, caption), LevelTypes.Time_Years);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Quarters), DimensionSettings.GetLevelCaption(LevelTypes.Time_Quarters, caption), LevelTypes.Time_Quarters);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Months), DimensionSettings.GetLevelCaption(LevelTypes.Time_Months, caption), LevelTypes.Time_Months);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Days), DimensionSettings.GetLevelCaption(LevelTypes.Time_Days, caption), LevelTypes.Time_Days);
 
             dim.IsVisible = visible;
 
             // The single-level breakdowns below are marked numeric, and each level takes its
             // dimension's caption.
-            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetAggMonthsCaption(caption), DimensionTypes.CalendarDateTime);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeMonth), dim.Caption, LevelTypes.RegularTimeMonth);
+            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetAggMonthsCaption(caption), DimensionTypes.Time);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Months), dim.Caption, LevelTypes.Time_Months);
             dim.IsVisible = visible;
             dim.IsNumeric = true;
 
-            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetAggWeekdaysCaption(caption), DimensionTypes.CalendarDateTime);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeDayOfWeek), dim.Caption, LevelTypes.RegularTimeDayOfWeek);
+            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetAggWeekdaysCaption(caption), DimensionTypes.Time);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_DaysOfWeek), dim.Caption, LevelTypes.Time_DaysOfWeek);
             dim.IsVisible = visible;
             dim.IsNumeric = true;
 
-            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetWeeksCaption(caption), DimensionTypes.CalendarDateTime);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeWeek), dim.Caption, LevelTypes.RegularTimeWeek);
+            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetWeeksCaption(caption), DimensionTypes.Time);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Weeks), dim.Caption, LevelTypes.Time_Weeks);
             dim.IsVisible = visible;
             dim.IsNumeric = true;
 
-            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetHoursCaption(caption), DimensionTypes.CalendarDateTime);
-            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.RegularTimeHour), dim.Caption, LevelTypes.RegularTimeHour);
+            dim = mdd.CreateDimension(field.Name, DimensionSettings.GetHoursCaption(caption), DimensionTypes.Time);
+            dim.CreateLevel(GetTimeLevelBaseColumn(field.Name, LevelTypes.Time_Hours), dim.Caption, LevelTypes.Time_Hours);
             dim.IsVisible = visible;
             dim.IsNumeric = true;
         }
@@ -381,7 +381,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             // The cube's unique name, taken from the SrcUniqueName extended property, becomes the
             // base column. The value is left for the server to aggregate.
             string uniqueName = field.ExtendedProperties["SrcUniqueName"].AsString;
-            measureLevel.CreateMeasure(uniqueName, field.Alias, AggregationTypes.ServerAggregate);
+            measureLevel.CreateMeasure(uniqueName, field.Alias, AggregationTypes.NativeAggregation);
         }
 
         /// <summary>
@@ -411,7 +411,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
         public void OLAP_CreateRegularDimension(MetaDataDefinition mdd, IDatabase db, IDataColumn field)
         {
             string uniqueName = field.ExtendedProperties["SrcUniqueName"].AsString;
-            var dimension = mdd.CreateDimension(uniqueName, field.Alias, DimensionTypes.StandardDimension);
+            var dimension = mdd.CreateDimension(uniqueName, field.Alias, DimensionTypes.Standard);
             dimension.IsNumeric = false;
             dimension.IsVisible = true; //if FALSE, MUTLIDIM QUESTION WILL FAIL.
             dimension.Caption = field.Alias;
@@ -459,7 +459,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             bool isNumeric, bool isVisible, Levels levels, bool isDead)
         {
             OLAP_CreateDimension(mdd, dimName, dimCaption,
-                DimensionTypes.StandardDimension, isNumeric, isVisible, levels, isDead);
+                DimensionTypes.Standard, isNumeric, isVisible, levels, isDead);
         }
 
         /// <summary>
@@ -468,7 +468,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
         /// </summary>
         public void OLAP_CreateDateTimeDimension(MetaDataDefinition mdd, IDatabase db, IDataColumn field)
         {
-            var dimension = mdd.CreateDimension(field.Name, field.Alias, DimensionTypes.CalendarDateTime);
+            var dimension = mdd.CreateDimension(field.Name, field.Alias, DimensionTypes.Time);
             dimension.IsNumeric = false;
             dimension.IsVisible = true; //if FALSE, MUTLIDIM QUESTION WILL FAIL.
             dimension.Caption = field.Alias;
@@ -490,7 +490,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             bool isNumeric, bool isVisible, Levels levels, bool isDead)
         {
             OLAP_CreateDimension(mdd, dimName, dimCaption,
-                DimensionTypes.CalendarDateTime, isNumeric, isVisible, levels, isDead);
+                DimensionTypes.Time, isNumeric, isVisible, levels, isDead);
         }
 
         /// <summary>
@@ -641,14 +641,14 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
         }
 
         /// <summary>
-        /// Aggregation types without a prefix, such as ServerAggregate, return baseColumn
+        /// Aggregation types without a prefix, such as NativeAggregation, return baseColumn
         /// unchanged.
         /// </summary>
         public static string To(string baseColumn, AggregationTypes aggregation)
         {
             switch (aggregation)
             {
-                case AggregationTypes.Average:
+                case AggregationTypes.Avg:
                     return ToAvg(baseColumn);
                 case AggregationTypes.Count:
                     return ToCount(baseColumn);

@@ -177,7 +177,7 @@ namespace Prism.Service.Widgets.Data
 
             // Measure fields are skipped because they are not turned into slicers here.
             foreach (var setItem in from t in panel.Items.OfType<SetItem>()
-                where (t.Dimensionality.DimensionType != DimensionTypes.Measures)
+                where (t.Dimensionality.DimensionType != DimensionTypes.Measure)
                 select t)
             {
                 this.AppendSlicer(q, setItem, ualQuery, targetQueryPanel);

@@ -463,7 +463,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
             members = mems;
 
             foreach (var mbr in reader.ForegroundMembers)
-                if (mbr.ParentDimension.DimensionType == DimensionTypes.Measures)
+                if (mbr.ParentDimension.DimensionType == DimensionTypes.Measure)
                     measure = mbr;
                 else
                     mems.Add(mbr);

@@ -212,7 +212,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
                     // A function target takes only the first measure member of the first group set
                     // whose slicer is valid; if no such set exists, the value stays null and the
                     // caller falls back to a default.
-                    Set unionSet = tuple.FirstOrDefault<Set>(s => s.IsGroup && s.Slicer.IsValid && s.Dimensionality.DimensionType == DimensionTypes.Measures);
+                    Set unionSet = tuple.FirstOrDefault<Set>(s => s.IsGroup && s.Slicer.IsValid && s.Dimensionality.DimensionType == DimensionTypes.Measure);
                     if (unionSet != null)
                     {
                         values = ((MemberSlicer)unionSet.Slicer).Members.OfType<IAssignable>().Take(1);
@@ -232,7 +232,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
 
                     // Measure sets are dropped because a member-typed target only takes
                     // non-measure slicers.
-                    values = tuple.OfType<Set>().Where(set => set.Dimensionality.DimensionType != DimensionTypes.Measures).Select(set => set.Slicer);
+                    values = tuple.OfType<Set>().Where(set => set.Dimensionality.DimensionType != DimensionTypes.Measure).Select(set => set.Slicer);
 
                     // Under a measured value, a descendants slicer is wrapped in an All function
                     // for its dimensionality, while other slicers pass through as they are. The
@@ -317,16 +317,16 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
 
                                     switch (startMember.ParentLevel.LevelType)
                                     {
-                                        case LevelTypes.Day:
+                                        case LevelTypes.Time_Days:
                                             apply = d => d.AddDays(1);
                                             break;
-                                        case LevelTypes.Year:
+                                        case LevelTypes.Time_Years:
                                             apply = d => d.AddYears(1);
                                             break;
-                                        case LevelTypes.Month:
+                                        case LevelTypes.Time_Months:
                                             apply = d => d.AddMonths(1);
                                             break;
-                                        case LevelTypes.Quarter:
+                                        case LevelTypes.Time_Quarters:
                                             apply = d => d.AddQuarters(1);
                                             break;
                                     }

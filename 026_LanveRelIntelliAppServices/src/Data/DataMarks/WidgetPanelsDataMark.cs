@@ -118,7 +118,7 @@ namespace LanveRel.IntelliAppServices.Data.DataMarks
 				from p in targetPanels
 
 				from item in p.Items.OfType<SetItem>()
-				where item.Dimensionality.DimensionType != DimensionTypes.Simple
+				where item.Dimensionality.DimensionType != DimensionTypes.Standard
 
 				from set in item.EnumerateHierarchy()
 				select set;

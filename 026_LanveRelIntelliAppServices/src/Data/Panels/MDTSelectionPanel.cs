@@ -397,7 +397,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 
             // Only group sets are taken. Measure sets are skipped unless the panel holds only
             // measures.
-            foreach (var set in value.ValueAsTuple.OfType<Set>().Where(s => s.IsGroup && (isMeasures || s.Dimensionality.DimensionType != DimensionTypes.Measures)))
+            foreach (var set in value.ValueAsTuple.OfType<Set>().Where(s => s.IsGroup && (isMeasures || s.Dimensionality.DimensionType != DimensionTypes.Measure)))
             {
                 SetItem dataItem;
 

@@ -46,7 +46,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 
             // Only members whose parent dimension is a measure dimension become MeasureItem.
             // Reading ParentDimension assumes it is not null.
-            if (assignable is IMember && ((IMember)assignable).ParentDimension.DimensionType == DimensionTypes.MEASURE)
+            if (assignable is IMember && ((IMember)assignable).ParentDimension.DimensionType == DimensionTypes.Measure)
                 return new MeasureItem(this, assignable as IMember);
 
             return null;
@@ -65,7 +65,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
             // item.
             if (!(assignable is Set) && !(assignable is ISlicer))
             {
-                if (!(assignable is IMember && ((IMember)assignable).ParentDimension.DimensionType == DimensionTypes.MEASURE))
+                if (!(assignable is IMember && ((IMember)assignable).ParentDimension.DimensionType == DimensionTypes.Measure))
                     return false;
             }
 

@@ -42,7 +42,7 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
             else if(args is MemberSlicer)
             {
                 MemberSlicer memberSlicer = (MemberSlicer)args;
-                if (memberSlicer.Dimensionality == null || memberSlicer.Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measures)
+                if (memberSlicer.Dimensionality == null || memberSlicer.Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measure)
                 {
                     return false;
                 }

@@ -35,7 +35,7 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
         protected IAssignable TryGetAggregatedMeasure(CalculatedMember cmember, AssignableDictionary measures,
                                                       out AggregationTypes aggType)
         {
-            aggType = AggregationTypes.Undefined;
+            aggType = AggregationTypes.None;
             if (cmember != null)
             {
                 // A measured value wrapping a calculated member, with no member restriction, is
@@ -132,7 +132,7 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
             switch (data.AggregationType)
             {
                 case AggregationTypes.Sum: av = values.Sum(); break;
-                case AggregationTypes.Average: av = values.Average(); break; 
+                case AggregationTypes.Avg: av = values.Average(); break; 
                 case AggregationTypes.Min: av = values.Min(); break;
                 case AggregationTypes.Max: av = values.Max(); break;
             }

@@ -113,7 +113,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
 			var role = DimensionTable.GetRole(c);
 			// A column whose role is Null gets no dimension table at all.
-			if (role != DimensionTableRole.Null)
+			if (role != DimensionTableRole.None)
 			{
 				// The name is derived from the column's name and passed through the name helper,
 				// which receives the cloud as well.

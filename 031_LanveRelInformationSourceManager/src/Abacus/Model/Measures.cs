@@ -222,7 +222,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         {
             return
                 LanveRel.InformationSourceManager.Tools.CMTools.Aggregate(parentDimension,
-                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.Average);
+                    Prism.Libraries.QuestionComposition.Data.AggregationTypes.Avg);
         }
     }
 

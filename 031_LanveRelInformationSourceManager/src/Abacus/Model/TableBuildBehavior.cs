@@ -5,7 +5,5 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
     /// <summary>
     /// Defines how a table build treats an existing table.
     /// </summary>
-    public enum TableBuildBehavior { Ignore, IgnoreIfExists, Sync, AccumulativeSync, Temporary, Tasks, TableExtension,
-        // Other names callers use.
-        Ignored = Ignore, FullBuild = Sync, Accumulated = AccumulativeSync, IncrementalBuild = AccumulativeSync, AccumulationFollowed = Temporary, Auto = Temporary }
+    public enum TableBuildBehavior { Ignore, IgnoreIfExists, Sync, AccumulativeSync, Temporary, Tasks, TableExtension }
 }

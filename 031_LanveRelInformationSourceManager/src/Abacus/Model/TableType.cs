@@ -3,5 +3,5 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
     /// <summary>
     /// Ownership class of a table.
     /// </summary>
-    public enum TableType { Base, Custom, Shared, Connection = Base, Sql = Custom }
+    public enum TableType { Base, Custom, Shared }
 }

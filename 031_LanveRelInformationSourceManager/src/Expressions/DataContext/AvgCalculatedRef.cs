@@ -44,7 +44,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
         {
             // Averages the first member over the scope through the aggregation built in the base
             // class.
-            get { return AggregationTypes.Average; }
+            get { return AggregationTypes.Avg; }
         }
     }
 }

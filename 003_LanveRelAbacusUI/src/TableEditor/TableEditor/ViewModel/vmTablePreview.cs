@@ -840,9 +840,9 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
             if (sTable.Type != Table.Type)
                 return false;
 
-            if (sTable.Type == TableType.Sql)
+            if (sTable.Type == TableType.Custom)
             {
-                // Both casts assume that a TableType.Sql table always carries a
+                // Both casts assume that a TableType.Custom table always carries a
                 // TableSqlTransformation. A null SqlQuery counts as empty text.
                 string clientSql = (Table.Transformation as TableSqlTransformation).SqlQuery ?? string.Empty;
                 string serverSql = (sTable.Transformation as TableSqlTransformation).SqlQuery ?? string.Empty;

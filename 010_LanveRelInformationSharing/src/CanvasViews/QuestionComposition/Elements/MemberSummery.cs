@@ -744,7 +744,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             if (dd.Data is Set)
             {
                 Set s = dd.Data as Set;
-                if (s.Dimensionality != null && s.Dimensionality != _host.Dimensionality && s.Dimensionality.DimensionType != DimensionTypes.Measured)
+                if (s.Dimensionality != null && s.Dimensionality != _host.Dimensionality && s.Dimensionality.DimensionType != DimensionTypes.Measure)
                 {
                     oNewDragItems = new AssignableCollection();
                     if (s.IsCustomGroup)
@@ -772,7 +772,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                         IDimension dim2 = _host.Dimensionality;
                     }
 
-                    if (ss[i].Dimensionality.DimensionType != DimensionTypes.Measured)
+                    if (ss[i].Dimensionality.DimensionType != DimensionTypes.Measure)
                     {
                         if (ss[i].Caption == null)
                         {
@@ -792,7 +792,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 ISlicer s = dd.Data as ISlicer;
                 if (s.Dimensionality != null &&
                     s.Dimensionality != _host.Dimensionality &&
-                    s.Dimensionality.DimensionType != DimensionTypes.Measured)
+                    s.Dimensionality.DimensionType != DimensionTypes.Measure)
                 {
                     if(s.Caption == null)
                     {
@@ -810,7 +810,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 {
                     if (ss[i].Dimensionality != null &&
                         ss[i].Dimensionality != _host.Dimensionality &&
-                        ss[i].Dimensionality.DimensionType != DimensionTypes.Measured)
+                        ss[i].Dimensionality.DimensionType != DimensionTypes.Measure)
                     {
                         if (ss[i].Caption == null)
                         {
@@ -828,7 +828,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             else if (dd.Data is IMember)
             {
                 IMember s = dd.Data as IMember;
-                if (s.ParentDimension.DimensionType != DimensionTypes.Measured)
+                if (s.ParentDimension.DimensionType != DimensionTypes.Measure)
                 {
                     oNewDragItems = new AssignableCollection();
                     if (s.ParentDimension != _host.Dimensionality)

@@ -101,8 +101,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
         private void CreateChartFromMatrixFlipped()
         {
             var matrix = oCdoc.LinkedGridDocument.Report.Matrix;
-            var rowRange = matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-            var colRange = matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+            var rowRange = matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+            var colRange = matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 
             var rectRow = rowRange.GetRectangle();
             var rectCol = colRange.GetRectangle();
@@ -112,7 +112,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
             // Starts one past the row panel's top edge, so the header row is skipped.
             for (int i = rectRow.Location.Y + 1; i <= rectRow.Height; i++)
             {
-                var tuples = matrix.GetRangeTupleByRow(i, RangeTypes.Cell);
+                var tuples = matrix.GetRangeTupleByRow(i, RangeTypes.Values);
                 var seriesName = string.Empty;
                 var legendText = string.Empty;
                 for (var j = 0; j < tuples.Count; j++)
@@ -191,7 +191,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
             for (index = startVal; index <= (rectCol.Width + rectCol.X - 1); index++)
             {
                 int curIndex = index - startVal + 1;
-                var tuples = matrix.GetRangeTupleByColumn(index, RangeTypes.Cell);
+                var tuples = matrix.GetRangeTupleByColumn(index, RangeTypes.Values);
                 var axisLabel = string.Empty;
                 for (int i = 0; i < tuples.Count; i++)
                 {
@@ -318,8 +318,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
 		/// </summary>
 		private void CreateChartFromMeausresOnly(MeasureItem[] measures, ValueRange[] values){
             var matrix = oCdoc.LinkedGridDocument.Report.Matrix;
-            var rowRange = matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-            var colRange = matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+            var rowRange = matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+            var colRange = matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 
             var rectRow = rowRange.GetRectangle();
             var rectCol = colRange.GetRectangle();
@@ -365,8 +365,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
         private void CreateChartFromMatrix()
         {
             var matrix = oCdoc.LinkedGridDocument.Report.Matrix;
-            var rowRange = matrix.FindPanelRangeByDirection(LayoutDirection.Vertical);
-            var colRange = matrix.FindPanelRangeByDirection(LayoutDirection.Horizontal);
+            var rowRange = matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+            var colRange = matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 
             var rectRow = rowRange.GetRectangle();
             var rectCol = colRange.GetRectangle();
@@ -449,7 +449,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
             for (int index = zeroIndex; index <= rectRow.Height + rectRow.Y - 1; index++)
             {
                 int curIndex = index - zeroIndex + 1;
-                var tuples = matrix.GetRangeTupleByRow(index, RangeTypes.Cell);
+                var tuples = matrix.GetRangeTupleByRow(index, RangeTypes.Values);
                 string axisLabel = string.Empty;
                 for (int i = 0; i < tuples.Count; i++)
                 {

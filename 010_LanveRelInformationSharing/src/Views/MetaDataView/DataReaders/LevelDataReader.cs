@@ -49,24 +49,24 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.DataReaders
                 // gets members only.
                 switch (level.LevelType)
                 {
-                    case LevelTypes.Year:
+                    case LevelTypes.Time_Years:
                         // The three shortcut nodes are added before base.LoadMembers runs, so they
                         // appear above the members in the tree.
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateFirst(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Year)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLast(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Year)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLastAvailablePrevious(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Year)));
                         break;
-                    case LevelTypes.Quarter:
+                    case LevelTypes.Time_Quarters:
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateFirst(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Quarter)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLast(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Quarter)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLastAvailablePrevious(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Quarter)));
                         break;
-                    case LevelTypes.Month:
+                    case LevelTypes.Time_Months:
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateFirst(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Month)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLast(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Month)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLastAvailablePrevious(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Month)));
                         break;
-                    case LevelTypes.Day:
+                    case LevelTypes.Time_Days:
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateFirst(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Day)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLast(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Day)));
                         parent.Nodes.Add(new TimeExpressionNode(dimNode, ExpressionFactory.CreateLastAvailablePrevious(level.ParentDimension, LanveRel.IntelliAppServices.iMenu.SimpleTimeFilterMenu.TimeLevels.Day)));

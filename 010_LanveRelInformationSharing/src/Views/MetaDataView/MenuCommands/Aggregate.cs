@@ -149,7 +149,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
 
         private void AverageClicked(object sender, EventArgs e)
         {
-            Write(CreateAggregation(dos.AggregationTypes.Average, "Average"));
+            Write(CreateAggregation(dos.AggregationTypes.Avg, "Average"));
         }
 
 

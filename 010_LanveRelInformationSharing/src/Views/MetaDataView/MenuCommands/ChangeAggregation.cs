@@ -172,17 +172,17 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
             this._minItem = new PrismContextMenuItem("Min", _MinKey, ItemClicked);
             // The Tag holds the aggregation type that ItemClicked reads back from the clicked
             // item, so every item must carry one.
-            this._minItem.Tag = AggregationTypes.Minimum;
+            this._minItem.Tag = AggregationTypes.Min;
             this._minItem.AutoCollapsOnClick = autoCollapseOnClick;
             this._minItem.IsStateControl = stateItems;
 
             this._maxItem = new PrismContextMenuItem("Max", _MaxKey, ItemClicked);
-            this._maxItem.Tag = AggregationTypes.Maximum;
+            this._maxItem.Tag = AggregationTypes.Max;
             this._maxItem.AutoCollapsOnClick = autoCollapseOnClick;
             this._maxItem.IsStateControl = stateItems;
 
             this._avgItem = new PrismContextMenuItem("Average", _AvgKey, ItemClicked);
-            this._avgItem.Tag = AggregationTypes.Average;
+            this._avgItem.Tag = AggregationTypes.Avg;
             this._avgItem.AutoCollapsOnClick = autoCollapseOnClick;
             this._avgItem.IsStateControl = stateItems;
 
@@ -204,9 +204,9 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
             // The map covers all six types; a lookup with any other type, such as Unique, throws
             // KeyNotFoundException.
             this._itemsMap = new Dictionary<AggregationTypes, PrismContextMenuItem>(6);
-            this._itemsMap.Add(AggregationTypes.Minimum, this._minItem);
-            this._itemsMap.Add(AggregationTypes.Maximum, this._maxItem);
-            this._itemsMap.Add(AggregationTypes.Average, this._avgItem);
+            this._itemsMap.Add(AggregationTypes.Min, this._minItem);
+            this._itemsMap.Add(AggregationTypes.Max, this._maxItem);
+            this._itemsMap.Add(AggregationTypes.Avg, this._avgItem);
             this._itemsMap.Add(AggregationTypes.Sum, this._sumItem);
             this._itemsMap.Add(AggregationTypes.Count, this._cntItem);
             this._itemsMap.Add(AggregationTypes.DistinctCount, this._dcntItem);

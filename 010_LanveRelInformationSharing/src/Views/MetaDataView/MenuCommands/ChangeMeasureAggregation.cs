@@ -84,7 +84,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
                     IDimension dim = measure.ParentDataSource.FindVisibleDimensionByBaseColumn(measure.BaseColumn);
 
                     // Disabling the menu when measure type is Unique.
-                    if (measure.AggregationType == AggregationTypes.Unique)
+                    if (measure.AggregationType == AggregationTypes.DistinctCount)
                     {
                         Items = null;
                         this.Enabled = false;

@@ -33,44 +33,44 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
 
             // A timestamp dimension gets the timestamp prefix whatever its last level is, so this
             // check has to stay ahead of the level checks.
-            if (mem.ParentDimension.DimensionType == DimensionTypes.Timestamp)
+            if (mem.ParentDimension.DimensionType == DimensionTypes.TimeStamp)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Timestamp;
             }
 
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Year)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Years)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Years;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Quarter)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Quarters)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Quarters;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Month)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Months)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Months;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Day)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Days)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Days;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Second)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Seconds)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Seconds;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Week)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Weeks)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Weeks;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Minute)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Minutes)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Minutes;
             }
-            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Hour)
+            if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_Hours)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Hours;
             }
-            else if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Weekday)
+            else if (mem.ParentDimension.LastLevel.LevelType == LevelTypes.Time_DaysOfWeek)
             {
                 return "All " + InformationSourceManager.Dimensions.Dimensions_Resources.PREFIX_Weekdays;
             }

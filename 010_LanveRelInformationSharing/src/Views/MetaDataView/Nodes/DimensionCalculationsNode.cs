@@ -82,7 +82,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
             string caption = string.Empty;
             // Measures dimensions show a "calculated measures" caption. Every other dimension type
             // shows "calculated members".
-            if (parentDim.DimensionType == Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measures)
+            if (parentDim.DimensionType == Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measure)
             {
                 caption = CalcMeasuresCaption;
             }

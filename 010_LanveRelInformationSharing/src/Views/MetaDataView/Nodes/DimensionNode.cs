@@ -75,29 +75,29 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
             // prefixes.
             if (level.ParentDataSource.ParentConnection.IsOlap)
                 return level.Caption;
-            if (level.ParentDimension.DimensionType == DimensionTypes.Timestamp)
+            if (level.ParentDimension.DimensionType == DimensionTypes.TimeStamp)
                 return Dimensions_Resources.PREFIX_Timestamp;
             // A real date dimension with exactly five levels gets the calendar caption, not the
             // days one; this check must stay ahead of the plain Date check below.
-            if (level.ParentDimension.IsRealDimension && level.LevelType == LevelTypes.Date && level.ParentDimension.Levels.Count == 5)
+            if (level.ParentDimension.IsRealDimension && level.LevelType == LevelTypes.Time_Days && level.ParentDimension.Levels.Count == 5)
                 return Dimensions_Resources.PREFIX_Calendar;
-            if (level.LevelType == LevelTypes.Year)
+            if (level.LevelType == LevelTypes.Time_Years)
                 return Dimensions_Resources.PREFIX_Years;
-            if (level.LevelType == LevelTypes.Quarter)
+            if (level.LevelType == LevelTypes.Time_Quarters)
                 return Dimensions_Resources.PREFIX_Quarters;
-            if (level.LevelType == LevelTypes.Month)
+            if (level.LevelType == LevelTypes.Time_Months)
                 return Dimensions_Resources.PREFIX_Months;
-            if (level.LevelType == LevelTypes.Date)
+            if (level.LevelType == LevelTypes.Time_Days)
                 return Dimensions_Resources.PREFIX_Days;
-            if (level.LevelType == LevelTypes.Second)
+            if (level.LevelType == LevelTypes.Time_Seconds)
                 return Dimensions_Resources.PREFIX_Seconds;
-            if (level.LevelType == LevelTypes.Week)
+            if (level.LevelType == LevelTypes.Time_Weeks)
                 return Dimensions_Resources.PREFIX_Weeks;
-            if (level.LevelType == LevelTypes.Minute)
+            if (level.LevelType == LevelTypes.Time_Minutes)
                 return Dimensions_Resources.PREFIX_Minutes;
-            if (level.LevelType == LevelTypes.Hour)
+            if (level.LevelType == LevelTypes.Time_Hours)
                 return Dimensions_Resources.PREFIX_Hours;
-            if (level.LevelType == LevelTypes.WeekDays)
+            if (level.LevelType == LevelTypes.Time_DaysOfWeek)
                 return Dimensions_Resources.PREFIX_Weekdays;
             // This is checked after the level types, so a time-typed level in a measure dimension
             // still gets a time prefix.
@@ -119,29 +119,29 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
             {
                 return dim.Caption;
             }
-            if (dim.DimensionType == DimensionTypes.Timestamp)
+            if (dim.DimensionType == DimensionTypes.TimeStamp)
                 return Dimensions_Resources.PREFIX_Timestamp;
             // Same order as GetDimensionCaption, but it is driven by the last level of the
             // dimension.
-            if (dim.IsRealDimension && dim.LastLevel.LevelType == LevelTypes.Date && dim.Levels.Count == 5)
+            if (dim.IsRealDimension && dim.LastLevel.LevelType == LevelTypes.Time_Days && dim.Levels.Count == 5)
                 return Dimensions_Resources.PREFIX_Calendar;
-            if (dim.LastLevel.LevelType == LevelTypes.Year)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Years)
                 return Dimensions_Resources.PREFIX_Years;
-            if (dim.LastLevel.LevelType == LevelTypes.Quarter)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Quarters)
                 return Dimensions_Resources.PREFIX_Quarters;
-            if (dim.LastLevel.LevelType == LevelTypes.Month)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Months)
                 return Dimensions_Resources.PREFIX_Months;
-            if (dim.LastLevel.LevelType == LevelTypes.Date)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Days)
                 return Dimensions_Resources.PREFIX_Days;
-            if (dim.LastLevel.LevelType == LevelTypes.Second)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Seconds)
                 return Dimensions_Resources.PREFIX_Seconds;
-            if (dim.LastLevel.LevelType == LevelTypes.Week)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Weeks)
                 return Dimensions_Resources.PREFIX_Weeks;
-            if (dim.LastLevel.LevelType == LevelTypes.Minute)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Minutes)
                 return Dimensions_Resources.PREFIX_Minutes;
-            if (dim.LastLevel.LevelType == LevelTypes.Hour)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_Hours)
                 return Dimensions_Resources.PREFIX_Hours;
-            if (dim.LastLevel.LevelType == LevelTypes.WeekDays)
+            if (dim.LastLevel.LevelType == LevelTypes.Time_DaysOfWeek)
                 return Dimensions_Resources.PREFIX_Weekdays;
             if (dim.DimensionType == DimensionTypes.Measure)
                 return Dimensions_Resources.MEASURE_DIMENSION_NAME;

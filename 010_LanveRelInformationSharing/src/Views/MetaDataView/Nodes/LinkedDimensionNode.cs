@@ -68,22 +68,22 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
 		{
 			switch ( level )
 			{
-				case LevelTypes.Year:
+				case LevelTypes.Time_Years:
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateFirst( parent.Dimension, TimeLevels.Yr ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLast( parent.Dimension, TimeLevels.Yr ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLastAvailablePrevious( parent.Dimension, TimeLevels.Yr ) ) );
 					break;
-				case LevelTypes.Quarter:
+				case LevelTypes.Time_Quarters:
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateFirst( parent.Dimension, TimeLevels.Qtr ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLast( parent.Dimension, TimeLevels.Qtr ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLastAvailablePrevious( parent.Dimension, TimeLevels.Qtr ) ) );
 					break;
-				case LevelTypes.Month:
+				case LevelTypes.Time_Months:
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateFirst( parent.Dimension, TimeLevels.MTH ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLast( parent.Dimension, TimeLevels.MTH ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLastAvailablePrevious( parent.Dimension, TimeLevels.MTH ) ) );
 					break;
-				case LevelTypes.Day:
+				case LevelTypes.Time_Days:
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateFirst( parent.Dimension, TimeLevels.Day ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLast( parent.Dimension, TimeLevels.Day ) ) );
 					parent.Nodes.Add( new TimeExpressionNode( parent, ExpressionFactory.CreateLastAvailablePrevious( parent.Dimension, TimeLevels.Day ) ) );

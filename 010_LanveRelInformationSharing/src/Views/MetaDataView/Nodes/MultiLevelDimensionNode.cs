@@ -64,7 +64,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
             {
                 // The first linked dimension whose lowest level is Year, or null if there is none.
                 return _linkedDimensions.
-                    Where(d => d.LastLevel.LevelType == LevelTypes.Year).
+                    Where(d => d.LastLevel.LevelType == LevelTypes.Time_Years).
                     FirstOrDefault();
             }
         }

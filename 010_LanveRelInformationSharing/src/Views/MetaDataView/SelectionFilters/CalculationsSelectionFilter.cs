@@ -41,7 +41,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
                 Prism.Libraries.QuestionComposition.Data.IDimension d = Dimension;
                 // Measures dimensions have no members to slice by, so they get no descendants
                 // slicer.
-                if (d == null || d.DimensionType == DimensionTypes.Measures)
+                if (d == null || d.DimensionType == DimensionTypes.Measure)
                 {
                     return null;
                 }
@@ -95,7 +95,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
             // Dimension reads LastSelection, which FilterSelection sets, and not
             // tree.SelectedNodes, so both must refer to the same selection.
             bool isOK = (Dimension != null);
-            bool isMeasures = isOK && Dimension.DimensionType == DimensionTypes.Measures;
+            bool isMeasures = isOK && Dimension.DimensionType == DimensionTypes.Measure;
             if (isMeasures)
             {
                 _filtersLbl.Caption = "Custom Measures Folder";

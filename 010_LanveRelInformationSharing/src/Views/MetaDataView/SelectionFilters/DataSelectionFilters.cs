@@ -322,7 +322,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
             // A selection counts as calculated only when it holds calculated members and no plain
             // Member.
             bool calculatedSelection = !_hasMember && _hasCalculatedMember;
-            bool measures = _members.Dimensionality.DimensionType == DimensionTypes.Measures;
+            bool measures = _members.Dimensionality.DimensionType == DimensionTypes.Measure;
             // More than one assigned member counts as a multi selection. It disables the single
             // item commands further down.
             bool multiSelection = _members.Parameters["Members Of The Same Dimension"].Value.Count > 1;
@@ -566,7 +566,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
         {
             get
             {
-                return _members != null && _members.Dimensionality != null && _members.Dimensionality.DimensionType == DimensionTypes.Measures;
+                return _members != null && _members.Dimensionality != null && _members.Dimensionality.DimensionType == DimensionTypes.Measure;
             }
         }
         /// <summary>

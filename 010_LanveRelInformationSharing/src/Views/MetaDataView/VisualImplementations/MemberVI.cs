@@ -58,7 +58,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations
       if (!(Owner.Node is IMemberNode))
         return;
       var node = Owner.Node as IMemberNode;
-      if ((node.Member.ParentDimension.DimensionType == DimensionTypes.Calculation) &&
+      if ((node.Member.ParentDimension.DimensionType == DimensionTypes.Calculated) &&
           (node.Member is CalculatedMember))
         _tooltip = new MemberTooltipData(node.Member);
     }
@@ -116,7 +116,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations
         IMemberNode memberNode = node as IMemberNode;
         // The caption hint is on only for calculated members in a calculation dimension, the same
         // rule RecalcTooltip uses.
-        this.ShowCaptionHint = (memberNode.Member.ParentDimension.DimensionType == DimensionTypes.Calculation) &&
+        this.ShowCaptionHint = (memberNode.Member.ParentDimension.DimensionType == DimensionTypes.Calculated) &&
                                (memberNode.Member is CalculatedMember);
       }
     }
@@ -200,7 +200,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations
 
       // Assumes the owner's node is an IMemberNode; another node type throws on the next line.
       IMemberNode node = Owner.Node as IMemberNode;
-      if ((node.Member.ParentDimension.DimensionType == DimensionTypes.Calculation) &&
+      if ((node.Member.ParentDimension.DimensionType == DimensionTypes.Calculated) &&
           (node.Member is CalculatedMember))
       {
         this.ShowCaptionHint = false;

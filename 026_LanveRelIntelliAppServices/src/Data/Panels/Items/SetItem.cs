@@ -221,7 +221,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels.Items
 		/// </summary>
 		/// <value><c>true</c> if this instance is measures; otherwise, <c>false</c>.</value>
 		public bool IsMeasures {
-			get {  return Set != null && Set.Dimensionality.DimensionType == DimensionTypes.Measures; } 
+			get {  return Set != null && Set.Dimensionality.DimensionType == DimensionTypes.Measure; } 
 		}
 
 		/// <summary>

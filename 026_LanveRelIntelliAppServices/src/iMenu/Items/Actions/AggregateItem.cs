@@ -79,7 +79,7 @@ namespace LanveRel.IntelliAppServices.iMenu.Items.Actions
         {
             switch (aggType)
             {
-                case Prism.Libraries.QuestionComposition.Data.AggregationTypes.Average:
+                case Prism.Libraries.QuestionComposition.Data.AggregationTypes.Avg:
                     return Resources.Aggregations.Avg_Caption;
                 case Prism.Libraries.QuestionComposition.Data.AggregationTypes.Count:
                     return Resources.Aggregations.Count_Caption;
@@ -102,7 +102,7 @@ namespace LanveRel.IntelliAppServices.iMenu.Items.Actions
         {
             switch (aggType)
             {
-                case Prism.Libraries.QuestionComposition.Data.AggregationTypes.Average:
+                case Prism.Libraries.QuestionComposition.Data.AggregationTypes.Avg:
                     return Resources.Aggregations.Avg_Tooltip;
                 case Prism.Libraries.QuestionComposition.Data.AggregationTypes.Count:
                     return Resources.Aggregations.Count_Tooltip;

@@ -18,16 +18,11 @@ namespace Prism.Runtime.Base
 		SemiTransparent,
 		Theme,
 		Custom,
-		// Other names callers use.
-		DEFAULT = Prism,
-		Default = Prism,
-		Visualization = Prism,
-		None = Prism,
-		ExcelLike = Excel,
-		GreenBlue = SeaGreen,
 		Iridescent = 13,
 		LightBeige = 14,
-		LightSteelBlue = 15
+		LightSteelBlue = 15,
+		// No scheme: the templates editor applies no appearance for it.
+		None = 16
 
 	}
 }

@@ -407,7 +407,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
             }
             else if (range is MemberRange)
             {
-                if (range.Direction == LayoutDirection.RowWise)
+                if (range.Direction == LayoutDirection.vertical)
                 {
                     bool proposeRowSpanSelection = !grid.Selector.IsDataSelection && (allowRowSpanSelection) && (CellPositionsTools.IsLeft(inCelPosition));
                     // A column-member span is proposed only on the top part of the first visible

@@ -355,7 +355,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 					if (!dReport.SlicerRanges[0].Children.TryGetValue(member.UniqueID, out range) || !(range is MemberRange))
 						continue;
 					MemberRange mr = range as MemberRange;
-					SelectionBase.SelectionType selectionType = (mr.SlicerRange.DimensionRange.Direction == LayoutDirection.Column) ?
+					SelectionBase.SelectionType selectionType = (mr.SlicerRange.DimensionRange.Direction == LayoutDirection.horizontal) ?
 						SelectionBase.SelectionType.SingleDimensionColumnMembersOnly : SelectionBase.SelectionType.SingleDimensionRowMembersOnly;
 					SelectionBase selection = SelectionBase.CreateSelection(selectionType, _host.Report, new Range(mr.Cells.FirstCell.GetRectangle()));
 					if (selection != null)
@@ -425,7 +425,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 				// Each restored member becomes its own single-dimension selection, oriented by the
 				// direction of its dimension, and anchored on the first cell of the member's
 				// range.
-				SelectionBase.SelectionType selectionType = (mr.SlicerRange.DimensionRange.Direction == LayoutDirection.Column) ?
+				SelectionBase.SelectionType selectionType = (mr.SlicerRange.DimensionRange.Direction == LayoutDirection.horizontal) ?
 				SelectionBase.SelectionType.SingleDimensionColumnMembersOnly : SelectionBase.SelectionType.SingleDimensionRowMembersOnly;
 
 				SelectionBase selection = SelectionBase.CreateSelection(selectionType, _host.Report, new Range(mr.Cells.FirstCell.GetRectangle()));
@@ -550,7 +550,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 			{
 				// Filtering is deferred and still based on the full list, so selectionDimensions
 				// below also counts measure dimensions.
-				filtered = measures.Where(m => m.ParentDimension.DimensionType != DimensionTypes.Measures &&
+				filtered = measures.Where(m => m.ParentDimension.DimensionType != DimensionTypes.Measure &&
 					!(m is CalculatedMember));
 			}
 
@@ -565,7 +565,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 			{
 				DimensionDictionary reportDims = _host.GetDimensions(PanelType.RowsAvailable);
 				foreach (IDimension dimension in reportDims.Where(d =>
-					d.DimensionType != DimensionTypes.Measures &&
+					d.DimensionType != DimensionTypes.Measure &&
 					!selectionDimensions.ContainsKey(d.UniqueID)))
 				{
 					if (allDimension)
@@ -936,7 +936,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 					// In data mode the matrix is only told the selected column tuple here; ranges
 					// are applied on mouse up.
 					_host.Report.Matrix.SelectedColumnTuple =
-						_host.Report.Matrix.GetRangeTupleByColumn(selection.Start.Start.Column, RangeTypes.Column);
+						_host.Report.Matrix.GetRangeTupleByColumn(selection.Start.Start.Column, RangeTypes.HorizontalMembers);
 				}
 				e.Handled = true;
 			}

@@ -325,7 +325,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
             int rowToUse = GridView.GetColumnsPanelHeight(Report) - 1;
             // Only row members below the header panel can join this column span.
             return base.IsSupported(range, position) && (range is MemberRange) &&
-                (range.Direction == LayoutDirection.Rows) && (position.Top > rowToUse);
+                (range.Direction == LayoutDirection.vertical) && (position.Top > rowToUse);
         }
         #endregion
     }

@@ -119,8 +119,8 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
         {
             // Column headers accept both fields and members; row headers accept only fields, so
             // row members are left to RowMembers.
-            return base.IsSupported(range, position) && ((range.Direction == LayoutDirection.Columns && (range is FieldRange || range is MemberRange)) ||
-                                       (range.Direction == LayoutDirection.Rows && range is FieldRange));
+            return base.IsSupported(range, position) && ((range.Direction == LayoutDirection.horizontal && (range is FieldRange || range is MemberRange)) ||
+                                       (range.Direction == LayoutDirection.vertical && range is FieldRange));
         }
 
         #endregion
@@ -251,7 +251,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
         {
             // Only row-direction members qualify; column members belong to the top header
             // selections.
-            return base.IsSupported(range, position) && range is MemberRange && range.Direction == LayoutDirection.Rows;
+            return base.IsSupported(range, position) && range is MemberRange && range.Direction == LayoutDirection.vertical;
         }
 
         #endregion

@@ -57,7 +57,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         {
             switch (t)
             {
-                case AggregationTypes.Average: return aggtypes.avg;
+                case AggregationTypes.Avg: return aggtypes.avg;
                 case AggregationTypes.Count: return aggtypes.count;
                 case AggregationTypes.CountDuplicates: return aggtypes.countduplicates;
                 case AggregationTypes.Max: return aggtypes.max;
@@ -75,7 +75,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
 
             switch (t)
             {
-                case aggtypes.avg: return AggregationTypes.Average;
+                case aggtypes.avg: return AggregationTypes.Avg;
                 case aggtypes.count: return AggregationTypes.Count;
                 case aggtypes.countduplicates: return AggregationTypes.CountDuplicates;
                 case aggtypes.max: return AggregationTypes.Max;
@@ -94,18 +94,18 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         {
             switch (t)
             {
-                case LevelTypes.Days: return leveltypes.days;
-                case LevelTypes.Months: return leveltypes.months;
-                case LevelTypes.Quarters: return leveltypes.quarters;
-                case LevelTypes.Years: return leveltypes.years;
+                case LevelTypes.Time_Days: return leveltypes.days;
+                case LevelTypes.Time_Months: return leveltypes.months;
+                case LevelTypes.Time_Quarters: return leveltypes.quarters;
+                case LevelTypes.Time_Years: return leveltypes.years;
                 // halfYears, weekOfYear and dayOfWeek keep their camel case when written out by
                 // ToString.
-                case LevelTypes.HalfYears: return leveltypes.halfYears;
-                case LevelTypes.WeekOfYear: return leveltypes.weekOfYear;
-                case LevelTypes.DayOfWeek: return leveltypes.dayOfWeek;
-                case LevelTypes.Hours: return leveltypes.hours ;
-                case LevelTypes.Minutes: return leveltypes.minutes;
-                case LevelTypes.Seconds: return leveltypes.seconds;
+                case LevelTypes.Time_HalfYears: return leveltypes.halfYears;
+                case LevelTypes.Time_Weeks: return leveltypes.weekOfYear;
+                case LevelTypes.Time_DaysOfWeek: return leveltypes.dayOfWeek;
+                case LevelTypes.Time_Hours: return leveltypes.hours ;
+                case LevelTypes.Time_Minutes: return leveltypes.minutes;
+                case LevelTypes.Time_Seconds: return leveltypes.seconds;
 
                 default: return leveltypes.undefined;
             }
@@ -115,20 +115,20 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         {
             switch (t)
             {
-               case leveltypes.years : return LevelTypes.Years ;
-               case leveltypes.halfYears: return LevelTypes.HalfYears ;
-               case leveltypes.quarters : return LevelTypes.Quarters ;
-               case leveltypes.months : return LevelTypes.Months ;
+               case leveltypes.years : return LevelTypes.Time_Years ;
+               case leveltypes.halfYears: return LevelTypes.Time_HalfYears ;
+               case leveltypes.quarters : return LevelTypes.Time_Quarters ;
+               case leveltypes.months : return LevelTypes.Time_Months ;
                // Both weeks and weekOfYear exist in leveltypes, but only weeks maps back here;
                // weekOfYear, produced by ToDynamic, returns None.
-               case leveltypes.weeks : return LevelTypes.WeekOfYear ;
-               case leveltypes.dayOfWeek : return LevelTypes.DayOfWeek ;
-               case leveltypes.days : return LevelTypes.Days ;
-               case leveltypes.hours: return LevelTypes.Hours ;
-               case leveltypes.minutes : return LevelTypes.Minutes ;
-               case leveltypes.seconds : return LevelTypes.Seconds ;
+               case leveltypes.weeks : return LevelTypes.Time_Weeks ;
+               case leveltypes.dayOfWeek : return LevelTypes.Time_DaysOfWeek ;
+               case leveltypes.days : return LevelTypes.Time_Days ;
+               case leveltypes.hours: return LevelTypes.Time_Hours ;
+               case leveltypes.minutes : return LevelTypes.Time_Minutes ;
+               case leveltypes.seconds : return LevelTypes.Time_Seconds ;
 
-               default: return LevelTypes.None;
+               default: return LevelTypes.Undetermined;
             }
         }
 

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Dundas.Charting.WinControl;
+using Xunit;
+
+namespace Prism.Service.Migration.Tests
+{
+    public class AxisFormatTests
+    {
+        // Job: chart migration - an axis label format ("N2", "C0", "P1") becomes the web chart's
+        // number format: the style code in lower case and the decimal places.
+        [Fact]
+        public void AxisFormatCodesBecomeWebNumberStyles()
+        {
+            MethodInfo convert = typeof(ChartFormattingMapper).GetMethod("ConvertAxisFormat", BindingFlags.Static | BindingFlags.NonPublic);
+            foreach (var format in new[] { new[] { "N2", "n", "2" }, new[] { "C0", "c", "0" }, new[] { "P1", "p", "1" } })
+            {
+                var axis = new Axis();
+                axis.LabelStyle.Format = format[0];
+
+                var result = (IDictionary<string, object>)convert.Invoke(null, new object[] { null, axis });
+
+                Assert.Equal(format[1], result["numberStyle"]);
+                Assert.Equal(int.Parse(format[2]), result["decimalPlaces"]);
+            }
+        }
+    }
+}
