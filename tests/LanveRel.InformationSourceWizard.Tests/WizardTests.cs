@@ -97,6 +97,26 @@ public class WizardTests
             "OrderDate.Time_Months", "OrderDate.Time_Quarters", "OrderDate.Time_Weeks", "OrderDate.Time_Years" }, columns.ToArray());
     }
 
+    // Job: data source properties - each dimension of a definition is read back as a field row; a
+    // date field's own dimension (DateTime) is a dimension and a time field, a standard one is not time.
+    [Fact]
+    public void DefinitionDimensions_ReadBackAsFieldRows()
+    {
+        var def = new Prism.Libraries.QuestionComposition.Metadata.MetaDataDefinition("Sales", "Sales", "CSV", "db", "orders", null);
+        var region = def.CreateDimension("Region", "Region", DimensionTypes.Standard);
+        var orderDate = def.CreateDimension("OrderDate", "OrderDate", DimensionTypes.DateTime);
+        var view = new LanveRel.InformationSourceWizard.Views.DatasourceProperties.DimensionsProperties();
+        MethodInfo read = view.GetType().GetMethod("CreateNewDimensionArgsFromDimension", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        var regionRow = (LanveRel.InformationSourceWizard.Views.DatasourceProperties.DimensionArgs)read.Invoke(view, new object[] { region });
+        var dateRow = (LanveRel.InformationSourceWizard.Views.DatasourceProperties.DimensionArgs)read.Invoke(view, new object[] { orderDate });
+
+        Assert.True(regionRow.IsDimension);
+        Assert.False(regionRow.IsTime);
+        Assert.True(dateRow.IsDimension);
+        Assert.True(dateRow.IsTime);
+    }
+
     // Job: synchronisation properties - refresh interval and unit; units outside the list are ignored.
     [Fact]
     public void SynchronizationProperties_IntervalAndUnit()

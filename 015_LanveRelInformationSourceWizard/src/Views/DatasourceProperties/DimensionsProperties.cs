@@ -109,7 +109,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
         {
             string origName = dim.Caption;
 
-            if (dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.Standard)
+            if (dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.DateTime)
             {
                 return origName;
             }
@@ -151,9 +151,9 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             dimArgs.FieldName = GetDimensionOriginalName(dim);
             // Time dimensions are breakdowns, so only regular and other types count as the field
             // being a dimension itself.
-            dimArgs.IsDimension = dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.Standard;
+            dimArgs.IsDimension = dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.DateTime;
             dimArgs.IsNumeric = dim.IsNumeric;
-            dimArgs.IsTime = dim.DimensionType == DimensionTypes.Standard || dim.DimensionType == DimensionTypes.Time;
+            dimArgs.IsTime = dim.DimensionType == DimensionTypes.DateTime || dim.DimensionType == DimensionTypes.Time;
             dimArgs.HasCalendar = dim.Caption.EndsWith("(Calendar)");
             dimArgs.HasMonths= dim.Caption.EndsWith("(Months)");
             dimArgs.HasWeekDays= dim.Caption.EndsWith("(Weekdays)");
@@ -242,7 +242,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
         {
             // Merges one more metadata dimension into an existing row. Flags are only ever set,
             // never cleared, so each breakdown found adds to the row.
-            if (dim.DimensionType == DimensionTypes.Standard)
+            if (dim.DimensionType == DimensionTypes.DateTime)
             {
                 args.IsDimension = true;
             }
@@ -250,7 +250,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
             if (dim.IsNumeric)
                 args.IsNumeric = true;
 
-            if (dim.DimensionType == DimensionTypes.Time || dim.DimensionType == DimensionTypes.Standard)
+            if (dim.DimensionType == DimensionTypes.Time || dim.DimensionType == DimensionTypes.DateTime)
             {
                 args.IsTime = true;
             }
@@ -447,7 +447,7 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
 
         private void CreateRegularDimension(DimensionArgs dimArgs, MetaDataDefinition newMDD)
         {
-            DimensionTypes dimType = dimArgs.IsTime ? DimensionTypes.Standard : DimensionTypes.Standard;
+            DimensionTypes dimType = dimArgs.IsTime ? DimensionTypes.DateTime : DimensionTypes.Standard;
             MetaDataDimension dim = newMDD.CreateDimension(dimArgs.BaseColumn, dimArgs.FieldName, dimType);
             dim.IsNumeric = dimArgs.IsNumeric;
             dim.CreateLevel(dimArgs.BaseColumn, dimArgs.FieldName);
