@@ -4,6 +4,13 @@ using Xunit;
 
 public class RequestHelperTests
 {
+	// A request gives the domain an application path, after which Mono reads web.config instead of
+	// the test configuration: the site's sections are read first, whichever class runs first.
+	static RequestHelperTests()
+	{
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(WebSite).TypeHandle);
+	}
+
 	private static HttpContext Context(string query)
 	{
 		return new HttpContext(new HttpRequest("default.aspx", "http://127.0.0.1/default.aspx?" + query, query), new HttpResponse(new StringWriter()));
