@@ -4,13 +4,6 @@ using Xunit;
 
 public class RequestHelperTests
 {
-	// A request gives the domain an application path, after which Mono reads web.config instead of
-	// the test configuration: the site's sections are read first, whichever class runs first.
-	static RequestHelperTests()
-	{
-		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(WebSite).TypeHandle);
-	}
-
 	private static HttpContext Context(string query)
 	{
 		// the site's sections are read before a request gives the domain an application path
