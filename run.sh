@@ -8,6 +8,7 @@ case "${1:-}" in
   server) exec xvfb-run -a mono 019_RenneTiaServer/bin/RenneTia.Server/Debug/RenneTia.Server.exe ;;
   shell) shift; exec mono 012_PrismShell/bin/Prism.Shell/Debug/Prism.Shell.exe "$@" ;;
   web) exec bash 006_PrismWebApplication/site.sh "${2:-8080}" ;;
+  psm) shift; exec xvfb-run -a mono 016_PrismStudioModel/example/bin/Prism.StudioModel.Example/Debug/Prism.StudioModel.Example.exe "$@" ;;
   console) exec xvfb-run -a mono 034_PrismServerConsole/bin/Prism.ServerConsole/Debug/Prism.ServerConsole.exe /nosplash ;;
-  *) echo "usage: bash run.sh oxygen|server|console|web [port]|shell <command ...>" >&2; exit 2 ;;
+  *) echo "usage: bash run.sh oxygen|server|console|web [port]|shell <command ...>|psm <dashboard.psm> [csv folder]" >&2; exit 2 ;;
 esac

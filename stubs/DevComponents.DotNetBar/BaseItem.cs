@@ -21,7 +21,7 @@ namespace DevComponents.DotNetBar
         public string Name { get; set; }
         public virtual string Text { get => _text; set { if (_text == value) return; _text = value ?? ""; OnTextChanged(); TextChanged?.Invoke(this, EventArgs.Empty); Owner?.Relay(this, "text"); Refresh(); } }
         public string Tooltip { get; set; }
-        public string GlobalName { get; set; }
+        public string GlobalName { get; set; } = "";
         public string Category { get; set; }
         public string Description { get; set; }
         public object Tag { get; set; }

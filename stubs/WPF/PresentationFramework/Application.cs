@@ -1,5 +1,8 @@
 // Stand-in for WPF's Application (PresentationFramework, System.Windows). Headless programs make
 // no WPF application, so Current stays null unless one is constructed; nothing runs a message loop.
+// An application's markup (LoadComponent) is not read: its resources are themes for windows that
+// are never drawn.
+using System.Collections.ObjectModel;
 using System.Windows.Threading;
 
 namespace System.Windows
@@ -24,5 +27,80 @@ namespace System.Windows
         }
 
         public event DispatcherUnhandledExceptionEventHandler DispatcherUnhandledException;
+
+        public ShutdownMode ShutdownMode { get; set; }
+
+        // No window is shown headless, so the application has none open.
+        public WindowCollection Windows
+        {
+            get { return new WindowCollection(); }
+        }
+
+        ResourceDictionary _resources;
+
+        public ResourceDictionary Resources
+        {
+            get { return _resources ?? (_resources = new ResourceDictionary()); }
+            set { _resources = value; }
+        }
+
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+        }
+
+        // No message loop runs headless: Run starts the application and returns its exit code.
+        public int Run()
+        {
+            OnStartup(new StartupEventArgs());
+            var exit = new ExitEventArgs();
+            OnExit(exit);
+            return exit.ApplicationExitCode;
+        }
+
+        protected virtual void OnActivated(EventArgs e)
+        {
+        }
+
+        protected virtual void OnDeactivated(EventArgs e)
+        {
+        }
+
+        protected virtual void OnStartup(StartupEventArgs e)
+        {
+        }
+
+        protected virtual void OnExit(ExitEventArgs e)
+        {
+        }
+    }
+
+    public enum ShutdownMode
+    {
+        OnLastWindowClose = 0,
+        OnMainWindowClose = 1,
+        OnExplicitShutdown = 2
+    }
+
+    public class StartupEventArgs : EventArgs
+    {
+        public string[] Args { get { return new string[0]; } }
+    }
+
+    public class ExitEventArgs : EventArgs
+    {
+        public int ApplicationExitCode { get; set; }
+    }
+
+    // The dictionaries merged into the application's resources; their sources are kept, not read.
+    public class ResourceDictionary
+    {
+        readonly Collection<ResourceDictionary> _merged = new Collection<ResourceDictionary>();
+
+        public Uri Source { get; set; }
+
+        public Collection<ResourceDictionary> MergedDictionaries
+        {
+            get { return _merged; }
+        }
     }
 }

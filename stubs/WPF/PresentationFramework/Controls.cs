@@ -7,13 +7,52 @@ namespace System.Windows
 {
     public class FrameworkElement : UIElement
     {
+        public double Width { get; set; } = double.NaN;
+        public double Height { get; set; } = double.NaN;
+        public object DataContext { get; set; }
+
+        public virtual void OnApplyTemplate()
+        {
+        }
     }
 
     public class Style : DispatcherObject
     {
     }
 
+    // A window that is never shown headless: ShowDialog returns at once without a result.
     public class Window : System.Windows.Controls.ContentControl
+    {
+        public bool ShowInTaskbar { get; set; } = true;
+        public WindowStartupLocation WindowStartupLocation { get; set; }
+
+        public bool Activate()
+        {
+            return false;
+        }
+
+        public bool? ShowDialog()
+        {
+            return null;
+        }
+
+        protected virtual void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+        }
+
+        protected virtual void OnSourceInitialized(EventArgs e)
+        {
+        }
+    }
+
+    public enum WindowStartupLocation
+    {
+        Manual = 0,
+        CenterScreen = 1,
+        CenterOwner = 2
+    }
+
+    public sealed class WindowCollection : System.Collections.ObjectModel.Collection<Window>
     {
     }
 }

@@ -8,7 +8,9 @@ namespace Prism.Runtime.Base
 {
     /// <summary>
     /// A settings object of the application. Get&lt;T&gt;() makes one with the values of its
-    /// [DefaultValue] attributes and then the values stored by SettingsService (its [XmlAttribute]
+    /// [DefaultValue] attributes (where the class gives a property no starting value of its own:
+    /// a field that starts elsewhere keeps its value, the attribute then only says what is not
+    /// saved) and then the values stored by SettingsService (its [XmlAttribute]
     /// and [XmlElement] properties); Save() stores the current values.
     /// </summary>
     public abstract class SettingsBase : BindableObject
@@ -75,6 +77,11 @@ namespace Prism.Runtime.Base
                         continue;
                     }
                     value = component.Value;
+                }
+
+                if (p.CanRead && !Equals(p.GetValue(this, null), p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null))
+                {
+                    continue;
                 }
 
                 p.SetValue(this, ToPropertyType(value, p.PropertyType), null);
