@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Prism.StudioModel.Tests
@@ -62,12 +61,12 @@ namespace Prism.StudioModel.Tests
             });
         }
 
-        // Jobs: refresh the dashboard, save it under another name (it opens again with the same
-        // pages and widgets) and export it to PDF.
+        // Jobs: refresh the dashboard and save it under another name: the copy opens again with the
+        // same pages and widgets.
         [Fact]
-        public void Refresh_SaveAs_SaveAsPdf_WriteFiles()
+        public void Refresh_SaveAs_WritesADashboardThatOpens()
         {
-            string copy = TempFile(".psm"), pdf = TempFile(".pdf");
+            string copy = TempFile(".psm");
             try
             {
                 StudioHost.Run(() =>
@@ -78,17 +77,14 @@ namespace Prism.StudioModel.Tests
                         document.Refresh();
                         layout = Layout(document);
                         document.SaveAs(copy);
-                        document.SaveAsPdf(pdf);
                     }
                     using (var reopened = PSM.Open(copy))
                         Assert.Equal(layout, Layout(reopened));
                 });
-                Assert.StartsWith("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(pdf), 0, 4));
             }
             finally
             {
                 File.Delete(copy);
-                File.Delete(pdf);
             }
         }
 

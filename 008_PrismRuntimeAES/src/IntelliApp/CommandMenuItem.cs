@@ -40,11 +40,11 @@ namespace Prism.Runtime.AES.IntelliApp
         {
         }
         /// <summary>
-        /// Throws InvalidCastException unless command is an EnvCommand, and the callback requires
-        /// it to be ICloneable.
+        /// The item is named after the command (an environment or a document command); the callback
+        /// requires it to be ICloneable.
         /// </summary>
         public CommandMenuItem(string caption, string tooltip, ICommand command)
-            : base(caption, tooltip, ((EnvCommand)command).Name)
+            : base(caption, tooltip, command.Name)
         {
             Update(command);
 

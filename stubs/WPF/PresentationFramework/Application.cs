@@ -7,7 +7,7 @@ using System.Windows.Threading;
 
 namespace System.Windows
 {
-    public class Application : DispatcherObject
+    public partial class Application : DispatcherObject
     {
         static Application _current;
 
