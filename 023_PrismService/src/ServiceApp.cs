@@ -30,13 +30,10 @@ namespace Prism.Service
         /// A WPF Application object is created so that WPF-dependent code can run without any
         /// window being shown.
         /// </summary>
-        private object wpfApplication;
+        private Application wpfApplication;
         public ServiceApp() : base(null, null)
         {
-            // Made only where the runtime has WPF (Mono has no PresentationFramework).
-            Type wpfApplicationType = Type.GetType("System.Windows.Application, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
-            if (wpfApplicationType != null)
-                wpfApplication = Activator.CreateInstance(wpfApplicationType);
+            wpfApplication = new Application();
         }
 
         public override void RefreshCommandHandlers(Environment env)

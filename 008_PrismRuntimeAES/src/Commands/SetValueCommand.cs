@@ -60,13 +60,10 @@ namespace Prism.Runtime.AES.Commands
 
         #region Properties
 
-        // Kept as object so the class layout names no WPF type (the command then loads under Mono).
-        private object _propertyPath;
-
         public PropertyPath PropertyPath
         {
-            get { return (PropertyPath)_propertyPath; }
-            private set { _propertyPath = value; }
+            get;
+            private set;
         }
 
         public object Value

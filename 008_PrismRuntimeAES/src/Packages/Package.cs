@@ -74,10 +74,6 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType))
                 {
-                    // A part built on a UI framework this runtime lacks (WPF under Mono) cannot
-                    // load, so it is left out of the manifest.
-                    if (!CanLoad(baseType, atts[i].Type))
-                        continue;
                     if (!baseType.IsAssignableFrom(atts[i].Type))
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);
@@ -85,23 +81,6 @@ namespace Prism.Runtime.AES.Packages
             }
 
             return types;
-        }
-
-        private static bool CanLoad(Type baseType, Type type)
-        {
-            try
-            {
-                baseType.IsAssignableFrom(type);
-                return true;
-            }
-            catch (TypeLoadException)
-            {
-                return false;
-            }
-            catch (System.IO.FileNotFoundException)
-            {
-                return false;
-            }
         }
 
         private void ExtractPackageDocumentTypes(Assembly assembly, DocumentTypeAttribute[] atts, List<Type> docs, List<Type> docsToCreate)
@@ -129,10 +108,6 @@ namespace Prism.Runtime.AES.Packages
             {
                 if (IsSupportedPart(ApplicationInstance.Instance, atts[i], baseType) && ((atts[i].SupportedHosts & supportedHosts) != 0))
                 {
-                    // A view built on a UI framework this runtime lacks (WPF under Mono) cannot
-                    // load, so it is left out of the manifest.
-                    if (!CanLoad(baseType, atts[i].Type))
-                        continue;
                     if (!baseType.IsAssignableFrom(atts[i].Type))
                         throw new IllegalTypeAttachmentException(atts[i].Type);
                     types.Add(atts[i].Type);
@@ -152,6 +127,10 @@ namespace Prism.Runtime.AES.Packages
 
             Assembly assembly = Assembly.GetAssembly(this.GetType());
             _manifest = new Manifest(this, assembly, Name, Version);
+
+            // The package's types come from its attributes; the assembly's whole type list
+            // (assembly.GetTypes(), which nothing here used) is not read, because under Mono the WPF
+            // stand-ins hold only what the headless jobs call and not every WPF view of a package loads.
 
             Type appDocType = typeof(ApplicationDocument);
             var appDocAtts = (ApplicationDocumentTypeAttribute[])GetType().GetCustomAttributes(typeof(ApplicationDocumentTypeAttribute), true);

@@ -60,9 +60,7 @@ namespace Prism.Runtime.AES.Views {
 		}
 
 		#region Properties
-		// Kept as object so the class layout names no WPF type (the type then loads under Mono).
-		object _window;
-		public System.Windows.Window Window { get { return (System.Windows.Window)_window; } set { _window = value; } }
+		public System.Windows.Window Window { get; set; }
 		/// <summary>
 		/// Gets the frame where this view has been put on it.
 		/// </summary>
@@ -70,9 +68,8 @@ namespace Prism.Runtime.AES.Views {
 			get {
 				// A set Window takes priority over Parent; if that Window isn't a frame, the
 				// result is null and the parent Form is not tried.
-				// (read through the field, so this names no WPF type and runs under Mono)
-				if (_window != null) 
-					return _window as IFloatingToolFrame;
+				if (Window != null) 
+					return Window as IFloatingToolFrame;
 				if (Parent is Form)
 					return Parent as IFloatingToolFrame;
 				return null;
@@ -116,16 +113,10 @@ namespace Prism.Runtime.AES.Views {
 				if(ParentFrame is Form) {
 					((Form)ParentFrame).Text = value;
 					((Form)ParentFrame).Refresh();
-				} else if (ParentFrame != null) {
-					SetWpfFrameTitle(value);
+				} else if (ParentFrame is System.Windows.Window) {
+					((System.Windows.Window)ParentFrame).Title = value;
 				}
 			}
-		}
-
-		// Apart from the Title setter, so that setter names no WPF type (it then runs under Mono).
-		void SetWpfFrameTitle(string value) {
-			if (ParentFrame is System.Windows.Window)
-				((System.Windows.Window)ParentFrame).Title = value;
 		}
 
 		public Environment GetEnvironment() {

@@ -481,9 +481,7 @@ namespace LanveRel.InformationSourceManager.Tools
             if (o is MemberSlicer)
                 AppendCore((o as MemberSlicer).Parameters[0].Value, text);
             else if (o is DescendantsSlicer)
-                // What DimensionCaptionProvider converts to, called directly: the provider is a WPF
-                // value converter, which does not load where the runtime has no WPF (Mono).
-                text.Append(ResolveDimensionCaption(o.Dimensionality));
+                text.Append(DimensionCaptionProvider.Instance.Convert(o.Dimensionality, typeof(string), null, System.Threading.Thread.CurrentThread.CurrentUICulture));
             // Catch general caption.
             else if (!string.IsNullOrEmpty(o.Caption))
                 text.Append(o.Caption);

@@ -316,9 +316,7 @@ namespace Prism.Runtime.Common.Drawing
 			return HSL_to_RGB(hsl);
 		}
 
-		// Named apart from the RGB_to_HSL overloads: Mono resolves a call by comparing every
-		// overload's signature, and this one names a WPF type Mono does not have.
-		public static HSL MediaRGB_to_HSL(System.Windows.Media.Color c)
+		public static HSL RGB_to_HSL(System.Windows.Media.Color c)
 		{	
             return RGB_to_HSL(c.A, c.R, c.G, c.B);
 		}

@@ -15,6 +15,7 @@ namespace System.Windows
 
     public class Window : System.Windows.Controls.ContentControl
     {
+        public string Title { get; set; }
     }
 }
 

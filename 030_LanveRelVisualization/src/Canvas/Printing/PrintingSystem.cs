@@ -155,17 +155,12 @@ namespace LanveRel.Visualization.Canvas.Printing
 		
 		private void LoadProperties()
 		{
-            // The page settings belong to a printer; with none installed (Mono then throws on
-            // them) they are left as they are, as the constructor does for the paper size.
-            if (oPrintDocument.PrinterSettings.IsValid)
-            {
-                oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
+            oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
 
-                oPrintDocument.DefaultPageSettings.Margins.Bottom = BottomMargin;
-                oPrintDocument.DefaultPageSettings.Margins.Top = TopMargin;
-                oPrintDocument.DefaultPageSettings.Margins.Left = LeftMargin;
-                oPrintDocument.DefaultPageSettings.Margins.Right = RightMargin;
-            }
+            oPrintDocument.DefaultPageSettings.Margins.Bottom = BottomMargin;
+            oPrintDocument.DefaultPageSettings.Margins.Top = TopMargin;
+            oPrintDocument.DefaultPageSettings.Margins.Left = LeftMargin;
+            oPrintDocument.DefaultPageSettings.Margins.Right = RightMargin;
 
             oPrintDocument.PrintPage += new PrintPageEventHandler(oPrintDocument_PrintPage);
             oPrintDocument.BeginPrint += new PrintEventHandler(oPrintDocument_BeginPrint);
@@ -173,9 +168,6 @@ namespace LanveRel.Visualization.Canvas.Printing
 
         public void SetDocProperties()
         {
-            // As in LoadProperties: without a printer the page settings are left as they are.
-            if (!oPrintDocument.PrinterSettings.IsValid)
-                return;
             oPrintDocument.DefaultPageSettings.Landscape = IsLandscape;
 
             oPrintDocument.DefaultPageSettings.Margins.Bottom = BottomMargin;

@@ -22,8 +22,7 @@ namespace System.Xml.Linq
 	{
 		#region fields (2)
 
-		// GridLengthConverter (PresentationFramework) is made only where a GridLength is read or written,
-		// so Mono, which has no WPF, loads it only then.
+		private static readonly GridLengthConverter _gridLengthConverter;
 		private static readonly TimeSpanConverter _timeSpanConverter;
 
 		#endregion fields
@@ -32,7 +31,7 @@ namespace System.Xml.Linq
 
 		static SerializationExtensions()
 		{
-			
+			_gridLengthConverter = new GridLengthConverter();
 			_timeSpanConverter = new TimeSpanConverter();
 		}
 
@@ -85,8 +84,8 @@ namespace System.Xml.Linq
 				root.SetAtt(attName, (bool?)o);
 			else if (typeof(int?).IsAssignableFrom(type))
 				root.SetAtt(attName, (int?)o);
-			else if (IsWpfType(type, "System.Windows.Media.Color"))
-				SetAttColor(root, attName, o);
+			else if (typeof(Color).IsAssignableFrom(type))
+				root.SetAtt(attName, (Color)o);
 			else if (typeof(DateTime).IsAssignableFrom(type))
 				root.SetAtt(attName, (DateTime)o);
 			else if (typeof(Enum).IsAssignableFrom(type))
@@ -121,8 +120,8 @@ namespace System.Xml.Linq
 				root.SetAtt(attName, (System.Windows.Point)o);
 			else if (typeof(System.Windows.Size).IsAssignableFrom(type))
 				root.SetAtt(attName, (System.Windows.Size)o);
-			else if (IsWpfType(type, "System.Windows.GridLength"))
-				SetAttGridLength(root, attName, o);
+			else if (typeof(GridLength).IsAssignableFrom(type))
+				root.SetAtt(attName, (GridLength)o);
 			else if (typeof(CultureInfo).IsAssignableFrom(type))
 				root.SetAtt(attName, (CultureInfo)o);
 			else if (typeof(TimeSpan).IsAssignableFrom(type))
@@ -135,42 +134,16 @@ namespace System.Xml.Linq
 				throw new NotImplementedException("unsupported propertyType: " + o.GetType().ToString());
 		}
 
-		/// <summary>
-		/// Compares by name, so that testing a type does not load the WPF assemblies.
-		/// </summary>
-		private static bool IsWpfType(Type type, string fullName)
-		{
-			return type != null && type.FullName == fullName;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void SetAttColor(XElement root, string attName, object o)
-		{
-			root.SetAtt(attName, (Color)o);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static object GetAttColorObject(XElement root, string attName)
-		{
-			return root.GetAttColor(attName);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static object GetAttGridLengthObject(XElement root, string attName)
-		{
-			return root.GetAttGridLength(attName);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void SetAttGridLength(XElement root, string attName, object o)
-		{
-			root.SetAtt(attName, (GridLength)o);
-		}
-
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetAtt(this XElement root, string attName, Uri attValue)
 		{
 			root.SetAttributeValue(attName, attValue.ToString());
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetAtt(this XElement root, string attName, GridLength attValue)
+		{
+			root.SetAttributeValue(attName, _gridLengthConverter.ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -213,6 +186,14 @@ namespace System.Xml.Linq
 		public static void SetAtt(this XElement root, string attName, byte attValue)
 		{
 			root.SetAttributeValue(attName, attValue.ToString(CommonConstants.Serialization_Culture));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void SetAtt(this XElement root, string attName, Color attValue)
+		{
+			root.SetAttributeValue(attName,
+				attValue.ToString()
+				);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -452,8 +433,8 @@ namespace System.Xml.Linq
 				att = root.GetAttNullableBool(attName);
 			else if (typeof(int?).IsAssignableFrom(expectedType))
 				att = root.GetAttNullableInt(attName);
-			else if (IsWpfType(expectedType, "System.Windows.Media.Color"))
-				att = GetAttColorObject(root, attName);
+			else if (typeof(Color).IsAssignableFrom(expectedType))
+				att = root.GetAttColor(attName);
 			else if (typeof(DateTime).IsAssignableFrom(expectedType))
 				att = root.GetAttDateTime(attName);
 			else if (typeof(Enum).IsAssignableFrom(expectedType))
@@ -488,8 +469,8 @@ namespace System.Xml.Linq
 				att = root.GetAttPoint(attName);
 			else if (typeof(System.Windows.Size).IsAssignableFrom(expectedType))
 				att = root.GetAttSize(attName);
-			else if (IsWpfType(expectedType, "System.Windows.GridLength"))
-				att = GetAttGridLengthObject(root, attName);
+			else if (typeof(GridLength).IsAssignableFrom(expectedType))
+				att = root.GetAttGridLength(attName);
 			else if (typeof(CultureInfo).IsAssignableFrom(expectedType))
 				att = root.GetAttCultureInfo(attName);
 			else if (typeof(TimeSpan).IsAssignableFrom(expectedType))
@@ -766,7 +747,7 @@ namespace System.Xml.Linq
 			{
 				return defaultValue;
 			}
-			return (GridLength)new GridLengthConverter().ConvertFromString(null, CommonConstants.Serialization_Culture, att.Value);
+			return (GridLength)_gridLengthConverter.ConvertFromString(null, CommonConstants.Serialization_Culture, att.Value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1060,7 +1041,7 @@ namespace System.Xml.Linq
 		{
 			if (typeof(bool).IsAssignableFrom(t) ||
 				(typeof(bool?).IsAssignableFrom(t)) ||
-				IsWpfType(t, "System.Windows.Media.Color") ||
+				(typeof(Color).IsAssignableFrom(t)) ||
 				(typeof(DateTime).IsAssignableFrom(t)) ||
 				(typeof(Enum).IsAssignableFrom(t)) ||
 				(typeof(float).IsAssignableFrom(t)) ||
@@ -1079,7 +1060,7 @@ namespace System.Xml.Linq
 				(typeof(System.Windows.Size).IsAssignableFrom(t)) ||
 				(typeof(Point).IsAssignableFrom(t)) ||
 				(typeof(Size).IsAssignableFrom(t)) ||
-				IsWpfType(t, "System.Windows.GridLength") ||
+				(typeof(GridLength).IsAssignableFrom(t)) ||
 				(typeof(CultureInfo).IsAssignableFrom(t)) ||
 				(typeof(TimeSpan).IsAssignableFrom(t)) ||
 				(typeof(string).IsAssignableFrom(t)) ||
@@ -1319,27 +1300,5 @@ namespace System.Xml.Linq
 		#endregion Extension Methods
 
 		#endregion Methods
-	}
-
-	/// <summary>
-	/// The SetAtt overloads whose parameter is a WPF type (GridLength, System.Windows.Media.Color).
-	/// They live apart from SerializationExtensions because Mono, which has no WPF, cannot JIT a
-	/// method that calls any SetAtt while an overload of that class names a WPF type.
-	/// </summary>
-	public static class WpfSerializationExtensions
-	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetAtt(this XElement root, string attName, GridLength attValue)
-		{
-			root.SetAttributeValue(attName, new GridLengthConverter().ConvertToString(null, CommonConstants.Serialization_Culture, attValue));
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetAtt(this XElement root, string attName, Color attValue)
-		{
-			root.SetAttributeValue(attName,
-				attValue.ToString()
-				);
-		}
 	}
 }

@@ -27,10 +27,9 @@ namespace Prism.Runtime.Common.Resources
     {
         /// <summary>
         /// These are keyed by pack URI string. GetBitmapImage is not synchronized, so concurrent
-        /// first loads of one key can race on this dictionary. Values are BitmapImages, typed object so
-        /// that the class loads where WPF is absent (Mono) for its non-WPF members.
+        /// first loads of one key can race on this dictionary.
         /// </summary>
-        private static Dictionary<string, object> _cachedImages = new Dictionary<string, object>();
+        private static Dictionary<string, BitmapImage> _cachedImages = new Dictionary<string, BitmapImage>();
         private static Dictionary<string, AnimatedGif> _animatedgifs = new Dictionary<string, AnimatedGif>();
         private static Hashtable _images = new Hashtable();
         private static Hashtable _icons = new Hashtable();
@@ -116,13 +115,8 @@ namespace Prism.Runtime.Common.Resources
             Uri imageUri = GetResourceUri(assemblyName, localName);
             string uriAsKey = imageUri.ToString();
             BitmapImage img;
-            object cached;
 
-            if (_cachedImages.TryGetValue(uriAsKey, out cached))
-            {
-                img = (BitmapImage)cached;
-            }
-            else
+            if (!_cachedImages.TryGetValue(uriAsKey, out img))
             {
                 img = new BitmapImage();
                 img.BeginInit();

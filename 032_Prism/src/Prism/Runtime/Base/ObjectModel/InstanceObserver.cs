@@ -70,7 +70,7 @@ namespace Prism.Runtime.Base.ObjectModel {
             if (propertySource != null) {
                 // Registering the same name again replaces its handler.
                 _propertyNameToHandlerMap[propertyName] = handler;
-                AddListener(propertySource, propertyName);
+                PropertyChangedEventManager.AddListener(propertySource, this, propertyName);
             }
         }
 
@@ -93,26 +93,7 @@ namespace Prism.Runtime.Base.ObjectModel {
             // Unregistering an unknown name, or after the source is gone, does nothing.
             if (propertySource != null && _propertyNameToHandlerMap.ContainsKey(propertyName)) {
                 _propertyNameToHandlerMap.Remove(propertyName);
-                if (!_relaysDirectly)
-                    PropertyChangedEventManager.RemoveListener(propertySource, this, propertyName);
-            }
-        }
-
-        /// <summary>
-        /// Mono's WindowsBase does not implement PropertyChangedEventManager (it throws
-        /// NotImplementedException); there the source's event is joined directly, once, and
-        /// ReceiveWeakEvent picks the registered handlers as before.
-        /// </summary>
-        private bool _relaysDirectly;
-        private void AddListener(TPropertySource propertySource, String propertyName) {
-            if (!_relaysDirectly) {
-                try {
-                    PropertyChangedEventManager.AddListener(propertySource, this, propertyName);
-                    return;
-                } catch (NotImplementedException) {
-                    _relaysDirectly = true;
-                }
-                propertySource.PropertyChanged += (sender, e) => ((IWeakEventListener)this).ReceiveWeakEvent(typeof(PropertyChangedEventManager), sender, e);
+                PropertyChangedEventManager.RemoveListener(propertySource, this, propertyName);
             }
         }
 

@@ -16,8 +16,7 @@ namespace Prism.Runtime.Base.ObjectModel
         private string _caption;
         private string _tooltip;
         private object _tag;
-        // Kept as object so the class layout names no WPF type (items then load under Mono).
-        private object _overridenStyle;
+        private Style _overridenStyle;
         protected LicenseRestriction _restriction;
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Item(Uri imageUri, string caption, string tooltip)
@@ -200,18 +199,17 @@ namespace Prism.Runtime.Base.ObjectModel
                 RaisePropertyChanged("Tag");
             }
         }
-        // Not virtual: a virtual member naming a WPF type fails the vtable of every subclass under Mono.
-        public Style OverridenStyle
+        public virtual Style OverridenStyle
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (Style)_overridenStyle;
+                return _overridenStyle;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (_overridenStyle == (object)value)
+                if (_overridenStyle == value)
                 {
                     return;
                 }

@@ -42,8 +42,7 @@ namespace Prism.Runtime.Base.Serialization {
 		[MethodImpl(MethodImplOptions.NoInlining)]public  override Boolean CanConvert(Type objectType) {
 			
 
-			// Compared by name, so that asking does not load PresentationCore (absent under Mono).
-			if (objectType != null && objectType.FullName == "System.Windows.Media.Color") {
+			if (objectType == typeof(Color)) {
 				return true;
 			}
 			
