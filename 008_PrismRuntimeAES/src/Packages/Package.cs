@@ -128,9 +128,7 @@ namespace Prism.Runtime.AES.Packages
             Assembly assembly = Assembly.GetAssembly(this.GetType());
             _manifest = new Manifest(this, assembly, Name, Version);
 
-            // The package's types come from its attributes; the assembly's whole type list
-            // (assembly.GetTypes(), which nothing here used) is not read, because under Mono the WPF
-            // stand-ins hold only what the headless jobs call and not every WPF view of a package loads.
+            Type[] docTypes = assembly.GetTypes();
 
             Type appDocType = typeof(ApplicationDocument);
             var appDocAtts = (ApplicationDocumentTypeAttribute[])GetType().GetCustomAttributes(typeof(ApplicationDocumentTypeAttribute), true);

@@ -1,8 +1,12 @@
-// Stand-in for WPF's drawing resources (PresentationCore, System.Windows.Media): the image base
-// type the parts name as a property type. Nothing is decoded or drawn headless.
+// Stand-in for WPF's drawing resources (PresentationCore, System.Windows.Media): the image and brush
+// base types the parts name as property and field types. Nothing is decoded or drawn headless.
 namespace System.Windows.Media
 {
     public abstract class ImageSource : Freezable
+    {
+    }
+
+    public abstract class Brush : Freezable
     {
     }
 }

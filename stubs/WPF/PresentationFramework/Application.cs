@@ -24,5 +24,31 @@ namespace System.Windows
         }
 
         public event DispatcherUnhandledExceptionEventHandler DispatcherUnhandledException;
+
+        // The application's life-cycle steps, which a derived application extends; headless nothing
+        // starts, activates or ends it, so they are not called.
+        protected virtual void OnActivated(EventArgs e)
+        {
+        }
+
+        protected virtual void OnDeactivated(EventArgs e)
+        {
+        }
+
+        protected virtual void OnStartup(StartupEventArgs e)
+        {
+        }
+
+        protected virtual void OnExit(ExitEventArgs e)
+        {
+        }
+    }
+
+    public class StartupEventArgs : EventArgs
+    {
+    }
+
+    public class ExitEventArgs : EventArgs
+    {
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for WPF's value-converter contract (PresentationFramework, System.Windows.Data), which
+// Stand-in for WPF's value-converter contracts (PresentationFramework, System.Windows.Data), which
 // the parts' converters implement and some code calls directly.
 using System.Globalization;
 
@@ -8,5 +8,11 @@ namespace System.Windows.Data
     {
         object Convert(object value, Type targetType, object parameter, CultureInfo culture);
         object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
+    }
+
+    public interface IMultiValueConverter
+    {
+        object Convert(object[] values, Type targetType, object parameter, CultureInfo culture);
+        object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for WPF's dispatcher types (WindowsBase, System.Windows.Threading). No message loop runs
 // under Mono here: a dispatcher belongs to the thread that first asked for it, work sent to it runs
-// at once on the calling thread, and timers keep their settings and handlers but never tick.
+// at once on the calling thread, and timers keep their settings and handlers; they tick only while
+// their dispatcher's thread runs a pushed frame (Dispatcher.PushFrame).
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -64,6 +65,52 @@ namespace System.Windows.Threading
         }
 
         public event DispatcherUnhandledExceptionEventHandler UnhandledException;
+
+        // The enabled timers of this dispatcher, ticked by PushFrame.
+        readonly List<DispatcherTimer> _timers = new List<DispatcherTimer>();
+
+        internal void AddTimer(DispatcherTimer timer)
+        {
+            lock (_timers)
+            {
+                if (!_timers.Contains(timer))
+                    _timers.Add(timer);
+            }
+        }
+
+        internal void RemoveTimer(DispatcherTimer timer)
+        {
+            lock (_timers)
+                _timers.Remove(timer);
+        }
+
+        // Runs the calling thread's dispatcher until the frame is told not to continue: every
+        // enabled timer of the dispatcher whose interval has passed ticks.
+        public static void PushFrame(DispatcherFrame frame)
+        {
+            if (frame == null)
+                throw new ArgumentNullException("frame");
+            Dispatcher dispatcher = CurrentDispatcher;
+            while (frame.Continue)
+            {
+                DispatcherTimer[] timers;
+                lock (dispatcher._timers)
+                    timers = dispatcher._timers.ToArray();
+                DateTime now = DateTime.UtcNow;
+                foreach (DispatcherTimer timer in timers)
+                {
+                    if (!frame.Continue)
+                        break;
+                    if (timer.IsEnabled && timer.Due <= now)
+                    {
+                        timer.Due = now + timer.Interval;
+                        dispatcher.Run(new EventHandler(timer.RaiseTick), new object[] { timer, EventArgs.Empty });
+                    }
+                }
+                if (frame.Continue)
+                    Thread.Sleep(1);
+            }
+        }
 
         public bool CheckAccess()
         {
@@ -135,6 +182,16 @@ namespace System.Windows.Threading
         }
     }
 
+    public class DispatcherFrame : DispatcherObject
+    {
+        public DispatcherFrame()
+        {
+            Continue = true;
+        }
+
+        public bool Continue { get; set; }
+    }
+
     public sealed class DispatcherSynchronizationContext : SynchronizationContext
     {
         readonly Dispatcher _dispatcher;
@@ -182,7 +239,32 @@ namespace System.Windows.Threading
         public Dispatcher Dispatcher { get; private set; }
         public DispatcherPriority Priority { get; private set; }
         public object Tag { get; set; }
-        public bool IsEnabled { get; set; }
+
+        bool _isEnabled;
+
+        // Enabling starts a new interval; the timer then ticks while its dispatcher runs a frame.
+        public bool IsEnabled
+        {
+            get { return _isEnabled; }
+            set
+            {
+                if (value == _isEnabled)
+                    return;
+                _isEnabled = value;
+                if (value)
+                {
+                    Due = DateTime.UtcNow + _interval;
+                    Dispatcher.AddTimer(this);
+                }
+                else
+                {
+                    Dispatcher.RemoveTimer(this);
+                }
+            }
+        }
+
+        // When the next tick is due (UTC).
+        internal DateTime Due { get; set; }
 
         public TimeSpan Interval
         {
@@ -192,10 +274,19 @@ namespace System.Windows.Threading
                 if (value < TimeSpan.Zero || value.TotalMilliseconds > int.MaxValue)
                     throw new ArgumentOutOfRangeException("value");
                 _interval = value;
+                if (_isEnabled)
+                    Due = DateTime.UtcNow + value;
             }
         }
 
         public event EventHandler Tick;
+
+        internal void RaiseTick(object sender, EventArgs e)
+        {
+            EventHandler handler = Tick;
+            if (handler != null)
+                handler(this, e);
+        }
 
         public void Start()
         {
