@@ -147,8 +147,7 @@ namespace LanveRel.InformationSharing.Views
             // creation.
             _tbox.HandleCreated -= new EventHandler(_tbox_HandleCreated);
             _tbox.SelectAll();
-            // managed focus (the user32 call is not there under Mono)
-            _tbox.Focus();
+            VWin32.SetFocus(_tbox.Handle);
         }
 
         private void _tbox_TextChanged(object sender, EventArgs e)

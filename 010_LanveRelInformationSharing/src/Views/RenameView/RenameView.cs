@@ -191,8 +191,7 @@ namespace LanveRel.InformationSharing.Views.RenameView
             oCaptionBox.HandleCreated -= new EventHandler(this.oCaptionBox_HandleCreated);
 
             oCaptionBox.SelectAll();
-            // managed focus (the user32 call is not there under Mono)
-            oCaptionBox.Focus();
+            VWin32.SetFocus(oCaptionBox.Handle);
         }
 
         /// <summary>

@@ -55,8 +55,31 @@ namespace Prism.Runtime.Base.Win32
 		[DllImport("user32.dll")]
 		public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr SetFocus(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "SetFocus")]
+		private static extern IntPtr SetFocusNative(IntPtr hWnd);
+
+		/// <summary>
+		/// Gives the window the keyboard focus and returns the window that had it. Where user32 is not
+		/// available (Mono on other systems) the window's control is focused instead, and IntPtr.Zero
+		/// is returned.
+		/// </summary>
+		public static IntPtr SetFocus(IntPtr hWnd)
+		{
+			try
+			{
+				return SetFocusNative(hWnd);
+			}
+			catch (DllNotFoundException)
+			{
+			}
+			catch (EntryPointNotFoundException)
+			{
+			}
+			System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd);
+			if (control != null)
+				control.Focus();
+			return IntPtr.Zero;
+		}
 
 		[DllImport("user32.dll")]
 		public static extern IntPtr SetCapture(IntPtr hWnd);
