@@ -12,6 +12,9 @@ namespace System.Windows.Media
     // A target that visuals are drawn into; none is drawn headless.
     public abstract class CompositionTarget : System.Windows.Threading.DispatcherObject, IDisposable
     {
+        // Nothing is drawn headless, so Rendering never fires.
+        public static event EventHandler Rendering;
+
         public virtual void Dispose()
         {
         }

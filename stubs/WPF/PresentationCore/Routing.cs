@@ -48,6 +48,10 @@ namespace System.Windows
         {
         }
     }
+
+    public sealed class QueryContinueDragEventArgs : RoutedEventArgs
+    {
+    }
 }
 
 namespace System.Windows.Input

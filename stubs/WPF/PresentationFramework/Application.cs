@@ -90,17 +90,4 @@ namespace System.Windows
     {
         public int ApplicationExitCode { get; set; }
     }
-
-    // The dictionaries merged into the application's resources; their sources are kept, not read.
-    public class ResourceDictionary
-    {
-        readonly Collection<ResourceDictionary> _merged = new Collection<ResourceDictionary>();
-
-        public Uri Source { get; set; }
-
-        public Collection<ResourceDictionary> MergedDictionaries
-        {
-            get { return _merged; }
-        }
-    }
 }

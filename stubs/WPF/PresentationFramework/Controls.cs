@@ -23,6 +23,7 @@ namespace System.Windows
     // A window that is never shown headless: ShowDialog returns at once without a result.
     public class Window : System.Windows.Controls.ContentControl
     {
+        public string Title { get; set; }
         public bool ShowInTaskbar { get; set; } = true;
         public WindowStartupLocation WindowStartupLocation { get; set; }
 
