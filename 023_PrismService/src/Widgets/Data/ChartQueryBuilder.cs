@@ -189,6 +189,41 @@ namespace Prism.Service.Widgets.Data
             return new ChartQueryMetadata(Host);
         }
 
+        /// <summary>
+        /// The x and y fields go on rows, the series field and then the measures on columns, the
+        /// filters into the scope; the result columns follow in that order. The session comes
+        /// first, because AppendSlicer adds the columns to its result.
+        /// </summary>
+        protected override IQuery BuildNextQueryCore(IIntelliQuery q)
+        {
+            var query = new Query(Host.Datasource.DataSource) { ReturnTimeLevelColumns = false, IsFilteringMeasures = false, QueryReaderType = QueryReaderType.DataReader };
+            var session = new Session(new DataTableResult(Host, new DataTable(Host.Host.DID)));
+            q.Session = session;
+            this.ApplyVisiblePanel(q, query, query.Rows, this.GetXPanel());
+            this.ApplyVisiblePanel(q, query, query.Rows, this.GetYPanel());
+            this.ApplyVisiblePanel(q, query, query.Columns, this.GetColorPanel());
+            var filters = this.GetFiltersPanel();
+            if (filters != null)
+            {
+                foreach (var item in filters.Items.OfType<SetItem>())
+                {
+                    query.Scope.Add((ISlicer) this.PreProcess(q, item, item.Set.Slicer));
+                }
+            }
+            var measures = new List<IAssignable>();
+            foreach (var item in this.GetMeasures())
+            {
+                var measure = this.PreProcess(q, item, item.Assignable);
+                measures.Add(measure);
+                session.Result.AddColumn(item, (Prism.Libraries.QuestionComposition.Data.Calculations.IMemberExpression) measure);
+            }
+            if (measures.Count > 0)
+            {
+                query.Columns.Add(new QuerySection(MemberSlicer.CreateFromMemberEnumerator(measures)));
+            }
+            return query;
+        }
+
         #endregion
         #region Results
 
