@@ -84,17 +84,17 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
         }
 
         /// <summary>
-        /// Both ExecuteReader overloads return null and never reach the wrapped command; callers
-        /// must check before reading rows.
+        /// Both ExecuteReader overloads wrap the command's reader, so the stored null marker reads
+        /// back as null.
         /// </summary>
         public IDataReader ExecuteReader(CommandBehavior behavior)
         {
-            return null;
+            return new SQLiteReaderWrapper(internalCommand.ExecuteReader(behavior));
         }
 
         public IDataReader ExecuteReader()
         {
-            return null;
+            return new SQLiteReaderWrapper(internalCommand.ExecuteReader());
         }
 
         public object ExecuteScalar()

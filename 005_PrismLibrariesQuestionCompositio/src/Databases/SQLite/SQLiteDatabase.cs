@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using System.Globalization;
+using Microsoft.Data.Sqlite;
 
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Databases.Translation;
@@ -200,10 +201,36 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
         }
 
 
+        /// <summary>
+        /// Returns a new, unopened connection to the database file; opening creates the file when
+        /// it is missing. Connections are not pooled, so a closed connection lets go of the file
+        /// (the local store backs it up, restores and deletes it).
+        /// </summary>
         public override System.Data.IDbConnection GetPreparedConnection()
         {
+            InitializeProvider();
+            SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
+            builder.DataSource = GetSQLiteFileName(this.dataBaseFileName, this.serverName, this.databaseName);
+            builder.Pooling = false;
+            return new SqliteConnection(builder.ToString());
+        }
 
-            return null;
+        private static readonly object providerLock = new object();
+        private static bool providerInitialized;
+
+        /// <summary>
+        /// Microsoft.Data.Sqlite runs on the sqlite3 library of the system, set once per process.
+        /// </summary>
+        internal static void InitializeProvider()
+        {
+            lock (providerLock)
+            {
+                if (!providerInitialized)
+                {
+                    SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+                    providerInitialized = true;
+                }
+            }
         }
 
         public override ISqlScripter GetSqlScripter()
@@ -218,23 +245,66 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
             return table;
         }
 
+        /// <summary>
+        /// Reads the table's columns from "PRAGMA table_info" on a connection of its own.
+        /// </summary>
         protected override TableSchema GetRawTableSchema(string tableName)
         {
             if (tableName == null)
             {
                 throw new ArgumentNullException("tableName");
             }
-            return null;
+            TableSchema schema = new TableSchema(this.ProviderName, this.databaseName, tableName, DateTime.MinValue, DateTime.MinValue, string.Empty, null);
+            IDbConnection conn = this.GetOpenConnection();
+            try
+            {
+                using (IDbCommand command = conn.CreateCommand())
+                {
+                    command.CommandText = SqlGenerator.ColumnSchema(this.databaseName, tableName);
+                    this.AddColumnsToSchemas(new List<TableSchema> { schema }, command.ExecuteReader());
+                }
+            }
+            finally
+            {
+                this.CloseConnection(conn);
+            }
+            return schema;
         }
 
         protected override TableSchema GetTableSchema2(string tableName)
         {
-            return null;
+            return this.GetRawTableSchema(tableName);
         }
 
+        /// <summary>
+        /// Lists the tables and views of sqlite_master; their columns are read only when asked for.
+        /// </summary>
         protected override List<TableSchema> GetAllRawTables(bool fetchColumns, bool fetchIndexes)
         {
-            return null;
+            List<TableSchema> schemas = new List<TableSchema>();
+            IDbConnection conn = this.GetOpenConnection();
+            try
+            {
+                using (IDbCommand command = conn.CreateCommand())
+                {
+                    command.CommandText = SqlGenerator.TableSchema(this.databaseName, null);
+                    using (IDataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            string tableName = reader.GetString(0);
+                            TableSchema schema = fetchColumns ? this.GetRawTableSchema(tableName) : new TableSchema(this.ProviderName, this.databaseName, tableName, DateTime.MinValue, DateTime.MinValue, string.Empty, null);
+                            schema.Properties.Add(PROPERTY_TABLETYPE, reader.GetString(1).ToUpper());
+                            schemas.Add(schema);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                this.CloseConnection(conn);
+            }
+            return schemas;
         }
 
         #region Overrides from AnalyticDatabase
@@ -348,9 +418,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
 
         #region IAnalyticDatabase Members
 
+        /// <summary>
+        /// Queries run through the wrapper, whose readers give the stored null marker back as null.
+        /// </summary>
         protected override IDbCommand CreateCommand(IDbConnection connection)
         {
-            return null;
+            return new SQLiteCommandWrapper(connection.CreateCommand());
         }
 
         #region Cast functions

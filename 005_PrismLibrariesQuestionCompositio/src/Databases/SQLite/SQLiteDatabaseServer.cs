@@ -19,8 +19,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
         /// <returns></returns>
         public override IDbConnection GetPreparedConnection()
         {
-            // Returns null, so callers of this server cannot get a ready connection from it.
-            return null;
+            SQLiteDatabase.InitializeProvider();
+            return new Microsoft.Data.Sqlite.SqliteConnection(this.connectionString);
         }
 
         /// <summary>
