@@ -249,6 +249,7 @@ namespace LanveRel.InformationSourceManager
             DatabaseManager.Register("SalesForce", typeof(Databases.SalesForce.SalesForceDatabase));
             DatabaseManager.Register("RedShift", typeof(Databases.PostgreSQL.NpgsqlDatabase));
             DatabaseManager.Register("HerokuPostgres", typeof(Databases.PostgreSQL.NpgsqlDatabase));
+            DatabaseManager.Register("SQLite", typeof(Databases.SQLite.SQLiteDatabase));
         }
 
         public static IDatabase GetDatabase(string providerName)
@@ -602,7 +603,7 @@ namespace LanveRel.InformationSourceManager
 		}
 
         /// <summary>
-        /// This list includes "SQLite", which has no registered database type above.
+        /// This list includes "SQLite", the provider of the local store.
         /// </summary>
         public static bool IsIndependentProvider(string ualProviderName)
         {

@@ -5,11 +5,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
+using System.Xml.Linq;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Libraries.QuestionComposition.Data.DynamicUal;
 using Prism.Runtime.Base.ObjectModel;
+using Prism.Web.AppServices.Caching;
+using ValvaRo.Caching;
 using Xunit;
 
 namespace Prism.Service.Tests
@@ -25,7 +28,12 @@ namespace Prism.Service.Tests
             get
             {
                 if (ServiceApp.Instance == null)
+                {
                     new ServiceApp().Init();
+                    // The caches of the web application the service runs in (its cache.config, in memory).
+                    AppCache.RegisterServiceType("InMemory", typeof(InMemoryCache));
+                    AppCache.Load(XElement.Parse("<Cache><CacheServices><Service Name='InMemoryDefault' Provider='InMemory' /></CacheServices><CachedObjects /></Cache>"));
+                }
                 if (_sales == null)
                 {
                     var cloud = new Cloud { Name = "Sales" };
@@ -50,9 +58,9 @@ namespace Prism.Service.Tests
             return UalFactory.GetAssignable(Json("{\"dim\":\"" + dimension + "\"}"), new UalContext(Sales));
         }
 
-        public static void Add(WidgetDocumentX widget, string panel, string jaql)
+        public static void Add(WidgetDocumentX widget, string panel, string jaql, DataSourceDocument source = null)
         {
-            widget.Data.Panels[panel].AddRange(UalFactory.GetAssignables(Json(jaql), new UalContext(Sales)));
+            widget.Data.Panels[panel].AddRange(UalFactory.GetAssignables(Json(jaql), new UalContext(source ?? Sales)));
         }
 
         // Sheet "Overview": a pivot of Amount by Region and a member list of Product.
@@ -66,6 +74,12 @@ namespace Prism.Service.Tests
             Add(pivot, "MEASURES", "{\"dim\":\"[Orders.Amount]\",\"agg\":\"sum\"}");
             var list = new MemberListDocument("Products", sheet);
             Add(list, "ROWS", "{\"dim\":\"[Orders.Product]\"}");
+            return Xml(doc);
+        }
+
+        // The dashboard's xml as the service writes it; the document's environment is closed.
+        public static string Xml(PrismDocument doc)
+        {
             var text = new StringWriter();
             using (var writer = new XmlTextWriter(text))
                 new ServicePrismDocumentWriter(doc).Serialize(writer);

@@ -14,8 +14,9 @@ namespace LanveRel.IntelliAppServices.Data
         ResultPreIteration = 0x4,
         ResultPostIteration = 0x8,
         // Names 023's query builders use: operations on the built query, and on the result.
-        Query = QueryElementPreProcess, PreIteration = QueryElementPreProcess, Get = QueryElementPreProcess,
-        Result = ResultPostIteration, RelativeResult = ResultPostIteration, PostIterationResult = ResultPostIteration,
+        // The generic builder names its element operations (ResolveDuplicationsOp, ResolveDataMarksOp) "Result".
+        Query = QueryElementPreProcess, PreIteration = QueryElementPreProcess, Get = QueryElementPreProcess, Result = QueryElementPreProcess,
+        RelativeResult = ResultPostIteration, PostIterationResult = ResultPostIteration,
         Build = ResultPostIteration, Post = ResultPostIteration
     }
 }
