@@ -1,7 +1,10 @@
 using System.Linq;
+using System.Net;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base;
+using Prism.Web.AppServices.Dashboarding;
+using Prism.Web.AppServices.StorageLogic;
 using Xunit;
 
 namespace Prism.Service.Tests
@@ -51,6 +54,19 @@ namespace Prism.Service.Tests
                 "RefreshDashboard", "ExecuteAction" })
                 Assert.NotNull(ServiceHost.HandlerType(name));
             Assert.Null(ServiceHost.HandlerType("dropDashboard"));
+        }
+
+        // The web service (013) runs a client command by its handler's name: a name no handler has is
+        // refused as a bad request before any dashboard is read.
+        [Fact]
+        public void UnknownCommandNameIsABadRequest()
+        {
+            Assert.NotNull(ServiceHost.Sales);
+            IDashboardModel model;
+            var refused = Assert.Throws<WebProtocolException>(() =>
+                Commands.ExecuteServiceCommand(null, new System.Dynamic.obj(), "sales-1", "dropDashboard", out model));
+            Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
+            Assert.Contains("dropDashboard", refused.Message);
         }
     }
 }
