@@ -230,7 +230,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             MetaDataLevel level = measures.CreateLevel(
                 MEASURE_LEVEL_NAME,
                 MEASURE_LEVEL_CAPTION,
-                LevelTypes.All_Level);
+                LevelTypes.Measures_Level);
 
             return level;
         }
@@ -245,7 +245,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             MetaDataLevel level = measures.CreateLevel(
                 MEASURE_LEVEL_NAME,
                 MEASURE_LEVEL_CAPTION,
-                LevelTypes.All_Level);
+                LevelTypes.Measures_Level);
 
             return level;
         }
