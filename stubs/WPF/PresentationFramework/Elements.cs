@@ -10,11 +10,11 @@ namespace System.Windows.Controls
     {
     }
 
-    public class TreeView : Control
+    public class TreeView : ItemsControl
     {
     }
 
-    public class ListView : Control
+    public class ListView : ListBox
     {
     }
 
@@ -30,7 +30,7 @@ namespace System.Windows.Controls
     {
     }
 
-    public class ComboBox : Control
+    public class ComboBox : System.Windows.Controls.Primitives.Selector
     {
     }
 
@@ -38,7 +38,7 @@ namespace System.Windows.Controls
     {
     }
 
-    public class TabControl : Control
+    public class TabControl : System.Windows.Controls.Primitives.Selector
     {
     }
 
