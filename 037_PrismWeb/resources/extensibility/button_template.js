@@ -1,0 +1,1 @@
+// Script of this button: runs when the button is clicked.

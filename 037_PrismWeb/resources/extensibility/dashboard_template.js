@@ -1,0 +1,1 @@
+// Script of this dashboard: runs when the dashboard loads.

@@ -1,0 +1,1 @@
+// Script of this widget: runs when the widget loads.
