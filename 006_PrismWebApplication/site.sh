@@ -12,6 +12,7 @@ cp bin/Prism.Web.Application/Debug/*.dll "$SITE/bin/"
 cp -n ../038_MaestroServer/bin/Maestro.Server/Debug/*.dll "$SITE/bin/"
 # Debian's xsp4 4.2 does not start on Mono 6.8 (mono/mono#18500); stubs/xsp4/PrismWebHost.cs stands in for it
 mcs -nologo -out:"$SITE/bin/PrismWebHost.exe" -r:System.Web.dll ../stubs/xsp4/PrismWebHost.cs
+cp ../stubs/xsp4/PrismWebHost.exe.config "$SITE/bin/"
 # the Redis cache that App_Data/Configurations/cache.config names, on loopback
 redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --daemonize yes --save '' --appendonly no >/dev/null
 cd "$SITE"
