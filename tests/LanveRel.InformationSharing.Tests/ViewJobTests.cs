@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.Visualization.Canvas;
+using LanveRel.InformationSharing.Serialization;
+using LanveRel.Visualization.Canvas.CanvasHeader;
+using LanveRel.Visualization.Canvas.Common;
+using Prism.Runtime.AES.Views;
+using Prism.Runtime.Common.Menus;
+using Xunit;
+using Environment = Prism.Runtime.AES.Host.Environment;
+using static LanveRel.InformationSharing.Tests.ViewsTests;
+
+namespace LanveRel.InformationSharing.Tests
+{
+    // The dashboard's WinForms views opened from the commands and menus that open them, on a real
+    // dashboard, and driven as the user would; their OK paths change the document.
+    public class ViewJobTests
+    {
+        // A desktop authoring environment whose window shows floating views in frames, with a new dashboard.
+        internal static PrismDocument NewDashboard(SharingApp app)
+        {
+            var env = Dashboards.NewEnvironment(app);
+            ((Prism.Runtime.AES.Windows.EmptyEnvWindow)env.GetEnvironmentWindow()).ViewHandler = new ViewsTestViewHandler { Env = env };
+            return Dashboards.New(env);
+        }
+
+        static readonly object _registered = new object();
+        static bool _widgets;
+
+        // The input widgets the jobs use, registered as the desktop program's HierarchyManifest (004) does.
+        internal static void RegisterWidgets()
+        {
+            lock (_registered)
+            {
+                if (_widgets) return;
+                _widgets = true;
+                var manifest = new LmntManifest(typeof(TextSearchDocument), typeof(SheetDocument), typeof(TextSearchDocumentWriter), typeof(TextSearchDocumentReader), "TextSearchDoc", da: true);
+                manifest.AddAppearance(new LmntVisualManifest(typeof(CanvasViews.Sheet.TextSearchView), 0, "Input Member Search Box", new System.Drawing.Size(200, 26)));
+                HierarchyFactory.Register(manifest);
+            }
+        }
+
+        // The widget's view on a sheet canvas, made as the desktop program's page visual (004) makes it.
+        internal static object ShowOnCanvas(ElementDocument widget)
+        {
+            var canvas = new CanvasViews.ISCanvas(widget.GetEnvironment());
+            Assert.True(HierarchyFactory.CreateViewModels(widget, canvas, true));
+            return widget.View;
+        }
+
+        // The item of a widget's header menu (the menu button on its header), found by its key.
+        internal static PrismContextMenuItem MenuItem(object widgetView, string key)
+        {
+            var args = new ButtonExeArgs(new HeaderMenuButton(((LanveRel.Visualization.Canvas.GraphicElements.GraphicElementBase)widgetView).Canvas));
+            widgetView.GetType().GetMethod("HeaderButton_Menu_Execute").Invoke(widgetView, new object[] { args });
+            var found = Find(((PopupMenuArgs)args.Result).CustomMenu, key);
+            Assert.NotNull(found);
+            return found;
+        }
+
+        static PrismContextMenuItem Find(System.Collections.IEnumerable items, string key)
+        {
+            foreach (PrismContextMenuItem item in items)
+            {
+                if (item.UniqueID == key) return item;
+                var inner = item.HasItems ? Find(item.Items, key) : null;
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        // Jobs: rename a widget and edit its tooltip - Rename... and Edit Tooltip Text... of the widget's
+        // header menu open the rename box and the markup editor; OK renames the widget and stores the tooltip.
+        [Fact]
+        public void WidgetMenu_RenameAndTooltip_ChangeTheWidget()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                RegisterWidgets();
+                var sheet = (SheetDocument)NewDashboard(app).Children[0];
+                var search = Dashboards.AddWidget<TextSearchDocument>(sheet, 0);
+
+                Drive(view =>
+                {
+                    Assert.Equal(search.Title, Find<TextBox>(view, "oCaptionBox").Text);
+                    Find<TextBox>(view, "oCaptionBox").Text = "Find a customer";
+                    Find<Button>(view, "oOkButton").PerformClick();
+                });
+                var view = ShowOnCanvas(search);
+                var rename = MenuItem(view, "RenameWidget");
+                rename.ExecutionCallback(rename, EventArgs.Empty);
+                Check();
+                Assert.Equal("Find a customer", search.Title);
+
+                Drive(view =>
+                {
+                    Find<TextBox>(view, "_tbox").Text = "Type a name" + System.Environment.NewLine + "then Enter";
+                    Find<Button>(view, "_ok").PerformClick();
+                });
+                search.IsDirty = false;
+                var tooltip = MenuItem(view, "EditTooltip");
+                tooltip.ExecutionCallback(tooltip, EventArgs.Empty);
+                Check();
+                Assert.Equal("Type a name<br></br>then Enter", search.Tooltip);
+                Assert.True(search.IsDirty);
+            });
+        }
+
+        // Job: page setup - Page Size... on a sheet opens the page settings, OK stores a custom size.
+        [Fact]
+        public void PageSettings_OkStoresTheCustomSize()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
+                var sheet = (SheetDocument)NewDashboard(app).Children[0];
+                Drive(view =>
+                {
+                    Find<RadioButton>(Find<Control>(view, "_pageSize"), "_customSizeButton").Checked = true;
+                    Find<TextBox>(Find<Control>(view, "_pageSize"), "_customWidth").Text = "800";
+                    Find<TextBox>(Find<Control>(view, "_pageSize"), "_customHeight").Text = "600";
+                    Find<Button>(view, "_okButton").PerformClick();
+                });
+                SharingApp.Execute(sheet.CreateContextCommand(ShowPageSettingsCommand.Key));
+                Check();
+                Assert.Equal(PageSizeType.Custom, sheet.SizeSettings.Type);
+                Assert.Equal(new System.Drawing.Size(800, 600), sheet.SizeSettings.RectangleInPixels.Size);
+            });
+        }
+    
+        // Error path: a width that is not a whole number turns red and is not taken; Cancel puts back
+        // the size the page had.
+        [Fact]
+        public void PageSettings_BadWidthIsRefused_CancelRestores()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var sheet = (SheetDocument)NewDashboard(app).Children[0];
+                var before = sheet.SizeSettings.RectangleInPixels.Size;
+                System.Drawing.Color shown = System.Drawing.Color.Empty;
+                int previewed = 0;
+                Drive(view =>
+                {
+                    var size = Find<Control>(view, "_pageSize");
+                    Find<RadioButton>(size, "_customSizeButton").Checked = true;
+                    Find<TextBox>(size, "_customWidth").Text = "80.5";
+                    shown = Find<TextBox>(size, "_customWidth").ForeColor;
+                    Find<TextBox>(size, "_customHeight").Text = "300";
+                    previewed = sheet.SizeSettings.RectangleInPixels.Height;
+                    Find<Button>(view, "_cancelButton").PerformClick();
+                });
+                SharingApp.Execute(sheet.CreateContextCommand(ShowPageSettingsCommand.Key));
+                Check();
+                Assert.Equal(System.Drawing.Color.Red, shown);
+                Assert.Equal(300, previewed);
+                Assert.Equal(before, sheet.SizeSettings.RectangleInPixels.Size);
+            });
+        }
+
+        // Job: schedule an automatic refresh - Schedule Automatic Refresh... opens the schedule picker,
+        // OK stores the time of day chosen as the dashboard's refresh schedule.
+        [Fact]
+        public void SchedulePicker_OkStoresTheDashboardsRefreshSchedule()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = NewDashboard(app);
+                doc.IsDirty = false;   // as after a save
+                Drive(view =>
+                {
+                    Find<RadioButton>(view, "rdBtnHourOfDay").Checked = true;
+                    dynamic picker = Find<Control>(view, "hourOfDayPicker");
+                    picker.Hour = 7;
+                    picker.Minute = 30;
+                    Find<Button>(view, "btnOK").PerformClick();
+                });
+                SharingApp.Execute(doc.CreateContextCommand("PDOC_EditPrismDocumentScheduledCommand"));
+                Check();
+                var schedule = Assert.IsType<Prism.Runtime.AES.Managers.Timelines.ScheduleHourOfDay>(doc.ScheduleRefresh.ScheduleInfo);
+                Assert.Equal(7, schedule.Hour);
+                Assert.Equal(30, schedule.Minute);
+                Assert.True(doc.IsDirty);
+            });
+        }
+    }
+}
