@@ -82,6 +82,8 @@ namespace LanveRel.InformationSharing.Tests
         // does, with the sizes it gives them.
         static void RegisterHierarchy()
         {
+            // the sheets' widget views are made on a canvas, as the desktop program's sheet visual does
+            HierarchyFactory.SetSheetVisual(typeof(SheetCanvasVisual));
             var size = new Size(424, 264);
             var manifest = new LmntManifest(typeof(GridDocument), typeof(SheetDocument), typeof(GridDocumentWriter), typeof(GridDocumentReader), "Grid");
             manifest.AddAppearance(new LmntVisualManifest(typeof(GridView), 0, "Grid", size));

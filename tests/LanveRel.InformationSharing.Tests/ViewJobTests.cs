@@ -43,11 +43,10 @@ namespace LanveRel.InformationSharing.Tests
             }
         }
 
-        // The widget's view on a sheet canvas, made as the desktop program's page visual (004) makes it.
+        // The widget's view, made by its sheet's visual.
         internal static object ShowOnCanvas(ElementDocument widget)
         {
-            var canvas = new CanvasViews.ISCanvas(widget.GetEnvironment());
-            Assert.True(HierarchyFactory.CreateViewModels(widget, canvas, true));
+            ((SheetDocument)widget.Parent).Visual.CreateElements();
             return widget.View;
         }
 
@@ -188,6 +187,70 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.Equal(30, schedule.Minute);
                 Assert.True(doc.IsDirty);
             });
+        }
+    
+        // Job: export to PDF - Export to PDF... opens the export dialog listing the sheets with widgets;
+        // OK writes the PDF under the name typed (".pdf" added), then asks whether to view it.
+        [Fact]
+        public void ExportToPdf_OkWritesTheSheetsToThePdfFile()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
+                RegisterWidgets();
+                var doc = NewDashboard(app);
+                SharingApp.Execute(doc.CreateContextCommand(AddSheetCommand.Key));
+                Dashboards.AddWidget<TextSearchDocument>((SheetDocument)doc.Children[0], 0);
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                int listed = -1;
+                Drive(view =>
+                {
+                    listed = Find<DataGridView>(view, "gridPages").Rows.Count;
+                    Find<TextBox>(view, "txtBoxFileName").Text = file;
+                    Find<Button>(view, "btnOK").PerformClick();
+                });
+                using (var boxes = new MessageBoxes("No"))
+                {
+                    SharingApp.Execute(doc.CreateContextCommand(ExportToPDFCommand.Key));
+                    Check();
+                    Assert.Equal(new[] { "Notice" }, boxes.Captions);
+                }
+                try
+                {
+                    Assert.Equal(1, listed);
+                    Assert.StartsWith("%PDF", System.IO.File.ReadAllText(file + ".pdf"));
+                }
+                finally
+                {
+                    System.IO.File.Delete(file + ".pdf");
+                }
+            });
+        }
+    }
+
+    // Answers the message boxes the program shows with the named button, keeping their captions.
+    sealed class MessageBoxes : IDisposable
+    {
+        readonly Timer _timer = new Timer { Interval = 50 };
+        public readonly System.Collections.Generic.List<string> Captions = new System.Collections.Generic.List<string>();
+
+        public MessageBoxes(string answer)
+        {
+            _timer.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToArray())
+                {
+                    Captions.Add(box.Text);
+                    box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == answer).PerformClick();
+                }
+            };
+            _timer.Start();
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
         }
     }
 }

@@ -330,7 +330,7 @@ namespace LanveRel.InformationSharing.Tools.PDF
 
                 // Every row starts checked, so by default all non-empty pages are exported and OK
                 // is enabled.
-                int row = gridPages.Rows.Add(new object[] { true, pages[i].Title, pages[i].PageType, typeDisplayName });
+                int row = gridPages.Rows.Add(new object[] { true, pages[i].Title, typeDisplayName });
 
                 // save page pointer in the 'Tag' and use it in GetSelectedPages()
                 // to get the selected pages
