@@ -54,7 +54,8 @@ namespace LanveRel.InformationSharing.Tests
                     Assemblies.Register(typeof(InformationSharingPackage).Assembly);
                     Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
                     Assemblies.Register(typeof(ApplicationInstance).Assembly);
-                    // the desktop program's first step: the element manifests
+                    // the desktop program's first steps: the UAL providers, the element manifests
+                    LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();
                     RegisterHierarchy();
                     // headless: no window takes user input, so no waiting state filters it
                     WaitingStateMessageFilter.IsEnabled = false;

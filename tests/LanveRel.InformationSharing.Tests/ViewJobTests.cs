@@ -227,6 +227,66 @@ namespace LanveRel.InformationSharing.Tests
                 }
             });
         }
+
+        // Job: indicator preferences - Indicator Preferences... on an indicator opens its editor; OK
+        // stores the appearance chosen (the threshold ranges shown) on the gauge.
+        [Fact]
+        public void IndicatorEditor_OkStoresTheAppearanceOnTheGauge()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
+                lock (_registered)
+                    if (HierarchyFactory.GetManifest(typeof(IndicatorDocument)) == null)
+                    {
+                        var manifest = new LmntManifest(typeof(IndicatorDocument), typeof(SheetDocument), typeof(IndicatorDocumentWriter), typeof(IndicatorDocumentReader), "IndicatorDocument", da: true);
+                        manifest.AddAppearance(new LmntVisualManifest(typeof(Views.IndicatorView), 0, "Round Scale", new System.Drawing.Size(176, 201)));
+                        HierarchyFactory.Register(manifest);
+                    }
+                var indicator = Dashboards.AddWidget<IndicatorDocument>((SheetDocument)NewDashboard(app).Children[0], 0);
+                var gauge = (LanveRel.Visualization.Widgets.IndicatorInterfaces.IGauge)indicator.IndicatorElement;
+                bool shown = gauge.ShowThreshold;
+                Drive(view =>
+                {
+                    var main = Find<Control>(view, "oIndicatorMainControl");
+                    Find<CheckBox>(Find<Control>(main, "oIndicatorAppearance"), "ShowRangesCheckBox").Checked = !shown;
+                    Find<Button>(main, "oOkButton").PerformClick();
+                });
+                SharingApp.Execute(indicator.CreateContextCommand("EditIndicatorData"));
+                Check();
+                Assert.Equal(!shown, gauge.ShowThreshold);
+            });
+        }
+
+        // Job: pick a data source for a question - the Define Data Source dialog lists the data
+        // sources; Continue returns the one picked (No until one is picked).
+        [Fact]
+        public void DefineDatasource_ContinueReturnsThePickedSource()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = NewDashboard(app).GetEnvironment();
+                var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
+                var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+                orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Region", System.Data.SqlDbType.NVarChar));
+                cloud.Tables.Add(orders);
+                var sales = LanveRel.InformationSourceManager.Documents.DataSourceDocument.CreateDatasource(cloud.Views.First());
+                bool before = true;
+                Drive(view =>
+                {
+                    before = Find<Button>(view, "_continueBtn").Enabled;
+                    Find<LanveRel.InformationSourceManager.Controls.DSCombo>(view, "_combo").DataSource = sales.DataSource;
+                    Find<Button>(view, "_continueBtn").PerformClick();
+                });
+                var result = env.FrameManager.ShowFloatingModal(typeof(Dialogs.QuestionComposition.DefineDatasourceView), new object[0]);
+                Check();
+                Assert.False(before);
+                Assert.Equal(DialogResult.Yes, result.DialogResult);
+                Assert.Same(sales, result.ReturnValues[0]);
+            });
+        }
     }
 
     // Answers the message boxes the program shows with the named button, keeping their captions.

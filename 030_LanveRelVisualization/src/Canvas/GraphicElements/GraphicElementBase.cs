@@ -377,7 +377,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			Color imageColor = Color.White;
 
 			if (theme != null)
-				imageColor = theme.GetColorDef(ThemeBodyColorDefs.Panel).MainColor;
+				imageColor = theme.GetColorDef(ThemeBodyColorDefs.Page).MainColor;
 
 			int _ElementMargin = 1;
 			if (this.BorderPen != null)
