@@ -268,11 +268,7 @@ namespace LanveRel.InformationSharing.Tests
             app.Run(() =>
             {
                 var env = NewDashboard(app).GetEnvironment();
-                var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
-                var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
-                orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Region", System.Data.SqlDbType.NVarChar));
-                cloud.Tables.Add(orders);
-                var sales = LanveRel.InformationSourceManager.Documents.DataSourceDocument.CreateDatasource(cloud.Views.First());
+                var sales = NewDatasource();
                 bool before = true;
                 Drive(view =>
                 {
@@ -285,6 +281,46 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.False(before);
                 Assert.Equal(DialogResult.Yes, result.DialogResult);
                 Assert.Same(sales, result.ReturnValues[0]);
+            });
+        }
+
+        // A data source "Sales" (table Orders: Region, Amount), made from its model as the data source wizard does.
+        internal static LanveRel.InformationSourceManager.Documents.DataSourceDocument NewDatasource()
+        {
+            var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
+            var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+            orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Region", System.Data.SqlDbType.NVarChar));
+            orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Amount", System.Data.SqlDbType.Decimal));
+            cloud.Tables.Add(orders);
+            return LanveRel.InformationSourceManager.Documents.DataSourceDocument.CreateDatasource(cloud.Views.First());
+        }
+
+        // Formula check (CheckFormula) of a pivot on a data source: a formula that builds is valid;
+        // a broken one is refused and its parse errors are shown.
+        [Fact]
+        public void CheckFormula_AcceptsAFormulaThatBuilds_RefusesABrokenOne()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var grid = Dashboards.AddWidget<PivotDocument>((SheetDocument)NewDashboard(app).Children[0], 0);
+                var sales = NewDatasource();
+                grid.DataSourceDID = sales.DID;
+                var dimension = sales.DataSource.MeasureDimensions[0];
+
+                var check = (CheckFormulaCommand)grid.CreateContextCommand("CheckFormula");
+                check.Execute("1 + 2 * 3", dimension, null);
+                Assert.True(check.IsValid);
+                Assert.NotNull(check.NewFormula);
+
+                using (var boxes = new MessageBoxes("OK"))
+                {
+                    check = (CheckFormulaCommand)grid.CreateContextCommand("CheckFormula");
+                    check.Execute("(1 + 2", dimension, null);
+                    Assert.False(check.IsValid);
+                    Assert.NotEqual("", check.ParseErrors);
+                    Assert.Single(boxes.Captions);
+                }
             });
         }
     }
