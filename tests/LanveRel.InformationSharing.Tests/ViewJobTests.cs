@@ -323,6 +323,24 @@ namespace LanveRel.InformationSharing.Tests
                 }
             });
         }
+
+        // The data source sync view (no command opens it; the package registers it) does not load:
+        // it tells the user the data source is of an unsupported version and closes.
+        [Fact]
+        public void DatasourceSyncView_RefusesToLoadWithUnsupportedSourceMessage()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = NewDashboard(app).GetEnvironment();
+                var sales = NewDatasource();
+                using (var boxes = new MessageBoxes("OK"))
+                {
+                    Assert.NotEqual(DialogResult.OK, env.FrameManager.ShowFloatingModal(typeof(Views.Datasource.DatasourceSyncView), new Views.Datasource.DatasourceSyncView.Args(sales)).DialogResult);
+                    Assert.Equal(new[] { "Unsupported Data source" }, boxes.Captions);
+                }
+            });
+        }
     }
 
     // Answers the message boxes the program shows with the named button, keeping their captions.
