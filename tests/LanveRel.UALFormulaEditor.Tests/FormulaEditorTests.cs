@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using ActiproSoftware.SyntaxEditor;
 using LanveRel.InformationSharing.Tests;
@@ -50,6 +51,67 @@ namespace LanveRel.UALFormulaEditor.Tests
             Assert.NotNull(apply);
             Assert.False(editorShown);
             Assert.NotNull(closed);
+        }
+
+        // Job: a new calculation in the repository - the data explorer's New... (AddCalculation) sends
+        // the loaded formula editor a new calculation of the measures; a formula typed and applied is
+        // built, named in the Apply Calculation box and stored in the metadata cache. An invalid
+        // formula is refused: Apply asks for no name and the text stays for correcting.
+        [Fact]
+        public void FormulaEditor_AppliesATypedFormulaAsANewCalculation_RefusesAnInvalidOne()
+        {
+            var env = ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
+            LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();   // as 004 does at start
+            var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
+            var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+            orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Amount", System.Data.SqlDbType.Decimal));
+            cloud.Tables.Add(orders);
+            var sales = LanveRel.InformationSourceManager.Documents.DataSourceDocument.CreateDatasource(cloud.Views.First());
+            var measures = sales.DataSource.MeasureDimensions[0];
+            bool named = false;
+
+            // the editor as the desktop program's formula pane (004) holds it
+            var view = new FormulaEditorView(env);
+            env.RVT.AddView(view);
+            using (var pane = new Form())
+            {
+                view.Dock = DockStyle.Fill;
+                pane.Controls.Add(view);
+                pane.Show();
+
+                var calc = measures.CreateCalculatedMember("");
+                calc.Tag = "0";
+                var preview = (LanveRel.InformationSharing.Commands.PreviewUALExpressionCommand)env.CreateCommand("PreviewUALExpression");
+                preview.IsRepositoryFormula = true;
+                preview.IsNewFormula = true;
+                preview.FocusMode = LanveRel.InformationSharing.Common.FormulaFocusMode.InEditMode;
+                preview.Execute(calc);
+
+                var editor = Field<UALTextBox>(view, "txtExpression");
+                var apply = Field<DevComponents.DotNetBar.ButtonItem>(view, "btnApply");
+                bool asked = false;
+                ViewsTestViewHandler.Driver = rename => { asked = true; ((Control)rename).FindForm().Close(); };
+                editor.Text = "(1 + 2";
+                apply.RaiseClick();
+                Assert.False(asked);
+                Assert.Equal("(1 + 2", editor.Text);
+
+                editor.Text = "1 + 2";
+                ViewsTestViewHandler.DriverError = null;
+                ViewsTestViewHandler.Driver = rename =>
+                {
+                    named = true;
+                    Field<TextBox>(rename, "oCaptionBox").Text = "Three";
+                    Field<Button>(rename, "oOkButton").PerformClick();
+                };
+                apply.RaiseClick();
+                Assert.Null(ViewsTestViewHandler.DriverError);
+            }
+
+            Assert.True(named);
+            var stored = LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedObjectsByDimensionality(
+                typeof(Prism.Libraries.QuestionComposition.Data.Calculations.CalculatedMember).ToString(), measures.UniqueName, sales.DID);
+            Assert.Equal(new[] { "Three" }, stored.Select(calculation => calculation.Caption).ToArray());
         }
 
         // Error marks of an invalid formula: the first error on a word is kept, later overlapping ones
