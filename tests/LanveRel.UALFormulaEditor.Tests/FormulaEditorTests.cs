@@ -109,8 +109,7 @@ namespace LanveRel.UALFormulaEditor.Tests
             }
 
             Assert.True(named);
-            var stored = LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedObjectsByDimensionality(
-                typeof(Prism.Libraries.QuestionComposition.Data.Calculations.CalculatedMember).ToString(), measures.UniqueName, sales.DID);
+            var stored = LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedCalculatedMeasures(measures);
             Assert.Equal(new[] { "Three" }, stored.Select(calculation => calculation.Caption).ToArray());
         }
 

@@ -1181,6 +1181,8 @@ namespace LanveRel.InformationSourceManager.Cache
         }
         #endregion
 
+        static readonly string[] FilterPropertyNames = { "ObjectType", "ObjectKey", "ObjectCaption", "IsGroup", DatasourceDidKey, DimensionalityKey, DimensionalityType, DatasourceNameKey, TagKey };
+
         /// <summary>
         /// Gets the wrapped objects.
         /// </summary>
@@ -1201,7 +1203,8 @@ namespace LanveRel.InformationSourceManager.Cache
             // values[i] always belong to the same entry.
             foreach (DictionaryEntry entry in filters)
             {
-                props[i] = entry.Key as string;
+                // a StringDictionary gives its keys back in lower case; the repository indexes the names as written
+                props[i] = Array.Find(FilterPropertyNames, name => name.ToLowerInvariant() == (string)entry.Key) ?? entry.Key as string;
                 values[i] = entry.Value as string;
                 i++;
             }
