@@ -54,7 +54,8 @@ namespace LanveRel.InformationSharing.Tests
                     Assemblies.Register(typeof(InformationSharingPackage).Assembly);
                     Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
                     Assemblies.Register(typeof(ApplicationInstance).Assembly);
-                    // the desktop program's first step: the element manifests
+                    // the desktop program's first steps: the UAL providers, the element manifests
+                    LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();
                     RegisterHierarchy();
                     // headless: no window takes user input, so no waiting state filters it
                     WaitingStateMessageFilter.IsEnabled = false;
@@ -82,6 +83,8 @@ namespace LanveRel.InformationSharing.Tests
         // does, with the sizes it gives them.
         static void RegisterHierarchy()
         {
+            // the sheets' widget views are made on a canvas, as the desktop program's sheet visual does
+            HierarchyFactory.SetSheetVisual(typeof(SheetCanvasVisual));
             var size = new Size(424, 264);
             var manifest = new LmntManifest(typeof(GridDocument), typeof(SheetDocument), typeof(GridDocumentWriter), typeof(GridDocumentReader), "Grid");
             manifest.AddAppearance(new LmntVisualManifest(typeof(GridView), 0, "Grid", size));
