@@ -1,8 +1,13 @@
 // Stand-in for more of WPF's controls, shapes, bindings, adorner layers, storyboards and window states
-// (PresentationFramework): the types the parts' views keep in fields, so that those views load.
+// (PresentationFramework): the types the parts' views keep in fields or take in their handlers, so
+// that those views load.
 // Nothing is laid out, bound or animated headless.
 namespace System.Windows
 {
+    public class SizeChangedEventArgs : RoutedEventArgs
+    {
+    }
+
     public enum WindowState
     {
         Normal = 0,
