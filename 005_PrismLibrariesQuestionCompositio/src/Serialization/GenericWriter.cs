@@ -35,8 +35,6 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 				throw new ArgumentNullException("o");
 			if(xtw == null)
 				throw new ArgumentNullException("xtw");
-			if(context == null)
-				throw new ArgumentNullException("context");
 			XmlTextWriter previous = this.xtw;
 			this.xtw = xtw;
 			WriteStartElement(o, context, type);

@@ -46,7 +46,8 @@ namespace Prism.Web.AppServices.Jaql
             {
                 // The database, command and reader are disposed in reverse order of creation after
                 // the callback returns, so the callback must not keep the reader.
-                using (var database = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(ualconn.UalProviderName, ualconn.Server, ualconn.Database, ualconn.UserName, ualconn.Password, null))
+                // A local source runs on its store (as QueryBatch runs it), not on the provider of its connection.
+                using (var database = (IAnalyticDatabase)DatabaseManager.GetDatabase(q.DataSource.AnalyticDatabase.ConnectionProperties))
                 {
                     database.OpenConnection();
                     // Prepared only after the connection is open and before the native query text
@@ -54,7 +55,9 @@ namespace Prism.Web.AppServices.Jaql
                     q.PrepareForExecution();
                     using (var cmd = database.UnderlyingConnection.CreateCommand())
                     {
-                        cmd.CommandText = q.GetNativeQueryString(false);
+                        Query queryObj = q.GetQueryObject();
+                        queryObj.ReturnTimeLevelColumns = false;
+                        cmd.CommandText = database.Translate(queryObj);
                         using (var reader = cmd.ExecuteReader())
                             body(q, database, cmd, reader);
                     }

@@ -48,8 +48,9 @@ namespace System.Dynamic
                 var col = (NameValueCollection)source;
                 // Keys are read as strings only, so a null key is skipped. A later key overwrites
                 // an earlier one, and a key with several values yields the collection's
-                // comma-joined string.
-                foreach (var key in col.Keys.OfType<string>())
+                // comma-joined string. The keys are read from a copy: a request's parameters fill in
+                // as they are read.
+                foreach (var key in col.AllKeys.OfType<string>())
                     _data[key] = col[key];
             }
             else if (source != null)
@@ -94,6 +95,14 @@ namespace System.Dynamic
         public bool IsEmpty
         {
             get { return _data.Count == 0; }
+        }
+
+        /// <summary>
+        /// The number of properties (read through dynamic by the pivot formatting).
+        /// </summary>
+        public int Count
+        {
+            get { return _data.Count; }
         }
 
         public object this[string propertyName]
