@@ -1255,10 +1255,11 @@ namespace Maestro.Server
                             // it.
                             val = o.Average(x => { try { return Convert.ToDouble(x); } catch { return double.NaN; } }); 
                             break;
+                        case AggregationTypes.Sum:
                         case AggregationTypes.Default:
                         case AggregationTypes.NumericRange:
                         case AggregationTypes.Ranges:
-                            // Default, NumericRange and Ranges all sum. For example, the values 2,
+                            // Sum, Default, NumericRange and Ranges all sum. For example, the values 2,
                             // 3.5 and "x" sum to NaN because of the "x", so the fallback below
                             // applies.
                             val = o.Sum(x => { try { return Convert.ToDouble(x); } catch { return double.NaN; } }); 

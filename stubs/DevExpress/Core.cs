@@ -116,6 +116,7 @@ namespace DevExpress.XtraPivotGrid
 			Options = new PivotGridFieldOptions();
 			SortBySummaryInfo = new PivotGridFieldSortBySummaryInfo();
 			AreaIndex = -1;
+			SummaryType = PivotSummaryType.Sum;
 		}
 
 		public string FieldName { get; set; }

@@ -172,6 +172,8 @@ public class DataTests
 		// the pivot's style as the client sets it: the formatting of its members and of its values
 		var pivot = new PivotDocument("Amount by region", sheet) { Style = "{\"members\":{\"isMeasure\":false,\"header\":{},\"borderColor\":\"#ccc\"},\"values\":{\"isMeasure\":true,\"header\":{},\"borderColor\":\"#ccc\"}}" };
 		Add(pivot, "ROWS", "{\"dim\":\"Region\"}");
+		// a total under the regions, as the client's "aggregations" of a row ask for it
+		((LanveRel.IntelliAppServices.Data.Panels.Items.SetItem)pivot.Data.Panels["ROWS"][0]).Aggregations.Add(new LanveRel.IntelliAppServices.Data.SumAggregation());
 		Add(pivot, "MEASURES", "{\"dim\":\"Amount\",\"agg\":\"sum\"}");
 		var list = new MemberListDocument("Products", sheet);
 		Add(list, "ROWS", "{\"dim\":\"Product\"}");
@@ -187,8 +189,9 @@ public class DataTests
 
 		string html = Render(id, "table/pivottable", pivot.DID);
 		Assert.StartsWith("text/html", html);
-		Assert.Contains("dataItem=\"North\"", html);
-		Assert.Contains("field=\"Total Amount\"", html);
+		// each region's amount summed, and the total of all of them
+		Assert.Contains("dataItem=\"North\"><div field_title=\"Region\"></div></td><td class=\"pivot-value\" field=\"Total Amount\">3</td>", html);
+		Assert.Contains(">Total</td><td class=\"pivot-value\" field=\"Total Amount\">25</td>", html);
 		Assert.Contains("td.pivot-data_TotalAmount.pivot-value{border-color:#ccc;white-space:nowrap;overflow:hidden;}</style>", html);
 
 		string members = Render(id, "selector/listbox", list.DID);

@@ -171,7 +171,7 @@ namespace Prism.Service.Widgets.Data
 				if (!QueryToolset.IsHighLevel(measure))
 					item = columns.FirstOrDefault(m => m.Key == measure.UniqueID);
 				if (item == null)
-					item = new DataPanelItem(columns, measure);
+					item = new MeasureItem(columns, measure);
 				if (hasJustOneMeasurePanel && item.SortInfo != null && item.SortInfo.Type != SortTypes.nat)
 					builtQuery.SQLSortInfo = new SortInfo(measure, true, item.SortInfo.Type.ToSortingType());
 
