@@ -234,15 +234,17 @@ namespace LanveRel.GridServices
 
         #region Methods
         /// <summary>
-        /// Empties the report: a new, empty matrix and a rebuilt body layout. The query and its
-        /// connection are kept (callers disconnect it themselves when they need to).
+        /// Empties the report: a new, empty matrix and a rebuilt body layout whose panels hold no
+        /// slicers (callers add their slicers back). The appearance (its saved changes are
+        /// restored onto the new ranges), the query and its connection are kept (callers
+        /// disconnect it themselves when they need to).
         /// </summary>
         public void Clean()
         {
             if (BeforeClean != null)
                 BeforeClean(this, EventArgs.Empty);
             matrix = new ReportMatrix(this);
-            appearance = null;
+            layout = new ReportLayout(this, layout.Style);
             layout.RestartBodyLayout();
             matrix.RefreshRanges();
             isRefreshed = false;

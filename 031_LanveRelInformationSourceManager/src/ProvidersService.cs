@@ -249,6 +249,8 @@ namespace LanveRel.InformationSourceManager
             DatabaseManager.Register("SalesForce", typeof(Databases.SalesForce.SalesForceDatabase));
             DatabaseManager.Register("RedShift", typeof(Databases.PostgreSQL.NpgsqlDatabase));
             DatabaseManager.Register("HerokuPostgres", typeof(Databases.PostgreSQL.NpgsqlDatabase));
+            // the local store: queries on synchronized data sources run on their SQLite file
+            DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
         }
 
         public static IDatabase GetDatabase(string providerName)
@@ -602,7 +604,7 @@ namespace LanveRel.InformationSourceManager
 		}
 
         /// <summary>
-        /// This list includes "SQLite", which has no registered database type above.
+        /// This list includes "SQLite", the local store's provider.
         /// </summary>
         public static bool IsIndependentProvider(string ualProviderName)
         {

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,6 +16,8 @@ using LanveRel.Visualization.Canvas.AES;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
+using Prism.Runtime.AES.Tools;
+using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Base;
 using Environment = Prism.Runtime.AES.Host.Environment;
@@ -54,7 +58,8 @@ namespace LanveRel.InformationSharing.Tests
                     Assemblies.Register(typeof(InformationSharingPackage).Assembly);
                     Assemblies.Register(typeof(IntelliAppServicesPackage).Assembly);
                     Assemblies.Register(typeof(ApplicationInstance).Assembly);
-                    // the desktop program's first step: the element manifests
+                    // the desktop program's first step: the data providers and the element manifests
+                    ProvidersService.RegisterProviders();
                     RegisterHierarchy();
                     // headless: no window takes user input, so no waiting state filters it
                     WaitingStateMessageFilter.IsEnabled = false;
@@ -67,6 +72,19 @@ namespace LanveRel.InformationSharing.Tests
                     failed = e;
                 }
                 ready.Set();
+                // the error window of a failed command waits for a click: it is closed and its
+                // error reported to the test that ran the command
+                var errorWindows = new System.Windows.Forms.Timer { Interval = 200 };
+                errorWindows.Tick += (s, e) =>
+                {
+                    foreach (var form in Application.OpenForms.OfType<ExceptionWindow>().ToArray())
+                    {
+                        var wrap = (PrismExceptionWrap)typeof(ExceptionWindow).GetField("_exceptionWrap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                        _failures.Enqueue(wrap.Exception);
+                        form.Close();
+                    }
+                };
+                errorWindows.Start();
                 Application.Run();
             });
             ui.IsBackground = true;
