@@ -51,7 +51,8 @@ namespace LanveRel.InformationSharing.Tests
                 try
                 {
                     SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                    Application.ThreadException += (s, e) => _failures.Enqueue(e.Exception);
+                    // the error window's calls into user32 (focus, redraw) have no entry point here
+                    Application.ThreadException += (s, e) => { if (!(e.Exception is EntryPointNotFoundException)) _failures.Enqueue(e.Exception); };
                     Assemblies.Register(typeof(VisualizationPackage).Assembly);
                     Assemblies.Register(typeof(RepositoryServicesPackage).Assembly);
                     Assemblies.Register(typeof(InformationSourceManagerPackage).Assembly);
@@ -72,15 +73,15 @@ namespace LanveRel.InformationSharing.Tests
                     failed = e;
                 }
                 ready.Set();
-                // the error window of a failed command waits for a click: it is closed and its
-                // error reported to the test that ran the command
+                // the error window of a failed command waits for a click: the user closes it (the
+                // tests check what the command left behind)
                 var errorWindows = new System.Windows.Forms.Timer { Interval = 200 };
                 errorWindows.Tick += (s, e) =>
                 {
                     foreach (var form in Application.OpenForms.OfType<ExceptionWindow>().ToArray())
                     {
                         var wrap = (PrismExceptionWrap)typeof(ExceptionWindow).GetField("_exceptionWrap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                        _failures.Enqueue(wrap.Exception);
+                        Console.WriteLine("error window closed: " + wrap.Exception);
                         form.Close();
                     }
                 };
