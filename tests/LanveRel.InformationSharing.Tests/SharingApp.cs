@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,6 +16,8 @@ using LanveRel.Visualization.Canvas.AES;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Host;
+using Prism.Runtime.AES.Tools;
+using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.AES.Windows;
 using Prism.Runtime.Base;
 using Environment = Prism.Runtime.AES.Host.Environment;
@@ -47,7 +51,8 @@ namespace LanveRel.InformationSharing.Tests
                 try
                 {
                     SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                    Application.ThreadException += (s, e) => _failures.Enqueue(e.Exception);
+                    // the error window's calls into user32 (focus, redraw) have no entry point here
+                    Application.ThreadException += (s, e) => { if (!(e.Exception is EntryPointNotFoundException)) _failures.Enqueue(e.Exception); };
                     Assemblies.Register(typeof(VisualizationPackage).Assembly);
                     Assemblies.Register(typeof(RepositoryServicesPackage).Assembly);
                     Assemblies.Register(typeof(InformationSourceManagerPackage).Assembly);
@@ -68,6 +73,19 @@ namespace LanveRel.InformationSharing.Tests
                     failed = e;
                 }
                 ready.Set();
+                // the error window of a failed command waits for a click: the user closes it (the
+                // tests check what the command left behind)
+                var errorWindows = new System.Windows.Forms.Timer { Interval = 200 };
+                errorWindows.Tick += (s, e) =>
+                {
+                    foreach (var form in Application.OpenForms.OfType<ExceptionWindow>().ToArray())
+                    {
+                        var wrap = (PrismExceptionWrap)typeof(ExceptionWindow).GetField("_exceptionWrap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                        Console.WriteLine("error window closed: " + wrap.Exception);
+                        form.Close();
+                    }
+                };
+                errorWindows.Start();
                 Application.Run();
             });
             ui.IsBackground = true;
