@@ -249,12 +249,7 @@ namespace LanveRel.InformationSourceManager
             DatabaseManager.Register("SalesForce", typeof(Databases.SalesForce.SalesForceDatabase));
             DatabaseManager.Register("RedShift", typeof(Databases.PostgreSQL.NpgsqlDatabase));
             DatabaseManager.Register("HerokuPostgres", typeof(Databases.PostgreSQL.NpgsqlDatabase));
-<<<<<<< HEAD
             DatabaseManager.Register("SQLite", typeof(Databases.SQLite.SQLiteDatabase));
-=======
-            // the local store: queries on synchronized data sources run on their SQLite file
-            DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
->>>>>>> h20
         }
 
         public static IDatabase GetDatabase(string providerName)
@@ -608,11 +603,7 @@ namespace LanveRel.InformationSourceManager
 		}
 
         /// <summary>
-<<<<<<< HEAD
         /// This list includes "SQLite", the provider of the local store.
-=======
-        /// This list includes "SQLite", the local store's provider.
->>>>>>> h20
         /// </summary>
         public static bool IsIndependentProvider(string ualProviderName)
         {
