@@ -39,7 +39,9 @@ namespace LanveRel.GridServices
         // incremental population (IncrementalRefresh)
         protected IMatrixIterator incrementalIterator;
         protected int currentIncrementIndex;
-        protected int incrementSize;
+        // records planned per increment: IncrementalRefresh ends an increment at the index before
+        // plus this size, and an end index of -1 (nothing planned) empties the report
+        protected int incrementSize = 1;
 
         // refresh from a reader (Report.6.cs)
         protected int valueCounter;

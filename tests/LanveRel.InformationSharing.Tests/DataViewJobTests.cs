@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LanveRel.GridServices;
+using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSourceManager;
+using LanveRel.InformationSourceManager.Commands;
+using LanveRel.InformationSourceManager.Documents;
+using LanveRel.IntelliAppServices;
+using LanveRel.IntelliAppServices.Tools;
+using Prism.Libraries.QuestionComposition.Databases;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Libraries.QuestionComposition.Databases.CSV;
+using Prism.Libraries.QuestionComposition.Metadata;
+using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
+using Prism.Runtime.AES.Documents;
+using Xunit;
+using Xunit.Abstractions;
+using Environment = Prism.Runtime.AES.Host.Environment;
+using static LanveRel.InformationSharing.Tests.ViewsTests;
+
+namespace LanveRel.InformationSharing.Tests
+{
+    public class DataViewJobTests
+    {
+        readonly ITestOutputHelper _out;
+        public DataViewJobTests(ITestOutputHelper o) { _out = o; }
+
+        static DataSourceDocument ImportCsv(Environment env, string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "sales" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, text);
+            var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
+            var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
+            db.UpdateSchema();
+            db.OpenConnection();
+            var mdd = new MetaDataDefinition("Sales", "Sales", "CSV", file, "Sales", db.GetTableSchema(""), schema);
+            db.CloseConnection();
+            var measures = mdd.CreateDimension("Measures", "Measures", DimensionTypes.Measure).CreateLevel("MeasureLevel", "MeasureLevel", LevelTypes.Measures_Level);
+            foreach (IDataColumn c in mdd.TableSchema.DataColumns)
+            {
+                mdd.CreateDimension(c.Name, c.Alias, DimensionTypes.Standard).CreateLevel(c.Name, c.Alias);
+                if (c.IsNumeric)
+                    measures.CreateMeasure(c.Name, c.Alias, AggregationTypes.Sum);
+            }
+            var declaration = new MetaDataDeclaration();
+            declaration.Definitions.Add(new MetaDataDefinition(mdd, "Sales"));
+            var info = new InfosourceInfo("CSV", System.Environment.MachineName, file, "Sales file", null, null, false, declaration, false, string.Empty, -1);
+            var add = (AddInformationSourceCommand)InformationSourceManagerDocument.GetManager().CreateCommand(AddInformationSourceCommand.Key);
+            add.Env = env;
+            SharingApp.Execute(add, () => add.Execute(info));
+            Assert.False(add.ExecutionAborted);
+            return add.InformationSourceDocument.Datasources[0];
+        }
+
+        static string Text(GridDocument grid)
+        {
+            var m = grid.Report.Matrix;
+            return string.Join(";", Enumerable.Range(0, m.RowCount).Select(r => string.Join("|", Enumerable.Range(0, m.ColCount).Select(c => m[r, c] == null ? "" : m[r, c].Value))).Where(r => r.Trim('|') != ""));
+        }
+
+        static void Bind(IWidget widget, DataSourceDocument dsd, string dimension, string measure)
+        {
+            var ds = dsd.DataSource;
+            var panels = widget.Panels;
+            panels.First(p => p.Type == PanelType.Rows).Sets.Add(ds.Dimensions.Cast<IDimension>().First(d => d.Caption == dimension).CreateAllMembersSet());
+            panels.First(p => p.Type == PanelType.Columns).Sets.Add(new Set(MemberSlicer.CreateFromMember(ds.FindMeasureByCaption(measure)[0])));
+            var bind = (BatchUpdateWidgetDataCommand)((IContext)widget).CreateContextCommand(BatchUpdateWidgetDataCommand.key);
+            SharingApp.Execute(bind, () => bind.Execute(panels, dsd.DID));
+        }
+
+        // Selects the pivot's header cell showing the text, as a click on it does.
+        static void Select(GridDocument grid, string text)
+        {
+            var m = grid.Report.Matrix;
+            var cell = Enumerable.Range(0, m.RowCount).SelectMany(r => Enumerable.Range(0, m.ColCount).Select(c => m[r, c])).First(range => range is MemberRange && range.Value == text);
+            var select = (SelectRangesCommand)grid.CreateContextCommand(SelectRangesCommand.Key);
+            select.Ranges = new MatrixRangeCollection { cell };
+            select.Execute();
+        }
+
+        static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+
+        // A dashboard whose pivot shows the sum of Amount by Region of a CSV source in the local store.
+        static PivotDocument SalesPivot(SharingApp app, out DataSourceDocument dsd)
+        {
+            var doc = ViewJobTests.NewDashboard(app);
+            dsd = ImportCsv(doc.GetEnvironment(), "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");
+            var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
+            Bind(pivot, dsd, "Region", "Amount");
+            SharingApp.WaitFor(() => Text(pivot) == "|Amount;Region|Amount;East|15;North|3;West|7", "the pivot did not fill");
+            return pivot;
+        }
+
+        // Job: filter a pivot's rows - Filter... on a region header (ApplySetFilter) opens the filter
+        // view on the regions; the top 2 regions by Amount picked there, OK makes it the pivot's row set.
+        // (the filtered pivot's query on the local store returns no rows yet: its cells are not checked)
+        [Fact]
+        public void Filter_TopRankingPickedInTheSlicerView_BecomesThePivotsRows()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                DataSourceDocument dsd;
+                var pivot = SalesPivot(app, out dsd);
+                Select(pivot, "East");
+                bool okBeforeMeasure = true;
+                Drive(view =>
+                {
+                    var slicer = Find<Views.SlicerView.SlicerView>(view, "oSlicerView");
+                    var picker = Find<Views.SlicerView.SlicerPicker>(slicer, "oSlicerPicker");
+                    var top = Find<LanveRel.Visualization.Canvas.GraphicElements.TextualListItem>(picker, "_topRanking");
+                    // the filter type picked in the picker's list
+                    picker.GetType().GetMethod("oCombo_SelectionChanged", Private).Invoke(picker, new object[] { null,
+                        new LanveRel.Visualization.Canvas.Common.SIComboSelectionChangedEventArgs(new[] { new LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.SIComboContainerItem(top.Text, null, top.Tag, 1) }) });
+                    okBeforeMeasure = Find<Button>(view, "oOkButton").Enabled;
+                    // the measure picked in the By editor, the count typed
+                    var by = slicer.GetEditor("By");
+                    var measure = new Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection();
+                    measure.Add((Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable)dsd.DataSource.FindMeasureByCaption("Amount")[0]);
+                    by.GetType().GetMethod("MVE_MeasuresChanged", Private).Invoke(by, new object[] { Find<LanveRel.Visualization.Canvas.Common.GraphicElementsCollection>(by, "oMVElements")[0], measure });
+                    var count = slicer.GetEditor("Maximum Records To Return");
+                    var box = Find<LanveRel.Visualization.Canvas.GraphicElements.SITextBox>(count, "oTextBox");
+                    box.Text = "2";
+                    count.GetType().GetMethod("oTextBox_FocusLost", Private).Invoke(count, new object[] { box, EventArgs.Empty });
+                    Find<Button>(view, "oOkButton").PerformClick();
+                });
+                // (the command reports no end of its own: the pivot's refresh is waited for)
+                pivot.CreateContextCommand(ApplySetFilterCommand.Key).Execute();
+                Check();
+                Assert.False(okBeforeMeasure);
+                // the pivot's rows are the filter picked: the top 2 regions by Amount
+                var rows = (Set)pivot.Panels.First(p => p.Type == PanelType.Rows).Sets[0];
+                var top = Assert.IsType<TopRankingSlicer>(rows.Slicer);
+                Assert.Equal("2", top.Parameters["Maximum Records To Return"].Value[0].ToString());
+                Assert.Equal("Amount", ((MemberBase)((Prism.Libraries.QuestionComposition.Data.MeasuredValue)top.Parameters["By"].Value[0]).Parameters[0].Value[0]).Caption);
+            });
+        }
+    }
+}
