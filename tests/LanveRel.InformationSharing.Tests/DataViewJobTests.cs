@@ -19,17 +19,18 @@ using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
 using Prism.Runtime.AES.Documents;
 using Xunit;
-using Xunit.Abstractions;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using static LanveRel.InformationSharing.Tests.ViewsTests;
 
 namespace LanveRel.InformationSharing.Tests
 {
+    // The views that work on queried data - the filter view, the data explorer, the data editor -
+    // opened from the commands and menus that open them, on a pivot or a data source made from a
+    // CSV file in the local store.
     public class DataViewJobTests
     {
-        readonly ITestOutputHelper _out;
-        public DataViewJobTests(ITestOutputHelper o) { _out = o; }
-
+        // A CSV file imported into the local store as the Information Source Wizard ends: one
+        // dimension per column, a summed measure per numeric column, added through 031's command.
         static DataSourceDocument ImportCsv(Environment env, string text)
         {
             string file = Path.Combine(Path.GetTempPath(), "sales" + Guid.NewGuid().ToString("N") + ".csv");
@@ -57,12 +58,15 @@ namespace LanveRel.InformationSharing.Tests
             return add.InformationSourceDocument.Datasources[0];
         }
 
+        // The grid's cells as text, row by row.
         static string Text(GridDocument grid)
         {
             var m = grid.Report.Matrix;
             return string.Join(";", Enumerable.Range(0, m.RowCount).Select(r => string.Join("|", Enumerable.Range(0, m.ColCount).Select(c => m[r, c] == null ? "" : m[r, c].Value))).Where(r => r.Trim('|') != ""));
         }
 
+        // Binds the widget as the data editor applies its panels: all members of a dimension in
+        // the rows, a measure in the columns.
         static void Bind(IWidget widget, DataSourceDocument dsd, string dimension, string measure)
         {
             var ds = dsd.DataSource;
@@ -138,6 +142,77 @@ namespace LanveRel.InformationSharing.Tests
                 var top = Assert.IsType<TopRankingSlicer>(rows.Slicer);
                 Assert.Equal("2", top.Parameters["Maximum Records To Return"].Value[0].ToString());
                 Assert.Equal("Amount", ((MemberBase)((Prism.Libraries.QuestionComposition.Data.MeasuredValue)top.Parameters["By"].Value[0]).Parameters[0].Value[0]).Caption);
+            });
+        }
+
+        // The data explorer of the data view (the desktop program's data taskpane), on the data source.
+        static Views.MetaDataView.DataView DataView(Environment env, DataSourceDocument dsd, Form pane)
+        {
+            var data = new Views.MetaDataView.DataView(env);
+            env.RVT.AddView(data);
+            data.Dock = DockStyle.Fill;
+            pane.Controls.Add(data);
+            pane.Show();
+            data.ActivateDataSource(dsd);
+            SharingApp.WaitFor(() => data.DataExplorer.GetDimensionNode("Region") != null, "the explorer shows no Region");
+            return data;
+        }
+
+        // Selects the first two regions under All Region in the explorer's tree, in place of any selection.
+        static LanveRel.Visualization.CustomControls.CustomTree.CustomTreeNode[] SelectRegions(Views.MetaDataView.DataExplorer explorer)
+        {
+            var all = explorer.GetDimensionNode("Region").Nodes.Cast<LanveRel.Visualization.CustomControls.CustomTree.CustomTreeNode>().Last();
+            all.Expand();
+            SharingApp.WaitFor(() => all.Nodes.Count == 3, "the regions were not listed");
+            var members = all.Nodes.Cast<LanveRel.Visualization.CustomControls.CustomTree.CustomTreeNode>().ToArray();
+            explorer.Tree.Select(members[0], members[1], true, false);
+            return members;
+        }
+
+        // Job: a group of members - members selected in the data explorer's tree, Group (CreateMemberSet)
+        // names them in the rename box and stores the group in the metadata cache. A second group of
+        // the same name is refused with the reason shown.
+        [Fact]
+        public void DataExplorer_GroupOfSelectedMembers_IsStored_ATakenNameIsRefused()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = ViewJobTests.NewDashboard(app).GetEnvironment();
+                var dsd = ImportCsv(env, "Region,Amount\nEast,10\nWest,7\nNorth,3\n");
+                using (var pane = new Form())
+                {
+                    var tree = DataView(env, dsd, pane).DataExplorer.Tree;
+                    var members = SelectRegions(((Views.MetaDataView.DataView)pane.Controls[0]).DataExplorer);
+                    var group = tree.MenuManager.Commands[Views.MetaDataView.MenuCommands.CreateMemberSet._Key];
+
+                    Drive(view =>
+                    {
+                        Find<TextBox>(view, "oCaptionBox").Text = "Main regions";
+                        Find<Button>(view, "oOkButton").PerformClick();
+                    });
+                    group.Execute(tree, tree.SelectionFilter, tree.SelectedNodes);
+                    Check();
+                    var region = dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region");
+                    var stored = LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetSets(region).Cast<Set>().Single();
+                    Assert.Equal("Main regions", stored.Caption);
+                    Assert.Equal(new[] { members[0].Caption, members[1].Caption }, ((MemberSlicer)stored.Slicer).Parameters["Members Of The Same Dimension"].Value.GetActualValues.Cast<MemberBase>().Select(m => m.Caption).ToArray());
+
+                    string shown = null;
+                    Drive(view =>
+                    {
+                        Find<TextBox>(view, "oCaptionBox").Text = "main regions";
+                        Find<Button>(view, "oOkButton").PerformClick();
+                        shown = Find<DevComponents.DotNetBar.LabelX>(view, "_alreadyExistsLbl").Text;
+                        Find<Button>(view, "oCancelButton").PerformClick();
+                    });
+                    // (the explorer has selected the new group's node: the members are selected again)
+                    SelectRegions(((Views.MetaDataView.DataView)pane.Controls[0]).DataExplorer);
+                    group.Execute(tree, tree.SelectionFilter, tree.SelectedNodes);
+                    Check();
+                    Assert.Contains("already exists", shown);
+                    Assert.Single(LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetSets(region));
+                }
             });
         }
     }
