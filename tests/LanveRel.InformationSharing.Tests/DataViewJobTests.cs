@@ -215,5 +215,37 @@ namespace LanveRel.InformationSharing.Tests
                 }
             });
         }
+
+        // Job: the data editor (the data view's widget data editor) - a measure picked into the
+        // pivot's measures list, Update binds it to the pivot's columns.
+        // (the pivot's query after the rebinding returns no rows yet: its cells are not checked)
+        [Fact]
+        public void DataEditor_MeasurePickedAndUpdated_BindsToThePivot()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = ViewJobTests.NewDashboard(app);
+                var env = doc.GetEnvironment();
+                var dsd = ImportCsv(env, "Region,Amount,Units\nEast,10,1\nEast,5,2\nWest,7,4\n");
+                var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
+                Bind(pivot, dsd, "Region", "Amount");
+                SharingApp.WaitFor(() => Text(pivot) == "|Amount;Region|Amount;East|15;West|7", "the pivot did not fill");
+                using (var pane = new Form())
+                {
+                    var editor = DataView(env, dsd, pane).DLE;
+                    editor.Widget = pivot;
+                    // the measure dropped at the end of the measures list, as a drag from the explorer does
+                    var measures = editor.MeasuresTree;
+                    measures.InsertMember(measures.Nodes.Count, (IMember)dsd.DataSource.FindMeasureByCaption("Units")[0], true, false);
+                    editor.RefreshUpdateButtonEnabledState();
+                    var update = Find<Button>(editor, "btnUpdate");
+                    Assert.True(update.Enabled);
+                    update.PerformClick();
+                    var columns = (Set)pivot.Panels.First(p => p.Type == PanelType.Columns).Sets[0];
+                    Assert.Equal(new[] { "Amount", "Units" }, ((MemberSlicer)columns.Slicer).Parameters[0].Value.GetActualValues.Cast<MemberBase>().Select(m => m.Caption).ToArray());
+                }
+            });
+        }
     }
 }
