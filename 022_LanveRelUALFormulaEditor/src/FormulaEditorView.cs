@@ -617,7 +617,7 @@ namespace LanveRel.UALFormulaEditor
 		/// build messages are not looked at. Either way every line's selection-margin mark turns
 		/// green or red, and Apply is enabled to match.
 		/// </summary>
-		bool IsValid(bool build)
+		internal bool IsValid(bool build)
 		{
 			CalculationFormula formula = SyncParser(build);
 			bool isValid = false;

@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using LanveRel.InformationSharing.Common;
+using LanveRel.InformationSharing.Tests;
+using Prism.Runtime.AES;
+using Prism.Runtime.Common;
+using Xunit;
+
+namespace LanveRel.UALFormulaEditor.Tests
+{
+    public class NewFormulaDialogTests
+    {
+        static NewFormulaDialogTests()
+        {
+            ViewsTestApp.ExtraAssemblies = new[] { typeof(UALFormulaEditorPackage).Assembly };
+        }
+
+        static T Field<T>(object owner, string name) where T : class
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        // Job: a formula put into the repository - the new-formula dialog opens by name with a formula
+        // and NewFormulaMode.Repository (as 010's AddFormulaIntoRepository opens it); OK names the
+        // formula typed in the Apply Calculation box and stores it in the metadata cache. An invalid
+        // formula is refused: OK asks for no name and the dialog stays open.
+        [Fact]
+        public void NewFormulaDialog_OkNamesAndStoresTheFormula_RefusesAnInvalidOne()
+        {
+            var env = ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
+            LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();   // as 004 does at start
+            var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
+            var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+            orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Amount", System.Data.SqlDbType.Decimal));
+            cloud.Tables.Add(orders);
+            var sales = LanveRel.InformationSourceManager.Documents.DataSourceDocument.CreateDatasource(cloud.Views.First());
+            var measures = sales.DataSource.MeasureDimensions[0];
+            var formula = measures.CreateCalculatedMember("");
+            formula.Tag = "0";
+
+            bool askedForInvalid = false, stayedOpen = false, named = false;
+            ViewsTestViewHandler.DriverError = null;
+            ViewsTestViewHandler.Driver = dialog =>
+            {
+                var editor = Field<UALTextBox>(Field<FormulaEditorView>(dialog, "_editor"), "txtExpression");
+                var ok = Field<Button>(dialog, "_ok");
+                ViewsTestViewHandler.Driver = rename => { askedForInvalid = true; ((Control)rename).FindForm().Close(); };
+                editor.Text = "(1 + 2";
+                ok.PerformClick();
+                stayedOpen = ((Control)dialog).FindForm().Visible;
+
+                ViewsTestViewHandler.Driver = rename =>
+                {
+                    named = true;
+                    Field<TextBox>(rename, "oCaptionBox").Text = "Three";
+                    Field<Button>(rename, "oOkButton").PerformClick();
+                };
+                editor.Text = "1 + 2";
+                ok.PerformClick();
+            };
+            var result = env.FrameManager.ShowFloatingModal("LanveRel.UALFormulaEditor.Dialogs.NewFormulaDialog", new object[] { formula, NewFormulaMode.Repository });
+            Assert.Null(ViewsTestViewHandler.DriverError);
+
+            Assert.False(askedForInvalid);
+            Assert.True(stayedOpen);
+            Assert.True(named);
+            Assert.Equal(DialogResult.OK, result.DialogResult);
+            var stored = LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedCalculatedMeasures(measures);
+            Assert.Equal(new[] { "Three" }, stored.Select(calculation => calculation.Caption).ToArray());
+        }
+    }
+}
