@@ -89,6 +89,12 @@ namespace LanveRel.InformationSharing.Tests
 
         static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 
+        // Waits until the pivot shows the text and its query has ended (as the user sees it done).
+        static void Filled(PivotDocument pivot, string text)
+        {
+            SharingApp.WaitFor(() => Text(pivot) == text && !pivot.IntelliApp.QueryManager.QueryThread.IsQuerying, "the pivot did not fill");
+        }
+
         // A dashboard whose pivot shows the sum of Amount by Region of a CSV source in the local store.
         static PivotDocument SalesPivot(SharingApp app, out DataSourceDocument dsd)
         {
@@ -96,13 +102,14 @@ namespace LanveRel.InformationSharing.Tests
             dsd = ImportCsv(doc.GetEnvironment(), "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");
             var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
             Bind(pivot, dsd, "Region", "Amount");
-            SharingApp.WaitFor(() => Text(pivot) == "|Amount;Region|Amount;East|15;North|3;West|7", "the pivot did not fill");
+            Filled(pivot, "|Amount;Region|Amount;East|15;North|3;West|7");
             return pivot;
         }
 
         // Job: filter a pivot's rows - Filter... on a region header (ApplySetFilter) opens the filter
         // view on the regions; the top 2 regions by Amount picked there, OK makes it the pivot's row set.
-        // (the filtered pivot's query on the local store returns no rows yet: its cells are not checked)
+        // (the pivot's query with the top-ranking filter returns no rows on the local store yet: its
+        // cells are not checked)
         [Fact]
         public void Filter_TopRankingPickedInTheSlicerView_BecomesThePivotsRows()
         {
@@ -218,7 +225,6 @@ namespace LanveRel.InformationSharing.Tests
 
         // Job: the data editor (the data view's widget data editor) - a measure picked into the
         // pivot's measures list, Update binds it to the pivot's columns.
-        // (the pivot's query after the rebinding returns no rows yet: its cells are not checked)
         [Fact]
         public void DataEditor_MeasurePickedAndUpdated_BindsToThePivot()
         {
@@ -230,7 +236,7 @@ namespace LanveRel.InformationSharing.Tests
                 var dsd = ImportCsv(env, "Region,Amount,Units\nEast,10,1\nEast,5,2\nWest,7,4\n");
                 var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
                 Bind(pivot, dsd, "Region", "Amount");
-                SharingApp.WaitFor(() => Text(pivot) == "|Amount;Region|Amount;East|15;West|7", "the pivot did not fill");
+                Filled(pivot, "|Amount;Region|Amount;East|15;West|7");
                 using (var pane = new Form())
                 {
                     var editor = DataView(env, dsd, pane).DLE;
@@ -243,6 +249,7 @@ namespace LanveRel.InformationSharing.Tests
                     Assert.True(update.Enabled);
                     update.PerformClick();
                     var columns = (Set)pivot.Panels.First(p => p.Type == PanelType.Columns).Sets[0];
+                    SharingApp.WaitFor(() => Text(pivot).EndsWith(";Region|Amount|Units;East|15|3;West|7|4"), "the pivot did not show the measure's sums");
                     Assert.Equal(new[] { "Amount", "Units" }, ((MemberSlicer)columns.Slicer).Parameters[0].Value.GetActualValues.Cast<MemberBase>().Select(m => m.Caption).ToArray());
                 }
             });

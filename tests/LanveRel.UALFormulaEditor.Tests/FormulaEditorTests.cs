@@ -61,7 +61,7 @@ namespace LanveRel.UALFormulaEditor.Tests
         public void FormulaEditor_AppliesATypedFormulaAsANewCalculation_RefusesAnInvalidOne()
         {
             var env = ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
-            LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();   // as 004 does at start
+            Providers.Register();   // as 004 does at start
             var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
             var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
             orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Amount", System.Data.SqlDbType.Decimal));

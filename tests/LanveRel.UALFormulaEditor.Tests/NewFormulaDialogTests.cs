@@ -9,6 +9,19 @@ using Xunit;
 
 namespace LanveRel.UALFormulaEditor.Tests
 {
+    // The data providers, registered once for the test process as the desktop program (004) does at start.
+    static class Providers
+    {
+        static bool _registered;
+
+        internal static void Register()
+        {
+            if (_registered) return;
+            _registered = true;
+            LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();
+        }
+    }
+
     public class NewFormulaDialogTests
     {
         static NewFormulaDialogTests()
@@ -29,7 +42,7 @@ namespace LanveRel.UALFormulaEditor.Tests
         public void NewFormulaDialog_OkNamesAndStoresTheFormula_RefusesAnInvalidOne()
         {
             var env = ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
-            LanveRel.InformationSourceManager.ProvidersService.RegisterProviders();   // as 004 does at start
+            Providers.Register();
             var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
             var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
             orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Amount", System.Data.SqlDbType.Decimal));
