@@ -108,6 +108,7 @@ namespace LanveRel.InformationSharing.Tests
 
         // Job: filter a pivot's rows - Filter... on a region header (ApplySetFilter) opens the filter
         // view on the regions; the top 2 regions by Amount picked there, OK makes it the pivot's row set.
+        // OK stays disabled while the filter is incomplete (no ranking measure yet).
         // (the pivot's query with the top-ranking filter returns no rows on the local store yet: its
         // cells are not checked)
         [Fact]
@@ -128,16 +129,16 @@ namespace LanveRel.InformationSharing.Tests
                     // the filter type picked in the picker's list
                     picker.GetType().GetMethod("oCombo_SelectionChanged", Private).Invoke(picker, new object[] { null,
                         new LanveRel.Visualization.Canvas.Common.SIComboSelectionChangedEventArgs(new[] { new LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.SIComboContainerItem(top.Text, null, top.Tag, 1) }) });
-                    okBeforeMeasure = Find<Button>(view, "oOkButton").Enabled;
-                    // the measure picked in the By editor, the count typed
-                    var by = slicer.GetEditor("By");
-                    var measure = new Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection();
-                    measure.Add((Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable)dsd.DataSource.FindMeasureByCaption("Amount")[0]);
-                    by.GetType().GetMethod("MVE_MeasuresChanged", Private).Invoke(by, new object[] { Find<LanveRel.Visualization.Canvas.Common.GraphicElementsCollection>(by, "oMVElements")[0], measure });
+                    // the count typed, the measure picked in the By editor
                     var count = slicer.GetEditor("Maximum Records To Return");
                     var box = Find<LanveRel.Visualization.Canvas.GraphicElements.SITextBox>(count, "oTextBox");
                     box.Text = "2";
                     count.GetType().GetMethod("oTextBox_FocusLost", Private).Invoke(count, new object[] { box, EventArgs.Empty });
+                    okBeforeMeasure = Find<Button>(view, "oOkButton").Enabled;
+                    var by = slicer.GetEditor("By");
+                    var measure = new Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection();
+                    measure.Add((Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable)dsd.DataSource.FindMeasureByCaption("Amount")[0]);
+                    by.GetType().GetMethod("MVE_MeasuresChanged", Private).Invoke(by, new object[] { Find<LanveRel.Visualization.Canvas.Common.GraphicElementsCollection>(by, "oMVElements")[0], measure });
                     Find<Button>(view, "oOkButton").PerformClick();
                 });
                 // (the command reports no end of its own: the pivot's refresh is waited for)

@@ -347,6 +347,7 @@ namespace LanveRel.InformationSharing.Views.SlicerView.Editors
 
             // The whole list is reassigned at once, with only the changed entry replaced.
             p.Assign(newValues);
+            ParentView.ParentAESView.UpdateSlicerValidity();
         }
 
         private void MVE_MembersChanged(MeasuredValueSummeryElement sender, AssignableCollection data)
