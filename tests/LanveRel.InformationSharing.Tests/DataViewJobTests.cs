@@ -188,7 +188,10 @@ namespace LanveRel.InformationSharing.Tests
             {
                 var env = ViewJobTests.NewDashboard(app).GetEnvironment();
                 var dsd = ImportCsv(env, "Region,Amount\nEast,10\nWest,7\nNorth,3\n");
-                using (var pane = new Form())
+                // (the pane is hidden, not disposed, at the end: the data view stays registered with
+                // its environment, as the desktop program's taskpane does, and the messages reach it)
+                var pane = new Form();
+                try
                 {
                     var tree = DataView(env, dsd, pane).DataExplorer.Tree;
                     var members = SelectRegions(((Views.MetaDataView.DataView)pane.Controls[0]).DataExplorer);
@@ -221,6 +224,10 @@ namespace LanveRel.InformationSharing.Tests
                     Assert.Contains("already exists", shown);
                     Assert.Single(LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetSets(region));
                 }
+                finally
+                {
+                    pane.Hide();
+                }
             });
         }
 
@@ -238,7 +245,10 @@ namespace LanveRel.InformationSharing.Tests
                 var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
                 Bind(pivot, dsd, "Region", "Amount");
                 Filled(pivot, "|Amount;Region|Amount;East|15;West|7");
-                using (var pane = new Form())
+                // (the pane is hidden, not disposed, at the end: the data view stays registered with
+                // its environment, as the desktop program's taskpane does, and the messages reach it)
+                var pane = new Form();
+                try
                 {
                     var editor = DataView(env, dsd, pane).DLE;
                     editor.Widget = pivot;
@@ -252,6 +262,10 @@ namespace LanveRel.InformationSharing.Tests
                     var columns = (Set)pivot.Panels.First(p => p.Type == PanelType.Columns).Sets[0];
                     SharingApp.WaitFor(() => Text(pivot).EndsWith(";Region|Amount|Units;East|15|3;West|7|4"), "the pivot did not show the measure's sums");
                     Assert.Equal(new[] { "Amount", "Units" }, ((MemberSlicer)columns.Slicer).Parameters[0].Value.GetActualValues.Cast<MemberBase>().Select(m => m.Caption).ToArray());
+                }
+                finally
+                {
+                    pane.Hide();
                 }
             });
         }
