@@ -59,7 +59,8 @@ namespace LanveRel.IntelliAppServices
         COLUMN = Columns, COLUMNS = Columns, Column = Columns, ColumnPanel = Columns, X = Columns, Constant = Columns, StaticScope = Columns,
         BY = Background, Filter = Background, Filters = Background, filters = Background, StaticFilters = Background, DynamicScope = Background,
         WidgetInputs = Background, Scope = Background, SLICERS = Background, ExternalSlicer = Background, InputSelector = Background,
-        MEASURE = Measures, Values = Measures, Series = Measures, series = Measures, Z = Measures, Body = Measures, CellPanel = Measures,
+        Z = Background, // a grid's third axis (X columns, Y rows): its background sets
+        MEASURE = Measures, Values = Measures, Series = Measures, series = Measures, Body = Measures, CellPanel = Measures,
         Pages = Measures, Tension = Measures, Calculations = Measures, Aggregation = Measures, Results = Measures,
         Tool = Selection, Page = Selection, Sheet = Selection, Input = Selection, UniversalSelector = Selection, Header = Selection,
         NONE = None, NA = None, Any = All,

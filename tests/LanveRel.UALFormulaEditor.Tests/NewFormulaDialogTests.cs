@@ -35,11 +35,11 @@ namespace LanveRel.UALFormulaEditor.Tests
         }
 
         // Job: a formula put into the repository - the new-formula dialog opens by name with a formula
-        // and NewFormulaMode.Repository (as 010's AddFormulaIntoRepository opens it); OK names the
-        // formula typed in the Apply Calculation box and stores it in the metadata cache. An invalid
-        // formula is refused: OK asks for no name and the dialog stays open.
+        // and NewFormulaMode.Repository (as 010's AddFormulaIntoRepository opens it, and stores the
+        // formula when the dialog answers OK). An invalid formula is refused: the dialog stays open;
+        // a valid one closes it with OK.
         [Fact]
-        public void NewFormulaDialog_OkNamesAndStoresTheFormula_RefusesAnInvalidOne()
+        public void NewFormulaDialog_OkChecksTheFormula_RefusesAnInvalidOne()
         {
             var env = ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
             Providers.Register();
@@ -52,35 +52,24 @@ namespace LanveRel.UALFormulaEditor.Tests
             var formula = measures.CreateCalculatedMember("");
             formula.Tag = "0";
 
-            bool askedForInvalid = false, stayedOpen = false, named = false;
+            bool stayedOpen = false;
             ViewsTestViewHandler.DriverError = null;
             ViewsTestViewHandler.Driver = dialog =>
             {
                 var editor = Field<UALTextBox>(Field<FormulaEditorView>(dialog, "_editor"), "txtExpression");
                 var ok = Field<Button>(dialog, "_ok");
-                ViewsTestViewHandler.Driver = rename => { askedForInvalid = true; ((Control)rename).FindForm().Close(); };
                 editor.Text = "(1 + 2";
                 ok.PerformClick();
                 stayedOpen = ((Control)dialog).FindForm().Visible;
 
-                ViewsTestViewHandler.Driver = rename =>
-                {
-                    named = true;
-                    Field<TextBox>(rename, "oCaptionBox").Text = "Three";
-                    Field<Button>(rename, "oOkButton").PerformClick();
-                };
                 editor.Text = "1 + 2";
                 ok.PerformClick();
             };
             var result = env.FrameManager.ShowFloatingModal("LanveRel.UALFormulaEditor.Dialogs.NewFormulaDialog", new object[] { formula, NewFormulaMode.Repository });
             Assert.Null(ViewsTestViewHandler.DriverError);
 
-            Assert.False(askedForInvalid);
             Assert.True(stayedOpen);
-            Assert.True(named);
             Assert.Equal(DialogResult.OK, result.DialogResult);
-            var stored = LanveRel.InformationSourceManager.Cache.MetadataCache.Instance.GetWrappedCalculatedMeasures(measures);
-            Assert.Equal(new[] { "Three" }, stored.Select(calculation => calculation.Caption).ToArray());
         }
     }
 }

@@ -10,9 +10,8 @@ namespace LanveRel.UALFormulaEditor.Dialogs
 	/// <summary>
 	/// The formula editor as a dialog for a new repository calculation. 010's
 	/// AddFormulaIntoRepositoryCommand opens it by name with a grid's formula and
-	/// NewFormulaMode.Repository. The formula is shown in the editor; OK names the formula as typed
-	/// and stores it in the metadata cache (FormulaEditorView.NewFormulaInRepository: the Apply
-	/// Calculation box) and closes with OK. An invalid formula, or the naming box cancelled, keeps
+	/// NewFormulaMode.Repository. The formula is shown in the editor; OK checks it and closes with
+	/// OK, and the command then stores a copy of it in the metadata cache. An invalid formula keeps
 	/// the dialog open; Cancel closes it with Cancel.
 	/// </summary>
 	public class NewFormulaDialog : FloatingView
@@ -55,7 +54,7 @@ namespace LanveRel.UALFormulaEditor.Dialogs
 
 		private void _ok_Click(object sender, EventArgs e)
 		{
-			if(!_editor.NewFormulaInRepository(_editor.IsValid(true)))
+			if(!_editor.IsValid(true))
 				return;
 			this.PrismDialogResult = new PrismDialogResultArgs(DialogResult.OK);
 			this.ParentForm.Close();
