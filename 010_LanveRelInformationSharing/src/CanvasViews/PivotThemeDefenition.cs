@@ -24,37 +24,37 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // becomes null rather than throwing.
             element = new GridThemeElement(GridThemeElementNames.Header,
                                                 Definitions["2body"] as ThemeColorDef,
-                                                Definitions["2border"] as ThemeFontDef,
-                                                Definitions["2font"] as ThemeBorderDef
+                                                Definitions["2font"] as ThemeFontDef,
+                                                Definitions["2border"] as ThemeBorderDef
                                                 );
             // Dictionary.Add throws on a repeated key, so each element needs a distinct number.
             elements.Add(1, element);
 
             element = new GridThemeElement(GridThemeElementNames.Body,
                                          Definitions["3body"] as ThemeColorDef,
-                                         Definitions["3border"] as ThemeFontDef,
-                                         Definitions["3font"] as ThemeBorderDef
+                                         Definitions["3font"] as ThemeFontDef,
+                                         Definitions["3border"] as ThemeBorderDef
                                          );
             elements.Add(2, element);
 
             element = new GridThemeElement(GridThemeElementNames.Values,
                                          Definitions["4body"] as ThemeColorDef,
-                                         Definitions["4border"] as ThemeFontDef,
-                                         Definitions["4font"] as ThemeBorderDef
+                                         Definitions["4font"] as ThemeFontDef,
+                                         Definitions["4border"] as ThemeBorderDef
                                          );
             elements.Add(3, element);
 
             element = new GridThemeElement(GridThemeElementNames.RowStripes,
                                          Definitions["5body"] as ThemeColorDef,
-                                         Definitions["5border"] as ThemeFontDef,
-                                         Definitions["5font"] as ThemeBorderDef
+                                         Definitions["5font"] as ThemeFontDef,
+                                         Definitions["5border"] as ThemeBorderDef
                                          );
             elements.Add(4, element);
 
             element = new GridThemeElement(GridThemeElementNames.ColumnStripes,
                                         Definitions["6body"] as ThemeColorDef,
-                                                Definitions["6border"] as ThemeFontDef,
-                                                Definitions["6font"] as ThemeBorderDef
+                                                Definitions["6font"] as ThemeFontDef,
+                                                Definitions["6border"] as ThemeBorderDef
                                                 );
             elements.Add(5, element);
         }

@@ -262,14 +262,16 @@ namespace LanveRel.InformationSharing.Documents
 			}
 		}
 
+        // The widget's header document themes its title with the header font; the title box of
+        // the widget's view (TitledHeaderOwner) with the widget header font and body colour.
         public virtual ThemeFontDefs FontDefs
         {
-            get { return ThemeFontDefs.HeaderForecolor; }
+            get { return ThemeFontDefs.HeaderForecolor | ThemeFontDefs.WidgetHeader; }
         }
 
         public virtual ThemeBodyColorDefs BodyColorDefs
         {
-            get { return ThemeBodyColorDefs.WidgetTreeColor; }
+            get { return ThemeBodyColorDefs.WidgetTreeColor | ThemeBodyColorDefs.WidgetHeader; }
         }
 
         public virtual ThemeBorderDefs BorderDefs
