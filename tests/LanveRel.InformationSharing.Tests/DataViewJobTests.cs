@@ -96,7 +96,7 @@ namespace LanveRel.InformationSharing.Tests
         }
 
         // A dashboard whose pivot shows the sum of Amount by Region of a CSV source in the local store.
-        static PivotDocument SalesPivot(SharingApp app, out DataSourceDocument dsd)
+        internal static PivotDocument SalesPivot(SharingApp app, out DataSourceDocument dsd)
         {
             var doc = ViewJobTests.NewDashboard(app);
             dsd = ImportCsv(doc.GetEnvironment(), "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");

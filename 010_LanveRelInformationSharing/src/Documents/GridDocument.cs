@@ -114,6 +114,8 @@ namespace LanveRel.InformationSharing.Documents {
     [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.SortCommand")]
     [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.SortOptionsCommand")]
     [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.RemoveMemberCommand")]
+    [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.HideSelectedMembersCommand")]
+    [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.KeepOnlySelectedMembersCommand")]
     [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.ExpandMemberCommand")]
     [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.CollapseMemberCommand")]
     [AttachContextCommandAttribute("LanveRel.InformationSharing.Commands.RefreshGridCommand")]
