@@ -91,6 +91,8 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 			string startNode = xtr.Name;
 			xtr.ReadStartElement();
 
+            // ReadNode and ReadCollection read from the field, so it is set before the Metadata node.
+            this.xtr = xtr;
 			MetaDataDefinition definitionRead = (MetaDataDefinition)this.ReadNode("Metadata", new MetaDataDefinitionReader(), context);
 			ITableSchema internalSchema = null;
 
@@ -102,11 +104,6 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 				xtr.ReadEndElement();
 			}
 
-
-            // The field is set only after Metadata and InternalSchema have been read through the
-            // parameter. ReadCollection and ReadNode below use the field, so this assignment must
-            // stay in front of them.
-            this.xtr = xtr;
 
             DataSource ds;
             if (startNode == DataSourceWriter.START_ELEMENT_DATA_SOURCE)

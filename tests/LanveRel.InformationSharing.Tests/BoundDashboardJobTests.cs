@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Linq;
+using LanveRel.GridServices;
+using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSourceManager;
+using LanveRel.IntelliAppServices;
+using LanveRel.IntelliAppServices.Tools;
+using LanveRel.InformationSourceManager.Commands;
+using LanveRel.InformationSourceManager.Documents;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Libraries.QuestionComposition.Databases;
+using Prism.Libraries.QuestionComposition.Databases.CSV;
+using Prism.Libraries.QuestionComposition.Metadata;
+using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
+using Prism.Runtime.AES.Documents;
+using Xunit;
+using Environment = Prism.Runtime.AES.Host.Environment;
+
+namespace LanveRel.InformationSharing.Tests
+{
+    // Dashboards whose widgets are bound to a CSV file data source in the local store.
+    public class BoundDashboardJobTests
+    {
+        const string Sales = "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n";
+        const string Filled = "|Amount;Region|Amount;East|15;North|3;West|7";
+
+        // A CSV file imported into the local store as the Information Source Wizard ends: one
+        // dimension per column, a summed measure per numeric column, added through 031's command.
+        static DataSourceDocument ImportCsv(Environment env, string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "sales" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, text);
+            var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
+            var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
+            db.UpdateSchema();
+            db.OpenConnection();
+            var mdd = new MetaDataDefinition("Sales", "Sales", "CSV", file, "Sales", db.GetTableSchema(""), schema);
+            db.CloseConnection();
+            var measures = mdd.CreateDimension("Measures", "Measures", DimensionTypes.Measure).CreateLevel("MeasureLevel", "MeasureLevel", LevelTypes.Measures_Level);
+            foreach (IDataColumn c in mdd.TableSchema.DataColumns)
+            {
+                mdd.CreateDimension(c.Name, c.Alias, DimensionTypes.Standard).CreateLevel(c.Name, c.Alias);
+                if (c.IsNumeric)
+                    measures.CreateMeasure(c.Name, c.Alias, AggregationTypes.Sum);
+            }
+            var declaration = new MetaDataDeclaration();
+            declaration.Definitions.Add(new MetaDataDefinition(mdd, "Sales"));
+            var info = new InfosourceInfo("CSV", System.Environment.MachineName, file, "Sales file", null, null, false, declaration, false, string.Empty, -1);
+            var add = (AddInformationSourceCommand)InformationSourceManagerDocument.GetManager().CreateCommand(AddInformationSourceCommand.Key);
+            add.Env = env;
+            SharingApp.Execute(add, () => add.Execute(info));
+            Assert.False(add.ExecutionAborted);
+            return add.InformationSourceDocument.Datasources[0];
+        }
+
+        // The grid's cells as text, row by row.
+        static string Text(GridDocument grid)
+        {
+            var m = grid.Report.Matrix;
+            return string.Join(";", Enumerable.Range(0, m.RowCount).Select(r => string.Join("|", Enumerable.Range(0, m.ColCount).Select(c => m[r, c] == null ? "" : m[r, c].Value))).Where(r => r.Trim('|') != ""));
+        }
+
+        // Binds the widget as the data editor applies its panels: all members of a dimension in
+        // the rows, the measures of the captions in the columns.
+        static void Bind(IWidget widget, DataSourceDocument dsd, string dimension, ISlicer measures)
+        {
+            var ds = dsd.DataSource;
+            var panels = widget.Panels;
+            panels.First(p => p.Type == PanelType.Rows).Sets.Add(ds.Dimensions.Cast<IDimension>().First(d => d.Caption == dimension).CreateAllMembersSet());
+            panels.First(p => p.Type == PanelType.Columns).Sets.Add(new Set(measures));
+            var bind = (BatchUpdateWidgetDataCommand)((IContext)widget).CreateContextCommand(BatchUpdateWidgetDataCommand.key);
+            SharingApp.Execute(bind, () => bind.Execute(panels, dsd.DID));
+        }
+
+        static ISlicer Measure(DataSourceDocument dsd, string caption)
+        {
+            return MemberSlicer.CreateFromMember(dsd.DataSource.FindMeasureByCaption(caption)[0]);
+        }
+
+        static void WaitFilled(GridDocument grid, string text)
+        {
+            SharingApp.WaitFor(() => Text(grid) == text && !grid.IntelliApp.QueryManager.QueryThread.IsQuerying, "the grid did not fill: " + Text(grid));
+        }
+
+        // Job: a pivot and then a chart bound to the CSV source: the chart's grid fills and the
+        // pivot stays filled.
+        [Fact]
+        public void PivotAndChart_BoundToCsvSource_Fill()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = ViewJobTests.NewDashboard(app);
+                var dsd = ImportCsv(doc.GetEnvironment(), Sales);
+                var sheet = (SheetDocument)doc.Children[0];
+                var pivot = Dashboards.AddWidget<PivotDocument>(sheet, 0);
+                Bind(pivot, dsd, "Region", Measure(dsd, "Amount"));
+                WaitFilled(pivot, Filled);
+                var chart = Dashboards.AddWidget<ChartDocument>(sheet, 5);
+                Bind(chart, dsd, "Region", Measure(dsd, "Amount"));
+                WaitFilled(chart.LinkedGridDocument, Filled);
+                Assert.Equal(Filled, Text(pivot));
+            });
+        }
+
+        // Error path: a widget bound to a measure its data source does not have (a measure of
+        // another source): the binding is refused with an error message, the widget keeps no sets
+        // and shows no cells.
+        [Fact]
+        public void Widget_BoundToMissingMeasure_IsRefused()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = ViewJobTests.NewDashboard(app);
+                var env = doc.GetEnvironment();
+                var dsd = ImportCsv(env, Sales);
+                var other = ImportCsv(env, "Region,Units\nEast,1\nWest,2\n");
+                var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
+                // the error window the host closes is printed: it is read here
+                var output = Console.Out;
+                var shown = new StringWriter();
+                Console.SetOut(shown);
+                try
+                {
+                    Bind(pivot, dsd, "Region", Measure(other, "Units"));
+                    SharingApp.WaitFor(() => shown.ToString().Contains("error window closed"), "no error was shown");
+                }
+                finally
+                {
+                    Console.SetOut(output);
+                }
+                Assert.Contains("DPI must have same datasource as already defined to the data panel.", shown.ToString());
+                Assert.All(pivot.Panels, p => Assert.Empty(p.Sets));
+                Assert.Equal("|columnsPanel1;rowsPanel1|", Text(pivot));
+            });
+        }
+    }
+}
