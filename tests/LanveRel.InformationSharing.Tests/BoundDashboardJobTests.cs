@@ -121,20 +121,10 @@ namespace LanveRel.InformationSharing.Tests
                 var dsd = ImportCsv(env, Sales);
                 var other = ImportCsv(env, "Region,Units\nEast,1\nWest,2\n");
                 var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
-                // the error window the host closes is printed: it is read here
-                var output = Console.Out;
-                var shown = new StringWriter();
-                Console.SetOut(shown);
-                try
-                {
-                    Bind(pivot, dsd, "Region", Measure(other, "Units"));
-                    SharingApp.WaitFor(() => shown.ToString().Contains("error window closed"), "no error was shown");
-                }
-                finally
-                {
-                    Console.SetOut(output);
-                }
-                Assert.Contains("DPI must have same datasource as already defined to the data panel.", shown.ToString());
+                // (exceptions reach the caller, as in the other headless hosts)
+                Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
+                var refused = Assert.ThrowsAny<Exception>(() => Bind(pivot, dsd, "Region", Measure(other, "Units")));
+                Assert.Equal("DPI must have same datasource as already defined to the data panel.", refused.Message);
                 Assert.All(pivot.Panels, p => Assert.Empty(p.Sets));
                 Assert.Equal("|columnsPanel1;rowsPanel1|", Text(pivot));
             });
