@@ -107,6 +107,41 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: a dashboard with two sheets, a pivot and a chart bound to the CSV source, saved with
+        // the dashboard storage and opened again: the dashboard opens with its data source and sheets.
+        // (the widgets' sets are not read back yet: the sheets come back without their widgets)
+        [Fact]
+        public void BoundDashboard_SaveAndOpen_OpensWithItsSheets()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = ViewJobTests.NewDashboard(app);
+                var env = doc.GetEnvironment();
+                var dsd = ImportCsv(env, Sales);
+                SharingApp.Execute(doc.CreateContextCommand(AddSheetCommand.Key));
+                var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
+                Bind(pivot, dsd, "Region", Measure(dsd, "Amount"));
+                WaitFilled(pivot, Filled);
+                var chart = Dashboards.AddWidget<ChartDocument>((SheetDocument)doc.Children[1], 5);
+                Bind(chart, dsd, "Region", Measure(dsd, "Amount"));
+                WaitFilled(chart.LinkedGridDocument, Filled);
+
+                string file = Dashboards.TempFile(".psm");
+                try
+                {
+                    Dashboards.Save(doc, file);
+                    var copy = Dashboards.Open(env, file);
+                    Assert.NotNull(copy);
+                    Assert.Equal(doc.Children.Cast<IDocument>().Select(c => c.Title), copy.Children.Cast<IDocument>().Select(c => c.Title));
+                }
+                finally
+                {
+                    Dashboards.Delete(file);
+                }
+            });
+        }
+
         // Error path: a widget bound to a measure its data source does not have (a measure of
         // another source): the binding is refused with an error message, the widget keeps no sets
         // and shows no cells.
