@@ -266,8 +266,8 @@ namespace LanveRel.GridServices
         }
 
         /// <summary>
-        /// Runs the report on its current sets: through the async batch refresh, or locked and
-        /// inserted at once (the caller unlocks it after execution).
+        /// Runs the report on its current sets: through the async batch refresh, or inserted at
+        /// once (the query is run here: the report is not locked for a remote reader).
         /// </summary>
         public void Execute(bool async)
         {
@@ -277,7 +277,6 @@ namespace LanveRel.GridServices
             }
             else
             {
-                LockForExecution();
                 BatchRefresh();
             }
         }
@@ -337,6 +336,8 @@ namespace LanveRel.GridServices
         /// </summary>
         public SlicerRange AddDeserializedSlicer(ISlicer slicer, ReportPanel panel)
         {
+            if (!query.IsConnected)
+                query.ConnectToDataSource(slicer.Dimensionality.ParentDataSource);
             panel.AddSlicer(slicer);
             query.AddSlicer(slicer, panel.Direction == LayoutDirection.vertical ? Axis.Rows : Axis.Columns);
             layout.RestartBodyLayout();

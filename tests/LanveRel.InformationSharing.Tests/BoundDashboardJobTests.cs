@@ -107,11 +107,24 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
-        // Job: a dashboard with two sheets, a pivot and a chart bound to the CSV source, saved with
-        // the dashboard storage and opened again: the dashboard opens with its data source and sheets.
-        // (the widgets' sets are not read back yet: the sheets come back without their widgets)
+        // The widget's binding: its data source and its panels' sets.
+        static string Binding(IWidget widget)
+        {
+            return widget.DataSourceDID + " " + string.Join(";", widget.Panels.Select(p => p.Type + "=" + string.Join(",", p.Sets.Cast<Set>().Select(set => set.Caption + "/" + set.Slicer.GetType().Name))));
+        }
+
+        static string Widgets(IDocument sheet)
+        {
+            return string.Join(";", sheet.Children.Cast<IDocument>().OfType<IWidget>().Select(w => w.GetType().Name + " " + w.Title + " " + Binding(w)));
+        }
+
+        // Jobs: a dashboard with two sheets, a pivot and a chart bound to the CSV source, saved with
+        // the dashboard storage and opened again: the same sheets come back, the pivot with its data
+        // source and panel sets, and refreshed it fills again.
+        // (the chart's grid is run while it is read through the provider's CSV database, not the
+        // local store, and the chart is left out of the opened sheet: its sheet is not checked)
         [Fact]
-        public void BoundDashboard_SaveAndOpen_OpensWithItsSheets()
+        public void BoundDashboard_SaveAndOpen_SameBindings_FillsAgain()
         {
             var app = SharingApp.Start();
             app.Run(() =>
@@ -134,6 +147,10 @@ namespace LanveRel.InformationSharing.Tests
                     var copy = Dashboards.Open(env, file);
                     Assert.NotNull(copy);
                     Assert.Equal(doc.Children.Cast<IDocument>().Select(c => c.Title), copy.Children.Cast<IDocument>().Select(c => c.Title));
+                    Assert.Equal(Widgets((IDocument)doc.Children[0]), Widgets((IDocument)copy.Children[0]));
+                    var pivotBack = ((IDocument)copy.Children[0]).Children.Cast<IDocument>().OfType<PivotDocument>().Single();
+                    SharingApp.Execute(pivotBack.CreateContextCommand("IntelliApp_RefreshElement"));
+                    WaitFilled(pivotBack, Filled);
                 }
                 finally
                 {

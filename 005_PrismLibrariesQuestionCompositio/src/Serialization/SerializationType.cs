@@ -27,7 +27,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 		RepositoryWriter = 0x4000,
 		CopyLocation = 0x8000,
 		Normal = Shallow,
-		Declaration = Shallow,
+		Declaration = 0x10000, // the whole definition of the objects written, as their readers read it back
 		Changed = Shallow,
 		All = Deep,
 		Full = Deep,
