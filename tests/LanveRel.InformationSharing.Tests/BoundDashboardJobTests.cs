@@ -83,7 +83,8 @@ namespace LanveRel.InformationSharing.Tests
 
         static void WaitFilled(GridDocument grid, string text)
         {
-            SharingApp.WaitFor(() => Text(grid) == text && !grid.IntelliApp.QueryManager.QueryThread.IsQuerying, "the grid did not fill: " + Text(grid));
+            // (the matrix may be read while the query thread is still filling it)
+            SharingApp.WaitFor(() => { try { return Text(grid) == text && !grid.IntelliApp.QueryManager.QueryThread.IsQuerying; } catch (NullReferenceException) { return false; } }, "the grid did not fill");
         }
 
         // Job: a pivot and then a chart bound to the CSV source: the chart's grid fills and the
@@ -148,6 +149,7 @@ namespace LanveRel.InformationSharing.Tests
                     Assert.NotNull(copy);
                     Assert.Equal(doc.Children.Cast<IDocument>().Select(c => c.Title), copy.Children.Cast<IDocument>().Select(c => c.Title));
                     Assert.Equal(Widgets((IDocument)doc.Children[0]), Widgets((IDocument)copy.Children[0]));
+                    Assert.Equal(Widgets((IDocument)doc.Children[1]), Widgets((IDocument)copy.Children[1]));
                     var pivotBack = ((IDocument)copy.Children[0]).Children.Cast<IDocument>().OfType<PivotDocument>().Single();
                     SharingApp.Execute(pivotBack.CreateContextCommand("IntelliApp_RefreshElement"));
                     WaitFilled(pivotBack, Filled);

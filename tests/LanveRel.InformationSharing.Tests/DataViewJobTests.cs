@@ -92,7 +92,8 @@ namespace LanveRel.InformationSharing.Tests
         // Waits until the pivot shows the text and its query has ended (as the user sees it done).
         static void Filled(PivotDocument pivot, string text)
         {
-            SharingApp.WaitFor(() => Text(pivot) == text && !pivot.IntelliApp.QueryManager.QueryThread.IsQuerying, "the pivot did not fill");
+            // (the matrix may be read while the query thread is still filling it)
+            SharingApp.WaitFor(() => { try { return Text(pivot) == text && !pivot.IntelliApp.QueryManager.QueryThread.IsQuerying; } catch (NullReferenceException) { return false; } }, "the pivot did not fill");
         }
 
         // A dashboard whose pivot shows the sum of Amount by Region of a CSV source in the local store.

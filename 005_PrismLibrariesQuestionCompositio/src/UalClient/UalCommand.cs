@@ -79,9 +79,10 @@ namespace Prism.Libraries.QuestionComposition.UalClient
             }
             
             UalConnection sourceConnection = query.DataSource.ParentConnection;
-            // The database is built from the query's own data source connection, not from the
-            // Connection property; that property only has to be non-null.
-            IAnalyticDatabase db = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(sourceConnection.UalProviderName, sourceConnection.Server, sourceConnection.Database, sourceConnection.UserName, sourceConnection.Password, query.DataSource.MetadataDefinition.Culture);
+            // The database is the one that runs the query's data source (for a local source, its
+            // store), as QueryBatch takes it, not the Connection property; that property only has to
+            // be non-null.
+            IAnalyticDatabase db = (IAnalyticDatabase)DatabaseManager.GetDatabase(query.DataSource.AnalyticDatabase.ConnectionProperties);
             try
             {
                 // The connection is closed in the finally block even on success, so the returned
