@@ -1073,6 +1073,15 @@ namespace Prism.Libraries.QuestionComposition.Data
         { 
             UalConnection connection = this.DataSource.ParentConnection;
             IAnalyticDatabase database = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(connection.UalProviderName, connection.Server, connection.Database, connection.UserName, connection.Password, this.DataSource.MetadataDefinition.Culture); 
+            return GetNativeQueryString(withTimeLevelCols, database);
+        }
+
+        /// <summary>
+        /// The query as the given database writes it: the database that runs it (a local source runs
+        /// on its store, not on the provider of its connection).
+        /// </summary>
+        public string GetNativeQueryString(Boolean withTimeLevelCols, IAnalyticDatabase database)
+        {
             Query queryObj = this.GetQueryObject();
             queryObj.ReturnTimeLevelColumns = withTimeLevelCols;
             return database.Translate(queryObj);

@@ -82,11 +82,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
         private object ExecuteDataReader(Data.Query q, IAnalyticDatabase db)
         {
             IDbCommand command = db.UnderlyingConnection.CreateCommand();
-            // Translated by the database that runs it: a local source runs on its store, not on the
-            // provider of its connection.
-            Data.Query queryObj = q.GetQueryObject();
-            queryObj.ReturnTimeLevelColumns = q.ReturnTimeLevelColumns;
-            command.CommandText = db.Translate(queryObj);
+            command.CommandText = q.GetNativeQueryString(q.ReturnTimeLevelColumns, db);
             // The command goes with the reader so both can be released together.
             return new DataReaderResult(command.ExecuteReader(), command);
         }

@@ -55,9 +55,7 @@ namespace Prism.Web.AppServices.Jaql
                     q.PrepareForExecution();
                     using (var cmd = database.UnderlyingConnection.CreateCommand())
                     {
-                        Query queryObj = q.GetQueryObject();
-                        queryObj.ReturnTimeLevelColumns = false;
-                        cmd.CommandText = database.Translate(queryObj);
+                        cmd.CommandText = q.GetNativeQueryString(false, database);
                         using (var reader = cmd.ExecuteReader())
                             body(q, database, cmd, reader);
                     }
