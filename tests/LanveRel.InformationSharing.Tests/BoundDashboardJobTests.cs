@@ -28,45 +28,9 @@ namespace LanveRel.InformationSharing.Tests
         const string Sales = "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n";
         const string Filled = "|Amount;Region|Amount;East|15;North|3;West|7";
 
-        // A CSV file imported into the local store as the Information Source Wizard ends: one
-        // dimension per column, a summed measure per numeric column, added through 031's command.
-        static DataSourceDocument ImportCsv(Environment env, string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), "sales" + Guid.NewGuid().ToString("N") + ".csv");
-            File.WriteAllText(file, text);
-            var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
-            var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
-            db.UpdateSchema();
-            db.OpenConnection();
-            var mdd = new MetaDataDefinition("Sales", "Sales", "CSV", file, "Sales", db.GetTableSchema(""), schema);
-            db.CloseConnection();
-            var measures = mdd.CreateDimension("Measures", "Measures", DimensionTypes.Measure).CreateLevel("MeasureLevel", "MeasureLevel", LevelTypes.Measures_Level);
-            foreach (IDataColumn c in mdd.TableSchema.DataColumns)
-            {
-                mdd.CreateDimension(c.Name, c.Alias, DimensionTypes.Standard).CreateLevel(c.Name, c.Alias);
-                if (c.IsNumeric)
-                    measures.CreateMeasure(c.Name, c.Alias, AggregationTypes.Sum);
-            }
-            var declaration = new MetaDataDeclaration();
-            declaration.Definitions.Add(new MetaDataDefinition(mdd, "Sales"));
-            var info = new InfosourceInfo("CSV", System.Environment.MachineName, file, "Sales file", null, null, false, declaration, false, string.Empty, -1);
-            var add = (AddInformationSourceCommand)InformationSourceManagerDocument.GetManager().CreateCommand(AddInformationSourceCommand.Key);
-            add.Env = env;
-            SharingApp.Execute(add, () => add.Execute(info));
-            Assert.False(add.ExecutionAborted);
-            return add.InformationSourceDocument.Datasources[0];
-        }
-
-        // The grid's cells as text, row by row.
-        static string Text(GridDocument grid)
-        {
-            var m = grid.Report.Matrix;
-            return string.Join(";", Enumerable.Range(0, m.RowCount).Select(r => string.Join("|", Enumerable.Range(0, m.ColCount).Select(c => m[r, c] == null ? "" : m[r, c].Value))).Where(r => r.Trim('|') != ""));
-        }
-
         // Binds the widget as the data editor applies its panels: all members of a dimension in
         // the rows, the measures of the captions in the columns.
-        static void Bind(IWidget widget, DataSourceDocument dsd, string dimension, ISlicer measures)
+        internal static void Bind(IWidget widget, DataSourceDocument dsd, string dimension, ISlicer measures)
         {
             var ds = dsd.DataSource;
             var panels = widget.Panels;
@@ -81,12 +45,6 @@ namespace LanveRel.InformationSharing.Tests
             return MemberSlicer.CreateFromMember(dsd.DataSource.FindMeasureByCaption(caption)[0]);
         }
 
-        static void WaitFilled(GridDocument grid, string text)
-        {
-            // (the matrix may be read while the query thread is still filling it)
-            SharingApp.WaitFor(() => { try { return Text(grid) == text && !grid.IntelliApp.QueryManager.QueryThread.IsQuerying; } catch (NullReferenceException) { return false; } }, "the grid did not fill");
-        }
-
         // Job: a pivot and then a chart bound to the CSV source: the chart's grid fills and the
         // pivot stays filled.
         [Fact]
@@ -96,15 +54,15 @@ namespace LanveRel.InformationSharing.Tests
             app.Run(() =>
             {
                 var doc = ViewJobTests.NewDashboard(app);
-                var dsd = ImportCsv(doc.GetEnvironment(), Sales);
+                var dsd = DataJobTests.ImportCsv(doc.GetEnvironment(), Sales);
                 var sheet = (SheetDocument)doc.Children[0];
                 var pivot = Dashboards.AddWidget<PivotDocument>(sheet, 0);
                 Bind(pivot, dsd, "Region", Measure(dsd, "Amount"));
-                WaitFilled(pivot, Filled);
+                DataViewJobTests.Filled(pivot, Filled);
                 var chart = Dashboards.AddWidget<ChartDocument>(sheet, 5);
                 Bind(chart, dsd, "Region", Measure(dsd, "Amount"));
-                WaitFilled(chart.LinkedGridDocument, Filled);
-                Assert.Equal(Filled, Text(pivot));
+                DataViewJobTests.Filled(chart.LinkedGridDocument, Filled);
+                Assert.Equal(Filled, DataViewJobTests.Text(pivot));
             });
         }
 
@@ -132,14 +90,14 @@ namespace LanveRel.InformationSharing.Tests
             {
                 var doc = ViewJobTests.NewDashboard(app);
                 var env = doc.GetEnvironment();
-                var dsd = ImportCsv(env, Sales);
+                var dsd = DataJobTests.ImportCsv(env, Sales);
                 SharingApp.Execute(doc.CreateContextCommand(AddSheetCommand.Key));
                 var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
                 Bind(pivot, dsd, "Region", Measure(dsd, "Amount"));
-                WaitFilled(pivot, Filled);
+                DataViewJobTests.Filled(pivot, Filled);
                 var chart = Dashboards.AddWidget<ChartDocument>((SheetDocument)doc.Children[1], 5);
                 Bind(chart, dsd, "Region", Measure(dsd, "Amount"));
-                WaitFilled(chart.LinkedGridDocument, Filled);
+                DataViewJobTests.Filled(chart.LinkedGridDocument, Filled);
 
                 string file = Dashboards.TempFile(".psm");
                 try
@@ -152,7 +110,7 @@ namespace LanveRel.InformationSharing.Tests
                     Assert.Equal(Widgets((IDocument)doc.Children[1]), Widgets((IDocument)copy.Children[1]));
                     var pivotBack = ((IDocument)copy.Children[0]).Children.Cast<IDocument>().OfType<PivotDocument>().Single();
                     SharingApp.Execute(pivotBack.CreateContextCommand("IntelliApp_RefreshElement"));
-                    WaitFilled(pivotBack, Filled);
+                    DataViewJobTests.Filled(pivotBack, Filled);
                 }
                 finally
                 {
@@ -172,15 +130,15 @@ namespace LanveRel.InformationSharing.Tests
             {
                 var doc = ViewJobTests.NewDashboard(app);
                 var env = doc.GetEnvironment();
-                var dsd = ImportCsv(env, Sales);
-                var other = ImportCsv(env, "Region,Units\nEast,1\nWest,2\n");
+                var dsd = DataJobTests.ImportCsv(env, Sales);
+                var other = DataJobTests.ImportCsv(env, "Region,Units\nEast,1\nWest,2\n");
                 var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
                 // (exceptions reach the caller, as in the other headless hosts)
                 Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
                 var refused = Assert.ThrowsAny<Exception>(() => Bind(pivot, dsd, "Region", Measure(other, "Units")));
                 Assert.Equal("DPI must have same datasource as already defined to the data panel.", refused.Message);
                 Assert.All(pivot.Panels, p => Assert.Empty(p.Sets));
-                Assert.Equal("|columnsPanel1;rowsPanel1|", Text(pivot));
+                Assert.Equal("|columnsPanel1;rowsPanel1|", DataViewJobTests.Text(pivot));
             });
         }
     }

@@ -22,7 +22,7 @@ namespace LanveRel.InformationSharing.Tests
     {
         // A CSV file imported into the local store as the Information Source Wizard ends: one
         // dimension per column, a summed measure per numeric column, added through 031's command.
-        static DataSourceDocument ImportCsv(Environment env, string text)
+        internal static DataSourceDocument ImportCsv(Environment env, string text)
         {
             string file = Path.Combine(Path.GetTempPath(), "sales" + Guid.NewGuid().ToString("N") + ".csv");
             File.WriteAllText(file, text);

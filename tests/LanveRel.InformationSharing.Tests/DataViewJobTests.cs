@@ -29,37 +29,8 @@ namespace LanveRel.InformationSharing.Tests
     // CSV file in the local store.
     public class DataViewJobTests
     {
-        // A CSV file imported into the local store as the Information Source Wizard ends: one
-        // dimension per column, a summed measure per numeric column, added through 031's command.
-        static DataSourceDocument ImportCsv(Environment env, string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), "sales" + Guid.NewGuid().ToString("N") + ".csv");
-            File.WriteAllText(file, text);
-            var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
-            var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
-            db.UpdateSchema();
-            db.OpenConnection();
-            var mdd = new MetaDataDefinition("Sales", "Sales", "CSV", file, "Sales", db.GetTableSchema(""), schema);
-            db.CloseConnection();
-            var measures = mdd.CreateDimension("Measures", "Measures", DimensionTypes.Measure).CreateLevel("MeasureLevel", "MeasureLevel", LevelTypes.Measures_Level);
-            foreach (IDataColumn c in mdd.TableSchema.DataColumns)
-            {
-                mdd.CreateDimension(c.Name, c.Alias, DimensionTypes.Standard).CreateLevel(c.Name, c.Alias);
-                if (c.IsNumeric)
-                    measures.CreateMeasure(c.Name, c.Alias, AggregationTypes.Sum);
-            }
-            var declaration = new MetaDataDeclaration();
-            declaration.Definitions.Add(new MetaDataDefinition(mdd, "Sales"));
-            var info = new InfosourceInfo("CSV", System.Environment.MachineName, file, "Sales file", null, null, false, declaration, false, string.Empty, -1);
-            var add = (AddInformationSourceCommand)InformationSourceManagerDocument.GetManager().CreateCommand(AddInformationSourceCommand.Key);
-            add.Env = env;
-            SharingApp.Execute(add, () => add.Execute(info));
-            Assert.False(add.ExecutionAborted);
-            return add.InformationSourceDocument.Datasources[0];
-        }
-
         // The grid's cells as text, row by row.
-        static string Text(GridDocument grid)
+        internal static string Text(GridDocument grid)
         {
             var m = grid.Report.Matrix;
             return string.Join(";", Enumerable.Range(0, m.RowCount).Select(r => string.Join("|", Enumerable.Range(0, m.ColCount).Select(c => m[r, c] == null ? "" : m[r, c].Value))).Where(r => r.Trim('|') != ""));
@@ -69,12 +40,7 @@ namespace LanveRel.InformationSharing.Tests
         // the rows, a measure in the columns.
         static void Bind(IWidget widget, DataSourceDocument dsd, string dimension, string measure)
         {
-            var ds = dsd.DataSource;
-            var panels = widget.Panels;
-            panels.First(p => p.Type == PanelType.Rows).Sets.Add(ds.Dimensions.Cast<IDimension>().First(d => d.Caption == dimension).CreateAllMembersSet());
-            panels.First(p => p.Type == PanelType.Columns).Sets.Add(new Set(MemberSlicer.CreateFromMember(ds.FindMeasureByCaption(measure)[0])));
-            var bind = (BatchUpdateWidgetDataCommand)((IContext)widget).CreateContextCommand(BatchUpdateWidgetDataCommand.key);
-            SharingApp.Execute(bind, () => bind.Execute(panels, dsd.DID));
+            BoundDashboardJobTests.Bind(widget, dsd, dimension, MemberSlicer.CreateFromMember(dsd.DataSource.FindMeasureByCaption(measure)[0]));
         }
 
         // Selects the pivot's header cell showing the text, as a click on it does.
@@ -90,7 +56,7 @@ namespace LanveRel.InformationSharing.Tests
         static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 
         // Waits until the pivot shows the text and its query has ended (as the user sees it done).
-        static void Filled(PivotDocument pivot, string text)
+        internal static void Filled(GridDocument pivot, string text)
         {
             // (the matrix may be read while the query thread is still filling it)
             SharingApp.WaitFor(() => { try { return Text(pivot) == text && !pivot.IntelliApp.QueryManager.QueryThread.IsQuerying; } catch (NullReferenceException) { return false; } }, "the pivot did not fill");
@@ -100,7 +66,7 @@ namespace LanveRel.InformationSharing.Tests
         internal static PivotDocument SalesPivot(SharingApp app, out DataSourceDocument dsd)
         {
             var doc = ViewJobTests.NewDashboard(app);
-            dsd = ImportCsv(doc.GetEnvironment(), "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");
+            dsd = DataJobTests.ImportCsv(doc.GetEnvironment(), "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");
             var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
             Bind(pivot, dsd, "Region", "Amount");
             Filled(pivot, "|Amount;Region|Amount;East|15;North|3;West|7");
@@ -188,7 +154,7 @@ namespace LanveRel.InformationSharing.Tests
             app.Run(() =>
             {
                 var env = ViewJobTests.NewDashboard(app).GetEnvironment();
-                var dsd = ImportCsv(env, "Region,Amount\nEast,10\nWest,7\nNorth,3\n");
+                var dsd = DataJobTests.ImportCsv(env, "Region,Amount\nEast,10\nWest,7\nNorth,3\n");
                 // (the pane is hidden, not disposed, at the end: the data view stays registered with
                 // its environment, as the desktop program's taskpane does, and the messages reach it)
                 var pane = new Form();
@@ -242,7 +208,7 @@ namespace LanveRel.InformationSharing.Tests
             {
                 var doc = ViewJobTests.NewDashboard(app);
                 var env = doc.GetEnvironment();
-                var dsd = ImportCsv(env, "Region,Amount,Units\nEast,10,1\nEast,5,2\nWest,7,4\n");
+                var dsd = DataJobTests.ImportCsv(env, "Region,Amount,Units\nEast,10,1\nEast,5,2\nWest,7,4\n");
                 var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
                 Bind(pivot, dsd, "Region", "Amount");
                 Filled(pivot, "|Amount;Region|Amount;East|15;West|7");
