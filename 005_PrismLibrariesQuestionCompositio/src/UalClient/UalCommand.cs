@@ -78,7 +78,6 @@ namespace Prism.Libraries.QuestionComposition.UalClient
                 throw new ArgumentNullException("Connection", "Property not set.");
             }
             
-            UalConnection sourceConnection = query.DataSource.ParentConnection;
             // The database is the one that runs the query's data source (for a local source, its
             // store), as QueryBatch takes it, not the Connection property; that property only has to
             // be non-null.

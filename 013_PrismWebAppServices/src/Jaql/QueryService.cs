@@ -41,7 +41,6 @@ namespace Prism.Web.AppServices.Jaql
         ///<param name="body">Reader body callback</param>
         public static void ExecuteReader(Query q, Action<Query, IAnalyticDatabase, IDbCommand, IDataReader> body)
         {
-            UalConnection ualconn = q.DataSource.ParentConnection;
             try
             {
                 // The database, command and reader are disposed in reverse order of creation after
