@@ -11,6 +11,8 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using Prism.Setup.UX;
 
+// Burn creates the bootstrapper application this attribute names.
+[assembly: Microsoft.Tools.WindowsInstallerXml.Bootstrapper.BootstrapperApplication(typeof(Prism.Setup.UX.WixUx))]
 
 namespace Prism.Setup.UX
 {

@@ -11,6 +11,9 @@ namespace System.Windows
         public double Height { get; set; } = double.NaN;
         public object DataContext { get; set; }
 
+        // Never raised headless: nothing is laid out.
+        public event RoutedEventHandler Loaded;
+
         public virtual void OnApplyTemplate()
         {
         }
@@ -35,6 +38,17 @@ namespace System.Windows
         public bool? ShowDialog()
         {
             return null;
+        }
+
+        public event EventHandler Closed;
+
+        public void Show()
+        {
+        }
+
+        public void Close()
+        {
+            Closed?.Invoke(this, EventArgs.Empty);
         }
 
         protected virtual void OnClosing(System.ComponentModel.CancelEventArgs e)

@@ -24,6 +24,10 @@ namespace System.Windows.Controls
 
 namespace System.Windows.Controls.Primitives
 {
+    public class UniformGrid : System.Windows.Controls.Panel
+    {
+    }
+
     public abstract class ButtonBase : System.Windows.Controls.ContentControl
     {
     }

@@ -91,7 +91,7 @@ namespace System.Windows.Threading
             if (frame == null)
                 throw new ArgumentNullException("frame");
             Dispatcher dispatcher = CurrentDispatcher;
-            while (frame.Continue)
+            while (frame.Continue && !dispatcher._shutdown)
             {
                 DispatcherTimer[] timers;
                 lock (dispatcher._timers)
@@ -110,6 +110,20 @@ namespace System.Windows.Threading
                 if (frame.Continue)
                     Thread.Sleep(1);
             }
+        }
+
+        volatile bool _shutdown;
+
+        // Runs the calling thread's dispatcher until it is shut down.
+        public static void Run()
+        {
+            PushFrame(new DispatcherFrame());
+        }
+
+        // Ends the frames the dispatcher runs, from any thread.
+        public void InvokeShutdown()
+        {
+            _shutdown = true;
         }
 
         public bool CheckAccess()

@@ -25,6 +25,18 @@ namespace Microsoft.Tools.WindowsInstallerXml.Bootstrapper
             application.Command = command;
         }
 
+        /// <summary>
+        /// Creates the application that the assembly's BootstrapperApplicationAttribute names and attaches
+        /// an engine to it, as Burn does when it loads a managed bootstrapper application.
+        /// </summary>
+        public static Engine Load(System.Reflection.Assembly applicationAssembly, Command command)
+        {
+            var attribute = (BootstrapperApplicationAttribute)Attribute.GetCustomAttribute(applicationAssembly, typeof(BootstrapperApplicationAttribute));
+            if (attribute == null)
+                throw new MissingMemberException(applicationAssembly.GetName().Name + " names no bootstrapper application (BootstrapperApplicationAttribute).");
+            return new Engine((BootstrapperApplication)Activator.CreateInstance(attribute.BootstrapperApplicationType), command);
+        }
+
         public Variables<string> StringVariables { get; private set; }
 
         /// <summary>The code the application quit with; null while it runs.</summary>
@@ -89,8 +101,16 @@ namespace Microsoft.Tools.WindowsInstallerXml.Bootstrapper
             _application.OnPlanComplete(new PlanCompleteEventArgs(0));
         }
 
-        /// <summary>Carries out the plan on the in-memory package table, raising the apply events.</summary>
+        /// <summary>
+        /// Carries out the plan on the in-memory package table, raising the apply events on the engine's
+        /// own thread: as in Burn, Apply returns at once.
+        /// </summary>
         public void Apply(IntPtr hwndParent)
+        {
+            new System.Threading.Thread(ApplyPlan) { IsBackground = true }.Start();
+        }
+
+        private void ApplyPlan()
         {
             var begin = new ApplyBeginEventArgs();
             _application.OnApplyBegin(begin);
