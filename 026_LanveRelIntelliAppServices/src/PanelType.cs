@@ -56,8 +56,8 @@ namespace LanveRel.IntelliAppServices
         INVISIBLE = 64,
         // Names other parts (010 widgets, 023 data panels, 004) use for the panels above.
         ROW = Rows, ROWS = Rows, RowPanel = Rows, RowsScope = Rows, RowsAvailable = Rows, Y = Rows, ListItems = Rows, Data = Rows, Axis = Rows, axes = Rows,
-        COLUMN = Columns, COLUMNS = Columns, Column = Columns, ColumnPanel = Columns, X = Columns, Constant = Columns, StaticScope = Columns,
-        BY = Background, Filter = Background, Filters = Background, filters = Background, StaticFilters = Background, DynamicScope = Background,
+        COLUMN = Columns, COLUMNS = Columns, Column = Columns, ColumnPanel = Columns, X = Columns, Constant = Columns,
+        BY = Background, Filter = Background, Filters = Background, filters = Background, StaticFilters = Background, DynamicScope = Background, StaticScope = Background,
         WidgetInputs = Background, Scope = Background, SLICERS = Background, ExternalSlicer = Background, InputSelector = Background,
         Z = Background, // a grid's third axis (X columns, Y rows): its background sets
         MEASURE = Measures, Values = Measures, Series = Measures, series = Measures, Body = Measures, CellPanel = Measures,

@@ -383,7 +383,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Cube = 33,
 		NonPivotInput = 34,
 		Order = 35,
-		User = 36,
+		User = Standard,
 		Integer = 37,
 
 

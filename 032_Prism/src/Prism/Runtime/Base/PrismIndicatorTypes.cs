@@ -21,7 +21,7 @@ namespace Prism.Runtime.Base
 		ClassicGauge = ClassicCircular,
 		ClassicLinear = ClassicHorizontalLinear,
 		HandHead = HandHeld,
-		Speedometer = HalfCircle,
+		Speedometer = ClassicCircular,
 		Percentile = PercentileCircular,
 		TrafficLightLinear = 11,
 		LED_Sectioned = DigitalNumber,
