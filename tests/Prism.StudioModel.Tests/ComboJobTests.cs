@@ -1,0 +1,124 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSharing.Serialization;
+using LanveRel.InformationSourceManager;
+using LanveRel.InformationSourceManager.Commands;
+using LanveRel.InformationSourceManager.Documents;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Databases;
+using Prism.Libraries.QuestionComposition.Databases.CSV;
+using Prism.Libraries.QuestionComposition.Metadata;
+using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
+using Prism.Libraries.QuestionComposition.UalClient;
+using Prism.Runtime.AES;
+using Prism.Runtime.AES.Commands;
+using Prism.Runtime.AES.Host;
+using Xunit;
+using Environment = Prism.Runtime.AES.Host.Environment;
+
+namespace Prism.StudioModel.Tests
+{
+    public class ComboJobTests
+    {
+        static bool _providers;
+
+        static void Execute(ICommand command, Action start = null)
+        {
+            if (start != null) start(); else command.Execute();
+            var waited = Stopwatch.StartNew();
+            while (command.Running && waited.Elapsed < TimeSpan.FromSeconds(30))
+                Application.DoEvents();
+            Assert.False(command.Running, command.Name + " did not finish");
+        }
+
+        // A CSV file imported as the Information Source Wizard ends: one dimension per column, a
+        // summed measure per numeric column.
+        static DataSourceDocument ImportCsv(Environment env, string file)
+        {
+            var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
+            var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
+            db.UpdateSchema();
+            db.OpenConnection();
+            var mdd = new MetaDataDefinition("Sales", "Sales", "CSV", file, "Sales", db.GetTableSchema(""), schema);
+            db.CloseConnection();
+            var measures = mdd.CreateDimension("Measures", "Measures", DimensionTypes.Measure).CreateLevel("MeasureLevel", "MeasureLevel", LevelTypes.Measures_Level);
+            foreach (IDataColumn c in mdd.TableSchema.DataColumns)
+            {
+                mdd.CreateDimension(c.Name, c.Alias, DimensionTypes.Standard).CreateLevel(c.Name, c.Alias);
+                if (c.IsNumeric)
+                    measures.CreateMeasure(c.Name, c.Alias, AggregationTypes.Sum);
+            }
+            var declaration = new MetaDataDeclaration();
+            declaration.Definitions.Add(new MetaDataDefinition(mdd, "Sales"));
+            var info = new InfosourceInfo("CSV", System.Environment.MachineName, file, "Sales file", null, null, false, declaration, false, string.Empty, -1);
+            var add = (AddInformationSourceCommand)InformationSourceManagerDocument.GetManager().CreateCommand(AddInformationSourceCommand.Key);
+            add.Env = env;
+            Execute(add, () => add.Execute(info));
+            return add.InformationSourceDocument.Datasources[0];
+        }
+
+        // Jobs: a dashboard saved with a members combo on a CSV source's Region opens in the Studio
+        // model with its combo; Select picks members of the combo and ClearSelection drops them.
+        [Fact]
+        public void SavedCombo_Opens_SelectAndClearSelection()
+        {
+            string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".psm");
+            File.WriteAllText(csv, "Region,Amount\nEast,10\nWest,7\nNorth,3\n");
+            try
+            {
+                StudioHost.Run(() =>
+                {
+                    // the CSV provider and the local store's, as the desktop program registers them (the
+                    // engine registers Abacus only)
+                    if (!_providers)
+                    {
+                        DatabaseManager.Register("CSV", typeof(CSVDatabase));
+                        DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
+                        _providers = true;
+                    }
+                    var env = ApplicationInstance.Instance.CreateEnvironment(PrismEnvironmentType.Authoring | PrismEnvironmentType.Desktop);
+                    var create = NewPrismDocumentCommand.GetCommand(env);
+                    Execute(create);
+                    var doc = create.CreatedDocument;
+                    var dsd = ImportCsv(env, csv);
+                    // the element AddElement makes (its command is attached for desktop hosts only)
+                    var sheet = (SheetDocument)doc.Children[0];
+                    var combo = (MembersComboBoxDocument)HierarchyFactory.CreateElement(sheet, typeof(MembersComboBoxDocument), 0);
+                    combo.Set = new AllMemberSet(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region"));
+                    Execute(combo.CreateContextCommand("IntelliApp_RefreshElement"));
+                    // saved with the dashboard storage, as the Studio model's SaveAs writes it
+                    using (var storage = new PrismDocumentStorage(doc, file))
+                    {
+                        storage.Connect(false);
+                        Assert.True(storage.UpdateStorage());
+                        storage.Disconnect(true, false);
+                    }
+
+                    using (var opened = PSM.Open(file))
+                    {
+                        var widget = opened.Pages.SelectMany(p => p.Widgets).OfType<PrismMembersComboWidget>().Single();
+                        Assert.Equal("Region", widget.Dimensionality);
+                        opened.Refresh();
+                        Assert.Equal(new[] { "East", "North", "West" }, widget.Members.OrderBy(m => m));
+                        widget.Select("East", "North");
+                        Assert.Equal(new[] { "East", "North" }, widget.SelectedMembers.OrderBy(m => m));
+                        widget.ClearSelection();
+                        Assert.Empty(widget.SelectedMembers);
+                    }
+                });
+            }
+            finally
+            {
+                File.Delete(csv);
+                File.Delete(file);
+            }
+        }
+    }
+}
