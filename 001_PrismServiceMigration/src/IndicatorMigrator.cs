@@ -274,10 +274,6 @@ namespace Prism.Service.Migration
                     kind = PrismGaugeKind.NumericLegacy;
                     widgettype = "kpi/number";
                     break;
-                case PrismIndicatorTypes.Simple:
-                    kind = PrismGaugeKind.NumericLegacy;
-                    widgettype = "kpi/number";
-                    break;
                 case PrismIndicatorTypes.Rounded:
                     kind = PrismGaugeKind.RoundedNumeric;
                     widgettype = "kpi/roundnumber";
@@ -286,22 +282,9 @@ namespace Prism.Service.Migration
                     kind = PrismGaugeKind.NumericLegacy;
                     widgettype = "kpi/number";
                     break;
-                case PrismIndicatorTypes.SuperRound:
-                    kind = PrismGaugeKind.RoundedColorHarmonized;
-                    widgettype = "kpi/roundcolor";
-                    break;
-                case PrismIndicatorTypes.SuperSimple:
-                    kind = PrismGaugeKind.RoundedColorHarmonized;
-                    widgettype = "kpi/roundcolor";
-                    break;
-                // Half maps to the same circle scale as Circle; Quarter shares the round scale
-                // type but uses the NoLegacyLine kind.
+                // Half maps to the same circle scale as Circle.
                 case PrismIndicatorTypes.Half:
                     kind = PrismGaugeKind.Circle;
-                    widgettype = "kpi/roundscale";
-                    break;
-                case PrismIndicatorTypes.Quarter:
-                    kind = PrismGaugeKind.NoLegacyLine;
                     widgettype = "kpi/roundscale";
                     break;
             }

@@ -50,17 +50,18 @@ namespace LanveRel.InformationSharing.Tests
                 // its window is the active one (the desktop program's window activation sets this)
                 app.ActiveEnvironment = env;
                 var dsd = DataJobTests.ImportCsv(env, "Region,Product,Channel,Year,Month,Day,Amount,Units\nEast,Widget,Web,2020,Jan,1,10,1\nWest,Gadget,Shop,2021,Feb,2,7,2\n");
-                using (var pane = new Form())
-                {
-                    var data = new Views.MetaDataView.DataView(env);
-                    env.RVT.AddView(data);
-                    data.Dock = DockStyle.Fill;
-                    pane.Controls.Add(data);
-                    pane.Show();
-                    data.ActivateDataSource(dsd);
-                    var menu = data.DataSourceCombo.Menu;
-                    menu.GetType().GetMethod("Exe_GenerateDocument", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { null, EventArgs.Empty });
-                }
+                // (the pane is hidden, not disposed, at the end: the data view stays registered with
+                // its environment, as the desktop program's taskpane does, and the messages reach it)
+                var pane = new Form();
+                var data = new Views.MetaDataView.DataView(env);
+                env.RVT.AddView(data);
+                data.Dock = DockStyle.Fill;
+                pane.Controls.Add(data);
+                pane.Show();
+                data.ActivateDataSource(dsd);
+                var menu = data.DataSourceCombo.Menu;
+                menu.GetType().GetMethod("Exe_GenerateDocument", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { null, EventArgs.Empty });
+                pane.Hide();
 
                 // the template's sheet, added after the dashboard's own
                 var sheet = doc.Children.Cast<IDocument>().Last();

@@ -1127,12 +1127,6 @@ namespace LanveRel.InformationSharing.Documents
                         IndicatorElement = new PercentileGauge();
                         break;
                     }
-                // TrafficLightLinear also maps to PercentileGauge.
-                case (PrismIndicatorTypes.TrafficLightLinear):
-                    {
-                        IndicatorElement = new PercentileGauge();
-                        break;
-                    }
                 case (PrismIndicatorTypes.HalfCircle):
                     {
                         IndicatorElement = new HalfCircle();

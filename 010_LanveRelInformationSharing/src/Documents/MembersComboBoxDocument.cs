@@ -1575,7 +1575,8 @@ namespace LanveRel.InformationSharing.Documents
 		None = 0,
 		FirstMember = 1,
 		LastMember = 2,
-		SingleCategory = 3,
-		SingleCardinalCategory = 4
+		// The auto-selection names of 001's combo migrator.
+		SingleCategory = FirstMember,
+		SingleCardinalCategory = LastMember
 	}
 }

@@ -57,7 +57,7 @@ namespace Prism.Dravovex.Managers.Edges
 		{
 			get
 			{
-				return this.Result == ResultType.Valid || this.Result == ResultType.Confirm;
+				return this.Result == ResultType.Valid;
 			}
 		}
 
@@ -82,9 +82,8 @@ namespace Prism.Dravovex.Managers.Edges
 			Invalid_Hide,
 			Invalid_Hint,
 			Valid,
-			// allowed once the user confirms Message; IsValid is true
-			Confirm,
-			// Other names callers use.
+			// Other names callers use (Confirm: a valid drop shown with its Message).
+			Confirm = Valid,
 			Allowed = Valid,
 			Forbidden = Invalid_Hint
 		}

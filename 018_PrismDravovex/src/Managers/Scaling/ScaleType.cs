@@ -19,9 +19,8 @@ namespace Prism.Dravovex.Managers.Scaling
         // callers name the vertical sides Top and Bottom
         Top = Up,
         Bottom = Down,
-        // Small: a view that is never resized (no side bit, so the scaler ignores it);
-        // Normal: no side under the pointer
-        Small = 16,
+        // Small: a compact view, never resized; Normal: no side under the pointer
+        Small = None,
         Normal = None
     }
 }

@@ -23,12 +23,10 @@ namespace Prism.Runtime.Base
 		HandHead = HandHeld,
 		Speedometer = ClassicCircular,
 		Percentile = PercentileCircular,
-		TrafficLightLinear = 11,
 		LED_Sectioned = DigitalNumber,
 		IndicatorLabel = RoundNumber,
-		// Names 001's indicator migrator uses.
-		Circle = ClassicCircular, Half = HalfCircle, Rounded = RoundNumber,
-		Generic = 12, Simple, SuperRound, SuperSimple, Quarter
+		// Names 001's indicator migrator uses (Generic: the "Numeric" indicator).
+		Circle = ClassicCircular, Half = HalfCircle, Rounded = RoundNumber, Generic = DigitalNumber
 
 	}
 }
