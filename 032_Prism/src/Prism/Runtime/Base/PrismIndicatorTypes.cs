@@ -21,14 +21,12 @@ namespace Prism.Runtime.Base
 		ClassicGauge = ClassicCircular,
 		ClassicLinear = ClassicHorizontalLinear,
 		HandHead = HandHeld,
-		Speedometer = HalfCircle,
+		Speedometer = ClassicCircular,
 		Percentile = PercentileCircular,
-		TrafficLightLinear = 11,
 		LED_Sectioned = DigitalNumber,
 		IndicatorLabel = RoundNumber,
-		// Names 001's indicator migrator uses.
-		Circle = ClassicCircular, Half = HalfCircle, Rounded = RoundNumber,
-		Generic = 12, Simple, SuperRound, SuperSimple, Quarter
+		// Names 001's indicator migrator uses (Generic: the "Numeric" indicator).
+		Circle = ClassicCircular, Half = HalfCircle, Rounded = RoundNumber, Generic = DigitalNumber
 
 	}
 }
