@@ -36,8 +36,8 @@ namespace Prism.Applications.Desktop.Common
 		private bool				_showAtStartup;
 
 		/// <summary>
-		/// Field starts as Metro while DefaultValue declares Green. The serializer skips writing a
-		/// value that equals the DefaultValue, so Green is not saved.
+		/// Field starts as Metro, the DefaultValue Green: the serializer skips writing that value,
+		/// and a settings file without it reads back the same scheme.
 		/// </summary>
 		private ThemeColor			_colorScheme	= ThemeColor.Metro;
 

@@ -19,17 +19,15 @@ namespace Prism.Runtime.AES
 		Question			= 2,
 		/// <summary> Widget can be child of a sheet</summary>
 		Sheet				= 4,
-		/// <summary> View for managing a single file's widgets</summary>
-		ManageSingleFile	= 8,
 		/// <summary>
 		/// Equals 7, every context flag set.
 		/// </summary>
 		All					= Empty | Question | Sheet,
-		// Other names callers use.
-		Datasource = 16,
+		// Other names callers use: the widgets view works on a sheet's widgets, the data view on
+		// the data of a question or a sheet's widgets.
+		ManageSingleFile = Sheet,
+		Datasource = Question | Sheet,
 		_None = None
-
- 
 	}
 
 
@@ -111,42 +109,19 @@ namespace Prism.Runtime.AES
         /// Single frame kind, stored in a byte.
         /// </summary>
         Prism = 0x1,
-        Framed = 0x2,
-        System = 0x3,
-        TITLED_FLOATING_VIEW = 0x4,
-        Dialog = 0x5,
-        // Other names callers use.
-        Form = 6,
-        FixedSize = 7,
-        FrameWithShadow = 8,
-        Normal = 9,
-        TopLeft = 10,
-        NoToolbarsAndStatusBar = 11,
-        Tool = 12,
-        BorderlessScreen = 13,
-        ApplicationModal = 14,
-        FixedSizeDialog = 15,
-        IMPLICIT = 16,
-        Medium = 17,
-        Modal = 18,
-        ModalFloatingForm = 19,
-        Positive = 20,
-        SidePanel = 21,
-        FrameBorderOnly = 22,
-        ModalCustomize = 23,
-        Rectangular = 24,
-        PlainStyle = 25,
-        Secondary = 26,
-        SIZEABLE = 27,
-        MINIMIZED = 28,
-        ACRYLIC = 29,
-        ACRYLIC_TOOL = 30,
-        PostableTool = 31
-
+        // Other names the views use for the one frame kind; the desktop's ViewHandler builds it
+        // for a view whose kind is Tool.
+        Framed = Prism, System = Prism, TITLED_FLOATING_VIEW = Prism, Dialog = Prism, Form = Prism,
+        FixedSize = Prism, FrameWithShadow = Prism, Normal = Prism, TopLeft = Prism,
+        NoToolbarsAndStatusBar = Prism, Tool = Prism, BorderlessScreen = Prism, ApplicationModal = Prism,
+        FixedSizeDialog = Prism, IMPLICIT = Prism, Medium = Prism, Modal = Prism, ModalFloatingForm = Prism,
+        Positive = Prism, SidePanel = Prism, FrameBorderOnly = Prism, ModalCustomize = Prism,
+        Rectangular = Prism, PlainStyle = Prism, Secondary = Prism, SIZEABLE = Prism, MINIMIZED = Prism,
+        ACRYLIC = Prism, ACRYLIC_TOOL = Prism, PostableTool = Prism
     }
 
     /// <summary>
-    /// Office is 15, the four office hosts combined; All sets every host bit.
+    /// Office is 15, the four office hosts combined; All is 63, every host bit.
     /// </summary>
     [Flags]
     public enum HostApplicationType
@@ -186,29 +161,20 @@ namespace Prism.Runtime.AES
         /// <summary>
         /// All Hosts.
         /// </summary>
-        All = 0x7FFFFFFF,
+        All = 63,
         /// <summary>
         /// IntelliApp hosts: the desktop and the service both run IntelliApps.
         /// </summary>
         Intelli = Desktop | Service,
-        /// <summary>WPF application host.</summary>
-        Wpf = 64,
-        /// <summary>WPF server-console (management) host.</summary>
-        WpfManagement = 128,
-        /// <summary>Print grid host.</summary>
-        PrintGrid = 256,
-        /// <summary>The RenneTia manager program runs in both WPF hosts.</summary>
+        /// <summary>The WPF desktop programs (the RenneTia manager, the server console's WPF window).</summary>
+        Wpf = Desktop,
+        WpfManagement = Desktop,
         RenneTiaManager = Wpf | WpfManagement,
         Office2007 = Office, Office2010 = Office, Office2013 = Office,
         StandaloneApp = Desktop, Unknown = None,
         // Other names callers use.
-        AppManager = 0x200,
-        TestHost = 0x400,
-        DataExplorerV2 = 0x800,
-        EQWinterms = 0x1000,
-        Headless = 0x2000,
-        Portal = 0x4000,
-        WinForms = 0x8000,
+        /// <summary>The dashboard service, which runs without windows.</summary>
+        Headless = Service,
         IntelliAPP = Desktop,
         Studio = Desktop,
         BISTUDIO = Desktop,
@@ -217,7 +183,6 @@ namespace Prism.Runtime.AES
         BISERVER = Service,
         CLOUD = Service,
         DISOLVESLICK = Wpf
-
     }
 
     /// <summary>
@@ -227,12 +192,10 @@ namespace Prism.Runtime.AES
     {
         None = 0,
         FormulaEditorLock = 1,
-        // Other names callers use.
-        Editor = 2,
+        // Other names callers use; the formula editor locks the environment while a formula is edited.
+        Editor = FormulaEditorLock,
         Unlocked = None,
-        // locked by the formula editor while a formula is edited
         Locked = FormulaEditorLock
-
     }
 
     /// <summary>

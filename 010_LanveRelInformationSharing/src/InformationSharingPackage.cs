@@ -49,7 +49,6 @@ using LanveRel.InformationSharing.DimensionColorMapper;
 	/// The InformationSharing package holds all of this product application's functionality.
 	/// </summary>
 	[SupportedHostType(HostApplicationType.Office2007 |
-										HostApplicationType.PrintGrid |
 										HostApplicationType.StandaloneApp |
 										HostApplicationType.Unknown |
 										HostApplicationType.Office2010 |

@@ -27,11 +27,11 @@ namespace Prism.Applications.Desktop.Common.AppWindow
         public static readonly Settings__StudioWindow Settings = Settings__StudioWindow.Instance;
 
         /// <summary>
-        /// Light theme gets a white foreground; any other theme gets a fixed blue brush.
+        /// Every theme gets a fixed blue brush.
         /// </summary>
         public static GenericConverter<ThemeColor, Brush> ShowAllDimensionsButtonForegroundBrushResolver = 
             new GenericConverter<ThemeColor, Brush>(
-                args => (ThemeColor.Light == args.Value ? Brushes.White : BrushService.GetSolidBrush(Color.FromArgb(0xff, 0x4a, 0x84, 0xd4))));
+                args => BrushService.GetSolidBrush(Color.FromArgb(0xff, 0x4a, 0x84, 0xd4)));
 
         public static GenericConverter<SheetDocument, string> SheetTooltipProvider = new GenericConverter<SheetDocument, string>(
             args =>
@@ -248,14 +248,13 @@ namespace Prism.Applications.Desktop.Common.AppWindow
 
         public Color ToolbarLeft
         {
-            // The toolbar gradient uses white at varying alpha, e.g. left 20 vs right 50 in the
-            // light theme, and 70 vs 200 otherwise.
-            get { return new Color { A = (ThemeColor.Light == ThemedColors.CurrentTheme) ? (byte)20 : (byte)70, R = 255, G = 255, B = 255 }; }
+            // The toolbar gradient uses white at varying alpha, left 70 vs right 200.
+            get { return new Color { A = (byte)70, R = 255, G = 255, B = 255 }; }
         }
 
         public Color ToolbarRight
         {
-            get { return new Color { A = (ThemeColor.Light == ThemedColors.CurrentTheme) ? (byte)50 : (byte)200, R = 255, G = 255, B = 255 }; }
+            get { return new Color { A = (byte)200, R = 255, G = 255, B = 255 }; }
         }
 
         public Brush ThemedBackground
@@ -264,8 +263,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
         }
 
         /// <summary>
-        /// Vertical gradient from ItemTop to ItemBottom; the light theme gives white at alpha 20
-        /// down to 12.
+        /// Vertical gradient from ItemTop to ItemBottom.
         /// </summary>
         public Brush ItemBackground
         {
@@ -299,17 +297,17 @@ namespace Prism.Applications.Desktop.Common.AppWindow
 
         public Color ItemTop
         {
-            get { return new Color { A = (ThemeColor.Light == ThemedColors.CurrentTheme) ? (byte)20 : (byte)128, R = 255, G = 255, B = 255 }; }
+            get { return new Color { A = (byte)128, R = 255, G = 255, B = 255 }; }
         }
 
         public Color ItemDimensionTop
         {
-            get { return new Color {  A = (ThemeColor.Light == ThemedColors.CurrentTheme) ? (byte)50 : (byte)255, R = 255, G = 255, B = 255}; }
+            get { return new Color {  A = (byte)255, R = 255, G = 255, B = 255}; }
         }
 
         public Color ItemDimensionMid
         {
-            get { return new Color { A = (ThemeColor.Light == ThemedColors.CurrentTheme) ? (byte)10 : (byte)128, R = 255, G = 255, B = 255 }; }
+            get { return new Color { A = (byte)128, R = 255, G = 255, B = 255 }; }
         }
 
         public Brush ItemDimensionBackground
@@ -324,7 +322,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
 
         public Color ItemBottom
         {
-            get { return new Color { A = (ThemeColor.Light == ThemedColors.CurrentTheme) ? (byte)12 : (byte)24, R = 255, G = 255, B = 255 }; }
+            get { return new Color { A = (byte)24, R = 255, G = 255, B = 255 }; }
         }
 
         /// <summary>

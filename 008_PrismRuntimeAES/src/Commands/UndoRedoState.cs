@@ -8,10 +8,10 @@ namespace Prism.Runtime.AES.Commands
 		None	= 0x00,
 		Undo	= 0x01,
 		Redo	= 0x02,
-		// Other names callers use.
-		AppliedNew = 0x04,
-		Initialization = 0x08,
-		Undefined = 0x10,
+		// Other names callers use: a command run for the first time (not an undo or a redo) has None.
+		AppliedNew = None,
+		Initialization = None,
+		Undefined = None,
 		Nothing = None,
 		undo = Undo,
 		redo = Redo

@@ -13,12 +13,10 @@ namespace Prism.Runtime.AES.IntelliApp
         Sheet = 0x0001,
         Question = 0x0002,
         QuestionAndSheet = 0x0003,
-        // Other names callers use.
-        Storyline = 0x0004,
-        SheetPageType = Sheet,
-        ReportPageType = Question
-
-
+        // Other names callers use: the insert menu offers slicers on a question page (the
+        // filters view adds them to the question) and widgets on a report page (a sheet).
+        SheetPageType = Question,
+        ReportPageType = Sheet
     }
 
     public interface IIntelliPage : Documents.IContext

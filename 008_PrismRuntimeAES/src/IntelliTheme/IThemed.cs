@@ -18,15 +18,16 @@ namespace Prism.Runtime.AES.IntelliTheme
         Label       = 0x00000020,
         Button      = 0x00000040,
 		All			= 0x0000007F,
-		// Other names callers use.
+		// Other names callers use; the combo widgets' fonts (a date combo's Default too) are Combo,
+		// a widget's title font is its WidgetHeader, a text button's font its Button.
 		AnalyticalPaneDefaultFont = Label,
 		CAPTION = WidgetHeader,
 		CHART_TITLES = WidgetHeader,
 		ComboRangeLabelFont = Combo,
 		Content = Label,
 		ContextCombo_Font = Combo,
-		DateTimeWidgetDate = Label,
-		Default = Label,
+		DateTimeWidgetDate = Combo,
+		Default = Combo,
 		DefaultFont = Label,
 		HeaderFontDef = Header,
 		HeaderForecolor = Header,
@@ -35,17 +36,15 @@ namespace Prism.Runtime.AES.IntelliTheme
 		MemberItem = Label,
 		MenuCommand = Button,
 		NONE = None,
-		OptionListItemsEditor = Label,
+		OptionListItemsEditor = Combo,
 		TextButton = Button,
 		Title = Header,
 		WidgetTitle = Header,
 		ContentFont = Label,
 		ExpMemberList = Combo,
-		GridLabel = Label,
-		Normal = Label,
+		GridLabel = WidgetHeader,
+		Normal = Button,
 		SelectorControlText = Combo
-
-
 	}
 
 
@@ -166,25 +165,27 @@ namespace Prism.Runtime.AES.IntelliTheme
 		Document	= 0x00004000,
 
 		All			= 0x000067DF,
-		// Other names callers use.
+		// Other names callers use: a widget's body is its Panel and its title its WidgetHeader, a
+		// combo's body its Combo, a chart's its Chart, a text button's its Button; a sheet, the
+		// theme root, has them all.
 		AnalyticalPaneBody = Panel,
-		BackColor = Document,
+		BackColor = Panel,
 		BackNormal = Document,
-		BackgroundColor = Document,
-		Body = Document,
-		BodyColor = Document,
+		BackgroundColor = Chart,
+		Body = Panel,
+		BodyColor = Panel,
 		Body_Background = Document,
 		CanvasBodyColor = Page,
 		ChartBackground = Chart,
 		Content = Panel,
-		ContentBoxNoRecords = Document,
+		ContentBoxNoRecords = Panel,
 		ContextCombo_BodyColor = Combo,
 		ControlBorder = Panel,
 		ControlColor = Panel,
 		Control_Fill = Panel,
-		Default = Document,
+		Default = Combo,
 		DocumentPage = Page,
-		DomainBodyColor = Document,
+		DomainBodyColor = Panel,
 		DropDownControl = Combo,
 		ElementBack = Panel,
 		ElementFrameColor = Panel,
@@ -192,16 +193,16 @@ namespace Prism.Runtime.AES.IntelliTheme
 		Gridlines = Grid,
 		HEADERS = Header,
 		IndexButtonGroupButtonClient = Button,
-		InputBackColor = Textbox,
+		InputBackColor = Combo,
 		MAIN = Document,
-		Main = Document,
-		ODEdit = RichEdit,
+		Main = Panel,
+		ODEdit = Chart,
 		PageBackground = Page,
 		PanelBorderColor = Panel,
 		Placeholder = Panel,
-		Preview = Page,
+		Preview = All,
 		SearchBoxBodyDef = Textbox,
-		Sheet = Page,
+		Sheet = Panel,
 		TextBoxBackNormal = Textbox,
 		TextButton = Button,
 		Widget = Panel,
@@ -209,13 +210,11 @@ namespace Prism.Runtime.AES.IntelliTheme
 		WidgetTreeColor = Panel,
 		ContentBackground = Document,
 		ExpMemberList = Combo,
-		Foreground = Label,
-		GridHeading = Grid,
+		Foreground = Button,
+		GridHeading = WidgetHeader,
 		MainColor = Panel,
 		SelectorControlText = Combo,
-		TitleBarBodyBackground = Header
-
-
+		TitleBarBodyBackground = WidgetHeader
 	}
 
     public enum LineStyle : int

@@ -9,17 +9,15 @@ namespace Prism.Runtime.AES.Serialization
     {
         SaveLoad,
         Duplicate,
-        // Other names callers use.
-        Components = 2,
-        Database = 3,
-        NotSet = 4,
-        IncludeType = 5,
+        // Other names callers use; the writes and reads of a document's parts are a save or a load.
+        Database = SaveLoad,
+        NotSet = SaveLoad,
+        IncludeType = SaveLoad,
         Copy = Duplicate,
         Normal = SaveLoad,
         Serialize = SaveLoad,
         Full = SaveLoad,
         Document = SaveLoad
-
     }
 
     public interface IDocumentSerialize 

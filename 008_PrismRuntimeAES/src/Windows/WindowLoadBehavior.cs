@@ -8,9 +8,9 @@ namespace Prism.Runtime.AES.Windows
         None,
         Show,
         ShowModal,
-        // Other names callers use.
-        UnhideOnly = 3,
-        NoPlugins = 4,
+        // Other names callers use; a window loaded but not shown has None.
+        UnhideOnly = None,
+        NoPlugins = None,
         LoadAndShow = Show,
         LoadAndShowModal = ShowModal,
         Open = ShowModal,

@@ -86,9 +86,7 @@ namespace LanveRel.InformationSharing.Serialization
             ChartDocument oChartDocument = ObjectToWrite as ChartDocument;
             xtw.WriteElementString(_XmlSelectionOrientationNode, ((int)oChartDocument.SelectionOrientation).ToString());
             WidgetSerializator.Serialize(oChartDocument, xtw);
-			// Serializing by components always embeds the grid, so the file can be read without
-			// the linked grid being present.
-			bool isStandalone = oChartDocument.IsStandAlone || SerializationMethod == SerializationMethod.Components;
+			bool isStandalone = oChartDocument.IsStandAlone;
 			xtw.WriteElementString("IsStandAlone", isStandalone.ToString());
 
 			if (isStandalone)

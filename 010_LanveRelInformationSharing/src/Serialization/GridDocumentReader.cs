@@ -602,11 +602,8 @@ namespace LanveRel.InformationSharing.Serialization
 			HostApplicationType appType = this.gridDoc.GetEnvironment().ApplicationInstance.ApplicationType;
 			// The report is executed during load only for these host types; other hosts receive an
 			// unexecuted report.
-			if (appType == HostApplicationType.DataExplorerV2 
-                || appType == HostApplicationType.Headless 
-                || appType == HostApplicationType.Excel
-                || appType == HostApplicationType.WinForms
-                || appType == HostApplicationType.EQWinterms) 
+			if (appType == HostApplicationType.Headless 
+                || appType == HostApplicationType.Excel) 
 			{
                 this.gridDoc.Report.Execute(false);
             }

@@ -325,11 +325,6 @@ namespace LanveRel.InformationSharing.Serialization
             if (_atts == null)
                 ReadAttributes();
 
-            if (ApplicationInstance.Instance.ApplicationType == HostApplicationType.Portal)
-            {
-                return DocumentRight.Read;
-            }
-
             if (CommonConstants.IsDebug && ApplicationInstanceCmdArgs.ParsedArgs != null && ApplicationInstanceCmdArgs.ParsedArgs.Contains("author"))
             {
                 return DocumentRight.Write;
@@ -382,11 +377,6 @@ namespace LanveRel.InformationSharing.Serialization
         public static DocumentRight GetUserRights(string filename, out string author)
         {
             author = string.Empty;
-
-            if (ApplicationInstance.Instance.ApplicationType == HostApplicationType.Portal)
-            {
-                return DocumentRight.Read;
-            }
 
             PrismNullArgumentException.VerifyNotNullOrEmpty(filename, "filename");
 

@@ -41,17 +41,16 @@ namespace LanveRel.GridServices.Sorting
         }
 
         /// <summary>
-        /// A type outside both property lists makes IsTextualSort and IsNumericSort false. No type
-        /// makes both true.
+        /// A textual sort names its dimension, a numeric sort its tuple of members.
         /// </summary>
         public bool IsTextualSort
         {
-            get { return type==SortingType.Alpha || type == SortingType.AlphaNumerical || type==SortingType.DimensionTextual; }
+            get { return dimensionForTextualSort != null; }
         }
 
         public bool IsNumericSort
         {
-            get { return type == SortingType.Numeric || type==SortingType.InnerCrossing; }
+            get { return valuesTuple != null; }
         }       
 
         public IMember[] ValuesTuple

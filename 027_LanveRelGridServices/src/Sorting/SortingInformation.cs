@@ -25,12 +25,12 @@ namespace LanveRel.GridServices.Sorting
 
         public bool IsTextualSort
         {
-            get { return type == SortingType.Alpha || type == SortingType.AlphaNumerical || type == SortingType.DimensionTextual; }
+            get { return dimensionForTextualSort != null; }
         }
 
         public bool IsNumericSort
         {
-            get { return type == SortingType.Numeric || type == SortingType.InnerCrossing; }
+            get { return valuesTuple != null; }
         }
 
         public MatrixRangeCollection ValuesTuple

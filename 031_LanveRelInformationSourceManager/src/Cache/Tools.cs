@@ -16,7 +16,7 @@ using LanveRel.InformationSourceManager.Tools;
 namespace LanveRel.InformationSourceManager.Cache
 {
 	/// <summary>
-	/// Measure cache helpers; they do nothing in AppManager or when no metadata cache exists.
+	/// Measure cache helpers; they do nothing when no metadata cache exists.
 	/// </summary>
 	public static class Tools
 	{
@@ -24,7 +24,7 @@ namespace LanveRel.InformationSourceManager.Cache
 		{
 			PrismNullArgumentException.VerifyNotNull(dsdoc, "dsdoc");
 
-			if (MetadataCache.Instance == null || ApplicationInstance.Instance.ApplicationType == HostApplicationType.AppManager)
+			if (MetadataCache.Instance == null)
 				return false;
 
 			return MetadataCache.Instance.HasWrappedObjectsByDimensionality(typeof(CalculatedMember).ToString(),
@@ -37,7 +37,7 @@ namespace LanveRel.InformationSourceManager.Cache
 			PrismNullArgumentException.VerifyNotNull(view, "view");
 			PrismNullArgumentException.VerifyNotNull(dsdoc, "dsdoc");
 
-			if (MetadataCache.Instance == null || ApplicationInstance.Instance.ApplicationType == HostApplicationType.AppManager)
+			if (MetadataCache.Instance == null)
 				return new List<CachedObjectWrap>(0);
 
 			// get the relevant cached objects
@@ -54,7 +54,7 @@ namespace LanveRel.InformationSourceManager.Cache
 
 		public static void SyncMeasures(View view, DataSourceDocument dsdoc)
 		{
-			if (MetadataCache.Instance == null || ApplicationInstance.Instance.ApplicationType == HostApplicationType.AppManager)
+			if (MetadataCache.Instance == null)
 				return;
 
 			PrismNullArgumentException.VerifyNotNull(view, "view");

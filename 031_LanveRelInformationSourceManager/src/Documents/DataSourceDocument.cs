@@ -1512,11 +1512,6 @@ namespace LanveRel.InformationSourceManager.Documents
 		/// <returns>whether the connection is ok or not</returns>
 		public virtual bool CheckConnection(Prism.Runtime.AES.Host.Environment executingEnvironment)
 		{
-			// The test host always reports a working connection without connecting.
-			if (ApplicationInstance.Instance.ApplicationType == HostApplicationType.TestHost)
-			{
-				return true;
-			}
 			if (IsConnected)
 			{
 				return true;

@@ -8,8 +8,9 @@ namespace Prism.Runtime.Common.Collections
         Insert,
         Remove,
         Replace,
-        ItemSet,
-        ItemAdded
+        // Other names callers use: an item set under an existing key, an item added.
+        ItemSet = Replace,
+        ItemAdded = Insert
     }
 
     public delegate void DictionaryEventHandler(DictionaryEventArgs e);

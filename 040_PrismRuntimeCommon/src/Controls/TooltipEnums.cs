@@ -2,7 +2,7 @@ namespace Prism.Runtime.Common.Controls
 {
     /// <summary>
     /// Look of a tooltip: Def is the default frame, Neg/Pos the red/green message frames, White a
-    /// plain white frame; Help and Standard draw like Def.
+    /// plain white frame; the other names draw like Def, or like Neg and Pos for bad and good messages.
     /// </summary>
     public enum TooltipType
     {
@@ -14,22 +14,20 @@ namespace Prism.Runtime.Common.Controls
         Standard = Def,
         /// <summary>Other name of Neg (dark red frame).</summary>
         Error = Neg,
-        Warning = 4,
-        Rectangle = 5,
+        Warning = Def,
+        Rectangle = Def,
         // Other names callers use.
-        Bottom = 6,
-        BalloonTooltip = 7,
-        HtmlInfo = 8,
+        Bottom = Def,
+        BalloonTooltip = Def,
+        HtmlInfo = Def,
         Balloon = BalloonTooltip,
         BadMessage = Error,
         GoodMessage = Pos,
-        HeaderBody = 9,
-        INFORMATION = 10,
+        HeaderBody = Def,
+        INFORMATION = Def,
         Info = INFORMATION,
-        ManagedBubble = 11,
-        PRECISE = 12
-
-
+        ManagedBubble = Def,
+        PRECISE = Def
     }
 
     /// <summary>Horizontal placement of a tooltip against its anchor rectangle.</summary>
@@ -63,7 +61,7 @@ namespace Prism.Runtime.Common.Controls
         BottomAlign = Bottom,
         BOTTOM = Bottom,
         TOP = Top,
-        OnBottomLeft = 3
+        OnBottomLeft = Bottom
 
 
     }

@@ -10,12 +10,13 @@ namespace Prism.Runtime.Common.Drawing
 		MouseDown,
 		MouseUp,
 		MouseDrag,
-		// Further states.
-		Click = 5,
-		MouseMove = 6,
-		MouseOut = 7,
-		MouseDownOut = 8,
-		Passive = 9,
+		// The hit-test reasons and arrow states callers pass: a click or a pushed arrow is MouseDown,
+		// a move is MouseOver, a passive test or a released arrow is Default.
+		Click = MouseDown,
+		MouseMove = MouseOver,
+		MouseOut = Default,
+		MouseDownOut = MouseDown,
+		Passive = Default,
 		// Other names of the states above.
 		Normal = Default,
 		Neutral = Default,
@@ -28,7 +29,5 @@ namespace Prism.Runtime.Common.Drawing
 		None = Default,
 		OVER_RECT = MouseOver,
 		NOT_OVER_RECT = Default
-
-
 	}
 }

@@ -9,18 +9,18 @@ namespace Prism.Runtime.Common.Drawing
 		Blue,
 		NA,
 		Silver,
-		NoThemes,
 		Green,
 		White,
 		Pearl,
-		Normal,
-		Office2007Aqua,
-		Office2007Black,
-		Office2007Silver,
-		// Other names callers use.
-		Metro = 12,
-		Light = 13,
-		Metallic = 14
-
+		// Other names callers use. NoThemes is the fifth row (4) of ThemedColors' office tables
+		// and Metro the studio window's default scheme, Green; the Office 2007 and XP colour
+		// names are the schemes the scheme messages set.
+		NoThemes = Green,
+		Metro = Green,
+		Normal = Black,
+		Office2007Aqua = Blue,
+		Office2007Black = Black,
+		Office2007Silver = Silver,
+		Metallic = Silver
 	}
 }

@@ -10,10 +10,12 @@ namespace Prism.Runtime.Common.Drawing
 		XPGreen,
 		XPSilver,
 		Vista,
-		Default,
-		Normal,
-		Metal,
-		OliveGreen,
-		VisualStyle
+		// Other names callers use: the Windows XP colour names (NormalColor, HomeStead, Metallic)
+		// and the classic and visual-style looks.
+		Default = WindowsClassic,
+		Normal = XPBlue,
+		Metal = XPSilver,
+		OliveGreen = XPGreen,
+		VisualStyle = Vista
 	}
 }

@@ -10,20 +10,14 @@ namespace Prism.Runtime.Common.Sorting
 		LowToHigh,
 		Ascending,
 		Descending,
-		// Kinds of sort.
-		Alpha = 5,
-		AlphaNumerical = 6,
-		DimensionTextual = 7,
-		Numeric = 8,
-		InnerCrossing = 9,
-		/// <summary>Descending by value, without numbering.</summary>
-		DescendingNo = 10,
-		// Orders of a dimension sort: by value (numeric), by name (textual), by caption, natural.
-		AscendingByCaption = 11,
-		DescendingByCaption = 12,
-		Natural = 13,
-		/// <summary>Textual orders that ignore case.</summary>
-		IgnoreCaseAscending = 14,
-		IgnoreCaseDescending = 15
+		/// <summary>A dimension in its natural (time or source) order.</summary>
+		Natural = 5,
+		// Other names callers use: a descending numeric sort, and the textual orders by caption
+		// and ignoring case.
+		DescendingNo = HighToLow,
+		AscendingByCaption = Ascending,
+		DescendingByCaption = Descending,
+		IgnoreCaseAscending = Ascending,
+		IgnoreCaseDescending = Descending
 	}
 }

@@ -27,7 +27,7 @@ namespace Prism.Runtime.Common.ValueMasks
 		// Other names callers use.
 		Decimal = Number,
 		Percent = Percentage,
-		BasicInput = 15
+		BasicInput = Number
 
 	}
 }

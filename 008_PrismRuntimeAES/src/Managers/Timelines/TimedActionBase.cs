@@ -26,8 +26,8 @@ namespace Prism.Runtime.AES.Managers.Timelines
         {
             FAIL = 0,
             SUCCESS,
-            // Started and still running: the last execution time is not moved.
-            Active
+            // A run that was carried out (a scheduled refresh): its execution time is recorded.
+            Active = SUCCESS
         }
 
         protected const string _xmlTimedActionRoot = "TimedAction";

@@ -98,16 +98,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 Text.Color = Color.FromArgb(44, 44, 44);
             }
 
-            if (key == GridThemeElementNames.VerticalBorder)
-            {
-                Border.Color = _color;
-            }
-
-            if (key == GridThemeElementNames.HorizontalBorder)
-            {
-                Border.Color = _color;
-            }
-
         }
     }
 

@@ -58,7 +58,6 @@ namespace LanveRel.InformationSharing.Tools.ScheduledActions
         public override Result ExecutionBody()
         {
             ExecuteRefreshCommand();
-            // The action always reports itself as still active after a refresh attempt.
             return Result.Active;
         }
 

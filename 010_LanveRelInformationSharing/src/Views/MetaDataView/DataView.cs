@@ -1149,7 +1149,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 		private void IntelliContext_PageContextChanged(object sender, EventArgs e)
 		{
 			// update the DLE when switching pages in storyline
-			if (sender != null && (sender as IIntelliPage).PageType != IntelliPageType.Storyline)
+			if (sender != null)
 			{
 				UpdateDLE(null);
 			}

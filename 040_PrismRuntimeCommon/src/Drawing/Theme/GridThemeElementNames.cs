@@ -23,10 +23,9 @@ namespace Prism.Runtime.Common.Drawing.Theme
 		ValueRange = Values,
 		/// <summary>No known element.</summary>
 		Unknown = 12,
-		HeaderRowColumn,
-		ColumnField,
-		RowField,
-		HorizontalBorder,
-		VerticalBorder
+		// The header rows and columns, and the row and column dimension fields.
+		HeaderRowColumn = Header,
+		ColumnField = ColumnDimensions,
+		RowField = RowDimensions
 	}
 }

@@ -53,7 +53,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus.Items
 		}
 
 		/// <summary>
-		/// Sheet pages get slicer entries and report pages get widget entries; any other page type
+		/// Question pages (SheetPageType) get slicer entries and sheets (ReportPageType) get widget entries; any other page type
 		/// gets none. Each list is built once from its task-pane view, then cached and reused.
 		/// </summary>
 		private BaseItem[] GetDynamicItems()
