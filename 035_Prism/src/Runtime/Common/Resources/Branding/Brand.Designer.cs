@@ -116,6 +116,12 @@ namespace Prism.Runtime.Common.Resources.Branding {
             }
         }
         
+        public static string Brand_server {
+            get {
+                return ResourceManager.GetString("Brand_server", resourceCulture);
+            }
+        }
+        
         public static string Brand_serverconsole {
             get {
                 return ResourceManager.GetString("Brand_serverconsole", resourceCulture);
