@@ -128,7 +128,7 @@ namespace Prism.Setup.UX
                 {
                     if (!Branding.BrandTools.IsRebranded && Model.Command.Action != Microsoft.Tools.WindowsInstallerXml.Bootstrapper.LaunchAction.Uninstall)
                     {
-                        System.Windows.SplashScreen splashScreen = new SplashScreen(System.Reflection.Assembly.GetExecutingAssembly(), "/Resources/Images/All/Splash.png");
+                        System.Windows.SplashScreen splashScreen = new SplashScreen(System.Reflection.Assembly.GetExecutingAssembly(), "Resources/Images/All/Splash.png");
                         // Inside this branch the argument is always true, so the splash closes
                         // itself once the first application window loads.
                         splashScreen.Show(!Branding.BrandTools.IsRebranded);
