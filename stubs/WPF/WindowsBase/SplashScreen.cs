@@ -14,7 +14,7 @@ namespace System.Windows
         public SplashScreen(Assembly resourceAssembly, string resourceName)
         {
             _assembly = resourceAssembly;
-            _resourceName = resourceName.TrimStart('/').ToLowerInvariant();
+            _resourceName = resourceName.ToLowerInvariant();
         }
 
         public void Show(bool autoClose)
