@@ -115,7 +115,7 @@ namespace Prism.Service.Migration
         // falls back to plain numbers with 2 decimal places and the "y" format.
         if (symbol == null)
         {
-          numberStyle = NumberStyle.N;
+          numberStyle = NumberStyle.Numeric;
           decimalPlaces = 2;
           symbol = "y";
         }

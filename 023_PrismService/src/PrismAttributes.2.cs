@@ -70,7 +70,7 @@ namespace Prism.Service
         Formatting_Image = Image,
         MembersSelector = List,
         ListBox = List,
-        TableWebControl = Table,
+        TableWebControl = Pivot,
         SelectorNumericBox = Textbox,
         Selector_TextSelector = Textbox,
         TextBox = Textbox,

@@ -52,10 +52,6 @@ namespace Prism.Service.Widgets
         NoLegacyLine,
         Number,
         RadialMini,
-        DonutGauge,
-        HalfDonutWithLeftPanel,
-        HalfDonutWithRightPanel,
-        QuarterDonutGauge,
         BulletGraph,
         VerticalBulletGraph,
         // Numbered donut variants the KPI renderer (038) draws.

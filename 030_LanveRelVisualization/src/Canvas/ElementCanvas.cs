@@ -43,12 +43,6 @@ namespace LanveRel.Visualization.Canvas
 					Comb.BorderPen = Comb.MouseOverPen = null;
 					Comb.BackColor = Comb.MouseOverBackColor = Color.White;
 					break;
-				case SIElementType.Column:
-				case SIElementType.User:
-				case SIElementType.Text:
-					// a combo its caller (ISCombo, DSCombo, DataSourceCombo, PredefinedSizesCombo, CheckedCombo) styles itself
-					Element = new SIComboContainer(this);
-					break;
 				case SIElementType.SIGraphicCombo:
 					Element = new SIGraphicCombo(this);
 					break;

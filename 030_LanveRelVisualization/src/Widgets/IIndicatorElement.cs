@@ -19,13 +19,13 @@ namespace LanveRel.Visualization.Widgets
         Header = 0x400,
         Caption = 0x800,
         Text = 0x1000,
-        MinMax = 0x2000,
-        BorderColor = 0x4000,
         ScaleForeColor = 0x8000,
         // marks that a selection is shown at all, combined with the selected parts
         SelectionsOn = 0x10000,
         All = 0xFFFF,
         // Other names callers use.
+        MinMax = Scale,
+        BorderColor = Border,
         AllElements = All,
         Defaults = None,
         Base = Background,
@@ -39,7 +39,7 @@ namespace LanveRel.Visualization.Widgets
         Values = ValuesFont,
         Multiplier = MultiplierFont,
         MultiplierText = MultiplierFont,
-        ScaleText = ScaleForeColor,
+        ScaleText = Scale,
         TrafficLightRange = Scale,
         Days = Text,
         Others = Caption

@@ -601,14 +601,13 @@ namespace LanveRel.InformationSourceManager.Abacus
             CustomTable,
             CustomColumn,
             MergedDimension,
-            Relationship,
-            Dimension,
-            DataModel,
             // Other names callers use.
             None = General,
             Table = PhysicalTable,
             Column = PhysicalColumn,
-            MergedColumn = MergedDimension
+            MergedColumn = MergedDimension,
+            Relationship = CustomTable,
+            Dimension = CustomColumn
         }
         /// <summary>
         /// Ranks of entries in the publish log tree: 1 the session, 2 a step, 3 and deeper the

@@ -41,13 +41,6 @@ namespace LanveRel.Abacus.UI.Resources.Converters
             if (entry.CloudModelElement == PublishSessionLogEntry.CloudModelElements.None)
                 return Visibility.Collapsed;
 
-            // Only entries with Rank above 2 are checked against their ancestors; a nested
-            // DataModel is collapsed so the marker appears only on the outermost one.
-            if (entry.Rank > 2 &&
-                    entry.CloudModelElement == PublishSessionLogEntry.CloudModelElements.DataModel &&
-                TryFindParentByModelElement(PublishSessionLogEntry.CloudModelElements.DataModel, entry.Parent))
-                return Visibility.Collapsed;
-
             return Visibility.Visible;
         }
 

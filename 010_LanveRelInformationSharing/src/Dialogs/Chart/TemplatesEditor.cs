@@ -482,8 +482,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
     /// </summary>
     private void AddAppearanceToChart(Chart chart,PrismChartColorPalette templateName)
     {
-      // PrismChartColorPalette.None applies no scheme. Any value not listed here gets the default
-      // appearance.
+      // Any value not listed here gets the default appearance.
       if (templateName == PrismChartColorPalette.Prism)
       {
         SetPrismChartAppearance(chart);
@@ -532,7 +531,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
       {
         SetThemeAppearance(chart);
       }
-      else if (templateName != PrismChartColorPalette.None)
+      else
       {
         SetDefaultAppearance(chart);
       }

@@ -58,8 +58,8 @@ namespace LanveRel.Visualization.Canvas.Common
 		Windows = 1,
 		None = 2,
 		// Other names callers use.
-		RightCustom = 3,
-		ThreeDeeWithWedge = 4
+		RightCustom = None,
+		ThreeDeeWithWedge = Windows
 
 	}
 
@@ -90,10 +90,10 @@ namespace LanveRel.Visualization.Canvas.Common
 		SIHiddenCombo = 2,
 		SIGraphicCombo = 3,
 		// Other names callers use.
-		Column = 4,
-		User = 5,
-		UserElement = User,
-		Text = 6
+		Column = SIComboContainer,
+		User = SIComboContainer,
+		UserElement = SIComboContainer,
+		Text = SIComboContainer
 
 
 	}

@@ -22,7 +22,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		ReadOnly = Disabled,
 		Unselectable = None,
 		tpNone = None,
-		tpCustom = 4
+		tpCustom = DoubleClick
 
 	}
 

@@ -19,7 +19,7 @@ namespace LanveRel.Visualization.Canvas.Interfaces
 		// Other names callers use.
 		Top = Horizontal,
 		Base = Horizontal,
-		FromRightToLeft = 2
+		FromRightToLeft = Horizontal
 
 	}
 

@@ -20,9 +20,7 @@ namespace Prism.Runtime.Base
 		Custom,
 		Iridescent = 13,
 		LightBeige = 14,
-		LightSteelBlue = 15,
-		// No scheme: the templates editor applies no appearance for it.
-		None = 16
+		LightSteelBlue = 15
 
 	}
 }

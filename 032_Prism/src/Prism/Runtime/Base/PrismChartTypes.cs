@@ -40,8 +40,8 @@ namespace Prism.Runtime.Base
 		StepLine,
 		Stock,
 		ThreeLineBreak,
-		Columns2DGrid,
 		// Other names callers use.
+		Columns2DGrid = Column,
 		BarFunnel = 35,
 		BarPyramid = 36,
 		ComparisonBubble = 37,

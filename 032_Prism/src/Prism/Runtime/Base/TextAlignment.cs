@@ -12,9 +12,10 @@ namespace Prism.Runtime.Base
 		Top,
 		Middle,
 		Bottom,
-		StringAlignmentNotSet,
-		TopCenter,
-		MiddleCenter,
-		BottomCenter
+		// Other names callers use.
+		StringAlignmentNotSet = None,
+		TopCenter = Top,
+		MiddleCenter = Middle,
+		BottomCenter = Bottom
 	}
 }
