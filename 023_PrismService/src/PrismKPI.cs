@@ -14,8 +14,7 @@ namespace Prism.Service
         Numeric = 3,
         // Gauge palettes the KPI renderer (038) names.
         GaugePalette = 4,
-        LinearPalette = 5,
-        SliderPalette = 6
+        LinearPalette = 5
     };
 
     /// <summary>

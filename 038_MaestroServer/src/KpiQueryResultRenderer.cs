@@ -644,15 +644,6 @@ namespace Maestro.Server {
                     palette.AnnotationBaseColor = pGauge.ForeColor;
                     palette.PointerBaseColor = pGauge.ForeColor;
                     palette.HubBaseColor = palette.FrameBaseColor;
-                } else if (indicatorType == PrismIndicatorPaletteTypes.SliderPalette) {
-                    palette.MajorTickmarkBaseColor = pGauge.ThemeColor;
-                    palette.MinorTickmarkBaseColor = pGauge.ThemeColor;
-                    palette.FrameBaseColor = pGauge.BorderColor;
-                    palette.BackgroundBaseColor = pGauge.BackColor;
-                    palette.NumericColor = pGauge.ForeColor;
-                    palette.AnnotationBaseColor = pGauge.ForeColor;
-                    palette.PointerBaseColor = pGauge.ForeColor;
-                    palette.HubBaseColor = palette.FrameBaseColor;
                 }
 
                 return palette;

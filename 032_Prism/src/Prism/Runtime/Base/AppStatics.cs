@@ -127,12 +127,12 @@ namespace Prism.Runtime.Base
                 {
                     string subFolder = Brand.Folder_desktop;
 
-                    if (AppType == AppType.DataServer)
+                    if (AppType == AppType.PrismServer)
                     {
                         subFolder = Brand.Folder_server;
                     }
 
-                    else if (AppType == AppType.WebServer)
+                    else if (AppType == AppType.Service)
                     {
                         subFolder = Brand.Folder_web;
                     }

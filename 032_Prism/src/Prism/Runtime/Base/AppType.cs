@@ -14,8 +14,6 @@ namespace Prism.Runtime.Base
 		Shell,
 		Server,
 		PrismServer,
-		DataServer,
-		WebServer,
 		Service
 	}
 }
