@@ -32,7 +32,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         // Amount summed by region, for the product Widget only.
-        private static Query SalesQuestion()
+        internal static Query SalesQuestion()
         {
             var schema = new TableSchema() { TableName = "sales" };
             schema.DataColumns.Add(new DataColumn("region", "region", SqlDbType.NVarChar, 40));
@@ -63,7 +63,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
             return question;
         }
 
-        private static void Seed(DbConnection connection)
+        internal static void Seed(DbConnection connection)
         {
             DbCommand command = connection.CreateCommand();
             command.CommandText = "DROP TABLE IF EXISTS sales";
@@ -87,7 +87,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
             }
         }
 
-        private static string[] RunOnServer(AnalyticDatabase database, DbConnection seedConnection)
+        internal static string[] RunOnServer(AnalyticDatabase database, DbConnection seedConnection, Query question)
         {
             using (seedConnection)
             {
@@ -97,7 +97,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
             database.OpenConnection();
             try
             {
-                IDbReader reader = database.ExecutePivotReader(SalesQuestion());
+                IDbReader reader = database.ExecutePivotReader(question);
                 var rows = new List<string>();
                 while (reader.Read())
                     rows.Add(reader.GetValue(0) + "=" + Convert.ToDecimal(reader.GetValue("__Value__")));
@@ -131,7 +131,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             var database = new NpgsqlDatabase("localhost:5432", "prism_test", "prism", "prism", false, DatabaseManager.PROVIDER_POSTGRESQL);
             var seed = new Npgsql.NpgsqlConnection("Host=localhost;Port=5432;Database=prism_test;Username=prism;Password=prism");
-            Assert.Equal(ExpectedRows, RunOnServer(database, seed));
+            Assert.Equal(ExpectedRows, RunOnServer(database, seed, SalesQuestion()));
         }
 
         [Fact]
@@ -139,7 +139,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             var database = new MySQLDatabase("localhost", "prism_test", "prism", "prism");
             var seed = new MySqlConnector.MySqlConnection("Server=localhost;Database=prism_test;User ID=prism;Password=prism");
-            Assert.Equal(ExpectedRows, RunOnServer(database, seed));
+            Assert.Equal(ExpectedRows, RunOnServer(database, seed, SalesQuestion()));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
     /// </summary>
     public class ScopeInfoCollection : List<ScopeInfo>
     {
-        private bool isVisible;
+        private bool isVisible = true;
 
         public ScopeInfoCollection()
         {

@@ -562,6 +562,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
                 SqlElementsCollection innerPartitions = GetPartitionElements(innerPartitioning);
 
                 IElement innerOrderingExpression = this.ColumnTranslator(innerOrdering.Column, false, new TranslationInfo());
+                innerOrderingExpression.Tags[2].Value = innerOrdering.Direction.ToString();
 
                 // Ordering the parent by partition columns and then the ranking column yields rows
                 // in rank order. The outer partitions order the FROM table the same way. All
