@@ -75,9 +75,8 @@ namespace LanveRel.InformationSharing.Tests
 
         // Job: filter a pivot's rows - Filter... on a region header (ApplySetFilter) opens the filter
         // view on the regions; the top 2 regions by Amount picked there, OK makes it the pivot's row set.
-        // OK stays disabled while the filter is incomplete (no ranking measure yet).
-        // (the pivot's query with the top-ranking filter returns no rows on the local store yet: its
-        // cells are not checked)
+        // OK stays disabled while the filter is incomplete (no ranking measure yet); the pivot then
+        // shows East and West with their sums under the filter's title, and the command has ended.
         [Fact]
         public void Filter_TopRankingPickedInTheSlicerView_BecomesThePivotsRows()
         {
@@ -108,9 +107,11 @@ namespace LanveRel.InformationSharing.Tests
                     by.GetType().GetMethod("MVE_MeasuresChanged", Private).Invoke(by, new object[] { Find<LanveRel.Visualization.Canvas.Common.GraphicElementsCollection>(by, "oMVElements")[0], measure });
                     Find<Button>(view, "oOkButton").PerformClick();
                 });
-                // (the command reports no end of its own: the pivot's refresh is waited for)
-                pivot.CreateContextCommand(ApplySetFilterCommand.Key).Execute();
+                var filter = pivot.CreateContextCommand(ApplySetFilterCommand.Key);
+                filter.Execute();
                 Check();
+                Assert.False(filter.Running);
+                Filled(pivot, "|Amount;Top ranking|Amount;East|15;West|7");
                 Assert.False(okBeforeMeasure);
                 // the pivot's rows are the filter picked: the top 2 regions by Amount
                 var rows = (Set)pivot.Panels.First(p => p.Type == PanelType.Rows).Sets[0];

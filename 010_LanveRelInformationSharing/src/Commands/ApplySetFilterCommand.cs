@@ -108,6 +108,7 @@ namespace LanveRel.InformationSharing.Commands
                 // and the grid view is unfrozen.
                 FreezeGridViewCommand c_fgv1 = gDoc.CreateContextCommand("FreezeGridView") as FreezeGridViewCommand;
                 c_fgv1.Execute(false);
+                this.TriggerExecutionFinished();
                 return;
             }
 
@@ -200,6 +201,8 @@ namespace LanveRel.InformationSharing.Commands
             // The data refresh is recorded for undo.
             c_rgd.SupportUndo = true;
             c_rgd.Execute(panels, gDoc.DataSourceDID);
+
+            this.TriggerExecutionFinished();
         }
 
 
