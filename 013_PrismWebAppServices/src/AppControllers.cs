@@ -67,8 +67,7 @@ namespace Prism.Web.AppServices
                     _widget = new MongoWidgetController();
                     _stoage = new MongoStorageController(dbgateway);
                     _sharedObjects = new MongoSharedObjectsController(dbgateway);
-                    // This branch never sets the history handler, so History stays null under
-                    // Mongo storage.
+                    _history = new MongoDashboardHistoryController(dbgateway);
                     _scripting = new MongoScriptingController(dbgateway);
                 } else {
                     throw new NotImplementedException();

@@ -1,6 +1,8 @@
 // Stand-in for System.ServiceModel.Activation.ServiceHostFactory: makes the host of a service named by its
 // type name (Mono's copy throws NotImplementedException). Hosts run in ASP.NET compatibility mode: each
-// operation runs with the HttpContext of the request it answers.
+// operation runs with the HttpContext of the request it answers. A request body reaches the operation as
+// its Stream parameter whatever its content type, as in the framework (Mono reads a JSON body into the
+// parameter's type and fails on Stream, so the operation never ran and a POST answered 200 empty).
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -36,7 +38,16 @@ namespace System.ServiceModel.Activation
 		class AspNetContextBehavior : IServiceBehavior, ICallContextInitializer
 		{
 			public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase, Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters) { }
-			public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase) { }
+
+			/// <summary>Runs before the endpoints' channels are built: web endpoints read every body as raw.</summary>
+			public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+			{
+				foreach (ServiceEndpoint endpoint in serviceDescription.Endpoints)
+				{
+					var binding = endpoint.Binding as WebHttpBinding;
+					if (binding != null) binding.ContentTypeMapper = new RawContentTypeMapper();
+				}
+			}
 
 			public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
 			{
@@ -66,6 +77,15 @@ namespace System.ServiceModel.Activation
 			{
 				var property = target == null ? null : target.GetType().GetProperty(name);
 				return property == null ? null : property.GetValue(target, null);
+			}
+		}
+
+		/// <summary>Every request body as raw bytes, handed to the operation's Stream parameter.</summary>
+		class RawContentTypeMapper : WebContentTypeMapper
+		{
+			public override WebContentFormat GetMessageFormatForContentType(string contentType)
+			{
+				return WebContentFormat.Raw;
 			}
 		}
 	}

@@ -252,18 +252,26 @@ namespace Prism.PAS.Configuration {
         /// The validation key used to encrypt data
         /// </summary>
         /// <value>The validation key.</value>
+        [ConfigurationProperty("validationKey")]
         public virtual string ValidationKey {
             get {
-                return "<VALIDATION_KEY_HEX>";
+                return (string)base["validationKey"];
+            }
+            set {
+                base["validationKey"] = value;
             }
         }
         
         /// <summary>
         /// The key used to decrypt data
         /// </summary>
+        [ConfigurationProperty("decryptionKey")]
         public virtual string DecryptionKey {
             get {
-                return "<DECRYPTION_KEY_HEX>";
+                return (string)base["decryptionKey"];
+            }
+            set {
+                base["decryptionKey"] = value;
             }
         }
         

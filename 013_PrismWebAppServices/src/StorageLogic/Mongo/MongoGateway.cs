@@ -42,6 +42,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo
         public MongoCollection<BsonDocument> UserPsmxWidgets { get { return DB.GetCollection("psmxuwgt"); } }
         public MongoCollection<BsonDocument> Psmxs { get { return DB.GetCollection("psmx"); } }
         public MongoCollection<BsonDocument> UserPsmxs { get { return DB.GetCollection("upsmx"); } }
+        public MongoCollection<BsonDocument> DashboardResources { get { return DB.GetCollection("psmxres"); } }
         public MongoCollection<BsonDocument> Storage { get { return DB.GetCollection("strg"); } }
         public MongoCollection<BsonDocument> SharedObj { get { return DB.GetCollection("so"); } }
         public MongoCollection<BsonDocument> Tags { get { return DB.GetCollection("tg"); } }

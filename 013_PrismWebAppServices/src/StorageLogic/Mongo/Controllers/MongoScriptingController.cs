@@ -96,7 +96,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
         Gateway.Scripts.Remove(Query.And(
           Query.EQ("dashboard", new BsonObjectId(dashboardid)),
           Query.EQ("scriptType", "widget"),
-          Query.NotIn("widget", widgetids.Select(id => new BsonObjectId(id))))));
+          Query.NotIn("widget", widgetids.Select(id => (BsonValue)id)))));
     }
 
     public string GetWidgetScriptTemplate(string dashboardid, string widgetdid)

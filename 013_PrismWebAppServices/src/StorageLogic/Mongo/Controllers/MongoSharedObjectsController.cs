@@ -451,14 +451,159 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
         #region IShareableObjectsController Members
 
-        public IEnumerable<IUserModel> GetShares( string id )
+        /// <summary>
+        /// The folder (or, for the type "dashboard", the dashboard) whose shares are read or set.
+        /// </summary>
+        private MongoCollection<BsonDocument> GetShareableCollection( string type )
         {
-            throw new NotSupportedException();
+            return "dashboard".Equals( type, StringComparison.OrdinalIgnoreCase ) ? Gateway.Psmxs : Gateway.Tags;
         }
 
+        /// <summary>
+        /// The user's id, e-mail and names only.
+        /// </summary>
+        private static IUserModel ConvertUserLight( IUserModel user )
+        {
+            if( user == null )
+                return null;
+
+            var light = new MongoUser();
+            light.id = user.id;
+            light.email = user.email;
+            light.firstname = user.firstname;
+            light.lastname = user.lastname;
+            light.username = user.username;
+            return light;
+        }
+
+        public IEnumerable<IUserModel> GetShares( string id )
+        {
+            VerifyArgument_NonNullOrEmptyString( id, "id" );
+
+            var _id = Query.EQ( "_id", new BsonObjectId( id ) );
+            var doc = Gateway.Tags.FindOne( _id ) ?? Gateway.Psmxs.FindOne( _id );
+            if( doc == null ) throw new WebProtocolException( HttpStatusCode.NotFound, string.Format( CommonResources.Error_NotFound, "folder" ) );
+            var o = new MongoSharedObject( doc );
+
+            var users = o.shares.OfType<BsonDocument>()
+                .Where( share => share.Contains( MongoSharedObjectShares.ShareTargetID ) )
+                .Select( share => ConvertUserLight( AppControllers.User.TryGet( share[MongoSharedObjectShares.ShareTargetID].RawValue.ToString() ) ) )
+                .Where( u => u != null )
+                .ToList();
+
+            string cid = Session.CurrentUser.UserID;
+            string oid = o.owner;
+
+            var currentuser = users.Where( u => u.id == cid ).FirstOrDefault();
+            if( currentuser == null )
+            {
+                currentuser = ConvertUserLight( AppControllers.User.TryGet( cid ) );
+                users.Add( currentuser );
+            }
+            ( (IModel)currentuser )["isCurrent"] = true;
+
+            var owneruser = users.Where( u => u.id == oid ).FirstOrDefault();
+            if( owneruser == null )
+            {
+                owneruser = ConvertUserLight( AppControllers.User.TryGet( oid ) );
+                users.Add( owneruser );
+            }
+            ( (IModel)owneruser )["isOwner"] = true;
+
+            return users;
+        }
+
+        /// <summary>
+        /// Public protection marks the object public; otherwise the object is shared with the users given
+        /// (by id or e-mail; an unknown e-mail becomes a new, inactive user with the creator's edit and
+        /// share rights), the shares of users left out are removed (the current user's and the owner's
+        /// stay) and the object is private. The users are returned for the ORM store's invitation mail
+        /// only: the Mongo store gives none.
+        /// </summary>
         public IEnumerable<StorageLogic.ORM.Controllers.ORMSharedObjectsController.SharedUser> SetShares( string id, string type, string protectionLevel, string url, IEnumerable<object> shares )
         {
-            throw new NotSupportedException();
+            VerifyArgument_NonNullOrEmptyString( id, "id" );
+
+            var collection = GetShareableCollection( type );
+            var _id = Query.EQ( "_id", new BsonObjectId( id ) );
+            var doc = collection.FindOne( _id );
+            if( doc == null ) throw new WebProtocolException( HttpStatusCode.NotFound, string.Format( CommonResources.Error_NotFound, "folder" ) );
+            var o = new MongoSharedObject( doc );
+
+            if( StorageLogic.ORM.Controllers.ORMSharedObjectsController.PROTECTION_LEVEL_PUBLIC.Equals( protectionLevel, StringComparison.OrdinalIgnoreCase ) )
+            {
+                if( !o.Shares.IsPublic() )
+                {
+                    o.shares.Add( new BsonDocument( "type", MongoSharedObjectShares.Types.Public ) );
+                    VerifyResponse_NoError( collection.Update( _id, Update.Set( "shares", o.shares ), SafeMode ) );
+                }
+                return Enumerable.Empty<StorageLogic.ORM.Controllers.ORMSharedObjectsController.SharedUser>();
+            }
+
+            var found = shares.Select( su => new
+            {
+                email = dobject.GetString( su, "email" ),
+                user = FindShareUser( dobject.GetString( su, "id" ), dobject.GetString( su, "email" ) )
+            } ).ToList();
+
+            //// LICENSE CHECK
+
+            var maxuser = License.UserLimit;
+            var userscnt = AppControllers.User.Count();
+            var newuserscnt = found.Count( su => su.user == null && !string.IsNullOrEmpty( su.email ) );
+
+            if( userscnt + newuserscnt > maxuser )
+                throw new WebProtocolException( HttpStatusCode.BadRequest, string.Format( CommonResources.Error_ExceedLicenseLimit, maxuser ) );
+
+            //// LICENSE CHECK
+
+            var cuser = Session.CurrentUser.Get();
+            var targets = new List<string>();
+            foreach( var su in found )
+            {
+                var user = su.user;
+                if( user == null )
+                {
+                    if( string.IsNullOrEmpty( su.email ) ) continue;
+                    // first and last name from the e-mail's local part ("first.last@...")
+                    var names = su.email.Split( '@' )[0].Split( new[] { '.' }, 2 );
+                    user = AppControllers.User.Convert( new obj()
+                        .Set( "email", su.email ).Set( "username", su.email )
+                        .Set( "firstname", names[0] ).Set( "lastname", names.Length > 1 ? names[1] : string.Empty )
+                        .Set( "active", false )
+                        .Set( "rules", new obj().Set( "canEdit", cuser.CanEdit() ).Set( "canShare", cuser.CanShare() ).Set( "canDelete", false ) ) );
+                    user = AppControllers.User.AddUser( user );
+                }
+                targets.Add( user.id );
+            }
+
+            // kept: the current user's and the owner's shares; public marks go (the object is private)
+            string cid = Session.CurrentUser.UserID;
+            var kept = o.shares.OfType<BsonDocument>().Where( share =>
+            {
+                var tgt = share[MongoSharedObjectShares.ShareTargetID, BsonString.Empty].RawValue.ToString();
+                return ( tgt == cid || tgt == o.owner ) && !targets.Contains( tgt );
+            } );
+            var newshares = new BsonArray( kept.Cast<BsonValue>().Concat( targets.Distinct().Select( t => (BsonValue)new BsonDocument( new BsonElement[] {
+                new BsonElement( "type", ShareType.user.ToString() ),
+                new BsonElement( MongoSharedObjectShares.ShareTargetID, new BsonObjectId( t ) ) } ) ) ) );
+            VerifyResponse_NoError( collection.Update( _id, Update.Set( "shares", newshares ), SafeMode ) );
+
+            return Enumerable.Empty<StorageLogic.ORM.Controllers.ORMSharedObjectsController.SharedUser>();
+        }
+
+        /// <summary>
+        /// The stored user of a share entry, by its id or else its e-mail; null for a new one.
+        /// </summary>
+        private static IUserModel FindShareUser( string id, string email )
+        {
+            ObjectId uid;
+            IUserModel user = null;
+            if( ObjectId.TryParse( id, out uid ) )
+                user = AppControllers.User.TryGet( id );
+            if( user == null && !string.IsNullOrEmpty( email ) )
+                user = AppControllers.User.TryGetByEmail( email );
+            return user;
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using System.Dynamic;
 using MongoDB.Bson;
 
 namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
@@ -209,12 +210,12 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
 		#endregion
 
         /// <summary>
-        /// Returns a dynamic copy without the password and digest fields and leaves the underlying
-        /// document unchanged.
+        /// Returns a dynamic copy (a dobject, as the other user models give) without the password and
+        /// digest fields and leaves the underlying document unchanged.
         /// </summary>
         public object Trim()
         {
-            return _document.ToDynamicObject().RemoveAttributes(TrimmedAttributes); 
+            return newd.Activate(_document.ToDynamicObject().RemoveAttributes(TrimmedAttributes));
         }
 
         /// <summary>
