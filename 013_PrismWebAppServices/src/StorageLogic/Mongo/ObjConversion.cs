@@ -21,11 +21,11 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo
 			}
 			if (o is System.Dynamic.obj)
 			{
-				return ToBsonDocument((System.Dynamic.obj)o);
+				return ToBsonDocument((System.Dynamic.obj)o, false);
 			}
 			if (o is System.Dynamic.dobject)
 			{
-				return ToBsonDocument(Newtonsoft.Json.JsonExtensions.ObjectToDynamic((System.Dynamic.dobject)o));
+				return ToBsonDocument(Newtonsoft.Json.JsonExtensions.ObjectToDynamic((System.Dynamic.dobject)o), false);
 			}
 			return BsonValue.Create(o);
 		}
@@ -42,6 +42,15 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo
 
 		public static BsonDocument ToBsonDocument(this System.Dynamic.obj obj)
 		{
+			return ToBsonDocument(obj, true);
+		}
+
+		/// <summary>
+		/// Only a document's own "id" is its "_id"; a nested object (a widget's panels and items, say)
+		/// keeps its "id" as it is.
+		/// </summary>
+		private static BsonDocument ToBsonDocument(System.Dynamic.obj obj, bool document)
+		{
 			// An arr cannot be turned into a document, since its items have no names.
 			if ((object)obj is System.Dynamic.arr)
 			{
@@ -50,9 +59,9 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo
 			var result = new BsonDocument();
 			foreach (KeyValuePair<string, object> item in (IEnumerable<KeyValuePair<string, object>>)obj)
 			{
-				// The "id" value has to be a valid ObjectId string; a null or non-hex value
-				// throws.
-				if (item.Key == "id")
+				// The document's "id" value has to be a valid ObjectId string; a null or non-hex
+				// value throws.
+				if (document && item.Key == "id")
 				{
 					result["_id"] = new BsonObjectId((string)item.Value);
 				}
