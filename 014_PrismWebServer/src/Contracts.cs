@@ -199,6 +199,7 @@ namespace Prism.Web.Server {
         [Description("gets the models shared with with the given query parameters")]
         Stream GetByTag(int offset, int count, string name, string id, string type, string sort);
 
+        [OperationContract]
         [WebGet(BodyStyle = WebMessageBodyStyle.Bare, RequestFormat = WebMessageFormat.Json,
             ResponseFormat = WebMessageFormat.Json, UriTemplate = "/share?type={type}&id={id}")]
         [Description("gets shared users by given type and id")]
