@@ -102,9 +102,8 @@ namespace Prism.Service.Migration
                 if (item != null && sort != TupleSortType.None)
                 {
                     var itemSort = SortTypes.asc;
-                    // Response-based sorts map to Descending, just as a plain Descending sort
-                    // does. Every other non-None value maps to Ascending.
-                    if (sort == TupleSortType.Descending || sort == TupleSortType.ResponseAscending || sort == TupleSortType.ResponseDescending)
+                    // A Descending sort maps to Descending. Every other non-None value maps to Ascending.
+                    if (sort == TupleSortType.Descending)
                     {
                         itemSort = SortTypes.desc;
                     }

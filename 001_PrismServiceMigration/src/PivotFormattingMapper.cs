@@ -248,12 +248,10 @@ namespace Prism.Service.Migration
                 {
                     case TupleSortType.Ascending:
                     case TupleSortType.AscendingTemporal:
-                    case TupleSortType.AscendingGaps:
                         temp = SortTypes.asc;
                         break;
                     case TupleSortType.Descending:
                     case TupleSortType.DescendingTemporal:
-                    case TupleSortType.DescendingGaps:
                         temp = SortTypes.desc;
                         break;
                 }

@@ -29,21 +29,13 @@ namespace Prism.Service
 
                 case IntelliValueType.Bool:
                 case IntelliValueType.Int32:
-                case IntelliValueType.Int64:
                 case IntelliValueType.Double:
                 case IntelliValueType.String:
                     actionResult["actionResult"] = nativeResult.Result.Value;
                     break;
 
-                case IntelliValueType.Date:
-                case IntelliValueType.DateTime:
-                case IntelliValueType.TimeSpan:
-                case IntelliValueType.Virtual:
-                case IntelliValueType.Decimal:
                 case IntelliValueType.Object:
                 case IntelliValueType.Array:
-                case IntelliValueType.Table:
-                case IntelliValueType.Unknown:
                     actionResult["actionResult"] = string.Format("unsupported result type, '{0}'.", nativeResult.Result.ValueType);
                     break;
             }

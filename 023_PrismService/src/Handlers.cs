@@ -103,8 +103,8 @@ namespace Prism.Service
 
                 // SelectionPanel is dereferenced here without a null check, unlike the
                 // enableAutoUpdate test just above.
-                if (widget.Data.SelectionPanel.ValueType == IntelliValueType.Date ||
-                        widget.Data.SelectionPanel.ValueType == IntelliValueType.DateTime)
+                if (widget.Data.SelectionPanel.ValueType == IntelliValueType.Double ||
+                        widget.Data.SelectionPanel.ValueType == IntelliValueType.String)
                 {
                     widget.Data.SelectionPanel.SetSelection(SelectionChangedSources.None,
                         new IntelliValue((Prism.Runtime.AES.Host.Environment)widget.GetDashboard().Environment, widget.Data.SelectionPanel.ValueType, selection),

@@ -7,8 +7,6 @@ namespace LanveRel.GridServices
         /// </summary>
         none = 0,
         vertical = 1,
-        horizontal = 2,
-        // Result is the values area (010).
-        Result = 3
+        horizontal = 2
     }
 }

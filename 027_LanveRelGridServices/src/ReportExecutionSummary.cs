@@ -6,8 +6,9 @@ namespace LanveRel.GridServices
         /// Values are explicit and not contiguous, so do not treat them as an index.
         /// </summary>
         RefreshFromCache = 0,
-        ExecutionSuccess = 1,
         RefreshFromReader = 2,
+        // a report's normal finish (Report.InitiateReportExecutionFinished), as the event args' default
+        ExecutionSuccess = RefreshFromReader,
         ReportEmpty = 3,
         EmptyResultSet = ReportEmpty,
         ReportOutOfSync = 4

@@ -26,7 +26,6 @@ namespace LanveRel.GridServices
         Date = Time, DateDescending = TimeDescending, ImplicitAscending = Time, ImplicitDescending = TimeDescending,
         Alphabetical = Text, AlphabeticalDescending = TextDescending, ExplicitAscending = Text, ExplicitDescending = TextDescending,
         // Names 001's migrators use.
-        NoSort = None, AlphaDescending = TextDescending, AscendingTemporal = Time, DescendingTemporal = TimeDescending,
-        ResponseAscending = 7, ResponseDescending, AscendingGaps, DescendingGaps
+        NoSort = None, AlphaDescending = TextDescending, AscendingTemporal = Time, DescendingTemporal = TimeDescending
     }
 }

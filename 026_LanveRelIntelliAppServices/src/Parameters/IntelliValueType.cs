@@ -100,27 +100,19 @@ namespace LanveRel.IntelliAppServices.Parameters
         WidgetSelection = ISelectionWidget,
         No_Value = Void,
 
-        // Value kinds of the actions of part 010 (own values).
-        Member = 0x0f,
-        MemberSet = 0x10,
-        TupleSet = 0x11,
-        Sheet = 0x12,
-        CurrentSheet = 0x13,
-        DynamicObjectSelection = 0x14,
+        // Value kinds of the actions of part 010: their values are the selection widgets' tuples, or
+        // the destination sheet (an analytical panel).
+        Member = Tuple,
+        MemberSet = Tuple,
+        TupleSet = Tuple,
+        Sheet = IAnalyticalPanel,
+        CurrentSheet = IAnalyticalPanel,
+        DynamicObjectSelection = Tuple,
         // Names other parts use (010 actions and widgets, 023 action results).
         Undefined = Void, NONE = Void, Null = Void,
         Int32 = Integer, Enum_Index = Integer,
         Object = Dynamic, Array = Collection, AssignableList = Collection,
         All = Tuple, Both = Tuple, SingleValue = Tuple, DataSelection = Tuple, TupleCollection = Tuple,
-        WidgetsSet = IWidget, WidgetRuntime = IWidget,
-        // Plain value kinds of action results (own values).
-        Int64 = 0x15,
-        Decimal = 0x16,
-        Date = 0x17,
-        DateTime = 0x18,
-        TimeSpan = 0x19,
-        Table = 0x1a,
-        Virtual = 0x1b,
-        Unknown = 0x1c
+        WidgetsSet = IWidget, WidgetRuntime = IWidget
     }
 }

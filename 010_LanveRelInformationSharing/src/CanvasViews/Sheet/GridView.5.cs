@@ -211,9 +211,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             if (this.report == null)
                 this.report = report;
 
-            PanelRange resultPanelRange = report.Matrix.FindPanelRangeByDirection(LayoutDirection.Result);
-            resultPanelRange.GetRectangle();
-
             this.Name = "SIGrid";
             this.BackColor = Color.White;
 

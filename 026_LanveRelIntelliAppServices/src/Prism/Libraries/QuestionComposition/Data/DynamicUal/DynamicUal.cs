@@ -168,9 +168,9 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         /// </summary>
         any = 3,
         // Kinds 023's data panels declare; each is its own bit because the panel's kind is sent to
-        // the client by name (HierarchyManifest "ualtype").
+        // the client by name (HierarchyManifest "ualtype"). none is a panel that declares no kind.
         Attribute = 4, All = 8, Measure = 16, LEVEL = 32, MEASURESE = 64, dimensional = 128,
-        Analytics = 256, Metric = 512, Downward = 1024, Across = 2048, none = 4096
+        Analytics = 256, Metric = 512, Downward = 1024, Across = 2048, none = unknown
     }
 
 
@@ -189,8 +189,9 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         /// by any unless it is updated.
         /// </summary>
         any = 7,
-        // Data kinds 023's data panels declare, sent to the client by name ("datatype").
-        Scalar = 8, NUMERIC = 16, DATETIME = 32, category = 64, none = 128, Text = 256, Variable = 512, Numeric = 1024
+        // Data kinds 023's data panels declare, sent to the client by name ("datatype"); none is a
+        // panel that declares no data kind.
+        Scalar = 8, NUMERIC = 16, DATETIME = 32, category = 64, none = undefined, Text = 256, Variable = 512, Numeric = 1024
     }
 
 
