@@ -254,14 +254,15 @@ namespace LanveRel.GridServices
 
         /// <summary>
         /// Population run on a worker (010 GridView): the state's reader when it has one, else the
-        /// reader kept from the last remote execution.
+        /// reader kept from the last remote execution; a report with no data source (a pivot not
+        /// bound yet) has nothing to read.
         /// </summary>
         public void BatchRefreshFromRemoteReader(ReportWorkerState workerState)
         {
             state = workerState;
             if (workerState.Reader != null)
                 BatchRefreshFromRemoteReader(workerState.Reader);
-            else
+            else if (query.IsConnected)
                 BatchRefresh();
         }
 

@@ -95,7 +95,7 @@ namespace Dundas.Charting.WinControl
 			_chart.Invalidate();
 		}
 
-		/// <summary>Puts the chart back to a new chart's state: one "Default" area, no series, legends or titles.</summary>
+		/// <summary>Puts the chart back to a new chart's state: one "Default" area and legend, no series or titles.</summary>
 		public void Reset()
 		{
 			_chart.ResetToDefault();

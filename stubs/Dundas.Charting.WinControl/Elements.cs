@@ -313,7 +313,7 @@ namespace Dundas.Charting.WinControl
 		/// <summary>List form: adds a series given as object (from an untyped list); returns its index.</summary>
 		public int Add(object value)
 		{
-			Add((Series)value);
+			base.Add((Series)value);
 			return Count - 1;
 		}
 

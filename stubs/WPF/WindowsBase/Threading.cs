@@ -1,7 +1,9 @@
-// Stand-in for WPF's dispatcher types (WindowsBase, System.Windows.Threading). No message loop runs
-// under Mono here: a dispatcher belongs to the thread that first asked for it, work sent to it runs
-// at once on the calling thread, and timers keep their settings and handlers; they tick only while
-// their dispatcher's thread runs a pushed frame (Dispatcher.PushFrame).
+// Stand-in for WPF's dispatcher types (WindowsBase, System.Windows.Threading). No WPF message loop
+// runs under Mono here: a dispatcher belongs to the thread that first asked for it; work sent to it
+// from another thread runs on its thread through that thread's window message loop (the
+// synchronization context the thread had when the dispatcher was made), else at once on the calling
+// thread; timers keep their settings and handlers; they tick only while their dispatcher's thread
+// runs a pushed frame (Dispatcher.PushFrame).
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -45,9 +47,14 @@ namespace System.Windows.Threading
     {
         static readonly ConditionalWeakTable<Thread, Dispatcher> _byThread = new ConditionalWeakTable<Thread, Dispatcher>();
 
+        // the window message loop of the dispatcher's thread, when it runs one
+        readonly SynchronizationContext _loop;
+
         Dispatcher(Thread thread)
         {
             Thread = thread;
+            if (thread == Thread.CurrentThread && !(SynchronizationContext.Current is DispatcherSynchronizationContext))
+                _loop = SynchronizationContext.Current;
         }
 
         public Thread Thread { get; private set; }
@@ -125,12 +132,29 @@ namespace System.Windows.Threading
 
         public object Invoke(Delegate method, params object[] args)
         {
-            return Run(method, args);
+            return Send(method, args);
         }
 
         public object Invoke(DispatcherPriority priority, Delegate method)
         {
-            return Run(method, null);
+            return Send(method, null);
+        }
+
+        // Work from another thread waits for the dispatcher's thread to run it.
+        object Send(Delegate method, object[] args)
+        {
+            if (_loop == null || CheckAccess())
+                return Run(method, args);
+            object result = null;
+            ExceptionDispatchInfo failed = null;
+            _loop.Send(_ =>
+            {
+                try { result = Run(method, args); }
+                catch (Exception e) { failed = ExceptionDispatchInfo.Capture(e); }
+            }, null);
+            if (failed != null)
+                failed.Throw();
+            return result;
         }
 
         // An exception thrown by the work goes to the UnhandledException handlers first; one that
