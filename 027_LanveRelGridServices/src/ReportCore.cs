@@ -245,7 +245,9 @@ namespace LanveRel.GridServices
         {
             if (BeforeClean != null)
                 BeforeClean(this, EventArgs.Empty);
+            var sorts = matrix.SortingInfoCollection;
             matrix = new ReportMatrix(this);
+            matrix.SortingInfoCollection = sorts;
             layout = new ReportLayout(this, layout.Style);
             layout.RestartBodyLayout();
             matrix.RefreshRanges();
@@ -263,7 +265,11 @@ namespace LanveRel.GridServices
             if (workerState.Reader != null)
                 BatchRefreshFromRemoteReader(workerState.Reader);
             else if (query.IsConnected)
+            {
+                // no reader handed in: the report runs its own query
+                UnlockAfterExecution();
                 BatchRefresh();
+            }
         }
 
         /// <summary>
