@@ -245,7 +245,9 @@ namespace LanveRel.GridServices
         {
             if (BeforeClean != null)
                 BeforeClean(this, EventArgs.Empty);
+            var sorts = matrix.SortingInfoCollection;
             matrix = new ReportMatrix(this);
+            matrix.SortingInfoCollection = sorts;
             layout = new ReportLayout(this, layout.Style);
             layout.RestartBodyLayout();
             matrix.RefreshRanges();
@@ -254,15 +256,20 @@ namespace LanveRel.GridServices
 
         /// <summary>
         /// Population run on a worker (010 GridView): the state's reader when it has one, else the
-        /// reader kept from the last remote execution.
+        /// reader kept from the last remote execution; a report with no data source (a pivot not
+        /// bound yet) has nothing to read.
         /// </summary>
         public void BatchRefreshFromRemoteReader(ReportWorkerState workerState)
         {
             state = workerState;
             if (workerState.Reader != null)
                 BatchRefreshFromRemoteReader(workerState.Reader);
-            else
+            else if (query.IsConnected)
+            {
+                // no reader handed in: the report runs its own query
+                UnlockAfterExecution();
                 BatchRefresh();
+            }
         }
 
         /// <summary>
