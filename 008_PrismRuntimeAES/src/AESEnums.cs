@@ -49,60 +49,29 @@ namespace Prism.Runtime.AES
 		Office				= 0x4,
 		Diagram				= 0x10,
 		Service				= 0x20,
-		Desktop				= 0x40,
-		IntelliApp			= 0x80,
-		Browser				= 0x100,
-		Designer			= 0x200,
-		Presentation		= 0x400,
-		PowerBuilder		= 0x800,
-		PowerGrid			= 0x1000,
-		Prism				= 0x2000,
-		PSMStudio			= 0x4000,
-		PrismDocument		= 0x8000,
-		AuthoringHosting	= 0x10000,
-		InstrumentCreation	= 0x20000,
-		Analysis			= 0x40000,
-		AnalyticalView		= 0x80000,
-		OfficeAddinCentric	= 0x100000,
-		Visualization		= 0x200000,
-		QC					= 0x400000,
-		Production			= 0x800000,
-		Workspace			= 0x1000000,
-		WebPresenter		= 0x2000000,
-		UserFront			= 0x4000000,
-		Taskpane			= 0x8000000,
-		Dev					= 0x10000000,
-		NewFile				= 0x20000000,
-		/// <summary>The server console's window-less environment.</summary>
-		Headless			= 0x40000000,
 		/// <summary>
-		/// 0x7FFFFFFF sets every defined bit, including Invalid (bit 31 stays clear so "> 0" tests hold).
+		/// 0x3F sets every defined bit, including Invalid.
 		/// </summary>
-		All					= 0x7FFFFFFF,
-		// names callers use for the same values
-		ALL = All, Any = All, Application = All, FullEnvironment = All,
-		Author = Authoring, Server = Service, FilterDump = Invalid,
-		PrismDesktop = Desktop, Client = Desktop, PrismDesigner = Designer, Presenter = Presentation, DEV = Dev,
-		// Other names callers use.
-		Viewer = ReadOnly,
-		Cancel = Invalid,
-		N_FailedToStart = Invalid,
-		None = Invalid,
-		Studio = PSMStudio,
-		App = PSMStudio,
-		Viz = Visualization,
-		Dataviz = Visualization,
-		Abacus = Diagram,
-		DBF = Diagram,
-		UserDefinedType = Service,
-		IsApp = IntelliApp,
-		Standalone = Desktop,
-		Unknown = Invalid,
-		VisualizationChild = Visualization,
-		MonitorClient = Invalid,
-		Oxygen = Invalid
-
-
+		All					= 0x3F,
+		// Names callers use for the same values. The desktop program makes Author and Viewer
+		// environments: names for both its windows take both bits, names for what only its author
+		// window offers take Authoring, names for what only its viewer offers take ReadOnly.
+		ALL = All, Any = All, Application = All, FullEnvironment = All, Dev = All, DEV = Dev,
+		Author = Authoring, Viewer = ReadOnly,
+		Desktop = Authoring | ReadOnly, PrismDesktop = Desktop, Client = Desktop, Standalone = Desktop,
+		Prism = Desktop, Workspace = Desktop, Taskpane = Desktop, QC = Desktop, AnalyticalView = Desktop,
+		Presentation = Desktop, Presenter = Presentation,
+		Designer = Authoring, PrismDesigner = Designer, Browser = Authoring, Analysis = Authoring,
+		InstrumentCreation = Authoring, AuthoringHosting = Authoring, Production = Authoring,
+		UserFront = Authoring, PrismDocument = Authoring, NewFile = Authoring, PowerGrid = Authoring,
+		PSMStudio = Authoring, Studio = PSMStudio, App = PSMStudio,
+		OfficeAddinCentric = Office | Authoring,
+		PowerBuilder = ReadOnly, IntelliApp = ReadOnly, IsApp = IntelliApp, WebPresenter = ReadOnly,
+		Visualization = ReadOnly, Viz = Visualization, Dataviz = Visualization, VisualizationChild = Visualization,
+		Server = Service, UserDefinedType = Service,
+		Abacus = Diagram, DBF = Diagram, Headless = Diagram,
+		FilterDump = Invalid, Cancel = Invalid, N_FailedToStart = Invalid, None = Invalid,
+		Unknown = Invalid, MonitorClient = Invalid, Oxygen = Invalid
 	}
 
     public enum FloatingFrameType : byte

@@ -10,10 +10,10 @@ namespace LanveRel.InformationSharing.Tests
     // Steps the dashboard jobs share, each taken through the program's own classes.
     static class Dashboards
     {
-        // A desktop authoring environment (the dashboard commands are attached for desktop hosts).
+        // The author window's environment, as the desktop program makes it.
         public static Environment NewEnvironment(SharingApp app)
         {
-            return app.CreateEnvironment(PrismEnvironmentType.Authoring | PrismEnvironmentType.Desktop);
+            return app.CreateEnvironment(PrismEnvironmentType.Author);
         }
 
         // File > New: a dashboard with its first sheet.

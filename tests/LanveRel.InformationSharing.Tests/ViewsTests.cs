@@ -42,7 +42,7 @@ namespace LanveRel.InformationSharing.Tests
             Environment env = null;
             app.Run(() =>
             {
-                env = app.CreateEnvironment(PrismEnvironmentType.Desktop);
+                env = app.CreateEnvironment(PrismEnvironmentType.Author);
                 ((Prism.Runtime.AES.Windows.EmptyEnvWindow)env.GetEnvironmentWindow()).ViewHandler = new ViewsTestViewHandler { Env = env };
             });
             return env;

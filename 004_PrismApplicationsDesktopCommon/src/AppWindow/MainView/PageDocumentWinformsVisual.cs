@@ -1,3 +1,4 @@
+using Prism.Applications.Desktop.Common.AppWindow.CommandBehaviors;
 using LanveRel.InformationSharing.CanvasViews.TopLayers;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
@@ -314,10 +315,14 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
         }
 
         /// <summary>
-        /// A plain page reacts to no executed command; sheets override this (highlighting).
+        /// The align, spacing and size commands of the page on the canvas act on its selected
+        /// widgets; sheets add their own handling (highlighting).
         /// </summary>
         public virtual void HandleCommandAfterExecution(Prism.Runtime.AES.Commands.ICommand command, CommandEventArgs e)
         {
+            if (_view == null || _view.Canvas.FreezeCommandExecution || _view.Canvas.PageDocument != _doc)
+                return;
+            CanvasCommandBehaviors.Apply(_view.Canvas, command);
         }
     }
 }
