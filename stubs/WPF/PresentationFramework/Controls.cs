@@ -10,8 +10,6 @@ namespace System.Windows
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
         public object DataContext { get; set; }
-        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
-        public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
 
         public virtual void OnApplyTemplate()
         {
@@ -46,22 +44,6 @@ namespace System.Windows
         protected virtual void OnSourceInitialized(EventArgs e)
         {
         }
-    }
-
-    public enum HorizontalAlignment
-    {
-        Left = 0,
-        Center = 1,
-        Right = 2,
-        Stretch = 3
-    }
-
-    public enum VerticalAlignment
-    {
-        Top = 0,
-        Center = 1,
-        Bottom = 2,
-        Stretch = 3
     }
 
     public enum WindowStartupLocation
