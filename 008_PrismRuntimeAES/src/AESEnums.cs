@@ -58,13 +58,14 @@ namespace Prism.Runtime.AES
 		// window offers take Authoring, names for what only its viewer offers take ReadOnly.
 		ALL = All, Any = All, Application = All, FullEnvironment = All, Dev = All, DEV = Dev,
 		Author = Authoring, Viewer = ReadOnly,
-		Desktop = Authoring | ReadOnly, PrismDesktop = Desktop, Client = Desktop, Standalone = Desktop,
+		Desktop = Authoring | ReadOnly, PrismDesktop = Desktop, Client = Desktop, Standalone = Desktop, Studio = Desktop,
 		Prism = Desktop, Workspace = Desktop, Taskpane = Desktop, QC = Desktop, AnalyticalView = Desktop,
 		Presentation = Desktop, Presenter = Presentation,
 		Designer = Authoring, PrismDesigner = Designer, Browser = Authoring, Analysis = Authoring,
 		InstrumentCreation = Authoring, AuthoringHosting = Authoring, Production = Authoring,
 		UserFront = Authoring, PrismDocument = Authoring, NewFile = Authoring, PowerGrid = Authoring,
-		PSMStudio = Authoring, Studio = PSMStudio, App = PSMStudio,
+		// the Studio model (016) opens and refreshes dashboards without a window, as the service does
+		PSMStudio = Service, App = PSMStudio,
 		OfficeAddinCentric = Office | Authoring,
 		PowerBuilder = ReadOnly, IntelliApp = ReadOnly, IsApp = IntelliApp, WebPresenter = ReadOnly,
 		Visualization = ReadOnly, Viz = Visualization, Dataviz = Visualization, VisualizationChild = Visualization,

@@ -398,25 +398,6 @@ namespace LanveRel.InformationSharing.Documents
 
         }
 
-        /// <summary>
-        /// The document's visual shows it (the desktop program's main view takes its pages) before
-        /// the pages are activated.
-        /// </summary>
-        public override void Activate()
-        {
-            if (_visual != null)
-                _visual.Activate();
-            base.Activate();
-        }
-
-        public override void Deactivate()
-        {
-            bool wasActive = IsActive;
-            base.Deactivate();
-            if (wasActive && _visual != null)
-                _visual.Deactivate();
-        }
-
         public override void Dispose()
         {
             if (Disposed)
