@@ -25,7 +25,8 @@ namespace WixUX.Tests
             engine.StringVariables["Privileged"] = "1";
             var burn = new Thread(engine.Run);
             burn.Start();
-            for (int i = 0; i < 600 && engine.ExitCode == null && !(WixUx.View?.DataContext is RootViewModel root && until(root)); i++)
+            // Run keeps the dispatcher of its thread once the view model has detected
+            for (int i = 0; i < 600 && engine.ExitCode == null && !(WixUx.Dispatcher != null && WixUx.Dispatcher == Dispatcher.FromThread(burn) && until((RootViewModel)WixUx.View.DataContext)); i++)
                 Thread.Sleep(100);
             Dispatcher.FromThread(burn)?.InvokeShutdown();
             Assert.True(burn.Join(10000));
