@@ -1,6 +1,10 @@
+using System.Linq;
+using LanveRel.GridServices.Appearance;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
+using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Runtime.Common.Sorting;
 using Xunit;
 
 namespace LanveRel.InformationSharing.Tests
@@ -15,7 +19,7 @@ namespace LanveRel.InformationSharing.Tests
         }
 
         // Job: a pivot added to a sheet gets its grid view; bound to the sum of Amount by Region, its
-        // rows are laid out.
+        // rows are laid out; Largest to Smallest on an Amount cell lays them out again by Amount.
         [Fact]
         public void Pivot_GetsItsGridView_RowsLaidOut()
         {
@@ -30,6 +34,15 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.IsType<GridView>(pivot.View);
                 BoundDashboardJobTests.Bind(pivot, dsd, "Region", MemberSlicer.CreateFromMember(dsd.DataSource.FindMeasureByCaption("Amount")[0]));
                 DataViewJobTests.Filled(pivot, "|Amount;Region|Amount;East|15;North|3;West|7");
+                // a click on a value cell selects its column (as the grid's selector does), the
+                // cell's menu item runs the sort
+                var m = pivot.Report.Matrix;
+                int column = Enumerable.Range(0, m.ColCount).First(c => Enumerable.Range(0, m.RowCount).Any(r => m[r, c] != null && m[r, c].Value == "15"));
+                m.SelectedColumnTuple = m.GetRangeTupleByColumn(column, RangeTypes.HorizontalMembers);
+                var sort = (SortCommand)pivot.CreateContextCommand(SortCommand.Key);
+                sort.SortingType = SortingType.HighToLow;
+                sort.Execute();
+                DataViewJobTests.Filled(pivot, "|Amount;Region|Amount;East|15;West|7;North|3");
             });
         }
 

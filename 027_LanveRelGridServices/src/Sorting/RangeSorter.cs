@@ -1311,11 +1311,11 @@ namespace LanveRel.GridServices.Sorting
                                 bool didVerticalSort = verticalPanel.DimensionRanges.ContainsKey(((currSortInfo.ValuesTuple[0] as MemberRange).Member as IMemberExpression).ParentDimension.UniqueName);
                                 if (!didVerticalSort)
                                 {
-                                    if (currSortInfo.Type.Equals(SortingType.Ascending))
+                                    if (currSortInfo.Type.Equals(SortingType.LowToHigh))
                                     {
                                         this.NumericSort(vLastDimRange, currSortInfo.ValuesTuple, NumericSortingType.Ascending);
                                     }
-                                    else if (currSortInfo.Type.Equals(SortingType.Descending))
+                                    else if (currSortInfo.Type.Equals(SortingType.HighToLow))
                                     {
                                         this.NumericSort(vLastDimRange, currSortInfo.ValuesTuple, NumericSortingType.Descending);
                                     }
