@@ -38,7 +38,7 @@ namespace Prism.Service.Migration
 
             dynamic seriesChart = newd.Activate().legend(new
             {
-                enabled = desktopDoc.SelectionOrientation == Core.InformationSharing.CanvasViews.HeaderButtons.SelectionOrientation.Rows,
+                enabled = false,
                 floating = false
             });
 

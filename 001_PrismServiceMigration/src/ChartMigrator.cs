@@ -200,12 +200,6 @@ namespace Prism.Service.Migration
 
             serviceWidget.Data.EndLoad();
 
-            // Carry over the OIV selection orientation.
-            if (desktopWidget.SelectionOrientation == SelectionOrientation.Oiv)
-            {
-                serviceWidget.SelectionOrientation = ChartSelectionOrientation.Oiv;
-            }
-
             // add an AND filter for each retained dimension
             // following from the "Data selection" within the desktop widget's fixed header
             var df = desktopWidget.DataSelection.Selection;

@@ -47,14 +47,9 @@ namespace Prism.Service.Migration
 
             nsp.IsMultiSelection = sp.IsMultiSelection;
 
-            // Multiple-selection and first-member modes keep member-based auto selection; any
-            // other mode becomes select-all.
-            if (sp.AutoSelectionMode == SelectionMode.MultipleSelecteion)
-            {
-                nsp.AutoSelectionBehavior = SelectionBehavior.Member;
-                nsp.DefaultSelectionMode = SelectionMode.MultipleSelecteion;
-            }
-            else if (sp.AutoSelectionMode == SelectionMode.FirstMember)
+            // The first-member mode keeps member-based auto selection; any other mode becomes
+            // select-all.
+            if (sp.AutoSelectionMode == SelectionMode.FirstMember)
             {
                 nsp.AutoSelectionBehavior = SelectionBehavior.Member;
                 nsp.DefaultSelectionMode = SelectionMode.FirstMember;

@@ -3,7 +3,7 @@ using LanveRel.IntelliAppServices.Data;
 namespace Prism.Service
 {
     //chart options
-    public enum ChartSelectionOrientation { None, Data, Zoom, Formatting, Oiv }
+    public enum ChartSelectionOrientation { None, Data, Zoom, Formatting }
 
     /// <summary>
     /// A widget hosted by the server.

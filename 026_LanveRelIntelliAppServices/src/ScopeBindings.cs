@@ -13,19 +13,21 @@ namespace LanveRel.IntelliAppServices
         TwoWay = 2,
         AffectsScope = 3,
         SelfAffecting = 4,
-        Global = 8,
-        Static = 16,
-        Shared = 32,
-        ByName = 64,
-        Question = 128,
-        WithinScope = 256,
-        WidgetWorkflow = 512,
-        IntelliScopeBinding = 1024,
-        // Refresh mode flags of selection widgets (004 scope view).
-        AutoRefresh = 2048,
-        ManualRefresh = 4096,
-        // Filter flags a chart's data selection reads (010 ChartDataSelection).
-        AllowChangedFilters = 8192,
-        AllowEnteredFilters = 16384
+        // A widget type's default binding: the selection drives the scope one way, as
+        // SelectionPanelBase and the Affects menu default to.
+        Global = OneWay,
+        Static = OneWay,
+        Shared = OneWay,
+        ByName = OneWay,
+        Question = OneWay,
+        WithinScope = OneWay,
+        WidgetWorkflow = OneWay,
+        IntelliScopeBinding = OneWay,
+        // Refresh modes of a widget bound to the scope (004 scope view): synchronized or not.
+        AutoRefresh = TwoWay,
+        ManualRefresh = OneWay,
+        // A chart's data selection may change the filters it drives (010 ChartDataSelection).
+        AllowChangedFilters = OneWay,
+        AllowEnteredFilters = TwoWay
     }
 }

@@ -1257,9 +1257,7 @@ namespace Maestro.Server
                             break;
                         case AggregationTypes.Sum:
                         case AggregationTypes.Default:
-                        case AggregationTypes.NumericRange:
-                        case AggregationTypes.Ranges:
-                            // Sum, Default, NumericRange and Ranges all sum. For example, the values 2,
+                            // Sum and Default both sum. For example, the values 2,
                             // 3.5 and "x" sum to NaN because of the "x", so the fallback below
                             // applies.
                             val = o.Sum(x => { try { return Convert.ToDouble(x); } catch { return double.NaN; } }); 

@@ -203,7 +203,6 @@ namespace Prism.Libraries.QuestionComposition.Data
 			Regular = 14,
 			Undetermined = 10000,
 		// Other names callers use.
-		DateRange = 15,
 		FullCalendar = 16,
 		FullQuarter = 17,
 		MonthOfYear = 18,
@@ -325,11 +324,10 @@ namespace Prism.Libraries.QuestionComposition.Data
 		// Other names callers use.
 		CountDuplicates = 10,
 		NativeAggregation = 8,
-		Calculated = 9,
+		// a calculated member's formula that is no aggregation (CalculatedMember.AggregationTypeEx)
+		Calculated = None,
 		CSum = 11,
 		IDENTITY = 12,
-		NumericRange = 13,
-		Ranges = 14,
 		// members aggregated into one named set (the formula editor's "[A & B]")
 		Set = 15
 
@@ -366,25 +364,17 @@ namespace Prism.Libraries.QuestionComposition.Data
 		Promotion = 16,
 		TimeStamp = 18,
 		// Other names callers use.
-		Block = 19,
-		Attribute = 20,
-		Status = 21,
+		// a date column's flat dimension, as the data wizard makes it
 		DateTime = 22,
-		Metadata = 23,
-		Internal = 24,
-		Background = 25,
-		MultipleSelector = 26,
-		Linked = 27,
-		Default = 28,
-		Dependent = 29,
-		Calculated = 30,
-		CalculationMeasureBySum = 31,
-		Aggregation = 32,
-		Cube = 33,
-		NonPivotInput = 34,
-		Order = 35,
+		// the measures dimension: its members are formatted one by one (Metadata, Background),
+		// calculated members and measures live in it (Calculated, Dependent), and the measures
+		// panel aggregates any other set dropped on it (Aggregation)
+		Metadata = Measure,
+		Background = Measure,
+		Dependent = Measure,
+		Calculated = Measure,
+		Aggregation = Measure,
 		User = Standard,
-		Integer = 37,
 
 
 

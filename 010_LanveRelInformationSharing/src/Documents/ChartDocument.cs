@@ -4300,28 +4300,25 @@ namespace LanveRel.InformationSharing.Documents
         {
             get
             {
-                // There is no value before a selection object exists, or while in Preview
-                // orientation.
+                // There is no value before a selection object exists.
                 if (oDataSelection == null)
-                    return null;
-                if (SelectionOrientation == SelectionOrientation.Preview)
                     return null;
                 SetCollection setCol = null;
                 // With dummy data, the returned value wraps a null set collection.
                 if (!IsDummyData)
                 {
-                    // Order-type dimensions and calculated members are left out of the selection
-                    // before it is grouped into sets.
-                    var selection = oDataSelection.Selection.Where(m => m.ParentDimension.DimensionType != DimensionTypes.Order && !(m is CalculatedMember));
+                    // Calculated members are left out of the selection before it is grouped into
+                    // sets.
+                    var selection = oDataSelection.Selection.Where(m => !(m is CalculatedMember));
                     setCol = SetTools.CreateGroups(selection, false);
                     // Every row and column dimension with no selected member is filled with its
-                    // all-members set, so the tuple covers every dimension except Order. For
+                    // all-members set, so the tuple covers every dimension. For
                     // example, selecting one product on a chart with product and year gives the
                     // set (that product) × (all years).
                     DimensionDictionary dims = GetDimensions(PanelType.Columns | PanelType.Rows);
                     for (int index = 0; index < dims.Count; index++)
                     {
-                        if (!setCol.ContainsDimensionality(dims[index]) && dims[index].DimensionType != DimensionTypes.Order)
+                        if (!setCol.ContainsDimensionality(dims[index]))
                         {
                             setCol.Add(SetTools.CreateAllMembersSet(dims[index]));
                         }

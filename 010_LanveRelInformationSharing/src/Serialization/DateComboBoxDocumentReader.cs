@@ -202,17 +202,8 @@ namespace LanveRel.InformationSharing.Serialization
 
                 for (int i = 0; i < members.Count; i++)
                 {
-                    // Date-range members get one extra tick so they do not clash with an ordinary
-                    // member at the same instant; for example a range starting at tick 1000 is
-                    // keyed 1001. Two members with the same key still make Add throw.
-                    if (members[i].ParentLevel.LevelType == LevelTypes.DateRange)
-                    {
-                        fset.Add(members[i].DateTimeInfo.AsDateTime.Ticks + 1, members[i]);
-                    }
-                    else
-                    {
-                        fset.Add(members[i].DateTimeInfo.AsDateTime.Ticks, members[i]);
-                    }
+                    // Two members with the same key make Add throw.
+                    fset.Add(members[i].DateTimeInfo.AsDateTime.Ticks, members[i]);
                 }
 
                 doc.FilteredSet = fset;

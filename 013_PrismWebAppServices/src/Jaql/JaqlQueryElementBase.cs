@@ -45,9 +45,7 @@ namespace Prism.Web.AppServices.Jaql
                     var dim = DataSourceDocument.GetDimensionality(Assignable);
                     if (dim != null)
                     {
-                        // Integer dimensions get a numeric mask even when IsNumericDimension does
-                        // not report them as numeric.
-                        if (dim.IsNumericDimension() || dim.DimensionType == Prism.Libraries.QuestionComposition.Data.DimensionTypes.Integer)
+                        if (dim.IsNumericDimension())
                             _mask = new NumericMask(Format, Culture);
                         else if(dim.IsTimeDimension())
                             _mask = new DateTimeMask(Format, Culture);

@@ -362,17 +362,8 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
 
                 IElement properties = MDXElementFactory.CreateElement("Properties");
                 properties.Parameters[0].Value = TranslationHelper.CreateMember(dimension.Name + ".CurrentMember");
-                // Status dimensions sort by the numeric value of their ID property. Other
-                // dimensions sort by Caption, converted with Val only when they are marked
+                // Dimensions sort by Caption, converted with Val only when they are marked
                 // OLAPSortAsNumeric.
-                if (dimension.DimensionType == Data.DimensionTypes.Status)
-                {
-                    properties.Parameters[1].Value = StaticStringElement.Create("\"ID\"");
-                    IElement valElement = MDXElementFactory.CreateElement("Val");
-                    valElement.Parameters[0].Value = properties;
-                    properties = valElement;
-                }
-                else
                 {
                     properties.Parameters[1].Value = StaticStringElement.Create("\"Caption\"");
                     if (dimension.OLAPSortAsNumeric)

@@ -11,6 +11,6 @@ namespace LanveRel.IntelliAppServices.Data
         FirstMember,
         LastMember,
         // Modes 001's migrators give the service selectors and charts.
-        Panel = 5, Include, MultipleSelecteion, AutomaticNetOrSingleCategory, AutomaticNetOrSingleCat_Net, AutomaticNetOrAll,
+        Panel = 5, Include, AutomaticNetOrSingleCategory = 8, AutomaticNetOrSingleCat_Net, AutomaticNetOrAll,
     }
 }

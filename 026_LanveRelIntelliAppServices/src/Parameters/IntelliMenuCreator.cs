@@ -947,8 +947,7 @@ namespace LanveRel.IntelliAppServices.Parameters
                         if (subItem != item)
                         {
                             // if the widgets are of the same datasource
-                            bool sameDs = subItem.Dimensions[k].DimensionType != DimensionTypes.MultipleSelector &&
-                                item.Dimensions.Contains(subItem.Dimensions[k]);
+                            bool sameDs = item.Dimensions.Contains(subItem.Dimensions[k]);
 
                             // or if they pass through a link
                             if (dsThis != subItem.Dimensions[k].ParentDataSource)

@@ -351,7 +351,6 @@ namespace LanveRel.IntelliAppServices.Query
                 DimensionDictionary dims = inputWidget.GetDimensions(PanelType.Selection);
 
                 for (int i = 0; i < dims.Count; i++)
-                    if(dims[i].DimensionType != DimensionTypes.Block)
                         if (!SlicerTools.CanMigrate(dims[i], outputDataSource))
                             return;
             }
@@ -459,7 +458,6 @@ namespace LanveRel.IntelliAppServices.Query
                         {
                             for (int j = 0; j < dims.Count; j++)
                             {
-                                if (dims[j].DimensionType != DimensionTypes.Block)
                                     if (!SlicerTools.CanMigrate(dims[j], uniqueOutput))
                                         acceptable = false;
                             }
@@ -589,7 +587,6 @@ namespace LanveRel.IntelliAppServices.Query
                             {
                                 for (int j = 0; j < dims.Count; j++)
                                 {
-                                    if (dims[j].DimensionType != DimensionTypes.Block)
                                         if (!SlicerTools.CanMigrate(dims[j], uniqueOutput))
                                             acceptable = false;
                                 }

@@ -20,22 +20,5 @@ namespace LanveRel.GridServices.Appearance
 			:base(key, start, end, style, RangeTypes.Fields) 
 		{
 		}
-
-		/// <summary>
-		/// Inherited formats all share one prefixed Any key, so a collection can hold only one of
-		/// them per field.
-		/// </summary>
-		public override string Key {
-			get {
-				if ((this.modifications & RangeFormatModification.Inherited)==RangeFormatModification.Inherited) 
-				{
-					return KeyPrefix + this.PartialKey + RangeFormatModificationCache.Instance.Any.ToString();			
-				} 
-				else 
-				{
-					return base.Key;
-				}
-			}
-		}
 	}
 }

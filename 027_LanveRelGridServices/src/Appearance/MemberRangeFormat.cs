@@ -29,22 +29,5 @@ namespace LanveRel.GridServices.Appearance
 			:base(key, start, end, style, type) 
 		{
 		}
-
-		/// <summary>
-		/// Inherited formats get the Any key without a prefix, so every inherited member format
-		/// maps to the same key.
-		/// </summary>
-		public override string Key {
-			get {
-				if ((this.modifications & RangeFormatModification.Inherited)==RangeFormatModification.Inherited)
-				{
-					return this.PartialKey + RangeFormatModificationCache.Instance.Any.ToString();			
-				} 
-				else 
-				{
-					return base.Key;
-				}
-			}
-		}
 	}
 }

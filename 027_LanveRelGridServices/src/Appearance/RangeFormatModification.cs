@@ -24,6 +24,5 @@ namespace LanveRel.GridServices.Appearance
         // other names of the flags above, used by the formats templates
         Font = FontName | FontSize | FontStyle,
         MultiColor = 2048,
-        Inherited = 4096,
     }
 }

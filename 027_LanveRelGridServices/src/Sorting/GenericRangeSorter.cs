@@ -799,10 +799,6 @@ namespace LanveRel.GridServices.Sorting
 				else
 				{
 					sortThisDimension = false;
-					if (autoSortForInnerMeasures && tempDimension.DimensionType == Prism.Libraries.QuestionComposition.Data.DimensionTypes.Internal)
-					{
-						sortThisDimension = true;
-					}
 					if (autoSortForTime && tempDimension is Prism.Libraries.QuestionComposition.Data.Time.ITimeDimension && (tempDimension as Prism.Libraries.QuestionComposition.Data.Time.ITimeDimension).HasDateTimeMembers)
 					{
 						sortThisDimension = true;

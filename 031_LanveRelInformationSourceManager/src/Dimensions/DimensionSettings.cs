@@ -113,12 +113,6 @@ namespace LanveRel.InformationSourceManager.Dimensions
 				if (_dim.DimensionType == DimensionTypes.Time)
 					return false;
 
-				if (_dim.DimensionType == DimensionTypes.Default)
-					return false;
-
-				if (_dim.DimensionType == DimensionTypes.Attribute)
-	                return false;
-
 				return true;
 			}
 		}
@@ -441,11 +435,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 
 			if (!DataSourceDocument.CanEditDatasource(InformationSourceManagerDocument.GetManager().GetDataSource(dim.ParentDataSource)))
 				return false;
-			if (dim.DimensionType == DimensionTypes.Attribute)
-				return false;
 			if (!dim.IsRealDimension)
-				return false;
-			if (dim.DimensionType == DimensionTypes.Default)
 				return false;
 
 			if ((dim.DimensionType == DimensionTypes.Time) && (!IsTimeDimension(dim)))
@@ -498,7 +488,6 @@ namespace LanveRel.InformationSourceManager.Dimensions
         {
             PrismNullArgumentException.VerifyNotNull(dim, "dim");
             return (dim.IsNumeric
-                && (dim.DimensionType != DimensionTypes.Default)
                 && (dim.DimensionType != DimensionTypes.Time)
                 && String.IsNullOrEmpty(dim.LookupTable)
                 && String.IsNullOrEmpty(dim.LookupResultColumn)
@@ -725,9 +714,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
 
             for (int i = 0; i < dimensions.Count; i++)
             {
-                if (dimensions[i].DimensionType == DimensionTypes.Default)
-                    RenameDefaultDimension(dimensions[i], newcaption);
-                else if (dimensions[i] is ITimeDimension)
+                if (dimensions[i] is ITimeDimension)
                 {
                     ITimeDimension timedim = dimensions[i] as ITimeDimension;
                     if (!timedim.HasDateTimeMembers)
@@ -761,7 +748,6 @@ namespace LanveRel.InformationSourceManager.Dimensions
             if (dimension.ParentDataSource.ParentConnection.IsOlap)
                 return;
 
-            if (dimension.DimensionType != DimensionTypes.Attribute)
             {
                 if (!ErrorReporting.Assert(dimension.Levels.Count == 2, "DimensionSettings", "RenameDefaultDimension", "Dimension levels: " + dimension.Levels.Count.ToString()))
                     return;

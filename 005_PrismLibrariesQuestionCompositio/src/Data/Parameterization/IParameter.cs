@@ -41,8 +41,10 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
 		// Other names callers use.
 		Double = Number,
 		DateTime = Datetime,
-		Function = 2097152,
-		ILevelCollection = 4194304
+		// a formula's numeric slot, which takes a function or a measure (DataMark defaults)
+		Function = NumericExpression,
+		// a multi-valued level parameter (a filter's Restrict To Levels)
+		ILevelCollection = Level
 
 	}
 

@@ -6,6 +6,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.CSV {
         Delimiter,
         String,
         Separator,
-        Comment
+        // a nested section between start and end delimiters, as the log readers define "(" ")"
+        Comment = Delimiter
     }
 }

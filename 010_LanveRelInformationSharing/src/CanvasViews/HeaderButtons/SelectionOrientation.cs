@@ -25,9 +25,6 @@ namespace LanveRel.InformationSharing.CanvasViews.HeaderButtons
         Data,
         // Names the grid selector (Layout: selecting for layout/formatting) and the chart use.
         Layout = Formatting,
-        Preview = 2,
-        Oiv = 3,
-        Rows = 4,
         // 001's chart migrator: the orientation in which the chart selects data.
         Horizontal = Data
     }

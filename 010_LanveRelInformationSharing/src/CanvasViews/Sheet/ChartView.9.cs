@@ -176,10 +176,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             var gridDoc = oChartDoc.LinkedGridDocument;
 
-            // Only leaf set items count, and non-pivot input dimensions are excluded; the first of
-            // these that has a non-leaf hierarchy item is the drill target.
+            // Only leaf set items count; the first of these that has a non-leaf hierarchy item is
+            // the drill target.
             var allLastLeafItems = (from item in gridDoc.Data.Panels.EnumerateAll().OfType<SetItem>()
-                                    where item.IsLeaf && item.Dimensionality.DimensionType != DimensionTypes.NonPivotInput
+                                    where item.IsLeaf
                                     select item);
 
             var setitemsWithParent = (from sitem in allLastLeafItems

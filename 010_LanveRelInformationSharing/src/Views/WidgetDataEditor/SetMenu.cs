@@ -183,9 +183,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 
 			_setNode = setNode;
 			bool anySet = _setNode != null;
-			// Cube sets get only the title, Rename and Remove; repository, edit, filter, date
-			// range and switch-back are all left out for them.
-			bool isCube = anySet && _setNode.Set.Dimensionality.DimensionType == DimensionTypes.Cube;
+			bool isCube = false;
 			// Switch-back is offered only when the slicer's input parameter exists and is
 			// assigned, because its callback reads the first input value as the slicer to restore.
 			bool hasInputParameter = anySet && _setNode.Set.Slicer.InputParameter != null && _setNode.Set.Slicer.InputParameter.IsAssigned;

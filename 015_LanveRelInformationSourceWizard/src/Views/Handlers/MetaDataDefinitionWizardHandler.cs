@@ -152,13 +152,6 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
                     continue;
                 }
 
-                // Linked dimensions of a definition that is not on a server are skipped, so they
-                // are never carried over.
-                if (!dimension1.Definition.OnServer && dimension1.DimensionType == DimensionTypes.Linked)
-                {
-                    continue;
-                }
-
                 // Matching is by base column only, ignoring case. A dimension whose column still
                 // exists under a different caption or type is not reported.
                 if (GetDimension(dimension1.BaseColumn, newMDD.Dimensions) == null)

@@ -179,11 +179,9 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
                 //
                 // A measure can not be created under the following conditions:
                 //      1.  The dimension is not visible.
-                //      2.  This is a calculated measure.
-                //      3.  Or, the data source does not allow it.
+                //      2.  Or, the data source does not allow it.
                 //
                 if (Dimension.Visible && 
-                    Dimension.DimensionType != DimensionTypes.CalculationMeasureBySum &&
                     DimensionSettings.CanModifyMeasures(dataSourceDocument)
                     ) 
                 { 

@@ -135,9 +135,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         public static datatypes GetDataType(this IAssignable item)
         {
             var dim = DataSourceDocument.GetDimensionality(item);
-            // Members of attribute dimensions count as numbers, even when the dimension itself is
-            // not numeric.
-            if ((item is IMember && dim.DimensionType == DimensionTypes.Attribute) || DimensionSettings.IsNumericDimension(dim))
+            if (DimensionSettings.IsNumericDimension(dim))
             {
                 return datatypes.number;
             }
