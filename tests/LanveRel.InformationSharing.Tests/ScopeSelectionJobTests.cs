@@ -1,0 +1,50 @@
+using System.Drawing;
+using System.Linq;
+using LanveRel.InformationSharing.CanvasViews.Sheet;
+using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSharing.Documents.Widgets;
+using LanveRel.InformationSharing.Serialization;
+using LanveRel.IntelliAppServices.Tools;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Runtime.AES.Documents;
+using Xunit;
+
+namespace LanveRel.InformationSharing.Tests
+{
+    // A selection widget bound to a CSV source on a dashboard sheet.
+    public class ScopeSelectionJobTests
+    {
+        // The members picker as the desktop program's HierarchyManifest (004) registers it.
+        static void RegisterPicker()
+        {
+            if (HierarchyFactory.GetManifest(typeof(MembersComboBoxDocument)) != null)
+                return;
+            var manifest = new LmntManifest(typeof(MembersComboBoxDocument), typeof(SheetDocument), typeof(MembersComboBoxDocumentWriter), typeof(MembersComboBoxDocumentReader), "ComboBoxDocument", da: true);
+            manifest.AddAppearance(new LmntVisualManifest(typeof(MembersComboBoxView), 0, "Members Picker", new Size(200, 26)));
+            HierarchyFactory.Register(manifest);
+        }
+
+        // Job: a members picker of Region added to a sheet, with its default binding: a choice in the
+        // picker enters the sheet's scope under the picker's name, for the sheet's widgets to read.
+        [Fact]
+        public void PickerChoice_EntersSheetScope()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                RegisterPicker();
+                var doc = ViewJobTests.NewDashboard(app);
+                var dsd = DataJobTests.ImportCsv(doc.GetEnvironment(), "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");
+                var sheet = (SheetDocument)doc.Children[0];
+                var picker = Dashboards.AddWidget<MembersComboBoxDocument>(sheet, 0);
+                var region = dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region");
+                picker.Set = region.CreateAllMembersSet();
+                picker.SelectMembers(region.LastLevel.Members.Cast<IMember>().Where(m => m.Caption == "East").ToArray(), true);
+                var scoped = Assert.Single(sheet.ScopeContainer.Sets);
+                Assert.Same(region, scoped.Dimensionality);
+                Assert.Equal(picker.DID, scoped.Owner);
+            });
+        }
+    }
+}
