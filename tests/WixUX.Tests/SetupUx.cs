@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Prism.Setup.UX;
 using Prism.Setup.UX.Converter;
+using Prism.Setup.UX.Resources.Localized;
 using Prism.Setup.UX.View;
 using Prism.Setup.UX.ViewModel;
 using Xunit;
@@ -23,6 +25,7 @@ namespace WixUX.Tests
             engine.StringVariables["webSiteNameVar"] = "Prism";
             engine.StringVariables["oxygenPortVar"] = "8000";
             engine.StringVariables["Privileged"] = "1";
+            engine.StringVariables["MbaNetfxPackageId"] = "NetFx48Web";
             var burn = new Thread(engine.Run);
             burn.Start();
             // Run keeps the dispatcher of its thread once the view model has detected
@@ -50,6 +53,27 @@ namespace WixUX.Tests
             var root = Run(LaunchAction.Install, Display.Full, r => r.InstallationViewModel.State == InstallationState.PreWelcomeScreen, out int? exitCode);
             Assert.Equal(InstallationState.PreWelcomeScreen, root.InstallationViewModel.State);
             Assert.Equal(0, exitCode);
+        }
+
+        // The user continues from the welcome step and modifies the installed bundle: planning asks
+        // the feature tree for each MSI feature and the plan is applied, as the user's clicks run
+        // on the window's dispatcher.
+        [Fact]
+        public void FullInstallModifyPlansFeaturesFromTheTree()
+        {
+            string savedSelection = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Brand.brand_company) + @"\" + Brand.brand_product + "Feature.xml";
+            File.Delete(savedSelection);
+            var root = Run(LaunchAction.Install, Display.Full, r =>
+            {
+                var ivm = r.InstallationViewModel;
+                if (ivm.State == InstallationState.PreWelcomeScreen && ivm.WelcomeScreenViewModel != null)
+                    WixUx.Dispatcher.Invoke((Action)(() => ivm.WelcomeScreenViewModel.ContinueInstallationCommand.Execute(null)), new object[0]);
+                else if (ivm.State == InstallationState.DetectedPresent)
+                    WixUx.Dispatcher.Invoke((Action)(() => ivm.ModifyCommand.Execute(null)), new object[0]);
+                return ivm.State == InstallationState.Applied || ivm.State == InstallationState.Failed;
+            }, out int? exitCode);
+            File.Delete(savedSelection);
+            Assert.Equal(InstallationState.Applied, root.InstallationViewModel.State);
         }
 
         [Fact]
