@@ -368,12 +368,14 @@ namespace Prism.Libraries.QuestionComposition.Data
 		DateTime = 22,
 		// the measures dimension: its members are formatted one by one (Metadata, Background),
 		// calculated members and measures live in it (Calculated, Dependent), and the measures
-		// panel aggregates any other set dropped on it (Aggregation)
+		// panel aggregates any other set dropped on it (Aggregation); its members count as numbers,
+		// take the number formats and no set filter (Attribute)
 		Metadata = Measure,
 		Background = Measure,
 		Dependent = Measure,
 		Calculated = Measure,
 		Aggregation = Measure,
+		Attribute = Measure,
 		User = Standard,
 
 

@@ -2074,8 +2074,55 @@ namespace LanveRel.InformationSharing.Documents
 
 			SetTotalCommandsState();
 
+			bool fieldsAreInDimension = false;
+
+			// The set filter command is turned off when any selected dimension, field or member
+			// belongs to an attribute dimension. Each loop stops at the first match.
 			if (doc.ContextCommands.ContainsKey("ApplySetFilter"))
-				doc.ContextCommands["ApplySetFilter"].Enabled = true;
+			{
+				for (int i = 0; i < this.dimensionRanges.Count; i++)
+				{
+					if (((DimensionRange)this.dimensionRanges[i]).Dimensionality.DimensionType.Equals(DimensionTypes.Attribute))
+					{
+						fieldsAreInDimension = true;
+						break;
+					}
+				}
+
+				if (!fieldsAreInDimension)
+				{
+					for (int i = 0; i < this.fieldRanges.Count; i++)
+					{
+						if ((this.fieldRanges[i] is DimensionFieldRange))
+						{
+							if (((DimensionFieldRange)this.fieldRanges[i]).Dimensionality.DimensionType.Equals(DimensionTypes.Attribute))
+							{
+								fieldsAreInDimension = true;
+								break;
+							}
+						}
+						else if (((FieldRange)this.fieldRanges[i]).ParentFieldRange != null && ((FieldRange)this.fieldRanges[i]).ParentFieldRange.Dimensionality.DimensionType.Equals(DimensionTypes.Attribute))
+						{
+							fieldsAreInDimension = true;
+							break;
+						}
+					}
+				}
+
+				if (!fieldsAreInDimension)
+				{
+					for (int i = 0; i < this.memberRanges.Count; i++)
+					{
+						if (((MemberRange)this.memberRanges[i]).Member.ParentDimension.DimensionType.Equals(DimensionTypes.Attribute))
+						{
+							fieldsAreInDimension = true;
+							break;
+						}
+					}
+				}
+
+				doc.ContextCommands["ApplySetFilter"].Enabled = !fieldsAreInDimension;
+			}
 			
             //RF formatting properties
 			RangeFormatCollection format = new RangeFormatCollection();
@@ -2112,6 +2159,39 @@ namespace LanveRel.InformationSharing.Documents
                 selectedFormat = doc.Report.Appearance.GetFormatForDimension(dr.Key);
 			}
 			
+			// Number format commands are turned on only when exactly one member range of an
+			// attribute dimension is selected. Their checked state comes from the measure's
+			// existing mask, and reading it never creates one.
+			if (this.MemberRanges.Count == 1 && mr != null && mr.Member.ParentDimension.DimensionType.Equals(DimensionTypes.Attribute))
+			{
+				(this.ContextCommands["SetCommaStyle"] as SetCommaStyleCommand).State = false;
+				(this.ContextCommands["SetCurrencyStyle"] as SetCurrencyStyleCommand).State = false;
+				(this.ContextCommands["SetPercentageStyle"] as SetPercentageStyleCommand).State = false;
+				this.ContextCommands["DecreaseDecimal"].Enabled = false;
+
+				if (mr.Member.ParentDimension.DimensionType.Equals(DimensionTypes.Attribute))
+				{
+					NumericMask mask = this.GetContextedNumericMask(false);
+					if (mask != null)
+					{
+						// Comma style shows as checked when there is no number style and the comma
+						// setting is unset or true. An unset value therefore counts as on.
+						this.UpdateStateCommand("SetCommaStyle", mask.NumberStyle == NumberStyle.Numeric && ((!mask.ShowCommaSeparators.HasValue) || mask.ShowCommaSeparators.Value));
+						this.UpdateStateCommand("SetCurrencyStyle", mask.NumberStyle == NumberStyle.Currency);
+						this.UpdateStateCommand("SetPercentageStyle", mask.NumberStyle == NumberStyle.Percentage);
+						// Decrease decimal is turned on only when the mask has more than 0 decimal
+						// places, which matches the lower bound of 0 used when decreasing.
+						this.UpdateCommandState("DecreaseDecimal", mask.DecimalPlaces.HasValue && mask.DecimalPlaces.Value > 0);
+					}
+				}
+				(this.ContextCommands["SetCommaStyle"] as SetCommaStyleCommand).Enabled = true;
+				(this.ContextCommands["SetCurrencyStyle"] as SetCurrencyStyleCommand).Enabled = true;
+				(this.ContextCommands["SetPercentageStyle"] as SetPercentageStyleCommand).Enabled = true;
+				(this.ContextCommands["IncreaseDecimal"] as IncreaseDecimalCommand).Enabled = true;
+				(this.ContextCommands["FormatCells"] as FormatCellsCommand).Enabled = true;
+
+				selectedFormat = doc.Report.Appearance.GetFormatForRange(mr, RangeFormatModificationCache.GetInstance().Any)[0] as IRangeFormat;
+			}
 
 			if (this.ValueRanges.Count > 0)
             {

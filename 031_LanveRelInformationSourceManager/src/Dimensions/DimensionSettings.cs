@@ -113,6 +113,9 @@ namespace LanveRel.InformationSourceManager.Dimensions
 				if (_dim.DimensionType == DimensionTypes.Time)
 					return false;
 
+				if (_dim.DimensionType == DimensionTypes.Attribute)
+	                return false;
+
 				return true;
 			}
 		}
@@ -435,6 +438,8 @@ namespace LanveRel.InformationSourceManager.Dimensions
 
 			if (!DataSourceDocument.CanEditDatasource(InformationSourceManagerDocument.GetManager().GetDataSource(dim.ParentDataSource)))
 				return false;
+			if (dim.DimensionType == DimensionTypes.Attribute)
+				return false;
 			if (!dim.IsRealDimension)
 				return false;
 
@@ -748,6 +753,7 @@ namespace LanveRel.InformationSourceManager.Dimensions
             if (dimension.ParentDataSource.ParentConnection.IsOlap)
                 return;
 
+            if (dimension.DimensionType != DimensionTypes.Attribute)
             {
                 if (!ErrorReporting.Assert(dimension.Levels.Count == 2, "DimensionSettings", "RenameDefaultDimension", "Dimension levels: " + dimension.Levels.Count.ToString()))
                     return;

@@ -135,7 +135,9 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         public static datatypes GetDataType(this IAssignable item)
         {
             var dim = DataSourceDocument.GetDimensionality(item);
-            if (DimensionSettings.IsNumericDimension(dim))
+            // Members of attribute dimensions count as numbers, even when the dimension itself is
+            // not numeric.
+            if ((item is IMember && dim.DimensionType == DimensionTypes.Attribute) || DimensionSettings.IsNumericDimension(dim))
             {
                 return datatypes.number;
             }
