@@ -17,16 +17,6 @@ namespace LanveRel.InformationSharing.Tests
     // A selection widget bound to a CSV source on a dashboard sheet.
     public class ScopeSelectionJobTests
     {
-        // The members picker as the desktop program's HierarchyManifest (004) registers it.
-        static void RegisterPicker()
-        {
-            if (HierarchyFactory.GetManifest(typeof(MembersComboBoxDocument)) != null)
-                return;
-            var manifest = new LmntManifest(typeof(MembersComboBoxDocument), typeof(SheetDocument), typeof(MembersComboBoxDocumentWriter), typeof(MembersComboBoxDocumentReader), "ComboBoxDocument", da: true);
-            manifest.AddAppearance(new LmntVisualManifest(typeof(MembersComboBoxView), 0, "Members Picker", new Size(200, 26)));
-            HierarchyFactory.Register(manifest);
-        }
-
         // Job: the picker on the sheet of a pivot of Amount by Region, bound as the data editor
         // applies its panels: choosing East among the members its query brings narrows the pivot
         // to East.
@@ -36,7 +26,7 @@ namespace LanveRel.InformationSharing.Tests
             var app = SharingApp.Start();
             app.Run(() =>
             {
-                RegisterPicker();
+                DocumentGenerationJobTests.RegisterWidgets();
                 DataSourceDocument dsd;
                 var pivot = DataViewJobTests.SalesPivot(app, out dsd);
                 var picker = Dashboards.AddWidget<MembersComboBoxDocument>((SheetDocument)pivot.Parent, 0);

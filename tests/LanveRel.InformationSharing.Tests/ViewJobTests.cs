@@ -238,12 +238,7 @@ namespace LanveRel.InformationSharing.Tests
             {
                 Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
                 lock (_registered)
-                    if (HierarchyFactory.GetManifest(typeof(IndicatorDocument)) == null)
-                    {
-                        var manifest = new LmntManifest(typeof(IndicatorDocument), typeof(SheetDocument), typeof(IndicatorDocumentWriter), typeof(IndicatorDocumentReader), "IndicatorDocument", da: true);
-                        manifest.AddAppearance(new LmntVisualManifest(typeof(Views.IndicatorView), 0, "Round Scale", new System.Drawing.Size(176, 201)));
-                        HierarchyFactory.Register(manifest);
-                    }
+                    DocumentGenerationJobTests.RegisterWidgets();
                 var indicator = Dashboards.AddWidget<IndicatorDocument>((SheetDocument)NewDashboard(app).Children[0], 0);
                 var gauge = (LanveRel.Visualization.Widgets.IndicatorInterfaces.IGauge)indicator.IndicatorElement;
                 bool shown = gauge.ShowThreshold;
