@@ -559,6 +559,32 @@ namespace LanveRel.Abacus.UI.Window
             RemoveAdorner();
         }
 
+        /// <summary>
+        /// Builds the active cube: the process window takes the target server, build type and row
+        /// limit into the process info, and the cube's ProcessCommand runs the build with it (the
+        /// window has already asked, so the command shows no pre-build window of its own).
+        /// </summary>
+        private void btn_build_Click(object sender, RoutedEventArgs e)
+        {
+            var cloud = (Environment as RenneTiaManagerEnvironment)?.ActiveCloud;
+            if (cloud == null)
+            {
+                return;
+            }
+
+            var info = new CloudProcessInfo(cloud, RenneTia.Shared.Types.ProcessType.FullUpdateExisting, false) { Cloud = cloud };
+            if (!cloud.ProcessCommand.CanExecute(info))
+            {
+                return;
+            }
+
+            var dialogResult = Environment.ApplicationWindow.ShowChildDialog(new ProcessWindow(info));
+            if (dialogResult == true)
+            {
+                cloud.ProcessCommand.Execute(info);
+            }
+        }
+
         private void FlyingContentBehavior_BeforePopup(object sender, CancelableArgs<object> args)
         {
             // Skips the lock and the search once all three tips are dismissed.

@@ -21,8 +21,8 @@ namespace LanveRel.Abacus.UI.Browser.Controls
 			this.InitializeComponent();
 		}
 
-		// Using a DependencyProperty as the backing store for Server.  This enables animation, styling, binding, etc...
-		public static readonly DependencyProperty ServersProperty = DependencyProperty.Register("Server", typeof(AvailableServers), typeof(BrowserVisual), new PropertyMetadata(null));
+		// Using a DependencyProperty as the backing store for Servers.  This enables animation, styling, binding, etc...
+		public static readonly DependencyProperty ServersProperty = DependencyProperty.Register("Servers", typeof(AvailableServers), typeof(BrowserVisual), new PropertyMetadata(null));
 
 		public AvailableServers Servers
 		{
