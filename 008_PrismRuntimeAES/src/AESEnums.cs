@@ -59,11 +59,13 @@ namespace Prism.Runtime.AES
 		Desktop = Authoring | ReadOnly, PrismDesktop = Desktop, Client = Desktop, Standalone = Desktop, Studio = Desktop,
 		Prism = Desktop, Workspace = Desktop, Taskpane = Desktop, QC = Desktop, AnalyticalView = Desktop,
 		Presentation = Desktop, Presenter = Presentation,
-		Designer = Authoring, PrismDesigner = Designer, Browser = Authoring, Analysis = Authoring,
+		Designer = Authoring, PrismDesigner = Designer, Analysis = Authoring,
 		InstrumentCreation = Authoring, AuthoringHosting = Authoring, Production = Authoring,
 		UserFront = Authoring, PrismDocument = Authoring, NewFile = Authoring, PowerGrid = Authoring,
 		// the Studio model (016) opens and refreshes dashboards without a window, as the service does
 		PSMStudio = Service, App = PSMStudio,
+		// the members combo's editing commands: its menu reads them wherever its sheet is not read-only
+		Browser = Authoring | PSMStudio,
 		OfficeAddinCentric = Office | Authoring,
 		PowerBuilder = ReadOnly, IntelliApp = ReadOnly, IsApp = IntelliApp, WebPresenter = ReadOnly,
 		Visualization = ReadOnly, Viz = Visualization, Dataviz = Visualization, VisualizationChild = Visualization,

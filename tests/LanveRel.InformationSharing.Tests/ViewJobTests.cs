@@ -189,8 +189,10 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
     
-        // Job: export to PDF - Export to PDF... opens the export dialog listing the sheets with widgets;
-        // OK writes the PDF under the name typed (".pdf" added), then asks whether to view it.
+        // Job: export to PDF - Export to PDF... opens the export dialog listing the sheets with widgets
+        // (a pivot of Amount by Region and a members combo on Product; a pivot); OK writes the PDF
+        // under the name typed (".pdf" added), a page per sheet with each widget's picture on it,
+        // then asks whether to view it.
         [Fact]
         public void ExportToPdf_OkWritesTheSheetsToThePdfFile()
         {
@@ -198,10 +200,15 @@ namespace LanveRel.InformationSharing.Tests
             app.Run(() =>
             {
                 Prism.Runtime.Base.Exceptions.ExceptionHandler.IsHandlingExceptions = false;
-                RegisterWidgets();
-                var doc = NewDashboard(app);
+                lock (_registered)
+                    DocumentGenerationJobTests.RegisterWidgets();
+                LanveRel.InformationSourceManager.Documents.DataSourceDocument dsd;
+                var pivot = DataViewJobTests.SalesPivot(app, out dsd);
+                var doc = pivot.Root;
+                var combo = Dashboards.AddWidget<MembersComboBoxDocument>((SheetDocument)pivot.Parent, 0);
+                combo.Set = new Prism.Libraries.QuestionComposition.Data.Sets.AllMemberSet(dsd.DataSource.Dimensions.Cast<Prism.Libraries.QuestionComposition.Data.IDimension>().First(d => d.Caption == "Product"));
                 SharingApp.Execute(doc.CreateContextCommand(AddSheetCommand.Key));
-                Dashboards.AddWidget<TextSearchDocument>((SheetDocument)doc.Children[0], 0);
+                Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[1], 0);
                 string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
                 int listed = -1;
                 Drive(view =>
@@ -218,8 +225,10 @@ namespace LanveRel.InformationSharing.Tests
                 }
                 try
                 {
-                    Assert.Equal(1, listed);
-                    Assert.StartsWith("%PDF", System.IO.File.ReadAllText(file + ".pdf"));
+                    Assert.Equal(2, listed);
+                    string pdf = System.IO.File.ReadAllText(file + ".pdf");
+                    Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
+                    Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(pdf, @"/Subtype\s*/Image\b").Count);
                 }
                 finally
                 {

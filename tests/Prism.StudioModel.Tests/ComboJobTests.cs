@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSharing.Documents;
@@ -9,8 +11,11 @@ using LanveRel.InformationSharing.Serialization;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Commands;
 using LanveRel.InformationSourceManager.Documents;
+using LanveRel.IntelliAppServices;
+using LanveRel.IntelliAppServices.Tools;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
 using Prism.Libraries.QuestionComposition.Metadata;
@@ -63,6 +68,40 @@ namespace Prism.StudioModel.Tests
             return add.InformationSourceDocument.Datasources[0];
         }
 
+        // A new dashboard on the CSV file's source, built by the caller with 010's own classes and
+        // saved with the dashboard storage, as the Studio model's SaveAs writes it.
+        static void SaveDashboard(string csv, string file, Action<LanveRel.InformationSharing.Documents.PrismDocument, DataSourceDocument> build)
+        {
+            // the CSV provider and the local store's, as the desktop program registers them (the
+            // engine registers Abacus only)
+            if (!_providers)
+            {
+                DatabaseManager.Register("CSV", typeof(CSVDatabase));
+                DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
+                _providers = true;
+            }
+            var env = ApplicationInstance.Instance.CreateEnvironment(PrismEnvironmentType.Authoring | PrismEnvironmentType.Desktop);
+            var create = NewPrismDocumentCommand.GetCommand(env);
+            Execute(create);
+            var doc = create.CreatedDocument;
+            build(doc, ImportCsv(env, csv));
+            using (var storage = new PrismDocumentStorage(doc, file))
+            {
+                storage.Connect(false);
+                Assert.True(storage.UpdateStorage());
+                storage.Disconnect(true, false);
+            }
+        }
+
+        // A members combo on the source's dimension, the element AddElement makes (its command is
+        // attached for desktop hosts only).
+        static void AddCombo(SheetDocument sheet, DataSourceDocument dsd, string dimension)
+        {
+            var combo = (MembersComboBoxDocument)HierarchyFactory.CreateElement(sheet, typeof(MembersComboBoxDocument), 0);
+            combo.Set = new AllMemberSet(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == dimension));
+            Execute(combo.CreateContextCommand("IntelliApp_RefreshElement"));
+        }
+
         // Jobs: a dashboard saved with a members combo on a CSV source's Region opens in the Studio
         // model with its combo; Select picks members of the combo and ClearSelection drops them.
         [Fact]
@@ -75,32 +114,7 @@ namespace Prism.StudioModel.Tests
             {
                 StudioHost.Run(() =>
                 {
-                    // the CSV provider and the local store's, as the desktop program registers them (the
-                    // engine registers Abacus only)
-                    if (!_providers)
-                    {
-                        DatabaseManager.Register("CSV", typeof(CSVDatabase));
-                        DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
-                        _providers = true;
-                    }
-                    var env = ApplicationInstance.Instance.CreateEnvironment(PrismEnvironmentType.Authoring | PrismEnvironmentType.Desktop);
-                    var create = NewPrismDocumentCommand.GetCommand(env);
-                    Execute(create);
-                    var doc = create.CreatedDocument;
-                    var dsd = ImportCsv(env, csv);
-                    // the element AddElement makes (its command is attached for desktop hosts only)
-                    var sheet = (SheetDocument)doc.Children[0];
-                    var combo = (MembersComboBoxDocument)HierarchyFactory.CreateElement(sheet, typeof(MembersComboBoxDocument), 0);
-                    combo.Set = new AllMemberSet(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region"));
-                    Execute(combo.CreateContextCommand("IntelliApp_RefreshElement"));
-                    // saved with the dashboard storage, as the Studio model's SaveAs writes it
-                    using (var storage = new PrismDocumentStorage(doc, file))
-                    {
-                        storage.Connect(false);
-                        Assert.True(storage.UpdateStorage());
-                        storage.Disconnect(true, false);
-                    }
-
+                    SaveDashboard(csv, file, (doc, dsd) => AddCombo((SheetDocument)doc.Children[0], dsd, "Region"));
                     using (var opened = PSM.Open(file))
                     {
                         var widget = opened.Pages.SelectMany(p => p.Widgets).OfType<PrismMembersComboWidget>().Single();
@@ -118,6 +132,52 @@ namespace Prism.StudioModel.Tests
             {
                 File.Delete(csv);
                 File.Delete(file);
+            }
+        }
+
+        // Job: a dashboard whose first sheet holds a pivot of Amount by Region and a members combo on
+        // Product, and whose second sheet holds a pivot, saved as PDF from the Studio model: one page
+        // per sheet, each widget drawn on its page (the combo too).
+        [Fact]
+        public void PivotAndCombo_SaveAsPdf_OnePagePerSheet()
+        {
+            string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            string file = Path.ChangeExtension(csv, ".psm"), pdf = Path.ChangeExtension(csv, ".pdf");
+            File.WriteAllText(csv, "Region,Product,Amount\nEast,Widget,10\nEast,Gadget,5\nWest,Widget,7\nNorth,Gadget,3\n");
+            try
+            {
+                StudioHost.Run(() =>
+                {
+                    SaveDashboard(csv, file, (doc, dsd) =>
+                    {
+                        var sheet = (SheetDocument)doc.Children[0];
+                        // bound as the data editor applies its panels
+                        var pivot = (PivotDocument)HierarchyFactory.CreateElement(sheet, typeof(PivotDocument), 0);
+                        var panels = pivot.Panels;
+                        panels.First(p => p.Type == PanelType.Rows).Sets.Add(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region").CreateAllMembersSet());
+                        panels.First(p => p.Type == PanelType.Columns).Sets.Add(new Set(MemberSlicer.CreateFromMember(dsd.DataSource.FindMeasureByCaption("Amount")[0])));
+                        var bind = (BatchUpdateWidgetDataCommand)pivot.CreateContextCommand(BatchUpdateWidgetDataCommand.key);
+                        Execute(bind, () => bind.Execute(panels, dsd.DID));
+                        AddCombo(sheet, dsd, "Product");
+                        // a second sheet, as the new-document command attaches its first
+                        HierarchyFactory.CreateElement(new SheetDocument("Regions", doc), typeof(PivotDocument), 0);
+                    });
+                    using (var opened = PSM.Open(file))
+                    {
+                        opened.Refresh();
+                        opened.SaveAsPdf(pdf);
+                    }
+                });
+                string text = Encoding.ASCII.GetString(File.ReadAllBytes(pdf));
+                Assert.Equal(2, Regex.Matches(text, @"/Type\s*/Page\b").Count);
+                // the pivots' pictures and the combo's
+                Assert.Equal(3, Regex.Matches(text, @"/Subtype\s*/Image\b").Count);
+            }
+            finally
+            {
+                File.Delete(csv);
+                File.Delete(file);
+                File.Delete(pdf);
             }
         }
     }

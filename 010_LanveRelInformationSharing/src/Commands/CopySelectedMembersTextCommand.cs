@@ -17,7 +17,7 @@ namespace LanveRel.InformationSharing.Commands
 	[CommandSettingsAttribute(Key, CommandSettingsAttribute.RegisterIn.PackageManager, CommandSettingsAttribute.ClearMrbOnExecut.Yes)]
 	public class CopySelectedMembersTextCommand : DocCommand
 	{
-		public const string Key = "Widget_CopySelectedMembersText";
+		public const string Key = "Widget_CopySelectionText";
 
 		public CopySelectedMembersTextCommand(IContext document)
 			: base(document)
