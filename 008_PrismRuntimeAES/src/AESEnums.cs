@@ -62,8 +62,9 @@ namespace Prism.Runtime.AES
 		Designer = Authoring, PrismDesigner = Designer, Browser = Authoring, Analysis = Authoring,
 		InstrumentCreation = Authoring, AuthoringHosting = Authoring, Production = Authoring,
 		UserFront = Authoring, PrismDocument = Authoring, NewFile = Authoring, PowerGrid = Authoring,
-		// the Studio model (016) opens and refreshes dashboards without a window, as the service does
-		PSMStudio = Service, App = PSMStudio,
+		// the Studio model (016) opens, refreshes and edits dashboards in a hidden window whose main view
+		// builds the widgets' views and menus as the author's does
+		PSMStudio = Authoring, App = PSMStudio,
 		OfficeAddinCentric = Office | Authoring,
 		PowerBuilder = ReadOnly, IntelliApp = ReadOnly, IsApp = IntelliApp, WebPresenter = ReadOnly,
 		Visualization = ReadOnly, Viz = Visualization, Dataviz = Visualization, VisualizationChild = Visualization,

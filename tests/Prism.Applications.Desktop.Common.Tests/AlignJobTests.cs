@@ -20,8 +20,7 @@ namespace Prism.Applications.Desktop.Common.Tests
     // The align commands of the author window's Page menu on the widgets selected on the main view's
     // canvas. The author window itself does not build under Mono (its task pane views are WPF), so the
     // author's environment gets this part's other window with a main view, the dashboard control,
-    // held by a form; the main view's scope bar is WPF too, so the sheet is put on its canvas as the
-    // main view puts the active page there (Canvas.UpdateCanvas).
+    // held by a form: the new dashboard's first sheet is on the main view's canvas.
     public class AlignJobTests
     {
         static SynchronizationContext _ui;
@@ -98,8 +97,7 @@ namespace Prism.Applications.Desktop.Common.Tests
                 Execute(first, () => first.Execute(manifest, 0, new Point(240, 40)));
                 var second = (AddElementCommand)sheet.CreateContextCommand(AddElementCommand.Key);
                 Execute(second, () => second.Execute(manifest, 0, new Point(80, 320)));
-                // the sheet shown on the main view's canvas
-                view.Canvas.UpdateCanvas(sheet);
+                // the sheet the main view shows, with the widgets on its canvas
                 Assert.Same(sheet, view.Canvas.PageDocument);
                 var a = view.Canvas.Elements[first.NewDocument.DID];
                 var b = view.Canvas.Elements[second.NewDocument.DID];

@@ -28,7 +28,7 @@ namespace Prism.StudioModel.Tests
     {
         static bool _providers;
 
-        static void Execute(ICommand command, Action start = null)
+        internal static void Execute(ICommand command, Action start = null)
         {
             if (start != null) start(); else command.Execute();
             var waited = Stopwatch.StartNew();
@@ -39,7 +39,7 @@ namespace Prism.StudioModel.Tests
 
         // A CSV file imported as the Information Source Wizard ends: one dimension per column, a
         // summed measure per numeric column.
-        static DataSourceDocument ImportCsv(Environment env, string file)
+        internal static DataSourceDocument ImportCsv(Environment env, string file)
         {
             var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
             var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
@@ -63,8 +63,20 @@ namespace Prism.StudioModel.Tests
             return add.InformationSourceDocument.Datasources[0];
         }
 
-        // Jobs: a dashboard saved with a members combo on a CSV source's Region opens in the Studio
-        // model with its combo; Select picks members of the combo and ClearSelection drops them.
+        // The CSV provider and the local store's, as the desktop program registers them (the engine
+        // registers Abacus only).
+        internal static void RegisterProviders()
+        {
+            if (_providers)
+                return;
+            DatabaseManager.Register("CSV", typeof(CSVDatabase));
+            DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
+            _providers = true;
+        }
+
+        // Jobs: a dashboard saved with a multi-selection members combo on a CSV source's Region opens
+        // in the Studio model with its combo; Select picks members of the combo and ClearSelection
+        // drops them.
         [Fact]
         public void SavedCombo_Opens_SelectAndClearSelection()
         {
@@ -75,24 +87,21 @@ namespace Prism.StudioModel.Tests
             {
                 StudioHost.Run(() =>
                 {
-                    // the CSV provider and the local store's, as the desktop program registers them (the
-                    // engine registers Abacus only)
-                    if (!_providers)
-                    {
-                        DatabaseManager.Register("CSV", typeof(CSVDatabase));
-                        DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
-                        _providers = true;
-                    }
+                    RegisterProviders();
                     var env = ApplicationInstance.Instance.CreateEnvironment(PrismEnvironmentType.Authoring | PrismEnvironmentType.Desktop);
                     var create = NewPrismDocumentCommand.GetCommand(env);
                     Execute(create);
                     var doc = create.CreatedDocument;
                     var dsd = ImportCsv(env, csv);
-                    // the element AddElement makes (its command is attached for desktop hosts only)
+                    // the element AddElement makes, made by the factory (not shown on the sheet)
                     var sheet = (SheetDocument)doc.Children[0];
                     var combo = (MembersComboBoxDocument)HierarchyFactory.CreateElement(sheet, typeof(MembersComboBoxDocument), 0);
                     combo.Set = new AllMemberSet(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region"));
                     Execute(combo.CreateContextCommand("IntelliApp_RefreshElement"));
+                    // More Settings > Multi Selection (a new combo selects one member)
+                    var multi = (UpdateComboToMultiSelectionCommand)combo.CreateContextCommand(UpdateComboToMultiSelectionCommand.Key);
+                    multi.State = true;
+                    Execute(multi);
                     // saved with the dashboard storage, as the Studio model's SaveAs writes it
                     using (var storage = new PrismDocumentStorage(doc, file))
                     {

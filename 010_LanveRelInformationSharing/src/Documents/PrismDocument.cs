@@ -398,6 +398,23 @@ namespace LanveRel.InformationSharing.Documents
 
         }
 
+        /// <summary>The visual shows the document (the desktop main view takes its pages) before
+        /// the pages are activated, and lets it go once they are deactivated.</summary>
+        public override void Activate()
+        {
+            if (_visual != null)
+                _visual.Activate();
+            base.Activate();
+        }
+
+        public override void Deactivate()
+        {
+            bool wasActive = IsActive;
+            base.Deactivate();
+            if (wasActive && _visual != null)
+                _visual.Deactivate();
+        }
+
         public override void Dispose()
         {
             if (Disposed)

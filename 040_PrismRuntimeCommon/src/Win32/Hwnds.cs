@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Prism.Runtime.Base.Win32;
@@ -97,23 +98,29 @@ namespace Prism.Runtime.Common.Win32
             return enabled;
         }
 
-        /// <summary>Stops the control from repainting (WM_SETREDRAW false) until ResumeRedraw.</summary>
+        // Controls whose layout SuspendRedraw suspended; ResumeRedraw resumes only those.
+        private static readonly HashSet<Control> LayoutSuspended = new HashSet<Control>();
+
+        /// <summary>Stops the control from repainting (WM_SETREDRAW false) until ResumeRedraw; with
+        /// suspendLayout its layout is suspended too.</summary>
         public static void SuspendRedraw(Control control, bool suspendLayout)
         {
-            if (suspendLayout)
+            if (suspendLayout && LayoutSuspended.Add(control))
                 control.SuspendLayout();
             Message m = Message.Create(control.Handle, WM_SETREDRAW, IntPtr.Zero, IntPtr.Zero);
             NativeWindow.FromHandle(control.Handle)?.DefWndProc(ref m);
         }
 
-        /// <summary>Turns repainting back on and invalidates the control.</summary>
-        public static void ResumeRedraw(Control control, bool resumeLayout)
+        /// <summary>Turns repainting back on and resumes what SuspendRedraw suspended; with redraw
+        /// the control and its children are repainted.</summary>
+        public static void ResumeRedraw(Control control, bool redraw)
         {
             Message m = Message.Create(control.Handle, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
             NativeWindow.FromHandle(control.Handle)?.DefWndProc(ref m);
-            if (resumeLayout)
+            if (LayoutSuspended.Remove(control))
                 control.ResumeLayout();
-            control.Invalidate(true);
+            if (redraw)
+                control.Invalidate(true);
         }
     }
 }

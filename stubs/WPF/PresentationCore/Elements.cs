@@ -11,6 +11,8 @@ namespace System.Windows
 
     public class UIElement : Visual
     {
+        public bool AllowDrop { get; set; }
+
         // Measuring keeps the available size as the desired size; nothing is laid out or drawn.
         public Size DesiredSize { get; private set; }
 

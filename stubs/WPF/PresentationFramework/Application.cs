@@ -1,7 +1,7 @@
 // Stand-in for WPF's Application (PresentationFramework, System.Windows). Headless programs make
 // no WPF application, so Current stays null unless one is constructed; nothing runs a message loop.
-// An application's markup (LoadComponent) is not read: its resources are themes for windows that
-// are never drawn.
+// LoadComponent connects a component to its named parts (Markup.cs); an application's resources,
+// themes for windows that are never drawn, are not read.
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 
@@ -46,6 +46,7 @@ namespace System.Windows
 
         public static void LoadComponent(object component, Uri resourceLocator)
         {
+            MarkupParts.Connect(component, resourceLocator);
         }
 
         // No message loop runs headless: Run starts the application and returns its exit code.

@@ -19,6 +19,28 @@ namespace System.Windows
         }
     }
 
+    // The metadata of a framework element's property: its default value and change callback. The
+    // layout options are not read: nothing is laid out headless.
+    public class FrameworkPropertyMetadata : PropertyMetadata
+    {
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback)
+            : base(defaultValue, propertyChangedCallback)
+        {
+        }
+    }
+
+    [Flags]
+    public enum FrameworkPropertyMetadataOptions
+    {
+        None = 0,
+        AffectsMeasure = 1,
+        AffectsArrange = 2,
+        AffectsParentMeasure = 4,
+        AffectsParentArrange = 8,
+        AffectsRender = 16,
+        Inherits = 32
+    }
+
     public class Style : DispatcherObject
     {
     }

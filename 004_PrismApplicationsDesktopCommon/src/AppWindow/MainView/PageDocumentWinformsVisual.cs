@@ -315,13 +315,28 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
         }
 
         /// <summary>
-        /// The align, spacing and size commands of the page on the canvas act on its selected
-        /// widgets; sheets add their own handling (highlighting).
+        /// An element added to the page on the canvas is put on the canvas, one removed from it
+        /// is taken off; the align, spacing and size commands act on its selected widgets; sheets
+        /// add their own handling (highlighting).
         /// </summary>
         public virtual void HandleCommandAfterExecution(Prism.Runtime.AES.Commands.ICommand command, CommandEventArgs e)
         {
             if (_view == null || _view.Canvas.FreezeCommandExecution || _view.Canvas.PageDocument != _doc)
                 return;
+            var added = command is AddElementCommand ? ((AddElementCommand)command).NewDocument as ElementDocument : null;
+            if (added != null && !_view.Canvas.Elements.Contains(added.DID) && CreateElement(added) != null)
+            {
+                var host = (MovableGraphicElement)added.VisualHost;
+                host.SetCanvas(_view.Canvas);
+                _view.Canvas.Add(host);
+                added.View.HandleAfterAttachedToCanvas();
+            }
+            if (command is RemoveElementsCommand)
+            {
+                string[] ids = ((RemoveElementsCommand)command).IdsToRemove;
+                _view.Canvas.Remove(ids, false);
+                Array.ForEach(ids, RemoveChild_Internal);
+            }
             CanvasCommandBehaviors.Apply(_view.Canvas, command);
         }
     }

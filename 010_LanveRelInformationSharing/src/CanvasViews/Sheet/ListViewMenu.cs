@@ -66,7 +66,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			_resetSelection.IsFirstInGroup = true;
 			// Copy is added before Clear Selection, so Clear Selection ends up second in the data
 			// group until the author items insert the data browser.
-			AddToGroup(_dataGroupName, new CommandMenuItem("Copy Selected Text", _host.ContextCommands["Widget_CopySelectionText"]));			
+			AddToGroup(_dataGroupName, new CommandMenuItem("Copy Selected Text", _host.ContextCommands[LanveRel.InformationSharing.Commands.CopySelectedMembersTextCommand.Key]));			
 			AddToGroup(_dataGroupName, _resetSelection);
 		}
 		private void AddAuthorItems()

@@ -191,7 +191,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             };
 
             AddToGroup(_dataGroupName, new CommandMenuItem("Find Members...", _host.ContextCommands["Combo_ShowQuickFind"]));
-            AddToGroup(_dataGroupName, new CommandMenuItem("Copy Selected Text", _host.ContextCommands["Widget_CopySelectionText"]));
+            AddToGroup(_dataGroupName, new CommandMenuItem("Copy Selected Text", _host.ContextCommands[CopySelectedMembersTextCommand.Key]));
             AddToGroup(_dataGroupName, _resetSelection);
             AddToGroup(_dataGroupName, _invertSelection);
         }

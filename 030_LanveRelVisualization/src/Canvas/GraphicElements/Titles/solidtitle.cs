@@ -276,6 +276,8 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Titles
             // create a solid body fill:
             using (Region r = new Region())
             {
+                // a new region is infinite: emptied, the unions below are what it holds
+                r.MakeEmpty();
                 if (bodyDef.C1.A > 0 || bodyDef.C2.A > 0)
                 {
                     // union with inner rectangle, remove the title rectangle, clip to visib;e are:
