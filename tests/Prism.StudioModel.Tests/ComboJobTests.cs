@@ -33,7 +33,7 @@ namespace Prism.StudioModel.Tests
     {
         static bool _providers;
 
-        static void Execute(ICommand command, Action start = null)
+        internal static void Execute(ICommand command, Action start = null)
         {
             if (start != null) start(); else command.Execute();
             var waited = Stopwatch.StartNew();
@@ -44,7 +44,7 @@ namespace Prism.StudioModel.Tests
 
         // A CSV file imported as the Information Source Wizard ends: one dimension per column, a
         // summed measure per numeric column.
-        static DataSourceDocument ImportCsv(Environment env, string file)
+        internal static DataSourceDocument ImportCsv(Environment env, string file)
         {
             var schema = new DelimitedCSVSchema { Delimiter = ",", FirstRowAsFieldsNames = true };
             var db = new CSVDatabase(new CSVConnectionProperties(file, null, null, schema));
@@ -68,18 +68,22 @@ namespace Prism.StudioModel.Tests
             return add.InformationSourceDocument.Datasources[0];
         }
 
+        // The CSV provider and the local store's, as the desktop program registers them (the engine
+        // registers Abacus only).
+        internal static void RegisterProviders()
+        {
+            if (_providers)
+                return;
+            DatabaseManager.Register("CSV", typeof(CSVDatabase));
+            DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
+            _providers = true;
+        }
+
         // A new dashboard on the CSV file's source, built by the caller with 010's own classes and
         // saved with the dashboard storage, as the Studio model's SaveAs writes it.
         static void SaveDashboard(string csv, string file, Action<LanveRel.InformationSharing.Documents.PrismDocument, DataSourceDocument> build)
         {
-            // the CSV provider and the local store's, as the desktop program registers them (the
-            // engine registers Abacus only)
-            if (!_providers)
-            {
-                DatabaseManager.Register("CSV", typeof(CSVDatabase));
-                DatabaseManager.Register("SQLite", typeof(Prism.Libraries.QuestionComposition.Databases.SQLite.SQLiteDatabase));
-                _providers = true;
-            }
+            RegisterProviders();
             var env = ApplicationInstance.Instance.CreateEnvironment(PrismEnvironmentType.Authoring | PrismEnvironmentType.Desktop);
             var create = NewPrismDocumentCommand.GetCommand(env);
             Execute(create);
@@ -95,15 +99,17 @@ namespace Prism.StudioModel.Tests
 
         // A members combo on the source's dimension, the element AddElement makes (its command is
         // attached for desktop hosts only).
-        static void AddCombo(SheetDocument sheet, DataSourceDocument dsd, string dimension)
+        static MembersComboBoxDocument AddCombo(SheetDocument sheet, DataSourceDocument dsd, string dimension)
         {
             var combo = (MembersComboBoxDocument)HierarchyFactory.CreateElement(sheet, typeof(MembersComboBoxDocument), 0);
             combo.Set = new AllMemberSet(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == dimension));
             Execute(combo.CreateContextCommand("IntelliApp_RefreshElement"));
+            return combo;
         }
 
-        // Jobs: a dashboard saved with a members combo on a CSV source's Region opens in the Studio
-        // model with its combo; Select picks members of the combo and ClearSelection drops them.
+        // Jobs: a dashboard saved with a multi-selection members combo on a CSV source's Region opens
+        // in the Studio model with its combo; Select picks members of the combo and ClearSelection
+        // drops them.
         [Fact]
         public void SavedCombo_Opens_SelectAndClearSelection()
         {
@@ -114,7 +120,14 @@ namespace Prism.StudioModel.Tests
             {
                 StudioHost.Run(() =>
                 {
-                    SaveDashboard(csv, file, (doc, dsd) => AddCombo((SheetDocument)doc.Children[0], dsd, "Region"));
+                    SaveDashboard(csv, file, (doc, dsd) =>
+                    {
+                        var combo = AddCombo((SheetDocument)doc.Children[0], dsd, "Region");
+                        // More Settings > Multi Selection (a new combo selects one member)
+                        var multi = (UpdateComboToMultiSelectionCommand)combo.CreateContextCommand(UpdateComboToMultiSelectionCommand.Key);
+                        multi.State = true;
+                        Execute(multi);
+                    });
                     using (var opened = PSM.Open(file))
                     {
                         var widget = opened.Pages.SelectMany(p => p.Widgets).OfType<PrismMembersComboWidget>().Single();
