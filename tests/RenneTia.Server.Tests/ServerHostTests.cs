@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ServiceModel;
+using System.Threading;
 using RenneTia.Server;
 using RenneTia.Shared;
 using RenneTia.Shared.Interfaces;
@@ -64,6 +65,31 @@ namespace RenneTia.Server.Tests
                     var fault = Assert.Throws<FaultException<LicensingFault>>(() => client.Service.BuildCube(new ECube("cube1"), new ProcessInfo(ProcessType.Full), true));
                     Assert.Equal(Prism.OxygenLicense.Instance.State, fault.Detail.LicenseState);
                 }
+            }
+            finally
+            {
+                runtime.Stop();
+            }
+        }
+
+        // The console lists a server's cubes through its management events client, which subscribes
+        // at the server's management address.
+        [Fact]
+        public void ManagementEventsClientSubscribesAtTheManagementAddress()
+        {
+            var runtime = StartOnLoopback(18730, 18731);
+            try
+            {
+                Exception fault = null;
+                var started = new ManualResetEventSlim();
+                var client = ManagementEventsClient.CreateClient(BindingType.NetTcp, "127.0.0.1:18730");
+                client.Faulted += (s, e) => fault = e.Args;
+                client.BeforeClientInitialized += (s, e) => started.Set();
+                Assert.True(started.Wait(TimeSpan.FromSeconds(30)));
+                // Disposing waits for the first ping (the subscription) and unsubscribes; a call to
+                // a service the host lacks is left unanswered here.
+                Assert.True(System.Threading.Tasks.Task.Run(() => client.Dispose()).Wait(TimeSpan.FromSeconds(30)));
+                Assert.Null(fault);
             }
             finally
             {

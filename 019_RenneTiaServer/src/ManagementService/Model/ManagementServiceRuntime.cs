@@ -7,8 +7,8 @@ using RenneTia.Shared.WCF;
 namespace RenneTia.ManagementService.Model
 {
     /// <summary>
-    /// Hosts the cube management service (IRenneTiaService) and the cube testing service on the
-    /// management port of the preferences; starts the query runtime too unless told not to.
+    /// Hosts the cube management service (IRenneTiaService) with its management events service, and
+    /// the cube testing service, on the management port of the preferences; starts the query runtime too unless told not to.
     /// </summary>
     public class ManagementServiceRuntime : ServiceHostRuntime
     {
@@ -24,7 +24,8 @@ namespace RenneTia.ManagementService.Model
         {
             base.StartCore();
             Service = new RenneTiaService(Preferences, () => { Stop(); Start(); });
-            Open<IRenneTiaService>(Service, Preferences.ManagementServiceTcpPort);
+            // The management events service answers on the management port, where its clients look.
+            Open<IRenneTiaService, IManagementEventsService>(Service, Preferences.ManagementServiceTcpPort);
             // The testing service sits as far above the management port as its default port above the management default.
             Open<ICloudTestingService>(Service, Preferences.ManagementServiceTcpPort + WcfBindings.GetDefaultClientPort<ICloudTestingService>(BindingType) - WcfBindings.GetDefaultClientPort<IRenneTiaService>(BindingType));
             if (IsStartingQueryService)

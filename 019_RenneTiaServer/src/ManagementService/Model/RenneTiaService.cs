@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.ServiceModel;
@@ -8,6 +9,7 @@ using RenneTia.Shared;
 using RenneTia.Shared.DataContext;
 using RenneTia.Shared.Interfaces;
 using RenneTia.Shared.Types;
+using RenneTia.Shared.WCF;
 
 namespace RenneTia.ManagementService.Model
 {
@@ -18,10 +20,11 @@ namespace RenneTia.ManagementService.Model
     /// AbacusDBfarmNotUpFault.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class RenneTiaService : IRenneTiaService, ICloudTestingService
+    public class RenneTiaService : IRenneTiaService, ICloudTestingService, IManagementEventsService
     {
         readonly Action _restart;
         readonly object _sync = new object();
+        readonly List<IManagementEvents> _subscribers = new List<IManagementEvents>();
         ServerPreferences _preferences;
 
         public RenneTiaService(ServerPreferences preferences, Action restart)
@@ -35,6 +38,23 @@ namespace RenneTia.ManagementService.Model
         public bool Ping() { return true; }
 
         public bool TestService() { return true; }
+
+        // Management events: a subscribed client is called back on cube changes (with no engine,
+        // the catalog never changes); pings keep the subscription alive.
+        public void Subscribe()
+        {
+            var callback = OperationContext.Current.GetCallbackChannel<IManagementEvents>();
+            lock (_subscribers)
+                if (!_subscribers.Contains(callback))
+                    _subscribers.Add(callback);
+        }
+
+        public void Unsubscribe()
+        {
+            var callback = OperationContext.Current.GetCallbackChannel<IManagementEvents>();
+            lock (_subscribers)
+                _subscribers.Remove(callback);
+        }
 
         public string GetVersion() { return typeof(RenneTiaService).Assembly.GetName().Version.ToString(); }
 
