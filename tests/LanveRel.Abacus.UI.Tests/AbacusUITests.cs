@@ -140,6 +140,17 @@ namespace LanveRel.Abacus.UI.Tests
             }
             Assert.DoesNotContain(ServerHistory.Fetch(), c => c.Server.Equals(server, StringComparison.OrdinalIgnoreCase));
         }
+
+        // Job: the server lists' local server entry connects to this machine's cube service.
+        [Fact]
+        public void LocalServerEntryIsThisMachinesNetTcpAddress()
+        {
+            string local = ServerHistory.LocalHost.Server;
+            var uri = RenneTia.Shared.WCF.WcfBindings.GetEndPointAddressUri<RenneTia.Shared.Interfaces.IRenneTiaService>(
+                RenneTia.Shared.WCF.WcfBindings.DetermineBindingType(local), local, RenneTia.Shared.WCF.WcfBindings.TryGetPort(local));
+            Assert.Equal("net.tcp://localhost:810/RenneTiaService", uri.ToString());
+            Assert.True(RenneTia.Shared.WCF.WcfBindings.IsLocalHost(local));
+        }
     }
 }
 

@@ -13,6 +13,12 @@ namespace RenneTia.Shared.WCF
         public const int DefaultTcpPort = 810;
         public const int DefaultHttpPort = 8810;
 
+        /// <summary>
+        /// The server lists' entry for the local server (the manager's and the console's local
+        /// host): it stands for this machine.
+        /// </summary>
+        public const string LocalServerName = "Machine Name";
+
         static readonly string[] ServiceOrder = { "RenneTiaService", "QueryService", "CloudTestingService" };
 
         public static Binding GetBinding<TService>(BindingType bindingType, bool isServer = false)
@@ -174,7 +180,8 @@ namespace RenneTia.Shared.WCF
         }
 
         /// <summary>
-        /// The bare host name of "scheme://host:port/path" or "host:port".
+        /// The bare host name of "scheme://host:port/path" or "host:port"; the local server's entry
+        /// is localhost.
         /// </summary>
         static string StripHost(string address)
         {
@@ -188,7 +195,8 @@ namespace RenneTia.Shared.WCF
                 return uri.Host;
             }
             int colon = address.IndexOf(':');
-            return colon >= 0 ? address.Substring(0, colon) : address;
+            string host = colon >= 0 ? address.Substring(0, colon) : address;
+            return host.Equals(LocalServerName, StringComparison.OrdinalIgnoreCase) ? "localhost" : host;
         }
     }
 }
