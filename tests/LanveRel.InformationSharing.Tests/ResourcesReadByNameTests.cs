@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,19 +15,13 @@ namespace LanveRel.InformationSharing.Tests
     // The string tables and images that the screens read by name, shipped in their parts.
     public class ResourcesReadByNameTests
     {
-        // Job: each string table of 003 and 010 answers through its Designer class (a table that is not
+        // Job: each string table of 010 answers through its Designer class (a table that is not
         // embedded under the Designer's base name throws MissingManifestResourceException).
         [Fact]
         public void StringTables_AnswerThroughTheirDesignerClasses()
         {
             var answers = new[]
             {
-                AbacusLocalized.Diagram.OpenWindow_Title,
-                AbacusLocalized.ErrorMessages.ErrorFromServer,
-                AbacusLocalized.CloudConnectivity.ChangeDatabase_OpenFileDialog_Title,
-                AbacusLocalized.PrePostPlugins.PreExecutionPlugins_Title,
-                AbacusLocalized.ServerPreferences.WindowTitle,
-                AbacusLocalized.SqlTableEditor.Window_Title_WithTableName,
                 Actions.Resources.ActionsResources.ApplyScopeCaption,
                 Resources.DataboundProperties.DataBarFormatName,
                 Resources.WpfTooltulItems.SortHeader,
@@ -34,6 +29,23 @@ namespace LanveRel.InformationSharing.Tests
                 ViewModels.DimensionExplorer.resources.ViewModelNames.DimensionMemberListViewModel_Caption,
             };
             Assert.All(answers, answer => Assert.False(string.IsNullOrEmpty(answer)));
+        }
+
+        // Job: every entry the Designer classes of 003's string tables read is held by its table (a
+        // missing key answers null, and a message formatted from it throws).
+        [Fact]
+        public void StringTables_Of003_HoldEveryEntryTheirDesignerClassesRead()
+        {
+            Type[] types;
+            try { types = typeof(AbacusLocalized.Browser).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }
+            var entries = types
+                .Where(t => t != null && t.Namespace == typeof(AbacusLocalized.Browser).Namespace && t.GetProperty("ResourceManager", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                .SelectMany(t => t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(p => p.Name != "ResourceManager" && p.Name != "Culture")
+                .ToList();
+            Assert.Equal(19, entries.Select(p => p.DeclaringType).Distinct().Count());
+            Assert.All(entries, p => Assert.True(p.GetValue(null) != null, p.DeclaringType.Name + "." + p.Name));
         }
 
         // Job: a widget shown on the dashboard's canvas gets the header buttons of 010's package, whose
