@@ -3,7 +3,9 @@ using System.Windows.Forms;
 using LanveRel.InformationSourceManager;
 using LanveRel.InformationSourceManager.Abacus.Model;
 using LanveRel.InformationSourceWizard;
+using Tables = LanveRel.InformationSourceWizard.Views.Database.Tables;
 using LanveRel.InformationSourceWizard.Views.NewConnection;
+using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Environment = Prism.Runtime.AES.Host.Environment;
 using Table = LanveRel.InformationSourceManager.Abacus.Model.Table;
@@ -32,17 +34,30 @@ namespace LanveRel.Abacus.UI.Wizard
                 data.Provider = providerName;
 
             env.FrameManager.ShowFloatingModal(typeof(NewConnectionView), data);
-            if (data.Result != MasterWizardData.RESULT.SUCCESS || data.MultipleTables == null || data.MultipleTables.IsEmpty)
+            if (data.Result != MasterWizardData.RESULT.SUCCESS)
+                return null;
+            // The database views list their chosen tables in MultipleTables; the file views (CSV,
+            // spreadsheet) leave their one table in MDD.
+            if ((data.MultipleTables == null || data.MultipleTables.IsEmpty) && data.MDD != null)
+            {
+                data.MultipleTables = new Tables();
+                data.MultipleTables.Add(data.MDD.TableSchema as TableSchema, data.MDD.OriginalTable, string.Empty, data.MDD.Culture, null);
+                data.MultipleTables[0].MDD = data.MDD;
+            }
+            if (data.MultipleTables == null || data.MultipleTables.IsEmpty)
                 return null;
 
             var db = data.DataBase;
             for (int i = 0; i < data.MultipleTables.Count; i++)
             {
                 var table = data.MultipleTables[i];
-                if (table.ISI != null || table.MDD == null)
+                if (table.ISI != null || table.TableSchema == null)
                     continue;
+                // With a cube to add to, the database views leave each table's definition to be
+                // made from its schema.
                 var declaration = new MetaDataDeclaration();
-                declaration.Definitions.Add(table.MDD);
+                declaration.Definitions.Add(table.MDD ?? new MetaDataDefinition(table.TableName, table.TableSchema.TableName, data.Provider,
+                    db == null ? null : db.DatabaseName, table.TableSchema.TableName, table.TableSchema));
                 table.ISI = new InfosourceInfo(data.Provider, db == null ? null : db.ServerName, db == null ? null : db.DatabaseName, table.TableName,
                     data.UserName, data.Password, string.IsNullOrEmpty(data.UserName) && string.IsNullOrEmpty(data.Password), declaration, false, null, -1);
                 if (db != null)

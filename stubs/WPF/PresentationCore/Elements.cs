@@ -27,6 +27,12 @@ namespace System.Windows
         {
         }
 
+        // Nothing takes the keyboard focus headless.
+        public virtual bool Focus()
+        {
+            return false;
+        }
+
         protected virtual void OnKeyDown(System.Windows.Input.KeyEventArgs e)
         {
         }

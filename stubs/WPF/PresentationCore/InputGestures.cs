@@ -1,5 +1,5 @@
 // Stand-in for WPF's input gestures (PresentationCore, System.Windows.Input): the gesture
-// collection commands keep. No keyboard reaches a headless program.
+// collection commands keep and the key gestures in it. No keyboard reaches a headless program.
 using System.Collections.ObjectModel;
 
 namespace System.Windows.Input
@@ -8,7 +8,24 @@ namespace System.Windows.Input
     {
     }
 
+    public class KeyGesture : InputGesture
+    {
+        public KeyGesture(Key key, ModifierKeys modifiers)
+        {
+            Key = key;
+            Modifiers = modifiers;
+        }
+
+        public Key Key { get; private set; }
+        public ModifierKeys Modifiers { get; private set; }
+    }
+
     public sealed class InputGestureCollection : Collection<InputGesture>
     {
+        public new int Add(InputGesture inputGesture)
+        {
+            base.Add(inputGesture);
+            return Count - 1;
+        }
     }
 }

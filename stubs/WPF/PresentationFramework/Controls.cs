@@ -42,7 +42,14 @@ namespace System.Windows
 
         public event EventHandler Closed;
 
+        // Never raised headless: no window is activated.
+        public event EventHandler Activated;
+
         public void Show()
+        {
+        }
+
+        public void Hide()
         {
         }
 
@@ -56,6 +63,10 @@ namespace System.Windows
         }
 
         protected virtual void OnSourceInitialized(EventArgs e)
+        {
+        }
+
+        protected virtual void OnClosed(EventArgs e)
         {
         }
     }

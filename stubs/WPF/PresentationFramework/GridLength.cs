@@ -18,6 +18,10 @@ namespace System.Windows
         readonly double _value;
         readonly GridUnitType _unitType;
 
+        public GridLength(double pixels) : this(pixels, GridUnitType.Pixel)
+        {
+        }
+
         public GridLength(double value, GridUnitType type)
         {
             _value = type == GridUnitType.Auto ? 1.0 : value;
