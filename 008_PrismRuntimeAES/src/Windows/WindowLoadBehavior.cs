@@ -8,8 +8,9 @@ namespace Prism.Runtime.AES.Windows
         None,
         Show,
         ShowModal,
-        // Other names callers use; a window loaded but not shown has None.
-        UnhideOnly = None,
+        // Other names callers use; a window loaded but not shown has None. UnhideOnly is the
+        // RenneTia manager's main window, which shows without blocking.
+        UnhideOnly = Show,
         NoPlugins = None,
         LoadAndShow = Show,
         LoadAndShowModal = ShowModal,
