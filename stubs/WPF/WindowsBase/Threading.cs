@@ -154,18 +154,26 @@ namespace System.Windows.Threading
             return Send(method, null);
         }
 
-        // Work from another thread waits for the dispatcher's thread to run it.
+        // Work from another thread waits for the dispatcher's thread to run it; once that thread
+        // has ended, nothing runs the work (as on a dispatcher that has shut down).
         object Send(Delegate method, object[] args)
         {
             if (_loop == null || CheckAccess())
                 return Run(method, args);
             object result = null;
             ExceptionDispatchInfo failed = null;
-            _loop.Send(_ =>
+            using (var done = new ManualResetEvent(false))
             {
-                try { result = Run(method, args); }
-                catch (Exception e) { failed = ExceptionDispatchInfo.Capture(e); }
-            }, null);
+                _loop.Post(_ =>
+                {
+                    try { result = Run(method, args); }
+                    catch (Exception e) { failed = ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                }, null);
+                while (!done.WaitOne(100))
+                    if (!Thread.IsAlive)
+                        return null;
+            }
             if (failed != null)
                 failed.Throw();
             return result;
