@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -12,6 +13,7 @@ using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Host;
+using Prism.Runtime.AES.Tools;
 using Xunit;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
@@ -27,7 +29,7 @@ namespace Prism.Applications.Desktop.Common.Tests
         static SynchronizationContext _ui;
 
         // The desktop program's start (AppRoot) on a window-message thread of its own, headless.
-        static void Run(Action work)
+        internal static void Run(Action work)
         {
             if (_ui == null)
             {
@@ -48,6 +50,12 @@ namespace Prism.Applications.Desktop.Common.Tests
                     }
                     catch (Exception e) { failed = e; }
                     ready.Set();
+                    // a failed command's error window waits for a click: the user closes it (its calls
+                    // into user32 to redraw have no entry point here)
+                    Application.ThreadException += (s, e) => { if (!(e.Exception is EntryPointNotFoundException)) ExceptionDispatchInfo.Capture(e.Exception).Throw(); };
+                    var errorWindows = new System.Windows.Forms.Timer { Interval = 200 };
+                    errorWindows.Tick += (s, e) => { foreach (var form in Application.OpenForms.OfType<ExceptionWindow>().ToArray()) form.Close(); };
+                    errorWindows.Start();
                     Application.Run();
                 });
                 thread.IsBackground = true;
@@ -63,16 +71,33 @@ namespace Prism.Applications.Desktop.Common.Tests
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
 
-        static void Execute(ICommand command, Action start)
+        internal static void Execute(ICommand command, Action start)
         {
             start();
+            WaitFor(() => !command.Running, command.Name + " did not finish");
+        }
+
+        // Lets the window messages run until the condition holds.
+        internal static void WaitFor(Func<bool> condition, string timeout)
+        {
             var waited = Stopwatch.StartNew();
-            while (command.Running && waited.Elapsed < TimeSpan.FromSeconds(30))
+            while (!condition() && waited.Elapsed < TimeSpan.FromSeconds(30))
             {
                 Application.DoEvents();
                 Thread.Sleep(5);
             }
-            Assert.False(command.Running, command.Name + " did not finish");
+            Assert.True(condition(), timeout);
+        }
+
+        // File > New in the author's environment, whose window (the dashboard control) a form holds.
+        internal static SheetDocument NewSheet(out Environment env)
+        {
+            var app = ApplicationInstance.Instance;
+            env = new Environment(app.SynchronizationContext, app.Thread, PrismEnvironmentType.Author, typeof(PrismDocumentControl));
+            new Form().Controls.Add((Control)env.GetEnvironmentWindow());
+            var create = NewPrismDocumentCommand.GetCommand(env);
+            Execute(create, create.Execute);
+            return (SheetDocument)create.CreatedDocument.Children[0];
         }
 
         // Job: two widgets at different X selected on the sheet, Align Lefts puts both at the
@@ -83,13 +108,8 @@ namespace Prism.Applications.Desktop.Common.Tests
         {
             Run(() =>
             {
-                var app = ApplicationInstance.Instance;
-                var env = new Environment(app.SynchronizationContext, app.Thread, PrismEnvironmentType.Author, typeof(PrismDocumentControl));
-                var host = new Form();
-                host.Controls.Add((Control)env.GetEnvironmentWindow());
-                var create = NewPrismDocumentCommand.GetCommand(env);
-                Execute(create, create.Execute);
-                var sheet = (SheetDocument)create.CreatedDocument.Children[0];
+                Environment env;
+                var sheet = NewSheet(out env);
                 var view = ((PrismDocumentControl)env.GetEnvironmentWindow()).View;
 
                 // two rectangles dropped from the widgets gallery

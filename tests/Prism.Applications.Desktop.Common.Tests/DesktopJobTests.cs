@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Text;
 using System.Threading;
+using System.Windows.Input;
+using System.Xml.Linq;
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSourceManager.Expressions.Syntax;
 using Prism.Applications.Desktop.Common.Commands;
@@ -13,6 +16,7 @@ using Prism.Applications.Desktop.Common.Execution;
 using Prism.Applications.Desktop.Common.Models.Publish;
 using Prism.Applications.Desktop.Common.ViewModels.Publish;
 using Prism.Applications.Desktop.Common.Views.DataFormatting.Expressions;
+using Prism.Service.Migration;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base;
 using Prism.Service.Management;
@@ -81,8 +85,58 @@ namespace Prism.Applications.Desktop.Common.Tests
             Assert.True(new PublishServerVM(new PublishServer("http://host", "me@corp.com", "pw"), null).ConnectCommand_CanExecute(null));
         }
 
-        /// <summary>The web server's studio service on a free loopback port: ping, and validate
-        /// (valid for the password "right", upload only for me@corp.com).</summary>
+        // Publish window, a new user: the server, user and password typed into the window's boxes
+        // and Add server pressed, the Target folder group (bound to the chosen server) lists the
+        // server's folders and Publish is enabled. The window is WPF, which does not run here: its
+        // bindings are read from its XAML and followed on its view model as WPF follows them.
+        [Fact]
+        public void ServerAddedInTheWindowListsItsFoldersAndEnablesPublish()
+        {
+            var xaml = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../004_PrismApplicationsDesktopCommon/src/Views/Publish/PublishWindow.xaml"));
+            using (var server = new StudioService())
+                AlignJobTests.Run(() =>
+                {
+                    Prism.Runtime.AES.Host.Environment env;
+                    var window = new PublishManagerVM(new PublishRequest((LanveRel.InformationSharing.Documents.PrismDocument)AlignJobTests.NewSheet(out env).Parent));
+                    // (the window's ViewModel_Changed, on its view model)
+                    window.ServersViewModel = new PublishServersVM(window);
+                    var added = Bound(window, Binding(xaml, "StackPanel", "DataContext"));
+                    Set(added, Binding(xaml, "TextBox", "Text", 0), server.Address);
+                    Set(added, Binding(xaml, "TextBox", "Text", 1), "me@corp.com");
+                    Set(added, Binding(xaml, "PasswordBox", "BoundPasswordBox.BoundPassword"), "right");
+                    ((ICommand)Bound(added, Binding(xaml, "Button", "Command", 0))).Execute(null);
+
+                    var chosen = (PublishServerVM)Bound(window, Binding(xaml, "GroupBox", "DataContext"));
+                    AlignJobTests.WaitFor(() => chosen.Progress == PublishServerVM.ProgressIndications.FetchedFolders && chosen.Indications == PublishServerVM.ServerIndications.None, "no folders");
+                    Assert.Equal(new[] { "/Sales", "/Team" }, ((IEnumerable<WebFolder>)Bound(chosen, Binding(xaml, "ComboBox", "ItemsSource"))).Select(f => f.Path));
+                    Assert.True(((ICommand)Bound(window, Binding(xaml, "Button", "Command", 1))).CanExecute(null));
+                });
+        }
+
+        // The path of the publish window's binding ("{Binding A.B, ...}") on the n-th element that
+        // binds the attribute.
+        static string[] Binding(XDocument xaml, string element, string attribute, int n = 0)
+        {
+            return xaml.Descendants().Where(e => e.Name.LocalName == element)
+                .Select(e => e.Attributes().FirstOrDefault(a => a.Name.LocalName == attribute)).Where(a => a != null)
+                .ElementAt(n).Value.Substring("{Binding ".Length).Split(',', '}')[0].Split('.');
+        }
+
+        static object Bound(object source, IEnumerable<string> path)
+        {
+            foreach (string name in path)
+                source = source.GetType().GetProperty(name).GetValue(source);
+            return source;
+        }
+
+        static void Set(object source, string[] path, object value)
+        {
+            source = Bound(source, path.Take(path.Length - 1));
+            source.GetType().GetProperty(path.Last()).SetValue(source, value);
+        }
+
+        /// <summary>The web server's studio service on a free loopback port: ping, validate
+        /// (valid for the password "right", upload only for me@corp.com) and folders.</summary>
         sealed class StudioService : IDisposable
         {
             readonly HttpListener _listener = new HttpListener();
@@ -117,6 +171,8 @@ namespace Prism.Applications.Desktop.Common.Tests
                         bool upload = valid && ctx.Request.QueryString["u"] == "me@corp.com";
                         body = "{\"IsValid\":" + (valid ? "true" : "false") + ",\"CanUpload\":" + (upload ? "true" : "false") + "}";
                     }
+                    else if (ctx.Request.Url.AbsolutePath.EndsWith("/folders"))
+                        body = "[{\"Path\":\"/Sales\"},{\"Path\":\"/Team\"}]";
                     byte[] bytes = Encoding.UTF8.GetBytes(body);
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     ctx.Response.Close();

@@ -13,7 +13,8 @@ namespace LanveRel.InformationSharing.Commands
 	/// <summary>
 	/// Exports the widget (grid, chart, list ...) the command is attached to into an Excel file in
 	/// the temp folder and opens it. EnumValue holds the ExportToExcel.ExportStyle flags the grid
-	/// menu toggles (merged 2, grouped 4, all cells 8, formatting 16); ExportToExcelAction sets 24.
+	/// menu toggles (merged 2, grouped 4, all cells 8, formatting 16); ExportToExcelAction sets 24;
+	/// the author window's menu items hand their choice as CommandParameter.
 	/// </summary>
 	[CommandSettings(Key, true, true)]
 	public class ExportWidgetsToExcelCommand : DocCommand
@@ -33,6 +34,23 @@ namespace LanveRel.InformationSharing.Commands
 		}
 
 		public int EnumValue { get; set; }
+
+		/// <summary>
+		/// A menu item's Tag, one bit a choice (2 merged, 4 merged with formatting, 8 grouped, 16
+		/// grouped with formatting, 32 all cells, 64 all cells with formatting), taken as EnumValue.
+		/// </summary>
+		public override string CommandParameter
+		{
+			get { return base.CommandParameter; }
+			set
+			{
+				base.CommandParameter = value;
+				int tag = int.Parse(value);
+				ExportToExcel.ExportStyle style = tag <= 4 ? ExportToExcel.ExportStyle.Merged
+					: tag <= 16 ? ExportToExcel.ExportStyle.Grouped : ExportToExcel.ExportStyle.AllCells;
+				EnumValue = (int)((tag & 0x54) != 0 ? style | ExportToExcel.ExportStyle.Formating : style);
+			}
+		}
 
 		public override void ExecutionBody()
 		{

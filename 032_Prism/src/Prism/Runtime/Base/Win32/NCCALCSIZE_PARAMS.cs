@@ -1,9 +1,10 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace Prism.Runtime.Base.Win32
 {
 	/// <summary>
-	/// Sequential layout: three RECTs, then WINDOWPOS.
+	/// Sequential layout: three RECTs, then the pointer to the WINDOWPOS.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
 	public struct NCCALCSIZE_PARAMS
@@ -14,9 +15,6 @@ namespace Prism.Runtime.Base.Win32
 
 		public RECT rectClientBeforeMove;
 
-		/// <summary>
-		/// Here WINDOWPOS is held by value although its name reads as a pointer.
-		/// </summary>
-		public WINDOWPOS lpPos;
+		public IntPtr lpPos;
 	}
 }
