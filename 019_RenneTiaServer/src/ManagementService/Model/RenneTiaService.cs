@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.ServiceModel;
@@ -24,7 +23,6 @@ namespace RenneTia.ManagementService.Model
     {
         readonly Action _restart;
         readonly object _sync = new object();
-        readonly List<IManagementEvents> _subscribers = new List<IManagementEvents>();
         ServerPreferences _preferences;
 
         public RenneTiaService(ServerPreferences preferences, Action restart)
@@ -39,21 +37,14 @@ namespace RenneTia.ManagementService.Model
 
         public bool TestService() { return true; }
 
-        // Management events: a subscribed client is called back on cube changes (with no engine,
-        // the catalog never changes); pings keep the subscription alive.
+        // Management events: a client subscribes to be called back on cube changes; with no engine
+        // the catalog never changes, so no subscriber is ever called back and none is kept.
         public void Subscribe()
         {
-            var callback = OperationContext.Current.GetCallbackChannel<IManagementEvents>();
-            lock (_subscribers)
-                if (!_subscribers.Contains(callback))
-                    _subscribers.Add(callback);
         }
 
         public void Unsubscribe()
         {
-            var callback = OperationContext.Current.GetCallbackChannel<IManagementEvents>();
-            lock (_subscribers)
-                _subscribers.Remove(callback);
         }
 
         public string GetVersion() { return typeof(RenneTiaService).Assembly.GetName().Version.ToString(); }
