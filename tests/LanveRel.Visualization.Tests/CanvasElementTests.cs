@@ -75,7 +75,8 @@ namespace LanveRel.Visualization.Tests
                 CanvasGrid.DEFAULT_COL_WIDTH, CanvasGrid.DEFAULT_ROW_HEIGHT);
             Assert.Equal(cell, grid.ConvertIndexToGrid(new Position(2, 1)));
             Assert.Equal(new Position(2, 1), grid.ConvertGridToIndex(new Point(100, 50), true));
-            Assert.True(grid.ConvertGridToIndex(new Point(1000, 50), true).IsEmpty());
+            Assert.Equal(new Position(2, 2), grid.ConvertGridToIndex(new Point(1000, 50), true));
+            Assert.True(grid.ConvertGridToIndex(new Point(1000, 50), false).IsEmpty());
         }
     
 

@@ -21,10 +21,10 @@ namespace LanveRel.Visualization.Tests
             rows[0].Height = 10;
             Assert.Equal(10, rows[1].Top);
             Assert.Equal(1, rows.RowAtPoint(15, true));
-            // outside the rows: -1 when fitting to the grid, else the nearest row
-            Assert.Equal(-1, rows.RowAtPoint(500, true));
-            Assert.Equal(2, rows.RowAtPoint(500, false));
-            Assert.Equal(0, rows.RowAtPoint(-5, false));
+            // outside the rows: the nearest row when fitting to the grid, else -1
+            Assert.Equal(2, rows.RowAtPoint(500, true));
+            Assert.Equal(0, rows.RowAtPoint(-5, true));
+            Assert.Equal(-1, rows.RowAtPoint(500, false));
         }
 
         [Fact]

@@ -164,8 +164,10 @@ namespace Prism.StudioModel.Tests
                     SaveDashboard(csv, file, (doc, dsd) =>
                     {
                         var sheet = (SheetDocument)doc.Children[0];
-                        // bound as the data editor applies its panels
-                        var pivot = (PivotDocument)HierarchyFactory.CreateElement(sheet, typeof(PivotDocument), 0);
+                        // from the widgets gallery, bound as the data editor applies its panels
+                        var add = (AddElementCommand)sheet.CreateContextCommand(AddElementCommand.Key);
+                        Execute(add, () => add.Execute(HierarchyFactory.GetManifest(typeof(PivotDocument)), 0));
+                        var pivot = (PivotDocument)add.NewDocument;
                         var panels = pivot.Panels;
                         panels.First(p => p.Type == PanelType.Rows).Sets.Add(dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region").CreateAllMembersSet());
                         panels.First(p => p.Type == PanelType.Columns).Sets.Add(new Set(MemberSlicer.CreateFromMember(dsd.DataSource.FindMeasureByCaption("Amount")[0])));

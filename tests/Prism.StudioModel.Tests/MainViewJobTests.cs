@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -9,6 +10,9 @@ using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.Serialization;
 using LanveRel.IntelliAppServices;
 using LanveRel.IntelliAppServices.Tools;
+using LanveRel.Visualization.Canvas.Common;
+using LanveRel.Visualization.Canvas.GraphicElements;
+using LanveRel.Visualization.Canvas.Interfaces;
 using Prism.Applications.Desktop.Common.AppWindow;
 using Prism.Applications.Desktop.Common.AppWindow.MainView;
 using Prism.Libraries.QuestionComposition.Data;
@@ -115,6 +119,30 @@ namespace Prism.StudioModel.Tests
                 Assert.Empty(Tabs(view));
                 Assert.Empty(view.Canvas.Elements);
                 ApplicationInstance.Instance.CloseEnvironment(env);
+            });
+        }
+
+        // Job: the refreshed pivot's picture, as Export to PDF takes it, has its header row and its
+        // cells drawn below the title.
+        [Fact]
+        public void RefreshedPivotPicture_HasItsCells()
+        {
+            WithSavedDashboard(file =>
+            {
+                using (var opened = PSM.Open(file))
+                {
+                    opened.Refresh();
+                    var pivot = ((SheetDocument)opened.UnderlyingModel.Children[0]).Children.Cast<IDocument>().OfType<PivotDocument>().Single();
+                    var host = (GraphicElementContainer)pivot.VisualHost;
+                    using (var picture = (Bitmap)host.RenderToBitmap(new GraphicElementsCollection(1) { host }, null))
+                    {
+                        // rows below the title with anything but the background on them
+                        Color background = picture.GetPixel(0, picture.Height - 1);
+                        int inked = Enumerable.Range(((ITitled)host).TitleHeight + 1, picture.Height - ((ITitled)host).TitleHeight - 2)
+                            .Count(y => Enumerable.Range(0, picture.Width).Any(x => picture.GetPixel(x, y) != background));
+                        Assert.True(inked > picture.Height / 2, inked + " of " + picture.Height + " rows drawn");
+                    }
+                }
             });
         }
 

@@ -95,8 +95,8 @@ namespace LanveRel.Visualization.SIGrid
 			}
 
 			/// <summary>
-			/// Index of the column holding x. Outside the rows: -1 when fitToGrid, otherwise the
-			/// nearest column (first before, last after).
+			/// Index of the column holding x. Outside the columns: the nearest column (first before,
+			/// last after) when fitToGrid, otherwise -1.
 			/// </summary>
 			public int ColumnAtPoint(int x, bool fitToGrid)
 			{
@@ -112,7 +112,7 @@ namespace LanveRel.Visualization.SIGrid
 					else
 						return mid;
 				}
-				if (fitToGrid || m_List.Count == 0)
+				if (!fitToGrid || m_List.Count == 0)
 					return -1;
 				return x < 0 ? 0 : m_List.Count - 1;
 			}

@@ -644,7 +644,7 @@ namespace LanveRel.Visualization.SIGrid
 		//Extented Rectangle  --> Range
 		public Range ConvertGridToIndex(Rectangle rectangle)
 		{
-			// If any edge falls outside the grid, the whole result is Range.Empty.
+			// An edge outside the grid takes the nearest row or column.
 			int top = Rows.RowAtPoint(rectangle.Y, true);
 			int bottom = Rows.RowAtPoint(rectangle.Bottom, true);
 			int left = Columns.ColumnAtPoint(rectangle.X, true);

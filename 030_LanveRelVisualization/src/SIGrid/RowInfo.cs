@@ -109,8 +109,8 @@ namespace LanveRel.Visualization.SIGrid
 			}
 
 			/// <summary>
-			/// Index of the row holding y. Outside the rows: -1 when fitToGrid, otherwise the
-			/// nearest row (first above, last below).
+			/// Index of the row holding y. Outside the rows: the nearest row (first above, last
+			/// below) when fitToGrid, otherwise -1.
 			/// </summary>
 			public int RowAtPoint(int y, bool fitToGrid)
 			{
@@ -126,7 +126,7 @@ namespace LanveRel.Visualization.SIGrid
 					else
 						return mid;
 				}
-				if (fitToGrid || m_List.Count == 0)
+				if (!fitToGrid || m_List.Count == 0)
 					return -1;
 				return y < 0 ? 0 : m_List.Count - 1;
 			}
