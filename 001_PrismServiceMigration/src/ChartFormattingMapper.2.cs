@@ -52,21 +52,21 @@ namespace Prism.Service.Migration
           int len = 1;
           numberStyle = NumberStyle.C;
           // The digits after the one-letter code are the decimal places, e.g. "C2" gives currency
-          // with 2 places. A bare "C" leaves an empty string, which int.Parse rejects, so it
-          // throws here rather than falling through.
-          decimalPlaces = int.Parse(format.Substring(len, format.Length - len));
+          // with 2 places. A bare "C" has no digits and takes the culture's default places, as
+          // .NET formatting does.
+          decimalPlaces = format.Length > len ? int.Parse(format.Substring(len, format.Length - len)) : Culture.Current.NumberFormat.CurrencyDecimalDigits;
         }
         else if (format.StartsWith("N"))
         {
           int len = 1;
           numberStyle = NumberStyle.N;
-          decimalPlaces = int.Parse(format.Substring(len, format.Length - len));
+          decimalPlaces = format.Length > len ? int.Parse(format.Substring(len, format.Length - len)) : Culture.Current.NumberFormat.NumberDecimalDigits;
         }
         else if (format.StartsWith("P"))
         {
           int len = 1;
           numberStyle = NumberStyle.P;
-          decimalPlaces = int.Parse(format.Substring(len, format.Length - len));
+          decimalPlaces = format.Length > len ? int.Parse(format.Substring(len, format.Length - len)) : Culture.Current.NumberFormat.PercentDecimalDigits;
         }
         else
         {

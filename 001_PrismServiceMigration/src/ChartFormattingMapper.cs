@@ -207,7 +207,7 @@ namespace Prism.Service.Migration {
                 int startindex = labelStyle.IndexOf("P") + 1;
 
                 numberStyle = NumberStyle.Percentage;
-                decimalPlaces = int.Parse(labelStyle.Substring(startindex, labelStyle.Length - startindex));
+                decimalPlaces = labelStyle.Length > startindex ? int.Parse(labelStyle.Substring(startindex, labelStyle.Length - startindex)) : decimalPlaces;
                 format = "y";
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using Dundas.Charting.WinControl;
 using Xunit;
@@ -23,6 +24,21 @@ namespace Prism.Service.Migration.Tests
                 Assert.Equal(format[1], result["numberStyle"]);
                 Assert.Equal(int.Parse(format[2]), result["decimalPlaces"]);
             }
+        }
+
+        // A bare code has no digits and takes the culture's default places, as the desktop chart
+        // shows it.
+        [Fact]
+        public void BareAxisFormatCodeTakesCultureDecimalPlaces()
+        {
+            MethodInfo convert = typeof(ChartFormattingMapper).GetMethod("ConvertAxisFormat", BindingFlags.Static | BindingFlags.NonPublic);
+            var axis = new Axis();
+            axis.LabelStyle.Format = "C";
+
+            var result = (IDictionary<string, object>)convert.Invoke(null, new object[] { null, axis });
+
+            Assert.Equal("c", result["numberStyle"]);
+            Assert.Equal(CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits, result["decimalPlaces"]);
         }
     }
 }
