@@ -76,7 +76,7 @@ namespace Prism.Service.Migration
         {
             var desktopLegend = desktopView.Legends.OfType<Legend>().FirstOrDefault();
             if (desktopLegend == null)
-                return newd.Activate().legend().enabled = false;
+                return newd.Activate().legend(new { enabled = false });
 
             var verticalAlignment = ConvertLegendVerticalAlignment(desktopLegend);
             var horizontalAlignment = ConvertLegendHorizontalAlignment(desktopLegend);
