@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
+using System.Dynamic;
 using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSharing.CanvasViews.Sheet;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
@@ -64,13 +65,11 @@ namespace Prism.Service.Migration
                 fontColor = s.Points[0].FontColor;
             }
 
-            dynamic labelStyle = new
-            {
-                dataLabels = true,
-                style = ConvertLabel(font, fontColor),
-                color = fontColor,
-                formatter = dataLabel
-            };
+            dynamic labelStyle = new ExpandoObject();
+            labelStyle.dataLabels = true;
+            labelStyle.style = ConvertLabel(font, fontColor);
+            labelStyle.color = fontColor;
+            labelStyle.formatter = dataLabel;
 
             // Rotation is added only when the series has a non-zero angle, so unrotated labels
             // carry no rotation key at all.

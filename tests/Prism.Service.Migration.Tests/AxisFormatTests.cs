@@ -40,5 +40,18 @@ namespace Prism.Service.Migration.Tests
             Assert.Equal("c", result["numberStyle"]);
             Assert.Equal(CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits, result["decimalPlaces"]);
         }
+
+        // Job: chart migration - a series label format becomes the web data label format.
+        [Fact]
+        public void RotatedSeriesLabelsKeepTheirAngle()
+        {
+            MethodInfo convert = typeof(ChartFormattingMapper).GetMethod("ConvertChartSeriesDataLabel", BindingFlags.Static | BindingFlags.NonPublic);
+            var series = new Series("Sales") { ShowLabelAsValue = true, LabelFormat = "#VAL{N1}", FontAngle = 45 };
+
+            var result = (IDictionary<string, object>)convert.Invoke(null, new object[] { series, null });
+
+            Assert.Equal(true, result["dataLabels"]);
+            Assert.Equal(45, result["rotation"]);
+        }
     }
 }
