@@ -233,11 +233,11 @@ namespace Prism.Service.Migration
             }
             else if (chart is BasicChartDocument)
             {
-                chart.Data.Panels.TryGetValue("measures");
+                return chart.Data.Panels.TryGetValue("measures");
             }
             else if (chart is ScatterChartDocument)
             {
-                chart.Data.Panels.TryGetValue("size");
+                return chart.Data.Panels.TryGetValue("size");
             }
 
             return chart.Data.Panels.TryGetValue("MEASURES");
