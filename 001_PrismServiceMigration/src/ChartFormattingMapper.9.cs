@@ -355,10 +355,10 @@ namespace Prism.Service.Migration
                         }
 
                         seriesChart.borderWidth = borderWidth;
-                        // The colour written is always the first point's border colour with the
-                        // chosen alpha, even in the no-points branch.
+                        // The colour written is the first point's border colour with the chosen
+                        // alpha, or the series border colour when there are no points.
                         if (borderColor.A > 0 && borderWidth > 0)
-                            seriesChart.borderColor = s.Points[0].BorderColor.ToWebColorRGBA(borderColor.A);
+                            seriesChart.borderColor = (s.Points.Count > 0 ? s.Points[0].BorderColor : s.BorderColor).ToWebColorRGBA(borderColor.A);
                         else
                             seriesChart.borderColor = "transparent";
 
