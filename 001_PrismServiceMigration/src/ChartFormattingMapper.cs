@@ -22,7 +22,8 @@ namespace Prism.Service.Migration {
                 string name = combined[i].Name;
                 if (hasname.ContainsKey(name)) {
                     combined.RemoveAt(i);
-                    break;
+                    i--;
+                    continue;
                 }
                 hasname[name] = true;
             }
@@ -130,7 +131,7 @@ namespace Prism.Service.Migration {
             numberStyle = null;
             decimalPlaces = null;
             // e.g. #VAL{N1}#AXISLABEL => Numeric - Hide Axis labels
-            if (labelStyle.StartsWith("#VAL") && labelStyle.EndsWith("#AXISLABEL")) {
+            if (labelStyle.StartsWith("#VAL{N") && labelStyle.EndsWith("#AXISLABEL")) {
                 int startindex = labelStyle.IndexOf("{N") + 2;
                 // The first "}" in the string ends the digit run, so only the first brace group is
                 // read.

@@ -53,5 +53,17 @@ namespace Prism.Service.Migration.Tests
             Assert.Equal(true, result["dataLabels"]);
             Assert.Equal(45, result["rotation"]);
         }
+
+        [Fact]
+        public void CurrencyLabelWithAxisLabelSuffixBecomesCurrencyFormat()
+        {
+            MethodInfo convert = typeof(ChartFormattingMapper).GetMethod("ConvertDataLabelFormat", BindingFlags.Static | BindingFlags.NonPublic);
+            var series = new Series("Sales") { LabelFormat = "#VAL{C2}#AXISLABEL" };
+
+            var result = (IDictionary<string, object>)convert.Invoke(null, new object[] { series, null });
+
+            Assert.Equal("currency", result["numberStyle"]);
+            Assert.Equal(2, result["decimalPlaces"]);
+        }
     }
 }
