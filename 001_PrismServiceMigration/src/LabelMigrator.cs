@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Dynamic;
+using System.Net;
 using LanveRel.Visualization.Canvas.GraphicElements.RichEdit;
 using Prism.Service.Migration;
 using LanveRel.InformationSharing.Documents;
@@ -18,7 +19,7 @@ namespace Prism.Service.Migration
             dynamic options)
         {
             var RTC = RTData.Generate(desktopWidget.RTF);
-            options.text = RTC.Text.Replace("\n", "<br/>");
+            options.text = WebUtility.HtmlEncode(RTC.Text).Replace("\n", "<br/>");
 
             dynamic style = newd.Activate().style();
             options.style = style;

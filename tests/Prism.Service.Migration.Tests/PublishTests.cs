@@ -87,6 +87,18 @@ namespace Prism.Service.Migration.Tests
         }
 
         [Fact]
+        public void LabelTextIsEscapedAsHtml()
+        {
+            var doc = NewDashboard(new Bitmap(2, 2));
+            ((SheetDocument)doc.Children[0]).Children.OfType<RTBElementDocument>().Single().RTF = "Costs < Sales & Tax";
+
+            var target = new MemoryStream();
+            new PublishRequest(doc).Migrate(target, null, "http://localhost", "bob", "secret", false, null, false, new Version(5, 0));
+            var label = XDocument.Load(new MemoryStream(target.ToArray())).Root.Descendants("LabelDocument").Single();
+            Assert.Contains("\"text\":\"Costs &lt; Sales &amp; Tax\"", label.Element("WidgetDocumentX.Options").Value);
+        }
+
+        [Fact]
         public void ElementThatNoMigratorTakesStopsThePublish()
         {
             var doc = NewDashboard(new Bitmap(2, 2));
