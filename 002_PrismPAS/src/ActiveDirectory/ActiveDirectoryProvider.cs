@@ -88,6 +88,11 @@ namespace Prism.PAS.ActiveDirectory
 
         public bool ValidateUser(string userName, string password, string dbPassword)
         {
+            if (string.IsNullOrEmpty(password))
+            {
+                return false;
+            }
+
             // The user's own credentials are tried only after the service account connection
             // succeeds.
             if (Connect())

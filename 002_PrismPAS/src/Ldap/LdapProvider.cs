@@ -44,6 +44,11 @@ namespace Prism.PAS.Ldap
         /// <returns>True if the user was found with the given credentials.</returns>
         public bool ValidateUser(string userName, string password, string dbPassword)
         {
+            if (string.IsNullOrEmpty(password))
+            {
+                return false;
+            }
+
             // Any exception raised while building the context or running the query, including one
             // from a rejected user name or password, is reported as false rather than passed on.
             try

@@ -55,6 +55,10 @@ namespace Prism.Web.AppServices.ActiveDirectory
             // get empty strings, never null, on failure.
             email = String.Empty;
             givenName = string.Empty;
+            if (String.IsNullOrEmpty(password))
+            {
+                return false;
+            }
             // Any error, including an unreachable server, is reported as a failed login rather
             // than thrown.
             try
