@@ -8,8 +8,8 @@ namespace Prism.PAS.Ldap.Query.Collections
 // ReSharper restore CheckNamespace
 {
     /// <summary>
-    /// GetEnumerator returns this same instance, so every foreach shares one position. Reset is
-    /// needed between passes.
+    /// GetEnumerator returns a new instance over the same entries, so every foreach has its own
+    /// position.
     /// </summary>
     internal sealed class SearchResponseEnumerator<T> : IEnumerable<T>, IEnumerator<T>
     {
@@ -54,12 +54,12 @@ namespace Prism.PAS.Ldap.Query.Collections
 
         IEnumerator<T> IEnumerable<T>.GetEnumerator()
         {
-            return this;
+            return new SearchResponseEnumerator<T>(_entries, _resultTransformer);
         }
 
         public IEnumerator GetEnumerator()
         {
-            return this;
+            return new SearchResponseEnumerator<T>(_entries, _resultTransformer);
         }
 
         public void Dispose()
