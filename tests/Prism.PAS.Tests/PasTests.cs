@@ -68,6 +68,16 @@ namespace Prism.PAS.Tests
         }
 
         [Fact]
+        public void ChangePassword_RefusesWrongOldPassword()
+        {
+            var user = new psm_users_authentication { user_name = "jane", password = SecurityHelper.Instance.EncryptData("Secret#123") };
+            PasswordChangeStatus status;
+
+            Assert.False(UserManager.Instance.ChangePassword(user, "Wrong#123", "Better#456", out status));
+            Assert.Equal(PasswordChangeStatus.InvalidPassword, status);
+        }
+
+        [Fact]
         public void LdapProvider_RefusesWhenDirectoryCannotBind()
         {
             var provider = new UsersProviderFactory().GetProvider(UserProviderType.ActiveDirectory);

@@ -78,6 +78,12 @@ namespace Prism.PAS.Users
                 return false;
             }
 
+            if (string.IsNullOrEmpty(user.password) ? !string.IsNullOrEmpty(oldPassword) : !CheckPassword(oldPassword, user.password))
+            {
+                status = PasswordChangeStatus.InvalidPassword;
+                return false;
+            }
+
             if (newPassword == oldPassword)
             {
                 status = PasswordChangeStatus.NewAndOldPasswordsAreEqual;
@@ -204,8 +210,7 @@ namespace Prism.PAS.Users
                 var user = FindUser(userId);
                 if (user != null)
                 {
-                    DeleteUser(user);
-                    return true;
+                    return DeleteUser(user);
                 }
             }
             catch (Exception)
