@@ -247,7 +247,7 @@ namespace LanveRel.Abacus.UI
 
         #region edit cloud
 
-        static GenericCommand _editCloudCommand;
+        GenericCommand _editCloudCommand;
         public GenericCommand EditCloudCommand
         {
             get
