@@ -209,7 +209,10 @@ namespace LanveRel.Abacus.UI.Browser.Controls
                     case MemberType.Table:
                     break;
                     case MemberType.View:
-                    TryEditCloud(true);
+                    if (string.IsNullOrEmpty(Text))
+                        Text = _oldText;
+                    else
+                        TryEditCloud(true);
                     break;
                 }
             }
