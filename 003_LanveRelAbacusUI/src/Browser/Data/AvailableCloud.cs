@@ -871,13 +871,17 @@ namespace LanveRel.Abacus.UI.Browser.Data
         }
 
         /// <summary>
-        /// File.ReadAllText is used so that a CSV another program still has open for writing can be
-        /// read. The whole file is loaded into memory.
+        /// The file is opened with read-write sharing so that a CSV another program still has open
+        /// for writing can be read. The whole file is loaded into memory.
         /// </summary>
         string GetTextFileContent(string filePath)
         {
-            // In certain clients the csv can be an open file for write so no need use filestream that applies file lock, use read all text instead.
-            return File.ReadAllText(filePath);
+            // In certain clients the csv can be an open file for write, so the stream shares read and write access.
+            using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var reader = new StreamReader(fs))
+            {
+                return reader.ReadToEnd();
+            }
         }
 
         /// <summary>
