@@ -146,5 +146,17 @@ namespace LanveRel.Abacus.UI.Tests
                 File.Delete(file);
             }
         }
+
+        // Job: list a server's cubes - a server that cannot be reached fails the fetch, and the
+        // server is not left busy.
+        [Fact]
+        public void UnreachableServerFetchFailsAndLeavesServerNotBusy()
+        {
+            var env = ManagerApp.NewEnvironment();
+            var server = env.Servers.Add(env, "Unreachable", "localhost:1", "alice", "secret");
+
+            Assert.ThrowsAny<Exception>(() => server.FetchClouds());
+            Assert.False(server.IsBusy);
+        }
     }
 }

@@ -190,7 +190,6 @@ namespace LanveRel.Abacus.UI.Browser.Data
       get { return _isExpanded; }
       set
       {
-        _isExpanded = value;
         UpdateOnChangeAndRaise(ref _isExpanded, value, "IsExpanded");
       }
     }
@@ -243,11 +242,11 @@ namespace LanveRel.Abacus.UI.Browser.Data
         {
           State = AvailableServerState.Error;
 
-          if (_manager != null)
+          if (manager != null)
           {
-            _manager.Close();
-            _manager.Dispose();
-            _manager = null;
+            manager.Close();
+            manager.Dispose();
+            manager = null;
           }
 
           throw exception;
@@ -485,11 +484,22 @@ namespace LanveRel.Abacus.UI.Browser.Data
     /// </summary>
     public AvailableClouds FetchClouds()
     {
-      // IsBusy is cleared on both exits: the early return below and the finally block. An
-      // exception thrown by the Manager getter on this line leaves IsBusy true.
+      // IsBusy is cleared on every exit: the early return below, the finally block, and an
+      // exception thrown by the Manager getter.
       IsBusy = true;
 
-      if (Manager == null) // The only context where this could occur is connecting to an existing server that failed
+      CloudManager manager;
+      try
+      {
+        manager = Manager;
+      }
+      catch
+      {
+        IsBusy = false;
+        throw;
+      }
+
+      if (manager == null) // The only context where this could occur is connecting to an existing server that failed
       {
         IsBusy = false;
         return null;
