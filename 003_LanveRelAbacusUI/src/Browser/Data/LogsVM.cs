@@ -148,17 +148,23 @@ namespace LanveRel.Abacus.UI.Browser.Data
         private object RefreshAction()
         {
             IsBusy = true;
-            Selected = null;
-            this.Clear();
-            int[] ids = ParentVM.ParentViewModel.Manager.GetProcessIDs(ParentVM.CloudInfo);
-            // The last id returned is selected, so selection follows the order the server returns.
-            ids.ToList().ForEach(id => this.Add(new LogVM(id, this)));
-            if (this.Count > 0)
+            try
             {
-                Selected = this.Last<LogVM>();
+                Selected = null;
+                this.Clear();
+                int[] ids = ParentVM.ParentViewModel.Manager.GetProcessIDs(ParentVM.CloudInfo);
+                // The last id returned is selected, so selection follows the order the server returns.
+                ids.ToList().ForEach(id => this.Add(new LogVM(id, this)));
+                if (this.Count > 0)
+                {
+                    Selected = this.Last<LogVM>();
+                }
             }
-            // If GetProcessIDs throws, IsBusy stays true because the reset is skipped.
-            IsBusy = false;
+            finally
+            {
+                // IsBusy is reset even if GetProcessIDs throws.
+                IsBusy = false;
+            }
             return null;
         }
 
