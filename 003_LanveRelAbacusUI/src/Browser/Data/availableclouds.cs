@@ -211,13 +211,15 @@ namespace LanveRel.Abacus.UI.Browser.Data
         }
 
         /// <summary>
-        /// Checked after storing, so a duplicate id throws with the item already in place.
+        /// Checked before storing, ignoring the item being replaced, so a duplicate id throws and nothing is stored.
         /// </summary>
         protected override void SetItem(int index, AvailableCloud item)
         {
-            base.SetItem(index, item);
+            for (int i = 0; i < Count; i++)
+                if (i != index && this[i] != item && this[i].CloudID == item.CloudID)
+                    throw new Exception(BrandStringFormatter.Convert("{0} already exists in {1} collection", Brand.Brand_rennetia, Brand.Brand_rennetias));
 
-            VerifyCubeId(item);
+            base.SetItem(index, item);
         }
 
         protected override void RemoveItem(int index)
