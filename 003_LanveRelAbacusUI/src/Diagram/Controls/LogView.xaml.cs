@@ -30,7 +30,7 @@ namespace LanveRel.Abacus.UI.Diagram.Controls
             DependencyProperty.Register("AvailableCloud", typeof(AvailableCloud), typeof(LogView), new PropertyMetadata(null, AvailableCloud_ValueChanged));
 
         public static RoutedEvent RefreshLogsEvent =
-           EventManager.RegisterRoutedEvent("RefreshLogs", RoutingStrategy.Bubble, typeof(RoutedGenericHandler<bool>), typeof(LogView));
+           EventManager.RegisterRoutedEvent("RefreshLogs", RoutingStrategy.Bubble, typeof(RoutedGenericHandler<LogView>), typeof(LogView));
 
         public static RoutedEvent CloudModelElementClickedEvent =
             EventManager.RegisterRoutedEvent("CloudModelElementClicked", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(LogView));
@@ -227,7 +227,7 @@ namespace LanveRel.Abacus.UI.Diagram.Controls
         public event RoutedGenericHandler<LogView> RefreshLogs { add { AddHandler(RefreshLogsEvent, value); } remove { RemoveHandler(RefreshLogsEvent, value); } }
         protected virtual void OnRefreshLogs()
         {
-            base.RaiseEvent(new RoutedGenericArgs<bool>(true, RefreshLogsEvent, this));
+            base.RaiseEvent(new RoutedGenericArgs<LogView>(this, RefreshLogsEvent, this));
         }
 
         private bool ScrollToBottom()
