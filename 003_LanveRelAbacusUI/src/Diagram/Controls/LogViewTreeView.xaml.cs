@@ -76,7 +76,7 @@ namespace LanveRel.Abacus.UI.Diagram.Controls
 
         public static System.Windows.RoutedEvent RefreshLogsEvent
             = EventManager.RegisterRoutedEvent("RefreshLogs", RoutingStrategy.Bubble,
-            typeof(RoutedGenericHandler<bool>), typeof(LogViewTreeView));
+            typeof(RoutedGenericHandler<LogViewTreeView>), typeof(LogViewTreeView));
 
         private static LogViewTreeView This(DependencyObject d)
         {
@@ -277,7 +277,7 @@ namespace LanveRel.Abacus.UI.Diagram.Controls
 
         protected virtual void OnRefreshLogs()
         {
-            RaiseEvent(new RoutedGenericArgs<bool>(true, RefreshLogsEvent, this));
+            RaiseEvent(new RoutedGenericArgs<LogViewTreeView>(this, RefreshLogsEvent, this));
         }
         #endregion PUBLIC EVENTS 
 
@@ -318,9 +318,12 @@ namespace LanveRel.Abacus.UI.Diagram.Controls
         private ScrollViewer GetScrollViewer()
         {
             // Assumes the tree's template puts the ScrollViewer as the first child of its first
-            // visual child; GetChild throws if the tree has no visual children yet.
+            // visual child; returns null if the tree has no visual children yet.
+            if (VisualTreeHelper.GetChildrenCount(_loggerTree) == 0)
+                return null;
+
             DependencyObject parent = VisualTreeHelper.GetChild(_loggerTree, 0);
-            if (parent == null)
+            if ((parent == null) || (VisualTreeHelper.GetChildrenCount(parent) == 0))
                 return null;
 
             return VisualTreeHelper.GetChild(parent, 0) as ScrollViewer;
