@@ -80,10 +80,10 @@ namespace LanveRel.Abacus.UI.Diagram.Layout
 
             // The step starts at 1 and triples each pass: layer j links to j+1, then to j+3, then
             // j+9, giving distant layers shortcut edges.
-            for (int i = LayerDefaultSize/3; i < Count-1; i *= LayerDefaultSize)
+            for (int i = LayerDefaultSize/3; i < Count; i *= LayerDefaultSize)
             {
-                // The limit j + i < Count - 1 means the last layer is never a link target.
-                for (int j = 0; j < Count - 1 && j + i < Count - 1; j += i)
+                // The limit j + i < Count keeps every link target, the last layer included, within the list.
+                for (int j = 0; j < Count - 1 && j + i < Count; j += i)
                 {
                     this[j].ConnectTo(this[j+i], _edges);
                 }
