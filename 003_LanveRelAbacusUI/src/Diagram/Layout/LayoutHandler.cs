@@ -964,9 +964,12 @@ namespace LanveRel.Abacus.UI.Diagram.Layout
                 this._vertices.Add(newVertex);
 
                 foreach (Column c in mch.MergedColumn.Columns) {
-                    // The indexer throws KeyNotFoundException if a merged column names a table
-                    // that is not among the new table hosts.
-                    var target = tableToVertexTuples[c.Table];
+                    // A table that is not among the new table hosts is already on the page and
+                    // gets no edge here.
+                    Vertex target;
+                    if (!tableToVertexTuples.TryGetValue(c.Table, out target)) {
+                        continue;
+                    }
                     _edges.Add(new Edge(newVertex, target));
                     // A table linked by any merged column no longer counts as disconnected and is
                     // not placed into a separate layer.
