@@ -147,6 +147,33 @@ namespace LanveRel.Abacus.UI.Tests
             }
         }
 
+        // Job: search the diagram - a table renamed so that it no longer matches still heads its
+        // columns that do.
+        [Fact]
+        public void TableRenamedOutOfTheSearchStillHeadsItsMatchingColumns()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Orders" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, "OrderDate,Amount\n2024-01-05,10\n");
+            try
+            {
+                WizardUser.CsvFile = file;
+                var cloud = AbacusEnvironment.CreateOfflineCloud(ManagerApp.NewEnvironment());
+                cloud.DiagramViewModel.AddTablesCommand.Execute(null);
+                var diagram = cloud.DiagramViewModel;
+                diagram.SearchPhrase = "order";
+                diagram.SearchCommand.Execute("order");
+
+                Assert.Single(cloud.Cloud.Tables).Name = "Sales";
+
+                Assert.Equal(new object[] { diagram.Tables[0], diagram.Tables[0].Columns[0] }, diagram.SearchResult.ToArray());
+            }
+            finally
+            {
+                WizardUser.CsvFile = null;
+                File.Delete(file);
+            }
+        }
+
         // Job: list a server's cubes - a server that cannot be reached fails the fetch, and the
         // server is not left busy.
         [Fact]

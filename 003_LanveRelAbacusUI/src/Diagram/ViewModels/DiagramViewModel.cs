@@ -173,7 +173,16 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
             // collection no longer calls into this instance; fields are cleared before the base
             // call so a null model leaves no stale children.
             if (_tables != null)
+            {
                 _tables.CollectionChanged -= Tables_CollectionChanged;
+                RemoveSearchedTables(_tables);
+            }
+
+            if (Model != null)
+            {
+                Model.ColumnRenamed -= model_ColumnRenamed;
+                Model.TableRenamed -= model_TableRenamed;
+            }
 
             _tables = null;
             _selection = null;
@@ -1034,8 +1043,10 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
             else if (oldMatch)
             {
                 UnflagSearchedElement(tvm);                
-                // Only the table entry is removed; any of its matching columns stay in the list.
-                SearchResult.Remove(tvm);
+                // The table entry is removed only when none of its matching columns follow it.
+                int index = SearchResult.IndexOf(tvm);
+                if (index > -1 && (index + 1 == SearchResult.Count || !(SearchResult[index + 1] is ColumnViewModel)))
+                    SearchResult.RemoveAt(index);
             }
         }        
         #endregion
