@@ -41,10 +41,12 @@ namespace LanveRel.Abacus.UI.Diagram.ViewModels
 				RaisePropertyChanged("IsHighlighted");
 				// Mirrors the flag onto both end columns; the equality checks stop the update from
 				// bouncing back through a column that sets the edge in turn.
-				if (Start.IsHighlighted != value)
-					Start.IsHighlighted = value;
-				if (End.IsHighlighted != value)
-					End.IsHighlighted = value;
+				ColumnViewModel start = Start;
+				if (start != null && start.IsHighlighted != value)
+					start.IsHighlighted = value;
+				ColumnViewModel end = End;
+				if (end != null && end.IsHighlighted != value)
+					end.IsHighlighted = value;
 			}
 		}
 
