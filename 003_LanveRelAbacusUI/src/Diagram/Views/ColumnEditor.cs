@@ -93,11 +93,11 @@ namespace LanveRel.Abacus.UI.Diagram.Views
 
         private void Cmd_EditTrans_Execute(object sender, ExecutedRoutedEventArgs e)
         {
-            // This always edits the first transformation, whatever the command parameter holds.
+            // Edits the transformation passed as the command parameter.
             this.ViewModel.Environment.EditSqlGeneratedTableCommand.Execute(new EditSqlGeneratedTableCommand.Args
             {
                 AvailableCloud = ViewModel.ParentViewModel.ParentViewModel.ParentViewModel,
-                ColumnTransformation = ViewModel.Model.Transformations[0],
+                ColumnTransformation = e.Parameter as ColumnTransformation,
                 InitialMode = EditSqlGeneratedTableCommand.Args.Mode.Expression,
                 IsNameless = false,
             });
