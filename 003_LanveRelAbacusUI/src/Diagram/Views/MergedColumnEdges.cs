@@ -65,6 +65,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
 
             if ((view.ViewModel != null))
             {
+                _unloadedEdges.Remove(view.ViewModel);
                 if (view.ViewModel.Start is MergedColumnViewModel)
                 {
                     mergedColumn = view.ViewModel.Start as MergedColumnViewModel;
