@@ -451,7 +451,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
                     view.FocusMetadataVisualCommand.Execute(this.ViewModel);
             }
 
-            else if (this.Host.GetCurrentScale(e.GetPosition(this.Host)) != Prism.Dravovex.Managers.Scaling.ScaleType.Normal)
+            else if (this.Host != null && this.Host.GetCurrentScale(e.GetPosition(this.Host)) != Prism.Dravovex.Managers.Scaling.ScaleType.Normal)
                 ((TableViewModel)this.ViewModel).FitToContent.Execute();
         }
 
@@ -524,7 +524,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
 
             // A host with zero width or height has no size yet, so the table sizes itself to its
             // columns.
-            if (Host.Width == 0 || Host.Height == 0)
+            if (Host != null && (Host.Width == 0 || Host.Height == 0))
                 this.ViewModel.FitToContent.Execute();
         }
 
@@ -604,7 +604,8 @@ namespace LanveRel.Abacus.UI.Diagram.Views
                     // The diagram view is told first, and then the column view is unbound from its
                     // view model.
                     var v = this.FindAncestor<DiagramView>();
-                    v.HandleColumnUnloaded(c);
+                    if (v != null)
+                        v.HandleColumnUnloaded(c);
 
                     c.ViewModel = null;
                     c.Popper = null;
