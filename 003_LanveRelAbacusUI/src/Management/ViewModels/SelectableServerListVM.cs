@@ -25,6 +25,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
     #region Private Fields
 
     private object _connectionLock = new object();
+    private AvailableServer _attached;
     /// <summary>
     /// Poll period for the reconnect timer once the service reports running again.
     /// </summary>
@@ -244,15 +245,24 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
 
     protected virtual void SelectServer(AvailableServer oldServer, AvailableServer newServer)
     {
+      // Attaching and detaching run off the UI thread under the connection lock: an attach holds
+      // it while it connects and calls the server, and raises its changes on the UI thread.
       if (newServer == null)
       {
-        DettachFromServer(oldServer);
+        ThreadTools.Run("SelectableServerListVM.SelectServer", () =>
+        {
+          lock (_connectionLock)
+          {
+            if (Selected != null)
+              return;
+            DettachFromServer(_attached);
+            _attached = null;
+          }
+        });
         ResetError();
         return;
       }
 
-      // Attaching runs off the UI thread because it connects and calls the server. Clearing the
-      // selection detaches synchronously instead.
       ThreadTools.Run("SelectableServerListVM.SelectServer", () => AttachToServer(oldServer, newServer));
     }
 
@@ -266,32 +276,38 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
 
     private void AttachToServer(AvailableServer oldServer, AvailableServer newServer)
     {
-      try
+      lock (_connectionLock)
       {
-        SetBusy();
-        DettachFromServer(oldServer);
-        //it's time to attach
-        AttachServiceController(newServer);
-        Register(newServer);
-        Connect(newServer);
-        newServer.ServerInfo = newServer.Manager.cloudManager.GetInfo();
-        ServerStateCheck.HandleServerState(newServer, false);
-        // The selection may have changed during the attach. Error and busy state are updated only
-        // if this server is still selected, so a stale attach does not overwrite the current one.
-        if (newServer == Selected)
-          ResetError();
-      }
-      catch (Exception ex)
-      {
-        if (AbacusTools.IsUnsupportedServerContract(ex))
-          ex = new Exception("Server is of an unsupported version");
-        if (newServer == Selected)
-          SetError(ex);
-      }
-      finally
-      {
-        if (newServer == Selected)
-          ReleaseBusy();
+        if (newServer != Selected)
+          return;
+        try
+        {
+          SetBusy();
+          DettachFromServer(_attached);
+          _attached = newServer;
+          //it's time to attach
+          AttachServiceController(newServer);
+          Register(newServer);
+          Connect(newServer);
+          newServer.ServerInfo = newServer.Manager.cloudManager.GetInfo();
+          ServerStateCheck.HandleServerState(newServer, false);
+          // The selection may have changed during the attach. Error and busy state are updated only
+          // if this server is still selected, so a stale attach does not overwrite the current one.
+          if (newServer == Selected)
+            ResetError();
+        }
+        catch (Exception ex)
+        {
+          if (AbacusTools.IsUnsupportedServerContract(ex))
+            ex = new Exception("Server is of an unsupported version");
+          if (newServer == Selected)
+            SetError(ex);
+        }
+        finally
+        {
+          if (newServer == Selected)
+            ReleaseBusy();
+        }
       }
     }
 
