@@ -16,7 +16,8 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
 {
   /// <summary>
   /// View model over one server's preferences. Model holds the edited copy, and _preferencesBackup
-  /// holds a clone taken at attach time, against which dirtiness and restart needs are measured.
+  /// holds a clone taken at attach time and after each successful apply, against which dirtiness
+  /// and restart needs are measured.
   /// </summary>
   public class ServerPreferencesVM : ViewModelHierarchyItem<AbacusEnvironment, AvailableServer, ServerPreferences>
   {
@@ -316,8 +317,8 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
       if (model == null)
         return;
 
-      // The clone becomes the baseline. It is replaced only when a model is attached again, so
-      // after a successful apply the view stays dirty until the model is reloaded.
+      // The clone becomes the baseline. It is replaced when a model is attached again or after a
+      // successful apply.
       _preferencesBackup = (ServerPreferences)model.Clone();
 
       InvalidateAllModelProperties();
@@ -367,6 +368,10 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
                                                                                             if (listenersChanged && !WcfBindings.IsLocalHost(ParentViewModel.Name))
                                                                                               ParentViewModel.Name = WcfBindings.UpdatePort(ParentViewModel.Name, ManagementServiceTcpPort);
                                                                                           }
+
+                                                                                          _preferencesBackup = (ServerPreferences)Model.Clone();
+                                                                                          RaisePropertyChangedSafe("IsServerRestartRequired");
+                                                                                          CommandManager.InvalidateRequerySuggested();
 
                                                                                           ServerStateCheck.HandleServerState(ParentViewModel, true);
 
