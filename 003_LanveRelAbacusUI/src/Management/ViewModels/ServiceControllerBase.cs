@@ -202,6 +202,11 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
         public void Dispose()
         {
             Monitor.Enter(_attachDetachLocker);
+            if (_timer != null)
+            {
+                _timer.Dispose();
+                _timer = null;
+            }
             if (_controller != null)
             {
                 _controller.Dispose();
@@ -345,7 +350,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
         {
             if (Controller != null)
             {
-                WindowsServiceTools.Stop((string)null);
+                WindowsServiceTools.Stop(Controller.ServiceName);
             }
         }
         /// <summary>
