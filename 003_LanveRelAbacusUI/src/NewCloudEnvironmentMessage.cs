@@ -34,7 +34,7 @@ namespace LanveRel.Abacus.UI
 
             var value = GetValue(LoadEmptyCloudParameterName);
 
-            NewEnvironment.ApplicationWindow.Activate();
+            NewEnvironment = newEnv;
             NewEnvironment.ApplicationWindow.Activate();
 
             // A missing parameter counts as false; a non-bool value would throw on the cast.
