@@ -286,7 +286,7 @@ namespace LanveRel.Abacus.UI
 
         #region CreateNewCloud
 
-        private static GenericCommand _createNewCloud;
+        private GenericCommand _createNewCloud;
         public GenericCommand CreateNewCloudCommand
         {
             get
@@ -360,7 +360,7 @@ namespace LanveRel.Abacus.UI
         #endregion EditCloud
 
         #region OpenCloud
-        private static GenericCommand _openCloudCommand;
+        private GenericCommand _openCloudCommand;
         public GenericCommand OpenCloudCommand
         {
             get
