@@ -93,7 +93,7 @@ namespace LanveRel.Abacus.UI.Resources.Converters
             // allow for one value whereby the last parameter is the highlight value.
             if (values.Length == 1 || values[1] == DependencyProperty.UnsetValue)
             {
-                tb.Text = (string)values[0];
+                tb.Text = values[0] as string;
                 return tb;
             }
             string searchedText = (string)values[1];
@@ -108,7 +108,7 @@ namespace LanveRel.Abacus.UI.Resources.Converters
                 return tb;
             }
 
-            string content = (string)values[0];
+            string content = (string)values[0] ?? string.Empty;
             // Matching uses OrdinalIgnoreCase, so "ID" in "order_id" is found and the span keeps
             // the content's own casing.
             int poition = 0, lastPosition = content.Length, searchedLength = searchedText.Length, index;
