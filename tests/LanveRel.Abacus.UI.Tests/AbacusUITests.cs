@@ -222,3 +222,19 @@ namespace LanveRel.Abacus.UI.Tests
         }
     }
 }
+
+namespace LanveRel.Abacus.UI.Tests
+{
+    using System.Globalization;
+    using LanveRel.Abacus.UI.Resources.Converters;
+
+    public class SizeConverterTests
+    {
+        // Job: sizes are shown with a 1024-based unit; an empty size reads as zero bytes.
+        [Fact]
+        public void ZeroBytesShowAsZeroB()
+        {
+            Assert.Equal("0 B", SizeConverter.Instance.Convert(0L, typeof(string), null, CultureInfo.InvariantCulture));
+        }
+    }
+}

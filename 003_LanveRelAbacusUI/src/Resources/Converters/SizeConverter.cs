@@ -48,6 +48,7 @@ namespace LanveRel.Abacus.UI.Resources.Converters
         {
             // The rank is the power of 1024 below the size; anything at or above 1024^5 stays in
             // PB, for example 2048 PB shows as "2,048 PB".
+            if (size == 0) return SizeGroup.B;
             Int32 rank = (Int32)Math.Floor(Math.Log(size, MULTIPLIER));
             if (rank > LAST_RANK) rank = LAST_RANK;
             return (SizeGroup)Enum.ToObject(typeof(SizeGroup), rank);
@@ -81,8 +82,7 @@ namespace LanveRel.Abacus.UI.Resources.Converters
 
         private String GetDisplay(Int64 size, SizeGroup group)
         {
-            // With size 0, Log gives negative infinity and the cast yields an out-of-range rank;
-            // the default branch then shows "B".
+            // With size 0, GetGroup returns B before taking the Log, so "0 B" is shown.
             Double display = size / Math.Pow(MULTIPLIER, (Int32)group);
             // NaN cannot be matched with ==, so Equals is used to catch it.
             if (display.Equals(Double.NaN)) return String.Empty;
