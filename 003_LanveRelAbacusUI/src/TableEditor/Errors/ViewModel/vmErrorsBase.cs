@@ -197,13 +197,13 @@ namespace LanveRel.Abacus.UI.TableEditor.Errors.ViewModel
         }
 
         /// <summary>
-        /// Empty or null input clears the whole error list, not only the selection.
+        /// Empty or null input clears only the selection, not the error list.
         /// </summary>
         public virtual void Select(Errors errors)
         {
             if (errors == null || errors.Count == 0)
             {
-                Clear();
+                ClearSelection();
                 return;
             }
 
@@ -237,14 +237,14 @@ namespace LanveRel.Abacus.UI.TableEditor.Errors.ViewModel
         }
 
         /// <summary>
-        /// Empties the error list itself when one is assigned; a null list is a no-op.
+        /// Empties the selection when one is assigned; a null selection is a no-op.
         /// </summary>
         public virtual void ClearSelection()
         {
-            if (Errors == null)
+            if (SelectedErrors == null)
                 return;
 
-            Errors.Clear();
+            SelectedErrors.Clear();
         }
         #endregion
     }
