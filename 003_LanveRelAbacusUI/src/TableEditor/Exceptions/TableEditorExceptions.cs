@@ -54,8 +54,22 @@ namespace LanveRel.Abacus.UI.TableEditor.Exceptions
                         return new TooManyFieldsInResultException((int)ctorParams[0], (int)ctorParams[1]);
                     else
                         throw new ArgumentOutOfRangeException();
+                case AvailableExceptionTypes.TableHasNoServer:
+                    if (ctorParams == null || ctorParams.Length == 0)
+                        return new TableHasNoServerException();
+                    if (ctorParams.Length == 1)
+                        return new TableHasNoServerException((string)ctorParams[0]);
+                    else
+                        throw new ArgumentOutOfRangeException();
+                case AvailableExceptionTypes.TableIsNotInServer:
+                    if (ctorParams == null || ctorParams.Length == 0)
+                        return new TableNotOnServerException();
+                    if (ctorParams.Length == 1)
+                        return new TableNotOnServerException((string)ctorParams[0]);
+                    else
+                        throw new ArgumentOutOfRangeException();
             }
-            // Types without a case here, such as the server ones, yield null rather than an
+            // Types without a case here yield null rather than an
             // exception.
             return null;
         }
