@@ -252,6 +252,7 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.Model
             }
             catch
             {
+                throw;
             }
         }
         public DataRow AddRow(params object[] values)
