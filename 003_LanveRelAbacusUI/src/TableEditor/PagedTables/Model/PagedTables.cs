@@ -405,11 +405,11 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.Model
         /// <param name="values"></param>
         public void AddRow(params object[] values)
         {
-            var activePaggedTable = NextTableToPopulate; // the last table which is not filled
+            var activePaggedTable = Count == 0 ? null : NextTableToPopulate; // the last table which is not filled
 
             if (activePaggedTable == null)
             {
-                activePaggedTable = Add(NextTableIndexToPopulate); // no table are we need one
+                activePaggedTable = Add(Count == 0 ? 1 : NextTableIndexToPopulate); // no table are we need one
             }
 
             activePaggedTable.AddRow(values);
