@@ -77,6 +77,59 @@ namespace LanveRel.Abacus.UI.Tests
             Assert.Equal(AvailableFunctionGroups.DateTime, Tools.GetAvailableFunctionGroup("Date-Time"));
             Assert.Equal(AvailableFunctionGroups.Textual, Tools.GetAvailableFunctionGroup("date-time"));
         }
+
+        // Job: IntelliPrompt picks the overload whose parameters match; one without a parameter list counts as taking none.
+        [Fact]
+        public void OverloadWithoutParameterListIsPassedOverForTheMatchingOne()
+        {
+            var bare = new AvailableFunction(System.Xml.Linq.XElement.Parse("<AvailableFunction Name=\"LOG\" Group=\"Mathematic\" ReturnType=\"double\"><Description>Log.</Description></AvailableFunction>"));
+            var withBase = new AvailableFunction(System.Xml.Linq.XElement.Parse("<AvailableFunction Name=\"LOG\" Group=\"Mathematic\" ReturnType=\"double\"><Description>Log.</Description>" +
+                "<AvailableParameters><AvailableParameter Name=\"number\" ReturnType=\"double\"><Description>The number.</Description></AvailableParameter></AvailableParameters></AvailableFunction>"));
+            var functions = new AvailableFunctions(bare, withBase);
+
+            Assert.Same(withBase, functions["LOG", AvailableTypes.Double, new FunctionParameters(withBase.Parameters[0])]);
+        }
+
+        // Job: table names in the SQL editor - a removed table no longer resolves by name.
+        [Fact]
+        public void RemovedTableIsGoneFromTheNameLookups()
+        {
+            var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud();
+            var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+            var items = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Items");
+            var tables = new AvailableTables(new[] { orders, items });
+
+            tables.Remove("Orders");
+
+            Assert.False(tables.NameToTablesMapper_LoweredNames.ContainsKey("orders"));
+            Assert.True(tables.NameToTablesMapper_LoweredNames.ContainsKey("items"));
+        }
+
+        // Job: a custom column's formula runs as a query with the table's other visible columns; with none
+        // left, the formula is selected alone.
+        [Fact]
+        public void FormulaOfTheOnlyColumnIsWrappedWithoutDanglingComma()
+        {
+            var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud();
+            var table = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+            cloud.Tables.Add(table);
+            var total = table.CreateCustomColumn("Total", "1 + 2");
+
+            var sql = LanveRel.Abacus.UI.TableEditor.Syntax.ViewModel.vmColumnSyntax.GetWrappedSqlFull("1 + 2", total.Transformations[0], table);
+
+            Assert.Equal("SELECT (\r\n1 + 2\r\n) AS \"Total\" FROM [Orders] \"Orders\"", sql);
+        }
+
+        // Job: table data pages - each server column gets a CLR column type that holds its values.
+        [Fact]
+        public void BigIntAndFloatColumnsGetLongAndDouble()
+        {
+            var bigInt = new LanveRel.Abacus.UI.TableEditor.PagedTables.Model.TableColumn { Name = "Id", DataType = SqlDbType.BigInt };
+            var amount = new LanveRel.Abacus.UI.TableEditor.PagedTables.Model.TableColumn { Name = "Amount", DataType = SqlDbType.Float };
+
+            Assert.Equal(typeof(long), new LanveRel.Abacus.UI.TableEditor.PagedTables.Model.WrappedColumn(bigInt).Type);
+            Assert.Equal(typeof(double), new LanveRel.Abacus.UI.TableEditor.PagedTables.Model.WrappedColumn(amount).Type);
+        }
     }
 
     public class RecentCloudsTests

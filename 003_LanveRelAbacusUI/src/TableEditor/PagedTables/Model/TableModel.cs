@@ -170,20 +170,24 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.Model
             switch (sqlDbType)
             {
                 case SqlDbType.BigInt:
+                    return typeof(long);
                 case SqlDbType.Binary:
+                case SqlDbType.VarBinary:
+                    return typeof(byte[]);
+                case SqlDbType.Money:
+                case SqlDbType.SmallMoney:
+                    return typeof(decimal);
                 case SqlDbType.Bit:
                 case SqlDbType.Int:
-                case SqlDbType.Money:
                 case SqlDbType.SmallInt:
-                case SqlDbType.SmallMoney:
                 case SqlDbType.TinyInt:
-                case SqlDbType.VarBinary:
                     return typeof(int);
                 case SqlDbType.Decimal:
+                    return typeof(decimal);
                 case SqlDbType.Float:
-                    return typeof(float);
-                case SqlDbType.Real:
                     return typeof(double);
+                case SqlDbType.Real:
+                    return typeof(float);
                 case SqlDbType.Char:
                     return typeof(char);
                 case SqlDbType.DateTime:
