@@ -113,8 +113,7 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.View
         }
 
         /// <summary>
-        /// The PagedTable binding is removed from the old view model, but its command handlers stay
-        /// attached.
+        /// The PagedTable binding and the command handlers are removed from the old view model.
         /// </summary>
         private static void ViewModel_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -122,6 +121,12 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.View
             if (e.OldValue != null)
             {
                 BindingTools.UnBind(that, PagedTableProperty);
+                var oldVM = e.OldValue as vmPagedTablesBase<vmPagedTableBase>;
+                if (oldVM != null)
+                {
+                    oldVM.ClearCommand.BeforeExecution -= that.HandleClearCommandExecution;
+                    oldVM.UpdateCommand.BeforeExecution -= that.HandleUpdateCommandExecution;
+                }
             }
             if (e.NewValue != null)
             {
