@@ -227,9 +227,8 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel
                 if (_selectedTable == null || _selectedTable.Size != _pageSize)
                 {
                     int nSelectedIndex = value;
-                    // The concrete page type is chosen by the type argument. Any type other than
-                    // vmPagedTableEditable gets a display page.
-                    if (typeof(vmPagedTableType) == typeof(vmPagedTableEditable))
+                    // The editable page list gets editable pages; any other gets a display page.
+                    if (this is vmPagedTablesEditable)
                     {
                         _selectedTable = new vmPagedTableEditable(nSelectedIndex,                                                                        
                                                                   nSelectedIndex * _pageSize,

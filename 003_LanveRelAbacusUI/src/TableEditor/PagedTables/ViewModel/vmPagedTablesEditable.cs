@@ -5,8 +5,7 @@ using LanveRel.Abacus.UI.Browser.Data;
 namespace LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel
 {
     /// <summary>
-    /// The type argument is vmPagedTableBase rather than vmPagedTableEditable. SelectedIndex
-    /// therefore creates display pages here too.
+    /// SelectedIndex creates editable pages here.
     /// </summary>
     public class vmPagedTablesEditable : vmPagedTablesBase<vmPagedTableBase>
     {                                                                               
