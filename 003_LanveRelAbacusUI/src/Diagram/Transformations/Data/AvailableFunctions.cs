@@ -293,12 +293,12 @@ namespace LanveRel.Abacus.UI.Diagram.Transformations.Data
 				for (int i = 0; i < functions.Count; i++)
 				{
 					AvailableFunction iFunc = functions[i];
-					// Throws if an overload has null Parameters; that happens for XML entries
-					// without AvailableParameters.
-					if (iFunc.Parameters.Count == dummyParameters.Count)
+					// An overload with null Parameters (an XML entry without AvailableParameters)
+					// counts as having no parameters.
+					if ((iFunc.Parameters == null ? 0 : iFunc.Parameters.Count) == dummyParameters.Count)
 					{
 						bool ok = true;
-						for (int j = 0; j < iFunc.Parameters.Count; j++)
+						for (int j = 0; j < dummyParameters.Count; j++)
 						{
 							if (iFunc.Parameters[j].Type != dummyParameters[j].Type)
 							{

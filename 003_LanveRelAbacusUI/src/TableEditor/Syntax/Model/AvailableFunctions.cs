@@ -32,11 +32,8 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.Model
         {
             foreach (string name in discardFunctionNames)
             {
-                // The name indexer returns only the first case-insensitive match, so one later
-                // overload of a discarded name stays in the list.
-                AvailableFunction func = this[name];
-                if (func != null)
-                    _functions.Remove(func);
+                // Every overload matching the name (case-insensitive) is removed.
+                _functions.RemoveAll(f => f.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase));
             }
 
             
@@ -294,12 +291,12 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.Model
                 for (int i = 0; i < functionsList.Count; i++)
                 {
                     AvailableFunction func = functionsList[i];
-                    // Assumes each candidate has parameters; for a function with no parameter
-                    // element, Parameters is null.
-                    if (func.Parameters.Count == dummyParameters.Count)
+                    // For a function with no parameter element, Parameters is null and counts as
+                    // having no parameters.
+                    if ((func.Parameters == null ? 0 : func.Parameters.Count) == dummyParameters.Count)
                     {
                         bool allMatch = true;
-                        for (int j = 0; j < func.Parameters.Count; j++)
+                        for (int j = 0; j < dummyParameters.Count; j++)
                         {
                             if (func.Parameters[j].Type != dummyParameters[j].Type)
                             {
