@@ -110,6 +110,12 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.Model
                 if (this[i].TableName.Equals(tableName))
                 {
                     this.RemoveAt(i);
+                    if (this.NameToTablesMapper != null)
+                    {
+                        this.NameToTablesMapper.Remove(tableName);
+                        this.NameToTablesMapper_UpperedNames.Remove(tableName.ToUpper());
+                        this.NameToTablesMapper_LoweredNames.Remove(tableName.ToLower());
+                    }
                     return;
                 }
             }
