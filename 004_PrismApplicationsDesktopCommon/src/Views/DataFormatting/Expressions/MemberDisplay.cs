@@ -44,7 +44,7 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Expressions
 			switch (typeName.ToLower())
 			{
 				case "int16":
-					return "decimal";
+					return "small int";
 
 				case "int32":
 					return "int";

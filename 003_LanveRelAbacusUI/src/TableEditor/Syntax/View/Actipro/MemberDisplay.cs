@@ -32,7 +32,7 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.View.Actipro
          switch( typeName.ToLower() )
          {
             case "int16" :
-               return "decimal";
+               return "small int";
             case "int32" :
                return "int";
             case "int64" :
