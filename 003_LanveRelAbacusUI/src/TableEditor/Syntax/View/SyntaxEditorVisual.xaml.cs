@@ -93,12 +93,15 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.View
                 // Each non-null view model gets its own ActiproLink bound to the hosted editor.
                 // The property is registered as vmSyntaxBase, so the cast does not yield null
                 // here.
+                if (control.Linker != null)
+                    control.Linker.Dispose();
                 control.Linker = new ActiproLink(e.NewValue as vmSyntaxBase, control.syntaxEditorControl.SyntaxEditor);
             }
             else
             {
                 // Clear control.
                 control.Linker.Dispose();
+                control.Linker = null;
             }
         }
 
