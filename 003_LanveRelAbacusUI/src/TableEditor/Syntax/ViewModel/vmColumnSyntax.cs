@@ -195,7 +195,7 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.ViewModel
             var usesCustomColumns = (!string.IsNullOrEmpty(transformation.Expression) && table.Columns.Where(c => c.IsVisible && c.IsCustom && c != transformation.Column).Any(c => transformation.Expression.Contains(c.Name)));
             // The edited column goes last when its formula mentions another custom column, and
             // first otherwise.
-            var wrapper = usesCustomColumns ? EXPRESSION_QUERY_WRAPPER_STRUCTURE_FULL_LAST : EXPRESSION_QUERY_WRAPPER_STRUCTURE_FULL_FIRST;
+            var wrapper = strColumns.Length == 0 ? EXPRESSION_QUERY_WRAPPER_STRUCTURE : usesCustomColumns ? EXPRESSION_QUERY_WRAPPER_STRUCTURE_FULL_LAST : EXPRESSION_QUERY_WRAPPER_STRUCTURE_FULL_FIRST;
             return string.Format(wrapper, SyntaxTools.ForceNullWhenEmpty(columnExpression), transformation.Column.Name, table.Name, strColumns.ToString());
         }
         #endregion
