@@ -28,12 +28,12 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.View
         public TableEditorView()
         {
             InitializeComponent();
-            // Class handlers catch these routed events as they bubble up from the error list and
+            // Handlers on this view catch these routed events as they bubble up from the error list and
             // table views inside this control, so the child views need no reference back to this
             // view.
-            EventManager.RegisterClassHandler(typeof(TableEditorView), ErrorsVisual.SelectedErrorChangedEvent, new Prism.Runtime.Base.RoutedGenericHandler<ErrorBase>(HandleSelectedErrorChanged));
-            EventManager.RegisterClassHandler(typeof(TableEditorView), ErrorsVisual.ErrorsUpdatedEvent, new Prism.Runtime.Base.RoutedGenericHandler<NotifyCollectionChangedEventArgs>(HandleErrorsUpdated));
-            EventManager.RegisterClassHandler(typeof(TableEditorView), PagedTableView.TableUpdatedEvent, new Prism.Runtime.Base.RoutedGenericHandler<object>(HandleTableUpdated));
+            AddHandler(ErrorsVisual.SelectedErrorChangedEvent, new Prism.Runtime.Base.RoutedGenericHandler<ErrorBase>(HandleSelectedErrorChanged));
+            AddHandler(ErrorsVisual.ErrorsUpdatedEvent, new Prism.Runtime.Base.RoutedGenericHandler<NotifyCollectionChangedEventArgs>(HandleErrorsUpdated));
+            AddHandler(PagedTableView.TableUpdatedEvent, new Prism.Runtime.Base.RoutedGenericHandler<object>(HandleTableUpdated));
         }
 
         #region Properties
