@@ -158,6 +158,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
 
             // 1. PreExecute: Post parsing, normalization and all error recordings
             resultDataTable = (DataTable) PreExecute();
+            if (resultDataTable == null) return null;
 
             // 2. Normalize
             string normalizedExpr = (string)vmExecute.Normalize();
