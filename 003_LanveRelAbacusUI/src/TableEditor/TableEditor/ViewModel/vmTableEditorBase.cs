@@ -372,6 +372,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
 
             // Cache.
             var vmErrorsOrOtherwise = this.vmErrors as vmErrors;
+            if (vmErrorsOrOtherwise == null) return;
 
             // Evaluate.
             // Known exception processing.
@@ -437,7 +438,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
         internal virtual void HandleExceptionAndClearPreviousExceptions(Exception ex)
         {
             // Reflective update.
-            this.vmErrors.Clear();
+            if (this.vmErrors != null) this.vmErrors.Clear();
 
             // Update.
             this.HandleException(ex);
