@@ -453,11 +453,11 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
                     throw new TableEditorExceptions.TableNotOnServerException();
                 }
 
-                // When materialization fails, the local table is checked field by field against
-                // the server definition; every check except Name runs, and the first mismatch
+                // When materialization fails after loading the server definition, the local table
+                // is checked field by field against it; every check except Name runs, and the first mismatch
                 // throws. When it succeeds, Table and vmSyntax have already been replaced by a
                 // SELECT * over the server table, so no check is needed.
-                if (!TryMaterializeTable(out materialized))
+                if (!TryMaterializeTable(out materialized) && materialized != null)
                 {
                     //A complete check of the table against the server definition.
                     ValidateTableRespondsToServerDefinition(materialized, TableValidations.FieldNames |
@@ -907,7 +907,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.ViewModel
                 return false;
             }
             // GetTableInfo may return null for a table the server does not know. The caller then
-            // falls back to the full validation.
+            // has no server definition to validate against.
             if (prismTable == null)
             {
                 return false;
