@@ -315,6 +315,11 @@ namespace LanveRel.Abacus.UI.Window
                         return String.Empty;
                     }
 
+                    if (cloud.Cloud == null)
+                    {
+                        return String.Empty;
+                    } // end if
+
                     return cloud.Cloud.ConnectivityProperties.Server;
                 });
 
@@ -1086,7 +1091,7 @@ namespace LanveRel.Abacus.UI.Window
             // The query is deferred and runs again each time it is enumerated, including inside
             // the save prompt.
             var dirtyClouds =
-                AbacusEnvironment.Clouds.Where(cloud => cloud.Cloud.IsDirty);
+                AbacusEnvironment.Clouds.Where(cloud => cloud.Cloud != null && cloud.Cloud.IsDirty);
 
             if (dirtyClouds.Count() > 0)
             {
