@@ -267,6 +267,7 @@ namespace LanveRel.Abacus.UI.Window
                 return;
 
             v.Cloud = info.Cloud;
+            v.IsCustomProcess = info.ProcessType == ProcessType.Custom;
             // An offline cloud is always forced to full-update-existing, and delta is refused for
             // it on the next line.
             v.IsFullUpdateExistingProcess = info.ProcessType == ProcessType.FullUpdateExisting || (info.Cloud.ParentViewModel as OfflineServer != null);
@@ -405,7 +406,10 @@ namespace LanveRel.Abacus.UI.Window
             if (v.ProcessInfo == null)
                 return;
 
-            // Every edit is written straight into ProcessInfo, even when the Rows box is unticked.
+            // An edit is written into ProcessInfo only while the Rows box is ticked.
+            if (!v.IsQuickProcess)
+                return;
+
             v.ProcessInfo.NumberOfRows = (long)e.NewValue;
         }
         #endregion
