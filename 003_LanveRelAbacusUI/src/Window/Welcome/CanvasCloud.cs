@@ -219,8 +219,8 @@ namespace LanveRel.Abacus.UI.Window.Welcome
             if (!Story.GetIsPaused())
                 return;
 
-            // Begin restarts the storyboard from its start, not from the paused point.
-            Story.Begin();
+            // Resume continues the storyboard from the paused point.
+            Story.Resume();
         }
 
         /// <summary>
