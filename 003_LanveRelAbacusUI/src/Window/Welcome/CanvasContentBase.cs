@@ -25,7 +25,7 @@ namespace LanveRel.Abacus.UI.Window.Welcome
 
         public CanvasContentBase()
         {
-            
+            Loaded += CanvasContentBase_Loaded;
         }
 
         public CanvasContentBase(object content)
