@@ -543,7 +543,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
 				settings.TaskpaneExpanded = _taskpane.Pane.Expanded;
 			}
 
-			Size size = (WindowState == FormWindowState.Maximized) ?  RestoreBounds.Size : Size;
+			Size size = (WindowState != FormWindowState.Normal) ?  RestoreBounds.Size : Size;
 
 			// Saved sizes are clamped to at least 200 x 160 so the window can never start unusably
 			// small.
@@ -551,7 +551,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
 			size.Height = Math.Max (160, size.Height); // normalize to minimal size on next startup
 
 			settings.DesktopWindowSize = size;
-			settings.DesktopWindowState = WindowState;
+			settings.DesktopWindowState = (WindowState == FormWindowState.Minimized) ? RestoreWindowState : WindowState;
 
 			settings.Save();
 		}
