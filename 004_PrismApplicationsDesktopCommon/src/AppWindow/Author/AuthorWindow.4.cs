@@ -103,7 +103,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Author
             this._manager.ColorScheme.PanelBorder = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(64)), ((System.Byte)(64)));
             this._manager.ColorScheme.PanelText = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(192)), ((System.Byte)(255)));
 
-            this._manager.DefinitionName = global::Prism.Applications.Desktop.Common.Resources.ScopeContainerResources.btn_SwitchToTootip;
+            this._manager.DefinitionName = "";
             this._manager.DispatchShortcuts = true;
             this._manager.EnableFullSizeDock = false;
             this._manager.LeftDockSite = this.barLeftDockSite;

@@ -359,7 +359,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Viewer {
             this._manager.AutoDispatchShortcuts.Add(DevComponents.DotNetBar.eShortcut.Del);
             this._manager.AutoDispatchShortcuts.Add(DevComponents.DotNetBar.eShortcut.Ins);
             this._manager.BottomDockSite = null;
-            this._manager.DefinitionName = Prism.Applications.Desktop.Common.Resources.ScopeContainerResources.btn_SwitchToTootip;
+            this._manager.DefinitionName = "";
             this._manager.DispatchShortcuts = true;
             this._manager.EnableFullSizeDock = false;
             this._manager.LeftDockSite = null;
