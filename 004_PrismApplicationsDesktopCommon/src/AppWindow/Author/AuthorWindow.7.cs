@@ -245,7 +245,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Author
 			this.labelItem190.PaddingTop = 1;
 			this.labelItem190.SingleLineColor = System.Drawing.Color.FromArgb(197, 197, 197);
 			this.labelItem190.Text = "Running Average";
-			this.buttonItem828.GlobalName = "SumYTD";
+			this.buttonItem828.GlobalName = "AvgYTD";
 			this.buttonItem828.ImagePaddingHorizontal = 8;
 			this.buttonItem828.Name = "buttonItem828";
 			this.buttonItem828.Text = "Year-To-Date";
