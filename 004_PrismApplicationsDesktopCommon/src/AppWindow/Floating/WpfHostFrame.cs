@@ -57,7 +57,10 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Floating
 
 		public void UpdateFrameSize(System.Drawing.Size s)
 		{
+			bool locked = !this.MaximumSize.IsEmpty && this.MinimumSize == this.MaximumSize;
+			this.MinimumSize = this.MaximumSize = System.Drawing.Size.Empty;
 			this.Size = s;
+			if (locked) { this.MinimumSize = this.MaximumSize = this.Size; }
 		}
 
 		public void RecalcFrameBounds()
