@@ -54,6 +54,20 @@ namespace Prism.Applications.Desktop.Common.Tests
                 File.Delete(file);
             }
         }
+
+        // Author window start: its formula pane is built hidden (the saved mode is not restored),
+        // so no strip of it shows above the sheet.
+        [Fact]
+        public void FormulaPaneStartsHidden()
+        {
+            AlignJobTests.Run(() =>
+            {
+                Prism.Runtime.AES.Host.Environment env;
+                AlignJobTests.NewSheet(out env);
+                using (var pane = new Prism.Applications.Desktop.Common.AppWindow.FormulaPane(env, new System.Windows.Forms.Splitter()))
+                    Assert.False(pane.Visible);
+            });
+        }
     }
 
     public class PublishConnectionTests

@@ -105,9 +105,10 @@ namespace Prism.Applications.Desktop.Common.AppWindow
             {
                 case FormulaEditorMode.Hidden:
                     // Hidden and Minimized both collapse the pane to the fixed 25-pixel strip and
-                    // lock the splitter. Only Hidden leaves Visible as it is.
+                    // lock the splitter. Only Hidden also makes the pane invisible.
                     this.Height = 25;
                     _splitter.Enabled = false;
+                    if (Visible) Visible = false;
                     break;
                 case FormulaEditorMode.Expanded:
                     // The splitter is re-enabled before the height is restored, so the user can
