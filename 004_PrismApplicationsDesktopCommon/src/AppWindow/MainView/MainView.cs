@@ -390,6 +390,19 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
             return null;
         }
 
+        private int GetTabInsertionIndex(PageDocument pDoc)
+        {
+            EnvironmentDocument parent = (EnvironmentDocument)pDoc.Parent;
+            int index = 0;
+            for (int i = 0; i < parent.Children.Count; i++)
+            {
+                if (parent.Children[i] == pDoc) break;
+                PageDocument sibling = parent.Children[i] as PageDocument;
+                if (sibling != null && GetTab(sibling.DID) != null) index++;
+            }
+            return index;
+        }
+
         #endregion
 
         #region Document
@@ -419,7 +432,8 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
                     bool isEqual = true;
                     for (int i = 0; i < _prismdocument.Children.Count; i++)
                     {
-                        if (!_tabStrip.Tabs[i + offset].Name.Equals(_prismdocument.Children[index].DID))
+                        if (!(_prismdocument.Children[i] is PageDocument)) continue;
+                        if (!_tabStrip.Tabs[index + offset].Name.Equals(_prismdocument.Children[i].DID))
                         {
                             isEqual = false;
                             break;
@@ -694,7 +708,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
             AttachScopeContainer(pDoc as SheetDocument);
 
             TabItem tp = GetTab(pDoc.DID);
-            if (tp == null) tp = AddTab(pDoc, ((EnvironmentDocument)pDoc.Parent).Children.IndexOf(pDoc));
+            if (tp == null) tp = AddTab(pDoc, GetTabInsertionIndex(pDoc));
          
             bool lastValue = _freezed;
             _freezed = true;
