@@ -286,7 +286,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.MainView
             if (_view == null || _doc.Loading || _doc.Parent == null || _doc.Parent.Loading)
                 return;
             _view.ActivatePage(_doc);
-            for (int i = 0; i < _list.Count; i++)
+            for (int i = 0; _list != null && i < _list.Count; i++)
                 _list[i].HandleAfterAttachedToCanvas();
             RaisePropertyChanged("IsActive");
         }
