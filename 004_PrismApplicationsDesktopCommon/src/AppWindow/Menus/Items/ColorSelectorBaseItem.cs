@@ -46,6 +46,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus.Items {
             _item.PopupOpen += BeforePopup;
 
             ButtonItem eyedropperItem = new ButtonItem("EyeDropper", "Get From Screen");
+            eyedropperItem.Click += EyeDropper_Execution;
             _item.SubItems.Add(eyedropperItem);
             _item.Click += ItemExecuted;
         }
