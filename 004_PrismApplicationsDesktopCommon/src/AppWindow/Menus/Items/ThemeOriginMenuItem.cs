@@ -136,9 +136,9 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus.Items
             {
                 return;
             }
-            // The page is looked up again on every execution rather than taken from Refresh, so
-            // the colour goes to whichever page is current.
-            IThemed themed = _host.Environment.IntelliContext.IntelliPage as IThemed;
+            // The themed context is looked up again on every execution rather than taken from
+            // Refresh, so the colour goes to whichever themed object is currently contexted.
+            IThemed themed = _host.Environment.IntelliContext.ContextedThemed;
             if (themed == null)
             {
                 return;
