@@ -931,6 +931,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
                         (itemToAdd as ComboBoxItem).ComboBoxEx.Items.AddRange(((PrismComboItem)item).ComboItems);
                         (itemToAdd as ComboBoxItem).ComboBoxEx.Tag = itemToAdd;
                         (itemToAdd as ComboBoxItem).ComboBoxEx.SelectedIndex = ((PrismComboItem)item).SelectedComboItem;
+                        (itemToAdd as ComboBoxItem).ComboBoxEx.SelectedIndexChanged -= new EventHandler(ComboBoxEx_SelectedIndexChanged);
                         (itemToAdd as ComboBoxItem).ComboBoxEx.SelectedIndexChanged += new EventHandler(ComboBoxEx_SelectedIndexChanged);
                     }
                     else if (itemToAdd is ButtonItem && (itemToAdd.Enabled == false))
@@ -1317,11 +1318,11 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
 
             BaseItem item = sender as BaseItem;
 
-            // This checks and calls the mouse-enter callback of the item, as in the enter handler.
+            // This checks and calls the mouse-leave callback of the item.
             if (item.Tag is PrismContextMenuItem &&
-                (item.Tag as PrismContextMenuItem).MouseEnterCallback != null)
+                (item.Tag as PrismContextMenuItem).MouseLeaveCallback != null)
             {
-                (item.Tag as PrismContextMenuItem).MouseEnterCallback.Invoke(item.Tag, EventArgs.Empty);
+                (item.Tag as PrismContextMenuItem).MouseLeaveCallback.Invoke(item.Tag, EventArgs.Empty);
                 return;
             }
 
