@@ -56,6 +56,8 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
 
 		public void Dispose()
 		{
+			if ( _env == null )
+				return;
 			_env.EnvironmentClosed -= new EventHandler( _env_EnvironmentClosed );
 			_env = null;
 		}
@@ -202,7 +204,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
 
 			ItemContainer container = cpdd.SubItems[ _CustomColorsContainerName ] as ItemContainer;
 
-			for ( int i = 0; i < _colors.Count; i++ )
+			for ( int i = 0; i < _colors.Count && i < container.SubItems.Count; i++ )
 			{
 				( container.SubItems[ i ] as ColorItem ).Color = _colors[ i ];
 			}
