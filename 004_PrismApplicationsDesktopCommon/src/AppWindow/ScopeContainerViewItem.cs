@@ -252,6 +252,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow
                 // Refresh on property change is held off while bindings are cleared when refresh
                 // is false, and turned back on afterwards.
                 app.SuspendRefreshOnPropertyChange = !refresh;
+                var originalBindings = bindableWidgets.Select(w => w.ScopeBinding).ToArray();
                 foreach (ISelectionWidget swidget in bindableWidgets)
                 {
                     if (prompt)
@@ -282,7 +283,14 @@ namespace Prism.Applications.Desktop.Common.AppWindow
                             if (dlgResult == DialogResult.No)
                             {
                                 // Answering No stops the whole removal; widgets already processed
-                                // in this loop stay unbound.
+                                // in this loop get their bindings back.
+                                int done = Array.IndexOf(bindableWidgets, swidget);
+                                for (int i = 0; i < done; i++)
+                                {
+                                    bindableWidgets[i].ScopeBinding = originalBindings[i];
+                                }
+
+                                app.SuspendRefreshOnPropertyChange = false;
                                 return null;
                             }
                         }
