@@ -92,7 +92,7 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Viewer {
                 this.buttonItem118.Enabled = this.buttonItem118.Visible = false;//hide the About Prism BI Studio
             }
 
-            if (AppStatics.IsSupportWebsiteAccessAllowed)
+            if (!AppStatics.IsSupportWebsiteAccessAllowed)
             {
                 // buttonItem116 shares the GlobalName "OpenSupportPage" with the OpenSupportPage
                 // item and leaves GlobalItem at its default. Without clearing the name first,
