@@ -40,15 +40,15 @@ namespace Prism.Applications.Desktop.Common.Controls.WelcomeView
 			int height = (int)Math.Ceiling(_picture.Height);
 			// Centre on the parent using integer division, so an odd difference drops half a
 			// pixel; a parent smaller than the picture gives negative offsets.
-			int x = (parent.Width - width) / 2;
-			int y = (parent.Height - height) / 2;
+			int x = parent.Left + (parent.Width - width) / 2;
+			int y = parent.Top + (parent.Height - height) / 2;
 			
-			// Set the bounds of the translucent form
-			base.UpdateBounds(x, y, width, height);
-
 			// Update the offscreen desktop bounds of the picture (so that
 			// GDI+ antialiasing begins at the bounds of the picture)
 			SetDesktopBounds(x, y, width, height);
+
+			// Set the bounds of the translucent form
+			base.UpdateBounds(x, y, width, height);
 
 			// Keeps this form's visibility in step with the parent; the handler is removed in
 			// Dispose so the parent does not keep this form alive.
