@@ -102,7 +102,10 @@ namespace Prism.Applications.Desktop.Common
                 Prism.Runtime.AES.Host.Environment first = _host.Environments.FirstOrDefault();
 
                 if (first != _host.ActiveEnvironment)
+                {
                     _host.ActiveEnvironment = first;
+                    _host.Clipboard.UpdateCopyPasteContext(first.IntelliContext.ICopyPasteConsumer);
+                }
             }
             else if (!_denyAppClosure)
                 this.ExitThread();
