@@ -141,6 +141,8 @@ namespace Prism.Applications.Desktop.Common.Execution.UI
 
 				if (Visible) return;
 
+				_isFormShown = false;
+				_errorCreatingSplash = false;
 				ThreadTools.Run("Splash", new Action(this.Splash_Run));
 
 				//Wait for the form to actually be shown before returning
