@@ -528,15 +528,17 @@ namespace Prism.Applications.Desktop.Common
             {
                 _openCommand.UIHandler = uiHandler;
             }
+            OpenPrismDocumentCommand openCommand = _openCommand;
             _openCommand.OnExecutionFinished += delegate(ICommand source, CommandEventArgs e)
             {
                 try
                 {
                     // PsmUri is kept only when the open neither aborted nor failed. The finally
-                    // block clears _openCommand on every outcome. This lets the disposal timer
-                    // tell whether an open is still pending.
-                    if (_openCommand.ExecutionAborted
-                        || _openCommand.ExecutionException)
+                    // block clears _openCommand on every outcome while it still refers to this
+                    // open. This lets the disposal timer tell whether an open is still pending.
+                    if (openCommand != _openCommand
+                        || openCommand.ExecutionAborted
+                        || openCommand.ExecutionException)
                     {
                         return;
                     }
@@ -545,7 +547,10 @@ namespace Prism.Applications.Desktop.Common
                 }
                 finally
                 {
-                    _openCommand = null;
+                    if (_openCommand == openCommand)
+                    {
+                        _openCommand = null;
+                    }
                 }
             };
 
