@@ -17,6 +17,9 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Styles
         {
             InitializeComponent();
 
+            // Each picker starts with its own color list and no selection
+            SetCurrentValue(ColorsProperty, new BasicColors());
+            ClearValue(SelectedProperty);
         }
 
         #endregion CTOR
