@@ -35,9 +35,9 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Styles
 
         public Object ConvertBack(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
-            // Anything but a FontFamily converts back to an empty name, not null.
+            // Entries of the supported fonts give their name; anything else but a FontFamily converts back to an empty name, not null.
             if (value == DependencyProperty.UnsetValue ||  !(value is FontFamily))
-                return string.Empty;
+                return Fonts.Where(f => Equals(f, value)).Select(f => f.Name).FirstOrDefault() ?? string.Empty;
                 
             return (value as FontFamily).Source;
         }
