@@ -16,11 +16,13 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Styles
         }
 
         /// <summary>
-        /// The property is registered as "Fonts" but exposed through the Colors wrapper; bindings
+        /// The property is registered as "Fonts" and exposed through the Fonts and Colors wrappers; bindings
         /// in markup must use the name "Fonts".
         /// </summary>
         public static readonly DependencyProperty FontsProeprty =
             DependencyProperty.Register("Fonts", typeof(BindableFonts), typeof(FontPicker), new PropertyMetadata(new BindableFonts(), Fonts_Changed));
+
+        public static readonly DependencyProperty FontsProperty = FontsProeprty;
 
         /// <summary>
         /// Setting a new font list selects its first font, or nothing when the list is empty or the
@@ -41,6 +43,12 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Styles
         {
             get { return (BindableFonts)GetValue(FontsProeprty); }
             set { SetValue(FontsProeprty, value); }
+        }
+
+        public BindableFonts Fonts
+        {
+            get { return (BindableFonts)GetValue(FontsProperty); }
+            set { SetValue(FontsProperty, value); }
         }
 
         public static readonly DependencyProperty SelectedProperty =
