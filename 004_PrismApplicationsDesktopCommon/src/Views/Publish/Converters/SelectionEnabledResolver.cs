@@ -27,7 +27,7 @@ namespace Prism.Applications.Desktop.Common.Views.Publish.Converters
             {
                 // With no existing server bound, selection depends on whether the list has any
                 // entries; this requires a new-server view model.
-                if (serverVmNew.ParentViewModel.ViewModels.Count == 0) return false;
+                if (serverVmNew == null || serverVmNew.ParentViewModel.ViewModels.Count == 0) return false;
                 return true;
             }
 
