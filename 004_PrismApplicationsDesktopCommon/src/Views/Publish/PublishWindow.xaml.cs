@@ -273,7 +273,7 @@ namespace Prism.Applications.Desktop.Common.Views.Publish
             PublishServerVM vm = textBox.DataContext as PublishServerVM;
             if (vm == null) return;
 
-            if (string.IsNullOrEmpty(vm.FoldersViewModel.NewFolderPath))
+            if (string.IsNullOrEmpty(server))
             {
                 var validationError = new ValidationError(new NonEmptyStringValidator(), textBox.GetBindingExpression(TextBox.TextProperty));
                 validationError.ErrorContent = "Path cannot be empty";
@@ -281,7 +281,7 @@ namespace Prism.Applications.Desktop.Common.Views.Publish
 
                 return;
             }
-            else if (vm.FoldersViewModel.Model.Any(m => m.Path.Equals(vm.FoldersViewModel.NewFolderPath)))
+            else if (vm.FoldersViewModel.Model.Any(m => m.Path.Equals(server)))
             {
                 var validationError = new ValidationError(new NonEmptyStringValidator(), textBox.GetBindingExpression(TextBox.TextProperty));
                 validationError.ErrorContent = "Name already taken";
