@@ -141,7 +141,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 					{
 						if (members == null)
 						{
-							members = new MemberReadOnlyCollection();
+							MemberReadOnlyCollection newMembers = new MemberReadOnlyCollection();
 							string allMemberUniqueName = AllMember.CreateUniqueName(this.ParentDimension);
 							UalSession session = dataSource.ParentConnection.Session;
 							AllMember newMember = null;
@@ -153,7 +153,8 @@ namespace Prism.Libraries.QuestionComposition.Data
 							{
 								newMember = new AllMember(this);
 							}
-							members.Add(newMember);
+							newMembers.Add(newMember);
+							members = newMembers;
 						}
 					}
 
