@@ -123,7 +123,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
                                                 "Calculates the cummulative sum up to the current member, within the current hour.",
                                                 "Cummulative Time Functions");
 
-        static QuickFormulaInfo sumMNTD = new QuickFormulaInfo("SumMTD", "Total Minute-To-Date",
+        static QuickFormulaInfo sumMNTD = new QuickFormulaInfo("SumMNTD", "Total Minute-To-Date",
                                                 "Calculates the cummulative sum up to the current member, within the current minute.",
                                                 "Cummulative Time Functions");                                                
         static QuickFormulaInfo avgYTD = new QuickFormulaInfo("AvgYTD", "Average Year-To-Date", 
@@ -146,7 +146,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
                                                 "Calculates the cummulative average up to the current member, within the current hour.",
                                                 "Cummulative Time Functions");
 
-        static QuickFormulaInfo avgMNTD = new QuickFormulaInfo("AvgMTD", "Average Minuyte-To-Date",
+        static QuickFormulaInfo avgMNTD = new QuickFormulaInfo("AvgMNTD", "Average Minuyte-To-Date",
                                                 "Calculates the cummulative average up to the current member, within the current minute.",
                                                 "Cummulative Time Functions");
         #endregion
@@ -1153,7 +1153,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
                 if (this.EvaluatedFormula != null && this.EvaluatedFormula != this.Formula)
                 {
                     // copy evaluated formula:                    
-                    formulaClone = this.Formula.NumericExpressionRootObject.DeepClone(true);
+                    formulaClone = this.EvaluatedFormula.NumericExpressionRootObject.DeepClone(true);
                     cf = new CalculationFormula(
                         this.Formula.Dimension,
                         this.Formula.FormulaString,
@@ -2018,10 +2018,10 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
                                         GetBoundIdentifier(measure as CalculatedMember, boundObjects) :
                                         GetBoundIdentifier(measure as IMeasure, boundObjects);
             string quickDimensionIdentifier = GetBoundIdentifier(dimension, boundObjects);            
-            // Here the level is written by its unique name, not by a bound identifier, and count
-            // is used without negation.
+            string quickLevelIdentifier = GetBoundIdentifier(level, boundObjects);
+            // The level is bound as an identifier and count is negated, as in the growth formula.
             string parallelExpression = "(" + measureIdentifier + ", ParallelPeriod(" 
-                                                                           + level.UniqueName + ", " + count + ", Current(" + quickDimensionIdentifier + ")))";
+                                                                           + quickLevelIdentifier + ", " + (-count).ToString() + ", Current(" + quickDimensionIdentifier + ")))";
             string formulaString = "(" + measureIdentifier + " - " + parallelExpression + ") / " + parallelExpression;
             return CreateCalculatedMeasure(measure.ParentDimension, formulaString,
                 CreateCaption("DiffParallelP", measure), boundObjects);
@@ -3163,10 +3163,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
             string name = "AvgY";
             string formulaString = "Avg(" + dimension.YearLevel.UniqueName + ", " + measure.UniqueName + ")";
 
-            // Passes the bare name "AvgY" as the caption instead of the "AvgY (measure)" form
-            // produced by CreateCaption.
+            // Passes the "AvgY (measure)" caption produced by CreateCaption.
             return CreateCalculatedMeasure(measure.ParentDimension, formulaString,
-                name, boundObjects);
+                CreateCaption(name, measure), boundObjects);
         }
 
         /// <summary>
