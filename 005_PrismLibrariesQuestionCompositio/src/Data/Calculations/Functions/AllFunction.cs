@@ -43,9 +43,10 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 
                 if (this.Parameters["Dimension Expression"].IsAssigned)
                 {
-                    // This direct cast throws if a slicer or a dimension expression that is not an
-                    // IDimension is assigned, even though the parameter accepts them.
-                    this.bx = (IDimension)this.Parameters["Dimension Expression"].Value.AsIAssignable;
+                    // A slicer gives its dimensionality; any other value that is not an
+                    // IDimension leaves bx null.
+                    IAssignable assigned = this.Parameters["Dimension Expression"].Value.AsIAssignable;
+                    this.bx = (assigned is Slicers.ISlicer) ? ((Slicers.ISlicer)assigned).Dimensionality : assigned as IDimension;
                 }
 
                 return base.ParentDimension;
