@@ -48,7 +48,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 		/// </summary>
 		AssemblyResult IShortcut.Evaluate(Runtime.Common.Parsing.ParseTreeNode node)
 		{
-			IDimension timeDim = (Dimension)Parameters["Time Dimension"].Value.AsIAssignable;
+			IDimension timeDim = (IDimension)Parameters["Time Dimension"].Value.AsIAssignable;
 
 			// Only time dimensions expose a month level, so any other dimension is reported by
 			// caption.

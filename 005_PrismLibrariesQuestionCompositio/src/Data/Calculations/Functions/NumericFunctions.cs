@@ -189,9 +189,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 		#region IShortcut Members
 		AssemblyResult IShortcut.Evaluate(ParseTreeNode node)
 		{
-			// The cast to Dimension throws if the assigned value is some other IAssignable, so the
-			// time dimension check below only sees Dimension instances.
-			IDimension timeDimension = (Dimension)Parameters["Time Dimension"].Value.AsIAssignable;
+			// The cast to IDimension throws if the assigned value is some other IAssignable, so the
+			// time dimension check below only sees dimensions.
+			IDimension timeDimension = (IDimension)Parameters["Time Dimension"].Value.AsIAssignable;
 
 			if (timeDimension is ITimeDimension == false)
 				return new AssemblyResult(node, BuildMessage.NotATimeDimension(timeDimension.Caption));

@@ -62,7 +62,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
         /// </summary>
         AssemblyResult IShortcut.Evaluate(Prism.Runtime.Common.Parsing.ParseTreeNode node)
         {
-            IDimension timeDimension = (Dimension)this.Parameters["Time Dimension"].Value.AsIAssignable;
+            IDimension timeDimension = (IDimension)this.Parameters["Time Dimension"].Value.AsIAssignable;
 
             if (timeDimension as ITimeDimension == null)
             {

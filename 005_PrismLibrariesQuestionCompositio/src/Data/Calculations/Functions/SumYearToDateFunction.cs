@@ -76,9 +76,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 
       AssemblyResult IShortcut.Evaluate(ParseTreeNode node)
       {
-        // The cast to Dimension throws if the parameter holds anything other than a Dimension,
+        // The cast to IDimension throws if the parameter holds anything other than a dimension,
         // before the time dimension check below can report it.
-        IDimension unknown = (Dimension)Parameters["Time Dimension"].Value.AsIAssignable;
+        IDimension unknown = (IDimension)Parameters["Time Dimension"].Value.AsIAssignable;
 
         if (!(unknown is ITimeDimension))
         {
