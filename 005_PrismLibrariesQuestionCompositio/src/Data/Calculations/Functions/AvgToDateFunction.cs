@@ -25,7 +25,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 			Parameter parameter1;
 			Parameter parameter2;
 			// The parameter type allows either a member expression or a dimension expression.
-			// Evaluate, however, casts the value to IMemberExpression.
+			// Evaluate, however, reports a build message for anything but a member expression.
 			parameter1 = new Parameter(this, "Start Member", ParameterValueTypes.MemberExpression | ParameterValueTypes.DimensionExpression, false);
 			Parameters.Add(parameter1);
 			parameter2 = new Parameter(this, "Function Context", ParameterValueTypes.MeasuredValue, false);
@@ -52,7 +52,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 		/// </summary>
 		AssemblyResult IShortcut.Evaluate(Runtime.Common.Parsing.ParseTreeNode node)
 		{
-			IMemberExpression expr = (IMemberExpression)Parameters["Start Member"].Value.AsIAssignable;
+			IMemberExpression expr = Parameters["Start Member"].Value.AsIAssignable as IMemberExpression;
+			if (expr == null)
+				return new AssemblyResult(node, BuildMessage.InvalidFunctionParameterType(Name, LiteralTypes.MEMBER_EXPRESSION, LiteralTypes.GetFromInstance(Parameters["Start Member"].Value.AsIAssignable)));
 
 			if (!(expr.ParentDimension is ITimeDimension))
 				return new AssemblyResult(node, BuildMessage.NotATimeDimension(expr.ParentDimension.Caption));

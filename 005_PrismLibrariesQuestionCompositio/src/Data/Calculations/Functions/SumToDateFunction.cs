@@ -76,9 +76,13 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 
       AssemblyResult IShortcut.Evaluate(ParseTreeNode node)
       {
-        // The cast assumes the "Start Member" parameter holds a member expression; a value of
-        // another type makes this cast throw rather than produce a build message.
-        IMemberExpression member = (IMemberExpression)Parameters["Start Member"].Value.AsIAssignable;
+        // A "Start Member" value that is not a member expression, such as a dimension, produces a
+        // build message.
+        IMemberExpression member = Parameters["Start Member"].Value.AsIAssignable as IMemberExpression;
+        if (member == null)
+        {
+          return new AssemblyResult(node, BuildMessage.InvalidFunctionParameterType(Name, LiteralTypes.MEMBER_EXPRESSION, LiteralTypes.GetFromInstance(Parameters["Start Member"].Value.AsIAssignable)));
+        }
 
         // Only a time dimension has a current member to end the range at, so any other dimension
         // is reported back against the parse node instead of building a formula.
