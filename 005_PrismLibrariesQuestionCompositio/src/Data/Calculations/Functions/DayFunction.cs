@@ -43,8 +43,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				// Returns null until the time dimension parameter is assigned, so callers must
 				// handle null.
 				if (!this.Parameters["Time Dimension"].IsAssigned) return null;
-				IDimension dimension = (IDimension) this.Parameters["Time Dimension"].Value.AsIAssignable;
-				return dimension;
+				IAssignable assignable = this.Parameters["Time Dimension"].Value.AsIAssignable;
+				if (assignable is IDimension)
+					return (IDimension) assignable;
+				IMemberExpression memberExp = assignable as IMemberExpression;
+				return memberExp == null ? null : memberExp.ParentDimension;
 			}
 		}
 
