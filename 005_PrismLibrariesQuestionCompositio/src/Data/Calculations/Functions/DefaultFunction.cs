@@ -52,7 +52,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (this.Parameters[0].IsAssigned)
 				{
 					// The parent level is always the top level, ordinal zero, of the dimension.
-					this.parentLevel = this.ParentDimension.Levels[0];
+					IDimension parentDimension = this.ParentDimension;
+					if (parentDimension != null)
+					{
+						this.parentLevel = parentDimension.Levels[0];
+					}
 				}
 				return base.ParentLevel;
 			}
