@@ -65,9 +65,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
             string caption;
             if (!(base.Parameters["Time Dimension"].Value.AsIAssignable is ITimeDimension))
             {
-                // The caption comes from the assigned value as an IDimension; this path expects a
-                // dimension to be assigned.
-                caption = (base.Parameters["Time Dimension"].Value.AsIAssignable as IDimension).Caption;
+                // The caption comes from the assigned value as an IDimension when it is one; a
+                // dimension expression falls back to its text.
+                IAssignable assigned = base.Parameters["Time Dimension"].Value.AsIAssignable;
+                IDimension assignedDimension = assigned as IDimension;
+                caption = (assignedDimension != null) ? assignedDimension.Caption : assigned.ToString();
                 return new AssemblyResult(node, BuildMessage.NotATimeDimension(caption));
             }
             ITimeDimension timeDimension = base.Parameters["Time Dimension"].Value.AsIAssignable as ITimeDimension;
