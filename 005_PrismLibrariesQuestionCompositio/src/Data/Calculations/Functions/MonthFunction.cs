@@ -85,9 +85,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
             }
             ILevel monthLevel = timeDimension.MonthLevel;
             AncestorFunction function2 = new AncestorFunction();
-            // The original item is passed, not the converted expression, so a bare dimension is
-            // handed to the ancestor function as is.
-            function2.Parameters["Member Expression"].Assign(new IAssignable[] { item });
+            // The converted expression is passed, so a bare dimension reaches the ancestor function
+            // as its current member.
+            function2.Parameters["Member Expression"].Assign(new IAssignable[] { (IAssignable) expression });
             function2.Parameters["Level Expression"].Assign(new IAssignable[] { monthLevel });
             return new AssemblyResult(function2);
         }

@@ -66,8 +66,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
             IMemberExpression mbrExp;
             if(dimMbr is IDimension)
             {
-                // A bare dimension is turned into its current member at Levels[1]; this is used
-                // only to check the dimension type.
+                // A bare dimension is turned into its current member at Levels[1], which is
+                // passed to Ancestor below.
                 mbrExp = new CurrentFunction((dimMbr as IDimension).Levels[1]);
             }
             else
@@ -95,9 +95,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
             ILevel quarterLevel = timeDimension.QuarterLevel;
 
             AncestorFunction ancestor = new AncestorFunction();
-            // The original argument, dimMbr, is passed to Ancestor, not the CurrentFunction built
-            // above, so a bare dimension reaches Ancestor unwrapped.
-            ancestor.Parameters["Member Expression"].Assign(dimMbr);
+            // The converted expression is passed to Ancestor, so a bare dimension reaches it as
+            // its current member.
+            ancestor.Parameters["Member Expression"].Assign((IAssignable)mbrExp);
             ancestor.Parameters["Level Expression"].Assign(quarterLevel);
 
             return new AssemblyResult(ancestor);

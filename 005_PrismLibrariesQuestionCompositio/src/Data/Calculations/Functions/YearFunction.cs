@@ -69,8 +69,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 
 			valueProvider = Parameters["Time Dimension"].Value.AsIAssignable;
 
-			// A bare dimension is turned into the current member of its level 1 only to find the
-			// dimension; the ancestor call below still receives the original value.
+			// A bare dimension is turned into the current member of its level 1, which the
+			// ancestor call below receives.
 			if (valueProvider is IDimension)
 				memberExpressionProvider = new CurrentFunction((valueProvider as IDimension).Levels[1]);
 			else
@@ -93,7 +93,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 			ILevel target = timeDim.YearLevel;
 
 			AncestorFunction expr = new AncestorFunction();
-			expr.Parameters["Member Expression"].Assign(valueProvider);
+			expr.Parameters["Member Expression"].Assign((IAssignable)memberExpressionProvider);
 			expr.Parameters["Level Expression"].Assign(target);
 
 			return new AssemblyResult(expr);
