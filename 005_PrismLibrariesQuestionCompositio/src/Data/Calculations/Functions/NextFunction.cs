@@ -72,8 +72,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
             {
                 return new AssemblyResult(node, BuildMessage.FunctionDoesNotSupportDimensionType(this.Name, "Date/Time or Numeric"));
             }
-            // The default count of -1 is used when no period count is assigned.
-            IAssignable c = new StaticNumber(-1);
+            // The default count of 1 is used when no period count is assigned.
+            IAssignable c = new StaticNumber(1);
             IFunction function = new RelativeFunction();
             function.Parameters["Member Expression"].Assign(new IAssignable[] { expression });
             if (base.Parameters["Time Period Count"].IsAssigned)
