@@ -38,7 +38,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
                     return null;
                 }
 
-                IDimension timeDimension = (IDimension)Parameters["Time Dimension"].Value.AsIAssignable;
+                IAssignable assigned = Parameters["Time Dimension"].Value.AsIAssignable;
+                IDimension timeDimension = assigned is IDimension ? (IDimension)assigned : ((IMemberExpression)assigned).ParentDimension;
 
                 return timeDimension;
             }
