@@ -37,7 +37,12 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
                     return null;
                 }
 
-                IDimension timeDimension = (IDimension)Parameters["Time Dimension"].Value.AsIAssignable;
+                IAssignable assigned = Parameters["Time Dimension"].Value.AsIAssignable;
+                IDimension timeDimension = assigned as IDimension;
+                if(timeDimension == null && assigned is IMemberExpression)
+                {
+                    timeDimension = (assigned as IMemberExpression).ParentDimension;
+                }
 
                 return timeDimension;
             }
