@@ -38,7 +38,10 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (Parameters["Time Dimension"].IsAssigned == false)
 					return null;
 				else
-					return (IDimension)Parameters["Time Dimension"].Value.AsIAssignable;
+				{
+					IAssignable value = Parameters["Time Dimension"].Value.AsIAssignable;
+					return value is IDimension ? (IDimension)value : ((IMemberExpression)value).ParentDimension;
+				}
 			}
 		}
 
