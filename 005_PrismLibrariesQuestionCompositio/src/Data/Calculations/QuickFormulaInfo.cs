@@ -106,7 +106,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
 
 			// Matching is an exact, case-sensitive comparison on the stored name. A null name
 			// falls through to the default branch. This overload knows fewer names than the params
-			// overload: "DiffPrior", "DiffPriorP", "DiffParallel", "DiffParallelP", "SumRP" and
+			// overload: "DiffParallel", "DiffParallelP", "SumRP" and
 			// "AvgRP" are rejected here with InvalidOperationException, because each of them needs
 			// an argument this signature cannot supply.
 			switch (this.name)
@@ -191,6 +191,12 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations
 				// so any IDimension is accepted.
 				case "ContributionToParent":
 					return CalculatedMember.ContributionToParent(dimension, measure);
+
+				case "DiffPrior":
+					return CalculatedMember.DifferenceFromPreviousPeriod((ITimeDimension)dimension, measure);
+
+				case "DiffPriorP":
+					return CalculatedMember.DifferenceFromPreviousPeriodPercent((ITimeDimension)dimension, measure);
 				default:
 					{
 						// Reached for any name not listed above, including a null name, which the
