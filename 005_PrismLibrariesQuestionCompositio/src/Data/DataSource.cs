@@ -617,15 +617,15 @@ namespace Prism.Libraries.QuestionComposition.Data
                     output = new Measure(this, destinationLevel, newDef, measure.Name, measure.UniqueName, measure.Caption, true);
                     ((Measure)output).Visible = measure.Visible;
 
-                    // The source measure object itself goes into the cache and the level, not the
-                    // new output.
-                    cache.measures[measure.UniqueName] = measure;
+                    // The new output goes into the cache and the level, and its metadata into the
+                    // definition.
+                    cache.measures[measure.UniqueName] = (Measure)output;
 
                     if (!this.MeasureDimensions[0].LastLevel.Members.Contains(measure.UniqueName))
-                        this.MeasureDimensions[0].LastLevel.Members.Add(measure);
+                        this.MeasureDimensions[0].LastLevel.Members.Add(output);
 
-                    if (!this.MeasureDimensions[0].LastLevel.Members.Contains(measure.Metadata.UniqueName))
-                        this.metadataDefinition.MeasureDimensions[0].Levels[0].Measures.Add(measure.Metadata);
+                    if (!this.metadataDefinition.MeasureDimensions[0].Levels[0].Measures.Contains(newDef.Key.ToString()))
+                        this.metadataDefinition.MeasureDimensions[0].Levels[0].Measures.Add(newDef);
                 }
                 else if (member is Member)
                 {
@@ -912,7 +912,8 @@ namespace Prism.Libraries.QuestionComposition.Data
             if (syncInfo.SourceDatabase != null && syncInfo.SourceTableSchema != null)
                 isStootDataSource = true;
 
-            IStorageDatabase destinationDb = GetStorageDatabase();
+            IStorageDatabase destinationDb = storageDb ?? GetStorageDatabase();
+            storageDb = destinationDb;
 
             syncErrors.Clear();
 
@@ -1101,9 +1102,9 @@ namespace Prism.Libraries.QuestionComposition.Data
                                                             SqlDbType.Timestamp,
                                                             5000);
                 ((TableSchema)internalSchema).DataColumns.Add(syncDataColumn);
-                // The column is added to the physical table only on replace. On append the table
-                // is created from internal schema, which already holds the column.
-                if (syncInfo.Option == SynchronizationOption.Replace)
+                // The column is added to the physical table only when that table already exists.
+                // Otherwise the table is created later from a schema that already holds the column.
+                if (storageDb.TableExists(internalSchema.TableName))
                     storageDb.AddColumn(internalSchema.TableName, syncDataColumn);
             }
             // The sync dimensions are found by their fixed unique names, which is how later syncs
@@ -1144,7 +1145,7 @@ namespace Prism.Libraries.QuestionComposition.Data
                                                             SqlDbType.NVarChar,
                                                             5000);
                 ((TableSchema)internalSchema).DataColumns.Add(syncDataColumn);
-                if (syncInfo.Option == SynchronizationOption.Replace)
+                if (storageDb.TableExists(internalSchema.TableName))
                     storageDb.AddColumn(internalSchema.TableName, syncDataColumn);
             }
             if (!this.dimensions.Contains(Prism.Libraries.QuestionComposition.Data.DataSource.SYNCHRONIZATION_DESCRIPTION_DIMENSION_UNIQUENAME))
