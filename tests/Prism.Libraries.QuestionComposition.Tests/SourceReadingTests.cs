@@ -61,6 +61,22 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.Equal(new[] { "CustomerId" }, orders.GetColumns("Orders"));
             Assert.Empty(orders.GetColumns("Products"));
         }
+
+        [Fact]
+        public void RelationshipPathRunsThroughAnIntermediateSource()
+        {
+            var relationships = new DataSourceRelationshipCollection();
+            var ordersCustomers = new DataSourceRelationship("Orders", "Customers");
+            var customersRegions = new DataSourceRelationship("Customers", "Regions");
+            relationships.Add(ordersCustomers);
+            relationships.Add(customersRegions);
+
+            DataSourceRelationshipCollection path = relationships.GetPath("Orders", "Regions");
+
+            Assert.Equal(2, path.Count);
+            Assert.Same(ordersCustomers, path[0]);
+            Assert.Same(customersRegions, path[1]);
+        }
     
         [Fact]
         public void Excel2007SourceReportsMissingExcelAsAConnectionError()

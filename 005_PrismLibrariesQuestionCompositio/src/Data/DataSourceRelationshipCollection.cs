@@ -87,9 +87,13 @@ namespace Prism.Libraries.QuestionComposition.Data {
             // by one per level and the search ends.
             DataSourceRelationshipCollection relationships = new DataSourceRelationshipCollection(this.list);
             relationships.RemoveAt(j); // do not search in the same relationship again
-            // The path found runs from the neighbour onward and does not include the link that led
-            // to it.
-            result = relationships.GetPath(other, i == 0 ? dataSources[1] : dataSources[0]);
+            // The path found runs from the neighbour onward, so the link that led to it is put
+            // in front.
+            DataSourceRelationshipCollection path = relationships.GetPath(other, i == 0 ? dataSources[1] : dataSources[0]);
+            if (path.Count > 0) {
+              result.Add(relationship);
+              result.AddRange(path);
+            }
 
 
           }
