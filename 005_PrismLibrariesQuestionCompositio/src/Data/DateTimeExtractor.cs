@@ -71,14 +71,14 @@ namespace Prism.Libraries.QuestionComposition.Data {
 				if ( i > 0 ) {
 					parsed = true;
 
-	                // Both this branch and the next add 2000, so 4 gives 2004 and 75 gives 2075.
+	                // Values below 50 add 2000 and 50 to 99 add 1900, so 4 gives 2004 and 75 gives 1975.
 	                // Values from 100 to 1000, and 9999 or more, are rejected.
 	                if (i < 50) {
 	                    year = 2000 + i;
 	                }
 	                else {
 						if (i < 100) {
-		                    year = 2000 + i;
+		                    year = 1900 + i;
 		        		 } 
 						else  if ( i > 1000 && i < 9999 ) {
 							year = i;
