@@ -299,14 +299,14 @@ namespace Prism.Libraries.QuestionComposition.Data
             }
             UalConnection connection = ParentConnection;
             // THE ORIGINAL DATABASE HAS TO BE A LOCAL DATABASE, HENCE NO ADOMD IS SUPPORTED IN SYNC METADATA.
-            IAnalyticDatabase analyticDb = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(connection.UalProviderName, connection.Server, connection.Database, connection.UserName, connection.Password, null);
+            IAnalyticDatabase analyticDb = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(providerName, connection.Server, databaseName, userName, password, null);
             // An Excel 2003 source is read through the SQLite-based Excel database instead.
             if (analyticDb is Databases.Excel.Excel2003Database) {
-                analyticDb = new Databases.Excel.ExcelDatabaseSQLite(connection.Database, connection.Password);
+                analyticDb = new Databases.Excel.ExcelDatabaseSQLite(databaseName, password);
             }
             try {
                 analyticDb.OpenConnection();
-                ITableInfo tableInfo = analyticDb.GetUniversalTable(MetadataDefinition.OriginalTable, this);
+                ITableInfo tableInfo = analyticDb.GetUniversalTable(tableName, this);
                 // The loaded table is kept so a following Synchronize can store it without reading
                 // the source again.
                 this.table = tableInfo.Table;
@@ -337,7 +337,7 @@ namespace Prism.Libraries.QuestionComposition.Data
             // Loads the source table when no earlier test left one; its conversion errors are
             // discarded here.
             if (this.table == null)
-                TestSynchronization(option, null, null, null, null, null);
+                TestSynchronization(option, providerName, databaseName, tableName, userName, password);
 
             StorageDatabase storageDB = PrismDatabase.GetStorageDatabase();
 
@@ -441,8 +441,8 @@ namespace Prism.Libraries.QuestionComposition.Data
                 
                 try {
                     analyticDb.OpenConnection();
-                    // The table name here is the file name part of the connection's database path.
-                    string tableName = Path.GetFileName(connection.Database);
+                    // The table name here is the original table whose time Synchronize records.
+                    string tableName = MetadataDefinition.OriginalTable;
                     DateTime sourceLastModified = analyticDb.TableLastModified(tableName);
                     // DateTime.MinValue from the source means its modification time cannot be
                     // read.
