@@ -1,6 +1,7 @@
 using System;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
+using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 using Xunit;
 
@@ -33,6 +34,23 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             var plus = new PlusOperator();
             Assert.Throws<ArgumentNullException>(() => plus.Parameters["Operator Left"].Assign((IAssignable[])null));
+        }
+
+        [Fact]
+        public void NegationKeepsItsCompoundOperandTogether()
+        {
+            var above = new GreaterThanOperator();
+            above.Parameters["Left Boolean Expression"].Assign((StaticNumber)3);
+            above.Parameters["Right Boolean Expression"].Assign((StaticNumber)5);
+            var below = new LessThanOperator();
+            below.Parameters["Left Boolean Expression"].Assign((StaticNumber)3);
+            below.Parameters["Right Boolean Expression"].Assign((StaticNumber)1);
+            var or = new OrOperator();
+            or.Parameters["BooleanExpressionInput"].Assign(above, below);
+            var not = new NotOperator();
+            not.Parameters["Right Boolean Expression"].Assign(or);
+
+            Assert.Equal("NOT (3>5 OR 3<1)", not.ToFlatExpression());
         }
     }
 }

@@ -561,15 +561,15 @@ namespace Prism.Libraries.QuestionComposition.Data.Expressions
         }        
         /// <summary>
         /// Reads only the first entry of the parameter's value and ignores any others. The output
-        /// is "NOT " followed by the operand with no parentheses, so a compound operand such as "a
-        /// OR b" renders as "NOT a OR b".
+        /// is "NOT " followed by the operand in parentheses, so a compound operand such as "a
+        /// OR b" renders as "NOT (a OR b)".
         /// </summary>
         public override string ToFlatExpression()
         {
             StringBuilder sb = new StringBuilder();
             AssignableReadOnlyDictionary r = Parameters["Right Boolean Expression"].Value.AsReadOnlyDictionary;
 
-            sb.Append("NOT " + ((IUalExpression)r[0]).ToFlatExpression());
+            sb.Append("NOT (" + ((IUalExpression)r[0]).ToFlatExpression() + ")");
 
             return sb.ToString();
         }
@@ -578,7 +578,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Expressions
             StringBuilder sb = new StringBuilder();
             AssignableReadOnlyDictionary r = Parameters["Right Boolean Expression"].Value.AsReadOnlyDictionary;
 
-            sb.Append("NOT " + ((IUalExpression)r[0]).ToExpression());
+            sb.Append("NOT (" + ((IUalExpression)r[0]).ToExpression() + ")");
 
             return sb.ToString();
         }
