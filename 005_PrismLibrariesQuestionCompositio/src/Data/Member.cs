@@ -432,9 +432,8 @@ namespace Prism.Libraries.QuestionComposition.Data
 						break;
 
 					case LevelTypes.Time_Days:
-						// A day needs the quarter part as well as year, month and day, so a
-						// hierarchy without a quarter level falls through to parsing the caption.
-						if (year > 0 && quarter > 0 && month > 0 && day > 0)
+						// A day needs year, month and day; a quarter part is not required.
+						if (year > 0 && month > 0 && day > 0)
 						{
 							dateTime = new DateTime(year, month, day);
 							success = true;
@@ -1049,7 +1048,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 
 		IDateTimeInfo IMemberInfo.DateTimeInfo
 		{
-			get { return dateTime; }
+			get { return DateTimeInfo; }
 		}
 
 		#endregion
