@@ -1013,9 +1013,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
             foreach (DictionaryEntry de in hashtable)
             {
                 // The hashtable stores whatever BAdd put there, which for this class is the W
-                // entry and not the wrapper, so this comparison depends on what DictionaryBase
-                // stores as the value.
-                if (de.Value == wrapper)
+                // entry and not the wrapper, so the wrapper inside the entry is compared.
+                W entry = de.Value as W;
+                if (entry != null && entry.Wrapper == wrapper)
                 {
                     return de.Key as string;
                 }//if
