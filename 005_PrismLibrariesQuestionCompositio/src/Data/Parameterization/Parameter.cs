@@ -290,7 +290,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
                 throw new ArgumentNullException("value");
 
             // Hands the values straight to the ParameterValue. The assigned state and its events
-            // are driven from that call, not from this method.
+            // are driven from that call, not from this method. Plain values carry no wrappers,
+            // so any wrappers from an earlier assignment are cleared first.
+            this.Value.Wrappers.Clear();
             this.value.AssignX(value);
         }
 
