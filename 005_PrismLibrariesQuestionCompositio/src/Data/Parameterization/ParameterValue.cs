@@ -85,6 +85,7 @@ public class ParameterValue : IEnumerable<IAssignable>, IEnumerable
         int index = val.IndexOf(assignable);
         if (index != -1)
         {
+            val[index].OwnerParameters.Remove(owner);
             val.RemoveAt(index);
             // Removing the last value returns the owner to the unassigned state before the event
             // is raised.
