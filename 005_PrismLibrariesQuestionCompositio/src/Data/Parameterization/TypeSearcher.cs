@@ -28,7 +28,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization
                     {
                         // A matched item that is itself parameterized is still searched into, so a
                         // parent and its matching children can both be returned.
-                        if (typeComparer(pValue[j].GetType()))
+                        if (typeComparer(pValue[j]))
                             collection.Add(pValue[j]);
                         if (recursive && pValue[j] is IParameterized)
                             collection.InsertRange(collection.Count, Search(pValue[j] as IParameterized, typeComparer, recursive));
