@@ -814,6 +814,7 @@ namespace Prism.Libraries.QuestionComposition.Data
             set 
             { 
                 tuplesBeforeRows = value;  
+                isDimensionCollectionDirty = true;
                 isTupleDimensionCollectionDirty = true; 
             }
         }
@@ -828,6 +829,7 @@ namespace Prism.Libraries.QuestionComposition.Data
             set 
             { 
                 tuplesBeforeColumns = value; 
+                isDimensionCollectionDirty = true;
                 isTupleDimensionCollectionDirty = true; 
             }
         }
