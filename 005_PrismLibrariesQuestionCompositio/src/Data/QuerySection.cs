@@ -79,12 +79,15 @@ namespace Prism.Libraries.QuestionComposition.Data
                 {
                     levels.Add(parentLevel);
                 }
-                // Assumes a level at Ordinal + 1 exists; drilling a member on the deepest level
-                // makes this index out of range.
-                ILevel childLevel = this.MembersToDrill[i].ParentDimension.Levels[parentLevel.Ordinal + 1];
-                if (!levels.Contains(childLevel.UniqueName))
+                // Adds the level at Ordinal + 1 when it exists; a member on the deepest level
+                // has no level below it.
+                if (parentLevel.Ordinal + 1 < this.MembersToDrill[i].ParentDimension.Levels.Count)
                 {
-                    levels.Add(childLevel);
+                    ILevel childLevel = this.MembersToDrill[i].ParentDimension.Levels[parentLevel.Ordinal + 1];
+                    if (!levels.Contains(childLevel.UniqueName))
+                    {
+                        levels.Add(childLevel);
+                    }
                 }
             }
 
