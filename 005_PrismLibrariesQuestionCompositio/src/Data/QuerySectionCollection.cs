@@ -46,7 +46,7 @@ namespace Prism.Libraries.QuestionComposition.Data
             // Takes every slicer of every section, not only the first, and leaves out
             // measure-dimension slicers.
             return this.OfType<QuerySection>().SelectMany(qs => qs.Slicers.Cast<ISlicer>()
-                            .Where(slicer => slicer.Dimensionality.DimensionType != DimensionTypes.Measure));
+                            .Where(slicer => slicer.Dimensionality == null || slicer.Dimensionality.DimensionType != DimensionTypes.Measure));
         }
 
         public void Add(QuerySection querySection)
@@ -67,10 +67,11 @@ namespace Prism.Libraries.QuestionComposition.Data
 
         public void AddRange(QuerySectionCollection querySections)
         {
-            // Range changes reset only the dimension list. They leave per-dimension caches as they
-            // are and raise no events.
+            // Range changes reset the dimension list and all per-dimension caches. They raise no
+            // events.
             BInsertRange(Count, querySections.list);
             dimensions = null;
+            _ListPerDimension.Clear();
         }
 
         public void AddRange(IEnumerable<ISlicer> slicers)
@@ -161,6 +162,7 @@ namespace Prism.Libraries.QuestionComposition.Data
         {
             BInsertRange(index, querySections.list);
             dimensions = null;
+            _ListPerDimension.Clear();
         }
 
         public void Clear()
@@ -202,7 +204,7 @@ namespace Prism.Libraries.QuestionComposition.Data
         }
 
         /// <summary>
-        /// Cached per dimension until a single-item change touches that dimension. Sections are
+        /// Cached per dimension until a change touches that dimension. Sections are
         /// matched by reference, so an equal but distinct dimension object gives a separate, likely
         /// empty result.
         /// </summary>
