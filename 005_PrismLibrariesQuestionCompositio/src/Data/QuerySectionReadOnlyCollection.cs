@@ -205,9 +205,19 @@ OnQuerySectionRemovedEvent.Remove(value);
             {
                 arr.Add(querySections[i]);
             }
-			// No per-dimension groups are dropped and no events are raised here, so cached groups
-			// from GetCollectionForDimension can miss the inserted sections.
+			// The cached group for each inserted section's dimension is dropped, and an added event
+			// is raised for each inserted section.
 			base.BInsertRange(index, arr); 
+			for(int i = 0; i < arr.Count; i++) 
+            {
+                QuerySection querySection = arr[i] as QuerySection;
+                IDimension dim = querySection.Dimension;
+                if (dim != null && this._ListPerDimension.Contains(dim))
+                {
+                    this._ListPerDimension.Remove(dim);
+                }
+                this.OnQuerySectionAddedEvent.Raise(this, new QuerySectionEventArgs(querySection));
+            }
 		}
 
 		/// <summary>
