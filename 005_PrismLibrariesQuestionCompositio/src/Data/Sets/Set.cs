@@ -738,11 +738,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
             {
                 throw new ApplicationException("Cannot make the set static when the set is not valid!");
             }
-            oParameters = null;
             if (refreshMembers || !HasMembers)
             {
                 RefreshMembers(Slicers.MemberEvaluationMethods.Regular);
             }
+            oParameters = null;
             oSlicer = oMembers;
         }
 
@@ -1433,8 +1433,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
         /// The clone is built through new Set(cSlicer), so it takes the slicer's caption first and
         /// then has it overwritten with this caption. The cached members keep sharing the slicer
         /// when they were the same object. Without keepID the clone gets a new bare GUID, and the
-        /// custom prefix is added back so IsCustom still holds. Caption is assigned the stored,
-        /// already escaped text, so any ']' gets doubled again in the clone. Scope slicers are
+        /// custom prefix is added back so IsCustom still holds. The stored, already escaped caption
+        /// is copied as is, so no ']' is doubled again in the clone. Scope slicers are
         /// added to the clone's scope, which comes from its cloned slicer and may already hold
         /// copies.
         /// </summary>
@@ -1466,7 +1466,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
                 cSet.oUniqueID = _CustomSetPrefix + cSet.oUniqueID;
             }
 
-            cSet.Caption = this.oCaption;
+            cSet.oCaption = this.oCaption;
             cSet.oMembers = cMembers;
             cSet.Description = this.oDescription;
             cSet._customGroup = this._customGroup;
@@ -1491,11 +1491,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Sets
         }
 
         /// <summary>
-        /// keepID is ignored: this always clones with IDs kept.
+        /// Clones with or without the IDs, as keepID asks.
         /// </summary>
         IAssignableWrapper IAssignableWrapper.DeepClone(bool keepID)
         {
-            return(DeepClone());
+            return(((IAssignable)this).DeepClone(keepID) as IAssignableWrapper);
         }
 
         public IAssignable Assignable
