@@ -37,8 +37,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers
         /// </summary>
         protected override Tools.Collections.ParameterDictionary InitializeParameters()
         {
-            // Only these two parameters exist on this slicer; the data source lookup below asks
-            // for "From", "By" and "Restrict To Levels", which are not declared here.
+            // Only these two parameters exist on this slicer; the data source comes from the
+            // dimension they define.
             return new Tools.Collections.ParameterDictionary
             {
                 new Parameterization.Parameter(this,
@@ -80,50 +80,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers
 
         protected override DataSource DetermineSlicerDataSource()
         {
-            if (Parameters["From"].IsAssigned)
-            {
-                var slicer = Parameters["From"].Value.AsIAssignable as ISlicer;
-                if (slicer.Dimensionality != null)
-                {
-                    return slicer.Dimensionality.ParentDataSource;
-                }
-            }
-
-            if (Parameters["By"].IsAssigned)
-            {
-                var _by = Parameters["By"].Value.AsReadOnlyDictionary;
-
-                for (int i = 0; i < _by.Count; i++)
-                {
-                    var _measure = _by[i] as MeasuredValue;
-
-                    if (_measure.Parameters["Measured Value Measure"].IsAssigned)
-                    {
-                        var expression = _measure.Parameters["Measured Value Measure"].Value.AsIAssignable;
-
-                        return (expression as Calculations.IMemberExpression).ParentDimension.ParentDataSource;
-                    }
-
-                    if (_measure.Parameters["Measured Value Members"].IsAssigned)
-                    {
-                        var expression = _measure.Parameters["Measured Value Members"].Value.AsIAssignable;
-
-                        return (expression as Calculations.IMemberExpression).ParentDimension.ParentDataSource;
-                    }
-                }
-            }
-
-            if (Parameters["Restrict To Levels"].IsAssigned)
-            {
-                var _restrictedLevels = Parameters["Restrict To Levels"].Value.AsReadOnlyDictionary;
-
-                if (_restrictedLevels.Count > 0)
-                {
-                    return (_restrictedLevels[0] as Calculations.ILevelExpression).ParentDimension.ParentDataSource;
-                }
-            }
-
-            return null;
+            var _dimension = DetermineSlicerDimensionality();
+            return _dimension == null ? null : _dimension.ParentDataSource;
         }
 
         /// <summary>
