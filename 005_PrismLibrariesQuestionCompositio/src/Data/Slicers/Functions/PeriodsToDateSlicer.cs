@@ -157,8 +157,14 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers.Functions
 		/// <returns>The levels in this slicer.</returns>
 		protected override LevelDictionary DetermineSlicerLevels()
 		{
-            // Uses "Time Level" alone, cast to ILevel rather than ILevelExpression; a value of
-            // another type, or an unassigned level, puts null into the dictionary.
+            // Uses "Time Level" when assigned, cast to ILevel rather than ILevelExpression; a value of
+            // another type puts null into the dictionary. Without a level, the level of the time
+            // period is used, and with neither there are no levels.
+            if (!this.Parameters["Time Level"].IsAssigned)
+            {
+                IMemberExpression period = this.Parameters["Time Period"].Value.AsIAssignable as IMemberExpression;
+                return period == null ? new LevelDictionary() : new LevelDictionary { period.ParentLevel };
+            }
             return new LevelDictionary { this.Parameters["Time Level"].Value.AsIAssignable as ILevel };
 		}
 
