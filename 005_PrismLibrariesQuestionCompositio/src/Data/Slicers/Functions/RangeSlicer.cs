@@ -131,11 +131,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers.Functions
 		/// <returns>The datasource to which this slicer belongs.</returns>
 		protected override DataSource DetermineSlicerDataSource()
 		{
-            // Start wins over end; a dimension-valued start makes this cast null and the line
-            // throws.
+            // Start wins over end; a dimension-valued start is resolved through the slicer's
+            // dimensionality.
             if (this.Parameters["Start Member"].IsAssigned)
 			{
-                return (this.Parameters["Start Member"].Value.AsIAssignable as IMemberExpression).ParentDimension.ParentDataSource;
+                return this.DetermineSlicerDimensionality().ParentDataSource;
 			}
             if (this.Parameters["End Member"].IsAssigned)
             {
