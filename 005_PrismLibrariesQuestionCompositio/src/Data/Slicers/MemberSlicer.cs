@@ -270,6 +270,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers {
 			}
 			else {
 				AssignableReadOnlyDictionary memberExpressions = this.Parameters[0].Value.AsReadOnlyDictionary;
+				this.containsRegularMembers = false;
+				this.containsCalculatedMembers = false;
+				this.containsAllMember = false;
 				// The loop stops as soon as both regular and calculated members have been seen. A
 				// later element is then not examined.
 				for(int i=0; i < memberExpressions.Count && (!this.containsRegularMembers || !this.containsCalculatedMembers); i++) {
@@ -383,12 +386,15 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers {
 				// Flags are only patched in place while they are current. If a full recheck is
 				// pending, patching would be overwritten anyway.
 				if(!this.needToCheckMemberTypes) {
-					if(!this.containsCalculatedMembers && member is CalculatedMember) {
+					if(!this.containsCalculatedMembers && (member is CalculatedMember || member is AllMember)) {
 						this.containsCalculatedMembers = true;
 					}
-					// An AllMember is counted as regular here, unlike in
+					if(member is AllMember) {
+						this.containsAllMember = true;
+					}
+					// An AllMember is counted as calculated here, as in
 					// CheckContainedMemberTypes.
-					if(!this.containsRegularMembers && !(member is CalculatedMember)) {
+					if(!this.containsRegularMembers && !(member is CalculatedMember) && !(member is AllMember)) {
 						this.containsRegularMembers = true;
 					}
 				}
@@ -415,10 +421,13 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers {
 					this.internalLevels.Add(member.ParentLevel);
 				}
 				if(!this.needToCheckMemberTypes) {
-					if(!this.containsCalculatedMembers && member is CalculatedMember) {
+					if(!this.containsCalculatedMembers && (member is CalculatedMember || member is AllMember)) {
 						this.containsCalculatedMembers = true;
 					}
-					if(!this.containsRegularMembers && !(member is CalculatedMember)) {
+					if(member is AllMember) {
+						this.containsAllMember = true;
+					}
+					if(!this.containsRegularMembers && !(member is CalculatedMember) && !(member is AllMember)) {
 						this.containsRegularMembers = true;
 					}
 				}
