@@ -600,7 +600,7 @@ public abstract class SlicerBase : ISlicer, IParameterized, IMetadataElement, IA
         }
 
         cloneSlicer.Caption = Caption;
-        this.Description = Description;
+        ((SlicerBase)cloneSlicer).Description = Description;
 
         return cloneSlicer;
     }
@@ -645,7 +645,7 @@ public abstract class SlicerBase : ISlicer, IParameterized, IMetadataElement, IA
                 calc.ParentLevel,
                 calc.UniqueName,
                 calc.Caption,
-                this,
+                cloneSlicer,
                 calc.AggregationType);
             cloneSlicer.CalculationsAbove.Add(newCalc);
         }
@@ -657,7 +657,7 @@ public abstract class SlicerBase : ISlicer, IParameterized, IMetadataElement, IA
                 calc.ParentLevel,
                 calc.UniqueName,
                 calc.Caption,
-                this,
+                cloneSlicer,
                 calc.AggregationType);
             cloneSlicer.CalculationsBelow.Add(newCalc);
         }
