@@ -97,8 +97,8 @@ namespace Prism.Libraries.QuestionComposition.Data
         {
             get
             {
-                // Reading this property creates an empty dictionary. After that, Clone takes the
-                // dimension branch and drops any sorting tuple.
+                // Reading this property creates an empty dictionary. Clone ignores an empty map
+                // when a sorting tuple exists.
                 if (sortedDimensions == null)
                 {
                     sortedDimensions = new Dictionary<string, SortingType>();
@@ -115,9 +115,9 @@ namespace Prism.Libraries.QuestionComposition.Data
         {
             SortInfo si = null;
             int iCount;
-            // The dimension map takes precedence. When both the map and a tuple exist, the clone
-            // copies only the map.
-            if (sortedDimensions != null)
+            // The dimension map takes precedence. When both a non-empty map and a tuple exist, the
+            // clone copies only the map.
+            if (sortedDimensions != null && (sortedDimensions.Count > 0 || sortingTuple == null))
             {
                 si = new SortInfo(new Dictionary<string, SortingType>());
                 foreach (KeyValuePair<string, SortingType> kvPair in sortedDimensions)
