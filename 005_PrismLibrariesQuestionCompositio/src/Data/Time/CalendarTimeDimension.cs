@@ -286,7 +286,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Time {
 
 				double auxDouble;
 
-				if (double.TryParse(reader.Value.ToString(),
+				if (reader.Value != null && double.TryParse(reader.Value.ToString(),
 					NumberStyles.Any,
 					null,
 					out auxDouble)) {
