@@ -178,10 +178,14 @@ namespace Prism.Libraries.QuestionComposition.Data.Time
 		}
 
 		/// <summary>
-		/// Only the list is changed here; the DateTime table keeps entries for the removed items.
+		/// Removes the DateTime entries of the items in the range, then the items from the list.
 		/// </summary>
 		public void RemoveRange(int index, int count)
 		{
+			for (int i = index; i < index + count; i++)
+			{
+				TimeValuesTable.Remove(this[i].DateTime);
+			}
 			this.BRemoveRange(index, count);
 			UpdateMinMax();
 		}
@@ -195,11 +199,12 @@ namespace Prism.Libraries.QuestionComposition.Data.Time
 
 		public void InsertRange(int index, TimeValueCollection tvc)
 		{
-			// Inserts the other collection's items into the list only; they are not added to the
+			// Inserts the other collection's items into the list and adds each to the
 			// DateTime table.
 			this.BInsertRange(index, tvc.list);
 			for (int i = 0; i < tvc.Count; i++)
 			{
+				TimeValuesTable.Add(tvc[i].DateTime, tvc[i]);
 				UpdateMinMax(tvc[i]);
 			}
 		}
@@ -287,7 +292,10 @@ namespace Prism.Libraries.QuestionComposition.Data.Time
 			}
 			set
 			{
+				TimeValuesTable.Remove(this[index].DateTime);
 				this.BSetElementAt(index, value);
+				TimeValuesTable.Add(value.DateTime, value);
+				UpdateMinMax();
 			}
 		}
 
@@ -299,7 +307,14 @@ namespace Prism.Libraries.QuestionComposition.Data.Time
 			}
 			set
 			{
+                TimeValue oldValue = this[timeMemberUniqueName];
+                if (oldValue != null)
+                {
+                    TimeValuesTable.Remove(oldValue.DateTime);
+                }
                 this.BSetElementByKey(timeMemberUniqueName, value);
+                TimeValuesTable.Add(value.DateTime, value);
+                UpdateMinMax();
 			}
 		}
 
