@@ -42,5 +42,12 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.False(db.IsConnected);
             Assert.Throws<DisconnectedDatabaseException>(() => db.Query(new SqlQuery("SELECT 1"), null));
         }
+
+        [Fact]
+        public void LocalAbacusServerWithPortUsesTheLoopbackAddress()
+        {
+            var db = new Databases.Abacus.AbacusDatabase(Environment.MachineName + ":810", "Sales", "u", "p");
+            Assert.Equal("127.0.0.1", db.ServerName);
+        }
     }
 }

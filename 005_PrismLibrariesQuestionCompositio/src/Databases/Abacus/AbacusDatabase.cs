@@ -912,6 +912,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 		/// <returns>Returns an updated DBStatistics object containing statistical data about the result of the call.</returns>
 		public override bool InsertTable(string tableName, IDbReader tableReader, InsertTableCallback errorCallback, bool insertEmptyRows, out DBStatistics dbStatistics)
 		{
+			// A schema that CreateTable already used carries the "temp" column; it is added only once.
+			if (!tableReader.TableSchema.DataColumns.Contains("temp"))
+				((TableSchema)tableReader.TableSchema).DataColumns.Insert(0, new DataColumn("temp", "temp", SqlDbType.NVarChar, 5));
 			return GenerateCSV(ImportedCsvFullName, tableName, tableReader, errorCallback, 200000, false, out dbStatistics);
 		}
 		private bool GenerateCSV(string fileName, string tableName, IDbReader tableReader, InsertTableCallback errorCallback, int bufferSize, bool insertEmptyRows, out DBStatistics dbStatistics)
@@ -954,8 +957,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 			{
 				// Create a new data row
 				object[] rowItems = new object[tableReader.TableSchema.DataColumns.Count];
-				// Field 0 is the "temp" NVarChar(5) column that CreateTable inserts at position 0
-				// of the schema, so it is filled with a constant and the column loop below starts
+				// Field 0 is the "temp" NVarChar(5) column that CreateTable and InsertTable put first
+				// in the schema, so it is filled with a constant and the column loop below starts
 				// at 1. Schema columns and record fields must therefore stay aligned: field j maps
 				// to DataColumns[j].
 				csvHelperFields[0].SetValue(csvHelper, "a");
@@ -1236,8 +1239,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 				databaseName = string.Empty;
 			}
 
-			// NetPipe is the default binding; only a local-host server switches to BasicTCP.
-			abacusConnectionType = BindingType.NetPipe;
+			// BasicTCP is the default binding; only a local-host server switches to NetPipe.
+			abacusConnectionType = BindingType.BasicTCP;
 
 			// A missing or non-positive port is looked up from the server name, which may carry a
 			// ":port" suffix.
@@ -1245,16 +1248,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 			{
 				port = WcfBindings.TryGetPort(serverName);
 			}
-			// The colon position is taken from the name as it was passed in, before any local-host
-			// replacement.
-			int indexOfColon = serverName.IndexOf(":");
 
 			if (WcfBindings.IsLocalHost(serverName))
 			{
 				serverName = "127.0.0.1";
 				port = -1;
-				abacusConnectionType = BindingType.BasicTCP;
+				abacusConnectionType = BindingType.NetPipe;
 			}
+			// The colon position is taken after any local-host replacement.
+			int indexOfColon = serverName.IndexOf(":");
 			if (indexOfColon >= 0)
 			{
 				serverName = serverName.Substring(0, indexOfColon);
@@ -1445,9 +1447,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 				}
 				else if (value is Int16 || value is Int32 || value is Int64 || value is double || value is decimal || value is Double || value is Single || value is Int16)
 				{
-					// Numbers are written with their default ToString, which uses the current
-					// thread culture.
-					return "[" + columnName + "] = " + value.ToString();
+					// Numbers are written with the invariant culture.
+					return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else if (value is DateTime)
 				{
@@ -1704,9 +1705,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 						throw new ArgumentException("Argument 'columnValues' must not contain null elements.");
 					}
 
-					// Column names are used here without brackets, and each value is compared as
+					// Column names are bracketed here, and each value is compared as
 					// an N'' string literal.
-					return ("DELETE " + tableName + " WHERE " + columnNames[0] + " = N'" + EscapeLiteral(columnValues[0].ToString()) + "'");
+					return ("DELETE " + tableName + " WHERE [" + columnNames[0].Replace("]", "]]") + "] = N'" + EscapeLiteral(columnValues[0].ToString()) + "'");
 				}
 				else
 				{
@@ -1722,7 +1723,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 						throw new ArgumentException("Argument 'columnValues' must not contain null elements.");
 					}
 
-					queryBuilder.Append("DELETE " + tableName + " WHERE " + columnNames[0] + " = N'" + EscapeLiteral(columnValues[0].ToString()) + "'");
+					queryBuilder.Append("DELETE " + tableName + " WHERE [" + columnNames[0].Replace("]", "]]") + "] = N'" + EscapeLiteral(columnValues[0].ToString()) + "'");
 
 					for (int i = 1; i < columnNames.Length; i++)
 					{
@@ -1736,7 +1737,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 							throw new ArgumentException("Argument 'columnValues' must not contain null elements.");
 						}
 
-						queryBuilder.Append(" AND " + columnNames[i] + " = N'" + EscapeLiteral(columnValues[i].ToString()) + "'");
+						queryBuilder.Append(" AND [" + columnNames[i].Replace("]", "]]") + "] = N'" + EscapeLiteral(columnValues[i].ToString()) + "'");
 					}
 
 					return queryBuilder.ToString();
@@ -1947,7 +1948,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 			{
 				string query = "SELECT DISTINCT (SCHEMAS.NAME) AS TABLE_SCHEMA, (_TABLES.NAME) AS TABLE_NAME, " +
 							   "(COLUMNS.NAME) AS COLUMN_NAME, (COLUMNS.TYPE) AS DATA_TYPE, (COLUMNS.TYPE_DIGITS) AS DATA_LENGTH, " +
-							   "(COLUMNS.TYPE_SCALE) AS DATA_PRECISION, (COLUMNS.TYPE_SCALE) AS DATA_SCALE " +
+							   "(COLUMNS.TYPE_DIGITS) AS DATA_PRECISION, (COLUMNS.TYPE_SCALE) AS DATA_SCALE " +
 							   "FROM _TABLES INNER JOIN " +
 							   "SCHEMAS ON _TABLES.SCHEMA_ID = SCHEMAS.ID INNER JOIN " +
 							   "COLUMNS ON _TABLES.ID = COLUMNS.TABLE_ID " +

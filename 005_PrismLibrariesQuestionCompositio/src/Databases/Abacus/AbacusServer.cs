@@ -69,7 +69,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
             int port = WcfBindings.TryGetPort(serverName);
             connectionType = BindingType.NetTcpBinding;
 
-            int portIndex = serverName.IndexOf(":");
             // A local host name switches to the in-process simulation binding with port -1,
             // replacing the TCP binding chosen above.
             if(WcfBindings.IsLocalHost(serverName))
@@ -80,8 +79,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
                 port = -1;
             }
 
-            // The index was taken before the local-host rewrite, so the cut applies to whatever
-            // serverName holds at this point.
+            // The colon position is taken after any local-host replacement.
+            int portIndex = serverName.IndexOf(":");
             if (portIndex >= 0)
                 serverName = serverName.Substring(0, portIndex);
 
