@@ -88,6 +88,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
             this.password = password;
             this.port = port;
             this.serverName = serverName;
+            this.databaseName = databaseName;
 
             // This connection string is kept separately from the cube connection built in
             // GetPreparedConnection, which uses the binding, port and cube name instead.
