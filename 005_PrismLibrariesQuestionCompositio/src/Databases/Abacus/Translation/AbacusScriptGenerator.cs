@@ -250,7 +250,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
                     return element;
                 }
             }
-            if (numericExpression is SqlTable)
+            if (numericExpression is SqlTable && ((SqlTable)numericExpression).Columns.Last.Level != null)
             {
                 // Only the last column's level decides whether a subquery is treated as
                 // time-valued; this assumes that level implements ILevelExpression.
