@@ -168,5 +168,25 @@ namespace Prism.Libraries.QuestionComposition.Tests
             // A source queried through its own service has no SQL scripter.
             Assert.Throws<TranslationException>(() => new Databases.QuickBase.QuickBaseDatabase("e", "p", "t", "k").Translate(question));
         }
+
+        [Fact]
+        public void AbacusOrderedSelectCopyGivesTheSameSql()
+        {
+            var factory = Databases.Abacus.Translation.AbacusElementFactory.getMonetElementFactory();
+            var select = (Databases.Abacus.Translation.Select)factory.CreateElement("Select");
+            Func<Prism.Runtime.UAS.AbstractLanguage.IElement> region = () =>
+            {
+                var column = (Databases.Translation.Common.ICalculatedColumn)factory.CreateElement("CalculatedColumn");
+                column.Value = factory.CreateElement("StaticStringElement");
+                column.Name = "region";
+                return column;
+            };
+            select.Columns.Add(region());
+            select.NoFromClause = true;
+            select.OrderBy.Add(region());
+            select.OrderByDirections.Add(Databases.Translation.OrderByDirection.Desc);
+
+            Assert.Equal(select.StringValue(), ((Databases.Abacus.Translation.Select)select.Clone()).StringValue());
+        }
     }
 }

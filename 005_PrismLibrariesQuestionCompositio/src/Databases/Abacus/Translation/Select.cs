@@ -312,7 +312,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
                     sb.Append(columns[index].StringValue());
                 if ((index + 1) >= 0 && columns[index + 1].Validation.Valid)
                 {
-                    sb.Append(orderByDirection[index]);
+                    sb.Append(" " + orderByDirection[index]);
                     sb.Append(", ");
                 }
 
@@ -352,6 +352,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             tempSelect.Columns = ColumnsClone();
             tempSelect.GroupBy = GroupByClone();
             tempSelect.OrderBy = OrderByClone();
+            if (OrderByDirections != null) tempSelect.OrderByDirections = new List<OrderByDirection>(OrderByDirections);
+            tempSelect.Offset = Offset;
+            tempSelect.UseOffset = UseOffset;
+            tempSelect.UseInTo = UseInTo;
+            tempSelect.UseWithCube = UseWithCube;
+            tempSelect.NoFromClause = NoFromClause;
+            if (InToClause != null) tempSelect.InToClause = (IElement)((ICloneable)InToClause).Clone();
             if (Having != null) tempSelect.Having = (IElement)((ICloneable)Having).Clone();
             
             return tempSelect;
@@ -374,6 +381,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             tempSelect.Tag = Tag;
             tempSelect.UsePercentInTop = UsePercentInTop;
             if (Type != null && Type != "") tempSelect.Type = Type;
+            if (OrderByDirections != null) tempSelect.OrderByDirections = new List<OrderByDirection>(OrderByDirections);
+            tempSelect.Offset = Offset;
+            tempSelect.UseOffset = UseOffset;
+            tempSelect.UseInTo = UseInTo;
+            tempSelect.UseWithCube = UseWithCube;
+            tempSelect.NoFromClause = NoFromClause;
 
             // The References collection is copied first, ahead of the table, WHERE clause and
             // column lists.
@@ -383,6 +396,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             }
             if (SructedTableName != null) tempSelect.SructedTableName = (IElement)SructedTableName.ReferencesClone(referencesList, index);
             if (WhereClause != null) tempSelect.WhereClause = (IElement)WhereClause.ReferencesClone(referencesList, index);
+            if (InToClause != null) tempSelect.InToClause = InToClause.ReferencesClone(referencesList, index);
 
             for (int i = 0; i < Columns.Count; i++)
             {
