@@ -756,11 +756,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 						{
 							DateTime date = (DateTime)row[i];
 							// Years before 1900 are moved to 1900 with the same month, day and
-							// time. For example, 1850-03-04 becomes 1900-03-04. February 29 throws
-							// here, because 1900 is not a leap year.
+							// time. For example, 1850-03-04 becomes 1900-03-04. February 29 becomes
+							// February 28, because 1900 is not a leap year.
 							if (date.Year < 1900)
 							{
-								date = new DateTime(1900, date.Month, date.Day, date.Hour, date.Minute, date.Second);
+								date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
 							}
 							writer.Write(date.ToString(this.culture));
 						}
@@ -1458,7 +1458,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 					// Years before 1900 are moved to 1900, the same way InsertSQL does it.
 					if (dt.Year < 1900)
 					{
-						dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+						dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
 					}
 					return "[" + columnName + "] = CAST(N'" + dt.ToString(culture) + "' AS DATETIME)";
 				}

@@ -36,9 +36,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 				}
 				else if (value is short || value is int || value is long || value is double || value is decimal || value is double || value is float || value is short)
 				{
-					// Numeric values are written unquoted through ToString(), so the decimal
-					// separator follows the current thread culture.
-					return "[" + columnName + "] = " + value.ToString();
+					// Numeric values are written unquoted with the invariant culture, so the
+					// decimal separator is always a period.
+					return "[" + columnName + "] = " + Convert.ToString(value, CultureInfo.InvariantCulture);
 				}
 				else if (value is DateTime)
 				{
@@ -51,8 +51,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 					DateTime dt = (DateTime)value;
 					// Only the year is raised to 1900, while the other parts are kept. For
 					// example, 15 March 1850 10:30:00 becomes 15 March 1900 10:30:00. Milliseconds
-					// are dropped.
-					if (dt.Year < 1900) dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+					// are dropped, and 29 February becomes 28 February.
+					if (dt.Year < 1900) dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
 
 					return "[" + columnName + "] = CAST(N'" + dt.ToString(culture) + "' AS DATETIME)";
 				}
@@ -1162,7 +1162,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 						DateTime dt = (DateTime)r[j];
 						// We cannot control the context in which this result will be used.
 						// Precaution: Avoid dates before 1900.
-						if (dt.Year < 1900) dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+						if (dt.Year < 1900) dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
 						// The "u" format gives "yyyy-MM-dd HH:mm:ssZ" with the Z trimmed. For
 						// example, 2 Jan 1899 08:05:00 becomes '1900-01-02 08:05:00'. Milliseconds
 						// are lost.
@@ -1172,9 +1172,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 					{
 						decimal dec = (decimal)r[j];
 						// Decimals are written with the column's scale as fixed digits, for
-						// example 3.14159 at scale 2 becomes "3.14". The separator comes from the
-						// current culture.
-						sb.Append(dec.ToString("F" + ((IDataColumnContainer)table.DataColumns)[j].NumericScale));
+						// example 3.14159 at scale 2 becomes "3.14". The separator is always a
+						// period.
+						sb.Append(dec.ToString("F" + ((IDataColumnContainer)table.DataColumns)[j].NumericScale, CultureInfo.InvariantCulture));
 					}
 					else if (r[j] is long)
 					{

@@ -827,11 +827,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                     {
                         DateTime value = (DateTime)row[i];
                         // Dates before 1900 keep their month, day and time but move to 1900, and
-                        // milliseconds are dropped. 1896-02-29 has no match in 1900 and throws
-                        // ArgumentOutOfRangeException. Dates are written with the en-US culture
+                        // milliseconds are dropped. 1896-02-29 has no match in 1900 and becomes
+                        // 1900-02-28. Dates are written with the en-US culture
                         // field.
                         if (value.Year < 1900)
-                            value = new DateTime(1900, value.Month, value.Day, value.Hour, value.Minute, value.Second);
+                            value = new DateTime(1900, value.Month, Math.Min(value.Day, DateTime.DaysInMonth(1900, value.Month)), value.Hour, value.Minute, value.Second);
                         streamWriter.Write(value.ToString(culture));
                     }
                     else if (row[i] is decimal)
@@ -1164,14 +1164,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 if (value == null || value == DBNull.Value)
                     return "[" + columnName + "] IS NULL";
                 else if (value is short || value is int || value is long || value is double || value is decimal || value is double || value is float || value is short)
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 else if (value is DateTime)
                 {
                     if (culture == null)
                         culture = CultureInfo.CurrentCulture;
                     DateTime d = (DateTime)value;
                     if (d.Year < 1900)
-                        d = new DateTime(1900, d.Month, d.Day, d.Hour, d.Minute, d.Second);
+                        d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
                     return "[" + columnName + "] = CAST(N'" + d.ToString(culture) + "' AS DATETIME)";
                 }
                 else

@@ -1054,7 +1054,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
                         // Milliseconds are dropped.
                         if (d.Year < 1900)
                         {
-                            d = new DateTime(1900, d.Month, d.Day, d.Hour, d.Minute, d.Second);
+                            d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
                         }
                         // The "u" format writes the date as year-month-day and 24-hour time
                         // followed by a trailing "Z". The "Z" is trimmed so the quoted literal has
@@ -1187,7 +1187,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
                     DateTime d = (DateTime)value;
                     if (d.Year < 1900)
                     {
-                        d = new DateTime(1900, d.Month, d.Day, d.Hour, d.Minute, d.Second);
+                        d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
                     }
                     // The date is written with culture's default format inside CAST(... AS
                     // DATETIME). The server must read that format.

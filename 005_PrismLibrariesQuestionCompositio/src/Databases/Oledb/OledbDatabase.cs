@@ -690,9 +690,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 					} else if (dataRow[i] is DateTime) {
 						DateTime temp = (DateTime)dataRow[i];
 						// Years before 1900 are moved to 1900 keeping month, day and time; 29
-						// February of such a year throws, since 1900 is not a leap year.
+						// February of such a year becomes 28 February, since 1900 is not a leap year.
 						if (temp.Year < 1900) { // sql server 2005 cannot handle dates prior to 1900
-							temp = new DateTime(1900, temp.Month, temp.Day, temp.Hour, temp.Minute, temp.Second);
+							temp = new DateTime(1900, temp.Month, Math.Min(temp.Day, DateTime.DaysInMonth(1900, temp.Month)), temp.Hour, temp.Minute, temp.Second);
 						}
 						// The "u" format yields "yyyy-MM-dd HH:mm:ssZ"; the trailing Z is trimmed,
 						// for example "2010-03-04 05:06:07". Milliseconds are lost.
@@ -807,14 +807,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 					return "[" + columnName + "] IS NULL";
 				} else if (value is short || value is int || value is long || value is double || value is decimal ||
 					value is double || value is float || value is short) {
-					return "[" + columnName + "] = " + value.ToString();
+					return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 				} else if (value is DateTime) {
 					if (culture == null) {
 						culture = CultureInfo.CurrentCulture;
 					}
 					DateTime temp = (DateTime)value;
 					if (temp.Year < 1900) { // sql server 2005 cannot handle dates prior to 1900
-						temp = new DateTime(1900, temp.Month, temp.Day, temp.Hour, temp.Minute, temp.Second);
+						temp = new DateTime(1900, temp.Month, Math.Min(temp.Day, DateTime.DaysInMonth(1900, temp.Month)), temp.Hour, temp.Minute, temp.Second);
 					}
 					// The date text follows the given culture, so whether the server parses it
 					// depends on that culture.

@@ -1187,11 +1187,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
                     return "[" + columnName + "] IS NULL";
                 }
 
-                // Numbers are written unquoted through ToString, which uses the current culture
-                // for the decimal separator.
+                // Numbers are written unquoted with the invariant culture, so the decimal
+                // separator is always a period.
                 if (value is short || value is int || value is long || value is double|| value is decimal|| value is double|| value is float|| value is short)
                 {
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 if (value is DateTime)

@@ -198,7 +198,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                     value is float ||
                     value is short)
                 {
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (value is DateTime)
                 {
@@ -212,7 +212,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                     if (val.Year < 1900)
                     {
                         // workaround of SQL Server 2000 limitation
-                        val = new DateTime(1900, val.Month, val.Day, val.Hour, val.Minute, val.Second);
+                        val = new DateTime(1900, val.Month, Math.Min(val.Day, DateTime.DaysInMonth(1900, val.Month)), val.Hour, val.Minute, val.Second);
                     }
                     return "[" + columnName + "] = CAST(N'" + val.ToString(culture) + "' AS DATETIME)";
                 }
@@ -1659,7 +1659,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                         if (dt.Year < 1900)
                         {
                             // workaround of SQL Server 2000 limitation
-                            dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+                            dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
                         }
                         writer.Write(dt.ToString(this.culture));
                     }

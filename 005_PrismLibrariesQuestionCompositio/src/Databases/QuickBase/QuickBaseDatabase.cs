@@ -688,11 +688,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
 						DateTime d = ((DateTime)row[i]);
 						// Years below 1900 are raised to 1900 with month, day and time kept, and
 						// milliseconds are dropped. For example, 0005-03-04 10:00 becomes
-						// 1900-03-04 10:00. February 29 cannot be moved, because 1900 is not a
-						// leap year, so the DateTime constructor throws
-						// ArgumentOutOfRangeException for that date.
+						// 1900-03-04 10:00. February 29 becomes February 28, because 1900 is not a
+						// leap year.
 						if (d.Year < 1900)
-							d = new DateTime(1900, d.Month, d.Day, d.Hour, d.Minute, d.Second);
+							d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
 
 						// Dates are written with the fixed en-US culture field, so the text does
 						// not depend on the machine's regional settings.
@@ -980,7 +979,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
                             || ((value is float) 
                             || (value is short)))) {
                     return ("[" 
-                                + (columnName + ("] = " + value.ToString())));
+                                + (columnName + ("] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture))));
                 }
                 if ((value is System.DateTime)) {
                     if ((culture == null)) {

@@ -708,10 +708,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                         DateTime dtValue = (DateTime)row[j];
                         // Dates before 1900 keep their month, day and time but move to 1900, e.g.
                         // 1850-03-04 becomes 1900-03-04. February 29 has no 1900 counterpart, so
-                        // such a date makes the DateTime constructor throw. Milliseconds are
+                        // such a date becomes February 28. Milliseconds are
                         // dropped in that branch.
                         if (dtValue.Year < 1900) { // QuickBooks DateTime min year is 1900
-                            dtValue = new DateTime(1900, dtValue.Month, dtValue.Day, dtValue.Hour, dtValue.Minute, dtValue.Second);
+                            dtValue = new DateTime(1900, dtValue.Month, Math.Min(dtValue.Day, DateTime.DaysInMonth(1900, dtValue.Month)), dtValue.Hour, dtValue.Minute, dtValue.Second);
                         }
                         writer.Write(dtValue.ToString(this.culture));
                     } else if (row[j] is decimal) {
@@ -927,7 +927,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                 if (value == null || value == DBNull.Value) {
                     return "[" + columnName + "] IS NULL";
                 } else if (value is short || value is int || value is long || value is double || value is decimal || value is double || value is float || value is Int16) {
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 } else if (value is DateTime) {
                     if (culture == null) {
                         culture = CultureInfo.CurrentCulture;
@@ -936,7 +936,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                     // The same 1900 floor as the bulk file, so filters match the values that were
                     // stored. Milliseconds are dropped here too.
                     if(dataValue.Year < 1900) {
-                        dataValue = new DateTime(1900, dataValue.Month, dataValue.Day, dataValue.Hour, dataValue.Minute, dataValue.Second);
+                        dataValue = new DateTime(1900, dataValue.Month, Math.Min(dataValue.Day, DateTime.DaysInMonth(1900, dataValue.Month)), dataValue.Hour, dataValue.Minute, dataValue.Second);
                     }
                     return "[" + columnName + "] = CAST(N'" + dataValue.ToString(culture) + "' AS DATETIME)";
                 } else {

@@ -701,7 +701,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                         DateTime date = ((DateTime)currentRow[i]);
                         if (date.Year < 1900)
                         {
-                            date = new DateTime(1900, date.Month, date.Day, date.Hour, date.Minute, date.Second);
+                            date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
                         }
                         columnValue.Append("'" + date.ToString("u").TrimEnd(new char[] { 'Z' }) + "'");
                     }
@@ -860,7 +860,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                 if (value == null || value == DBNull.Value)
                     return "[" + columnName + "] IS NULL";
                 else if (value is short || value is int || value is long || value is decimal || value is double || value is double || value is float || value is short)
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 else if (value is DateTime)
                 {
                     if (culture == null)
@@ -868,7 +868,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                     DateTime date = ((DateTime)value);
                     if (date.Year < 1900)
                     {
-                        date = new DateTime(1900, date.Month, date.Day, date.Hour, date.Minute, date.Second);
+                        date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
                     }
                     return "[" + columnName + "] = CAST(N'" + date.ToString(culture) + "' AS DATETIME)";
                 }

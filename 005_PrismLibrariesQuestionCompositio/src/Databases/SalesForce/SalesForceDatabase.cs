@@ -314,13 +314,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                     return "[" + columnName + "] IS NULL";
                 }
 
-                // Numbers are written with the current thread culture's ToString. Under a culture
-                // with a decimal comma, 1.5 becomes "1,5", which SQL Server does not read as one
-                // number.
+                // Numbers are written with the invariant culture, so 1.5 stays "1.5" under a
+                // culture with a decimal comma.
                 if ((value is short) || (value is int) || (value is long) || (value is double)
                     || (value is decimal) || (value is double) || (value is float) || (value is short))
                 {
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 if (value is DateTime)
@@ -341,9 +340,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                     // example, 1850-03-04 10:00 becomes 1900-03-04 10:00.
                     if (dt.Year < 1900)
                     {
-                        // Moving 29 February to the year 1900 throws, because 1900 is not a leap
-                        // year.
-                        dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+                        // 29 February moves to 28 February of the year 1900, because 1900 is not
+                        // a leap year.
+                        dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
                     }
 
                     // The date is formatted with the given culture, or the current culture if none

@@ -1202,7 +1202,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                         // and second. Milliseconds are dropped by the rebuilt DateTime.
                         if (d.Year < 1900)
                         {
-                            d = new DateTime(1900, d.Month, d.Day, d.Hour, d.Minute, d.Second);
+                            d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
                         }
 
                         // Dates are written with the fixed US English culture so the text form
@@ -1345,8 +1345,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     value is double || value is decimal || value is double ||
                     value is float || value is short)
                 {
-                    // Numbers use ToString() with the current culture.
-                    return '[' + columnName + "] = " + value.ToString();
+                    // Numbers use the invariant culture.
+                    return '[' + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (value is DateTime)
                 {
@@ -1358,7 +1358,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     DateTime d = (DateTime)value;
                     if (d.Year < 1900)
                     {
-                        d = new DateTime(1900, d.Month, d.Day, d.Hour, d.Minute, d.Second);
+                        d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
                     }
 
                     // The date text uses the given culture, falling back to the current culture

@@ -755,7 +755,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                             {
                                 time = new DateTime(1900,
                                     time.Month,
-                                    time.Day,
+                                    Math.Min(time.Day, DateTime.DaysInMonth(1900, time.Month)),
                                     time.Hour,
                                     time.Minute,
                                     time.Second);
@@ -979,10 +979,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                 if (value == null || value == DBNull.Value)
                     return "[" + columnName + "] IS NULL";
 
-                // Numbers are written unquoted using ToString under the current culture.
+                // Numbers are written unquoted using the invariant culture.
                 if ((value is short) || (value is int) || (value is long) || (value is double)
                     || (value is decimal) || (value is Double) || (value is Single) || (value is Int16))
-                    return "[" + columnName + "] = " + value.ToString();
+                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 
                 if (value is DateTime)
                 {
@@ -995,7 +995,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                     // that were stored.
                     if (time.Year < 1900)
                     {
-                        time = new DateTime(1900, time.Month, time.Day, time.Hour, time.Minute, time.Second);
+                        time = new DateTime(1900, time.Month, Math.Min(time.Day, DateTime.DaysInMonth(1900, time.Month)), time.Hour, time.Minute, time.Second);
                     }
                     // The date text is cast to DATETIME by the server, so the text must be
                     // readable under the server's date settings.

@@ -604,10 +604,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
         protected override string GetDateTimeValue(DateTime dt)
         {
             // Years before 1900 are raised to 1900 keeping month, day and time; milliseconds are
-            // dropped, and 29 February of a leap year would throw since 1900 is not a leap year.
+            // dropped, and 29 February becomes 28 February since 1900 is not a leap year.
             if (dt.Year < 1900)
             {
-                dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+                dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
             }
             StringBuilder builder = new StringBuilder("TO_DATE('");
             // The "u" format gives "yyyy-MM-dd HH:mm:ss" with a trailing Z; trimming the Z makes

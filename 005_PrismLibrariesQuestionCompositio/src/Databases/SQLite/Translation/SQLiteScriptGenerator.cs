@@ -749,11 +749,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
         protected override string GetDateTimeValue(DateTime dt)
         {
             // Years before 1900 are raised to 1900, keeping month, day and time. Sub-second
-            // precision is dropped on that path. A 29 February in such a year throws, since 1900
-            // is not a leap year.
+            // precision is dropped on that path. A 29 February in such a year becomes 28
+            // February, since 1900 is not a leap year.
             if (dt.Year < 1900)
             {
-                dt = new DateTime(1900, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
+                dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
             }
             string dateTimeString;
             // The cache is keyed on ticks after the clamp, so every pre-1900 value with the same
