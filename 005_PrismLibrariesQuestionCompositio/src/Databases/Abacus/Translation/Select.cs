@@ -275,6 +275,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             return tempColumns;
         }
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Writes the items from index onwards, joined by the suffix and ", ", recursing once per
         /// item. Invalid items are skipped, and the separator is written only when the next item is
@@ -286,7 +298,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             if ((columns.Count - index) != 1)
             {
                 if (columns[index].Validation.Valid) sb.Append(columns[index].StringValue());
-                if ((index + 1) >= 0 && columns[index + 1].Validation.Valid)
+                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                     sb.Append(columnSuffix + ", ");
                 ColumnBuilder(sb, columns, columnSuffix, index + 1);
             }
@@ -310,7 +322,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
 
                 if (columns[index].Validation.Valid)
                     sb.Append(columns[index].StringValue());
-                if ((index + 1) >= 0 && columns[index + 1].Validation.Valid)
+                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(" " + orderByDirection[index]);
                     sb.Append(", ");

@@ -123,7 +123,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
         /// </summary>
         public bool SelectAll {
             get {
-                if (Columns.Count > 0) {
+                if (Columns != null && Columns.Count > 0) {
                     selectAll = false;
                 }
                 return selectAll;
@@ -170,8 +170,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
         }
 
         /// <summary>
-        /// Assigning null turns on SelectAll; other members then read a null Columns, so Count on
-        /// it throws.
+        /// Assigning null turns on SelectAll; the SelectAll getter allows a null Columns.
         /// </summary>
         public ElementCollection Columns {
             get {
@@ -297,10 +296,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
                 StringBuilder orderBySb = new StringBuilder();
 
                 if (this.AscendingOrder) {
-                    ColumnBuilder(orderBySb, OrderBy, "ASC", 0);
+                    ColumnBuilder(orderBySb, OrderBy, " ASC", 0);
                 }
                 else {
-                    ColumnBuilder(orderBySb, OrderBy, "DESC", 0);
+                    ColumnBuilder(orderBySb, OrderBy, " DESC", 0);
                 }
 
                 sb.Append(orderBySb.ToString());
@@ -385,8 +384,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
 
         /// <summary>
         /// Recursive join from index to the end; each valid column is written, and the suffix plus
-        /// ", " is written when the next column is valid. Example: columns a,b with "ASC" gives
-        /// "aASC, bASC". An empty collection throws, so callers check Count first. Recursion depth
+        /// ", " is written when the next column is valid and a column up to this one is valid.
+        /// Example: columns a,b with " ASC" gives "a ASC, b ASC". An empty collection throws, so
+        /// callers check Count first. Recursion depth
         /// equals the column count.
         /// </summary>
         private StringBuilder ColumnBuilder(StringBuilder sb, ElementCollection columns, String columnSuffix, int index) {
@@ -402,13 +402,22 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
                 sb.Append(columns[index].StringValue());
             }
             //Check if the next column is valid to append a comma
-            if ((index + 1) >= 0 && columns[index + 1].Validation.Valid) {
+            if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid) {
                 sb.Append(columnSuffix + ", ");
             }
 
             ColumnBuilder(sb, columns, columnSuffix, index + 1);
 
             return sb;
+        }
+
+        private static bool HasValidColumn(ElementCollection columns, int last) {
+            for (int i = 0; i <= last; i++) {
+                if (columns[i].Validation.Valid) {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
@@ -430,6 +439,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
             if (SructedTableName != null) {
                 select.SructedTableName = (IElement)SructedTableName.Clone();
             }
+
+            if (InToClause != null) {
+                select.InToClause = (IElement)InToClause.Clone();
+            }
+            select.UseInTo = this.UseInTo;
+            select.UseWithCube = this.UseWithCube;
+            select.NoFromClause = this.NoFromClause;
+            select.Offset = this.Offset;
+            select.UseOffset = this.UseOffset;
 
             if (this.Type != null && this.Type.Equals("") == false) {
                 select.Type = this.Type;
@@ -469,6 +487,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
             select.UseTop = this.UseTop;
             select.Tag = this.Tag;
             select.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) select.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+            select.UseInTo = this.UseInTo;
+            select.UseWithCube = this.UseWithCube;
+            select.NoFromClause = this.NoFromClause;
+            select.Offset = this.Offset;
+            select.UseOffset = this.UseOffset;
 
             for (int i = 0; i < this.References.Count; i++) {
                 select.References.Add(((IElement)References[i]).ReferencesClone(referencesList, index));

@@ -499,6 +499,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             return clone;
         }
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Recursively appends columns from index on, with the suffix after each and commas
         /// between. Example: columns a,b with "ASC" give "a ASC, b ASC". Invalid columns are
@@ -521,7 +533,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
                 {
                     sb.Append(columns[index].StringValue());
                 }
-                if (((index + 1) >= 0) && (columns[index + 1].Validation.Valid))
+                if (HasValidColumn(columns, index) && (columns[index + 1].Validation.Valid))
                 {
                     sb.Append(columnSuffix + ", ");
                 }
@@ -545,6 +557,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             select.UseTop = UseTop;
             select.Tag = Tag;
             select.UsePercentInTop = UsePercentInTop;
+            if (InToClause != null) select.InToClause = (IElement)InToClause.Clone();
+            select.UseInTo = UseInTo;
+            select.UseWithCube = UseWithCube;
+            select.NoFromClause = NoFromClause;
+            select.Offset = Offset;
+            select.UseOffset = UseOffset;
             if (this.SructedTableName != null)
             {
                 select.SructedTableName = (IElement)((ICloneable)this.SructedTableName).Clone();
@@ -579,6 +597,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             select.UseTop = UseTop;
             select.Tag = Tag;
             select.UsePercentInTop = UsePercentInTop;
+            if (InToClause != null) select.InToClause = InToClause.ReferencesClone(referencesList, index);
+            select.UseInTo = UseInTo;
+            select.UseWithCube = UseWithCube;
+            select.NoFromClause = NoFromClause;
+            select.Offset = Offset;
+            select.UseOffset = UseOffset;
             for (int j = 0; j < References.Count; j++)
             {
                 select.References.Add(((IElement)this.References[j]).ReferencesClone(referencesList, index));

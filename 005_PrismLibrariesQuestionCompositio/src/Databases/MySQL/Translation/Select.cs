@@ -418,6 +418,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             return orderByClone;
         }
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Recursive join: each valid element is written, and a separator is written only when the
         /// next element is valid. Starts at index; an empty collection throws, so callers check
@@ -439,8 +451,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
                 {
                     sb.Append(columns[index].StringValue());
                 }
-                // index + 1 is never negative here, so only the validity check matters.
-                if ((index + 1) >= 0 && columns[index + 1].Validation.Valid)
+                // The separator needs a valid column up to this one and a valid next column.
+                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(columnSuffix + ", ");
                 }
@@ -466,6 +478,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             select.UseTop = this.UseTop;
             select.Tag = this.Tag;
             select.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) select.InToClause = (IElement)this.InToClause.Clone();
+            select.UseInTo = this.UseInTo;
+            select.UseWithCube = this.UseWithCube;
+            select.NoFromClause = this.NoFromClause;
+            select.Offset = this.Offset;
+            select.UseOffset = this.UseOffset;
 
             if (SructedTableName != null)
             {
@@ -512,6 +530,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             clone1.UseTop = this.UseTop;
             clone1.Tag = this.Tag;
             clone1.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) clone1.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+            clone1.UseInTo = this.UseInTo;
+            clone1.UseWithCube = this.UseWithCube;
+            clone1.NoFromClause = this.NoFromClause;
+            clone1.Offset = this.Offset;
+            clone1.UseOffset = this.UseOffset;
 
             for (int i = 0; i < References.Count; i++)
             {

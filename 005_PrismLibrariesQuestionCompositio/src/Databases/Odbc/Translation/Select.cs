@@ -468,6 +468,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         }
 
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Recursively joins columns[index..] with ", ", appending the suffix after each column.
         /// Example with suffix "DESC": "a DESC, b DESC". The call needs at least one element from
@@ -490,7 +502,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
                 sb.Append(columns[index].StringValue());
             }
 
-            if ((index + 1) >= 0)
+            if (HasValidColumn(columns, index))
             {
                 if ((columns[index + 1]).Validation.Valid)
                 {
@@ -518,6 +530,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             selectInstance.UseTop = this.UseTop;
             selectInstance.Tag = this.Tag;
             selectInstance.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) selectInstance.InToClause = (IElement)this.InToClause.Clone();
+            selectInstance.UseInTo = this.UseInTo;
+            selectInstance.UseWithCube = this.UseWithCube;
+            selectInstance.NoFromClause = this.NoFromClause;
+            selectInstance.Offset = this.Offset;
+            selectInstance.UseOffset = this.UseOffset;
 
             if (SructedTableName != null)
                 selectInstance.SructedTableName = (IElement)SructedTableName.Clone();
@@ -561,6 +579,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             selectInstance.UseTop = this.UseTop;
             selectInstance.Tag = this.Tag;
             selectInstance.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) selectInstance.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+            selectInstance.UseInTo = this.UseInTo;
+            selectInstance.UseWithCube = this.UseWithCube;
+            selectInstance.NoFromClause = this.NoFromClause;
+            selectInstance.Offset = this.Offset;
+            selectInstance.UseOffset = this.UseOffset;
 
             // Same ordering as Clone. UsePercentInTop is set while UseTop is still false, so a
             // source using percent throws here.

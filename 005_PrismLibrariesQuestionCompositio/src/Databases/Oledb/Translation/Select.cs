@@ -553,12 +553,24 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			return cols;
 		}
 
+        private static bool HasValidColumn(Prism.Runtime.UAS.AbstractLanguage.ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Recursive: it writes columns[index] and, when the next column is valid, the suffix and a
         /// comma. The last column gets only the suffix. With columns a, b and suffix "ASC" the
         /// result is "aASC, bASC"; the column's own string is expected to supply any spacing. An
-        /// invalid column is skipped but can leave a stray separator. The caller must pass a
-        /// non-empty collection.
+        /// invalid column is skipped, and no separator is written before the first valid one. The
+        /// caller must pass a non-empty collection.
         /// </summary>
         private StringBuilder ColumnBuilder( StringBuilder sb, Prism.Runtime.UAS.AbstractLanguage.ElementCollection columns, string columnSuffix, int index )
         {
@@ -574,7 +586,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
                 {
                     sb.Append(columns[index].StringValue());
                 }
-            if (index + 1 >= 0 && columns[index + 1].Validation.Valid == true)
+            if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid == true)
                 {
                     sb.Append(columnSuffix + ", ");
                 }
@@ -603,6 +615,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			returnObject.Tag = this.Tag;
 			// UsePercentInTop is set after UseTop, otherwise the setter throws when percent is on.
 			returnObject.UsePercentInTop = this.UsePercentInTop;
+			if (this.InToClause != null) returnObject.InToClause = (IElement)this.InToClause.Clone();
+			returnObject.UseInTo = this.UseInTo;
+			returnObject.UseWithCube = this.UseWithCube;
+			returnObject.NoFromClause = this.NoFromClause;
+			returnObject.Offset = this.Offset;
+			returnObject.UseOffset = this.UseOffset;
 
 			if (SructedTableName != null)
 			{
@@ -642,6 +660,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			returnObject.UseTop = this.UseTop;
 			returnObject.Tag = this.Tag;
 			returnObject.UsePercentInTop = this.UsePercentInTop;
+			if (this.InToClause != null) returnObject.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+			returnObject.UseInTo = this.UseInTo;
+			returnObject.UseWithCube = this.UseWithCube;
+			returnObject.NoFromClause = this.NoFromClause;
+			returnObject.Offset = this.Offset;
+			returnObject.UseOffset = this.UseOffset;
 	
 
 			// ReferencesClone passes referencesList and index down to every child, so nested

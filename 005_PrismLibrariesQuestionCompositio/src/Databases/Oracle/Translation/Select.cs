@@ -474,10 +474,22 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             return orderByValue;
         }
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Recursively appends the items from index onward, joined by a comma and suffix. An
-        /// invalid item is skipped but may still be followed by a separator, and the collection
-        /// must not be empty.
+        /// invalid item is skipped, no separator is written before the first valid item, and the
+        /// collection must not be empty.
         /// </summary>
         private StringBuilder ColumnBuilder(StringBuilder sb, ElementCollection columns, string columnSuffix , int index)
         {
@@ -500,7 +512,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
 
                 // A separator is written only when the next item is valid, so that no comma
                 // dangles before a skipped item.
-                if (index + 1 >= 0 && columns[index + 1].Validation.Valid)
+                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(columnSuffix + ", ");
                 }
@@ -530,6 +542,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             sltElement.Tag = base.Tag;
             // UseTop is assigned earlier because this setter rejects Percent without Top.
             sltElement.UsePercentInTop = UsePercentInTop;
+            if (InToClause != null) sltElement.InToClause = (IElement)InToClause.Clone();
+            sltElement.UseInTo = UseInTo;
+            sltElement.UseWithCube = UseWithCube;
+            sltElement.NoFromClause = NoFromClause;
+            sltElement.Offset = Offset;
+            sltElement.UseOffset = UseOffset;
             if (SructedTableName != null)
                 sltElement.SructedTableName = (IElement)SructedTableName.Clone();
             if (Type != null && Type != "")
@@ -572,6 +590,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             sltElement.UseTop = UseTop;
             sltElement.Tag = base.Tag;
             sltElement.UsePercentInTop = UsePercentInTop;
+            if (InToClause != null) sltElement.InToClause = InToClause.ReferencesClone(referencesList, index);
+            sltElement.UseInTo = UseInTo;
+            sltElement.UseWithCube = UseWithCube;
+            sltElement.NoFromClause = NoFromClause;
+            sltElement.Offset = Offset;
+            sltElement.UseOffset = UseOffset;
             for (int i = 0; i < References.Count; i++)
             {
                 sltElement.References.Add(((IElement)References[i]).ReferencesClone(referencesList, index));

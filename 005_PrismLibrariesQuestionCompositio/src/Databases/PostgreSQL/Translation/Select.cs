@@ -482,6 +482,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
         }
 
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// This function is used for making all the SQL columns syntax strings
         /// </summary>
@@ -511,7 +523,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             }
             // The separator goes in only when the next column is valid, so an invalid next column
             // gets no comma before it.
-            if (((index + 1) >= 0) && columns[index + 1].Validation.Valid)
+            if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
             {
                 sb.Append(columnSuffix + ", ");
             }
@@ -539,6 +551,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             select.UseTop = this.UseTop;
             select.Tag = this.Tag;
             select.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) select.InToClause = (IElement)this.InToClause.Clone();
+            select.UseInTo = this.UseInTo;
+            select.UseWithCube = this.UseWithCube;
+            select.NoFromClause = this.NoFromClause;
+            select.Offset = this.Offset;
+            select.UseOffset = this.UseOffset;
 
             if (this.SructedTableName != null)
             {
@@ -583,6 +601,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             select.UseTop = this.UseTop;
             select.Tag = this.Tag;
             select.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) select.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+            select.UseInTo = this.UseInTo;
+            select.UseWithCube = this.UseWithCube;
+            select.NoFromClause = this.NoFromClause;
+            select.Offset = this.Offset;
+            select.UseOffset = this.UseOffset;
 
 
             for (int i = 0; i < this.References.Count; i++)

@@ -312,6 +312,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			return collection;
 		}
 
+		private static bool HasValidColumn(ElementCollection columns, int last) {
+			for (int i = 0; i <= last; i++) {
+				if (columns[i].Validation.Valid) {
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>
 		/// Recursive join: each valid item is followed by the suffix and a comma when the next item
 		/// is valid. For [a, b] with "ASC" this gives "a ASC, b ASC".
@@ -329,7 +338,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			if(columns[index].Validation.Valid)
 				sb.Append(columns[index].StringValue());
 
-			if(index+1 >= 0)
+			if(HasValidColumn(columns, index))
 				if(columns[index+1].Validation.Valid)
 					sb.Append(columnSuffix + ", ");
 			ColumnBuilder(sb, columns, columnSuffix, index+1);
@@ -351,6 +360,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			eres.Tag        = Tag;
 			// UseTop is copied first because the Percent setter throws when Top is off.
 			eres.UsePercentInTop = UsePercentInTop;
+			if (InToClause != null) eres.InToClause = (IElement)InToClause.Clone();
+			eres.UseInTo = UseInTo;
+			eres.UseWithCube = UseWithCube;
+			eres.NoFromClause = NoFromClause;
+			eres.Offset = Offset;
+			eres.UseOffset = UseOffset;
 
 			if(SructedTableName != null)
 				eres.SructedTableName = (IElement)SructedTableName.Clone();
@@ -380,6 +395,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			eres.UseTop     = UseTop;
 			eres.Tag        = Tag;
 			eres.UsePercentInTop = UsePercentInTop;
+			if (InToClause != null) eres.InToClause = InToClause.ReferencesClone(referencesList, index);
+			eres.UseInTo = UseInTo;
+			eres.UseWithCube = UseWithCube;
+			eres.NoFromClause = NoFromClause;
+			eres.Offset = Offset;
+			eres.UseOffset = UseOffset;
 
 			// References are cloned in their original order so the copies keep matching positions.
 			for(int i = 0; i < References.Count;i++)

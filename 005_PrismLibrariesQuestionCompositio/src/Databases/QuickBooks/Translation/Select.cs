@@ -481,6 +481,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       return clonedColumns;
     }
 
+    private static bool HasValidColumn(ElementCollection columns, int last)
+    {
+        for (int i = 0; i <= last; i++)
+        {
+            if (columns[i].Validation.Valid)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     /// <summary>
     /// Recursive join from index to the end. Invalid items are skipped, the suffix goes after each
     /// item, and the separator depends on whether the next item is valid.
@@ -504,7 +516,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
           sb.Append(columns[index].StringValue());
         }
 
-        if ((index + 1) >= 0 && columns[index + 1].Validation.Valid)
+        if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
         {
           sb.Append(columnSuffix + ", ");
         }
@@ -529,6 +541,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       select.UseTop = this.UseTop;
       select.Tag = this.Tag;
       select.UsePercentInTop = this.UsePercentInTop;
+      if (this.InToClause != null) select.InToClause = (IElement)this.InToClause.Clone();
+      select.UseInTo = this.UseInTo;
+      select.UseWithCube = this.UseWithCube;
+      select.NoFromClause = this.NoFromClause;
+      select.Offset = this.Offset;
+      select.UseOffset = this.UseOffset;
 
       if (this.SructedTableName != null)
       {
@@ -574,6 +592,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       select.UseTop = this.UseTop;
       select.Tag = this.Tag;
       select.UsePercentInTop = this.UsePercentInTop;
+      if (this.InToClause != null) select.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+      select.UseInTo = this.UseInTo;
+      select.UseWithCube = this.UseWithCube;
+      select.NoFromClause = this.NoFromClause;
+      select.Offset = this.Offset;
+      select.UseOffset = this.UseOffset;
 
       for (int i = 0; i < this.References.Count; i++)
       {

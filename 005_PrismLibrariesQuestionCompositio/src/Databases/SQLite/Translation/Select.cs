@@ -675,6 +675,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             return collection;
         }
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// recursive parser for a super class formula with super class element.
         /// </summary>
@@ -714,9 +726,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
                     sb.Append(columns[index].StringValue());
                 }
 
-                // index + 1 is never negative here, so only the validity of the next element
-                // decides whether a separator is written.
-                if ((index + 1 >= 0) && columns[index + 1].Validation.Valid)
+                // A separator is written only when a column up to this one is valid and the next
+                // element is valid.
+                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(columnSuffix + ", ");
                 }
@@ -734,8 +746,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
 
             // set element's properties.
             cloned.TypesExplorer = TypesExplorer;
-            // Offset, UseOffset, UseInTo, InToClause, NoFromClause, UseWithCube and
-            // OrderByDirections are not copied, so a clone renders without them.
+            // OrderByDirections are not copied; StringValue does not read them.
             cloned.Distinct = Distinct;
             // The clone's SelectAll is set while its Columns is still empty, and the later Columns
             // assignment makes the getter clear it if any columns are copied.
@@ -747,6 +758,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             cloned.UseTop = UseTop;
             cloned.Tag = Tag;
             cloned.UsePercentInTop = UsePercentInTop;
+            if (InToClause != null) cloned.InToClause = (IElement)InToClause.Clone();
+            cloned.UseInTo = UseInTo;
+            cloned.UseWithCube = UseWithCube;
+            cloned.NoFromClause = NoFromClause;
+            cloned.Offset = Offset;
+            cloned.UseOffset = UseOffset;
             if (SructedTableName != null)
             {
                 cloned.SructedTableName = (IElement)((ICloneable)SructedTableName).Clone();
@@ -783,6 +800,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             cloned.UseTop = UseTop;
             cloned.Tag = Tag;
             cloned.UsePercentInTop = UsePercentInTop;
+            if (InToClause != null) cloned.InToClause = InToClause.ReferencesClone(referencesList, index);
+            cloned.UseInTo = UseInTo;
+            cloned.UseWithCube = UseWithCube;
+            cloned.NoFromClause = NoFromClause;
+            cloned.Offset = Offset;
+            cloned.UseOffset = UseOffset;
 
             // References are cloned first, so elements shared with the where clause and columns
             // are seen by the same index and list during one traversal.

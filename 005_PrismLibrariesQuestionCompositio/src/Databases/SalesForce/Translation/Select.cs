@@ -479,6 +479,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             return newOrderBy;
         }
 
+		private static bool HasValidColumn(Prism.Runtime.UAS.AbstractLanguage.ElementCollection columns, int last)
+		{
+			for (int i = 0; i <= last; i++)
+			{
+				if (columns[i].Validation.Valid)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>
 		/// Recursive join of the valid items from index onward; the last item gets the suffix, e.g.
 		/// with "ASC" and a,b it gives "a ASC, b ASC". Recursion depth grows with the item count,
@@ -502,7 +514,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
 				}
 				// A separator is written only when the next item is valid, so an invalid middle
 				// item does not leave a doubled comma.
-				if(index + 1 >= 0  &&  columns[index + 1].Validation.Valid)
+				if(HasValidColumn(columns, index)  &&  columns[index + 1].Validation.Valid)
 				{
 					sb.Append(columnSuffix + ", ");
 				}
@@ -526,6 +538,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             newSelect.UseTop = this.UseTop;
             newSelect.Tag = this.Tag;
             newSelect.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) newSelect.InToClause = (IElement)this.InToClause.Clone();
+            newSelect.UseInTo = this.UseInTo;
+            newSelect.UseWithCube = this.UseWithCube;
+            newSelect.NoFromClause = this.NoFromClause;
+            newSelect.Offset = this.Offset;
+            newSelect.UseOffset = this.UseOffset;
 
             if (this.SructedTableName != null)
             {
@@ -571,6 +589,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             newSelect.UseTop = this.UseTop;
             newSelect.Tag = this.Tag;
             newSelect.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) newSelect.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+            newSelect.UseInTo = this.UseInTo;
+            newSelect.UseWithCube = this.UseWithCube;
+            newSelect.NoFromClause = this.NoFromClause;
+            newSelect.Offset = this.Offset;
+            newSelect.UseOffset = this.UseOffset;
 
             for (int i = 0; i < this.References.Count; i++)
             {

@@ -424,6 +424,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             return orderBys;
         }
 
+       private static bool HasValidColumn(ElementCollection columns, int last)
+       {
+           for (int i = 0; i <= last; i++)
+           {
+               if (columns[i].Validation.Valid)
+               {
+                   return true;
+               }
+           }
+           return false;
+       }
+
        /// <summary>
        /// Writes columns from index onward, separated by ", ", with the suffix after each one,
        /// recursing once per column. For columns a, b and suffix "ASC" the result is "a ASC, b
@@ -448,7 +460,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
 
             // index is never negative here, so this test always passes; only the validity of the
             // next column decides whether a separator is written.
-            if (index + 1 >= 0)
+            if (HasValidColumn(columns, index))
             {
                 if (columns[index + 1].Validation.Valid)
                 {
@@ -462,8 +474,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
         }
 
         /// <summary>
-        /// Offset, UseOffset, UseInTo, InToClause, UseWithCube and NoFromClause are not copied, so
-        /// the clone takes the constructor defaults for these.
+        /// Offset, UseOffset, UseInTo, InToClause, UseWithCube and NoFromClause are copied along
+        /// with the other settings.
         /// </summary>
         public override object Clone()
         {
@@ -481,6 +493,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             // UseTop is assigned above this line because the UsePercentInTop setter throws when
             // TOP is off.
             element.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) element.InToClause = (IElement)this.InToClause.Clone();
+            element.UseInTo = this.UseInTo;
+            element.UseWithCube = this.UseWithCube;
+            element.NoFromClause = this.NoFromClause;
+            element.Offset = this.Offset;
+            element.UseOffset = this.UseOffset;
 
             if (this.SructedTableName != null)
             {
@@ -531,6 +549,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             element.UseTop = this.UseTop;
             element.Tag = this.Tag;
             element.UsePercentInTop = this.UsePercentInTop;
+            if (this.InToClause != null) element.InToClause = this.InToClause.ReferencesClone(referencesList, index);
+            element.UseInTo = this.UseInTo;
+            element.UseWithCube = this.UseWithCube;
+            element.NoFromClause = this.NoFromClause;
+            element.Offset = this.Offset;
+            element.UseOffset = this.UseOffset;
 
             for (int i = 0; i < this.References.Count; i++)
             {

@@ -503,6 +503,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 
         #region Private Methods
 
+        private static bool HasValidColumn(ElementCollection columns, int last)
+        {
+            for (int i = 0; i <= last; i++)
+            {
+                if (columns[i].Validation.Valid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Recursive join starting at index; each valid item is appended, with the suffix plus ", "
         /// placed before the next item only when that item is valid. Example with suffix "DESC" and
@@ -524,7 +536,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
                 if (columns[index].Validation.Valid)
                     sb.Append(columns[index].StringValue());
 
-                if (index + 1 < (columns.Count) && columns[index + 1].Validation.Valid)
+                if (index + 1 < (columns.Count) && HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                     sb.Append(columnSuffix + ", ");
 
                 ColumnBuilder(sb, columns, columnSuffix, index + 1);
@@ -550,6 +562,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 			// UseTop is assigned before UsePercentInTop because the percent setter throws when Top
 			// is not in use.
 			newElement.UsePercentInTop = UsePercentInTop;
+			if (InToClause != null) newElement.InToClause = (IElement)InToClause.Clone();
+			newElement.UseInTo = UseInTo;
+			newElement.UseWithCube = UseWithCube;
+			newElement.NoFromClause = NoFromClause;
+			newElement.Offset = Offset;
+			newElement.UseOffset = UseOffset;
 
             //Struct Table Name
 			if (this.SructedTableName != null)
@@ -589,6 +607,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 			newElement.UseTop = UseTop;
 			newElement.Tag = Tag;
 			newElement.UsePercentInTop = UsePercentInTop;
+			if (InToClause != null) newElement.InToClause = InToClause.ReferencesClone(referencesList, index);
+			newElement.UseInTo = UseInTo;
+			newElement.UseWithCube = UseWithCube;
+			newElement.NoFromClause = NoFromClause;
+			newElement.Offset = Offset;
+			newElement.UseOffset = UseOffset;
 
 			// References are cloned before the other parts so that shared elements resolve through
 			// the same referencesList and index.
