@@ -818,7 +818,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.AmazonS3
 
 					streamLineCount++;
                     // : Ignore Bucket logs
-                    if(tokenReader.CurrentTokens[7].Value.StartsWith(iConnection.LogPrefix) == true)
+                    if(iConnection.LogPrefix != null && tokenReader.CurrentTokens[7].Value.StartsWith(iConnection.LogPrefix) == true)
                     {
                         eof = !this.tokenReader.Read();
                         continue;
