@@ -157,9 +157,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.AnalysisServices
 
                 if (index < cellSet.Axes[0].Positions[rowPositionIndex].Members.Count)
                 {
-                    // Axis-0 levels return the raw LevelName, while axis-1 levels are mapped
-                    // through levelNames.
-                    return cellSet.Axes[0].Positions[rowPositionIndex].Members[index].LevelName;
+                    // Axis-0 and axis-1 levels are both mapped through levelNames.
+                    return levelNames[cellSet.Axes[0].Positions[rowPositionIndex].Members[index].LevelName];
                 }
                 else
                 {
@@ -243,7 +242,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.AnalysisServices
                 for (long i = level.Ordinal; i < level.ParentDimension.Levels.Count; i++)
                 {
                     ILevel ancestorLevel = level.ParentDimension.Levels[i];
-                    levelNames.Add(ancestorLevel.Name, ancestorLevel.UniqueName);
+                    levelNames[ancestorLevel.Name] = ancestorLevel.UniqueName;
                 }
             }
         }
@@ -515,8 +514,20 @@ namespace Prism.Libraries.QuestionComposition.Databases.AnalysisServices
             get
             {
                 DataTable dataTable = new DataTable();
-                // Load goes through the explicit IDataReader members below.
-                dataTable.Load(this);
+                // Filled through the IDbReader members, one object column per field.
+                for (int i = 0; i < fieldCount; i++)
+                {
+                    dataTable.Columns.Add(GetFieldName(i), typeof(object));
+                }
+                object[] values = new object[fieldCount];
+                while (Read())
+                {
+                    for (int i = 0; i < fieldCount; i++)
+                    {
+                        values[i] = GetValue(i);
+                    }
+                    dataTable.Rows.Add(values);
+                }
                 return dataTable;
             }
         }
