@@ -347,6 +347,26 @@ namespace Prism.Libraries.QuestionComposition.Databases {
                 }
               }
             }
+            else {
+              for (int j = 0; j < table.DataRows.Count; j++) {
+                DataRow row = table.DataRows[j];
+                object measureValue = row[columnPosition];
+
+                if (measureValue is ErroneousRowItem || measureValue == DBNull.Value)
+                  continue;
+
+                long newValue;
+                DataTypeCastResult castResult = CastToBigInt(measureValue, out newValue);
+
+                if (castResult == DataTypeCastResult.Failure) {
+                  ErroneousRowItem variable = ErroneousRowItem.InvalidCast(column, columnPosition, j, measureValue.ToString(), "Numeric");
+                  ti.ConversionErrors.Add(variable);
+                  row[columnPosition] = DBNull.Value;
+                }
+                else
+                  row[columnPosition] = newValue;
+              }
+            }
           }
         }
 
