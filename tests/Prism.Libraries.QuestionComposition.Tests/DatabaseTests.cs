@@ -49,5 +49,24 @@ namespace Prism.Libraries.QuestionComposition.Tests
             var db = new Databases.Abacus.AbacusDatabase(Environment.MachineName + ":810", "Sales", "u", "p");
             Assert.Equal("127.0.0.1", db.ServerName);
         }
+
+        [Fact]
+        public void DateReadAsTextKeepsItsMinutes()
+        {
+            var source = new DataTable();
+            source.Columns.Add("sold", typeof(DateTime));
+            source.Rows.Add(new DateTime(2024, 3, 5, 14, 7, 9));
+            var target = new[] { new System.Data.DataColumn("sold", typeof(string)) };
+            IDataReader reader = new DatabaseReader(null, source.CreateDataReader(), System.Globalization.CultureInfo.InvariantCulture, target);
+            Assert.True(reader.Read());
+            Assert.Equal("2024-03-05 14:07:09.000", reader.GetString(0));
+        }
+
+        [Fact]
+        public void PublicInfoHidesALowercasePassword()
+        {
+            var cp = new ConnectionStringConnectionProperties("TestOdbc", "Server=db1;password=secret", "t", null);
+            Assert.DoesNotContain("secret", cp.GetConnectionPublicInfo());
+        }
     }
 }

@@ -138,12 +138,20 @@ namespace Prism.Libraries.QuestionComposition.Databases
                 String connStr = dbProps.ConnectionString;
                 if (!String.IsNullOrEmpty(connStr))
                 {
-                    // Everything after the first "Pass" is dropped, so "Server=x;Password=y" shows
-                    // as "Server=x;Pass...". The check is case-sensitive, so other spellings are
-                    // not cut.
-                    if (connStr.Contains("Pass"))
+                    // Everything after the first "Pass" or "Pwd" is dropped, so "Server=x;Password=y"
+                    // shows as "Server=x;Pass...". The check ignores case.
+                    int cut = connStr.IndexOf("Pass", StringComparison.OrdinalIgnoreCase);
+                    int keyLength = "Pass".Length;
+                    int pwdIndex = connStr.IndexOf("Pwd", StringComparison.OrdinalIgnoreCase);
+                    if (pwdIndex >= 0 && (cut < 0 || pwdIndex < cut))
                     {
-                        connStr = connStr.Substring(0, connStr.IndexOf("Pass") + "Pass".Length) + "...";
+                        cut = pwdIndex;
+                        keyLength = "Pwd".Length;
+                    }
+
+                    if (cut >= 0)
+                    {
+                        connStr = connStr.Substring(0, cut + keyLength) + "...";
                     }
 
                     sb.AppendFormat("Connection String = '{0}'; ", connStr);
