@@ -151,7 +151,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Connectivity
 
 		void IDisposable.Dispose()
 		{
-			throw new Exception("The method or operation is not implemented.");
+			for (int i = 0; i < evActions.Length; i++)
+			{
+				evActions[i].Close();
+			}
+			evActionComplete.Close();
 		}
 	}
 }
