@@ -126,7 +126,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
 		{
 			get
 			{
-				return items.Length;
+				return items == null ? 0 : items.Length;
 			}
 		}
 
