@@ -392,10 +392,9 @@ namespace Prism.Libraries.QuestionComposition.Databases
 					{
 						if (this.connectionPool == null)
 						{
-							// The pool is created per Database instance on first deposit, not
-							// taken from GetPool, so connections are shared only within this
-							// instance.
-							this.connectionPool = new Database.ConnectionPool();
+							// The pool is taken from GetPool on first deposit, so connections
+							// are shared across Database instances.
+							this.connectionPool = Database.ConnectionPool.GetPool();
 						}
 						this.connectionPool.DepositConnection(this, connection);
 					}
@@ -1174,11 +1173,11 @@ namespace Prism.Libraries.QuestionComposition.Databases
 							// the offset depends on the dimension type of every dimension before
 							// this one. For example, dimensions [regular, measure] read their keys
 							// from columns 2 and 7.
-							num = num + 5;
+							num = num + 4;
 						}
 						else
 						{
-							num = num + 8;
+							num = num + 7;
 						}
 						IMember member = null;
 						// A member is looked up in the session cache first. Otherwise a
