@@ -26,7 +26,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
             TypeErrorException.CheckType<TDatabase>(db);
             if (qargs != null)
                 TypeErrorException.CheckType<TQueryArgs>(qargs);
-            return this.Run((TDatabase)db, (TQuery)q, (TQueryArgs)qargs);
+            return this.Run((TDatabase)db, (TQuery)q, qargs != null ? (TQueryArgs)qargs : default(TQueryArgs));
         }
     }
 
