@@ -146,7 +146,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
             // DateTime to string uses a fixed format pattern rather than the column culture.
             if (targetType == typeof(string) && originalValue.GetType() == typeof(System.DateTime))
             {
-                return string.Format("{0:yyyy-MM-dd HH:MM:ss.fff}", originalValue);
+                return string.Format("{0:yyyy-MM-dd HH:mm:ss.fff}", originalValue);
             }
             if (targetType == typeof(string))
             {

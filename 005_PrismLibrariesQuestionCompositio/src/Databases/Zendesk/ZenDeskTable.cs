@@ -142,7 +142,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                 return originalValue;
 
             if (targetType == typeof(String) && originalValue.GetType() == typeof(DateTime))
-                return string.Format("{0:yyyy-MM-dd HH:MM:ss.fff}", originalValue);
+                return string.Format("{0:yyyy-MM-dd HH:mm:ss.fff}", originalValue);
 
             if (targetType == typeof(String))
             {
