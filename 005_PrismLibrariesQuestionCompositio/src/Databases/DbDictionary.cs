@@ -26,9 +26,9 @@ namespace Prism.Libraries.QuestionComposition.Databases
 			tableSchema.TableName = this.tableName;
 
 			// Column sizes are twice the character limits, e.g. 1000 characters gives size 2000
-			// for NChar.
-			tableSchema.DataColumns.Add(KEY_COLUMN, SqlDbType.NChar, maxKeyLen * 2);
-			tableSchema.DataColumns.Add(VALUE_COLUMN, SqlDbType.NChar, maxValueLen * 2);
+			// for NVarChar.
+			tableSchema.DataColumns.Add(KEY_COLUMN, SqlDbType.NVarChar, maxKeyLen * 2);
+			tableSchema.DataColumns.Add(VALUE_COLUMN, SqlDbType.NVarChar, maxValueLen * 2);
 
 			// The index name starts with a letter and carries a new GUID without dashes, so each
 			// instance uses a different name.
