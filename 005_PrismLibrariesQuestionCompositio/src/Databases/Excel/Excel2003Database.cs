@@ -112,12 +112,32 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 					start = 1;
 				}
 
+				// Only the columns whose field name was requested are kept, matching the schema.
+				List<int> selected = new List<int>();
+				int firstColumn = range.Column;
+				for (int c = 0; c < columnCount; c++)
+				{
+					string fieldName = this.GetExcelColumnName(firstColumn + c);
+					if (FirstRowAsFieldsName)
+					{
+						object header = values.GetValue(new int[] { rowLBound, c + columnLBound });
+						if (header != null && header.ToString() != String.Empty)
+						{
+							fieldName = header.ToString();
+						}
+					}
+					if (columnsDics.ContainsKey(fieldName))
+					{
+						selected.Add(c);
+					}
+				}
+
 				for (int r = start; r < rowCount; r++)
 				{
-					object[] dataRow = new object[columnCount];
-					for (int c = 0; c < columnCount; c++)
+					object[] dataRow = new object[selected.Count];
+					for (int i = 0; i < selected.Count; i++)
 					{
-						dataRow[c] = values.GetValue(new int[] { r + rowLBound, c + columnLBound });
+						dataRow[i] = values.GetValue(new int[] { r + rowLBound, selected[i] + columnLBound });
 					}
 
 					table.DataRows.Add(dataRow);
