@@ -368,16 +368,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
         /// </summary>
         public override Prism.Libraries.QuestionComposition.Databases.Table GetRawTable(string tableName)
         {
-            SetWorkbook();
-            SetRange(tableName);
-            // Only a missing named range leaves range null. An unknown sheet given in
-            // "sheet$range" form fails in the SpreadsheetGear indexer before this check.
-            if (range == null)
-            {
-                throw new MissingTableException(new Exception("Sheet/Name '" + tableName + "' not found."));
-            }
             try
             {
+                SetWorkbook();
+                SetRange(tableName);
+                // Only a missing named range leaves range null. An unknown sheet given in
+                // "sheet$range" form fails in the SpreadsheetGear indexer before this check.
+                if (range == null)
+                {
+                    throw new MissingTableException(new Exception("Sheet/Name '" + tableName + "' not found."));
+                }
                 TableSchema tableSchema = GetSchema(tableName, true);
                 Prism.Libraries.QuestionComposition.Databases.Table table = new Prism.Libraries.QuestionComposition.Databases.Table(tableSchema);
                 int rowCount = range.RowCount;
@@ -443,10 +443,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 
         protected override TableSchema GetRawTableSchema(string tableName)
         {
-            SetWorkbook();
-            SetRange(tableName);
             try
             {
+                SetWorkbook();
+                SetRange(tableName);
+                if (range == null)
+                {
+                    throw new MissingTableException(new Exception("Sheet/Name '" + tableName + "' not found."));
+                }
                 return GetSchema(tableName, true);
             }
             finally
