@@ -7,8 +7,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel {
         /// Values are not consecutive; they are passed through as file format codes, so keep them
         /// unchanged.
         /// </summary>
-        XLS2003 = 0,
-        XLS2007 = 1,
+        XLS2003 = 56,
+        XLS2007 = 51,
         CSV = 6,
         CSV_WINDOWS = 23,
         TXT_WINDOWS = 20
