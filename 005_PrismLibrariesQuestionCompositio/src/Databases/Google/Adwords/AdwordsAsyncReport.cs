@@ -515,8 +515,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
         #endregion
         #region Async methods
         /// <summary>
-        /// Starts a background thread and returns immediately. Exceptions on that thread are not
-        /// caught here, and completion is never signalled, so callers have to poll DataFetched. Any
+        /// Starts a background thread and returns immediately. Exceptions on that thread are caught
+        /// and kept in error, and completion is never signalled, so callers have to poll DataFetched. Any
         /// other storage type does nothing.
         /// </summary>
         public void FetchDataASync(ReportStorageType FetchingType)
@@ -524,11 +524,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
             this.ReportStorageType = FetchingType;
             if (FetchingType == ReportStorageType.FileStream)
             {
-                new Thread(RunSaveFile).Start();
+                new Thread(() => { try { RunSaveFile(); } catch (Exception ex) { error = ex; isError = true; } }).Start();
             }
             if (FetchingType == ReportStorageType.InMemory)
             {
-                new Thread(Run).Start();
+                new Thread(() => { try { Run(); } catch (Exception ex) { error = ex; isError = true; } }).Start();
             }
         }
 
