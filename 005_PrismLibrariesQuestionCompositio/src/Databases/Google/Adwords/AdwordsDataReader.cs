@@ -187,8 +187,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
             if (currentAdwordsAsyncReport.ReportStorageType == ReportStorageType.InMemory)
             {
                 r = true;
-                // Once a report's rows run out, the next report is taken and true is returned with
-                // the previous row's values still in the buffer.
+                // Once a report's rows run out, the next report is taken and its first row is read.
                 if (currentPathOrdinal < currentAdwordsAsyncReport.TotalResults && currentAdwordsAsyncReport.TotalResults.HasValue)
                 {
                     r = ReadMemRow();
@@ -203,6 +202,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
                     // Only returns false when no report is left to dequeue.
                     if (!DequeueNewReports())
                         return false;
+                    return Read();
                 }
             }
             else
@@ -217,6 +217,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords {
                     currentPathOrdinal = 0;
                     if (!DequeueNewReports())
                         return false;
+                    return Read();
                 }
             }
 
