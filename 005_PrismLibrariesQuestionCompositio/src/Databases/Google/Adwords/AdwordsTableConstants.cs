@@ -79,6 +79,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Adwords
                 aggregationType = AdwordsAggregationTypes.Monthly;
                 return "Keyword";
             }
+            else if (tableName == Keywords_Weekly_By_Campaign || tableName == Keywords_Weekly_By_AdGroup)
+            {
+                aggregationType = AdwordsAggregationTypes.Weekly;
+                return "Keyword";
+            }
             else if (tableName == SearchQuery_Daily)
             {
                 aggregationType = AdwordsAggregationTypes.Daily;
