@@ -59,7 +59,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
 
         XmlFieldCollection xfields;
         System.Collections.Generic.Dictionary<string, string> mapper = new System.Collections.Generic.Dictionary<string, string>();
-        System.Collections.Generic.Dictionary<string, int> ordinals = new System.Collections.Generic.Dictionary<string, int>();
+        System.Collections.Generic.Dictionary<string, int> ordinals = new System.Collections.Generic.Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         object[] values;
 
@@ -185,6 +185,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
                 if ((dataFeedsQueueBuffer.Count) < BufferSize)
                 {
                     taskCompleted = false;
+                    try
+                    {
 
                     if ((CurrentDataFeed == null) && (dataFeedsQueueBuffer.Count == 0))
                     {
@@ -271,7 +273,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
                                 {
                                     foreach (var t in completedTasks)
                                     {
-                                        ThreadSafeEnqueue(((Task<GAnalyticsDatabase.ProfileDataFeed>)t).Result);
+                                        var loadedFeed = ((Task<GAnalyticsDatabase.ProfileDataFeed>)t).Result;
+                                        if ((loadedFeed != null) && (loadedFeed.DataFeed != null))
+                                        {
+                                            ThreadSafeEnqueue(loadedFeed);
+                                        }
                                     }
                                 });
 
@@ -289,8 +295,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Google.Analytics
                             }
                         }
                     }
-
-                    taskCompleted = true;
+                    }
+                    finally
+                    {
+                        taskCompleted = true;
+                    }
                 }
             }
         }
