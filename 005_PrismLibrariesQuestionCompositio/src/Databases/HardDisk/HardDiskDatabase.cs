@@ -320,9 +320,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.HardDisk
                         bool fetched = this.childReader.Read();
                         if (fetched)
                         {
-                            // The current row is the child's FileInfo, but GetValue reads the
-                            // parent-directory field from this reader's directory, not the
-                            // child's.
+                            // The current row is the child's FileInfo; GetValue reads the
+                            // parent-directory field from the file itself.
                             this.value = this.childReader.value;
                             return true;
                         }
@@ -481,7 +480,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.HardDisk
                         case I_FULLNAME:
                             return file.FullName;
                         case I_PARENTDIRECTORY:
-                            return this.directory.FullName;
+                            return file.DirectoryName;
                         case I_TYPE:
                             return "File";
                         case I_SIZE:
