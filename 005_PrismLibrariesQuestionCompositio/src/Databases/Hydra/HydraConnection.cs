@@ -196,13 +196,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra
         }
 
         /// <summary>
-        /// The wrapper is disposed but the field is not cleared, so a second Close or Dispose calls
-        /// into a disposed wrapper. Close before Open throws NullReferenceException.
+        /// The wrapper is disposed and the field cleared, so a second Close or Dispose does nothing
+        /// and the next Open builds a fresh wrapper.
         /// </summary>
         public void Close()
         {
+            if (wrapper == null)
+                return;
             wrapper.closeContext();
             wrapper.Dispose();
+            wrapper = null;
         }
 
         public bool IsConnected { get { return false; } }
