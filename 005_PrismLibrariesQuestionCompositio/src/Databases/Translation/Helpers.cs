@@ -24,6 +24,19 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation {
     /// </summary>
     public abstract class Helpers {
         /// <summary>
+        /// True when a column up to and including index last is valid; the dialects' column lists write a
+        /// separator only after one.
+        /// </summary>
+        internal static bool HasValidColumn( Prism.Runtime.UAS.AbstractLanguage.ElementCollection columns, int last ) {
+            for( int i = 0; i <= last; i++ ) {
+                if( columns[i].Validation.Valid ) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Returns true only when no dimension reachable from the slicer is marked dead. The seeker
         /// visits every dimension, so the last dead one found is the one recorded.
         /// </summary>

@@ -275,18 +275,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             return tempColumns;
         }
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Writes the items from index onwards, joined by the suffix and ", ", recursing once per
         /// item. Invalid items are skipped, and the separator is written only when the next item is
@@ -298,7 +286,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             if ((columns.Count - index) != 1)
             {
                 if (columns[index].Validation.Valid) sb.Append(columns[index].StringValue());
-                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+                if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                     sb.Append(columnSuffix + ", ");
                 ColumnBuilder(sb, columns, columnSuffix, index + 1);
             }
@@ -322,7 +310,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
 
                 if (columns[index].Validation.Valid)
                     sb.Append(columns[index].StringValue());
-                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+                if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(" " + orderByDirection[index]);
                     sb.Append(", ");

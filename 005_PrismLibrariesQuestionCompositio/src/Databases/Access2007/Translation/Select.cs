@@ -402,22 +402,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
                 sb.Append(columns[index].StringValue());
             }
             //Check if the next column is valid to append a comma
-            if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid) {
+            if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid) {
                 sb.Append(columnSuffix + ", ");
             }
 
             ColumnBuilder(sb, columns, columnSuffix, index + 1);
 
             return sb;
-        }
-
-        private static bool HasValidColumn(ElementCollection columns, int last) {
-            for (int i = 0; i <= last; i++) {
-                if (columns[i].Validation.Valid) {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>

@@ -499,18 +499,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             return clone;
         }
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Recursively appends columns from index on, with the suffix after each and commas
         /// between. Example: columns a,b with "ASC" give "a ASC, b ASC". Invalid columns are
@@ -533,7 +521,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
                 {
                     sb.Append(columns[index].StringValue());
                 }
-                if (HasValidColumn(columns, index) && (columns[index + 1].Validation.Valid))
+                if (Databases.Translation.Helpers.HasValidColumn(columns, index) && (columns[index + 1].Validation.Valid))
                 {
                     sb.Append(columnSuffix + ", ");
                 }

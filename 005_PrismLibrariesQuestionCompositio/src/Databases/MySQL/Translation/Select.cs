@@ -418,18 +418,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             return orderByClone;
         }
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Recursive join: each valid element is written, and a separator is written only when the
         /// next element is valid. Starts at index; an empty collection throws, so callers check
@@ -452,7 +440,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
                     sb.Append(columns[index].StringValue());
                 }
                 // The separator needs a valid column up to this one and a valid next column.
-                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+                if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(columnSuffix + ", ");
                 }

@@ -468,18 +468,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         }
 
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Recursively joins columns[index..] with ", ", appending the suffix after each column.
         /// Example with suffix "DESC": "a DESC, b DESC". The call needs at least one element from
@@ -502,7 +490,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
                 sb.Append(columns[index].StringValue());
             }
 
-            if (HasValidColumn(columns, index))
+            if (Databases.Translation.Helpers.HasValidColumn(columns, index))
             {
                 if ((columns[index + 1]).Validation.Valid)
                 {

@@ -553,18 +553,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			return cols;
 		}
 
-        private static bool HasValidColumn(Prism.Runtime.UAS.AbstractLanguage.ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Recursive: it writes columns[index] and, when the next column is valid, the suffix and a
         /// comma. The last column gets only the suffix. With columns a, b and suffix "ASC" the
@@ -586,7 +574,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
                 {
                     sb.Append(columns[index].StringValue());
                 }
-            if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid == true)
+            if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid == true)
                 {
                     sb.Append(columnSuffix + ", ");
                 }

@@ -474,18 +474,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             return orderByValue;
         }
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Recursively appends the items from index onward, joined by a comma and suffix. An
         /// invalid item is skipped, no separator is written before the first valid item, and the
@@ -512,7 +500,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
 
                 // A separator is written only when the next item is valid, so that no comma
                 // dangles before a skipped item.
-                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+                if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(columnSuffix + ", ");
                 }

@@ -482,18 +482,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
         }
 
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// This function is used for making all the SQL columns syntax strings
         /// </summary>
@@ -523,7 +511,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             }
             // The separator goes in only when the next column is valid, so an invalid next column
             // gets no comma before it.
-            if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+            if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
             {
                 sb.Append(columnSuffix + ", ");
             }

@@ -312,15 +312,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			return collection;
 		}
 
-		private static bool HasValidColumn(ElementCollection columns, int last) {
-			for (int i = 0; i <= last; i++) {
-				if (columns[i].Validation.Valid) {
-					return true;
-				}
-			}
-			return false;
-		}
-
 		/// <summary>
 		/// Recursive join: each valid item is followed by the suffix and a comma when the next item
 		/// is valid. For [a, b] with "ASC" this gives "a ASC, b ASC".
@@ -338,7 +329,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			if(columns[index].Validation.Valid)
 				sb.Append(columns[index].StringValue());
 
-			if(HasValidColumn(columns, index))
+			if(Databases.Translation.Helpers.HasValidColumn(columns, index))
 				if(columns[index+1].Validation.Valid)
 					sb.Append(columnSuffix + ", ");
 			ColumnBuilder(sb, columns, columnSuffix, index+1);

@@ -481,18 +481,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       return clonedColumns;
     }
 
-    private static bool HasValidColumn(ElementCollection columns, int last)
-    {
-        for (int i = 0; i <= last; i++)
-        {
-            if (columns[i].Validation.Valid)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
-
     /// <summary>
     /// Recursive join from index to the end. Invalid items are skipped, the suffix goes after each
     /// item, and the separator depends on whether the next item is valid.
@@ -516,7 +504,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
           sb.Append(columns[index].StringValue());
         }
 
-        if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+        if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
         {
           sb.Append(columnSuffix + ", ");
         }

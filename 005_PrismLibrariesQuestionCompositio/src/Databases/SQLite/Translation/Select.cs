@@ -675,18 +675,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             return collection;
         }
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// recursive parser for a super class formula with super class element.
         /// </summary>
@@ -728,7 +716,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
 
                 // A separator is written only when a column up to this one is valid and the next
                 // element is valid.
-                if (HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+                if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
                     sb.Append(columnSuffix + ", ");
                 }

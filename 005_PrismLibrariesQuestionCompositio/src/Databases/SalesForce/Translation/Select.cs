@@ -479,18 +479,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             return newOrderBy;
         }
 
-		private static bool HasValidColumn(Prism.Runtime.UAS.AbstractLanguage.ElementCollection columns, int last)
-		{
-			for (int i = 0; i <= last; i++)
-			{
-				if (columns[i].Validation.Valid)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		/// <summary>
 		/// Recursive join of the valid items from index onward; the last item gets the suffix, e.g.
 		/// with "ASC" and a,b it gives "a ASC, b ASC". Recursion depth grows with the item count,
@@ -514,7 +502,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
 				}
 				// A separator is written only when the next item is valid, so an invalid middle
 				// item does not leave a doubled comma.
-				if(HasValidColumn(columns, index)  &&  columns[index + 1].Validation.Valid)
+				if(Databases.Translation.Helpers.HasValidColumn(columns, index)  &&  columns[index + 1].Validation.Valid)
 				{
 					sb.Append(columnSuffix + ", ");
 				}

@@ -424,18 +424,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             return orderBys;
         }
 
-       private static bool HasValidColumn(ElementCollection columns, int last)
-       {
-           for (int i = 0; i <= last; i++)
-           {
-               if (columns[i].Validation.Valid)
-               {
-                   return true;
-               }
-           }
-           return false;
-       }
-
        /// <summary>
        /// Writes columns from index onward, separated by ", ", with the suffix after each one,
        /// recursing once per column. For columns a, b and suffix "ASC" the result is "a ASC, b
@@ -460,7 +448,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
 
             // index is never negative here, so this test always passes; only the validity of the
             // next column decides whether a separator is written.
-            if (HasValidColumn(columns, index))
+            if (Databases.Translation.Helpers.HasValidColumn(columns, index))
             {
                 if (columns[index + 1].Validation.Valid)
                 {

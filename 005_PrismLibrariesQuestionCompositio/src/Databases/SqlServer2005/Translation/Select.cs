@@ -503,18 +503,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 
         #region Private Methods
 
-        private static bool HasValidColumn(ElementCollection columns, int last)
-        {
-            for (int i = 0; i <= last; i++)
-            {
-                if (columns[i].Validation.Valid)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>
         /// Recursive join starting at index; each valid item is appended, with the suffix plus ", "
         /// placed before the next item only when that item is valid. Example with suffix "DESC" and
@@ -536,7 +524,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
                 if (columns[index].Validation.Valid)
                     sb.Append(columns[index].StringValue());
 
-                if (index + 1 < (columns.Count) && HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
+                if (index + 1 < (columns.Count) && Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                     sb.Append(columnSuffix + ", ");
 
                 ColumnBuilder(sb, columns, columnSuffix, index + 1);
