@@ -42,15 +42,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
         {
             CultureInfo ci = new CultureInfo("en-GB");
             decimal dResut;
-            // TryParse uses the current culture, so whether the value parses depends on the
+            // TryParse uses the en-GB culture, so whether the value parses does not depend on the
             // thread's culture settings.
-            if (decimal.TryParse(Value.ToString(), out dResut))
+            if (decimal.TryParse(Convert.ToString(Value, ci), NumberStyles.Number, ci, out dResut))
             {
                 return dResut.ToString(ci);
             }
 
             double result;
-            if (double.TryParse(Value.ToString(), out result))
+            if (double.TryParse(Convert.ToString(Value, ci), NumberStyles.Float | NumberStyles.AllowThousands, ci, out result))
             {
                 return result.ToString(ci);
             }            
