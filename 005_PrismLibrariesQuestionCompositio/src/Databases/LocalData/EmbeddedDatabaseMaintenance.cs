@@ -27,11 +27,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.LocalData
         private static void TimerThreadMethod()
         {
             // Each wait that times out runs the work once. The loop ends when the mutex is
-            // acquired, and it is created unowned, so that can happen on the first wait.
+            // acquired, and it is created owned by the caller of Start.
             while (!timerThreadMutex.WaitOne(Interval, false))
             {
-                // A Thread can be started only once; a second timeout throws ThreadStateException
-                // here.
+                // A Thread can be started only once, so each interval uses a new one.
+                mainThread = new Thread(MainThreadMethod);
+                mainThread.Name = "MainThread";
                 mainThread.Start();
             }
         }
@@ -64,7 +65,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.LocalData
             if (timerThreadMutex != null)
                 return;
 
-            timerThreadMutex = new Mutex();
+            timerThreadMutex = new Mutex(true);
 
             mainThread = new Thread(MainThreadMethod);
             mainThread.Name = "MainThread";
