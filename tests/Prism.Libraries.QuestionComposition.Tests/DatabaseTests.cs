@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
+using Prism.Libraries.QuestionComposition.Databases.MySQL;
 using Prism.Libraries.QuestionComposition.Databases.SqlServer;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Base.Exceptions;
@@ -67,6 +68,36 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             var cp = new ConnectionStringConnectionProperties("TestOdbc", "Server=db1;password=secret", "t", null);
             Assert.DoesNotContain("secret", cp.GetConnectionPublicInfo());
+        }
+
+        [Fact]
+        public void MySqlTableIsReadAndUpdatedToNull()
+        {
+            using (var seed = new MySqlConnector.MySqlConnection("Server=localhost;Database=prism_test;User ID=prism;Password=prism"))
+            {
+                seed.Open();
+                TranslationTests.Seed(seed);
+            }
+            var db = new MySQLDatabase("localhost", "prism_test", "prism", "prism");
+            db.OpenConnection();
+            try
+            {
+                db.UpdateRows("sales", "product", null, "region", "North");
+                ITable table = db.GetRawTable("sales");
+                int rows = 0, nulls = 0;
+                while (table.DataRows.MoveNext())
+                {
+                    rows++;
+                    if (table.DataRows.CurrentRow[1] == null || table.DataRows.CurrentRow[1] == DBNull.Value)
+                        nulls++;
+                }
+                Assert.Equal(5, rows);
+                Assert.Equal(1, nulls);
+            }
+            finally
+            {
+                db.CloseConnection();
+            }
         }
     }
 }

@@ -1094,6 +1094,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 DataSource dataSource = dimension.ParentDataSource;
 
                 SqlConnection conn = (SqlConnection)database.GetOpenConnection();
+                metadataProvider.Connection = conn;
                 metadataProvider.GetDefaultMemberForMeasureDimension(dataSource, dimension, consumer);
                 database.CloseConnection(conn);
             }
@@ -1144,12 +1145,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
             }
 
             /// <summary>
-            /// Doubles closing brackets and wraps the name, so a]b becomes [a]]b]. A null name
+            /// Doubles backticks and wraps the name, so a`b becomes `a``b`. A null name
             /// throws NullReferenceException.
             /// </summary>
             private static string QuoteName(string name)
             {
-                return "[" + name.Replace("]", "]]") + "]";
+                return "`" + name.Replace("`", "``") + "`";
             }
 
             /// <summary>
@@ -1159,12 +1160,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
             /// </summary>
             private static string EqualsToValue(string columnName, object value, CultureInfo culture)
             {
-                columnName = columnName.Replace("]", "]]");
+                columnName = QuoteName(columnName);
 
                 if (value == null || value == DBNull.Value)
-                    return "[" + columnName + "] IS NULL";
+                    return columnName + " IS NULL";
                 else if (value is short || value is int || value is long || value is double || value is decimal || value is double || value is float || value is short)
-                    return "[" + columnName + "] = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                    return columnName + " = " + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 else if (value is DateTime)
                 {
                     if (culture == null)
@@ -1172,17 +1173,17 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                     DateTime d = (DateTime)value;
                     if (d.Year < 1900)
                         d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
-                    return "[" + columnName + "] = CAST(N'" + d.ToString(culture) + "' AS DATETIME)";
+                    return columnName + " = CAST(N'" + d.ToString(culture) + "' AS DATETIME)";
                 }
                 else
-                    return "[" + columnName + "] = N'" + EscapeLiteral(value.ToString()) + "'";
+                    return columnName + " = N'" + EscapeLiteral(value.ToString()) + "'";
             }
 
             #endregion
 
             /// <summary>
             /// Names that start with ".sys", in any letter case, are returned unquoted. All others
-            /// are bracketed with ] doubled, so my]t becomes [my]]t].
+            /// are wrapped in backticks with ` doubled, so my`t becomes `my``t`.
             /// </summary>
             public static string GetQualifiedTableName(string tableName)
             {
@@ -1192,13 +1193,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 StringBuilder builder = new StringBuilder();
                 for (int i = 0; i < tableName.Length; ++i)
                 {
-                    if (tableName[i] == ']')
-                        builder.Append("]]");
+                    if (tableName[i] == '`')
+                        builder.Append("``");
                     else
                         builder.Append(tableName[i]);
                 }
 
-                return '[' + builder.ToString() + ']';
+                return '`' + builder.ToString() + '`';
             }
 
             public static string CreateTable(string tableName, IDataColumnContainer columns)
@@ -1417,12 +1418,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 builder.Append(" SET ");
                 if (columnNames[0] == null)
                     throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
-                builder.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+                builder.Append(columnValues[0] == null || columnValues[0] == DBNull.Value ? QuoteName(columnNames[0]) + " = NULL" : EqualsToValue(columnNames[0], columnValues[0], culture));
                 for (int i = 1; i < columnNames.Length; ++i)
                 {
                     if (columnNames[i] == null)
                         throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
-                    builder.Append(EqualsToValue(columnNames[i], columnValues[i], culture));
+                    builder.Append(", ");
+                    builder.Append(columnValues[i] == null || columnValues[i] == DBNull.Value ? QuoteName(columnNames[i]) + " = NULL" : EqualsToValue(columnNames[i], columnValues[i], culture));
                 }
 
                 if (filterColumnNames != null)
@@ -1551,9 +1553,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 sqlBuilder.Append("select column_name, referenced_table_name, referenced_column_name from information_schema.key_column_usage where table_schema='");
                 sqlBuilder.Append(EscapeLiteral(databaseName));
                 sqlBuilder.Append("'");
-                sqlBuilder.Append(" and table_name='");
-                sqlBuilder.Append(EscapeLiteral(tableName));
-                sqlBuilder.Append("'");
+                if (tableName != null)
+                {
+                    sqlBuilder.Append(" and table_name='");
+                    sqlBuilder.Append(EscapeLiteral(tableName));
+                    sqlBuilder.Append("'");
+                }
                 sqlBuilder.Append(" and referenced_table_name is not null and referenced_column_name is not null;");
                 return sqlBuilder.ToString();
             }
