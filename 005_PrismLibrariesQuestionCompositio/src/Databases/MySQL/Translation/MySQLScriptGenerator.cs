@@ -159,11 +159,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
         }
 
         /// <summary>
-        /// Names are wrapped in backticks as they stand; a backtick inside the name is not escaped.
+        /// Names are wrapped in backticks; a backtick inside the name is doubled.
         /// </summary>
         protected override string GetElementName(string name)
         {
-            return "`" + name + "`";
+            return "`" + name.Replace("`", "``") + "`";
         }
 
         /// <summary>
