@@ -29,19 +29,19 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
 
         public override string StringValue()
         {
-            // Parsing uses the current culture while output uses en-GB, so under a culture with a
-            // comma separator "1.5" may parse differently from how it was written.
+            // Parsing uses the invariant culture while output uses en-GB, so "1.5" is read as
+            // written regardless of the current culture.
             var cultureInfo = new CultureInfo("en-GB");
             decimal result;
             // Decimal is tried first to keep exact digits, e.g. 0.1 stays "0.1"; values beyond
             // decimal range such as 1E300 fall to double. Value must be non-null.
-            if (decimal.TryParse(Value.ToString(), out result))
+            if (decimal.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out result))
             {
                 return result.ToString(cultureInfo);
             }
 
             double resultDouble;
-            if (double.TryParse(Value.ToString(), out resultDouble))
+            if (double.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out resultDouble))
             {
                 return resultDouble.ToString(cultureInfo);
             }
