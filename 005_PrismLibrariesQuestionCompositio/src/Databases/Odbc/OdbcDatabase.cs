@@ -268,9 +268,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 
                             if (typeWasResolved)
                             {
-                                object columnSize = 18;
-                                object numericPrecision = 12;
-                                object numericScale = 6;
+                                object columnSize = c["ColumnSize"];
+                                object numericPrecision = c["NumericPrecision"];
+                                object numericScale = c["NumericScale"];
 
                                 DataColumn newColumn = new DataColumn(columnName, columnName, normalizedType, 0);
 
@@ -283,13 +283,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
                                 }
                                 else
                                 {
-                                    // Precision is taken only when the value is a byte and scale
-                                    // only when it is an int. Any other boxed type leaves the
-                                    // column's default.
-                                    if (numericPrecision is byte)
-                                        newColumn.NumericPrecision = (byte)numericPrecision;
-                                    if (numericScale is int)
-                                        newColumn.NumericScale = (int)numericScale;
+                                    // Precision and scale are copied whenever a value is
+                                    // present; a null value leaves the column's default.
+                                    if (numericPrecision != null && numericPrecision != DBNull.Value)
+                                        newColumn.NumericPrecision = Convert.ToByte(numericPrecision);
+                                    if (numericScale != null && numericScale != DBNull.Value)
+                                        newColumn.NumericScale = Convert.ToInt32(numericScale);
 
                                     if (normalizedType == SqlDbType.Float)
                                         newColumn.DataSize = GetFloatDataSize(newColumn.NumericPrecision);
@@ -431,6 +430,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
             catch (Exception e)
             {
                 throw e;
+            }
+            finally
+            {
+                if (dataReader != null)
+                    dataReader.Dispose();
             }
 
         }
@@ -665,6 +669,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
                 MeasureConsumer handler = new MeasureConsumer(callback);
                 Data.DataSource ds = dimension.ParentDataSource;
                 OdbcConnection cnn = (OdbcConnection)database.GetOpenConnection();
+                metadataProvider.Connection = cnn;
                 metadataProvider.GetDefaultMemberForMeasureDimension(ds, dimension, handler);
                 database.CloseConnection(cnn);
 
