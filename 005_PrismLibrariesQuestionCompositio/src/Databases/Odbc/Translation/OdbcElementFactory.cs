@@ -74,8 +74,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
 						string fileName = name + ".xml";
 
-						// A cache hit returns the cached object itself, so callers share that
-						// instance; a miss stores a clone and returns the freshly read element.
+						// A cache hit returns a clone of the cached object, so callers never share
+						// that instance; a miss stores a clone and returns the freshly read element.
 						IElement element = cache[name];
 
 						if (element == null)
