@@ -33,8 +33,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
         /// <summary>
         /// Output is culture-independent. Decimal is tried first so exact values keep their digits,
-        /// then double, then the raw text. Parsing uses the current culture, so in a culture with a
-        /// comma separator "3.56" may not parse as intended.
+        /// then double, then the raw text. Parsing uses the invariant culture, so "3.56" parses the
+        /// same way whatever the current culture is.
         /// </summary>
         public override string StringValue()
         {
@@ -44,13 +44,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-GB");
 
             decimal d;
-            if (Decimal.TryParse(Value.ToString(), out d))
+            if (Decimal.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out d))
             {
                 return d.ToString(ci);
             }
 
             double num;
-            if (Double.TryParse(Value.ToString(), out num))
+            if (Double.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out num))
             {
                 return num.ToString(ci);
             }
