@@ -169,11 +169,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 
 			for (int i = 0; i < dataTable.Rows.Count; i++) {
 				System.Data.DataRow row = dataTable.Rows[i];
-				// Every column row is matched against the first schema in the list, not against
-				// the table named in the row, so all columns go to schemas[0]. Callers that pass
-				// several schemas get columns only on the first one.
-				object tableName = schemas[0].TableName;
-				object schemaName = schemas[0].SchemaName;
+				// Rows of the Columns schema rowset are matched by the table named in the row;
+				// reader schema rows carry no table name and go to the first schema in the list.
+				object tableName = row.Table.Columns.Contains("TABLE_NAME") ? row["TABLE_NAME"] : schemas[0].TableName;
+				object schemaName = row.Table.Columns.Contains("TABLE_SCHEMA") ? row["TABLE_SCHEMA"] : schemas[0].SchemaName;
 
 				if (tableName != null && tableName != DBNull.Value && tableName is string) {
 					string tableName2 = tableName as string;
@@ -187,11 +186,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 
 					TableSchema tableSchema;
 					if (schemaDictionary.TryGetValue(name, out tableSchema)) {
-						string columnName = (string)row["ColumnName"];
+						string columnName = (string)GetColumnValue(row, "ColumnName", "COLUMN_NAME");
 
-						// ProviderType is unboxed straight to OleDbType; a row whose ProviderType
-						// is not of that type throws here.
-						OleDbType oleDbType = ((OleDbType)row["ProviderType"]);
+						// The provider type code is converted to an integer and then to OleDbType.
+						OleDbType oleDbType = ((OleDbType)Convert.ToInt32(GetColumnValue(row, "ProviderType", "DATA_TYPE")));
 						bool added = true;
 						SqlDbType sqlType = SqlDbType.NVarChar;
 						// A column whose provider type has no mapping is dropped from the schema
@@ -203,9 +201,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 						}
 
 						if (added) {
-							object columnSize = row["ColumnSize"];
-							object numericPrecision = row["NumericPrecision"];
-							object numericScale = row["NumericScale"];
+							object columnSize = GetColumnValue(row, "ColumnSize", "CHARACTER_MAXIMUM_LENGTH");
+							object numericPrecision = GetColumnValue(row, "NumericPrecision", "NUMERIC_PRECISION");
+							object numericScale = GetColumnValue(row, "NumericScale", "NUMERIC_SCALE");
 
 							DataColumn dataColumn = new DataColumn(columnName, columnName, sqlType, 0);
 							// Text columns take their size from ColumnSize. Other columns get a
@@ -214,14 +212,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 							if (dataColumn.IsText) {
 								dataColumn.DataSize = Convert.ToInt32(columnSize);
 							} else {
-								// Precision and scale are copied only when the boxed value has
-								// exactly the type tested; any other boxed type leaves the
-								// DataColumn default.
-								if (numericPrecision is byte) {
-									dataColumn.NumericPrecision = (byte)numericPrecision;
+								// Precision and scale are copied whenever a value is present;
+								// a null value leaves the DataColumn default.
+								if (numericPrecision != null && numericPrecision != DBNull.Value) {
+									dataColumn.NumericPrecision = Convert.ToByte(numericPrecision);
 								}
-								if (numericScale is int) {
-									dataColumn.NumericScale = (int)numericScale;
+								if (numericScale != null && numericScale != DBNull.Value) {
+									dataColumn.NumericScale = Convert.ToInt32(numericScale);
 								}
 								if (sqlType == SqlDbType.Float) {
 									dataColumn.DataSize = GetFloatDataSize(dataColumn.NumericPrecision);
@@ -238,6 +235,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 					}
 				}
 			}
+		}
+		private static object GetColumnValue(System.Data.DataRow row, string readerName, string rowsetName) {
+			return row.Table.Columns.Contains(readerName) ? row[readerName] : row[rowsetName];
 		}
 		#endregion
 
@@ -344,7 +344,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 			OleDbCommand cmd = conn.CreateCommand();
 			cmd.CommandText = sql;
 			// SchemaOnly returns column metadata without running the query for rows. The reader is
-			// not closed on either path.
+			// closed on both paths.
 			OleDbDataReader reader = cmd.ExecuteReader(CommandBehavior.SchemaOnly);
 			try {
 				DataSet schemaTable = new DataSet();
@@ -354,6 +354,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 				return schemas[0];
 			} catch (Exception) {
 				return null;
+			} finally {
+				reader.Close();
+				cmd.Dispose();
 			}
 		}
 
@@ -381,8 +384,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 		}
 
 		/// <summary>
-		/// With fetchColumns true, all column rows are read, but AddColumnsToSchemas attaches them
-		/// only to the first table in the list.
+		/// With fetchColumns true, all column rows are read and AddColumnsToSchemas attaches them
+		/// to the table each row names.
 		/// </summary>
 		protected override List<TableSchema> GetAllRawTables(bool fetchColumns, bool fetchIndexes) {
 			OleDbConnection conn = (OleDbConnection)connection;
@@ -699,9 +702,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 						buf.Append("'" + temp.ToString("u").TrimEnd(new char[] { 'Z' }) + "'");
 					} else if (dataRow[i] is decimal) {
 						decimal temp = (decimal)dataRow[i];
-						// Decimals are formatted to the column's NumericScale; "F" uses the
-						// current culture, so a comma separator is possible.
-						buf.Append(temp.ToString("F" + table.DataColumns[i].NumericScale));
+						// Decimals are formatted to the column's NumericScale with the fixed
+						// culture, so the separator is always a point.
+						buf.Append(temp.ToString("F" + table.DataColumns[i].NumericScale, culture));
 					} else if (dataRow[i] is long) {
 						long temp = (long)dataRow[i];
 						buf.Append(temp);
@@ -710,11 +713,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 						buf.Append(temp);
 					} else if (dataRow[i] is float) {
 						float temp = (float)dataRow[i];
-						// Float, long and int are appended with current-culture formatting.
-						buf.Append(temp);
+						// Float is formatted with the fixed culture; long and int are appended as is.
+						buf.Append(temp.ToString(culture));
 					} else if (dataRow[i] != null) {
-						string temp = dataRow[i].ToString();
-						// Any other value is quoted as text with single quotes doubled.
+						string temp = Convert.ToString(dataRow[i], culture);
+						// Any other value, such as a double, is written with the fixed culture and
+						// quoted as text with single quotes doubled.
 						buf.Append("'" + temp.Replace("'", "''") + "'");
 					}
 					if (i < table.DataColumns.Count - 1) {
