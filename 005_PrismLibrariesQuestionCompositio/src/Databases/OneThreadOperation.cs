@@ -36,6 +36,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
         private Mutex performActionBlock;
         private Object[] actionParams;
         private Object actionReturnVal;
+        private Object asyncActionReturnVal;
 
         #endregion
         #region Private Methods
@@ -60,8 +61,19 @@ namespace Prism.Libraries.QuestionComposition.Databases
                     if (callbacks[seletedEventIndex] != null)
                     {
                         // The result is read by PerformAction after actionFinished; callbacks that
-                        // throw end the thread, though finally still releases the waiting caller.
-                        actionReturnVal = callbacks[seletedEventIndex].Invoke(actionParams[seletedEventIndex]);
+                        // throw give a null result and the thread keeps serving actions.
+                        try
+                        {
+                            actionReturnVal = callbacks[seletedEventIndex].Invoke(actionParams[seletedEventIndex]);
+                        }
+                        catch (ThreadInterruptedException)
+                        {
+                            throw;
+                        }
+                        catch (Exception)
+                        {
+                            actionReturnVal = null;
+                        }
                     }
 
                     // signal end of the action
@@ -135,6 +147,9 @@ namespace Prism.Libraries.QuestionComposition.Databases
         /// </summary>
         protected void StopActionThread()
         {
+            if (actionThread == null)
+                return;
+
             // force the thread to terminate
             PerformAction(actionEvents.Length - 1, null);
 
@@ -184,7 +199,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
 
             ThreadStart threadStart = () =>
                 {
-                    actionReturnVal = PerformAction(actionIndex, param);
+                    asyncActionReturnVal = PerformAction(actionIndex, param);
                     asyncActionFinished.Set();
                     // Polled without waiting so a cancelled action finishes quietly instead of
                     // calling back.
@@ -207,12 +222,15 @@ namespace Prism.Libraries.QuestionComposition.Databases
             actionCancelled.Set();
             actionThread.Priority = ThreadPriority.Lowest;
             // Interrupt makes the action thread leave its loop and exit, so no further actions can
-            // run after this.
+            // run until StartActionThread is called again.
             actionThread.Interrupt();
             // Unlike StopActionThread this value is not multiplied by 1000, so the wait is five
             // milliseconds.
             if (!asyncActionThread.Join(GRACEFUL_ASYNC_KILL_TIME))
                 asyncActionThread.Abort();
+            if (!actionThread.Join(GRACEFUL_STOP_INTERVAL * 1000))
+                actionThread.Abort();
+            actionThread = null;
             actionCancelled.Reset();
 
             asyncActionThread = null;
@@ -229,7 +247,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
             asyncActionFinished.WaitOne();
             asyncActionFinished.Reset();
             asyncActionThread = null;
-            return (actionReturnVal);
+            return (asyncActionReturnVal);
         }
 
 
@@ -238,7 +256,10 @@ namespace Prism.Libraries.QuestionComposition.Databases
         {
             // The mutex serialises callers because actionParams, actionReturnVal and
             // actionFinished are shared by every action.
+            if (actionThread == null)
+                throw (new InvalidOperationException("Thread is not started."));
             performActionBlock.WaitOne();
+            Object result = null;
             actionThread.Priority = ThreadPriority.AboveNormal;
             try
             {
@@ -252,15 +273,15 @@ namespace Prism.Libraries.QuestionComposition.Databases
                 // signal the thread to perform the action
                 actionEvents[actionIndex].Set();
                 actionFinished.WaitOne();
+                result = actionReturnVal;
             }
             finally
             {
                 actionFinished.Reset();
                 performActionBlock.ReleaseMutex();
             }
-            // Read after the mutex is released, so a following call may already have cleared or
-            // replaced it.
-            return (actionReturnVal);
+            // Copied while the mutex was held, so a following call cannot clear or replace it.
+            return (result);
         }
         #endregion
     }
