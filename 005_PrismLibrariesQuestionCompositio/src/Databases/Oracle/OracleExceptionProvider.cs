@@ -83,8 +83,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
 				errorMessage = exception.Errors[0].Message;
 			}
 
-			// Codes not listed here make this method return null instead of an exception, so
-			// callers must handle a null result.
+			// Codes not listed here are wrapped as an unexpected error.
 			if (errorCode == 1231)
 			{
 				return NetworkUnreachable(exception);
@@ -109,7 +108,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
 			{
 				return UnknownLoginFailure(exception);
 			}
-			return null;
+			return UnexpectedError(exception);
 		}
 
 		public DatabaseException QueryExecution(OracleException exception)
