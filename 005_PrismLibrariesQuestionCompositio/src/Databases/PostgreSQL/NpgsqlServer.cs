@@ -19,7 +19,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
         public override IDbConnection GetPreparedConnection()
         {
             
-            return new SqlConnection(connectionString);
+            return new NpgsqlConnection(connectionString);
         }
 
         /// <summary>
