@@ -159,11 +159,15 @@ namespace Prism.Libraries.QuestionComposition.Databases
                         }
                         // Table names must be unique; a repeated name throws on Add.
                         tableProperties.Add(name, propList);
-                        // Skips forward to the table's nested fields element; if a table has none,
-                        // the reader runs to the end of the document without stopping.
+                        // Skips forward to the table's nested fields element; reaching the end of
+                        // the document without finding one aborts the load.
                         while (reader.Name != "fields")
                         {
-                            reader.Read();
+                            if (!reader.Read())
+                            {
+                                throw new InvalidOperationException("Required element 'fields' " +
+                                    "is missing from table definition.");
+                            }
                         }
                         reader.Read();
 
