@@ -158,15 +158,20 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
         /// </summary>
         public void Close()
         {
-            IQClient.Disconnect(iQApplication);
+            if (iQApplication != null)
+            {
+                IQClient.Disconnect(iQApplication);
+                iQApplication = null;
+                tables = null;
+            }
         }
         /// <summary>
         /// Indicates if the connection is open it QuickBases database.
         /// </summary>
         public bool IsConnected
         {
-            // Throws if iQApplication is null.
-            get { return iQApplication.ApplicationId != null; }
+            // False if iQApplication is null.
+            get { return iQApplication != null && iQApplication.ApplicationId != null; }
         }
 
         ConnectionState IDbConnection.State
