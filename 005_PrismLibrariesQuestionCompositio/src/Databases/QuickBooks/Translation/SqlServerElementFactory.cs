@@ -86,8 +86,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
               ElementReader reader = new ElementReader(fileStream);
               element = reader.creatElement();
               // The cache stores a copy, so changes made to the returned element do not reach the
-              // cached template. Elements that come from the cache are returned as they are,
-              // without a copy.
+              // cached template. Elements that come from the cache are copies made by the cache,
+              // so callers never share the cached template.
               cache.Store((IElement)element.Clone());
               fileStream.Close();
             }
