@@ -3,10 +3,12 @@ using System.Data;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 using Prism.Libraries.QuestionComposition.Databases.MySQL;
+using Prism.Libraries.QuestionComposition.Databases.SQLite;
 using Prism.Libraries.QuestionComposition.Databases.SqlServer;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Runtime.Base.Exceptions;
 using Xunit;
+using DataColumn = Prism.Libraries.QuestionComposition.Databases.DataColumn;
 
 namespace Prism.Libraries.QuestionComposition.Tests
 {
@@ -97,6 +99,31 @@ namespace Prism.Libraries.QuestionComposition.Tests
             finally
             {
                 db.CloseConnection();
+            }
+        }
+
+        [Fact]
+        public void SqliteTableTakesADefaultIndex()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db");
+            var db = new SQLiteDatabase(file, "s", "d", null, null);
+            db.OpenConnection();
+            try
+            {
+                var table = new Table("sales");
+                table.DataColumns.Add(new DataColumn("region", "region", SqlDbType.NVarChar, 40));
+                table.DataRows.Add(new object[] { "East" });
+                // An index made with the short constructor is flagged clustered.
+                var index = new TableIndex("IX_sales_region", "sales");
+                index.Columns.Add(table.DataColumns["region"]);
+                table.Indexes.Add(index);
+                db.AppendTable(table);
+                Assert.True(db.TableExists("sales"));
+            }
+            finally
+            {
+                db.CloseConnection();
+                System.IO.File.Delete(file);
             }
         }
     }

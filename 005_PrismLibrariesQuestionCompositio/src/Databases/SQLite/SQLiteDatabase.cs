@@ -196,7 +196,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
         {
             get 
             {  
-                return new DatabaseConnectionProperties(this.ProviderName, this._server, this.Port, this._filename, this.UserName, this.Password, this.Culture); 
+                return new DatabaseConnectionProperties(this.ProviderName, this._server ?? this.serverName, this.Port, this._filename ?? this.databaseName, this.UserName, this.Password, this.Culture); 
             }
         }
 
@@ -709,7 +709,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                     {
                         decimal value = (decimal)currentRow[i];
 
-                        columnValue.Append(value.ToString("F" + table.DataColumns[i].NumericScale));
+                        columnValue.Append(value.ToString("F" + table.DataColumns[i].NumericScale, CultureInfo.InvariantCulture));
                     }
                     else if (currentRow[i] is Int64)
                     {
@@ -729,12 +729,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                     {
                         float value = (float)currentRow[i];
 
-                        columnValue.Append(value);
+                        columnValue.Append(value.ToString(CultureInfo.InvariantCulture));
                     }
 
                     else if (currentRow[i] != null)
                     {
-                        string val = currentRow[i].ToString();
+                        string val = Convert.ToString(currentRow[i], CultureInfo.InvariantCulture);
                         columnValue.Append("'" + val.Replace("'", "''") + "'");
                     }
                     if (i < table.DataColumns.Count - 1)
@@ -870,7 +870,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                     {
                         date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
                     }
-                    return "[" + columnName + "] = CAST(N'" + date.ToString(culture) + "' AS DATETIME)";
+                    return "[" + columnName + "] = '" + date.ToString("u").TrimEnd(new char[] { 'Z' }) + "'";
                 }
                 else return "[" + columnName + "] = N'" + value.ToString().Replace("'", "''") + "'";
             }
@@ -953,7 +953,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
 
                 if (index.IsClustered)
                 {
-                    sqlBuilder.Append(" CLUSTERED");
+                    // SQLite has no clustered indexes; the flag is ignored here.
                 }
 
                 sqlBuilder.Append(" INDEX [");
