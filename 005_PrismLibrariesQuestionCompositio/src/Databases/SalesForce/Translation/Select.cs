@@ -243,11 +243,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
 			}
 			set
 			{
-				// A null collection turns on SelectAll, but Columns is then null, and the
-				// SelectAll getter reads Columns.Count.
+				// A null collection turns on SelectAll and is stored as an empty collection, as
+				// the SelectAll getter reads Columns.Count.
 				if(value == null)
 				{
 					SelectAll = true;
+					value = new ElementCollection();
 				}
 				columns = value;
 			}
@@ -498,13 +499,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
 			{
 				if(columns[index].Validation.Valid)
 				{
-					sb.Append(columns[index].StringValue());
+					sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
 				}
 				// A separator is written only when the next item is valid, so an invalid middle
 				// item does not leave a doubled comma.
 				if(Databases.Translation.Helpers.HasValidColumn(columns, index)  &&  columns[index + 1].Validation.Valid)
 				{
-					sb.Append(columnSuffix + ", ");
+					sb.Append(", ");
 				}
 				ColumnBuilder(sb, columns, columnSuffix, index + 1);
 				return sb;
@@ -661,9 +662,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             
             if (this.Having != null)
             {
-                // Having is deep-cloned with Clone, not ReferencesClone, so it is not recorded in
-                // referencesList.
-                newSelect.Having = (IElement)((ICloneable)this.Having).Clone();
+                newSelect.Having = this.Having.ReferencesClone(referencesList, index);
             }
             // The new Select is added to referencesList only when the original is a key in index.
             if (index.Contains(this))
