@@ -41,15 +41,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             System.Globalization.CultureInfo enGB = new System.Globalization.CultureInfo("en-GB");
 
             decimal resDecimal;
-            // Parsing uses the current culture while output uses en-GB. A null Value throws here.
-            if (decimal.TryParse(this.Value.ToString(), out resDecimal))
+            // Parsing uses the invariant culture while output uses en-GB. A null Value throws below.
+            if (decimal.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out resDecimal))
             {
                 return resDecimal.ToString(enGB);
             }
             else
             {
                 double resDouble;
-                if (double.TryParse(this.Value.ToString(), out resDouble))
+                if (double.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out resDouble))
                 {
                     return resDouble.ToString(enGB);
                 }
