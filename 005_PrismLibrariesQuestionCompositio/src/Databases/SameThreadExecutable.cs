@@ -21,6 +21,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
 		private EventWaitHandle actionFinishedEvent;
 		private object[] actionParameters;
 		private ParameterizedThreadStart[] actionMethods;
+		private readonly object performLock = new object();
 
 		private void ActionStop(object param)
 		{
@@ -129,15 +130,17 @@ namespace Prism.Libraries.QuestionComposition.Databases
 		{
 			if(thread == null)
 				throw new InvalidOperationException("Cannot perform this operation before Start is called.");
-			// The parameter slot is shared per index, so two callers performing the same action at
-			// once can overwrite each other's parameter.
-			this.actionParameters[actionIndex] = param;
-			actionFinishedEvent.Reset();
-			this.actionEvents[actionIndex].Set();
-			// Waits with no timeout; if an action throws on the worker thread, the finished event
-			// is never set and this call blocks forever.
-			actionFinishedEvent.WaitOne();
-			actionFinishedEvent.Reset();
+			// The parameter slot and the finished event are shared, so callers are served one at a time.
+			lock(performLock)
+			{
+				this.actionParameters[actionIndex] = param;
+				actionFinishedEvent.Reset();
+				this.actionEvents[actionIndex].Set();
+				// Waits with no timeout; if an action throws on the worker thread, the finished event
+				// is never set and this call blocks forever.
+				actionFinishedEvent.WaitOne();
+				actionFinishedEvent.Reset();
+			}
 		}
 	}
 }
