@@ -66,6 +66,17 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void SmallDateTimeRowReadsBack()
+        {
+            var schema = new TableSchema() { TableName = "sales" };
+            schema.DataColumns.Add(new DataColumn("sold", "sold", SqlDbType.SmallDateTime, 4));
+            var sold = new DateTime(2024, 3, 5, 14, 7, 0);
+            string xml = new Databases.Serialization.DataRowWriter().Write(new Databases.DataRow(new object[] { sold }));
+            var row = (IDataRow)new Databases.Serialization.DataRowReader((IDataColumnContainer)schema.DataColumns).Read(xml);
+            Assert.Equal(sold, row[0]);
+        }
+
+        [Fact]
         public void PublicInfoHidesALowercasePassword()
         {
             var cp = new ConnectionStringConnectionProperties("TestOdbc", "Server=db1;password=secret", "t", null);

@@ -82,7 +82,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 					else if(columns[ordinal].DataType == SqlDbType.SmallInt)
 						data[ordinal] = Convert.ToInt16(sValue);
 					else if(columns[ordinal].DataType == SqlDbType.SmallDateTime)
-						data[ordinal] = Convert.ToDateTime(sValue);
+						data[ordinal] = new DateTime(Int64.Parse(sValue));
 					else if(columns[ordinal].DataType == SqlDbType.TinyInt)
 						data[ordinal] = Convert.ToByte(sValue);
 					else if(columns[ordinal].DataType == SqlDbType.Timestamp)
