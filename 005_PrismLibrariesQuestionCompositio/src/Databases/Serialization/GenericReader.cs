@@ -36,6 +36,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 			// Clearing the resolver stops external entities and DTDs from being fetched while the
 			// document is read.
 			reader.XmlResolver = null;
+			reader.MoveToContent();
 			return this.Read(reader);
 		}
 
