@@ -161,15 +161,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 
 		protected Prism.Runtime.Common.Collections.StringCollection ReadStringCollection()
 		{
-			// Strings are written one after another as text with no separators, so more than one
-			// string is read back as a single joined text node.
+			// Each string is written as its own String element.
 			int count = Convert.ToInt32(this.xtr.GetAttribute(GenericWriter.ATTR_COUNT));
 			Prism.Runtime.Common.Collections.StringCollection c = new Prism.Runtime.Common.Collections.StringCollection();
 			this.xtr.ReadStartElement();
 			if(count > 0)
 			{
 				for(int i = 0; i < count; i++)
-					c.Add(this.xtr.ReadString());
+					c.Add(this.xtr.ReadElementString("String"));
 				this.xtr.ReadEndElement();
 			}
 			return c;

@@ -180,7 +180,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 			this.xtw.WriteStartElement(enumeratorNodeName);
 			this.xtw.WriteAttributeString(GenericWriter.ATTR_COUNT, strings.Count.ToString());
 			for(int i = 0; i < strings.Count; i++)
-				this.xtw.WriteString(strings[i].ToString());
+				this.xtw.WriteElementString("String", strings[i].ToString());
 			this.xtw.WriteEndElement();
 		}
 
@@ -193,7 +193,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 			this.xtw.WriteStartElement(enumeratorNodeName);
 			this.xtw.WriteAttributeString(GenericWriter.ATTR_COUNT, strings.Count.ToString());
 			for(int i = 0; i < strings.Count; i++)
-				this.xtw.WriteString(strings[i].ToString());
+				this.xtw.WriteElementString("String", strings[i].ToString());
 			this.xtw.WriteEndElement();
 		}
 
