@@ -287,6 +287,8 @@ namespace Prism.Libraries.QuestionComposition.Databases
 				return SqlDbType.SmallMoney;
 			else if(sqlDbTypeName == TEXT)
 				return SqlDbType.Text;
+			else if(sqlDbTypeName == TIME_STAMP)
+				return SqlDbType.Timestamp;
 			else if(sqlDbTypeName == "datetime2")
 				return SqlDbType.Timestamp;
 			else if(sqlDbTypeName == "datetimeoffset")
