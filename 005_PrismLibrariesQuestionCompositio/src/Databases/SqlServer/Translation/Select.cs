@@ -173,9 +173,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
         }
 
         /// <summary>
-        /// A null collection marks the select as "*", but Columns.Count on a null collection would
-        /// then throw in SelectAll and StringValue, so callers pass an empty collection when they
-        /// want no columns.
+        /// A null collection marks the select as "*" and is stored as an empty collection, so
+        /// Columns.Count in SelectAll and StringValue still works.
         /// </summary>
         public ElementCollection Columns
         {
@@ -185,6 +184,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
                 if (value == null)
                 {
                     this.SelectAll = true;
+                    value = new ElementCollection();
                 }
                 columns = value; 
             }
@@ -443,16 +443,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
 
             if (columns[index].Validation.Valid)
             {
-                sb.Append(columns[index].StringValue());
+                sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
             }
 
-            // index is never negative here, so this test always passes; only the validity of the
-            // next column decides whether a separator is written.
+            // A separator is written only when some column up to this one and the next column
+            // are valid.
             if (Databases.Translation.Helpers.HasValidColumn(columns, index))
             {
                 if (columns[index + 1].Validation.Valid)
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
             }
             
@@ -624,10 +624,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
                 element.OrderBy.Add(clone);
             }
 
-            // Having is copied with a plain Clone, so it does not take part in reference tracking.
             if (this.Having != null)
             {
-                element.Having = (Runtime.UAS.AbstractLanguage.IElement)this.Having.Clone();
+                element.Having = this.Having.ReferencesClone(referencesList, index);
             }
 
             if (index.Contains(this))
