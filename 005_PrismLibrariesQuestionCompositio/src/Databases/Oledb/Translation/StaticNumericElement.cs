@@ -60,15 +60,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			// depend on the thread culture.
 			CultureInfo cul = new CultureInfo("en-GB");
 			decimal value;
-			// Parsing uses the current culture, and a value that parses as decimal keeps its exact
+			// Parsing uses the invariant culture, and a value that parses as decimal keeps its exact
 			// digits. Values that only fit a double, such as 1E+300, take the second path, and
 			// anything else is written unchanged. A null Value throws.
-			if (Decimal.TryParse(Value.ToString(),out value))
+			if (Decimal.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
 			{
 				return value.ToString(cul);
 			}
 			double dblValue;
-			if (Double.TryParse(Value.ToString(),out dblValue))
+			if (Double.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblValue))
 			{
 				return dblValue.ToString(cul);
 			}

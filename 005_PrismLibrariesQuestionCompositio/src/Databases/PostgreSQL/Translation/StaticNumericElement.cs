@@ -56,16 +56,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-GB");
 
             decimal result;
-            // Parsing uses the current culture, but output always uses en-GB. Decimal is tried
+            // Parsing uses the invariant culture, and output always uses en-GB. Decimal is tried
             // before double to keep exact digits. A value that parses as neither is emitted as its
             // raw text. A null Value throws here.
-            if (decimal.TryParse(Value.ToString(), out result))
+            if (decimal.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out result))
             {
                 return result.ToString(culture);
             }
 
             double resultDouble;
-            if (double.TryParse(Value.ToString(), out resultDouble))
+            if (double.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out resultDouble))
             {
                 return resultDouble.ToString(culture);
             }

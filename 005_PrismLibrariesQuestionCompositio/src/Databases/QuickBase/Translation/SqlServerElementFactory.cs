@@ -152,13 +152,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation
 
             decimal d;
             // Value must not be null here, or ToString throws.
-            if (Decimal.TryParse(this.Value.ToString(), out d))
+            if (Decimal.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out d))
             {
                 return d.ToString(ci);
             }
 
             double db;
-            if (Double.TryParse(this.Value.ToString(), out db))
+            if (Double.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out db))
             {
                 return db.ToString(ci);
             }

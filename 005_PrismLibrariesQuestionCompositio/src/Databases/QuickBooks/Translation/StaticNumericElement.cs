@@ -41,14 +41,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
             decimal finalDecimalValue;
             // Decimal is tried first to keep exact digits, e.g. "0.1" stays 0.1 rather than
             // picking up binary rounding from double.
-            if (decimal.TryParse(this.Value.ToString(), out finalDecimalValue))
+            if (decimal.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out finalDecimalValue))
                 return finalDecimalValue.ToString(dot);
 
             double finalDoubleValue;
 
             // Double catches values beyond decimal's range, such as 1E+300, which decimal.TryParse
             // rejects.
-            if (double.TryParse(this.Value.ToString(), out finalDoubleValue))
+            if (double.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out finalDoubleValue))
                 return finalDoubleValue.ToString(dot);
 
             // Anything that is not numeric is returned unchanged as its own text; a null Value

@@ -49,9 +49,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             CultureInfo en_GB = new CultureInfo("en-GB");
 
             Decimal decValue;
-            // Parsing goes through ToString, so the value's own text form decides whether it is
-            // treated as a decimal.
-            if (Decimal.TryParse(this.Value.ToString(), out decValue))
+            // Parsing goes through the invariant text form, so the value's own text decides whether
+            // it is treated as a decimal, whatever the current culture.
+            if (Decimal.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out decValue))
             {
                 return decValue.ToString(en_GB);
             }
@@ -60,7 +60,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
                 // Reached when the text does not parse as a decimal, for example a value outside
                 // decimal's range such as 1E+30; it is then formatted as a double.
                 Double dblValue;
-                if (Double.TryParse(this.Value.ToString(), out dblValue))
+                if (Double.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblValue))
                     return dblValue.ToString(en_GB);
                 else
                     return this.Value.ToString();

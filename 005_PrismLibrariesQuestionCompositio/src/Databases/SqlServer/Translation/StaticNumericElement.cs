@@ -29,8 +29,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
 
         /// <summary>
         /// Writes the number with en-GB formatting so the decimal separator is always "." whatever
-        /// the thread culture is. Parsing uses the current culture, so a value such as 1.5 read
-        /// under a culture that uses "," may fail the decimal parse. Text that parses as neither
+        /// the thread culture is. Parsing uses the invariant culture, so a value such as 1.5 is
+        /// read with "." as the decimal separator. Text that parses as neither
         /// number is written as it stands.
         /// </summary>
         public override string StringValue()
@@ -41,11 +41,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             double doubleValue;
             // decimal is tried first so values like 0.1 print exactly; double covers values
             // outside decimal range, such as 1e300.
-            if (decimal.TryParse(Value.ToString(), out decValue))
+            string text = Convert.ToString(Value, CultureInfo.InvariantCulture);
+            if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out decValue))
             {
                 return decValue.ToString(provider);
             }
-            else if (double.TryParse(Value.ToString(), out doubleValue))
+            else if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
             {
                 return doubleValue.ToString(provider);
             }
