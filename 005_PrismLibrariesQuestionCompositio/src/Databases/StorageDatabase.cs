@@ -661,6 +661,11 @@ namespace Prism.Libraries.QuestionComposition.Databases
 					// ways after the first such column.
 					while (tableReader.Read())
 					{
+						if (this.evCancel.WaitOne(0, false))
+						{
+							return false;
+						}
+
 						object[]
 						values = new object[tableSchema.DataColumns.Count];
 
@@ -907,7 +912,10 @@ namespace Prism.Libraries.QuestionComposition.Databases
 								)
 							);
 
-							this.ExecuteNonQueryTransaction(commandTextCollection);
+							if (commandTextCollection.Count > 0)
+							{
+								this.ExecuteNonQueryTransaction(commandTextCollection);
+							}
 
 							commandTextCollection.Clear();
 
@@ -1029,6 +1037,8 @@ namespace Prism.Libraries.QuestionComposition.Databases
 
 					if (this.cancel)
 					{
+						dataReader.Close();
+
 						return null;
 					}
 
@@ -1108,14 +1118,16 @@ namespace Prism.Libraries.QuestionComposition.Databases
 					IDataReader
 					dataReader = executingCommand.ExecuteReader();
 
+					if (this.cancel)
+					{
+						dataReader.Close();
+
+						return null;
+					}
+
 					// Clearing the field before the finally keeps the command undisposed while the
 					// pivot reader is open.
 					this.executingCommand = null;
-
-					if (this.cancel)
-					{
-						return null;
-					}
 
 					return this.CreatePivotReader(dataReader, pivotColumns, true);
 				}
