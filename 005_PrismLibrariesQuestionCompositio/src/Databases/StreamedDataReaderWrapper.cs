@@ -147,7 +147,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
         /// <summary>
         /// Gets the name of a field by its index.
         /// </summary>
-        public string GetFieldName(int index) { return dataReader.GetName(index); }
+        public string GetFieldName(int index) { return dataReader.GetName(dataReader.GetOrdinal(tableSchema.DataColumns[index].Name)); }
 
         /// <summary>
         /// Gets the index of a named field
