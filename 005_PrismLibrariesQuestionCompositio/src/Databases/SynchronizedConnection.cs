@@ -174,7 +174,12 @@ namespace Prism.Libraries.QuestionComposition.Databases
 
         public void Dispose()
         {
-            throw new Exception("The method or operation is not implemented.");
+            this.eventFinished.Close();
+            for (int i = 0; i < this.events.Length; i++)
+            {
+                this.events[i].Close();
+            }
+            this.connection.Dispose();
         }
 
         #endregion
