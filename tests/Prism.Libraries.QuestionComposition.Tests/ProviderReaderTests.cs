@@ -33,6 +33,17 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.False(reader.Read());
         }
 
+        [Fact]
+        public void TableLoadsIntoADataTable()
+        {
+            var loaded = new DataTable();
+            loaded.Load((IDataReader)SalesTable());
+            Assert.Equal(2, loaded.Columns.Count);
+            Assert.Equal(2, loaded.Rows.Count);
+            Assert.Equal("Bolt", loaded.Rows[1]["Customer"]);
+            Assert.Equal(20, loaded.Rows[1]["Amount"]);
+        }
+
         private class OfflineQuickBooks : QuickBooksDatabase
         {
             public OfflineQuickBooks() : base("127.0.0.1", "Company", "u", "p", "3.0") { }

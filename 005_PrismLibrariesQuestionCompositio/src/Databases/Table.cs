@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using Prism.Libraries.QuestionComposition.Databases.SqlServer;
 
 namespace Prism.Libraries.QuestionComposition.Databases
@@ -231,7 +232,20 @@ namespace Prism.Libraries.QuestionComposition.Databases
 
 		DataTable IDataReader.GetSchemaTable()
 		{
-			return this.CreateSchemaDataTable();
+			// One row per column, in the same order as DataColumns; a ColumnSize of -1 sets no
+			// length limit.
+			DataTable dtSchema = new DataTable("SchemaTable");
+			dtSchema.Columns.Add(SchemaTableColumn.ColumnName, typeof(string));
+			dtSchema.Columns.Add(SchemaTableColumn.ColumnOrdinal, typeof(int));
+			dtSchema.Columns.Add(SchemaTableColumn.ColumnSize, typeof(int));
+			dtSchema.Columns.Add(SchemaTableColumn.DataType, typeof(Type));
+			dtSchema.Columns.Add(SchemaTableColumn.AllowDBNull, typeof(bool));
+			for(int i = 0; i < this.DataColumns.Count; i++)
+			{
+				IDataColumn column = this.DataColumns[i];
+				dtSchema.Rows.Add(column.Name, i, -1, column.NativeType, true);
+			}
+			return dtSchema;
 		}
 
 		/// <summary>
