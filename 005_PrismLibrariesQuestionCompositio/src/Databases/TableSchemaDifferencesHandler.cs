@@ -275,7 +275,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
                 case NumericDisplay:
                     return SqlDbType.Decimal;
                 case DatetimeDisplay:
-                    return SqlDbType.Timestamp;
+                    return SqlDbType.DateTime;
                 default:
                     return DefaultTextType;
 
