@@ -149,11 +149,11 @@ namespace Prism.Libraries.QuestionComposition.Databases
                         {
                             foreach (IDataColumn childCol in child.DataColumns)
                             {
-                                if(this.Match(parentCol, childCol))
+                                if(this.Match(parentCol, childCol) && !matchingColumns.ContainsKey(parentCol.Name))
                                 {
-                                    // Dictionary.Add throws when one parent column matches two
-                                    // child columns; this can happen under Custom, or under Name
-                                    // when child names differ only in case or spacing.
+                                    // When one parent column matches two child columns (under
+                                    // Custom, or under Name when child names differ only in case
+                                    // or spacing), only the first matching child column is kept.
                                     matchingColumns.Add(parentCol.Name, childCol.Name);
                                 }
                             }
