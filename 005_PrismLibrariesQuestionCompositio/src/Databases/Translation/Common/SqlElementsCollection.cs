@@ -430,6 +430,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Common
                     {
                         tablesAddedToCollection.Add(elements[i].Tags[0].Value);
                         elementsCollection.Insert(index,elements[i]);
+                        index++;
                     }
                     else
                     {
@@ -439,12 +440,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Common
                 //check if new SqlElementsCollection
                 else if (elements[i] is SqlElementsCollection)
                 {
-                    AddCollection((SqlElementsCollection)elements[i], action);
+                    int countBefore = Count;
+                    InsertCollection(index, (SqlElementsCollection)elements[i], action);
+                    index += Count - countBefore;
                 }
                 //else check if its a genral sql elememtcollection
                 else if (elements[i] is ElementCollection)
                 {
-                    AddCollection((ElementCollection)elements[i], action);
+                    int countBefore = Count;
+                    InsertCollection(index, (ElementCollection)elements[i], action);
+                    index += Count - countBefore;
                 }
                 //it must be IElemnts
                 else if (!Contains(elements[i].UniqueName))
@@ -466,7 +471,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Common
                     }
                     else
                     {
-                        elementsCollection.Add(elements[i]);
+                        elementsCollection.Insert(index, elements[i]);
+                        index++;
                     }
                 }
             }
@@ -484,6 +490,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Common
                     {
                         tablesAddedToCollection.Add(elements[i].Tags[0].Value);
                         elementsCollection.Insert(index,elements[i]);
+                        index++;
                     }
                     else
                     {
@@ -492,11 +499,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Common
                 }
                 else if (elements[i] is SqlElementsCollection)
                 {
-                    AddCollection((SqlElementsCollection)elements[i], action);
+                    int countBefore = Count;
+                    InsertCollection(index, (SqlElementsCollection)elements[i], action);
+                    index += Count - countBefore;
                 }
                 else if (elements[i] is ElementCollection)
                 {
-                    AddCollection((ElementCollection)elements[i], action);
+                    int countBefore = Count;
+                    InsertCollection(index, (ElementCollection)elements[i], action);
+                    index += Count - countBefore;
                 }
                 else if (!Contains(elements[i].UniqueName))
                 {
@@ -506,6 +517,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Common
                     if (!Contains(elements[i].UniqueName))
                     {
                         elementsCollection.Insert(index,elements[i]);
+                        index++;
                     }
 
                     if (!Contains(elements[i].UniqueName))
