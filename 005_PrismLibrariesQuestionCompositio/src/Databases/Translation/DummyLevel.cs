@@ -72,7 +72,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
         LevelTypes ILevel.LevelType
         {
-            get { return LevelTypes.Undetermined; }
+            get { return levelType; }
         }
 
         /// <summary>
