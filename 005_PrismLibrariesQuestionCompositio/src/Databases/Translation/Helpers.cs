@@ -172,10 +172,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation {
                         alias = Helpers.GetQualifiedName( Runtime.Base.Tools.StringTools.GetPhysicalName( key ) );
                     }
 
-                    // The column is built against table.FromTable, not traverse.FromTable, while
-                    // TableName is set from traverse; for deeper nesting these two point at
-                    // different tables.
-                    SqlColumn levelColumn = new SqlColumn( alias, table.FromTable, level );
+                    // The column is built against traverse.FromTable, the same table that
+                    // TableName is set from.
+                    SqlColumn levelColumn = new SqlColumn( alias, traverse.FromTable, level );
                     levelColumn.Key = key;
                     levelColumn.TableName = traverse.FromTable.Name;
 
