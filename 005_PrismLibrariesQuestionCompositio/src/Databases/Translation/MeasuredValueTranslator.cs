@@ -140,11 +140,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
       int joinedCount = 0;
       // Walks the measured-value columns from the end and stops at the first one whose level is
       // not a measure, so only the trailing run of measure columns is copied. A column with a null
-      // Level throws here.
+      // Level also stops the walk.
       for (int i = mvTable.Columns.Count - 1; i >= 0; i--)
       {
         SqlColumn c = mvTable.Columns[i];
-        if (c.Level.LevelType != LevelTypes.Measures_Level)
+        if (c.Level == null || c.Level.LevelType != LevelTypes.Measures_Level)
         {
           break;
         }
@@ -195,10 +195,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         throw new InvalidOperationException();
       }
       SqlTable currentTable = baseTable;
-      // Walks down the FromTable chain until the next table is the base table. The inner
-      // IsBaseTable test is therefore never true inside this loop, and every table visited gets
-      // the already-aggregated key column.
-      while (!(currentTable.FromTable.IsBaseTable))
+      // Walks down the FromTable chain until the base table is reached. The table reading from the
+      // base table gets the aggregated base column, and every other table visited gets the
+      // already-aggregated key column.
+      while (!(currentTable.IsBaseTable))
       {
         SqlColumn measureColumn;
 
@@ -369,9 +369,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
     public static string GetMeasuredValueKey(MeasuredValue measuredValue)
     {
-      // Only the first 9 characters are kept. Substring throws if the qualified name is shorter,
-      // and two IDs sharing the same prefix would collide.
-      return Helpers.GetQualifiedName("MV_" + measuredValue.UniqueID).Substring(0, 9);
+      // The key is the qualified name built from the whole unique ID.
+      return Helpers.GetQualifiedName("MV_" + measuredValue.UniqueID);
     }
 
     public static LevelReadOnlyCollection GetMeasuredValueLevels(MeasuredValue measuredValue)
