@@ -913,7 +913,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             }
             else if (level.LevelType == LevelTypes.Time_Minutes)
             {
-                baseColumn.Type = ColumnType.Hours;
+                baseColumn.Type = ColumnType.Minutes;
             }
             else if (level.LevelType == LevelTypes.Time_Seconds)
             {
@@ -966,7 +966,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         public static SqlColumn ApplyParallelPeriodFunction(ParallelPeriodFunction parFunc, SqlColumn baseColumn, ITranslationData tData)
         {
             IMemberExpression memberExpression = (IMemberExpression)parFunc.Parameters["Time Period"].Value.AsIAssignable;
-            ILevel lastLevel = (ILevel)parFunc.Parameters["Time Level"].Value.AsIAssignable;
+            IAssignable timeLevel = parFunc.Parameters["Time Level"].Value.AsIAssignable;
+            ILevel lastLevel = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
             StaticNumber number = (StaticNumber)parFunc.Parameters["Time Period Count"].Value.AsIAssignable;
 
             SqlColumn c = MemberExpresionTranslator.ApplyMemberExpression(memberExpression, baseColumn, tData);
@@ -1008,15 +1009,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
             SqlColumnCollection newCols = new SqlColumnCollection();
 
-            // One column is made per level up to the target level. ApplyLevel is applied to the
-            // shared inner column c on each pass, so c ends typed for the last level in the loop.
+            // One column is made per level up to the target level. ApplyLevel is applied to a
+            // copy of the inner column c on each pass, so each column reads its own level.
             for (int i = 1; i <= lastLevel.Ordinal; i++)
             {
                 ILevel lvl = ((ILevelExpression)lastLevel).ParentDimension.Levels[i];
                 SqlColumn cNewDate = new SqlColumn(Helpers.GetQualifiedName(Guid.NewGuid().ToString()), baseColumn.Table, baseColumn.Level);
-                cNewDate.NumericExpression = c;  
+                SqlColumn cLevel = c.Clone(c.Table);
+                cNewDate.NumericExpression = cLevel;  
 
-                ApplyLevel(lvl, c, tData);
+                ApplyLevel(lvl, cLevel, tData);
                 newCols.Add(cNewDate);
             }
 
@@ -1214,7 +1216,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         public static SqlTable ApplyParallelPeriodFunction(ParallelPeriodFunction parFunc, SqlTable table, ITranslationData tData, out string key)
         {
             IMemberExpression memberExpression = (IMemberExpression)parFunc.Parameters["Time Period"].Value.AsIAssignable;
-            ILevel lastLevel = (ILevel)parFunc.Parameters["Time Level"].Value.AsIAssignable;
+            IAssignable timeLevel = parFunc.Parameters["Time Level"].Value.AsIAssignable;
+            ILevel lastLevel = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
             StaticNumber number = (StaticNumber)parFunc.Parameters["Time Period Count"].Value.AsIAssignable;
 
             SqlTable newTable = MemberExpresionTranslator.ApplyMemberExpression(memberExpression, table, tData, out key);
