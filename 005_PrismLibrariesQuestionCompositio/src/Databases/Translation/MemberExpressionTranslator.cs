@@ -1363,7 +1363,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
                 if (expression is ParallelPeriodFunction)
                 {
-                    ILevel l = (ILevel)(expression as ParallelPeriodFunction).Parameters["Time Level"].Value.AsIAssignable;
+                    IAssignable timeLevel = (expression as ParallelPeriodFunction).Parameters["Time Level"].Value.AsIAssignable;
+                    ILevel l = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
                     StaticNumber persision = (StaticNumber)(expression as ParallelPeriodFunction).Parameters["Time Period Count"].Value.AsIAssignable;
                     MemberExpressionTranslator.ApplyParallelPeriod(table.Columns[keys[i]], l, (int)persision, tData);
                 }
@@ -1552,17 +1553,20 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     || currentExpression is ParallelPeriodFunction)
                 {
                     StaticNumber grain;
+                    ILevel shiftLevel;
 
                     //set time shift grain
                     if (currentExpression is RelativeFunction)
                     {
                         grain = (StaticNumber)(currentExpression as RelativeFunction).Parameters["Member Count"].Value.AsIAssignable;
+                        shiftLevel = dimension.Levels[level.Ordinal];
                     }
                     else
                     {
                         grain = (StaticNumber)(currentExpression as ParallelPeriodFunction).Parameters["Time Period Count"].Value.AsIAssignable;
-                        ILevel l = (ILevel)(currentExpression as ParallelPeriodFunction).Parameters["Time Level"].Value.AsIAssignable;
-                        ILevel shiftLevel = dimension.Levels[l.Ordinal];
+                        IAssignable timeLevel = (currentExpression as ParallelPeriodFunction).Parameters["Time Level"].Value.AsIAssignable;
+                        ILevel l = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
+                        shiftLevel = dimension.Levels[l.Ordinal];
                     }
 
                     //If we're dealing with time, this should be very inexpensive.
@@ -1573,6 +1577,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         SqlColumnCollection cols = translationTable.Columns.RemoveDimension(dimension);
 
                         SqlColumn tsColumn = SqlColumn.GetTimeStampColumn(cols);
+                        MemberExpressionTranslator.ApplyParallelPeriod(tsColumn, shiftLevel, (int)grain, tData);
                         translationTable.Columns.Add(tsColumn);
 
                         translationTable = SqlTable.NestTable(translationTable);
@@ -1587,6 +1592,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     else
                     {
                         SqlColumn col = translationTable.Columns.FindByDimension(dimension);
+                        MemberExpressionTranslator.ApplyParallelPeriod(col, shiftLevel, (int)grain, tData);
                     }
 
                     translationTable = SqlTable.NestTable(translationTable);
