@@ -602,7 +602,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // slot.
             for (int i = 0; i < singleScope.Count; i++)
             {
-                information = scope[i];
+                information = singleScope[i];
                 if (measuresTable.Columns.FindByDimension(information.Slicer.Dimensionality) != null)
                 {
                     ScopeInfoCollection overridingSlicers = new ScopeInfoCollection();
