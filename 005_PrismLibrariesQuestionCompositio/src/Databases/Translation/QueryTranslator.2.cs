@@ -299,6 +299,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
 				cm = new CalculatedMember(tData.MeasuresLevel, "");
 				cm.Formula = innerFormula;
+				cm.ValueIfNull = (assignable as CalculatedMember).ValueIfNull;
 
 				return MeasuredValue.CreateFromMember(cm);
 			}
