@@ -165,18 +165,18 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         SqlColumn memberSqlColumnClone = baseColumn.Clone(null);
                         aggregationNumber.Parameters.Add(memberSqlColumnClone);
 
-                        // For Count, DistinctCount and Avg, rows that fail the condition must
-                        // yield NULL rather than 0, because a 0 would still be counted or would
-                        // pull an average down. With values 10 and 20 passing and one row failing,
-                        // Avg gives 15 with NULL but 10 with 0.
-                        if (columnAggregationByIncomingParameter == ColumnAggregation.Count || columnAggregationByIncomingParameter == ColumnAggregation.DistinctCount || columnAggregationByIncomingParameter == ColumnAggregation.Avg)
+                        // For Count, DistinctCount, Avg, Min and Max, rows that fail the condition
+                        // must yield NULL rather than 0, because a 0 would still be counted or would
+                        // pull an average, minimum or maximum toward 0. With values 10 and 20
+                        // passing and one row failing, Avg gives 15 with NULL but 10 with 0.
+                        if (columnAggregationByIncomingParameter == ColumnAggregation.Count || columnAggregationByIncomingParameter == ColumnAggregation.DistinctCount || columnAggregationByIncomingParameter == ColumnAggregation.Avg || columnAggregationByIncomingParameter == ColumnAggregation.Min || columnAggregationByIncomingParameter == ColumnAggregation.Max)
                         {
                             SqlColumn nullColumn = SqlColumn.GetNullColumn(tData.MeasuresLevel);
                             aggregationNumber.Parameters.Add(nullColumn);
                         }
                         else
                         {
-                            // For Sum, Min and Max the non-matching branch yields a constant 0 at
+                            // For Sum the non-matching branch yields a constant 0 at
                             // the measures level, so filtered-out rows add nothing to a sum.
                             aggregationNumber.Parameters.Add(SqlColumn.GetConstantColumn(tData.MeasuresLevel, 0));
                         }
@@ -255,8 +255,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     aggregationNumber.Parameters.Add(baseColumn.Clone(null));
 
                     // The non-matching branch always yields NULL here, whatever the aggregation
-                    // type. This differs from the measured-value branch, which uses 0 for Sum, Min
-                    // and Max.
+                    // type. This differs from the measured-value branch, which uses 0 for Sum.
                     SqlColumn nullColumn = SqlColumn.GetNullColumn(tData.MeasuresLevel);
                     aggregationNumber.Parameters.Add(nullColumn);
 
