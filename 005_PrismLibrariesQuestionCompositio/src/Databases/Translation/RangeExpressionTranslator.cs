@@ -205,7 +205,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         {
             Data.Calculations.Functions.ParallelPeriodFunction parallelFunction = (Data.Calculations.Functions.ParallelPeriodFunction)function;
 
-            Data.ILevel timeLevel = (Data.ILevel)parallelFunction.Parameters["Time Level"].Value.AsIAssignable;
+            Data.Parameterization.IAssignable timeLevelParameter = parallelFunction.Parameters["Time Level"].Value.AsIAssignable;
+            Data.ILevel timeLevel = timeLevelParameter is Data.ILevel ? (Data.ILevel)timeLevelParameter : ((Data.IDimension)timeLevelParameter).LastLevel;
 
             Data.Parameterization.IAssignable parentTimeDimensionMemberExpression = parallelFunction.Parameters["Time Period"].Value.AsIAssignable;
 
@@ -511,8 +512,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 SqlColumnCollection columns = new SqlColumnCollection();
 
                 // Builds one column per level from ordinal 1 up to the target level, so ordinal 0
-                // is never included. A target ordinal of 2 yields the columns for levels 1 and 2.
-                for (long i = 1; i <= toLevel.Ordinal; i++)
+                // is included only when it is the target. A target ordinal of 2 yields the columns
+                // for levels 1 and 2.
+                for (long i = Math.Min(1, toLevel.Ordinal); i <= toLevel.Ordinal; i++)
                 {
                     string columnName = Helpers.GetColumnKey(parentTimeDimension.Levels[(long)i].LevelType.ToString());
 
@@ -538,9 +540,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 }
                 else
                 {
-                    // Without date-time members only the first level column is used. If the target
-                    // ordinal is 0 the loop adds nothing and this index has nothing to read.
-                    column2.NumericExpression = columns[0];
+                    // Without date-time members only the target level column, the last one built,
+                    // is used.
+                    column2.NumericExpression = columns[columns.Count - 1];
                 }
             }
 
