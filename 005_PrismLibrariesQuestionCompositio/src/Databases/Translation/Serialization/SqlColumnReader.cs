@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.ComponentModel;
 
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
 
@@ -36,6 +37,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Serializatio
                 {
                     // The type is found from its full name, as written by GetType().FullName.
                     Type type2 = Type.GetType(constValueType);
+                    if (type2 == null)
+                        type2 = FindLoadedType(constValueType);
                     // Any conversion failure is swallowed, so an unreadable value turns into a
                     // null constant instead of an exception.
                     try
@@ -45,6 +48,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Serializatio
                     }
                     catch (Exception)
                     {
+                        try
+                        {
+                            constantValue = TypeDescriptor.GetConverter(type2).ConvertFromString(startElementAttributes[SqlColumnWriter.A_CONSTANTVALUE]);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }
@@ -58,6 +68,17 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation.Serializatio
                 Type = type,
                 TableName = tableName
             };
+        }
+
+        private static Type FindLoadedType(String fullName)
+        {
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type found = assembly.GetType(fullName);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
     }
 }
