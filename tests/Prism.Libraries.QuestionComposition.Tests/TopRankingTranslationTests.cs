@@ -47,6 +47,33 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void BottomTwentyPercentOnSqlite()
+        {
+            Query question = TranslationTests.SalesQuestion();
+            question.Scope.Clear();
+            IMember amount = (IMember)question.DataSource.MeasureDimensions[0].LastLevel.Members[0];
+            var bottom = new BottomPercentileSlicer();
+            bottom.InputParameter.Assign(question.Rows[0].Slicers[0]);
+            bottom.Parameters["Percentile"].Assign((StaticNumber)20);
+            bottom.Parameters["By"].Assign(new MeasuredValue(amount));
+            question.Rows[0].Slicers.Clear();
+            question.Rows[0].Slicers.Add(bottom);
+            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
+            {
+                connection.Open();
+                TranslationTests.Seed(connection);
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = question.GetNativeQueryString();
+                var rows = new List<string>();
+                using (DbDataReader reader = command.ExecuteReader())
+                    while (reader.Read())
+                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
+                // Sums are North 3, East 15 and West 107 of 125; the two smallest make up 14.4%.
+                Assert.Equal(new[] { "East=15", "North=3" }, rows.ToArray());
+            }
+        }
+
+        [Fact]
         public void TopTwoOnPostgreSql()
         {
             var database = new NpgsqlDatabase("localhost:5432", "prism_test", "prism", "prism", false, UalClient.DatabaseManager.PROVIDER_POSTGRESQL);

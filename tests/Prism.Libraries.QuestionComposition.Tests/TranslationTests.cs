@@ -127,6 +127,36 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void ExceptionKeepsTheRestOfItsInputOnSqlite()
+        {
+            Query question = SalesQuestion();
+            question.Scope.Clear();
+            IDimension region = question.Rows[0].Slicers[0].Dimensionality;
+            var from = new MemberSlicer(region, region.LastLevel);
+            from.AddUAL((IMetadataElement)Member.CreateRegularMember(question.DataSource, region, "East"));
+            from.AddUAL((IMetadataElement)Member.CreateRegularMember(question.DataSource, region, "West"));
+            var west = new MemberSlicer(region, region.LastLevel);
+            west.AddUAL((IMetadataElement)Member.CreateRegularMember(question.DataSource, region, "West"));
+            var except = new ExceptionSlicer();
+            except.Parameters["From"].Assign(from);
+            except.Parameters["Exception"].Assign(west);
+            question.Rows[0].Slicers.Clear();
+            question.Rows[0].Slicers.Add(except);
+            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
+            {
+                connection.Open();
+                Seed(connection);
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = question.GetNativeQueryString();
+                var rows = new List<string>();
+                using (DbDataReader reader = command.ExecuteReader())
+                    while (reader.Read())
+                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
+                Assert.Equal(new[] { "East=15" }, rows.ToArray());
+            }
+        }
+
+        [Fact]
         public void PostgreSqlTranslationRunsOnPostgreSql()
         {
             var database = new NpgsqlDatabase("localhost:5432", "prism_test", "prism", "prism", false, DatabaseManager.PROVIDER_POSTGRESQL);

@@ -1068,7 +1068,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             }
             else if (tData.UseRunningSumFunction)
             {
-                ComparisonOperator compOp = percentileSlicer is TopPercentileSlicer ? ComparisonOperator.GreaterThanOrEqualTo : ComparisonOperator.LessThanOrEqualTo;
+                ComparisonOperator compOp = percentileSlicer is TopPercentileSlicer ? ComparisonOperator.GreaterThanOrEqualTo : ComparisonOperator.LessThan;
                 SqlTable baseTableClone = baseTable.Clone();
                 baseTableClone.FillGroupByColumns();
 
@@ -1126,7 +1126,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             col2 = innerTable.Columns[col2.Key.ToString()];
             
             // col2 holds the partition total and col1 the running sum, so the value computed here
-            // is total / running, and the filter keeps rows where it is at most Percentile.
+            // is running / total, and the filter keeps rows where it is at most Percentile.
             BinaryNumericOperator opr = new BinaryNumericOperator(NumericOperator.Divide, col2, col1);
             (opr as Expression).InParentheses = true;
 
@@ -1572,7 +1572,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                             boolColumn = new SqlColumn(boolColumn.Name, slicerTable.FromTable, boolColumn.Level);
 
                             BooleanFunction boolFunction = new BooleanFunction(funcType);
-                            boolFunction.Parameters.Add((StaticBoolean)right != null && !not);
+                            boolFunction.Parameters.Add((bool)((StaticBoolean)right) != not);
                             boolFunction.Parameters.Add(boolColumn);
                             boolFunction.Parameters.Add(compareString);
                             filterCriteria = boolFunction;
@@ -1738,7 +1738,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             if (exceptionSlicerInTableInfo.IsSimpleTable && inputTableInfo.IsSimpleTable &&
                 (exceptionSlicerIn as ISlicer) is MemberSlicer)
             {
-                slicerTable = baseTable;
+                slicerTable = ApplySlicer(inputSlicer, background, baseTable, tData).ResultTable;
 
                 slicerTable = ApplyMemberSlicer(exceptionSlicerIn as MemberSlicer, new ScopeInfoCollection(), slicerTable, true, tData).ResultTable;
 
@@ -1747,7 +1747,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             else if (exceptionSlicerInTableInfo.IsSimpleTable && inputTableInfo.IsSimpleTable &&
                 (exceptionSlicerIn as ISlicer) is FilterSlicer)
             {
-                slicerTable = baseTable;
+                slicerTable = ApplySlicer(inputSlicer, background, baseTable, tData).ResultTable;
                 slicerTable = ApplyFilterSlicer(exceptionSlicerIn as FilterSlicer, new ScopeInfoCollection(), slicerTable, true, tData).ResultTable;
 
                 isSimpleTable = true;
