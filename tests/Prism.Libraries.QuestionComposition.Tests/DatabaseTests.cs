@@ -77,6 +77,27 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void InsertKeepsDecimalPointsUnderACommaCulture()
+        {
+            var schema = new TableSchema() { TableName = "prices" };
+            schema.DataColumns.Add(new DataColumn("product", "product", SqlDbType.NVarChar, 40));
+            schema.DataColumns.Add(new DataColumn("price", "price", SqlDbType.Float, 8));
+            schema.DataColumns.Add(new DataColumn("tax", "tax", SqlDbType.Decimal, 9));
+            var row = new Databases.DataRow(new object[] { "Widget", 2.5, 1.25m });
+            var db = new Databases.PostgreSQL.NpgsqlDatabase("localhost:5432", "prism_test", "prism", "prism", false, DatabaseManager.PROVIDER_POSTGRESQL);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("INSERT INTO [prices] VALUES ('Widget', 2.5, 1.25)", db.GetSqlScripter().GenerateScript("prices", schema, row));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void PublicInfoHidesALowercasePassword()
         {
             var cp = new ConnectionStringConnectionProperties("TestOdbc", "Server=db1;password=secret", "t", null);

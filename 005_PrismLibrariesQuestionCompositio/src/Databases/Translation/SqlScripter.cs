@@ -564,7 +564,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         {
                             try
                             {
-                                DateTime myValue = tableReader.GetDateTime(i, this.Culture);
+                                DateTime myValue = tableReader.GetDateTime(tableColumnCounter, this.Culture);
                                 values[i] = myValue;
                             }
                             catch
@@ -579,7 +579,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         {
                             try
                             {
-                                Int64 myValue = tableReader.GetInt64(i);
+                                Int64 myValue = tableReader.GetInt64(tableColumnCounter);
                                 values[i] = myValue;
                             }
                             catch
@@ -591,7 +591,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         {
                             try
                             {
-                                Int32 myValue = tableReader.GetInt32(i);
+                                Int32 myValue = tableReader.GetInt32(tableColumnCounter);
                                 values[i] = myValue;
                             }
                             catch
@@ -603,7 +603,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         {
                             try
                             {
-                                Int16 myValue = tableReader.GetInt16(i);
+                                Int16 myValue = tableReader.GetInt16(tableColumnCounter);
                                 values[i] = myValue;
                             }
                             catch
@@ -615,7 +615,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         {
                             try
                             {
-                                Int32 myValue = tableReader.GetInt32(i);
+                                Int32 myValue = tableReader.GetInt32(tableColumnCounter);
                                 values[i] = myValue;
                             }
                             catch
@@ -639,7 +639,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         {
                             try
                             {
-                                string myValue = tableReader.GetString(i);
+                                string myValue = tableReader.GetString(tableColumnCounter);
                                 values[i] = myValue;
                             }
                             catch
@@ -797,19 +797,20 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         }
 
         /// <summary>
-        /// The scale is ignored here. The decimal is written in the current culture's format, so a
-        /// culture that uses a comma as the decimal separator puts a comma into the SQL. Derived
+        /// The scale is ignored here. The decimal is written in the invariant culture's format, so
+        /// the decimal separator is always a period. Derived
         /// classes may override this.
         /// </summary>
         protected virtual string GetNumericWithFloatingPointValue(decimal decimalValue, int numericSacle)
         {
-            return decimalValue.ToString();
+            return decimalValue.ToString(CultureInfo.InvariantCulture);
         }
 
         protected virtual string GetNumericWithFloatingPointValue(double doubleValue)
         {
-            // double.ToString follows the current culture and may use exponent form, as in 1E+20.
-            return doubleValue.ToString();
+            // Written in the invariant culture like the decimal overload; it may use exponent
+            // form, as in 1E+20.
+            return doubleValue.ToString(CultureInfo.InvariantCulture);
         }
 
         protected virtual string GetNumericValue(long intValue)
