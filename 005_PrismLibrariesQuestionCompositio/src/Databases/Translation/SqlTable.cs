@@ -927,7 +927,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 					retVal.Columns.Add(valColumn);
 				}
 			}
-			else
+			else if (valColumn != null)
 			{
 				// The time value column is cloned under DIMTABLE_VALUE so DIMTABLE_VALUE always
 				// names the value. The original keyed time column stays in the table as well.
