@@ -53,8 +53,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // Cross, not its stored value.
             clone.Type = this.Type;
             clone.ComparisonOperators.AddRange(this.ComparisonOperators);
-            // Direction, Distance and ParallelTimeLevel are not copied and start empty in the
-            // clone.
+            // Direction, Distance and ParallelTimeLevel are copied in the same order.
+            clone.Direction.AddRange(this.Direction);
+            clone.Distance.AddRange(this.Distance);
+            clone.ParallelTimeLevel.AddRange(this.ParallelTimeLevel);
             clone.ordinal = this.ordinal;
 
             return clone;
