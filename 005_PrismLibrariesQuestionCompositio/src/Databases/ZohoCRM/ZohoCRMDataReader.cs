@@ -470,14 +470,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.ZohoCRM
         }
 
         /// <summary>
-        /// The raw string is returned; the parsers chosen in the constructor are not used here. The
+        /// The raw string is converted by the parser chosen for its column in the constructor. The
         /// row is read by position, so it must hold its fields in schema column order.
         /// </summary>
         public object GetValue(int i)
         {
             string value = this.values[i].Value;
 
-            return value;
+            return this.parserMethods[i](value);
         }
 
         public int GetValues(object[] values)
