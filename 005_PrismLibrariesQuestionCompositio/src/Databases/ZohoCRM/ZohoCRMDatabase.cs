@@ -80,6 +80,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.ZohoCRM
 
             // Add header to schema data types
             Dictionary<string, List<string>> sampleRows = new Dictionary<string, List<string>>();
+            int sampledRowCount = 0;
 
             // read headers and headers types
             if (crm.GetData(SAMPLE_SIZE) == true)
@@ -88,6 +89,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.ZohoCRM
                 {
                     if (crm.ReadNext() == true)
                     {
+                        sampledRowCount++;
                         // read the header type
                         foreach (KeyValuePair<string, string> kvp in crm.CurrentRow)
                         {
@@ -125,8 +127,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.ZohoCRM
             // passed to GetTableSchema.
             ws = wb.Worksheets["Sheet1"];
             // Rows hold the header and then sample values, so the row count is rows plus one;
-            // sampleRows.Count is the number of keys.
-            object[,] values = new object[sampleRows.Count + 1, tableSchema.DataColumns.Count];
+            // sampledRowCount is the number of rows read.
+            object[,] values = new object[sampledRowCount + 1, tableSchema.DataColumns.Count];
 
             // add headers to first row in csv file
             for (int i = 0; i < tableSchema.DataColumns.Count; i++)
@@ -134,24 +136,25 @@ namespace Prism.Libraries.QuestionComposition.Databases.ZohoCRM
                 values[0, i] = tableSchema.DataColumns[i].Alias;
             }
 
-            // Values are placed by the order of the dictionary keys, which must match the order of
-            // the schema columns for each type to land under the right header.
-            Dictionary<string, List<string>>.Enumerator en = sampleRows.GetEnumerator();
-
+            // Values are placed by looking up each schema column name in the sample, so each type
+            // lands under the right header.
             // add the value
-            for (int col = 0; en.MoveNext() == true; col++)
+            for (int col = 0; col < tableSchema.DataColumns.Count; col++)
             {
-                for (int row = 0; row < en.Current.Value.Count; row++)
+                List<string> colValues;
+                if (!sampleRows.TryGetValue(tableSchema.DataColumns[col].Name, out colValues))
+                    continue;
+                for (int row = 0; row < colValues.Count; row++)
                 {
-                    values[row + 1, col] = en.Current.Value[row];
+                    values[row + 1, col] = colValues[row];
                 }
             }
 
             // populate the excel with the values
             string endOfRange = Prism.Runtime.Common.Office.Excel.ExcelAssistant.ConvertOrdinalToExcelColumn(tableSchema.DataColumns.Count);
-            // For example with 3 columns and 10 keys the range is A1:C10; the row part comes from
-            // sampleRows.Count, not the number of rows in values.
-            string range = String.Format("A1:{0}{1}", endOfRange, sampleRows.Count);
+            // For example with 3 columns and 10 rows the range is A1:C11; the row part is the
+            // number of rows in values.
+            string range = String.Format("A1:{0}{1}", endOfRange, sampledRowCount + 1);
             ws.Cells[range].Value = values;
 
 
