@@ -47,7 +47,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.ZohoCRM
         public bool ReadNext()
         {
             bool success = false;
-            if (rows == null || rows.Count == 0 || currentRow >= rows.Count - 1)
+            if (rows == null || rows.Count == 0 || currentRow >= rows.Count)
             {
                 currentRow = 0;
                 success = GetData();
