@@ -26,11 +26,12 @@ namespace Prism.Libraries.QuestionComposition.EmbeddedDatabase
 
 		private static void TimerThreadMethod()
 		{
-			// The wait times out once per interval, and each timeout starts the main thread. A
-			// Thread object can only be started once, so a second timeout throws
-			// ThreadStateException.
+			// The wait times out once per interval, and each timeout starts a new main thread,
+			// since a Thread object can only be started once.
 			while(!timerThreadMutex.WaitOne(EmbeddedDatabaseMaintenance.Interval, false))
 			{
+				mainThread = new Thread(new ThreadStart(MainThreadMethod));
+				mainThread.Name = "MainThread";
 				mainThread.Start();
 			}
 		}
@@ -46,7 +47,7 @@ namespace Prism.Libraries.QuestionComposition.EmbeddedDatabase
 			if(timerThreadMutex != null)
 				return;
 
-			timerThreadMutex = new Mutex();
+			timerThreadMutex = new Mutex(true);
 
 			mainThread = new Thread(new ThreadStart(MainThreadMethod));
 			mainThread.Name = "MainThread";
