@@ -1,5 +1,8 @@
+using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
+using Prism.Libraries.QuestionComposition.Serialization;
+using Prism.Libraries.QuestionComposition.UalClient;
 using Xunit;
 
 namespace Prism.Libraries.QuestionComposition.Tests
@@ -29,6 +32,14 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.False(Parses("1 2"));
         }
     
+        [Fact]
+        public void InverseTrigFunctionSurvivesXmlRoundTrip()
+        {
+            string xml = new FunctionWriter().Write(new ACosFunction(), new SerializationContext(), SerializationType.Deep);
+
+            Assert.IsType<ACosFunction>(new FunctionReader(new UalSession(), "Sales").Read(xml, new SerializationContext()));
+        }
+
         [Fact]
         public void IntelliSenseListsTheFunctionsOfTheCatalogue()
         {

@@ -1796,6 +1796,26 @@ namespace Prism.Libraries.QuestionComposition.Management
             {
                 return new AbsFunction(uniqueId);
             }
+            else if (functionName == ACOS)
+            {
+                return new ACosFunction(uniqueId);
+            }
+            else if (functionName == ASIN)
+            {
+                return new ASinFunction(uniqueId);
+            }
+            else if (functionName == ASINH)
+            {
+                return new ASinhFunction(uniqueId);
+            }
+            else if (functionName == ATAN)
+            {
+                return new ATanFunction(uniqueId);
+            }
+            else if (functionName == ATANH)
+            {
+                return new ATanhFunction(uniqueId);
+            }
             else if (functionName == AVG)
             {
                 return new AvgFunction(uniqueId);
