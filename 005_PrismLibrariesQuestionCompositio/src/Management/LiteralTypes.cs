@@ -46,11 +46,11 @@ namespace Prism.Libraries.QuestionComposition.Management
 
 			// Tests run top to bottom and the first match wins. Concrete types come before the
 			// broader interfaces they may also implement.
-			if (o is Prism.Libraries.QuestionComposition.Data.Sets.ISet)
+			if (o is Prism.Libraries.QuestionComposition.Data.Sets.ISet && ((o as Prism.Libraries.QuestionComposition.Data.Sets.ISet).Dimensionality == null || (o as Prism.Libraries.QuestionComposition.Data.Sets.ISet).Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measure))
 			{
 				type = SET;
 			}
-			else if (o is Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer)
+			else if (o is Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer && ((o as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer).Dimensionality == null || (o as Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer).Dimensionality.DimensionType != Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measure))
 			{
 				type = SET;
 			}
