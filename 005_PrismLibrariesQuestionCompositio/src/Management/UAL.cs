@@ -2373,8 +2373,8 @@ namespace Prism.Libraries.QuestionComposition.Management
 
                         info = new ParElementInfo("Empty", "Empty Description.", "Prism.Libraries.QuestionComposition.Data.Slicers.EmptySlicer");
                         configuration = new ParElementParameterConfiguration(info);
-                        configuration.Parameters.Add(new ParameterInfo(configuration, "Param1", new Prism.Libraries.QuestionComposition.Management.Types.SetExpressionType("Dimension Expression"), "Description", "Dimension Expression"));
-                        configuration.Parameters.Add(new ParameterInfo(configuration, "Param2", new Prism.Libraries.QuestionComposition.Management.Types.BooleanExpressionType("Level Expression"), "Description", "Level Expression"));
+                        configuration.Parameters.Add(new ParameterInfo(configuration, "Param1", new Prism.Libraries.QuestionComposition.Management.Types.DimensionExpressionType("Dimension Expression"), "Description", "Dimension Expression"));
+                        configuration.Parameters.Add(new ParameterInfo(configuration, "Param2", new Prism.Libraries.QuestionComposition.Management.Types.LevelExpressionType("Level Expression"), "Description", "Level Expression"));
                         info.ParameterConfigurations.Add(configuration);
                         allSlicers.Add(info);
 
@@ -2383,7 +2383,7 @@ namespace Prism.Libraries.QuestionComposition.Management
                         info = new ParElementInfo("Exception", "Exception Description.", "Prism.Libraries.QuestionComposition.Data.Slicers.ExceptionSlicer");
                         configuration = new ParElementParameterConfiguration(info);
                         configuration.Parameters.Add(new ParameterInfo(configuration, "Param1", new Prism.Libraries.QuestionComposition.Management.Types.SetExpressionType("Set Expression"), "Description", "From"));
-                        configuration.Parameters.Add(new ParameterInfo(configuration, "Param2", new Prism.Libraries.QuestionComposition.Management.Types.BooleanExpressionType("Set Expression"), "Description", "Exception"));
+                        configuration.Parameters.Add(new ParameterInfo(configuration, "Param2", new Prism.Libraries.QuestionComposition.Management.Types.SetExpressionType("Set Expression"), "Description", "Exception"));
                         info.ParameterConfigurations.Add(configuration);
                         configuration = new ParElementParameterConfiguration(info);
                         configuration.Parameters.Add(new ParameterInfo(configuration, "Param1", new Prism.Libraries.QuestionComposition.Management.Types.SetExpressionType("Set Expression"), "Description", "From"));
