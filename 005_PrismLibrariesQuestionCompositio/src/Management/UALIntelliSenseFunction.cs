@@ -17,13 +17,13 @@ namespace Prism.Libraries.QuestionComposition.Management
 			this.parameters = parameters;
 		}
 		/// <summary>
-		/// Uses the first parameter's name as the call template, e.g. "Sum" gives "Sum()".
+		/// Uses the function name as the call template, e.g. "Sum" gives "Sum()".
 		/// </summary>
 		public string GetSyntaxTemplate()
 		{
-			if(Parameters.Length > 0)
+			if(Parameters != null && Parameters.Length > 0)
 			{
-				return Parameters[0].Name + "()";
+				return Name + "()";
 			}
 			return string.Empty;
 		}
