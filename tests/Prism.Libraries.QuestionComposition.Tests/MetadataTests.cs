@@ -1,5 +1,6 @@
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Metadata;
+using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
 using Prism.Libraries.QuestionComposition.Metadata.Serialization;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Xunit;
@@ -36,6 +37,14 @@ namespace Prism.Libraries.QuestionComposition.Tests
 
             Assert.Equal(1, def.Dimensions.Count);
             Assert.Equal(1, def.MeasureDimensions.Count);
+        }
+
+        [Fact]
+        public void CsvFieldCaptionSurvivesXmlRoundTrip()
+        {
+            var field = new CSVField("Region", "Sales Region", typeof(string).ToString(), true);
+
+            Assert.Equal("Sales Region", new CSVField(field.GetXml()).FieldCaption);
         }
     }
 }

@@ -252,6 +252,10 @@ namespace Prism.Libraries.QuestionComposition.Metadata.CSVSchema
 
             this.FieldName = (string)root.Attribute("FieldName").Value;
             this.FieldType = (string)root.Attribute("FieldType").Value;
+            if (root.Attribute("FieldCaption") != null && root.Attribute("FieldCaption").Value.Length > 0)
+            {
+                this.FieldCaption = root.Attribute("FieldCaption").Value;
+            }
             // The Delimited flag is stored under the attribute "FileName", and GetXml writes it
             // under the same name, so both must change together.
             this.Delimited = Convert.ToBoolean(root.Attribute("FileName").Value);
@@ -295,6 +299,7 @@ namespace Prism.Libraries.QuestionComposition.Metadata.CSVSchema
             XElement root = new XElement("CSVField");
 
             root.Add(new XAttribute("FieldName", this.FieldName));
+            root.Add(new XAttribute("FieldCaption", this.FieldCaption == null ? string.Empty : this.FieldCaption));
             root.Add(new XAttribute("FileName", this.Delimited.ToString()));
             // This writes Delimiter under the name "Delimited"; Delimited itself is written as
             // "FileName" on the line above.
