@@ -180,8 +180,9 @@ namespace Prism.Libraries.QuestionComposition.Metadata
             : this(owner, dimension.baseColumn, dimension.caption, dimension.dimensionType)
         //*************************************************
         {
-            // isDeadDimension, isRealDimension and Tag are not copied. The copy gets the chained
-            // constructor's defaults (real, not dead) and a null tag.
+            // Tag is not copied. The copy gets a null tag.
+            this.isDeadDimension = dimension.isDeadDimension;
+            this.isRealDimension = dimension.isRealDimension;
             this.lookupTable = dimension.lookupTable;
             this.lookupJoinColumn = dimension.lookupJoinColumn;
             this.lookupResultColumn = dimension.lookupResultColumn;
