@@ -46,5 +46,16 @@ namespace Prism.Libraries.QuestionComposition.Tests
 
             Assert.Equal("Sales Region", new CSVField(field.GetXml()).FieldCaption);
         }
+
+        [Fact]
+        public void ServerMeasureKeepsItsWholeColumnName()
+        {
+            var def = new MetaDataDefinition("Cube", "Cube", "MSOLAP9", "db", "Cube", null);
+            MetaDataLevel level = def.CreateDimension("Measures", "Measures", DimensionTypes.Measure)
+                .CreateLevel("Measures", "Measures", LevelTypes.Measures_Level);
+            level.CreateMeasure("unit_price", "Unit Price", AggregationTypes.Sum);
+
+            Assert.True(level.Measures.ContainsRealColumn("unit_price"));
+        }
     }
 }

@@ -39,10 +39,13 @@ namespace Prism.Libraries.QuestionComposition.Metadata
 		internal string GetRealColumn()
 			//***********************************************
 		{
-			// Everything up to and including the first underscore is dropped. For example,
+			// When the text before the first underscore is an aggregation name, everything up to and
+			// including that underscore is dropped. For example,
 			// "Sum_Sales__" becomes "Sales__". With no underscore, IndexOf returns -1 and nothing
 			// is removed.
-			string realColumn = BaseColumn.Remove(0, BaseColumn.IndexOf("_") + 1);
+			int underscore = BaseColumn.IndexOf("_");
+			string realColumn = (underscore > 0 && Enum.IsDefined(typeof(AggregationTypes), BaseColumn.Substring(0, underscore)))
+				? BaseColumn.Remove(0, underscore + 1) : BaseColumn;
 
 			// Trailing underscores added for uniqueness are stripped, so "Sales__" becomes
 			// "Sales". An empty remainder makes Substring throw.
