@@ -1,3 +1,4 @@
+using System.Xml.Linq;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
@@ -56,6 +57,16 @@ namespace Prism.Libraries.QuestionComposition.Tests
             level.CreateMeasure("unit_price", "Unit Price", AggregationTypes.Sum);
 
             Assert.True(level.Measures.ContainsRealColumn("unit_price"));
+        }
+
+        [Fact]
+        public void UnquotedCsvFieldSurvivesXmlText()
+        {
+            var field = new CSVField("Region", true);
+
+            var back = (CSVField)new CSVFieldReader().Read(new CSVFieldWriter().Write(field));
+            Assert.Equal("Region", back.FieldName);
+            Assert.Equal("Region", new CSVField(XElement.Parse(field.GetXml().ToString())).FieldName);
         }
     }
 }

@@ -309,8 +309,8 @@ namespace Prism.Libraries.QuestionComposition.Metadata.CSVSchema
             root.Add(new XAttribute("fieldQuoted", this.FieldQuotation.FieldQuoted.ToString()));
             root.Add(new XAttribute("QuoteMode", ((int)this.FieldQuotation.QuoteMode).ToString()));
             // The quote char is always written, even when fieldQuoted is false, but LoadXml only
-            // reads it back for quoted fields.
-            root.Add(new XAttribute("fieldQuoateChar", this.FieldQuotation.FieldQuoteChar.ToString()));
+            // reads it back for quoted fields. NUL, the default, is written as an empty string.
+            root.Add(new XAttribute("fieldQuoateChar", this.FieldQuotation.FieldQuoteChar == '\0' ? string.Empty : this.FieldQuotation.FieldQuoteChar.ToString()));
             root.Add(new XAttribute("FieldNullValue", this.FieldNullValue == null ? string.Empty : this.FieldNullValue));
             root.Add(new XAttribute("TrimMode", ((int)this.FieldTrimMode).ToString()));
             root.Add(new XAttribute("FieldIgnored", this.FieldIgnored.ToString()));

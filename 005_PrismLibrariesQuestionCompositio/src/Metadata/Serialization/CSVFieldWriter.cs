@@ -82,8 +82,8 @@ namespace Prism.Libraries.QuestionComposition.Metadata.Serialization
             // ignores them in that case.
             xtw.WriteAttributeString(A_FIELDQUOTATIONMODE, ((int)singleColumn.FieldQuotation.QuoteMode).ToString());
 
-            // A quote character of NUL, the default, is written as that raw character.
-            xtw.WriteAttributeString(A_FIELDQUOTECHAR, singleColumn.FieldQuotation.FieldQuoteChar.ToString());
+            // A quote character of NUL, the default, is written as an empty string.
+            xtw.WriteAttributeString(A_FIELDQUOTECHAR, singleColumn.FieldQuotation.FieldQuoteChar == '\0' ? string.Empty : singleColumn.FieldQuotation.FieldQuoteChar.ToString());
 
             xtw.WriteAttributeString(A_FIELDNULLVALUE, singleColumn.FieldNullValue);
 
