@@ -18,6 +18,13 @@ namespace Prism.Libraries.QuestionComposition.Tests
             return new CalcParseTree().Parse(formula);
         }
 
+        private static object BuildRoot(string text)
+        {
+            var tree = new CalcParseTree(TranslationTests.SalesQuestion().DataSource);
+            tree.FormulaString.Insert(0, text);
+            return tree.Build().NumericExpressionRootObject;
+        }
+
         [Fact]
         public void ArithmeticFormulaParses()
         {
@@ -38,6 +45,13 @@ namespace Prism.Libraries.QuestionComposition.Tests
             string xml = new FunctionWriter().Write(new ACosFunction(), new SerializationContext(), SerializationType.Deep);
 
             Assert.IsType<ACosFunction>(new FunctionReader(new UalSession(), "Sales").Read(xml, new SerializationContext()));
+        }
+
+        [Fact]
+        public void SubtractionThenAdditionGroupsFromTheLeft()
+        {
+            var plus = Assert.IsType<PlusOperator>(BuildRoot("10 - 4 + 3"));
+            Assert.IsType<MinusOperator>(plus.Parameters["Operator Left"].Value.AsIAssignable);
         }
 
         [Fact]

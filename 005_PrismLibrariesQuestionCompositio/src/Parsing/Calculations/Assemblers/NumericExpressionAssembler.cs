@@ -77,7 +77,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
 
                 // Operands are marked as bracketed so the generated text keeps the grouping the
                 // tree implies.
-                if (childObjects[i1] is INumericExpression || childObjects[i1] is AssignablesPlaceholder)
+                if (childObjects[i1] is INumericExpression)
                 {
                     (childObjects[i1] as INumericExpression).WithinParenthesis = true;
                 }
@@ -86,7 +86,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
                     (childObjects[i1] as CalculatedMember).Formula.NumericExpressionRootObject.WithinParenthesis = true;
                 }
 
-                if (childObjects[i2] is INumericExpression || childObjects[i1] is AssignablesPlaceholder)
+                if (childObjects[i2] is INumericExpression)
                 {
                     (childObjects[i2] as INumericExpression).WithinParenthesis = true;
                 }
@@ -153,9 +153,9 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
                         (childObjects[i2] as CalculatedMember).Formula.NumericExpressionRootObject.WithinParenthesis = true;
                     }
 
-                    // Each operator takes its left operand as parameter 0 and the next operator as
-                    // parameter 1. For example, a-b+c becomes Minus(a, Plus(b, c)), and start
-                    // holds the outermost operator.
+                    // Each operator takes the previous operator as parameter 0 and the following
+                    // operand as parameter 1. For example, a-b+c becomes Plus(Minus(a, b), c), and
+                    // start holds the outermost operator.
                     if (prev == null)
                     {
                         prev = (INumericFunction)childObjects[j];
@@ -166,9 +166,10 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
                     {
                         //bind new function and last function
                         INumericFunction current = (INumericFunction)childObjects[j];
-                        current.Parameters[0].Assign((IAssignable)childObjects[i1]);
-                        prev.Parameters[1].Assign(current);
+                        prev.Parameters[1].Assign((IAssignable)childObjects[i1]);
+                        current.Parameters[0].Assign(prev);
                         prev = current;
+                        start = current;
                     }
                 }
                 // The last operand closes the chain as the right side of the final operator.
