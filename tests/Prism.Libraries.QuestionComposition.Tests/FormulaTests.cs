@@ -1,3 +1,4 @@
+using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
@@ -52,6 +53,12 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             var plus = Assert.IsType<PlusOperator>(BuildRoot("10 - 4 + 3"));
             Assert.IsType<MinusOperator>(plus.Parameters["Operator Left"].Value.AsIAssignable);
+        }
+
+        [Fact]
+        public void NegativeFractionKeepsItsFraction()
+        {
+            Assert.Equal(-2.5, (double)(StaticNumber)BuildRoot("-2.5"));
         }
 
         [Fact]

@@ -48,11 +48,11 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
 
             if (sign == "-")
             {
-                // A static number is negated directly through an int cast, so a fractional part is
-                // dropped first; for example, -2.5 turns into -2.
+                // A static number is negated directly through a double cast, so a fractional part is
+                // kept; for example, -2.5 stays -2.5.
                 if (childObjects[1] is StaticNumber)
                 {
-                    return new AssemblyResult((StaticNumber)(-1 * (int)(childObjects[1] as StaticNumber)));
+                    return new AssemblyResult((StaticNumber)(-1 * (double)(childObjects[1] as StaticNumber)));
                 }
                 // Other operands become (-1 * operand), marked as bracketed.
                 StaticNumber neg1 = (StaticNumber)(-1);
