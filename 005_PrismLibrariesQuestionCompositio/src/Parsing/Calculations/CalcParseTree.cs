@@ -129,6 +129,17 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 				if(o == null) {
 					return null;
 				} else {
+					if(o is IMemberExpression) {
+						o = MeasuredValue.CreateFromMember(o as IMemberExpression);
+					} else if(o is ISlicer) {
+						MeasuredValue mv = new MeasuredValue();
+						mv.Parameters[1].Value.Append(o as ISlicer);
+						o = mv;
+					} else if(o is ISet) {
+						MeasuredValue mv = new MeasuredValue();
+						mv.Parameters[1].Value.AppendWrapper(o as ISet);
+						o = mv;
+					}
 					INumericExpression expression = o as INumericExpression;
 					// When o is not an INumericExpression, the expression passed here is null.
 					CalculationFormula caca = new CalculationFormula(this.dimension, formula.ExpandedValue, expression);
@@ -193,9 +204,6 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			assemblerFactory = new CalcParseTreeNodeAssemblerFactory(dataSource, dimension, boundObjectsDefinitions);
 			BoundObjectCollection boundObjects = new BoundObjectCollection();
 			object o = Traverse(Nodes[0], messages, boundObjects);
-			// The definitions are replaced by the objects this build actually used, even when the
-			// build fails, which shrinks what later lookups such as GetBoundObjectAt can match.
-			boundObjectsDefinitions = boundObjects;
 			if(o == null) {
 				return null;
 			} 
@@ -260,8 +268,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 		}
 
 		/// <summary>
-		/// Rebuilds the tree on every call, which also clears BuildMessages and replaces
-		/// BoundObjectDefinitions.
+		/// Rebuilds the tree on every call, which also clears BuildMessages.
 		/// </summary>
 		public ParsedElementInfo GetMeasuredValueAt(int offset){
 			if(offset < 0)
@@ -385,9 +392,8 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			ParElementInfo function = UAL.AllFunctions[realNode.ChildNodes[0].Text];
             
 			int start = this.Tokens[realNode.TokenStartIndex].Offset;
-			// The end offset adds the length of the token under the cursor to the position of the
-			// function's last token.
-			int end = this.Tokens[realNode.TokenEndIndex].Offset + this.Tokens[namenode.TokenEndIndex].Text.Length - 1;
+			// The end offset adds the length of the function's last token to its position.
+			int end = this.Tokens[realNode.TokenEndIndex].Offset + this.Tokens[realNode.TokenEndIndex].Text.Length - 1;
 			// Subtracts 1 for the name child, so the first argument gets index 0 and the name gets
 			// -1.
 			int objIndex = realNode.ChildNodes.IndexOf(namenode) - 1;
