@@ -62,6 +62,13 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void MeasuredValueTakesAnAbsoluteReference()
+        {
+            Assert.True(Parses("(&[Amount], [Region])"));
+            Assert.True(Parses("([Region], &[Amount])"));
+        }
+
+        [Fact]
         public void IntelliSenseListsTheFunctionsOfTheCatalogue()
         {
             UALIntelliSense intelliSense = UALIntelliSense.IntelliSense;

@@ -239,6 +239,9 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			metadataExpressionState2.StateChangers.Add(new SemanticParserStateChanger("CommaToken", commaState2));
 			metadataExpressionState2.StateChangers.Add(new SemanticParserStateChanger("CloseParenthesisToken", closeParenthesisState2));
 
+			absoluteMetadataState2.StateChangers.Add(new SemanticParserStateChanger("CommaToken", commaState2));
+			absoluteMetadataState2.StateChangers.Add(new SemanticParserStateChanger("CloseParenthesisToken", closeParenthesisState2));
+
 			slicerExpressionState2.StateChangers.Add(new SemanticParserStateChanger("CommaToken", commaState2));
 			slicerExpressionState2.StateChangers.Add(new SemanticParserStateChanger("CloseParenthesisToken", closeParenthesisState2));
 
