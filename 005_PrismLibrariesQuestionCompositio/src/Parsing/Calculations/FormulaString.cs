@@ -75,8 +75,8 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
         }
 
         /// <summary>
-        /// This constructor sets only the parse tree and the builder, so the tokenizer and regions
-        /// stay null and any call that uses them will fail.
+        /// This constructor sets the parse tree and the builder, and starts with an empty tokenizer
+        /// and no regions.
         /// </summary>
         internal FormulaString(CalcParseTree parser)
         {
@@ -86,6 +86,9 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
             }
 
             this.parseTree = parser;
+
+            tokenizer = new CalcTokenizer();
+            regions = new FormulaStringRegionCollection();
 
             stringBuilder = new StringBuilder();
         }
@@ -168,10 +171,6 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
                 throw new InvalidOperationException("Cannot remove characters from the middle of a collapsed region.");
             }
 
-            // The buffer is changed before the regions are updated, so if a later step throws,
-            // Value and Regions no longer match.
-            stringBuilder.Remove(offset, length);
-
             if (length == 0)
             {
                 return;
@@ -189,6 +188,10 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
             {
                 length = endRegion.EndOffset - offset + 1;
             }
+
+            // The buffer is changed before the regions are updated, so if a later step throws,
+            // Value and Regions no longer match.
+            stringBuilder.Remove(offset, length);
 
             int startRegionIndex, endRegionIndex;
 
@@ -222,7 +225,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
                 }
                 else
                 {
-                    tokensToRemove = endRegion.ExpandedEndOffset - startRegion.ExpandedStartOffset + 1;
+                    tokensToRemove = endRegion.ExpandedEndOffset - startExpandedOffset + 1;
                 }
             }
 
@@ -573,7 +576,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
             }
 
             // Find the token index of the identifier token
-            int index = tokenizer.Tokens.IndexOf(token) - 1;
+            int index = tokenizer.Tokens.IndexOf(token);
             int identifierTokenIndex = index;
 
             while (index > -1)
@@ -881,7 +884,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
         {
             Token token;
 
-            token = tokenizer.Tokens.FindTokenAt(closingDelimiterOffset);
+            token = tokenizer.Tokens.FindTokenAt(ConvertGivenOffsetToOffsetInFullExpandMode(closingDelimiterOffset));
 
             if (token == null)
             {
@@ -949,7 +952,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
         {
             Token token;
 
-            token = tokenizer.Tokens.FindTokenAt(openingDelimiterOffset);
+            token = tokenizer.Tokens.FindTokenAt(ConvertGivenOffsetToOffsetInFullExpandMode(openingDelimiterOffset));
             if (token == null)
             {
                 return -1;
@@ -1148,11 +1151,20 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
         /// </summary>
         public string ExpandedValue
         {
-            // This returns the same text as Value, because the buffer stores only one form of the
-            // text.
+            // The buffer holds collapsed regions in their display form, so each one is replaced
+            // by its expanded text.
             get
             {
-                return stringBuilder.ToString();
+                StringBuilder expanded = new StringBuilder(stringBuilder.ToString());
+                for (int i = Regions.Count - 1; i >= 0; i--)
+                {
+                    if (Regions[i].IsCollapsed)
+                    {
+                        expanded.Remove(Regions[i].StartOffset, Regions[i].EndOffset - Regions[i].StartOffset + 1);
+                        expanded.Insert(Regions[i].StartOffset, Regions[i].ExpandedText);
+                    }
+                }
+                return expanded.ToString();
             }
         }
 
