@@ -16,14 +16,14 @@ namespace Prism.Libraries.QuestionComposition.Serialization
             string uniqueName = startElementAttributes["UniqueName"];
 
             Data.ILevel level = null;
-            // A level found in the context or the cache is returned at once only for a full
-            // definition. A bare reference falls through to the lookup by parent dimension, which
-            // is null for a reference.
+            // A level found in the context is returned at once. A level found in the cache is
+            // returned at once only for a full definition. A bare reference falls through to the
+            // lookup by parent dimension, which is null for a reference.
             if (context != null && context.ContainsLevel(dataSourceName, uniqueName))
             {
                 level = context.GetLevel(dataSourceName, uniqueName);
 
-                if (startElementAttributes["ParentDimensionUniqueName"] != null)
+                if (level != null)
                     return level;
             }
 
