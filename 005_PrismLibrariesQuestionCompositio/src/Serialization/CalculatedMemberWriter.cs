@@ -90,10 +90,13 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 			else
 				this.WriteNode(NODE_FORMULA, calculatedMember.Formula, context, type);
 
-            // The flag is a field, so it stays set for later objects written by the same writer
-            // instance.
+            // The flag is a field, so it is cleared once used and does not carry over to later
+            // objects written by the same writer instance.
             if (resetContextSharing)
+            {
+                resetContextSharing = false;
                 context.IsSharingCustomMetadata = false;
+            }
 		}
 		#endregion
 	}
