@@ -189,9 +189,9 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 
                     if (allLevel != null)
                     {
-                        // When the All level has exactly one member attribute, its existing first
+                        // When the All level has no member attributes, its existing first
                         // member is reused; otherwise a new AllMember is created.
-                        if (allLevel.MemberAttributes.Count == 1)
+                        if (allLevel.MemberAttributes.Count == 0)
                         {
                             member = allLevel.Members[0];
                         }
