@@ -68,5 +68,11 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.Equal("Region", back.FieldName);
             Assert.Equal("Region", new CSVField(XElement.Parse(field.GetXml().ToString())).FieldName);
         }
+
+        [Fact]
+        public void UnknownDataSourceIsNotFound()
+        {
+            Assert.Null(new SerializationContext().GetDataSource("Nowhere"));
+        }
     }
 }

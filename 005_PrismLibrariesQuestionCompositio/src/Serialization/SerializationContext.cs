@@ -735,9 +735,10 @@ namespace Prism.Libraries.QuestionComposition.Serialization {
         /// <returns></returns>
         public DataSource GetDataSource(string dataSource) {
             // Finds the DataSource object from the first stored dimension, then level, then
-            // slicer. Returns null when all three are empty. An unregistered name throws
-            // NullReferenceException because the lookup result is not checked.
+            // slicer. Returns null when all three are empty or the name is not registered.
             if (dataSource == null)
+                return null;
+            if (!dataSources.Contains(dataSource))
                 return null;
 
             DataSource result = null;
