@@ -96,6 +96,8 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 		protected override void WriteContent(object o, SerializationContext context, SerializationType type)
 		{
 			ISlicer slicer = (ISlicer) o;
+			bool resetSharing = resetContextSharing;
+			resetContextSharing = false;
 
 			WriteNode(NODE_DIMENSIONALITY, (ISerializable) slicer.Dimensionality, context, type);
 			WriteCollection(NODE_CALCULATIONSABOVE, slicer.CalculationsAbove, context, type);
@@ -104,9 +106,9 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 
 			base.WriteContent(slicer, context, type);
 
-			// The flag is not cleared after use, so a writer instance that once set it will reset
-			// sharing on every later write.
-			if (resetContextSharing)
+			// The flag is taken and cleared before nested content is written, so only the write
+			// that turned sharing on turns it off.
+			if (resetSharing)
 			{
 				context.IsSharingCustomMetadata = false;
 			}
