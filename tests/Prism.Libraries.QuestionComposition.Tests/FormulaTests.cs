@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Management;
@@ -66,6 +68,24 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             Assert.True(Parses("(&[Amount], [Region])"));
             Assert.True(Parses("([Region], &[Amount])"));
+        }
+
+        [Fact]
+        public void NumberSavedUnderCommaCultureLoadsUnderAnother()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                string xml = new StaticNumberWriter().Write((StaticNumber)1.5, new SerializationContext(), SerializationType.Deep);
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+
+                Assert.Equal(1.5, (double)(StaticNumber)new StaticNumberReader().Read(xml, new SerializationContext()));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

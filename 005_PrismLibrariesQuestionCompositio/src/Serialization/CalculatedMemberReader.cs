@@ -41,8 +41,9 @@ namespace Prism.Libraries.QuestionComposition.Serialization
             long lastmodified = long.Parse(startElementAttributes["LastModified"]);
 
             object valueIfNull = null;
-            // ValueIfNull is stored as an int when it parses as one, and otherwise as a double.
-            // Text that parses as neither leaves it null.
+            // ValueIfNull is stored as an int when it parses as one, and otherwise as a double,
+            // written with the invariant culture or, in older files, the current one. Text that
+            // parses as neither leaves it null.
             if(!string.IsNullOrEmpty(startElementAttributes["ValueIfNull"]))
             {
                 string valueText = startElementAttributes["ValueIfNull"];
@@ -50,7 +51,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
                 double valueDouble;
                 if (int.TryParse(valueText, out valueInt))
                     valueIfNull = valueInt;
-                else if (double.TryParse(valueText, out valueDouble))
+                else if (double.TryParse(valueText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out valueDouble) || double.TryParse(valueText, out valueDouble))
                     valueIfNull = valueDouble;
             }
             ILevel level = (ILevel)ReadNode(LevelWriter.START_ELEMENT, context);

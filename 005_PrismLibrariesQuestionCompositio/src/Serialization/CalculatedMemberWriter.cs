@@ -72,7 +72,7 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 			this.xtw.WriteAttributeString(ATTR_AGGREGATION, ((int)calculatedMember.AggregationType).ToString());
 			this.xtw.WriteAttributeString(ATTR_LASTMODIFIED, calculatedMember.LastModified.ToString());
 			if (calculatedMember.ValueIfNull != null)
-				this.xtw.WriteAttributeString(ATTR_VALUEIFNULL, calculatedMember.ValueIfNull.ToString());
+				this.xtw.WriteAttributeString(ATTR_VALUEIFNULL, System.Convert.ToString(calculatedMember.ValueIfNull, System.Globalization.CultureInfo.InvariantCulture));
 
 			return true;
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Globalization;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Management;
 using Prism.Libraries.QuestionComposition.UalClient;
@@ -17,7 +18,12 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 		protected override object ReadContent(SerializationContext context, NameValueCollection startElementAttributes)
 		{
 			string staticNumber = startElementAttributes[StaticNumberWriter.ATTR_NUMBER];
-			return new StaticNumber(Convert.ToDouble(staticNumber));
+			// The writer uses the invariant culture; text that does not parse that way comes from
+			// an older file written with the current culture.
+			double number;
+			if (!double.TryParse(staticNumber, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+				number = Convert.ToDouble(staticNumber);
+			return new StaticNumber(number);
 		}
 				
 	}

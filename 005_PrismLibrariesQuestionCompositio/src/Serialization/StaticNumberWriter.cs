@@ -4,6 +4,8 @@ using Prism.Libraries.QuestionComposition.UalClient;
 
 using Prism.Runtime.Common.Serialization;
 
+using System.Globalization;
+
 namespace Prism.Libraries.QuestionComposition.Serialization
 {
 	/// <summary>
@@ -26,14 +28,14 @@ namespace Prism.Libraries.QuestionComposition.Serialization
 		}
 
 		/// <summary>
-		/// The value is written with the culture-dependent double.ToString; with a comma decimal
-		/// culture 1.5 becomes "1,5", which only reads back under a matching culture.
+		/// The value is written with the invariant culture, so 1.5 is always stored as "1.5"
+		/// whatever the current culture.
 		/// </summary>
 		protected override bool WriteStartElementAttributes(object o, SerializationContext context, SerializationType type)
 		{
 			StaticNumber staticNumber = (StaticNumber) o;
 
-			xtw.WriteAttributeString(ATTR_NUMBER, ((double) staticNumber).ToString());
+			xtw.WriteAttributeString(ATTR_NUMBER, ((double) staticNumber).ToString("R", CultureInfo.InvariantCulture));
 
 			return false;
 		}
