@@ -103,9 +103,8 @@ namespace Prism.Libraries.QuestionComposition.Tools
         //ability to stop at first match
         private bool       _haltOnFirstMatch;
         /// <summary>
-        /// Set only when HaltOnFirstMatch is true and the callback has fired; InitDrill never
-        /// clears it, so once true it stays true for later Drill calls on this instance, and each
-        /// of them returns immediately with true.
+        /// Set only when HaltOnFirstMatch is true and the callback has fired; InitDrill clears it
+        /// at the start of every Drill call on this instance.
         /// </summary>
         private bool       _firstMatchFound;
 
@@ -194,6 +193,7 @@ namespace Prism.Libraries.QuestionComposition.Tools
             // Both visited maps are recreated for every drill, so an element seen in one drill is
             // visited again in the next.
             _notificationArgs      = args;
+            _firstMatchFound       = false;
             _drilledDimensions     = new Dictionary<string, IDimension>();
             _drilledthroughAssignables = new Dictionary<string, IAssignable>();
             // A null map means "match any id". A null or empty idsToFind array therefore leaves
@@ -566,9 +566,9 @@ namespace Prism.Libraries.QuestionComposition.Tools
                 }
                 else if (assignable is ISet)
                 {
-                    // The cast goes to the concrete Set class. An ISet of another class reaches
-                    // HandleSet as null.
-                    HandleSet(assignable as Set);
+                    // The cast goes to the ISet interface, so any ISet implementation reaches
+                    // HandleSet.
+                    HandleSet(assignable as ISet);
                 }
                 else if (assignable is CalculatedMember)
                 {
