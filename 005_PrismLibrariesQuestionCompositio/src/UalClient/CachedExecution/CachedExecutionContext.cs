@@ -538,14 +538,6 @@ namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution
                 QuerySection qs = axis.GetWithoutMeasures()[i];
                 ISlicer slicer = qs.Slicers[0];
 
-                // In bypass mode this call runs as well as the unconditional one below, so the
-                // section is rewritten twice and the second pass sees the slicer the first one
-                // already removed.
-                if (byPass)
-                {
-                    ReplaceSlicerWithDecenadantsSlicer(qs, slicer);
-                }
-
                 ReplaceSlicerWithDecenadantsSlicer(qs, slicer);
 
                 // A lookup dimension gets an extra section right after its own, matching the
@@ -2175,9 +2167,11 @@ namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution
 
                 SqlTable firstLastMembersTable = SqlTable.TimeDimensionsFirstLastMembers(tableName, schemaName, updatedTimeDims);
 
-                // This reader is never closed here.
+                // The reader is closed once all rows are read.
                 IDbReader reader = ((AnalyticDatabase)sourceDb).ExecuteTableReader(axesQuery.DataSource.TableSchema, (ISqlTable)firstLastMembersTable);
 
+                try
+                {
                 while (reader.Read())
                 {
                     for (int i = 0; i < updatedTimeDims.Count; i++)
@@ -2194,6 +2188,11 @@ namespace Prism.Libraries.QuestionComposition.UalClient.CachedExecution
                         cacheDb.InsertTable(timeOptimizedMembersTableSchema.TableName, dbTable, null, out createTableStats);
 
                     }
+                }
+                }
+                finally
+                {
+                    reader.Close();
                 }
             }
         }
