@@ -68,9 +68,12 @@ namespace Prism.Libraries.QuestionComposition.UalClient
             {
                 // The optimizer runs against this thread's database, so its SourceDb is
                 // overwritten for every query.
-                q.DataSource.Optimizer.SourceDb = db;
-                bool optimized;
-                reader = q.DataSource.Optimizer.Execute(q, out optimized);
+                lock(q.DataSource.Optimizer)
+                {
+                    q.DataSource.Optimizer.SourceDb = db;
+                    bool optimized;
+                    reader = q.DataSource.Optimizer.Execute(q, out optimized);
+                }
             }
             else
             {
