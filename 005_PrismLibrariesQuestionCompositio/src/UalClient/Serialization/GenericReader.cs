@@ -87,7 +87,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Serialization
 				// Each ReadString call reads text up to the next markup. Strings written back to
 				// back with no separators therefore come back as one string.
 				for (int i = 0; i < count; i++)
-					ret.Add (xtr.ReadString ());
+					ret.Add (xtr.MoveToContent () == XmlNodeType.Element ? xtr.ReadElementString () : xtr.ReadString ());
 				xtr.ReadEndElement ();
 			}
 
