@@ -17,6 +17,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
         private List<DimensionalSubTotalsInfo> dimensionSubTotalsInfo;
         private Dictionary<IDimension, Dictionary<string, int>> dimensionsMembersKeys;
         private Dictionary<IDimension, EmptyMember> dimensionEmptyMembers;
+        private Dictionary<string, int> tupleKeys = new Dictionary<string, int>();
 
         internal SubTotalsInfo()
         {
@@ -315,16 +316,34 @@ namespace Prism.Libraries.QuestionComposition.UalClient
             return ret;
         }
 
+        private int GetTupleKey(List<int> memberKeys)
+        {
+            if (memberKeys.Count <= 1)
+            {
+                return memberKeys.Count == 0 ? 0 : memberKeys[0];
+            }
+
+            string composite = string.Join(",", memberKeys.Select(k => k.ToString()).ToArray());
+            int key;
+            if (!tupleKeys.TryGetValue(composite, out key))
+            {
+                key = tupleKeys.Count + 1;
+                tupleKeys.Add(composite, key);
+            }
+
+            return key;
+        }
+
         /// <summary>
-        /// Combines the bucket members into one int key as a base-10 positional sum. Example:
-        /// bucket keys 3 then 2 give 3*1 + 2*10 = 23. Once any per-dimension key reaches 10 it
-        /// spills into the next digit, so distinct tuples can share a key (key 12 then 1 and key 2
-        /// then 1 both give 22), and with many bucket dimensions the sum can overflow int.
+        /// Combines the bucket members into one int key. With one bucket dimension the key is
+        /// that member's key; otherwise each distinct combination of member keys gets its own
+        /// number, assigned in order of first appearance.
         /// </summary>
         internal KeyValuePair<int, List<IMember>> GetDifferantAxisTupleAndKey(IMember[] tuple, DimensionalSubTotalsInfo dimensionSubTotalsInfo)
         {
             int key = 0;
             List<IMember> members = new List<IMember>();
+            List<int> memberKeys = new List<int>();
             for (int i = 0; i < dimensionSubTotalsInfo.BucketDimensionsIndex.Count; i++)
             {
                 IDimension dimension = dimensionSubTotalsInfo.BucketDimensions[i];
@@ -341,22 +360,25 @@ namespace Prism.Libraries.QuestionComposition.UalClient
                     currentMemberKey = newMemberKey;
                 }
 
-                key += currentMemberKey * (int)Math.Pow(10, i);
+                memberKeys.Add(currentMemberKey);
             }
+
+            key = GetTupleKey(memberKeys);
 
             KeyValuePair<int, List<IMember>> ret = new KeyValuePair<int, List<IMember>>(key, members);
             return ret;
         }
 
         /// <summary>
-        /// Same positional base-10 key as the bucket key, built over the effecting dimensions in
-        /// their recorded order, with the same collision and overflow limits. With no effecting
+        /// Same combined key as the bucket key, built over the effecting dimensions in
+        /// their recorded order. With no effecting
         /// dimensions the key is 0 and the member list is empty.
         /// </summary>
         internal KeyValuePair<int, List<IMember>> GetSameAxisEffectingTupleAndKey(IMember[] tuple, DimensionalSubTotalsInfo dimensionSubTotalsInfo)
         {
             int key = 0;
             List<IMember> members = new List<IMember>();
+            List<int> memberKeys = new List<int>();
             for (int i = 0; i < dimensionSubTotalsInfo.EffectingDimensionsIndex.Count; i++)
             {
                 IDimension dimension = dimensionSubTotalsInfo.EffectingDimensions[i];
@@ -371,8 +393,10 @@ namespace Prism.Libraries.QuestionComposition.UalClient
                     currentMemberKey = newMemberKey;
                 }
 
-                key += currentMemberKey * (int)Math.Pow(10, i);
+                memberKeys.Add(currentMemberKey);
             }
+
+            key = GetTupleKey(memberKeys);
 
             KeyValuePair<int, List<IMember>> ret = new KeyValuePair<int, List<IMember>>(key, members);
             return ret;
