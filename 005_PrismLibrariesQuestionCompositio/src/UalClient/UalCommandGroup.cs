@@ -72,11 +72,11 @@ namespace Prism.Libraries.QuestionComposition.UalClient
                 throw new ArgumentException("queries.Length == 0");
             }
             
-            // This is read before the lock, so two concurrent first calls can both see an empty
-            // list.
-            bool executionStarted = batches.Count == 0;
+            bool executionStarted;
             lock(batches)
             {
+                // This is read inside the lock, so only one caller can see an empty list.
+                executionStarted = batches.Count == 0;
                 // First add queries to a QueryCollection, which is
                 // another way to handle a list of queries. We do this
                 // because we will need the capability to remove certain
@@ -128,18 +128,22 @@ namespace Prism.Libraries.QuestionComposition.UalClient
         /// </returns>
         public bool GetResults(out QueryResult[] queryResults)
         {
-            // If empty, return false to indicate the end.
-            if(batches.Count == 0)
+            QueryBatch nextBatch;
+            lock(batches)
             {
-                queryResults = new QueryResult[0];
-                return false;
+                // If empty, return false to indicate the end.
+                if(batches.Count == 0)
+                {
+                    queryResults = new QueryResult[0];
+                    return false;
+                }
+                
+                // Because the QueryBatches are being executed
+                // in order, we only need to ask for the results
+                // of the first batch, which accesses the front
+                // of the list.
+                nextBatch = batches[0];
             }
-            
-            // Because the QueryBatches are being executed
-            // in order, we only need to ask for the results
-            // of the first batch, which accesses the front
-            // of the list.
-            QueryBatch nextBatch = batches[0];
             // This blocks until at least one query of the front batch finishes.
             nextBatch.GetResults(out queryResults);
             
@@ -152,14 +156,14 @@ namespace Prism.Libraries.QuestionComposition.UalClient
                 lock(batches)
                 {
                     batches.RemoveAt(0);
-                }
               
-                // Start next batch if available.
-                if(batches.Count > 0)
-                {
-                    // The next batch starts only when the caller asks for results, not when the
-                    // queries themselves finish.
-                    batches[0].Start();
+                    // Start next batch if available.
+                    if(batches.Count > 0)
+                    {
+                        // The next batch starts only when the caller asks for results, not when the
+                        // queries themselves finish.
+                        batches[0].Start();
+                    }
                 }
             }
             
