@@ -644,10 +644,11 @@ namespace Prism.Libraries.QuestionComposition.UalClient
             {
                 if (getIsOlap)
                 {
-                    // This object is not disposed, unlike the one in ResetConnectivityFields.
-                    IAnalyticDatabase db = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(this.UalProviderName, this.Server, this.Database, this.UserName, this.Password, null);
-
-                    isOlap = db.IsOlapDatabase;
+                    // This object is disposed once read, like the one in ResetConnectivityFields.
+                    using (IAnalyticDatabase db = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(this.UalProviderName, this.Server, this.Database, this.UserName, this.Password, null))
+                    {
+                        isOlap = db.IsOlapDatabase;
+                    }
 
                     getIsOlap = false;
                 }
@@ -672,7 +673,9 @@ namespace Prism.Libraries.QuestionComposition.UalClient
 
             ResetConnectivityFields(false);
 
-            IAnalyticDatabase db = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(this.UalProviderName, server, database, user, password, null);
+            using (IAnalyticDatabase db = (IAnalyticDatabase)DatabaseManager.GetDatabaseOld(this.UalProviderName, server, database, user, password, null))
+            {
+            }
 
             SetConnectionState(ConnectionState.Open);
 
