@@ -51,8 +51,8 @@ namespace Prism.Libraries.QuestionComposition.UalClient
         public bool IsEmpty { get; set; }
 
         /// <summary>
-        /// Collects values by calling Read until it returns false or reports end of row; the row
-        /// array is sized by the source field count, so more reads than fields would overflow it.
+        /// Collects values by calling Read until it returns false, reports end of row, or the row
+        /// array, sized by the source field count, is full.
         /// </summary>
         public bool ReadRow(out object[] row)
         {
@@ -64,7 +64,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
             {
                 returnValue = true;
                 row[index++] = this.Value;
-                if (dummy)
+                if (dummy || index == row.Length)
                     break;
             }
             return returnValue;
@@ -72,7 +72,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
 
         public bool Read(out bool isEndOfRow)
         {
-            // End of row is never reported here, so ReadRow only stops when Read returns false.
+            // End of row is never reported here, so ReadRow stops when Read returns false or its row is full.
             isEndOfRow = false;
             bool returnValue = Read();
             return returnValue;
