@@ -33,6 +33,7 @@ namespace Abacus
 
         IRenneTiaService _cloudManager;
         IQueryService _queryService;
+        ChannelFactory<IQueryService> _queryFactory;
 
         public IQueryService queryService
         {
@@ -45,6 +46,7 @@ namespace Abacus
                     Binding binding = WcfBindings.GetBinding<IQueryService>(_connectionType, false);
                     EndpointAddress endPointAddress = WcfBindings.GetEndPointAddress<IQueryService>(_connectionType, _ip, _port+1);
                     ChannelFactory<IQueryService> channel = new ChannelFactory<IQueryService>(binding);
+                    _queryFactory = channel;
                     _queryService = channel.CreateChannel(endPointAddress);
                     ((IClientChannel)_queryService).Open();
                 }
@@ -66,6 +68,13 @@ namespace Abacus
                     catch (Exception e)
                     {
                         exc = e;
+                        ((IClientChannel)_queryService).Abort();
+                        _queryService = null;
+                        if (_queryFactory != null)
+                        {
+                            _queryFactory.Abort();
+                            _queryFactory = null;
+                        }
                         Thread.Sleep(count * 600);
                     }
                 }
@@ -112,6 +121,13 @@ namespace Abacus
                     catch (Exception e)
                     {
                         exc = e;
+                        ((IClientChannel)_cloudManager).Abort();
+                        _cloudManager = null;
+                        if (_factory != null)
+                        {
+                            _factory.Abort();
+                            _factory = null;
+                        }
                         Thread.Sleep(count * 600);
                     }
                 }
@@ -190,6 +206,26 @@ namespace Abacus
 
         public void Close()
         {
+            if (_queryService != null)
+            {
+                try
+                {
+                    ((IClientChannel)_queryService).Close();
+                    _queryFactory.Close();
+                }
+                catch (TimeoutException)
+                {
+                    ((IClientChannel)_queryService).Abort();
+                    _queryFactory.Abort();
+                }
+                catch (CommunicationException)
+                {
+                    ((IClientChannel)_queryService).Abort();
+                    _queryFactory.Abort();
+                }
+                _queryService = null;
+                _queryFactory = null;
+            }
             // Nothing was opened yet, because cloudManager is created lazily.
             if (_cloudManager == null)
             {
