@@ -393,6 +393,7 @@ namespace Prism.Runtime.AES.Commands
     public virtual void Execute()
     {
       // Turn exception handling on.
+      _executionException = false;
       ExceptionHandler e = new ExceptionHandler("Command." + GetType().Name, true, true);
       if (!e.RunSafe(delegate
       {
