@@ -133,7 +133,7 @@ namespace Prism.Runtime.AES.Commands
     protected override void DeserializeCustomData(XmlTextReader reader)
     {
       // Reads until the closing ChainCommand element. Commands are added to the current chain, and
-      // no parameters are restored, so oParams is not filled for them.
+      // no parameters are restored, so oParams gets a null entry for each of them.
       while (!(reader.Name.Equals("ChainCommand") && reader.NodeType == XmlNodeType.EndElement))
       {
         // handle Node
@@ -146,6 +146,7 @@ namespace Prism.Runtime.AES.Commands
           // element.
           reader.Read();
           oCommands.Add(r.CreateCommand(reader));
+          oParams.Add(null);
 
         }
 
