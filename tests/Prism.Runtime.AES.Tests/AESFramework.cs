@@ -75,6 +75,18 @@ namespace Prism.Runtime.AES.Tests
         public override object Clone() { return new ToggleCommand(Document) { State = State }; }
     }
 
+    [CommandSettings("Test.CancelOnce", true, true, false)]
+    public class CancelOnceCommand : ToggleCommand
+    {
+        public bool Cancel;
+        public CancelOnceCommand(IContext doc) : base(doc) { }
+        protected override void BeforeExecution(ref bool continueExecution)
+        {
+            base.BeforeExecution(ref continueExecution);
+            if (Cancel) continueExecution = false;
+        }
+    }
+
     public class TestSettings : EnvSettingsBase
     {
         public TestSettings(EnvSettingsManager host, PrismEnvironmentType envType) : base(host, envType, "TestSettings") { }
@@ -179,6 +191,25 @@ namespace Prism.Runtime.AES.Tests
             Assert.False(doc.Flag);
             index.Redo();
             Assert.True(doc.Flag);
+        }
+
+        [Fact]
+        public void Command_cancelled_once_finishes_when_run_again()
+        {
+            var app = StartApp();
+            Environment env = app.CreateEnvironment(PrismEnvironmentType.Authoring);
+            var doc = (TestDoc)env.RDT.FindDocument("test.doc");
+            var cmd = new CancelOnceCommand(doc) { State = true, Cancel = true };
+            cmd.Execute();
+            Assert.False(doc.Flag);
+
+            bool finished = false;
+            cmd.OnExecutionFinished += (source, e) => finished = true;
+            cmd.Cancel = false;
+            cmd.Execute();
+            Assert.True(doc.Flag);
+            Assert.True(finished);
+            Assert.False(cmd.Running);
         }
 
         [Fact]

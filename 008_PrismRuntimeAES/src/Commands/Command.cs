@@ -411,6 +411,9 @@ namespace Prism.Runtime.AES.Commands
         {
             // RunSafe returns false when the delegate throws. That path marks the exception and
             // cancels, which also releases any waiting cursor this run set.
+            _executionException = false;
+            _executionAborted = false;
+
             ExceptionHandler runSafeHandlerBody = new ExceptionHandler("Command." + this.GetType().Name, true, false);
 
             if (runSafeHandlerBody.RunSafe(delegate()
