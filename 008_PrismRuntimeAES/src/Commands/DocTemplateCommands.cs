@@ -139,7 +139,7 @@ namespace Prism.Runtime.AES.Commands
         }
         public override object Clone()
         {
-            return new NewDocumentCommand(_env, _docTemplate);
+            return new OpenDocumentCommand(_env, _docTemplate);
         }
     }
 
@@ -154,7 +154,7 @@ namespace Prism.Runtime.AES.Commands
         }
         public override object Clone()
         {
-            return new NewDocumentCommand(_env, _docTemplate);
+            return new DisplayAboutFormCommand(_env, _docTemplate);
         }
     }
 }
