@@ -306,6 +306,7 @@ namespace Prism.Runtime.AES.Commands
                                        // and triggers the finish stage.
                                        if (Asynch)
                                        {
+                                           _executionException = false;
                                            _asynchWorker = new BackgroundWorker();
                                            _asynchWorker.WorkerReportsProgress = false;
                                            _asynchWorker.WorkerSupportsCancellation = false;
