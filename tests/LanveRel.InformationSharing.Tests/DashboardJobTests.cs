@@ -51,6 +51,28 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: two sheets removed in one step, named last first, and the removal undone: every
+        // sheet comes back at its place.
+        [Fact]
+        public void Sheets_RemovedTogether_UndoRestoresTheirOrder()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = Dashboards.New(Dashboards.NewEnvironment(app));
+                for (int i = 0; i < 3; i++)
+                    SharingApp.Execute(doc.CreateContextCommand(AddSheetCommand.Key));
+                string[] dids = doc.Children.Cast<IDocument>().Select(c => c.DID).ToArray();
+
+                var remove = (RemoveSheetsCommand)doc.CreateContextCommand(RemoveSheetsCommand.Key);
+                SharingApp.Execute(remove, () => remove.Execute(new[] { dids[2], dids[1] }));
+                Assert.Equal(new[] { dids[0], dids[3] }, doc.Children.Cast<IDocument>().Select(c => c.DID).ToArray());
+
+                remove.Undo();
+                Assert.Equal(dids, doc.Children.Cast<IDocument>().Select(c => c.DID).ToArray());
+            });
+        }
+
         // Jobs: a dashboard with two sheets, a grid and a chart whose colours are changed, saved
         // with the dashboard storage and opened again: the same sheets and widgets come back, the
         // colours with them.

@@ -285,16 +285,17 @@ namespace Prism.Runtime.AES.Commands
 		{
 			#region -> Adding Removed Documents <-
 			AddDocumentCommand cmd;
-			// Re-adds in the order removed, each at its recorded index. Example: children A,B,C
+			// Re-adds in ascending order of recorded index, each at its recorded index. Example: children A,B,C
 			// with A and C removed record 0 and 2; A returns to 0 giving A,B, then C goes to 2
 			// giving A,B,C.
-			for (int i = 0; i < _idsToRemove.Length; i++)
+			string[] orderedIds = _idsToRemove.OrderBy(id => _originIndices[id]).ToArray();
+			for (int i = 0; i < orderedIds.Length; i++)
 			{
 				cmd = Document.CreateContextCommand(AddCommandName) as AddDocumentCommand;
 				cmd.UndoRedoState = UndoRedoState.Undo;
-				cmd.InsersionIndex = _originIndices[_idsToRemove[i]];
+				cmd.InsersionIndex = _originIndices[orderedIds[i]];
 				cmd.SupportUndo = false;
-				cmd.Execute(_removedContent[_idsToRemove[i]]);
+				cmd.Execute(_removedContent[orderedIds[i]]);
 			}
 			#endregion
 		}
@@ -381,7 +382,7 @@ namespace Prism.Runtime.AES.Commands
 			base.BeforeExecution (ref cancel);
 
 			// With no ids given, removes whatever documents are currently in context.
-			if (_idsToRemove == null || _idsToRemove.Length == 0)
+			if (_idsToRemove == null)
 				_idsToRemove = Document.ContextDocuments.DIDArray;
 
 			if (_idsToRemove.Length == 0)
