@@ -228,9 +228,9 @@ namespace Prism.Runtime.AES.Documents
         /// </summary>
         protected void SetParent(ApplicationDocument parent)
         {
-            // This removes from the new parent passed in, not from the current Parent.
+            // This removes from the current Parent before the new parent is assigned.
             if (Parent != null && _did != null)
-                parent.Children.Remove(this as IDocument);
+                Parent.Children.Remove(this as IDocument);
             _parent = parent;
             if (Parent != null && _did != null)
                 parent.Children.Add(this as IDocument);
