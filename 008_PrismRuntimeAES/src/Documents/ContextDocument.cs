@@ -286,9 +286,12 @@ namespace Prism.Runtime.AES.Documents
             base.Dispose();
 
             //us foreach loop to dispose all  commands
-            foreach (Prism.Runtime.AES.Commands.Command command in _contextCommands)
+            if (_contextCommands != null)
             {
-                command.Dispose();
+                foreach (Prism.Runtime.AES.Commands.Command command in _contextCommands)
+                {
+                    command.Dispose();
+                }
             }
 
             _contextCommands  = null;
