@@ -726,6 +726,7 @@ namespace Prism.Runtime.AES.Documents
             _disposed = true;
 
             // us foreach loop to dispose the commands
+            if (_commands != null)
             foreach (ICommand command in _commands)
             {
                 // Commands are disposed before the references are cleared; children are dropped
