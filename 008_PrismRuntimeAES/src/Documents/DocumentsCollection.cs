@@ -299,10 +299,10 @@ namespace Prism.Runtime.AES.Documents
 		/// </summary>
 		public void Insert(int index, IDocument document)
 		{
-			_list.Insert(index, document);
-			// Unlike Add, Insert does not replace an existing DID: Dictionary.Add throws, and by
-			// then the list already holds the document.
+			// Unlike Add, Insert does not replace an existing DID: Dictionary.Add throws before
+			// the list is touched.
 			_table.Add(document.DID, document);
+			_list.Insert(index, document);
 
 			RaisePropertyChanged("Count");
 		}
