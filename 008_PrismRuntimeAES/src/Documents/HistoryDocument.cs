@@ -15,7 +15,7 @@ namespace Prism.Runtime.AES.Documents
 			: base(env, did)
 		{
 			// When the environment is closing or closed, no history is created; CommandsHistory
-			// creates it lazily later, but Dispose and SetParent dereference _history directly.
+			// creates it lazily later, but SetParent dereferences _history directly.
 			if (env.Closing || env.Closed)
 				return;
 
@@ -81,7 +81,8 @@ namespace Prism.Runtime.AES.Documents
 			base.Dispose();
 
 			// The Disposed guard keeps a second Dispose from reaching the null _history.
-			_history.Dispose();
+			if (_history != null)
+				_history.Dispose();
 			_history = null;
 		}
 
