@@ -195,7 +195,7 @@ namespace Prism.Runtime.AES.Documents{
 			MessageParameterAttribute p=this[pname];
 			// A value is accepted when its exact type, one of its interfaces, or a base class
 			// matches the declared type name, compared in lower case.
-			if(!p.ParameterType.Equals(v.GetType().ToString().ToLower()))
+			if(v!=null && !p.ParameterType.Equals(v.GetType().ToString().ToLower()))
 			{
 				// Interfaces are filtered by the short name after the last dot, then matched on
 				// the full name; "system.icomparable" filters by "icomparable".
