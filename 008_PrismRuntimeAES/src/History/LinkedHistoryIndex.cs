@@ -150,7 +150,7 @@ namespace Prism.Runtime.AES.History
 			    return;
 			}
 
-            // Begun before the disposed check; the return below skips EndUpdate.
+            // Begun before the disposed check; the return below ends the update first.
             _manager.Environment.CommandManager.BeginUpdate();
 
 			_hasMoreUndo=true;
@@ -159,6 +159,7 @@ namespace Prism.Runtime.AES.History
                 _hasMoreRedo=false;
                 _hasMoreUndo=false;
                 _currentItem=_emptyItem;
+                _manager.Environment.CommandManager.EndUpdate();
                 return;
             }
 			try
