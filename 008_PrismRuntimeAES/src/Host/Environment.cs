@@ -359,7 +359,7 @@ namespace Prism.Runtime.AES.Host
         public Environment(SynchronizationContext threadContext, Thread owningThread,
             string guid, PrismEnvironmentType type, Type windowType, WindowLoadBehavior windowLoadBehavior, 
             bool initEnvironment)
-            : this(threadContext, owningThread)
+            : this(threadContext, owningThread, guid)
         {
             _type = type;
             _defaultWindowType = windowType;
