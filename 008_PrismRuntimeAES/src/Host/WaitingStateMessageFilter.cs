@@ -41,6 +41,12 @@ namespace Prism.Runtime.AES.Host
         /// </summary>
         private bool _installed = false;
 
+        /// <summary>
+        /// True while SetWaiting has disabled command handlers and begun a menu update that
+        /// ReleaseWaiting must undo.
+        /// </summary>
+        private bool _menusSuspended = false;
+
         private const bool Default_ForceCursor = true;
         private bool _forceCursor = Default_ForceCursor;
 
@@ -268,10 +274,10 @@ namespace Prism.Runtime.AES.Host
             if (suspendMenus)
             {
                 // Command handlers are disabled before BeginUpdate so no handler runs while menus
-                // are frozen. ReleaseWaiting undoes both unconditionally, even if suspendMenus was
-                // false.
+                // are frozen. ReleaseWaiting undoes both only when they were done here.
                 _env.CommandManager.AllHandlersDisabled = true;
                 _env.CommandManager.BeginUpdate();
+                this._menusSuspended = true;
             }
 
             // disable interaction
@@ -325,9 +331,9 @@ namespace Prism.Runtime.AES.Host
         /// </summary>
         public void ReleaseWaiting()
         {
-            // Uses the same guards as SetWaiting. Releasing when not installed, or after the host
-            // has closed, does nothing.
-            if (!IsEnabled || _env.GetEnvironmentWindow() == null)
+            // Releasing when not installed does nothing. Once installed, the filter is always
+            // removed, even if the host has closed or lost its window.
+            if ((!IsEnabled || _env.GetEnvironmentWindow() == null) && !this._installed)
                 return;
 
             // check to see if this needs to be marshalled.
@@ -339,13 +345,14 @@ namespace Prism.Runtime.AES.Host
             }
 
             if (!this._installed) return;
-            if (_env.Closed) return;
 
             // reset state vars
             this._installed = false;
 
             // release the message filter
             System.Windows.Forms.Application.RemoveMessageFilter(this);
+
+            if (_env.Closed || _env.GetEnvironmentWindow() == null) return;
 
             // reset the cursor from accumulated messages that may
             // have been waiting while the filter was installed.
@@ -365,9 +372,13 @@ namespace Prism.Runtime.AES.Host
             this._lastMouseMoveMessage = Message.Create(IntPtr.Zero, 0, IntPtr.Zero, IntPtr.Zero);
 
             // resume menu updates if necessary
-            _env.CommandManager.AllHandlersDisabled = false;
-            // Pairs with BeginUpdate in SetWaiting.
-            _env.CommandManager.EndUpdate();
+            if (this._menusSuspended)
+            {
+                this._menusSuspended = false;
+                _env.CommandManager.AllHandlersDisabled = false;
+                // Pairs with BeginUpdate in SetWaiting.
+                _env.CommandManager.EndUpdate();
+            }
 
             // reset the wait cursor to let mouse control pass back to the MFC app.
             if (System.Windows.Application.Current != null)
@@ -400,6 +411,13 @@ namespace Prism.Runtime.AES.Host
         /// <param name="restrictOwnedForms">True to restrict owned forms.</param>
         public void SetWaitingStacked(bool forceCursor, bool suspendMenus = true, bool restrictOwnedForms = true)
         {
+            if (this._env.InvokeRequired)
+            {
+                this._env.Invoke(new SetWaitingHandler(SetWaitingStacked), forceCursor, suspendMenus,
+                                 restrictOwnedForms);
+                return;
+            }
+
             // Keeps the count and the matching Set or Release call atomic when stacked calls come
             // from several threads.
             lock (this)
@@ -424,6 +442,12 @@ namespace Prism.Runtime.AES.Host
         /// </summary>
         public void ReleaseWaitingStacked()
         {
+            if (this._env.InvokeRequired)
+            {
+                this._env.Invoke(new MethodInvoker(ReleaseWaitingStacked));
+                return;
+            }
+
             lock (this)
             {
                 // An extra release is ignored rather than letting the count go negative.
