@@ -56,7 +56,7 @@ namespace Prism.Runtime.AES.IntelliApp
             ExecutionCallback = delegate(object sender, EventArgs e)
                                     {
                                         // Clone command.
-                                        ICommand cmd = ((ICloneable)_command).Clone() as ICommand;
+                                        ICommand cmd = ((ICloneable)(_command ?? command)).Clone() as ICommand;
 
                                         // The clone receives the menu check state before it runs.
                                         if (IsStateControl)
