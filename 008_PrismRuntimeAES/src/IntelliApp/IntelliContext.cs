@@ -97,8 +97,9 @@ namespace Prism.Runtime.AES.IntelliApp
             if (document == _currentToolDoc)
                 _currentToolDoc = null;
 
-            // Always reported, whether or not the removed document held the context.
-            OnContextChanged(null);
+            // Reported only when the removed document held the context.
+            if (document == _currContext)
+                OnContextChanged(null);
 
             if (document == _intelliPage)
                 OnPageContextChanged(null);
@@ -137,6 +138,11 @@ namespace Prism.Runtime.AES.IntelliApp
             if (source == null)
                 return;
 
+            // The previous tool document is deactivated first when a different tool document
+            // gains context, so its lost-context handling does not clear the new context.
+            if (source is ToolDocument && _currentToolDoc != null && !_currentToolDoc.Equals(source))
+                _currentToolDoc.Deactivate();
+
             // The theme target is tracked only in the desktop host.
             if (source is ICommandsManagedThemed && ApplicationInstance.Instance.ApplicationType == HostApplicationType.Desktop)
             {
@@ -164,13 +170,7 @@ namespace Prism.Runtime.AES.IntelliApp
                 OnPageContextChanged(source as IIntelliPage);
 
             if (source is ToolDocument)
-            {
-                // Deactivates only when the same tool document gains context again. Switching to a
-                // different tool document does not deactivate the old one here.
-                if (_currentToolDoc != null && _currentToolDoc.Equals(source))
-                    _currentToolDoc.Deactivate();
                 _currentToolDoc = (ToolDocument)source;
-            }
 
             if (source is IPrismContext)
             {
