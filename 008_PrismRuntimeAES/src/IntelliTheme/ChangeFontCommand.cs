@@ -66,13 +66,15 @@ namespace Prism.Runtime.AES.IntelliTheme
 		}
 
 		/// <summary>
-		/// Applies ModifyFont to the font captured before execution and writes the result into the
-		/// contexted definition, then refreshes the theme's font commands so they show the new
-		/// state. In this base class ModifyFont returns null.
+		/// Applies ModifyFont to the font captured before execution and writes the result, or the
+		/// requested font when that result is null, into the contexted definition, then refreshes
+		/// the theme's font commands so they show the new state. In this base class ModifyFont
+		/// returns null.
 		/// </summary>
 		protected virtual void UpdateThemeInstance( ICommandsManagedThemed themed)
 		{
-			themed.ContextedFontDefinition.Font = this.ModifyFont(this.oOldFont);
+			Font modified = this.ModifyFont(this.oOldFont);
+			themed.ContextedFontDefinition.Font = modified != null ? modified : this.oNewFont;
 			themed.Theme.UpdateContextedFontCommands();
 		}
 
