@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using Prism.Runtime.AES;
 using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
+using Prism.Runtime.AES.IntelliTheme;
 using Prism.Runtime.AES.Managers.EnvSettings;
 using Prism.Runtime.AES.Managers.Timelines;
 using Prism.Runtime.AES.Packages;
@@ -85,6 +86,18 @@ namespace Prism.Runtime.AES.Tests
             base.BeforeExecution(ref continueExecution);
             if (Cancel) continueExecution = false;
         }
+    }
+
+    public class TestTheme : Theme { }
+
+    public class TestThemeDefinition : CustomThemeDefinition
+    {
+        public TestThemeDefinition(Theme theme) : base(theme, "TestDef")
+        {
+            Definitions.Add(new ThemeFontDef(theme, "Caption"));
+        }
+        public TestThemeDefinition(Theme theme, string name, System.Xml.XmlTextReader reader) : base(theme, name, reader) { }
+        public override void UpdateDefinition(System.Drawing.Color origin) { }
     }
 
     public class TestSettings : EnvSettingsBase
@@ -210,6 +223,26 @@ namespace Prism.Runtime.AES.Tests
             Assert.True(doc.Flag);
             Assert.True(finished);
             Assert.False(cmd.Running);
+        }
+
+        [Fact]
+        public void Custom_theme_definition_keeps_its_overrides_when_saved_and_read_back()
+        {
+            var theme = new TestTheme();
+            var def = new TestThemeDefinition(theme);
+            def.SetFontSize("Caption", 12);
+
+            var text = new StringWriter();
+            var writer = new System.Xml.XmlTextWriter(text);
+            def.Serialize(writer);
+            writer.Flush();
+
+            var reader = new System.Xml.XmlTextReader(new StringReader(text.ToString()));
+            reader.MoveToContent();
+            reader.Read();
+            var back = new TestThemeDefinition(theme, "TestDef", reader);
+            Assert.True(back.IsOverriden("Caption"));
+            Assert.Equal(12f, ((ThemeFontDef)back.Definitions["Caption"]).FontSize);
         }
 
         [Fact]

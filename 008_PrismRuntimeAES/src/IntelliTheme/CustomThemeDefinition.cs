@@ -51,14 +51,15 @@ namespace Prism.Runtime.AES.IntelliTheme
 			// OverridenDefs is optional: XML without it loads with no overrides recorded.
 			if( reader.Name.Equals( _XmlOverridenDefsNode ) == true )
 			{
-				if( reader.IsEmptyElement == false )
+				bool isEmpty = reader.IsEmptyElement;
+				// Override names are stored as attribute values, one attribute per name, so
+				// only the values matter here and the attribute names are ignored.
+				while( reader.MoveToNextAttribute() == true )
 				{
-					// Override names are stored as attribute values, one attribute per name, so
-					// only the values matter here and the attribute names are ignored.
-					while( reader.MoveToNextAttribute() == true )
-					{
-						_overridenDefs.Add( reader.Value );
-					}
+					_overridenDefs.Add( reader.Value );
+				}
+				if( isEmpty == false )
+				{
 					// For a non-empty element, one Read leaves the element and a second passes its
 					// end tag. An empty element needs only the single Read.
 					reader.Read();
@@ -422,12 +423,12 @@ namespace Prism.Runtime.AES.IntelliTheme
 
 			_defs.Serialize( writer);
 
-			// Each override name is written as an attribute whose name is its index. The reader
+			// Each override name is written as an attribute whose name is built from its index. The reader
 			// ignores attribute names and reads only the values.
 			writer.WriteStartElement( _XmlOverridenDefsNode);
 			for( int i = 0; i < _overridenDefs.Count; i++)
 			{
-				writer.WriteAttributeString( i.ToString(), _overridenDefs[ i ] );
+				writer.WriteAttributeString( "Def" + i.ToString(), _overridenDefs[ i ] );
 			}
 			writer.WriteEndElement();
 
