@@ -242,7 +242,7 @@ namespace Prism.Runtime.AES.IntelliTheme
         }
 
         public Theme(XmlTextReader reader)
-            : this(null, reader) { }
+            : this() { Deserialize(reader); }
 
         public Theme(Environment env, XmlTextReader reader)
             : this()
@@ -283,7 +283,8 @@ namespace Prism.Runtime.AES.IntelliTheme
         {
             if (_env == null) return false;
             if (_hostId == null) return false;
-            Host = _env.RDT.FindDocument(_hostId) as IThemed;
+            IThemed found = _env.RDT.FindDocument(_hostId) as IThemed;
+            if (found != null) Host = found;
             return (_host != null);
         }
 
