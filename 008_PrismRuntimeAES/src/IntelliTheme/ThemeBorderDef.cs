@@ -307,7 +307,7 @@ namespace Prism.Runtime.AES.IntelliTheme
 			ThemeBorderDef x = new ThemeBorderDef(this.Theme, this.Name, this.DefinitionKey, this._color, this._width);
 			x._dashStyle = this._dashStyle;
 			x._borderStyle = this._borderStyle;
-			// Rounded corners are not copied, so the clone keeps the default of all corners.
+			x._corners = this._corners;
 			x._diameter = this._diameter;
 			return x;
 		}
@@ -325,6 +325,7 @@ namespace Prism.Runtime.AES.IntelliTheme
 			this.Color = def.Color;
 			this.Width = def.Width;
 			this.Diameter = def.Diameter;
+			this.RoundedCorners = def.RoundedCorners;
 		}
 
         #region ThemeBorderDef Members
