@@ -448,10 +448,12 @@ namespace Prism.Runtime.AES.IntelliTheme
 												  this.Name,
 												  this.DefinitionKey,
 												  this.MainColor);
-			// Setting C1 and C2 clears the main colour set by the constructor, so a gradient clone
-			// has an empty MainColor, as the source does.
+			// Setting C1 and C2 clears the main colour set by the constructor, so it is copied
+			// back from the source afterwards.
 			def.C1 = this.C1;
 			def.C2 = this.C2;
+			def._color = this._color;
+			def.Angle = this.Angle;
 			def.LinearFocus = this.LinearFocus;
 			def.LinearScale = this.LinearScale;
 			return def;
@@ -467,6 +469,7 @@ namespace Prism.Runtime.AES.IntelliTheme
 			this.C2 = def.C2;
 			this.LinearFocus = def.LinearFocus;
 			this.LinearScale = def.LinearScale;
+			this.Angle = def.Angle;
 		}
 		#endregion
 		#region ThemeColorDef Properties
