@@ -246,11 +246,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             }
             set
             {
-                // A null collection turns on SelectAll; Count on a null Columns later throws, so
-                // readers of Columns rely on this not being used with a null.
+                // A null collection turns on SelectAll and is stored as an empty collection, so
+                // later reads of Columns.Count still work.
                 if (value == null)
                 {
                     SelectAll = true;
+                    value = new ElementCollection();
                 }
 
                 this.columns = value;
@@ -412,6 +413,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
                selectStringBuilder.Append(" LIMIT " + this.Top+" ");
             }
 
+            if (UseOffset)
+            {
+               selectStringBuilder.Append(" OFFSET " + this.Offset + " ");
+            }
+
             return selectStringBuilder.ToString();
         }
 
@@ -502,8 +508,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
         /// <summary>
         /// Recursively appends columns from index on, with the suffix after each and commas
         /// between. Example: columns a,b with "ASC" give "a ASC, b ASC". Invalid columns are
-        /// skipped, but an invalid last column can leave a trailing comma. An empty collection must
-        /// not be passed.
+        /// skipped. An empty collection must not be passed.
         /// </summary>
         private StringBuilder ColumnBuilder(StringBuilder sb, ElementCollection columns, string columnSuffix, int index)
         {
@@ -519,11 +524,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             {
                 if (columns[index].Validation.Valid)
                 {
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
                 }
                 if (Databases.Translation.Helpers.HasValidColumn(columns, index) && (columns[index + 1].Validation.Valid))
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
                 this.ColumnBuilder(sb, columns, columnSuffix, index + 1);
             }
@@ -670,7 +675,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
 
             if (Having != null)
             {
-                select.Having = (IElement)((ICloneable)Having).Clone();
+                select.Having = Having.ReferencesClone(referencesList, index);
             }
 
             // Recorded after all parts are cloned, so referencesList gets child copies before this
