@@ -48,8 +48,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
 
             Type = "Select";
             Name = name;
-            // -1 marks "no offset"; Offset and UseOffset are stored but StringValue never emits
-            // them.
+            // -1 marks "no offset"; StringValue emits Offset only when UseOffset is set.
             offset = -1;
             // One list shared by the whole select; the ORDER BY text uses the single
             // AscendingOrder flag for every column, not this list.
@@ -170,11 +169,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             get { return columns; }
             set
             {
-                // A null collection means "all columns"; note that the SelectAll getter then reads
-                // Columns.Count and throws while columns stays null.
+                // A null collection means "all columns" and is stored as an empty collection, so
+                // the SelectAll getter can still read Columns.Count.
                 if (value == null)
                     SelectAll = true;
-                columns = value;
+                columns = value ?? new ElementCollection();
             }
         }
 
@@ -303,6 +302,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             {
                 // Convert.ToInt32 throws OverflowException when Top exceeds Int32.MaxValue.
                 result.Append(" LIMIT " + Convert.ToInt32(Top));
+            }
+
+            if (UseOffset)
+            {
+                result.Append(" OFFSET " + Offset);
             }
 
             return (result.ToString());
@@ -437,12 +441,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             {
                 if (columns[index].Validation.Valid)
                 {
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + columnSuffix);
                 }
                 // The separator needs a valid column up to this one and a valid next column.
                 if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
                 ColumnBuilder(sb, columns, columnSuffix, index + 1);
             }
@@ -605,9 +609,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
 
             if (Having != null)
             {
-                // HAVING is deep-cloned with Clone, not ReferencesClone, so references inside it
-                // are not tracked in referencesList.
-                clone1.Having = (IElement)((ICloneable)Having).Clone();
+                clone1.Having = Having.ReferencesClone(referencesList, index);
             }
 
             if (index.Contains(this))
