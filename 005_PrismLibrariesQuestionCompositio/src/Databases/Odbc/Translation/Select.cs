@@ -203,13 +203,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             {
                 return columns;
             }
-            // A null collection means select all. The getter still reads Columns.Count, so Columns
-            // itself stays null and any later read of the count throws.
+            // A null collection means select all. It is stored as an empty collection, so later
+            // reads of the count still work.
             set
             {
                 if (value == null)
                 {
                     SelectAll = true;
+                    value = new ElementCollection();
                 }
                 columns = value;
             }
@@ -352,11 +353,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
                 if (this.AscendingOrder)
                 {
-                    ColumnBuilder(stack, OrderBy, "ASC", 0);
+                    ColumnBuilder(stack, OrderBy, " ASC", 0);
                 }
                 else
                 {
-                    ColumnBuilder(stack, OrderBy, "DESC", 0);
+                    ColumnBuilder(stack, OrderBy, " DESC", 0);
                 }
                 ss.Append(stack.ToString());
 
@@ -470,7 +471,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
         /// <summary>
         /// Recursively joins columns[index..] with ", ", appending the suffix after each column.
-        /// Example with suffix "DESC": "a DESC, b DESC". The call needs at least one element from
+        /// Example with suffix " DESC": "a DESC, b DESC". The call needs at least one element from
         /// index onward. An invalid column is skipped, and the separator before a column is written
         /// only if that column is valid.
         /// </summary>
@@ -487,14 +488,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
             if (columns[index].Validation.Valid)
             {
-                sb.Append(columns[index].StringValue());
+                sb.Append(columns[index].StringValue() + columnSuffix);
             }
 
             if (Databases.Translation.Helpers.HasValidColumn(columns, index))
             {
                 if ((columns[index + 1]).Validation.Valid)
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
             }
 
@@ -656,10 +657,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
                 selectInstance.OrderBy.Add(iEl);
             }
-            // Having is deep-copied, not reference-cloned, so references inside it are not
-            // recorded in referencesList.
             if (this.Having!=null)
-                selectInstance.Having = (IElement)Having.Clone();
+                selectInstance.Having = Having.ReferencesClone(referencesList, index);
 
             if (index.Contains(this))
             {
