@@ -283,9 +283,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			{
 				if ( value == null )
 				{
-					// Assigning null turns on SelectAll; a null Columns would fail in the
-					// SelectAll getter and in Validation, which both read Columns.Count.
+					// Assigning null turns on SelectAll and stores an empty collection, as the
+					// SelectAll getter and Validation both read Columns.Count.
 					this.SelectAll = true;
+					value = new ElementCollection();
 				}
 				this.columns=value;
 			}
@@ -453,11 +454,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 				// DESC after each valid column.
 				if (this.AscendingOrder)
                 {		
-                    ColumnBuilder(orderedBySb, OrderBy, "ASC",0 );					
+                    ColumnBuilder(orderedBySb, OrderBy, " ASC",0 );					
                 }
 				else
 				{
-                    ColumnBuilder(orderedBySb, OrderBy, "DESC",0 );					
+                    ColumnBuilder(orderedBySb, OrderBy, " DESC",0 );					
 				}
 				sb.Append(orderedBySb.ToString());
 
@@ -554,9 +555,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 		}
 
         /// <summary>
-        /// Recursive: it writes columns[index] and, when the next column is valid, the suffix and a
-        /// comma. The last column gets only the suffix. With columns a, b and suffix "ASC" the
-        /// result is "aASC, bASC"; the column's own string is expected to supply any spacing. An
+        /// Recursive: it writes columns[index] with the suffix and, when the next column is valid, a
+        /// comma. With columns a, b and suffix " ASC" the result is "a ASC, b ASC". An
         /// invalid column is skipped, and no separator is written before the first valid one. The
         /// caller must pass a non-empty collection.
         /// </summary>
@@ -572,11 +572,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
             }
             if (columns[index].Validation.Valid == true)
                 {
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + columnSuffix);
                 }
             if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid == true)
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
             
             return ColumnBuilder(sb, columns, columnSuffix, index + 1 );
@@ -739,7 +739,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 
             if (Having != null)
             {
-                returnObject.Having = (IElement)((ICloneable)this.Having).Clone();						
+                returnObject.Having = this.Having.ReferencesClone(referencesList, index);
             }
 			
 			// The copy is recorded in referencesList only when the original is a key in index.
