@@ -203,11 +203,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             get { return columns; }
             set
             {
-                // Assigning null sets SelectAll, but Columns then becomes null, and members that
-                // read Columns.Count would throw.
+                // Assigning null sets SelectAll and stores an empty collection, so members that
+                // read Columns.Count still work.
                 if (value == null)
                     SelectAll = true;
-                columns = value;
+                columns = value ?? new ElementCollection();
             }
         }
 
@@ -300,9 +300,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             if (Distinct)
                 sb.Append("DISTINCT ");
 
-            if (UseTop && usePercentInTop)
-                sb.Append(" PERCENT ");
-
             if (SelectAll)
             {
                 sb.Append("* ");
@@ -338,7 +335,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
                 if (UseTop)
                 {
                     // Convert.ToInt32 throws OverflowException when Top exceeds Int32.MaxValue.
-                    sb.Append("(" + WhereClause.StringValue() + ") AND ROWNUM <= " + Convert.ToInt32(Top).ToString());
+                    sb.Append("(" + WhereClause.StringValue() + ") AND ROWNUM <= " + RowLimit());
                 }
                 else
                 {
@@ -349,7 +346,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             else if (UseTop)
             {
                 sb.Append(" WHERE ");
-                sb.Append(" ROWNUM <= " + Convert.ToInt32(Top).ToString());
+                sb.Append(" ROWNUM <= " + RowLimit());
             }
 
             if (GroupBy.Count > 0)
@@ -475,6 +472,17 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
         }
 
         /// <summary>
+        /// Gets the ROWNUM limit; with UsePercentInTop it is computed from the row count.
+        /// </summary>
+        private string RowLimit()
+        {
+            if (!UsePercentInTop || structedTableName == null)
+                return Convert.ToInt32(Top).ToString();
+            string where = (WhereClause != null && WhereClause.Validation.Valid) ? " WHERE " + WhereClause.StringValue() : "";
+            return "(SELECT CEIL(COUNT(*) * " + Top.ToString() + " / 100) FROM " + structedTableName.StringValue() + where + ")";
+        }
+
+        /// <summary>
         /// Recursively appends the items from index onward, joined by a comma and suffix. An
         /// invalid item is skipped, no separator is written before the first valid item, and the
         /// collection must not be empty.
@@ -495,14 +503,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             {
                 if (columns[index].Validation.Valid)
                 {
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + columnSuffix);
                 }
 
                 // A separator is written only when the next item is valid, so that no comma
                 // dangles before a skipped item.
                 if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
             }
             ColumnBuilder(sb, columns, columnSuffix , index + 1);
@@ -645,10 +653,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
                 sc.UniqueName = OrderBy[i].UniqueName;
                 sltElement.OrderBy.Add(sc);
             }
-            // Having is cloned deeply here rather than through ReferencesClone, so it is not
-            // registered in referencesList.
             if (Having != null)
-                sltElement.Having = (IElement)Having.Clone();
+                sltElement.Having = Having.ReferencesClone(referencesList, index);
 
             if (index.Contains(this))
                 referencesList.Add(sltElement);
