@@ -213,13 +213,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             {
                 return this.columns;
             }
-            // Assigning null turns on SelectAll and then stores null, so the Columns.Count calls
-            // in SelectAll and Validation will throw afterwards.
+            // Assigning null turns on SelectAll and stores an empty collection, so the
+            // Columns.Count calls in SelectAll and Validation still work.
             set
             {
                 if (value == null)
                 {
                     this.SelectAll = true;
+                    value = new ElementCollection();
                 }
 
                 this.columns = value;
@@ -301,7 +302,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
         public override string StringValue()
         {
             // StringValue writes clauses in SQL order: columns, INTO, FROM, WHERE, GROUP BY, WITH
-            // CUBE, HAVING, ORDER BY, then LIMIT.
+            // CUBE, HAVING, ORDER BY, then LIMIT and OFFSET.
             int numberOfRefs = References.Count;
             System.Text.StringBuilder sb = new StringBuilder();
             sb.Append("SELECT ");
@@ -386,6 +387,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             if (UseTop == true)
             {
                 sb.Append(" LIMIT " + Top.ToString() + " ");
+            }
+            if (UseOffset == true)
+            {
+                sb.Append(" OFFSET " + Offset.ToString() + " ");
             }
             return sb.ToString();
         }
@@ -507,13 +512,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
 
             if (columns[index].Validation.Valid)
             {
-                sb.Append(columns[index].StringValue());
+                sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
             }
             // The separator goes in only when the next column is valid, so an invalid next column
             // gets no comma before it.
             if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
             {
-                sb.Append(columnSuffix + ", ");
+                sb.Append(", ");
             }
 
 
@@ -669,7 +674,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             }
             if (this.Having != null)
             {
-                select.Having = (IElement)this.Having.Clone();
+                select.Having = this.Having.ReferencesClone(referencesList, index);
             }
 
             // The copy is added to referencesList only when this instance is a key in the index
