@@ -139,11 +139,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 		public ElementCollection Columns {
 			get { return columns; } 
 			set { 
-				// Assigning null switches to "*", yet the null is still stored, so Columns.Count
-				// would then throw.
+				// Assigning null switches to "*" and stores an empty collection, so Columns.Count
+				// still works.
 				if( value == null)	
 					SelectAll = true;
-				columns = value; 
+				columns = value ?? new ElementCollection(); 
 			} 
 		}
 
@@ -324,14 +324,13 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 					sb.Append(columns[index].StringValue() + " " + columnSuffix);
 				return sb;
 			}
-			// An invalid item is skipped but its neighbours still get their separators, so mixed
-			// validity can leave stray commas.
+			// An invalid item is skipped, and a separator is written only between valid items.
 			if(columns[index].Validation.Valid)
-				sb.Append(columns[index].StringValue());
+				sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
 
 			if(Databases.Translation.Helpers.HasValidColumn(columns, index))
 				if(columns[index+1].Validation.Valid)
-					sb.Append(columnSuffix + ", ");
+					sb.Append(", ");
 			ColumnBuilder(sb, columns, columnSuffix, index+1);
 			return sb;
 		}
@@ -447,10 +446,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 				eres.OrderBy.Add(e);
 			} 
 
-			// Having is plain-cloned, so it is neither linked through the index nor added to
-			// referencesList.
 			if(Having != null)
-				eres.Having = (IElement)Having.Clone();
+				eres.Having = Having.ReferencesClone(referencesList, index);
 
 			// The copy is recorded only when this statement itself appears in the index.
 			if(index.Contains(this))
