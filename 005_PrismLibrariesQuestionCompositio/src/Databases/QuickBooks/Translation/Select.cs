@@ -229,11 +229,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       }
       set
       {
-        // Assigning null columns means "SELECT *". A non-null collection leaves SelectAll as it
-        // was.
+        // Assigning null columns means "SELECT *" and stores an empty collection. A non-null
+        // collection leaves SelectAll as it was.
         if (value == null)
         {
           this.SelectAll = true;
+          value = new ElementCollection();
         }
 
         this.columns = value;
@@ -501,12 +502,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       {
         if (columns[index].Validation.Valid)
         {
-          sb.Append(columns[index].StringValue());
+          sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
         }
 
         if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
         {
-          sb.Append(columnSuffix + ", ");
+          sb.Append(", ");
         }
 
         ColumnBuilder(sb, columns, columnSuffix, index + 1);
@@ -668,9 +669,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
 
       if (this.Having != null)
       {
-        // HAVING gets a plain Clone here, not a ReferencesClone, so any references inside it are
-        // not shared.
-        select.Having = (IElement)this.Having.Clone();
+        select.Having = this.Having.ReferencesClone(referencesList, index);
       }
 
       if (index.Contains(this))
