@@ -157,6 +157,25 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void SqlitePageSkipsTheOffsetRows()
+        {
+            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
+            {
+                connection.Open();
+                Seed(connection);
+                Query question = SalesQuestion();
+                question.PagingInfo = new PagingInfo(1, 1);
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = question.GetNativeQueryString();
+                var rows = new List<string>();
+                using (DbDataReader reader = command.ExecuteReader())
+                    while (reader.Read())
+                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
+                Assert.Equal(new[] { "West=7" }, rows.ToArray());
+            }
+        }
+
+        [Fact]
         public void PostgreSqlTranslationRunsOnPostgreSql()
         {
             var database = new NpgsqlDatabase("localhost:5432", "prism_test", "prism", "prism", false, DatabaseManager.PROVIDER_POSTGRESQL);

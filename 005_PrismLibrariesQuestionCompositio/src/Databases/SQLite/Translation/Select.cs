@@ -326,12 +326,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
 
             set
             {
-                // Assigning null both turns on SelectAll and stores the null. Later reads of
-                // Columns.Count, including the SelectAll getter, Validation and the clone methods,
-                // then throw.
+                // Assigning null turns on SelectAll and stores an empty collection, so later
+                // reads of Columns.Count stay safe.
                 if (value == null)
                 {
                     this.SelectAll = true;
+                    value = new ElementCollection();
                 }
 
                 this.columns = value;
@@ -537,11 +537,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
 
             }
 
-            // Top becomes a LIMIT after ORDER BY. UsePercentInTop, Offset, UseOffset and
-            // OrderByDirections are never rendered by this method.
+            // Top becomes a LIMIT after ORDER BY, and Offset an OFFSET when UseOffset is set.
+            // UsePercentInTop and OrderByDirections are never rendered by this method.
             if (this.UseTop)
             {
                 buffer.Append(" LIMIT " + this.Top + " ");
+            }
+
+            if (this.UseOffset)
+            {
+                buffer.Append(" OFFSET " + this.Offset + " ");
             }
 
 
@@ -711,14 +716,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             {
                 if (columns[index].Validation.Valid)
                 {
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
                 }
 
                 // A separator is written only when a column up to this one is valid and the next
                 // element is valid.
                 if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
                 }
 
                 return this.ColumnBuilder(sb, columns, columnSuffix, index + 1);
@@ -880,9 +885,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
 
             if (Having != null)
             {
-                // Having goes through plain Clone here, not ReferencesClone, so none of its
-                // elements are recorded in referencesList.
-                cloned.Having = (IElement)((ICloneable)Having).Clone();
+                cloned.Having = Having.ReferencesClone(referencesList, index);
             }
             if (index.Contains(this))
             {
