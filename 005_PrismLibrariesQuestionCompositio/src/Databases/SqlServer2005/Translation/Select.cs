@@ -213,12 +213,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 			}
 			set
 			{
-				// Assigning a null collection turns on SelectAll, but the field then holds null
-				// and later Columns.Count calls will throw.
+				// Assigning a null collection turns on SelectAll and stores an empty collection.
 				if (value == null)
 					this.SelectAll = true;
 
-				columns = value;
+				columns = value ?? new ElementCollection();
 			}
 		}
 
@@ -504,15 +503,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
         #region Private Methods
 
         /// <summary>
-        /// Recursive join starting at index; each valid item is appended, with the suffix plus ", "
-        /// placed before the next item only when that item is valid. Example with suffix "DESC" and
+        /// Recursive join starting at index; each valid item is appended with the suffix, and ", "
+        /// is placed before the next item only when that item is valid. Example with suffix "DESC" and
         /// columns a, b: "a DESC, b DESC". Calling this with an empty collection throws, so callers
         /// check Count first.
         /// </summary>
         private StringBuilder ColumnBuilder(StringBuilder sb, ElementCollection columns, String columnSuffix, int index)
         {
-            // Last item gets the suffix after a space; earlier items get it from the separator
-            // appended below.
+            // Every item gets the suffix after a space.
             if ((columns.Count - index) == 1)
             {
                 if (columns[index].Validation.Valid)
@@ -522,10 +520,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
             else
             {
                 if (columns[index].Validation.Valid)
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + (columnSuffix.Length > 0 ? " " + columnSuffix : ""));
 
                 if (index + 1 < (columns.Count) && Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
-                    sb.Append(columnSuffix + ", ");
+                    sb.Append(", ");
 
                 ColumnBuilder(sb, columns, columnSuffix, index + 1);
                 return sb;
@@ -674,7 +672,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
             }
 
 			if (this.Having != null)
-				newElement.Having = (IElement)((ICloneable)Having).Clone();
+				newElement.Having = Having.ReferencesClone(referencesList, index);
 
 			// The new select is recorded only when the original appears in the index, letting
 			// callers map references back to clones.
