@@ -84,7 +84,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
         /// Assigning null marks the select as "*" but still stores null, so later reads of
         /// Columns.Count in this class would throw until a collection is assigned again.
         /// </summary>
-        public ElementCollection Columns { get { return columns; } set { if (value == null) SelectAll = true; columns = value; } }
+        public ElementCollection Columns { get { return columns; } set { if (value == null) SelectAll = true; columns = value ?? new ElementCollection(); } }
         public ElementCollection OrderBy { get { return orderBy; } set { orderBy = value; } }
         public ElementCollection GroupBy { get { return groupBy; } set { groupBy = value; } }
         public long Top  {get  { return  top;  }  set  { top = value; }  }
@@ -309,10 +309,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             {
 
                 if (columns[index].Validation.Valid)
-                    sb.Append(columns[index].StringValue());
+                    sb.Append(columns[index].StringValue() + " " + orderByDirection[index]);
                 if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid)
                 {
-                    sb.Append(" " + orderByDirection[index]);
                     sb.Append(", ");
                 }
 
@@ -458,9 +457,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
                 tempSelect.OrderBy.Add(column);
             }
 
-            // HAVING is copied with plain Clone, not ReferencesClone, so nothing inside it is
-            // recorded in referencesList.
-            if (Having != null) tempSelect.Having = (IElement)((ICloneable)Having).Clone();
+            if (Having != null) tempSelect.Having = Having.ReferencesClone(referencesList, index);
             if (index.Contains(this))
                 referencesList.Add(tempSelect);
             return tempSelect;
