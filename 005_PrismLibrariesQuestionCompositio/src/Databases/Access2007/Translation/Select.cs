@@ -179,6 +179,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
             set {
                 if (value == null) {
                     this.SelectAll = true;
+                    value = new ElementCollection();
                 }
                 columns = value;
             }
@@ -399,11 +400,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
             }
 
             if (columns[index].Validation.Valid) {
-                sb.Append(columns[index].StringValue());
+                sb.Append(columns[index].StringValue() + columnSuffix);
             }
             //Check if the next column is valid to append a comma
             if (Databases.Translation.Helpers.HasValidColumn(columns, index) && columns[index + 1].Validation.Valid) {
-                sb.Append(columnSuffix + ", ");
+                sb.Append(", ");
             }
 
             ColumnBuilder(sb, columns, columnSuffix, index + 1);
@@ -547,10 +548,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
 
                 select.OrderBy.Add(orderByClone);
             }
-            // Having is cloned plainly, so references inside it are not recorded in
-            // referencesList.
             if (Having != null) {
-                select.Having = (IElement)this.Having.Clone();
+                select.Having = this.Having.ReferencesClone(referencesList, index);
             }
 
             if (index.Contains(this)) {
