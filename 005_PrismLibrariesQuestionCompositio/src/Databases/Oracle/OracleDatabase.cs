@@ -1129,6 +1129,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
                 Data.DataSource dataSourceObj = dimension.ParentDataSource;
 
                 IDbConnection connection = this.database.GetOpenConnection();
+                this.metadataProvider.Connection = connection;
                 this.metadataProvider.GetDefaultMemberForMeasureDimension(dataSourceObj, dimension, measure);
                 this.database.CloseConnection(connection);
             }
@@ -1591,14 +1592,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
                 queryString.Append(tableName);
                 queryString.Append(" SET ");
 
-                // SET pairs go through EqualsToValue, so a null value yields the text "[col] IS
-                // NULL" inside SET.
+                // SET pairs go through EqualsToValue, except that a null or DBNull value is
+                // assigned NULL.
                 if (columnNames[0] == null)
                 {
                     throw new ArgumentException(
                         "Argument 'columnNames' must not contain null elements.");
                 }
-                queryString.Append(OracleDatabase.SqlGenerator.EqualsToValue(columnNames[0], columnValues[0], culture));
+                queryString.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? "[" + columnNames[0].Replace("]", "]]") + "] = NULL" : OracleDatabase.SqlGenerator.EqualsToValue(columnNames[0], columnValues[0], culture));
 
                 for (int i = 1; i < columnNames.Length; i++)
                 {
@@ -1607,7 +1608,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle
                         throw new ArgumentException(
                             "Argument 'columnNames' must not contain null elements.");
                     }
-                    queryString.Append(", " + OracleDatabase.SqlGenerator.EqualsToValue(columnNames[i], columnValues[i], culture));
+                    queryString.Append(", " + ((columnValues[i] == null || columnValues[i] == DBNull.Value) ? "[" + columnNames[i].Replace("]", "]]") + "] = NULL" : OracleDatabase.SqlGenerator.EqualsToValue(columnNames[i], columnValues[i], culture)));
                 }
 
                 // Without filters, every row in the table is updated.
