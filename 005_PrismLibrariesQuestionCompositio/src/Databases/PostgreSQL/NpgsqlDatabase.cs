@@ -108,8 +108,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                 DataSource source = dimension.ParentDataSource;
 
                 SqlConnection sqlConnection = (SqlConnection)database.GetOpenConnection();
-                // Unlike the other members, this call does not give the provider the new
-                // connection. It uses whatever Connection was set before.
+                // Like the other members, this call gives the provider the new connection.
+                metadataProvider.Connection = sqlConnection;
                 metadataProvider.GetDefaultMemberForMeasureDimension(source, dimension, consumer);
 
                 database.CloseConnection(sqlConnection);
@@ -177,7 +177,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
 
             /// <summary>
             /// Builds a "[column] = value" clause. Null and DBNull give "IS NULL". Numbers are
-            /// written with ToString in the current culture. Dates are formatted with the given
+            /// written with ToString in the invariant culture. Dates are formatted with the given
             /// culture, or the current one when it is null. Any other value becomes a quoted,
             /// escaped N'...' string.
             /// </summary>
@@ -487,8 +487,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
             }
 
             /// <summary>
-            /// SET needs at least one column. A null SET value becomes "= NULL" through
-            /// EqualsToValue's IS NULL form. Filter conditions are joined with OR, so a row
+            /// SET needs at least one column. A null or DBNull SET value is assigned NULL.
+            /// Filter conditions are joined with OR, so a row
             /// matching any one filter is updated. The filter arrays' lengths are not checked
             /// against each other, so a shorter value array throws IndexOutOfRangeException.
             /// </summary>
@@ -529,7 +529,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                 {
                     throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
                 }
-                builder.Append(NpgsqlDatabase.SqlGenerator.EqualsToValue(columnNames[0], columnValues[0], culture));
+                builder.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? QuoteIdentifier(columnNames[0]) + " = NULL" : NpgsqlDatabase.SqlGenerator.EqualsToValue(columnNames[0], columnValues[0], culture));
                 for (int i = 1; i < columnNames.Length; i++)
                 {
                     if (columnNames[i] == null)
@@ -538,7 +538,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                     }
                     
                     builder.Append(", ");
-                    builder.Append(NpgsqlDatabase.SqlGenerator.EqualsToValue(columnNames[i], columnValues[i], culture));
+                    builder.Append((columnValues[i] == null || columnValues[i] == DBNull.Value) ? QuoteIdentifier(columnNames[i]) + " = NULL" : NpgsqlDatabase.SqlGenerator.EqualsToValue(columnNames[i], columnValues[i], culture));
                 }
                 if (filterColumnNames != null)
                 {
