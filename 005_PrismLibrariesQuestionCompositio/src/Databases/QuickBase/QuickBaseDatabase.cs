@@ -236,13 +236,15 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
 
 			foreach (IQRecord iRecord in qTable.Records)
 			{
-				// Row width and read order follow the columns sequence as passed, and each value
-				// is read by column name. Any cell that fails to read becomes null.
-				dataRow = new object[columns.CountOptimized()];
+				// Row width and read order follow the schema, which keeps the service column order,
+				// and each value is read by column name. Any cell that fails to read becomes null.
+				dataRow = new object[schema.DataColumns.Count];
 
 				var colIndex = 0;
-				foreach (var column in columns)
+				foreach (IQColumn column in qTable.Columns)
 				{
+					if (!filterColmuns.ContainsKey(column.ColumnName))
+						continue;
 					try
 					{
 						dataRow[colIndex] = iRecord[column.ColumnName];
@@ -700,9 +702,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
 					else if (row[i] is decimal)
 					{
 						decimal d = (decimal)row[i];
-						// Decimals use fixed-point notation with the column scale. For example,
-						// scale 2 writes 3.14159 as 3.14 and 5 as 5.00.
-						writer.Write(d.ToString("F" + table.DataColumns[i].NumericScale));
+						// Decimals use fixed-point notation with the column scale and the fixed en-US
+						// culture field. For example, scale 2 writes 3.14159 as 3.14 and 5 as 5.00.
+						writer.Write(d.ToString("F" + table.DataColumns[i].NumericScale, culture));
 					}
 					else if (row[i] != null)
 					{
@@ -891,6 +893,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
                 Prism.Libraries.QuestionComposition.Data.DataSource dataSource = dimension.ParentDataSource;
 
                 SqlConnection connection = (SqlConnection)database.GetOpenConnection();
+                metadataProvider.Connection = connection;
                 metadataProvider.GetDefaultMemberForMeasureDimension(dataSource, dimension, consumer);
                 database.CloseConnection(connection);
             }
@@ -969,7 +972,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
                     return ("[" 
                                 + (columnName + "] IS NULL"));
                 }
-                // Numbers are written unquoted using their default ToString.
+                // Numbers are written unquoted using invariant formatting.
                 if ((((((((value is short) 
                             || (value is int)) 
                             || (value is long)) 
@@ -1276,14 +1279,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
                 if ((columnNames[0] == null)) {
                     throw new System.ArgumentException("Argument \'columnNames\' must not contain null elements.");
                 }
-                buffer.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+                buffer.Append((((columnValues[0] == null) || (columnValues[0] == System.DBNull.Value)) ? ("[" + (columnNames[0].Replace("]", "]]") + "] = NULL")) : EqualsToValue(columnNames[0], columnValues[0], culture)));
                 int i = 1;
                 for (; (i < columnNames.Length); i = (i + 1)) {
                     if ((columnNames[i] == null)) {
                         throw new System.ArgumentException("Argument \'columnNames\' must not contain null elements.");
                     }
                     buffer.Append(", ");
-                    buffer.Append(EqualsToValue(columnNames[i], columnValues[i], culture));
+                    buffer.Append((((columnValues[i] == null) || (columnValues[i] == System.DBNull.Value)) ? ("[" + (columnNames[i].Replace("]", "]]") + "] = NULL")) : EqualsToValue(columnNames[i], columnValues[i], culture)));
                 }
                 if ((filterColumnNames != null)) {
                     buffer.Append(" WHERE ");
