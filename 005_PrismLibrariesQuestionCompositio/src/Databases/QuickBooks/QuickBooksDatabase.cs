@@ -917,7 +917,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
             #region Static methods
             /// <summary>
             /// Builds one "[column] &lt;op&gt; value" term. Null or DBNull becomes IS NULL. Numbers
-            /// are inlined with the current culture's ToString(). Dates are cast from text
+            /// are inlined with the invariant culture. Dates are cast from text
             /// formatted with the given culture. Anything else becomes an N'' literal with single
             /// quotes doubled, e.g. O'Brien gives N'O''Brien'.
             /// </summary>
@@ -1114,9 +1114,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                     if (columnValues[0] == null) {
                         throw new ArgumentException("Argument 'columnValues' must not contain null elements.");
                     }
-                    // Here column names are neither bracketed nor escaped, and every value,
+                    // Here column names are bracketed and escaped, and every value,
                     // numbers and dates included, is compared as an N'' string literal.
-                    return "DELETE " + tableName + " WHERE " + columnNames[0] + " = N'" + columnValues[0].ToString().Replace("'", "''") + "'";
+                    return "DELETE " + tableName + " WHERE [" + columnNames[0].Replace("]", "]]") + "] = N'" + columnValues[0].ToString().Replace("'", "''") + "'";
                 } else {
                     StringBuilder ret = new StringBuilder();
                     if (columnNames[0] == null) {
@@ -1125,7 +1125,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                     if (columnValues[0] == null) {
                         throw new ArgumentException("Argument 'columnValues' must not contain null elements.");
                     }
-                    ret.Append("DELETE " + tableName + " WHERE " + columnNames[0] + " = N'" + columnValues[0].ToString().Replace("'", "''") + "'");
+                    ret.Append("DELETE " + tableName + " WHERE [" + columnNames[0].Replace("]", "]]") + "] = N'" + columnValues[0].ToString().Replace("'", "''") + "'");
                     for (int i = 1; i < columnNames.Length; i++) {
                         if (columnNames[i] == null) {
                             throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
@@ -1133,7 +1133,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                         if (columnValues[i] == null) {
                             throw new ArgumentException("Argument 'columnValues' must not contain null elements.");
                         }
-                        ret.Append(" AND " + columnNames[i] + " = N'" + columnValues[i].ToString().Replace("'", "''") + "'");
+                        ret.Append(" AND [" + columnNames[i].Replace("]", "]]") + "] = N'" + columnValues[i].ToString().Replace("'", "''") + "'");
                     }
                     return ret.ToString();
                 }
@@ -1172,14 +1172,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                 if (columnNames[0] == null) {
                     throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
                 }
-                bld.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+                bld.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? "[" + columnNames[0].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[0], columnValues[0], culture));
 
                 for (int i = 1; i < columnNames.Length; i++) {
                     if (columnNames[i] == null) {
                         throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
                     }
                     bld.Append(", ");
-                    bld.Append(EqualsToValue(columnNames[i], columnValues[i], culture));
+                    bld.Append((columnValues[i] == null || columnValues[i] == DBNull.Value) ? "[" + columnNames[i].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[i], columnValues[i], culture));
                 }
                 if (filterColumnNames != null)
                 {
@@ -1359,6 +1359,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
 
                 DataSource dsource = dimension.ParentDataSource;
                 SqlConnection connection = (SqlConnection)database.GetOpenConnection();
+                metadataProvider.Connection = connection;
                 metadataProvider.GetDefaultMemberForMeasureDimension(dsource, dimension, consumer);
                 database.CloseConnection(connection);
             }
