@@ -214,9 +214,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
 
                 DataSource parendDataSource = dimension.ParentDataSource as DataSource;
 
-                // Unlike the sibling methods, this one never assigns the connection to the
-                // provider. The provider keeps whatever connection the last call left on it.
+                // Like the sibling methods, this one assigns the new connection to the provider.
                 SqlConnection openConnection = database.GetOpenConnection() as SqlConnection;
+                this.metadataProvider.Connection = openConnection;
                 this.metadataProvider.GetDefaultMemberForMeasureDimension(
                     parendDataSource,
                     dimension as IDimensionInfo,
@@ -307,8 +307,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                 // Escape all "]"
                 columnName = columnName.Replace("]", "]]");
 
-                // A null or DBNull value becomes IS NULL. In a SET clause this produces text that
-                // is not a valid assignment.
+                // A null or DBNull value becomes IS NULL; UpdateTable writes "= NULL" for a SET
+                // clause itself.
                 if ((value == null) || (value == DBNull.Value))
                 {
                     return "[" + columnName + "] IS NULL";
@@ -728,16 +728,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                 // Validate the parameters
                 if (columnNames[0] == null) throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
 
-                // EqualsToValue builds each assignment.
-                result.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+                // EqualsToValue builds each assignment, except that null or DBNull is assigned NULL.
+                result.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? "[" + columnNames[0].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[0], columnValues[0], culture));
                 for (int i = 1; i < columnNames.Length; i++)
                 {
                     // Validate the parameters
                     if (columnNames[i] == null) throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
 
-                    // Consecutive assignments are appended with no comma between them. With two or
-                    // more columns, the SET list runs together.
-                    result.Append(EqualsToValue(columnNames[i], columnValues[i], culture));
+                    // Consecutive assignments are separated by a comma.
+                    result.Append(", ");
+                    result.Append((columnValues[i] == null || columnValues[i] == DBNull.Value) ? "[" + columnNames[i].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[i], columnValues[i], culture));
                 }
 
                 if (filterColumnNames != null)
@@ -1318,6 +1318,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                 // clause and no culture-dependent formatting.
                 command.CommandText = SqlGenerator.SelectRows(tableName, null, null, this.culture);
 
+                conn.Open();
                 using (IDataReader reader = command.ExecuteReader())
                 {
                     // Loop the reader
