@@ -659,7 +659,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
             }
             else
             {
-                base.CreateTable(table);
+                base.AppendTable(table);
             }
         }
 
@@ -733,6 +733,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
 
                 DataSource ds = dimension.ParentDataSource;
                 SqlConnection connection = (SqlConnection)database.GetOpenConnection();
+                metadataProvider.Connection = connection;
                 metadataProvider.GetDefaultMemberForMeasureDimension(ds, dimension, consumer);
                 database.CloseConnection(connection);
             }
@@ -1213,9 +1214,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     else if (row[i] is decimal)
                     {
                         decimal d = (decimal)row[i];
-                        // The value is rounded to the column's scale. For example, with
-                        // NumericScale 2, 3.14159 is written as "3.14".
-                        string t = d.ToString("F" + table.DataColumns[i].NumericScale);
+                        // The value is rounded to the column's scale with the fixed US English
+                        // culture. For example, with NumericScale 2, 3.14159 is written as "3.14".
+                        string t = d.ToString("F" + table.DataColumns[i].NumericScale, culture);
                         sw.Write(t);
                     }
                     else if (row[i] != null)
@@ -1421,9 +1422,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     sql.Append(" ");
                     sql.Append(column.DataType.ToString());
 
-                    // A positive NumericPrecision takes priority and emits (precision, scale).
-                    // Otherwise text columns get (DataRealSize), and all other types get no size.
-                    if (column.NumericPrecision > 0)
+                    // For decimal columns, a positive NumericPrecision takes priority and emits
+                    // (precision, scale). Otherwise text columns get (DataRealSize), and all other
+                    // types get no size.
+                    if (column.NumericPrecision > 0 && column.DataType == SqlDbType.Decimal)
                     {
                         sql.Append("(" + column.NumericPrecision.ToString() + ", " + column.NumericScale.ToString() + ")");
                     }
@@ -1713,9 +1715,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
                 }
 
-                // SET terms use EqualsToValue, so a null or DBNull value becomes "IS NULL" rather
-                // than an assignment.
-                sql.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+                // SET terms use EqualsToValue, except that a null or DBNull value is assigned
+                // NULL.
+                sql.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? "[" + columnNames[0].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[0], columnValues[0], culture));
                 for (int i = 1; i < columnNames.Length; i++)
                 {
                     if (columnNames[i] == null)
@@ -1724,7 +1726,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     }
 
                     sql.Append(", ");
-                    sql.Append(EqualsToValue(columnNames[i], columnValues[i], culture));
+                    sql.Append((columnValues[i] == null || columnValues[i] == DBNull.Value) ? "[" + columnNames[i].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[i], columnValues[i], culture));
                 }
 
                 if (filterColumnNames != null)
