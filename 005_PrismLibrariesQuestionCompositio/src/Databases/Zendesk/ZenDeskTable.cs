@@ -86,8 +86,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                                 // not used.
                                 var name = getColumnName(prop.Name, prop.GetType(), out sqlType,_FieldValue);
 
-                                // List properties take no column in the schema, but still advance
-                                // the slot index here.
+                                // List properties take no column in the schema and take no slot
+                                // here; IList properties still advance the slot index.
+                                if (prop.PropertyType.IsGenericType && prop.PropertyType.GetGenericTypeDefinition() == typeof(List<>))
+                                    continue;
                                 if ((prop.PropertyType.IsGenericType && prop.PropertyType.GetGenericTypeDefinition() == typeof(IList<>)))
                                 {
                                     index++;
@@ -98,10 +100,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                                 {
 
                                     object value = prop.GetValue(item, null);
+                                    value = parseCulumnValue(prop.Name, value, _FieldValue);
                                     if (columns == null)
-                                        newRow[index++] = value;
+                                        newRow[index] = value;
                                     else
-                                        newRow[index++] = ResolveValue(value, dic[name].DataType, originalCulture);
+                                        newRow[index] = ResolveValue(value, dic[name].DataType, originalCulture);
+                                    index++;
                                 }
                             }
                             catch
