@@ -769,10 +769,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                             decimal dValue = (decimal)currentRow[i];
                             // The decimal is written with exactly the column's scale in digits.
                             // For example, 12.345 in a column with scale 2 is written as "12.35",
-                            // and 7 is written as "7.00". The format string is used without a
-                            // culture, so the decimal separator follows the current thread
-                            // culture.
-                            writer.Write(dValue.ToString("F" + table.DataColumns[i].NumericScale));
+                            // and 7 is written as "7.00". The format string is used with the
+                            // invariant culture, so the decimal separator is always a period.
+                            writer.Write(dValue.ToString("F" + table.DataColumns[i].NumericScale, CultureInfo.InvariantCulture));
                         }
                         else if (currentRow[i] != null)
                         {
@@ -1266,9 +1265,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                 if (columnNames[0] == null)
                     throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
 
-                // Assignments are built by EqualsToValue, so a null value produces "IS NULL" text
-                // here.
-                buffer.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+                // Assignments are built by EqualsToValue, except that a null or DBNull value is
+                // assigned NULL.
+                buffer.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? "[" + columnNames[0].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[0], columnValues[0], culture));
                 for (int j = 1; j < columnNames.Length; j++)
                 {
                     buffer.Append(", ");
@@ -1277,7 +1276,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                     if (columnNames[j] == null)
                         throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
 
-                    buffer.Append(EqualsToValue(columnNames[j], columnValues[j], culture));
+                    buffer.Append((columnValues[j] == null || columnValues[j] == DBNull.Value) ? "[" + columnNames[j].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[j], columnValues[j], culture));
                 }
 
                 if (filterColumnNames != null)
@@ -1512,6 +1511,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                 DataSource dataSource = dimension.ParentDataSource;
 
                 SqlConnection connection = (SqlConnection)database.GetOpenConnection();
+                metadataProvider.Connection = connection;
 
                 metadataProvider.GetDefaultMemberForMeasureDimension(dataSource, dimension, consumer);
 
