@@ -1393,6 +1393,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 				DataSource ds = dimension.ParentDataSource;
 
 				SqlConnection sqlConnection = (SqlConnection)this.database.GetOpenConnection();
+				this.metadataProvider.Connection = sqlConnection;
 				this.metadataProvider.GetDefaultMemberForMeasureDimension(ds, dimension, consumer);
 				this.database.CloseConnection(sqlConnection);
 			}
@@ -1790,7 +1791,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 				{
 					throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
 				}
-				queryBuilder.Append(EqualsToValue(columnNames[0], columnValues[0], culture));
+				queryBuilder.Append((columnValues[0] == null || columnValues[0] == DBNull.Value) ? "[" + columnNames[0].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[0], columnValues[0], culture));
 
 				for (int i = 1; i < columnNames.Length; i++)
 				{
@@ -1799,7 +1800,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 						throw new ArgumentException("Argument 'columnNames' must not contain null elements.");
 					}
 					queryBuilder.Append(", ");
-					queryBuilder.Append(EqualsToValue(columnNames[i], columnValues[i], culture));
+					queryBuilder.Append((columnValues[i] == null || columnValues[i] == DBNull.Value) ? "[" + columnNames[i].Replace("]", "]]") + "] = NULL" : EqualsToValue(columnNames[i], columnValues[i], culture));
 				}
 
 				if (filterColumnNames != null)
