@@ -81,7 +81,7 @@ namespace Prism.Runtime.AES.Managers
 			__delayedShowTimer            = new UITimerWorker();
 			__delayedShowTimer.Tick      += new EventHandler(__delayedShowTimer_Elapsed);
 			// If the environment is closed or closing, Init returns without creating anything and
-			// the callers that follow dereference a null control.
+			// the callers that follow check for a null control.
 			__tooltip                     = new PrismTooltip(_env.GetEnvironmentWindow());
 
 			__tooltip.TooltipHidden      += new TooltipHandler(__tooltip_TooltipHidden);
@@ -93,6 +93,11 @@ namespace Prism.Runtime.AES.Managers
 		/// <param name="args">The args.</param>
 		private void Show_Internal(TooltipData args)
 		{
+			if (__tooltip == null)
+			{
+				return;
+			}
+
 			// An immediate show cancels any pending delayed show so it cannot replace this tip
 			// when the timer fires.
 			if (__delayedShowTimer.Enabled)
@@ -190,6 +195,11 @@ namespace Prism.Runtime.AES.Managers
 				Init();
 			}
 
+			if (__tooltip == null)
+			{
+				return;
+			}
+
 			// If the showing tip allows it, the new tip replaces it at once with no delay;
 			// otherwise the visible tip is hidden and the new one waits for the full interval.
 			if (__tooltip.TooltipVisible)
@@ -274,7 +284,7 @@ namespace Prism.Runtime.AES.Managers
 		{
 			// Ignores hidden notices for a tip that has already been replaced, so the newer tip is
 			// not cleared and TooltipHidden is not raised for it.
-			if (__currTip != tooltip)
+			if ((__currTip != null) && (__currTip != tooltip))
 			{
 				return;
 			}
