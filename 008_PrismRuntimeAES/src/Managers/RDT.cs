@@ -278,13 +278,25 @@ namespace Prism.Runtime.AES.Managers
         /// <param name="cmdListener">The CMD listener.</param>
         public void RemoveCommandsListener(ICommandsListener cmdListener)
         {
-            // Entries are keyed by command name, so this only removes something when the DID
-            // happens to equal a command type name.
-            _commandListenerTable.Remove(cmdListener.DocumentDID);
+            // The listener's DID, or its ViewType when no DID is set, is taken out of the entry
+            // of each command name it declares.
+            string[] commandNames = cmdListener.GetCommandNames();
+            string id = cmdListener.DocumentDID != null ? cmdListener.DocumentDID : cmdListener.ViewType;
+            StringCollection tmp = null;
+            for (int i = 0; i < commandNames.Length; i++)
+            {
+                if (_commandListenerTable.TryGetValue(commandNames[i], out tmp))
+                {
+                    tmp.Remove(id);
+                }
+            }
         }
         public void RemoveCommandsListener(string id)
         {
-            _commandListenerTable.Remove(id);
+            foreach (StringCollection ids in _commandListenerTable.Values)
+            {
+                ids.Remove(id);
+            }
         }
         /// <summary>
         /// Removes the document listener.
@@ -292,11 +304,22 @@ namespace Prism.Runtime.AES.Managers
         /// <param name="docListener">The doc listener.</param>
         public void RemoveDocumentListener(IDocumentListener docListener)
         {
-            // This removes the whole collection for each type, not just this listener, so other
-            // listeners of the same type stop being notified too.
+            // Only this listener is taken out of the collection for each type, so other
+            // listeners of the same type keep being notified.
             for (int i = 0; i < docListener.DocumentType.Length; i++)
             {
-                _documentListenerTable.Remove(docListener.DocumentType[i]);
+                DocumentListenerCollection tmp = null;
+                if (!_documentListenerTable.TryGetValue(docListener.DocumentType[i], out tmp)) continue;
+
+                DocumentListenerCollection kept = new DocumentListenerCollection();
+                for (int j = 0; j < tmp.Count; ++j)
+                {
+                    if (tmp[j] != docListener)
+                    {
+                        kept.Add(tmp[j]);
+                    }
+                }
+                _documentListenerTable[docListener.DocumentType[i]] = kept;
             }
         }
 
