@@ -81,9 +81,11 @@ namespace Scheduler
 
             while (nextExecution.CompareTo(lastExecution) < 0)
             {
-                // AddMonths keeps the clamped day, so a day 31 clamped to 28 in February stays on
-                // the 28th in later months.
-                nextExecution = nextExecution.AddMonths(1);
+                // The day is clamped again for each month, so a day 31 run on the 28th in February
+                // is back on the 31st in March.
+                var nextMonth = new DateTime(nextExecution.Year, nextExecution.Month, 1).AddMonths(1);
+                day = Math.Min(Math.Max(_day, 1), DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month));
+                nextExecution = new DateTime(nextMonth.Year, nextMonth.Month, day, _hour, _minute, _second);
             }
 
             return nextExecution;

@@ -50,10 +50,16 @@ namespace Prism.Runtime.AES.Managers.Timelines
             // Throws ArgumentOutOfRangeException if the stored hour, minute or second is out of
             // range.
             DateTime nextExecTime = new DateTime(year, month, day, _hour, _minute, _second);
-            // Steps a month at a time until not earlier than lastExecution. AddMonths clamps to
-            // month end, so the 31st moved past a 30-day month stays on the 30th for later months.
+            // Steps a month at a time until not earlier than lastExecution. The day is clamped to
+            // each month's own length, so the 31st falls on the 30th only in 30-day months.
             // A lastExecution far in the past returns the current month's date at once.
-            for (; (nextExecTime.CompareTo(lastExecution) < 0); nextExecTime = nextExecTime.AddMonths(1)) ;
+            for (int i = 1; (nextExecTime.CompareTo(lastExecution) < 0); i++)
+            {
+                DateTime monthStart = new DateTime(year, month, 1).AddMonths(i);
+                int monthDays = DateTime.DaysInMonth(monthStart.Year, monthStart.Month);
+                nextExecTime = new DateTime(monthStart.Year, monthStart.Month,
+                    Math.Max(1, Math.Min(_day, monthDays)), _hour, _minute, _second);
+            }
 
             return nextExecTime;
         }
