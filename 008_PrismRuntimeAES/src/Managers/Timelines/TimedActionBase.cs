@@ -133,20 +133,27 @@ namespace Prism.Runtime.AES.Managers.Timelines
 
             
             //Derived class body of execution
-            Result result = ExecutionBody();
-
-            //Successful execution.. set it's execution time
-            if (result == Result.SUCCESS)
+            Result result;
+            try
             {
-                // Only a successful run moves the last execution time, so a failed job stays due
-                // and is tried again.
-                _lastExecutionTime = DateTime.Now;
+                result = ExecutionBody();
+
+                //Successful execution.. set it's execution time
+                if (result == Result.SUCCESS)
+                {
+                    // Only a successful run moves the last execution time, so a failed job stays due
+                    // and is tried again.
+                    _lastExecutionTime = DateTime.Now;
+                }
             }
+            finally
+            {
             
-            // These flags are reset only if ExecutionBody returns; an exception leaves the action
-            // marked running and its countdown started, so TimedActions skips it from then on.
-            _isRunning = false;
-            _isCountdownStarted = false;
+                // These flags are reset whether ExecutionBody returns or throws, so TimedActions
+                // can run the action again.
+                _isRunning = false;
+                _isCountdownStarted = false;
+            }
 
             return result;
             
@@ -207,9 +214,8 @@ namespace Prism.Runtime.AES.Managers.Timelines
 
             //ACTION LastExecutionTime & ScheduleInfo
             WriteActionLastExecutionTime(writer);
-            // Throws NullReferenceException when no schedule is set; WriteActionScheduleInfo
-            // tolerates a null schedule.
-            _scheduleInfo.Serialize(writer);
+            // WriteActionScheduleInfo tolerates a null schedule.
+            WriteActionScheduleInfo(writer);
 
 
             //Call Write derived action
