@@ -854,13 +854,13 @@ namespace Prism.Runtime.AES.Serialization
             public bool Contains(string did)
             {
                 PrismNullArgumentException.VerifyNotNullOrEmpty(did, "did");
-                return _table.ContainsKey(did);
+                return _table.ContainsKey(GenerateFilename(did));
             }
 
             public string GetPath(string did)
             {
                 string res = null;
-                if (!_table.TryGetValue(did, out res))
+                if (!_table.TryGetValue(GenerateFilename(did), out res))
                     throw Prism.Runtime.Base.Exceptions.KeyNotFoundException.Generate(did);
                 return res;
             }
