@@ -281,7 +281,8 @@ namespace Prism.Runtime.AES.Serialization
 	        // scans to the end of the stream.
 	        while (!reader.Name.Equals(collectionName))
 	        {
-		        reader.Read();
+		        if (!reader.Read())
+			        break;
 	        }		
 
 	        if (reader.Name.Equals(collectionName))

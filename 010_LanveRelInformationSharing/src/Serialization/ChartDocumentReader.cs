@@ -149,10 +149,11 @@ namespace LanveRel.InformationSharing.Serialization
 			bool standalone = false;
 
 			// Skips forward over any unread nodes until IsStandAlone. If that element is absent,
-			// this loop does not stop on its own.
+			// the loop stops at the end of the stream.
 			while (!reader.Name.Equals("IsStandAlone"))
 			{
-				reader.Read();
+				if (!reader.Read())
+					break;
 			}
 			
 			if (reader.Name.Equals("IsStandAlone"))
@@ -192,7 +193,8 @@ namespace LanveRel.InformationSharing.Serialization
 
 			while (!reader.Name.Equals("GridID"))
 			{
-				reader.Read();
+				if (!reader.Read())
+					break;
 			}
 
 			if (reader.Name.Equals("GridID"))
@@ -243,7 +245,8 @@ namespace LanveRel.InformationSharing.Serialization
 			// ChartType or ComponentsSerialization instead.
 			while (!reader.Name.Equals("ComponentsSerialization") && !reader.Name.Equals("AutoFitText") && !reader.Name.Equals("ChartType") && !reader.Name.Equals("IsStandAlone"))
 			{
-				reader.Read();
+				if (!reader.Read())
+					break;
 			}
 
 			if (reader.Name.Equals("AutoFitText"))
