@@ -71,8 +71,8 @@ namespace Prism.Runtime.AES.Tools
             // For a chain leaf, A, B the order is B selects A, then A selects leaf.
             for (int i = l.Count - 1; i > 0; i--)
             {
-                if (!l[i - 1].ContextDocuments.ContainsKey(l[i].DID))
-                    l[i - 1].UpdateContext(new string[] { l[i].DID });
+                if (!l[i].ContextDocuments.ContainsKey(l[i - 1].DID))
+                    l[i].UpdateContext(new string[] { l[i - 1].DID });
             }
         }
 
