@@ -48,9 +48,9 @@ namespace Prism.Runtime.AES.Tools
         public string GenerateNewKey(Type type)
         {
             PrismNullArgumentException.VerifyNotNull(type, "type");
-            // The key is the full type name plus five digits. Keys from one Random instance can
-            // repeat, and nothing here checks that they are unique.
-            return type.ToString() + _random.Next(_from, _to).ToString();
+            // The key is the full type name plus the 32 hex characters of a new GUID, so keys
+            // do not repeat in practice.
+            return type.ToString() + Guid.NewGuid().ToString("N");
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Prism.Runtime.AES.Tools
         /// <returns>The generated key.</returns>
         public string GenerateNewKey(string prefix)
         {
-            return prefix + _random.Next(_from, _to).ToString();
+            return prefix + Guid.NewGuid().ToString("N");
         }
 
         /// <summary>
