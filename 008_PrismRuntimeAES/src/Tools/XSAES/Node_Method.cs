@@ -36,7 +36,7 @@ namespace Prism.Runtime.AES.Tools.XSAES
                 // and _args stays null, which means a call with no parameters.
                 _args = GetArgs(data.Current);
 
-                if (VerifyArgs(_method.GetParameters(), _args, data) == false)
+                if (VerifyArgs(_method.GetParameters(), _args, data) == true)
                 {
                     return;
                 }
@@ -46,7 +46,7 @@ namespace Prism.Runtime.AES.Tools.XSAES
                 return;
             }
 
-            // This runs only when VerifyArgs passed, so a valid argument list still terminates
+            // This runs only when VerifyArgs failed, so an argument list that does not match terminates
             // with a not-found message and Do never runs.
             data.Terminated = true;
             data.ResultMsg.Append("Method named ");
