@@ -69,12 +69,12 @@ namespace Prism.Runtime.AES.Tools.XSAES
         {
             if (_executeProperty)
             {
-                // The created node is neither stored nor processed, so nothing is executed here.
-                new Node_Property(Environment, _o, _o.GetType().GetProperty(data.Current));
+                // The created node processes the remaining path.
+                new Node_Property(Environment, _o, _o.GetType().GetProperty(data.Current)).Process(data);
             }
             else if (_executeMethod)
             {
-                new Node_Method(Environment, _o, _o.GetType().GetMethod(data.Current));
+                new Node_Method(Environment, _o, _o.GetType().GetMethod(data.Current)).Process(data);
             }
         }
     }
