@@ -40,7 +40,7 @@ namespace Prism.Runtime.AES.Tools.XSAES
 
                 // A read-only property gives a null setter, and the throw that follows is caught
                 // by Process.
-                if (VerifyArgs(_property.GetSetMethod().GetParameters(), _args, data) == false)
+                if (VerifyArgs(_property.GetSetMethod().GetParameters(), _args, data) == true)
                 {
                     return;
                 }
@@ -51,8 +51,8 @@ namespace Prism.Runtime.AES.Tools.XSAES
                 return;
             }
 
-            // As in Node_Method, a set whose arguments check out still terminates here, so only
-            // gets reach Do.
+            // As in Node_Method, a set whose arguments do not check out terminates here, so only
+            // gets and valid sets reach Do.
             data.Terminated = true;
             data.ResultMsg.Append("Property named ");
             data.ResultMsg.Append(data.Current);
