@@ -63,10 +63,10 @@ namespace Prism.Runtime.AES.Windows
             }
 
             // NotifyIcon rejects tooltip text of 64 characters or more, so longer text is cut;
-            // e.g. a 70-character string keeps its first 64.
-            if (text.Length > 64)
+            // e.g. a 70-character string keeps its first 63.
+            if (text.Length > 63)
             {
-                text = text.Substring(0, 64);
+                text = text.Substring(0, 63);
             }
 
             _notifyIcon.Text = text;
