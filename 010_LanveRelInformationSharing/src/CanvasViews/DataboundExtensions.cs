@@ -73,8 +73,8 @@ namespace LanveRel.InformationSharing.CanvasViews
         }
 
         /// <summary>
-        /// Builds a font if any of size, family or text style is present in the style; the
-        /// properties not found stay at 0, null and Normal.
+        /// Builds a font if any of size, family or text style is present in the style; a size
+        /// or family not found is taken from the default font, and a text style not found stays Normal.
         /// </summary>
         public static Font TryGetFont(this DataBoundStyle style, Font defaultFont)
         {
@@ -87,12 +87,23 @@ namespace LanveRel.InformationSharing.CanvasViews
             String family = null;
             TextStyle textStyle = TextStyle.Regular;
 
-            bool getData = style.TryGetValue<float>(StyleProperties.FontSizeProperty, out fontSize);
+            bool hasSize = style.TryGetValue<float>(StyleProperties.FontSizeProperty, out fontSize);
+            bool getData = hasSize;
             getData |= style.TryGetValue<string>(StyleProperties.FontFamilyNameProperty, out family);
             getData |= style.TryGetValue<TextStyle>(StyleProperties.TextStyleProperty, out textStyle);
 
             if (getData)
             {
+                if (!hasSize && defaultFont != null)
+                {
+                    fontSize = defaultFont.Size;
+                }
+
+                if (family == null && defaultFont != null)
+                {
+                    family = defaultFont.Name;
+                }
+
                 return GdiFontService.GetFont(family, fontSize, textStyle.ToFontStyle());
             }
 

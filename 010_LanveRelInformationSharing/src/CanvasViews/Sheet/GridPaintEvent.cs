@@ -99,15 +99,17 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     TextStyle currStyle = TextStyle.Regular;
 
                     // The three lookups are joined with |=, so a font is built if any one property
-                    // is found. The others keep their defaults: size 0, a null family name and a
-                    // regular style.
-                    bool hasStyleInformation = _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.FontSizeProperty, out currSize);
+                    // is found. A size or family not found is taken from the range style's font (or
+                    // the default font); a text style not found stays regular.
+                    bool hasSize = _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.FontSizeProperty, out currSize);
+                    bool hasStyleInformation = hasSize;
                     hasStyleInformation |= _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.FontFamilyNameProperty, out currFontName);
                     hasStyleInformation |= _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.TextStyleProperty, out currStyle);
 
                     if (hasStyleInformation)
                     {
-                        return GdiFontService.GetFont(currFontName, currSize, TextStyles.ToFontStyle(currStyle));
+                        Font defaultFont = _currStyle == null ? DrawingConstants.DefaultFont : _currStyle.TextFont;
+                        return GdiFontService.GetFont(currFontName ?? defaultFont.Name, hasSize ? currSize : defaultFont.Size, TextStyles.ToFontStyle(currStyle));
                     }
                 }
 
