@@ -32,12 +32,12 @@ namespace LanveRel.InformationSharing.CanvasViews
     public class GridThemeDefinition : CustomThemeDefinition, IThemeTemplate
     {
         /// <summary>
-        /// These constant values are not matched to their names: BorderDef holds "font" and FontDef
-        /// holds "border".
+        /// These constant values match their names: BorderDef holds "border" and FontDef
+        /// holds "font".
         /// </summary>
         public const string BodyColorDef = "body";
-        public const string BorderDef = "font";
-        public const string FontDef = "border";
+        public const string BorderDef = "border";
+        public const string FontDef = "font";
         /// <summary>
         /// class name
         /// </summary>
