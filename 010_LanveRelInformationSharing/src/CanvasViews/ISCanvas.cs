@@ -300,9 +300,9 @@ namespace LanveRel.InformationSharing.CanvasViews
         {
             Edge edge = GetEdge(previousEdge);
             // When the old edge is not on the canvas but the new one already is, the update has
-            // already been applied, so nothing is done. When neither is found, edge is null and
-            // reading edge.EID throws.
-            if (edge == null && GetEdge(newEdge) != null) return;
+            // already been applied, so nothing is done. When neither is found, there is no EID
+            // to reuse, so nothing is done either.
+            if (edge == null) return;
 
             RemoveEdgesFromCanvas(new EdgeData[] { previousEdge });
             AddEdgeToCanvas(newEdge, edge.EID);
@@ -516,11 +516,10 @@ namespace LanveRel.InformationSharing.CanvasViews
             // Used to prevent redundant commands when update are made behind an Edge selection change.
             if (_freezeCommandExecution || Updating) return;
 
-            // The freeze flag is set before the Children check below, so an edge outside the page
-            // returns with the flag still set and later canvas events skip their commands until
-            // another handler clears it.
-            _freezeCommandExecution = true;
+            // The freeze flag is set after the Children check below, so an edge outside the page
+            // returns without leaving the flag set.
             if (!_currpage.Children.ContainsKey(e.Edge.EID)) return;
+            _freezeCommandExecution = true;
 
             if (e.Edge.Selected)
             {
