@@ -83,7 +83,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Integration
             // Subscribing on open and unsubscribing on close keeps at most one handler attached
             // while the popup is shown, and none once it is closed.
             if (IsOpen)
+            {
+                _isEnvironmentActive = true;
                 (_env.GetEnvironmentWindow() as Form).Deactivate += HandleApplicationDeactivation;
+            }
             else
                 (_env.GetEnvironmentWindow() as Form).Deactivate -= HandleApplicationDeactivation;
         }
