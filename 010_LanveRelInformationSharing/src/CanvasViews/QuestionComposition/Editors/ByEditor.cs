@@ -330,7 +330,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
         /// <summary>
         /// Gets a value indicating whether an assignment is to be done for the editor.
         /// </summary>
-        public override bool IsAssigned { get { return oMVElements.Count == 0; } }
+        public override bool IsAssigned { get { return oMVElements.Count > 0; } }
         /// <summary>
         /// Implements the behavior of the editor while unassigning one or more objects from it.
         /// </summary>
