@@ -94,7 +94,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 				return;
 
 			// Size editors always contain a little padding (for margins)
-			int comboX	= (this.Width - oCombo.Width - 4);
+			int comboX	= IsRightToLeft() ? 2 : (this.Width - oCombo.Width - 4);
 			oCombo.X	= comboX;
 			oCaption.Width = this.Width;
 		}
@@ -315,7 +315,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 				return;
 
 			// Size editors always contain a little padding (for margins)
-			int comboX = (this.Width - oCombo.Width - 4);
+			int comboX = IsRightToLeft() ? 2 : (this.Width - oCombo.Width - 4);
 			oCombo.X	= comboX;
 
 			UpdateMinWidth ();

@@ -44,8 +44,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
           // editor leaves no undo entry.
           UnAssign();
       }
-      // The text box is right-aligned again after the width set above changes its size.
-      oTextBox.X = Width - oTextBox.Width - 4;
+      // The text box is right-aligned again (left in right-to-left mode) after the width set above changes its size.
+      oTextBox.X = IsRightToLeft() ? 2 : Width - oTextBox.Width - 4;
     }
 
     protected override void OnEnableChanged(EventArgs e)
@@ -59,7 +59,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
       if (oTextBox == null)
         return;
 
-      int left = Width - oTextBox.Width - 4;
+      int left = IsRightToLeft() ? 2 : Width - oTextBox.Width - 4;
       oTextBox.X = left;
     }
 
