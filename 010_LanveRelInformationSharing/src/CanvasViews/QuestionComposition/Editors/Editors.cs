@@ -512,7 +512,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 			
 public override ItemsCollection ContextMenu		{ get { return null; } }
 		public override EditorTypes EditorType	{ get { return EditorTypes.Members; } }
-		public override bool IsAssigned					{ get { return oList.Items.Count == 0; } }
+		public override bool IsAssigned					{ get { return oList.Items.Count > 0; } }
 
 		#endregion // Properties
 
