@@ -151,7 +151,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 
         internal override bool Equals(OperatorBase val)
         {
-            AssignableCollection valMembers = MemberSelection;
+            AssignableCollection valMembers = ((val.Parameters[0].Value.AsIAssignable as HasValueFunction).Parameters["Measured Value"].Value.AsIAssignable as MeasuredValue).Parameters["Measured Value Members"].Value.GetValuesWithWrappers;
             // Both selections null counts as equal, and exactly one null counts as different.
             // After that, the members are compared by reference, in order.
             if (valMembers != null && _memberSummery.MemberSelection == null 
