@@ -102,9 +102,9 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
 
             oBorderPen = oMouseOverPen = CPens.ElementBorder;
             Assign(andOperator);
-            // Assign has already filled oCriterias here. The extra 16 is the two cHDistance
-            // margins.
-            oSize.Width = oCriterias.FirstElement.Width + 16;
+            // Assign has normally filled oCriterias here, but it may leave it empty. The extra 16
+            // is the two cHDistance margins.
+            oSize.Width = (oCriterias.IsEmpty ? 0 : oCriterias.FirstElement.Width) + 16;
 
             oAndButton = new SITextElement(canvas);
             oAndButton.Text = "And";
@@ -452,7 +452,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
             }
             for (int i = 0; i < val.Parameters[0].Value.Count; i++) {
                 OperatorBase op = val.Parameters[0].Value[i] as OperatorBase;
-                if (!(oCriterias[op.UniqueID] as CriteriaElementBase).Equals(op)) return false;
+                CriteriaElementBase criteria = oCriterias[op.UniqueID] as CriteriaElementBase;
+                if (criteria == null || !criteria.Equals(op)) return false;
             }
             return true;
         }
