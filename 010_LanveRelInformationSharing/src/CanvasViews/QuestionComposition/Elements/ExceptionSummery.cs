@@ -374,10 +374,9 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 {
                     if( s.IsCustomGroup )
                     {
-                        // A dropped custom group is converted to its slicer tagged with this
-                        // caption, so Update shows its member list and the drop is reported as a
-                        // slicer rather than a set.
-                        s.Slicer .Caption = "MEASURED_VALUE_MEMBERSLICER";
+                        // A custom group is offered as its slicer; DragDrop tags it so Update
+                        // shows its member list and the drop is reported as a slicer rather
+                        // than a set.
                         _draggedAssignable = s.Slicer ;
                     }
                     else
@@ -409,8 +408,14 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 
         public void DragDrop(DragData dd, Point mousePos)
         {
-            // The preview already set _assignable in DragEnter, so the drop only clears the drag
-            // state and reports the current assignment.
+            // The preview already set _assignable in DragEnter; a custom group's slicer is tagged
+            // here, then the drop clears the drag state and reports the current assignment.
+            Set s = dd.Data as Set;
+            if (s != null && s.IsCustomGroup && _assignable == s.Slicer)
+            {
+                s.Slicer.Caption = "MEASURED_VALUE_MEMBERSLICER";
+                Update(_assignable);
+            }
             _assignableBackup = null;
             _draggedAssignable = null;
             if (SelectionChanged != null)
