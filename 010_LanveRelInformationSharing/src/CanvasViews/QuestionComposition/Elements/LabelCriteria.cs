@@ -368,7 +368,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 			}
 
 			string textStr = String.Empty;
-			IAssignable textCompValue = CriteriaDocument.GetValueCriteriaTermParameterValue(val);
+			IAssignable textCompValue = CriteriaDocument.GetLabelCriteriaTermParameterValue(val);
 			if (textCompValue != null)
 			{
 				textStr = textCompValue.ToString();
