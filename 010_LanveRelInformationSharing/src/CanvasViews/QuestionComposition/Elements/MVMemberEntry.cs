@@ -178,7 +178,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements {
       int tmpHeight = this.oMembersTextElement.Height;
       this.oMembersTextElement.Width = MembersElementWidth;
       if(tmpHeight != this.oMembersTextElement.Height) {
-        this.Height = tmpHeight + cVDistance * 2;
+        this.Height = this.oMembersTextElement.Height + cVDistance * 2;
       }
       if(_filterBtn != null) {
         _filterBtn.Location = FilterButtonLocation;
