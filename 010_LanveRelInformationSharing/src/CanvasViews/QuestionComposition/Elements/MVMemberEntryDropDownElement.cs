@@ -967,8 +967,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 image = ISImages.GetMemberImageSmall(members[0]);
                 node = new TreeNode(members[i].Caption, image, members[i]);
                 node.Type = _MemberNodeType;
-                // Checked here by UniqueName, while other paths match on UniqueID.
-                if (oSelection != null && oSelection.Contains(members[i].UniqueName))
+                // Checked here by UniqueID, as the other paths match.
+                if (oSelection != null && oSelection.Contains(members[i].UniqueID))
                 {
                     node.Checked = true;
                 }
@@ -1098,11 +1098,11 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                 this._applyClicked(this, EventArgs.Empty);
             }
 
-            if (!(this.Canvas is ElementContainer))
+#pragma warning disable 618
+            if (!(this.Canvas is ElementContainer) || !((this.Canvas as ElementContainer).Parent is PopupForm))
             {
                 return;
             }
-#pragma warning disable 618
             ((this.Canvas as ElementContainer).Parent as PopupForm).ParentCanvas.ClosePopupForm();
 #pragma warning restore 618
         }
