@@ -97,9 +97,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             {
                 if (i > 0)
                 {
-                    // This reassigns the Y of the previous entry from its own Bottom, not from the
-                    // entry above it, so it moves that entry rather than restacking the list.
-                    this.oMemberEntries[i - 1].Y = this.GetMemberEntry(i - 1).Bottom + cVDistance;
+                    // Each entry is placed cVDistance below the bottom of the entry above it.
+                    this.oMemberEntries[i].Y = this.GetMemberEntry(i - 1).Bottom + cVDistance;
                 }
                 this.oMemberEntries[i].UpdateSubElements();
             }
@@ -128,9 +127,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 
             List<IDimension> dimensions = Orgenizer.GetVisibleDimensions(dSource, delegate(IDimension d) 
             {
-                // The filter is checked against UniqueName, while the single-dimension overload
-                // keys the dictionary by UniqueID.
-                return (filteredDimensions == null || (filteredDimensions != null && !filteredDimensions.ContainsKey(d.UniqueName)));
+                // The filter is checked against UniqueID, the key both callers use.
+                return (filteredDimensions == null || (filteredDimensions != null && !filteredDimensions.ContainsKey(d.UniqueID)));
             }).ToList();
             Dictionary<IDimension, string> uniqueDimensionscaptions = MetadataCaptions.ResolveUniqueDimensionsCaptions(dimensions);
 
