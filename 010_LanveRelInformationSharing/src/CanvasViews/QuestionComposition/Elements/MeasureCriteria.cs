@@ -467,6 +467,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             if ((op is LessThanOperator) && (visualOp is Smaller)) return true;
             if ((op is GreaterThanOrEqualToOperator) && (visualOp is LargerOrEqual)) return true;
             if ((op is LessThanOrEqualToOperator) && (visualOp is SmallerOrEqual)) return true;
+            if ((op is NotEqualsToOperator) && (visualOp is NotEqual)) return true;
 
             return false;
         }
@@ -508,7 +509,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 
                 // The number comparison parses the box text. Validation keeps that text numeric or
                 // a placeholder link.
-                if (((StaticNumber)param1Value).Equals(double.Parse(RightAsTextBox.Text)))
+                double rightNumber;
+                if (double.TryParse(RightAsTextBox.Text, out rightNumber) && ((StaticNumber)param1Value).Equals(rightNumber))
                 {
                     return true;
                 }
@@ -670,8 +672,10 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
         {
             base.OnSizeChanged(e);
             // The popup sits 2px beyond the right element's top-right corner. With Right 500, Top
-            // 8 and an 8x8 area, it is placed at (490, -2). This reads oRightElement, so it
-            // assumes a right element already exists when the size changes.
+            // 8 and an 8x8 area, it is placed at (490, -2). With no right element yet, the popup
+            // area is left where it is.
+            if (oRightElement == null)
+                return;
             oRightElementPopupArea.Location = new Point(
                             oRightElement.Right - 2 - oRightElementPopupArea.Width,
                             oRightElement.Top - 2 - oRightElementPopupArea.Height);
