@@ -214,7 +214,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             if (!SelectedItems.IsEmpty)
             {
                 currentMeasure = SelectedItems[0].Tag as IMember;
-                currentMeasureUID = currentMeasure.UniqueID;
+                currentMeasureUID = currentMeasure.UniqueName;
             }
 
             // For an Abacus provider only the calculated measures are listed, at the top level;
