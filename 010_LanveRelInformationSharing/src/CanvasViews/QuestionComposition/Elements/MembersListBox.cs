@@ -218,13 +218,14 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 
         public override void DragDropped(Prism.Runtime.Common.DragAndDrop.DragData dd)
         {
-            if (dd.Data is TextualListItem[])
+            if (dd.Data is TextualListItem[] && !_movedInternally)
             {
                 // Items dragged out of this list are removed here; the removal raises
                 // OnItemsRemoved, which records the change as an undoable command.
                 Items.Remove(dd.Data as TextualListItem[]);
             }
 
+            _movedInternally = false;
             ClearSelection();
             oSelectionBackup = null;
 
@@ -239,6 +240,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 
         bool _lastDragResult;
         DragData _dragDataCache;
+        bool _movedInternally;
 
         public override bool AllowDrop(DragData dd, Point mousePos)
         {
@@ -298,6 +300,22 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
             // becomes 3 and index -1 becomes 0.
             index = Math.Min(Math.Max(index, 0), oFilledRowsCount);
             TextualListItem[] dropB = null;
+
+            if (data is TextualListItem[] && dd.DragSource == this)
+            {
+                // A reorder within this list removes the originals first and shifts the index
+                // past the rows that were taken out above it.
+                TextualListItem[] moved = data as TextualListItem[];
+                int before = 0;
+                for (int i = 0; i < index; i++)
+                {
+                    if (Array.IndexOf(moved, Items[i]) >= 0)
+                        before++;
+                }
+                Items.Remove(moved);
+                index -= before;
+                _movedInternally = true;
+            }
 
             if (data is TextualListItem[])
             {
