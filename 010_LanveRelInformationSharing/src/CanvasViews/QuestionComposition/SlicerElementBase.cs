@@ -428,6 +428,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition
 
         protected override void DrawObjectBorder(ExtendedGraphics eg)
         {
+            if (oConfiguration == null) return;
+
             // The separator line is drawn exactly at HeaderBottom, which is the same value the
             // back gradient uses for its first stop.
             if (oConfiguration.DrawHeader)
