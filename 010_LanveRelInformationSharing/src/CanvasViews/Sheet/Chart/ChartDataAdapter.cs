@@ -232,14 +232,17 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                             if (range.Value != null && !range.Value.Equals(string.Empty) && range2.Value != null && !range2.Value.Equals(string.Empty))
                             {
                                 double firstValue;
+                                double secondValue;
 
                                 // A failed parse leaves 0, so text that is not a number plots as
                                 // zero and not as empty.
                                 double.TryParse(valueRange.UnMaskedValue, NumberStyles.Number | NumberStyles.AllowExponent,
                                     CommonConstants.Serialization_Culture.NumberFormat, out firstValue);
+                                double.TryParse((range2 as ValueRange).UnMaskedValue, NumberStyles.Number | NumberStyles.AllowExponent,
+                                    CommonConstants.Serialization_Culture.NumberFormat, out secondValue);
                                 point = CreateDatePoint(axisLabel, false, index.ToString(), (rectCol.Height + i).ToString(),
                                     curIndex.ToString(), valueRange);
-                                point.YValues = new[] { firstValue };
+                                point.YValues = new[] { firstValue, secondValue };
                                 oSeriesCollection[i].Points.Add(point);
                             }
                             else
