@@ -151,9 +151,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
 
             public bool Contains(string key)
             {
-                // The key is matched as given, without lower-casing, so only an all-lower-case key
-                // can match a stored one.
-                return oHashItems.Contains(key);
+                // The key is lower-cased before matching, as stored keys are lower-cased.
+                return oHashItems.Contains(key.ToLower());
             }
         #endregion
         #region this
@@ -177,9 +176,16 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     {
                         throw new ArgumentNullException("InfoSourceConnection cant be null!");
                     }
-                    // Only the list slot is replaced; the key and dimension tables still point to
-                    // the item that was there before.
+                    // The list slot and the key and dimension tables all move to the new item.
+                    ChartEditorDataItem old = (ChartEditorDataItem)oItems[index];
+                    oHashItems.Remove(old.UniqueID.ToLower());
                     oItems[index] = value;
+                    RemoveDimensionality(old);
+                    oHashItems[value.UniqueID.ToLower()] = value;
+                    if (!oDimensionalityItems.Contains(value.Slicer.Dimensionality))
+                    {
+                        oDimensionalityItems.Add(value.Slicer.Dimensionality, value);
+                    }
 
                 }
             }
@@ -218,9 +224,27 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                 // the dimension lookup would otherwise still find an item that is no longer
                 // listed.
                 oHashItems.Remove(item.UniqueID.ToLower());
-                // The dimension entry is removed even when another remaining item shares this
-                // dimension, so that item is then no longer found by dimension.
-                oDimensionalityItems.Remove(item.Slicer.Dimensionality);
+                // The dimension entry passes to another remaining item that shares this
+                // dimension, if there is one.
+                RemoveDimensionality(item);
+            }
+
+            private void RemoveDimensionality(ChartEditorDataItem item)
+            {
+                object dimensionality = item.Slicer.Dimensionality;
+                if (oDimensionalityItems[dimensionality] != (object)item)
+                {
+                    return;
+                }
+                oDimensionalityItems.Remove(dimensionality);
+                foreach (ChartEditorDataItem other in oItems)
+                {
+                    if (object.Equals(other.Slicer.Dimensionality, dimensionality))
+                    {
+                        oDimensionalityItems.Add(dimensionality, other);
+                        break;
+                    }
+                }
             }
 
             public void Remove(string key)
@@ -235,11 +259,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
             ChartEditorDataItem item=(ChartEditorDataItem)oHashItems[keyLower];
                     
                     oHashItems.Remove(keyLower);
+                    oItems.Remove(item);
                     if (item != null)
                     {
-                        oDimensionalityItems.Remove(item.Slicer.Dimensionality);
+                        RemoveDimensionality(item);
                     }
-                    oItems.Remove(item);
 
             }
         #endregion
@@ -248,8 +272,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
             {
                 string unitKey = member.UniqueID.ToLower();
                 oHashItems.Remove(unitKey);
-                oDimensionalityItems.Remove(member.Slicer.Dimensionality);
                 oItems.Remove(member);
+                RemoveDimensionality(member);
             }
 
         ///Inserts Element in the last position
