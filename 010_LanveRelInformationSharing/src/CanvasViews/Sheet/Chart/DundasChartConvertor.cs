@@ -456,9 +456,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     doc.SeriesBackHatchStyle = (int)((DataPointAttributes)chart.Series[iSeriesCount]).BackHatchStyle;
                     doc.SeriesBorderWidth = ((DataPointAttributes)chart.Series[iSeriesCount]).BorderWidth;
                     doc.SeriesShadowColor = chart.Series[iSeriesCount].ShadowColor;
-                    // This overwrites the chart-level BackGradientEndColor read at the start of
-                    // the method with the series value.
-                    doc.BackGradientEndColor = ((DataPointAttributes)chart.Series[iSeriesCount]).BackGradientEndColor;
+                    // The series gradient end colour is kept apart from the chart-level
+                    // BackGradientEndColor read at the start of the method.
+                    doc.SeriesBackGradientEndColor = ((DataPointAttributes)chart.Series[iSeriesCount]).BackGradientEndColor;
                     doc.SeriesShadowOffset = chart.Series[iSeriesCount].ShadowOffset;
                     doc.MarkerSize = ((DataPointAttributes)chart.Series[iSeriesCount]).MarkerSize;
                     // int.Parse throws if the attribute is missing or not a whole number. The
@@ -560,10 +560,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     doc.X2AxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisX2.MajorGrid.LineWidth;
                     doc.YAxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisY.MajorGrid.LineWidth;
                     doc.Y2AxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisY2.MajorGrid.LineWidth;
-                    doc.XAxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisX.MinorGrid.LineWidth;
-                    doc.X2AxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisX2.MinorGrid.LineWidth;
-                    doc.YAxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisY.MinorGrid.LineWidth;
-                    doc.Y2AxisMajorGridLinesThickness = chart.ChartAreas[iAreaCount].AxisY2.MinorGrid.LineWidth;
                     doc.XAxisMajorGridLinesDrawStyle = (int)chart.ChartAreas[iAreaCount].AxisX.MajorGrid.LineStyle;
                     doc.X2AxisMajorGridLinesDrawStyle = (int)chart.ChartAreas[iAreaCount].AxisX2.MajorGrid.LineStyle;
                     doc.YAxisMajorGridLinesDrawStyle = (int)chart.ChartAreas[iAreaCount].AxisY.MajorGrid.LineStyle;
@@ -1120,22 +1116,22 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
                     diffDic.Add("Y2AxisMajorGridLinesThickness", chart.ChartAreas["Default"].AxisY2.MajorGrid.LineWidth.ToString());
                 }
 
-                if (doc.XAxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisX.MinorGrid.LineWidth)
+                if (doc.XAxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisX.MinorGrid.LineWidth && !diffDic.Contains("XAxisMajorGridLinesThickness"))
                 {
                     diffDic.Add("XAxisMajorGridLinesThickness", chart.ChartAreas["Default"].AxisX.MinorGrid.LineWidth.ToString());
                 }
 
-                if (doc.X2AxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisX2.MinorGrid.LineWidth)
+                if (doc.X2AxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisX2.MinorGrid.LineWidth && !diffDic.Contains("X2AxisMajorGridLinesThickness"))
                 {
                     diffDic.Add("X2AxisMajorGridLinesThickness", chart.ChartAreas["Default"].AxisX2.MinorGrid.LineWidth.ToString());
                 }
 
-                if (doc.YAxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisY.MinorGrid.LineWidth)
+                if (doc.YAxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisY.MinorGrid.LineWidth && !diffDic.Contains("YAxisMajorGridLinesThickness"))
                 {
                     diffDic.Add("YAxisMajorGridLinesThickness", chart.ChartAreas["Default"].AxisY.MinorGrid.LineWidth.ToString());
                 }
 
-                if (doc.Y2AxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisY2.MinorGrid.LineWidth)
+                if (doc.Y2AxisMajorGridLinesThickness != chart.ChartAreas["Default"].AxisY2.MinorGrid.LineWidth && !diffDic.Contains("Y2AxisMajorGridLinesThickness"))
                 {
                     diffDic.Add("Y2AxisMajorGridLinesThickness", chart.ChartAreas["Default"].AxisY2.MinorGrid.LineWidth.ToString());
                 }
