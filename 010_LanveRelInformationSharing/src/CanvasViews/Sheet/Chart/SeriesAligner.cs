@@ -30,9 +30,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
             {
                 if (s.Points.Count != series.Points.Count)
                     return false;
-                // Reads the key "Aligned", while AlignSeries writes the key "ALIGNED" on the
-                // series, so this check relies on the attribute lookup matching those two keys.
-                if (s[ALIGNATTRIBUTE] != null)
+                // Reads the key "ALIGNED", which AlignSeries writes on the series.
+                if (s["ALIGNED"] != null)
                 {
                     forcedAligned = true;
                     return true;
