@@ -125,7 +125,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     }
                 }
 
-                dpoint.SetBorderColor(Color.Empty);
+                // Clearing the border above also clears the marker border, so an explicit
+                // marker border is set again.
+                if (markerBorder != default(System.Windows.Media.Color))
+                    dpoint.SetMarkerBorderColor(markerBorder.ConvertToGdi());
             }
 
             double markerSize;
