@@ -28,7 +28,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             base(host, ElementMenuGroups.Settings | ElementMenuGroups.Data)
         {
             // On a read-only chart no item fields are created, so they stay null afterwards;
-            // UpdateItems guards only _showTooltips against that.
+            // UpdateItems returns early when they are missing.
             if (!host.ReadOnly)
             {
                 _showTooltips = new PrismContextMenuItem(
@@ -207,8 +207,12 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             base.UpdateItems();
 
-            // _switchAxes and the other item fields are null on a read-only chart, so the
-            // assignments below assume a writable host.
+            if (_switchAxes == null)
+            {
+                return;
+            }
+
+            // Past the check above the item fields exist, as the host is writable.
             ChartDocument _chartDocument = (ChartDocument)_host;
             DataSourceDocument sourceDocument = (_host as ChartDocument).DataSourceDocument;
 
