@@ -400,7 +400,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet {
                     if (oSelectedChartObject is CustomLabel) {
                         // The axis is looked up by name so the chart's own Axis instance is
                         // changed, not the one the label returned.
-                        labelsRelatedAxis = GetAxisFromName((oSelectedChartObject as CustomLabel).GetAxis().Name);
+                        Axis labelAxis = (oSelectedChartObject as CustomLabel).GetAxis();
+                        if (labelAxis == null)
+                            break;
+                        labelsRelatedAxis = GetAxisFromName(labelAxis.Name);
                     } else {
                         labelsRelatedAxis = oSelectedChartObject as Axis;
                     }
@@ -413,11 +416,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet {
                         this.oChartDoc.ContextCommands["DecreaseDecimal"].Enabled = (newValue > 0);
                         decimals = newValue;
                     } else {
-                        // With no format yet, the first step gives "N1". A decrease would give
-                        // "N-1", while DecreaseDecimal still stays enabled.
-                        labelsRelatedAxis.LabelStyle.Format = "N" + val;
-                        decimals = val;
-                        this.oChartDoc.ContextCommands["DecreaseDecimal"].Enabled = true;
+                        // With no format yet, the first step gives "N1". A decrease gives "N0",
+                        // and DecreaseDecimal is then disabled.
+                        decimals = Math.Max(val, 0);
+                        labelsRelatedAxis.LabelStyle.Format = "N" + decimals;
+                        this.oChartDoc.ContextCommands["DecreaseDecimal"].Enabled = (decimals > 0);
                     }
                     // The value mask for the matching Y axis is kept in step with the label
                     // format. An existing mask is cast to NumberMask, so it must be a number mask.
