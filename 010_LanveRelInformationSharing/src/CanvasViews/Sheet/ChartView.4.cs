@@ -43,7 +43,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         oAxis.LabelStyle.Format = sFormat;
                     }
                     else
-                        oAxis.LabelStyle.Format = "N2";
+                        oAxis.LabelStyle.Format = "P2";
                     // Only Y and Y2 get a value mask; a mask is replaced only when it is missing
                     // or of another category, so an existing percent mask keeps its own decimals.
                     if (oAxis.Type == AxisName.Y2)
