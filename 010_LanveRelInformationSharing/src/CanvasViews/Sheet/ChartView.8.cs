@@ -245,10 +245,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 									}
 									else
 									{
-										if (htr.Object is DataPoint)
+										if (htr.Object is LegendItem||htr.Object is DataPoint)
 										{
 											oChartDoc.ContextCommands["IncreaseDecimal"].Enabled=true;
-											int iDecimals=DataLabelsEditor.GetDecimals((htr.Object as DataPoint).Label);
+											int iDecimals=DataLabelsEditor.GetDecimals(Series[k].Points[htr.PointIndex].Label);
 											oChartDoc.ContextCommands["DecreaseDecimal"].Enabled=iDecimals>0;
 										}
 										else
