@@ -307,6 +307,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet {
             // An explicit axis Interval takes precedence; the label style interval is used only
             // when the axis Interval is zero.
             double delta = (yAxis.Interval == 0) ? yAxis.LabelStyle.Interval : yAxis.Interval;
+            if (delta <= 0) return;
             
             // The mask is passed by ref so that a newly created number mask is stored back on the
             // document and reused on the next update.
@@ -321,7 +322,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet {
             // Steps from the axis minimum to its maximum by one interval, giving one label per
             // tick. Each label spans half an interval on either side of its tick, so with min 0,
             // max 100 and delta 20 the label for 40 covers 30 to 50. If both Interval and
-            // LabelStyle.Interval are zero, delta is zero and the loop never ends.
+            // LabelStyle.Interval are zero, the method returns above and the chart's own labels are kept.
             for (double l = min; l <= max; l += delta) {
                 double from = l - delta / 2;
                 double to = l + delta / 2;
