@@ -475,7 +475,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 else if (oSelectedChartObject is CustomLabel)
                 {
                     CustomLabel customLabel = oSelectedChartObject as CustomLabel;
-                    font = customLabel.GetAxis().LabelStyle.Font;
+                    if (customLabel.GetAxis() != null)
+                        font = customLabel.GetAxis().LabelStyle.Font;
                 }
                 else if (oSelectedChartObject is ChartArea)
                 {

@@ -31,6 +31,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     {
                         // A CustomLabel selection is mapped to the matching axis of the first
                         // chart area by name.
+                        if ((oSelectedChartObject as CustomLabel).GetAxis() == null)
+                            return null;
                         oAxis = GetAxisFromName((oSelectedChartObject as CustomLabel).GetAxis().Name);
                     }
                     if (!string.IsNullOrEmpty(oAxis.LabelStyle.Format))
@@ -131,6 +133,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     }
                     else
                     {
+                        if ((oSelectedChartObject as CustomLabel).GetAxis() == null)
+                            return null;
                         oAxis = GetAxisFromName((oSelectedChartObject as CustomLabel).GetAxis().Name);
                     }
                     if (!string.IsNullOrEmpty(oAxis.LabelStyle.Format))
@@ -206,6 +210,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     }
                     else
                     {
+                        if ((oSelectedChartObject as CustomLabel).GetAxis() == null)
+                            return null;
                         oAxis = GetAxisFromName((oSelectedChartObject as CustomLabel).GetAxis().Name);
                     }
                     if (!string.IsNullOrEmpty(oAxis.LabelStyle.Format))

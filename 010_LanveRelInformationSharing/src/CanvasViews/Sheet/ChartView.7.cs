@@ -138,7 +138,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             Drawing.Graphics g = eg.Graphics;
             // The handle pen is fetched from the shared pen cache and is never disposed here.
             Drawing.Pen blue = Runtime.Common.Drawing.CPens.GetPen(0, Drawing.Color.Blue);
-            if (oSelectedChartObject is Dundas.Charting.WinControl.Axis || oSelectedChartObject is Dundas.Charting.WinControl.CustomLabel)
+            if (oSelectedChartObject is Dundas.Charting.WinControl.Axis || oSelectedChartObject is Dundas.Charting.WinControl.CustomLabel && (oSelectedChartObject as Dundas.Charting.WinControl.CustomLabel).GetAxis() != null)
             {
                 Dundas.Charting.WinControl.Axis selectedAxis = null;
                 if (oSelectedChartObject is Dundas.Charting.WinControl.Axis)

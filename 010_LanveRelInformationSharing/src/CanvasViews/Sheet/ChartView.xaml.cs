@@ -47,8 +47,28 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 {
                     // additionalData is a series name here; a name not present in Series fails at
                     // this indexer.
-                    oOldValue = (Series[additionalData] as DataPointAttributes).Font;
-                    (Series[additionalData] as DataPointAttributes).Font = cmd.ModifyFont((Series[additionalData] as DataPointAttributes).Font);
+                    Series oSeries = Series[additionalData];
+                    int pointIndex;
+                    if (!int.TryParse(additionalData2, out pointIndex))
+                    {
+                        oOldValue = (Series[additionalData] as DataPointAttributes).Font;
+                        (Series[additionalData] as DataPointAttributes).Font = cmd.ModifyFont((Series[additionalData] as DataPointAttributes).Font);
+                    }
+                    else
+                    {
+                        bool isPie = oSeries.Type == SeriesChartType.Pie || oSeries.Type == SeriesChartType.Doughnut;
+                        for (int i = 0; i < oSeries.Points.Count; i++)
+                        {
+                            if (isPie || i == pointIndex)
+                            {
+                                if (i == 0 || !isPie)
+                                {
+                                    oOldValue = (oSeries.Points[i] as DataPointAttributes).Font;
+                                }
+                                (oSeries.Points[i] as DataPointAttributes).Font = cmd.ModifyFont((oSeries.Points[i] as DataPointAttributes).Font);
+                            }
+                        }
+                    }
                 }
                 else if (enumType == ChartElementType.AxisLabels)
                 {
@@ -100,10 +120,12 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 case ChartElementType.AxisLabels:                
                 case ChartElementType.Axis:
                     // With no hit-test result the selection came from elsewhere, and the selected
-                    // object is expected to be a CustomLabel.
+                    // object is expected to be a CustomLabel or an Axis.
                     if(oSelectedHitTestChartObject==null)
                     {
-                        axis = GetAxisFromName((oSelectedChartObject as Dundas.Charting.WinControl.CustomLabel).GetAxis().Name);
+                        if (oSelectedChartObject is Dundas.Charting.WinControl.CustomLabel && (oSelectedChartObject as Dundas.Charting.WinControl.CustomLabel).GetAxis() == null)
+                            break;
+                        axis = GetAxisFromName(oSelectedChartObject is Dundas.Charting.WinControl.CustomLabel ? (oSelectedChartObject as Dundas.Charting.WinControl.CustomLabel).GetAxis().Name : (oSelectedChartObject as Axis).Name);
                         
                         // Saved so autofit can be put back after the font is assigned, unless the
                         // user agreed to drop it.
@@ -144,6 +166,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     {
                         // The condition tests oSelectedChartObject, but the label is taken from
                         // the hit-test result.
+                        if ((oSelectedHitTestChartObject.Object as CustomLabel).GetAxis() == null)
+                            break;
                         axis = GetAxisFromName((oSelectedHitTestChartObject.Object as CustomLabel).GetAxis().Name);
                         
                         bool oldAutofit = axis.LabelsAutoFit;
@@ -250,9 +274,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         (oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.LabelStyle).Font = cmd.ModifyFont((oSelectedHitTestChartObject.Object as Dundas.Charting.WinControl.LabelStyle).Font);
                     }
                     
-                    // Holds only the series name; a replay sets the font on the series itself, not
-                    // on each point or label.
-                    cmd.CustomContext = ((int)oSelectedChartElementType).ToString() + SEPERATE_CHARS + oSelectedHitTestChartObject.Series.Name;
+                    // Holds the series name and, for a data point, its index; a replay sets the font
+                    // on that point (every point for pie charts), and otherwise on the series itself.
+                    cmd.CustomContext = ((int)oSelectedChartElementType).ToString() + SEPERATE_CHARS + oSelectedHitTestChartObject.Series.Name
+                        + (oSelectedHitTestChartObject.Object is DataPoint ? SEPERATE_CHARS + oSelectedHitTestChartObject.PointIndex : "");
                     break;
             }
         }
@@ -386,11 +411,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 }
                 else if (enumType == ChartElementType.DataPoint)
                 {
-                    // Replays only onto the first point's font color, although the fresh change
-                    // wrote every point.
-                    if (Series[additionalData].Points.Count > 0)
+                    // Replays onto every point's font color, as the fresh change wrote every
+                    // point.
+                    for (int i = 0; i < Series[additionalData].Points.Count; i++)
                     {
-                        (Series[additionalData].Points[0] as DataPointAttributes).FontColor = cmd.NewColor;
+                        (Series[additionalData].Points[i] as DataPointAttributes).FontColor = cmd.NewColor;
                     }
                 }
                 else if (enumType == ChartElementType.PlottingArea)
@@ -556,6 +581,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                             {
                                 if (oSelectedChartObject is CustomLabel)
                                 {
+                                    if ((oSelectedChartObject as CustomLabel).GetAxis() == null)
+                                        break;
                                     Axis axis = GetAxisFromName((oSelectedChartObject as CustomLabel).GetAxis().Name);
                                     cmd.PreviousColor = axis.LabelStyle.FontColor;
                                     axis.LabelStyle.FontColor = cmd.NewColor;
@@ -574,6 +601,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                 Axis axis;
                                 if (oSelectedHitTestChartObject.Object is CustomLabel)
                                 {
+                                    if ((oSelectedHitTestChartObject.Object as CustomLabel).GetAxis() == null)
+                                        break;
                                     axis = GetAxisFromName((oSelectedHitTestChartObject.Object as CustomLabel).GetAxis().Name);
                                 }
                                 else
