@@ -255,8 +255,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 
                 oMonthBox.Control = null;
                 oRangeMonthBox.SelectionChanged += new RangeMonthBox.OnChangeSelectionEvent(CalendarSelectionChanged);
-                oRangeMonthBox.StartRangeMonth.CurrentMonthChanged += new DateTimeGauge.OnChangeCurrentMonthEvent(oMonthBox_CurrentMonthChanged);
-                oRangeMonthBox.EndRangeMonth.CurrentMonthChanged += new DateTimeGauge.OnChangeCurrentMonthEvent(oMonthBox_CurrentMonthChanged);
+                oRangeMonthBox.StartRangeMonth.CurrentMonthChanged += new DateTimeGauge.OnChangeCurrentMonthEvent(StartRangeMonth_CurrentMonthChanged);
+                oRangeMonthBox.EndRangeMonth.CurrentMonthChanged += new DateTimeGauge.OnChangeCurrentMonthEvent(EndRangeMonth_CurrentMonthChanged);
                 
                 CurrentMaximalWidth = (int)oRangeMonthBox.Width;
                 CurrentMaximalHeight = (int)oRangeMonthBox.Height;
@@ -288,8 +288,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                 if (oRangeMonthBox != null)
                 {
                     oRangeMonthBox.SelectionChanged -= new RangeMonthBox.OnChangeSelectionEvent(CalendarSelectionChanged);
-                    oRangeMonthBox.StartRangeMonth.CurrentMonthChanged -= new DateTimeGauge.OnChangeCurrentMonthEvent(oMonthBox_CurrentMonthChanged);
-                    oRangeMonthBox.EndRangeMonth.CurrentMonthChanged -= new DateTimeGauge.OnChangeCurrentMonthEvent(oMonthBox_CurrentMonthChanged);
+                    oRangeMonthBox.StartRangeMonth.CurrentMonthChanged -= new DateTimeGauge.OnChangeCurrentMonthEvent(StartRangeMonth_CurrentMonthChanged);
+                    oRangeMonthBox.EndRangeMonth.CurrentMonthChanged -= new DateTimeGauge.OnChangeCurrentMonthEvent(EndRangeMonth_CurrentMonthChanged);
                     oRangeMonthBox.ApplyRange -= new RangeMonthBox.OnApplyRangeEvent(oDateView.RangeMonthBox_ApplyRange);
                     oMonthBox.SelectedDates = oRangeMonthBox.SelectedDates;
                     oRangeMonthBox = null;
