@@ -59,6 +59,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 			if (doc.DataSourceDocument == null)
 			{
+				oStartDate = null;
+				oEndDate = null;
+
 				Text = DROP_DATA_TEXT;
 				return;
 			}
