@@ -54,8 +54,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                 SettingsGroup.Items.Add(preferencesItem);
 
-                // _todayItem stays null on a read-only document, so UpdateTodayItem only works on
-                // an editable one.
+                // _todayItem stays null on a read-only document, where UpdateTodayItem does
+                // nothing.
                 _todayItem = new PrismContextMenuItem("Today", "Today");
 
                 _todayItem.Tooltip = "Jump to <b>Today</b>";
@@ -115,6 +115,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
         public void UpdateTodayItem()
         {
+            if (_todayItem == null) return;
             // "Today" is enabled only while a time slicer is attached.
             _todayItem.Enabled = (_host as DateTimeDocument).CurrentTimeSlicer != null;
         }
