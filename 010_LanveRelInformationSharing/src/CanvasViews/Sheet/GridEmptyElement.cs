@@ -47,10 +47,18 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 _type = value;
 
-                // None and NoResults are not handled here, so choosing them keeps whatever texts,
+                // None is not handled here, so choosing it keeps whatever texts,
                 // font and cursor the previous state set.
                 switch (_type)
                 {
+                    case ElementType.NoResults:
+                        {
+                            TitleElement.Text = string.Empty;
+                            LinkElement.Text = "No results";
+                            LinkElement.Font = DrawingConstants.DefaultFont;
+                            LinkElement.Cursor = Cursors.Default;
+                        }
+                        break;
                         case ElementType.EmptyAxes:
                         {
                             TitleElement.Text = _host.Title;
