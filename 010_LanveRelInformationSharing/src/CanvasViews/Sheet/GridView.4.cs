@@ -838,8 +838,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         System.Globalization.NumberStyles.Number | System.Globalization.NumberStyles.AllowExponent, CommonConstants.Serialization_Culture.NumberFormat, out dValue);
                 if (success) //  calculations only
                 {
-                    e.CurrStyle.DataBarColor = Color.Red;
-
                     // The bar gets the left half of the cell.
                     this.barPainter.AddCell(new Rectangle(e.CurrBounds.Location.X, e.CurrBounds.Location.Y, e.CurrBounds.Width / 2, e.CurrBounds.Height),
                        e.CurrStyle.DataBarColor, (float)dValue, (float)minimum, (float)maximum, true);
