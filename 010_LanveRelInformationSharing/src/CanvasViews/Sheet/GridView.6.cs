@@ -293,6 +293,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     {
                         Win32GDI.DeleteObject((IntPtr)iEumerator2.Value);
                     }
+                    tempHFontTable.Clear();
                     OnGridSizeChanged(EventArgs.Empty);
                 }
             }
@@ -828,6 +829,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
 
             strFormat.Dispose();
+            graphics.Dispose();
         }
 
         public virtual void UpdateCellsSize(int[] colIndexes, bool forceAutoSize)
