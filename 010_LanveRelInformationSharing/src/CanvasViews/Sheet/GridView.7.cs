@@ -482,6 +482,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			{
 				Win32GDI.DeleteObject((IntPtr)keys.Value);
 			}
+			this.tempHFontTable.Clear();
 
 			this.FreezeSizeRefresh = false;
 			this.Rows.AutoCalculateTop = true;
@@ -518,6 +519,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				IntPtr newHFont = IntPtr.Zero;
 				Style style = null;
 				String fontS = null;
+				size = 0;
 
 				range = report.Matrix.FindRangeFromPosition(row, i);
 
@@ -563,6 +565,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 						}
 
 						(range as ValueRange).Generation = report.Appearance.CurrentGeneration;
+					}
+					else
+					{
+						style = (range as ValueRange).CurrentStyle;
 					}
 				}
 				else if (range is PanelRange)
