@@ -416,10 +416,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			worker.WorkerReportsProgress = false;
 			worker.WorkerSupportsCancellation = false;
 
-			// The state built from the query's reader is overwritten two lines down by
-			// report.WorkerState, so the refresh below runs on the report's existing state;
-			// report.WorkerState must already be non-null here.
-			state = new ReportWorkerState(query.Result as IUalDataReader, worker);
+			// The state built from the query's reader is stored on the report, so the refresh
+			// below runs on the query's reader.
+			report.WorkerState = new ReportWorkerState(query.Result as IUalDataReader, worker);
 			report.WorkerState.Restart();
 			state = report.WorkerState;
 			state.Worker = worker;
@@ -485,15 +484,15 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			}
 			catch(Exception ex)
 			{
-				// Only a report already in its error state flags the query source and reports the
-				// exception; the lock is released in every failing case so the report is not left
-				// locked for execution.
+				// Only a report already in its error state flags the query source; the exception
+				// is reported and the lock is released in every failing case so the report is not
+				// left locked for execution.
 				if(this.report.IsInErrorState)
 				{
 					query.Source.InQueryErrorState = true;
 					query.Source.UpdateQueriable(query,query.Result);
-					Prism.Runtime.Base.Online.ErrorReporting.ReportException(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(ex,true,"Grid.Population"));
 				}
+				Prism.Runtime.Base.Online.ErrorReporting.ReportException(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(ex,true,"Grid.Population"));
 				this.Report.UnlockAfterExecution();
 			}
 		}
@@ -584,6 +583,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if(e.Error != null)
+			{
+				Prism.Runtime.Base.Online.ErrorReporting.ReportException(new Prism.Runtime.Base.Exceptions.PrismExceptionWrap(e.Error,true,"Grid.Population"));
+			}
 			WorkerCompleted();
 		}
 
