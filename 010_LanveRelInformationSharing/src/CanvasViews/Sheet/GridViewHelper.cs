@@ -1,6 +1,7 @@
 namespace LanveRel.InformationSharing.CanvasViews.Sheet
 {
 	using System;
+	using System.Collections;
 	using System.Drawing;
 	using System.Drawing.Drawing2D;
 
@@ -91,8 +92,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		/// <returns></returns>
 		public static int CountDimensionsFromRectangle (Report report, Rectangle rect)
 		{
-			int numDims = 1;
+			int numDims = 0;
 			IDimension currentDimension = null;
+			ArrayList seenDimensions = new ArrayList ();
 
 			if (rect == Rectangle.Empty)
 				return 0;
@@ -105,11 +107,13 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 					if (mr != null)
 					{
-						if (currentDimension == null)
-							currentDimension = mr.Member.ParentDimension;
+						currentDimension = mr.Member.ParentDimension;
 
-						else if (currentDimension.UniqueName != mr.Member.ParentDimension.UniqueName)
+						if (!seenDimensions.Contains (currentDimension.UniqueName))
+						{
+							seenDimensions.Add (currentDimension.UniqueName);
 							numDims++;
+						}
 					}
 				}
 			}
@@ -176,7 +180,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				{
 					range = report.Matrix.FindRangeFromPosition (r, c);
 
-					if (!dims.ContainsKey (range.Key))
+					if (range != null && !dims.ContainsKey (range.Key))
 						dims.Add (range);
 				}
 			}
