@@ -114,6 +114,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Image
                 else
                 {
                     group1.Visible = true;
+                    if (this.ImageDataObjects["img"] != null)
+                    {
+                        this.ImageDataObjects.Clear();
+                    }
                     Prodige.Drawing.Styles.SolidFill x = new Prodige.Drawing.Styles.SolidFill(System.Drawing.Color.White);
                     BackgroundRect.Fill = x;
                 }
