@@ -133,7 +133,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			fmt.LineAlignment = StringAlignment.Center;
 			
 			// vertical aligning
-			Rectangle textRectangle = new Rectangle(imageRectangle.Width + imageTextPadding, 0, 0, item.List.Font.Height);
+			Rectangle textRectangle = new Rectangle(0, 0, 0, item.List.Font.Height);
 
 			// horizontal aligning
 			textRectangle.Width = itemRectangle.Width - offsetx - imageRectangle.Width - imageTextPadding;
