@@ -324,6 +324,12 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		public override void Dispose()
 		{
 			base.Dispose();
+			if (_selectionPanelObserver != null)
+			{
+				_selectionPanelObserver.UnregisterHandler("IsMultiSelection");
+				_selectionPanelObserver.UnregisterHandler("Selection");
+				_selectionPanelObserver = null;
+			}
 			_doc			= null;
 			_env			= null;
 			_ximage			= null;

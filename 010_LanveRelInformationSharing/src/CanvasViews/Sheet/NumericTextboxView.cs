@@ -29,6 +29,16 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             _selectionPanelObserver.RegisterHandler("Number", HandleSelectionPanelNumberChanged);
         }
 
+        public override void Dispose()
+        {
+            if (!Disposed)
+            {
+                _selectionPanelObserver.UnregisterHandler("Number");
+                _selectionPanelObserver = null;
+            }
+            base.Dispose();
+        }
+
         public NumericTextBoxDocument NumericTextBoxDocument
         {
             get
