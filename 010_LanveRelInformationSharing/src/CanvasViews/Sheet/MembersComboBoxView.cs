@@ -125,7 +125,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		{
 			for (int i = 0; i < nodes.Count; i++)
 			{
-				nodes[i].Selected = members.Contains(((IMember) nodes[i].Tag).UniqueID);
+				nodes[i].Selected = nodes[i].Tag is IMember && members.Contains(((IMember) nodes[i].Tag).UniqueID);
 				if (nodes[i].HasNodes)
 					RecursiveSelection(nodes[i].Nodes, members);
 			}
@@ -135,7 +135,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		{
 			for (int i = 0; i < nodes.Count; i++)
 			{
-				nodes[i].Checked = members.Contains(((IMember) nodes[i].Tag).UniqueID);
+				nodes[i].Checked = nodes[i].Tag is IMember && members.Contains(((IMember) nodes[i].Tag).UniqueID);
 				if (nodes[i].HasNodes)
                     RecursiveCheck(nodes[i].Nodes, members);
 			}
@@ -222,7 +222,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			}
 			else
 			{
-				if (_tree.SelectedNodes.Count > 0)
+				if (_tree.CheckedNodes.Count > 0)
 				{
 					Combo.ClearSelection();
 					
