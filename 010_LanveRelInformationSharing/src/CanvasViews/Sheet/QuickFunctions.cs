@@ -120,10 +120,9 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             regularDimensions = new List<IDimension>();
             timeDimensions = new List<IDimension>();
             int indexOfTime = -1;
-            // Only the growth, difference and percent-difference counts are reset here. The
-            // rolling, at-period and growth-rate counts keep whatever value the last selection or
-            // execution left.
-            growthNumberOfPeriods = diffNumberOfPeriods = percDiffNumberOfPeriods = 1;
+            // All period counts are reset here, matching the period combos, which start at index 0
+            // on every display.
+            growthNumberOfPeriods = diffNumberOfPeriods = percDiffNumberOfPeriods = sumRPNumberOfPeriods = avgRPNumberOfPeriods = atPeriodNumberOfPeriods = growthRateNumberOfPeriods = 1;
 
             indexOfCountOverDimension = indexOfMinOverDimension = indexOfMaxOverDimension = indexOfAvgOverDimension = indexOfSumOverDimension = -1;
 
@@ -187,8 +186,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             RefreshRegularDimensions(regularDimensions);
 
             // The menu is usable only when at least one time dimension qualifies. Otherwise the
-            // popup's items are cleared and the popup is disabled, so a later display must find
-            // the items again on a popup that still has them.
+            // popup's items are hidden and the popup is disabled, so a later display still finds
+            // the items on the popup.
             if (timeDimensions.Count > 0)
             {
                 SetTimeQuickFunctionsState(quickFunctionsPopup, true);
@@ -197,7 +196,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 SetTimeQuickFunctionsState(quickFunctionsPopup, false);
 
-                quickFunctionsPopup.Items.Clear();
+                ResetMenuStates(false);
                 quickFunctionsPopup.Enabled = false;
             }
 
