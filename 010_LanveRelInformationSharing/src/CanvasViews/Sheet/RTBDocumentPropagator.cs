@@ -88,7 +88,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             }
             // With no selection and no stored context, the command targets the whole text, for
             // example "0;42" for a 42-character text.
-            if (cmd.CustomContext == null) cmd.CustomContext = "0;" + RTB.Text.Length;
+            if (string.IsNullOrEmpty(cmd.CustomContext)) cmd.CustomContext = "0;" + RTB.Text.Length;
             retVal = GetSelectionFromStringData(cmd.CustomContext);
             if (clearIfEmptyLength && retVal[1] < 1)
                 retVal = null;
