@@ -111,10 +111,6 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             if (Char.IsLetterOrDigit(e.KeyChar))
             {
-                //Do not allow access to edit mode on these keys
-                if ((e.KeyChar >= 0x70 && e.KeyChar <= 0x87))
-                    return;
-
                 //Call focus to switch into focus mode.
                 oTextBox.Focused = true;
 
