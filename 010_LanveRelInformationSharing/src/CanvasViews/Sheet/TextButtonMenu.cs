@@ -99,8 +99,11 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 			
 			// The early return above means the action is never null here, so these two items
 			// always end up enabled.
-			_editAction.Enabled = d.Action != null;
-            _refreshAction.Enabled = d.Action != null;
+			if (_editAction != null)
+			{
+				_editAction.Enabled = d.Action != null;
+				_refreshAction.Enabled = d.Action != null;
+			}
 
             Prism.Runtime.Common.Menus.VirtualGroup gs = AddGroup(GroupName_Settings);
             // The Parameters group is removed and added again, so menu items left over from a
