@@ -729,7 +729,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
             if (backColor.A > 0)
             {
-                eg.Graphics.FillPath(Brushes.White, oGraphicsPath);
+                eg.Graphics.FillPath(CBrushes.GetSolidBrush(backColor), oGraphicsPath);
             }
 
             // Hint text appears only when the box is empty and not being edited: "Drop data" with
