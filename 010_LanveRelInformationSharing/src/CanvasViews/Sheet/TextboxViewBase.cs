@@ -227,7 +227,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                 if (e.NewSize.Height != e.PreviousSize.Height)
                 {
-                    _tbox.Height = Height - _MouseDragEdgesPadding - 1;
+                    _tbox.Height = Height - _MouseDragEdgesPadding;
                 }
             }
 
