@@ -103,10 +103,10 @@ namespace LanveRel.InformationSharing.Commands
 				// Only the first parameter found is filled, in the order "From", "Slicers Of The
 				// Same Dimension", "Input"; RemoveEdgesCommand checks in the same order so a
 				// removal undoes the same assignment.
-				if (slicer2 is Core.InformationSharing.Documents.Slicers.IParameterizedDocument)
+				if (slicer2 is Core.InformationSharing.Documents.Slicers.IParameterizedDocument && slicer1 is Core.InformationSharing.Documents.Slicers.SlicerDocument)
 				{
 					Core.InformationSharing.Documents.Slicers.IParameterizedDocument pDoc = slicer2 as Core.InformationSharing.Documents.Slicers.IParameterizedDocument;
-					// The start element is assumed to be a slicer document; the start slicer is
+					// The start element is a slicer document here; the start slicer is
 					// what gets assigned.
 					Libraries.QuestionComposition.Data.Slicers.ISlicer sl1 = (slicer1 as Core.InformationSharing.Documents.Slicers.SlicerDocument).Slicer;
 					if (pDoc.Parameters.Contains("From"))
