@@ -94,12 +94,12 @@ namespace LanveRel.InformationSharing.Commands
                 }
             }
 
-            // The slicer count is taken before any insert. An index equal to this count is treated
+            // The slicer count is taken before any insert and grows with each insert. An index equal to this count is treated
             // as "past the end" and appended rather than inserted.
             int slicerLength = calcMeasureSlicer.Parameters[0].Value.AsReadOnlyDictionary.Count;
             
-            // The loop walks backwards so that inserting after a higher index leaves the lower,
-            // still-pending indices pointing at the same measures.
+            // After each insert, the still-pending indices that lie beyond it are moved up by one
+            // so they keep pointing at the same measures.
             for (int i = measureIndices.Length - 1; i >= 0; i--)
             {   //if there's already a formula with the ID, then append a GUID
                 //to the end of its name to disambiguate the two
@@ -122,6 +122,14 @@ namespace LanveRel.InformationSharing.Commands
                     calcMeasureSlicer.Parameters[0].Value.Insert(
                         measureIndices[i] + 1,
                         new IAssignable[] { formulas[i] });
+                    slicerLength++;
+                    for (int j = 0; j < i; j++)
+                    {
+                        if (measureIndices[j] > measureIndices[i])
+                        {
+                            measureIndices[j]++;
+                        }
+                    }
                 }
             }
           
