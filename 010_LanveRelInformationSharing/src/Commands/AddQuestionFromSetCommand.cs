@@ -57,8 +57,8 @@ namespace LanveRel.InformationSharing.Commands
 
 
             // Depth is one more than the deepest slicer among the input values; an assigned input
-            // with no slicers makes Max throw on an empty sequence.
-            return slicer.InputParameter.Value.OfType<ISlicer>().Max( s => CheckDepth(s) ) + 1;
+            // with no slicers counts as depth 0.
+            return slicer.InputParameter.Value.OfType<ISlicer>().Select( s => CheckDepth(s) + 1 ).DefaultIfEmpty(0).Max();
         }
 
         #endregion
