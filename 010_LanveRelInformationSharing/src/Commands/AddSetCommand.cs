@@ -239,6 +239,10 @@ namespace LanveRel.InformationSharing.Commands
                         panel = gridDocument.Report.Layout.FindPanelByDimension(iSet.Dimensionality);
                         newSlicerRangeDocDID = reader.GetAttribute("newSlicerRangeDocDID");
                     }
+                    if (reader.IsEmptyElement)
+                    {
+                        break;
+                    }
                 }
 
                 reader.Read();

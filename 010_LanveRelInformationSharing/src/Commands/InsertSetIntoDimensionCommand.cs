@@ -269,6 +269,8 @@ namespace LanveRel.InformationSharing.Commands
 
 					// Get our insert mode and convert it to the appropriate slicer insert mode so all goes well
 					insertMode = (SlicerInsertMode) Enum.Parse(typeof (SlicerInsertMode), reader.GetAttribute("insertMode"));
+					if (reader.IsEmptyElement)
+						break;
 				}
 				reader.Read();
 			}

@@ -217,6 +217,8 @@ namespace LanveRel.InformationSharing.Commands
                     
                     this.existingSetDimension = existingSetDimension;
                     this.newSetDimension = newSetDimension;
+                    if (reader.IsEmptyElement)
+                        break;
                 }
                 reader.Read();
             }
