@@ -35,6 +35,7 @@ namespace LanveRel.InformationSharing.Commands
         protected bool isValid;
         
         protected Hashtable formulaConstants;
+        private bool ownParser;
 
         #endregion
         
@@ -59,6 +60,7 @@ namespace LanveRel.InformationSharing.Commands
 		public void Execute(string newFormulaExpression, IDimension dimension, CalcParseTree parser,
             Hashtable constants) {
 			this.parser = parser;
+			ownParser = false;
 			Execute( newFormulaExpression, dimension, constants );
 		}
 		public void Execute(string newFormulaExpression, IDimension dimension, 
@@ -80,7 +82,8 @@ namespace LanveRel.InformationSharing.Commands
             
             // A parser is built only when none was supplied. Constants are loaded into it only
             // when a table was given.
-            if ( parser == null ) {
+            if ( parser == null || ownParser ) {
+                ownParser = true;
                 if ( formulaConstants != null ) {
                     parser = new CalcParseTree();
                     parser.BoundObjectDefinitions.AddFromHashtable( formulaConstants );
