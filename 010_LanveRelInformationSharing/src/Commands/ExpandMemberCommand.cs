@@ -80,9 +80,9 @@ namespace LanveRel.InformationSharing.Commands
             }
             else
             {
-                // A null array is filled from the selection so that Undo and Redo act on the same
-                // ranges. An empty array is left as it is.
-                if (memberRanges == null)
+                // A null or empty array is filled from the selection so that Undo and Redo act on
+                // the same ranges.
+                if (memberRanges == null || memberRanges.Length == 0)
                 {
                     memberRanges = new MemberRange[theDocument.MembersDocument.MemberRanges.Count];
                     for (int i = 0; i < theDocument.MembersDocument.MemberRanges.Count; i++)
