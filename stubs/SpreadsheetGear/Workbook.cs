@@ -33,6 +33,8 @@ namespace SpreadsheetGear
         void Calculate();
         /// <summary>Takes the set's lock for the calling thread (re-entrant).</summary>
         void GetLock();
+        /// <summary>Gives back the lock taken by GetLock.</summary>
+        void ReleaseLock();
     }
 
     public interface IWorkbooks
@@ -183,6 +185,7 @@ namespace SpreadsheetGear
         public IWorkbooks Workbooks { get { return this; } }
         public void Calculate() { }
         public void GetLock() { System.Threading.Monitor.Enter(this); }
+        public void ReleaseLock() { System.Threading.Monitor.Exit(this); }
         public int Count { get { return Books.Count; } }
 
         public IWorkbook Add()

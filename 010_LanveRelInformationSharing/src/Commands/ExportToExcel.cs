@@ -18,6 +18,7 @@ namespace LanveRel.InformationSharing.Commands
         private IWorkbook oWorkbook = null;
         private ExportStyle oExportStyle;
         private IWorkbookSet oWorkbookSet = null;
+        private Random oSheetNameRandom = new Random();
 
         /// <summary>
         /// Flag values meant to be combined; AddDocToSheet tests Merged before AllCells, so Merged
@@ -39,8 +40,8 @@ namespace LanveRel.InformationSharing.Commands
         }
 
         /// <summary>
-        /// The workbook set is required by CopyDateToClipBoard, which locks it; CreateWorkBook
-        /// leaves it null.
+        /// CopyDateToClipBoard locks the workbook's own set; CreateWorkBook leaves this field
+        /// null.
         /// </summary>
         public void CreateWorkBookWithWorkset(ExportStyle style)
         {
@@ -51,8 +52,8 @@ namespace LanveRel.InformationSharing.Commands
 
         public void CreateExcelFile(SheetDocument sheet)
         {
-            // A single sheet is written to the worksheet at index 1.
-            CreateExcelFile(((Document)sheet).Children, 1);
+            // A single sheet is written to the worksheet at index 0.
+            CreateExcelFile(((Document)sheet).Children, 0);
         }
 
         public void CreateExcelFile(GridDocument doc)
@@ -105,18 +106,18 @@ namespace LanveRel.InformationSharing.Commands
 
         public void CreateExcelFile(DocumentsCollection docs, int sheetPos)
         {
-            // sheetPos must index an existing worksheet; documents are stacked downward on it,
+            // A sheetPos past the last worksheet adds one; documents are stacked downward on it,
             // each starting at the row returned by the previous one.
-            IWorksheet worksheet = oWorkbook.Worksheets[sheetPos];
+            IWorksheet worksheet = sheetPos < oWorkbook.Worksheets.Count ? oWorkbook.Worksheets[sheetPos] : oWorkbook.Worksheets.Add();
             if (oChangeWorksheetName)
             {
                 // Worksheet names cannot contain these characters and are limited to 31
                 // characters; an empty result gets a generated name.
                 string sheetTitle = ((Document)(docs[0].Parent as SheetDocument)).Title.RemoveAll("'", "[", "]", "*", "/", ":", "?", @"\");
-                // The fixed seed yields the same number every call, and the 1 is appended as text
-                // rather than added.
+                // A shared generator yields a new number on each call, and the 1 is appended as
+                // text rather than added.
                 if (sheetTitle.Length == 0)
-                    sheetTitle = "Sheet" + new Random(10).Next() + 1;
+                    sheetTitle = "Sheet" + oSheetNameRandom.Next() + 1;
 
                 if (sheetTitle.Length > 31)
                     sheetTitle = sheetTitle.Substring(0, 31);
@@ -220,10 +221,16 @@ namespace LanveRel.InformationSharing.Commands
             // worksheet, one row and column larger than the matrix.
             IRange range = oWorkbook.Worksheets[0].Range[0, 0, grid.Report.Matrix.RowCount, grid.Report.Matrix.ColCount];
 
-            oWorkbookSet.GetLock();
-
-            range.Select();
-            worksheetView.Copy();
+            oWorkbook.WorkbookSet.GetLock();
+            try
+            {
+                range.Select();
+                worksheetView.Copy();
+            }
+            finally
+            {
+                oWorkbook.WorkbookSet.ReleaseLock();
+            }
 
         }
 
