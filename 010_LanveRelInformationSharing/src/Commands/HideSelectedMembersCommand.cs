@@ -62,18 +62,25 @@ namespace LanveRel.InformationSharing.Commands
             if (undoListOfMembersToHide == null) //we didn't redo
             {
                 // The selection is hidden only when no explicit member list was passed in. A list
-                // passed to Execute is stored but never hidden here.
-                if (membersToHide == null || membersToHide.Count == 0)
+                // passed to Execute is hidden instead of the selection.
+                MatrixRangeCollection ranges = membersToHide;
+                if (ranges == null || ranges.Count == 0)
                 {
-                    undoListOfMembersToHide = new MemberCollection(theDocument.MembersDocument.MemberRanges.Count);
-
-                    for (int i = 0; i < theDocument.MembersDocument.MemberRanges.Count; i++)
-                    {
-                        undoListOfMembersToHide.Add((theDocument.MembersDocument.MemberRanges[i] as MemberRange).Member); 
-                    }
-
-                    theDocument.Report.HideMembers(theDocument.MembersDocument.MemberRanges);
+                    ranges = theDocument.MembersDocument.MemberRanges;
                 }
+
+                undoListOfMembersToHide = new MemberCollection(ranges.Count);
+
+                for (int i = 0; i < ranges.Count; i++)
+                {
+                    MemberRange range = ranges[i] as MemberRange;
+                    if (range != null)
+                    {
+                        undoListOfMembersToHide.Add(range.Member);
+                    }
+                }
+
+                theDocument.Report.HideMembers(undoListOfMembersToHide);
             }
 
             // Signals completion explicitly after the body runs.
