@@ -238,13 +238,13 @@ namespace LanveRel.InformationSharing.Commands
 					QuestionDocument question = QuestionDocument.GetQuestion(_document);
 
 					SerializationContext sc = InformationSourceManagerDocument.GetManager().SCMAP.GenerateSC();
-					// Variables are added only when a question is found. Note that this sc is
-					// built but not passed to Read below.
+					// Variables are added only when a question is found. This sc is passed to
+					// Read below.
 					if (question != null)
 						sc.SetVariables(question.DataSourceDocument.DataSource.Name, question.Variables);
 
 					AssignableCollectionReader opsReader = new AssignableCollectionReader(session, slicerDocument.DataSourceDocument.Title);
-					AssignableCollection opsCollection = (AssignableCollection)opsReader.Read(oOpContent);
+					AssignableCollection opsCollection = (AssignableCollection)opsReader.Read(oOpContent, sc);
 					op = opsCollection[0] as OperatorBase;
 					oOpID = op.UniqueID;
 				}
