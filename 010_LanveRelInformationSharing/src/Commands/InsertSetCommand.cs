@@ -149,6 +149,8 @@ namespace LanveRel.InformationSharing.Commands
                     // Enum.Parse throws if the attribute is missing or not a SlicerInsertMode
                     // name.
                     insertMode = (SlicerInsertMode)Enum.Parse(typeof(SlicerInsertMode), reader.GetAttribute("insertMode"));
+                    if (reader.IsEmptyElement)
+                        break;
                 }
                 reader.Read();
             }
