@@ -122,7 +122,7 @@ namespace LanveRel.InformationSharing.Commands
                 if (sortOrder >= 0)
                 {
                     // Example: with 5 plain members, a hit on any calculation gives sortOrder 5,
-                    // so InsertBefore and InsertAfter land at 5 and 6.
+                    // so InsertBefore and InsertAfter both land at 5.
                     sortOrder = existingSlicer.Members.Count;
                 }
             }
@@ -152,7 +152,7 @@ namespace LanveRel.InformationSharing.Commands
             {
                 // Example: an anchor at index 2 gives a start of 3 for InsertAfter and 2 for
                 // InsertBefore.
-                startingPosition = sortOrder + 1;
+                startingPosition = Math.Min(sortOrder + 1, existingSlicer.Members.Count);
             }
 
             // Do the insert
