@@ -119,10 +119,11 @@ namespace LanveRel.InformationSharing.Commands
 
             // When the slicer has calculations above or below, the whole grid is refreshed so
             // those totals are recomputed. Otherwise the members are only removed from the grid.
-            if ((actualSlicerRange.Slicer.CalculationsBelow != null &&
+            if (actualSlicerRange != null &&
+               ((actualSlicerRange.Slicer.CalculationsBelow != null &&
                actualSlicerRange.Slicer.CalculationsBelow.Count > 0) || 
                (actualSlicerRange.Slicer.CalculationsAbove != null &&
-               actualSlicerRange.Slicer.CalculationsAbove.Count > 0))
+               actualSlicerRange.Slicer.CalculationsAbove.Count > 0)))
             {
                 (new RefreshGridCommand(theDocument) { SupportUndo = false }).Execute(true); 
             }
