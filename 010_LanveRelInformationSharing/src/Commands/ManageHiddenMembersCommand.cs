@@ -108,6 +108,10 @@ namespace LanveRel.InformationSharing.Commands
                     break;
                 }
             }
+            if (originalMemberRange == null && actualSlicerRange.Children.Count > 0)
+            {
+                originalMemberRange = actualSlicerRange.Children[0] as MemberRange;
+            }
 
             //already hidden memebers
             for (int n = 0; n < actualSlicer.MembersToExclude.Count; n++)
@@ -155,20 +159,21 @@ namespace LanveRel.InformationSharing.Commands
                     this.membersToHide = frm.GetHiddenMemberRanges();
                     this.membersToShow = frm.GetVisibleMemberRanges();
 
+                        bool success = false;
                         if (this.membersToShow.Count > 0)
                         {
                             // Only members moved back to visible are applied here. Members hidden
                             // in the dialog are not sent to the report in this step.
-                            bool success = theDocument.Report.ShowMembers(this.membersToShow);
+                            success = theDocument.Report.ShowMembers(this.membersToShow);
+                        }
 
-                            if (success == false)
-                            {
-                                // When showing fails, or nothing changed, the handler is detached
-                                // from MetaDataModified and the grid view is unfrozen.
-                                theDocument.Report.MetaDataModified -= new LanveRel.GridServices.Report.ReportMetaDataModifiedEventHandler(report_MetaDataModified);
-                                FreezeGridViewCommand ctxFreezer = theDocument.CreateContextCommand("FreezeGridView") as FreezeGridViewCommand;
-                                ctxFreezer.Execute(false);
-                            }
+                        if (success == false)
+                        {
+                            // When showing fails, or nothing changed, the handler is detached
+                            // from MetaDataModified and the grid view is unfrozen.
+                            theDocument.Report.MetaDataModified -= new LanveRel.GridServices.Report.ReportMetaDataModifiedEventHandler(report_MetaDataModified);
+                            FreezeGridViewCommand ctxFreezer = theDocument.CreateContextCommand("FreezeGridView") as FreezeGridViewCommand;
+                            ctxFreezer.Execute(false);
                         }
                 }
                 else
