@@ -60,6 +60,7 @@ namespace LanveRel.InformationSharing.Commands
         {
             GridDocument doc = this._document as GridDocument;
             LanveRel.GridServices.Report report = doc.Report;
+            report.MetaDataModified += new LanveRel.GridServices.Report.ReportMetaDataModifiedEventHandler(report_MetaDataModified);
 
             DataSource ds = null;
             // With no data source document or no DID, the grid uses GetDataSource, and
