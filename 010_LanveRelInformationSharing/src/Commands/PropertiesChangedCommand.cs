@@ -21,12 +21,12 @@ namespace LanveRel.InformationSharing.Commands
 	{
 		public PropertiesChangedCommand(IContext document) : base(document)
 		{
-			SupportUndo = false;
+			SupportUndo = true;
 		}
 
 		public PropertiesChangedCommand(IContext document, Object[] args) : base(document, args)
 		{
-			SupportUndo = false;
+			SupportUndo = true;
 		}
 		/// <summary>
 		/// Only the keys of the properties argument are used; its values are ignored. A key with no
