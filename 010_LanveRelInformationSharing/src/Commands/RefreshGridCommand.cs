@@ -132,7 +132,12 @@ namespace LanveRel.InformationSharing.Commands
                     widgetDirtyCommand.SupportUndo = false;
                     widgetDirtyCommand.SupportUI = false;
                     widgetDirtyCommand.Execute();
+                    this.TriggerExecutionFinished();
                 }
+            }
+            else
+            {
+                this.TriggerExecutionFinished();
             }
         }
 

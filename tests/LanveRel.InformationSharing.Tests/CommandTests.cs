@@ -1,0 +1,27 @@
+using LanveRel.InformationSharing.Commands;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSourceManager.Documents;
+using Xunit;
+
+namespace LanveRel.InformationSharing.Tests
+{
+    // Commands of the dashboard and of its pivots, run as the toolbar and the menus run them.
+    public class CommandTests
+    {
+        // Job: a pivot redrawn from the data it holds (RefreshGrid without fetching): the command
+        // ends and the pivot shows the same figures.
+        [Fact]
+        public void RefreshGrid_FromHeldData_Ends()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                DataSourceDocument dsd;
+                var pivot = DataViewJobTests.SalesPivot(app, out dsd);
+                var refresh = (RefreshGridCommand)pivot.CreateContextCommand("RefreshGrid");
+                SharingApp.Execute(refresh, () => refresh.Execute(false));
+                Assert.Equal("|Amount;Region|Amount;East|15;North|3;West|7", DataViewJobTests.Text(pivot));
+            });
+        }
+    }
+}
