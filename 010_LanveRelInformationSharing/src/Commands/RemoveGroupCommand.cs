@@ -137,6 +137,10 @@ namespace LanveRel.InformationSharing.Commands
                     op = (_document.ContextDocuments[0] as CriteriaGroupDocument).AndOperator;
                     oAndOpID = op.UniqueID;
                 }
+                else
+                {
+                    return;
+                }
             }
             else
             {
