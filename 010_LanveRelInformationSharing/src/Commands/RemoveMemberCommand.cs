@@ -62,12 +62,17 @@ namespace LanveRel.InformationSharing.Commands
 
 			document.Panels.CopyTo(myPanels, 0);			
 			document.Panels.CopyTo(originalPanels, 0);
+			System.Collections.ArrayList[] savedSets = new System.Collections.ArrayList[myPanels.Length];
+			for (int k = 0; k < myPanels.Length; k++)
+			{
+				savedSets[k] = myPanels[k].Sets.Clone() as System.Collections.ArrayList;
+			}
 
             // Field Ranges
             if (document.MembersDocument.FieldRanges.Count > 0)
             {   
                 // Keys and values are both the dimension's unique ID, so the dictionary acts as a
-                // set; two field ranges on the same dimension make Add throw.
+                // set; two field ranges on the same dimension share one entry.
                 Dictionary<string, string> fieldDimensions = new Dictionary<string, string>();
     
                 // Create a list of dimensions to remove, one for each panel.  Here, we are removing all members corresponding to chosen field ranges.
@@ -78,7 +83,7 @@ namespace LanveRel.InformationSharing.Commands
                     FieldRange field = document.MembersDocument.FieldRanges[i] as FieldRange;
 
                     IDimension dimension = document.Report.Matrix.FindDimensionFromFieldRange(field);
-                    fieldDimensions.Add(dimension.UniqueID, dimension.UniqueID);
+                    fieldDimensions[dimension.UniqueID] = dimension.UniqueID;
                 }
            
                 // Remove the members
@@ -113,7 +118,7 @@ namespace LanveRel.InformationSharing.Commands
                 }
 
 			    // When no panel held a matching set, horzMeasure is null here.
-			    if (horzMeasure.Sets.Count == 0)
+			    if (horzMeasure != null && horzMeasure.Sets.Count == 0)
 			    {
 				    axisRemoved = true;
 			    }
@@ -203,9 +208,8 @@ namespace LanveRel.InformationSharing.Commands
 							myPanel.Sets.RemoveAt(j);
 							newSet = new Set(newSlicer);
 							newSet.IsCustomGroup = oldSet.IsCustomGroup;
-							// The new set is appended at the end of the panel's set list, not
-							// placed at the old set's index.
-							myPanel.Sets.Add(newSet);
+							// The new set takes the old set's index in the panel's set list.
+							myPanel.Sets.Insert(j, newSet);
 							break;
 						}
 					}
@@ -228,10 +232,15 @@ namespace LanveRel.InformationSharing.Commands
             modifiedPanels = new WidgetPanel[myPanels.Length];
 			myPanels.CopyTo(modifiedPanels, 0);
 
-			// The panel edits made above are not rolled back on refusal; only the batch update is
+			// The panel edits made above are rolled back on refusal and the batch update is
 			// skipped.
 			if (axisRemoved)
 			{
+				for (int k = 0; k < myPanels.Length; k++)
+				{
+					myPanels[k].Sets.Clear();
+					myPanels[k].Sets.AddRange(savedSets[k]);
+				}
 				MessageBox.Show("The current removal was cancelled. A Pivot Widget must have both rows and columns populated with members.", "Pivot Widget");
 				return;
 			}
