@@ -111,6 +111,8 @@ namespace LanveRel.InformationSharing.Commands
 			// The dimensions are captured here because serialization writes their unique names and
 			// fails if Execute has not run first.
 			this.existingSetDimension = this.existingSet.Dimensionality;
+			this.existingSetForUndo = this.existingSet;
+			this.newSetForRedo = this.newSet;
 
 			// Replace the existing set with the new one
 			 this.ReplaceAndBatchUpdate(existingSet, newSet);
@@ -180,6 +182,7 @@ namespace LanveRel.InformationSharing.Commands
                     // This reader is given the serialization context, unlike the one in the insert
                     // command.
                     this.existingSetForUndo = (Set)setReader.Read(reader, cntxt);
+                    this.existingSet = this.existingSetForUndo;
                 }
                 else
                 {
@@ -196,6 +199,7 @@ namespace LanveRel.InformationSharing.Commands
                     // Use of constructor with two args is a bit of a hack to prevent registration of a duplicate csManager
                     Prism.Libraries.QuestionComposition.Serialization.SetReader setReader = new Prism.Libraries.QuestionComposition.Serialization.SetReader(datasource.Parent.UalSession, datasource.DataSource.Name);
                     this.newSetForRedo = (Set)setReader.Read(reader, cntxt);
+                    this.newSet = this.newSetForRedo;
                 }
                 else
                 {
