@@ -360,6 +360,7 @@ namespace LanveRel.InformationSharing.Commands
                             catch (Exception ex)
                             {
                                 HandleCommandException(new PrismExceptionWrap(ex, true, "Document.AfterSave.TempFileMode"), ex);
+                                successSaving = false;
                             }
                         }
                         else
