@@ -54,14 +54,15 @@ namespace LanveRel.InformationSharing.Commands
 
         /// <summary>
         /// The previous action is captured before the new one is set; undo relies on this order. A
-        /// null new action throws on Refresh.
+        /// null new action is set without a refresh.
         /// </summary>
         public override void ExecutionBody()
         {
             IActionHost ic = _document as IActionHost;
             _prevAction = ic.Action;
             ic.Action = _action;
-            _action.Refresh();
+            if (_action != null)
+                _action.Refresh();
         }
 
         public ActionBase Action
