@@ -8,6 +8,25 @@ namespace LanveRel.InformationSharing.Tests
     // Commands of the dashboard and of its pivots, run as the toolbar and the menus run them.
     public class CommandTests
     {
+        // Job: a dashboard made read-only (the Read-only toggle) and the step undone: the
+        // dashboard can be edited again.
+        [Fact]
+        public void ReadOnly_Undone_TheDashboardIsEditableAgain()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = Dashboards.New(Dashboards.NewEnvironment(app));
+                var readOnly = (SetReadOnlyCommand)doc.CreateContextCommand(SetReadOnlyCommand.Key);
+                readOnly.State = true;
+                SharingApp.Execute(readOnly, () => readOnly.Execute(true));
+                Assert.True(doc.ReadOnly);
+
+                readOnly.Undo();
+                Assert.False(doc.ReadOnly);
+            });
+        }
+
         // Job: a pivot redrawn from the data it holds (RefreshGrid without fetching): the command
         // ends and the pivot shows the same figures.
         [Fact]

@@ -74,6 +74,7 @@ namespace LanveRel.InformationSharing.Commands
         {
             SetReadOnlyCommand command = Document.CreateContextCommand(Key) as SetReadOnlyCommand;
             command.SupportUndo = false;
+            command.State = !State;
             command.Execute(!State);
         }
 
