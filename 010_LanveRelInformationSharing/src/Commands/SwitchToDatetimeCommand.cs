@@ -94,10 +94,11 @@ namespace LanveRel.InformationSharing.Commands
             answer.Execute();
             if (answer.ExecutionAborted || answer.ExecutionException)
             {
-                // On failure the command is marked aborted and not executed; the code below still
-                // reads add.NewDocument.
+                // On failure the command is marked aborted and not executed; the code below, which
+                // reads add.NewDocument, is skipped.
                 _executionAborted = _executionException = true;
                 _alreadyExecuted = false;
+                return;
             }
             else
             {
