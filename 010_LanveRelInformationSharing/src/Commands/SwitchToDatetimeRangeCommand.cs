@@ -90,8 +90,14 @@ namespace LanveRel.InformationSharing.Commands
 
             answer.SupportUndo = true;
             answer.Execute();
-            // No check for an aborted chain here; the new document is read as if the chain always
-            // succeeded.
+            // On failure the command is marked aborted and not executed, and the new document is
+            // not read.
+            if (answer.ExecutionAborted || answer.ExecutionException)
+            {
+                _executionAborted = _executionException = true;
+                _alreadyExecuted = false;
+                return;
+            }
             _newDocId = add.NewDocument.DID;
 
             DateComboDocument ndcd = (DateComboDocument)add.NewDocument;
