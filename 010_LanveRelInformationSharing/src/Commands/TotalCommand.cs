@@ -148,11 +148,11 @@ namespace LanveRel.InformationSharing.Commands
             
             // The set is deep-cloned so that the report's set stays untouched until the panels are
             // batch-updated.
-            Set iSet = report.FindSetByDimensionality(activeDim).DeepClone()
+            iSet = report.FindSetByDimensionality(activeDim).DeepClone()
                 as Set;
 
             //Performing the aggregation and getting a new "CalculatedMember" back
-            CalculatedMember calcMember = iSet.Slicer.Aggregate(aggType, title);
+            calcMember = iSet.Slicer.Aggregate(aggType, title);
 
             // Checked adds the new aggregate below the set; unchecked looks up an existing
             // aggregate of the same type to remove.
