@@ -179,6 +179,7 @@ namespace LanveRel.InformationSharing.Commands{
             // No consumer document is given in this overload, so the stored document id is cleared
             // to avoid keeping one from an earlier call.
             dsDID = string.Empty;
+            this.Execute();
 
         }
 
@@ -578,6 +579,7 @@ namespace LanveRel.InformationSharing.Commands{
 
             //invoke
             this.Execute();
+            _datasource = null;
         }
 
         #endregion
