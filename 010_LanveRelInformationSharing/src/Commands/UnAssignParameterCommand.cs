@@ -110,7 +110,7 @@ namespace LanveRel.InformationSharing.Commands
             // does nothing.
             if (oWasAssigned)
             {
-                AssignParameterCommand cmd = _document.CreateContextCommand(Key) as AssignParameterCommand;
+                AssignParameterCommand cmd = _document.CreateContextCommand(AssignParameterCommand.Key) as AssignParameterCommand;
                 // The restoring command must not push its own undo entry, or undoing would add
                 // another step to the history.
                 cmd.SupportUndo = false;
