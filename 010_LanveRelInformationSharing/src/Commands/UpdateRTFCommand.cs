@@ -89,6 +89,7 @@ namespace LanveRel.InformationSharing.Commands
             // AdditionalUndoCommand ends up holding redoCommand and AdditionalRedoCommand holds
             // the executing command's name.
             SetAdditionalCommands(redoCommand, undoCommand);
+            this.Execute();
         }
         public override void ExecutionBody()
         {
@@ -186,8 +187,11 @@ namespace LanveRel.InformationSharing.Commands
         }
         public override object Clone()
         {
-            // The clone gets only the document; the text and command names are not carried over.
-            return new UpdateRTFCommand(_document);
+            // The clone gets the document and the command names; the text is not carried over.
+            UpdateRTFCommand clone = new UpdateRTFCommand(_document);
+            clone._additionalUndoCommand = _additionalUndoCommand;
+            clone._additionalRedoCommand = _additionalRedoCommand;
+            return clone;
         }
 	}
 }
