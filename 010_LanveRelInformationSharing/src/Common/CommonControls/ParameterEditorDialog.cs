@@ -536,6 +536,15 @@ namespace LanveRel.InformationSharing.Common.CommonControls
                     CreateDimensionCombo();
                     CreateDimensionLabel();
                 }
+                else if (oDimensionCombo.SelectedItem is IDimension)
+                {
+                    (v as IDataboundVariable).Dimensionality = oDimensionCombo.SelectedItem as IDimension;
+                    oOkButton.Enabled = true;
+                }
+                else
+                {
+                    oOkButton.Enabled = false;
+                }
                 IDataboundVariable databound = v as IDataboundVariable;
                 if (!oDimensionCombo.Visible)
                 {
@@ -576,6 +585,7 @@ namespace LanveRel.InformationSharing.Common.CommonControls
                         }
                         else
                         {
+                            LoadLevelsCombo(databound.Dimensionality);
                             oOkButton.Enabled = false;
                         }
                     }
@@ -583,6 +593,7 @@ namespace LanveRel.InformationSharing.Common.CommonControls
             }
             else
             {
+                oOkButton.Enabled = true;
                 // Non-databound types hide the dynamic rows rather than dispose them, so switching
                 // back shows them again.
                 if (oDimensionCombo != null && oDimensionCombo.Visible)
@@ -740,6 +751,12 @@ namespace LanveRel.InformationSharing.Common.CommonControls
             // The levels are reloaded from the chosen dimension, so any earlier level choice is
             // dropped from the list.
             LoadLevelsCombo(dim);
+            SlicerVariable slicer = SelectedVariable as SlicerVariable;
+            if (oLevelCombo != null && slicer != null && slicer.RestrinctToLevel)
+            {
+                slicer.Level = null;
+                oOkButton.Enabled = false;
+            }
 
             if (!oOkButton.Enabled)
             {
