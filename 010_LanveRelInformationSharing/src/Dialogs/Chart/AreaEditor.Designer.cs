@@ -705,7 +705,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 				this.AreaFillColorGradientControl.EndColor = chart.ChartAreas["Default"].BackColor;
 				if(this.AreaFillComboBox.SelectedIndex>0 || this.AreaFillStyleComboBox.SelectedIndex>0)
 				{
-					this.AreaFillColorGradientControl.StartColor = chart.ChartAreas["Default"].BackGradientEndColor;
+					this.AreaFillColorGradientControl.StartColor = chart.ChartAreas["Default"].BackColor;
+					this.AreaFillColorGradientControl.EndColor = chart.ChartAreas["Default"].BackGradientEndColor;
 				}				
 			}
 			else
