@@ -898,12 +898,12 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 {
                     if (selectedAxis.Name.Equals(oChartView.ChartAreas[0].Axes[k].Name))
                     {
-                        for (int i = 0; i < selectedAxis.CustomLabels.Count; i++)
+                        for (int i = 0; i < oChartView.ChartAreas[0].Axes[k].CustomLabels.Count; i++)
                         {
                             // When several labels share the same text, the first one wins.
-                            if (selectedAxis.CustomLabels[i].Text.Equals(selectedLabel.Text))
+                            if (oChartView.ChartAreas[0].Axes[k].CustomLabels[i].Text.Equals(selectedLabel.Text))
                             {
-                                oChartView.oSelectedChartObject = selectedAxis.CustomLabels[i];
+                                oChartView.oSelectedChartObject = oChartView.ChartAreas[0].Axes[k].CustomLabels[i];
                                 break;
                             }
                         }
@@ -960,7 +960,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         }
 
         /// <summary>
-        /// Commits the pending edits. The state before the edits is written from the clone and the
+        /// Commits the pending edits. The state before the edits is written from the baseline chart and the
         /// new state from the view, each to a temporary file under a new unique id. Both ids are
         /// then passed to an undoable command.
         /// </summary>
@@ -970,21 +970,24 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             {
                 this.Cursor = Cursors.WaitCursor;
 
-                // The clone still holds the pre-apply state, so a difference in the 3D flag means
-                // the edits changed it.
-                if (oClonedChart.ChartAreas[0].Area3DStyle.Enable3D != oChartView.ChartAreas[0].Area3DStyle.Enable3D)
-                    oChartView.OnChartDimensionsModified(oChartView.ChartAreas[0].Area3DStyle.Enable3D);
+                // With preview on the clone holds the pre-apply state and the view the edits; with
+                // preview off it is the other way round. A difference in the 3D flag means the
+                // edits changed it.
+                Dundas.Charting.WinControl.Chart oRollbackChart = this.oAutoPreviewCheckBox.Checked ? oClonedChart : (Dundas.Charting.WinControl.Chart)oChartView;
+                Dundas.Charting.WinControl.Chart oEditedChart = this.oAutoPreviewCheckBox.Checked ? (Dundas.Charting.WinControl.Chart)oChartView : oClonedChart;
+                if (oRollbackChart.ChartAreas[0].Area3DStyle.Enable3D != oEditedChart.ChartAreas[0].Area3DStyle.Enable3D)
+                    oChartView.OnChartDimensionsModified(oEditedChart.ChartAreas[0].Area3DStyle.Enable3D);
 
                 bool changedType = false;
                 // Only the first series is compared to detect a chart type change. This requires
                 // at least one series.
-                SeriesChartType oldType = oClonedChart.Series[0].Type;
-                SeriesChartType newType = oClonedChart.Series[0].Type;
-                if (oClonedChart.Series[0].Type != oChartView.Series[0].Type)
+                SeriesChartType oldType = oRollbackChart.Series[0].Type;
+                SeriesChartType newType = oRollbackChart.Series[0].Type;
+                if (oRollbackChart.Series[0].Type != oEditedChart.Series[0].Type)
                 {
                     changedType = true;
-                    oldType = oClonedChart.Series[0].Type;
-                    newType = oChartView.Series[0].Type;
+                    oldType = oRollbackChart.Series[0].Type;
+                    newType = oEditedChart.Series[0].Type;
                 }
 
                 TemporaryFilesDocument oTempFileDocument = ApplicationInstance.Instance.TemporaryFilesDocument;
@@ -1006,11 +1009,11 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 // series, and the same value is passed for both undo states.
                 var hasPieChart = oldHasPieOrDuognut || newHasPieOrDuognut;
 
-                oClonedChart.Serializer.Content = SerializationContent.All;
-                oClonedChart.Serializer.NonSerializableContent = "ChartView.Palette";
+                oRollbackChart.Serializer.Content = SerializationContent.All;
+                oRollbackChart.Serializer.NonSerializableContent = "ChartView.Palette";
 
-                // The rollback is saved before the clone is overwritten below.
-                oClonedChart.Serializer.Save(oRolbackStream);
+                // The rollback is saved from the baseline chart before it is overwritten below.
+                oRollbackChart.Serializer.Save(oRolbackStream);
                 oTempFileDocument.EndWrite(oldTemplagueId);
 
                 // In live preview the view already holds the edits, so the clone is refreshed to
@@ -1107,6 +1110,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 this.dataSeries1.ChangeChartReference(current);
                 this.area1.ChangeChartReference(current);
                 this.dataLabels1.ChangeChartReference(current);
+                this.dataSeriesMarkerEditor1.ChangeChartReference(current);
             }
 
             oChartView.Owner.Invalidate();
@@ -1164,7 +1168,11 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         private void oCancelButton_Click(object sender, System.EventArgs e)
         {
             if (this.oApplyButton.Enabled)
+            {
+                if (!this.oAutoPreviewCheckBox.Checked)
+                    ReplaceCurrentChart();
                 CopyCloneToView();
+            }
         }
 
         /// <summary>
@@ -1182,12 +1190,17 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
         /// <summary>
         /// Any close with edits still pending (Cancel, Escape or the window button) restores the
-        /// clone into the view. After OK, Apply has disabled the button, so no restore happens.
+        /// baseline into the view; with preview off the baseline is first swapped back into the
+        /// clone. After OK, Apply has disabled the button, so no restore happens.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
             if (this.oApplyButton.Enabled)
+            {
+                if (!this.oAutoPreviewCheckBox.Checked)
+                    ReplaceCurrentChart();
                 CopyCloneToView();
+            }
 
             base.OnClosed(e);
             base.Dispose();
