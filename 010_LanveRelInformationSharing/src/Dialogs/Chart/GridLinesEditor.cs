@@ -582,7 +582,13 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             MajorGridWidthValueLabel.Text = MajorGridLinesWidthTrackBar.Value.ToString();
             
             // A NaN interval is shown as "Auto".
+            // The interval texts show the axis state, so the text handlers are kept from
+            // writing them back while they are set.
+            bool bHandlersLive = wo;
+            wo = false;
             MajorGridsIntervalsComboBox.Text = double.IsNaN(axis.MajorGrid.Interval) ? "Auto" : axis.MajorGrid.Interval.ToString();
+            MajorGridsIntervalsComboBox.ForeColor = Color.Black;
+            wo = bHandlersLive;
 
 
             MinorGridLinesStyleComboBox.SelectedIndex = (int)axis.MinorGrid.LineStyle - 1;
@@ -597,7 +603,10 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             MinorGridLinesWidthTrackBar.ValueWithNoTimer = (int)axis.MinorGrid.LineWidth;
             MinorGridWidthValueLabel.Text = MinorGridLinesWidthTrackBar.Value.ToString();
 
+            wo = false;
             MinorGridsIntervalsComboBox.Text = double.IsNaN(axis.MinorGrid.Interval) ? "Auto" : axis.MinorGrid.Interval.ToString();
+            MinorGridsIntervalsComboBox.ForeColor = Color.Black;
+            wo = bHandlersLive;
         }
 
 
