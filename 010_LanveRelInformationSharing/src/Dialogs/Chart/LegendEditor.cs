@@ -683,6 +683,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             {
                 LegendFillGradientControl.OneColorState = true;
                 LegendFillGradientControl.SelectedColor = oChart.Legends[0].BackColor;
+
+                LegendBorderGradientControl.EndColor = chart.Legends[0].BorderColor;
             }
             else
             {
@@ -953,7 +955,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             if (oChart.Legends[0].BackHatchStyle != ChartHatchStyle.None)
             {
                 oChart.Legends[0].BackGradientType = GradientType.None;
-                FillFillComboBox.Text = "None";
+                FillFillComboBox.Text = "Solid";
                 LegendFillGradientControl.OneColorState = false;
                 LegendFillGradientControl.StartColor = oChart.Legends[0].BackColor;
                 LegendFillGradientControl.EndColor = oChart.Legends[0].BackGradientEndColor;
