@@ -564,11 +564,11 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         /// </summary>
         private void EnableControls(bool enable)
         {
-            ReverseAxisCheckBox.Enabled = enable;
+            ReverseAxisCheckBox.Enabled = enable && oSelectedAxis != oChart.ChartAreas["Default"].AxisX2 && oSelectedAxis != oChart.ChartAreas["Default"].AxisY2;
             AppearanceStyleComboBox.Enabled = AppearanceStyleLabel.Enabled = enable;
             this.AppearanceTrackBar.Enabled = LineWidthLabel.Enabled = this.LineAppearanceValueLabel.Enabled = enable;
             AppearanceLineColorGradientControl.Enabled = LineColorLabel.Enabled = enable;
-            AppearanceArrowStyleComboBox.Enabled = AppearanceArrowStyleLabel.Enabled = enable;
+            AppearanceArrowStyleComboBox.Enabled = AppearanceArrowStyleLabel.Enabled = enable && !oChart.ChartAreas["Default"].Area3DStyle.Enable3D;
             LineScaleMinimumComboBox.Enabled = LineScaleMinimumLabel.Enabled = enable;
             LineScaleMaximumComboBox.Enabled = LineScaleMaximumLabel.Enabled = enable;
             StartFromZeroCheckBox.Enabled = enable;
@@ -684,9 +684,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 double.TryParse(LineScaleMaximumComboBox.Text, NumberStyles.Any, null, out iMaximumValue);
                 double.TryParse(LineScaleMinimumComboBox.Text, NumberStyles.Any, null, out iMinimumValue);
 
-                // The axis type is written only when both bounds parse above zero. A bound of
-                // "Auto" fails TryParse and counts as 0, so a maximum of Auto keeps the switch
-                // from being applied and turns the base box red.
+                // Normal is always written. Logarithmic is written only when both bounds are above
+                // zero; a maximum of Auto on the axis is accepted, otherwise the base box turns red.
                 if (NumericLineTypeComboBox.Items[NumericLineTypeComboBox.SelectedIndex].ToString().Equals("Logaritmic"))
                 {
                     if (iMinimumValue <= 0)
@@ -705,7 +704,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                     NumberLineLogaritmicScaleComboBox.Enabled = LineScaleLogaritminScaleLabel.Enabled = false;
                 }
 
-                if (iMinimumValue <= 0 || iMaximumValue <= 0)
+                if (NumericLineTypeComboBox.SelectedIndex == 1 && (iMinimumValue <= 0 || (iMaximumValue <= 0 && !double.IsNaN(oSelectedAxis.Maximum))))
                 {
                     NumberLineLogaritmicScaleComboBox.ForeColor = Color.Red;
                 }
