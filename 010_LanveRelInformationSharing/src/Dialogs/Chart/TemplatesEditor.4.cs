@@ -37,6 +37,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 chart.ChartAreas[a].AxisY.Reverse = false;
                 chart.ChartAreas[a].AxisY2.Reverse = false;
                 chart.ChartAreas[a].Area3DStyle.Enable3D = ThreeDCheckBox.Checked;
+                chart.ChartAreas[a].Area3DStyle.RightAngleAxes = true;
             }
 
             if (ThreeDCheckBox.Checked)
@@ -128,10 +129,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                     case 5: // Column With Perspective
                         for (int a = 0; a < chart.ChartAreas.Count; a++)
                         {
-                            // This case is the only one that sets RightAngleAxes to false, and
-                            // nothing at the top of this method sets it back. An area switched to
-                            // another style afterwards keeps the non-right-angle axes. Perspective
-                            // is reset to 0 on the next 3D call.
+                            // This case is the only one that sets RightAngleAxes to false; the
+                            // reset at the top of this method sets it back on the next call.
+                            // Perspective is reset to 0 on the next 3D call.
                             chart.ChartAreas[a].Area3DStyle.Perspective = 30;
                             chart.ChartAreas[a].Area3DStyle.Clustered = true;
                             chart.ChartAreas[a].Area3DStyle.RightAngleAxes = false;
@@ -271,6 +271,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 chart.ChartAreas[a].AxisY.Reverse = false;
                 chart.ChartAreas[a].AxisY2.Reverse = false;
                 chart.ChartAreas[a].Area3DStyle.Enable3D = ThreeDCheckBox.Checked;
+                chart.ChartAreas[a].Area3DStyle.RightAngleAxes = true;
             }
 
             if (ThreeDCheckBox.Checked)
@@ -288,6 +289,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 switch (num2)
                 {
                     case 0: // 3D Bar
+                        for (int a = 0; a < chart.ChartAreas.Count; a++)
+                            chart.ChartAreas[a].Area3DStyle.Clustered = false;
                         foreach (Series BarSeries in chart.Series)
                         {
                             if (BarSeries.ChartArea.Equals(chart.ChartAreas["Default"].Name))
@@ -347,8 +350,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                     case 5: // Bar With Perspective
                         for (int a = 0; a < chart.ChartAreas.Count; a++)
                         {
-                            // RightAngleAxes stays false after this case, because the reset at the
-                            // top of this method never restores it.
+                            // RightAngleAxes is restored by the reset at the top of this method on
+                            // the next call.
                             chart.ChartAreas[a].Area3DStyle.Perspective = 30;
                             chart.ChartAreas[a].Area3DStyle.Clustered = true;
                             chart.ChartAreas[a].Area3DStyle.RightAngleAxes = false;

@@ -37,8 +37,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             chart.ChartAreas["Default"].BorderColor = Color.Empty;
             // AxisX.Margin is reset to false here so area fills reach the axis edges. Cases that
             // want a margin turn it back on after this loop, so they must stay after it.
-            // Perspective, the angles and RightAngleAxes are not reset here, so values set by
-            // templates 4 and 5 stay on the chart when another template is chosen later.
+            // Perspective, the angles and RightAngleAxes are not reset here; ResetCharAppearance
+            // resets them before another template is applied.
             for (int i = 0; i < chart.ChartAreas.Count; i++)
             {
                 chart.ChartAreas[i].AxisX.Margin = false;
@@ -122,8 +122,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                     case 5:
                         foreach (ChartArea area in chart.ChartAreas)
                         {
-                            // RightAngleAxes is turned off on every area. Like the angles in
-                            // template 4, it is not reset when another template is chosen.
+                            // RightAngleAxes is turned off on every area; ResetCharAppearance
+                            // turns it back on when another template is chosen.
                             area.Area3DStyle.RightAngleAxes = false;
                             area.AxisX.Margin = true;
                         }

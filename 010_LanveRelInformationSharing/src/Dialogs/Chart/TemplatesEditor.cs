@@ -463,6 +463,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         lArea.Area3DStyle.WallWidth = 0;
         lArea.Area3DStyle.PointDepth = 0;
         lArea.Area3DStyle.Clustered = false;
+        lArea.Area3DStyle.RightAngleAxes = true;
         foreach (Axis lAxis in lArea.Axes)
         {
           lAxis.LineWidth = 1;

@@ -346,9 +346,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         for (int n = 0; n < chart.ChartAreas.Count; n++)
                         {
                             chart.ChartAreas[n].Area3DStyle.Clustered = true;
-                            // RightAngleAxes and Perspective are also never restored in this file,
-                            // so rotated or perspective settings from one template remain when a
-                            // later template leaves them unset.
+                            // RightAngleAxes and Perspective are not restored in this file;
+                            // ResetCharAppearance restores them when another template is chosen.
                             chart.ChartAreas[n].Area3DStyle.RightAngleAxes = false;
                         }
                         foreach (Series series in chart.Series)
