@@ -301,7 +301,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 case 2:
                     foreach (Series series in chart.Series)
                     {
-                        series["FunnelPOintGap"] = "3";
+                        series["FunnelPointGap"] = "3";
                     }
                     return "Funnel with Gaps";
                 case 3:
