@@ -685,7 +685,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 					{
 						StripLinesStyleComboBox.Enabled = StripLinesStyleLabel.Enabled = false;
 						StripLinesFillStyleCombobox.Enabled = StripLinesFilllabel.Enabled = false;
-						StripLinesColorGradientControl.EndColor = axis.StripLines[0].BackColor;
+						StripLinesColorGradientControl.StartColor = StripLinesColorGradientControl.EndColor = axis.StripLines[0].BackColor;
 					}
 					StripLinesColorGradientControl.Enabled = StripLinesColorLabel.Enabled = true;
 					StripLinesIntervalsComboBox.Enabled = StripLinesIntervalLabel.Enabled = true;
@@ -925,8 +925,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 						stripLine.StripWidth = 0.2;
 					}
 			}
-			stripLine.BackGradientEndColor = StripLinesColorGradientControl.StartColor;
-			stripLine.BackColor = StripLinesColorGradientControl.EndColor;
+			stripLine.BackGradientEndColor = StripLinesColorGradientControl.EndColor;
+			stripLine.BackColor = StripLinesColorGradientControl.StartColor;
 			wo = false;
 			stripLine.BackHatchStyle = (ChartHatchStyle)StripLinesStyleComboBox.SelectedIndex;
 			stripLine.BackGradientType = (GradientType)StripLinesFillStyleCombobox.SelectedIndex;
@@ -991,10 +991,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		private void TickMarksIntervalsComboBox_TextChanged(object sender, EventArgs e)
 		{
 			if (!wo) return;
-			wo = false;
 			double value;
-			double.TryParse(TickMarksIntervalsComboBox.Text, NumberStyles.Any, null, out value);
-			TickMarksIntervalsComboBox.Text = value.ToString();
+			if (!double.TryParse(TickMarksIntervalsComboBox.Text, NumberStyles.Any, null, out value)) return;
+			wo = false;
 			TickMark tickMark = TickMarkTypeComboBox.SelectedIndex == 0 ?
 				oSelectedAxis.MajorTickMark : oSelectedAxis.MinorTickMark;
 			tickMark.Interval =value;
