@@ -477,9 +477,14 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         }
         #endregion
         /// <summary>
-        /// This swaps the chart without reloading the lists or oSelectedAxis.
+        /// This swaps the chart without reloading the lists; oSelectedAxis follows to the new chart.
         /// </summary>
-        internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart) { oChart = chart; }
+        internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart)
+        {
+            oChart = chart;
+            if (oSelectedAxis != null && AxisComboBox.SelectedIndex >= 0)
+                oSelectedAxis = oChart.ChartAreas["Default"].Axes[AxisComboBox.SelectedIndex];
+        }
         #region View Methods
         internal void LoadView(Dundas.Charting.WinControl.Chart chart)
         {

@@ -451,12 +451,14 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
         #endregion
         /// <summary>
-        /// Only the chart is swapped. oSelectedAxis and the axis list still refer to the earlier
-        /// chart until LoadView runs.
+        /// Only the chart is swapped, and oSelectedAxis follows to the same axis of the new chart.
+        /// The axis list is kept.
         /// </summary>
         internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart)
         {
             oChart = chart;
+            if (oSelectedAxis != null && SelectAxisComboBox.SelectedIndex >= 0)
+                oSelectedAxis = (Axis)oChart.ChartAreas["Default"].Axes[SelectAxisComboBox.SelectedIndex];
         }
 
 

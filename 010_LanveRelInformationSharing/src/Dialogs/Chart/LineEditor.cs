@@ -424,11 +424,13 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         }
 
         /// <summary>
-        /// Swaps the chart without refilling any controls.
+        /// Swaps the chart without refilling any controls; the selected axis follows to the new chart.
         /// </summary>
         internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart)
         {
             oChart = chart;
+            if (oSelectedAxis != null && AxisComboBox.SelectedIndex >= 0)
+                oSelectedAxis = oChart.ChartAreas["Default"].Axes[AxisComboBox.SelectedIndex];
         }
 
         internal void LoadView(Dundas.Charting.WinControl.Chart chart)

@@ -522,6 +522,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart)
 		{
 			oChart = chart;
+			if (oSelectedAxis != null && AxisComboBox.SelectedIndex >= 0)
+				oSelectedAxis = oChart.ChartAreas["Default"].Axes[AxisComboBox.SelectedIndex];
 		}
 
 		/// <summary>

@@ -76,6 +76,8 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		internal void ChangeChartReference(Dundas.Charting.WinControl.Chart chart)
 		{
 			oChart = chart;
+			if (isLoaded)
+				oSelectedAxis = oChart.ChartAreas["Default"].Axes[SelectAxisComboBox.SelectedIndex];
 		}
 		internal void LoadView(Dundas.Charting.WinControl.Chart chart)
 		{
@@ -100,7 +102,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 				this.oSelectedAxis = axis;
 				this.UpdateAxis(axis);
 			}
-			isLoaded = true;
+			isLoaded = this.oChart.Series.Count>0;
 		}
 		#endregion
 		#region Private methods
