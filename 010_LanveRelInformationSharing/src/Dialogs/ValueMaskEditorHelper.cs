@@ -59,10 +59,14 @@ namespace LanveRel.InformationSharing.Dialogs
 			symbolsList.Add( new string[]{"$", null} );
 			symbolsList.Add( new string[]{"€", null} );
 
-			// Starts at 3 to skip as many cultures as fixed entries were added, so cultures 0 to 2
-			// are never listed; with 50 cultures the list holds 3 + 47 = 50 entries.
-			for ( int i = 3; i < cultures.Length ; ++i )
+			// Every culture follows the fixed entries; with 50 cultures the list holds
+			// 3 + 50 = 53 entries. Cultures 0 to 2 come last, so the SymbolIndex that saved masks
+			// hold keeps pointing at the same culture.
+			for ( int n = 0; n < cultures.Length ; ++n )
+			{
+				int i = ( n + 3 ) % cultures.Length;
 				symbolsList.Add( new string[]{ cultures[i].NumberFormat.CurrencySymbol.ToString(), cultures[i].EnglishName.ToString() } );
+			}
 			
 			return symbolsList;
 		}
