@@ -316,6 +316,22 @@ namespace LanveRel.InformationSharing.Documents
         /// </summary>
         private int oY2AxisMajorGridLinesDrawStyle = (int)ChartDashStyle.Solid;
         /// <summary>
+        /// The o x axis minor grid lines draw style
+        /// </summary>
+        private int oXAxisMinorGridLinesDrawStyle = (int)ChartDashStyle.Solid;
+        /// <summary>
+        /// The o x2 axis minor grid lines draw style
+        /// </summary>
+        private int oX2AxisMinorGridLinesDrawStyle = (int)ChartDashStyle.Solid;
+        /// <summary>
+        /// The o y axis minor grid lines draw style
+        /// </summary>
+        private int oYAxisMinorGridLinesDrawStyle = (int)ChartDashStyle.Dot;
+        /// <summary>
+        /// The o y2 axis minor grid lines draw style
+        /// </summary>
+        private int oY2AxisMinorGridLinesDrawStyle = (int)ChartDashStyle.Solid;
+        /// <summary>
         /// The o x axis major grid line interval
         /// </summary>
         private double oXAxisMajorGridLineInterval = double.NaN;
@@ -3168,8 +3184,8 @@ namespace LanveRel.InformationSharing.Documents
         /// <value>The X axis minor grid lines draw style.</value>
         public int XAxisMinorGridLinesDrawStyle
         {
-            get { return (oXAxisMajorGridLinesDrawStyle); }
-            set { oXAxisMajorGridLinesDrawStyle = value; }
+            get { return (oXAxisMinorGridLinesDrawStyle); }
+            set { oXAxisMinorGridLinesDrawStyle = value; }
         }
         /// <summary>
         /// Gets or sets the X2 axis minor grid lines draw style.
@@ -3177,8 +3193,8 @@ namespace LanveRel.InformationSharing.Documents
         /// <value>The X2 axis minor grid lines draw style.</value>
         public int X2AxisMinorGridLinesDrawStyle
         {
-            get { return (oX2AxisMajorGridLinesDrawStyle); }
-            set { oX2AxisMajorGridLinesDrawStyle = value; }
+            get { return (oX2AxisMinorGridLinesDrawStyle); }
+            set { oX2AxisMinorGridLinesDrawStyle = value; }
         }
         /// <summary>
         /// Gets or sets the Y axis minor grid lines draw style.
@@ -3186,8 +3202,8 @@ namespace LanveRel.InformationSharing.Documents
         /// <value>The Y axis minor grid lines draw style.</value>
         public int YAxisMinorGridLinesDrawStyle
         {
-            get { return (oYAxisMajorGridLinesDrawStyle); }
-            set { oYAxisMajorGridLinesDrawStyle = value; }
+            get { return (oYAxisMinorGridLinesDrawStyle); }
+            set { oYAxisMinorGridLinesDrawStyle = value; }
         }
         /// <summary>
         /// Gets or sets the Y2 axis minor grid lines draw style.
@@ -3195,8 +3211,8 @@ namespace LanveRel.InformationSharing.Documents
         /// <value>The Y2 axis minor grid lines draw style.</value>
         public int Y2AxisMinorGridLinesDrawStyle
         {
-            get { return (oY2AxisMajorGridLinesDrawStyle); }
-            set { oY2AxisMajorGridLinesDrawStyle = value; }
+            get { return (oY2AxisMinorGridLinesDrawStyle); }
+            set { oY2AxisMinorGridLinesDrawStyle = value; }
         }
         /// <summary>
         /// Gets or sets the X axis major grid line interval.
@@ -3467,8 +3483,9 @@ namespace LanveRel.InformationSharing.Documents
             // This sets the axis line style to Dot. Line 3446 later sets the same styles to Solid,
             // and that later value is the one that stays.
             oYAxisLineDrawStyle = oY2AxisLineDrawStyle = oXAxisLineDrawStyle = oX2AxisLineDrawStyle = (int)ChartDashStyle.Dot;
-            // The major grid lines use Dot, overriding the field initializers, where X is Solid.
+            // The major and minor grid lines use Dot, overriding the field initializers, where X is Solid.
             oYAxisMajorGridLinesDrawStyle = oY2AxisMajorGridLinesDrawStyle = oXAxisMajorGridLinesDrawStyle = oX2AxisMajorGridLinesDrawStyle = (int)ChartDashStyle.Dot;
+            oYAxisMinorGridLinesDrawStyle = oY2AxisMinorGridLinesDrawStyle = oXAxisMinorGridLinesDrawStyle = oX2AxisMinorGridLinesDrawStyle = (int)ChartDashStyle.Dot;
             oYAxisMajorGridLinesThickness = oXAxisMajorGridLinesThickness = oZAxisMajorGridLinesThickness = oY2AxisMajorGridLinesThickness = oX2AxisMajorGridLinesThickness = oZ2AxisMajorGridLinesThickness = oY2AxisMinorGridLinesThickness = oX2AxisMinorGridLinesThickness = oZ2AxisMinorGridLinesThickness = oYAxisMinorGridLinesThickness = oXAxisMinorGridLinesThickness = oZAxisMinorGridLinesThickness = oYAxisThickness = oXAxisThickness = oZAxisThickness = oY2AxisThickness = oX2AxisThickness = oZ2AxisThickness = 1;
 
             oGridID = "";
