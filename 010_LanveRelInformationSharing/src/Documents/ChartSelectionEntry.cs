@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using System.Drawing;
 using System.Xml;
@@ -47,6 +48,16 @@ namespace LanveRel.InformationSharing.Documents
 			g.DrawLine(pen, x2, y - _EndPointSize, x2, y + _EndPointSize);
 		}
 
+
+		private static float ParseValue(string text)
+		{
+			double value;
+			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+			{
+				return (float)value;
+			}
+			return float.Parse(text);
+		}
 
 		private void DrawHorizontalDataPointSelection(Graphics g, int x, int y1, int y2, Pen pen)
 		{
@@ -315,10 +326,11 @@ namespace LanveRel.InformationSharing.Documents
 			PrismNullArgumentException.VerifyNotNull(reader, "reader");
 			DeserializationException.VerifyNode(reader, _Root);
 
-			// The values are parsed with the current culture, as Serialize writes them, so a file
-			// is read back correctly only under a culture with the same number format.
-			_selectionRangeStart = new PointF(float.Parse(reader.GetAttribute(_P1XAtt)), float.Parse(reader.GetAttribute(_P1YAtt)));
-			_selectionRangeEnd   = new PointF(float.Parse(reader.GetAttribute(_P2XAtt)), float.Parse(reader.GetAttribute(_P2YAtt)));
+			// Serialize writes the values with the current culture. A value that the invariant
+			// culture reads is taken that way, so a file saved under another culture loads too;
+			// any other value is read with the current culture.
+			_selectionRangeStart = new PointF(ParseValue(reader.GetAttribute(_P1XAtt)), ParseValue(reader.GetAttribute(_P1YAtt)));
+			_selectionRangeEnd   = new PointF(ParseValue(reader.GetAttribute(_P2XAtt)), ParseValue(reader.GetAttribute(_P2YAtt)));
 			// Type holds the integer value of ChartSelectionAxis, as Serialize writes it.
 			_selectionType = (ChartSelectionAxis)(int.Parse(reader.GetAttribute(_TypeAtt)));
 			

@@ -1,0 +1,49 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using LanveRel.InformationSharing.Documents;
+using LanveRel.InformationSharing.Documents.Slicers;
+using LanveRel.InformationSourceManager.Tools;
+using LanveRel.IntelliAppServices;
+using LanveRel.IntelliAppServices.Parameters;
+using Prism.Libraries.QuestionComposition.Data.Expressions;
+using Prism.Runtime.AES.Documents;
+using Xunit;
+
+namespace LanveRel.InformationSharing.Tests
+{
+    // Jobs of the dashboard's widget and filter documents.
+    public class DocumentTests
+    {
+        // Job: a dashboard saved where the decimal sign is a point is opened where it is a comma:
+        // the chart's selection comes back at the same values, as does one saved where it is
+        // opened.
+        [Fact]
+        public void ChartSelection_SavedUnderOtherDecimalSign_OpensAtSameValues()
+        {
+            var saved = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(new PointF(2.5f, 10.25f), ReadSelectionEntry("<SelEntry P1X=\"2.5\" P1Y=\"10.25\" P2X=\"3.5\" P2Y=\"20.75\" Type=\"0\" />").StartPoint);
+                Assert.Equal(new PointF(3.5f, 20.75f), ReadSelectionEntry("<SelEntry P1X=\"2,5\" P1Y=\"10,25\" P2X=\"3,5\" P2Y=\"20,75\" Type=\"0\" />").EndPoint);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = saved;
+            }
+        }
+
+        // Reads an entry as the chart selection reads each of its entries.
+        static ChartSelectionEntry ReadSelectionEntry(string xml)
+        {
+            var reader = new XmlTextReader(new StringReader(xml));
+            reader.Read();
+            return new ChartSelectionEntry(null, reader);
+        }
+    }
+}
