@@ -430,9 +430,11 @@ namespace LanveRel.InformationSharing.Documents
                     this.oFirstVisibleMonth = this.oLastVisibleMonth = value; 
                 }
 
+                DateTime visibleMonth = this.CurrentMonth;
                 IMemberEnumerator days = GetYearDays(this.CurrentTimeSet.Dimensionality as ITimeDimension,
                     new int[] { value.Year }, false);
                 this.UpdateViewDays(days);
+                this.CurrentMonth = visibleMonth;
                 this.CreateContextCommand("Element_Refresh").Execute();
             }
         }
