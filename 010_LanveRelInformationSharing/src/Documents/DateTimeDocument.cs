@@ -157,15 +157,15 @@ namespace LanveRel.InformationSharing.Documents
 
         public override void UpdateMetadata(MetadataUpdateArgs args)
         {
-            // Only the measured value and the time slicer are replaced. Both must be non-null
-            // here, because their unique IDs are read.
+            // Only the measured value and the time slicer are replaced. Either may be null, and a
+            // null one is skipped.
             for (int j = 0; j < args.UpdatedMetadata.Count; j++)
             {
-                if (oMeasuredValue.UniqueID == args.UpdatedMetadata[j].UniqueID)
+                if (oMeasuredValue != null && oMeasuredValue.UniqueID == args.UpdatedMetadata[j].UniqueID)
                 {
                     oMeasuredValue = args.UpdatedMetadata[j] as MeasuredValue;
                 }
-                else if (oCurrentTimeSlicer.UniqueID == args.UpdatedMetadata[j].UniqueID)
+                else if (oCurrentTimeSlicer != null && oCurrentTimeSlicer.UniqueID == args.UpdatedMetadata[j].UniqueID)
                 {
                     oCurrentTimeSlicer = args.UpdatedMetadata[j] as ISlicer;
                 }
@@ -261,8 +261,8 @@ namespace LanveRel.InformationSharing.Documents
         }
         #endregion public properties
         /// <summary>
-        /// The setter stores null or an empty array without touching SelectedMembers. Only a
-        /// non-empty array rebuilds the members.
+        /// The setter stores null without touching SelectedMembers. Any other array rebuilds the
+        /// members, so an empty array clears them.
         /// </summary>
         public DateTime[] SelectedDates
         {
@@ -273,7 +273,7 @@ namespace LanveRel.InformationSharing.Documents
             set
             {
                 oSelectedDates = value;
-                if (value != null && value.Length > 0)
+                if (value != null)
                     SetSelectedMembers(oSelectedDates);
             }
         }
@@ -1618,7 +1618,7 @@ namespace LanveRel.InformationSharing.Documents
             }
 
             (IndicatorElement as DateTimeGauge).UpdateTextToMinSize();
-            (IndicatorElement as DateTimeGauge).SetTextPosition = TextPosition.SelectedValue;
+            (IndicatorElement as DateTimeGauge).SetTextPosition = oTextPosition;
         }
 
         /// <summary>
@@ -1886,10 +1886,9 @@ namespace LanveRel.InformationSharing.Documents
                     {
                         section = new QuerySection();
                         section.Slicers.Add(backSets[j]);
+                        // The slicers of each section built in this loop are added to the scope.
+                        oQuery.Scope.AddRange(section.Slicers);
                     }
-                    // Only the slicers of the last section built in the loop above are added to
-                    // the scope.
-                    oQuery.Scope.AddRange(section.Slicers);
                 }
                 if (oInputs[PanelType.InputSelector].StaticInput.HasData)
                 {
