@@ -151,18 +151,26 @@ namespace LanveRel.InformationSharing.Documents
 
 		#region Public Methods
         /// <summary>
-        /// Uses reference hashing while Equals compares by value, so two equal instances can hash
-        /// differently in hash-based collections.
+        /// Hashes the same fields that Equals compares by value, so two equal instances hash
+        /// alike in hash-based collections.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = oType;
+                hash = hash * 31 + (oStartPointDID == null ? 0 : oStartPointDID.GetHashCode());
+                hash = hash * 31 + (oEndPointDID == null ? 0 : oEndPointDID.GetHashCode());
+                hash = hash * 31 + oStartSpot.GetHashCode();
+                hash = hash * 31 + oEndSpot.GetHashCode();
+                return hash;
+            }
         }
 
 		#region public override bool Equals(object obj)
 		/// <summary>
 		/// Matches another EdgeData, or an Edge by its elements' EIDs and hotspot locations. Any
-		/// other object, including null, returns true. Throws if this edge's DIDs are null.
+		/// other object, including null, returns false. Throws if this edge's DIDs are null.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -224,6 +232,10 @@ namespace LanveRel.InformationSharing.Documents
 				{
 					return false;
 				}
+			}
+			else
+			{
+				return false;
 			}
 
 			return true;
