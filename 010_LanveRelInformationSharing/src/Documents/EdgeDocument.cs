@@ -144,19 +144,18 @@ namespace LanveRel.InformationSharing.Documents
                 UpdateEdgeEndPointsCommand cmd = source as UpdateEdgeEndPointsCommand;
 
                 // A new source slicer replaces the old one at an unchanged target slicer.
-                if (cmd.StartPointElementChanged)
+                if (cmd.StartPointElementChanged && !cmd.EndPointElementChanged)
                 {
                     IDocument endPointDoc = _env.RDT.GetDocument(cmd.NewEdgeData.EndPointDID);
                     if (endPointDoc is SlicerDocument)
                     {
-                        // Both start documents are cast to SlicerDocument without a check; a
-                        // non-slicer start throws a NullReferenceException.
+                        // A start document that is not a slicer yields no slicer and is skipped.
                         IDocument startPointDoc = _env.RDT.GetDocument(cmd.PreviousEdgeData.StartPointDID);
                         IDocument newStartPointDoc = _env.RDT.GetDocument(cmd.NewEdgeData.StartPointDID);
 
                         SlicerDocument endPointSlicerDoc = endPointDoc as SlicerDocument;
-                        Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer startPointSlicer = (startPointDoc as SlicerDocument).Slicer;
-                        Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer newStartPointSlicer = (newStartPointDoc as SlicerDocument).Slicer;
+                        Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer startPointSlicer = startPointDoc is SlicerDocument ? (startPointDoc as SlicerDocument).Slicer : null;
+                        Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer newStartPointSlicer = newStartPointDoc is SlicerDocument ? (newStartPointDoc as SlicerDocument).Slicer : null;
 
                         Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer thisSlicer = endPointSlicerDoc.Slicer;
 
@@ -167,11 +166,20 @@ namespace LanveRel.InformationSharing.Documents
                             ParameterDocument fromParameterDoc = endPointSlicerDoc.GetParameterDocument("From");
                             if (fromParameterDoc != null)
                             {
-                                Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection ac = new Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection();
-                                ac.Add(newStartPointSlicer);
-                                AssignParameterCommand assignCmd = fromParameterDoc.CreateContextCommand("AssignParameter") as AssignParameterCommand;
-                                assignCmd.SupportUndo = false;
-                                assignCmd.Execute(ac);
+                                if (newStartPointSlicer != null)
+                                {
+                                    Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection ac = new Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection();
+                                    ac.Add(newStartPointSlicer);
+                                    AssignParameterCommand assignCmd = fromParameterDoc.CreateContextCommand("AssignParameter") as AssignParameterCommand;
+                                    assignCmd.SupportUndo = false;
+                                    assignCmd.Execute(ac);
+                                }
+                                else if (startPointSlicer != null)
+                                {
+                                    UnAssignParameterCommand unAssignCmd = fromParameterDoc.CreateContextCommand("UnAssignParameter") as UnAssignParameterCommand;
+                                    unAssignCmd.SupportUndo = false;
+                                    unAssignCmd.Execute();
+                                }
                             }
                         }
                         else if (thisSlicer.Parameters.Contains("Slicers Of The Same Dimension"))
@@ -181,32 +189,40 @@ namespace LanveRel.InformationSharing.Documents
                             {
                                 // Remove runs before insert so the old source is dropped before
                                 // the new one is added.
-                                RemoveFromParameterCommand removeCmd = p.CreateContextCommand("RemoveFromParameter") as RemoveFromParameterCommand;
-                                removeCmd.SupportUndo = false;
-                                removeCmd.Execute(new AssignableCollection(new IAssignable[] {startPointSlicer}));
-                                InsertToParameterCommand insertCmd = p.CreateContextCommand("InsertToParameter") as InsertToParameterCommand;
-                                insertCmd.SupportUndo = false;
-                                insertCmd.Execute(new AssignableCollection(new IAssignable[] { newStartPointSlicer }));
+                                if (startPointSlicer != null)
+                                {
+                                    RemoveFromParameterCommand removeCmd = p.CreateContextCommand("RemoveFromParameter") as RemoveFromParameterCommand;
+                                    removeCmd.SupportUndo = false;
+                                    removeCmd.Execute(new AssignableCollection(new IAssignable[] {startPointSlicer}));
+                                }
+                                if (newStartPointSlicer != null)
+                                {
+                                    InsertToParameterCommand insertCmd = p.CreateContextCommand("InsertToParameter") as InsertToParameterCommand;
+                                    insertCmd.SupportUndo = false;
+                                    insertCmd.Execute(new AssignableCollection(new IAssignable[] { newStartPointSlicer }));
+                                }
 
                             }
                         }
                     }
                 }
-                // Takes the source out of the old target and adds it to the new one; both checks
-                // run when both ends changed.
+                // Takes the old source out of the old target and adds the new source to the new
+                // one; when both ends changed, only this check runs.
                 if (cmd.EndPointElementChanged)
                 {
                     IDocument startPointDoc = _env.RDT.GetDocument(cmd.NewEdgeData.StartPointDID);
+                    IDocument previousStartPointDoc = _env.RDT.GetDocument(cmd.PreviousEdgeData.StartPointDID);
                     IDocument previousEndPointDoc = _env.RDT.GetDocument(cmd.PreviousEdgeData.EndPointDID);
                     IDocument newEndPointDoc = _env.RDT.GetDocument(cmd.NewEdgeData.EndPointDID);
 
                     SlicerDocument previousEndPointSlicerDoc = previousEndPointDoc as SlicerDocument;
                     SlicerDocument newEndPointSlicerDoc = newEndPointDoc as SlicerDocument;
-                    Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer startPointSlicer = (startPointDoc as SlicerDocument).Slicer;
+                    Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer startPointSlicer = startPointDoc is SlicerDocument ? (startPointDoc as SlicerDocument).Slicer : null;
+                    Prism.Libraries.QuestionComposition.Data.Slicers.ISlicer previousStartPointSlicer = previousStartPointDoc is SlicerDocument ? (previousStartPointDoc as SlicerDocument).Slicer : null;
 
-                    // Runs only when the old target was a slicer, so the source is removed there
-                    // first and then added to the new target.
-                    if (previousEndPointDoc is SlicerDocument)
+                    // Runs only when the old target and old source are slicers, so the old source
+                    // is removed there first and then the new source is added to the new target.
+                    if (previousEndPointDoc is SlicerDocument && previousStartPointSlicer != null)
                     {
                         if (previousEndPointSlicerDoc.Slicer.Parameters.Contains("From"))
                         {
@@ -225,11 +241,11 @@ namespace LanveRel.InformationSharing.Documents
                             {
                                 RemoveFromParameterCommand removeCmd = p.CreateContextCommand("RemoveFromParameter") as RemoveFromParameterCommand;
                                 removeCmd.SupportUndo = false;
-                                removeCmd.Execute(new AssignableCollection(new IAssignable[] { startPointSlicer}));
+                                removeCmd.Execute(new AssignableCollection(new IAssignable[] { previousStartPointSlicer}));
                             }
                         }
                     }
-                    if (newEndPointDoc is SlicerDocument)
+                    if (newEndPointDoc is SlicerDocument && startPointSlicer != null)
                     {
                         if (newEndPointSlicerDoc.Slicer.Parameters.Contains("From"))
                         {
