@@ -271,13 +271,13 @@ namespace LanveRel.InformationSharing.Documents
             SetSizeWithCurrentMinimizedContext(command.NewSize, true);
         }
         /// <summary>
-        /// Only the unminimised Size is recorded as the previous size, even when the element is
-        /// minimised.
+        /// The currently shown size is recorded as the previous size, so the minimised size is
+        /// recorded while the element is minimised.
         /// </summary>
         public virtual void CommandBeforeExecution_ScaleElementCommand(ScaleElementCommand command, CommandEventArgs e)
         {
             command.PrevLocation = Location;
-            command.PrevSize = Size;
+            command.PrevSize = CurrentSize;
         }
         #endregion
 
