@@ -45,5 +45,21 @@ namespace LanveRel.InformationSharing.Tests
             reader.Read();
             return new ChartSelectionEntry(null, reader);
         }
+
+        // Job: a linked widget sends the grid a value that holds no members (a number): the grid
+        // ignores it and keeps working, instead of failing on the missing tuple.
+        [Fact]
+        public void Grid_BackgroundValueWithoutMembers_IsIgnored()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = Dashboards.NewEnvironment(app);
+                var doc = Dashboards.New(env);
+                var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
+
+                pivot.UpdateInput(new IntelliValue(env, IntelliValueType.Double, 5.0), PanelType.Z);
+            });
+        }
     }
 }

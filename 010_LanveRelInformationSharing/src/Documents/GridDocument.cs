@@ -1438,7 +1438,7 @@ namespace LanveRel.InformationSharing.Documents {
                         foreach (DataPanelItem item in rowsPanel)
                             measurePars.Add((item.Assignable as Set).Dimensionality.UniqueName, item);
 
-                        for (int i = 0; i < rows.Length; i++)
+                        for (int i = 0; rows != null && i < rows.Length; i++)
                         {
                             dims.Add(rows[i].Dimensionality);
                             // bgDimPars uses Add as well, so a dimension repeated within the batch
@@ -1481,23 +1481,26 @@ namespace LanveRel.InformationSharing.Documents {
                         foreach (DataPanelItem item in colPanel)
                             measurePars.Add((item.Assignable as Set).Dimensionality.UniqueName, item);
 
-                        for (int i = 0; i < columns.Length; i++)
+                        for (int i = 0; columns != null && i < columns.Length; i++)
                         {
                             dims.Add(columns[i].Dimensionality);
                             bgDimPars.Add(columns[i].Dimensionality.UniqueName, columns[i]);
                             var item = colPanel[columns[i].Dimensionality];
                             if (item != null)
                             {
-                                (item.Assignable as Set).CalculationsBelow.Clear();
-                                for (int j = 0; j < columns[i].CalculationsBelow.Count; j++)
-                                    (item.Assignable as Set).CalculationsBelow.Add(columns[i].CalculationsBelow[j]);
+                                if (item.Assignable != columns[i])
+                                {
+                                    (item.Assignable as Set).CalculationsBelow.Clear();
+                                    for (int j = 0; j < columns[i].CalculationsBelow.Count; j++)
+                                        (item.Assignable as Set).CalculationsBelow.Add(columns[i].CalculationsBelow[j]);
+                                }
 
                                 foreach (LanveRel.IntelliAppServices.Data.Hierarchy hier in widgetXData.HierarchyManager.Hierarchies)
                                 {
                                     HierarchyItem hi = hier.Root.Get(columns[i].Dimensionality);
 
                                     // we found a setItem for the column dimension in hierarchy so update it's calcbelow
-                                    if (hi != null)
+                                    if (hi != null && item.Assignable != columns[i])
                                     {
                                         hi.Set.CalculationsBelow.Clear();
                                         for (int j = 0; j < columns[i].CalculationsBelow.Count; j++)
@@ -2357,12 +2360,11 @@ namespace LanveRel.InformationSharing.Documents {
             }
         }
 
-        // Only Z (background) inputs change the widget, and a null tuple on that axis throws in
-        // the foreach below.
+        // Only Z (background) inputs change the widget, and a value without a tuple is ignored.
         public virtual void UpdateInput(IntelliValue v, PanelType axis)
         {
             if (v.ValueAsTuple == null)
-                ;
+                return;
             if (axis.Equals(PanelType.X))
             {
 
