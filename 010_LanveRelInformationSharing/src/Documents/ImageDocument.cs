@@ -93,8 +93,8 @@ namespace LanveRel.InformationSharing.Documents
         {
             get
             {
-                // The type is worked out on first read and cached, so a later image swap without
-                // makeDirty keeps the old cached type.
+                // The type is worked out on first read and cached until the image is swapped by a
+                // dirtying update.
                 if( _imageType == null && Image != null )
                     _imageType = Image.GetImageType();
                 return _imageType;
@@ -147,11 +147,13 @@ namespace LanveRel.InformationSharing.Documents
             // as a change.
             if( oImage == value ) return;
             oImage = value;
-            // Type and hash are refreshed only on dirtying updates, which leaves the cached values
-            // of the prior image on load paths that pass false.
+            // Type and hash are refreshed on dirtying updates; load paths that pass false keep the
+            // values read with the image.
             if( makeDirty )
             {
                 IsDirty = true;
+                _imageType = null;
+                _imageHashCode = null;
                 if( value != null )
                 {
                     ImageType = value.GetImageType();
