@@ -69,6 +69,8 @@ namespace LanveRel.InformationSharing.Documents
         public ListBoxDocument(Prism.Runtime.AES.Host.Environment env, string did, string title, int formulaCounter)
             : base(env, did)
         {
+            Title = title;
+            newFormulaCounter = formulaCounter;
             report = new ListboxGrid();
             memberRangesDocument = new MemberRangesDocument("selected member ranges", this);
         }
