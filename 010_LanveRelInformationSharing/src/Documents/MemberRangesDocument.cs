@@ -1936,6 +1936,7 @@ namespace LanveRel.InformationSharing.Documents
 					}
 					
 					//Field Ranges
+					int fieldRank = doc.Report.Appearance.CurrentRank + 1;
 					for (int i = 0; i < fieldRanges.Count; i++)
 					{
 						range = fieldRanges[i];
@@ -1943,9 +1944,9 @@ namespace LanveRel.InformationSharing.Documents
 						oldFormats = doc.Report.Appearance.GetFormatForRange(range, RangeFormatModificationCache.GetInstance().Borders);
                     
 						ArrayList appliedFormats = ApplyBorderFormat(range, oldFormats, source);
-						// This is read after ApplyBorderFormat has already raised CurrentRank for
-						// this field range, so it is one above the rank that call just stamped.
-						int rank = doc.Report.Appearance.CurrentRank + 1;
+						// Every field range outline shares the rank stamped by the first field
+						// range's ApplyBorderFormat call.
+						int rank = fieldRank;
 						for (int j = 0; j < appliedFormats.Count; j++)
 						{
 							memberRangeFormat = appliedFormats[j] as IRangeFormat;
