@@ -292,7 +292,7 @@ namespace LanveRel.InformationSharing.Documents
                 if (slicer.Dimensionality != null)
                     return ((IMetadataElement)(((IParameterized)slicer).Parameters["Levels"].Value.AsIAssignable as ILevel)).Caption;
             }
-            else
+            else if (!(slicer is MemberSlicer))
             {
                 title = SlicerTools.GetSlicerInitTitle(slicer);
             }
@@ -595,6 +595,7 @@ namespace LanveRel.InformationSharing.Documents
                     continue;
 
                 Dictionary<string, string> inputs = questionData.OriginInputs[originId];
+                bool drillInputs = inputs.Keys.Any(key => !data.HasOriginId(key));
                 foreach (KeyValuePair<string, string> input in inputs)
                 {
                     // input.Key is the DID of the input's origin document, and input.Value is the
@@ -608,17 +609,18 @@ namespace LanveRel.InformationSharing.Documents
                             // input's position in the list can change.
                             slicer.InputParameter.Value.RemoveByUniqueId(input.Value);
                             slicer.InputParameter.Value.Append(new IAssignable[] { inputDocument.Slicer });
-                            AddEdgeCommand addEdge = this.CreateContextCommand("AddEdge") as AddEdgeCommand;
-                            addEdge.UpdateSlicer = false;
-                            addEdge.SupportUndo = true;
-                            chain.AddCommand(addEdge, new object[] { new EdgeData(inputDocument.DID, HotSpotLocation.Bottom, slicerDocument.DID, HotSpotLocation.Top, 0), false });
+                            if (!drillInputs)
+                            {
+                                AddEdgeCommand addEdge = this.CreateContextCommand("AddEdge") as AddEdgeCommand;
+                                addEdge.UpdateSlicer = false;
+                                addEdge.SupportUndo = true;
+                                chain.AddCommand(addEdge, new object[] { new EdgeData(inputDocument.DID, HotSpotLocation.Bottom, slicerDocument.DID, HotSpotLocation.Top, 0), false });
+                            }
                         }
                     }
-                    else
-                    {
-                        DrillInSlicerHeirarchy(slicerDocument, chain, slicerDocument.Location, addedDocuments);
-                    }
                 }
+                if (drillInputs)
+                    DrillInSlicerHeirarchy(slicerDocument, chain, slicerDocument.Location, addedDocuments);
             }
             chain.Execute();
         }
