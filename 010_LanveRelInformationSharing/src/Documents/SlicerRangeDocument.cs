@@ -50,8 +50,7 @@ namespace LanveRel.InformationSharing.Documents
         public SlicerRangeDocument( SlicerRange slicerRange, Report report, string title, IDocument parent )
             : base( slicerRange, title, parent )
         {
-            // Only this constructor stores the report and title; the DID-based constructors leave
-            // report null, so Report returns null for those instances.
+            // Store the title and the report that contains the range.
             this._title = title;
             this.report = report;
         }
@@ -67,6 +66,8 @@ namespace LanveRel.InformationSharing.Documents
         public SlicerRangeDocument( SlicerRange slicerRange, Report report, string title, IDocument parent, string DID )
             : base(title, parent, DID)
         {
+            this.range = slicerRange;
+            this.report = report;
         }
 
         /// <summary>
@@ -79,6 +80,8 @@ namespace LanveRel.InformationSharing.Documents
         public SlicerRangeDocument( SlicerRange slicerRange, Report report, IDocument parent,  string did )
             : base( parent, did )
         {
+            this.range = slicerRange;
+            this.report = report;
         }
 
         /// <summary>
