@@ -61,5 +61,34 @@ namespace LanveRel.InformationSharing.Tests
                 pivot.UpdateInput(new IntelliValue(env, IntelliValueType.Double, 5.0), PanelType.Z);
             });
         }
+
+        // Job: a criterion inserted at the top of a filter's group: the group's documents follow
+        // the criteria order, so each document keeps its own criterion when the group is rebound,
+        // and every document stays open in the environment.
+        [Fact]
+        public void FilterGroup_CriterionInsertedFirst_DocumentsFollowCriteriaOrder()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = Dashboards.NewEnvironment(app);
+                var doc = Dashboards.New(env);
+                var filter = new FilterDocument("Filter", (SheetDocument)doc.Children[0], Guid.NewGuid().ToString());
+                OperatorBase first = FilterTools.DefaultMeasureCriteria, second = FilterTools.DefaultMeasureCriteria, inserted = FilterTools.DefaultMeasureCriteria;
+                var and = new AndOperator();
+                and.Parameters[0].Assign(first);
+                var group = new CriteriaGroupDocument(and, filter, Guid.NewGuid().ToString());
+                var firstDoc = (CriteriaDocument)group.Children[0];
+                var secondDoc = group.AddCriteria(second, null);
+
+                var insertedDoc = group.InsertCriteria(0, inserted, null);
+                group.UpdateOperator(group.AndOperator);
+
+                Assert.Same(inserted, insertedDoc.Operator);
+                Assert.Same(first, firstDoc.Operator);
+                Assert.Same(second, secondDoc.Operator);
+                Assert.All(new[] { insertedDoc, firstDoc, secondDoc }, c => Assert.Same(c, env.RDT.GetDocument(c.DID)));
+            });
+        }
     }
 }

@@ -235,8 +235,8 @@ namespace LanveRel.InformationSharing.Documents.Slicers
         }
 
         /// <summary>
-        /// The operator goes in at index, but the document is only added to Children, so child
-        /// order can differ from parameter order after an insert.
+        /// The operator goes in at index, and the document is moved to the same index in Children,
+        /// so child order keeps matching parameter order after an insert.
         /// </summary>
         internal CriteriaDocument InsertCriteria(int index, OperatorBase op, string did, CriteriaDocument cDoc)
         {
@@ -251,6 +251,7 @@ namespace LanveRel.InformationSharing.Documents.Slicers
             }
             if (!this.Children.ContainsKey(newCriteria.DID))
                 this.Children.Add(newCriteria);
+            this.Children.Move(this.Children.IndexOf(newCriteria), index);
             oAndOp.Parameters[0].Value.Insert(index, op);
             return newCriteria;
         }
@@ -268,6 +269,7 @@ namespace LanveRel.InformationSharing.Documents.Slicers
             }
             if (!this.Children.ContainsKey(newCriteria.DID))
                 this.Children.Add(newCriteria);
+            this.Children.Move(this.Children.IndexOf(newCriteria), index);
             oAndOp.Parameters[0].Value.Insert(index, op);
             return newCriteria;
         }

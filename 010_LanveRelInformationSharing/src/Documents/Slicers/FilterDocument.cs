@@ -135,8 +135,8 @@ namespace LanveRel.InformationSharing.Documents.Slicers
         }
 
         /// <summary>
-        /// The group goes to the end of the children while the operator goes to index in the value
-        /// list, so child order and value order can differ after an insert.
+        /// The group is moved to index in the children as the operator goes to index in the value
+        /// list, so child order keeps matching value order after an insert.
         /// </summary>
         internal CriteriaGroupDocument InsertAndOperator(int index, AndOperator andOp, CriteriaGroupDocument gDoc)
         {
@@ -153,6 +153,7 @@ namespace LanveRel.InformationSharing.Documents.Slicers
             {
                 this.Children.Add(criteriaGrp);
             }
+            this.Children.Move(this.Children.IndexOf(criteriaGrp), index);
             this.Parameter.Value.Insert(index, andOp);
 
             return criteriaGrp;
@@ -173,6 +174,7 @@ namespace LanveRel.InformationSharing.Documents.Slicers
             {
                 this.Children.Add(criteriaGrp);
             }
+            this.Children.Move(this.Children.IndexOf(criteriaGrp), index);
             this.Parameter.Value.Insert(index, andOp);
 
             return criteriaGrp;
