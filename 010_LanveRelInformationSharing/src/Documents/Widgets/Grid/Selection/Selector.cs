@@ -640,7 +640,7 @@ namespace LanveRel.InformationSharing.Documents.Widgets.Grid.Selection
 				MatrixRangeCollection matrixRanges = _selections[i].GetMatrixRanges();
 				if (matrixRanges == null)
 				{
-					break;
+					continue;
 				}
 				for (int j = 0; j < matrixRanges.Count; j++)
 				{
