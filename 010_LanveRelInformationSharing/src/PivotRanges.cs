@@ -28,7 +28,7 @@ namespace LanveRel.InformationSharing
 		public PivotRanges(string str)
 		{
 			string temp = "#"; char[] ch = temp.ToCharArray();
-			string[] rngs = str.Split(ch);
+			string[] rngs = str.Length == 0 ? new string[0] : str.Split(ch);
 			ranges = new ArrayList();
 			Range rng;
 			for (int i= 0; i<rngs.Length; i++)
