@@ -174,13 +174,13 @@ namespace LanveRel.InformationSharing.Printing
 
                 gg.Graphics.FillRectangle(CBrushes.GetSolidBrush(bkc), new Rectangle(Point.Empty, sheetSize));
 
-                // Order matters: shift by the margin, then move the tile's origin to that point,
-                // then scale, so tile coordinates land on the printable area.
+                // Order matters: shift by the margin, then scale, then move the tile's origin to
+                // that point, so tile coordinates land on the printable area.
                 gg.Graphics.TranslateTransform(leftTopMarginInPixels.X, leftTopMarginInPixels.Y);
-                gg.Graphics.TranslateTransform(-renderRec.X, -renderRec.Y);
                 // At zoom 1.0 this is 100 / 96 ≈ 1.042.
                 float scaleF = (this._zoomFactor * 100) / 96; //96 - dpi of screen, 100% zoom
                 gg.Graphics.ScaleTransform(scaleF, scaleF);
+                gg.Graphics.TranslateTransform(-renderRec.X, -renderRec.Y);
                 // This is a static on the canvas, so it keeps the print scale after this call
                 // returns.
                 LanveRel.Visualization.Canvas.Canvas._renderingCanvas.ZoomFactor = scaleF;
@@ -261,7 +261,7 @@ namespace LanveRel.InformationSharing.Printing
             // left and drop by one tile height.
             this._currRec.X += this._currRec.Width;
 
-            if (this._currRec.X > this._totalRec.Right)
+            if (this._currRec.X >= this._totalRec.Right)
             {
                 this._currRec.X = this._totalRec.X;
                 this._currRec.Y += this._currRec.Height;
