@@ -64,10 +64,15 @@ namespace LanveRel.InformationSharing.Printing
             {
                 // FromPage and ToPage are 1-based and count documents; documents outside the range
                 // are skipped before printing.
-                while (e.PageSettings.PrinterSettings.PrintRange == PrintRange.SomePages &&
+                while (e.PageSettings.PrinterSettings.PrintRange == PrintRange.SomePages && CurrntPage < DidsToPrint.Length &&
                     (CurrntPage < e.PageSettings.PrinterSettings.FromPage - 1 || CurrntPage > e.PageSettings.PrinterSettings.ToPage - 1))
                 {
                     CurrntPage++;
+                }
+                if (CurrntPage >= DidsToPrint.Length)
+                {
+                    e.HasMorePages = false;
+                    return;
                 }
                 // A renderer is fetched only at a document's first sheet and reused for its
                 // remaining sheets.
