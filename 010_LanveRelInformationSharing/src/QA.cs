@@ -143,14 +143,14 @@ namespace LanveRel.InformationSharing
 			PageDocument pageDocument = GetPageDocument(documentTitle, pageTitle, true);
 			string xtitle = "";
 			
-			// No break here, so every PivotDocument is activated in turn and the last one stays
-			// active.
+			// Only the first PivotDocument found is activated.
 			for (int i = 0; i < pageDocument.Children.Count; i++)
 			{
 				if (pageDocument.Children[i] is PivotDocument)
 				{
 					xtitle = pageDocument.Children[i].Title;
 					ActivateElement(documentTitle, pageTitle, xtitle, true);
+					break;
 				}
 			}
 
