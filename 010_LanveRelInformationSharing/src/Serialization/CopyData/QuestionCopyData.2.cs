@@ -163,6 +163,7 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
 					xmlreader.Read();
 
 					int outputInputsCount = Int32.Parse(xmlreader.GetAttribute(_ElementsCountAtt));
+					bool emptyInputs = xmlreader.IsEmptyElement;
 					xmlreader.Read();
 
 					Dictionary<string, string> outputInputs = new Dictionary<string, string>(outputInputsCount);
@@ -178,10 +179,11 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
 
 					_inputmap.Add(outputPage, outputInputs);
 					// The two reads step over the Inputs and Output end tags. An empty Inputs
-					// element is written as a self-closing tag, so for a count of zero this
-					// assumes the layout the writer gives.
+					// element is written as a self-closing tag and has no end tag, so only the
+					// Output end tag is stepped over then.
 					xmlreader.Read();
-					xmlreader.Read();
+					if (!emptyInputs)
+						xmlreader.Read();
 				}
 
 				// This moves past the Outputs end tag, so the reader stops on the node after the
@@ -246,11 +248,17 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
 
 			try
 			{
-				// Only slicer elements are written, even though Count records every element, so
-				// the reader loop depends on all elements being slicers.
+				// Only slicer elements are written, so Count records only the slicer elements.
+				int slicerCount = 0;
+				for (int i = 0; i < this.Elements.Count; i++)
+				{
+					if (this.Elements[i] is SlicerDocument)
+						slicerCount++;
+				}
+
 				writer.WriteStartElement(QuestionCopyData._XmlRoot);
 				writer.WriteAttributeString("dsdid", this.DatasourceDid);
-				writer.WriteAttributeString(QuestionCopyData._ElementsCountAtt, this.Elements.Count.ToString());
+				writer.WriteAttributeString(QuestionCopyData._ElementsCountAtt, slicerCount.ToString());
 				writer.WriteAttributeString(QuestionCopyData._PageIdAtt, this.OriginPageId);
 
 				// serialize the slicers to element section first for references
