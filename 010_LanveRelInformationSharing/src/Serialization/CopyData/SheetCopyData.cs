@@ -121,17 +121,19 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
 
 			InformationSourceManagerDocument.SCMap scmap =
 				InformationSourceManagerDocument.GetManager().SCMAP;
+			bool mapOpen = false;
 
 			try
 			{
 				for (int i = 0; i < this.Elements.Count; i++)
 				{
 					// A separate map is opened for each element so that no state carries over from
-					// one to the next. The finally block calls End one extra time, even on
-					// success.
+					// one to the next. The finally block ends a map left open by an error.
 					scmap.Begin(ssid);
+					mapOpen = true;
 					HierarchyFactory.GetWriter(ssid, this.Elements[i],
 						SerializationMethod.Copy, false, true).Serialize(writer);
+					mapOpen = false;
 					scmap.End(ssid);
 				}
 
@@ -144,7 +146,8 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
 			}
 			finally
 			{
-				scmap.End(ssid);
+				if (mapOpen)
+					scmap.End(ssid);
 			}
 		}
 
