@@ -68,7 +68,7 @@ namespace LanveRel.InformationSharing.Serialization
 
             // This loop has no end-of-stream check, so a document lacking StartPoint keeps calling
             // Read without finding it.
-            while (reader.Name.Equals("StartPoint") == false)
+            while (reader.Name.Equals("StartPoint") == false && !reader.EOF)
             {
                 reader.Read(); // move on to the next element
             }
@@ -91,7 +91,7 @@ namespace LanveRel.InformationSharing.Serialization
                 }
             }
 
-            while (reader.Name.Equals("EndPoint") == false)
+            while (reader.Name.Equals("EndPoint") == false && !reader.EOF)
             {
                 reader.Read(); // move on to the next element
             }
@@ -112,7 +112,7 @@ namespace LanveRel.InformationSharing.Serialization
                 }
             }
 
-            while (reader.Name.Equals("Type") == false)
+            while (reader.Name.Equals("Type") == false && !reader.EOF)
             {
                 reader.Read();
             }

@@ -240,9 +240,9 @@ namespace LanveRel.InformationSharing.Serialization
         {
             base.DeserializeRequiredValues(reader);
 
-            // Skips forward to Location. The loop has no end-of-stream check, so a document
-            // without Location never leaves it.
-            while (!reader.Name.Equals("Location"))
+            // Skips forward to Location. The loop stops at end of stream, so a document
+            // without Location leaves it there.
+            while (!reader.Name.Equals("Location") && !reader.EOF)
                 reader.Read();
             #region Location
             if (reader.Name.Equals("Location"))
@@ -265,7 +265,7 @@ namespace LanveRel.InformationSharing.Serialization
                 values.Add("element:location", new Point(x, y));
                 // Location, Size, MinimizedSize and Minimized must appear in this order, matching
                 // serializeRequiredValues in the writer.
-                while (!reader.Name.Equals("Size"))
+                while (!reader.Name.Equals("Size") && !reader.EOF)
                     reader.Read();
             }
             #endregion Location
@@ -289,7 +289,7 @@ namespace LanveRel.InformationSharing.Serialization
                 // x 0.
                 values.Add("element:size", new Size(w, h));
 
-                while (!reader.Name.Equals("MinimizedSize"))
+                while (!reader.Name.Equals("MinimizedSize") && !reader.EOF)
                     reader.Read();
             }
             #endregion Size
@@ -310,7 +310,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
 
                 values.Add("element:minimizedsize", new Size(w, h));
-                while (!reader.Name.Equals("Minimized"))
+                while (!reader.Name.Equals("Minimized") && !reader.EOF)
                     reader.Read();
             }
             #endregion MinimizedSize

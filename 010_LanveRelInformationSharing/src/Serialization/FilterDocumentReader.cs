@@ -35,7 +35,7 @@ namespace LanveRel.InformationSharing.Serialization
         /// </summary>
         protected override void DeserializeChild(string childName, string collectionName, XmlTextReader reader)
         {
-            while (reader.Name.Equals(childName) == false)
+            while (reader.Name.Equals(childName) == false && !reader.EOF)
             {
                 reader.Read();
             }

@@ -109,11 +109,10 @@ namespace LanveRel.InformationSharing.Serialization
 			WidgetSerializator.Deserialize(reader,values);
 
 		    //Deserialize the data source DID
-			while (reader.Name.Equals("DataSourceDID") == false) 
+			while (reader.Name.Equals("DataSourceDID") == false && !reader.EOF) 
 			{
-				// Skips forward over any intervening nodes; if the tag is absent this keeps
-				// reading until the stream ends and Read stops advancing, so the element is
-				// effectively required.
+				// Skips forward over any intervening nodes; if the tag is absent this stops at
+				// the end of the stream, so the element is effectively required.
 				reader.Read();
 			}
 			string dsDID = string.Empty;
@@ -131,7 +130,7 @@ namespace LanveRel.InformationSharing.Serialization
 			}
 
 			//Deserialize the auto size
-			while (reader.Name.Equals("AutoSize")==false) 
+			while (reader.Name.Equals("AutoSize")==false && !reader.EOF) 
 			{
 				reader.Read();
 			}
@@ -157,7 +156,7 @@ namespace LanveRel.InformationSharing.Serialization
 			}
 
 			//Deserialize is freeformed Property
-			while (reader.Name.Equals("IsFreeFormed")==false) 
+			while (reader.Name.Equals("IsFreeFormed")==false && !reader.EOF) 
 			{
 				reader.Read();
 			}
@@ -180,7 +179,7 @@ namespace LanveRel.InformationSharing.Serialization
 			}
 
 			//Deserialize Another value
-			while (reader.Name.Equals("FormulaCounter")==false) 
+			while (reader.Name.Equals("FormulaCounter")==false && !reader.EOF) 
 			{
 				reader.Read();
 			}
@@ -201,7 +200,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 
             //Deserialize Populate empty value
-			while (reader.Name.Equals("NonEmpty")==false) 
+			while (reader.Name.Equals("NonEmpty")==false && !reader.EOF) 
 			{
 				reader.Read();
 			}
@@ -891,7 +890,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 		protected virtual ILayoutReader DeserializeLayout(XmlTextReader reader, ILayoutReader layoutReader) 
 		{
-			while (reader.Name.Equals("Layout")==false) 
+			while (reader.Name.Equals("Layout")==false && !reader.EOF) 
 			{
 				reader.Read(); //We enter into the <Layout> element
 			}
@@ -918,7 +917,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 		protected virtual void DeserializeValueRanges(Hashtable values, XmlTextReader reader)
 		{
-			while (reader.Name.Equals(ValueRangesWriter.VALUES_TAG) == false)
+			while (reader.Name.Equals(ValueRangesWriter.VALUES_TAG) == false && !reader.EOF)
 			{
 				reader.Read();//Go to VALUES tag
 			}
