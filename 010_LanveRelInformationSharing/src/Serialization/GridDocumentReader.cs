@@ -779,7 +779,7 @@ namespace LanveRel.InformationSharing.Serialization
 				reader.Read();
 				
 				// The loop never calls Read itself; it relies on the collection reader to advance,
-				// and ends on the closing BackgroundSets tag.
+				// and ends on the closing BackgroundSets tag or on any node that does not open one.
 				while (!(reader.Name.Equals("BackgroundSets") && reader.NodeType == XmlNodeType.EndElement))//make sure that we do not read the whole xml
 				{
 					if (reader.Name.Equals("BackgroundSets") && reader.NodeType == XmlNodeType.EndElement)
@@ -793,6 +793,10 @@ namespace LanveRel.InformationSharing.Serialization
 						AssignableCollectionReader acr = new AssignableCollectionReader(session, observedDatasource);
 						values = (AssignableDictionary)acr.Read(reader, sc);
 						this.values.Add("doc:backgroundSets", values);
+					}
+					else
+					{
+						break;
 					}
 					
 				}
