@@ -13,6 +13,42 @@ namespace LanveRel.InformationSharing.Tests
 {
     public class SerializationTests
     {
+        // Job: an image widget, as the gallery adds it (its default picture, no file path), saved
+        // with the dashboard and opened again: it comes back with the theme it was saved with, not
+        // a new default one.
+        [Fact]
+        public void ImageWidget_SaveAndOpen_KeepsItsTheme()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                lock (typeof(HierarchyFactory))
+                    if (HierarchyFactory.GetManifest(typeof(ImageDocument)) == null)
+                    {
+                        // as the desktop program's HierarchyManifest (004) registers the image
+                        var manifest = new LmntManifest(typeof(ImageDocument), typeof(SheetDocument), typeof(ImageDocumentWriter), typeof(ImageDocumentReader), "ImageDocument", da: true);
+                        manifest.AddAppearance(new LmntVisualManifest(typeof(CanvasViews.Sheet.Image.ImageView), 0, "Image", new Size(164, 164)));
+                        HierarchyFactory.Register(manifest);
+                    }
+                var env = Dashboards.NewEnvironment(app);
+                var doc = Dashboards.New(env);
+                var image = Dashboards.AddWidget<ImageDocument>((SheetDocument)doc.Children[0], 0);
+
+                string file = Dashboards.TempFile(".psm");
+                try
+                {
+                    Dashboards.Save(doc, file);
+                    var copy = Dashboards.Open(env, file);
+                    var imageBack = ((IDocument)copy.Children[0]).Children.Cast<IDocument>().OfType<ImageDocument>().Single();
+                    Assert.Equal(image.Theme.Key, imageBack.Theme.Key);
+                }
+                finally
+                {
+                    Dashboards.Delete(file);
+                }
+            });
+        }
+
         // Job: printing "pages 3 to 4" of a dashboard with two sheets prints nothing and ends the
         // job, instead of failing.
         [Fact]

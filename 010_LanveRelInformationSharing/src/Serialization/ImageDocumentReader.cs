@@ -89,9 +89,9 @@ namespace LanveRel.InformationSharing.Serialization
             base.DeserializeRequiredValues(reader);
 
             // Each field is found by skipping forward to its element name, then one Read moves
-            // onto its text node. Missing fields make these loops run until the reader runs out,
+            // onto its text node. Missing fields make these loops stop at the end of the stream,
             // so the writer's order and names must match.
-            while (!reader.Name.Equals("AppearanceType"))
+            while (!reader.Name.Equals("AppearanceType") && !reader.EOF)
             {
                 reader.Read();
             }
@@ -100,7 +100,7 @@ namespace LanveRel.InformationSharing.Serialization
             // AppearanceType.ToString() wrote.
             values.Add("Image:AppearanceType", int.Parse(reader.Value));
 
-            while (!reader.Name.Equals("HasImage"))
+            while (!reader.Name.Equals("HasImage") && !reader.EOF)
             {
                 reader.Read();
             }
@@ -111,7 +111,7 @@ namespace LanveRel.InformationSharing.Serialization
             this.values.Add("Image:HasImage", hasImage);
             if (hasImage)
             {
-                while (!reader.Name.Equals("Image"))
+                while (!reader.Name.Equals("Image") && !reader.EOF)
                 {
                     reader.Read();
                 }
@@ -119,16 +119,23 @@ namespace LanveRel.InformationSharing.Serialization
                 string BytesAsString = reader.Value;
                 this.values.Add("Image:Image", StringToImage(BytesAsString));
 
-                while (!reader.Name.Equals("ImagePath"))
+                while (!reader.Name.Equals("ImagePath") && !reader.EOF)
                 {
                     reader.Read();
                 }
-                reader.Read();
-                values.Add("Image:ImagePath", reader.Value);
+                bool pathIsEmpty = reader.IsEmptyElement;
+                if (!pathIsEmpty)
+                    reader.Read();
+                values.Add("Image:ImagePath", pathIsEmpty ? string.Empty : reader.Value);
 
                 // Moves past the ImagePath end tag so that the next Read lands on the element
                 // after it, the same place as when there is no image.
-                reader.Read(); // to go past this EndTag
+                if (!pathIsEmpty)
+                    reader.Read(); // to go past this EndTag
+            }
+            else
+            {
+                reader.Read(); // to go past the HasImage EndTag
             }
 
             reader.Read(); // theme's start tag
