@@ -164,8 +164,15 @@ namespace LanveRel.InformationSharing.Serialization
             // This lets a subclass run the read and apply steps on a document it has already
             // built, without creating a new one.
             newDocument = doc;
-            DeserializeRequiredValues(xtr);
-            SetDocumentValues();
+            try
+            {
+                DeserializeRequiredValues(xtr);
+                SetDocumentValues();
+            }
+            finally
+            {
+                EndDataDeserialization();
+            }
         }
 
         protected override void DeserializeRequiredValues(XmlTextReader reader)

@@ -467,8 +467,15 @@ namespace LanveRel.InformationSharing.Serialization
         internal void SetDummyDocValues(IDocument doc, XmlTextReader xtr)
         {
             newDocument = doc;
-            DeserializeRequiredValues(xtr);
-            SetDocumentValues();
+            try
+            {
+                DeserializeRequiredValues(xtr);
+                SetDocumentValues();
+            }
+            finally
+            {
+                EndDataDeserialization();
+            }
         }
 
         internal bool ShouldSetDocumentValues
