@@ -1419,6 +1419,7 @@ namespace LanveRel.InformationSharing.Serialization
                     return null;
 
                 cfile = files[count];
+                reader2 = null;
 
                 try
                 {
