@@ -17,16 +17,16 @@ namespace LanveRel.InformationSharing.Serialization
         #region IRepositoryWriter Members
         /// <summary>
         /// Serializes only slicers, nodes and techniques; any other data is ignored. Each call uses
-        /// its own writer with a null file name.
+        /// its own writer over an in-memory stream.
         /// </summary>
         public void Write(ISerializableData data, string commandUniqueID)
         {
             if(data is Slicer)
-                QuestionWriter.CreateWriter(data).Serialize(new XmlTextWriter(string.Empty, System.Text.Encoding.Unicode), Prism.Libraries.QuestionComposition.Serialization.SerializationTypes.XML, commandUniqueID);
+                QuestionWriter.CreateWriter(data).Serialize(new XmlTextWriter(new System.IO.MemoryStream(), System.Text.Encoding.Unicode), Prism.Libraries.QuestionComposition.Serialization.SerializationTypes.XML, commandUniqueID);
             else if(data is Node)
-                NodeWriter.CreateWriter(data).Serialize(new XmlTextWriter(string.Empty, System.Text.Encoding.Unicode), Prism.Libraries.QuestionComposition.Serialization.SerializationTypes.XML, commandUniqueID);
+                NodeWriter.CreateWriter(data).Serialize(new XmlTextWriter(new System.IO.MemoryStream(), System.Text.Encoding.Unicode), Prism.Libraries.QuestionComposition.Serialization.SerializationTypes.XML, commandUniqueID);
             else if(data is Technique)
-                TechniqueWriter.CreateWriter(data).Serialize(new XmlTextWriter(string.Empty, System.Text.Encoding.Unicode), Prism.Libraries.QuestionComposition.Serialization.SerializationTypes.XML, commandUniqueID);
+                TechniqueWriter.CreateWriter(data).Serialize(new XmlTextWriter(new System.IO.MemoryStream(), System.Text.Encoding.Unicode), Prism.Libraries.QuestionComposition.Serialization.SerializationTypes.XML, commandUniqueID);
         }
 
         /// <summary>
