@@ -137,7 +137,8 @@ namespace LanveRel.InformationSharing.Serialization
         {
             base.DeserializeRequiredValues(reader);
 
-            while (!reader.Name.Equals("DataSourceDocument")) reader.Read();
+            while (!reader.Name.Equals("DataSourceDocument") && reader.Read())
+                ;
 
             var datasourceDocDID = string.Empty;
             if (reader.Name.Equals("DataSourceDocument"))
