@@ -178,7 +178,7 @@ namespace LanveRel.InformationSharing.Serialization
 				{
 					if (textSearchDoc != null)
 					{
-						textSearchDoc.IsInitializing = true;
+						textSearchDoc.IsInitializing = false;
 					}
 					// This runs even when reading throws, so data deserialization is ended on
 					// every path.
