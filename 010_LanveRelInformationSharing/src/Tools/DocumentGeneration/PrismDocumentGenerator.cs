@@ -34,8 +34,8 @@ namespace LanveRel.InformationSharing.Tools.DocumentGeneration
         public PrismDocument Generate()
         {
             // Clearing the used-dimension list lets each run pick dimensions afresh; without it
-            // repeated runs would exhaust the user dimensions and GetRandomDimension would loop
-            // forever.
+            // repeated runs would exhaust the user dimensions and GetRandomDimension would return
+            // null.
             _dimensionsIndex.Clear();
             var env = this.CreateNewEnv();
             // Loading is raised only while the reader is built and lowered before the template
@@ -244,12 +244,14 @@ namespace LanveRel.InformationSharing.Tools.DocumentGeneration
         /// <summary>
         /// Retries until it finds an unused User-type dimension, recording its index so each
         /// dimension is handed out once per Generate run. As with measures the last dimension is
-        /// never chosen, and if no unused User dimension remains among the others the loop never
-        /// ends.
+        /// never chosen, and if no unused User dimension remains among the others it returns null.
         /// </summary>
         private IDimension GetRandomDimension()
         {
             int index = -1;
+            if (!Enumerable.Range(0, Math.Max(1, Datasource.DataSource.Dimensions.Count - 1)).Any(i =>
+                !_dimensionsIndex.Contains(i) && Datasource.DataSource.Dimensions[i].DimensionType == DimensionTypes.User))
+                return null;
             while (index == -1)
             {
                 // A new Random per attempt is seeded from the clock, so quick retries can repeat
