@@ -77,6 +77,11 @@ namespace LanveRel.InformationSharing.UI.DataEditor
         protected override void OnDragOver( DragEventArgs e )
         {
             base.OnDragOver( e );
+
+            if( _items == null || !MouseTools.IsOver( _items ) || !e.Data.GetDataPresent( typeof( DragData ) ) || !( e.Data.GetData( typeof( DragData ) ) is DragData ) )
+            {
+                e.Effects = DragDropEffects.None;
+            }
         }
 
         /// <summary>
