@@ -86,7 +86,7 @@ namespace LanveRel.InformationSharing.UICommands
 			// Each step expands into the set of the first child only, and continues with the first
 			// item the expansion returns.
 			var expansionSets = Collections.CreateList(current.Value.Children.First().Set);
-			var newChild = item.Expand(selection, expansionSets, true, false, false).First();
+			var newChild = item.Expand(selection, expansionSets, true, false, false).FirstOrDefault();
 			// The member selection applies only to the first expansion; deeper levels expand with
 			// no selection.
 			ExpandItemCore(newChild, null, current.Next);

@@ -64,7 +64,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             var sets = Prism.Runtime.Base.Tools.Collections.CreateList(current.Value.Children.First().Set);
 
             // Only the first expanded item carries on to the next level.
-            var nextitem = item.Expand(selection, sets, true, false, false).First();
+            var nextitem = item.Expand(selection, sets, true, false, false).FirstOrDefault();
 
             Expand(nextitem, null, current.Next);
         }
