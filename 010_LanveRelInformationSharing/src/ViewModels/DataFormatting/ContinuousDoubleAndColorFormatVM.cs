@@ -230,16 +230,24 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 			DoubleFormatViewModel.AttachModel(doubleAndColor.Double as ContinuousDoubleFormat);
 
 			// The color mode follows the runtime type of the stored color; if it is neither type,
-			// the previous mode and child models stay as they were.
+			// no color mode is active and neither child keeps an earlier model's color.
 			if (doubleAndColor.Color is ConditionalFormat)
 			{
 				ColorConditionalFormatViewModel.AttachModel(doubleAndColor.Color as ConditionalFormat);
+				ColorFormatViewModel.AttachModel(null);
 				ColorState = State.Conditional;
 			}
 			else if (doubleAndColor.Color is ContinuousColorFormat)
 			{
 				ColorFormatViewModel.AttachModel(doubleAndColor.Color as ContinuousColorFormat);
+				ColorConditionalFormatViewModel.AttachModel(null);
 				ColorState = State.Continuous;
+			}
+			else
+			{
+				ColorFormatViewModel.AttachModel(null);
+				ColorConditionalFormatViewModel.AttachModel(null);
+				ColorState = State.None;
 			}
 		}
 
