@@ -154,6 +154,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
         {
             Groups.Values.ToList().ForEach(g => g.Clear());
             Groups.Clear();
+            GroupsViewModels.Clear();
         }
         #endregion
 
