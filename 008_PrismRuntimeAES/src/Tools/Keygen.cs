@@ -9,7 +9,6 @@ namespace Prism.Runtime.AES.Tools
     public class KeyGen
     {
         private static KeyGen _instance;
-        private Random _random;
 
         /// <summary>
         /// The static constructor creates the shared instance the first time KeyGen is used. Other
@@ -21,7 +20,6 @@ namespace Prism.Runtime.AES.Tools
         }
         public KeyGen()
         {
-            _random = new Random();
         }
 
         /// <summary>
@@ -35,11 +33,6 @@ namespace Prism.Runtime.AES.Tools
             }    
         }
 
-        /// <summary>
-        /// Random.Next excludes the upper bound, so the suffix is always five digits from 10000 to
-        /// 99998.
-        /// </summary>
-        private int _from = 10000, _to = 99999;
         /// <summary>
         /// Generates a new key using the type name as a prefix.
         /// </summary>

@@ -94,8 +94,8 @@ namespace LanveRel.InformationSharing.Commands
                 }
             }
 
-            // The slicer count is taken before any insert and grows with each insert. An index equal to this count is treated
-            // as "past the end" and appended rather than inserted.
+            // The slicer count is taken before any insert and grows with each insert. An index
+            // equal to this count is treated as "past the end" and appended rather than inserted.
             int slicerLength = calcMeasureSlicer.Parameters[0].Value.AsReadOnlyDictionary.Count;
             
             // After each insert, the still-pending indices that lie beyond it are moved up by one

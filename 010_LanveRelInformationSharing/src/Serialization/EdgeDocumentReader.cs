@@ -66,8 +66,7 @@ namespace LanveRel.InformationSharing.Serialization
         {
             base.DeserializeRequiredValues(reader);
 
-            // This loop has no end-of-stream check, so a document lacking StartPoint keeps calling
-            // Read without finding it.
+            // A document lacking StartPoint leaves this loop at the end of the stream.
             while (reader.Name.Equals("StartPoint") == false && !reader.EOF)
             {
                 reader.Read(); // move on to the next element
