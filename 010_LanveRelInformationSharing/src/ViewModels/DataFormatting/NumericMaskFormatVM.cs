@@ -157,8 +157,11 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
 		{
 			get
 			{
-				// Unlike FormattedSampleValue, this has no null or exception guard. It needs
-				// Selected set and a valid mask.
+				if( Selected == null )
+					return SampleSpecialValue.ToString();
+
+				// Unlike FormattedSampleValue, this has no exception guard. It needs a valid
+				// mask.
 				return SampleSpecialValue.ToString( MaskString, Selected.SelectedCulture );
 			}
 		}
