@@ -275,7 +275,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
                     // fail.
                     base.Cultures.Except(new[] { CultureInfo.InvariantCulture }).ToList().ForEach(c =>
                     {
-                        RegionInfo rInfo = new RegionInfo(c.LCID);
+                        RegionInfo rInfo = new RegionInfo(c.Name);
                         // Keeps one culture per distinct currency, the first met in enumeration
                         // order, so cultures sharing a currency appear once.
                         if (!regions.Any(r => r.CurrencySymbol == rInfo.CurrencySymbol && r.CurrencyEnglishName == rInfo.CurrencyEnglishName))
@@ -285,7 +285,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
                         }
                     });
                     // Sorted by English currency name; a RegionInfo is built on every comparison.
-                    _cultures.Sorter = (c1, c2) => new RegionInfo(c1.LCID).CurrencyEnglishName.CompareTo(new RegionInfo(c2.LCID).CurrencyEnglishName);
+                    _cultures.Sorter = (c1, c2) => new RegionInfo(c1.Name).CurrencyEnglishName.CompareTo(new RegionInfo(c2.Name).CurrencyEnglishName);
                 }                
                 return _cultures;
             }

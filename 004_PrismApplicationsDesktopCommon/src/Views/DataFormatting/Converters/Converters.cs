@@ -333,12 +333,12 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Converters
                 case Modes.Display: return ci.DisplayName;
                 // ShortDisplay currently returns the same full display name as Display.
                 case Modes.ShortDisplay: return ci.DisplayName;
-                // RegionInfo is built from the culture's LCID; a culture with no specific region,
+                // RegionInfo is built from the culture's name; a culture with no specific region,
                 // such as a neutral or invariant one, makes this constructor throw an
                 // ArgumentException.
-                case Modes.CurrencySymbol: return new RegionInfo(ci.LCID).CurrencySymbol;
+                case Modes.CurrencySymbol: return new RegionInfo(ci.Name).CurrencySymbol;
                 // The currency caption is the English name whatever the UI culture.
-                case Modes.CurrencyCaption: return new RegionInfo(ci.LCID).CurrencyEnglishName;
+                case Modes.CurrencyCaption: return new RegionInfo(ci.Name).CurrencyEnglishName;
                 default: return string.Empty;
             }
         }

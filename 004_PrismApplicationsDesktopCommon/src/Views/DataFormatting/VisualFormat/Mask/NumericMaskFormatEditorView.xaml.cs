@@ -78,7 +78,7 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.VisualFormat.Ma
 
 				// Items that are not CultureInfo are skipped; the currency's English name is
 				// matched against the key name, so only letter keys give a useful prefix.
-				var ri = new RegionInfo(cultureInfo.LCID);
+				var ri = new RegionInfo(cultureInfo.Name);
 				if (ri.CurrencyEnglishName.StartsWith(e.Key.ToString(), System.StringComparison.OrdinalIgnoreCase))
 				{
 					combo.SelectedItem = cultureInfo;
