@@ -88,7 +88,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
             set
             {
                 // Every Is* flag is raised, so all radio buttons refresh when one changes.
-                this.UpdateOnChangeAndRaise( ref _style, value, "Style", "IsRegular", "IsTransparentEnd", "IsTransparentStart" );
+                this.UpdateOnChangeAndRaise( ref _style, value, "Style", "IsRegular", "IsTransparentEnd", "IsTransparentStart", "Selected" );
             }
         }
         #endregion

@@ -80,7 +80,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
             }
             set
             {
-                this.UpdateOnChangeAndRaise( ref _style, value, "Style", "IsRegular","IsHollow" );
+                this.UpdateOnChangeAndRaise( ref _style, value, "Style", "IsRegular","IsHollow", "Selected" );
             }
         }
 		#endregion

@@ -94,7 +94,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
             set
             {
                 // Raises all four flags, so any one change refreshes every radio button.
-                this.UpdateOnChangeAndRaise( ref _alignment, value, "Alignment", "IsLeft","IsRight","IsStretch","IsCenter" );
+                this.UpdateOnChangeAndRaise( ref _alignment, value, "Alignment", "IsLeft","IsRight","IsStretch","IsCenter", "Selected" );
             }
         }
 		#endregion

@@ -81,7 +81,7 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
             }
             set
             {
-                this.UpdateOnChangeAndRaise( ref _orientation, value, "Orientation", "IsHorizontal","IsVertical" );
+                this.UpdateOnChangeAndRaise( ref _orientation, value, "Orientation", "IsHorizontal","IsVertical", "Selected" );
             }
         }
 		#endregion
