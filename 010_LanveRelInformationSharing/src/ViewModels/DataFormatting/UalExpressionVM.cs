@@ -233,12 +233,13 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
                 return;
             }
 
-            ((model.Context.Evaluators.FirstOrDefault()) as LanveRel.InformationSourceManager.Expressions.DataContext.IQueryable).CompilationSuceeded += (s, e) =>
+            var queryable = (model.Context.Evaluators.FirstOrDefault()) as LanveRel.InformationSourceManager.Expressions.DataContext.IQueryable;
+            if (queryable != null) queryable.CompilationSuceeded += (s, e) =>
             {
                 Errors.Clear();
                 CompileState = CompilationState.Success;
             };
-            ((model.Context.Evaluators.FirstOrDefault()) as LanveRel.InformationSourceManager.Expressions.DataContext.IQueryable).CompilationFailed += (s, e) =>
+            if (queryable != null) queryable.CompilationFailed += (s, e) =>
             {
                 // Errors are replaced only when the failure carries CompilationFailedArgs.
                 // Otherwise the previous error list stays while the state turns to Fail.
@@ -387,8 +388,11 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
                 // Save is given the data source document and the member provider found above.
                 Model.Context.Evaluators.FirstOrDefault().Save(datasource, provider);
             }
-            catch
+            catch (Exception ex)
             {
+                Errors.Clear();
+                Errors.Add(ex.Message);
+                CompileState = CompilationState.Fail;
             }
 
             return Model;
