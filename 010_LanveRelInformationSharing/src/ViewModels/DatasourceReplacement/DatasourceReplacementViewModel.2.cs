@@ -82,9 +82,10 @@ namespace LanveRel.InformationSharing.ViewModels.DatasourceReplacement
             if (resDoc == null)
                 return;
 
-            // The stored element is located but not applied, so the flags keep the defaults set
-            // above.
-            var root = resDoc.Element(xmlResourcesKey);
+            // The stored element, when present, replaces the defaults set above.
+            var root = resDoc.Root;
+            if (root != null)
+                LoadXml(root);
         }
 
         private void SetPrismDocument(PrismDocument pdoc)
