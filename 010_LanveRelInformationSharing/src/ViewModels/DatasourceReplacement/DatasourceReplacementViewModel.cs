@@ -78,7 +78,8 @@ namespace LanveRel.InformationSharing.ViewModels.DatasourceReplacement
                 {
                     // The finished comparison is assigned in the completion callback, so a partly
                     // computed result is never exposed.
-                    Comparison = x_comparison;
+                    if (x_comparison.Target == Parent.TargetDatasource)
+                        Comparison = x_comparison;
                 });
         }
         #endregion
