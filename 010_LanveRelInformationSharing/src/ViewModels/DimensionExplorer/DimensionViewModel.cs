@@ -232,11 +232,12 @@ namespace LanveRel.InformationSharing.ViewModels.DimensionExplorer
 
 		protected virtual void LoadItems()
 		{
-			// When the members are not cached, a query is started, and then the cached members are
-			// loaded into the list right away as well.
+			// When the members are not cached, a query is started and its results fill the list;
+			// otherwise the cached members are loaded into the list right away.
 			if (!this.Host.Dimension.LastLevel.HasCachedMembers)
 			{
 				this.QueryForItems();
+				return;
 			}
 
 			this.IsBusy = true;
