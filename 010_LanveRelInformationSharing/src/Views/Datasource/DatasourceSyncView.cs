@@ -184,7 +184,7 @@ namespace LanveRel.InformationSharing.Views.Datasource
             // flag.
             this._useLocalEngine.Enabled = this._args.Datasource.Parent.IsIndependent;
             this._workWithSpecificData.Enabled = flag;
-            this._selectFieldCombo.Enabled = flag;
+            this._getOnlyNewData.Enabled = flag;
             this._radio_append.Enabled = this._radio_replace.Enabled = flag;
             this._combo_synchMode.Enabled = this._lbl_syncinfo1.Enabled = this._lbl_syncoptions1.Enabled = flag;
             // These two run last because each ANDs its flag with a control's Enabled value set
