@@ -89,7 +89,10 @@ namespace LanveRel.InformationSharing.Views.DimensionExplorer
             }
 
             // Positioning uses the screen that holds the environment window.
-            Rectangle workingArea = Screen.FromHandle(this._env.GetEnvironmentWindow().Handle).WorkingArea;
+            var envWindow = this._env.GetEnvironmentWindow();
+            Rectangle workingArea = envWindow != null
+                ? Screen.FromHandle(envWindow.Handle).WorkingArea
+                : Screen.FromRectangle(ownerRect).WorkingArea;
 
             //Find a good start for the location
             Point start = new Point(ownerRect.Left, ownerRect.Bottom + 1);
@@ -134,7 +137,10 @@ namespace LanveRel.InformationSharing.Views.DimensionExplorer
 
             // Making the environment window the owner keeps the popup above it. SW_SHOWNOACTIVATE
             // then shows it without taking focus from the owner.
-            Hwnds.SetWindowLong(this._form.Handle, Hwnds.GWL_HWNDPARENT, (int)this._env.GetEnvironmentWindow().Handle);
+            if (envWindow != null)
+            {
+                Hwnds.SetWindowLong(this._form.Handle, Hwnds.GWL_HWNDPARENT, (int)envWindow.Handle);
+            }
             Hwnds.ShowWindow(this._form.Handle, Hwnds.SW_SHOWNOACTIVATE);
         }
 
