@@ -900,9 +900,9 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					}
 				}
 
-				// This uses Add with a fixed key, so a document with more than one value scope
-				// throws on the second entry.
-				oValueScopes.Add("MeasureScope", ms);
+				// This stores under a fixed key, so with more than one value scope the last
+				// entry is kept.
+				oValueScopes["MeasureScope"] = ms;
 			}
 			
 
@@ -1186,7 +1186,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 									this.TimeDataTextBox.Enabled = true;
 								}
 
-								// On this branch the new MeasureScope is built but never stored in
+								// On this branch the new MeasureScope is built and stored in
 								// oValueScopes.
 								if (oValueScopes.Count == 0)
 								{
@@ -1194,12 +1194,14 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 									this.oOriginalWidgetRelations.Clear();
 									this.oOriginalScopes.Clear();
 									this.TimeDataTextBoxLabel.Text = hierarchyName;
+									TimeDataTextBox.Tag = set2;
 
 
 									MeasureScope ms;
 									ms = new MeasureScope();
 									ms.Scopes = new Hashtable();
 									ms.Time = set2;
+									oValueScopes.Add("MeasureScope", ms);
 								}
 								else
 								{
@@ -1214,7 +1216,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 									oValueScopes["MeasureScope"] = newMs;
 
 									this.TimeDataTextBoxLabel.Text = hierarchyName;
-									TimeDataTextBox.Tag = memberName;
+									TimeDataTextBox.Tag = set2;
 
 								}
 
@@ -1331,9 +1333,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 			// Check if the Time is changed		
 			theTime = null;
 			isNewTime = false;
-			// Only a Set tag counts. Some drop paths store a member key string in
-			// TimeDataTextBox.Tag or MeasureFormulaTextbox.Tag, and those are never reported as
-			// new.
+			// Only a Set tag counts.
 			if (TimeDataTextBox.Tag is Set)
 			{
 				if (!oOriginalTime.Equals((TimeDataTextBox.Tag as Set).Key.ToString()))
@@ -1606,6 +1606,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 								this.oOriginalWidgetRelations.Clear();
 								this.oOriginalScopes.Clear();
 								MeasureFormulaTextboxText.Text = hierarchyName;
+								MeasureFormulaTextbox.Tag = set2;
 								(this.Parent.Parent.Parent as IndicatorMainControl).oIndicatorThreshold.HasMeasure = true;
 
 								MeasureScope ms;
@@ -1626,9 +1627,9 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 								oValueScopes["MeasureScope"] = newMs;
 
 								MeasureFormulaTextboxText.Text = hierarchyName;
-								// Here the tag becomes the member key string rather than a Set.
-								// Later "as Set" reads of MeasureFormulaTextbox.Tag see null.
-								MeasureFormulaTextbox.Tag = memberName;								
+								// Here the tag becomes the dropped Set, so later "as Set" reads
+								// of MeasureFormulaTextbox.Tag see it.
+								MeasureFormulaTextbox.Tag = set2;								
 								(this.Parent.Parent.Parent as IndicatorMainControl).oIndicatorThreshold.HasMeasure = true;
 							}
 
@@ -2077,13 +2078,13 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 
 				if (ValidateNumber(this.EndNumericUpDown.Text, NumberStyles.Float, out num))
 				{
-					// The old MaxValue is compared before the new end value is stored. Typing an
-					// end below the current start is therefore not corrected on this keystroke.
+					// The new end value is compared before it is stored. Typing an end at or
+					// below the current start moves the start just below it.
 					// For example, with start 50, end 100 and a new end of 20, the result is start
-					// 50, end 20.
-					if (this.MaxValue <= this.MinValue)
+					// 19, end 20.
+					if (num <= this.MinValue)
 					{
-						this.MinValue = this.MaxValue - 1;
+						this.MinValue = num - 1;
 					}
 
 
@@ -2221,7 +2222,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 		{
 			get {return oValueScopes;}
 			// Every entry is stored under the single "MeasureScope" key. If the source holds more
-			// than one entry, Add throws on the second duplicate key.
+			// than one entry, the last one is kept.
 			set
 			{
 				IDictionaryEnumerator enm = value.GetEnumerator();
@@ -2230,7 +2231,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 
 				while (enm.MoveNext())
 				{
-					oValueScopes.Add("MeasureScope", enm.Value);
+					oValueScopes["MeasureScope"] = enm.Value;
 				}
 			}
 		}
