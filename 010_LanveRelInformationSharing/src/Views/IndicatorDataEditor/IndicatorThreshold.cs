@@ -946,10 +946,15 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 			{
 				oRanges.Nodes.Clear();
 				
-				// Creates one fresh default range per element. The bounds and colours of the given
-				// items are not copied.
+				// Creates one node per given range, keeping its bounds and colours.
 				for(int i=0; i<value.Length; i++)
-					AddNewRangeItem();
+				{
+					CustomTreeNode node = new CustomTreeNode(GetValuesRepresentation((float)value[i].Min,(float)value[i].Max),(oRangeNumber++).ToString());
+					node.Tag = value[i];
+					this.oRanges.RowHeight = (int)value[i].Rect().Height+3;
+					node.Implementation = new ThresholdTreeNodeImplementation(value[i],new EventHandler(NodeClicked));
+					oRanges.Nodes.Add(node);
+				}
 			}
 		}
 
@@ -1179,17 +1184,19 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 		{
 			if (oDoc != null && oDoc.IndicatorElement is IGauge)
 			{
-				// Skips the work when neither boundary changed, and leaves custom ranges alone.
-				if (oMaxValue == maxNumericUpDown && oMinValue == minNumericUpDown) return;
+				// Leaves custom ranges alone.
 				if (RangesScheme.Text.ToLower().Equals("custom")) return;
 
+				// Apply is enabled only when a boundary changed, so a tab switch alone marks nothing.
+				bool changed = oMaxValue != maxNumericUpDown || oMinValue != minNumericUpDown;
 				oMaxValue = maxNumericUpDown;
 				oMinValue = minNumericUpDown;
 
 				if (oAutoEnabled)
 					UpdateAllRanges();
 
-				((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+				if (changed)
+					((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
 			}
 		}
 
@@ -1414,11 +1421,10 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				float val;
 				if(ValidateNumber(EndNumericUpDown.Text,System.Globalization.NumberStyles.Float, out val))
 				{
-					// This compares the old MaxValue before the new value is stored, so the start
-					// adjustment uses the previous end.
+					// The new end is stored first, so the start adjustment compares against it.
+					MaxValue = val;
 					if(MaxValue <= MinValue)
 						MinValue = MaxValue-1;
-					MaxValue = val;
 					(Parent.Parent.Parent as IndicatorMainControl).oIndicatorThreshold.SetStartEndValues((float)MaxValue,(float)MinValue);
 					((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
 				}
