@@ -572,7 +572,8 @@ namespace LanveRel.InformationSharing.Views
                     fnt = oDoc.IndicatorElement.IndicatorFont;
                 }
 
-                if (fnt != null)
+                if (fnt != null && this.oDoc.ContextCommands.ContainsKey("ChangeFont") &&
+                    this.oDoc.ContextCommands["ChangeFont"] is ChangeFontCommand)
                 {
                     ((this.oDoc.ContextCommands["ChangeFont"]) as ChangeFontCommand).SetFont(fnt);
                     ((this.oDoc.ContextCommands["ChangeFont"]) as ChangeFontCommand).Enabled = true;
