@@ -169,11 +169,11 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
             // transform.
             GraphicsContainer container = eg.Graphics.BeginContainer();
             // Clips 17 px short of the combo's right edge, presumably so text runs under the
-            // drop-down button area no further; this needs ParentCombo to be non-null even though
-            // oParent is only checked afterwards.
-            eg.Graphics.SetClip(new Rectangle(0, 0,
-                                ParentCombo.Width - 17,
-                                ParentCombo.Height));
+            // drop-down button area no further; the clip is skipped when there is no parent combo.
+            if (ParentCombo != null)
+                eg.Graphics.SetClip(new Rectangle(0, 0,
+                                    ParentCombo.Width - 17,
+                                    ParentCombo.Height));
             if (oParent != null)
             {
                 if (oImage != null)
