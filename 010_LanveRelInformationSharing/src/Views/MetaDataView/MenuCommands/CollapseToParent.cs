@@ -21,7 +21,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.MenuCommands
             }
 
             // Only the first selected node is used, and its parent is collapsed.
-            selection[0].Parent.Collapse();
+            selection[0].Parent?.Collapse();
         }
     }
 }
