@@ -341,7 +341,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.Nodes
         /// </summary>
         internal virtual void RefreshCaptions()
         {
-            Caption = Dimension.Caption;
+            Caption = GetCaption(Dimension);
             // The all member is only read when members are already cached, which avoids loading
             // them just to refresh a caption.
             if (HasNodes && Dimension.Levels[0].HasCachedMembers)
