@@ -122,6 +122,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
         public void SetTerm(string term)
         {
             _freezeUpdate = true;
+            _isEmpty = false;
             _box.Text = term;
             _freezeUpdate = false;
             HandleTextChanged(null);
