@@ -22,8 +22,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
         #region Fields
 
         /// <summary>
-        /// Keyed by node key, so the same node cannot be selected twice; Add throws on a duplicate
-        /// key.
+        /// Keyed by node key, so the same node is held once; selecting it again replaces its entry.
         /// </summary>
         private Dictionary<string, DimensionAggregationNode> _selection;
 		private DataExplorer _dexplorer;
@@ -101,10 +100,10 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
                 if (nodes[i] is DimensionAggregationNode) ++i;
                 else nodes.RemoveAt(i);
             }
-            // A node already in the dictionary from an earlier call makes Add throw.
+            // A node already in the dictionary from an earlier call is replaced by its current entry.
             foreach (var n in nodes.OfType<DimensionAggregationNode>().Select(n=>new { key = (string)n.Key, node = n}))
             {
-				_selection.Add(n.key, n.node);
+				_selection[n.key] = n.node;
 			}
         }
 		#endregion
