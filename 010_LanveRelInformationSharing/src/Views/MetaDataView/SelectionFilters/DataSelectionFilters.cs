@@ -411,7 +411,8 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
                             // The default member is read from the removed node's dimension. This
                             // assumes every remaining member belongs to that same dimension, which
                             // FilterSelection enforces.
-                            if (selectedMembers[i].UniqueID.Equals(dim.DefaultMember.UniqueID))
+                            if (dim.DefaultMember != null &&
+                                selectedMembers[i].UniqueID.Equals(dim.DefaultMember.UniqueID))
                             {
                                 _hasDefaultMemberSelection = true;
                             }
