@@ -251,7 +251,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
                 _generatedSelection = d;
             }
 
-            if (curDragCommand == null && !AvailableDragCommands.IsEmpty)
+            if ((curDragCommand == null || !AvailableDragCommands.Contains(curDragCommand)) && !AvailableDragCommands.IsEmpty)
             {
                 curDragCommand = AvailableDragCommands[0];
             }
