@@ -92,6 +92,11 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
             {
                 return;
             }
+            // Dimension is set only for a single selected node; otherwise no menu is built.
+            if (Dimension == null)
+            {
+                return;
+            }
 
             DataSourceDocument dataSourceDocument = InformationSourceManagerDocument.GetManager().GetDataSource(Dimension.ParentDataSource);
 

@@ -79,7 +79,11 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 			}
 
 			// Dimension comes from _generatedSelection, so this runs only after FilterSelection
-			// has set a single dimension; otherwise Dimension is null and this line throws.
+			// has set a single dimension; otherwise Dimension is null and no menu is built.
+			if (Dimension == null)
+			{
+				return;
+			}
 			DataSourceDocument dataSourceDocument = InformationSourceManagerDocument.GetManager().GetDataSource(Dimension.ParentDataSource);
 
 			// Header, "Multi-Level Dimension"
