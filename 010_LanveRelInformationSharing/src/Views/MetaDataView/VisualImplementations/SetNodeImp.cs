@@ -78,8 +78,9 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.VisualImplementations
 
 		public override void SetNode(Visualization.CustomControls.CustomTree.CustomTreeNode node)
 		{
+			Environment envt = Env;
 			base.SetNode(node);
-			if (_tooltip != null) Env.TooltipManager.Hide();
+			if (_tooltip != null && envt != null) envt.TooltipManager.Hide();
 			_tooltip = null;
 		}
 
