@@ -337,6 +337,8 @@ namespace LanveRel.InformationSharing.Views.SlicerView.Editors
                     oObjects.UpdateElementEID(mve, oldEID);
 
                     newValues.Add(newMeasuredValue);
+
+                    mve.MeasuredValue = newMeasuredValue;
                 }
                 else
                 {
