@@ -443,7 +443,9 @@ namespace LanveRel.InformationSharing.Views.SlicerView.Editors
 			
 			_updating = false;
 			this.Height = CalculateHeight();
-			UpdateMinWidth(oMinWidth, null);
+			_updating = true;
+			ParentView.ParentAESView.UpdateMinWidth();
+			_updating = false;
 		}
 
 		public override void Assign()
@@ -476,7 +478,9 @@ namespace LanveRel.InformationSharing.Views.SlicerView.Editors
 
 			// Update AESView Minimum width with new size
 			this.Height = CalculateHeight();
-			UpdateMinWidth(oMinWidth, null);
+			_updating = true;
+			ParentView.ParentAESView.UpdateMinWidth();
+			_updating = false;
 		}
 
 		protected override void InitEditorElement()
