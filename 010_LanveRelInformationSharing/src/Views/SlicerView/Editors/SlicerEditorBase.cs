@@ -173,10 +173,12 @@ namespace LanveRel.InformationSharing.Views.SlicerView.Editors
         {
             Parameter param = Parameter;
 
-            if (param.IsAssigned)
-                ParentView.ParentAESView.UpdateSlicerValidity();
+            bool wasAssigned = param.IsAssigned;
 
             param.Unassign();
+
+            if (wasAssigned)
+                ParentView.ParentAESView.UpdateSlicerValidity();
 
             UnAssign();
         }
