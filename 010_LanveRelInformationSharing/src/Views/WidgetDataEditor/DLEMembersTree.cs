@@ -506,7 +506,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
                 }
 
                 // Check if a 'unique' Dimension is supported per this panel
-                if (m.ParentDimension != _supportedDimension)
+                if (_supportedDimension != null && m.ParentDimension != _supportedDimension)
                 {
                     this.ShowDropTooltip(new SingleDimensionalityDefinedTooltip(_widgetPanel.HeaderCaption + " Panel", this._supportedDimension, m.ParentDimension));
                     this.Invalidate();
