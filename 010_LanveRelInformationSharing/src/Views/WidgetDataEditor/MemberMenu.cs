@@ -129,7 +129,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
                     // Captions of every other member node are handed to the dialog, so the new
                     // name can be checked against them while the member's own current caption
                     // stays allowed.
-                    tuple.CustomCaptions = this._host.Nodes.Where(node => node.Tag is DLEMemberNode && node.Tag != this._sourceMember).Select(node => node.Caption);
+                    tuple.CustomCaptions = this._host.Nodes.Where(node => node is DLEMemberNode && node.Tag != this._sourceMember).Select(node => node.Caption);
 
                     var newCM = CalculatedMeasureArgs.ShowDialog(host.Host.Environment, tuple);
                     if (newCM != null)
@@ -260,7 +260,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 
                 // The placeholder submenus are refreshed only for calculated members with a data
                 // source; the last argument tells the add variant apart from the update variant.
-                if (member is CalculatedMember && this._host.Host.Datasource != null)
+                if (this._editedMember is CalculatedMember && this._host.Host.Datasource != null)
                 {
                     (this._applyDynamicScope.Items as MeasuredValuePlaceholdersMenu).Refresh(this._host.Host.Widget, this._host.Host.Datasource.DataSource, this._editedMember as CalculatedMember, false);
                     (this._applyDynamicScopeOnNewCalculation.Items as MeasuredValuePlaceholdersMenu).Refresh(this._host.Host.Widget, this._host.Host.Datasource.DataSource, this._editedMember as CalculatedMember, true);
