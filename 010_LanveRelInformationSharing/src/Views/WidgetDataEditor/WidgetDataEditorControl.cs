@@ -754,8 +754,11 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
                 for (int i = 0; i < _relationships.Count; i++)
                 {
                     // The V2 path reads the dimensions as they are, without TryMigrate, and
-                    // assumes every input widget has a current value.
-                    DimensionDictionary dd = (_relationships[i].InputWidget(oEnv).CurrentValue.ValueAsTuple.Dimensions);
+                    // skips input widgets that have no current value yet.
+                    IntelliValue oInputValue = _relationships[i].InputWidget(oEnv).CurrentValue;
+                    if (oInputValue == null)
+                        continue;
+                    DimensionDictionary dd = (oInputValue.ValueAsTuple.Dimensions);
 
                     for (int j = 0; j < dd.Count; j++)
                     {
