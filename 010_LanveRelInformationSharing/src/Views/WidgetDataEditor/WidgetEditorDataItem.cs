@@ -120,7 +120,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
         /// <summary>
         /// Three views of the same items: oItems keeps insertion order, oHashItems maps the
         /// lower-cased UniqueID to its item, and oDimensionalityItems maps each dimensionality to
-        /// the first item added for it.
+        /// one of its items, normally the first added for it.
         /// </summary>
         ArrayList oItems;
 
@@ -147,10 +147,9 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
         /// <returns></returns>
         public bool Contains(string key)
         {
-            // The key is looked up as given, without lower-casing, while stored keys are always
-            // lower case; a mixed-case key returns false even when the string indexer would find
-            // it.
-            return oHashItems.Contains(key);
+            // Stored keys are always lower case, so the key is lower-cased before the lookup,
+            // as the string indexer does.
+            return oHashItems.Contains(key.ToLower());
         }
 
         public WidgetEditorDataItem this[int index]
@@ -175,9 +174,22 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
                 {
                     throw new ArgumentNullException("InfoSourceConnection cant be null!");
                 }
-                // Only the list is replaced; the key and dimensionality maps still point at the
-                // previous item.
+                // The list and both maps are moved from the previous item to the new one.
+                WidgetEditorDataItem previous = (WidgetEditorDataItem)oItems[index];
+                string previousKey = previous.UniqueID.ToLower();
+                string valueKey = value.UniqueID.ToLower();
+                if (valueKey != previousKey && oHashItems.Contains(valueKey))
+                {
+                    throw new ArgumentException("key " + valueKey + " already exists");
+                }
                 oItems[index] = value;
+                oHashItems.Remove(previousKey);
+                oHashItems.Add(valueKey, value);
+                RemoveDimensionalityEntry(previous);
+                if (!oDimensionalityItems.Contains(value.SetItem.Dimensionality))
+                {
+                    oDimensionalityItems.Add(value.SetItem.Dimensionality, value);
+                }
             }
         }
         public WidgetEditorDataItem this[string key]
@@ -209,9 +221,26 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             WidgetEditorDataItem member = (WidgetEditorDataItem)oItems[index];
             oItems.RemoveAt(index);
             oHashItems.Remove(member.UniqueID.ToLower());
-            // Dropping the dimensionality entry also drops it for any other item that shares the
-            // same dimensionality, since that map holds one item per dimensionality.
-            oDimensionalityItems.Remove(member.SetItem.Dimensionality);
+            // The dimensionality entry is passed on to another item that shares it, if any.
+            RemoveDimensionalityEntry(member);
+        }
+
+        private void RemoveDimensionalityEntry(WidgetEditorDataItem member)
+        {
+            object dimensionality = member.SetItem.Dimensionality;
+            if (!object.ReferenceEquals(oDimensionalityItems[dimensionality], member))
+            {
+                return;
+            }
+            oDimensionalityItems.Remove(dimensionality);
+            foreach (WidgetEditorDataItem item in oItems)
+            {
+                if (object.Equals(item.SetItem.Dimensionality, dimensionality))
+                {
+                    oDimensionalityItems.Add(dimensionality, item);
+                    break;
+                }
+            }
         }
 
         public void Remove(string key)
@@ -224,11 +253,11 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             // An unknown key yields null, and the removal then does nothing without throwing.
             WidgetEditorDataItem removedMember = (WidgetEditorDataItem)oHashItems[lowerKey];
             oHashItems.Remove(lowerKey);
+            oItems.Remove(removedMember);
             if (removedMember != null)
             {
-                oDimensionalityItems.Remove(removedMember.SetItem.Dimensionality);
+                RemoveDimensionalityEntry(removedMember);
             }
-            oItems.Remove(removedMember);
         }
         public void Remove(WidgetEditorDataItem member)
         {
@@ -236,8 +265,8 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             // equality for the instance.
             string lowerKey = member.UniqueID.ToLower();
             oHashItems.Remove(lowerKey);
-            oDimensionalityItems.Remove(member.SetItem.Dimensionality);
             oItems.Remove(member);
+            RemoveDimensionalityEntry(member);
         }
 
         /// <summary>
