@@ -53,13 +53,13 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 
             foreach (SetItem item in allItems)
             {
-                // An expanded item is only collapsed here; if it is also drilled, it stays drilled
-                // until another reset.
+                // An expanded item is collapsed here; if it is also drilled, it is drilled up
+                // as well.
                 if (item.IsExpanded)
                 {
                     item.Collapse(false, true);
                 }
-                else if (item.IsDrilled)
+                if (item.IsDrilled)
                 {
                     item.DrillUp(false, true);
                 }
