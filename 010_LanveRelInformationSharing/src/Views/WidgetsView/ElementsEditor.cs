@@ -276,6 +276,7 @@ namespace LanveRel.InformationSharing.Views.WidgetsView
 			this._doctypeBox.Name = "_doctypeBox";
 			this._doctypeBox.Size = new System.Drawing.Size(187, 20);
 			this._doctypeBox.TabIndex = 2;
+			this._doctypeBox.TextChanged += new System.EventHandler(this._doctypeBox_TextChanged);
 			// 
 			// label5
 			// 
@@ -469,6 +470,7 @@ namespace LanveRel.InformationSharing.Views.WidgetsView
 				CustomTreeNode node = customTree1.SelectedNodes[0];
 				int index = node.Index;
 				CustomTreeNode parent = node.Parent;
+				if (parent == null) return;
 				if (index > 0) 
 				{
 					node.Remove();
@@ -491,6 +493,7 @@ namespace LanveRel.InformationSharing.Views.WidgetsView
 				CustomTreeNode node = customTree1.SelectedNodes[0];
 				int index = node.Index;
 				CustomTreeNode parent = node.Parent;
+				if (parent == null) return;
 				if (index < node.Parent.Nodes.Count - 1) 
 				{
 					node.Remove();
