@@ -16,10 +16,10 @@ namespace Prism.Libraries.QuestionComposition.UalClient
 	{
 		const string CONNECTION_STRING_PROPERTY_SEPARATOR = ";";
 		/// <summary>
-		/// A section is name=value followed by ';'. Neither part can hold ';' or '=', so a value
-		/// with '=' in it does not match and that section is skipped.
+		/// A section is name=value followed by ';'. The name cannot hold ';' or '=', the value
+		/// cannot hold ';'.
 		/// </summary>
-		const string CONNECTION_STRING_PATTERN = "(?<Section>(?<PropertyName>(([^;=])*))[=](?<PropertyValue>([^;=])*)[;])";
+		const string CONNECTION_STRING_PATTERN = "(?<Section>(?<PropertyName>(([^;=])*))[=](?<PropertyValue>([^;])*)[;])";
 
 		string connectionString = null;
 

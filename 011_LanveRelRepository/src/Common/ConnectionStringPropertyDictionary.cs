@@ -21,10 +21,10 @@ namespace LanveRel.Repository.Common {
 		private const string CONNECTION_STRING_PROPERTY_SEPARATOR = ";";
 
 		/// <summary>
-		/// Each match is one "name=value;" section; neither name nor value may contain ';' or '=',
-		/// so a value holding '=' splits the section and may drop part of it.
+		/// Each match is one "name=value;" section; the name may not contain ';' or '=',
+		/// and the value may not contain ';' but may contain '='.
 		/// </summary>
-		private const string CONNECTION_STRING_PATTERN=@"(?<Section>(?<PropertyName>(([^;=])*))[=](?<PropertyValue>([^;=])*)[;])";
+		private const string CONNECTION_STRING_PATTERN=@"(?<Section>(?<PropertyName>(([^;=])*))[=](?<PropertyValue>([^;])*)[;])";
 
 		/// <summary>
 		/// Initializes a new instance of the ConnectionStringPropertyDictionary class.
