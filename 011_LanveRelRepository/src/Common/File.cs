@@ -230,7 +230,7 @@ namespace LanveRel.Repository.Common {
 			
 
 			// The stream is not closed if CreateObject throws.
-			FileStream sr = new FileStream(FullPath,FileMode.Open);
+			FileStream sr = new FileStream(FullPath,FileMode.Open,FileAccess.Read,FileShare.Read);
 			object obj = objectCreator.CreateObject(sr);
 			sr.Close();
 			return obj;
