@@ -141,8 +141,8 @@ namespace LanveRel.Repository.Hdd
 			//clear indexes for property values containing file lists
 			filesIndexedByPropertyValues.Clear();
 
-			// The caches were cleared above, so if this load fails the repository stays connected
-			// with no files or folders, even when a backup is restored below.
+			// The caches were cleared above. If this load fails, a backup is restored and loaded;
+			// if that also fails, the repository is disconnected and the error is rethrown.
 			try
 			{
 				LoadManifest_Internal(manifestFile);
@@ -158,17 +158,26 @@ namespace LanveRel.Repository.Hdd
 					try
 					{
 						// The manifest is deleted before the move because File.Move fails when the
-						// target already exists. The restored backup is not loaded here, so the
-						// in-memory caches stay empty until the next Reload or Connect.
+						// target already exists. The restored backup is then loaded into the caches.
 						if (System.IO.File.Exists(manifestFile)) System.IO.File.Delete(manifestFile);
 						System.IO.File.Move(backupFile, manifestFile);
 						ErrorReporting.Assert(false, "Repository", "LoadManifest", "Repository was Replaced with Backup");
+						this.files.Clear();
+						this.folders.Clear();
+						filesIndexedByPropertyValues.Clear();
+						LoadManifest_Internal(manifestFile);
+						return;
 					}
 					catch (Exception ex3)
 					{
 						ErrorReporting.ReportException(new PrismExceptionWrap(ex3, true, "Repository.LoadManifest.Backup"));
 					}//end catch
 				}//end if
+				this.files.Clear();
+				this.folders.Clear();
+				filesIndexedByPropertyValues.Clear();
+				this.isConnected = false;
+				throw;
 			}//end catch
 		}//end LoadManifest
 
@@ -181,12 +190,12 @@ namespace LanveRel.Repository.Hdd
 		{
 			XmlTextReader xtr = new XmlTextReader(fileName);
 			xtr.WhitespaceHandling = WhitespaceHandling.None;
-			xtr.MoveToContent();
 
 			RepositoryReader repositoryReader = new RepositoryReader();
 
 			try
 			{
+				xtr.MoveToContent();
 				// The second delegate reopens the reader from the start of the file, so a retry
 				// under another culture reads the whole manifest again rather than from where the
 				// first attempt stopped. The last argument is passed as true here and as false in
@@ -452,7 +461,7 @@ namespace LanveRel.Repository.Hdd
 
 			this.path = path;
 			// The path is set before loading because LoadManifest reads it. The flag is set
-			// afterwards, so it becomes true even if the load failed and the repository is empty.
+			// afterwards, so it stays false if the load throws.
 			LoadManifest();
 			this.isConnected = true;
 		}//end Connect
