@@ -62,9 +62,9 @@ namespace Prism.Shell.Commands.Psm
                     }
                     if (endswith && value.EndsWith(t.Item1))
                     {
-                        // pos comes from IndexOf, the first occurrence, so when the search text
-                        // occurs twice everything after the first hit is dropped.
-                        newvalue = value.Substring(0, pos) + t.Item2;
+                        // The suffix is cut by length so that only the trailing occurrence is
+                        // replaced, even when the search text occurs more than once.
+                        newvalue = value.Substring(0, value.Length - t.Item1.Length) + t.Item2;
                         break;
                     }
 
@@ -172,6 +172,7 @@ namespace Prism.Shell.Commands.Psm
                                         writer.Flush();
                                         output2.Position = 0;
                                         e.Value = XElement.Load(output2).Value;
+                                        result = true;
                                     }
                                 }
                             }
