@@ -53,7 +53,7 @@ namespace Prism.Shell.Commands.Psm
                     }
                     if (endswith && value.EndsWith(t.Item1))
                     {
-                        newvalue = value.Substring(0, pos) + t.Item2;
+                        newvalue = value.Substring(0, value.Length - t.Item1.Length) + t.Item2;
                         break;
                     }
 
@@ -146,6 +146,7 @@ namespace Prism.Shell.Commands.Psm
                                         writer.Flush();
                                         output2.Position = 0;
                                         e.Value = XElement.Load(output2).Value;
+                                        result = true;
                                     }
                                 }
                             }
