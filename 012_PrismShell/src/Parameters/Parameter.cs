@@ -22,8 +22,9 @@
 	        /// <param name="name">Mandatory parameter, unique in host command</param>
 	        public Parameter(Command command, string name)
 	        {
-	            // command is checked but not stored, so the Command property stays null.
+	            // command is checked and stored as the host command.
 	            PrismNullArgumentException.VerifyNotNull(command, "command");
+	            Command = command;
 	            PrismNullArgumentException.VerifyNotNullOrEmpty(name, "name");
 	            Name = name;
 	            Validators = new ParameterValidators();
