@@ -114,19 +114,21 @@ namespace Prism.Web.AppServices.ActiveDirectory
             // backslashes and nulls are escaped so the term cannot alter the filter.
             term = EscapeLdapFilterValue(term, true);
             string adPath = LdapController.ActiveDirectoryPath(LdapController.LoginConnection, dName);
-            DirectorySearcher mySearch = new DirectorySearcher(LdapController.LdapConnection)
+            using (var searchRoot = new DirectoryEntry(adPath, LdapController.LoginConnection.user, LdapController.LoginConnection.password, AuthenticationTypes.Secure))
+            using (DirectorySearcher mySearch = new DirectorySearcher(LdapController.LdapConnection)
             {
                 SearchScope = SearchScope.Subtree,
                 Filter = "(&(objectClass=user)(|(sAMAccountName=*" + term + "*)(mail=*" + term + "*)(givenName=*" + term + "*)(sn=*" + term + "*)))",
                 SizeLimit = limit,
-                ClientTimeout = new TimeSpan(ServerTimeOut),
+                ClientTimeout = TimeSpan.FromMilliseconds(ServerTimeOut),
                 Sort = new SortOption("Mail", SortDirection.Ascending),
-                SearchRoot = new DirectoryEntry(adPath, LdapController.LoginConnection.user, LdapController.LoginConnection.password, AuthenticationTypes.Secure)
-            };
-
-            mySearch.PropertiesToLoad.Clear();
-            mySearch.PropertiesToLoad.AddRange(new[] { "sAMAccountName", "mail", "givenName", "sn" });
-            return mySearch.FindAll();
+                SearchRoot = searchRoot
+            })
+            {
+                mySearch.PropertiesToLoad.Clear();
+                mySearch.PropertiesToLoad.AddRange(new[] { "sAMAccountName", "mail", "givenName", "sn" });
+                return mySearch.FindAll();
+            }
         }
 
         [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope",
@@ -145,21 +147,22 @@ namespace Prism.Web.AppServices.ActiveDirectory
                 var isCkd = dobject.GetBool(k, "isChecked");
                 if (isCkd != null && isCkd.HasValue && isCkd.Value)
                 {
-                    var searchRes = GetFolderUsers(term, name, limit);
-
-                    if (searchRes != null && searchRes.Count > 0)
+                    using (var searchRes = GetFolderUsers(term, name, limit))
                     {
-                        // SearchResultCollection is non-generic, so it is cast through object to
-                        // get typed results.
-                        results.AddRange(searchRes.Cast<object>().Cast<SearchResult>());
-                        limit -= searchRes.Count;
+                        if (searchRes != null && searchRes.Count > 0)
+                        {
+                            // SearchResultCollection is non-generic, so it is cast through object to
+                            // get typed results.
+                            results.AddRange(searchRes.Cast<object>().Cast<SearchResult>());
+                            limit -= searchRes.Count;
+                        }
                     }
                 }
                 else
                 {
-                    // Child folders are rebuilt as LdapFolder objects and passed back in as the
+                    // Child folders are passed back in as the
                     // folder enumeration for the recursive call.
-                    var ldapLs = GetLdapFolders(dobject.Get(k, "folders") as IEnumerable<object>);
+                    var ldapLs = dobject.Get(k, "folders") as IEnumerable<object>;
 
                     var result = FindUsers(term, ldapLs, limit);
                     if (result != null && result.Count > 0)
@@ -227,7 +230,7 @@ namespace Prism.Web.AppServices.ActiveDirectory
                 }
                 else
                 {
-                    var ldapLs = GetLdapFolders(dobject.Get(k, "folders") as IEnumerable<object>);
+                    var ldapLs = dobject.Get(k, "folders") as IEnumerable<object>;
                     var isExists = IsUserExists(userName, password, ldapLs, out searchResult);
                     if (isExists)
                         return isExists;
