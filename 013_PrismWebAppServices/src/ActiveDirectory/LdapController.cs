@@ -265,6 +265,7 @@ namespace Prism.Web.AppServices.ActiveDirectory
                 // This keeps IsEnabled in step with the file without waiting for a later existence
                 // check.
                 IsEnabled = false;
+                _ldapConnection = null;
             }
         }
 
@@ -283,6 +284,7 @@ namespace Prism.Web.AppServices.ActiveDirectory
                 LdapFolder.ForclyResetFoldersObj();
                 LdapLogin.ForclyResetLoginDetails();
                 IsEnabled = true;
+                _ldapConnection = null;
             }
         }
 
