@@ -60,7 +60,7 @@ namespace Prism.Web.AppServices
             if (!Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out uri))
                 return url;            
             
-            return ServerUrl + uri.AbsolutePath;
+            return ServerUrl + (uri.IsAbsoluteUri ? uri.AbsolutePath : "/" + url.TrimStart('/'));
         }
 
         /// <summary>
