@@ -71,9 +71,8 @@ namespace Prism.Web.AppServices.Configuration
             {
                 String sTemp1 = NodeTemp1.Name;
                 String sTemp2 = NodeTemp1.InnerText;
-                // These flags give no Instance or Static, so GetProperty may find no property
-                // here.
-                BindingFlags bT1 = BindingFlags.IgnoreCase | BindingFlags.Public;
+                // These flags match public instance properties only.
+                BindingFlags bT1 = BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance;
 
                 PropertyInfo piTemp = targetObj.GetType().GetProperty(sTemp1, bT1);
                 if (piTemp != null)
