@@ -189,11 +189,11 @@ namespace Prism.Web.AppServices.Dashboarding
                 // in.
                 output["events"] = dbevents.Reverse().ObjectToDynamic();
                 // Saving happens only when the handler marked the dashboard dirty. It is saved
-                // under the session's current user, not the user argument.
+                // under the user argument, the same user it was loaded for.
                 if (!volatiless && hr.IsDirty)
                 {
                     AppControllers.GetUserDashboardController().SetPsmx(
-                            Prism.Web.AppServices.Http.Session.CurrentUser.UserID, dashboardid,
+                            user.id, dashboardid,
                             dboard.GetXml());
                 }
             }
