@@ -35,9 +35,9 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
 			}
 
 			var targetDoc = requestArguments.GetValue<string>("targetDocumentType");
-			if (string.IsNullOrEmpty(targetType))
+			if (string.IsNullOrEmpty(targetDoc))
 			{
-				return HandlerResult.Abort(this, CommonResources.Error_ArgumentMissing.FormatWith("targetType"));
+				return HandlerResult.Abort(this, CommonResources.Error_ArgumentMissing.FormatWith("targetDocumentType"));
 			}
 
 			obj style = (obj)requestArguments.GetValue("style");
@@ -47,7 +47,7 @@ namespace Prism.Web.AppServices.Dashboarding.ServiceProxy
 			}
 
 			arr layout = (arr)requestArguments.GetValue("dataLayout");
-			if (string.IsNullOrEmpty(targetType))
+			if (layout == null)
 			{
 				return HandlerResult.Abort(this, CommonResources.Error_ArgumentMissing.FormatWith("dataLayout"));
 			}
