@@ -32,8 +32,8 @@ namespace Prism.PAS.Security {
         private static TripleDESCryptoServiceProvider TripleDes {
             get {
                 if (_tripleDes == null) {
-                    _tripleDes = new TripleDESCryptoServiceProvider();
-                    int keyLength = _tripleDes.Key.Length;
+                    TripleDESCryptoServiceProvider tripleDes = new TripleDESCryptoServiceProvider();
+                    int keyLength = tripleDes.Key.Length;
 
                     // Create a long enough key that there is enough data to create a byte[].
                     // Note: two hex characters equate to one byte. 
@@ -42,7 +42,8 @@ namespace Prism.PAS.Security {
                         key += key;
                     }
 
-                    _tripleDes.Key = HexToByte(key.Substring(0, keyLength * 2));
+                    tripleDes.Key = HexToByte(key.Substring(0, keyLength * 2));
+                    _tripleDes = tripleDes;
                 }
                 return _tripleDes;
             }

@@ -17,13 +17,14 @@ namespace Prism.Web.AppServices.Http.Security {
 		private static TripleDESCryptoServiceProvider TripleDes {
 			get {
 				if (Symmetric._tripleDes == null) {
-					Symmetric._tripleDes = new TripleDESCryptoServiceProvider();
-					int keyLength = Symmetric._tripleDes.Key.Length;
+					TripleDESCryptoServiceProvider tripleDes = new TripleDESCryptoServiceProvider();
+					int keyLength = tripleDes.Key.Length;
 					string key = Symmetric.dec_key;
 					while (key.Length / 2 < keyLength) {
 						key += key;
 					}
-					Symmetric._tripleDes.Key = Utils.HexToByte(key.Substring(0, keyLength * 2));
+					tripleDes.Key = Utils.HexToByte(key.Substring(0, keyLength * 2));
+					Symmetric._tripleDes = tripleDes;
 				}
 				return Symmetric._tripleDes;
 			}

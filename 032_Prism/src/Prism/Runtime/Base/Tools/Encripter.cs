@@ -16,15 +16,16 @@ namespace Prism.Runtime.Base.Tools
             {
                 if (_tripleDes == null)
                 {
-                    _tripleDes = new TripleDESCryptoServiceProvider();
-                    int keyLen = _tripleDes.Key.Length;
+                    var tripleDes = new TripleDESCryptoServiceProvider();
+                    int keyLen = tripleDes.Key.Length;
                     string keyStr = DECRIPTION_KEY;
                     while (keyStr.Length / 2 < keyLen)
                     {
                         keyStr += keyStr;
                     }
-                    _tripleDes.Key = HexToByte(keyStr.Substring(0, keyLen * 2));
-                    _tripleDes.IV = GetRandomByteKey(8);
+                    tripleDes.Key = HexToByte(keyStr.Substring(0, keyLen * 2));
+                    tripleDes.IV = GetRandomByteKey(8);
+                    _tripleDes = tripleDes;
                 }
                 return _tripleDes;
             }
