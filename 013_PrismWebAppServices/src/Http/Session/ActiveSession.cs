@@ -42,6 +42,7 @@ namespace Prism.Web.AppServices.Http.Session
         // they're not in our tables (their master browser account may have been deleted)
         // we just want to end the session and force them to login again
         ActiveSession.End();
+        id = null;
       }
 
       // create corresponding principal that matches the identity type
