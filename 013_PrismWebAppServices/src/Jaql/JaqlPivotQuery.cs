@@ -159,12 +159,16 @@ namespace Prism.Web.AppServices.Jaql
         ///<param name="q">Query</param>
         void ApplyMeasureFilter(Query q)
         {
+            if (q.Rows.Count == 0)
+                return;
             // The last row section's first slicer is the input fed into the first measure filter.
             var members = q.Rows[q.Rows.Count - 1].Slicers[0];
             ISlicer end = null;
+            ISlicer filter;
             foreach (var m in Measures.OfType<JaqlMeasureElement>())
-                if (m.UalElement.AttachedProperties.TryGetValue<ISlicer>("filter", out end))
+                if (m.UalElement.AttachedProperties.TryGetValue<ISlicer>("filter", out filter))
                 {
+                    end = filter;
                     // Each filter's unassigned input parameters receive the previous set, so the
                     // filters chain in measure order and the last one becomes the row set.
                     foreach (var d in end.Drill().Where(s=> s.InputParameter != null && !s.InputParameter.IsAssigned))
