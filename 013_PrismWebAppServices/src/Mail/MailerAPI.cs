@@ -89,9 +89,9 @@ namespace Prism.Web.AppServices.Mail
 			try
 			{
 				XmlDocument res = mailer.AudienceLists();
-				if (res.ChildNodes.Count > 0 && res.Name == "lists")
+				if (res.DocumentElement != null && res.DocumentElement.Name == "lists")
 				{
-					foreach (XmlNode node in res.ChildNodes)
+					foreach (XmlNode node in res.DocumentElement.ChildNodes)
 					{
 						AudienceList list = new AudienceList();
 						list.ID = node.Attributes["id"].Value;
