@@ -120,7 +120,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             var q = Gateway.Tags.FindOne( Query.EQ( "_id", new BsonObjectId( id ) ) );
             q = VerifyFindOne( q, "tag" );
             var t = new MongoSharedObject( q );
-            return t.Shares.HasShare( id );
+            return t.Shares.HasShare( userid );
         }
 
         public bool IsPublicTag( string id )
