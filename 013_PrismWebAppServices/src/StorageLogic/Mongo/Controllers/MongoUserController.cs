@@ -110,9 +110,9 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
                 // case-insensitive.
                 var regex = new BsonRegularExpression(Regex.Escape(term), "i");
 
-                // Query.And means a user matches only when first name, last name and email all
-                // contain the term.
-                var searchQuery = Query.And(
+                // Query.Or means a user matches when first name, last name or email contains
+                // the term.
+                var searchQuery = Query.Or(
                     Query.Matches("firstname", regex),
                     Query.Matches("lastname",  regex),
                     Query.Matches("email",     regex)
@@ -210,7 +210,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
             VerifyArgument_NonNull(user, "user");
             
             // check first
-            if(TryGetByName(user.username) != null && TryGetByName(user.email) != null)
+            if(TryGetByName(user.username) != null
+                || (!String.IsNullOrEmpty(user.email) && TryGetByEmail(user.email) != null))
             {
                 throw new WebProtocolException (
                     System.Net.HttpStatusCode.BadRequest, 
