@@ -268,12 +268,16 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
       VerifyArgument_NonNullOrEmptyString(dashboardid, "dashboardid");
       var mUserid = new BsonObjectId(userid);
       var mDashboardid = new BsonObjectId(dashboardid);
-      VerifyResponse_NoError(Gateway.UserPsmxWidgets.Remove(Query.And(
+      var copy = Gateway.UserPsmxs.FindOne(Query.And(
                                          Query.EQ("user", mUserid),
-                                         Query.EQ("source", mDashboardid))));
+                                         Query.EQ("source", mDashboardid)));
+      if (copy != null)
+        VerifyResponse_NoError(Gateway.UserPsmxWidgets.Remove(Query.And(
+                                         Query.EQ("user", mUserid),
+                                         Query.EQ("tags", copy["_id"]))));
       VerifyResponse_NoError(Gateway.UserPsmxs.Remove(Query.And(
                                          Query.EQ("user", mUserid),
-                                         Query.EQ("tags", mDashboardid))));
+                                         Query.EQ("source", mDashboardid))));
     }
 
     public void DeleteByUser(string userid)
