@@ -127,8 +127,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
         {
             get
             {
-                var result = _document["owner"];
-                if (result == null)
+                var result = _document.GetValue("owner", BsonNull.Value);
+                if (result.IsBsonNull)
                 {
                     return null;
                 }
@@ -145,8 +145,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
         {
             get
             {
-                var result = _document["source"];
-                if (result == null)
+                var result = _document.GetValue("source", BsonNull.Value);
+                if (result.IsBsonNull)
                 {
                     return null;
                 }
