@@ -80,7 +80,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
 
 		public string id {
 			get {
-                var result = _document["_id"];
+                var result = _document.GetValue("_id", null);
                 if (result == null) {
                     return null;
                 }
