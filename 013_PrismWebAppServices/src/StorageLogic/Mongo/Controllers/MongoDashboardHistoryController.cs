@@ -220,7 +220,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 			ObjectId uid;
 			if (!ObjectId.TryParse(userid, out uid))
 				throw new WebProtocolException(HttpStatusCode.Unauthorized);
-			if (MongoSharedObjectsController.GetDashboard(Gateway, dashboardid, "_id") == null)
+			if (!VerifySharedWith(userid, dashboardid))
 				throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard"));
 
 			var prefixes = widgetdids.Select(w => "h|" + w).ToList();
@@ -233,7 +233,7 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 			ObjectId uid;
 			if (!ObjectId.TryParse(userid, out uid))
 				throw new WebProtocolException(HttpStatusCode.Unauthorized);
-			if (MongoSharedObjectsController.GetDashboard(Gateway, dashboardid, "_id") == null)
+			if (!VerifySharedWith(userid, dashboardid))
 				throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard"));
 
 			RemoveResources(GetResources(id).Where(r => r["key"].AsString.StartsWith("h|") && !r["key"].AsString.StartsWith("h|d|")));

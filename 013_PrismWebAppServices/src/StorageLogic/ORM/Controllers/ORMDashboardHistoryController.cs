@@ -305,6 +305,8 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             var dboard = RepositoryBase<MaestroObjectContextManager>.DashboardRepository.GetDashboard(idashboardid);
             if (dboard == null)
                 throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard"));
+            if (!ORMSharedObjectsController.IsSharedWith(dboard.psm_dsb_container, iuserid))
+                throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
             RepositoryBase<MaestroObjectContextManager>.DashboardRepository.ObjectContext.Refresh(System.Data.Objects.RefreshMode.StoreWins, dboard);
             RepositoryBase<MaestroObjectContextManager>.DashboardRepository.ObjectContext.Refresh(System.Data.Objects.RefreshMode.StoreWins, dboard.psm_dsb_resource);
@@ -331,6 +333,8 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             var dboard = RepositoryBase<MaestroObjectContextManager>.DashboardRepository.GetDashboard(idashboardid);
             if (dboard == null)
                 throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard"));
+            if (!ORMSharedObjectsController.IsSharedWith(dboard.psm_dsb_container, iuserid))
+                throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
             RepositoryBase<MaestroObjectContextManager>.DashboardRepository.ObjectContext.Refresh(System.Data.Objects.RefreshMode.StoreWins, dboard);
             RepositoryBase<MaestroObjectContextManager>.DashboardRepository.ObjectContext.Refresh(System.Data.Objects.RefreshMode.StoreWins, dboard.psm_dsb_resource);
