@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using System.Net;
 using MongoDB.Bson;
 using MongoDB.Driver.Builders;
 using Prism.Web.AppServices.StorageLogic.Mongo.Models;
@@ -18,7 +19,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
     public string GetWidgetScript(string userid, string dashboardid, string widgetdid)
     {
-      AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid);
+      if (!AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid))
+        throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
       var script = Gateway.Scripts.FindOne(Query.And(
         Query.EQ("dashboard", new BsonObjectId(dashboardid)),
@@ -44,7 +46,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
     public void SetWidgetScript(string userid, string dashboardid, string widgetdid, string script)
     {
-      AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid);
+      if (!AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid))
+        throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
       var mdashboardid = new BsonObjectId(dashboardid);
       var scriptTypeWidget = new BsonString("widget");
@@ -131,7 +134,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
     public string GetDashboardScript(string userid, string dashboardid)
     {
-      AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid);
+      if (!AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid))
+        throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
       var script = Gateway.Scripts.FindOne(Query.And(
         Query.EQ("dashboard", new BsonObjectId(dashboardid)),
@@ -147,7 +151,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
     public void SetDashboardScript(string userid, string dashboardid, string script)
     {
       // Access is checked against the shared dashboard before any script is read or written.
-      AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid);
+      if (!AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid))
+        throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
       var mdashboardid = new BsonObjectId(dashboardid);
       var scriptTypeDashboard = new BsonString("dashboard");
@@ -186,7 +191,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 
     public IDictionary<string, string> GetAllDashboardScripts(string userid, string dashboardid)
     {
-      AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid);
+      if (!AppControllers.SharedObjects.CheckDashboardAccess(userid, dashboardid))
+        throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized);
 
       var results = new Dictionary<string, string>();
       

@@ -93,6 +93,9 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
       psm_dsb dashboard = RepositoryBase.DashboardRepository.GetDashboard(dashboardId);
       if (dashboard == null) { throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard")); }
 
+      if (!ORMSharedObjectsController.IsSharedWith(dashboard.psm_dsb_container, userId))
+      { throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized); }
+
       dashboard.psm_dsb_resource.Load(MergeOption.OverwriteChanges);
 
       // check an item exists in database for the widget or not
@@ -117,6 +120,13 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 
       psm_dsb dashboard = RepositoryBase.DashboardRepository.GetDashboard(dashboardId);
       if (dashboard == null) { return new Dictionary<string, string>(0); }
+
+      int userId;
+      if (!int.TryParse(CurrentUser.UserID, NumberStyles.Any, Culture.Invariant, out userId))
+      { throw new WebProtocolException(HttpStatusCode.Unauthorized); }
+
+      if (!ORMSharedObjectsController.IsSharedWith(dashboard.psm_dsb_container, userId))
+      { throw new WebProtocolException(HttpStatusCode.Unauthorized, CommonResources.Error_Unauthorized); }
 
       dashboard.psm_dsb_resource.Load(MergeOption.OverwriteChanges);
 
