@@ -76,6 +76,8 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
             RepositoryBase<MaestroObjectContextManager>.DashboardRepository.ObjectContext.Refresh(System.Data.Objects.RefreshMode.StoreWins, dashboard);
 
 
+            if (IsPublicBody(dashboard)) return true;
+
             return dashboard.psm_user_dsb.FirstOrDefault(d => d.psm_users != null && d.psm_users.id == usrid) != null;
         }
 
@@ -705,6 +707,8 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 {
                     RepositoryBase<MaestroObjectContextManager>
                         .DashboardContainersRuleRepository.DeleteAll(delrule.ToList());
+                    RepositoryBase<MaestroObjectContextManager>
+                        .DashboardContainersRuleRepository.SaveAllObjectChanges();
                 }
 
                 users.ForEach(u => u.SetShared());
