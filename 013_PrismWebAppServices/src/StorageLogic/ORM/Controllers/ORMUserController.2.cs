@@ -104,7 +104,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                     u.last_name != null && u.last_name.IndexOf(term, StringComparison.OrdinalIgnoreCase) > -1);
             }
             // Cannot use Skip until this: http://stackoverflow.com/questions/8082975/skip-is-still-generating-a-select-top-query-when-used-with-expression-trees
-            if (offset > 0) users.Skip(offset);
+            if (offset > 0) users = users.Skip(offset);
 
             if (count > 0) users = users.Take(count);
 
