@@ -141,7 +141,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 else if (!authDetails.password.IsNullOrEmpty() && !token.IsNullOrEmpty())
                 {
                     string c_password_hash = MD5.Hash(authDetails.password + token);
-                    if ((InManagementMode == false || (InManagementMode == true && Session.CurrentUser.UserID == u2.id)) && c_password_hash != c_password)
+                    if ((InManagementMode != true || (InManagementMode == true && Session.CurrentUser.UserID == u2.id)) && c_password_hash != c_password)
                     {
                         throw PasswordInvalidException.GenerateDefaultInvalidCurrent();
                     }
