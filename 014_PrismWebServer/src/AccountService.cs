@@ -60,7 +60,7 @@ namespace Prism.Web.Server
 
             if (user == null)
             {
-                Return(HttpStatusCode.BadRequest, $"The user {username} does not exist");
+                Return(HttpStatusCode.BadRequest, "Wrong Credentials");
                 return null;
             }
 
