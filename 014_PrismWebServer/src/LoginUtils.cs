@@ -167,6 +167,8 @@ namespace Prism.Web.Server
             {
                 response.success = true;
             }
+
+            context.Response.Write(JsonExtensions.ToJson(response));
         }
         
         private static void Response(dynamic data, HttpContext context)
@@ -428,7 +430,9 @@ namespace Prism.Web.Server
             if (string.IsNullOrEmpty(context.Request.Form["challenge"]) ||
                 string.IsNullOrEmpty(context.Request.Form["response"]))
             {
-                return true;
+                // The login page shows the captcha only after the allowed failed attempts.
+                IUserModel user = Captcha.Instance().Enabled() ? User.TryGetByName(context.Request.Form["u"]) : null;
+                return user == null || (user.Get<int?>("loginattempts") ?? 0) < Captcha.Instance().Settings.MaxLoginAttempts;
             }
             
             return ((!Captcha.Instance().Enabled())
