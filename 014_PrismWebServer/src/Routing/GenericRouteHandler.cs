@@ -47,8 +47,8 @@ namespace Prism.Web.Server.Routing
 			private void HandleException(HttpContext context, Exception exception, int errorCode, string errorMessage)
 			{
 				// Only text/html rethrows, turning the caught exception into a
-				// WebProtocolException with the original status code; other types never pass
-				// errorCode on and always report 500.
+				// WebProtocolException with the original status code; other types set
+				// errorCode directly as the response status.
 				if (_mimetype != null && _mimetype == "text/html")
 				{
 					// resource server will try to render a HTML error page if exception is thrown
@@ -56,7 +56,7 @@ namespace Prism.Web.Server.Routing
 					throw new WebProtocolException((HttpStatusCode)errorCode, errorMessage, exception);
 				}
 				// for all other content types simply send status code and message back
-				context.Response.StatusCode = 500;
+				context.Response.StatusCode = errorCode;
 				// StatusDescription carries the exception message as the response's status text.
 				context.Response.StatusDescription = errorMessage;
 			}
