@@ -27,6 +27,12 @@ namespace Prism.Web.Server
     {
         public Stream GetUser(string id)
         {
+            if (!CheckLoggedIn())
+            {
+                Return(HttpStatusCode.Unauthorized);
+                return null;
+            }
+
             if (String.IsNullOrEmpty(id))
             {
                 Return(HttpStatusCode.BadRequest, String.Format(CommonResources.Error_NullArgument, "id"));
