@@ -69,6 +69,11 @@ namespace Prism.Web.Server.Widget
             
             widget = dashboard.Widgets.FirstOrDefault(w => w.did == WidgetDID);
 
+            if (widget == null)
+            {
+                throw new HttpException((int)System.Net.HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "widget"));
+            }
+
             // get permissions
             userjson.isOwner = dashboard["isOwner"];
 
