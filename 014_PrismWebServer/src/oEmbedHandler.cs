@@ -111,9 +111,12 @@ namespace Prism.Web.Server
 
                 // Anonymous users are refused unless anonymous access is switched on.
                 if (Session.CurrentUser.IsAnonymous && !AppSecurity.AllowAnonymousAccess)
-                    throw new WebProtocolException(HttpStatusCode.Unauthorized);
+                    throw new HttpException((int)HttpStatusCode.Unauthorized, "Unauthorized");
 
                 var url = ValidateQueryParam<string>(context.Request, "url");
+                Uri embedUri;
+                if (!Uri.TryCreate(url, UriKind.Absolute, out embedUri) || (embedUri.Scheme != Uri.UriSchemeHttp && embedUri.Scheme != Uri.UriSchemeHttps))
+                    throw new HttpException((int)HttpStatusCode.BadRequest, "Invalid url");
                 var format = ValidateQueryParam<string>(context.Request, "format");
                 var requestMaxWidth = ValidateQueryParam<int>(context.Request, "maxwidth", false);
                 var requestMaxHeight = ValidateQueryParam<int>(context.Request, "maxheight", false);

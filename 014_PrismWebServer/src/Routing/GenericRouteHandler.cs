@@ -79,7 +79,7 @@ namespace Prism.Web.Server.Routing
 					// If we have not been told to allow anonymous responses validate that the current user is not anonymous.
 					// If attempting to access as anonymous and have not been told to do that report unauthorized error.
 					if (!_host.AllowAnonymousResponse && Session.CurrentUser.IsAnonymous && !AppSecurity.AllowAnonymousAccess)
-						throw new WebProtocolException(System.Net.HttpStatusCode.Unauthorized);
+						throw new HttpException((int)System.Net.HttpStatusCode.Unauthorized, "Unauthorized");
 
 					// prepare the response
 					PrepareResponse(context, _mimetype);
