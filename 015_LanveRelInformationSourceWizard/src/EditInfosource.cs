@@ -60,7 +60,8 @@ namespace LanveRel.InformationSourceWizard
                 // only when user and password are both empty strings; null values do not count.
                 InfosourceInfo info = new InfosourceInfo(currISD.Provider, args.FileName, args.FileName, args.ConnectionName,
                                                          args.UserName, args.Password, (args.UserName == string.Empty && args.Password == string.Empty), null, false, string.Empty, -1);
-                info.ConnectionProperties = args.DB.ConnectionProperties;
+                if (args.DB != null)
+                    info.ConnectionProperties = args.DB.ConnectionProperties;
                 UpdateConnectionInformationCommand command =
                     currISD.CreateCommand(Commands.CommandsKeys.UPDATE_CONN_INFO_CMD) as UpdateConnectionInformationCommand;
                 command.Env = _env;
