@@ -26,7 +26,9 @@ namespace LanveRel.InformationSourceWizard.Handlers
             if (string.IsNullOrWhiteSpace(dllPath)) return PlatformHandler.Platforms.Unresolved;
 
             //Call dll method
-            return PlatformHandler.GetUnmanagedDllIsPlatform(dllPath);
+            PlatformHandler.Platforms platform;
+            PlatformHandler.GetUnmanagedDllIsPlatform(dllPath, out platform);
+            return platform;
         }
     }
 }
