@@ -47,7 +47,7 @@ namespace LanveRel.InformationSourceWizard.Handlers
         {
             //See http://www.microsoft.com/whdc/system/platform/firmware/PECOFF.mspx
 
-            using (FileStream fs = new FileStream(dllPath, FileMode.Open))
+            using (FileStream fs = new FileStream(dllPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (BinaryReader br = new BinaryReader(fs))
             {
                 // The DOS header stores the file offset of the PE signature at 0x3C.
