@@ -638,7 +638,11 @@ namespace LanveRel.InformationSourceWizard.Views.CSV
 
             // The duplicate check below reads the definition rebuilt here, so this call must come
             // first.
-            UpdateMDD();
+            if (UpdateMDD() == Result.FAIL)
+            {
+                this.Cursor = Cursors.Default;
+                return;
+            }
             
             //Validate that there are no duplicate field names!
             if (TableSchemaDifferencesHandler.IsWithAliasDuplicates(MDD.TableSchema))
