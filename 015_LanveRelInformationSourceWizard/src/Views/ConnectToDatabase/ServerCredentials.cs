@@ -208,7 +208,7 @@ namespace LanveRel.InformationSourceWizard.Views.ConnectToDatabase
         /// </summary>
         public override bool Equals(object obj)
         {
-            // DBNull is checked first because the final cast to string would throw for it.
+            // DBNull is checked first because it never matches a server address.
             if (obj is DBNull)
             {
                 return false;
@@ -221,7 +221,7 @@ namespace LanveRel.InformationSourceWizard.Views.ConnectToDatabase
             }
 
             // could possibly be a string
-            return ((string)obj).Equals(Server, StringComparison.OrdinalIgnoreCase);
+            return obj is string && ((string)obj).Equals(Server, StringComparison.OrdinalIgnoreCase);
         }
     }
 }
