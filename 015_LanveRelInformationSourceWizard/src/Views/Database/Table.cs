@@ -149,8 +149,8 @@ namespace LanveRel.InformationSourceWizard.Views.Database
 
         public void Init(TableSchema tableSchema, string tableName, string schemaName, CultureInfo culture, AbacusModel.Table abacusTable)
         {
-            // Runs before the query and the dependency flag are set. As a result, at construction
-            // the snapshot stays null while TableQuery may be non-null.
+            // Runs before the query and the dependency flag are set. As a result, no snapshot is
+            // recorded here.
             TableSchema = tableSchema;
             TableName = tableName;
             SchemaName = schemaName;
@@ -160,11 +160,12 @@ namespace LanveRel.InformationSourceWizard.Views.Database
 
         public void Init(TableSchema tableSchema, string tableName, string schemaName, CultureInfo culture, AbacusModel.Table abacusTable, TableQuery tableQuery)
         {
-            // Sets the schema first, then the query, then the flag. With a non-null query, the
-            // schema reads as null until TableSchema is assigned again.
+            // Sets the schema first, then the query, then the flag, then assigns the schema again
+            // so that the snapshot matches the query.
             Init(tableSchema, tableName, schemaName, culture, abacusTable);
             TableQuery = tableQuery;
             _isTableQueryEffectsSchema = true;
+            TableSchema = tableSchema;
         }
 
         public TableQuery TableQuery
