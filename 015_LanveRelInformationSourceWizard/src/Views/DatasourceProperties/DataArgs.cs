@@ -372,13 +372,16 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
         da._hasMax = _hasMax;
       }
 
-      // Only calendar, weekdays and months are kept here; weeks, hours and OlapLevels are never
-      // copied and stay at their defaults.
+      // Calendar, weekdays, months, weeks, hours and OlapLevels are kept here; OlapLevels is
+      // shared with the copy, not cloned.
       if (!resetAllTimeProperties)
       {
         da._hasCalendar = _hasCalendar;
         da._hasWeekdays = _hasWeekdays;
         da._hasMonths = _hasMonths;
+        da._hasWeeks = _hasWeeks;
+        da._hasHours = _hasHours;
+        da._levels = _levels;
       }
 
       return da;
