@@ -867,6 +867,8 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
                 {
                 foreach (DataGridViewRow row in this.grid.Rows)
                     {
+                    if (row.Cells[BASE_COLUMN_CHOICES_COLUMN].Value == null)
+                        continue;
                     string value = ((string)row.Cells[BASE_COLUMN_CHOICES_COLUMN].Value).Trim().ToLower();
                     if (basecolumns.Contains(value))
                         {
@@ -920,11 +922,12 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
                 {
                 if (row.DefaultCellStyle.ForeColor == Color.Red && showRedDimensionsNotification==true)
                     {
-                    errors.Add(MISSING_VERIFICATIONS.REDS);
+                    if (!errors.Contains(MISSING_VERIFICATIONS.REDS))
+                        errors.Add(MISSING_VERIFICATIONS.REDS);
                     }
                 else if (row.DefaultCellStyle.ForeColor == Color.Green)
                     {
-                    if (showGreenDimensionsNotification == true)
+                    if (showGreenDimensionsNotification == true && !errors.Contains(MISSING_VERIFICATIONS.GREENS))
                         errors.Add(MISSING_VERIFICATIONS.GREENS);
                     }
 
