@@ -69,10 +69,14 @@ namespace LanveRel.InformationSourceWizard.Views.DatasourceProperties
                 {
                     return 0;
                 }
-                // Convert.ToInt32 throws FormatException on text that is not an integer, and
-                // OverflowException above Int32.MaxValue. For example, "3000000000" throws even
-                // though it holds only digits.
-                return Convert.ToInt32(txtBoxTime.Text);
+                // Text that is not an integer, or that lies beyond the Int32 range, also reads as 0.
+                // For example, "3000000000" reads as 0 even though it holds only digits.
+                int result;
+                if (!int.TryParse(txtBoxTime.Text, out result))
+                {
+                    return 0;
+                }
+                return result;
             }
             set 
             {
