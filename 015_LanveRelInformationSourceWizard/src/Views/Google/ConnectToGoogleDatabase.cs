@@ -391,15 +391,15 @@ namespace LanveRel.InformationSourceWizard.Views.Google
         {
             //INIT VISIBILITY
             cmbEmail.Visible = colEmail.Visible = txtBoxPassword.Visible = lblGridTitle.Visible = lblPassword.Visible = isVisible;
-            // The token, auth and API-link controls are shown when isVisible is false, so the
+            // The token, auth and API-link controls are shared with the analytics set, so the
             // order of the two SetVisibility calls in InitAdwords and InitAnalytics decides the
             // final state.
-            txtBoxDeveloperToken.Visible = !isVisible;
-            lblDeveloperToken.Visible = !isVisible;
-            lnkApi.Visible = !isVisible;
-            lblOAuth.Visible = !isVisible;
-            txtBoxAuth.Visible = !isVisible;
-            lnkAuth.Visible = !isVisible;
+            txtBoxDeveloperToken.Visible = isVisible;
+            lblDeveloperToken.Visible = isVisible;
+            lnkApi.Visible = isVisible;
+            lblOAuth.Visible = isVisible;
+            txtBoxAuth.Visible = isVisible;
+            lnkAuth.Visible = isVisible;
 
             //INIT LABELS
             lnkApi.Text = (isVisible ? "How to get Token": "How to get API key");
@@ -411,7 +411,7 @@ namespace LanveRel.InformationSourceWizard.Views.Google
         {
             // The last call wins for controls shared with SetAdwordsVisibility, which is why
             // InitAnalytics makes this call after hiding the other set.
-            cmbEmail.Visible = colSites.Visible = txtBoxPassword.Visible = lblGridTitle.Visible = lblPassword.Visible = txtBoxDeveloperToken.Visible = lblDeveloperToken.Visible = lnkAuth.Visible = isVisible;
+            cmbEmail.Visible = colSites.Visible = txtBoxPassword.Visible = lblGridTitle.Visible = lblPassword.Visible = txtBoxDeveloperToken.Visible = lblDeveloperToken.Visible = lnkAuth.Visible = lnkApi.Visible = lblOAuth.Visible = txtBoxAuth.Visible = isVisible;
 
             lnkApi.Text = (isVisible ? "How to get API key": "How to get Token");
             lblGridTitle.Text = (isVisible ? "Sites" : "Client Emails");
@@ -686,9 +686,9 @@ namespace LanveRel.InformationSourceWizard.Views.Google
             }
             else if (IsAnalytics)
             {
-                // The analytics path also requires the auth code and the API key before the
-                // connect button is enabled.
-                btnConnect.Enabled = newState && txtBoxAuth.Text.Length > 0 && txtBoxDeveloperToken.Text.Length > 0;
+                // The analytics path also requires the auth code before the connect button is
+                // enabled.
+                btnConnect.Enabled = newState && txtBoxAuth.Text.Length > 0;
             }
 
             IsConnected = false;
