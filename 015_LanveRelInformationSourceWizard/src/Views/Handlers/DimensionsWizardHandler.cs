@@ -397,7 +397,7 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             if (measureLevel == null)
                 return;
 
-            if (OLAP_IsMeasureUniqueName(measureName))
+            if (!OLAP_IsMeasureUniqueName(measureName))
                 measureName = OLAP_GetMeasureUniqueName(measureName);
 
             MetaDataMeasure measure = measureLevel.CreateMeasure(measureName, measureCaption, aggType);
