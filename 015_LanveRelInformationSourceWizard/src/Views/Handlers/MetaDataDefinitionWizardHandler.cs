@@ -242,10 +242,9 @@ namespace LanveRel.InformationSourceWizard.Views.Handlers
             // and the same aggregation exists; a Sum on a column does not cover a Count on it.
             foreach (MetaDataMeasure measure1 in oldMDD.MeasureDimensions[0].Levels[0].Measures)
             {
-                // The old name is reduced with the old definition's OnServer flag, while
-                // GetMeasure reduces the new names with false, so both sides are compared in the
-                // same unprefixed form.
-                if (GetMeasure(DimensionsWizardHandler.GetMeasureBaseColumn(measure1.BaseColumn, oldMDD.OnServer), measure1.Aggregation, newMDD.MeasureDimensions[0].Levels[0].Measures) == null)
+                // The old name is reduced with false, as GetMeasure reduces the new names, so
+                // both sides are compared in the same unprefixed form.
+                if (GetMeasure(DimensionsWizardHandler.GetMeasureBaseColumn(measure1.BaseColumn, false), measure1.Aggregation, newMDD.MeasureDimensions[0].Levels[0].Measures) == null)
                 {
                     missingMeasures.Add(measure1);
                 }
