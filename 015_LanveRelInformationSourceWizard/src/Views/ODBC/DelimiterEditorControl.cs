@@ -49,6 +49,7 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 			set 
 			{
 				_tableQuery = value;
+				if (_tableQuery != null && _tableQuery.Delimiter == null) _tableQuery.Delimiter = new TableQueryDelimiter(TableQueryDelimiter.AvailableDelimiter.SquareBrackets);
 				// Edits go to a clone so the original stays untouched until Save; setting this
 				// property discards any unsaved edits.
 				TableQueryDisplayed = _tableQuery == null ? null : (TableQuery) _tableQuery.Clone();
