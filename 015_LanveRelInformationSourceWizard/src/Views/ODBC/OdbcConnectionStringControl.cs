@@ -209,7 +209,7 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC {
                     // Only a name already listed in the combo box is applied; an unknown DSN or
                     // null input leaves the current selection untouched.
                     if (cmbBoxDsns.Items.Contains(input)) {
-                        cmbBoxDsns.SelectedText = input;
+                        cmbBoxDsns.SelectedItem = input;
                     }
                     break;
                 case OdbcConnectionStringArgs.ConnectivityType.DsnLess:
