@@ -42,15 +42,15 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 				case HKEY.CurrentUser:
 					rkey = Registry.CurrentUser.OpenSubKey(@"Software");
 
-					if (Registry.CurrentUser.GetSubKeyNames().Contains("Wow6432Node"))
-						ra = Registry.CurrentUser.OpenSubKey(@"Wow6432Node");
+					if (rkey != null && rkey.GetSubKeyNames().Contains("Wow6432Node", StringComparer.OrdinalIgnoreCase))
+						ra = rkey.OpenSubKey(@"Wow6432Node");
 
 					break;
 				case HKEY.LocalMachine:
 					rkey = Registry.LocalMachine.OpenSubKey(@"Software");
 
-					if (Registry.LocalMachine.GetSubKeyNames().Contains("Wow6432Node"))
-						ra = Registry.CurrentUser.OpenSubKey(@"Wow6432Node");
+					if (rkey != null && rkey.GetSubKeyNames().Contains("Wow6432Node", StringComparer.OrdinalIgnoreCase))
+						ra = rkey.OpenSubKey(@"Wow6432Node");
 
 					break;
 			}
@@ -68,8 +68,8 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 						{
 							foreach (var curr in rkey.GetValueNames())
 							{
-								// Add throws if the same name also appears under the Wow6432Node
-								// path.
+								// A name that also appears under the Wow6432Node path is kept
+								// once.
 								DSNs.Add(curr, hKey);
 							}
 						}
@@ -96,7 +96,7 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 						{
 							foreach (var curr in ra.GetValueNames())
 							{
-								DSNs.Add(curr, hKey);
+								DSNs[curr] = hKey;
 							}
 						}
 						try
