@@ -147,6 +147,7 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 		{
 			// Fields are written directly so the setters' automatic mode switching cannot override
 			// the given mode.
+			_delimitedDefinedQuery = delimitedQuery;
 			_userDefinedQuery = userDefinedQuery;
 			_mode = mode;
 		}
@@ -298,7 +299,7 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 		public object Clone()
 		{
 			return new TableQuery(TableName, SchemaName, DelimitedDefinedQuery,
-			                 	  (TableQueryDelimiter) Delimiter.Clone(), 
+			                 	  Delimiter == null ? null : (TableQueryDelimiter) Delimiter.Clone(), 
 			                 	  UserDefinedQuery, QueryMode);
 		}
 
