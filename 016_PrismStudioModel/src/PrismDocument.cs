@@ -120,17 +120,16 @@ namespace Prism.StudioModel {
                         pds.Disconnect(false, false); //lean hard on the Disconnect
                         saveSuccess = false;
                     }
+                    pds.Dispose(); //close the stream so the temp file can be moved or removed
                     // For a file that did not exist before, tempfile equals savefile, so there is
                     // nothing to promote or clean up here; a failed first save may leave that
                     // partial file in place.
                     if (fileExisted) {
                         if (saveSuccess) { //Copy temp to file (overwritting existing)
+                            // File.Replace puts the temp file in place of the old file in one step,
+                            // so the old file is kept if it fails, and the error reaches the caller.
+                            System.IO.File.Replace(tempfile, savefile, null);
                             try {
-                                // The old file is deleted before the move because File.Move throws
-                                // when the destination exists. Errors here are swallowed, so a
-                                // failure between Delete and Move can leave only the .tmp file.
-                                System.IO.File.Delete(savefile);
-                                System.IO.File.Move(tempfile, savefile);
                                 var nfinfo = new FileInfo(savefile);
                                 // Clears attributes the storage layer may set on the temp file, so
                                 // the saved document is visible and writable.
