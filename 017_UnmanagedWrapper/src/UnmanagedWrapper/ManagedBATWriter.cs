@@ -71,7 +71,12 @@ namespace UnmanagedWrapper
 			if ( dispose )
 			{
 				if ( managed )
+				{
 					Marshal.FreeHGlobal ( _fileNamePointer );
+					_fileNamePointer = IntPtr.Zero;
+					_fileNameUnmanaged = null;
+					managed = false;
+				}
 			}
 		}
 
