@@ -25,9 +25,8 @@ namespace UnmanagedWrapper
 			{
 				// Scale 3 with precision 2 is rejected here, before anything native is allocated.
 				if ( scale > precision ) {throw new Exception( "Scale should be <= precision." ); }
-				// The check tests scale, so precision 20 with scale 2 gets past it and is stored
-				// in 8 bytes.
-				if ( scale > 18 ) { throw new Exception( "Precision over 18 not supported." ); }
+				// Precision 20 with scale 2 is rejected here, since 8 bytes cannot hold it.
+				if ( precision > 18 ) { throw new Exception( "Precision over 18 not supported." ); }
 
 				// Precision 1 and 2 use 1 byte.
 				if ( precision <= 2 )
