@@ -816,17 +816,15 @@ namespace UnmanagedWrapper
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool InsertVal(string value)
         {
-            return this.InsertVal(value);
+            return base.InsertVal(value);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool InsertVals(object vals)
         {
-            // The native result of the batch insert is ignored here, so this method reports true
-            // whenever the cast succeeds.
+            // The native result of the batch insert is passed back to the caller.
             var bInsertVals = (string[])vals;
-            this.InsertVals(bInsertVals);
-            return true;
+            return this.InsertVals(bInsertVals);
         }
 
         [HandleProcessCorruptedStateExceptions()]
