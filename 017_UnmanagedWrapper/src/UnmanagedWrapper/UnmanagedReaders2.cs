@@ -42,7 +42,10 @@ namespace UnmanagedWrapper
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             if (disposing)
+            {
                 Marshal.FreeHGlobal(_fileNamePointer);
+                _fileNamePointer = IntPtr.Zero;
+            }
         }
 
         public void Dispose()
@@ -489,6 +492,7 @@ namespace UnmanagedWrapper
         {
             Marshal.FreeHGlobal(_keyTailFileNamePointer);
             Marshal.FreeHGlobal(_keyValFileNamePointer);
+            _keyTailFileNamePointer = _keyValFileNamePointer = IntPtr.Zero;
         }
 
         /// <summary>
@@ -534,6 +538,7 @@ namespace UnmanagedWrapper
         {
             Marshal.FreeHGlobal(_keyTailFileNamePointer);
             Marshal.FreeHGlobal(_keyValFileNamePointer);
+            _keyTailFileNamePointer = _keyValFileNamePointer = IntPtr.Zero;
         }
 
         [HandleProcessCorruptedStateExceptions()]
@@ -576,6 +581,7 @@ namespace UnmanagedWrapper
         {
             Marshal.FreeHGlobal(_keyTailFileNamePointer);
             Marshal.FreeHGlobal(_keyValFileNamePointer);
+            _keyTailFileNamePointer = _keyValFileNamePointer = IntPtr.Zero;
         }
 
         [HandleProcessCorruptedStateExceptions()]
@@ -618,6 +624,7 @@ namespace UnmanagedWrapper
         {
             Marshal.FreeHGlobal(_keyTailFileNamePointer);
             Marshal.FreeHGlobal(_keyValFileNamePointer);
+            _keyTailFileNamePointer = _keyValFileNamePointer = IntPtr.Zero;
         }
 
         [HandleProcessCorruptedStateExceptions()]
@@ -660,6 +667,7 @@ namespace UnmanagedWrapper
         {
             Marshal.FreeHGlobal(_keyTailFileNamePointer);
             Marshal.FreeHGlobal(_keyValFileNamePointer);
+            _keyTailFileNamePointer = _keyValFileNamePointer = IntPtr.Zero;
         }
 
         [HandleProcessCorruptedStateExceptions()]
