@@ -31,7 +31,7 @@ namespace Prism.Dravovex.Animations
 		protected override double GetCurrentValueCore(double defaultOriginValue, double defaultDestinationValue, AnimationClock clock)
 		{
 			var start = From == null ? defaultOriginValue : (double)From;
-			var delta = To == null ? defaultOriginValue - start : (double)To - start;
+			var delta = To == null ? defaultDestinationValue - start : (double)To - start;
 			double animated;
 
 			switch(EdgeBehavior)
