@@ -79,11 +79,11 @@ namespace Prism.Dravovex.Animations
 		/// </returns>
 		protected override Point GetCurrentValueCore(Point defaultOriginValue, Point defaultDestinationValue, AnimationClock clock)
 		{
-			// Without an easing function the animation does not fall back to the plain linear base
-			// behavior; every frame yields Points.Empty instead.
+			// Without an easing function the animation falls back to the plain linear base
+			// behavior.
 			if (Function == null)
 			{
-				return Points.Empty;
+				return base.GetCurrentValueCore(defaultOriginValue, defaultDestinationValue, clock);
 			}
 
 			// An explicit From or To wins over the value handed in by the animation system, so an
