@@ -161,15 +161,16 @@ namespace Prism.Dravovex.Animations
 		{
 			IFunc function = Function;
 
+			double animProgress;
 			if (function == null)
 			{
-				// With no easing function every frame returns ThicknessTools.Empty rather than a
-				// linear value.
-				return ThicknessTools.Empty;
+				// With no easing function the progress is used as it is, giving a linear value.
+				animProgress = clock.CurrentProgress.Value;
 			}
-
-
-			double animProgress = function.GetValue(clock.CurrentProgress.Value);
+			else
+			{
+				animProgress = function.GetValue(clock.CurrentProgress.Value);
+			}
 
 			// Each side is eased on its own by the same progress, e.g. Left from 10 to 30 at
 			// progress 0.25 gives 15.
