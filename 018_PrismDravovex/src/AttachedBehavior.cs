@@ -136,6 +136,12 @@ namespace Prism.Dravovex
 			}
 
 			AttachCore(fe);
+
+			// An element that is already in the tree gets a matching load notice now.
+			if (o is FrameworkElement && ((FrameworkElement)o).IsLoaded)
+			{
+				OnElementLoaded();
+			}
 		}
 
 		/// <summary>
