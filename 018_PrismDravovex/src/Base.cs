@@ -53,7 +53,7 @@ namespace Prism.Dravovex
         {
             if (QueryCondition())
             {
-                object result = Result;
+                return Result;
             }
             else
             {
@@ -61,7 +61,7 @@ namespace Prism.Dravovex
                 {
                     // The argument is passed down the chain before the next link is evaluated.
                     ElseIf.Argument = Argument;
-                    ElseIf.ProvideValue(serviceProvider);
+                    return ElseIf.ProvideValue(serviceProvider);
                 }
             }
 
@@ -91,9 +91,8 @@ namespace Prism.Dravovex
 
         protected override bool QueryCondition()
         {
-            // Compares as object, so this is reference equality; boxed values that look equal do
-            // not match.
-            return ExpectedValue == Argument;
+            // Compares by value through object.Equals, so equal strings and boxed values match.
+            return object.Equals(ExpectedValue, Argument);
         }
 
         #endregion
