@@ -146,7 +146,7 @@ namespace Prism.Dravovex.Controls
             RaiseEvent(eventArgs);
         }
 
-        public event RoutedPropertyChangedEventHandler<Color> EyeDropperStart
+        public event RoutedEventHandler EyeDropperStart
         {
             add { AddHandler(EyeDropperStartEvent, value); }
             remove { RemoveHandler(EyeDropperStartEvent, value); }
