@@ -573,9 +573,9 @@ namespace Prism.Dravovex.Controls
 			_colorDetail.SizeChanged += ColorDetailSizeChanged;
 
 
-			// Re-assigning the same value forces the mirror update so the new parts show the
-			// current colour.
-			SelectedColor = SelectedColor;
+			// Running the change handler with the current value forces the mirror update so the
+			// new parts show the current colour.
+			HandleSelectedColorChanged(this, new DependencyPropertyChangedEventArgs(SelectedColorProperty, SelectedColor, SelectedColor));
 		}
 
 		protected override void OnTemplateChanged(ControlTemplate oldTemplate, ControlTemplate newTemplate)
@@ -637,8 +637,9 @@ namespace Prism.Dravovex.Controls
 
 		private void ColorDetailSizeChanged(object sender, SizeChangedEventArgs args)
 		{
-			// Re-applies the colour so the marker is rescaled to the new field size.
-			SelectedColor = SelectedColor;
+			// Rescales the marker to the new field size.
+			_svMarkerTransform.X = _hsv.S * _colorDetail.ActualWidth;
+			_svMarkerTransform.Y = (1 - _hsv.V) * _colorDetail.ActualHeight;
 		}
 
 		private void UpdateHueFromUI(double hue)
