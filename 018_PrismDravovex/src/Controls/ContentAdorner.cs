@@ -134,7 +134,10 @@ namespace Prism.Dravovex.Controls
 
 		protected override Size MeasureOverride(Size constraint)
 		{
-			// Assumes a child is set; measuring with a null child would throw.
+			// Without a child there is nothing to measure.
+			if (_child == null)
+				return new Size();
+
 			_child.Measure(constraint);
 			Size measured = _child.DesiredSize;
 
@@ -154,7 +157,8 @@ namespace Prism.Dravovex.Controls
 
 		protected override Size ArrangeOverride(Size finalSize)
 		{
-			_child.Arrange(new Rect(finalSize));
+			if (_child != null)
+				_child.Arrange(new Rect(finalSize));
 
 			return finalSize;
 		}
@@ -170,7 +174,7 @@ namespace Prism.Dravovex.Controls
 		}
 
 		/// <summary>
-		/// There is always exactly one visual child, so the index is ignored.
+		/// There is at most one visual child, so the index is ignored.
 		/// </summary>
 		protected override Visual GetVisualChild(int index)
 		{
@@ -181,7 +185,7 @@ namespace Prism.Dravovex.Controls
 		{
 			get
 			{
-				return 1;
+				return _child != null ? 1 : 0;
 			}
 		}
 	}
