@@ -34,6 +34,15 @@ namespace Prism.Dravovex.Controls
         public Disabler()
         {
             InitializeComponent();
+            Unloaded += (s, e) => CompositionTarget.Rendering -= CompositionTarget_Rendering;
+            Loaded += (s, e) =>
+            {
+                if (DisabledEffect == DisabledEffect.Water && _nodegrid != null)
+                {
+                    CompositionTarget.Rendering -= CompositionTarget_Rendering;
+                    CompositionTarget.Rendering += CompositionTarget_Rendering;
+                }
+            };
         }
 
         public static readonly DependencyProperty DisabledEffectProperty =
@@ -49,6 +58,7 @@ namespace Prism.Dravovex.Controls
         private static void DisabledEffectPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var disabler = d as Disabler;
+            CompositionTarget.Rendering -= disabler.CompositionTarget_Rendering;
             disabler.Background = null;
             disabler.Content = null;
             switch ((DisabledEffect)e.NewValue)
@@ -155,13 +165,14 @@ namespace Prism.Dravovex.Controls
         }
 
         /// <summary>
-        /// Reports the whole offered size as desired, so the overlay covers everything its parent
-        /// gives it.
+        /// Reports the whole offered size as desired where it is finite, so the overlay covers
+        /// everything its parent gives it.
         /// </summary>
         protected override Size MeasureOverride(Size constraint)
         {
-            base.MeasureOverride(constraint);
-            return constraint;
+            Size desired = base.MeasureOverride(constraint);
+            return new Size(double.IsInfinity(constraint.Width) ? desired.Width : constraint.Width,
+                double.IsInfinity(constraint.Height) ? desired.Height : constraint.Height);
         }
 
        
