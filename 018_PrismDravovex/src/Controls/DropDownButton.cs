@@ -227,6 +227,10 @@ namespace Prism.Dravovex.Controls {
         _button.IsHitTestVisible = false;
       }
       _popup.IsOpen = true;
+      if (ClickMode != ClickMode.Hover) {
+        // The poll below closes the popup once keyboard focus leaves it, so it starts with focus.
+        _popup.Focus();
+      }
       OnOpened();
       // Polls the popup every 100 ms with EvaluatePopupState. It is assumed, not shown, that the
       // poll stops once that method returns false.
@@ -329,9 +333,10 @@ namespace Prism.Dravovex.Controls {
       }
       // if click-mode not equal to Hover, simply check to see if the popup has keyboard focus.
       else {
-        // In non-hover modes the poll ends as soon as the popup lacks focus but does not close it.
-        // Closing then depends on the Popup.Closed handler or a close trigger.
-        if (!_popup.IsFocused) {
+        // In non-hover modes the popup closes and the poll ends as soon as the popup lacks focus.
+        // The Popup.Closed handler then resets IsOpen.
+        if (!_popup.IsKeyboardFocusWithin) {
+          _popup.IsOpen = false;
           return false;
         }
       }
