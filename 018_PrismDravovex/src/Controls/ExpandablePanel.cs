@@ -22,6 +22,7 @@ namespace Prism.Dravovex.Controls
       // The new element becomes a logical child so it inherits properties and resources from the
       // panel; the old value is not removed here.
       panel.AddLogicalChild(e.NewValue);
+      panel.CoerceValue(IsExpandedProperty);
     }
 
     public FrameworkElement ExpandedContent
@@ -34,6 +35,7 @@ namespace Prism.Dravovex.Controls
     {
       ExpandablePanel panel = (ExpandablePanel) d;
       panel.AddLogicalChild(e.NewValue);
+      panel.CoerceValue(IsExpandedProperty);
     }
 
     public FrameworkElement CollapsedContent
@@ -57,14 +59,14 @@ namespace Prism.Dravovex.Controls
     {
       fAnimation a = new fAnimation();
       a.Function = new sqrt_sin0to90();
-      Storyboard.SetTarget(a, ExpandedContent);
+      Storyboard.SetTarget(a, this);
       Storyboard.SetTargetProperty(a, new PropertyPath(WidthProperty));
       a.From = ActualWidth;
       a.Duration = new Duration(TimeSpan.FromMilliseconds(250));
 
       fAnimation a2 = new fAnimation();
       a2.Function = new sqrt_sin0to90();
-      Storyboard.SetTarget(a2, ExpandedContent);
+      Storyboard.SetTarget(a2, this);
       Storyboard.SetTargetProperty(a2, new PropertyPath(HeightProperty));
       a2.From = ActualHeight;
       a2.BeginTime = TimeSpan.FromMilliseconds(100);
@@ -75,10 +77,10 @@ namespace Prism.Dravovex.Controls
 
       if (IsExpanded)
       {
-        // The expanded content gets the panel's inner size (actual size minus padding) before
-        // measuring, so its desired size starts from what the panel currently shows.
-        ExpandedContent.Width = ActualWidth - Padding.Left - Padding.Right;
-        ExpandedContent.Height = ActualHeight - Padding.Bottom - Padding.Top;
+        // The expanded content is left at automatic size before measuring, so its desired size
+        // reflects its own content.
+        ExpandedContent.Width = double.NaN;
+        ExpandedContent.Height = double.NaN;
         ExpandedContent.Visibility = Visibility.Visible;
         ExpandedContent.Measure(Sizes.Inifinity);
         // Arranging at the origin with a large size forces layout now, so DesiredSize is current
@@ -142,8 +144,8 @@ namespace Prism.Dravovex.Controls
     }
 
     /// <summary>
-    /// Expanding without ExpandedContent yields false; collapsing without CollapsedContent also
-    /// yields false, which leaves the value unchanged as false.
+    /// Expanding without ExpandedContent yields false; collapsing without CollapsedContent keeps
+    /// the current value.
     /// </summary>
     private static object CoerceIsExpanded(DependencyObject d, object baseValue)
     {
@@ -156,7 +158,7 @@ namespace Prism.Dravovex.Controls
       }
       else
       {
-        if (panel.CollapsedContent == null) return false;
+        if (panel.CollapsedContent == null) return panel.IsExpanded;
       }
 
       return baseValue;
