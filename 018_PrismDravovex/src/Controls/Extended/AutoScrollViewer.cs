@@ -145,6 +145,7 @@ namespace Prism.Dravovex.Controls.Extended
                     scroller.MouseEnter -= LMNT_MouseEnter;
                     scroller.MouseLeave -= LMNT_MouseLeave;
                     timer.Tick -= Timer_Tick;
+                    d.SetValue(DispatcherTimerProperty, null);
                 }
             }
         }
