@@ -170,8 +170,8 @@ namespace Prism.Dravovex.Controls
             }
             // Horizontal gap: the same test with the axes swapped.
             if((desktopMouse.Y >= popupBounds.Top && desktopMouse.Y >= contentBounds.Top && desktopMouse.Y <= popupBounds.Bottom && desktopMouse.Y <= contentBounds.Bottom)
-                && ((desktopMouse.X >= contentBounds.Left && desktopMouse.X <= popupBounds.Right)
-                    || (desktopMouse.X >= popupBounds.Left && desktopMouse.X <= contentBounds.Right)))
+                && ((desktopMouse.X <= contentBounds.Left && desktopMouse.X >= popupBounds.Right)
+                    || (desktopMouse.X <= popupBounds.Left && desktopMouse.X >= contentBounds.Right)))
             {
                 return true;    // Yes -> "a is y" and "b right of a" or "a right of b"
             }
