@@ -183,7 +183,7 @@ namespace Prism.Dravovex.Controls
                 // Center on the element, shifted by half the margin difference. Example: element
                 // width 200, popup 100, margins 0 gives X + 50.
                 case HorizontalAlignmentEx.Center:
-                    popupPosition.X += (child.AffectedElement.ActualWidth - popupSize.Width + child.Margin.Right - child.Margin.Left) / 2;
+                    popupPosition.X += (child.AffectedElement.ActualWidth - popupSize.Width + child.Margin.Left - child.Margin.Right) / 2;
                     break;
                 case HorizontalAlignmentEx.Left:
                     popupPosition.X += child.Margin.Left;
@@ -737,7 +737,7 @@ namespace Prism.Dravovex.Controls
             if (_childPopups!=null)
             {
                 // Opening or switching content hides any nested popups first.
-                _childPopups.ForEach(p => p.Hide());
+                _childPopups.ToList().ForEach(p => p.Hide());
             }
             
             // Nothing needs doing when this same child is already showing as the only element in
