@@ -40,7 +40,7 @@ namespace Prism.Dravovex.Controls
 
       // True when the current selection still fits in the new count, for example count 5 with
       // selected index 3.
-      Boolean newGrows = newCount > vse.SelectedIndex;
+      Boolean newGrows = newCount >= vse.SelectedIndex;
 
       switch (vse.IndexSelectionMode)
       {
@@ -59,17 +59,17 @@ namespace Prism.Dravovex.Controls
         case IndexSelectionMode.ClearOnlyIfNotAvailable:
           // The "OnlyIfNotAvailable" modes return when the current index still fits, keeping the
           // selection unchanged.
-          if (!newGrows) return;
+          if (newGrows) return;
           Unselect(vse);
           break;
 
         case IndexSelectionMode.FirstOnlyIfNotAvailable:
-          if (!newGrows) return;
+          if (newGrows) return;
           SelectFirst(vse);
           break;
 
         case IndexSelectionMode.LastOnlyIfNotAvailable:
-          if (!newGrows) return;
+          if (newGrows) return;
           SelectLast(vse);
           break;
       }
@@ -262,7 +262,7 @@ namespace Prism.Dravovex.Controls
         {
           // Enabled only while SelectedIndex is below LastIndex, so Next never goes past the
           // count.
-          _moveNextCommand = new GenericCommand(o => SelectedIndex = SelectedIndex + 1,
+          _moveNextCommand = new GenericCommand(o => SelectedIndex = (SelectedIndex < 1 ? 1 : SelectedIndex + 1),
             o => SelectedIndex < LastIndex);
         }
 
