@@ -1,6 +1,7 @@
 namespace Prism.Dravovex.Controls
 {
     using System;
+    using System.ComponentModel;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
@@ -51,9 +52,13 @@ namespace Prism.Dravovex.Controls
                 // element and not an enclosing scope.
                 NameScope.SetNameScope(lmnt, new NameScope());
                 lmnt.RegisterName("GlobalScale", lmnt.RenderTransform);
+                DependencyPropertyDescriptor.FromProperty(UIElement.IsMouseOverProperty, typeof(FrameworkElement))
+                                            .AddValueChanged(lmnt, IsMouseOverPropertyChanged);
             }
             else
             {
+                DependencyPropertyDescriptor.FromProperty(UIElement.IsMouseOverProperty, typeof(FrameworkElement))
+                                            .RemoveValueChanged(lmnt, IsMouseOverPropertyChanged);
                 lmnt.UnregisterName("GlobalScale");
                 lmnt.RenderTransform = Transform.Identity;
             }
