@@ -184,12 +184,18 @@ namespace Prism.Dravovex.Controls
             // and whatever they leave is applied to the window.
             e.SuggestedLocation = e.Location = SuggestLocation(this, _popup);
             RaiseEvent(e);
+            if (e.Cancel)
+            {
+                IsOpen = false;
+                return;
+            }
             _popup.Top = e.Location.Y;
             _popup.Left = e.Location.X;
 
             // The control's screen position at open time is remembered; any later layout pass that
             // finds it elsewhere closes the popup.
             _lastTopMost = Visuals.PointToScreenDpiAware(this, Points.Empty);
+            LayoutUpdated -= This_LayoutUpdated;
             LayoutUpdated += This_LayoutUpdated;
         }
 
@@ -224,6 +230,7 @@ namespace Prism.Dravovex.Controls
             _popup.Left = args.Location.X;
 
             _lastTopMost = Visuals.PointToScreenDpiAware(this, Points.Empty);
+            LayoutUpdated -= This_LayoutUpdated;
             LayoutUpdated += This_LayoutUpdated;
         }
 
