@@ -77,6 +77,8 @@ namespace Prism.Dravovex.Controls
 
 		private string _invalidCharactersString = string.Empty;
 
+		private string _originalName;
+
 		private TextBox _textbox;
 
 		#endregion
@@ -179,6 +181,7 @@ namespace Prism.Dravovex.Controls
 			var o = (RenameControl) d;
 			if ((bool) e.NewValue)
 			{
+				o._originalName = o.CurrentName;
 				// Pushes the current text through the binding at once, so validation runs and
 				// IsValidName is up to date before the Started event is raised.
 				if (o._textbox != null)
@@ -267,7 +270,16 @@ namespace Prism.Dravovex.Controls
 		private object Cmd_EndRename_Execute(object argument)
 		{
 			if (IsRenaming)
+			{
+				CurrentName = _originalName;
+				if (_textbox != null)
+				{
+					BindingExpression expr = _textbox.GetBindingExpression(TextBox.TextProperty);
+					if (expr != null)
+						expr.UpdateTarget();
+				}
 				IsRenaming = false;
+			}
 			return null;
 		}
 
