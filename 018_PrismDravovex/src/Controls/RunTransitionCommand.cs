@@ -25,20 +25,38 @@ namespace Prism.Dravovex.Controls
 
         /// <summary>
         /// An empty source or target name is filled in from the panel's active child and next
-        /// child. The names are written onto the passed object, so they stay set for later reuse.
+        /// child. The names are written onto the passed object for the run and reset afterwards.
         /// </summary>
         private void RunTransition(TransitionBase transition)
         {
-            if (string.IsNullOrEmpty(transition.SourceName))
+            string sourceName = transition.SourceName;
+            string targetName = transition.TargetName;
+            bool fillSource = string.IsNullOrEmpty(sourceName);
+            bool fillTarget = string.IsNullOrEmpty(targetName);
+            if (fillSource)
             {
                 transition.SourceName = Owner.ActiveChildName;
             }
-            if (string.IsNullOrEmpty(transition.TargetName))
+            if (fillTarget)
             {
                 transition.TargetName = Owner.NextChild.Name;
             }
 
-            transition.Run(Owner);
+            try
+            {
+                transition.Run(Owner);
+            }
+            finally
+            {
+                if (fillSource)
+                {
+                    transition.SourceName = sourceName;
+                }
+                if (fillTarget)
+                {
+                    transition.TargetName = targetName;
+                }
+            }
         }
 
         /// <summary>
