@@ -242,18 +242,18 @@ namespace Prism.Dravovex.Controls
 			string alltext = null;
 
 			// Builds the text as it would read after insertion at the caret; an active selection
-			// is not taken into account.
-			if (CaretIndex >= Text.Length)
+			// is replaced by the input.
+			if (SelectionLength == 0 && CaretIndex >= Text.Length)
 			{
 				alltext = Text + e.Text;
 			}
-			else if (CaretIndex == 0)
+			else if (SelectionLength == 0 && CaretIndex == 0)
 			{
 				alltext = e.Text + Text;
 			}
 			else
 			{
-				alltext = Text.Substring(0, CaretIndex) + e.Text + Text.Substring(CaretIndex);
+				alltext = Text.Substring(0, SelectionStart) + e.Text + Text.Substring(SelectionStart + SelectionLength);
 			}
 
 			if (!IsSupported(alltext))
