@@ -87,7 +87,7 @@ namespace Prism.Dravovex.Controls
 
             // Reset duration
             if (newV == -1)
-                c.ShowTimeDuration = new Duration(TimeSpan.FromSeconds(double.MaxValue));
+                c.ShowTimeDuration = Duration.Forever;
             else
                 c.ShowTimeDuration = new Duration(TimeSpan.FromSeconds(newV));
         }
@@ -240,15 +240,16 @@ namespace Prism.Dravovex.Controls
             double showA = this.ShowAnimationTime > this.ShowTime ? 0 : this.ShowAnimationTime;
             double hideA = this.HideAnimationTime > this.ShowTime ? 0 : this.HideAnimationTime;
             Duration d1 = new Duration(TimeSpan.FromSeconds(showA));
-            // The fade-out animation spans from the end of the fade-in to the end of ShowTime.
-            Duration d2 = new Duration(TimeSpan.FromSeconds(this.ShowTime - showA));
-            // The fade-out starts hideA seconds before that span ends. With the defaults: d1 =
-            // 0.15, d2 = 1.85, start at 1.35, so it is fully visible for 1.2 s.
-            var actMinusHide = d2.TimeSpan.Subtract(TimeSpan.FromSeconds(hideA));
+            // The fade-out animation lasts hideA seconds and ends at the end of ShowTime.
+            Duration d2 = new Duration(TimeSpan.FromSeconds(hideA));
+            // The fade-out starts hideA seconds before ShowTime ends. With the defaults: d1 =
+            // 0.15, d2 = 0.5, start at 1.5, so it is fully visible for 1.35 s.
+            var actMinusHide = TimeSpan.FromSeconds(this.ShowTime - hideA);
 
             _opacityStory.Children[0].Duration = d1;
             _opacityStory.Children[1].Duration = d2;
-            _opacityStory.Children[1].BeginTime = actMinusHide;
+            // A ShowTime of -1 shows the message forever, so the fade-out never begins.
+            _opacityStory.Children[1].BeginTime = this.ShowTime == -1 ? (TimeSpan?)null : actMinusHide;
 
             // Calling Begin again restarts the storyboard, so a new message resets the timing.
             _opacityStory.Begin(this);
