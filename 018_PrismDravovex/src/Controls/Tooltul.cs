@@ -114,6 +114,7 @@ namespace Prism.Dravovex.Controls
 		}
 
 		private Thickness _marginBackup = ThicknessTools.NaN;
+		private Thickness _marginOrigin = ThicknessTools.NaN;
 		/// <summary>
 		/// A host that handles CustomParentBounds supplies the bounds; otherwise the logical
 		/// parent's actual size is used, and with neither the result is Rect.Empty.
@@ -140,7 +141,7 @@ namespace Prism.Dravovex.Controls
 			// The closed margin is captured once, on the first open, and is rewritten below for
 			// Left and Top so that later closes slide back to the off-edge position.
 			if (_marginBackup.IsNaN())
-				_marginBackup = this.Margin;
+				_marginOrigin = _marginBackup = this.Margin;
 
 			var sb = new Storyboard();
 
@@ -157,7 +158,7 @@ namespace Prism.Dravovex.Controls
 			Rect parentBounds = DetermineParentBounds();
 			bool fitHorz = false;
 			bool fitVert = false;
-			var to = _marginBackup;
+			var to = _marginOrigin;
 
 			if (this.OpenDirection == OpenDirections.Left)
 			{
