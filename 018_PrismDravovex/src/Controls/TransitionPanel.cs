@@ -69,7 +69,7 @@ namespace Prism.Dravovex.Controls
                 TransitionBase tb;
                 // Transition lookup order: the new child's attached Transition, then the panel's
                 // own, then a default SlideTransition.
-                tb = GetTransition(newValue);
+                tb = null != newValue ? GetTransition(newValue) : null;
                 if (null == tb)
                 {
                     tb = GetTransition(owner);
