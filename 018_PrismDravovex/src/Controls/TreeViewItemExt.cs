@@ -11,15 +11,14 @@ namespace Prism.Dravovex.Controls
     {
         /// <summary>
         /// Only nested items draw anything here. The line runs from the item's centre to a point
-        /// outside its top-left corner and is drawn beneath the base content. Width and Height are
-        /// NaN unless they are set explicitly.
+        /// outside its top-left corner and is drawn beneath the base content.
         /// </summary>
         protected override void OnRender(DrawingContext drawingContext)
         {
             var parent = this.FindAncestor<TreeViewItemExt>();
             if (parent != null)
             {
-                drawingContext.DrawLine(new Pen(Brushes.Red, 4), new Point(Width / 2.0, Height / 2.0), new Point(-20.0, -20.0));
+                drawingContext.DrawLine(new Pen(Brushes.Red, 4), new Point(ActualWidth / 2.0, ActualHeight / 2.0), new Point(-20.0, -20.0));
             }
             base.OnRender(drawingContext);
         }
