@@ -97,9 +97,9 @@ namespace Prism.Dravovex.Controls.Window
 			_currentContextType = context;
 			_availableViews.Clear();
 
-			// Re-activation happens when there was an active view or the active one no longer fits
+			// Re-activation happens when there was no active view or the active one no longer fits
 			// the context; it then picks the first available view.
-			bool up = (ActiveView != null);
+			bool up = (ActiveView == null);
 			for (int i = 0; i < _views.Count; i++)
 			{
 				// A view fits when its context flags share at least one bit with the new context.
