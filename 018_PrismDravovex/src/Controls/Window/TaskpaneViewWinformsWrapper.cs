@@ -46,18 +46,21 @@ namespace Prism.Dravovex.Controls.Window
             host.Child = view;
             Content = host;
 
-            // The control image must be a Bitmap; a null or non-Bitmap image throws at GetHbitmap.
+            // The control image is shown only when it is a Bitmap; a null or non-Bitmap image is skipped.
             System.Drawing.Bitmap image = (view as ITaskPaneView).Image as System.Drawing.Bitmap;
 
-            System.Windows.Media.Imaging.BitmapSource bitmap =
-                System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    image.GetHbitmap(),
-                    System.IntPtr.Zero,
-                    Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            if (image != null)
+            {
+                System.Windows.Media.Imaging.BitmapSource bitmap =
+                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                        image.GetHbitmap(),
+                        System.IntPtr.Zero,
+                        Int32Rect.Empty,
+                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
 
-            // Converts the GDI bitmap into an ImageSource so WPF can show the image.
-            SetValue(TaskpaneViewBase.ImageProperty, bitmap);
+                // Converts the GDI bitmap into an ImageSource so WPF can show the image.
+                SetValue(TaskpaneViewBase.ImageProperty, bitmap);
+            }
 
             SetValue(DependencyProperties.TitleProperty, (view as ITaskPaneView).Title);
         }
