@@ -122,7 +122,7 @@ namespace Prism.Dravovex {
 
         public static readonly DependencyProperty AttachedCaptionProperty = DependencyProperty.RegisterAttached(
             "AttachedCaption",
-            typeof(string),
+            typeof(UIElement),
             typeof(DependencyProperties),
             new FrameworkPropertyMetadata((PropertyChangedCallback) null)
             );
