@@ -106,8 +106,8 @@ namespace Prism.Dravovex
             number = (Double)value;
             if (Double.IsNaN(number) == true) return this.ValueIfNaN;
 
-            // Subtracts Delta first and then divides by Numerator * Multiplier / Denominator.
-            return Math.Max(this.MinValue, Math.Min(this.MaxValue, (number - this.Delta) * (this.Denominator / (this.Numerator * this.Multiplier))));
+            // Divides by Numerator * Multiplier / Denominator first and then subtracts Delta.
+            return Math.Max(this.MinValue, Math.Min(this.MaxValue, number * (this.Denominator / (this.Numerator * this.Multiplier)) - this.Delta));
         }
 
         /// <summary>
