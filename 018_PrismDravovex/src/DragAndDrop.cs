@@ -22,14 +22,14 @@ namespace Prism.Dravovex
             }
 
             // Reads the nested "_innerData" fields by reflection to reach a Windows Forms
-            // DataObject. This depends on the framework's private layout and throws if those
-            // fields are missing.
+            // DataObject. This depends on the framework's private layout and throws if the
+            // outer field is missing.
             FieldInfo fieldInfo = data.GetType().GetField("_innerData", BindingFlags.NonPublic | BindingFlags.Instance);
 
             object innerData = fieldInfo.GetValue(data);
             fieldInfo = innerData.GetType().GetField("_innerData", BindingFlags.NonPublic | BindingFlags.Instance);
 
-            System.Windows.Forms.DataObject innerData2 = fieldInfo.GetValue(innerData) as System.Windows.Forms.DataObject;
+            System.Windows.Forms.DataObject innerData2 = (fieldInfo == null ? null : fieldInfo.GetValue(innerData)) as System.Windows.Forms.DataObject;
 
             if (innerData2 == null)
             {
