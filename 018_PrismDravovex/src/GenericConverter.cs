@@ -37,13 +37,13 @@ namespace Prism.Dravovex
                 // gives null without calling the handler.
                 if (value == null || (value is T1))
                 {
-                    // For a value type T1, casting a null value throws here.
+                    // A null value is passed on as default(T1), which also covers a value type T1.
                     return ConvertHandler(new GenericConverterArgs<T1>
                                            {
                                                Culture = culture, 
                                                Parameter = parameter, 
                                                TargetType = targetType,
-                                               Value = (T1)value});
+                                               Value = value == null ? default(T1) : (T1)value});
                 }
             }
 
@@ -62,7 +62,7 @@ namespace Prism.Dravovex
                                               Culture = culture,
                                               Parameter = parameter,
                                               TargetType = targetType,
-                                              Value = (T2)value
+                                              Value = value == null ? default(T2) : (T2)value
                                           });
                 }
             }
