@@ -222,9 +222,9 @@ namespace Prism.Dravovex.Managers.Content
 			this._host.AddHandler(UIElement.MouseDownEvent, new MouseButtonEventHandler(Host_PreviewMouseDown), true);
 			this._host.AddHandler(UIElement.PreviewMouseMoveEvent, new MouseEventHandler(Host_PreviewMouseMove), true);
 
-			// Got-focus uses the tunnelling preview event, so the active editor is recorded before
-			// the focused control's own handlers run. Lost-focus uses the bubbling event.
-			this._host.AddHandler(UIElement.PreviewGotKeyboardFocusEvent, new KeyboardFocusChangedEventHandler(this.OnGotKeyboardFocus), true);
+			// Got-focus and lost-focus both use the bubbling events, so the old editor's lost-focus
+			// is handled before the new editor is recorded as active.
+			this._host.AddHandler(UIElement.GotKeyboardFocusEvent, new KeyboardFocusChangedEventHandler(this.OnGotKeyboardFocus), true);
 			this._host.AddHandler(UIElement.LostKeyboardFocusEvent, new KeyboardFocusChangedEventHandler(this.OnLostKeyboardFocus), true);
 		}
 
@@ -396,9 +396,9 @@ namespace Prism.Dravovex.Managers.Content
 				},
 				(HitTestResult result) =>
 				{
-					// Stopping at the first result is enough, because the collection is built in
-					// the filter, not here.
-					return HitTestResultBehavior.Stop;
+					// Continuing past each result lets the filter visit every element, because the
+					// collection is built in the filter, not here.
+					return HitTestResultBehavior.Continue;
 				},
 				new GeometryHitTestParameters(new RectangleGeometry(rect)));
 
@@ -431,7 +431,7 @@ namespace Prism.Dravovex.Managers.Content
 				},
 				(HitTestResult result) =>
 				{
-					return HitTestResultBehavior.Stop;
+					return HitTestResultBehavior.Continue;
 				},
 				new GeometryHitTestParameters(new RectangleGeometry(rect)));
 
