@@ -472,7 +472,7 @@ namespace Prism.Dravovex.Managers.Edges
       if (this._source == null || this._sink == null) { return; }
 
       double ZoomFactor = Zoom.TryGetZoomfactor(this);
-      if (ZoomFactor != Double.NaN)
+      if (!Double.IsNaN(ZoomFactor))
       {
         // Below 0.31 zoom the edge is not drawn at all.
         if (ZoomFactor < 0.31)
@@ -480,6 +480,10 @@ namespace Prism.Dravovex.Managers.Edges
           return;
         }
 
+      }
+      else
+      {
+        ZoomFactor = 1d;
       }
 
       Brush penBrush = null;
