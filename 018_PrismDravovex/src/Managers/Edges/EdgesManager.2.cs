@@ -222,7 +222,7 @@ namespace Prism.Dravovex.Managers.Edges
                 RoutingStrategy.Bubble,
                 typeof(EdgeEventHandler),
                 typeof(EdgesManager));
-        public event EdgesEventHandler EdgeDragEnded
+        public event EdgeEventHandler EdgeDragEnded
         {
             add { AddHandler(EdgeDragEndedEvent, value); }
             remove { RemoveHandler(EdgeDragEndedEvent, value); }
@@ -294,8 +294,8 @@ namespace Prism.Dravovex.Managers.Edges
             RegisterDraggedEdge(new Edge(source, new DragEndPoint(this)), source.Host);
         }
         /// <summary>
-        /// Returns the drag-in indicator for a sink, creating and attaching it on first use. It is
-        /// created only when a validation result was cached for that element.
+        /// Returns the drag-in indicator for a sink, creating and attaching it on first use. A sink
+        /// without a cached validation result is treated as valid.
         /// </summary>
         private DragInIndicator GetDragInIndicator(FrameworkElement lmnt)
         {
@@ -303,14 +303,18 @@ namespace Prism.Dravovex.Managers.Edges
             if (indicator == null)
             {
                 EdgeDropValidationResult validationResult = null;
+                var inner = new DragInIndicator(lmnt, this);
                 if (_validationResults.TryGetValue(lmnt, out validationResult))
                 {
-                    var inner = new DragInIndicator(lmnt, this);
                     inner.IsValidSink = validationResult.IsValid;
                     inner.DragOverNotificationMessage = validationResult.Message;
-                    indicator = new ContentAdorner<DragInIndicator>(lmnt, inner);
-                    lmnt.SetValue(DragInIndicatorProperty, indicator);
                 }
+                else
+                {
+                    inner.IsValidSink = true;
+                }
+                indicator = new ContentAdorner<DragInIndicator>(lmnt, inner);
+                lmnt.SetValue(DragInIndicatorProperty, indicator);
 
             }
             return indicator.Child;
