@@ -20,8 +20,8 @@ namespace Prism.Dravovex.Managers.Edges
             StreamGeometry geometry = new StreamGeometry();
             using (StreamGeometryContext ctx = geometry.Open())
             {
-                Point sink = edge.Location;
-                Point source = edge.Location;
+                Point sink = edge.Sink.Location;
+                Point source = edge.Source.Location;
                 ctx.BeginFigure(sink, true, false);
 
                 // While either end is an unattached drag end point, a straight segment is drawn
