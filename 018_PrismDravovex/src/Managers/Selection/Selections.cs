@@ -518,6 +518,7 @@ namespace Prism.Dravovex.Managers.Selection
                 return;
             }
             var changed = false;
+            var empty = IsEmpty;
             foreach (var element in elements)
             {
                 if (_map.ContainsKey(element.EID))
@@ -534,6 +535,10 @@ namespace Prism.Dravovex.Managers.Selection
             {
                 OnSelectionChanged(new SelectionArgs(_list,
                     SelectionChangedEvent, this));
+                if (empty)
+                {
+                    OnPropertyChanged(_isEmptyArgs);
+                }
                 OnFocusedSelectionChanged(new SelectionArgs(FocusedSelection,
                     FocusedSelectionChangedEvent, this));
                 AddAdorners();
