@@ -54,6 +54,7 @@ namespace Prism.Dravovex.Managers.Selection
                     Visibility = System.Windows.Visibility.Visible;
                     RenderSize = _rect.Size;
                     InvalidateMeasure();
+                    InvalidateVisual();
                 }
             }
         }
