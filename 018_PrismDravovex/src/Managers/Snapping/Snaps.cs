@@ -278,6 +278,9 @@ namespace Prism.Dravovex.Managers.Snapping
 
 		internal void Clear()
 		{
+			_snappedVertically = false;
+			_snappedHorizontally = false;
+
 			if (_top != null)
 				_top.Clear();
 
