@@ -206,8 +206,10 @@ namespace Prism.Dravovex
             if (message == 0)
                 return;
             // Packs the position like lParam: Y in the high 16 bits, X in the low 16. For example,
-            // X=10, Y=20 gives 0x0014000A. The coordinates are in screen pixels.
-            var pos = (Cursor.Position.Y << 16) | (Cursor.Position.X & 0xFFFF);
+            // X=10, Y=20 gives 0x0014000A. The coordinates are in the window's client pixels.
+            var pt = new Win32Point { X = Cursor.Position.X, Y = Cursor.Position.Y };
+            ScreenToClient(handle, ref pt);
+            var pos = (pt.Y << 16) | (pt.X & 0xFFFF);
             // The message id is also passed as wParam.
             VWin32.SendMessage(handle, message, message, pos);
         }
