@@ -54,7 +54,7 @@ namespace Prism.Dravovex
         /// </summary>
         public static Thickness Convert(Rect r)
         {
-            return new Thickness(r.Left, r.Top, r.Right, r.Bottom);
+            return new Thickness(r.X, r.Y, r.Width, r.Height);
         }
 
         public static Rect Convert(Thickness t)
