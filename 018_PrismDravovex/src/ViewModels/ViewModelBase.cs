@@ -335,7 +335,7 @@ namespace Prism.Dravovex.ViewModels
          }
          set
          {
-            if (value == null) return;
+            if (value == null && _selected == null) return;
             base.UpdateOnChangeAndRaise(ref _selected, value, "Selected");
          }
       }
