@@ -229,8 +229,8 @@ namespace Prism.Dravovex
 		/// </summary>
 		public static System.Windows.Forms.Screen GetScreen(Visual v)
 		{
-			// Chooses the screen holding the visual's top-left corner, in 96-DPI coordinates.
-			return GetScreen(PointToScreenDpiAware(v, new Point(0, 0))); 
+			// Chooses the screen holding the visual's top-left corner, in device pixels.
+			return GetScreen(PresentationSource.FromDependencyObject(v) == null ? Points.Empty : v.PointToScreen(new Point(0, 0))); 
 		}
 
 		#endregion Visual DPI Translator
