@@ -48,7 +48,7 @@ namespace Prism.Dravovex
             cyBottomHeight = (int)margin.Bottom
          };
          int result = Hwnds.DwmExtendFrameIntoClientArea(handle, ref dwmm);
-         if (result == 1)
+         if (result == 0)
             return ExtendGlassRequestResult.Success;
          return ExtendGlassRequestResult.RequestDeniedByDwm;
       }
