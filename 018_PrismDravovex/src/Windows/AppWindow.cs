@@ -113,7 +113,7 @@ namespace Prism.Dravovex.Windows
             base.OnClosing(e);
 
             // When CanCloseWindow refuses, the close is cancelled and the environment stays open.
-            if (!CanCloseWindow())
+            if (e.Cancel || !CanCloseWindow())
             {
                 e.Cancel = true;
 
