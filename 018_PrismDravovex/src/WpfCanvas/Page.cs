@@ -490,9 +490,9 @@ namespace Prism.Dravovex.WpfCanvas
     /// </summary>
     public void InvalidateBounds(bool reset)
     {
-      // With more than one root every invalidation clears the caches; with zero or one root, only
-      // reset=true does, so bounds last computed for that content stay in use.
-      if (_roots.Count > 1 || reset)
+      // With any root every invalidation clears the caches; with zero roots, only reset=true does,
+      // so bounds last computed for that content stay in use.
+      if (_roots.Count > 0 || reset)
         ResetBounds();
 
       InvalidateMeasure();
