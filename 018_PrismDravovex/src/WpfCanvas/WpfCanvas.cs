@@ -689,7 +689,7 @@ namespace Prism.Dravovex.WpfCanvas
 
                     TimerService.RunOnce(TimeSpan.FromMilliseconds(.0), () =>
                     {
-                        ActivePage.UpdateDisplayRect(this, (Rect)GetValue(DependencyProperties.VisibleRectProperty));
+                        ActivePage?.UpdateDisplayRect(this, (Rect)GetValue(DependencyProperties.VisibleRectProperty));
                         UpdateElementsVisibility();
                     });
                 });
