@@ -53,9 +53,9 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
 		{
 			// Names match case-insensitively, so "Set", "SET" and "set" all reach the same case.
 			name = name.ToLower();
-            // The path has no trailing separator, so "TypesHierarchy.xml" is appended straight
-            // onto "Resources".
-            string resourcePath = CommonConstants.ApplicationPath +@"XML\MultiDimensional\MSOLAP\Resources";
+            // The path ends with a separator, so "TypesHierarchy.xml" is appended inside
+            // "Resources".
+            string resourcePath = CommonConstants.ApplicationPath +@"XML\MultiDimensional\MSOLAP\Resources\";
                 switch (name)
                 {
                     
@@ -84,8 +84,8 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
 			// A template name maps to an embedded resource, for example "member" becomes
 			// "...MdxObjectModel.Xml.member.xml".
 			string elemXmlName = name + ".xml";
-			// Only the miss path stores a template. A cache hit returns the cached instance
-			// itself, not a clone.
+			// Only the miss path stores a template. A cache hit already gets a clone from the
+			// cache's indexer.
 			IElement elem = cache[name];
 			if(elem == null)
             {
