@@ -274,8 +274,9 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
             clone.Type = this.Type;
             clone.NumberOfParameters = this.NumberOfParameters;
             clone.NumberOfTags = this.NumberOfTags;
-            // CubeName and WhereClauseTuple are not copied, so the clone has an empty cube name
-            // and no WHERE.
+            // CubeName and WhereClauseTuple are copied, the tuple shared by reference.
+            clone.cubeName = this.cubeName;
+            clone.whereTuple = this.whereTuple;
             clone.TypesExplorer = this.TypesExplorer;
               
             return clone;
