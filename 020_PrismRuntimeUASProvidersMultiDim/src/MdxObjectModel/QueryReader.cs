@@ -43,7 +43,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
 				while(!reader.EOF)
 				{
 			
-				if( reader.NodeType == XmlNodeType.Element && reader.Name.Equals("CalculatedMembers"))
+				if( reader.NodeType == XmlNodeType.Element && reader.Name.Equals("CalculatedMembers") && !reader.IsEmptyElement)
 				{
 					reader.Read();
 					// The reader advances inside this loop only through ReadOuterXml. A node that
@@ -62,7 +62,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
 		             	}
 					}
 				}
-				else if(reader.NodeType == XmlNodeType.Element && reader.Name.Equals("NamedSet"))
+				else if(reader.NodeType == XmlNodeType.Element && reader.Name.Equals("NamedSet") && !reader.IsEmptyElement)
 				{
 					reader.Read();
 					// Every node before the closing NamedSet tag is read as a whole element,
