@@ -47,9 +47,9 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.MdxObjectModel
 		/// </summary>
 		override public string StringValue()
 		{
-			   // Uses the current culture, so a decimal comma may appear in the MDX text in some
-			   // locales. For example, 1.5 can render as "1,5".
-			   return this.Value.ToString();
+			   // Uses the invariant culture, so the MDX text always has a decimal point.
+			   // For example, 1.5 renders as "1.5".
+			   return this.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
