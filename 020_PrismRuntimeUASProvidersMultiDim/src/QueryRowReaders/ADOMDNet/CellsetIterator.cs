@@ -126,7 +126,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 			// covers an empty axis.
 			if (indices[0]==indices[1] && indices[0]==-1)
 			{
-				if (memberUniqueNames.Length==0)
+				if (memberUniqueNames.Length==0 || ( cellSet.Axes.Count == 2 && cellSet.Axes[1].Positions.Count == 0 ))
 					return false;
 				else
 					indices[0]=indices[1]=0;
