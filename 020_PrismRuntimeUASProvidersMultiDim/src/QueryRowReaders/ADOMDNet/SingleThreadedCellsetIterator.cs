@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using Microsoft.AnalysisServices.AdomdClient;
 
@@ -41,6 +42,21 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 		/// AutoResetEvent's to control thread behaviour.
 		/// </summary>
 		AutoResetEvent[] commandSignals = new AutoResetEvent[2]{ new AutoResetEvent(false), new AutoResetEvent(false) };
+
+		/// <summary>
+		/// Set by the worker once it owns the mutex.
+		/// </summary>
+		ManualResetEvent started = new ManualResetEvent(false);
+
+		/// <summary>
+		/// Set by the worker once it has read the next row.
+		/// </summary>
+		AutoResetEvent resultReady = new AutoResetEvent(false);
+
+		/// <summary>
+		/// Exception raised by the worker while opening the connection or executing the query.
+		/// </summary>
+		Exception error;
 
 		/// <summary>
 		/// CellsetIterator instance
@@ -139,12 +155,15 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 			thread.Start();
 			
 			// wait until thread is started
-			Thread.Sleep(0);
+			started.WaitOne();
 			
 			// Blocks until the worker releases the mutex after it has built the cellset, so
 			// HasRows-style state is set by the time the constructor returns.
 			mutex.WaitOne();
 			mutex.ReleaseMutex();
+
+			if ( error != null )
+				throw error;
 		}
 
 		/// <summary>
@@ -158,16 +177,28 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 			// Holds the mutex across connection open, query execution and iterator setup; the
 			// constructor waits on it.
 			mutex.WaitOne();
+			started.Set();
 
-			AdomdCommand command = connection.CreateCommand();
-			command.CommandText = mdx;
+			try
+			{
 
-			connection.Open();
-			cellSet		= command.ExecuteCellSet();
+				AdomdCommand command = connection.CreateCommand();
+				command.CommandText = mdx;
 
-			iterator	= new ADOMDNet.CellsetIterator(connection, cellSet);
-			hasRows		= iterator.HasRows;
-			hasValues	= iterator.HasValues;
+				connection.Open();
+				cellSet		= command.ExecuteCellSet();
+
+				iterator	= new ADOMDNet.CellsetIterator(connection, cellSet);
+				hasRows		= iterator.HasRows;
+				hasValues	= iterator.HasValues;
+			}
+			catch ( Exception e )
+			{
+				error = e;
+				connection.Close();
+				mutex.ReleaseMutex();
+				return;
+			}
 
 			mutex.ReleaseMutex();
 			
@@ -194,6 +225,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 						levelUniqueNames	= iterator.MemberLevelUniqueNames;
 						isErrorValue		= iterator.IsErrorValue;
 						cellValue			= iterator.Value;
+						resultReady.Set();
 						break;
 					
 					// close() method
@@ -231,12 +263,9 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 		/// </summary>
 		public bool MoveNext()
 		{
-			// The worker does not take the mutex while it handles EVT_NEXTRESULT, so this WaitOne
-			// and release do not wait for the row to be read, and moveNextResult may still hold
-			// the previous value.
+			// Waits until the worker has read the row and stored its values.
 			commandSignals[EVT_NEXTRESULT].Set();
-			mutex.WaitOne();
-			mutex.ReleaseMutex();
+			resultReady.WaitOne();
 
 			return moveNextResult;			
 		}
