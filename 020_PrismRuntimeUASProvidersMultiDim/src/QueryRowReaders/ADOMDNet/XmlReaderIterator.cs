@@ -104,6 +104,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 			// damn empty nodes.
 			if( reader.IsEmptyElement == true ) {
 				reader.Read();
+				cells.AddEmptyCellsToReachSize(axes.Count==1?axes[0].Tuples.Count:axes[0].Tuples.Count*axes[1].Tuples.Count);
 				return;
 			}
 
