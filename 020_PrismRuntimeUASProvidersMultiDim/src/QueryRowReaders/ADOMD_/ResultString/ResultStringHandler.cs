@@ -177,6 +177,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders.ADOM
 			// Sometimes when you have empty axis the string result is empty
 			if (strings.Count == 0)
 			{
+				this.cellValues = new ArrayList();
 				return;
 			}
 
