@@ -44,7 +44,7 @@ namespace LanveRel.InformationSharing.Tests
         }
 
         // Selects the pivot's header cell showing the text, as a click on it does.
-        static void Select(GridDocument grid, string text)
+        internal static void Select(GridDocument grid, string text)
         {
             var m = grid.Report.Matrix;
             var cell = Enumerable.Range(0, m.RowCount).SelectMany(r => Enumerable.Range(0, m.ColCount).Select(c => m[r, c])).First(range => range is MemberRange && range.Value == text);
@@ -53,7 +53,7 @@ namespace LanveRel.InformationSharing.Tests
             select.Execute();
         }
 
-        static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        internal static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 
         // Waits until the pivot shows the text and its query has ended (as the user sees it done).
         internal static void Filled(GridDocument pivot, string text)
@@ -122,7 +122,7 @@ namespace LanveRel.InformationSharing.Tests
         }
 
         // The data explorer of the data view (the desktop program's data taskpane), on the data source.
-        static Views.MetaDataView.DataView DataView(Environment env, DataSourceDocument dsd, Form pane)
+        internal static Views.MetaDataView.DataView DataView(Environment env, DataSourceDocument dsd, Form pane)
         {
             var data = new Views.MetaDataView.DataView(env);
             env.RVT.AddView(data);

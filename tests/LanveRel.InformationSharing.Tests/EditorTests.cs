@@ -1,15 +1,12 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using LanveRel.GridServices;
-using LanveRel.InformationSharing.Commands;
-using LanveRel.InformationSharing.Views.MetaDataView;
 using LanveRel.InformationSharing.Views.MetaDataView.Nodes;
 using LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters;
+using LanveRel.InformationSharing.Commands;
 using LanveRel.InformationSourceManager.Documents;
 using LanveRel.Visualization.CustomControls.CustomTree;
 using Xunit;
-using Environment = Prism.Runtime.AES.Host.Environment;
 using static LanveRel.InformationSharing.Tests.ViewsTests;
 
 namespace LanveRel.InformationSharing.Tests
@@ -18,21 +15,6 @@ namespace LanveRel.InformationSharing.Tests
     // on a data source made from a CSV file in the local store.
     public class EditorTests
     {
-        static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-
-        // The data explorer of the data view (the desktop program's data taskpane), on the data source.
-        static DataExplorer Explorer(Environment env, DataSourceDocument dsd, Form pane)
-        {
-            var data = new DataView(env);
-            env.RVT.AddView(data);
-            data.Dock = DockStyle.Fill;
-            pane.Controls.Add(data);
-            pane.Show();
-            data.ActivateDataSource(dsd);
-            SharingApp.WaitFor(() => data.DataExplorer.GetDimensionNode("Region") != null, "the explorer shows no Region");
-            return data.DataExplorer;
-        }
-
         // Job: select aggregations in the data explorer - an aggregation is selected, then the
         // selection is stretched over the next one (Shift+PageDown); the selection holds both.
         [Fact]
@@ -46,7 +28,7 @@ namespace LanveRel.InformationSharing.Tests
                 var pane = new Form();
                 try
                 {
-                    var explorer = Explorer(env, dsd, pane);
+                    var explorer = DataViewJobTests.DataView(env, dsd, pane).DataExplorer;
                     var region = explorer.GetDimensionNode("Region");
                     region.Expand();
                     var aggregations = region.Nodes.OfType<DimensionAggregationsNode>().Single();
@@ -80,17 +62,14 @@ namespace LanveRel.InformationSharing.Tests
                 DataSourceDocument dsd;
                 var pivot = DataViewJobTests.SalesPivot(app, out dsd);
                 // Filter... on the East header, as the user opens it
-                var m = pivot.Report.Matrix;
-                var select = (SelectRangesCommand)pivot.CreateContextCommand(SelectRangesCommand.Key);
-                select.Ranges = new MatrixRangeCollection { Enumerable.Range(0, m.RowCount).SelectMany(r => Enumerable.Range(0, m.ColCount).Select(c => m[r, c])).First(range => range is MemberRange && range.Value == "East") };
-                select.Execute();
+                DataViewJobTests.Select(pivot, "East");
                 int left = -1;
                 Drive(view =>
                 {
                     var slicer = Find<Views.SlicerView.SlicerView>(view, "oSlicerView");
                     var picker = Find<Views.SlicerView.SlicerPicker>(slicer, "oSlicerPicker");
                     var top = Find<LanveRel.Visualization.Canvas.GraphicElements.TextualListItem>(picker, "_topRanking");
-                    picker.GetType().GetMethod("oCombo_SelectionChanged", Private).Invoke(picker, new object[] { null,
+                    picker.GetType().GetMethod("oCombo_SelectionChanged", DataViewJobTests.Private).Invoke(picker, new object[] { null,
                         new LanveRel.Visualization.Canvas.Common.SIComboSelectionChangedEventArgs(new[] { new LanveRel.Visualization.Canvas.GraphicElements.ComboContainer.SIComboContainerItem(top.Text, null, top.Tag, 1) }) });
                     var by = (Views.SlicerView.Editors.ByEditor)slicer.GetEditor("By");
                     // a second measured value added from the editor's menu
@@ -101,9 +80,9 @@ namespace LanveRel.InformationSharing.Tests
                     // the first one's measure picked
                     var measure = new Prism.Libraries.QuestionComposition.Data.Parameterization.AssignableCollection();
                     measure.Add((Prism.Libraries.QuestionComposition.Data.Parameterization.IAssignable)dsd.DataSource.FindMeasureByCaption("Amount")[0]);
-                    by.GetType().GetMethod("MVE_MeasuresChanged", Private).Invoke(by, new object[] { elements[0], measure });
+                    by.GetType().GetMethod("MVE_MeasuresChanged", DataViewJobTests.Private).Invoke(by, new object[] { elements[0], measure });
                     // then removed from its menu (opened on it)
-                    by.GetType().GetField("oContextMenuElement", Private).SetValue(by, elements[0]);
+                    by.GetType().GetField("oContextMenuElement", DataViewJobTests.Private).SetValue(by, elements[0]);
                     string remove = Prism.Runtime.Common.Resources.Menus.IS_QuestionComposition.ByEditor_RemoveMeasuredValue;
                     by.OnMenuItemExecuted(new Prism.Runtime.Common.Menus.PrismContextMenuItem(remove, remove), EventArgs.Empty);
                     left = by.Parameter.Value.Count;

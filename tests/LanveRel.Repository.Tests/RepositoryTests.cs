@@ -119,5 +119,28 @@ namespace LanveRel.Repository.Tests
             Assert.Equal("a@DV@b@LO@c@QM@", fixedName);
             Assert.Equal("a/b:c?", NameFixer.Unfix(fixedName));
         }
+
+        [Fact]
+        public void ConnectsToAFolderWhoseNameHoldsAnEqualsSign()
+        {
+            string path = Path.Combine(dir, "a=b");
+            Directory.CreateDirectory(path);
+            HddRepository repo = new HddRepository();
+            repo.Connect("Path=" + path);
+            Assert.Equal(path, repo.Path);
+        }
+
+        [Fact]
+        public void CorruptManifestIsReplacedByItsBackupAndLoaded()
+        {
+            HddRepository repo = Open();
+            File a = repo.Files.AddNew("A", "xml", "<a/>");
+            repo.Save();
+            repo.Save();
+            System.IO.File.WriteAllText(repo.ManifestFile, "<manifest");
+
+            HddRepository again = Open();
+            Assert.Equal("<a/>", again.GetFileByName(a.Name).GetStringContent());
+        }
     }
 }

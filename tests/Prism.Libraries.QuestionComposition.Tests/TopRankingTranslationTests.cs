@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Data.Common;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Databases.MySQL;
@@ -32,18 +30,7 @@ namespace Prism.Libraries.QuestionComposition.Tests
         [Fact]
         public void TopTwoOnSqlite()
         {
-            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
-            {
-                connection.Open();
-                TranslationTests.Seed(connection);
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = TopTwoQuestion().GetNativeQueryString();
-                var rows = new List<string>();
-                using (DbDataReader reader = command.ExecuteReader())
-                    while (reader.Read())
-                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
-                Assert.Equal(TopTwo, rows.ToArray());
-            }
+            Assert.Equal(TopTwo, TranslationTests.RunOnSqlite(TopTwoQuestion()));
         }
 
         [Fact]
@@ -58,19 +45,8 @@ namespace Prism.Libraries.QuestionComposition.Tests
             bottom.Parameters["By"].Assign(new MeasuredValue(amount));
             question.Rows[0].Slicers.Clear();
             question.Rows[0].Slicers.Add(bottom);
-            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
-            {
-                connection.Open();
-                TranslationTests.Seed(connection);
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = question.GetNativeQueryString();
-                var rows = new List<string>();
-                using (DbDataReader reader = command.ExecuteReader())
-                    while (reader.Read())
-                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
-                // Sums are North 3, East 15 and West 107 of 125; the two smallest make up 14.4%.
-                Assert.Equal(new[] { "East=15", "North=3" }, rows.ToArray());
-            }
+            // Sums are North 3, East 15 and West 107 of 125; the two smallest make up 14.4%.
+            Assert.Equal(new[] { "East=15", "North=3" }, TranslationTests.RunOnSqlite(question));
         }
 
         [Fact]

@@ -109,21 +109,27 @@ namespace Prism.Libraries.QuestionComposition.Tests
             }
         }
 
-        [Fact]
-        public void SqliteTranslationRunsOnSqlite()
+        // The question's SQL run on an in-memory SQLite database holding the sales rows.
+        internal static string[] RunOnSqlite(Query question)
         {
             using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
             {
                 connection.Open();
                 Seed(connection);
                 DbCommand command = connection.CreateCommand();
-                command.CommandText = SalesQuestion().GetNativeQueryString();
+                command.CommandText = question.GetNativeQueryString();
                 var rows = new List<string>();
                 using (DbDataReader reader = command.ExecuteReader())
                     while (reader.Read())
                         rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
-                Assert.Equal(ExpectedRows, rows.ToArray());
+                return rows.ToArray();
             }
+        }
+
+        [Fact]
+        public void SqliteTranslationRunsOnSqlite()
+        {
+            Assert.Equal(ExpectedRows, RunOnSqlite(SalesQuestion()));
         }
 
         [Fact]
@@ -142,37 +148,15 @@ namespace Prism.Libraries.QuestionComposition.Tests
             except.Parameters["Exception"].Assign(west);
             question.Rows[0].Slicers.Clear();
             question.Rows[0].Slicers.Add(except);
-            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
-            {
-                connection.Open();
-                Seed(connection);
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = question.GetNativeQueryString();
-                var rows = new List<string>();
-                using (DbDataReader reader = command.ExecuteReader())
-                    while (reader.Read())
-                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
-                Assert.Equal(new[] { "East=15" }, rows.ToArray());
-            }
+            Assert.Equal(new[] { "East=15" }, RunOnSqlite(question));
         }
 
         [Fact]
         public void SqlitePageSkipsTheOffsetRows()
         {
-            using (var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:"))
-            {
-                connection.Open();
-                Seed(connection);
-                Query question = SalesQuestion();
-                question.PagingInfo = new PagingInfo(1, 1);
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = question.GetNativeQueryString();
-                var rows = new List<string>();
-                using (DbDataReader reader = command.ExecuteReader())
-                    while (reader.Read())
-                        rows.Add(reader.GetValue(0) + "=" + reader.GetValue(1));
-                Assert.Equal(new[] { "West=7" }, rows.ToArray());
-            }
+            Query question = SalesQuestion();
+            question.PagingInfo = new PagingInfo(1, 1);
+            Assert.Equal(new[] { "West=7" }, RunOnSqlite(question));
         }
 
         [Fact]

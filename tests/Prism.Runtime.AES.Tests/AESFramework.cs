@@ -150,7 +150,7 @@ namespace Prism.Runtime.AES.Tests
 
     public class AESFrameworkTests
     {
-        static TestApp StartApp()
+        internal static TestApp StartApp()
         {
             Assemblies.Register(typeof(TestPackage).Assembly);
             var app = new TestApp();

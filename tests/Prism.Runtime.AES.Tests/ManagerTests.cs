@@ -4,7 +4,6 @@ using Prism.Runtime.AES.Commands;
 using Prism.Runtime.AES.Documents;
 using Prism.Runtime.AES.Managers.Timelines;
 using Prism.Runtime.AES.Tools.XSAES;
-using Prism.Runtime.Base;
 using Xunit;
 using Environment = Prism.Runtime.AES.Host.Environment;
 
@@ -12,14 +11,6 @@ namespace Prism.Runtime.AES.Tests
 {
     public class ManagerTests
     {
-        static TestApp StartApp()
-        {
-            Assemblies.Register(typeof(TestPackage).Assembly);
-            var app = new TestApp();
-            app.Init();
-            return app;
-        }
-
         [ListenToDocumentEvent("Prism.Runtime.AES.Tests.TestDoc")]
         class UpdateListener : DocumentListenerBase
         {
@@ -44,7 +35,7 @@ namespace Prism.Runtime.AES.Tests
         [Fact]
         public void Unregistered_document_listener_leaves_the_other_listeners_notified()
         {
-            var app = StartApp();
+            var app = AESFrameworkTests.StartApp();
             Environment env = app.CreateEnvironment(PrismEnvironmentType.Authoring);
             var doc = (TestDoc)env.RDT.FindDocument("test.doc");
             var staying = new UpdateListener(env);
@@ -84,7 +75,7 @@ namespace Prism.Runtime.AES.Tests
         [Fact]
         public void Object_path_sets_an_environment_setting()
         {
-            var app = StartApp();
+            var app = AESFrameworkTests.StartApp();
             Environment env = app.CreateEnvironment(PrismEnvironmentType.Authoring);
             var settings = app.SettingsManager.GetSettings<TestSettings>(env, "TestSettings");
 

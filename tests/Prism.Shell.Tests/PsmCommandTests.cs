@@ -50,6 +50,20 @@ namespace Prism.Shell.Tests
         }
 
         [Fact]
+        public void ReplaceRenamesTheDataSourceInPlace()
+        {
+            ReplaceSalesWithRevenue(
+                psm => psm.SetXml(psm.GetFolder("widgets", true).GetFile("w1", true),
+                    new XElement("Widget", new XAttribute("Source", "Sales"), new XAttribute("Field", "[Sales].[Amount]"))),
+                psm =>
+                {
+                    var w = psm.GetXml(psm.GetFolder("widgets", false).GetFile("w1", false));
+                    Assert.Equal("Revenue", (string)w.Attribute("Source"));
+                    Assert.Equal("[Revenue].[Amount]", (string)w.Attribute("Field"));
+                });
+        }
+
+        [Fact]
         public void ReplaceKeepsTheTextBeforeATrailingName()
         {
             ReplaceSalesWithRevenue(
