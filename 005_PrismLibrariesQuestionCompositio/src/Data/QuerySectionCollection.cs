@@ -69,9 +69,7 @@ namespace Prism.Libraries.QuestionComposition.Data
         {
             // Range changes reset the dimension list and all per-dimension caches. They raise no
             // events.
-            BInsertRange(Count, querySections.list);
-            dimensions = null;
-            _ListPerDimension.Clear();
+            InsertRange(Count, querySections);
         }
 
         public void AddRange(IEnumerable<ISlicer> slicers)

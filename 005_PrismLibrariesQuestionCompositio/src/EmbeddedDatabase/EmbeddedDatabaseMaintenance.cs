@@ -49,9 +49,6 @@ namespace Prism.Libraries.QuestionComposition.EmbeddedDatabase
 
 			timerThreadMutex = new Mutex(true);
 
-			mainThread = new Thread(new ThreadStart(MainThreadMethod));
-			mainThread.Name = "MainThread";
-
 			timerThread = new Thread(new ThreadStart(TimerThreadMethod));
 			timerThread.Name = "TimerThread";
 			timerThread.Start();

@@ -263,16 +263,11 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers {
 
 
 		private void CheckContainedMemberTypes() {
-			if(!this.Parameters[0].IsAssigned) {
-				this.containsRegularMembers = false;
-				this.containsCalculatedMembers = false;
-				this.containsAllMember = false;
-			}
-			else {
+			this.containsRegularMembers = false;
+			this.containsCalculatedMembers = false;
+			this.containsAllMember = false;
+			if(this.Parameters[0].IsAssigned) {
 				AssignableReadOnlyDictionary memberExpressions = this.Parameters[0].Value.AsReadOnlyDictionary;
-				this.containsRegularMembers = false;
-				this.containsCalculatedMembers = false;
-				this.containsAllMember = false;
 				// The loop stops as soon as both regular and calculated members have been seen. A
 				// later element is then not examined.
 				for(int i=0; i < memberExpressions.Count && (!this.containsRegularMembers || !this.containsCalculatedMembers); i++) {
@@ -383,21 +378,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers {
 				if(!this.internalLevels.Contains(member.ParentLevel)) {
 					this.internalLevels.Add(member.ParentLevel);
 				}
-				// Flags are only patched in place while they are current. If a full recheck is
-				// pending, patching would be overwritten anyway.
-				if(!this.needToCheckMemberTypes) {
-					if(!this.containsCalculatedMembers && (member is CalculatedMember || member is AllMember)) {
-						this.containsCalculatedMembers = true;
-					}
-					if(member is AllMember) {
-						this.containsAllMember = true;
-					}
-					// An AllMember is counted as calculated here, as in
-					// CheckContainedMemberTypes.
-					if(!this.containsRegularMembers && !(member is CalculatedMember) && !(member is AllMember)) {
-						this.containsRegularMembers = true;
-					}
-				}
+				this.NoteMemberType(member);
 			}
 			//--->  Reset the member collection
 			this.members = null;
@@ -420,20 +401,31 @@ namespace Prism.Libraries.QuestionComposition.Data.Slicers {
 				if(!this.internalLevels.Contains(member.ParentLevel)) {
 					this.internalLevels.Add(member.ParentLevel);
 				}
-				if(!this.needToCheckMemberTypes) {
-					if(!this.containsCalculatedMembers && (member is CalculatedMember || member is AllMember)) {
-						this.containsCalculatedMembers = true;
-					}
-					if(member is AllMember) {
-						this.containsAllMember = true;
-					}
-					if(!this.containsRegularMembers && !(member is CalculatedMember) && !(member is AllMember)) {
-						this.containsRegularMembers = true;
-					}
-				}
+				this.NoteMemberType(member);
 			}
 			//--->  Reset the member collection
 			this.members = null;
+		}
+
+		/// <summary>
+		/// Updates the type flags for one appended or inserted member.
+		/// </summary>
+		private void NoteMemberType(IMemberExpression member) {
+			// Flags are only patched in place while they are current. If a full recheck is
+			// pending, patching would be overwritten anyway.
+			if(!this.needToCheckMemberTypes) {
+				if(!this.containsCalculatedMembers && (member is CalculatedMember || member is AllMember)) {
+					this.containsCalculatedMembers = true;
+				}
+				if(member is AllMember) {
+					this.containsAllMember = true;
+				}
+				// An AllMember is counted as calculated here, as in
+				// CheckContainedMemberTypes.
+				if(!this.containsRegularMembers && !(member is CalculatedMember) && !(member is AllMember)) {
+					this.containsRegularMembers = true;
+				}
+			}
 		}
 
 		protected override void OnParameterValueRemovedFrom(Parameter sender, ParameterValueModifiedEventArgs e) {

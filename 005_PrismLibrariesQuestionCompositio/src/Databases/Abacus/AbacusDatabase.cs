@@ -758,10 +758,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 							// Years before 1900 are moved to 1900 with the same month, day and
 							// time. For example, 1850-03-04 becomes 1900-03-04. February 29 becomes
 							// February 28, because 1900 is not a leap year.
-							if (date.Year < 1900)
-							{
-								date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
-							}
+							date = Helpers.RaiseTo1900(date);
 							writer.Write(date.ToString(this.culture));
 						}
 						else if (row[i] is decimal)
@@ -1457,10 +1454,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus
 						culture = System.Globalization.CultureInfo.CurrentCulture;
 					DateTime dt = (DateTime)value;
 					// Years before 1900 are moved to 1900, the same way InsertSQL does it.
-					if (dt.Year < 1900)
-					{
-						dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
-					}
+					dt = Helpers.RaiseTo1900(dt);
 					return "[" + columnName + "] = CAST(N'" + dt.ToString(culture) + "' AS DATETIME)";
 				}
 				else

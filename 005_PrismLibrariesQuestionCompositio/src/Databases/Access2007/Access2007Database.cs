@@ -52,7 +52,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 					// Only the year is raised to 1900, while the other parts are kept. For
 					// example, 15 March 1850 10:30:00 becomes 15 March 1900 10:30:00. Milliseconds
 					// are dropped, and 29 February becomes 28 February.
-					if (dt.Year < 1900) dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
+					dt = Helpers.RaiseTo1900(dt);
 
 					return "[" + columnName + "] = CAST(N'" + dt.ToString(culture) + "' AS DATETIME)";
 				}
@@ -1162,7 +1162,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007
 						DateTime dt = (DateTime)r[j];
 						// We cannot control the context in which this result will be used.
 						// Precaution: Avoid dates before 1900.
-						if (dt.Year < 1900) dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
+						dt = Helpers.RaiseTo1900(dt);
 						// The "u" format gives "yyyy-MM-dd HH:mm:ssZ" with the Z trimmed. For
 						// example, 2 Jan 1899 08:05:00 becomes '1900-01-02 08:05:00'. Milliseconds
 						// are lost.

@@ -82,8 +82,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
         }
         /// <summary>
         /// A '$' always means sheet plus range, so a sheet whose name contains '$' can only be
-        /// reached that way. A name that is not a sheet is looked up as a named range, and range
-        /// stays null if no name matches.
+        /// reached that way. A name that is not a sheet is looked up as a named range; if no name
+        /// matches, range stays null and MissingTableException is thrown.
         /// </summary>
         private void SetRange(string rangeString)
         {
@@ -108,6 +108,12 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
                 else {
                     SetNamedRangeRefersToRange(rangeString);
                 }
+            }
+            // Only a missing named range leaves range null. An unknown sheet given in
+            // "sheet$range" form fails in the SpreadsheetGear indexer before this check.
+            if (range == null)
+            {
+                throw new MissingTableException(new Exception("Sheet/Name '" + rangeString + "' not found."));
             }
         }
 
@@ -372,12 +378,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
             {
                 SetWorkbook();
                 SetRange(tableName);
-                // Only a missing named range leaves range null. An unknown sheet given in
-                // "sheet$range" form fails in the SpreadsheetGear indexer before this check.
-                if (range == null)
-                {
-                    throw new MissingTableException(new Exception("Sheet/Name '" + tableName + "' not found."));
-                }
                 TableSchema tableSchema = GetSchema(tableName, true);
                 Prism.Libraries.QuestionComposition.Databases.Table table = new Prism.Libraries.QuestionComposition.Databases.Table(tableSchema);
                 int rowCount = range.RowCount;
@@ -447,10 +447,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
             {
                 SetWorkbook();
                 SetRange(tableName);
-                if (range == null)
-                {
-                    throw new MissingTableException(new Exception("Sheet/Name '" + tableName + "' not found."));
-                }
                 return GetSchema(tableName, true);
             }
             finally

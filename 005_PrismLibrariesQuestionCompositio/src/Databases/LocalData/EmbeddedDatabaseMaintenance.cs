@@ -67,9 +67,6 @@ namespace Prism.Libraries.QuestionComposition.Databases.LocalData
 
             timerThreadMutex = new Mutex(true);
 
-            mainThread = new Thread(MainThreadMethod);
-            mainThread.Name = "MainThread";
-
             timerThread = new Thread(TimerThreadMethod);
             timerThread.Name = "TimerThread";
             timerThread.Start();

@@ -830,8 +830,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                         // milliseconds are dropped. 1896-02-29 has no match in 1900 and becomes
                         // 1900-02-28. Dates are written with the en-US culture
                         // field.
-                        if (value.Year < 1900)
-                            value = new DateTime(1900, value.Month, Math.Min(value.Day, DateTime.DaysInMonth(1900, value.Month)), value.Hour, value.Minute, value.Second);
+                        value = Helpers.RaiseTo1900(value);
                         streamWriter.Write(value.ToString(culture));
                     }
                     else if (row[i] is decimal)
@@ -1171,8 +1170,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                     if (culture == null)
                         culture = CultureInfo.CurrentCulture;
                     DateTime d = (DateTime)value;
-                    if (d.Year < 1900)
-                        d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
+                    d = Helpers.RaiseTo1900(d);
                     return columnName + " = CAST(N'" + d.ToString(culture) + "' AS DATETIME)";
                 }
                 else
@@ -1190,16 +1188,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 if (tableName.Length >= 4 && tableName.Substring(0, 4).ToLower() == ".sys")
                     return tableName;
 
-                StringBuilder builder = new StringBuilder();
-                for (int i = 0; i < tableName.Length; ++i)
-                {
-                    if (tableName[i] == '`')
-                        builder.Append("``");
-                    else
-                        builder.Append(tableName[i]);
-                }
-
-                return '`' + builder.ToString() + '`';
+                return QuoteName(tableName);
             }
 
             public static string CreateTable(string tableName, IDataColumnContainer columns)

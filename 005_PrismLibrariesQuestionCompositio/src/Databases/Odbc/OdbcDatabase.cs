@@ -1057,10 +1057,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
                         DateTime d = (DateTime)row[i];
                         // Years before 1900 are moved to 1900 and keep their month, day and time.
                         // Milliseconds are dropped.
-                        if (d.Year < 1900)
-                        {
-                            d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
-                        }
+                        d = Helpers.RaiseTo1900(d);
                         // The "u" format writes the date as year-month-day and 24-hour time
                         // followed by a trailing "Z". The "Z" is trimmed so the quoted literal has
                         // no time-zone marker.
@@ -1190,10 +1187,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
                         culture = CultureInfo.CurrentCulture;
                     }
                     DateTime d = (DateTime)value;
-                    if (d.Year < 1900)
-                    {
-                        d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
-                    }
+                    d = Helpers.RaiseTo1900(d);
                     // The date is written with culture's default format inside CAST(... AS
                     // DATETIME). The server must read that format.
                     return "[" + columnName + "] = CAST(N'" + d.ToString(culture) + "' AS DATETIME)";

@@ -694,9 +694,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 						DateTime temp = (DateTime)dataRow[i];
 						// Years before 1900 are moved to 1900 keeping month, day and time; 29
 						// February of such a year becomes 28 February, since 1900 is not a leap year.
-						if (temp.Year < 1900) { // sql server 2005 cannot handle dates prior to 1900
-							temp = new DateTime(1900, temp.Month, Math.Min(temp.Day, DateTime.DaysInMonth(1900, temp.Month)), temp.Hour, temp.Minute, temp.Second);
-						}
+						// sql server 2005 cannot handle dates prior to 1900
+						temp = Databases.Translation.Helpers.RaiseTo1900(temp);
 						// The "u" format yields "yyyy-MM-dd HH:mm:ssZ"; the trailing Z is trimmed,
 						// for example "2010-03-04 05:06:07". Milliseconds are lost.
 						buf.Append("'" + temp.ToString("u").TrimEnd(new char[] { 'Z' }) + "'");
@@ -817,9 +816,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb {
 						culture = CultureInfo.CurrentCulture;
 					}
 					DateTime temp = (DateTime)value;
-					if (temp.Year < 1900) { // sql server 2005 cannot handle dates prior to 1900
-						temp = new DateTime(1900, temp.Month, Math.Min(temp.Day, DateTime.DaysInMonth(1900, temp.Month)), temp.Hour, temp.Minute, temp.Second);
-					}
+					// sql server 2005 cannot handle dates prior to 1900
+					temp = Databases.Translation.Helpers.RaiseTo1900(temp);
 					// The date text follows the given culture, so whether the server parses it
 					// depends on that culture.
 					return "[" + columnName + "] = CAST(N'" + temp.ToString(culture) + "' AS DATETIME)";

@@ -209,11 +209,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                     DateTime val = (DateTime)value;
                     // Dates before 1900 keep their month, day and time but get the year 1900.
                     // Milliseconds are dropped.
-                    if (val.Year < 1900)
-                    {
-                        // workaround of SQL Server 2000 limitation
-                        val = new DateTime(1900, val.Month, Math.Min(val.Day, DateTime.DaysInMonth(1900, val.Month)), val.Hour, val.Minute, val.Second);
-                    }
+                    // workaround of SQL Server 2000 limitation
+                    val = Databases.Translation.Helpers.RaiseTo1900(val);
                     return "[" + columnName + "] = CAST(N'" + val.ToString(culture) + "' AS DATETIME)";
                 }
                 return "[" + columnName + "] = N'" + EscapeLiteral(value.ToString()) + "'";
@@ -1656,11 +1653,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL
                         DateTime dt = (DateTime)row[col];
                         // Dates before 1900 keep their month, day and time but get the year 1900.
                         // Milliseconds are dropped. 0850-03-04 becomes 1900-03-04.
-                        if (dt.Year < 1900)
-                        {
-                            // workaround of SQL Server 2000 limitation
-                            dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
-                        }
+                        // workaround of SQL Server 2000 limitation
+                        dt = Databases.Translation.Helpers.RaiseTo1900(dt);
                         writer.Write(dt.ToString(this.culture));
                     }
                     else if (row[col] is decimal)

@@ -692,8 +692,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase
 						// milliseconds are dropped. For example, 0005-03-04 10:00 becomes
 						// 1900-03-04 10:00. February 29 becomes February 28, because 1900 is not a
 						// leap year.
-						if (d.Year < 1900)
-							d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
+						d = Databases.Translation.Helpers.RaiseTo1900(d);
 
 						// Dates are written with the fixed en-US culture field, so the text does
 						// not depend on the machine's regional settings.

@@ -710,9 +710,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                         // 1850-03-04 becomes 1900-03-04. February 29 has no 1900 counterpart, so
                         // such a date becomes February 28. Milliseconds are
                         // dropped in that branch.
-                        if (dtValue.Year < 1900) { // QuickBooks DateTime min year is 1900
-                            dtValue = new DateTime(1900, dtValue.Month, Math.Min(dtValue.Day, DateTime.DaysInMonth(1900, dtValue.Month)), dtValue.Hour, dtValue.Minute, dtValue.Second);
-                        }
+                        // QuickBooks DateTime min year is 1900
+                        dtValue = Databases.Translation.Helpers.RaiseTo1900(dtValue);
                         writer.Write(dtValue.ToString(this.culture));
                     } else if (row[j] is decimal) {
                         decimal value = (decimal)row[j];
@@ -935,9 +934,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                     DateTime dataValue = (DateTime)value;
                     // The same 1900 floor as the bulk file, so filters match the values that were
                     // stored. Milliseconds are dropped here too.
-                    if(dataValue.Year < 1900) {
-                        dataValue = new DateTime(1900, dataValue.Month, Math.Min(dataValue.Day, DateTime.DaysInMonth(1900, dataValue.Month)), dataValue.Hour, dataValue.Minute, dataValue.Second);
-                    }
+                    dataValue = Databases.Translation.Helpers.RaiseTo1900(dataValue);
                     return "[" + columnName + "] = CAST(N'" + dataValue.ToString(culture) + "' AS DATETIME)";
                 } else {
                     return "[" + columnName + "] = N'" + value.ToString().Replace("'", "''") + "'";

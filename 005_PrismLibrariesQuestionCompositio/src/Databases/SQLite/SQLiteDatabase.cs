@@ -699,10 +699,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                     else if (currentRow[i] is DateTime)
                     {
                         DateTime date = ((DateTime)currentRow[i]);
-                        if (date.Year < 1900)
-                        {
-                            date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
-                        }
+                        date = Helpers.RaiseTo1900(date);
                         columnValue.Append("'" + date.ToString("u").TrimEnd(new char[] { 'Z' }) + "'");
                     }
                     else if (currentRow[i] is decimal)
@@ -866,10 +863,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite
                     if (culture == null)
                         culture = CultureInfo.CurrentCulture;
                     DateTime date = ((DateTime)value);
-                    if (date.Year < 1900)
-                    {
-                        date = new DateTime(1900, date.Month, Math.Min(date.Day, DateTime.DaysInMonth(1900, date.Month)), date.Hour, date.Minute, date.Second);
-                    }
+                    date = Helpers.RaiseTo1900(date);
                     return "[" + columnName + "] = '" + date.ToString("u").TrimEnd(new char[] { 'Z' }) + "'";
                 }
                 else return "[" + columnName + "] = N'" + value.ToString().Replace("'", "''") + "'";

@@ -338,12 +338,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce
                     // Years before 1900 are moved to 1900 while keeping month, day and time, so
                     // the value stays inside the DATETIME range. Milliseconds are dropped. For
                     // example, 1850-03-04 10:00 becomes 1900-03-04 10:00.
-                    if (dt.Year < 1900)
-                    {
-                        // 29 February moves to 28 February of the year 1900, because 1900 is not
-                        // a leap year.
-                        dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
-                    }
+                    // 29 February moves to 28 February of the year 1900, because 1900 is not
+                    // a leap year.
+                    dt = Helpers.RaiseTo1900(dt);
 
                     // The date is formatted with the given culture, or the current culture if none
                     // is given. The same culture must be one SQL Server can read, or the CAST

@@ -1201,10 +1201,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                         DateTime d = (DateTime)row[i];
                         // Years before 1900 are moved to 1900, keeping month, day, hour, minute
                         // and second. Milliseconds are dropped by the rebuilt DateTime.
-                        if (d.Year < 1900)
-                        {
-                            d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
-                        }
+                        d = Helpers.RaiseTo1900(d);
 
                         // Dates are written with the fixed US English culture so the text form
                         // does not change with the machine's regional settings.
@@ -1357,10 +1354,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer
                     }
 
                     DateTime d = (DateTime)value;
-                    if (d.Year < 1900)
-                    {
-                        d = new DateTime(1900, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(1900, d.Month)), d.Hour, d.Minute, d.Second);
-                    }
+                    d = Helpers.RaiseTo1900(d);
 
                     // The date text uses the given culture, falling back to the current culture
                     // when none is passed.

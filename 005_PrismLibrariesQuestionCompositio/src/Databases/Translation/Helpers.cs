@@ -37,6 +37,52 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation {
         }
 
         /// <summary>
+        /// Dates before 1900 keep their month, day and time of day but get the year 1900, and
+        /// milliseconds are dropped. A 29 February becomes 28 February, because 1900 is not a leap
+        /// year. Later dates are returned unchanged.
+        /// </summary>
+        internal static DateTime RaiseTo1900( DateTime d ) {
+            if( d.Year < 1900 ) {
+                d = new DateTime( 1900, d.Month, Math.Min( d.Day, DateTime.DaysInMonth( 1900, d.Month ) ), d.Hour, d.Minute, d.Second );
+            }
+            return d;
+        }
+
+        /// <summary>
+        /// Copies the plain SELECT options (INTO, WITH CUBE, no FROM clause and the offset) from one
+        /// select to another, as the dialects' Clone and ReferencesClone do. The INTO clause itself
+        /// is not copied.
+        /// </summary>
+        internal static void CopySelectOptions( Common.ISelect from, Common.ISelect to ) {
+            to.UseInTo = from.UseInTo;
+            to.UseWithCube = from.UseWithCube;
+            to.NoFromClause = from.NoFromClause;
+            to.Offset = from.Offset;
+            to.UseOffset = from.UseOffset;
+        }
+
+        /// <summary>
+        /// Formats a static number for the SQL text. The value's invariant text is parsed as a
+        /// decimal first, so exact digits are kept (0.1 stays "0.1"), then as a double for values
+        /// outside the decimal range such as 1E+300; either result is written with en-GB, so the
+        /// decimal separator is always a dot. Text that parses as neither is returned unchanged,
+        /// and a null value throws NullReferenceException.
+        /// </summary>
+        internal static string FormatStaticNumber( object value ) {
+            System.Globalization.CultureInfo enGB = new System.Globalization.CultureInfo( "en-GB" );
+            string text = Convert.ToString( value, System.Globalization.CultureInfo.InvariantCulture );
+            decimal decimalValue;
+            if( decimal.TryParse( text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimalValue ) ) {
+                return decimalValue.ToString( enGB );
+            }
+            double doubleValue;
+            if( double.TryParse( text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out doubleValue ) ) {
+                return doubleValue.ToString( enGB );
+            }
+            return value.ToString();
+        }
+
+        /// <summary>
         /// Returns true only when no dimension reachable from the slicer is marked dead. The seeker
         /// visits every dimension, so the last dead one found is the one recorded.
         /// </summary>

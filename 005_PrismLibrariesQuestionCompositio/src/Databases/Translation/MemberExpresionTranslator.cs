@@ -966,8 +966,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         public static SqlColumn ApplyParallelPeriodFunction(ParallelPeriodFunction parFunc, SqlColumn baseColumn, ITranslationData tData)
         {
             IMemberExpression memberExpression = (IMemberExpression)parFunc.Parameters["Time Period"].Value.AsIAssignable;
-            IAssignable timeLevel = parFunc.Parameters["Time Level"].Value.AsIAssignable;
-            ILevel lastLevel = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
+            ILevel lastLevel = parFunc.TimeLevel;
             StaticNumber number = (StaticNumber)parFunc.Parameters["Time Period Count"].Value.AsIAssignable;
 
             SqlColumn c = MemberExpresionTranslator.ApplyMemberExpression(memberExpression, baseColumn, tData);
@@ -1216,8 +1215,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         public static SqlTable ApplyParallelPeriodFunction(ParallelPeriodFunction parFunc, SqlTable table, ITranslationData tData, out string key)
         {
             IMemberExpression memberExpression = (IMemberExpression)parFunc.Parameters["Time Period"].Value.AsIAssignable;
-            IAssignable timeLevel = parFunc.Parameters["Time Level"].Value.AsIAssignable;
-            ILevel lastLevel = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
+            ILevel lastLevel = parFunc.TimeLevel;
             StaticNumber number = (StaticNumber)parFunc.Parameters["Time Period Count"].Value.AsIAssignable;
 
             SqlTable newTable = MemberExpresionTranslator.ApplyMemberExpression(memberExpression, table, tData, out key);

@@ -220,16 +220,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         {
             ParallelPeriodFunction function = (ParallelPeriodFunction)expression;
 
-            ILevel timeLevel;
             // The level may be given as a dimension, in which case its last level is used.
-            if (function.Parameters["Time Level"].Value.AsIAssignable is ILevel)
-            {
-                timeLevel = (ILevel)(function.Parameters["Time Level"].Value.AsIAssignable);
-            }
-            else
-            {
-                timeLevel = ((IDimension)(function.Parameters["Time Level"].Value.AsIAssignable)).LastLevel;
-            }
+            ILevel timeLevel = function.TimeLevel;
 
             IAssignable expr = function.Parameters["Time Period"].Value.AsIAssignable;
             StaticNumber count = (StaticNumber)(function.Parameters["Time Period Count"].Value.AsIAssignable);
@@ -1363,8 +1355,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
 
                 if (expression is ParallelPeriodFunction)
                 {
-                    IAssignable timeLevel = (expression as ParallelPeriodFunction).Parameters["Time Level"].Value.AsIAssignable;
-                    ILevel l = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
+                    ILevel l = (expression as ParallelPeriodFunction).TimeLevel;
                     StaticNumber persision = (StaticNumber)(expression as ParallelPeriodFunction).Parameters["Time Period Count"].Value.AsIAssignable;
                     MemberExpressionTranslator.ApplyParallelPeriod(table.Columns[keys[i]], l, (int)persision, tData);
                 }
@@ -1564,8 +1555,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                     else
                     {
                         grain = (StaticNumber)(currentExpression as ParallelPeriodFunction).Parameters["Time Period Count"].Value.AsIAssignable;
-                        IAssignable timeLevel = (currentExpression as ParallelPeriodFunction).Parameters["Time Level"].Value.AsIAssignable;
-                        ILevel l = timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
+                        ILevel l = (currentExpression as ParallelPeriodFunction).TimeLevel;
                         shiftLevel = dimension.Levels[l.Ordinal];
                     }
 

@@ -205,8 +205,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         {
             Data.Calculations.Functions.ParallelPeriodFunction parallelFunction = (Data.Calculations.Functions.ParallelPeriodFunction)function;
 
-            Data.Parameterization.IAssignable timeLevelParameter = parallelFunction.Parameters["Time Level"].Value.AsIAssignable;
-            Data.ILevel timeLevel = timeLevelParameter is Data.ILevel ? (Data.ILevel)timeLevelParameter : ((Data.IDimension)timeLevelParameter).LastLevel;
+            Data.ILevel timeLevel = parallelFunction.TimeLevel;
 
             Data.Parameterization.IAssignable parentTimeDimensionMemberExpression = parallelFunction.Parameters["Time Period"].Value.AsIAssignable;
 

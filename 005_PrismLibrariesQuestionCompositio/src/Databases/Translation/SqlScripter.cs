@@ -787,10 +787,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             // Dates before 1900 are moved up to the year 1900, keeping their month, day and time;
             // the milliseconds are dropped. February 29 of a leap year before 1900 becomes February
             // 28, because 1900 is not a leap year.
-            if (dt.Year < 1900)
-            {
-                dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
-            }
+            dt = Helpers.RaiseTo1900(dt);
             // The "u" format gives "yyyy-MM-dd HH:mm:ssZ". The trailing Z is trimmed, so
             // 2010-03-05 14:07:09 becomes '2010-03-05 14:07:09'. No time zone conversion is done.
             return "'" + dt.ToString("u").TrimEnd(new char[] { 'Z' }) + "'";

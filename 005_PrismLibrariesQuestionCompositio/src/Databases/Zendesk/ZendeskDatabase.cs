@@ -751,15 +751,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                             // day. Milliseconds and DateTimeKind are dropped from the rebuilt
                             // value. For example, 1850-03-04 10:20:30 is written as 1900-03-04
                             // 10:20:30.
-                            if (time.Year < 1900)
-                            {
-                                time = new DateTime(1900,
-                                    time.Month,
-                                    Math.Min(time.Day, DateTime.DaysInMonth(1900, time.Month)),
-                                    time.Hour,
-                                    time.Minute,
-                                    time.Second);
-                            }
+                            time = Databases.Translation.Helpers.RaiseTo1900(time);
                             // Formatting uses the fixed culture field, not the caller's culture,
                             // so the date text does not depend on the machine's regional settings.
                             writer.Write(time.ToString(culture));
@@ -992,10 +984,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
                     DateTime time = (DateTime)value;
                     // Applies the same move to 1900 as InsertSQL, so filter values match the rows
                     // that were stored.
-                    if (time.Year < 1900)
-                    {
-                        time = new DateTime(1900, time.Month, Math.Min(time.Day, DateTime.DaysInMonth(1900, time.Month)), time.Hour, time.Minute, time.Second);
-                    }
+                    time = Databases.Translation.Helpers.RaiseTo1900(time);
                     // The date text is cast to DATETIME by the server, so the text must be
                     // readable under the server's date settings.
                     return "[" + columnName + "] = CAST(N'" + EscapeLiteral(time.ToString(culture)) + "' AS DATETIME)";

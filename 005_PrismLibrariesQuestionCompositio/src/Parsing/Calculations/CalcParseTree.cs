@@ -129,17 +129,7 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 				if(o == null) {
 					return null;
 				} else {
-					if(o is IMemberExpression) {
-						o = MeasuredValue.CreateFromMember(o as IMemberExpression);
-					} else if(o is ISlicer) {
-						MeasuredValue mv = new MeasuredValue();
-						mv.Parameters[1].Value.Append(o as ISlicer);
-						o = mv;
-					} else if(o is ISet) {
-						MeasuredValue mv = new MeasuredValue();
-						mv.Parameters[1].Value.AppendWrapper(o as ISet);
-						o = mv;
-					}
+					o = WrapRootInMeasuredValue(o);
 					INumericExpression expression = o as INumericExpression;
 					// When o is not an INumericExpression, the expression passed here is null.
 					CalculationFormula caca = new CalculationFormula(this.dimension, formula.ExpandedValue, expression);
@@ -208,19 +198,8 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 				return null;
 			} 
 
-			// Members, slicers and sets at the root are wrapped in a MeasuredValue so the formula
-			// always gets a numeric expression.
-			if(o is IMemberExpression) {
-				o = MeasuredValue.CreateFromMember(o as IMemberExpression);
-			} else if(o is ISlicer) {
-				MeasuredValue mv = new MeasuredValue();
-				mv.Parameters[1].Value.Append(o as ISlicer);
-				o = mv;
-			} else if (o is ISet) {
-				MeasuredValue mv = new MeasuredValue();
-				mv.Parameters[1].Value.AppendWrapper(o as ISet);
-				o = mv;
-			} else if(o is AssignablesPlaceholder) {
+			o = WrapRootInMeasuredValue(o);
+			if(o is AssignablesPlaceholder) {
 			    // These root errors have no real text span, so both offsets are 0.
 			    this.BuildMessages.Add(new BuildMessage(BuildMessageTypes.BuildError, Nodes[0], 0,0, "You cannot define a place-holder as formula root."));
 				return null;
@@ -239,6 +218,24 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
 			}
 
 			return formula;
+		}
+		/// <summary>
+		/// Members, slicers and sets at the root are wrapped in a MeasuredValue so the formula
+		/// always gets a numeric expression. Any other object is returned as it is.
+		/// </summary>
+		private static object WrapRootInMeasuredValue(object o) {
+			if(o is IMemberExpression) {
+				o = MeasuredValue.CreateFromMember(o as IMemberExpression);
+			} else if(o is ISlicer) {
+				MeasuredValue mv = new MeasuredValue();
+				mv.Parameters[1].Value.Append(o as ISlicer);
+				o = mv;
+			} else if (o is ISet) {
+				MeasuredValue mv = new MeasuredValue();
+				mv.Parameters[1].Value.AppendWrapper(o as ISet);
+				o = mv;
+			}
+			return o;
 		}
 		/// <summary>
 		/// Gets a CalcParseTree's BuildMessages.

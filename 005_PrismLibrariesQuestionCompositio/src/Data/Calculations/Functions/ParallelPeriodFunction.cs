@@ -57,6 +57,18 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
             }
         }
 
+        /// <summary>
+        /// The "Time Level" argument as a level; a dimension given there stands for its last level.
+        /// </summary>
+        internal ILevel TimeLevel
+        {
+            get
+            {
+                IAssignable timeLevel = Parameters["Time Level"].Value.AsIAssignable;
+                return timeLevel is ILevel ? (ILevel)timeLevel : ((IDimension)timeLevel).LastLevel;
+            }
+        }
+
         public override ILevel ParentLevel
         {
             // Assumes ParentDimension is not null; reading this before "Time Period" is assigned

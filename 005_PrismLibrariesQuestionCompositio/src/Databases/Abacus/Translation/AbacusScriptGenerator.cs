@@ -605,10 +605,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
         {
             // Years before 1900 are raised to 1900 keeping month, day and time; milliseconds are
             // dropped, and 29 February becomes 28 February since 1900 is not a leap year.
-            if (dt.Year < 1900)
-            {
-                dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
-            }
+            dt = Helpers.RaiseTo1900(dt);
             StringBuilder builder = new StringBuilder("TO_DATE('");
             // The "u" format gives "yyyy-MM-dd HH:mm:ss" with a trailing Z; trimming the Z makes
             // it match the TO_DATE pattern. No time-zone conversion is done.

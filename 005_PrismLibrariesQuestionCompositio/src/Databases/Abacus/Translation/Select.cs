@@ -352,11 +352,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             tempSelect.GroupBy = GroupByClone();
             tempSelect.OrderBy = OrderByClone();
             if (OrderByDirections != null) tempSelect.OrderByDirections = new List<OrderByDirection>(OrderByDirections);
-            tempSelect.Offset = Offset;
-            tempSelect.UseOffset = UseOffset;
-            tempSelect.UseInTo = UseInTo;
-            tempSelect.UseWithCube = UseWithCube;
-            tempSelect.NoFromClause = NoFromClause;
+            Databases.Translation.Helpers.CopySelectOptions(this, tempSelect);
             if (InToClause != null) tempSelect.InToClause = (IElement)((ICloneable)InToClause).Clone();
             if (Having != null) tempSelect.Having = (IElement)((ICloneable)Having).Clone();
             
@@ -381,11 +377,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
             tempSelect.UsePercentInTop = UsePercentInTop;
             if (Type != null && Type != "") tempSelect.Type = Type;
             if (OrderByDirections != null) tempSelect.OrderByDirections = new List<OrderByDirection>(OrderByDirections);
-            tempSelect.Offset = Offset;
-            tempSelect.UseOffset = UseOffset;
-            tempSelect.UseInTo = UseInTo;
-            tempSelect.UseWithCube = UseWithCube;
-            tempSelect.NoFromClause = NoFromClause;
+            Databases.Translation.Helpers.CopySelectOptions(this, tempSelect);
 
             // The References collection is copied first, ahead of the table, WHERE clause and
             // column lists.

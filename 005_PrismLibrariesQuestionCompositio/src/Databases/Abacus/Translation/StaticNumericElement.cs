@@ -27,27 +27,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Abacus.Translation
 
         public override string StringValue()
         {
-            #region Check Value Number
-            // Parsing runs under the invariant culture, and output always uses en-GB, which writes
-            // "." as the decimal separator. For example, 1234.5 renders as "1234.5" and never with
-            // a comma.
-            System.Globalization.CultureInfo en_GB = new System.Globalization.CultureInfo("en-GB");
-            decimal dec;
-            if (decimal.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dec))
-            {
-                return dec.ToString(en_GB);
-            }
-            double doub;
-            // Double is tried only when decimal parsing fails, for example for values out of
-            // decimal range such as 1E+300. If neither parse succeeds, the value's own text is
-            // emitted unchanged. A null Value throws here.
-            if (double.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out doub))
-            {
-                return doub.ToString(en_GB);
-            }
-            
-            return Value.ToString();
-            #endregion
+            return Databases.Translation.Helpers.FormatStaticNumber(Value);
         }
 
         public override object Clone()

@@ -256,26 +256,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation
 
         public override System.String StringValue()
         {
-            // "en-GB" uses a dot as decimal separator; parsing uses the invariant culture, so
-            // neither step depends on the current culture.
-            System.Globalization.CultureInfo usCulture = new System.Globalization.CultureInfo("en-GB");
-            decimal returnNumeral;
-            // Decimal is tried first to keep exact digits; double covers values outside the
-            // decimal range; anything else falls back to its own ToString.
-            if (decimal.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out returnNumeral))
-            {
-                return returnNumeral.ToString(usCulture);
-            }
-            else
-            {
-                double returnNumeralFloat;
-                if (double.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out returnNumeralFloat))
-                {
-                    return returnNumeralFloat.ToString(usCulture);
-                }
-            }
-
-            return this.Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(this.Value);
         }
 
         /// <summary>

@@ -435,11 +435,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
             if (InToClause != null) {
                 select.InToClause = (IElement)InToClause.Clone();
             }
-            select.UseInTo = this.UseInTo;
-            select.UseWithCube = this.UseWithCube;
-            select.NoFromClause = this.NoFromClause;
-            select.Offset = this.Offset;
-            select.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, select);
 
             if (this.Type != null && this.Type.Equals("") == false) {
                 select.Type = this.Type;
@@ -480,11 +476,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Access2007.Translation {
             select.Tag = this.Tag;
             select.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) select.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-            select.UseInTo = this.UseInTo;
-            select.UseWithCube = this.UseWithCube;
-            select.NoFromClause = this.NoFromClause;
-            select.Offset = this.Offset;
-            select.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, select);
 
             for (int i = 0; i < this.References.Count; i++) {
                 select.References.Add(((IElement)References[i]).ReferencesClone(referencesList, index));

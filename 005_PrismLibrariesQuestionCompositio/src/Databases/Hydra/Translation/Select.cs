@@ -551,11 +551,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             select.Tag = Tag;
             select.UsePercentInTop = UsePercentInTop;
             if (InToClause != null) select.InToClause = (IElement)InToClause.Clone();
-            select.UseInTo = UseInTo;
-            select.UseWithCube = UseWithCube;
-            select.NoFromClause = NoFromClause;
-            select.Offset = Offset;
-            select.UseOffset = UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, select);
             if (this.SructedTableName != null)
             {
                 select.SructedTableName = (IElement)((ICloneable)this.SructedTableName).Clone();
@@ -591,11 +587,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Hydra.Translation
             select.Tag = Tag;
             select.UsePercentInTop = UsePercentInTop;
             if (InToClause != null) select.InToClause = InToClause.ReferencesClone(referencesList, index);
-            select.UseInTo = UseInTo;
-            select.UseWithCube = UseWithCube;
-            select.NoFromClause = NoFromClause;
-            select.Offset = Offset;
-            select.UseOffset = UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, select);
             for (int j = 0; j < References.Count; j++)
             {
                 select.References.Add(((IElement)this.References[j]).ReferencesClone(referencesList, index));

@@ -471,11 +471,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             select.Tag = this.Tag;
             select.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) select.InToClause = (IElement)this.InToClause.Clone();
-            select.UseInTo = this.UseInTo;
-            select.UseWithCube = this.UseWithCube;
-            select.NoFromClause = this.NoFromClause;
-            select.Offset = this.Offset;
-            select.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, select);
 
             if (SructedTableName != null)
             {
@@ -523,11 +519,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
             clone1.Tag = this.Tag;
             clone1.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) clone1.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-            clone1.UseInTo = this.UseInTo;
-            clone1.UseWithCube = this.UseWithCube;
-            clone1.NoFromClause = this.NoFromClause;
-            clone1.Offset = this.Offset;
-            clone1.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, clone1);
 
             for (int i = 0; i < References.Count; i++)
             {

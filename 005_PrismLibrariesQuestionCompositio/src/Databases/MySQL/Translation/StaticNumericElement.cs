@@ -29,25 +29,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
 
         public override string StringValue()
         {
-            // Parsing uses the invariant culture while output uses en-GB, so "1.5" is read as
-            // written regardless of the current culture.
-            var cultureInfo = new CultureInfo("en-GB");
-            decimal result;
-            // Decimal is tried first to keep exact digits, e.g. 0.1 stays "0.1"; values beyond
-            // decimal range such as 1E300 fall to double. Value must be non-null.
-            if (decimal.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out result))
-            {
-                return result.ToString(cultureInfo);
-            }
-
-            double resultDouble;
-            if (double.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out resultDouble))
-            {
-                return resultDouble.ToString(cultureInfo);
-            }
-
-            // Non-numeric values are returned unchanged.
-            return Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(Value);
         }
 
 

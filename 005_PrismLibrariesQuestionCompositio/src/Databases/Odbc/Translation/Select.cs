@@ -520,11 +520,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             selectInstance.Tag = this.Tag;
             selectInstance.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) selectInstance.InToClause = (IElement)this.InToClause.Clone();
-            selectInstance.UseInTo = this.UseInTo;
-            selectInstance.UseWithCube = this.UseWithCube;
-            selectInstance.NoFromClause = this.NoFromClause;
-            selectInstance.Offset = this.Offset;
-            selectInstance.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, selectInstance);
 
             if (SructedTableName != null)
                 selectInstance.SructedTableName = (IElement)SructedTableName.Clone();
@@ -569,11 +565,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             selectInstance.Tag = this.Tag;
             selectInstance.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) selectInstance.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-            selectInstance.UseInTo = this.UseInTo;
-            selectInstance.UseWithCube = this.UseWithCube;
-            selectInstance.NoFromClause = this.NoFromClause;
-            selectInstance.Offset = this.Offset;
-            selectInstance.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, selectInstance);
 
             // Same ordering as Clone. UsePercentInTop is set while UseTop is still false, so a
             // source using percent throws here.

@@ -38,24 +38,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
         /// </summary>
         public override string StringValue()
         {
-            // Culture info is used because it ensures decimpal numbers use '.' and not ',' which
-            // exists in some cultures. Culture info was chosen rather than using ToString normally
-            // because of languages that use ',' instead of '.' in decimal values.
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-GB");
-
-            decimal d;
-            if (Decimal.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out d))
-            {
-                return d.ToString(ci);
-            }
-
-            double num;
-            if (Double.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out num))
-            {
-                return num.ToString(ci);
-            }
-            // Non-numeric values pass through unchanged and are not quoted.
-            return Value.ToString(); 
+            return Databases.Translation.Helpers.FormatStaticNumber(Value);
         }
 
         /// <summary>

@@ -604,11 +604,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			// UsePercentInTop is set after UseTop, otherwise the setter throws when percent is on.
 			returnObject.UsePercentInTop = this.UsePercentInTop;
 			if (this.InToClause != null) returnObject.InToClause = (IElement)this.InToClause.Clone();
-			returnObject.UseInTo = this.UseInTo;
-			returnObject.UseWithCube = this.UseWithCube;
-			returnObject.NoFromClause = this.NoFromClause;
-			returnObject.Offset = this.Offset;
-			returnObject.UseOffset = this.UseOffset;
+			Databases.Translation.Helpers.CopySelectOptions(this, returnObject);
 
 			if (SructedTableName != null)
 			{
@@ -649,11 +645,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 			returnObject.Tag = this.Tag;
 			returnObject.UsePercentInTop = this.UsePercentInTop;
 			if (this.InToClause != null) returnObject.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-			returnObject.UseInTo = this.UseInTo;
-			returnObject.UseWithCube = this.UseWithCube;
-			returnObject.NoFromClause = this.NoFromClause;
-			returnObject.Offset = this.Offset;
-			returnObject.UseOffset = this.UseOffset;
+			Databases.Translation.Helpers.CopySelectOptions(this, returnObject);
 	
 
 			// ReferencesClone passes referencesList and index down to every child, so nested

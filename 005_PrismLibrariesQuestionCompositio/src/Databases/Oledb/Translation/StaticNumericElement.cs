@@ -56,24 +56,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
 		/// <returns>string of the element.</returns>
 		public override string StringValue()
 		{
-			// en-GB formatting always uses '.' as the decimal separator, so the SQL text does not
-			// depend on the thread culture.
-			CultureInfo cul = new CultureInfo("en-GB");
-			decimal value;
-			// Parsing uses the invariant culture, and a value that parses as decimal keeps its exact
-			// digits. Values that only fit a double, such as 1E+300, take the second path, and
-			// anything else is written unchanged. A null Value throws.
-			if (Decimal.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
-			{
-				return value.ToString(cul);
-			}
-			double dblValue;
-			if (Double.TryParse(Convert.ToString(Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblValue))
-			{
-				return dblValue.ToString(cul);
-			}
-
-			return Value.ToString();
+			return Databases.Translation.Helpers.FormatStaticNumber(Value);
 		}
 
 		/// <summary>

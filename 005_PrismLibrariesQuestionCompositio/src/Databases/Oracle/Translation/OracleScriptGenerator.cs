@@ -340,11 +340,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             // Years before 1900 are moved to 1900 with the other parts kept, so 0001-03-04 becomes
             // 1900-03-04; a 29 February date in such a year becomes 28 February, because 1900 is
             // not a leap year.
-            if (dt.Year < 1900)
-            {
-                dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)),
-                dt.Hour, dt.Minute, dt.Second);
-            }
+            dt = Helpers.RaiseTo1900(dt);
 
             StringBuilder availablePeriodStr = new StringBuilder("TO_DATE('");
             // The "u" format gives "yyyy-MM-dd HH:mm:ssZ"; removing the trailing Z leaves the text

@@ -539,11 +539,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             // UseTop is assigned earlier because this setter rejects Percent without Top.
             sltElement.UsePercentInTop = UsePercentInTop;
             if (InToClause != null) sltElement.InToClause = (IElement)InToClause.Clone();
-            sltElement.UseInTo = UseInTo;
-            sltElement.UseWithCube = UseWithCube;
-            sltElement.NoFromClause = NoFromClause;
-            sltElement.Offset = Offset;
-            sltElement.UseOffset = UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, sltElement);
             if (SructedTableName != null)
                 sltElement.SructedTableName = (IElement)SructedTableName.Clone();
             if (Type != null && Type != "")
@@ -587,11 +583,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oracle.Translation
             sltElement.Tag = base.Tag;
             sltElement.UsePercentInTop = UsePercentInTop;
             if (InToClause != null) sltElement.InToClause = InToClause.ReferencesClone(referencesList, index);
-            sltElement.UseInTo = UseInTo;
-            sltElement.UseWithCube = UseWithCube;
-            sltElement.NoFromClause = NoFromClause;
-            sltElement.Offset = Offset;
-            sltElement.UseOffset = UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, sltElement);
             for (int i = 0; i < References.Count; i++)
             {
                 sltElement.References.Add(((IElement)References[i]).ReferencesClone(referencesList, index));

@@ -51,26 +51,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
         /// </summary>
         public override string StringValue()
         {
-            // A fixed en-GB culture gives "." as the decimal separator, whatever the thread
-            // culture is.
-            System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-GB");
-
-            decimal result;
-            // Parsing uses the invariant culture, and output always uses en-GB. Decimal is tried
-            // before double to keep exact digits. A value that parses as neither is emitted as its
-            // raw text. A null Value throws here.
-            if (decimal.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out result))
-            {
-                return result.ToString(culture);
-            }
-
-            double resultDouble;
-            if (double.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out resultDouble))
-            {
-                return resultDouble.ToString(culture);
-            }
-
-            return Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(Value);
         }
         #endregion
 

@@ -351,11 +351,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			// UseTop is copied first because the Percent setter throws when Top is off.
 			eres.UsePercentInTop = UsePercentInTop;
 			if (InToClause != null) eres.InToClause = (IElement)InToClause.Clone();
-			eres.UseInTo = UseInTo;
-			eres.UseWithCube = UseWithCube;
-			eres.NoFromClause = NoFromClause;
-			eres.Offset = Offset;
-			eres.UseOffset = UseOffset;
+			Databases.Translation.Helpers.CopySelectOptions(this, eres);
 
 			if(SructedTableName != null)
 				eres.SructedTableName = (IElement)SructedTableName.Clone();
@@ -386,11 +382,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation {
 			eres.Tag        = Tag;
 			eres.UsePercentInTop = UsePercentInTop;
 			if (InToClause != null) eres.InToClause = InToClause.ReferencesClone(referencesList, index);
-			eres.UseInTo = UseInTo;
-			eres.UseWithCube = UseWithCube;
-			eres.NoFromClause = NoFromClause;
-			eres.Offset = Offset;
-			eres.UseOffset = UseOffset;
+			Databases.Translation.Helpers.CopySelectOptions(this, eres);
 
 			// References are cloned in their original order so the copies keep matching positions.
 			for(int i = 0; i < References.Count;i++)

@@ -146,24 +146,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBase.Translation
         /// <returns>The element as a string</returns>
         public override string StringValue()
         {
-            // A fixed culture stops the host locale from writing a comma decimal separator into
-            // the SQL text.
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-GB");
-
-            decimal d;
-            // Value must not be null here, or ToString throws.
-            if (Decimal.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out d))
-            {
-                return d.ToString(ci);
-            }
-
-            double db;
-            if (Double.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out db))
-            {
-                return db.ToString(ci);
-            }
-
-            return this.Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(this.Value);
         }
 
         /// <summary>

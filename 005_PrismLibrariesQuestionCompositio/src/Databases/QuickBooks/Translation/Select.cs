@@ -531,11 +531,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       select.Tag = this.Tag;
       select.UsePercentInTop = this.UsePercentInTop;
       if (this.InToClause != null) select.InToClause = (IElement)this.InToClause.Clone();
-      select.UseInTo = this.UseInTo;
-      select.UseWithCube = this.UseWithCube;
-      select.NoFromClause = this.NoFromClause;
-      select.Offset = this.Offset;
-      select.UseOffset = this.UseOffset;
+      Databases.Translation.Helpers.CopySelectOptions(this, select);
 
       if (this.SructedTableName != null)
       {
@@ -582,11 +578,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
       select.Tag = this.Tag;
       select.UsePercentInTop = this.UsePercentInTop;
       if (this.InToClause != null) select.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-      select.UseInTo = this.UseInTo;
-      select.UseWithCube = this.UseWithCube;
-      select.NoFromClause = this.NoFromClause;
-      select.Offset = this.Offset;
-      select.UseOffset = this.UseOffset;
+      Databases.Translation.Helpers.CopySelectOptions(this, select);
 
       for (int i = 0; i < this.References.Count; i++)
       {

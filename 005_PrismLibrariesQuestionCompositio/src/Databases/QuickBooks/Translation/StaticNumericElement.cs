@@ -34,26 +34,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks.Translation
 		/// </summary>
         public override string StringValue()
         {
-            // Numbers are rendered with en-GB formatting so the decimal separator is a dot
-            // whatever the thread culture, as SQL literals need.
-            CultureInfo dot = new CultureInfo("en-GB");
-
-            decimal finalDecimalValue;
-            // Decimal is tried first to keep exact digits, e.g. "0.1" stays 0.1 rather than
-            // picking up binary rounding from double.
-            if (decimal.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out finalDecimalValue))
-                return finalDecimalValue.ToString(dot);
-
-            double finalDoubleValue;
-
-            // Double catches values beyond decimal's range, such as 1E+300, which decimal.TryParse
-            // rejects.
-            if (double.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out finalDoubleValue))
-                return finalDoubleValue.ToString(dot);
-
-            // Anything that is not numeric is returned unchanged as its own text; a null Value
-            // throws NullReferenceException here.
-            return this.Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(this.Value);
         }
         /// <summary>
         /// Clone this element.

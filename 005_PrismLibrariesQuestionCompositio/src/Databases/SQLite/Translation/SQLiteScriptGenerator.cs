@@ -751,10 +751,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             // Years before 1900 are raised to 1900, keeping month, day and time. Sub-second
             // precision is dropped on that path. A 29 February in such a year becomes 28
             // February, since 1900 is not a leap year.
-            if (dt.Year < 1900)
-            {
-                dt = new DateTime(1900, dt.Month, Math.Min(dt.Day, DateTime.DaysInMonth(1900, dt.Month)), dt.Hour, dt.Minute, dt.Second);
-            }
+            dt = Helpers.RaiseTo1900(dt);
             string dateTimeString;
             // The cache is keyed on ticks after the clamp, so every pre-1900 value with the same
             // month, day and time shares one entry.

@@ -752,11 +752,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             cloned.Tag = Tag;
             cloned.UsePercentInTop = UsePercentInTop;
             if (InToClause != null) cloned.InToClause = (IElement)InToClause.Clone();
-            cloned.UseInTo = UseInTo;
-            cloned.UseWithCube = UseWithCube;
-            cloned.NoFromClause = NoFromClause;
-            cloned.Offset = Offset;
-            cloned.UseOffset = UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, cloned);
             if (SructedTableName != null)
             {
                 cloned.SructedTableName = (IElement)((ICloneable)SructedTableName).Clone();
@@ -794,11 +790,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
             cloned.Tag = Tag;
             cloned.UsePercentInTop = UsePercentInTop;
             if (InToClause != null) cloned.InToClause = InToClause.ReferencesClone(referencesList, index);
-            cloned.UseInTo = UseInTo;
-            cloned.UseWithCube = UseWithCube;
-            cloned.NoFromClause = NoFromClause;
-            cloned.Offset = Offset;
-            cloned.UseOffset = UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, cloned);
 
             // References are cloned first, so elements shared with the where clause and columns
             // are seen by the same index and list during one traversal.

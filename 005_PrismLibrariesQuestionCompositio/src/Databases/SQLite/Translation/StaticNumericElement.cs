@@ -44,27 +44,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SQLite.Translation
         /// <returns>Element Value</returns>
         public override String StringValue()
         {
-            // Output is formatted with en-GB so the decimal separator in the SQL text is always a
-            // dot, e.g. 1234.5 becomes "1234.5".
-            CultureInfo en_GB = new CultureInfo("en-GB");
-
-            Decimal decValue;
-            // Parsing goes through the invariant text form, so the value's own text decides whether
-            // it is treated as a decimal, whatever the current culture.
-            if (Decimal.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out decValue))
-            {
-                return decValue.ToString(en_GB);
-            }
-            else
-            {
-                // Reached when the text does not parse as a decimal, for example a value outside
-                // decimal's range such as 1E+30; it is then formatted as a double.
-                Double dblValue;
-                if (Double.TryParse(Convert.ToString(this.Value, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblValue))
-                    return dblValue.ToString(en_GB);
-                else
-                    return this.Value.ToString();
-            }
+            return Databases.Translation.Helpers.FormatStaticNumber(this.Value);
         }
 
         public override object Clone()

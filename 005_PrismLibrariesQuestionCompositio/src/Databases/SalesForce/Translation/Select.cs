@@ -528,11 +528,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             newSelect.Tag = this.Tag;
             newSelect.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) newSelect.InToClause = (IElement)this.InToClause.Clone();
-            newSelect.UseInTo = this.UseInTo;
-            newSelect.UseWithCube = this.UseWithCube;
-            newSelect.NoFromClause = this.NoFromClause;
-            newSelect.Offset = this.Offset;
-            newSelect.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, newSelect);
 
             if (this.SructedTableName != null)
             {
@@ -579,11 +575,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
             newSelect.Tag = this.Tag;
             newSelect.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) newSelect.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-            newSelect.UseInTo = this.UseInTo;
-            newSelect.UseWithCube = this.UseWithCube;
-            newSelect.NoFromClause = this.NoFromClause;
-            newSelect.Offset = this.Offset;
-            newSelect.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, newSelect);
 
             for (int i = 0; i < this.References.Count; i++)
             {

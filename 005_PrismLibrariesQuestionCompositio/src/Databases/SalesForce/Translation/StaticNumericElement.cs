@@ -36,27 +36,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SalesForce.Translation
         /// </summary>
         public override string StringValue()
         {
-            // format constants in a consistent way
-            // but don't convert to doubles in case precision is important
-            System.Globalization.CultureInfo enGB = new System.Globalization.CultureInfo("en-GB");
-
-            decimal resDecimal;
-            // Parsing uses the invariant culture while output uses en-GB. A null Value throws below.
-            if (decimal.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out resDecimal))
-            {
-                return resDecimal.ToString(enGB);
-            }
-            else
-            {
-                double resDouble;
-                if (double.TryParse(Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out resDouble))
-                {
-                    return resDouble.ToString(enGB);
-                }
-            }
-
-            // Non-numeric values are written as their plain text.
-            return this.Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(this.Value);
         }
 
         /// <summary>

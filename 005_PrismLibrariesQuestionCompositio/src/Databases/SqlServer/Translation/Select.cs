@@ -482,11 +482,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             // TOP is off.
             element.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) element.InToClause = (IElement)this.InToClause.Clone();
-            element.UseInTo = this.UseInTo;
-            element.UseWithCube = this.UseWithCube;
-            element.NoFromClause = this.NoFromClause;
-            element.Offset = this.Offset;
-            element.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, element);
 
             if (this.SructedTableName != null)
             {
@@ -538,11 +534,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
             element.Tag = this.Tag;
             element.UsePercentInTop = this.UsePercentInTop;
             if (this.InToClause != null) element.InToClause = this.InToClause.ReferencesClone(referencesList, index);
-            element.UseInTo = this.UseInTo;
-            element.UseWithCube = this.UseWithCube;
-            element.NoFromClause = this.NoFromClause;
-            element.Offset = this.Offset;
-            element.UseOffset = this.UseOffset;
+            Databases.Translation.Helpers.CopySelectOptions(this, element);
 
             for (int i = 0; i < this.References.Count; i++)
             {

@@ -35,25 +35,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer.Translation
         /// </summary>
         public override string StringValue()
         {
-            CultureInfo provider = new CultureInfo("en-GB");
-
-            decimal decValue;
-            double doubleValue;
-            // decimal is tried first so values like 0.1 print exactly; double covers values
-            // outside decimal range, such as 1e300.
-            string text = Convert.ToString(Value, CultureInfo.InvariantCulture);
-            if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out decValue))
-            {
-                return decValue.ToString(provider);
-            }
-            else if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
-            {
-                return doubleValue.ToString(provider);
-            }
-            else
-            {
-                return Value.ToString();
-            }
+            return Databases.Translation.Helpers.FormatStaticNumber(Value);
         }
 
         /// <summary>

@@ -549,11 +549,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 			// is not in use.
 			newElement.UsePercentInTop = UsePercentInTop;
 			if (InToClause != null) newElement.InToClause = (IElement)InToClause.Clone();
-			newElement.UseInTo = UseInTo;
-			newElement.UseWithCube = UseWithCube;
-			newElement.NoFromClause = NoFromClause;
-			newElement.Offset = Offset;
-			newElement.UseOffset = UseOffset;
+			Databases.Translation.Helpers.CopySelectOptions(this, newElement);
 
             //Struct Table Name
 			if (this.SructedTableName != null)
@@ -594,11 +590,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 			newElement.Tag = Tag;
 			newElement.UsePercentInTop = UsePercentInTop;
 			if (InToClause != null) newElement.InToClause = InToClause.ReferencesClone(referencesList, index);
-			newElement.UseInTo = UseInTo;
-			newElement.UseWithCube = UseWithCube;
-			newElement.NoFromClause = NoFromClause;
-			newElement.Offset = Offset;
-			newElement.UseOffset = UseOffset;
+			Databases.Translation.Helpers.CopySelectOptions(this, newElement);
 
 			// References are cloned before the other parts so that shared elements resolve through
 			// the same referencesList and index.

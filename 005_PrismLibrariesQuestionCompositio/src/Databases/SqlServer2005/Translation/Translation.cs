@@ -38,24 +38,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.SqlServer2005.Translatio
 
         public override string StringValue()
         {
-            // A fixed culture keeps '.' as the decimal separator in the output; a comma-decimal
-            // current culture would otherwise emit "1,5", which SQL Server would read as two
-            // values.
-            System.Globalization.CultureInfo usCulture = new System.Globalization.CultureInfo("en-GB");
-            decimal parsedDecimal;
-            // Parsing uses the invariant culture as output uses the fixed one, so a value whose
-            // text is "1.5" comes out as "1.5" whatever the current culture. Decimal is tried
-            // first so that values within its range keep exact digits.
-            if (decimal.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out parsedDecimal))
-                return parsedDecimal.ToString(usCulture);
-            double parsedDouble;
-            // Reached only when the text does not fit decimal, for example "1E+300" or values
-            // outside roughly ±7.9E28. The double result may be printed in exponent form.
-            if (double.TryParse(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out parsedDouble))
-                return parsedDouble.ToString(usCulture);
-            // If neither parse succeeds, the raw text is emitted unchanged. Value must not be
-            // null, because ToString() is called on it here and above.
-            return Value.ToString();
+            return Databases.Translation.Helpers.FormatStaticNumber(Value);
         }
         
         /// <summary>

@@ -113,7 +113,6 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
             // The second pass chains the remaining + and - operators.
             if (childObjects.Count > 1)
             {
-                object start = null;
                 INumericFunction prev = null;
                 for (int j = 1; j < childObjects.Count - 1; j += 2)
                 {
@@ -155,12 +154,11 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
 
                     // Each operator takes the previous operator as parameter 0 and the following
                     // operand as parameter 1. For example, a-b+c becomes Plus(Minus(a, b), c), and
-                    // start holds the outermost operator.
+                    // prev ends up holding the outermost operator.
                     if (prev == null)
                     {
                         prev = (INumericFunction)childObjects[j];
                         prev.Parameters[0].Assign((IAssignable)childObjects[i1]);
-                        start = prev;
                     }
                     else
                     {
@@ -169,13 +167,12 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations.Assemblers
                         prev.Parameters[1].Assign((IAssignable)childObjects[i1]);
                         current.Parameters[0].Assign(prev);
                         prev = current;
-                        start = current;
                     }
                 }
                 // The last operand closes the chain as the right side of the final operator.
                 prev.Parameters[1].Assign((IAssignable)childObjects[childObjects.Count - 1]);
 
-                return new AssemblyResult(start);
+                return new AssemblyResult(prev);
             }
 
             return new AssemblyResult(childObjects[0]);
