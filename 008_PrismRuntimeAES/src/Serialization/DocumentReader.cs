@@ -269,6 +269,19 @@ namespace Prism.Runtime.AES.Serialization
 		}
 
 		/// <summary>
+		/// Reads forward until the reader is on a node named <paramref name="name"/>, or until the
+		/// end of the stream when there is none. Stays put if the reader is already on such a node.
+		/// </summary>
+		/// <param name="r">reader to advance</param>
+		/// <param name="name">node name to stop at</param>
+		protected static void SkipTo(XmlTextReader r, string name)
+		{
+			while (!r.Name.Equals(name) && r.Read())
+			{
+			}
+		}
+
+		/// <summary>
 		/// Deserializes the children of this document.
 		/// </summary>
 		/// <param name="collectionName">child collection name</param>
@@ -279,11 +292,7 @@ namespace Prism.Runtime.AES.Serialization
 		        return;
 	        // Advances until the collection element; the reader must eventually reach it or this
 	        // scans to the end of the stream.
-	        while (!reader.Name.Equals(collectionName))
-	        {
-		        if (!reader.Read())
-			        break;
-	        }		
+	        SkipTo(reader, collectionName);
 
 	        if (reader.Name.Equals(collectionName))
 	        {

@@ -17,7 +17,6 @@ namespace LanveRel.InformationSharing.Commands
     {
         private IWorkbook oWorkbook = null;
         private ExportStyle oExportStyle;
-        private IWorkbookSet oWorkbookSet = null;
         private Random oSheetNameRandom = new Random();
 
         /// <summary>
@@ -40,14 +39,13 @@ namespace LanveRel.InformationSharing.Commands
         }
 
         /// <summary>
-        /// CopyDateToClipBoard locks the workbook's own set; CreateWorkBook leaves this field
-        /// null.
+        /// Creates the workbook in a new workbook set; CopyDateToClipBoard locks the workbook's
+        /// own set.
         /// </summary>
         public void CreateWorkBookWithWorkset(ExportStyle style)
         {
             oExportStyle = style;
-            oWorkbookSet = Factory.GetWorkbookSet();
-            oWorkbook = oWorkbookSet.Workbooks.Add();
+            oWorkbook = Factory.GetWorkbookSet().Workbooks.Add();
         }
 
         public void CreateExcelFile(SheetDocument sheet)

@@ -149,12 +149,8 @@ namespace LanveRel.InformationSharing.Serialization
 			bool standalone = false;
 
 			// Skips forward over any unread nodes until IsStandAlone. If that element is absent,
-			// the loop stops at the end of the stream.
-			while (!reader.Name.Equals("IsStandAlone"))
-			{
-				if (!reader.Read())
-					break;
-			}
+			// the reader stops at the end of the stream.
+			SkipTo(reader, "IsStandAlone");
 			
 			if (reader.Name.Equals("IsStandAlone"))
 			{
@@ -191,11 +187,7 @@ namespace LanveRel.InformationSharing.Serialization
 				}
 			}
 
-			while (!reader.Name.Equals("GridID"))
-			{
-				if (!reader.Read())
-					break;
-			}
+			SkipTo(reader, "GridID");
 
 			if (reader.Name.Equals("GridID"))
 			{

@@ -27,7 +27,7 @@ namespace LanveRel.InformationSharing.Serialization
 
         protected override void DeserializeChild(string childName, string collectionName, XmlTextReader reader)
         {
-            while (!reader.Name.Equals(childName) && !reader.EOF) reader.Read();
+            SkipTo(reader, childName);
 
             DocumentReader dr = new CriteriaDocumentReader(SSID, environment, newDocument as CriteriaGroupDocument, this.IsDeserializeHistory);
             dr.CreateNewDID = this.CreateNewDID;

@@ -59,18 +59,15 @@ namespace LanveRel.InformationSharing.Serialization
         }
 
         /// <summary>
-        /// Expects StartPoint, EndPoint and Type in that order after the base values; each loop
-        /// scans forward until it finds its element.
+        /// Expects StartPoint, EndPoint and Type in that order after the base values; each is
+        /// found by scanning forward until its element.
         /// </summary>
         protected override void DeserializeRequiredValues(XmlTextReader reader)
         {
             base.DeserializeRequiredValues(reader);
 
-            // A document lacking StartPoint leaves this loop at the end of the stream.
-            while (reader.Name.Equals("StartPoint") == false && !reader.EOF)
-            {
-                reader.Read(); // move on to the next element
-            }
+            // A document lacking StartPoint leaves the reader at the end of the stream.
+            SkipTo(reader, "StartPoint");
 
             if (reader.Name.Equals("StartPoint") && reader.HasAttributes)
             {
@@ -90,10 +87,7 @@ namespace LanveRel.InformationSharing.Serialization
                 }
             }
 
-            while (reader.Name.Equals("EndPoint") == false && !reader.EOF)
-            {
-                reader.Read(); // move on to the next element
-            }
+            SkipTo(reader, "EndPoint");
 
             if (reader.Name.Equals("EndPoint"))
             {
@@ -111,10 +105,7 @@ namespace LanveRel.InformationSharing.Serialization
                 }
             }
 
-            while (reader.Name.Equals("Type") == false && !reader.EOF)
-            {
-                reader.Read();
-            }
+            SkipTo(reader, "Type");
 
             // Type is written as element text, so one Read moves onto the text node that holds the
             // value.

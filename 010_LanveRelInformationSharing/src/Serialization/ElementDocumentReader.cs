@@ -240,10 +240,9 @@ namespace LanveRel.InformationSharing.Serialization
         {
             base.DeserializeRequiredValues(reader);
 
-            // Skips forward to Location. The loop stops at end of stream, so a document
-            // without Location leaves it there.
-            while (!reader.Name.Equals("Location") && !reader.EOF)
-                reader.Read();
+            // Skips forward to Location. The skip stops at end of stream, so a document
+            // without Location leaves the reader there.
+            SkipTo(reader, "Location");
             #region Location
             if (reader.Name.Equals("Location"))
             {
@@ -265,8 +264,7 @@ namespace LanveRel.InformationSharing.Serialization
                 values.Add("element:location", new Point(x, y));
                 // Location, Size, MinimizedSize and Minimized must appear in this order, matching
                 // serializeRequiredValues in the writer.
-                while (!reader.Name.Equals("Size") && !reader.EOF)
-                    reader.Read();
+                SkipTo(reader, "Size");
             }
             #endregion Location
 
@@ -289,8 +287,7 @@ namespace LanveRel.InformationSharing.Serialization
                 // x 0.
                 values.Add("element:size", new Size(w, h));
 
-                while (!reader.Name.Equals("MinimizedSize") && !reader.EOF)
-                    reader.Read();
+                SkipTo(reader, "MinimizedSize");
             }
             #endregion Size
 
@@ -310,8 +307,7 @@ namespace LanveRel.InformationSharing.Serialization
                     }
 
                 values.Add("element:minimizedsize", new Size(w, h));
-                while (!reader.Name.Equals("Minimized") && !reader.EOF)
-                    reader.Read();
+                SkipTo(reader, "Minimized");
             }
             #endregion MinimizedSize
 

@@ -35,10 +35,7 @@ namespace LanveRel.InformationSharing.Serialization
         /// </summary>
         protected override void DeserializeChild(string childName, string collectionName, XmlTextReader reader)
         {
-            while (reader.Name.Equals(childName) == false && !reader.EOF)
-            {
-                reader.Read();
-            }
+            SkipTo(reader, childName);
 
             DocumentReader dr = (DocumentReader)new CriteriaGroupDocumentReader(SSID, environment, (IContext)(newDocument as FilterDocument), IsDeserializeHistory);
             // Propagates the DID policy so that nested groups get new identifiers exactly when

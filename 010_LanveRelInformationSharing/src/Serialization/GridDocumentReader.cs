@@ -109,12 +109,9 @@ namespace LanveRel.InformationSharing.Serialization
 			WidgetSerializator.Deserialize(reader,values);
 
 		    //Deserialize the data source DID
-			while (reader.Name.Equals("DataSourceDID") == false && !reader.EOF) 
-			{
-				// Skips forward over any intervening nodes; if the tag is absent this stops at
-				// the end of the stream, so the element is effectively required.
-				reader.Read();
-			}
+			// Skips forward over any intervening nodes; if the tag is absent this stops at
+			// the end of the stream, so the element is effectively required.
+			SkipTo(reader, "DataSourceDID");
 			string dsDID = string.Empty;
 			if (reader.Name.Equals("DataSourceDID")) 
 			{
@@ -130,10 +127,7 @@ namespace LanveRel.InformationSharing.Serialization
 			}
 
 			//Deserialize the auto size
-			while (reader.Name.Equals("AutoSize")==false && !reader.EOF) 
-			{
-				reader.Read();
-			}
+			SkipTo(reader, "AutoSize");
 			if (reader.Name.Equals("AutoSize")) 
 			{
 				int autosize=0;
@@ -156,10 +150,7 @@ namespace LanveRel.InformationSharing.Serialization
 			}
 
 			//Deserialize is freeformed Property
-			while (reader.Name.Equals("IsFreeFormed")==false && !reader.EOF) 
-			{
-				reader.Read();
-			}
+			SkipTo(reader, "IsFreeFormed");
 			if (reader.Name.Equals("IsFreeFormed")) 
 			{
 				bool isFreeFormed=false;
@@ -179,10 +170,7 @@ namespace LanveRel.InformationSharing.Serialization
 			}
 
 			//Deserialize Another value
-			while (reader.Name.Equals("FormulaCounter")==false && !reader.EOF) 
-			{
-				reader.Read();
-			}
+			SkipTo(reader, "FormulaCounter");
 			int formulaCounter = 0;
 			if (reader.HasAttributes) 
 			{
@@ -200,10 +188,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 
             //Deserialize Populate empty value
-			while (reader.Name.Equals("NonEmpty")==false && !reader.EOF) 
-			{
-				reader.Read();
-			}
+			SkipTo(reader, "NonEmpty");
 
 			// Defaults to true when the attribute is absent; it is stored as 1 or 0 and turned
 			// back into a bool in Deserialize.
@@ -894,10 +879,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 		protected virtual ILayoutReader DeserializeLayout(XmlTextReader reader, ILayoutReader layoutReader) 
 		{
-			while (reader.Name.Equals("Layout")==false && !reader.EOF) 
-			{
-				reader.Read(); //We enter into the <Layout> element
-			}
+			SkipTo(reader, "Layout"); //We enter into the <Layout> element
 			// A Panel element means there is no type-specific layout, so the layout reader is
 			// skipped; in both cases slicers are assigned afterward.
 			while (reader.Name.Equals("Panel")==false && reader.Name.Equals(layoutReader.Tag)==false) 
@@ -921,10 +903,7 @@ namespace LanveRel.InformationSharing.Serialization
 
 		protected virtual void DeserializeValueRanges(Hashtable values, XmlTextReader reader)
 		{
-			while (reader.Name.Equals(ValueRangesWriter.VALUES_TAG) == false && !reader.EOF)
-			{
-				reader.Read();//Go to VALUES tag
-			}
+			SkipTo(reader, ValueRangesWriter.VALUES_TAG);//Go to VALUES tag
 			ValueRangesReader valueRangesReader = new ValueRangesReader(this.gridDoc.Report);
 			valueRangesReader.ReadElement(reader);
 		}

@@ -89,21 +89,15 @@ namespace LanveRel.InformationSharing.Serialization
             base.DeserializeRequiredValues(reader);
 
             // Each field is found by skipping forward to its element name, then one Read moves
-            // onto its text node. Missing fields make these loops stop at the end of the stream,
+            // onto its text node. Missing fields make these skips stop at the end of the stream,
             // so the writer's order and names must match.
-            while (!reader.Name.Equals("AppearanceType") && !reader.EOF)
-            {
-                reader.Read();
-            }
+            SkipTo(reader, "AppearanceType");
             reader.Read(); // read the actual value now
             // int.Parse throws on empty or non-numeric text; the value must be what
             // AppearanceType.ToString() wrote.
             values.Add("Image:AppearanceType", int.Parse(reader.Value));
 
-            while (!reader.Name.Equals("HasImage") && !reader.EOF)
-            {
-                reader.Read();
-            }
+            SkipTo(reader, "HasImage");
             reader.Read();
             // bool.Parse accepts "True"/"False" as written by bool.ToString() on the writer side;
             // anything else throws.
@@ -111,18 +105,12 @@ namespace LanveRel.InformationSharing.Serialization
             this.values.Add("Image:HasImage", hasImage);
             if (hasImage)
             {
-                while (!reader.Name.Equals("Image") && !reader.EOF)
-                {
-                    reader.Read();
-                }
+                SkipTo(reader, "Image");
                 reader.Read();
                 string BytesAsString = reader.Value;
                 this.values.Add("Image:Image", StringToImage(BytesAsString));
 
-                while (!reader.Name.Equals("ImagePath") && !reader.EOF)
-                {
-                    reader.Read();
-                }
+                SkipTo(reader, "ImagePath");
                 bool pathIsEmpty = reader.IsEmptyElement;
                 if (!pathIsEmpty)
                     reader.Read();

@@ -137,8 +137,7 @@ namespace LanveRel.InformationSharing.Serialization
         {
             base.DeserializeRequiredValues(reader);
 
-            while (!reader.Name.Equals("DataSourceDocument") && reader.Read())
-                ;
+            SkipTo(reader, "DataSourceDocument");
 
             var datasourceDocDID = string.Empty;
             if (reader.Name.Equals("DataSourceDocument"))

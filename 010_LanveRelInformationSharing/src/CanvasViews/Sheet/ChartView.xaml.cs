@@ -56,17 +56,24 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                     }
                     else
                     {
-                        bool isPie = oSeries.Type == SeriesChartType.Pie || oSeries.Type == SeriesChartType.Doughnut;
-                        for (int i = 0; i < oSeries.Points.Count; i++)
+                        // As in the fresh change below: pie and doughnut charts take the font on
+                        // every point, with the first point's font kept as the undo value; other
+                        // charts change only the recorded point, if it still exists.
+                        if (oSeries.Type == SeriesChartType.Pie || oSeries.Type == SeriesChartType.Doughnut)
                         {
-                            if (isPie || i == pointIndex)
+                            for (int i = 0; i < oSeries.Points.Count; i++)
                             {
-                                if (i == 0 || !isPie)
+                                if (i == 0)
                                 {
                                     oOldValue = (oSeries.Points[i] as DataPointAttributes).Font;
                                 }
                                 (oSeries.Points[i] as DataPointAttributes).Font = cmd.ModifyFont((oSeries.Points[i] as DataPointAttributes).Font);
                             }
+                        }
+                        else if (pointIndex >= 0 && pointIndex < oSeries.Points.Count)
+                        {
+                            oOldValue = (oSeries.Points[pointIndex] as DataPointAttributes).Font;
+                            (oSeries.Points[pointIndex] as DataPointAttributes).Font = cmd.ModifyFont((oSeries.Points[pointIndex] as DataPointAttributes).Font);
                         }
                     }
                 }

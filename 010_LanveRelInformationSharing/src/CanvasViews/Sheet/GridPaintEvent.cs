@@ -92,35 +92,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
         {
             get
             {
-                if ((_currMatrixRange != null) && (_currMatrixRange.DataBoundStyle != null))
-                {
-                    float currSize = 0f;
-                    string currFontName = null;
-                    TextStyle currStyle = TextStyle.Regular;
-
-                    // The three lookups are joined with |=, so a font is built if any one property
-                    // is found. A size or family not found is taken from the range style's font (or
-                    // the default font); a text style not found stays regular.
-                    bool hasSize = _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.FontSizeProperty, out currSize);
-                    bool hasStyleInformation = hasSize;
-                    hasStyleInformation |= _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.FontFamilyNameProperty, out currFontName);
-                    hasStyleInformation |= _currMatrixRange.DataBoundStyle.TryGetValue(StyleProperties.TextStyleProperty, out currStyle);
-
-                    if (hasStyleInformation)
-                    {
-                        Font defaultFont = _currStyle == null ? DrawingConstants.DefaultFont : _currStyle.TextFont;
-                        return GdiFontService.GetFont(currFontName ?? defaultFont.Name, hasSize ? currSize : defaultFont.Size, TextStyles.ToFontStyle(currStyle));
-                    }
-                }
-
-                // With no data-bound font information, the range style's font is used, or the
-                // default font when no style is set.
-                if (_currStyle == null)
-                {
-                    return DrawingConstants.DefaultFont;
-                }
-
-                return _currStyle.TextFont;
+                // A data-bound font property wins; any size or family it lacks is taken from the
+                // range style's font (or the default font when no style is set).
+                Font defaultFont = _currStyle == null ? DrawingConstants.DefaultFont : _currStyle.TextFont;
+                return _currMatrixRange == null ? defaultFont : _currMatrixRange.DataBoundStyle.TryGetFont(defaultFont);
             }
         }
 

@@ -261,14 +261,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
                     // Fonts left from the previous row auto-size are released before the table is
                     // replaced, so their GDI handles are not lost when the table is reassigned.
-                    if (tempHFontTable.Count > 0)
-                    {
-                        IDictionaryEnumerator iEumerator = tempHFontTable.GetEnumerator();
-                        while (iEumerator.MoveNext())
-                        {
-                            Win32GDI.DeleteObject((IntPtr)iEumerator.Value);
-                        }
-                    }
+                    ReleaseTempHFonts();
 
                     // AutoResizeRow fills this table with GDI font handles during the loop. They
                     // are deleted right after it.
@@ -288,12 +281,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         }
                     }
 
-                    IDictionaryEnumerator iEumerator2 = tempHFontTable.GetEnumerator();
-                    while (iEumerator2.MoveNext())
-                    {
-                        Win32GDI.DeleteObject((IntPtr)iEumerator2.Value);
-                    }
-                    tempHFontTable.Clear();
+                    ReleaseTempHFonts();
                     OnGridSizeChanged(EventArgs.Empty);
                 }
             }

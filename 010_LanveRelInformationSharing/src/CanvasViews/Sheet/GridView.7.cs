@@ -477,18 +477,27 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 
 			// The GDI font handles created by AutoResizeRow are freed here, because they are not
 			// managed objects.
-			IDictionaryEnumerator keys = this.tempHFontTable.GetEnumerator();
-			while (keys.MoveNext())
-			{
-				Win32GDI.DeleteObject((IntPtr)keys.Value);
-			}
-			this.tempHFontTable.Clear();
+			this.ReleaseTempHFonts();
 
 			this.FreezeSizeRefresh = false;
 			this.Rows.AutoCalculateTop = true;
 			this.Columns.AutoCalculateLeft = true;
 			this.Redraw = true;
 			this.OnGridSizeChanged(EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Deletes the GDI font handles that AutoResizeRow cached in tempHFontTable and empties
+		/// the table.
+		/// </summary>
+		private void ReleaseTempHFonts()
+		{
+			IDictionaryEnumerator keys = this.tempHFontTable.GetEnumerator();
+			while (keys.MoveNext())
+			{
+				Win32GDI.DeleteObject((IntPtr)keys.Value);
+			}
+			this.tempHFontTable.Clear();
 		}
 
 		/// <summary>

@@ -573,7 +573,6 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             this.oCancelButton.Name = "oCancelButton";
             this.oCancelButton.TabIndex = 10;
             this.oCancelButton.Text = "Cancel";
-            this.oCancelButton.Click += new System.EventHandler(this.oCancelButton_Click);
             // 
             // oOkButton
             // 
@@ -1161,19 +1160,6 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             oAuxMemoryStream.Close();
         }
 
-
-        /// <summary>
-        /// Restores the original chart only when edits have not been applied.
-        /// </summary>
-        private void oCancelButton_Click(object sender, System.EventArgs e)
-        {
-            if (this.oApplyButton.Enabled)
-            {
-                if (!this.oAutoPreviewCheckBox.Checked)
-                    ReplaceCurrentChart();
-                CopyCloneToView();
-            }
-        }
 
         /// <summary>
         /// Applies only when edits are pending. The flag stops Apply from refreshing the clone,

@@ -706,7 +706,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                     NumberLineLogaritmicScaleComboBox.Enabled = LineScaleLogaritminScaleLabel.Enabled = false;
                 }
 
-                if (NumericLineTypeComboBox.SelectedIndex == 1 && (iMinimumValue <= 0 || (iMaximumValue <= 0 && !double.IsNaN(oSelectedAxis.Maximum))))
+                // For Logarithmic the minimum was already raised to 1 above, so only the maximum
+                // can still block the switch.
+                if (NumericLineTypeComboBox.SelectedIndex == 1 && iMaximumValue <= 0 && !double.IsNaN(oSelectedAxis.Maximum))
                 {
                     NumberLineLogaritmicScaleComboBox.ForeColor = Color.Red;
                 }

@@ -121,34 +121,29 @@ namespace LanveRel.InformationSharing.Serialization.CopyData
 
 			InformationSourceManagerDocument.SCMap scmap =
 				InformationSourceManagerDocument.GetManager().SCMAP;
-			bool mapOpen = false;
 
-			try
+			for (int i = 0; i < this.Elements.Count; i++)
 			{
-				for (int i = 0; i < this.Elements.Count; i++)
+				// A separate map is opened for each element so that no state carries over from
+				// one to the next. The finally block ends the map even when an error is thrown.
+				scmap.Begin(ssid);
+				try
 				{
-					// A separate map is opened for each element so that no state carries over from
-					// one to the next. The finally block ends a map left open by an error.
-					scmap.Begin(ssid);
-					mapOpen = true;
 					HierarchyFactory.GetWriter(ssid, this.Elements[i],
 						SerializationMethod.Copy, false, true).Serialize(writer);
-					mapOpen = false;
+				}
+				finally
+				{
 					scmap.End(ssid);
 				}
+			}
 
-				// Serializes the old relationships
-				RelationshipsWriter relationshipWriter = new RelationshipsWriter(ssid);
-				relationshipWriter.SerializeW2WRelationships(writer, this.OriginRelations);
-				// The root closes inside the try, so if an error is thrown the element is left
-				// open.
-				writer.WriteEndElement();
-			}
-			finally
-			{
-				if (mapOpen)
-					scmap.End(ssid);
-			}
+			// Serializes the old relationships
+			RelationshipsWriter relationshipWriter = new RelationshipsWriter(ssid);
+			relationshipWriter.SerializeW2WRelationships(writer, this.OriginRelations);
+			// The root is closed only when no error is thrown; otherwise the element is left
+			// open.
+			writer.WriteEndElement();
 		}
 
 		/// <summary>

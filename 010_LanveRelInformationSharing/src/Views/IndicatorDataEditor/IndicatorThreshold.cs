@@ -948,14 +948,21 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				
 				// Creates one node per given range, keeping its bounds and colours.
 				for(int i=0; i<value.Length; i++)
-				{
-					CustomTreeNode node = new CustomTreeNode(GetValuesRepresentation((float)value[i].Min,(float)value[i].Max),(oRangeNumber++).ToString());
-					node.Tag = value[i];
-					this.oRanges.RowHeight = (int)value[i].Rect().Height+3;
-					node.Implementation = new ThresholdTreeNodeImplementation(value[i],new EventHandler(NodeClicked));
-					oRanges.Nodes.Add(node);
-				}
+					AddRangeNode(value[i]);
 			}
+		}
+
+		/// <summary>
+		/// Appends a tree node for the given range, captioned with its bounds and drawn with its
+		/// colours. The tree's row height is set from the range's picture.
+		/// </summary>
+		private void AddRangeNode(RangeItem ri)
+		{
+			CustomTreeNode node = new CustomTreeNode(GetValuesRepresentation((float)ri.Min,(float)ri.Max),(oRangeNumber++).ToString());
+			node.Tag = ri;
+			this.oRanges.RowHeight = (int)ri.Rect().Height+3;
+			node.Implementation = new ThresholdTreeNodeImplementation(ri,new EventHandler(NodeClicked));
+			oRanges.Nodes.Add(node);
 		}
 
 		private void UpdateAutomaticValues()
@@ -1115,8 +1122,6 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				// editors end up holding the last area's bounds.
 				for(int j=0; j<gi.Areas.Length; j++)
 				{
-					string areaCaption = GetValuesRepresentation(gi.Areas[j].Min,gi.Areas[j].Max);
-					CustomTreeNode node =new CustomTreeNode(areaCaption,(oRangeNumber++).ToString());
 					RangeItem ri = new RangeItem();
 					ri.Min = gi.Areas[j].Min;
 					ri.Max = gi.Areas[j].Max;
@@ -1127,11 +1132,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					ri.StartColor = gi.Areas[j].StartColor;
 					ri.EndColor = gi.Areas[j].EndColor;
 		
-					node.Tag = ri;
-					this.oRanges.RowHeight = (int)ri.Rect().Height+3;
-
-					node.Implementation = new ThresholdTreeNodeImplementation(ri,new EventHandler(NodeClicked));
-					oRanges.Nodes.Add(node);
+					AddRangeNode(ri);
 
 					// Traffic lights and date-time documents allow only solid colours, so the
 					// gradient option is hidden and the picker is forced to a single colour.

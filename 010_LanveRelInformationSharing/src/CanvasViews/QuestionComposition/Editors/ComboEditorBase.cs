@@ -69,7 +69,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
             if (oCombo == null) return;
             // The combo is kept 4 pixels from the right edge. In right-to-left mode it keeps
             // the X of 2 set at creation.
-            int x = IsRightToLeft() ? 2 : this.Width - oCombo.Width - 4;
+            int x = EdgeAlignedX(oCombo.Width);
             oCombo.X = x;
             oCaption.Width = this.Width;
         }
@@ -125,7 +125,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
             // A change in height only does not move the combo or change the minimal width.
             if (size.Width == e.PreviousSize.Width)
                 return;
-            int x = IsRightToLeft() ? 2 : this.Width - oCombo.Width - 4;
+            int x = EdgeAlignedX(oCombo.Width);
             oCombo.X = x;
             UpdateMinWidth();
         }

@@ -94,7 +94,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 				return;
 
 			// Size editors always contain a little padding (for margins)
-			int comboX	= IsRightToLeft() ? 2 : (this.Width - oCombo.Width - 4);
+			int comboX	= EdgeAlignedX(oCombo.Width);
 			oCombo.X	= comboX;
 			oCaption.Width = this.Width;
 		}
@@ -186,7 +186,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
             oCombo.Width = cComboWidth;
             // In right-to-left layout the combo sits at the left edge with 2 pixels of margin;
             // otherwise it is right-aligned as in OnSizeChanged.
-            int comboX = base.IsRightToLeft() ? 2 : (this.Width - cComboWidth - 4);
+            int comboX = EdgeAlignedX(cComboWidth);
             oCombo.X = comboX;
 
             oCombo.Y = (int)Math.Ceiling((float)(Height - oCombo.Height) / 2);
@@ -315,7 +315,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
 				return;
 
 			// Size editors always contain a little padding (for margins)
-			int comboX = IsRightToLeft() ? 2 : (this.Width - oCombo.Width - 4);
+			int comboX = EdgeAlignedX(oCombo.Width);
 			oCombo.X	= comboX;
 
 			UpdateMinWidth ();

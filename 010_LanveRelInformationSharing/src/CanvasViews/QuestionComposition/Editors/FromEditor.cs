@@ -267,7 +267,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
             }
 
             // Keeps the combo 4 pixels from the right edge after a resize (2 from the left in right-to-left mode).
-            int w = IsRightToLeft() ? 2 : Width - oCombo.Width - 4;
+            int w = EdgeAlignedX(oCombo.Width);
             oCombo.X = w;
         }
 
@@ -400,7 +400,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
                 return;
             }
 
-            int w = IsRightToLeft() ? 2 : Width - oCombo.Width - 4;
+            int w = EdgeAlignedX(oCombo.Width);
             oCombo.X = w;
 
             UpdateMinWidth();

@@ -79,6 +79,15 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
         /// <summary>Recomputes oMinWidth and reports it to the parent element.</summary>
         public abstract void UpdateMinWidth();
 
+        /// <summary>
+        /// X of an input element of the given width: 4 pixels from the editor's right edge, or 2
+        /// from the left edge in right-to-left mode.
+        /// </summary>
+        protected int EdgeAlignedX(int childWidth)
+        {
+            return IsRightToLeft() ? 2 : Width - childWidth - 4;
+        }
+
         /// <summary>Takes the values of the parameter this editor edits.</summary>
         public virtual void Assign(object[] values, ICommand cmd)
         {

@@ -206,7 +206,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
             if (oCombo == null)
                 return;
 
-            int left = IsRightToLeft() ? 2 : Width - oCombo.Width - 4;
+            int left = EdgeAlignedX(oCombo.Width);
             oCombo.X = left;
         }
         public override ItemsCollection ContextMenu
@@ -445,7 +445,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
             {
                 return;
             }
-            int left = IsRightToLeft() ? 2 : Width - oCombo.Width - 4;
+            int left = EdgeAlignedX(oCombo.Width);
             oCombo.X = left;
             UpdateMinWidth();
         }

@@ -45,7 +45,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
           UnAssign();
       }
       // The text box is right-aligned again (left in right-to-left mode) after the width set above changes its size.
-      oTextBox.X = IsRightToLeft() ? 2 : Width - oTextBox.Width - 4;
+      oTextBox.X = EdgeAlignedX(oTextBox.Width);
     }
 
     protected override void OnEnableChanged(EventArgs e)
@@ -59,7 +59,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Editors
       if (oTextBox == null)
         return;
 
-      int left = IsRightToLeft() ? 2 : Width - oTextBox.Width - 4;
+      int left = EdgeAlignedX(oTextBox.Width);
       oTextBox.X = left;
     }
 

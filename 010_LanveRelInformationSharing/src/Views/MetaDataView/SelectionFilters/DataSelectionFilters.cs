@@ -124,17 +124,12 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
             {
                 AvailableDragCommands.Add(DragCommands["DX.DragCommands.DragMembers"]);
             }
-            // With no previous command, or one the new selection does not offer, the first
-            // available one becomes the default. Here that is the single command just added.
-            if ((dragCommand == null || !AvailableDragCommands.Contains(dragCommand)) && !AvailableDragCommands.IsEmpty)
-            {
-                dragCommand = AvailableDragCommands[0];
-            }
             // A previous drag command is restored only if it is still available for the new
-            // selection. Otherwise the default chosen above is set.
-            if (dragCommand != null && AvailableDragCommands.Contains(dragCommand))
+            // selection. With no previous command, or one the new selection does not offer, the
+            // first available one is set. Here that is the single command just added.
+            if (!AvailableDragCommands.IsEmpty)
             {
-                CurrentDragCommand = dragCommand;
+                CurrentDragCommand = (dragCommand != null && AvailableDragCommands.Contains(dragCommand)) ? dragCommand : AvailableDragCommands[0];
             }
         }
 

@@ -256,14 +256,9 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
                 _generatedSelection = d;
             }
 
-            if ((curDragCommand == null || !AvailableDragCommands.Contains(curDragCommand)) && !AvailableDragCommands.IsEmpty)
+            if (!AvailableDragCommands.IsEmpty)
             {
-                curDragCommand = AvailableDragCommands[0];
-            }
-
-            if (curDragCommand != null && AvailableDragCommands.Contains(curDragCommand))
-            {
-                CurrentDragCommand = curDragCommand;
+                CurrentDragCommand = (curDragCommand != null && AvailableDragCommands.Contains(curDragCommand)) ? curDragCommand : AvailableDragCommands[0];
             }
         }
     }

@@ -238,15 +238,11 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
 
         AvailableDragCommands.Add(DragCommands["DX.DragCommands.DragSetTotal"]);
 
-        // With no previous command, or one no longer offered, the first available one is
-        // chosen; with one set that is DragSet, otherwise DragSetTotal.
-        if ((command == null || !AvailableDragCommands.Contains(command)) && !AvailableDragCommands.IsEmpty)
-          command = AvailableDragCommands[0];
-
-        // The earlier command is restored only if it is still in the rebuilt list; otherwise
-        // the first available one is set.
-        if ((command != null) && AvailableDragCommands.Contains(command))
-          CurrentDragCommand = command;
+        // The earlier command is restored only if it is still in the rebuilt list. With no
+        // previous command, or one no longer offered, the first available one is set; with one
+        // set that is DragSet, otherwise DragSetTotal.
+        if (!AvailableDragCommands.IsEmpty)
+          CurrentDragCommand = ((command != null) && AvailableDragCommands.Contains(command)) ? command : AvailableDragCommands[0];
       }
     }
 
