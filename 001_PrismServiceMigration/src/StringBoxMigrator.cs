@@ -42,13 +42,14 @@ namespace Prism.Service.Migration
             style.fontSize = themeFontDef.FontSize;
             // Text is always left-aligned, whatever the desktop theme says. Hyphenated CSS names
             // are set by indexer because a dynamic member name cannot contain a dash.
-            ((System.Collections.Generic.IDictionary<string, object>)style)["text-align"] = "left";
+            var styleEntries = (System.Collections.Generic.IDictionary<string, object>)style;
+            styleEntries["text-align"] = "left";
             style.color = themeFontDef.Color.ToWebColorString(WebColorTransparentMode.ARGB);
             // Each font flag is tested on its own, so bold italic underline sets all three keys. A
             // regular font sets none of them.
-            if ((themeFontDef.FontStyle & System.Drawing.FontStyle.Bold) != 0) ((System.Collections.Generic.IDictionary<string, object>)style)["font-weight"] = "bold";
-            if ((themeFontDef.FontStyle & System.Drawing.FontStyle.Italic) != 0) ((System.Collections.Generic.IDictionary<string, object>)style)["font-style"] = "italic";
-            if ((themeFontDef.FontStyle & System.Drawing.FontStyle.Underline) != 0) ((System.Collections.Generic.IDictionary<string, object>)style)["text-decoration"] = "underline";
+            if ((themeFontDef.FontStyle & System.Drawing.FontStyle.Bold) != 0) styleEntries["font-weight"] = "bold";
+            if ((themeFontDef.FontStyle & System.Drawing.FontStyle.Italic) != 0) styleEntries["font-style"] = "italic";
+            if ((themeFontDef.FontStyle & System.Drawing.FontStyle.Underline) != 0) styleEntries["text-decoration"] = "underline";
             // The style object is already attached to the options, so the base class receives it
             // together with the other options.
             return base.ConvertOptions(desktopWidget, serviceWidget, options);

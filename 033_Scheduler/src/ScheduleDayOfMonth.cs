@@ -68,27 +68,32 @@ namespace Scheduler
         {
             int year;
             int month;
-            int day;
 
             var now = DateTime.Now;
             year = now.Year;
             month = DateTime.Now.Month;
-            // The day is clamped to 1 and to the month's length, so day 31 in a 30-day month runs
-            // on the 30th.
-            day = Math.Min(Math.Max(_day, 1), DateTime.DaysInMonth(year, month));
 
-            var nextExecution = new DateTime(year, month, day, _hour, _minute, _second);
+            var nextExecution = At(year, month);
 
             while (nextExecution.CompareTo(lastExecution) < 0)
             {
                 // The day is clamped again for each month, so a day 31 run on the 28th in February
                 // is back on the 31st in March.
                 var nextMonth = new DateTime(nextExecution.Year, nextExecution.Month, 1).AddMonths(1);
-                day = Math.Min(Math.Max(_day, 1), DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month));
-                nextExecution = new DateTime(nextMonth.Year, nextMonth.Month, day, _hour, _minute, _second);
+                nextExecution = At(nextMonth.Year, nextMonth.Month);
             }
 
             return nextExecution;
+        }
+
+        /// <summary>
+        /// The scheduled day and time in the given month. The day is clamped to 1 and to the
+        /// month's length, so day 31 in a 30-day month runs on the 30th.
+        /// </summary>
+        private DateTime At(int year, int month)
+        {
+            int day = Math.Min(Math.Max(_day, 1), DateTime.DaysInMonth(year, month));
+            return new DateTime(year, month, day, _hour, _minute, _second);
         }
     }
 }

@@ -310,15 +310,10 @@ namespace LanveRel.Abacus.UI.Window
 
                     var cloud = e.OfType<AvailableCloud>().FirstOrDefault();
 
-                    if (cloud == null)
+                    if (cloud == null || cloud.Cloud == null)
                     {
                         return String.Empty;
                     }
-
-                    if (cloud.Cloud == null)
-                    {
-                        return String.Empty;
-                    } // end if
 
                     return cloud.Cloud.ConnectivityProperties.Server;
                 });

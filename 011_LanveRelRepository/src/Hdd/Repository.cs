@@ -173,10 +173,8 @@ namespace LanveRel.Repository.Hdd
 						ErrorReporting.ReportException(new PrismExceptionWrap(ex3, true, "Repository.LoadManifest.Backup"));
 					}//end catch
 				}//end if
-				this.files.Clear();
-				this.folders.Clear();
+				Disconnect();
 				filesIndexedByPropertyValues.Clear();
-				this.isConnected = false;
 				throw;
 			}//end catch
 		}//end LoadManifest

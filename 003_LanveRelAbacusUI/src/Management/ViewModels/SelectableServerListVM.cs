@@ -263,7 +263,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
         return;
       }
 
-      ThreadTools.Run("SelectableServerListVM.SelectServer", () => AttachToServer(oldServer, newServer));
+      ThreadTools.Run("SelectableServerListVM.SelectServer", () => AttachToServer(newServer));
     }
 
     private void DettachFromServer(AvailableServer oldServer)
@@ -274,7 +274,7 @@ namespace LanveRel.Abacus.UI.Management.ViewModels
       Disconnect(oldServer);
     }
 
-    private void AttachToServer(AvailableServer oldServer, AvailableServer newServer)
+    private void AttachToServer(AvailableServer newServer)
     {
       lock (_connectionLock)
       {

@@ -37,31 +37,29 @@ namespace Prism.Runtime.AES.Managers.Timelines
             // The search starts in the current month, not the month of lastExecution.
             int year = DateTime.Now.Year;
             int month = DateTime.Now.Month;
-            int day = _day;
-            //Make sure day specified is valid (not too small nor to large for the current month)
-            if (day < 1)
-            {
-                day = 1;
-            }
-            else if (day > DateTime.DaysInMonth(year, month))
-            {
-                day = DateTime.DaysInMonth(year, month);
-            }
             // Throws ArgumentOutOfRangeException if the stored hour, minute or second is out of
             // range.
-            DateTime nextExecTime = new DateTime(year, month, day, _hour, _minute, _second);
+            DateTime nextExecTime = At(year, month);
             // Steps a month at a time until not earlier than lastExecution. The day is clamped to
             // each month's own length, so the 31st falls on the 30th only in 30-day months.
             // A lastExecution far in the past returns the current month's date at once.
-            for (int i = 1; (nextExecTime.CompareTo(lastExecution) < 0); i++)
+            while (nextExecTime.CompareTo(lastExecution) < 0)
             {
-                DateTime monthStart = new DateTime(year, month, 1).AddMonths(i);
-                int monthDays = DateTime.DaysInMonth(monthStart.Year, monthStart.Month);
-                nextExecTime = new DateTime(monthStart.Year, monthStart.Month,
-                    Math.Max(1, Math.Min(_day, monthDays)), _hour, _minute, _second);
+                DateTime nextMonth = new DateTime(nextExecTime.Year, nextExecTime.Month, 1).AddMonths(1);
+                nextExecTime = At(nextMonth.Year, nextMonth.Month);
             }
 
             return nextExecTime;
+        }
+
+        /// <summary>
+        /// The scheduled day and time in the given month. The day is clamped to 1 and to the
+        /// month's length, so it is valid in every month.
+        /// </summary>
+        private DateTime At(int year, int month)
+        {
+            int day = Math.Min(Math.Max(_day, 1), DateTime.DaysInMonth(year, month));
+            return new DateTime(year, month, day, _hour, _minute, _second);
         }
 
         #region Clone

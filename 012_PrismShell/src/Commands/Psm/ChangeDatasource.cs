@@ -37,9 +37,10 @@ namespace Prism.Shell.Commands.Psm
         /// <summary>
         /// Tries each pair in list order and stops at the first rule that matches, so at most one
         /// substitution is made per value. Example: with pair ("a","b"), "xa" becomes "xb" by the
-        /// endswith rule. Returns true only when the text changed.
+        /// endswith rule. Returns true only when the text changed. The Replace command uses it
+        /// too.
         /// </summary>
-        bool Replace(string value, List<Tuple<string, string>> l, bool equals, bool startwith, bool endswith, bool contained, out string newvalue)
+        internal static bool Replace(string value, List<Tuple<string, string>> l, bool equals, bool startwith, bool endswith, bool contained, out string newvalue)
         {
             newvalue = value;
             foreach (Tuple<string, string> t in l)

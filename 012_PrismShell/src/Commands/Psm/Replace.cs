@@ -28,45 +28,6 @@ namespace Prism.Shell.Commands.Psm
         public string Prev { get; set; }
         public string New { get; set; }
 
-        /// <summary>
-        /// Same first-match-wins rules as ChangeDatasource: one substitution at most, and true only
-        /// when the text changed.
-        /// </summary>
-        bool _Replace(string value, List<Tuple<string, string>> l, bool equals, bool startwith, bool endswith, bool contained, out string newvalue)
-        {
-            newvalue = value;
-            foreach (Tuple<string,string> t in l)
-            {
-                if (equals && value.Length == t.Item1.Length && value.Equals(t.Item1))
-                {
-                    newvalue = t.Item2;
-                    break;
-                }
-
-                int pos = value.IndexOf(t.Item1);
-                if (pos != -1)
-                {
-                    if (startwith && pos == 0)
-                    {
-                        newvalue = t.Item2 + value.Substring(t.Item1.Length);
-                        break;
-                    }
-                    if (endswith && value.EndsWith(t.Item1))
-                    {
-                        newvalue = value.Substring(0, value.Length - t.Item1.Length) + t.Item2;
-                        break;
-                    }
-
-                    if (contained)
-                    {
-                        newvalue = value.Substring(0, pos) + t.Item2 + value.Substring(pos + t.Item1.Length);
-                        break;
-                    }
-                }
-            }
-            return value != newvalue;
-        }
-
         bool _Replace(IShellEnvironment env, string file, XElement content, List<Tuple<string, string>> l, bool drill)
         {
             if (content == null)
@@ -76,7 +37,7 @@ namespace Prism.Shell.Commands.Psm
             string newvalue;
             foreach (XAttribute attribute in content.Attributes().ToArray())
             {
-                if (_Replace(attribute.Value, l, true, true, true, true, out newvalue))
+                if (ChangeDatasource.Replace(attribute.Value, l, true, true, true, true, out newvalue))
                 {
                     attribute.Value = newvalue;
                     result = true;
@@ -85,7 +46,7 @@ namespace Prism.Shell.Commands.Psm
 
             // Unlike the attribute rule, leaf text is only replaced on an exact match or a prefix
             // match; a match inside the text or at its end is ignored.
-            if (!content.HasElements && _Replace(content.Value, l, true, true, false, false, out newvalue))
+            if (!content.HasElements && ChangeDatasource.Replace(content.Value, l, true, true, false, false, out newvalue))
             {
                 content.Value = newvalue;
                 result = true;

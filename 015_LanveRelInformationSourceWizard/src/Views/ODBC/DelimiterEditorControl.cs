@@ -33,10 +33,6 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 		public DelimiterEditorControl(TableQuery tableQuery)
 			: this()
 		{
-			// A query without a delimiter is given square brackets before cloning, because
-			// TableQueryDisplayed reads Delimiter.Delimiter and would throw on null. This changes
-			// the caller's object, not just the copy.
-			if (tableQuery != null && tableQuery.Delimiter == null) tableQuery.Delimiter = new TableQueryDelimiter(TableQueryDelimiter.AvailableDelimiter.SquareBrackets);
 			TableQuery = tableQuery;
 		}
 
@@ -49,7 +45,10 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 			set 
 			{
 				_tableQuery = value;
-				if (_tableQuery != null && _tableQuery.Delimiter == null) _tableQuery.Delimiter = new TableQueryDelimiter(TableQueryDelimiter.AvailableDelimiter.SquareBrackets);
+				// A query without a delimiter is given square brackets before cloning, because
+				// TableQueryDisplayed reads Delimiter.Delimiter and would throw on null. This changes
+				// the caller's object, not just the copy.
+				if (_tableQuery != null && _tableQuery.Delimiter == null) _tableQuery.Delimiter = TableQuery.GetDefaultDelimiter();
 				// Edits go to a clone so the original stays untouched until Save; setting this
 				// property discards any unsaved edits.
 				TableQueryDisplayed = _tableQuery == null ? null : (TableQuery) _tableQuery.Clone();

@@ -41,19 +41,14 @@ namespace LanveRel.InformationSourceWizard.Views.ODBC
 			{
 				case HKEY.CurrentUser:
 					rkey = Registry.CurrentUser.OpenSubKey(@"Software");
-
-					if (rkey != null && rkey.GetSubKeyNames().Contains("Wow6432Node", StringComparer.OrdinalIgnoreCase))
-						ra = rkey.OpenSubKey(@"Wow6432Node");
-
 					break;
 				case HKEY.LocalMachine:
 					rkey = Registry.LocalMachine.OpenSubKey(@"Software");
-
-					if (rkey != null && rkey.GetSubKeyNames().Contains("Wow6432Node", StringComparer.OrdinalIgnoreCase))
-						ra = rkey.OpenSubKey(@"Wow6432Node");
-
 					break;
 			}
+			// OpenSubKey gives null when there is no Wow6432Node key.
+			if (rkey != null)
+				ra = rkey.OpenSubKey(@"Wow6432Node");
 
 			if (rkey != null)
 			{

@@ -228,31 +228,24 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.Model
             // The page size follows the requested range, so later paging uses this count.
             MaxRows = endoffset - startOffset;
 
-            try
+            using (AbacusConnection connection = new AbacusConnection(BindingType.HTTP, this.ServerLocation, -1, new ECube(this.CloudID)))
             {
-                using (AbacusConnection connection = new AbacusConnection(BindingType.HTTP, this.ServerLocation, -1, new ECube(this.CloudID)))
+                connection.Open();
+                AbacusCommand command = (AbacusCommand)connection.CreateCommand(sql);
+                using (AbacusDataReader reader = (AbacusDataReader)command.ExecuteReader())
                 {
-                    connection.Open();
-                    AbacusCommand command = (AbacusCommand)connection.CreateCommand(sql);
-                    using (AbacusDataReader reader = (AbacusDataReader)command.ExecuteReader())
+                    List<string> columnNamesFromServer = new List<string>();
+
+                    for (int i = 0; i < reader.FieldCount; i++)
                     {
-                        List<string> columnNamesFromServer = new List<string>();
+                        columnNamesFromServer.Add(reader.GetName(i).ToLower());
+                    }
 
-                        for (int i = 0; i < reader.FieldCount; i++)
-                        {
-                            columnNamesFromServer.Add(reader.GetName(i).ToLower());
-                        }
-
-                        while (reader.Read())
-                        {
-                            this.ReadRow(reader, columnNamesFromServer);
-                        }
+                    while (reader.Read())
+                    {
+                        this.ReadRow(reader, columnNamesFromServer);
                     }
                 }
-            }
-            catch
-            {
-                throw;
             }
         }
         public DataRow AddRow(params object[] values)

@@ -217,9 +217,6 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 		public void DeleteWidgetsHistory(string userid, string dashboardid, IEnumerable<string> widgetdids)
 		{
 			var id = VerifyDashboardID(dashboardid);
-			ObjectId uid;
-			if (!ObjectId.TryParse(userid, out uid))
-				throw new WebProtocolException(HttpStatusCode.Unauthorized);
 			if (!VerifySharedWith(userid, dashboardid))
 				throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard"));
 
@@ -230,9 +227,6 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Controllers
 		public void DeleteDashboardWidgetsHistory(string userid, string dashboardid)
 		{
 			var id = VerifyDashboardID(dashboardid);
-			ObjectId uid;
-			if (!ObjectId.TryParse(userid, out uid))
-				throw new WebProtocolException(HttpStatusCode.Unauthorized);
 			if (!VerifySharedWith(userid, dashboardid))
 				throw new WebProtocolException(HttpStatusCode.NotFound, string.Format(CommonResources.Error_NotFound, "dashboard"));
 
