@@ -42,13 +42,20 @@ lpstat -p PrismTest >/dev/null 2>&1 || lpadmin -p PrismTest -E -v file:/dev/null
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 results=$(mktemp -d)
 status=0
+hung=()
 for dll in tests/*/bin/*/Debug/*.Tests.dll; do
   name=$(basename "$dll" .dll)
   # WinForms tests need a display: each assembly runs under its own virtual X server. A Mono
-  # process may hang at shutdown after its results are written, so each run has a time limit and
-  # the results files, not the exit codes, say what passed; a run that wrote none has failed.
-  timeout -k 10 1200 xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -xml "$results/$name.xml" || true
-  [ -s "$results/$name.xml" ] || { echo "$name: no results"; status=1; }
+  # process may hang at shutdown or while unloading the tests' app domain, so each run has a time
+  # limit and the results files, not the exit codes, say what passed. A run that wrote none is
+  # named with the last test it started and run once more; a second run without results fails.
+  for try in 1 2; do
+    timeout -k 10 300 xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -verbose -xml "$results/$name.xml" > "$results/$name.log" 2>&1 || true
+    grep -v -E '\[(STARTING|FINISHED)\]' "$results/$name.log" || true
+    [ -s "$results/$name.xml" ] && break
+    hung+=("$name: no results (run $try); $(grep -c '\[FINISHED\]' "$results/$name.log") tests finished, the last one started: $(sed -n 's/^ *\(.*\) \[STARTING\]$/\1/p' "$results/$name.log" | tail -1)")
+  done
+  [ -s "$results/$name.xml" ] || status=1
 done
 python3 - "$results" <<'PY' || status=1
 import glob, sys, xml.etree.ElementTree as ET
@@ -59,4 +66,5 @@ for f in glob.glob(sys.argv[1] + "/*.xml"):
 print(f"{passed} passed, {failed} failed" + (f", {skipped} skipped" if skipped else ""))
 sys.exit(1 if failed else 0)
 PY
+for line in "${hung[@]}"; do echo "$line"; done
 exit $status
