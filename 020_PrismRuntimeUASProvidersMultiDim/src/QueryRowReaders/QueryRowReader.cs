@@ -272,7 +272,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.QueryRowReaders
 
 						#region Creating the fields
 				
-						values[index]   = currentSlicer[quertSectionIndex];
+						values[index]   = query.QuerySectionDimensions.Contains(currentDimension.UniqueName) ? currentSlicer[quertSectionIndex] : null;
 						values[index+1] = memberName;
 						values[index+2] = uniqueMemberName;
 						values[index+3] = memberCaption;
