@@ -221,8 +221,8 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                                     // A subtree over the All member alone becomes the dimension's
                                     // member metadata, with the All member included when Include
                                     // Ancestor is set. Dimensions listed in
-                                    // CubeDimensionsWithAllLevel are still marked handled but
-                                    // leave result unset, so the last translation is used.
+                                    // CubeDimensionsWithAllLevel fall through to normal
+                                    // linking.
                                     if (ac.Count == 1 && ac[0] is Data.AllMember)
                                     {
                                         Data.AllMember all = ac[0] as Data.AllMember;
@@ -241,9 +241,8 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                                             {
                                                 result = allMembersMetadata;
                                             }
+                                            madeTheTrick = true;
                                         }
-
-                                        madeTheTrick = true;
                                     }
                                 }
 
@@ -876,10 +875,10 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                                     {
                                         Data.AllMember all = ac[0] as Data.AllMember;
                                         string cubeDimensionWithAllLevel = all.ParentDimension.Name;
-                                        // Same All-member subtree handling as in TranslateSlicer,
-                                        // except that madeTheTrick is set only when the dimension
-                                        // is not listed. A listed dimension falls through to
-                                        // normal linking.
+                                        // Same All-member subtree handling as in TranslateSlicer:
+                                        // madeTheTrick is set only when the dimension is not
+                                        // listed. A listed dimension falls through to normal
+                                        // linking.
                                         if(!translationInfo.CubeDimensionsWithAllLevel.ContainsKey(cubeDimensionWithAllLevel))
                                         {
                                             IElement allMembersMetadata = MDXElementFactory.CreateElement("MembersMetadata");
@@ -1065,7 +1064,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
             calculatedMember.UniqueName = calculatedMemberName;
 
             // The solve order is stored as a ready-made MDX clause fragment rather than a number.
-            calculatedMember.Tags["SolveOrder"].Value = ", SOLVEORDER =" + solveOrder;
+            calculatedMember.Tags["SolveOrder"].Value = ", SOLVE_ORDER =" + solveOrder;
 
             translationInfo.MdxCalculatedMembers.Add(calculatedMember);
             return TranslationHelper.CreateMember(calculatedMemberName);
