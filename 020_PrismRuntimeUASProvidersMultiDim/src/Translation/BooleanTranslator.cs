@@ -284,7 +284,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                     returnElement.Parameters[1].Value = returnResult_right.TranslationElement;
                 }
                 else
-                    returnElement.Parameters[1].Value = NumericExpressionTranslator.Translate(op.Parameters[1].Value.AsIAssignable, dimensionContext, scope, null, tInfo);
+                    returnElement.Parameters[1].Value = NumericExpressionTranslator.Translate(op.Parameters[1].Value.AsIAssignable, dimensionContext, scope, dimensionalScope, tInfo);
             }
             else if (op.Parameters[1].Value.AsIAssignable is IBooleanExpression)
                 returnElement.Parameters[1].Value = Translate(op.Parameters[1].Value.AsIAssignable, dimensionContext, scope, dimensionalScope, tInfo);
