@@ -93,9 +93,8 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
             {
                 tInfo.HasCalculatedMembersInResultSets = true;
             }
-            // Equality is tested on purpose: a combined scope with other flags falls through to
-            // the unescaped name.
-            if (scope == TranslationScope.CalculatedMember)
+            // The flag is tested, so a combined scope with other flags still escapes the name.
+            if ((scope & TranslationScope.CalculatedMember) == TranslationScope.CalculatedMember)
             {
                 string memberName = memberExpression.Name;
                 System.Text.StringBuilder buffer = new System.Text.StringBuilder();
