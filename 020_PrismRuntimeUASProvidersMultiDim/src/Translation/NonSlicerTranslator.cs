@@ -30,8 +30,8 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
 		{
 			StaticStringElement newElement = (StaticStringElement)MDXElementFactory.CreateElement("StaticStringElement");
 			// The text is wrapped in double quotes so it reaches MDX as a string literal; quotes
-			// inside the value are not escaped.
-			newElement.Value = "\"" + (string)staticString + "\"";
+			// inside the value are doubled so they stay part of the literal.
+			newElement.Value = "\"" + ((string)staticString).Replace("\"", "\"\"") + "\"";
 			return newElement;
 		}
 		private static IElement Translate_Member(dataNS.Member member, dataNS.IDimension dimensionContext, TranslationScope scope, dataNS.IDimensionEnumerator dimensionalScope, TranslationInfo tInfo)
