@@ -812,9 +812,9 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
 				//Levels are in correct order
 				else if (startMemberIME.ParentLevel.Ordinal < endMemberIME.ParentLevel.Ordinal)
 				{
-					// When the start lies on a higher level, the set reduces to the first member
-					// of the end member's level.
-					IElement rModule = Wrap_LevelFirstMember(endNum);
+					// When the start lies on a higher level, the range runs from the start
+					// member's opening period on the end member's level to the end member.
+					IElement rModule = Wrap_Range(Wrap_OpeningPeriod(endNum, startMemberElement), endMemberElement);
 					return new SlicerTranslationResult(Wrap_StrToSet(rModule, false));
 				}
 				//Levels are misordered: incorrect
