@@ -2070,7 +2070,8 @@ namespace LanveRel.UALFormulaEditor
         }
 
         /// <summary>
-        /// One element becomes "[Caption]". Several become a single set, "[A &amp; B &amp; C]",
+        /// One element becomes "[Caption]", or the key the formula binds it under when that caption
+        /// is taken. Several become a single set, "[A &amp; B &amp; C]",
         /// aggregated from a MemberSlicer, and each element is also cached under "[Caption]". Only
         /// IMember elements join the slicer; others appear in the text only. An empty list takes
         /// the multi-element path and inserts "[]".
@@ -2082,13 +2083,13 @@ namespace LanveRel.UALFormulaEditor
             if(list.Count == 1)
             {
                 UALName = "[" + list[0].Caption + "]";
-				items.Append(UALName);
 
 				// cache the element and name
 				if(formula.Formula.HasBoundObjects)
-					this.txtExpression.UpdateUALFormulaCacheWithNewElement(formula.Formula, list[0], UALName);
+					UALName = this.txtExpression.UpdateUALFormulaCacheWithNewElement(formula.Formula, list[0], UALName);
 				else
 					this.txtExpression.UpdateUALCacheWithNewElement(list[0], UALName);
+				items.Append(UALName);
             }
             else
             {

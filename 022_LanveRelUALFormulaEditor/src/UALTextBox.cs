@@ -653,12 +653,12 @@ namespace LanveRel.UALFormulaEditor
                     dimensions.Append("{");
                 }
 
-                dimensions.Append(key);
-
                 if (formula.HasBoundObjects)
-                    UpdateUALFormulaCacheWithNewElement(formula, ge, key);
+                    key = UpdateUALFormulaCacheWithNewElement(formula, ge, key);
                 else
                     UpdateUALCacheWithNewElement(ge, key);
+
+                dimensions.Append(key);
             }
 
             if (list.Count > 1)
@@ -733,10 +733,10 @@ namespace LanveRel.UALFormulaEditor
                     key = ge.Caption;
                 }
 
-                // The key returned from the formula binding is dropped, so a renamed key is not
+                // The key returned from the formula binding is kept, so a renamed key is
                 // reflected in the returned list.
                 if (formula.HasBoundObjects)
-                    UpdateUALFormulaCacheWithNewElement(formula, ge, key);
+                    key = UpdateUALFormulaCacheWithNewElement(formula, ge, key);
                 else
                     UpdateUALCacheWithNewElement(ge, key);
 
