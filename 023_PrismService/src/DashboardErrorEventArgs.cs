@@ -14,6 +14,7 @@ namespace Prism.Service
       this.IsError = true;
       this.Name = eventName;
       this.ErrorMessage = errorMessage;
+      this.InternalErrorMessage = internalError;
     }
 
     [System.Xml.Serialization.XmlAttribute]

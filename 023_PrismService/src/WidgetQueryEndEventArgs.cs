@@ -31,8 +31,7 @@ namespace Prism.Service
     public class WidgetQueryErrorEventArgs : WidgetQueryEndEventArgs
     {
         /// <summary>
-        /// No data, selection or hash; internalError is not stored, so InternalErrorMessage stays
-        /// null.
+        /// No data, selection or hash; internalError is kept as InternalErrorMessage.
         /// </summary>
         public WidgetQueryErrorEventArgs(string eventName, string widgetdid, string widgetid, string errorMessage, string internalError)
             : base(eventName, widgetdid, widgetid, null, null, null)
@@ -40,6 +39,7 @@ namespace Prism.Service
             this.IsError = true;
             this.Name = eventName;
             this.ErrorMessage = errorMessage;
+            this.InternalErrorMessage = internalError;
         }
 
         [XmlAttribute]
