@@ -28,7 +28,7 @@ namespace Prism.Service
             // are.
             if (item == null || !item.Dimensionality.IsTimeDimension()) return;
 
-            DateTimeMaskFormat format;
+            DateTimeMaskFormat format = null;
 
             if (item.HasFormats)
             {
@@ -38,10 +38,11 @@ namespace Prism.Service
                 if (format != null && format.Mask != null) return;
             }
 
-            format = new DateTimeMaskFormat();
+            bool isNewFormat = format == null;
+            if (isNewFormat) format = new DateTimeMaskFormat();
             // The default mask follows the level type of the dimension's last level.
             format.Mask = DateTimeMask.CreateDefault(item.Dimensionality.LastLevel.LevelType);
-            item.Formats.Add(format);
+            if (isNewFormat) item.Formats.Add(format);
         }
     }
 }
