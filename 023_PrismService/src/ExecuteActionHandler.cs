@@ -48,11 +48,11 @@ namespace Prism.Service
             IServiceWidget widget;
             HandlerResult result;
 
-            // The handler returns early only when validation fails and the widget is also not an
-            // ActionDocument.
+            // The handler returns early when validation fails or the widget is not an
+            // ActionDocument, which has no action to run.
             if ((!RequestHandlerToolset.ValidateWidget(this, requestArguments, dashboard, "widgetdid", out widget, out result))
-                && (widget as ActionDocument == null))
-                return result;
+                || (widget as ActionDocument == null))
+                return result ?? HandlerResult.Abort(this, string.Format(HandlersAbortMessages.InvalidActionExecute_NullAction, widget.Title));
             
             ActionDocument widgetOfActionType = (ActionDocument)widget;
             if (widgetOfActionType.Action == null)
