@@ -65,6 +65,9 @@ namespace Prism.Service
 
 			if (reader.Name.Equals("Image"))
 			{
+				// Move from the element node to its text content.
+				reader.Read();
+
 				// Convert.FromBase64String throws FormatException on invalid base64.
 				byte[] bytes = Convert.FromBase64String(reader.Value);
 
