@@ -178,6 +178,10 @@ namespace Prism.StudioModel
                             Monitor.Exit(dsdoc.SyncRoot);
                     }
                 }
+                else
+                {
+                    CheckConnection(dsdoc);
+                }
                     
                 TryUpdateMetadata(dsdoc);
             }

@@ -181,6 +181,10 @@ namespace Prism.Service
                             System.Threading.Monitor.Exit(dsdoc.SyncRoot);
                     }
                 }
+                else
+                {
+                    CheckConnection(dsdoc);
+                }
                 // Runs whether or not a connection was just opened; the one-minute throttle bounds
                 // its cost. It takes SyncRoot again on its own after the lock above is released.
                 TryUpdateMetadata(dsdoc);
