@@ -310,8 +310,8 @@ namespace Prism.Service.UDD
 			using (var sreader = new StreamReader(stream))
 			using (CsvReader reader = new CsvReader(sreader, false, hdr.Delimiter))
 			{
-				// With ReplaceByNull, short rows give null fields, and those nulls break the
-				// ToLower calls below.
+				// With ReplaceByNull, short rows give null fields, and those nulls are stored as
+				// null column values below.
 				reader.MissingFieldAction = MissingFieldAction.ReplaceByNull;
 				reader.SkipEmptyLines = true;
 				reader.DefaultParseErrorAction = ParseErrorAction.AdvanceToNextLine;
@@ -342,7 +342,7 @@ namespace Prism.Service.UDD
 						{
 							// Values are lower-cased when stored, so column lookups return
 							// lower-case text.
-							values[column.Name.ToLower()] = cols[column.ColumnIndex].ToLower();
+							values[column.Name.ToLower()] = cols[column.ColumnIndex] == null ? null : cols[column.ColumnIndex].ToLower();
 						}
 						Index(keys, values);
 					}
