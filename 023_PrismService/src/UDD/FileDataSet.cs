@@ -303,8 +303,8 @@ namespace Prism.Service.UDD
 			string value = hdr.Value;
 			string[] keys;
 
-			// Only exported columns are indexed; Columns must be set, or this line throws.
-			DatasetColumnInfo[] columns = Header.Columns.Where(c => c.Export).ToArray();
+			// Only exported columns are indexed; a header with no Columns element indexes none.
+			DatasetColumnInfo[] columns = (Header.Columns ?? new DatasetColumnInfo[0]).Where(c => c.Export).ToArray();
 			
 			using (var stream = File.OpenRead(hdr.DataSetFile))
 			using (var sreader = new StreamReader(stream))

@@ -44,9 +44,12 @@ namespace Prism.Service.UDD
 			if (_colmap==null)
 			{
 				_colmap = new Dictionary<string, DatasetColumnInfo>();
-				// ToDictionary throws on two columns whose names are equal ignoring case, and on a
-				// null Columns when the header has no Columns element.
-				_colmap = Columns.ToDictionary(c => c.Name.ToLower());
+				// ToDictionary throws on two columns whose names are equal ignoring case; a header
+				// with no Columns element keeps the empty map.
+				if (Columns != null)
+				{
+					_colmap = Columns.ToDictionary(c => c.Name.ToLower());
+				}
 			}
 
 			DatasetColumnInfo column;
