@@ -43,6 +43,7 @@ namespace Prism.Service.UDD
 						datasets.Add(dataset);
 						continue;
 					}
+					continue;
 				}
 				//if panel is valid, and the header defines panels only
 				else if (!string.IsNullOrEmpty(panel) && dataset.Header.Panels!=null && dataset.Header.Panels.Any(p=>p.Equals(panel, System.StringComparison.OrdinalIgnoreCase)))
