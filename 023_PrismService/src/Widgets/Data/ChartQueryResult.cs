@@ -81,8 +81,7 @@ namespace Prism.Service.Widgets.Data
             {
                 string key;
                 // Returned DateTime values are keyed by their invariant tick count and nulls by
-                // "N\A". Input values are matched by ToString only, so an input DateTime matches
-                // only if its string equals the tick string.
+                // "N\A". Input DateTime values are keyed the same way before lookup.
                 if (s is DateTime)
                 {
                     key = ((DateTime)s).Ticks.ToString(Culture.Invariant);
@@ -103,7 +102,7 @@ namespace Prism.Service.Widgets.Data
             {
                 // A null input value always counts as missing, even when the returned data holds a
                 // null.
-                if (s != null && allDataMap.ContainsKey(s.ToString()))
+                if (s != null && allDataMap.ContainsKey(s is DateTime ? ((DateTime)s).Ticks.ToString(Culture.Invariant) : s.ToString()))
                 {
                     inc.Add(s);
                 }
@@ -142,8 +141,9 @@ namespace Prism.Service.Widgets.Data
             return Contains(dataItem, new object[] { data });
         }
         /// <summary>
-        /// Finds the panel for dataItem: the first "mixed" panel, or else the first panel whose
-        /// title equals the item caption, then returns its "dataItems".
+        /// Finds the panel for dataItem: the first "mixed" panel that lists the item's field, or
+        /// else the first panel whose title equals the item caption, then returns its "dataItems"
+        /// (for a mixed panel, the entry in each row at the item's field position).
         /// </summary>
         public override IEnumerable<object> GetData(SetItem dataItem)
         {
@@ -165,7 +165,8 @@ namespace Prism.Service.Widgets.Data
                 if (a.Get<string>("dataType") == "mixed")
                 {
                     var fields = ((System.Collections.IEnumerable)a["fields"]).OfType<string>();
-                    fields.ToArrayOptimized();
+                    mixedAxisIndex = fields.ToList().IndexOf(dataItem.Caption);
+                    if (mixedAxisIndex < 0) continue;
                     xyAxis = a;
 
                     break;
@@ -183,7 +184,7 @@ namespace Prism.Service.Widgets.Data
                 return Enumerable.Empty<object>();
             }
 
-            // mixedAxisIndex stays -1 throughout this method, so this projection is never applied.
+            // The projection applies only when a mixed panel lists the item's field.
             if (mixedAxisIndex > -1)
             {
                 required = required.Cast<object>().Select(item => (object)((dynamic)item)[mixedAxisIndex]);
