@@ -63,10 +63,10 @@ namespace Prism.Service.Widgets.Data
             column.SetFieldMetadataData(DynamicMetadataFactory.CreateDynamic(item, assignable, index));
 
             var udd = UDDManager.Get(item.Host != null ? item.Host.ID : null, item.Dimensionality.Caption);
-            var parentPanels = item.Host.GetParents();
+            var parentPanels = item.Host != null ? item.Host.GetParents() : null;
             // Only columns already added from parent panels become the context, so the order in
             // which AddColumn is called decides which columns can refine this column's UDD lookup.
-            var contextFilter = new List<DataTableResultColumnMetadata>(_items.Where(c => parentPanels.Contains(c.Item.Host)));
+            var contextFilter = new List<DataTableResultColumnMetadata>(_items.Where(c => parentPanels != null && parentPanels.Contains(c.Item.Host)));
 
             _items.Add(new DataTableResultColumnMetadata(index, item, udd, contextFilter));
             // Kept in step with _items by position; CreateCellValue reads it with ColumnIndex,
@@ -109,7 +109,7 @@ namespace Prism.Service.Widgets.Data
                     if (_rowValues.TryGetValue(ualRef.Name, out value))
                     {
                         result = value.Value;
-                        if (ualRef.DataType.IsNumeric() && result != null)
+                        if (ualRef.DataType.IsNumeric() && result != null && result != DBNull.Value)
                         {
                             result = Convert.ToDouble(value.Value);
                         }
