@@ -164,7 +164,9 @@ namespace Prism.Service.Widgets.Data
             {
                 return true;
             }
-            return q.Session != null;
+            // The result is ready once the session's rows have been loaded.
+            var session = q.Session as Session;
+            return session != null && session.Completed;
         }
 
         protected virtual void ApplyVisiblePanel(IIntelliQuery q, Query ualQuery, QuerySectionCollection targetQueryPanel,

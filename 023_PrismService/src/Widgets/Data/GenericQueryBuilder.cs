@@ -101,8 +101,9 @@ namespace Prism.Service.Widgets.Data
 			if (IsError)
 				return true;
 
-			// if the session is not null, the result is ready
-			return q.Session != null;
+			// the result is ready once the session's rows have been loaded
+			var session = q.Session as Session;
+			return session != null && session.Completed;
 		}
 
 		public override void Init(QueryBuilderAttribute attribute)
