@@ -4,7 +4,7 @@ using System.Configuration;
 namespace ValvaRo.Configuration
 {
     /// <summary>
-    /// Both getters return lower-cased text, so names compare without regard to case.
+    /// The Name getter returns lower-cased text, so names compare without regard to case.
     /// </summary>
     public sealed class ConnectionString : ConfigurationElement
     {
@@ -30,13 +30,13 @@ namespace ValvaRo.Configuration
         [ConfigurationProperty("connectionString")]
         public String connectionString
         {
-            // The whole connection string is lower-cased, values included.
+            // The connection string is returned as written, values included.
             get
             {
                 String s = (String)this["connectionString"];
                 if (s != null)
                 {
-                    return s.ToLower();
+                    return s;
                 }
                 return null;
             }
