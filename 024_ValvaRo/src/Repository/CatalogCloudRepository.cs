@@ -52,9 +52,10 @@ namespace ValvaRo.Repository
 
         public psm_ctlg_cloud GetCloudByName(string name)
         {
-            // A null name throws here. The comparison is written in C#, so whether it is really
-            // case-insensitive depends on the provider's translation and the database collation.
-            return ObjectContext.psm_ctlg_cloud.FirstOrDefault(c => name.Equals(c.name, StringComparison.OrdinalIgnoreCase));
+            // A null name throws here. Both sides are lower-cased, so the store compares the
+            // names without regard to case.
+            string lowerName = name.ToLower();
+            return ObjectContext.psm_ctlg_cloud.FirstOrDefault(c => c.name.ToLower() == lowerName);
         }
         public IEnumerable<psm_ctlg_cloud> GetEnumerable()
         {
