@@ -36,10 +36,10 @@ namespace ValvaRo.Repository {
         }
 
         /// <summary>
-        /// The query is deferred, and a null alias throws when it is enumerated.
+        /// The query is deferred, and a null alias matches no database when it is enumerated.
         /// </summary>
         public IEnumerable<psm_ctlg_database> GetDatabasesByAlias(string alias) {
-            return ObjectContext.psm_ctlg_database.Where(db => alias.Equals(db.alias, StringComparison.OrdinalIgnoreCase));
+            return ObjectContext.psm_ctlg_database.Where(db => db.alias.ToUpper() == alias.ToUpper());
         }
         #endregion
 
