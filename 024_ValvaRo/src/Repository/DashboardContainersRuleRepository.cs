@@ -52,7 +52,8 @@ namespace ValvaRo.Repository
 					// Reloads the authentication collection for each candidate user, one query per
 					// rule.
 					rule.psm_users.psm_users_authentication.Load();
-					if (rule.psm_users.psm_users_authentication.FirstOrDefault().user_name == Email)
+					var authentication = rule.psm_users.psm_users_authentication.FirstOrDefault();
+					if (authentication != null && authentication.user_name == Email)
 					{
 						return rule;
 					}
