@@ -49,7 +49,7 @@ namespace ValvaRo.Repository
 		public psm_data_context GetContext(string dsid, string uName)
 		{
 			return ObjectContext.psm_data_context.
-				Where(rdc => rdc.dsid == dsid && GetPreparedAuthentication(rdc.psm_users).psm_users_authentication.Any(rua => rua.user_name.Equals(uName, StringComparison.OrdinalIgnoreCase))).
+				Where(rdc => rdc.dsid == dsid && rdc.psm_users.psm_users_authentication.Any(rua => rua.user_name.ToLower() == uName.ToLower())).
 				FirstOrDefault();
 		}
 
