@@ -92,9 +92,9 @@ namespace ValvaRo.Repository
 
 		public static void Dispose(Type managerType)
 		{
-			// Returns early based on the Prism manager's connection only, whichever type is
-			// passed.
-			if (_prismManager == null || _prismManager.ObjectContext == null || _prismManager.ObjectContext.Connection == null || _prismManager.ObjectContext.Connection.State == ConnectionState.Closed)
+			// Returns early based on the Prism manager's connection for any type other than
+			// the Maestro manager.
+			if (managerType != typeof(MaestroObjectContextManager) && (_prismManager == null || _prismManager.ObjectContext == null || _prismManager.ObjectContext.Connection == null || _prismManager.ObjectContext.Connection.State == ConnectionState.Closed))
 			{
 				return;
 			}
@@ -107,7 +107,10 @@ namespace ValvaRo.Repository
 
 			if (managerType == typeof(MaestroObjectContextManager))
 			{
-				_maestroManager.ObjectContext.Connection.Close();
+				if (_maestroManager != null && _maestroManager.ObjectContext != null && _maestroManager.ObjectContext.Connection != null && _maestroManager.ObjectContext.Connection.State != ConnectionState.Closed)
+				{
+					_maestroManager.ObjectContext.Connection.Close();
+				}
 				return;
 			}
 
