@@ -11,7 +11,7 @@ namespace ValvaRo.Repository
 	public class RepositoryValidator<TManager> : BaseRepository<psm_app, TManager> where TManager : ObjectContextManager<PrismEntities>
 	{
 		/// <summary>
-		/// Returns true only if opening leaves the connection open. On failure, sourceMessage holds
+		/// Returns true only if the connection is open, opening it when needed. On failure, sourceMessage holds
 		/// the exception message, plus the inner message after ", ".
 		/// </summary>
 		public bool CheckRepositoryConnection(out string sourceMessage)
@@ -19,7 +19,8 @@ namespace ValvaRo.Repository
 			sourceMessage = string.Empty;
 			try
 			{
-				ObjectContext.Connection.Open();
+				if (ObjectContext.Connection.State != ConnectionState.Open)
+					ObjectContext.Connection.Open();
 				if (ObjectContext.Connection.State == ConnectionState.Open)
 					return true;
 			}
