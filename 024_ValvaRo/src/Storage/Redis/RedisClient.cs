@@ -575,9 +575,9 @@ namespace ValvaRo.Storage.Redis
 
 			// (basic parser)
 			var str = Encoding.UTF8.GetString(lines);
-			// INFO lines end in CRLF; splitting on '\n' alone leaves a trailing '\r' on each
-			// value.
-			foreach (var line in str.Split(new char[] { '\n' }))
+			// INFO lines end in CRLF; splitting on both '\r' and '\n' keeps a trailing '\r' out of
+			// each value.
+			foreach (var line in str.Split(new char[] { '\r', '\n' }))
 			{
 				var sep = line.IndexOf(':');
 				// Section headers and blank lines have no colon and are skipped.
