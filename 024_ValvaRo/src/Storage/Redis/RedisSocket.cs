@@ -298,14 +298,13 @@ namespace ValvaRo.Storage.Redis
 
       // A single Read may return fewer bytes than requested, so this loops until exactly arglen
       // bytes have arrived. A return below 1 means the stream ended mid-value.
-      do
+      while ( last < arglen )
       {
         if ( ( read = _bstream.Read( data, last, arglen - last ) ) < 1 )
           throw new ResponseException( "Invalid termination mid stream" );
 
         last += read;
       }
-      while ( last < arglen );
 
       // The bulk payload is followed by CR LF. Both bytes must be consumed here, or the next read
       // would start on that terminator instead of on the next reply's prefix.
