@@ -650,13 +650,12 @@ namespace ValvaRo.Storage
 
             if (typeof(T) == typeof(byte[]))
             {
-                // The ttl argument is dropped for byte arrays; this calls the two-argument Set, so
-                // the entry gets whatever expiry that overload applies.
-                Set(Strings.EncodeBytes(key), (byte[])d);
+                // Byte arrays are stored as they are, with the requested ttl passed through.
+                Set(Strings.EncodeBytes(key), (byte[])d, ttl);
                 return;
             }
 
-            // Dynamic objects are written as LZ4-compressed UTF JSON with no TTL argument, the
+            // Dynamic objects are written as LZ4-compressed UTF JSON with the requested ttl, the
             // same layout GetStringCompressed reads back in Get<T>. Changing either side alone
             // makes existing entries unreadable.
             if (typeof(T) == typeof(dobject))
@@ -666,7 +665,7 @@ namespace ValvaRo.Storage
                 if ((object)obj == null)
                     throw new NotImplementedException("only dynamic objects are supported");
 
-                Set(Strings.EncodeBytes(key), LZ4.Compress(Strings.EncodeBytes(obj.ToJson())));
+                Set(Strings.EncodeBytes(key), LZ4.Compress(Strings.EncodeBytes(obj.ToJson())), ttl);
                 return;
             }
 
