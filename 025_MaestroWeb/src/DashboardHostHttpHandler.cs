@@ -90,7 +90,15 @@ namespace Maestro.Web
 			// disposed in finally and never shared.
 			var dashboard = Prism.Service.DashboardManager.GetDashboard(Guid.NewGuid().ToString(), dashboardmodel.psmx, Prism.Web.AppServices.Http.Session.CurrentUser.UserName, false);
 
-			TryApplyScope(context, dashboardmodel, dashboard);
+			try
+			{
+				TryApplyScope(context, dashboardmodel, dashboard);
+			}
+			catch
+			{
+				dashboard.Dispose();
+				throw;
+			}
 			return new Tuple<IDashboardModel, PrismDashboard>(dashboardmodel, dashboard);
 		}
 
@@ -134,7 +142,7 @@ namespace Maestro.Web
 				// An anonymous user who gets a 401 or 403 is sent to login instead of being shown
 				// an error page.
 				if(Prism.Web.AppServices.Http.Session.CurrentUser.IsAnonymous)
-					if(ex.ErrorCode == 401 || ex.ErrorCode == 403)
+					if(ex.GetHttpCode() == 401 || ex.GetHttpCode() == 403)
 					{
 						context.RedirectToLogin(true);
 						return;
