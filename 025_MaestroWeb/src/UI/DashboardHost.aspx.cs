@@ -124,11 +124,11 @@ namespace Maestro.Web.UI
                         // 404, 403 and 401 each get a matching error resource; any other
                         // HttpException code and every non-HTTP exception fall back to the 500
                         // resource.
-                        if(httpexc.ErrorCode == 404) {
+                        if(httpexc.GetHttpCode() == 404) {
                             ClientApplication.WriteResource(writer, "error/404nobar");
-                        } else if(httpexc.ErrorCode == 403) {
+                        } else if(httpexc.GetHttpCode() == 403) {
                             ClientApplication.WriteResource(writer, "error/403nobar");
-                        } else if(httpexc.ErrorCode == 401) {
+                        } else if(httpexc.GetHttpCode() == 401) {
                             ClientApplication.WriteResource(writer, "error/401nobar");
                         } else {
                             ClientApplication.WriteResource(writer, "error/500nobar");
@@ -137,6 +137,7 @@ namespace Maestro.Web.UI
                         ClientApplication.WriteResource(writer, "error/500nobar");
                     }
                 }
+                HttpContext.Current.Response.End();
             }
         }
 
@@ -405,7 +406,7 @@ namespace Maestro.Web.UI
                 if(this.dock.ContentContainer.Controls.Count > 0 && this.dock.ContentContainer.Controls[0] is WidgetControlBase) {
                     if(WidgetModel.widgetType == "selector/rangepicker") {
                         var datepickerfinder = this.dock.ContentContainer.Controls[0] as RangeDatePicker;
-                        elementid = datepickerfinder.Widgets[0].ClientID + "," + datepickerfinder.Widgets[0].ClientID;
+                        elementid = datepickerfinder.Widgets[0].ClientID + "," + datepickerfinder.Widgets[1].ClientID;
                         var elementid2tmp = datepickerfinder.Widgets[1].UniqueID + "," + datepickerfinder.Widgets[1].UniqueID;
                     } else {
                         elementid = (this.dock.ContentContainer.Controls[0] as WidgetControlBase).Widget.ClientID;
@@ -455,10 +456,12 @@ namespace Maestro.Web.UI
 
             this.dock.Attributes.Add("containerClientObj", varContainerClientObj);
             this.dock.Attributes.Add("widgetInstanceId", WidgetModel.id.ToString());
-            // ContainerState.Top and Left are read here without a null check, even though
-            // InitLayout handles a null state.
-            this.dock.Attributes.Add("currentTop", ContainerState.Top.Value.ToString());
-            this.dock.Attributes.Add("currentLeft", ContainerState.Left.Value.ToString());
+            // ContainerState.Top and Left are written only when a state exists, as InitLayout
+            // also handles a null state.
+            if(ContainerState != null) {
+                this.dock.Attributes.Add("currentTop", ContainerState.Top.Value.ToString());
+                this.dock.Attributes.Add("currentLeft", ContainerState.Left.Value.ToString());
+            }
 
             Controls.Add(this.dock);
 
