@@ -427,7 +427,7 @@ namespace LanveRel.IntelliAppServices.Actions
 
             // A non-empty action element gives each child node to DeserializeNode until the
             // closing IntelliAction is reached.
-            if (!reader.IsEmptyElement)
+            if (!reader.IsEmptyElement || !reader.Name.Equals(_ActionNode))
             {
                 while (true)
                 {
