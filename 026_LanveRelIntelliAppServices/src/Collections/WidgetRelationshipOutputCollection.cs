@@ -33,7 +33,11 @@ namespace LanveRel.IntelliAppServices.Collections
       var widgets = new WidgetCollection(Count);
       for (int i = 0; i < Count; i++)
       {
-        widgets.Add(this[i].OutputWidget(env), this[i].Axis);
+        IWidget w = this[i].OutputWidget(env);
+        if (w != null)
+        {
+          widgets.Add(w, this[i].Axis);
+        }
       }
       return widgets;
     }
