@@ -302,7 +302,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
                     // the missing list.
                     ret = false;
                     if (o is IMember)
-                        ret = _members.Contains(((IMember)o).UniqueID);
+                        ret = _members != null && _members.Contains(((IMember)o).UniqueID);
                     if (ret)
                         intersectionObj.Add(o);
                     else
@@ -340,7 +340,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
                     // Only members are checked by unique id; the loop stops at the first one not
                     // found.
                     if (o is IMember)
-                        ret = _members.Contains(((IMember)o).UniqueID);
+                        ret = _members != null && _members.Contains(((IMember)o).UniqueID);
                     if (!ret)
                         break;
 
@@ -351,7 +351,7 @@ namespace LanveRel.IntelliAppServices.Data.Builders
             /// <param name="dataItem">Unused.</param>
             public override bool Contains(SetItem dataItem, object data)
             {
-                return data is IMember && _members.Contains(((IMember)data).UniqueID);
+                return data is IMember && _members != null && _members.Contains(((IMember)data).UniqueID);
             }
             #endregion
 
