@@ -196,13 +196,12 @@ namespace LanveRel.IntelliAppServices.Data.Builders
         }
 
         /// <summary>
-        /// Resets the error state through BeginQueryProcess and then builds the next query. That
-        /// means BuildNextQuery runs twice, and the first query built is thrown away.
+        /// Resets the error state and builds the next query through BeginQueryProcess, so
+        /// BuildNextQuery runs once.
         /// </summary>
         internal virtual Prism.Libraries.QuestionComposition.Data.IQuery RestartQueryProcess(IIntelliQuery q)
         {
-            this.BeginQueryProcess(q);
-            return this.BuildNextQuery(q);
+            return this.BeginQueryProcess(q);
         }
 
         protected internal virtual Prism.Libraries.QuestionComposition.Data.IQuery BeginQueryProcess(IIntelliQuery q)
