@@ -67,12 +67,12 @@ namespace LanveRel.IntelliAppServices.Data
         /// </summary>
         static bool Iterate_Append(DataSourceDocument dsdoc, IList<object> collection, Dimension d, bool includedims, bool includeaggs, bool counting, bool offsetting, int count, ref int skipped, ref int offset, ref int collected)
         {
-            if(offsetting)
+            if(offsetting && includedims)
             {
                 if(skipped < offset)
                 {
                     skipped++;
-                    return true;
+                    includedims = false;
                 }
             }
 
@@ -195,6 +195,11 @@ namespace LanveRel.IntelliAppServices.Data
 
                         foreach(Dimension d1 in collected1)
                         {
+                            if(counting && (collected == count))
+                            {
+                                break;
+                            }
+
                             if(Iterate_Append(dsdoc, results, d1, includedims, includeaggs, counting, offsetting, count, ref skipped, ref offset, ref collected) == false)
                             {
                                 cont = true;
@@ -297,9 +302,9 @@ namespace LanveRel.IntelliAppServices.Data
                 case DynamicUal.sortby.lastupdatetime:
                 case DynamicUal.sortby.createtime:
                     
-                    // SortedList rejects duplicate keys, so two matching data sources with the
-                    // same timestamp make Add throw.
-                    SortedList<long, dynamic> lresults = new SortedList<long, dynamic>();
+                    // Ordered by timestamp with a stable sort, so matching data sources with the
+                    // same timestamp keep their natural order.
+                    List<KeyValuePair<long, dynamic>> lresults = new List<KeyValuePair<long, dynamic>>();
 
                     foreach (DataSourceDocument dsdoc in im.Datasources)
                     {
@@ -309,17 +314,17 @@ namespace LanveRel.IntelliAppServices.Data
                         {
                             if (sortby == DynamicUal.sortby.createtime)
                             {
-                                lresults.Add(dsdoc.CreationDateTime, DynamicUalFactory.CreateDynamic(dsdoc));
+                                lresults.Add(new KeyValuePair<long, dynamic>(dsdoc.CreationDateTime, DynamicUalFactory.CreateDynamic(dsdoc)));
                             }
                             else
                             {
-                                lresults.Add(dsdoc.LastModified, DynamicUalFactory.CreateDynamic(dsdoc));
+                                lresults.Add(new KeyValuePair<long, dynamic>(dsdoc.LastModified, DynamicUalFactory.CreateDynamic(dsdoc)));
                             }
                         }
                     }
 
                     // Ascending order: oldest first.
-                    foreach(var kvp in lresults)
+                    foreach(var kvp in lresults.OrderBy(p => p.Key))
                     {
                         results.Add(kvp.Value);
                     }
@@ -329,8 +334,8 @@ namespace LanveRel.IntelliAppServices.Data
                 case DynamicUal.sortby.title:
 
                     // Keys use the default culture-sensitive comparer, and titles equal under it
-                    // make Add throw.
-                    SortedList<string, dynamic> sresults = new SortedList<string, dynamic>();
+                    // keep their natural order.
+                    List<KeyValuePair<string, dynamic>> sresults = new List<KeyValuePair<string, dynamic>>();
 
                     foreach (DataSourceDocument dsdoc in im.Datasources)
                     {
@@ -338,11 +343,11 @@ namespace LanveRel.IntelliAppServices.Data
                             dsdoc.Title.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ||
                             dsdoc.DID.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                         {
-                            sresults.Add(dsdoc.Title, DynamicUalFactory.CreateDynamic(dsdoc));
+                            sresults.Add(new KeyValuePair<string, dynamic>(dsdoc.Title, DynamicUalFactory.CreateDynamic(dsdoc)));
                         }
                     }
 
-                    foreach (var kvp in sresults)
+                    foreach (var kvp in sresults.OrderBy(p => p.Key, Comparer<string>.Default))
                     {
                         results.Add(kvp.Value);
                     }
