@@ -138,7 +138,11 @@ namespace LanveRel.IntelliAppServices.Data.Panels.Items
             // reported.
             reader.Read();
             _formats = XmlAble.Create( reader.ReadXElement(), ssid) as VisualFormats;
-            AttachToFormatsCollection();
+            if ( _formats != null)
+            {
+                AttachToFormatsCollection();
+                _formats.OfType<VisualFormat>().ForEach( f => RegisterFormat( f));
+            }
             reader.Read();
         }
 
