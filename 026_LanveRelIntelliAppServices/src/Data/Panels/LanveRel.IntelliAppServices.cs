@@ -245,10 +245,13 @@ namespace LanveRel.IntelliAppServices.Data.Panels
 
         /// <summary>
         /// The "nothing selected" state is marked with the current culture calendar's minimum
-        /// supported date in both range fields.
+        /// supported date in both range fields, or its maximum supported date when the minimum
+        /// equals the default DateTime that means "no range".
         /// </summary>
         protected override bool SelectNothingCore() {
             var mindate = Thread.CurrentThread.CurrentCulture.Calendar.MinSupportedDateTime;
+            if (mindate == new DateTime())
+                mindate = Thread.CurrentThread.CurrentCulture.Calendar.MaxSupportedDateTime;
             if (_explicit.Count == 0 && _rangeStart == mindate && _rangeEnd == mindate)
                 return false;
 
