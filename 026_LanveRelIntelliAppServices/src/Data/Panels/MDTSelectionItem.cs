@@ -86,12 +86,8 @@ namespace LanveRel.IntelliAppServices.Data.Panels
       if (field.IsDateTime)
       {
         long ticks;
-        // Ticks come first because the constructor stores dates that way, for example
-        // "630822816000000000".
-        if (long.TryParse(Name, System.Globalization.NumberStyles.Any, Culture.Invariant, out ticks))
-        {
-          return new DateTime(ticks);
-        }
+        // The mask format is tried first so numeric captions such as a year read as dates;
+        // the constructor also stores dates as ticks, for example "630822816000000000".
         DateTime result;
         if (DateTime.TryParseExact(Name, field.MaskFormatString,
           field.MaskFormatProvider,
@@ -99,6 +95,11 @@ namespace LanveRel.IntelliAppServices.Data.Panels
         {
           return result;
         }        
+        if (long.TryParse(Name, System.Globalization.NumberStyles.Any, Culture.Invariant, out ticks)
+          && ticks >= DateTime.MinValue.Ticks && ticks <= DateTime.MaxValue.Ticks)
+        {
+          return new DateTime(ticks);
+        }
       }
       else if (field.IsNumeric)
       {
