@@ -345,9 +345,8 @@ namespace LanveRel.IntelliAppServices.Data.Panels
         private bool SelectMembersCore(IList<IMemberExpression> members)
         {
             // A call that would leave the selection unchanged returns false so that no change
-            // event is raised. Once "all" is stored, an explicit member list is ignored here.
-            if (IsAllSelected ||
-                members.Count == _data.Count && members.All(m => _data.Contains(m.UniqueID)))
+            // event is raised. An explicit member list replaces a stored "all".
+            if (members.Count == _data.Count && members.All(m => _data.Contains(m.UniqueID)))
             {
                 return false;
             }
@@ -391,7 +390,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
                     _data != null &&
                     _data.Count > 0)
                 {
-                    ReplaceSelection(_data.Take(1), true, true, true);
+                    ReplaceSelection(_data.Take(1).ToList(), true, true, true);
                 }
             }
         }
