@@ -592,7 +592,7 @@ namespace LanveRel.IntelliAppServices.Data
       
       // Query building is for abacus connection
       var ds = InformationSourceManagerDocument.GetManager().GetDataSource(queriable.DataSourceDID);
-      bool isAbacus = ds.IsAbacus;
+      bool isAbacus = ds != null && ds.IsAbacus;
 
       bool isSelfAffecting = false;
       if (queriable is ISelectionWidget swidget)
@@ -1215,7 +1215,7 @@ namespace LanveRel.IntelliAppServices.Data
 
         current = (IContext)((IDocument)current).Parent;
       }
-      while (current != ((IDocument)current).Parent);
+      while (current != null && current != ((IDocument)current).Parent);
       
       return sets;
     }
