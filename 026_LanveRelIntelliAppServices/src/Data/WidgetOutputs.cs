@@ -141,9 +141,10 @@ namespace LanveRel.IntelliAppServices.Data {
             
             PrismNullArgumentException.VerifyNotNull( writer, "writer" );
 
-            // Only an empty root element is written: neither the registered outputs nor the AGB
-            // flag read by the reader constructor are saved.
+            // Only the root element and the AGB flag read by the reader constructor are written:
+            // the registered outputs are not saved.
             writer.WriteStartElement( XmlRoot );
+            writer.WriteAttributeString( XmlAffectGlobalBgAtt, _affectGlobalBackground ? "1" : "0" );
 
             writer.WriteEndElement();
         }
