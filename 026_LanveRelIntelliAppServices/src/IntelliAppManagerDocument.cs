@@ -388,6 +388,7 @@ namespace LanveRel.IntelliAppServices
 						// Dimensions are mapped onto the output's data source when it differs from
 						// the input's. Dimensions with no identical match are dropped, so fewer
 						// inputs may be removed than the input widget holds.
+						DimensionDictionary outputDims = inputDims;
 						if ( inputWidgetDB != outputWidgetDB )
 						{
 							IDimension outputDimension;
@@ -402,13 +403,12 @@ namespace LanveRel.IntelliAppServices
 								}
 							}
 							
-							// inputDims is replaced here, so later outputs in this loop start from
-							// the already mapped set rather than from the input widget's original
-							// selection dimensions.
-							inputDims = dims;
+							// Only this output's set is replaced here, so later outputs in this loop
+							// still start from the input widget's original selection dimensions.
+							outputDims = dims;
 						}
 
-						outputWidget.RemoveInputs( inputDims, currentRelation.Outputs[i].Axis );
+						outputWidget.RemoveInputs( outputDims, currentRelation.Outputs[i].Axis );
 
 						if ( queryOutputs )
 						{
