@@ -164,14 +164,8 @@ namespace LanveRel.IntelliAppServices
       Tuple<Set[],long> ustatus = null;
       if (!_cache.TryGetValue(dsd.DID, out ustatus) || ustatus.Item2 != dsd.LastModified)
       {
-        MemRef[] selectedItems = null;
-        // A provider failure leaves the references null, so an empty restriction is cached until
-        // the next modification.
-        try
-        {
-          selectedItems = ContextProvider.GetContext(dsd);
-        }
-        catch { }
+        // A provider failure propagates to the caller, so nothing is cached for it.
+        MemRef[] selectedItems = ContextProvider.GetContext(dsd);
         ustatus = new Tuple<Set[], long>(GenerateUal(dsd, selectedItems), dsd.LastModified);
         _cache[dsd.DID] = ustatus;
       }
