@@ -119,10 +119,10 @@ namespace LanveRel.IntelliAppServices.Parameters
 
         /// <summary>
         /// Returns null when the host rejects the data source, so callers drop it. For a
-        /// single-value parameter a check unchecks other checked siblings; the sibling list is
-        /// taken from this item's own Items, not from its parent.
+        /// single-value parameter a check unchecks other checked data sources under every
+        /// information source in items.
         /// </summary>
-        private IntelliMenuItem CreateDatasourceItem(IntelliParameter prm, DataSourceDocument dsdoc)
+        private IntelliMenuItem CreateDatasourceItem(PrismCustomContextMenuItems items, IntelliParameter prm, DataSourceDocument dsdoc)
         {
             IntelliValue item_value = new IntelliValue(prm.Environment, IntelliValueType.Datasource, dsdoc);
 
@@ -151,9 +151,9 @@ namespace LanveRel.IntelliAppServices.Parameters
                 {
                     if (!prm.IsMultiValue)
                     {
-                        IEnumerable<IntelliMenuItem> items = item.Items.OfType<IntelliMenuItem>().Where(c => c.Checked && c != item);
+                        IEnumerable<IntelliMenuItem> siblings = items.OfType<PrismContextMenuItem>().SelectMany(g => g.Items.OfType<IntelliMenuItem>()).Where(c => c.Checked && c != item);
 
-                        foreach (IntelliMenuItem i_item in items)
+                        foreach (IntelliMenuItem i_item in siblings)
                         {
                             i_item.Checked = false;
                         }
@@ -308,7 +308,7 @@ namespace LanveRel.IntelliAppServices.Parameters
 
                 foreach (DataSourceDocument ds_doc in source.Datasources)
                 {
-                    IntelliMenuItem item = CreateDatasourceItem(prm, ds_doc);
+                    IntelliMenuItem item = CreateDatasourceItem(items, prm, ds_doc);
 
                     if (item != null)
                     {
