@@ -95,6 +95,7 @@ namespace LanveRel.IntelliAppServices.Parameters
 
             // Dimension link and parameter name are shared with the source, not deep-copied.
             item._dlink = this._dlink;
+            item._dims = this._dims;
             item._isInvalid = this._isInvalid;
             item._param = this._param;
             item._restriction = this._restriction;
