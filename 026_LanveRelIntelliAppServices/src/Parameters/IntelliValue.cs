@@ -348,10 +348,10 @@ namespace LanveRel.IntelliAppServices.Parameters
                 AbstractReader.ReadToSt(reader, _XmlRoot, XmlNodeType.EndElement);
                 return;
             }
-            reader.Read();
-            // Assumes the first child carries measureType; an unknown number matches no case and
+            // Assumes the value element carries measureType; an unknown number matches no case and
             // _value stays null.
             IntelliMeasureType mt = (IntelliMeasureType)(byte)reader.GetAttribute("measureType").GetIntValue();
+            reader.Read();
             switch (mt)
             {
                 case IntelliMeasureType.Calculated:
@@ -751,11 +751,19 @@ namespace LanveRel.IntelliAppServices.Parameters
                     {
                         _value = (selection as DataSourceDocument).DID;
                     }
+                    else if (selection is string)
+                    {
+                        _value = (string)selection;
+                    }
                     break;
                 case IntelliValueType.IAnalyticalPanel:
                     if (selection is IAnalyticalPanel)
                     {
                         _value = (selection as IAnalyticalPanel).DID;
+                    }
+                    else if (selection is string)
+                    {
+                        _value = (string)selection;
                     }
                     break;
 
