@@ -91,10 +91,10 @@ namespace LanveRel.InformationSourceManager.DataFormatting
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
                     break;
                 case LevelTypes.Time_Hours:
-                    ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " hh";
+                    ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH";
                     break;
                 case LevelTypes.Time_Minutes:
-                    ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " hh:mm";
+                    ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH:mm";
                     break;
                 case LevelTypes.Time_Seconds:
                     ret.MaskString = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FullDateTimePattern;

@@ -17,10 +17,10 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
         public static string days { get { return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern; } }
         public const string daysOfWeek = "ddd d MMMM";
         /// <summary>
-        /// "hh" is the 12-hour hour, with no AM/PM marker.
+        /// "HH" is the 24-hour hour.
         /// </summary>
-        public static string hours { get { return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " hh"; } }
-        public static string minutes { get { return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " hh:mm"; } }
+        public static string hours { get { return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH"; } }
+        public static string minutes { get { return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH:mm"; } }
         public static string seconds { get { return CultureInfo.CurrentCulture.DateTimeFormat.FullDateTimePattern; } }
     }
 }
