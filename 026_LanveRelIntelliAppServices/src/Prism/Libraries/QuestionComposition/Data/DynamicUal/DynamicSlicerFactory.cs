@@ -67,8 +67,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
                 jaqlslicer["isPartial"] = true;
                 return jaqlslicer;
             }
-            jaqlmaker.Invoke(null, new object[] { context, ualslicer, jaqlslicer });
-            return jaqlslicer;
+            return (obj)jaqlmaker.Invoke(null, new object[] { context, ualslicer, jaqlslicer });
         }
 
         /// <summary>
