@@ -258,7 +258,7 @@ namespace LanveRel.IntelliAppServices.Query
         else
         {
           // The override is ignored here; the builder alone decides the query.
-          query = ((IWidgetV2)queriable).Data.QueryBuilder.BuildQuery();
+          query = widget2.Data.QueryBuilder.BuildQuery();
         }
       }
       else
