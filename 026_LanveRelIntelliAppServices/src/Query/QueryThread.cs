@@ -379,16 +379,17 @@ namespace LanveRel.IntelliAppServices.Query
             }
             else
             {
+                var workArgs = new DoWorkEventArgs(argument);
                 try
                 {
                     //so further underanalysis by user, the application will wait
-                    Work(_worker, new DoWorkEventArgs(argument));
+                    Work(_worker, workArgs);
                 }
                 finally
                 {
                     // In synchronous mode the completion handler runs even when Work throws, so
                     // the same reset or restart runs in both modes.
-                    Completed(_worker, new RunWorkerCompletedEventArgs(false, null, false));
+                    Completed(_worker, new RunWorkerCompletedEventArgs(workArgs.Result, null, false));
                 }
             }
         }
