@@ -79,8 +79,8 @@ namespace LanveRel.IntelliAppServices.Query
 		#region IIntell...
 
 		/// <summary>
-		/// Stores the thread in _qthread, which thread_ExecutionFinished later uses to unsubscribe,
-		/// so a second call before completion replaces the stored thread.
+		/// Stores the thread in _qthread; thread_ExecutionFinished unsubscribes from the thread
+		/// that finished, so a second call on another thread before completion is reported too.
 		/// </summary>
 		public virtual void RunQuery(QueryThread thread, bool async, bool isThreadSafe)
 		{
@@ -491,7 +491,8 @@ namespace LanveRel.IntelliAppServices.Query
 			// Detaching here makes each RunQuery call raise ExecutionFinished at most once per
 			// thread run, and lets a later RunQuery on another thread start with no leftover
 			// subscription.
-			_qthread.ExecutionFinished -= thread_ExecutionFinished;
+			QueryThread finished = sender as QueryThread;
+			(finished ?? _qthread).ExecutionFinished -= thread_ExecutionFinished;
             // The weak event field is null whenever no listener is attached, because the remove
             // accessor drops it once it becomes empty.
             if (_executionFinished != null)
