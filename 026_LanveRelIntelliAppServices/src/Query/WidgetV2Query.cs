@@ -80,8 +80,8 @@ namespace LanveRel.IntelliAppServices.Query
     {
       get
       {
-        // Returns the negation of the builder's IsEmpty.
-        return !WidgetV2.Data.QueryBuilder.IsEmpty;
+        // Returns the builder's IsEmpty.
+        return WidgetV2.Data.QueryBuilder.IsEmpty;
       }
     }
 
