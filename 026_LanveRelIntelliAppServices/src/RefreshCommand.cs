@@ -94,7 +94,7 @@ namespace LanveRel.IntelliAppServices
                 if (_sourcesConnectedSuccessfully)
                 {
                     // When RunSafe reports an exception it has already been caught and forwarded
-                    // to the top level, so this path returns without signalling completion.
+                    // to the top level, so this path only signals completion and returns.
                     if (!new ExceptionHandler(
                             string.Intern(String.Concat("Command.", GetType().Name)), // Switch-based labelling
                             true, // Catch exceptions
@@ -103,7 +103,11 @@ namespace LanveRel.IntelliAppServices
                     {
                         Executing(new CommandEventArgs(this));
                         ExecutionBody();
-                    })) return;
+                    }))
+                    {
+                        TriggerExecutionFinished();
+                        return;
+                    }
                 }
                 else
                 {
@@ -508,6 +512,8 @@ namespace LanveRel.IntelliAppServices
 
             if (continueExecution)
                 MoveToNextStep();
+            else
+                TriggerExecutionFinished();
         }
 
         public override void ExecutionBody()
