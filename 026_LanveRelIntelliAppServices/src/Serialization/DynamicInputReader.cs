@@ -66,6 +66,7 @@ namespace LanveRel.IntelliAppServices.Serialization {
 
             // Loops while the reader is below the Data element; each pass reads one SetEntry and
             // its set, then steps past the closing tag.
+            if (reader.IsEmptyElement) { reader.Read(); return; }
             int myDepth = reader.Depth;
             reader.Read();
             while (reader.Depth > myDepth) {
