@@ -86,13 +86,14 @@ namespace LanveRel.IntelliAppServices.Tools.Collections
 			}
 
 			DimensionDictionary dims = wgt.GetDimensions(PanelType.Selection);
-			// A selection widget over a single measure clears the whole index instead of filtering
-			// it, but leaves the regular and connected lists untouched.
+			// A selection widget over a single measure clears the whole index, including the
+			// regular list, instead of filtering it.
 			if(wgt is ISelectionWidget && dims.Count == 1 && dims[0].DimensionType == DimensionTypes.Measure)
 			{
 				_dimToWidgets.Clear();
 				_widgetToDims.Clear();
 				_multiDimWidgets.Clear();
+				_widgets.Clear();
 
 				return;
 			}
