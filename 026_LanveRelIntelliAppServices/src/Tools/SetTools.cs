@@ -239,14 +239,14 @@ namespace LanveRel.IntelliAppServices.Tools
             for (Int32 i = 0; i < set.Slicer.CalculationsAbove.Count; i++)
             {
                 CalculatedMember calc = set.Slicer.CalculationsAbove[i];
-                CalculatedMember newCalc = new CalculatedMember(calc.ParentLevel, calc.UniqueName, calc.Caption, set.Slicer, calc.AggregationType);
+                CalculatedMember newCalc = new CalculatedMember(calc.ParentLevel, calc.UniqueName, calc.Caption, slicer, calc.AggregationType);
                 slicer.CalculationsAbove.Add(newCalc);
             }
 
             for (Int32 i = 0; i < set.Slicer.CalculationsBelow.Count; i++)
             {
                 CalculatedMember calc = set.Slicer.CalculationsBelow[i];
-                CalculatedMember newCalc = new CalculatedMember(calc.ParentLevel, calc.UniqueName, calc.Caption, set.Slicer, calc.AggregationType);
+                CalculatedMember newCalc = new CalculatedMember(calc.ParentLevel, calc.UniqueName, calc.Caption, slicer, calc.AggregationType);
                 slicer.CalculationsBelow.Add(newCalc);
             }
 
