@@ -286,7 +286,7 @@ namespace LanveRel.IntelliAppServices
     public static void InsertBefore(SetItem s, Hierarchy h, bool refresh)
     {
       int index = s.Host.IndexOf(s);
-      s.Host.Insert(Math.Max(0, index - 1), h.Root.Set.DeepClone());
+      s.Host.Insert(Math.Max(0, index), h.Root.Set.DeepClone());
       if (refresh)
         s.Host.Host.Refresh(false, false, false);
     }
