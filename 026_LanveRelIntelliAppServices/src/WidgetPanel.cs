@@ -157,13 +157,15 @@ namespace LanveRel.IntelliAppServices
 
         public object Clone()
         {
-            // CanBeEmpty, AcceptOnlyTextual and IsSingleDimension are not copied, so the clone
-            // keeps the defaults from the constructor.
+            // All flags are copied, so the clone accepts the same content as the original.
             WidgetPanel clon = new WidgetPanel(this.Type);
 
             clon.AcceptMultiElements = this.oAcceptMultiElements;
             clon.UpdateMeasures = this.oUpdateMeasures;
             clon.IsTime = this.oIsTime;
+            clon.CanBeEmpty = this.oCanBeEmpty;
+            clon.AcceptOnlyTextual = this.oAcceptOnlyTextual;
+            clon.IsSingleDimension = this.IsSingleDimension;
             clon.HeaderCaption = this.oHeaderCaption;
 
             // This is a shallow copy: the list is new but the Set objects are shared. It throws if
