@@ -102,6 +102,7 @@ namespace LanveRel.IntelliAppServices.iMenu
           cmditem.IsChecked = _mvscopeModel.IsMeasuredValueScopeDefinedWithWidget(w);
           cmditem.IsCheckedChanged += HandleWidgetItemItemCheckChanged;
           cmditem.Tag = w;
+          Items.Add(cmditem);
         }
       }
 
