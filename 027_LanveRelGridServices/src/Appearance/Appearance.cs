@@ -1064,14 +1064,14 @@ namespace LanveRel.GridServices.Appearance
 			{
 				borders = new AdvancedBorder();
 			}
-			if(((format_a.Modifications | RangeFormatModification.Borders)==
+			if(((format_a.Modifications & RangeFormatModification.Borders)==
 				RangeFormatModification.Borders))
 			{
 				borders.Color = format_a.Style.Border.Color;
 				borders.Width = format_a.Style.Border.Width;
                 borders.DashStyle = format_a.Style.Border.DashStyle;
 			}
-            else if (((format_b.Modifications | RangeFormatModification.Borders) ==
+            else if (((format_b.Modifications & RangeFormatModification.Borders) ==
                 RangeFormatModification.Borders))
             {
                 borders.Color = format_b.Style.Border.Color;
@@ -1344,17 +1344,17 @@ namespace LanveRel.GridServices.Appearance
 
 		public IRangeFormat GetFormatForRange(IMatrixRange range, Point position)
 		{
-			// The tests compare the range with format types, so only a range object that is also a
-			// format takes one of these branches.
-			if(range is MemberRangeFormat)
+			// The tests compare the range with range types, and each type takes its own
+			// branch.
+			if(range is MemberRange)
 			{
 				return GetFormatForMemberRange(range as MemberRange, position);
 			} // Eo Member Range
-			else if(range is FieldRangeFormat)
+			else if(range is FieldRange)
 			{
 				return GetFormatForFieldRange(range as FieldRange, position);
 			} // Eo FieldRangeFormat
-			else if(range is ValueRangeFormat)
+			else if(range is ValueRange)
 			{
 				return GetFormatForValueRange(range as ValueRange, position, RangeFormatModification.Any);
 			} // Eo ValueRange
@@ -2190,9 +2190,9 @@ namespace LanveRel.GridServices.Appearance
 					if((format.Modifications & RangeFormatModification.FontSize)==RangeFormatModification.FontSize)
 					{
 						memberStyleInfo.FontSizeRank = finalRank;
-						// The font is cloned rather than taken from the format, so only the rank
-						// of the size changes, not the font itself.
-						memberStyleInfo.Font = memberStyleInfo.Font.Clone() as Font;
+						// The font is taken from the format, so its size applies along with the
+						// rank.
+						memberStyleInfo.Font = format.Style.TextFont;
 					}
 				} // Eo memberStyleInfo.FontNameRank
 				if(finalRank>memberStyleInfo.MaskRank)
@@ -2259,7 +2259,7 @@ namespace LanveRel.GridServices.Appearance
             Dictionary<string, StyleSizeInfo> hashSizeValues = new Dictionary<string, StyleSizeInfo>(this.report.Matrix.DimensionRanges.Count);
 
             // Entries are keyed by dimension UniqueID, so two ranges of one dimension share an
-            // entry, and a second Add with the same ID throws.
+            // entry, and a later range with the same ID replaces it.
             for (int i = 0; i < this.report.Matrix.DimensionRanges.Count; i++)
             {
                 lastDimension = (this.report.Matrix.DimensionRanges[i] as DimensionRange).Dimensionality;
@@ -2315,7 +2315,7 @@ namespace LanveRel.GridServices.Appearance
                 } // Eo formatKey
                 if (found)
                 {
-                    hashSizeValues.Add(lastDimension.UniqueID, dimStyle);
+                    hashSizeValues[lastDimension.UniqueID] = dimStyle;
                 }
             } // Eo dimension
             return hashSizeValues;
