@@ -103,8 +103,8 @@ namespace LanveRel.GridServices.Appearance
 
 		/// <summary>
 		/// Rebuilds the concrete subtype with a cloned style. The participating ranges are shared,
-		/// not copied. A subtype not listed here, such as LevelRangeFormat, leaves the clone null,
-		/// and the assignments after the chain then throw.
+		/// not copied. A subtype not listed here leaves the clone null, and the assignments after
+		/// the chain then throw.
 		/// </summary>
 		public virtual object Clone() 
 		{
@@ -158,6 +158,11 @@ namespace LanveRel.GridServices.Appearance
 			{
 				clonedFormat = new StripeSmartRangeFormat((this as StripeSmartRangeFormat).Appearance, style.Clone() as Style);
 				(clonedFormat as StripeSmartRangeFormat).IsDefaultFormat = this.IsDefaultFormat;
+			}
+			else if (this is LevelRangeFormat)
+			{
+				clonedFormat = new LevelRangeFormat(key, start, end, style.Clone() as Style);
+				(clonedFormat as LevelRangeFormat).IsDefaultFormat = this.IsDefaultFormat;
 			}
 			clonedFormat.Rank = this.Rank;
 			clonedFormat.Modifications = this.Modifications;
