@@ -20,6 +20,7 @@ namespace LanveRel.GridServices.Appearance
 		{
 			// A member range with no key falls back to KeyPrefix.
 			this.key = (memberRange.Key == null ? SpannedMemberRangeFormat.KeyPrefix : memberRange.Key);
+			this.rangeSelectionMode = selectionMode;
 		}
 
 		protected SpannedMemberRangeFormat(string key, RangeSelectionMode selectionMode)
