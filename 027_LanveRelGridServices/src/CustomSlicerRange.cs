@@ -58,9 +58,9 @@ namespace LanveRel.GridServices
 			{
 				this.topSlicerRange.Height = (int)querySection.Slicers[0].GetLevels().Count;
 			}
-			// With exactly two query section slicers the top range itself is the only entry in the
+			// With two or more query section slicers the top range itself is the first entry in the
 			// available list, so it counts toward the levels.
-			if (querySection.Slicers.Count - 1 == 1)
+			if (querySection.Slicers.Count > 1)
 			{
 				this.availableSlicerRanges.Add(this.topSlicerRange);
 			}
@@ -68,7 +68,7 @@ namespace LanveRel.GridServices
 			slicer.GetLevels();
 
 			// Now create the in-between slicer ranges.
-			for (int i = 0; i < querySection.Slicers.Count - 2; i++)
+			for (int i = 1; i < querySection.Slicers.Count - 1; i++)
 			{
 				SlicerRange newSRange = new SlicerRange(querySection.Slicers[i], this.dimensionRange);
 				newSRange.DefaultStyle = report.Styles["SLICERRANGE_DEFAULT_STYLE"];
@@ -262,13 +262,10 @@ namespace LanveRel.GridServices
 					if (existingSlicerRange.Equals(this.topSlicerRange))
 					{
 						topSlicerRange = null;
-						bottomSlicerRange.Dispose();
-						bottomSlicerRange = newSlicerRange;
 					}
 
-					// Sized for the ranges after index plus the old bottom; this holds one more
-					// entry than the loop below fills.
-					slicerRangesToDispose = new string[availableSlicerRanges.Count - index + 1];
+					// Sized for the ranges after index plus the old bottom.
+					slicerRangesToDispose = new string[availableSlicerRanges.Count - index];
 					int j = 0;
 					for (int i = index + 1; i < availableSlicerRanges.Count; i++)
 					{
@@ -501,11 +498,14 @@ namespace LanveRel.GridServices
 			{
 				index = this.availableSlicerRanges.IndexOf(calcRange.SlicerRange);
 			}
-			// Unlike AddNewCalculation, this has no check for position 0.
-			SlicerRange sr = this.availableSlicerRanges[index - 1];
-			for (int i = 0; i < sr.Children.Count; i++)
+			// As in AddNewCalculation, a range at position 0 has nothing before it to unlink.
+			if (index > 0)
 			{
-				(sr.Children[i] as MemberRange).Children.Remove(calcRange);
+				SlicerRange sr = this.availableSlicerRanges[index - 1];
+				for (int i = 0; i < sr.Children.Count; i++)
+				{
+					(sr.Children[i] as MemberRange).Children.Remove(calcRange);
+				}
 			}
 		}
 		/// <summary>
