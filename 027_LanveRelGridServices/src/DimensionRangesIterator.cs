@@ -216,7 +216,7 @@ namespace LanveRel.GridServices
 				int cnt = 1;
 				for (int i = 0; i < this.bucketCount.Length; i++)
 				{
-					cnt *= this.bucketCount[i];
+					cnt *= this.dimensionQueues[i].Count;
 				}
 				return cnt;
 			}
