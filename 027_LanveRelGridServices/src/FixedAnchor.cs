@@ -3,6 +3,6 @@ namespace LanveRel.GridServices
     public enum FixedAnchor
     {
         vertical = 0,
-        horizontal = 0
+        horizontal = 1
     }
 }
