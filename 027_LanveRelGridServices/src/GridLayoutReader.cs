@@ -44,7 +44,7 @@ namespace LanveRel.GridServices
         /// <summary>
         /// Collects the name attribute of consecutive Slicer elements after the next Slicers tag.
         /// The panel tag is not used. The first Read moves past the current node; if no Slicers tag
-        /// follows, the search does not end.
+        /// follows, the search stops at the end of the input and an empty list is returned.
         /// </summary>
         protected virtual ArrayList ReadSlicersNames(string panelTag, XmlTextReader reader)
         {
@@ -52,7 +52,7 @@ namespace LanveRel.GridServices
             reader.Read();
             // Get to the Slicers tag...
 
-            while (!reader.Name.Equals(SLICERS_TAG))
+            while (!reader.EOF && !reader.Name.Equals(SLICERS_TAG))
                 reader.Read();
 
             reader.Read();
