@@ -30,16 +30,16 @@ namespace LanveRel.GridServices
 
 			// Determine the direction
 			selRange = report.Matrix.FindRangeFromPosition(startingCell.Y, startingCell.X);
-			direction = selRange.Direction;
+			direction = selRange != null ? selRange.Direction : LayoutDirection.none;
 
 			// Go from the cell the user marked (startingCell) to the ending Cell (endingCell)
 			if (direction == LayoutDirection.vertical)
 			{
 				for (int j = startingCell.Y; j <= endingCell.Y; j++)
 				{
-					// The row stays fixed at startingCell.Y while j, bounded by Y values, is
-					// passed as the column.
-					tmpRange = report.Matrix.FindRangeFromPosition(startingCell.Y, j);
+					// The column stays fixed at startingCell.X while j, bounded by Y values, is
+					// passed as the row.
+					tmpRange = report.Matrix.FindRangeFromPosition(j, startingCell.X);
 					if (tmpRange != null)
 						selRangesList.Add(tmpRange);
 				}
