@@ -156,9 +156,8 @@ namespace LanveRel.GridServices
 		public GridTuple(MemberRange[] memberRanges, string valueSeperator) : this(memberRanges)
 		{
 			// The value string was already built with the default separator by the chained
-			// constructor. Assigning the field here does not rebuild it; only the property setter
-			// does.
-			this.valueSeperator = valueSeperator;
+			// constructor. Assigning through the property setter rebuilds it with this separator.
+			this.ValueSeperator = valueSeperator;
 		}		
 
 		#endregion
