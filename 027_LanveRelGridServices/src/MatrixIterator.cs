@@ -173,17 +173,16 @@ namespace LanveRel.GridServices
 		}
 
 		/// <summary>
-		/// This is the product of the strides, not of the queue lengths, so the last dimension's
-		/// length never enters it.
+		/// This is the product of the queue lengths, which is the number of combinations walked.
 		/// </summary>
 		public int Count
 		{
 			get
 			{
 				int aCount = 1;
-				foreach (int i in this.bucketCount)
+				foreach (Queue q in this.dimensionQueues)
 				{
-					aCount *= i;
+					aCount *= q.Count;
 				}
 				return aCount;
 			}
