@@ -552,6 +552,8 @@ namespace LanveRel.GridServices
         public DimensionRange(IDimension dimension)
             : base(dimension.Caption, dimension.UniqueName)
         {
+            this.dimension = dimension;
+
             if (dimension.ParentDataSource.ParentConnection.UalProviderName.Equals("MDX.MS"))
             {
                 this.dimensionType = DimensionRangeType.Symetric;
