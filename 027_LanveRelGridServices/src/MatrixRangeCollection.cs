@@ -358,8 +358,8 @@ namespace LanveRel.GridServices
 		}
 
 		/// <summary>
-		/// Removing forward by stored index shifts later positions, so when there are several equal
-		/// entries a later removal takes the wrong item.
+		/// Removes every equal entry by stored index, last index first, so the earlier positions
+		/// stay valid.
 		/// </summary>
 		public virtual void Remove(IMatrixRange range)
 		{
@@ -372,7 +372,7 @@ namespace LanveRel.GridServices
 					aux.Add(i);
 				}
 			}
-			for (int i = 0; i < aux.Count; i++)
+			for (int i = aux.Count - 1; i >= 0; i--)
 			{
 				this.list.RemoveAt(Convert.ToInt32(aux[i]));
 			}
@@ -393,7 +393,7 @@ namespace LanveRel.GridServices
 					aux.Add(i);
 				}
 			}
-			for (int i = 0; i < aux.Count; i++)
+			for (int i = aux.Count - 1; i >= 0; i--)
 			{
 				this.list.RemoveAt(Convert.ToInt32(aux[i]));
 			}
@@ -420,7 +420,7 @@ namespace LanveRel.GridServices
 							aux.Add(j);
 						}
 					}
-					for (int j = 0; j < aux.Count; j++)
+					for (int j = aux.Count - 1; j >= 0; j--)
 					{
 						this.list.RemoveAt(Convert.ToInt32(aux[j]));
 					}
@@ -442,7 +442,7 @@ namespace LanveRel.GridServices
 					aux.Add(i);
 				}
 			}
-			for (int i = 0; i < aux.Count; i++)
+			for (int i = aux.Count - 1; i >= 0; i--)
 			{
 				this.list.RemoveAt(Convert.ToInt32(aux[i]));
 			}
@@ -477,15 +477,18 @@ namespace LanveRel.GridServices
 		}
 
 		/// <summary>
-		/// Built lazily from the member ranges. Because it is only rebuilt when null or empty,
-		/// later changes to the list are not reflected once it has been built.
+		/// Built lazily from the member ranges. It is rebuilt when null or empty, or after the
+		/// list has changed.
 		/// </summary>
 		public DimensionRangeCollection DimensionRanges
 		{
 			get
 			{
-				if (this.dRanges == null || this.dRanges.Count == 0)
+				if (this.contentChanged || this.dRanges == null || this.dRanges.Count == 0)
 				{
+					this.contentChanged = false;
+					this.dRanges = null;
+					this.lRanges = null;
 					this.UpdateDimensionAndLevelCollections();
 				}
 				return dRanges;
@@ -496,8 +499,11 @@ namespace LanveRel.GridServices
 		{
 			get
 			{
-				if (this.lRanges == null || this.lRanges.Count == 0)
+				if (this.contentChanged || this.lRanges == null || this.lRanges.Count == 0)
 				{
+					this.contentChanged = false;
+					this.dRanges = null;
+					this.lRanges = null;
 					this.UpdateDimensionAndLevelCollections();
 				}
 				return lRanges;
