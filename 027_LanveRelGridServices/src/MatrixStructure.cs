@@ -18,8 +18,8 @@ namespace LanveRel.GridServices
 		private IDimension firstColDimension, firstRowDimension;
 
 		/// <summary>
-		/// The full constructor never assigns indexedRecords or values, so both stay empty and
-		/// reportLayout stays Pivot.
+		/// The full constructor assigns indexedRecords, values and reportLayout; otherwise both
+		/// lists stay empty and reportLayout stays Pivot.
 		/// </summary>
 		private List<IMember[]> indexedRecords = new List<IMember[]>();
 		private List<double> values = new List<double>();
@@ -61,6 +61,9 @@ namespace LanveRel.GridServices
 				dRangesTable.Add(dRanges[i].Dimensionality.UniqueName, dRanges[i]);
 			}
 
+			this.reportLayout = reportLayout;
+			this.indexedRecords = indexedRecords;
+			this.values = values;
 			this.isEmpty = isEmpty;
 		}
 
