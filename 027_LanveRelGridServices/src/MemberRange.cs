@@ -121,12 +121,13 @@ namespace LanveRel.GridServices
             {
                 if (this.Direction == LayoutDirection.vertical)
                 {
-                    // Returns true when the style equals the default for its direction; any
+                    // Returns true when the current style differs from the default for its
+                    // direction; a range with no current style yet has not been restyled. Any
                     // direction other than vertical or horizontal counts as modified.
-                    return this.Equals(StylesFactory.GetDefaultVerticalMemberRangeStyle());
+                    return this.CurrentStyle != null && !this.CurrentStyle.Equals(StylesFactory.GetDefaultVerticalMemberRangeStyle());
                 }
                 else if (this.Direction == LayoutDirection.horizontal)
-                    return this.Equals(StylesFactory.GetDefaultHorizontalMemberRangeStyle());
+                    return this.CurrentStyle != null && !this.CurrentStyle.Equals(StylesFactory.GetDefaultHorizontalMemberRangeStyle());
 
                 return true;
             }
