@@ -28,7 +28,7 @@ namespace LanveRel.GridServices
             }
             else
             {
-                this.height = panel.EmptyWidth;
+                this.height = panel.EmptyHeight;
                 this.size = panel.EmptyHeight;
             }
         }
@@ -45,7 +45,7 @@ namespace LanveRel.GridServices
             }
             else
             {
-                this.height = panel.EmptyWidth;
+                this.height = panel.EmptyHeight;
                 this.size = panel.EmptyHeight;
             }
         }
