@@ -175,9 +175,9 @@ namespace LanveRel.GridServices
        _style = new DefaultStyle(CALCULATIONRANGE_SELECT_STYLE);
        _style.Behavior = Style.StyleBehavior.highlight;
        // Alpha 60 out of 255 is about 24% opacity. The highlight colour is drawn as a light tint,
-       // and the cell text stays readable in black or white.
+       // and the cell text stays readable in black.
        _style.BackColor = Color.FromArgb(60, /* the alpha channel in the color table is ignored */ Color.FromKnownColor(KnownColor.Highlight) );
-       _style.ForeColor = SystemColors.HighlightText;
+       _style.ForeColor = Color.Black;
        _style.Border.Color = Color.Gray;
        _style.Border.Width = 1;       
        _style.TextAlignment = ContentAlignment.TopLeft;
