@@ -76,6 +76,8 @@ namespace LanveRel.GridServices
 				return GetInstance().BackColor;
 			if (modification == RangeFormatModification.Alignment)
 				return GetInstance().Alignment;
+			if (modification == RangeFormatModification.Borders)
+				return GetInstance().Borders;
 			if (modification == RangeFormatModification.Mask)
 				return GetInstance().Mask;
 			if (modification == RangeFormatModification.Grouping)
