@@ -97,9 +97,9 @@ namespace LanveRel.GridServices
 				// The potential children cache is dropped only when the appearance records a
 				// PotentialChildren change for this key. Otherwise a collapsed member would keep
 				// stale children for the next expand.
-				if (appearance.ModifiedMemberRanges.ContainsKey(mRange.Key))
-					if (appearance.CheckAndRemove(mRange.Key, MemberRangeChange.PotentialChildren))
-						mRange.PotentialChildren = null;
+				if (appearance.ModifiedMemberRanges.ContainsKey((mRange.Children[k] as MemberRange).Key))
+					if (appearance.CheckAndRemove((mRange.Children[k] as MemberRange).Key, MemberRangeChange.PotentialChildren))
+						(mRange.Children[k] as MemberRange).PotentialChildren = null;
 			}
 
 			if (mRange.SlicerRange.Children.ContainsKey(mRange.Key))
@@ -423,6 +423,7 @@ namespace LanveRel.GridServices
 				slicerRange2.ClearCells(true);
 				slicerRange2.Dispose();
 				dimensionRange.Dispose();
+				matrix.DimensionRanges.Remove(dimensionRange);
 				
 				if (matrix.SlicerRanges.Contains(slicerRange2.Key))
 					matrix.SlicerRanges.Remove(slicerRange2.Key); 
