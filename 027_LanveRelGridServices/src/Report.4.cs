@@ -716,7 +716,10 @@ namespace LanveRel.GridServices
         /// <param name="dragData"> See <see cref="DragData"/>.</param>
         public void InitiateDragDrop(System.Drawing.Point point, CellPositions cellPosition, Prism.Runtime.Common.DragAndDrop.DragData dragData)
         {
-            IsDropAllowed(point, cellPosition, dragData);
+            if (!IsDropAllowed(point, cellPosition, dragData))
+            {
+                return;
+            }
 
             // The same redirection rules as in IsDropAllowed decide which range is passed to the
             // drop handler.
@@ -747,19 +750,19 @@ namespace LanveRel.GridServices
                         range = ((DimensionRange)matrix.DimensionRanges[d]).SlicerRanges[0].Children[0] as MemberRange;
                         break;
                     }
+                }
 
-                    // When the current dimension range misses, the search falls back to the
-                    // nearest panel cell, which also overwrites point for the argument build
-                    // below.
-                    if (range == null)
+                // When no dimension range contains the point, the search falls back to the
+                // nearest panel cell, which also overwrites point for the argument build
+                // below.
+                if (range == null)
+                {
+                    //Second, look through the panel ranges, to find the existing dimension
+                    PanelRange pr = matrix.FindNearestPanelRangeFromPosition(point.Y, point.X, cellPosition, out point);
+                    if (pr != null && point.X != -1)
                     {
-                        //Second, look through the panel ranges, to find the existing dimension
-                        PanelRange pr = matrix.FindNearestPanelRangeFromPosition(point.Y, point.X, cellPosition, out point);
-                        if (pr != null && point.X != -1)
-                        {
-                            range = matrix.FindRangeFromPosition(point.Y, point.X);
-                            cellPosition = InverseCellPosition(cellPosition, pr.Direction);
-                        }
+                        range = matrix.FindRangeFromPosition(point.Y, point.X);
+                        cellPosition = InverseCellPosition(cellPosition, pr.Direction);
                     }
                 }
             }
