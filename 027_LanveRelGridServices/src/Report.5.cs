@@ -148,8 +148,11 @@ namespace LanveRel.GridServices
 									}
 
 									//handle the last culumn
-									p = new Point(sectionDimensions.X, memberRange.LevelRange.FieldRange.Position + 1);
-									c.DisplayedTextPosition = p;
+									if (memberRange.LevelRange != null && memberRange.LevelRange.FieldRange != null)
+									{
+										p = new Point(sectionDimensions.X, memberRange.LevelRange.FieldRange.Position + 1);
+										c.DisplayedTextPosition = p;
+									}
 								}
 							}
 							#endregion
@@ -587,7 +590,7 @@ namespace LanveRel.GridServices
 			#endregion
 			#region Now we create a matrix of values in the report matching the hierarchy of the record that sent us values...
 			// Headers are updated for empty values as well unless the matrix ignores them.
-			if (matrix.Values[valueIndex] != null || !matrix.IgnoreEmptyValues)
+			if ((matrix.Values.Length > 0 && matrix.Values[valueIndex] != null) || !matrix.IgnoreEmptyValues)
 			{
 				#region We manage the current section...
 				string s = null;
