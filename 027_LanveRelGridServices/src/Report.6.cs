@@ -458,14 +458,14 @@ namespace LanveRel.GridServices
                         
                         
                         // The pivot record buffer holds only the row part, firstDimensionInCol
-                        // members long. If no column dimension was matched this would be -1 and
-                        // the allocation would throw.
+                        // members long. If no column dimension was matched it holds the whole
+                        // record.
                         if (lastRecord == null)
                         {
                             if (reader.ForegroundMembers.Length > 0)
                             {
                                 if (lastRecord == null)
-                                    lastRecord = new IMember[firstDimensionInCol];
+                                    lastRecord = new IMember[firstDimensionInCol > -1 ? firstDimensionInCol : reader.ForegroundMembers.Length];
                             }
                             else
                             {
@@ -585,14 +585,16 @@ namespace LanveRel.GridServices
                         }
                         matrix.IndexedRecords.Add((reader.ForegroundMembers.Clone() as IMember[]));
                         r = CreateValueRangeForMerge(reader.Value);
-                        // Without a column split, Values is reallocated on every record with only
-                        // the newest slot filled, so earlier entries are dropped. Pivot values go
-                        // to intermediateValuesList and are placed after the padding records.
+                        // Without a column split, Values grows to fit each record and keeps the
+                        // earlier entries. Pivot values go to intermediateValuesList and are
+                        // placed after the padding records.
                         if (firstDimensionInCol == -1 || !hasRows)
                         {
-                            matrix.Values = new ValueRange[count + 1];
-
-                            matrix.Values[count] = r;
+                            ValueRange[] grownValues = new ValueRange[count + 1];
+                            if (matrix.Values != null)
+                                Array.Copy(matrix.Values, grownValues, Math.Min(matrix.Values.Length, count));
+                            grownValues[count] = r;
+                            matrix.Values = grownValues;
                         }
                         else
                         {
@@ -612,13 +614,12 @@ namespace LanveRel.GridServices
                         }
                         else
                         {
-                            // Only the comparison at the last position survives the loop. A new
-                            // row is counted when the final row-part member differs from the
+                            // A new row is counted when any row-part member differs from the
                             // previous record.
-                            bool tempCond = false;
+                            bool tempCond = true;
                             for (int i = 0; i < lastRecord.Length; i++)
                             {
-                                tempCond = (lastRecord[i].UniqueName == reader.ForegroundMembers[i].UniqueName);
+                                tempCond &= (lastRecord[i].UniqueName == reader.ForegroundMembers[i].UniqueName);
                                 lastRecord[i] = reader.ForegroundMembers[i];
                             }
                             if (!tempCond)
@@ -785,8 +786,8 @@ namespace LanveRel.GridServices
 
             int totalRows=-1;
 
-            // totalRows ends up 1, so the values array has a single slot. A second value in read
-            // order, or an iterator index above 0, falls outside it.
+            // totalRows ends up 1, so the values array starts with a single slot and grows as
+            // values are placed.
             totalRows*=-1;
 
             ValueRange range=null;
@@ -817,6 +818,8 @@ namespace LanveRel.GridServices
                     string val=iterator.CurrentRecordString;
                     if(slicerOrdinalMemberMapping.ContainsKey(val))
                     {
+                        if(iterator.CurrentIndex >= values.Length)
+                            Array.Resize(ref values, iterator.CurrentIndex + 1);
                         values[iterator.CurrentIndex]=slicerOrdinalMemberMapping[val] as ValueRange;
                     }
                 }
@@ -828,6 +831,8 @@ namespace LanveRel.GridServices
                 while(reader.Read())
                 {
                     valuesCount ++;
+                    if(valuesCount >= values.Length)
+                        Array.Resize(ref values, valuesCount + 1);
                     StringBuilder builder=new StringBuilder();
                     for(int i=0; i < reader.ForegroundMembers.Length; i++)
                     {
