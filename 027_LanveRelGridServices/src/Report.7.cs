@@ -438,6 +438,8 @@ namespace LanveRel.GridServices
 					break;
 				}
 			}
+			if (cal == null)
+				return null;
 			//remove the total calc
 			if (isTotalAbove)
 			{
