@@ -597,8 +597,12 @@ namespace LanveRel.GridServices
 
                 for (int j = 0; j < backgroundSets.Length; j++)
                 {
-                    // Every background slicer is put into the new query's scope and into
+                    // Every non-null background slicer is put into the new query's scope and into
                     // BackgoundSets.
+                    if (backgroundSets[j] == null)
+                    {
+                        continue;
+                    }
                     newQuery.Scope.Add(backgroundSets[j].Slicer);
                     matrix.BackgoundSets.Add(backgroundSets[j]);
                 }
