@@ -323,8 +323,9 @@ namespace LanveRel.GridServices
 					this.query.UpdateBackground(backgroundSets);
 					for (int i = 0; i < backgroundSets.Length; i++)
 					{
-						// This loop has no null check, so a null entry in backgroundSets would
-						// throw here even though the loop above skips nulls.
+						// Null entries are skipped, as in the loop above.
+						if (backgroundSets[i] == null)
+							continue;
 						query.Scope.Add(backgroundSets[i].Slicer);
 						this.matrix.BackgoundSets.Add(backgroundSets[i]);
 					}

@@ -305,8 +305,8 @@ namespace LanveRel.GridServices
             if (backgroundSets != null && backgroundSets.Length > 0)
             {
                 // Background sets replace the matrix's current ones rather than adding to them.
-                // Member-list background sets are left out of matrix.Sets, but all of them still
-                // go into the query scope.
+                // Member-list background sets are left out of matrix.Sets, but all non-null ones
+                // still go into the query scope.
                 this.matrix.BackgoundSets.Clear();
 
                 for (int i = 0; i < backgroundSets.Length; i++)
@@ -317,6 +317,8 @@ namespace LanveRel.GridServices
 
                 for (int i = 0; i < backgroundSets.Length; i++)
                 {
+                    if (backgroundSets[i] == null)
+                        continue;
                     dataQuery.Scope.Add(backgroundSets[i].Slicer);
                     this.matrix.BackgoundSets.Add(backgroundSets[i]);
                 }
@@ -402,8 +404,8 @@ namespace LanveRel.GridServices
             }                        
 
             // The background is set again after the layout restart, because Clean() cleared what
-            // was set before the query ran. Null entries are skipped here, but the earlier scope
-            // loop does not skip them.
+            // was set before the query ran. Null entries are skipped here, as in the earlier scope
+            // loop.
             if (backgroundSets != null && backgroundSets.Length > 0)
             {
                 this.matrix.RefreshRanges();                

@@ -235,8 +235,8 @@ namespace LanveRel.GridServices
 
         /// <summary>
         /// An empty array leaves the scope as it was. Otherwise the scope is replaced by the sets'
-        /// slicers in array order. If there is no query yet, one is created on the first set's data
-        /// source.
+        /// non-null slicers in array order. If there is no query yet, one is created on the first
+        /// set's data source.
         /// </summary>
         public void UpdateBackground(Prism.Libraries.QuestionComposition.Data.Sets.Set[] backgroundSets)
         {
@@ -250,7 +250,8 @@ namespace LanveRel.GridServices
                 ualQuery.Scope.Clear();
                 for (int i = 0; i < backgroundSets.Length; i++)
                 {
-                    ualQuery.Scope.Add(backgroundSets[i].Slicer);
+                    if (backgroundSets[i] != null)
+                        ualQuery.Scope.Add(backgroundSets[i].Slicer);
                 }
             }
         }
