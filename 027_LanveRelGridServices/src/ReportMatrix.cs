@@ -219,7 +219,12 @@ namespace LanveRel.GridServices
 
         public bool CheckAndRemoveMemberRange(MemberRange mRange)
         {
-            return report.Matrix.CheckAndRemoveMemberRange(mRange);
+            if (modifiedMemberRanges != null && modifiedMemberRanges.ContainsKey(mRange.Key))
+            {
+                modifiedMemberRanges.Remove(mRange.Key);
+                return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -2448,7 +2453,7 @@ namespace LanveRel.GridServices
                     for (int i = vRect.Location.X; i < vRect.Right; i++)
                     {
                         range = FindRangeFromPosition(row, i);
-                        if (!matrixRanges.ContainsKey(range.Key))
+                        if (range != null && !matrixRanges.ContainsKey(range.Key))
                         {
                             matrixRanges.Add(range);
                         }
@@ -2481,6 +2486,10 @@ namespace LanveRel.GridServices
                             break;
                         }
                         range = FindRangeFromPosition(i, column);
+                        if (!(range is MemberRange))
+                        {
+                            continue;
+                        }
                         if ((range as MemberRange).SlicerRange.DimensionRange.Dimensionality.Equals(startingDimension))
                         {
                             found = true;
@@ -2520,6 +2529,10 @@ namespace LanveRel.GridServices
                     for (int i = hRect.Location.Y + 1; i < hRect.Bottom; i++)
                     {
                         range = FindRangeFromPosition(i, column);
+                        if (!(range is MemberRange))
+                        {
+                            continue;
+                        }
                         if ((range as MemberRange).SlicerRange.DimensionRange.Dimensionality.Equals(startingDimension))
                         {
                             found = true;
