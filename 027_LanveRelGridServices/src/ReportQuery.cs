@@ -404,12 +404,13 @@ namespace LanveRel.GridServices
                     nextSlicer.InputParameter.Assign(assignables);
                     this.slicerContainer.Replace(newSlicer, oldSlicer);
                 }
-                else if (newSlicerLevelOrdinal < oldSlicerLevelOrdinal)
+                else
                 {
                     for (int i = index + 1; i < existingQSection.Slicers.Count; i++)
                     {
                         this.slicerContainer.Remove(existingQSection.Slicers[i]);
                     }
+                    this.slicerContainer.Replace(newSlicer, oldSlicer);
                 }
             }
 
