@@ -139,6 +139,8 @@ namespace LanveRel.GridServices
             // dimension.
             if (field is DimensionFieldRange)
                 dimTable.Remove((field as DimensionFieldRange).Dimensionality.UniqueName);
+
+            ReCalculatePositions();
 		}
 
         public void ClearCells() 
@@ -155,6 +157,7 @@ namespace LanveRel.GridServices
 			table.Clear();
 			list.Clear();
             dimTable.Clear();
+            orderTable.Clear();
 		}
 
         /// <summary>
