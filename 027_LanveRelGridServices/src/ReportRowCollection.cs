@@ -20,16 +20,13 @@ namespace LanveRel.GridServices
         }
 
         /// <summary>
-        /// The count is cached after the first nonzero result and is never reset, so later changes
-        /// to visibility or rows are not reflected; a zero result is recomputed each call.
+        /// The count is recomputed on each call, so changes to visibility or rows are reflected;
+        /// the last result is kept in countAvailableFields.
         /// </summary>
         public int CountVisibleFields 
         {
             get
             {
-                if (countAvailableFields > 0)
-                    return countAvailableFields;
-
                 int countVisibleFields = 0;
                 ReportRow row = null;
 
@@ -53,7 +50,7 @@ namespace LanveRel.GridServices
             get
             {
                 // Cached after the first call, including a result of 0; HideHeaders, ShowHeaders,
-                // Add and Remove do not reset it.
+                // Add, Remove and Clear reset it.
                 if (this.countVisibleRows != -1)
                     return this.countVisibleRows;
 
@@ -93,6 +90,7 @@ namespace LanveRel.GridServices
         
         public void HideHeaders() 
         {
+            countVisibleRows = -1;
             for (int i = 0; i < list.Count; i++) 
             {
                 list[i].Visible = false;
@@ -101,6 +99,7 @@ namespace LanveRel.GridServices
 
         public void ShowHeaders() 
         {
+            countVisibleRows = -1;
             for (int i = 0; i < list.Count; i++) 
             {
                 list[i].Visible = true;
@@ -115,6 +114,7 @@ namespace LanveRel.GridServices
 		public void Add(ReportRow row)
 		{
 			list.Add(row);
+            countVisibleRows = -1;
             // Rows with a null or empty key are only reachable by index; a duplicate key throws
             // after the row is already in the list.
             if (row.Key != null && row.Key.Length > 0)
@@ -124,6 +124,7 @@ namespace LanveRel.GridServices
 		public void Remove(ReportRow row)
 		{
 			list.Remove(row);
+            countVisibleRows = -1;
             if (row.Key != null && row.Key.Length > 0)
                 table.Remove(row.Key);
         }
@@ -141,6 +142,7 @@ namespace LanveRel.GridServices
 		{
 			list.Clear();
             table.Clear();
+            countVisibleRows = -1;
 		}
 	}
 }
