@@ -514,7 +514,7 @@ namespace LanveRel.GridServices
 					{
 						// A range stays open only while the member's unique name matches the name
 						// stored for this slicer.
-						this.newMemberRangeInRecord[j1] = !((IMetadataElement)this.currentRangeInSlicer[j1].Member).UniqueName.Equals(((IMetadataElement)mRange.Member).UniqueName);
+						this.newMemberRangeInRecord[j1] = mRange == null || !((IMetadataElement)this.currentRangeInSlicer[j1].Member).UniqueName.Equals(((IMetadataElement)mRange.Member).UniqueName);
 						requestedNewMemberRange = this.newMemberRangeInRecord[j1];
 					}
                 }
