@@ -77,7 +77,7 @@ namespace LanveRel.GridServices.Serialization
                                     if(matrix.ExpandableMemberRangeCollections.ContainsKey(mRange.SlicerRange.DimensionRange.Dimensionality.UniqueName))
                                     {
                                         MemberRangeCollection mColl 
-                                            = matrix.ExpandableMemberRangeCollections[mRange.Member.ParentDimension.UniqueName] as MemberRangeCollection;
+                                            = matrix.ExpandableMemberRangeCollections[mRange.SlicerRange.DimensionRange.Dimensionality.UniqueName] as MemberRangeCollection;
 
                                         if(! mColl.ContainsKey(mRange.Member.UniqueName))
                                             mColl.Add(mRange);
