@@ -116,9 +116,8 @@ namespace LanveRel.GridServices.Serialization
 			if (mRange.Children.Count > 0)
 			{						
 				xtw.WriteStartElement("Keys");						
-				// The keys are written raw, without escaping, so a key containing markup
-				// characters produces invalid XML.
-				xtw.WriteRaw(childrenKeys.ToString());
+				// The keys are written as text, so markup characters in a key are escaped.
+				xtw.WriteString(childrenKeys.ToString());
 				xtw.WriteEndElement();
 			}
 
