@@ -190,6 +190,7 @@ namespace LanveRel.GridServices.Serialization.Sorting
                     for (int i = 0; i < dict.Count; i++)
                     {
                         tarMember = dict[i] as IMember;
+                        tarMemberRange = null;
                         // if we are dealing with an all member we won't have a parent dimension.
                         if (tarMember.ParentDimension != null)
                         {
