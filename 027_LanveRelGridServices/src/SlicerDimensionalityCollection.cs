@@ -161,6 +161,7 @@ namespace LanveRel.GridServices
         /// </summary>
         public void InsertSlicerIntoNewContainer(ISlicer newSlicer, IDimension dimension, SlicerInsertMode insertMode)
         {
+            isRefreshed = false;
 
             SlicerContainer container = table[dimension.UniqueName] as SlicerContainer;
             SlicerContainer newContainer = new SlicerContainer();
