@@ -151,35 +151,29 @@ namespace LanveRel.GridServices
             // or Clear throws.
             startingPoint = new Point(-1, -1);
             cells.Clear();
-            if (slicerRangeChildren != null)
+            if (recursive)
             {
-                // Children are cleared only when nested slicer children exist, so a slicer without
-                // them keeps its member cells.
-                if (recursive)
+                // Children are cleared whether or not nested slicer children exist.
+                for (int ctr = 0; slicerRangeChildren != null && ctr < slicerRangeChildren.Count; ctr++)
                 {
-                    for (int ctr = 0; ctr < slicerRangeChildren.Count; ctr++)
+                    slicerRangeChildren[ctr].ClearCells(recursive);
+                }
+                if (children != null)
+                {
+                    for (int ctr = 0; ctr < children.Count; ctr++)
                     {
-                        slicerRangeChildren[ctr].ClearCells(recursive);
+                        if (children[ctr] is MemberRange)
+                            (children[ctr] as MemberRange).ClearCells(true);
                     }
-                    if (children != null)
-                    {
-                        for (int ctr = 0; ctr < children.Count; ctr++)
-                        {
-                            if (children[ctr] is MemberRange)
-                                (children[ctr] as MemberRange).ClearCells(true);
-                        }
-                    }
-
                 }
             }
         }
         public Rectangle GetRectangle()
         {
-            // Needs at least one cell. Position comes from the first cell, but size comes only
-            // from the last cell, not the span between them.
+            // Needs at least one cell. The rectangle spans from the first cell to the last cell.
             System.Drawing.Rectangle rect1 = cells[0].GetRectangle();
             System.Drawing.Rectangle rect2 = cells[cells.Count - 1].GetRectangle();
-            return new System.Drawing.Rectangle(rect1.X, rect1.Y, rect2.Width, rect2.Height);
+            return System.Drawing.Rectangle.Union(rect1, rect2);
         }
         public CalculationRange AddNewCalculation(string formula, int index)
         {
