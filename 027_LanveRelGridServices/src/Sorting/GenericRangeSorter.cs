@@ -844,9 +844,9 @@ namespace LanveRel.GridServices.Sorting
 			for (int index2 = 0; index2 < this.matrixSortInfo.SortInfoCollection.Count; index2++)
 			{
 				sortInfo = this.matrixSortInfo.SortInfoCollection[index2];
-				// This indexes Dimensions by the position in SortInfoCollection, so it needs at
-				// least as many dimensions as sort entries.
-				tempDimension = this.matrixSortInfo.Dimensions[index2];
+				// This indexes Dimensions by the position in SortInfoCollection. Positions past
+				// the last dimension give null.
+				tempDimension = index2 < this.matrixSortInfo.Dimensions.Count ? this.matrixSortInfo.Dimensions[index2] : null;
 
 				// Explicit numeric sorts turn off inner-measure auto sort. With that off, time
 				// auto sort is also turned off when the last vertical dimension is a time
@@ -931,12 +931,13 @@ namespace LanveRel.GridServices.Sorting
 				}
 				else if (sortInfo.IsTextualSort)
 				{
-					// The dictionary indexer throws for a missing key, so the null check covers
-					// only a stored null entry.
-					Prism.Libraries.QuestionComposition.Data.IDimension textualSortDimension = this.matrixSortInfo.DimensionsTable[sortInfo.DimensionForTextualSort.UniqueName];
+					// A missing key gives null, like a stored null entry. An entry already marked
+					// in the first pass is not marked again.
+					Prism.Libraries.QuestionComposition.Data.IDimension textualSortDimension = this.matrixSortInfo.DimensionsTable.ContainsKey(sortInfo.DimensionForTextualSort.UniqueName) ? this.matrixSortInfo.DimensionsTable[sortInfo.DimensionForTextualSort.UniqueName] : null;
 					if (textualSortDimension == null)
 					{
-						removableElementIndexes.Add(index2);
+						if (!removableElementIndexes.Contains(index2))
+							removableElementIndexes.Add(index2);
 						continue;
 					}
 
@@ -955,9 +956,9 @@ namespace LanveRel.GridServices.Sorting
 				}
 			}
 
-			// Removing from the highest index down keeps the earlier indexes valid. The indexes go
-			// in ascending order per pass, and a stale textual entry is recorded once in each
-			// pass, so the same index can appear twice.
+			// Removing from the highest index down keeps the earlier indexes valid. Each index is
+			// recorded at most once, and the two passes are sorted together first.
+			removableElementIndexes.Sort();
 			for (int k = removableElementIndexes.Count - 1; k >= 0; k--)
 			{
 				this.matrixSortInfo.SortInfoCollection.RemoveAt((int)removableElementIndexes[k]);
