@@ -100,6 +100,11 @@ namespace LanveRel.GridServices.Sorting
                 }
             }
 
+            if (l == null)
+            {
+                l = new double[valuesRect.Height];
+            }
+
             IMatrixRange iMatrixRange = null;
 
               Header valueHeader = null;
@@ -118,9 +123,9 @@ namespace LanveRel.GridServices.Sorting
                     }
                     else
                     {
-            	        // The parsed float is stored into a long[] or double[] through IList, so
-            	        // the stored value depends on that array's element type.
-            	        l[rowIndex++] = float.Parse((iMatrixRange as ValueRange).Value, CommonConstants.Serialization_Culture);
+            	        // The parsed float is converted to the element type of the long[] or
+            	        // double[] before it is stored through IList.
+            	        l[rowIndex++] = Convert.ChangeType(float.Parse((iMatrixRange as ValueRange).Value, CommonConstants.Serialization_Culture), l.GetType().GetElementType(), CommonConstants.Serialization_Culture);
                     }
                 }
             }
@@ -136,7 +141,7 @@ namespace LanveRel.GridServices.Sorting
                     }
                     else
                     {
-            	        l[rowIndex++] = float.Parse((iMatrixRange as ValueRange).Value, CommonConstants.Serialization_Culture);
+            	        l[rowIndex++] = Convert.ChangeType(float.Parse((iMatrixRange as ValueRange).Value, CommonConstants.Serialization_Culture), l.GetType().GetElementType(), CommonConstants.Serialization_Culture);
                     }
                 }
             }
@@ -1082,14 +1087,26 @@ namespace LanveRel.GridServices.Sorting
 
                         sortedValuesTempList.Add(keyAndValue);
 
-                        // Only groups with a matching cell get a key. A group is added again for
-                        // each matching row, and groups with no match are never added, so they are
-                        // not written back.
-                        if (isFlag)
+                        // Each group is added once with a default key; a matching cell's value
+                        // replaces that key, so every group is written back.
+                        if (keysList.Count == 0 || keysList[keysList.Count - 1] != sortedValuesTempList)
                         {
                             keysList.Add(sortedValuesTempList);
 
-                            tempValuesList.Add(val);
+                            float max = 0;
+                            if (order.Equals(NumericSortingType.Ascending))
+                            {
+                                max = -int.MaxValue;
+                            }
+                            else if (order.Equals(NumericSortingType.Descending))
+                            {
+                                max = int.MaxValue;
+                            }
+                            tempValuesList.Add(max);
+                        }
+                        if (isFlag)
+                        {
+                            tempValuesList[tempValuesList.Count - 1] = val;
                         }
 
                     }
@@ -1260,9 +1277,9 @@ namespace LanveRel.GridServices.Sorting
             for (int i = 0; i < matrix.SortingInfoCollection.Count; i++)
             {
                 currSortInfo = matrix.SortingInfoCollection[i];
-                // Indexed by sort-setting position, not by dimension. Throws when there are more
+                // Indexed by sort-setting position, not by dimension. Null when there are more
                 // settings than dimension ranges.
-                dimRange = matrix.DimensionRanges[i] as DimensionRange;
+                dimRange = i < matrix.DimensionRanges.Count ? matrix.DimensionRanges[i] as DimensionRange : null;
 
                 if (currSortInfo.DimensionForTextualSort == null && currSortInfo.IsNumericSort)
                 {
@@ -1288,8 +1305,8 @@ namespace LanveRel.GridServices.Sorting
                 if (currSortInfo.IsNumericSort)
                 {
                     DimensionRange vLastDimRange = null;
-                    // Throws when there is no vertical panel, because of the null check above.
-                    if (verticalPanel.DimensionRanges.Count > 0)
+                    // With no vertical panel, vLastDimRange stays null.
+                    if (verticalPanel != null && verticalPanel.DimensionRanges.Count > 0)
                     {
                         vLastDimRange = verticalPanel.DimensionRanges[verticalPanel.DimensionRanges.Count - 1] as DimensionRange;
                     }
