@@ -487,7 +487,7 @@ namespace LanveRel.GridServices
 					obStyle.BarType.Equals(this.barType) &&
 					obStyle.Behavior.Equals(this.behavior) &&
 					obStyle.Bevel.Equals(this.bevelStyle) &&
-					obStyle.Border.Equals(this.border) &&
+					obStyle.Border.Equals(this.Border) &&
 					obStyle.DataBarColor.Equals(this.dataBarColor) &&
 					obStyle.FitToSize.Equals(this.fitToSize) &&
 					obStyle.ForeColor.Equals(this.foreColor) &&
@@ -543,6 +543,11 @@ namespace LanveRel.GridServices
 			retVal.TextAlignment = this.TextAlignment;
 			retVal.Mask = this.Mask.Clone() as IValueMask;
 			retVal.ShowDataBars = this.ShowDataBars;
+			retVal.ShowValues = this.ShowValues;
+			retVal.ShowIndicators = this.ShowIndicators;
+			retVal.Behavior = this.Behavior;
+			retVal.Bevel = this.Bevel;
+			retVal.IsReadOnly = this.IsReadOnly;
 
 			return retVal;
 		}
