@@ -66,8 +66,7 @@ namespace LanveRel.GridServices
 					else if (reader.Name.Equals(ValueRangeWriter.VALUE_TAG) && reader.NodeType.Equals(XmlNodeType.Element))
 					{
 						reader.MoveToAttribute("index");
-						// The index attribute is parsed but not used; values are placed in the
-						// order they are read.
+						// Each value is placed at the position given by its index attribute.
 						int index = int.Parse(reader.Value);
 
 						reader.MoveToAttribute("value");
@@ -75,9 +74,9 @@ namespace LanveRel.GridServices
 						v.DefaultStyle = report.Styles["VALUERANGE_DEFAULT_STYLE"];
                         v.HighlightStyle = report.Styles["VALUERANGE_HIGHLIGHT_STYLE"];
                         v.SelectionStyle = report.Styles["VALUERANGE_SELECT_STYLE"];
-						// More Value elements than the declared count makes the index run past the
-						// array.
-						values[t++] = v;
+						// An index at or past the declared count runs past the array.
+						values[index] = v;
+						t = index + 1;
 					}						
 				}
 			}
