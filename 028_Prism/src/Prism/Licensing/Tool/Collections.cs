@@ -73,12 +73,12 @@ namespace Prism.Licensing.Tool
 			if (excluding == null)
 				return source;
 
-			// ToDictionary throws when excluding holds duplicates or a null key. Lookups use the
+			// A set accepts duplicates and a null in excluding. Lookups use the
 			// default equality of T.
-			var map = excluding.ToDictionary(t => t);
+			var map = new HashSet<T>(excluding);
 			// Deferred: the filter runs only when the result is enumerated, but the map is built
 			// at once.
-			return source.Where(item => !map.ContainsKey(item));
+			return source.Where(item => !map.Contains(item));
 		}
 
 		public static void RemoveRange<T>(IList<T> collection, IEnumerable<T> items)

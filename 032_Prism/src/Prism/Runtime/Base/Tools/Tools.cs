@@ -407,11 +407,10 @@ namespace Prism.Runtime.Base.Tools
         {
             // A null exclusion set returns the source as it is, without a filter.
             if (excluding is null) return source;
-            // ToDictionary throws on a repeated or null element, so excluding must hold distinct,
-            // non-null items. The returned sequence is lazy, so source is filtered on enumeration,
-            // against the map built here.
-            System.Collections.Generic.Dictionary<T, T> map = excluding.ToDictionary((t) => t);
-            return source.Where((item) => !map.ContainsKey(item));
+            // A set accepts a repeated or null element in excluding. The returned sequence is lazy,
+            // so source is filtered on enumeration, against the set built here.
+            System.Collections.Generic.HashSet<T> map = new System.Collections.Generic.HashSet<T>(excluding);
+            return source.Where((item) => !map.Contains(item));
         }
 
         /// <summary>
