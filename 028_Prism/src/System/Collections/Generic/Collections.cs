@@ -213,14 +213,15 @@ namespace System.Collections.Generic
             if (this.currentenumerator != null && this.currentenumerator.MoveNext())
                 return true;
 
-            this.currentenumerable++;
+            while (++this.currentenumerable < this.enumerables.Length)
+            {
+                this.currentenumerator = this.enumerables[this.currentenumerable].GetEnumerator();
 
-            if (this.currentenumerable >= this.enumerables.Length)
-                return false;
+                if (this.currentenumerator.MoveNext())
+                    return true;
+            }
 
-            this.currentenumerator = this.enumerables[this.currentenumerable].GetEnumerator();
-
-            return this.currentenumerator.MoveNext();
+            return false;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IEnumerator.Reset()

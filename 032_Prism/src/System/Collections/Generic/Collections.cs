@@ -372,14 +372,15 @@ namespace System.Collections.Generic
       if (_currentEnumerator != null && _currentEnumerator.MoveNext())
         return true;
 
-      _currentIndex++;
+      // Empty sequences are skipped, so later sequences are still read.
+      while (++_currentIndex < _enumerables.Length)
+      {
+        _currentEnumerator = _enumerables[_currentIndex].GetEnumerator();
 
-      if (_currentIndex >= _enumerables.Length) return false;
+        if (_currentEnumerator.MoveNext()) return true;
+      }
 
-      _currentEnumerator = _enumerables[_currentIndex].GetEnumerator();
-      // An empty sequence here makes MoveNext return false even if later sequences still hold
-      // items.
-      return _currentEnumerator.MoveNext();
+      return false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
