@@ -142,8 +142,8 @@ namespace LanveRel.RepositoryServices
 			// The form buttons can only be assigned once the view is hosted in a parent form.
 			if (this.Parent != null)
 			{
-				this.ParentForm.AcceptButton = _cancelBtn;
-				this.ParentForm.CancelButton = _continueBtn;
+				this.ParentForm.AcceptButton = _continueBtn;
+				this.ParentForm.CancelButton = _cancelBtn;
 				this.ParentForm.BackColor = CColors.Control;
 			}
 		}
