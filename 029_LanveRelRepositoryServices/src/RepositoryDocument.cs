@@ -58,13 +58,14 @@ namespace LanveRel.RepositoryServices
 		public RepositoryDocument(ApplicationInstance app)
 			: base(app)
 		{
-			// The application type's RepositoryTypeAttribute picks the mode. With no attribute,
-			// the folder is created and connected and the document is enabled. With the attribute
-			// set to disabled, an unconnected repository is kept so that members that reach it do
-			// not hit null, and almost every public method then returns early.
+			// The application type's RepositoryTypeAttribute picks the mode. With no attribute, or
+			// with the attribute set to enabled, the folder is created and connected and the
+			// document is enabled. With the attribute set to disabled, an unconnected repository is
+			// kept so that members that reach it do not hit null, and almost every public method
+			// then returns early.
 			RepositoryTypeAttribute type = (from a in app.GetType().GetCustomAttributes(typeof(RepositoryTypeAttribute), false).OfType<RepositoryTypeAttribute>()
 											select a).FirstOrDefault();
-			if (type == null)
+			if (type == null || type.IsEnabled)
 			{
 				if (!Directory.Exists(cLocalRepositoryPath))
 				{
