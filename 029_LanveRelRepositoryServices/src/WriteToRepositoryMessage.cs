@@ -73,7 +73,7 @@ namespace LanveRel.RepositoryServices
 		protected override void SetData(params object[] args)
 		{
 			// Order is folder, caption, object, key, then optional repository type; a fifth item
-			// is unboxed as int.
+			// is converted to int.
 			if(args.Length < 4)
 				throw new ArgumentException("Illegal agruments!");
 			// Caption must be a non-empty string since it names the stored file.
@@ -92,7 +92,7 @@ namespace LanveRel.RepositoryServices
 			// With four arguments _repositoryType keeps its default value from field
 			// initialization.
 			if(args.Length > 4)
-				_repositoryType	= (RepositoryTypes)(int)args[4];
+				_repositoryType	= (RepositoryTypes)Convert.ToInt32(args[4]);
 		}
 		/// <inheritdoc />
 		public override void ExecutionBody()
