@@ -57,7 +57,7 @@ namespace LanveRel.Visualization.Canvas
 
             Selections.AddRange(elements);
 
-            if (!Selections.IsEmpty) {
+            if (elements.Count > 0) {
                 // The first element of the passed collection gets focus, not the first of the
                 // resulting selection.
                 elements[0].Focused = true;
