@@ -171,7 +171,14 @@ namespace LanveRel.Visualization.Canvas
 			{
 				// For a disposed form the popup references are dropped and nothing is shown. No
 				// closing notification later goes to an owner whose popup never appeared.
-				oPopupForm = null;
+				if (form == oSubCanvas)
+				{
+					oSubCanvas = null;
+				}
+				else
+				{
+					oPopupForm = null;
+				}
 				oPopupOwner = null;
 				return;
 			}
@@ -489,7 +496,7 @@ namespace LanveRel.Visualization.Canvas
 			// new owner.
 			oPopupOwner = popupOwner;
 			ShowPopup(oSubCanvas, location, popupOwner);
-			return oSubCanvas.Handle;
+			return oSubCanvas != null ? oSubCanvas.Handle : IntPtr.Zero;
 		}
 		/// <summary>
 		/// Shows a popup for a specified element using location, x argument as absolute canvas coordinate.
@@ -551,7 +558,7 @@ namespace LanveRel.Visualization.Canvas
 			oPopupOwner = popupOwner;
 			ShowPopup(oPopupForm, location, popupOwner);
 
-			return oPopupForm.Handle;
+			return oPopupForm != null ? oPopupForm.Handle : IntPtr.Zero;
 		}
 
 		/// <summary>
