@@ -125,7 +125,7 @@ namespace LanveRel.Visualization.Canvas
             float _y = this.ZoomFloat(y - this.oDocumentRectangle.Y) + this.ZoomFloat(pScrollPos.Y);
 
             // Right-to-left layout with a visible vertical bar shifts x by a fixed 2 pixels.
-            if (this.RightToLeft == RightToLeft.Yes && this._vsbar.Visible)
+            if (this.RightToLeft == RightToLeft.Yes && this._vsbar != null && this._vsbar.Visible)
             {
                 _x += 2;
             } // if...
@@ -162,7 +162,7 @@ namespace LanveRel.Visualization.Canvas
             int _x = this.Zoom(x - this.oDocumentRectangle.X) + this.Zoom(pScrollPos.X);
             int _y = this.Zoom(y - this.oDocumentRectangle.Y) + this.Zoom(pScrollPos.Y);
 
-            if (this.RightToLeft == RightToLeft.Yes && this._vsbar.Visible)
+            if (this.RightToLeft == RightToLeft.Yes && this._vsbar != null && this._vsbar.Visible)
             {
                 _x += 2;
             } // if...

@@ -1069,7 +1069,7 @@ namespace LanveRel.Visualization.Canvas
 			float lineX = ZoomFloat((float)(x - oDocumentRectangle.X + sPos.X));
 			float lineY = ZoomFloat((float)(y - oDocumentRectangle.Y + sPos.Y));
 
-			if (RightToLeft == RightToLeft.Yes && _vsbar.Enabled)
+			if (RightToLeft == RightToLeft.Yes)
 				lineX += 17f;
 
 			// Centring here uses the same scrollbar Enabled and SizeSettings.AutoSize conditions
