@@ -808,7 +808,7 @@ namespace LanveRel.Visualization.Canvas
 
 			if (Element != null && Element.Invalid)
 			{
-				xe.Graphics.Transform.Reset();
+				xe.Graphics.ResetTransform();
 				xe.DrawErrorElement(new Rectangle(0, 0, Width - 1, Height - 1));
 			}
 		}

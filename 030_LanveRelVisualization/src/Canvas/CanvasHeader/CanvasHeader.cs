@@ -452,7 +452,7 @@ namespace LanveRel.Visualization.Canvas.CanvasHeader
             // Buttons hold absolute bounds, so they are drawn with an identity transform, and the
             // canvas transform is restored afterwards.
             Matrix save = eg.Graphics.Transform.Clone();
-            eg.Graphics.Transform.Reset();
+            eg.Graphics.ResetTransform();
             for (int i = 0; i < _attachedButtons.Count; i++)
             {
                 _attachedButtons[i].Draw( eg);
