@@ -1153,9 +1153,9 @@ namespace LanveRel.Visualization.Canvas.Commands
 		/// </summary>
 		public override void Execute()
 		{
-			// The target is two past the current index. For example, an element at index 1
-			// requests index 3.
-			base.Execute(((IDocument)Document).Parent.Children.IndexOf((IDocument)Document) + 2);
+			// The target is one past the current index. For example, an element at index 1
+			// requests index 2.
+			base.Execute(((IDocument)Document).Parent.Children.IndexOf((IDocument)Document) + 1);
 		}
 		#endregion
 
