@@ -46,7 +46,7 @@ namespace LanveRel.Visualization.Canvas.Commands
         public void Execute(params string[] ids)
         {
             _ids = ids;
-            Execute();
+            base.Execute();
         }
 
     }
