@@ -89,7 +89,7 @@ namespace LanveRel.Visualization.Canvas.Common
                             Point mPos = Cursor.Position;
                             // Clicks inside the canvas area are left for the canvas itself to
                             // handle.
-                            Point clientLoc = _canvas.PointToScreen(_canvas.Location);
+                            Point clientLoc = _canvas.PointToScreen(Point.Empty);
                             Rectangle clientRect = new Rectangle(clientLoc, _canvas.CustomClientSize);
 
                             if (clientRect.Contains(mPos))
