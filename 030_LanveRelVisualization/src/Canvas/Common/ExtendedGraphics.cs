@@ -161,10 +161,10 @@ namespace LanveRel.Visualization.Canvas.Common
     {
       if ( canvas == null )
         throw Exceptions.NullReference( "canvas" );
-      Pen pen = null;
-      GraphicsPath gp = null;
-      // Only MouseDownOut, MouseUp and MouseOut pick a pen and path; any other status leaves both
-      // null and DrawPath throws.
+      Pen pen = CPens.ComboArrowDefault;
+      GraphicsPath gp = oArrowPath;
+      // MouseDownOut, MouseUp and MouseOut pick a pen and path; any other status keeps the
+      // default pen and the downward path.
       if ( stat == MouseStatus.MouseDownOut ) // invert direction
       {
         pen = CPens.ComboArrowMouseOver;
