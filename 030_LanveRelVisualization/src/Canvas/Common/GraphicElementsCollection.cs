@@ -105,7 +105,7 @@ namespace LanveRel.Visualization.Canvas.Common
                     // canvas coordinates rather than in element-local ones.
                     eg.Graphics.TranslateTransform(-element.X, -element.Y);
 
-                    if (edges != null)
+                    if (edges != null && this[i].EID != null)
                     {
                         // Edges are looked up by the EID of the element they are attached to, and
                         // they are drawn right after it so the next element can cover them.
