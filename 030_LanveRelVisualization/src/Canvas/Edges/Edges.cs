@@ -213,6 +213,7 @@ namespace LanveRel.Visualization.Canvas.Edges
             // gives null here.
             IConnectable oStart = oOwner.GetElementByEID( startParentEID, startEID ) as IConnectable;
             IConnectable oEnd = oOwner.GetElementByEID( endParentEID, endEID ) as IConnectable;
+            if ( oStart == null || oEnd == null ) return false;
             // Only edges that start at oStart are scanned, so the check is directional: start to
             // end does not match end to start.
             List<Edge> oList = GetStartingPoints( oStart.ConnectionsManager );
