@@ -88,9 +88,9 @@ namespace LanveRel.Visualization.Canvas.Edges
             {
                 if( this._hotspot == null)
                 {
-                    // A free end reports the direction of its last move. Location's setter writes
-                    // the same value to oPrevLocation and _location, so both deltas are 0 there,
-                    // which gives North.
+                    // A free end reports the direction of its last move. Location's setter keeps
+                    // the previous value in oPrevLocation; when both deltas are 0 the result
+                    // is North.
                     int nDeltaX = this._location.X - this.oPrevLocation.X;
                     int nDeltaY = this._location.Y - this.oPrevLocation.Y;
                     if( nDeltaX < 0 )
@@ -187,7 +187,7 @@ namespace LanveRel.Visualization.Canvas.Edges
                     return;
                 }
 
-                this.oPrevLocation = value;
+                this.oPrevLocation = this._location;
                 this._location = value;
 
                 if( this._edge != null )
