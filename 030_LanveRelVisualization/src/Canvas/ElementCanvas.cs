@@ -326,7 +326,7 @@ namespace LanveRel.Visualization.Canvas
 
 			if (ActiveElement.Focused)
 			{
-				if (FocusedElement != null)
+				if (FocusedElement != null && FocusedElement != ActiveElement)
 				{
 					FocusedElement.SuspendLayout();
 					FocusedElement.Focused = false;
