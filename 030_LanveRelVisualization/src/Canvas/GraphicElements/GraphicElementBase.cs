@@ -489,7 +489,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			byte[] bytes = null;
 			using (MemoryStream ms = new MemoryStream())
 			{
-				this.RenderToMetafile(ms);
+				this.RenderToMetafile(ms).Dispose();
 				ms.Flush();
 				ms.Position = 0;
 
@@ -611,7 +611,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 				IntPtr hdc = g.GetHdc();
 				mf = new Metafile(hdc,
 					this.Metafile_GetRectangle(),
-					MetafileFrameUnit.Point,
+					MetafileFrameUnit.Pixel,
 					EmfType.EmfPlusDual);
 				g.ReleaseHdc(hdc);
 			}
@@ -672,12 +672,12 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 						ExtendedGraphics oeg =
 							ExtendedGraphics.CreateForCapture(subgraphics, clipRect, eg.Theme);
 						subgraphics.TranslateTransform(shiftPoint.X, shiftPoint.Y);
-						subgraphics.Clear(Color.Yellow);
+						subgraphics.Clear(Color.White);
 						this.Draw(oeg);
 					}
 					Rectangle sr = new Rectangle(Point.Empty, bitmap.Size);
 					Rectangle dr = new Rectangle(clipRect.Location, clipRect.Size);
-					eg.Graphics.DrawImage(bitmap, shiftPoint);
+					eg.Graphics.DrawImage(bitmap, dr, sr, GraphicsUnit.Pixel);
 				}
 			}
 			else
@@ -1863,7 +1863,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			if (oCanvas == null) return;
 
 			Point parentLocation = this.CanvasWorldLocation;
-			Point location = new Point(parentLocation.X - e.X, parentLocation.Y - e.Y);
+			Point location = new Point(e.X - parentLocation.X, e.Y - parentLocation.Y);
 
 			this.OnMouseMoveOnGE(new MouseEventArgs(e.Button, e.Clicks, location.X, location.Y, e.Delta));
 		}
