@@ -136,7 +136,10 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
 
             // The grid handlers are detached first, while the grid is still attached. A repeated
             // Dispose returns at the Disposed check.
-            UnregisterControl();
+            if (oControl != null)
+            {
+                UnregisterControl();
+            }
 
             #region Event handlers
 
@@ -481,7 +484,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
             }
 
             // and the vertical one
-            if (oVScroll.Visible && mousePos.X >= oVScroll.X && mousePos.Y >= oVScroll.Y)
+            if (oVScroll.Visible && (isRightToLeft ? mousePos.X < oVScroll.X + ScrollBarLengthInZoomedWorld() : mousePos.X >= oVScroll.X) && mousePos.Y >= oVScroll.Y)
             {
                 result = oVScroll;
             }
@@ -1208,7 +1211,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
         {
             get
             {
-                return oVScroll.Visible && oHScroll.Visible;
+                return oVScroll.Visible || oHScroll.Visible;
             }
         }
         /// <summary>
@@ -2184,7 +2187,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.Grid
 
             if (changed)
             {
-                TriggerScrollPositionChanged(ScrollBarType.None, false);
+                TriggerScrollPositionChanged(oVScroll.Visible ? ScrollBarType.Vertical : ScrollBarType.Horizontal, false);
             }
             #endregion
         }
