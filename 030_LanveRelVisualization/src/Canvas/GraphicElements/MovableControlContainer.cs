@@ -267,9 +267,8 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		/// <returns>That point in the <see cref="MovableControlContainer"/>'s coordinates</returns>
 		public Point PointToContainer(Point pt)
 		{ 
-			// This uses TitleHeight, not TitleBottom, so the y offset leaves out the border width,
-			// unlike PointToControl.
-			return new Point(BorderWidth + pt.X, TitleHeight + pt.Y);
+			// This uses TitleBottom, the same offsets as PointToControl, so it inverts that conversion.
+			return new Point(BorderWidth + pt.X, TitleBottom + pt.Y);
 		}		
 
 		/// <summary>
