@@ -140,7 +140,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
             // Fonts are compared with Font equality, not by reference, so equal fonts from
             // different runs count as the same.
             if (_isAllSameFont && !IsEmpty)
-                _isAllSameFont = _elements[0].Font == element.Font;
+                _isAllSameFont = _elements[0].Font.Equals(element.Font);
 
             if (_isAllSameHAlign && !IsEmpty)
                 _isAllSameHAlign = _elements[0].HAlign == element.HAlign;
