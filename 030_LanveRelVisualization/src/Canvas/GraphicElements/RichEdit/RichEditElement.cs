@@ -767,7 +767,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 			// Draws only from a captured image: the live text box covers the element while it is
 			// being edited, so the capture is skipped then, unless the canvas itself is being
 			// captured or rendered elsewhere.
-			if ((IsRendering && !IsRenderingUsingHostingCanvas) || (oCapture != null && (!Editing || Canvas.CapturingCanvas)))
+			if (oCapture != null && ((IsRendering && !IsRenderingUsingHostingCanvas) || (!Editing || Canvas.CapturingCanvas)))
 			{
 				// The capture is placed two units in from the left and one unit down, matching the
 				// offsets used when the capture is made and when the custom path renders the
@@ -981,9 +981,10 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 				Cursor = Cursors.Default;
 				int lpar, wparLow, wparHigh;
 
-				lpar = System.Windows.Forms.Control.MousePosition.X;
-				lpar >>= 16;
-				lpar |= System.Windows.Forms.Control.MousePosition.Y;
+				Point pos = oCanvas.InnerTXTextWrap.RTB.PointToClient(System.Windows.Forms.Control.MousePosition);
+				lpar = pos.Y;
+				lpar <<= 16;
+				lpar |= pos.X & 0xFFFF;
 
 				wparLow = ((System.Windows.Forms.Control.ModifierKeys & Keys.Control) == Keys.Control) ? 9 : 0;
 				wparHigh = ((System.Windows.Forms.Control.ModifierKeys & Keys.Shift) == Keys.Shift) ? 5 : 0;
