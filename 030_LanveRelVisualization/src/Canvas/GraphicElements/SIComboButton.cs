@@ -118,7 +118,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 												new Point(this.Width,0),
 												new Point(0,0),	
 												new Point(0,this.Height),
-												new Point(DDE.Left,DDE.Top)};
+												new Point(dl,dtop)};
 
 				oGraphicsPath.AddPolygon(P);
 				// GetBounds is taken only here; the unpressed branch leaves oPathBounds to the
