@@ -253,7 +253,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
                     break;
                 case System.Windows.Forms.Keys.Down:
                     if (!IsDroppedDown)
-                        PullUp();
+                        DropDown(0,0);
                     break;
                 case System.Windows.Forms.Keys.Up:
                     if (IsDroppedDown)
