@@ -706,9 +706,10 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			// LoadRows assumes exactly oVisibleRowsCount row elements exist; it indexes oObjects
 			// up to that count, so RecalcRows must have run first for the current height and row
 			// height.
-			while (oObjects.Count != oVisibleRowsCount) 
+			if (oObjects.Count != oVisibleRowsCount) 
 			{
 				//NOTE: Block, do not remove
+				return;
 			}
 			oFilledRowsCount = 0;
 			TextualListItemElement lTextualItem = null;
@@ -1481,7 +1482,9 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 					}
 					if (oAllowMultipleSelection)
 						ClearSelection();
-					((TextualListItemElement)oObjects[0]).Item.Select();
+					lElement = ((TextualListItemElement)oObjects[0]);
+					if (lElement.Item != null)
+						lElement.Item.Select();
 					break;
 				case Keys.Up:
 					// Arrow keys with any modifier are left unhandled and skip base.OnKeyDown.
