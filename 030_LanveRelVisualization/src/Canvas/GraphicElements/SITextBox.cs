@@ -270,7 +270,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 				}
 			}
 
-			if (WordWrap)
+			if (!WordWrap)
 			{
 				oSFormat.FormatFlags |= StringFormatFlags.NoWrap;
 			}
@@ -419,7 +419,11 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 		public bool WordWrap
 		{
 			get { return oWordWrap; }
-			set { oWordWrap = value; }
+			set
+			{
+				oWordWrap = value;
+				CreateStringFormat();
+			}
 		}
 		/// <summary>
 		/// This is true only for multiline TextBoxes and it means that Enter key doesn't cause that form posted to the server.
@@ -852,8 +856,8 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			this.Cursor = Cursors.IBeam;
 			oPreEditText = oText;
 
-		    int x = Control.MousePosition.X >> 16;
-            x |= Control.MousePosition.Y;
+		    Point clientPoint = textBox.PointToClient(Control.MousePosition);
+            int x = (clientPoint.Y << 16) | (clientPoint.X & 0xFFFF);
             int ctrl = ((Control.ModifierKeys & Keys.Control) == Keys.Control) ? 0x0008 : 0;
             int shift = ((Control.ModifierKeys & Keys.Shift) == Keys.Shift) ? 0x0004 : 0;
             int wParam = ctrl | shift | 0x0001;
