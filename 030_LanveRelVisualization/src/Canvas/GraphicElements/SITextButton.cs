@@ -228,7 +228,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
       if(!AutoScale) rect.X=oDeltaToCenterText;
       Brush BrushText;
       if(Enabled) {
-        BrushText=new SolidBrush(oForeColor);
+        BrushText=CBrushes.GetSolidBrush(oForeColor);
         switch(ButtonStatus) {
           case MouseStatus.Down:
           BrushText=CBrushes.GetSolidBrush(oForeDownColor);
