@@ -607,13 +607,15 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ScrollBars
 
 		internal void Clear()
 		{
-			// Clear disposes the rows but does not reset the total height, the width or the
-			// parent's size.
+			// Clear disposes the rows and resets the total height, the width and the parent's
+			// size.
 			for(int i = 0; i < oRows.Count; i++)
 			{
 				((Row)oRows[i]).Dispose();
 			}
 			oRows.Clear();
+			Width = 0;
+			Height = Rows.cTopDistance;
 		}
 
 		#region Sizing
