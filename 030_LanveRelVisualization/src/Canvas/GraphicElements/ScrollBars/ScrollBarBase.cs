@@ -535,8 +535,8 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ScrollBars
 			if(IsRightToLeft())
 				facePosition=Math.Max(0,ForwardButtonLocation-1-oFace.GraphicPosition-oFace.Size-_AbsFirstLocation);
 			// With the example track of 130 and a maximum of 700, a face at 65 maps to position
-			// 350. A zero track length yields a non-finite ratio here.
-			oCurrPos=(int)(facePosition/trackLength*oMaxValue);
+			// 350. A zero track length maps to position 0.
+			oCurrPos=trackLength>0?(int)(facePosition/trackLength*oMaxValue):0;
 		}
 
 		/// <summary>
@@ -547,7 +547,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ScrollBars
 			int pageSize=oPageSize;
 			// The face takes the page's share of the track; e.g. page 300 of 1000 over a track of
 			// 170 gives ceil(51) = 51.
-			oFace.Size=(int)Math.Ceiling((float)pageSize/(float)oScrollSize*(ForwardButtonLocation-1-_AbsFirstLocation));
+			oFace.Size=oScrollSize==0?(ForwardButtonLocation-1-_AbsFirstLocation):(int)Math.Ceiling((float)pageSize/(float)oScrollSize*(ForwardButtonLocation-1-_AbsFirstLocation));
 		}
 
 		/// <summary>
