@@ -286,7 +286,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.StateElement
             _buttons.Add(_el);
             Add(_el);
 
-            if (MaxButtonWidth != _m) 
+            if (MaxButtonWidth != _m || _el.Width > MaxButtonWidth) 
                 RecalcButtonsWidth();
             RecalcSize();            
         }
