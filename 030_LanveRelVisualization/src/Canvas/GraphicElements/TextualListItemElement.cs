@@ -215,7 +215,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 
         protected virtual void DrawImage(ExtendedGraphics eg)
         {
-            if (oItem.HasImage)
+            if (oItem.HasImage && ((SIList)oParent).ShowImages)
             {
                 eg.Graphics.DrawImage(oItem.Image, oImageRec, 0, 0,
                     oItem.Image.Width, oItem.Image.Height, GraphicsUnit.Pixel);
