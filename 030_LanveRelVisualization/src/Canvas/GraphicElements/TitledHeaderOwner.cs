@@ -98,6 +98,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			}
 			
 			int minHeight = MinSize.Height;
+			int previousTitleHeight = oTitleHeight;
 			// Title height is the box height plus 4 pixels of padding plus the painter's bottom
 			// margin, e.g. 20 + 4 + 2 = 26.
 			oTitleHeight = oTitleBox.Height + 4;
@@ -105,10 +106,10 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 			if (_titlePainter != null)
 				oTitleHeight += _titlePainter.BottomMargin;
 
-			// In proportional resize mode the element grows by the whole title height so the body
+			// In proportional resize mode the element grows by the change in title height so the body
 			// keeps its size.
 			if (ProportionalResize)
-				Size = new Size(Width, Height + oTitleHeight);
+				Size = new Size(Width, Height + oTitleHeight - previousTitleHeight);
 
 			// If the body left under the title would be smaller than the minimum height, the
 			// element grows by the title height again.
