@@ -719,9 +719,9 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
     internal virtual void UpdateVisibleNodes(int count)
     {
       // Propagates the change up to every ancestor so each count keeps covering its visible
-      // subtree.
+      // subtree. A collapsed ancestor stops the change, as its children are not counted in it.
       this.oVisibleNodesCount += count;
-      if (this.oParent != null)
+      if (this.oParent != null && (this.oParent.IsExpanded || this.oParent is RootNode))
         this.oParent.UpdateVisibleNodes(count);
     }
 
