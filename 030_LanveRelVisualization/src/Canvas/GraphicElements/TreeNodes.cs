@@ -39,7 +39,9 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
             // Each child is cloned, so the copy shares no nodes with the source collection.
             for (int i = 0; i < c.Count; i++)
             {
-                Add((TreeNode)c[i].Clone());
+                TreeNode node = (TreeNode)c[i].Clone();
+                node.SetIndex(i);
+                oItems.Add(node);
             }
         }
 
@@ -170,10 +172,13 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
             }
             if (oOwner.IsVisible || oOwner is RootNode)
             {
-                // Unlike Add, the inserted node is always made visible and counted, whatever the
-                // owner's expanded state.
-                node.SetVisibility(true);
-                oOwner.UpdateVisibleNodes(node.VisibleNodesCount);
+                // As in Add, the inserted node is shown and counted only when the owner is
+                // expanded.
+                node.SetVisibility(oOwner.IsExpanded);
+                if (oOwner.IsExpanded)
+                {
+                    oOwner.UpdateVisibleNodes(node.VisibleNodesCount);
+                }
             }
             node.SetParent(oOwner);
             node.SetTree(oTree);
