@@ -109,6 +109,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
 			if(_wpfhost!=null && _wpfhost.IsHandleCreated) {
 				_wpfhost.Dispose();
 			}
+			CompositionTarget.Rendering-=new EventHandler(CompositionTarget_Rendering);
 			_wpfhost=null;
 			_content=null;
 		}
@@ -157,6 +158,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
 
 			if(_mouseOverContent) {
 				_wpfhost.TriggerMouseDown(e);
+				_mouseDownOnContent=true;
 			}
 		}
 		protected override void OnMouseWheel(System.Windows.Forms.MouseEventArgs e) {
@@ -167,7 +169,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
 		}
 
 		protected override void OnMouseUpOnGE(System.Windows.Forms.MouseEventArgs e) {
-			if(ShouldPropagateEvents()) {
+			if(!ShouldPropagateEvents()) {
 				_mouseDownOnContent=false;
 				return;
 			}
@@ -316,9 +318,9 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
 						dc.DrawRectangle(new VisualBrush(lmnt),null,new Rect(0,0,lmnt.ActualWidth,lmnt.ActualHeight));
 					}
 
-					// The bitmap uses the screen DPI for both axes, which can differ from the 96
-					// used for the 1x1 fallback.
-					RenderTargetBitmap bmp=new RenderTargetBitmap(width,height,(double)Win32GDI.GetScreenDPI(),(double)Win32GDI.GetScreenDPI(),PixelFormats.Pbgra32);
+					// The bitmap uses 96 DPI for both axes, matching the pixel size computed above
+					// and the 1x1 fallback.
+					RenderTargetBitmap bmp=new RenderTargetBitmap(width,height,96d,96d,PixelFormats.Pbgra32);
 					bmp.Render(dv);
 
 					return bmp;
@@ -559,7 +561,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
 
 				// Mouse up reports the position in canvas client coordinates.
 				System.Drawing.Point p=_host.Canvas.PointToClient(System.Windows.Forms.Cursor.Position);
-				_host.Canvas.OnMouseUpOnCanvas(new System.Windows.Forms.MouseEventArgs(Tools.Convert(e),e.ClickCount,p.X,p.Y,1));
+				_host.Canvas.OnMouseUpOnCanvas(new System.Windows.Forms.MouseEventArgs(Tools.Convert(e.ChangedButton),e.ClickCount,p.X,p.Y,1));
 			}
 
 			protected override void OnPreviewMouseWheel(System.Windows.Input.MouseWheelEventArgs e) {
