@@ -104,7 +104,7 @@ namespace LanveRel.Visualization.Canvas.Hints
                             // Blend stops are fractions of the height, so the fade sits in fixed
                             // pixels. For h = 100 the stops fall at 0, 0.06 and 0.10, that is rows
                             // 0, 6 and 10.
-                            blend.Positions = new float[] { 0f, 6f / h, 10f / h, 1f };
+                            blend.Positions = new float[] { 0f, Math.Min(1f, 6f / h), Math.Min(1f, 10f / h), 1f };
                             colorizer.InterpolationColors = blend;
                             g.FillRegion(colorizer, shadowRegion);
                         }
@@ -126,8 +126,8 @@ namespace LanveRel.Visualization.Canvas.Hints
                             ThemedColors.Office2007SelectedGroupColors[3],
                         };
                         // Positions must be ascending and fall within 0..1. For a height under 12
-                        // pixels, 12f / h goes above 1 and GDI+ rejects the blend.
-                        blend.Positions = new float[] { 0f, 6f / h, 10f / h, 12f / h, 1f };
+                        // pixels, the fixed-pixel stops are capped at 1 so GDI+ accepts the blend.
+                        blend.Positions = new float[] { 0f, Math.Min(1f, 6f / h), Math.Min(1f, 10f / h), Math.Min(1f, 12f / h), 1f };
                         colorizer.InterpolationColors = blend;
                         g.FillPath(colorizer, visibleRegion);
                     }
@@ -145,7 +145,7 @@ namespace LanveRel.Visualization.Canvas.Hints
                                 CColors.ControlDark,
                              };
 
-                            blend.Positions = new float[] { 0.0f, 6f / h, 10f / h, 1f };
+                            blend.Positions = new float[] { 0.0f, Math.Min(1f, 6f / h), Math.Min(1f, 10f / h), 1f };
                             lightPenColorizer.InterpolationColors = blend;
 
                             using (Pen lightPen = new Pen(lightPenColorizer))
