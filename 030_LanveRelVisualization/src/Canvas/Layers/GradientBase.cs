@@ -46,9 +46,12 @@ namespace LanveRel.Visualization.Canvas.Layers
         /// <param name="eg">Graphics object to use</param>
         public void Draw(Common.ExtendedGraphics eg)
         {
-            // The brush is rebuilt only when the owner's size changes, so the first Draw builds
-            // it, since oSize starts empty.
-            if (!(oSize.Equals(oOwner.Size)))
+            // An empty owner has nothing to fill, and no gradient brush can be built for it.
+            if (oOwner.Size.IsEmpty)
+                return;
+            // The brush is rebuilt when it is missing or when the owner's size changes, so the
+            // first Draw builds it.
+            if (oBrush == null || !(oSize.Equals(oOwner.Size)))
             {
                 oSize = oOwner.Size;
                 RecalcGradient();
