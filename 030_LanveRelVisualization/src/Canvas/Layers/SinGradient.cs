@@ -145,9 +145,9 @@ namespace LanveRel.Visualization.Canvas.Layers
             for (i2 = 0; i2 < 11; i2++)
             {
                 R = (i2 * 9);
-                // The factor is 1 plus the sine, which reaches 2 at the end, so a channel can
-                // overshoot color2 and FromArgb throws when the result leaves 0 to 255.
-                c = 1 + Math.Sin((R * Math.PI) / 180);
+                // The factor is the sine, which goes from 0 to 1, so each channel stays
+                // between color1 and color2.
+                c = Math.Sin((R * Math.PI) / 180);
                 R = color1.R + (int)(Math.Round(r * c));
                 G = color1.G + (int)(Math.Round(g * c));
                 B = color1.B + (int)(Math.Round(b * c));
