@@ -118,7 +118,11 @@ namespace LanveRel.Visualization.Canvas.Printing
 		{
 			// Setting the text raises TextChanged, which clamps the number and moves the preview.
 			// Going past the last page therefore stays on the last page.
-			int i =  Convert.ToInt32(PageNoTextBoxItem.TextBox.Text);
+			int i;
+			if (!int.TryParse(PageNoTextBoxItem.TextBox.Text, out i))
+			{
+				i = oPrintPreview.StartPage + 1;
+			}
 			i ++;
 			PageNoTextBoxItem.TextBox.Text =  i.ToString();
 			checkButtons();
@@ -126,7 +130,11 @@ namespace LanveRel.Visualization.Canvas.Printing
 
 		private void tsbPrevPage_Click(object sender, EventArgs e)
 		{
-			int i =  Convert.ToInt32(PageNoTextBoxItem.TextBox.Text);
+			int i;
+			if (!int.TryParse(PageNoTextBoxItem.TextBox.Text, out i))
+			{
+				i = oPrintPreview.StartPage + 1;
+			}
 			i --;
 			PageNoTextBoxItem.TextBox.Text =  i.ToString();
 			checkButtons();
@@ -471,9 +479,8 @@ namespace LanveRel.Visualization.Canvas.Printing
 			{
 				double z;
 				z = 1;
-				// A picked list entry takes precedence. Otherwise the selected part of the typed
-				// text is used.
-				string s = ZoomComboBoxItem.SelectedItem != null ? ZoomComboBoxItem.SelectedItem.ToString() : ZoomComboBoxItem.SelectedText;
+				// A picked list entry takes precedence. Otherwise the whole typed text is used.
+				string s = ZoomComboBoxItem.SelectedItem != null ? ZoomComboBoxItem.SelectedItem.ToString() : ZoomComboBoxItem.Text;
 				// "Fit" hands sizing to the control's AutoZoom and records only the flag, not a
 				// number.
 				if (s == "Fit")
@@ -486,14 +493,17 @@ namespace LanveRel.Visualization.Canvas.Printing
 				}
 				else if ((s != "") & (s != "."))
 				{
-					oPrintPreview.AutoZoom = false;
 					if (s.EndsWith("%"))
 					{
 						s = s.Substring(0, s.Length - 1);
 					}
+					// Text that is not a number yet, such as "F" while "Fit" is typed, changes nothing.
+					if (!double.TryParse(s, out z))
+						return;
+					oPrintPreview.AutoZoom = false;
 					// The percent text becomes a fraction: "75%" gives 0.75, which is also the
 					// value stored under "Zoom".
-					z = System.Convert.ToDouble(s) / 100;
+					z = z / 100;
 					oPrintPreview.Zoom = z;
 					if (ucfm != null) 
 					{
