@@ -58,7 +58,7 @@ namespace LanveRel.Visualization.Canvas.Printing
         private const int SCREEN_DPI = 96;
 		private const System.Drawing.Printing.PaperKind DEFAULT_PaperKind = PaperKind.A4;
         private const string DEFAULT_PaperName = "A4";
-        private static readonly Size DEFAULT_PageSize = new Size(20,28);
+        private static readonly Size DEFAULT_PageSize = new Size(827,1169);
 
         
         public abstract void oPrintDocument_PrintPage(object sender, PrintPageEventArgs e);
@@ -273,7 +273,7 @@ namespace LanveRel.Visualization.Canvas.Printing
                         }
                         // lBestSize stays null when the printer lists no paper sizes, so this line
                         // then throws.
-                        oPrintDocument.PrinterSettings.DefaultPageSettings.PaperSize = new PaperSize(lBestSize.PaperName, value.Width,
+                        oPrintDocument.DefaultPageSettings.PaperSize = new PaperSize(lBestSize.PaperName, value.Width,
                         value.Height);
                     }
                 }
