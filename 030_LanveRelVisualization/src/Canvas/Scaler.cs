@@ -177,7 +177,7 @@ namespace LanveRel.Visualization.Canvas
 				ss = oOwner.MaxSize;
 				if( oOwner.ProportionalResize )
 				{
-					if( this.Owner is ITitled )
+					if( this.Owner is ITitled && ss.Height != 0 )
 						ss += new Size( 0, ( Owner as ITitled ).TitleHeight );
 				}
 
@@ -218,7 +218,8 @@ namespace LanveRel.Visualization.Canvas
 			if( this.Owner is ITitled && this.Owner.ProportionalResize )
 			{
 				minSize += new Size( 0, ( Owner as ITitled ).TitleHeight );
-				maxSize += new Size( 0, ( Owner as ITitled ).TitleHeight );
+				if( maxSize.Height != 0 )
+					maxSize += new Size( 0, ( Owner as ITitled ).TitleHeight );
 			}
 
 			return new Size
