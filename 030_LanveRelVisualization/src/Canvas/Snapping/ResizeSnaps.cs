@@ -234,7 +234,7 @@ namespace LanveRel.Visualization.Canvas.Snapping
                         }
                         UpdateHeight(h);
                     }
-                    if ((snap.Point1.Anchor & AnchorType.Right) != 0)
+                    if ((snap.Point1.Anchor & AnchorType.Left) != 0)
                     {
                         UpdateXCoord(_suggestedRectangle.X + w_current - w);
                     }
