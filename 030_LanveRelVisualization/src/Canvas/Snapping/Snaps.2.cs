@@ -154,8 +154,9 @@ namespace LanveRel.Visualization.Canvas.Snapping
         #region Protected Methods
         /// <summary>
         /// Decides whether a snap wins against the snaps in snaps_to_remove, dropping the ones it
-        /// beats along the way. Returns false as soon as an existing snap has an equal or higher
-        /// rank, is closer, or is an inner snap facing a snap that is not inner. Only adds the snap
+        /// beats along the way. Returns false as soon as an existing snap has a higher rank (or an
+        /// equal rank when the lists differ), is closer, or is an inner snap facing a snap that is
+        /// not inner. Only adds the snap
         /// to snaps_to_add when it wins and that list is not null.
         /// </summary>
         protected bool UpdateSnaps(List<Snap> snaps_to_remove, List<Snap> snaps_to_add, Snap snap)
@@ -172,8 +173,9 @@ namespace LanveRel.Visualization.Canvas.Snapping
                     continue;
                 }
 
-                // An equal rank is enough to stop, so an existing snap wins a tie.
-                if (snap.Rank <= snaps_to_remove[i].Rank)
+                // Against a different list an equal rank is enough to stop, so an existing snap wins
+                // that tie; within the same list equal ranks go on to the distance rules.
+                if (snap.Rank < snaps_to_remove[i].Rank || (snap.Rank == snaps_to_remove[i].Rank && snaps_to_add != snaps_to_remove))
                 {
                     isFirst = false;
                     break;
