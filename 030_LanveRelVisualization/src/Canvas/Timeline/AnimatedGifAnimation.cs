@@ -43,9 +43,8 @@ namespace LanveRel.Visualization.Canvas.Timeline
             base.ResetTicks();
 
             _currFrame = 0;
-            // The counter starts at the first frame's delay, so on the next tick frame 0 moves on
-            // to frame 1.
-            _currFrameSummedDelay = _gif.GetDelay(0);
+            // The counter starts at zero, so frame 0 shows for its full delay.
+            _currFrameSummedDelay = 0;
         }
 
         /// <summary>
@@ -57,11 +56,10 @@ namespace LanveRel.Visualization.Canvas.Timeline
             base.IncreaseTicks();
 
             int frameDelay = _gif.GetDelay(_currFrame);
+            // A fixed step that matches the 45 ms per frame stated for TotalFrames.
+            _currFrameSummedDelay += 45;
             if (_currFrameSummedDelay < frameDelay)
             {
-                // A fixed step that matches the 45 ms per frame stated for TotalFrames.
-                _currFrameSummedDelay += 45;
-
                 return true;
             }
 
@@ -70,7 +68,11 @@ namespace LanveRel.Visualization.Canvas.Timeline
             _currFrameSummedDelay -= frameDelay;
 
             if (_currFrame >= _gif.GetFrameCount())
+            {
+                int carried = _currFrameSummedDelay;
                 ResetTicks();
+                _currFrameSummedDelay = carried;
+            }
 
             return true;
         }
