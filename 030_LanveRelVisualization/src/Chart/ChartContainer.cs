@@ -137,9 +137,10 @@ namespace LanveRel.Visualization.Chart
 				}
 			}
 
-			// The press flag is always reset after a release, whether or not the release was
-			// forwarded.
-			Chart.MouseDownOnChart = false;
+			// With a chart attached, the press flag is always reset after a release, whether or
+			// not the release was forwarded.
+			if (Chart != null)
+				Chart.MouseDownOnChart = false;
 		}
 		protected override void OnMouseClickOnGE(MouseEventArgs e)
 		{
