@@ -230,7 +230,7 @@ namespace LanveRel.Visualization.CustomControls
 				{
 					_hsbar.Scrollbar.CurrentPosition		= -value.X;
 					if (RightToLeft == RightToLeft.Yes)
-						_hsbar.Scrollbar.CurrentPosition	= _hsbar.Scrollbar.Maximum - value.X;
+						_hsbar.Scrollbar.CurrentPosition	= _hsbar.Scrollbar.Maximum + value.X;
 					else
 						_hsbar.Scrollbar.CurrentPosition	= -value.X;
 				}
@@ -239,7 +239,7 @@ namespace LanveRel.Visualization.CustomControls
 					_vsbar.Scrollbar.CurrentPosition		= -value.Y;
 				}
 
-				OnScrollPositionChanged(new ScrollChangedEventArgs(new Point(_hsbar.Scrollbar.CurrentPosition,_vsbar.Scrollbar.CurrentPosition),ScrollBarType.None,false));
+				OnScrollPositionChanged(new ScrollChangedEventArgs(new Point(_hsbar != null ? _hsbar.Scrollbar.CurrentPosition : 0,_vsbar != null ? _vsbar.Scrollbar.CurrentPosition : 0),ScrollBarType.None,false));
 			}
 		}
 
@@ -561,7 +561,7 @@ namespace LanveRel.Visualization.CustomControls
 					, 16
 					, this.Height - h -2);
 
-				_vsbar.Scrollbar.PageSize							= this.Height;
+				_vsbar.Scrollbar.PageSize							= CustomClientSize.Height;
 				_vsbar.Scrollbar.ScrollSize							= oCustomScrollArea.Height;
 
 				// review the actual scroll position to see if its reseted.
@@ -653,9 +653,9 @@ namespace LanveRel.Visualization.CustomControls
 
 			// The fixed 17 matches the 16-pixel bar width set in the Recalc methods plus one
 			// pixel.
-			if (RightToLeft == RightToLeft.Yes && _hsbar != null && _hsbar.Visible)
+			if (RightToLeft == RightToLeft.Yes && _vsbar != null && _vsbar.Visible)
 			{
-				// Account for hscrollbar.
+				// Account for vscrollbar.
 				x		-= 17;
 			}
 
