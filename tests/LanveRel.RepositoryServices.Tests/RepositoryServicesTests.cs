@@ -35,6 +35,10 @@ namespace LanveRel.RepositoryServices.Tests
         protected override Type DetermineEnvWindowType(PrismEnvironmentType envType) { return null; }
     }
 
+    // A host whose application type switches the repository on through the attribute.
+    [RepositoryType(IsEnabled = true)]
+    public class EnabledHostApp : HostApp { }
+
     // The DataView batch messages (010 declares them) and one settings type.
     [PrimaryPackage, Name("RepositoryServices.Tests"), Version("1.0")]
     [MessageType(typeof(DataViewBeginUpdate)), MessageType(typeof(DataViewEndUpdate))]
@@ -223,6 +227,22 @@ namespace LanveRel.RepositoryServices.Tests
             _app.Messenger.ExecuteMessage(WriteToRepositoryMessage.Key, new object[] { null, "By message", new Note { Text = "m", Color = "green" }, key });
             Assert.Equal("m", ((Note)_repo.ReadFileContent(_repo.GetObject(key))).Text);
             Assert.Throws<ArgumentException>(() => _app.Messenger.ExecuteMessage(WriteToRepositoryMessage.Key, new object[] { null, "", new Note(), key }));
+        }
+
+        [Fact]
+        public void Write_message_takes_a_repository_type()
+        {
+            string key = NewKey();
+            _app.Messenger.ExecuteMessage(WriteToRepositoryMessage.Key, new object[] { null, "Typed", new Note { Text = "t", Color = "red" }, key, RepositoryTypes.Local });
+            Assert.Equal("t", ((Note)_repo.ReadFileContent(_repo.GetObject(key))).Text);
+        }
+
+        [Fact]
+        public void Repository_attribute_set_to_enabled_connects_the_repository()
+        {
+            var app = new EnabledHostApp();
+            Assert.True(new RepositoryDocument(app).IsEnabled);
+            app.InvokeApplicationClosed();
         }
 
         [Fact]
