@@ -134,5 +134,29 @@ namespace LanveRel.UALFormulaEditor.Tests
                 Assert.False(box.Document.SpanIndicatorLayers.Contains("Syntax error"));
             }
         }
+
+        // A caption already bound in the formula to another element: the element is bound under a
+        // new key, and the text returned for the formula names that key.
+        [Fact]
+        public void UALTextBox_AddMetaData_ReturnsTheKeyTheElementIsBoundUnder()
+        {
+            ViewsTestApp.Start().CreateEnvironment(PrismEnvironmentType.Desktop);
+            Providers.Register();
+            var cloud = new LanveRel.InformationSourceManager.Abacus.Model.Cloud { Name = "Sales" + Guid.NewGuid().ToString("N") };
+            var orders = new LanveRel.InformationSourceManager.Abacus.Model.Table(cloud, "Orders");
+            orders.Columns.Add(new LanveRel.InformationSourceManager.Abacus.Model.Column(orders, LanveRel.InformationSourceManager.Abacus.Model.ColumnType.Base, "Amount", System.Data.SqlDbType.Decimal));
+            cloud.Tables.Add(orders);
+            var measures = LanveRel.InformationSourceManager.Documents.DataSourceDocument.CreateDatasource(cloud.Views.First()).DataSource.MeasureDimensions[0];
+            var dimension = (Prism.Libraries.QuestionComposition.Data.IMetadataElement)measures;
+            var formula = new Prism.Libraries.QuestionComposition.Data.Calculations.CalculationFormula(measures, "", null);
+            formula.BoundObjects.Add("[" + dimension.Caption + "]", measures.Levels[0]);
+
+            using (var box = new UALTextBox())
+            {
+                string text = box.AddMetaData(new System.Collections.Generic.List<Prism.Libraries.QuestionComposition.Data.IMetadataElement> { dimension }, formula);
+                Assert.Equal("[" + dimension.Caption + " dimension]", text);
+                Assert.Same(dimension, formula.BoundObjects[text]);
+            }
+        }
     }
 }
