@@ -1,5 +1,8 @@
+using System;
+using System.Drawing;
 using System.Linq;
 using System.Net;
+using LanveRel.InformationSharing.Documents;
 using LanveRel.InformationSourceManager.Documents;
 using Prism.Runtime.AES;
 using Prism.Runtime.Base;
@@ -43,6 +46,18 @@ namespace Prism.Service.Tests
             HandlerResult result = ServiceHost.Run("RefreshDashboard", expired, "{}");
             Assert.True(result.IsOperationAborted);
             Assert.Equal(HandlersAbortMessages.NullDashboard, result.AbortMessage);
+        }
+
+        [Fact]
+        public void ImageWidgetIsReadBackWithItsImage()
+        {
+            Assert.NotNull(ServiceHost.Sales);
+            var doc = new PrismDocument(new ServiceEnvironment()) { Title = "Logo" };
+            new ImgDocument("Logo", new SheetDocument("Overview", doc)) { Image = new Bitmap(3, 2) };
+
+            var dashboard = DashboardManager.CreateDashboard(Guid.NewGuid().ToString(), ServiceHost.Xml(doc), "bob", true);
+
+            Assert.Equal(new Size(3, 2), dashboard.Widgets.OfType<ImgDocument>().Single().Image.Size);
         }
 
         [Fact]

@@ -157,5 +157,15 @@ namespace Prism.Service.Tests
             Assert.True(result.IsOperationAborted);
             Assert.Equal(string.Format(HandlersAbortMessages.InvalidActionExecute_NullAction, button.Title), result.AbortMessage);
         }
+
+        [Fact]
+        public void ExecuteActionRefusesAWidgetThatIsNoAction()
+        {
+            var dashboard = ServiceHost.NewDashboard();
+
+            var result = ServiceHost.Run("ExecuteAction", dashboard, "{\"widgetdid\":\"" + Pivot(dashboard).DID + "\"}");
+
+            Assert.True(result.IsOperationAborted);
+        }
     }
 }

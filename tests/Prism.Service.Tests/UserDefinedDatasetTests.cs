@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Prism.Service.UDD;
 using Xunit;
 
@@ -57,6 +58,44 @@ namespace Prism.Service.Tests
             Assert.Equal("2", ds.GetValue("west"));
             UDDManager.Remove("a");
             UDDManager.Remove("b");
+        }
+
+        [Fact]
+        public void ShortRowLoadsWithNullFields()
+        {
+            UDDManager.AddOrUpdate(FileDataSet.Create(FileDataSetHeader.CreateFromXml(WriteDataset(TempDir(), "short", "pnlShort",
+                "Region,City,Sales\nNorth,Oslo\n"))));
+
+            IUserDefinedDataSet ds = UDDManager.Get("pnlShort", null);
+
+            Assert.True(ds.IsLoaded);
+            Assert.Equal("oslo", ds.GetValue("north", "City"));
+            UDDManager.Remove("short");
+        }
+
+        [Fact]
+        public void HeaderWithoutColumnsLoadsAndKnowsNoColumn()
+        {
+            string xml = WriteDataset(TempDir(), "nocols", "pnlNoCols", "Region,City,Sales\nNorth,Oslo,10\n");
+            File.WriteAllText(xml, Regex.Replace(File.ReadAllText(xml), "<Columns>.*</Columns>", ""));
+            var header = FileDataSetHeader.CreateFromXml(xml);
+
+            Assert.Null(header.GetColumn("City"));
+            UDDManager.AddOrUpdate(FileDataSet.Create(header));
+            Assert.Equal("10", UDDManager.Get("pnlNoCols", null).GetValue("north"));
+            UDDManager.Remove("nocols");
+        }
+
+        [Fact]
+        public void HeaderWithPanelsAndDimensionsNeedsBoth()
+        {
+            string xml = WriteDataset(TempDir(), "both", "pnlBoth", "Region,City,Sales\nNorth,Oslo,10\n");
+            File.WriteAllText(xml, File.ReadAllText(xml).Replace("</DataSet>", "<Dimensions><D>Region</D></Dimensions></DataSet>"));
+            UDDManager.AddOrUpdate(FileDataSet.Create(FileDataSetHeader.CreateFromXml(xml)));
+
+            Assert.NotNull(UDDManager.Get("pnlBoth", "Region"));
+            Assert.Null(UDDManager.Get("otherPanel", "Region"));
+            UDDManager.Remove("both");
         }
 
         [Fact]
