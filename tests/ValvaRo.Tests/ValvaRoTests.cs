@@ -90,6 +90,24 @@ namespace ValvaRo.Tests
         }
 
         [Fact]
+        public void RedisStorage_ReadsAnEmptyValue()
+        {
+            using (var storage = new RedisStorage())
+            {
+                storage.SetString("valvaro:test:empty", "");
+                Assert.Equal("", storage.GetString("valvaro:test:empty"));
+                Assert.True(storage.Remove("valvaro:test:empty"));
+            }
+        }
+
+        [Fact]
+        public void RedisClient_ServerInfoValuesEndWithTheLine()
+        {
+            using (var storage = new RedisStorage())
+                Assert.DoesNotContain("\r", storage.UnderlyingClient.GetServerInfo()["redis_version"]);
+        }
+
+        [Fact]
         public void RedisStorage_RequiresHostAddress()
         {
             Assert.Throws<PrismNullArgumentException>(() => new RedisStorage("", 0));
@@ -104,6 +122,13 @@ namespace ValvaRo.Tests
             Assert.Equal("CouchDB", ConfigHelper.Handler.DataProvidersName);
             Assert.Equal(StorageType.Document, StorageResolver.Resolve());
             Assert.Equal("http://127.0.0.1:5984/prism", ConfigHelper.ConnectionString);
+        }
+
+        [Fact]
+        public void ConnectionString_KeepsTheCaseOfItsValues()
+        {
+            var entry = new ConnectionString { Name = "Catalog", connectionString = "Server=Db1;Password=Secret" };
+            Assert.Equal("Server=Db1;Password=Secret", entry.connectionString);
         }
 
         [Fact]
