@@ -15,7 +15,7 @@ namespace LanveRel.Visualization.Tests
     // that open the display when it compiles a method, before a guard could return).
     public class CanvasElementTests
     {
-        private static bool NoDisplay
+        internal static bool NoDisplay
         {
             get { return string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")); }
         }
