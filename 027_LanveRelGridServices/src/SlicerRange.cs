@@ -154,9 +154,12 @@ namespace LanveRel.GridServices
             if (recursive)
             {
                 // Children are cleared whether or not nested slicer children exist.
-                for (int ctr = 0; slicerRangeChildren != null && ctr < slicerRangeChildren.Count; ctr++)
+                if (slicerRangeChildren != null)
                 {
-                    slicerRangeChildren[ctr].ClearCells(recursive);
+                    for (int ctr = 0; ctr < slicerRangeChildren.Count; ctr++)
+                    {
+                        slicerRangeChildren[ctr].ClearCells(recursive);
+                    }
                 }
                 if (children != null)
                 {

@@ -24,5 +24,15 @@ namespace LanveRel.IntelliAppServices.Tests
             Assert.Equal(string.Empty, new IntelliValue(Env, IntelliValueType.String, null).Value);
             Assert.Equal("widget-7", new IntelliValue(Env, IntelliValueType.IWidget, "widget-7").Value);
         }
+
+        [Fact]
+        public void DataSourceAndPanelValuesAcceptTheirStoredDid()
+        {
+            var ds = new IntelliValue(Env, IntelliValueType.Datasource, "ds-1");
+
+            Assert.Equal("ds-1", ds.Value);
+            Assert.Equal("ds-1", ds.Clone().Value);
+            Assert.Equal("panel-1", new IntelliValue(Env, IntelliValueType.IAnalyticalPanel, "panel-1").Value);
+        }
     }
 }

@@ -1,27 +1,14 @@
 using System;
-using System.Threading;
 using LanveRel.IntelliAppServices.Parameters;
 using Prism.Libraries.QuestionComposition.Data.DynamicUal;
 using Prism.Libraries.QuestionComposition.Tools.Collections;
 using Xunit;
-using Environment = Prism.Runtime.AES.Host.Environment;
 
 namespace LanveRel.IntelliAppServices.Tests
 {
-    // Values stored as DIDs, time labels, and the clones of panels and menu items keep what their source holds.
+    // Time labels tell the hours apart, and clones of panels and menu items keep what their source holds.
     public class QueryAndMenuTests
     {
-        [Fact]
-        public void DataSourceAndPanelValuesAcceptTheirStoredDid()
-        {
-            var env = new Environment(new SynchronizationContext(), Thread.CurrentThread);
-            var ds = new IntelliValue(env, IntelliValueType.Datasource, "ds-1");
-
-            Assert.Equal("ds-1", ds.Value);
-            Assert.Equal("ds-1", ds.Clone().Value);
-            Assert.Equal("panel-1", new IntelliValue(env, IntelliValueType.IAnalyticalPanel, "panel-1").Value);
-        }
-
         [Fact]
         public void HourLabelsTellAfternoonFromMorning()
         {

@@ -12,11 +12,6 @@ namespace LanveRel.Visualization.Tests
     // an X display under Mono, as in CanvasElementTests (bodies are separate methods).
     public class GraphicElementsTests
     {
-        private static bool NoDisplay
-        {
-            get { return string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")); }
-        }
-
         private class EmptyOwner : ILayersOwner
         {
             public Size Size { get { return Size.Empty; } }
@@ -26,7 +21,7 @@ namespace LanveRel.Visualization.Tests
         [Fact]
         public void PageUpOnAnEmptyListDoesNotThrow()
         {
-            if (!NoDisplay) PageUpOnAnEmptyListDoesNotThrowBody();
+            if (!CanvasElementTests.NoDisplay) PageUpOnAnEmptyListDoesNotThrowBody();
         }
 
         private static void PageUpOnAnEmptyListDoesNotThrowBody()
@@ -41,7 +36,7 @@ namespace LanveRel.Visualization.Tests
         [Fact]
         public void MouseUpOnAChartContainerWithoutAChartDoesNotThrow()
         {
-            if (!NoDisplay) MouseUpOnAChartContainerWithoutAChartDoesNotThrowBody();
+            if (!CanvasElementTests.NoDisplay) MouseUpOnAChartContainerWithoutAChartDoesNotThrowBody();
         }
 
         private static void MouseUpOnAChartContainerWithoutAChartDoesNotThrowBody()

@@ -78,7 +78,7 @@ namespace Prism.Service.Tests
         {
             ChartDocument chart;
             var region = ChartRegion(out chart);
-            var result = new ChartQueryResult(chart.Data, System.Dynamic.obj.FromJson("{\"panels\":[{\"dataType\":\"mixed\",\"fields\":[\"Product\",\"" +
+            var result = new ChartQueryResult(chart.Data, ServiceHost.Json("{\"panels\":[{\"dataType\":\"mixed\",\"fields\":[\"Product\",\"" +
                 region.Caption + "\"],\"dataItems\":[[\"Widget\",\"East\"]]}]}"));
 
             Assert.Equal(new object[] { "East" }, result.GetData(region));

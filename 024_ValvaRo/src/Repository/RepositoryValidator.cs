@@ -11,8 +11,8 @@ namespace ValvaRo.Repository
 	public class RepositoryValidator<TManager> : BaseRepository<psm_app, TManager> where TManager : ObjectContextManager<PrismEntities>
 	{
 		/// <summary>
-		/// Returns true only if the connection is open, opening it when needed. On failure, sourceMessage holds
-		/// the exception message, plus the inner message after ", ".
+		/// Returns true only if the connection is open, opening it when needed. On failure,
+		/// sourceMessage holds the exception message, plus the inner message after ", ".
 		/// </summary>
 		public bool CheckRepositoryConnection(out string sourceMessage)
 		{

@@ -491,8 +491,7 @@ namespace LanveRel.IntelliAppServices.Query
 			// Detaching here makes each RunQuery call raise ExecutionFinished at most once per
 			// thread run, and lets a later RunQuery on another thread start with no leftover
 			// subscription.
-			QueryThread finished = sender as QueryThread;
-			(finished ?? _qthread).ExecutionFinished -= thread_ExecutionFinished;
+			((QueryThread)sender).ExecutionFinished -= thread_ExecutionFinished;
             // The weak event field is null whenever no listener is attached, because the remove
             // accessor drops it once it becomes empty.
             if (_executionFinished != null)

@@ -64,9 +64,14 @@ namespace LanveRel.IntelliAppServices.Serialization {
                     this.oDataSourceDID);
 
 
+            // A self-closing Data element has no children and no end tag; one Read moves past it.
+            if (reader.IsEmptyElement) {
+                reader.Read();
+                return;
+            }
+
             // Loops while the reader is below the Data element; each pass reads one SetEntry and
             // its set, then steps past the closing tag.
-            if (reader.IsEmptyElement) { reader.Read(); return; }
             int myDepth = reader.Depth;
             reader.Read();
             while (reader.Depth > myDepth) {

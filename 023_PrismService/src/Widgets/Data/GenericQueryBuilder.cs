@@ -92,8 +92,8 @@ namespace Prism.Service.Widgets.Data
 		}
 
 		/// <summary>
-		/// Errors count as fully built so the builder stops waiting; otherwise a session exists
-		/// only after BuildNextQueryCore ran.
+		/// Errors count as fully built so the builder stops waiting; otherwise the result is ready
+		/// once SetResultCore has loaded the session's rows and set Completed.
 		/// </summary>
 		protected override bool IsResultFullyBuilt(IIntelliQuery q)
 		{

@@ -156,8 +156,7 @@ namespace LanveRel.Visualization.Canvas.Snapping
         /// Decides whether a snap wins against the snaps in snaps_to_remove, dropping the ones it
         /// beats along the way. Returns false as soon as an existing snap has a higher rank (or an
         /// equal rank when the lists differ), is closer, or is an inner snap facing a snap that is
-        /// not inner. Only adds the snap
-        /// to snaps_to_add when it wins and that list is not null.
+        /// not inner. Only adds the snap to snaps_to_add when it wins and that list is not null.
         /// </summary>
         protected bool UpdateSnaps(List<Snap> snaps_to_remove, List<Snap> snaps_to_add, Snap snap)
         {

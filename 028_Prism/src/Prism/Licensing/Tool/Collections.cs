@@ -73,8 +73,8 @@ namespace Prism.Licensing.Tool
 			if (excluding == null)
 				return source;
 
-			// A set accepts duplicates and a null in excluding. Lookups use the
-			// default equality of T.
+			// A set accepts duplicates and a null in excluding. Lookups use the default equality
+			// of T.
 			var map = new HashSet<T>(excluding);
 			// Deferred: the filter runs only when the result is enumerated, but the map is built
 			// at once.

@@ -265,8 +265,8 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.StateElement
             if (_buttons == null)
                 _buttons = new List<SITextElement>();
 
-            // The previous maximum is kept so existing buttons are narrowed only when the new
-            // button changes it.
+            // The previous maximum is kept so the buttons are narrowed when the new button
+            // changes it or is wider than the capped maximum.
             int _m = MaxButtonWidth; // To compare later with newMaxButtonWidth...
 
             SITextElement _el;
