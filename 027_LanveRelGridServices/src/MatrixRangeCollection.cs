@@ -486,9 +486,6 @@ namespace LanveRel.GridServices
 			{
 				if (this.contentChanged || this.dRanges == null || this.dRanges.Count == 0)
 				{
-					this.contentChanged = false;
-					this.dRanges = null;
-					this.lRanges = null;
 					this.UpdateDimensionAndLevelCollections();
 				}
 				return dRanges;
@@ -501,9 +498,6 @@ namespace LanveRel.GridServices
 			{
 				if (this.contentChanged || this.lRanges == null || this.lRanges.Count == 0)
 				{
-					this.contentChanged = false;
-					this.dRanges = null;
-					this.lRanges = null;
 					this.UpdateDimensionAndLevelCollections();
 				}
 				return lRanges;
@@ -529,20 +523,14 @@ namespace LanveRel.GridServices
 		#region Utility Methods
 
 		/// <summary>
-		/// Adds each member's dimension range and level range once, keyed by Key; existing entries
-		/// are never removed.
+		/// Rebuilds both collections from the member ranges, adding each member's dimension range
+		/// and level range once, keyed by Key.
 		/// </summary>
 		protected void UpdateDimensionAndLevelCollections()
 		{
-			if (this.dRanges == null)
-			{
-				this.dRanges = new DimensionRangeCollection();
-			}
-
-			if (this.lRanges == null)
-			{
-				this.lRanges = new LevelRangeCollection();
-			}
+			this.contentChanged = false;
+			this.dRanges = new DimensionRangeCollection();
+			this.lRanges = new LevelRangeCollection();
 
 			for (int i = 0; i < this.list.Count; i++)
 			{

@@ -12,7 +12,6 @@ namespace LanveRel.GridServices
         private Dictionary<string, ReportRow> table = new Dictionary<string, ReportRow>();
 
         protected int countVisibleRows = -1;
-        protected int countAvailableFields = -1;
 
         public ReportRowCollection()
         {
@@ -20,8 +19,7 @@ namespace LanveRel.GridServices
         }
 
         /// <summary>
-        /// The count is recomputed on each call, so changes to visibility or rows are reflected;
-        /// the last result is kept in countAvailableFields.
+        /// The count is recomputed on each call, so changes to visibility or rows are reflected.
         /// </summary>
         public int CountVisibleFields 
         {
@@ -41,7 +39,7 @@ namespace LanveRel.GridServices
                     }
                 }
 
-                return countAvailableFields = countVisibleFields;
+                return countVisibleFields;
             }
         }
 

@@ -78,7 +78,7 @@ namespace LanveRel.RepositoryServices
 				oLocalRepository.Connect("Path=" + cLocalRepositoryPath);
 				_isEnabled = true;
 			}
-			else if (type.IsEnabled == false)
+			else
 			{
 				oLocalRepository = new global::LanveRel.Repository.Hdd.Repository();
 				_isEnabled = false;

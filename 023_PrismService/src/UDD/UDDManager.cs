@@ -41,7 +41,6 @@ namespace Prism.Service.UDD
 					if (panel!=null && dataset.Header.Panels.Any(p=>p.Equals(panel, System.StringComparison.OrdinalIgnoreCase)) && dimension!=null && dataset.Header.Dimensions.Any(p=>p.Equals(dimension, System.StringComparison.OrdinalIgnoreCase)))
 					{
 						datasets.Add(dataset);
-						continue;
 					}
 					continue;
 				}

@@ -33,12 +33,7 @@ namespace ValvaRo.Configuration
             // The connection string is returned as written, values included.
             get
             {
-                String s = (String)this["connectionString"];
-                if (s != null)
-                {
-                    return s;
-                }
-                return null;
+                return (String)this["connectionString"];
             }
             set
             {

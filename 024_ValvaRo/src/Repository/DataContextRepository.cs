@@ -14,7 +14,7 @@ namespace ValvaRo.Repository
 		}
 
 		/// <summary>
-		/// Each of these helpers loads one user collection at most once and returns the same user.
+		/// Loads the user's data contexts at most once and returns the same user.
 		/// </summary>
 		private psm_users GetPreparedDataContext(psm_users rUsers) {
 			if (!rUsers.psm_data_context.IsLoaded) {
@@ -23,13 +23,6 @@ namespace ValvaRo.Repository
 			return rUsers;
 		}
 
-		private psm_users GetPreparedAuthentication(psm_users rUsers) {
-			if (!rUsers.psm_users_authentication.IsLoaded) {
-				rUsers.psm_users_authentication.Load();
-			}
-			return rUsers;
-		}
-		
 		public IQueryable<psm_data_context> FindAll()
 		{
 			var dataEndpoints = ObjectContext.psm_data_context;

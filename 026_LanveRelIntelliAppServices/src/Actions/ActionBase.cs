@@ -425,8 +425,8 @@ namespace LanveRel.IntelliAppServices.Actions
                 action._parameters.Add(new IntelliParameter(env, action, param));
             }
 
-            // A non-empty action element gives each child node to DeserializeNode until the
-            // closing IntelliAction is reached.
+            // Unless the reader stands on an empty IntelliAction element, each node goes to
+            // DeserializeNode until the closing IntelliAction is reached.
             if (!reader.IsEmptyElement || !reader.Name.Equals(_ActionNode))
             {
                 while (true)
@@ -435,10 +435,6 @@ namespace LanveRel.IntelliAppServices.Actions
                         break;
                     action.DeserializeNode(reader);
                 }
-            }
-            else if (!reader.Name.Equals(_ActionNode))
-            {
-                reader.Read();
             }
             reader.Read();
             action._isDeserializing = false;

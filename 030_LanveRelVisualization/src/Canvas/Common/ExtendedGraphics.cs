@@ -163,8 +163,8 @@ namespace LanveRel.Visualization.Canvas.Common
         throw Exceptions.NullReference( "canvas" );
       Pen pen = CPens.ComboArrowDefault;
       GraphicsPath gp = oArrowPath;
-      // MouseDownOut, MouseUp and MouseOut pick a pen and path; any other status keeps the
-      // default pen and the downward path.
+      // MouseDownOut and MouseUp pick the hover pen; any other status, MouseOut included, keeps
+      // the default pen and the downward path.
       if ( stat == MouseStatus.MouseDownOut ) // invert direction
       {
         pen = CPens.ComboArrowMouseOver;
@@ -173,11 +173,6 @@ namespace LanveRel.Visualization.Canvas.Common
       else if ( stat == MouseStatus.MouseUp )
       {
         pen = CPens.ComboArrowMouseOver;
-        gp = oArrowPath;
-      }
-      else if ( stat == MouseStatus.MouseOut )
-      {
-        pen = CPens.ComboArrowDefault;
         gp = oArrowPath;
       }
       // Draws at the current origin; use the overload with dx and dy to place the arrow.
