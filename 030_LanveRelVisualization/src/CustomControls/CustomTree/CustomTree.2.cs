@@ -1766,7 +1766,7 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 
     [Description("Selection type used by the CustomTree")]
     [Category("Common")]
-    [DefaultValue(CustomTreeSelectionTypes.Single)]
+    [DefaultValue(CustomTreeSelectionTypes.Multiple)]
     public CustomTreeSelectionTypes SelectionType
       {
       get { return oSelectionType; }
@@ -2099,10 +2099,16 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
           if (!alreadyUpdating)
             BeginUpdate();
           Cursor = Cursors.WaitCursor;
-          reader.CreateNodes(e.TreeNode, null);
-          Cursor = Cursors.Default;
-          if (!alreadyUpdating)
-            EndUpdate();
+          try
+            {
+            reader.CreateNodes(e.TreeNode, null);
+            }
+          finally
+            {
+            Cursor = Cursors.Default;
+            if (!alreadyUpdating)
+              EndUpdate();
+            }
           }
         }
 
@@ -2241,7 +2247,7 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
           {
           // Clamped to the scroll range and negated, because scroll positions are stored as
           // negative values.
-          int value = -Math.Min(topIndex, MaximumVScroll);
+          int value = -Math.Max(0, Math.Min(topIndex, MaximumVScroll));
           CustomScrollPosition = new Point(CustomScrollPosition.X, value);
           }
         else
@@ -2751,13 +2757,13 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 
             if (_dragScrollTimer != null)
                 _dragScrollTimer.Stop();
-            // The current row counts as a drop target only if it is below oElement.Count - 1, so a
-            // drop on the last row element is not delivered.
-            if (oCurrElement > -1 && oCurrElement < oElement.Count - 1 && oElement[oCurrElement].Node != null)
+            // The current row counts as a drop target when it holds a node. An empty row right
+            // below a node drops after that node.
+            if (oCurrElement > -1 && oCurrElement < oElement.Count && oElement[oCurrElement].Node != null)
                 OnDragDropOnNode(new CustomTreeNodeDragArgs(oElement[oCurrElement].Node, true, oDraggedData));
             else
-                if (oCurrElement > 0 && oCurrElement < oElement.Count - 1 && oElement[oCurrElement - 1].Node != null)
-                    OnDragDropOnNode(new CustomTreeNodeDragArgs(oElement[oCurrElement].Node, false, oDraggedData));
+                if (oCurrElement > 0 && oCurrElement < oElement.Count && oElement[oCurrElement - 1].Node != null)
+                    OnDragDropOnNode(new CustomTreeNodeDragArgs(oElement[oCurrElement - 1].Node, false, oDraggedData));
 
             oDraggedData = null;
             oDraggingOver = false;
