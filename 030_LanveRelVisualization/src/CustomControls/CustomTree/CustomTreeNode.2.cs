@@ -1092,10 +1092,11 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
             node.Filter(oOwner.FilterTerm, oOwner.FilterCore(oOwner.FilterTerm));
             if (oOwner.IsVisible || oOwner is CustomRootNode)
             {
-                // Unlike the other adds, this forces the node visible and counts it even if the
-                // owner is collapsed.
-                node.SetVisibility(true);
-                oOwner.UpdateVisibleNodes(node.VisibleNodesCount);
+                // A child shows only when its owner is expanded; the visible total grows only in
+                // that case.
+                node.SetVisibility(oOwner.IsExpanded);
+                if (oOwner.IsExpanded)
+                    oOwner.UpdateVisibleNodes(node.VisibleNodesCount);
             }
             node.SetParent(oOwner);
             node.SetTree(oTree);
@@ -1307,9 +1308,11 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
         /// <returns></returns>
         public override object Clone()
         {
-            // Shallow: the new collection holds the same nodes; it goes through the base Add,
-            // which does not set parent, tree or index.
-            return new CustomTreeNodes(this);
+            // Shallow: the new collection holds the same nodes; they are copied into its list
+            // directly, which does not set parent, tree or index.
+            CustomTreeNodes clone = new CustomTreeNodes();
+            clone.oItems.AddRange(oItems);
+            return clone;
         }
         #endregion
     }
