@@ -50,15 +50,17 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 		}
 
 		public CustomTreeNode(string caption, object tag, string description, object key)
-			: this(caption, description, key)
+			: this(caption, key)
 		{
 			oTag = tag;
+			oDescription = description;
 		}
 
 		public CustomTreeNode(string caption, string description, object tag)
-			: this(caption, (object)description)
+			: this(caption)
 		{
 			oTag = tag;
+			oDescription = description;
 		}
 		#endregion
 
@@ -1252,7 +1254,7 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 			}
 			var isExpandedAlready = this.oExpanded;
 
-			this.OnBeforeExpand();
+			this.OnBeforeCollapse();
 
 			if (this.oTree != null)
 			{
