@@ -340,7 +340,7 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
             if (_herMouseClicked != null)
 			{
 				TimeSpan delay = TimeSpan.FromMilliseconds(00);
-				TimerService.Run(delay, o => { this._herMouseClicked(this, e); return false;});
+				TimerService.Run(delay, o => { MouseEventHandler handler = this._herMouseClicked; if (handler != null) handler(this, e); return false;});
 			}
 		}
 
