@@ -214,12 +214,11 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 			if (Owner.Node.Image != null)
 			{
 				double xScale = 1;
-                // Square images draw at 32x32. Otherwise the scale is 32 divided by the image
-                // height, applied to 32 rather than to the image width: a 64-high image gives 32 *
-                // 0.5 = 16 wide.
+                // Square images draw at 32x32. Otherwise the width is 32 times the image's
+                // width-to-height ratio, so the height stays 32 and the proportions are kept.
                 if (Node.Image.Height != Node.Image.Width)
                 {
-                    xScale = (double)cImageSize / Node.Image.Height;
+                    xScale = (double)Node.Image.Width / Node.Image.Height;
                 }
 
                 Rectangle destImageRectangle = new Rectangle(this.ImageLocation, new Size((int)(cImageSize * xScale), cImageSize));
