@@ -334,9 +334,12 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
         {
             TreeSmallIconImplementation impl = new TreeSmallIconImplementation();
 
-            // The clone does not copy ShowCaptionHint, SolidSelectionFill or ExpandOnDoubleClick,
-            // so those settings return to their defaults.
+            // The clone copies the display and interaction settings, including ShowCaptionHint,
+            // SolidSelectionFill and ExpandOnDoubleClick.
             impl.oHighlightWhenMouseOverEntireRow = oHighlightWhenMouseOverEntireRow;
+            impl._showCaptionHint = _showCaptionHint;
+            impl._solidSelectionFill = _solidSelectionFill;
+            impl._expandOnDoubleClick = _expandOnDoubleClick;
             impl.oMouseOverHighlightType = oMouseOverHighlightType;
             impl.oSelectedStateHighlightType = oSelectedStateHighlightType;
 
