@@ -159,7 +159,6 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
             _lastTerm = string.Empty;
             // LastTerm was cleared just above, so pressing Enter on the same text afterwards
             // starts a new search instead of choosing an entry from a partial list.
-            _qf.Form.List.Nodes.Clear();
 
             // Marks the run as cancelled, which stops the completion handler from selecting a
             // first entry.
@@ -206,9 +205,6 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
 
             _filterPreviousMode = false;
 
-            // Empty list
-            _qf.Form.List.Nodes.Clear();
-
             // Call find on all finders
             for (int i = 0; i < _qf.QuickFinders.Count; i++)
             {
@@ -231,9 +227,6 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
                             return;
                         }
 
-                        // Add item
-                        _qf.Form.List.AddQFItem(items[j]);
-
                         // Fill some vars for later use
                         newItems.Add(items[j]);
                     }
@@ -250,6 +243,17 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
         {
             // Busy state
             IsBusy = false;
+
+            // Empty list and add the new items on the UI thread
+            _qf.Form.List.Nodes.Clear();
+            if (!e.Cancelled && e.Error == null)
+            {
+                List<QFItem> newItems = (List<QFItem>)e.Result;
+                for (int i = 0; i < newItems.Count; i++)
+                {
+                    _qf.Form.List.AddQFItem(newItems[i]);
+                }
+            }
 
             // Resume updates, show one update with new items
             _qf.Form.List.EndUpdate();
