@@ -18,6 +18,7 @@ namespace LanveRel.Visualization.CustomControls
             oSeparatorPicture = new SeparatorPicture();
 
             this.SizeChanged += new EventHandler(this.SeparatorLine_SizeChanged);
+            this.SeparatorLine_SizeChanged(this, EventArgs.Empty);
             // Non-opaque with transparent back colour support, so only the line is drawn over the
             // parent.
             this.SetStyle(ControlStyles.Opaque, false);
