@@ -28,8 +28,6 @@ namespace LanveRel.Visualization.CustomControls
 			{
 				if ((Control.ModifierKeys & Keys.Control ) != 0)
 					return;
-				else
-					base.WndProc(ref m);
 			}
 
 			base.WndProc(ref m);
