@@ -93,7 +93,7 @@ namespace LanveRel.Visualization.CustomControls.ValueStyles
             for (int i = 0; i < list.Count; i++)
             {
                 ValueStyle vs = list[i] as ValueStyle;
-                writer.WriteString(vs.Serialize());
+                writer.WriteRaw(vs.Serialize());
             }
 
             writer.WriteEndElement();
