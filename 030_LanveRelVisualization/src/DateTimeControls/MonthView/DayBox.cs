@@ -518,7 +518,7 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 			float width = this.DateArea.Width;
 			// Lowers the font by one point and measures again until the text is no wider than
 			// DateArea. For example, an 8 point text that fits only at 6 point takes two steps.
-			if(DataText.RectangleDeviceToElement((Prodige.Drawing.FRectangle)DataText.GetTextPixelBounds()).Width > width)
+			if(DataText.TextAppearance.Size > 1 && DataText.RectangleDeviceToElement((Prodige.Drawing.FRectangle)DataText.GetTextPixelBounds()).Width > width)
 			{
 				DataText.TextAppearance.Size--;
 				UpdateDataTextSize();
@@ -621,7 +621,8 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 			todayBox.DataTextSize = DataTextSize;
 			todayBox.Bar.Visible = this.Bar.Visible;
 			todayBox.ShowBorder = this.ShowBorder;						
-			todayBox.BackColor = this.BackColor;
+			todayBox.BackColor.Fill = this.BackColor.Fill;
+			todayBox.BackColor.Visible = this.BackColor.Visible;
 			todayBox.TodayMark.Visible = this.TodayMark.Visible;
 			return todayBox;
 		}
