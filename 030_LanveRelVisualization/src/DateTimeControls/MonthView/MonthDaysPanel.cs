@@ -600,6 +600,7 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 				oSelectedDays.Clear();
 				foreach (KeyValuePair<Int64, DayBox> kvp in oMatrix)
 					kvp.Value.Selected = false;
+				if (value != null)
 				{
 				for (int i = 0; i < value.Length; i++)
 				{
@@ -835,7 +836,8 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 				return;
 			}
 			ElementCollection	elements = new ElementCollection();
-			oStartDragDayBox = null;
+			if (ModifierKeys != Keys.Shift || (oStartDragDayBox != null && !oMatrix.ContainsValue(oStartDragDayBox)))
+				oStartDragDayBox = null;
 			if (HitTest(new Vector(e.X,e.Y),elements))
 			{
 				if (oMultiSelection) 
@@ -848,7 +850,8 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 						// so the release can add to it or extend from it.
 						if (ModifierKeys != Keys.Control && ModifierKeys != Keys.Shift)
 							ClearSelections();
-						oStartDragDayBox = elements[i] as DayBox;
+						if (ModifierKeys != Keys.Shift || oStartDragDayBox == null)
+							oStartDragDayBox = elements[i] as DayBox;
 					}
 				}
 			}
@@ -930,7 +933,7 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 			}
 
 			// If the release was over a valid day box, if not -> quit the dragging!
-			if ((startReleaseBox != oStartDragDayBox) && (oMouseLeave == false))
+			if ((startReleaseBox != oStartDragDayBox) && !(ModifierKeys == Keys.Shift && startReleaseBox != null && oStartDragDayBox != null) && (oMouseLeave == false))
 			{
 				oIsDragged = false;
 				oStartDragDayBox = null;
@@ -985,9 +988,9 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
 							DayBox aDayBox = elements[i] as DayBox;
 							DateTime small,big;
 
-							// Shift extends a range from the press box to the release box. The
-							// press box is non-null here, because the check above requires the
-							// release box to equal it.
+							// Shift extends a range from the anchor box to the release box. The
+							// anchor box is non-null here, because the check above requires it
+							// for a Shift release.
 							if ( ((DateTime)oStartDragDayBox.Tag).Day < ((DateTime)aDayBox.Tag).Day )
 							{
 								small = (DateTime)oStartDragDayBox.Tag;
