@@ -108,6 +108,13 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView
                 borderDef.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             }
             
+            if (!Definitions.Contains(oFill))
+            {
+                ThemeColorDef clrFillDef = new ThemeColorDef(theme, oFill);
+                clrFillDef.MainColor = Color.White;
+                Definitions.Add(clrFillDef);
+            }
+
             // This fallback uses the same font instance as the dates fallback below.
             if (!Definitions.Contains(oDaysFont))
             {
