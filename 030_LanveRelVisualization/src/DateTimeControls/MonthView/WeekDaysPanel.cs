@@ -218,7 +218,7 @@ namespace LanveRel.Visualization.DateTimeControls.MonthView {
             Prodige.Drawing.ElementCollection col = new ElementCollection();
             if (this.HitTest(new Vector(e.X, e.Y), col)) {
                 for (int indx = 0; indx < col.Count; indx++) {
-                    if (col[indx] is PointText) {
+                    if (col[indx] is PointText && col[indx].Tag != null) {
                         day = (DayOfWeek)col[indx].Tag;
                         return true;
                     }
