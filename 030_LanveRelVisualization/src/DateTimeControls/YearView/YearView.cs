@@ -56,7 +56,7 @@ namespace LanveRel.Visualization.DateTimeControls.YearView {
             this.Areas[1].EndColor = Color.FromArgb(202, 202, 0);
 
             this.Areas[2].Min = 66.666f;
-            this.Areas[2].Max = 1f;
+            this.Areas[2].Max = 100f;
             this.Areas[2].StartColor = Color.Red;
             this.Areas[2].EndColor = Color.Red;
 
@@ -325,7 +325,7 @@ namespace LanveRel.Visualization.DateTimeControls.YearView {
         /// </summary>
         MonthBox CurrentMonthBox {
             get {
-                return this.oMonthViews[this.oCurrentMonth.ToShortDateString()] as MonthBox;
+                return this.oMonthViews[new DateTime(this.oCurrentMonth.Year, this.oCurrentMonth.Month, 1).ToShortDateString()] as MonthBox;
             }
         }
         #endregion
