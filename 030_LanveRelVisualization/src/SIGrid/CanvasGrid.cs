@@ -275,6 +275,8 @@ namespace LanveRel.Visualization.SIGrid
         {
             _mouseDownPoint = DrawingConstants.MinPoint;
             _mouseDownPosition = Position.Empty;
+            if (_scrollTimer != null && _scrollTimer.Enabled)
+                _scrollTimer.Stop();
         }
 
         #endregion
