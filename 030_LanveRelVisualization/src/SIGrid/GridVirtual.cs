@@ -602,7 +602,9 @@ namespace LanveRel.Visualization.SIGrid
 			if (position.X<0)
 				position.X=0;
 
-			int X = p_RelativePoint.X + this.Columns[position.X].Left;
+			int X = p_RelativePoint.X;
+			if (this.Columns.Count > 0)
+				X += this.Columns[position.X].Left;
 			int Y = p_RelativePoint.Y;
 
 			if (p_RelativePoint.Y >= HeadersHeight)
