@@ -26,6 +26,7 @@ namespace LanveRel.Visualization.VGPictures
 		private PointText _text;
 		private DateTime _loadTime;
 		private TimeSpan _timeSpan;
+		private bool _isdirty = false;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="VGPictures.VGTimer"/> class.
@@ -143,11 +144,14 @@ namespace LanveRel.Visualization.VGPictures
 				g.Clear(Color.Transparent);
 				this.RenderTo(g);
 			}
+			_isdirty = false;
 		}
 
         public Image RenderedImage
         {
             get { 
+                if (_isdirty)
+                    RenderImage();
                 return _image;
             }
         }
@@ -196,8 +200,8 @@ namespace LanveRel.Visualization.VGPictures
 				this._brightLayer.Width = newBounds.Width - 4;
 				this._whiteBorder.Size = newBounds.Size;
 				// Keeps the text centred in the new bounds.
-				this._text.Location = new Vector(this.Width / 2f, this.Height / 2f);
-				RenderImage();
+				this._text.Location = new Vector(newBounds.Width / 2f, newBounds.Height / 2f);
+				_isdirty = true;
 			}
 			return true;
 
@@ -420,7 +424,7 @@ namespace LanveRel.Visualization.VGPictures
 				this._whiteBorder.Size = newBounds.Size;
 				// The maximum width follows the control width, so the bar is rescaled to keep the
 				// same percentage.
-				this._hatch.Width = this._progress.Width = (float)(_value / 100f * MaxProgressWidth);
+				this._hatch.Width = this._progress.Width = (float)(_value / 100f * (newBounds.Width - 4f));
 				this._hatch.Height = this._progress.Height = newBounds.Height - 4;
                 _isdirty = true;
             }
