@@ -88,12 +88,13 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 		public bool UpdateElementDisplay()
 		{
             // Each call turns the shape 1 degree towards Angle and returns false once it is
-            // reached, so a caller can repeat until false. Rotation only increases, so an Angle
-            // below the current rotation never moves it back.
-            if (this.oScaleShape.Rotation >= this.oAngle)
+            // reached, so a caller can repeat until false. Rotation moves up or down towards Angle.
+            if (this.oScaleShape.Rotation < this.oAngle)
+                this.oScaleShape.Rotation += 1.0F;
+            else if (this.oScaleShape.Rotation >= this.oAngle + 1.0F)
+                this.oScaleShape.Rotation -= 1.0F;
+            else
                 return false;
-
-            this.oScaleShape.Rotation += 1.0F;
 
 			return true;
 		}
