@@ -983,8 +983,8 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 		}
 
 		/// <summary>
-		/// Every range shape must carry a RangeArea tag, because the cast runs without a null
-		/// check. With no ranges, min stays at Single.MaxValue and max at Single.MinValue.
+		/// Range shapes without a tag are skipped. With no tagged ranges, min stays at
+		/// Single.MaxValue and max at Single.MinValue.
 		/// </summary>
 		internal void GetMinMaxFromRanges(out float min, out float max)
 		{
@@ -992,6 +992,10 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 			max = Single.MinValue;
 			for (Int32 i = 0; i < oRangeShapes.Length; i++)
 			{
+				if (oRangeShapes[i].Tag == null)
+				{
+					continue;
+				}
 				RangeArea area = (RangeArea)oRangeShapes[i].Tag;
 				if (area.Max > max)
 				{
