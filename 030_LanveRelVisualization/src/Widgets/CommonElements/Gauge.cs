@@ -125,8 +125,8 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 				if (value != null)
 				{
 					{
-						// The old array is sized to the new one and indexed by it. A longer new
-						// array than the previous oValues would read past the end of oValues.
+						// The old array is sized to the new one and indexed by it. Entries beyond
+						// the end of the previous oValues start from zero.
 						if( oValues != null && oValues.Length > 0 )
 						{
 							oOldValues = new double[value.Length];
@@ -144,7 +144,7 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 								}
 								else
 								{
-									oOldValues[dloop] = oValues[dloop]/(oMaxScale * mul);
+									oOldValues[dloop] = dloop < oValues.Length ? oValues[dloop]/(oMaxScale * mul) : 0;
 								}
 							}
 						}
