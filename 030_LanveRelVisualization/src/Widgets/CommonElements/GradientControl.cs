@@ -721,10 +721,9 @@ namespace LanveRel.Visualization.Widgets.CommonElements
 					LeftArrow.Style = "ButtonArrowDisabled";
 					RightArrow.Style = "ButtonArrowDisabled";
 					GradientPreview.Fill.Reset();
-					// Both colours go through their setters, so the preview is rebuilt in light
-					// grey. The earlier colours are not kept, and re-enabling shows the grey.
-					this.EndColor = System.Drawing.Color.LightGray;
-					this.StartColor = System.Drawing.Color.LightGray;
+					// The preview is shown in light grey. The stored colours are kept, and
+					// re-enabling rebuilds the preview from them.
+					GradientPreview.Fill = new Prodige.Drawing.Styles.SolidFill(System.Drawing.Color.LightGray);
 
 					ControlBorder.Style = "XP_ControlBorderDisabled";
 				}
