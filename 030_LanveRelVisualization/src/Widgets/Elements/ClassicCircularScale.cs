@@ -18,6 +18,7 @@ namespace LanveRel.Visualization.Widgets.Elements
         internal global::Prodige.Drawing.PointText multiplierText;
         private global::LanveRel.Visualization.Widgets.CommonElements.SelectRectangle SelectRect;
         private global::Prodige.Drawing.Arc RangeArc;
+        private Dictionary<Element, Color> savedColors = new Dictionary<Element, Color>();
 
         /// <summary>
         /// Events stay off while the shapes are wired to the base class and range arcs are laid
@@ -190,16 +191,24 @@ namespace LanveRel.Visualization.Widgets.Elements
             {
                 base.TransparentMode = value;
                 // When turned on, arcs and texts become transparent and every other element is
-                // hidden. When turned off, only opacity and alpha are put back, and hidden
+                // hidden. When turned off, the saved arc and text colours are put back, and hidden
                 // elements stay hidden.
                 if (value)
                 {
                     for (int i = 0; i < Elements.Count; i++)
                     {
                         if (Elements[i] is Arc)
+                        {
+                            if (!savedColors.ContainsKey(Elements[i]))
+                                savedColors[Elements[i]] = (Elements[i] as Arc).Stroke.Color;
                             (Elements[i] as Arc).Stroke.Color = Color.Transparent;
+                        }
                         else if (Elements[i] is PointText)
+                        {
+                            if (!savedColors.ContainsKey(Elements[i]))
+                                savedColors[Elements[i]] = (Elements[i] as PointText).TextAppearance.Color;
                             (Elements[i] as PointText).TextAppearance.Color = Color.Transparent;
+                        }
                         else
                             Elements[i].Visible = false;
                     }
@@ -211,6 +220,14 @@ namespace LanveRel.Visualization.Widgets.Elements
                     // Only the alpha is forced to 255; the RGB of the current text colour is kept.
                     NumbersText.TextAppearance.Color = Color.FromArgb(255, NumbersText.TextAppearance.Color);
                     multiplierText.TextAppearance.Color = Color.FromArgb(255, multiplierText.TextAppearance.Color);
+                    foreach (KeyValuePair<Element, Color> saved in savedColors)
+                    {
+                        if (saved.Key is Arc)
+                            (saved.Key as Arc).Stroke.Color = saved.Value;
+                        else if (saved.Key is PointText)
+                            (saved.Key as PointText).TextAppearance.Color = saved.Value;
+                    }
+                    savedColors.Clear();
                 }
             }
         }
