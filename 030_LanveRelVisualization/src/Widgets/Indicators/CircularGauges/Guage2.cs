@@ -195,6 +195,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
             this.oNeedle = new Prodige.Drawing.Polyline();
             this.oBackboard = new Prodige.Drawing.Ellipse();
             this.classicCircularScale1 = new LanveRel.Visualization.Widgets.Elements.ClassicCircularScale();
+            this.classicCircularScale2 = new LanveRel.Visualization.Widgets.Elements.ClassicCircularScale();
             this.oCenter = new Prodige.Drawing.Ellipse();
             this.oTopHighlight = new Prodige.Drawing.Path();
             ((System.ComponentModel.ISupportInitialize)(this.classicCircularScale1)).BeginInit();
