@@ -20,6 +20,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
 		public Guage3()
 		{
 			InitializeComponent();
+			classicCircularScale2 = new ClassicCircularScale();
 
 			CommonNeedleElements.Add(oNeedle);
 			classicCircularScale2.Size = classicCircularScale1.Size;
