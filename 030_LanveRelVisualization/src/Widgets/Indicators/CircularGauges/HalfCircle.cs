@@ -735,9 +735,9 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
                         float startHeight = CommonScaleElement.StartThresholdIncreament + (CommonScaleElement.EndThresholdIncreament - CommonScaleElement.StartThresholdIncreament) * percentStart;
                         float endHeight = CommonScaleElement.StartThresholdIncreament + (CommonScaleElement.EndThresholdIncreament - CommonScaleElement.StartThresholdIncreament) * percentEnd;
                         // Positions along the threshold path are area values divided by the scale
-                        // range. They are not offset by the scale Min.
-                        float startPos = (area.Min / (CommonScaleElement.Max - CommonScaleElement.Min)) * oThreshold.PathInterpolator.Length;
-                        float endPos = (area.Max / (CommonScaleElement.Max - CommonScaleElement.Min)) * oThreshold.PathInterpolator.Length;
+                        // range. They are offset by the scale Min.
+                        float startPos = ((area.Min - CommonScaleElement.Min) / (CommonScaleElement.Max - CommonScaleElement.Min)) * oThreshold.PathInterpolator.Length;
+                        float endPos = ((area.Max - CommonScaleElement.Min) / (CommonScaleElement.Max - CommonScaleElement.Min)) * oThreshold.PathInterpolator.Length;
                         Elements.AddRange(AddGradiantToShap(startPos, endPos, area.StartColor, area.EndColor, startHeight, endHeight, out tt, false));
                     }
                 }
@@ -790,15 +790,15 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
             Prodige.Drawing.Rectangle oRec = new Prodige.Drawing.Rectangle(0f, 0f, 2, 4f);
             float length = (endPos - startPos);
             float realStart = startPos / oThreshold.PathInterpolator.Length;
-            int noSteps = (int)(length / oRec.Width);
+            int noSteps = System.Math.Max(1, (int)(length / oRec.Width));
             float realLen = ((length / oThreshold.PathInterpolator.Length) / noSteps);
             float aStep = (secondColor.A - firstColor.A);
             float rStep = (secondColor.R - firstColor.R);
             float gStep = (secondColor.G - firstColor.G);
             float bStep = (secondColor.B - firstColor.B);
             endSize = 0;
-            // If the length is shorter than one rectangle, noSteps is 0 and these per-step
-            // divisions do not give finite values.
+            // If the length is shorter than one rectangle, noSteps is still 1, so these per-step
+            // divisions give finite values.
             float heightStep = (end - start) / noSteps;
             for (int i = 0; i <= noSteps; i++)
             {
