@@ -608,9 +608,9 @@ namespace LanveRel.Visualization.Widgets.Indicators.CircularGauges
             else 
             {
                 this.oPointer.Rotation = angle;
-                // Inside the range, the percent is value / (Max - Min) * 100. For Min 0, Max 200
+                // Inside the range, the percent is (value - Min) / (Max - Min) * 100. For Min 0, Max 200
                 // and value 50, this shows 25%.
-                percent = (int)((xip /(this.oCommonScaleElement.Max - this.oCommonScaleElement.Min)) * 100);
+                percent = (int)(((xip - this.oCommonScaleElement.Min) /(this.oCommonScaleElement.Max - this.oCommonScaleElement.Min)) * 100);
             }
             this.PercentText.Text =  (percent) + "%";
 
