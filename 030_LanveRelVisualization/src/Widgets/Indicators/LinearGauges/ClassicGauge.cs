@@ -623,7 +623,7 @@ namespace LanveRel.Visualization.Widgets.Indicators.LinearGauges
 			{
 				this.oScaleBackColor = value;
 				((GradientFill)((LinearGradientFill)classicLinearScale1.ScaleShape.Stroke.Fill)).StartColor = value;
-				((Fill)((LinearGradientFill)classicLinearScale1.ScaleShape.Stroke.Fill)).Opacity = value.A;
+				((Fill)((LinearGradientFill)classicLinearScale1.ScaleShape.Stroke.Fill)).Opacity = value.A / 255f;
 				((GradientFill)((LinearGradientFill)classicLinearScale1.ScaleShape.Stroke.Fill)).EndColor = value;
 				RepaintIndicator();
 			}
