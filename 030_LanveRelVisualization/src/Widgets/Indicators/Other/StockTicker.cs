@@ -208,10 +208,10 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
         {
             if (oShouldUpdate)
             {
-                // Ratio of current to comparator value, not multiplied by 100 despite the "%"
-                // suffix: 15 over 60 shows "0.25%". A zero comparator gives Infinity, or NaN when
+                // Ratio of current to comparator value, multiplied by 100 for the "%"
+                // suffix: 15 over 60 shows "25%". A zero comparator gives Infinity, or NaN when
                 // both are zero, rather than an exception.
-                float oPre = (float)(oCurrentValue / oComperatorValue);
+                float oPre = (float)(oCurrentValue / oComperatorValue * 100d);
                 PrecentileTextPoint.Text = oPre.ToString() + "%";
                 ValueTextPoint.Text = oCurrentValue.ToString();
                 // Panel colour follows the sign of the current value only, not the ratio; zero
