@@ -186,12 +186,18 @@ namespace LanveRel.Visualization.Widgets.Indicators.Other
                 if (value)
                 {
                     // These fields refer to the designer lamps, which UpdateView removes and
-                    // replaces with new lamps, so after the first UpdateView these assignments no
-                    // longer reach the visible lamps.
+                    // replaces with new lamps, so the lamps in the element list are turned gray
+                    // too.
                     this.trafficLightElement1.LigthColor = Color.Gray;
                     this.trafficLightElement2.LigthColor = Color.Gray;
                     this.trafficLightElement3.LigthColor = Color.Gray;
-                    
+                    for (int i = 0; i < Elements.Count; i++)
+                    {
+                        if (Elements[i] is TrafficLightElement)
+                        {
+                            (Elements[i] as TrafficLightElement).LigthColor = Color.Gray;
+                        }
+                    }
                 }
             }
         }
