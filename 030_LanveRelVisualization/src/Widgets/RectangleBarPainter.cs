@@ -323,11 +323,11 @@ namespace LanveRel.Visualization.Widgets
                                 float size = GetSize(rect, val, min, max);
                                 // The tag set on the designer templates chooses between the
                                 // rounded-cap path logic and a plain resize.
-                                if (cell.Tag.ToString().Equals("NegetiveBar"))
+                                if (object.Equals(cell.Tag, "NegetiveBar"))
                                 {
                                     ComputePoints((Path)cell, rect, size, false);
                                 }
-                                else if (cell.Tag.ToString().Equals("PositiveBar"))
+                                else if (object.Equals(cell.Tag, "PositiveBar"))
                                 {
                                     ComputePoints((Path)cell, rect, size, true);
                                 }
@@ -411,11 +411,11 @@ namespace LanveRel.Visualization.Widgets
                         case BarPosition.Center:
                             {
                                 float size = GetSize(rect, val, min, max);
-                                if (cell.Tag.ToString().Equals("NegetiveBar"))
+                                if (object.Equals(cell.Tag, "NegetiveBar"))
                                 {
                                     ComputePoints((Path)cell, rect, size, false);
                                 }
-                                else if (cell.Tag.ToString().Equals("PositiveBar"))
+                                else if (object.Equals(cell.Tag, "PositiveBar"))
                                 {
                                     ComputePoints((Path)cell, rect, size, true);
                                 }
@@ -529,6 +529,8 @@ namespace LanveRel.Visualization.Widgets
                         return w * rect.Height;
 
                     }                
+                    if (min < 0f)
+                        size = val / max;
                     if (size > 1f)
                 {
                     return rect.Height;
@@ -750,7 +752,7 @@ namespace LanveRel.Visualization.Widgets
                         if (val >= 0)
                         {
                             float width1 =(rect.Width- xPos)- 2 * cell.Width;
-                            newRect = new Rectangle(new Point((int)(xPos), (int)top),
+                            newRect = new Rectangle(new Point((int)(rect.X + xPos), (int)top),
                         new Size((int)(width1),(int)height));
                         }
                         else
@@ -810,7 +812,7 @@ namespace LanveRel.Visualization.Widgets
                         if (val >= 0)
                         {
                             float height1 = (rect.Height - yPos) - 2 * cell.Height;
-                            newRect = new Rectangle(new Point(rect.X, (int)yPos),
+                            newRect = new Rectangle(new Point(rect.X, (int)(rect.Y + yPos)),
                         new Size((int)(rect.Width), (int)(height1)));
                         }
                         else
