@@ -86,9 +86,9 @@ namespace LanveRel.InformationSourceManager.Abacus
 
             cloudUri.Server = uriPars[0];
 
-            // Only the first ':' ends the user name. A password containing ':' is cut at its next
+            // Only the first ':' ends the user name. A password containing ':' keeps every later
             // ':'. With no ':', the whole segment is the user name and Password stays null.
-            var loginInfo = uriPars[1].Split(CredentialsSeparator);
+            var loginInfo = uriPars[1].Split(new[] { CredentialsSeparator }, 2);
             cloudUri.UserName = loginInfo[0];
             cloudUri.Password = loginInfo.Length > 1 ? loginInfo[1] : null;
 
