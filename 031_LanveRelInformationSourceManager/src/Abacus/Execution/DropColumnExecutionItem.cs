@@ -70,8 +70,8 @@ namespace LanveRel.InformationSourceManager.Abacus.Execution
             }
             else
             {
-                // Here mc is null, so this performs the DimensionTables lookup with a null key.
-                table = column.Cloud.DimensionTables[mc];
+                // The column is not merged, so its own dimension table is looked up by the column.
+                table = column.Cloud.DimensionTables[column];
             }
 
             // At most one child step is added: a drop takes precedence over a removal.
