@@ -296,6 +296,21 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 		}
 
 		/// <summary>
+		/// Removes all items from the <see cref="DimensionTables"/> collection.
+		/// </summary>
+		protected override void ClearItems()
+		{
+			var removed = this.ToList();
+
+			base.ClearItems();
+
+			foreach (var dt in removed)
+			{
+				_cloud.HandleDimensionTableRemoved(dt);
+			}
+		}
+
+		/// <summary>
 		/// Updates the current list with values from the specifed <see cref="Cloud"/>.
 		/// </summary>
 		/// <param name="dtables"><see cref="DimensionTables"/> to update from.</param>
@@ -371,7 +386,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
 			if (!IsEmpty)
 			{
-				// Clear bypasses RemoveItem, so no per-table removal is reported to the cloud.
+				// Clear bypasses RemoveItem; ClearItems reports each removed table to the cloud.
 				Clear();
 			}
 
