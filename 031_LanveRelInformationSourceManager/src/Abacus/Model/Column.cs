@@ -124,9 +124,9 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             _name = MetadataNames.GetValidColumnName(table, _originalName.Trim(' '));
             _originDataType = c.DataType;
             _dataType = TableSchemaDifferencesHandler.GetNormalizedTypeGroup(c.DataType);
-            _dataSize = c.DataSize;
-            _numericScale = c.NumericScale;
-            _numericPrecision = c.NumericPrecision;
+            _originalDataSize = _dataSize = c.DataSize;
+            _originalNumericScale = _numericScale = c.NumericScale;
+            _originalNumericPrecision = _numericPrecision = c.NumericPrecision;
             _isAttribute = c.IsAttribute;
             SetDefaultInitAttrbutes();
             UpdateColumnValidity();
@@ -1264,8 +1264,8 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             _originDataType = root.GetAttEnum<SqlDbType>("OriginalDataType", _dataType);
             _originalName = root.GetAttString("OriginalName", _name);
             _originalDataSize = root.GetAttInt("OriginalDataSize", _dataSize);
-            _originalNumericScale = root.GetAttInt("OriginalNumericPrecision", _originalNumericScale);
-            _originalNumericPrecision = root.GetAttInt("OriginalNumericScale", _originalNumericPrecision);
+            _originalNumericScale = root.GetAttInt("OriginalNumericPrecision", _numericScale);
+            _originalNumericPrecision = root.GetAttInt("OriginalNumericScale", _numericPrecision);
             // This goes through the property so that a change raises HasDuplications.
             HasDuplications = root.GetAttNullableBool("HasDuplications");
             _isVirtuallyMerged = root.GetAttBool("IsVirtuallyMerged", false);
