@@ -503,9 +503,12 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             IgnoreRowsContains = root.GetAttString("IgnoreRowsContains");
             IgnoreRowsStartsWith = root.GetAttString("IgnoreRowsStartsWith");
             FirstRowAsFieldsName = root.GetAttBool("FirstRowAsFieldsName");
-			// When the additional element is missing, _additional keeps its previous value rather
-			// than being cleared.
-			if (root.Element("ConnectivityProperties.Additional") != null)
+			// When the additional element is missing, _additional is cleared.
+			if (root.Element("ConnectivityProperties.Additional") == null)
+			{
+				_additional = null;
+			}
+			else
 			{
 				XElement csvItem = (root.Element("ConnectivityProperties.Additional").Element("DelimitedCSVSchema"));
 				if (csvItem != null)
