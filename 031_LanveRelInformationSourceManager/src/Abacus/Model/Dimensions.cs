@@ -122,7 +122,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         {
             // Load replaces the contents; elements are added in document order, and derived add
             // rules apply to each one.
-            if (!IsEmpty) Clear();
+            while (!IsEmpty) RemoveAt(Count - 1);
 
             root = root.Get(this, false);
 
