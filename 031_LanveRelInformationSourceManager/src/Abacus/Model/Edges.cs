@@ -262,8 +262,8 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
 			if (!IsEmpty)
 			{
-				// Clear runs while the collection is still read-only, so a non-empty collection
-				// throws here.
+				// Clear runs with the read-only flag lifted, so existing edges are removed first.
+				IsReadonly = false;
 				Clear();
 			}
 
