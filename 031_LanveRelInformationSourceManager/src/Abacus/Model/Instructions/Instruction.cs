@@ -82,7 +82,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Instructions
       return root;
     }
 
-    public void LoadXml(XElement root)
+    public virtual void LoadXml(XElement root)
     {
     }
 
