@@ -87,13 +87,11 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Relations
         /// <returns></returns>
         public static bool IsTableTransformation(Type transformationType, Table table)
         {
-            // The test is on the type passed in, not on table.Transformation, so it is true only
-            // for typeof(TableTransformation) itself; IsTableSqlTransformation passes another
-            // type.
+            // True when table.Transformation is an instance of the type passed in.
             return table != null && 
                 table.IsDerived &&
                 table.Transformation != null &&
-                typeof(TableTransformation) == transformationType;
+                transformationType.IsInstanceOfType(table.Transformation);
         }
         /// <summary>
         /// Determines whether [is table SQL transformation].
