@@ -574,7 +574,9 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
             added.AddRange(dCols.Where((dc)=>
                                            {
-                                               return pCols.All((c)=>
+                                               return TableSchemaDifferencesHandler.IsSupported(dc.DataType) &&
+                                                      !string.IsNullOrEmpty(dc.Name) &&
+                                                      pCols.All((c)=>
                                                                           {
                                                                               return !IsMatching(c, dc);
                                                                           });
