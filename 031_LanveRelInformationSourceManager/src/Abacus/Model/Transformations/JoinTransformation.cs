@@ -133,9 +133,9 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
 
             base.HandleColumnIsVisibleChanged(column);
 
-            // Only visibility decides here; unlike HandleColumnAdded, table reachability is not
-            // checked.
-            if (column.IsVisible)
+            // A derived column is kept only when the column is visible and, as in HandleColumnAdded,
+            // its table can be reached.
+            if (column.IsVisible && IsVisible(column.Table))
                 AddDerivedColumn(column);
             else
                 RemoveDerivedColumn(column);
