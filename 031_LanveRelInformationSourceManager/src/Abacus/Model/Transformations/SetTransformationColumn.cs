@@ -57,9 +57,9 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
         {
             PrismNullArgumentException.VerifyNotNull(c, "c");
 
-            // Only a column of the same column type can be added, otherwise ColumnTypeException is
+            // Only a column of the same data type can be added, otherwise ColumnTypeException is
             // thrown.
-            if (c.Type != Type)
+            if (c.DataType != DataType)
                 throw new ColumnTypeException(this, c.DataType);
 
             SourceColumns.IsReadonly = false;
