@@ -23,6 +23,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
     #region Internals
     private Table _table;
     private TableTransformationTables _tables;
+    private readonly List<Table> _registeredTables = new List<Table>();
     #endregion
 
     #region Constructor
@@ -152,7 +153,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
         OnTablesAdded(e.NewItems.Cast<Table>());
       }
       else if (e.Action == NotifyCollectionChangedAction.Reset)
-        OnTablesRemoved(e.OldItems.Cast<Table>());
+        OnTablesRemoved(_registeredTables.Except(_tables).ToList());
     }
 
     /// <summary>
@@ -195,6 +196,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
     {
       foreach (var table in tables)
       {
+        _registeredTables.Remove(table);
         UnRegisterNestedTable(table);
       }
       if(IsInitializing)
@@ -208,6 +210,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model.Transformations
     {
       foreach (var table in tables)
       {
+        _registeredTables.Add(table);
         RegisterNestedTable(table);
       }
 
