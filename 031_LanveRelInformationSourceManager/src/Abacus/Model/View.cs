@@ -169,7 +169,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
             // Columns already present by name are skipped, so repeated add notifications create
             // one view column.
-            if (vt.Columns.Contains(c.Name)) return;
+            if (vt == null || vt.Columns.Contains(c.Name)) return;
             vt.Columns.Add(new ViewColumn(vt, c));
         }
 
