@@ -187,10 +187,9 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             root = root.Get("Columns", false);
             foreach (var e in root.Elements())
             {
-                // Reads the TableName and ColumnName attributes, while GetLinkedXml on a column
-                // writes Table and Column.
-                var tableName = e.GetAttString("TableName");
-                var columnName = e.GetAttString("ColumnName");
+                // Reads the Table and Column attributes that ViewColumn.GetLinkedXml writes.
+                var tableName = e.GetAttString("Table");
+                var columnName = e.GetAttString("Column");
                 var col = view.GetViewColumn(tableName, columnName);
                 if (col != null)
                     Add(col);
