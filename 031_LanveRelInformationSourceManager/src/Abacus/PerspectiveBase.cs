@@ -68,7 +68,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             // Resolution searches the context perspective and its ancestors, comparing names
             // case-insensitively, so a reference can also match the context itself or several
             // perspectives sharing the name.
-            return context.GetItems<Perspective>(PerspectiveItemsLookupType.Up, p => p.Name.Equals(Name, StringComparison.OrdinalIgnoreCase)).OfType<TItemType>();
+            return context.GetItems<Perspective>(PerspectiveItemsLookupType.Up, p => p.Name.Equals(Name, StringComparison.OrdinalIgnoreCase)).OfType<TItemType>().Where(item => predicate == null || predicate(item));
         }
     }
 
