@@ -550,9 +550,9 @@ namespace LanveRel.InformationSourceManager.Abacus
 
                 var logIds = new List<int>();
 
-                // Starts one past _nextLogIdToFetch; with next = 1 and a last ID of 4 this fetches
-                // 2, 3 and 4, then sets next to 5.
-                for (int i = _nextLogIdToFetch + 1; i <= lastLogID; ++i)
+                // Starts at _nextLogIdToFetch; with next = 1 and a last ID of 4 this fetches
+                // 1, 2, 3 and 4, then sets next to 5.
+                for (int i = _nextLogIdToFetch; i <= lastLogID; ++i)
                 {
                     logIds.Add(i); 
                 }
