@@ -213,7 +213,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// Setting the end recomputes the duration from LatestValidTime, which falls back to
         /// StartTime when the end is DateTime.MinValue.
         /// </summary>
-        public DateTime EndTime { get { return _endTime; } set { if (UpdateOnChangeAndRaise(ref _endTime, value, "EndTime")) UpdateDuration(LatestValidTime, false, false, Rank); } }
+        public DateTime EndTime { get { return _endTime; } set { if (UpdateOnChangeAndRaise(ref _endTime, value, "EndTime")) UpdateDuration(LatestValidTime, true, true, Rank); } }
 
         public bool IsFetchedWhileBuilt { get { return _isFetchedWhileBuilt; } set { UpdateOnChangeAndRaise(ref _isFetchedWhileBuilt, value, "IsFetchedWhileBuilt"); } }
 
