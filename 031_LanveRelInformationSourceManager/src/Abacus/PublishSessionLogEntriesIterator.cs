@@ -548,10 +548,10 @@ namespace LanveRel.InformationSourceManager.Abacus
         }
 
         /// <summary>
-        /// The new input entry takes the current entry's place in the parent's Children, at index
-        /// EntriesID. The replaced entry goes onto the shared GroupedPrevSiblings list, so a run of
-        /// chunk or indexing entries shows as one node holding all of its predecessors. This relies
-        /// on EntriesID matching the position in the parent's Children.
+        /// The new input entry takes the current entry's place in the parent's Children, at
+        /// the current entry's position. The replaced entry goes onto the shared GroupedPrevSiblings
+        /// list, so a run of chunk or indexing entries shows as one node holding all of its
+        /// predecessors.
         /// </summary>
         private void GroupToCurrent(PublishSessionLogEntry currentNode, PublishSessionLogEntry newNode)
         {
@@ -559,7 +559,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             // predecessors.
             newNode.GroupedPrevSiblings = currentNode.GroupedPrevSiblings;
             newNode.GroupedPrevSiblings.Add(currentNode);
-            currentNode.Parent.Children[currentNode.EntriesID] = newNode;
+            currentNode.Parent.Children[currentNode.Parent.Children.IndexOf(currentNode)] = newNode;
             newNode.Parent = currentNode.Parent;
             newNode.UpdateDuration(newNode.LatestValidTime, true, false, newNode.Rank);
             ClimbGroupingNotifications(newNode);
@@ -650,7 +650,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                             }
                             else
                             {
-                                TryCloseBuildNode(Current, node);
+                                TryCloseBuildNode(publishCurrent, node);
                             }
 
                             return;
@@ -671,7 +671,7 @@ namespace LanveRel.InformationSourceManager.Abacus
                     }
                     else
                     {
-                        TryCloseBuildNode(Current, node);
+                        TryCloseBuildNode(publishCurrent, node);
                     }
 
                     return;
@@ -720,6 +720,7 @@ namespace LanveRel.InformationSourceManager.Abacus
             ++entry.EntriesID;
             AddChild(entry);
             entry.IsCurrent = false;
+            AddToSummary(entry);
             CallNodeAdded(entry);
         }
 
