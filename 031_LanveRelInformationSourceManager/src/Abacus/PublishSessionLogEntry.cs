@@ -140,6 +140,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         {
             get
             {
+                if (!IsValidIndexingProperties) return 0;
                 // Checking for equality first returns exactly 100 when the run is complete, before
                 // any floating-point division is done.
                 if (IndexingTotalToReach.Value == IndexingSoFar.Value) return 100;
