@@ -708,24 +708,23 @@ namespace LanveRel.InformationSourceManager.Abacus
                 // with ActionNotSupportedException, the catch below re-saves the cloud
                 // uncompressed and sends it through the plain upload. Any other exception
                 // propagates to the caller before a build is started.
-                using (Stream ms = new MemoryStream())
+                using (MemoryStream ms = new MemoryStream())
                 {
                     using (Stream zipStream = ZipProvider.GenerateStreamForWrite(ms))
                     {
                         cloud.Save(zipStream);
-                        // The position is rewound before the upload so the server reads the stream
-                        // from its start. This happens while the zip stream is still open.
-                        // Whatever the zip stream has not yet flushed into the memory stream at
-                        // this point is not part of what gets sent.
-                        ms.Position = 0;
-                        
+                    }
+                    // The zip stream is closed first so all compressed data is in the memory
+                    // stream. The upload reads a fresh copy of it from its start.
+                    using (Stream zipped = new MemoryStream(ms.ToArray()))
+                    {
                         if (updateAction != null)
                             updateAction(Service.PreBuildStepIndications.UploadingData);
 
                         // The returned key identifies the buffered upload on the server. Every
                         // later call in this method (delta check, abort, step two) refers to the
                         // upload only through this key.
-                        key = manager.cloudManager.CreateCloudFullStep1Zipped(ms);
+                        key = manager.cloudManager.CreateCloudFullStep1Zipped(zipped);
                     }
                 }
             }
