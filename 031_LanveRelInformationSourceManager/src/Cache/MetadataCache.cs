@@ -390,7 +390,7 @@ namespace LanveRel.InformationSourceManager.Cache
             {
                 // The candidate duplicates are the objects of the same type on the same dimension
                 // and data source, so identical captions in other dimensions are allowed.
-                return UpdateObjectCore(o, dimensionUniqueName, datasourcedid, autoAbort, GetWrappedObjectsByDimensionality(o.GetType().Name, dimensionUniqueName, datasourcedid), true /*check file existance*/);
+                return UpdateObjectCore(o, dimensionUniqueName, datasourcedid, autoAbort, GetWrappedObjectsByDimensionality(o.GetType().ToString(), dimensionUniqueName, datasourcedid), true /*check file existance*/);
             }
 
             /// <summary>
