@@ -111,7 +111,7 @@ namespace LanveRel.InformationSourceManager.Commands
             this._executionException = true;
 
             // _metadata is null when the command was run with a view.
-            var msg = "An unexpected error occured while Adding <b>" + _metadata.Name + "</b>.";
+            var msg = "An unexpected error occured while Adding <b>" + (_metadata != null ? _metadata.Name : string.Empty) + "</b>.";
 
             PrismExceptionWrap ew = new PrismExceptionWrap(e, true, "Command.AddDatasourcesCommand");
             ew.AdditionalInfo = "Provider: " + this.Document.Provider.ToUpper();
