@@ -898,6 +898,7 @@ namespace LanveRel.InformationSourceManager.Commands
             // Records the state before connecting. ExecutionBody may clear it when it reconnects.
             _wasConnected = Document.IsConnected;
             oConnected = false;
+            _skipExecution = false;
 
             var loginData = Document.Parent.LoginData;
             // Without stored login data, the user is asked for credentials. Answering No skips the
