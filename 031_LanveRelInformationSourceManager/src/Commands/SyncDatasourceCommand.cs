@@ -618,6 +618,7 @@ namespace LanveRel.InformationSourceManager.Commands
 						{
 							UpdateStatusHost("Canceling..");
 							this._canceledByUser = true;
+							this._executionAborted = true;
 						}
 					}
 
@@ -651,6 +652,8 @@ namespace LanveRel.InformationSourceManager.Commands
 					}
 					this.Document.SynchronizationInfo.SyncMode = SyncInfo.SynchronizationMode.Manual;
 					this._canceledByUser = true;
+					this._executionException = true;
+					this._executionAborted = true;
 				}
 				break;
 			}
