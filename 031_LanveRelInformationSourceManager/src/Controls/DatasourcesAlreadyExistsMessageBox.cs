@@ -161,10 +161,9 @@ namespace LanveRel.InformationSourceManager.Controls
 
             if (Parent != null)
             {
-                // Here Enter answers No and Escape answers Yes, the reverse of the mapping in
-                // NewerDatasourceAttached.
+                // Here Enter and Escape both answer No.
                 ParentForm.AcceptButton = this._noButton;
-                ParentForm.CancelButton = this._yesButton;
+                ParentForm.CancelButton = this._noButton;
                 ParentForm.BackColor = CColors.Control;
             }
         }
