@@ -210,6 +210,7 @@ namespace LanveRel.InformationSourceManager.Controls
             rdBtnAppend.Checked = dsd.SynchronizationInfo.SyncOption == SynchronizationOption.Append;
             rdBtnReplace.Checked = dsd.SynchronizationInfo.SyncOption == SynchronizationOption.Replace;
 
+            _onDateUpdate = true;
             if (slicer != null)
             {
                 Parameter p1 = slicer.Parameters["Start Member"];
@@ -232,6 +233,7 @@ namespace LanveRel.InformationSourceManager.Controls
                 dateFromPicker.Value = _lastWeek;
                 dateToPicker.Value = _today;
             }
+            _onDateUpdate = false;
         }
 
         /// <summary>
