@@ -859,6 +859,9 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 
 			list.Sort();
 
+			string prevEquality = cmbBoxEqualityColumnName.Text;
+			string prevCaption = cmbBoxCaptionColumnName.Text;
+
 			cmbBoxEqualityColumnName.Items.Clear();
 			cmbBoxCaptionColumnName.Items.Clear();
 
@@ -872,8 +875,9 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 					cmbBoxEqualityColumnName.Items.Add(s);
 					cmbBoxCaptionColumnName.Items.Add(s);
 				}//end - for each s
-				cmbBoxEqualityColumnName.Text = list[0];
-				cmbBoxCaptionColumnName.Text = list[1];
+				cmbBoxEqualityColumnName.Text = list.Contains(prevEquality) ? prevEquality : list[0];
+				string defaultCaption = (cmbBoxEqualityColumnName.Text == list[1]) ? list[0] : list[1];
+				cmbBoxCaptionColumnName.Text = (list.Contains(prevCaption) && prevCaption != cmbBoxEqualityColumnName.Text) ? prevCaption : defaultCaption;
 				cmbBoxEqualityColumnName.Enabled = true;
 				cmbBoxCaptionColumnName.Enabled = true;
 			}
@@ -1377,7 +1381,7 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 
 			// Cuts the list down to the committed table so the box shows only that choice. The
 			// next drop-down reloads the full list.
-			string temp = cmbBoxTable.Text;
+			string temp = (cmbBoxTable.SelectedItem != null) ? cmbBoxTable.SelectedItem.ToString() : cmbBoxTable.Text;
 			cmbBoxTable.Items.Clear();
 			cmbBoxTable.Items.Add(temp);
 			cmbBoxTable.Text = temp;
