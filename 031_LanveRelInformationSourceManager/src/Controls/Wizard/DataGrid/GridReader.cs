@@ -414,7 +414,7 @@ namespace LanveRel.InformationSourceManager.Controls.Wizard.DataGrid
             {
                 // Rows that were fetched before and later hidden are made visible again first. New
                 // reads start only after all fetched rows are used.
-                for (; rowNum <= num && rowNum <= rowsFetched; rowNum++)
+                for (rowNum++; rowNum <= num && rowNum <= rowsFetched; rowNum++)
                     dg.Rows[rowNum - 1].Visible = true;
                 // The loop above stops one past the last row it showed, so this step brings rowNum
                 // back.
@@ -622,7 +622,7 @@ namespace LanveRel.InformationSourceManager.Controls.Wizard.DataGrid
 
         public void ShowCol(int index)
         {
-            if (index >= colNum)
+            if (index < 0 || index >= colNum)
                 return;
             if (visibleCols[index] && dg.Columns[index].Visible)
                 return;
@@ -650,7 +650,7 @@ namespace LanveRel.InformationSourceManager.Controls.Wizard.DataGrid
 
         public void HideCol(int index)
         {
-            if (index >= colNum)
+            if (index < 0 || index >= colNum)
                 return;
             if (!visibleCols[index] && !dg.Columns[index].Visible)
                 return;
@@ -690,7 +690,7 @@ namespace LanveRel.InformationSourceManager.Controls.Wizard.DataGrid
             while (dg.Columns.Count != 0)
                 dg.Columns.Remove(dg.Columns[0]);
 
-            rowNum = colNum = 0;
+            rowNum = colNum = rowsFetched = 0;
             // firstRowShow is false here. Update sets it back to true after repopulating.
             isPopulated = firstRowShow = false;
             visibleCols = null;
