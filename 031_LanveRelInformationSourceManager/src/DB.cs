@@ -211,7 +211,10 @@ namespace LanveRel.InformationSourceManager
                 List<String> list = db.GetMissingPrerequisites();
                 if (list.Count > 0)
                 {
-                    ComponentSetupForm installer = new ComponentSetupForm();
+                    using (ComponentSetupForm installer = new ComponentSetupForm())
+                    {
+                        installer.ShowDialog();
+                    }
                     list = db.GetMissingPrerequisites();
                     if (list.Count > 0)
                     {

@@ -772,10 +772,13 @@ namespace LanveRel.InformationSourceWizard.Views.NewConnection
                     List<String> missing = db.GetMissingPrerequisites();
                     if (missing.Count > 0)
                     {
-                        // After the setup form is created, the list of missing prerequisites is
+                        // After the setup form is shown, the list of missing prerequisites is
                         // read again. Only a list that is still non-empty on this second read
                         // blocks the provider.
-                        ComponentSetupForm componentSetupForm = new ComponentSetupForm();
+                        using (ComponentSetupForm componentSetupForm = new ComponentSetupForm())
+                        {
+                            componentSetupForm.ShowDialog();
+                        }
                         missing = db.GetMissingPrerequisites();
                         if (missing.Count > 0)
                         {
