@@ -50,10 +50,10 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             get { return _expression; }
             set 
             {
-                // The check applies to the expression already held, not to the value being
-                // assigned.
-                if (_expression != null && _expression.ResultType != typeof(bool))
-                    throw new UnexpectedExpressionReturnValue(string.Format("Expecting, expression with result type: {0}, got: {1}", typeof(bool).Name, _expression.ResultType.Name));
+                // The check applies to the value being assigned; an expression without a
+                // result type is accepted.
+                if (value != null && value.ResultType != null && value.ResultType != typeof(bool))
+                    throw new UnexpectedExpressionReturnValue(string.Format("Expecting, expression with result type: {0}, got: {1}", typeof(bool).Name, value.ResultType.Name));
 
                 UpdateOnChangeAndRaise(ref _expression, value,  "Expression");
             }
