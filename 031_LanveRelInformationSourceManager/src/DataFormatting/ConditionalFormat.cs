@@ -83,9 +83,10 @@ namespace LanveRel.InformationSourceManager.DataFormatting
          {
 
              // Conditions are checked in list order and the first match wins. The query is lazy,
-             // so FirstOrDefault stops at it and later expressions are not evaluated. Every
-             // condition must have a non-null Expression, or reading its Context throws.
+             // so FirstOrDefault stops at it and later expressions are not evaluated. Conditions
+             // without an Expression are skipped.
              var idx = from c in Conditions
+                       where c.Expression != null
                        select new { c, evaluator = c.Expression.Context.Evaluators.FirstOrDefault() } into a
                        where a.c.Format != null && a.c.Format.IsEnabled && 
                        (a.evaluator != null && string.IsNullOrEmpty(a.evaluator.Expression) || (bool)a.c.Expression.Evaluate(formatEvaluationArgs) ) 
