@@ -40,11 +40,10 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             get { return _expression; }
             set 
             {
-                // The check inspects the current expression, not the incoming value, so a new
-                // expression whose result type is not double is accepted and only rejected on the
-                // next assignment.
-                if (_expression!=null && _expression.ResultType != typeof(double))
-                    throw new UnexpectedExpressionReturnValue(string.Format("Expecting, expression with result type: {0}, got: {1}", typeof(double).Name, _expression.ResultType.Name));
+                // The check inspects the incoming value, so an expression whose result type is
+                // not double is rejected when it is assigned; one without a result type is accepted.
+                if (value!=null && value.ResultType != null && value.ResultType != typeof(double))
+                    throw new UnexpectedExpressionReturnValue(string.Format("Expecting, expression with result type: {0}, got: {1}", typeof(double).Name, value.ResultType.Name));
                 UpdateOnChangeAndRaise(ref _expression, value, "Expression");
             }
         }
