@@ -26,10 +26,10 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             get { return _expression; }
             set 
             {
-                // As with the format's expression, this checks the expression already held, not
-                // the one being assigned.
-                if (_expression!=null && _expression.ResultType != typeof(double))
-                    throw new UnexpectedExpressionReturnValue(string.Format("Expecting, expression with result type: {0}, got: {1}", typeof(double).Name, _expression.ResultType.Name));
+                // This checks the expression being assigned, not the one already held; one
+                // without a result type is accepted.
+                if (value!=null && value.ResultType != null && value.ResultType != typeof(double))
+                    throw new UnexpectedExpressionReturnValue(string.Format("Expecting, expression with result type: {0}, got: {1}", typeof(double).Name, value.ResultType.Name));
                 UpdateOnChangeAndRaise(ref _expression, value, "Expression");
             }
         }
