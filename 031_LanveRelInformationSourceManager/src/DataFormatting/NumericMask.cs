@@ -15,6 +15,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
         {
             NumberStyle = style;
             ValueIfNull = "N\\A";
+            ReEvaluateMask();
         }
 
         public NumericMask(NumberStyle style, int? decimalPlaces) : this(style)
