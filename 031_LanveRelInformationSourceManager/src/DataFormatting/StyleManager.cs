@@ -30,10 +30,9 @@ namespace LanveRel.InformationSourceManager.DataFormatting
         }
 
         /// <summary>
-        /// Chains to base(null) rather than this(), so Formats stays null with this overload and
-        /// differs from the other constructors.
+        /// Chains to this(), so Formats is created as with the other constructors.
         /// </summary>
-        public StyleManager(Action<StyleManager> applyCallback, Action cancelCallback) : base(null)
+        public StyleManager(Action<StyleManager> applyCallback, Action cancelCallback) : this()
         {
             ApplyCallback = applyCallback;
             CancelCallback = cancelCallback;
