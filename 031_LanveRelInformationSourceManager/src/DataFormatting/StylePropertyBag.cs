@@ -207,8 +207,10 @@ namespace LanveRel.InformationSourceManager.DataFormatting
                 property.Metadata.ValueChangedHandler(property, new StylePropertyValueChangedArgs(previousValue, value));
             }
 
-            // Raised as Add even when an existing entry was overwritten.
-            WeakEvent<NotifyCollectionChangedEventArgs>.TryRaise(_collectionChangedEvent, this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, temp));
+            // Raised as Add for a new entry and as Replace when an existing entry was overwritten.
+            WeakEvent<NotifyCollectionChangedEventArgs>.TryRaise(_collectionChangedEvent, this, raisePropertyChangedForCountOnEnd
+                ? new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, temp)
+                : new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, temp, temp));
 
             if(raisePropertyChangedForCountOnEnd)
                 RaisePropertyChanged("Count");
