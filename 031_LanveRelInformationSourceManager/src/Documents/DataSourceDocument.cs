@@ -644,11 +644,11 @@ namespace LanveRel.InformationSourceManager.Documents
 			List<IDimension> linked = GetLinkedDimensions(dim);
 			// Returns the linked dimension with one more level, for instance the one at index 2
 			// for a two-level dimension; null when there is none.
-			if (dim.Levels.Count > linked.Count)
+			if (dim.Levels.Count >= linked.Count)
 			{
 				return null;
 			}
-			return linked[dim.Levels.Count - 1];
+			return linked[dim.Levels.Count];
 		}
 
 		/// <returns>linked dimensions</returns>
