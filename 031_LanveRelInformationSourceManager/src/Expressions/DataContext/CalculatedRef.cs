@@ -298,7 +298,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
                 // Scope names become placeholders; for example "[@Region]" becomes "Region".
                 IEnumerable<IAssignable> scope = (memberRef as CalculatedRef).Scope.Select(s => new AssignablesPlaceholder(ExtractScopeName(s.Name))).Cast<IAssignable>();
                 // The first measure dimension of the data source is always used and must exist.
-                return GenerateCalculatedMember(members, scope, Dsdoc.DataSource.MeasureDimensions[0]);
+                return (memberRef as CalculatedRef).GenerateCalculatedMember(members, scope, Dsdoc.DataSource.MeasureDimensions[0]);
             }
         }
 
