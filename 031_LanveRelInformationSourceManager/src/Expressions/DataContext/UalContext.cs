@@ -22,7 +22,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
         {
         }
         public UalContext(string name, EvaluatorBase evaluator)
-            : this(name, (UalRefs)null, evaluator)
+            : this(name, new UalRefs(), evaluator)
         {
         }
         public UalContext(UalRefs members, EvaluatorBase evaluator)
@@ -32,7 +32,7 @@ namespace LanveRel.InformationSourceManager.Expressions.DataContext
         public UalContext(string name, UalRefs members, EvaluatorBase evaluator)
             : this()
         {
-            // The name-only constructor passes null members, so it always throws here.
+            // The name-only constructor passes an empty member list.
             PrismNullArgumentException.VerifyNotNull(members, "members");
             PrismNullArgumentException.VerifyNotNull(evaluator, "evaluator");
 
