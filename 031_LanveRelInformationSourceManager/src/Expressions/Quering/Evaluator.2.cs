@@ -103,8 +103,8 @@ namespace LanveRel.InformationSourceManager.Expressions.Quering
         }
 
         /// <summary>
-        /// Built once, on first use, from EvaluatedContext and EvaluatedExpression and then cached.
-        /// _evaluator is never reset, so a later Save does not change what Evaluate runs.
+        /// Built on first use from EvaluatedContext and EvaluatedExpression and then cached.
+        /// Save resets _evaluator, so the next use rebuilds it from the new rewrite.
         /// </summary>
         protected Expression<T> QueryEvaluator
         {
@@ -171,7 +171,7 @@ namespace LanveRel.InformationSourceManager.Expressions.Quering
 
         protected void ClearParameters()
         {
-            // Removes the saved parameters too. The evaluator is never rebuilt, so values after
+            // Removes the saved parameters too. Until Save rebuilds the evaluator, values after
             // this must come through SetValue.
             if ((QueryEvaluator != null) && (QueryEvaluator.Parameters != null))
             {
@@ -442,11 +442,12 @@ namespace LanveRel.InformationSourceManager.Expressions.Quering
         }
 
         /// <summary>
-        /// Updates only the saved rewrite and context. An evaluator that is already built keeps the
-        /// old text.
+        /// Updates the saved rewrite and context. An evaluator that is already built is dropped and
+        /// rebuilt on next use.
         /// </summary>
         public override void Save(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
         {
+            _evaluator = null;
             GenerateContext(dsdoc, refsResolver);
         }
     }
