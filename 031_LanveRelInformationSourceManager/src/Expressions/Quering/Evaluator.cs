@@ -104,8 +104,8 @@ namespace LanveRel.InformationSourceManager.Expressions.Quering
         }
 
         /// <summary>
-        /// Built once, on first use, from EvaluatedContext and EvaluatedExpression and then cached.
-        /// _evaluator is never reset, so a later Save does not change what Evaluate runs.
+        /// Built on first use from EvaluatedContext and EvaluatedExpression and then cached.
+        /// Save resets _evaluator, so the next use rebuilds it from the saved rewrite.
         /// </summary>
         protected Expression<T> QueryEvaluator
         {
@@ -166,8 +166,8 @@ namespace LanveRel.InformationSourceManager.Expressions.Quering
 
         protected void ClearParameters()
         {
-            // Removes the saved parameters too. The evaluator is never rebuilt, so values after
-            // this must come through SetValue.
+            // Removes the saved parameters too. The evaluator is not rebuilt until the next Save,
+            // so values after this must come through SetValue.
             if ((QueryEvaluator != null) && (QueryEvaluator.Parameters != null))
                 QueryEvaluator.Parameters.Clear();
         }
@@ -428,12 +428,13 @@ namespace LanveRel.InformationSourceManager.Expressions.Quering
 
 
         /// <summary>
-        /// Updates only the saved rewrite and context. An evaluator that is already built keeps the
-        /// old text.
+        /// Updates the saved rewrite and context. An evaluator that is already built is dropped and
+        /// rebuilt on next use.
         /// </summary>
         public override void Save(DataSourceDocument dsdoc, IUALRefsProvider refsResolver)
         {
             GenerateContext(dsdoc, refsResolver);
+            _evaluator = null;
         }
     }
 }
