@@ -286,7 +286,7 @@ namespace LanveRel.InformationSourceManager.Expressions.Syntax
 				return string.Empty;
 			}
 
-			if (NoParameters)
+			if (NoParameters || paramaterIndex >= _parameters.Count)
 			{
 				return DisplayAs(DisplayType.ToolTip, -1);
 			}

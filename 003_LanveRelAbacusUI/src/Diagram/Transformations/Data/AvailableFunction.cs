@@ -267,14 +267,13 @@ namespace LanveRel.Abacus.UI.Diagram.Transformations.Data
             {
                 return string.Empty;
             }
-            if (NoParameters)
+            // An index past this overload's parameters shows the tooltip.
+            if (NoParameters || paramaterIndex >= _parameters.Count)
             {
                 return DisplayAs(AvailableDisplay.ToolTip, -1);
             }
             else
             {
-                // Throws if paramaterIndex is not below the parameter count; callers must keep it
-                // in range.
                 return DisplayAs(AvailableDisplay.IntelliParameter, paramaterIndex) + @"<br/><br/>" + _parameters[paramaterIndex].DisplayIntelli();
             }
         }
