@@ -147,7 +147,7 @@ namespace LanveRel.InformationSourceManager.Serialization
 
 		private void RemoveISM()
 		{
-			if (IsValidISMStorage())
+			if (!IsValidISMStorage())
 				return;
 			CFolder ismroot = ISMRoot;
 			while (ismroot.CFolders.Count > 0)
@@ -776,7 +776,7 @@ namespace LanveRel.InformationSourceManager.Serialization
 				foreach (IDatasourceConsumer consumer in DataHost.DatasourceConsumers)
 				{
 					if (string.IsNullOrEmpty(consumer.DataSourceDID))
-						return;
+						continue;
 					dsdoc = consumer.DataSourceDocument;
 					if (!assignablesByDatasource.TryGetValue(dsdoc.DID, out assignables))
 					{
