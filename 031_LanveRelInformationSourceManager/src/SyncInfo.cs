@@ -301,19 +301,20 @@ namespace LanveRel.InformationSourceManager
             _syncOption = syncInfo.SyncOption;
             // The scope's sets are deep-cloned, so edits to this instance's filters do not reach
             // the source.
-            _scope = syncInfo.Scope.Clone();
+            _scope = syncInfo.Scope.Clone(this);
         }
         public SyncInfo Clone()
         {
             // The object initializer runs after the constructor, so the default option and minimum
             // date set there are overwritten by the copied values.
-            return new SyncInfo(Datasource) {
+            SyncInfo clone = new SyncInfo(Datasource) {
             _lastSynchronized = this._lastSynchronized,
                 _lastSynchronizedTry = this._lastSynchronizedTry,
                 _syncMode = this._syncMode,
-                _syncOption = this._syncOption,
-                _scope = this.Scope.Clone()
+                _syncOption = this._syncOption
             };
+            clone._scope = this.Scope.Clone(clone);
+            return clone;
         }
 
         /// <summary>
@@ -351,8 +352,8 @@ namespace LanveRel.InformationSourceManager
             }
             public bool IsEmpty
             {
-                // True only when there are no sets and a time dimension is assigned.
-                get { return _sets.IsEmpty && (_timeScope.Dimension != null); }
+                // True only when there are no sets and no time dimension is assigned.
+                get { return _sets.IsEmpty && (_timeScope.Dimension == null); }
             }
             public bool IsFiltersEmpty
             {
@@ -536,13 +537,18 @@ namespace LanveRel.InformationSourceManager
 
                 writer.WriteEndElement();
             }
-            public SyncScope Clone()
+            public SyncScope Clone(SyncInfo host)
             {
-                SyncScope scope = new SyncScope(_host);
+                SyncScope scope = new SyncScope(host);
                 for (int i = 0; i < _sets.Count; i++)
                 {
                     scope._sets.Add(_sets[i].DeepClone(true) as Set);
                 }
+                scope._timeScope.Dimension = _timeScope.Dimension;
+                scope._timeScope.Type = _timeScope.Type;
+                scope._timeScope.ExplicitRangeStart = _timeScope.ExplicitRangeStart;
+                scope._timeScope.ExplicitRangeEnd = _timeScope.ExplicitRangeEnd;
+                scope._timeScope.ApplyWhenAppendingOnly = _timeScope.ApplyWhenAppendingOnly;
 
                 return scope;
             }
