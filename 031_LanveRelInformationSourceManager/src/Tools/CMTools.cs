@@ -1017,9 +1017,10 @@ namespace LanveRel.InformationSourceManager.Tools
                 {
                     scope = new Set(scopesPlaceholder[i] as ISlicer);
                 }
-                else if (!(scope is MemberFunctionBase))
+                else
                 {
-                    if (scopesPlaceholder[i] is IMemberExpression)
+                    // Member functions are kept as they are; other members become custom sets.
+                    if (scopesPlaceholder[i] is IMemberExpression && !(scopesPlaceholder[i] is MemberFunctionBase))
                     {
                         IMemberExpression member = (IMemberExpression)scopesPlaceholder[i];
                         string captionFoSet = member.Caption;
