@@ -244,9 +244,10 @@ namespace LanveRel.InformationSourceManager.Tools
 		{
 			PrismNullArgumentException.VerifyNotNull(input, "input");
 			FilterSlicer rv = new FilterSlicer();
-			// The criteria is assigned as a single operator, with no wrapping AndOperator, unlike
-			// the default groups.
-			rv.Parameters["FilterCriteria"].Assign(CreateFilterByValueCriteria(type, value));
+			// The criteria is wrapped in an AndOperator, like the default groups.
+			AndOperator group = new AndOperator();
+			group.Parameters[0].Assign(CreateFilterByValueCriteria(type, value));
+			rv.Parameters["FilterCriteria"].Assign(group);
 			rv.InputParameter.Assign(input);
 			// The caption is worked out from the filter after the criteria and input are in place.
 			rv.Caption = MetadataCaptions.Get(rv);
@@ -525,7 +526,7 @@ namespace LanveRel.InformationSourceManager.Tools
 				return input;
 			ExceptionSlicer rv = new ExceptionSlicer();
 			rv.Parameters["From"].Assign(input);
-			rv.Parameters["From"].Assign(exception);
+			rv.Parameters["Exception"].Assign(exception);
 			rv.Caption = MetadataCaptions.Get(rv);
 			return rv;
 		}
@@ -543,15 +544,15 @@ namespace LanveRel.InformationSourceManager.Tools
 		/// <returns>Returns the ranking slicer with the assigned parameters</returns>
         public static TopRankingSlicer AssignRankingSlicer(SlicerBase rankingSlicer, ISlicer input, int count, IMember by)
 		{
-			// The slicer passed in is filled in place. The cast at the end means only a
-			// TopRankingSlicer can be returned without an InvalidCastException.
+			// The slicer passed in is filled in place. Only a TopRankingSlicer is returned; any
+			// other ranking slicer gives null.
 			rankingSlicer.InputParameter.Assign(input);
 			rankingSlicer.Parameters["Maximum Records To Return"].Assign((StaticNumber)count);
 			// The ranking member is wrapped into a measured value before it is assigned to By.
 			rankingSlicer.Parameters["By"].Assign(MVTools.Create(by));
 			// This caption replaces any caption the caller set before the call.
 			rankingSlicer.Caption = MetadataCaptions.Get(rankingSlicer);
-			return (TopRankingSlicer)rankingSlicer;
+			return rankingSlicer as TopRankingSlicer;
 		}
 
 		/// <summary>
