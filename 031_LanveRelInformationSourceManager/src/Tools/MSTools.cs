@@ -199,7 +199,7 @@ namespace LanveRel.InformationSourceManager.Tools
             // position 2, the new member is inserted at 3.
             var index = param.IndexOf(reference) + 1;
 
-            if (index < 0 || index > param.Count)
+            if (index < 1 || index > param.Count)
             {
                 throw Exceptions.IndexOutOfRange("index", index, param.Count);
             }
