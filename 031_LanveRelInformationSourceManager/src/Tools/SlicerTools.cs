@@ -511,9 +511,9 @@ namespace LanveRel.InformationSourceManager.Tools
                         }
                     }
 
-                    // If every member was skipped, s and e stay at their markers and are passed on
-                    // unchanged.
-                    if (_approx)
+                    // If every member was skipped, s and e stay at their markers and no range is
+                    // built.
+                    if (_approx && s != double.MaxValue)
                     {
                         _s = FilterTools.GenerateNumericRangeSlicer(dimension, s, e);
                     }
