@@ -197,7 +197,7 @@ namespace LanveRel.InformationSourceManager.exceptions
             // stay consistent with each other.
             if (IsExceptionBased)
             {
-                return Ex.Equals(obj);
+                return ReferenceEquals(this, obj) || Ex.Equals(obj);
             }
             return base.Equals(obj);
         }
