@@ -411,7 +411,7 @@ namespace Newtonsoft.Json
                             val = val.ToString();
                         }
                         else
-                            if (val != null && prop.PropertyType is IEnumerable<object>)
+                            if (val != null && val is IEnumerable<object>)
                             {
                                 var objects = (IEnumerable<object>)val;
                                 val = new arr(objects.Select(item => ObjectToDynamic(item)));
