@@ -32,7 +32,8 @@ namespace Prism.Runtime.Base
             if (!_reversedMap.TryGetValue(a, out rtn))
             {
                 Register(a);
-                rtn = _reversedMap[a];
+                if (!_reversedMap.TryGetValue(a, out rtn))
+                    rtn = a.GetName().Name;
             }
             return rtn;
         }
