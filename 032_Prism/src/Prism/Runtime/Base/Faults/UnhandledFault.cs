@@ -95,6 +95,8 @@ namespace Prism.Runtime.Base.Faults
       // ToString includes the message, stack trace and inner exceptions, so this field carries the
       // whole chain.
       ExceptionString = ex.ToString();
+      ExceptionStacktrace = ex.StackTrace;
+      SetInnerException(ex.InnerException);
     }
 
 
