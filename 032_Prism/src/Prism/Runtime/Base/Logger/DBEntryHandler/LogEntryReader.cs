@@ -72,7 +72,7 @@ namespace Prism.Runtime.Base.Logger.DBEntryHandler
                 // exactly.
                 entry.LOGID=reader.GetInt64(0);
                 entry.UserID=reader.GetString(1);
-                entry.StartTime=reader.IsDBNull(2) ? new DateTime?() : reader.GetDateTime(2);
+                entry.EndTime=reader.IsDBNull(2) ? new DateTime?() : reader.GetDateTime(2);
                 entry.StartTime=reader.IsDBNull(3) ? new DateTime?() : reader.GetDateTime(3);
                 entry.Type=reader.GetInt32(4);
                 entry.Source=reader.GetInt32(5);
