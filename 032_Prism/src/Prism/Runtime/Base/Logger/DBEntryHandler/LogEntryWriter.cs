@@ -195,9 +195,17 @@ namespace Prism.Runtime.Base.Logger.DBEntryHandler
                 _isFlushing=true;
                 try
                 {
-                    while(_entryQueue.Count > 0)
+                    while(true)
                     {
-                        LogEntries entry = _entryQueue.Dequeue();
+                        LogEntries entry;
+                        lock(_entryQueue)
+                        {
+                            if(_entryQueue.Count == 0)
+                            {
+                                break;
+                            }
+                            entry = _entryQueue.Dequeue();
+                        }
 
                         entry.LOGID = _countLogs;
                         NullHandler nHandler;
@@ -218,13 +226,15 @@ namespace Prism.Runtime.Base.Logger.DBEntryHandler
 
                         _countLogs++;
                     }
-                    // Reset only on success; after an exception the flag stays true and later
-                    // flushes return at once.
-                    _isFlushing=false;
                 }
                 catch(Exception ex)
                 {
                     Tools.Logger.Instance.AppendException(ex, "LogEntryBuffAdoWriter.InternalFlush()");
+                }
+                finally
+                {
+                    // Reset on success and after an exception, so later flushes still run.
+                    _isFlushing=false;
                 }
             }
         }
@@ -232,8 +242,11 @@ namespace Prism.Runtime.Base.Logger.DBEntryHandler
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void InsertEntry(LogEntries entry)
         {
-            // The queue is not locked here, while the timer flushes on a pool thread.
-            _entryQueue.Enqueue(entry);
+            // The queue is locked here, because the timer flushes on a pool thread.
+            lock(_entryQueue)
+            {
+                _entryQueue.Enqueue(entry);
+            }
         }
 
 
