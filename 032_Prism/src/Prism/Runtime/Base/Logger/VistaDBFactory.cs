@@ -21,7 +21,7 @@ namespace Prism.Runtime.Base.Logger
             string directory = System.IO.Path.GetDirectoryName(
                 fileDBPath);
             // A path with no directory part gives a null or empty directory here.
-            if (System.IO.Directory.Exists(directory) == false)
+            if (!String.IsNullOrEmpty(directory) && System.IO.Directory.Exists(directory) == false)
             {
                 // If directory does not exist, create it. 
                 System.IO.Directory.CreateDirectory(directory);
