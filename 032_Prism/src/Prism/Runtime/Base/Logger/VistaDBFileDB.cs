@@ -69,6 +69,7 @@ namespace Prism.Runtime.Base.Logger
             using (var connection = GetAdoConnection())
             {
                 // The cast holds because GetAdoConnection always returns a VistaDBConnection.
+                connection.Open();
                 schemaTable = ((VistaDBConnection)connection).GetSchema();
             }
             return schemaTable;
