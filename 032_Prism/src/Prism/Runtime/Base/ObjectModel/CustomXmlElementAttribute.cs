@@ -9,7 +9,7 @@ namespace Prism.Runtime.Base.ObjectModel
     /// Marks a property whose element is built and read back by custom types; both types are
     /// checked when the attribute is constructed.
     /// </summary>
-    public class CustomXmlElementAttribute : XmlAttributeAttribute
+    public class CustomXmlElementAttribute : XmlElementAttribute
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CustomXmlElementAttribute(Type instanciatorType, Type elementCreatorType)
