@@ -32,6 +32,10 @@ namespace Prism.Runtime.Base.ObjectModel
             TEventArgs[] qevets;
             lock (_locker)
             {
+                if (!IsLoaded)
+                {
+                    return;
+                }
                 // A snapshot is taken and the queue replaced under the lock, so each queued item
                 // goes out in exactly one batch.
                 qevets = _eventQueue.ToArray();
