@@ -69,8 +69,10 @@ namespace Prism.Runtime.Base.ObjectModel {
             // A collected source makes registration a silent no-op.
             if (propertySource != null) {
                 // Registering the same name again replaces its handler.
+                Boolean isNewName = !_propertyNameToHandlerMap.ContainsKey(propertyName);
                 _propertyNameToHandlerMap[propertyName] = handler;
-                PropertyChangedEventManager.AddListener(propertySource, this, propertyName);
+                if (isNewName)
+                    PropertyChangedEventManager.AddListener(propertySource, this, propertyName);
             }
         }
 
