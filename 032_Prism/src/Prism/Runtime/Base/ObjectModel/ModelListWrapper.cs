@@ -242,7 +242,7 @@ namespace Prism.Runtime.Base.ObjectModel {
             if (e.Action == NotifyCollectionChangedAction.Add)
                 InsertToTarget(e.NewStartingIndex, e.NewItems.OfType<SourceType>());
             else if (e.Action == NotifyCollectionChangedAction.Remove)
-                RemoveFromTarget(e.OldItems.OfType<SourceType>());
+                RemoveFromTarget(e.OldStartingIndex, e.OldItems.OfType<SourceType>());
             else if (e.Action == NotifyCollectionChangedAction.Replace)
                 ReplaceInTarget(e.NewStartingIndex, e.OldItems, e.NewItems);
             else if (e.Action == NotifyCollectionChangedAction.Reset) {
@@ -266,6 +266,22 @@ namespace Prism.Runtime.Base.ObjectModel {
             // Each removed source item is resolved to its own target through the mapping.
             foreach (SourceType sourceValue in items)
                 RemoveFromTarget(sourceValue);
+        }
+
+        /// <summary>
+        /// Removes the target items at the given index of the source removal, and
+        /// keeps the mapping pointed at a remaining copy of each source item.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveFromTarget(Int32 index, IEnumerable<SourceType> items) {
+            foreach (SourceType sourceValue in items) {
+                _target.Target.RemoveAt(index);
+                Int32 remaining = _source.IndexOf(sourceValue);
+                if (remaining < 0)
+                    _map.Remove(sourceValue);
+                else
+                    _map[sourceValue] = _target.Target[remaining];
+            }
         }
 
         /// <summary>
