@@ -26,7 +26,7 @@ namespace Prism.Runtime.Base.ObjectModel
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PropertyBag(BindableObject parent)
-            : base(parent: ((BindableObject)null))
+            : base(parent: parent)
         {
             _values = new ConcurrentDictionary<string, object>();
         }
