@@ -53,6 +53,7 @@ namespace Prism.Runtime.Base.ObjectModel
          // Removal uses the same property name that AddListener used, so only this one
          // subscription is dropped.
          PropertyChangedEventManager.RemoveListener(this._source.Target, this, this._propertyName);
+         this._source = null;
       }
 
       public void Start(TPropertySource propertySource)
