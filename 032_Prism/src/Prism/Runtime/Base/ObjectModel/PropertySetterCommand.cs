@@ -51,10 +51,10 @@ namespace Prism.Runtime.Base.ObjectModel
 
       private object SetValue(object value)
       {
-         // A value of the exact property type, or null, is assigned as it is. Otherwise only
+         // A value the property type accepts, or null, is assigned as it is. Otherwise only
          // strings are converted, so XAML string parameters such as "True" or "42" can set bool or
          // numeric properties.
-         if (value != null && value.GetType() != _propertyInfo.PropertyType)
+         if (value != null && !_propertyInfo.PropertyType.IsInstanceOfType(value))
          {
             if (value is string)
             {
@@ -81,8 +81,8 @@ namespace Prism.Runtime.Base.ObjectModel
                throw new NotImplementedException();
          }
 
-         // A value of a derived type also fails the exact type check above and is not assigned
-         // here.
+         // A value of a derived type passes the type check above and is assigned here as it
+         // is.
          _propertyInfo.SetValue(_targetInstance, value, null);
          return null;
       }
