@@ -38,7 +38,7 @@ namespace Prism.Runtime.Base.Online.Contacts
                 string strAuth = string.Format("WLID1.0 t=\"{0}\"", strTicket);
                 httpReq.Headers.Add("Authorization", strAuth);
 
-                WebResponse wr = httpReq.GetResponse();
+                using (WebResponse wr = httpReq.GetResponse())
 
                 // ContentLength is -1 when the length is unknown, so only a response known to be
                 // empty is skipped.
