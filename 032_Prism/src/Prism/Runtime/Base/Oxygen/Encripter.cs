@@ -130,7 +130,7 @@ namespace Prism.Runtime.Base.Oxygen
 
             try
             {
-                using (var fs = File.Open(xmlFilePath, FileMode.Open))
+                using (var fs = File.Open(xmlFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     using (var cs = new CryptoStream(fs, TripleDes.CreateDecryptor(TripleDes.Key, IV), CryptoStreamMode.Read))
                     {
