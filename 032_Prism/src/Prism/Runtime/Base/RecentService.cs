@@ -81,7 +81,7 @@ namespace Prism.Runtime.Base
         {
             int index = 0;
             // The counter relies on Trim calling the rule once per item, in list order.
-            Trim(@group, file => index++ > count);
+            Trim(@group, file => index++ >= count);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
