@@ -33,6 +33,8 @@ namespace Prism.Runtime.Base
 
         private static SymmetricAlgorithm _encryptionAlgorithm;
 
+        private static readonly object _syncRoot = new object();
+
         #endregion
 
         #region Startup etc
@@ -156,7 +158,7 @@ namespace Prism.Runtime.Base
                 return;
             }
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -237,7 +239,7 @@ namespace Prism.Runtime.Base
                 return;
             }
 
-            lock (key)
+            lock (_syncRoot)
             {
                 if (content == null)
                 {
@@ -296,7 +298,7 @@ namespace Prism.Runtime.Base
 
             Stream stream = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -382,7 +384,7 @@ namespace Prism.Runtime.Base
             Stream gzipStream = null;
             XmlWriter writer = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -452,7 +454,7 @@ namespace Prism.Runtime.Base
             Stream stream = null;
             XmlWriter writer = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -530,7 +532,7 @@ namespace Prism.Runtime.Base
             Stream stream = null;
             XmlWriter writer = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -638,7 +640,7 @@ namespace Prism.Runtime.Base
             XmlReader reader = null;
             XDocument doc = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -711,7 +713,7 @@ namespace Prism.Runtime.Base
             Stream stream = null;
             XDocument doc = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -785,7 +787,7 @@ namespace Prism.Runtime.Base
             XmlReader reader = null;
             XDocument doc = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -849,7 +851,7 @@ namespace Prism.Runtime.Base
             XmlReader reader = null;
             object o = null;
 
-            lock (key)
+            lock (_syncRoot)
             {
                 try
                 {
