@@ -26,9 +26,9 @@ namespace Prism.Runtime.Base.Serialization
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // OfType skips null entries, so nulls in the list are not written. ToArray makes the
+            // Cast keeps null entries, so nulls in the list are written in place. ToArray makes the
             // items serialize as a plain JSON array.
-            serializer.Serialize(writer, ((IEnumerable)value).OfType<object>().ToArray());
+            serializer.Serialize(writer, ((IEnumerable)value).Cast<object>().ToArray());
         }
 
         /// <summary>
