@@ -27,9 +27,9 @@ namespace Prism.Runtime.Base.Serialization
         /// <param name="serializer">A serializer that can be called to walk the object tree</param>
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // Any enumerable is written as a plain JSON array. OfType<object> boxes value types
-            // and skips null items.
-            serializer.Serialize(writer, ((IEnumerable)value).OfType<object>().ToArray());
+            // Any enumerable is written as a plain JSON array. Cast<object> boxes value types
+            // and keeps null items.
+            serializer.Serialize(writer, ((IEnumerable)value).Cast<object>().ToArray());
         }
 
 
