@@ -34,9 +34,8 @@ namespace Prism.Runtime.Base.Serialization
         {
             // Any text the WPF colour parser accepts can be read, including names and #aarrggbb.
             System.Windows.Media.Color color = (System.Windows.Media.Color) System.Windows.Media.ColorConverter.ConvertFromString(reader.Value.ToString());
-            // Alpha is forced to 255, so "transparent" and rgba values written above read back
-            // opaque.
-            return Color.FromArgb(255, color.R, color.G, color.B);
+            // Alpha is kept from the parsed colour, so "transparent" reads back transparent.
+            return Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
