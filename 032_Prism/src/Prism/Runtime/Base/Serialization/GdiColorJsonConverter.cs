@@ -32,8 +32,9 @@ namespace Prism.Runtime.Base.Serialization
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
             JsonSerializer serializer)
         {
-            // Any text the WPF colour parser accepts can be read, including names and #aarrggbb.
-            System.Windows.Media.Color color = (System.Windows.Media.Color) System.Windows.Media.ColorConverter.ConvertFromString(reader.Value.ToString());
+            // Read as the WPF converter reads it, so names, #aarrggbb and the rgba form written above
+            // all parse.
+            System.Windows.Media.Color color = (System.Windows.Media.Color) WpfColorJsonConverter.Instance.ReadJson(reader, objectType, existingValue, serializer);
             // Alpha is kept from the parsed colour, so "transparent" reads back transparent.
             return Color.FromArgb(color.A, color.R, color.G, color.B);
         }

@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 namespace Prism.Runtime.Base.Serialization {
 	
 	/// <summary>
-	/// Writes a Color as a JSON string and reads it back through the WPF ColorConverter, so
-	/// "transparent", rgba() and hex forms all parse.
+	/// Writes a Color as a JSON string and reads it back, the rgba() form here and
+	/// "transparent" and hex forms through the WPF ColorConverter.
 	/// </summary>
 	public class WpfColorJsonConverter : JsonConverter {
 		
@@ -36,7 +36,17 @@ namespace Prism.Runtime.Base.Serialization {
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]public  override Object ReadJson(JsonReader reader, Type objectType, Object existingValue, JsonSerializer serializer) {
 			
-			return ColorConverter.ConvertFromString(reader.Value.ToString());
+			var text = reader.Value.ToString();
+			if (text.StartsWith("rgba(", StringComparison.OrdinalIgnoreCase)) {
+				return ParseRgba(text);
+			}
+			return ColorConverter.ConvertFromString(text);
+		}
+		
+		private static Color ParseRgba(string text) {
+			var parts = text.Substring(5, text.Length - 6).Split(',');
+			var alpha = (byte)Math.Round(double.Parse(parts[3].Trim(), Culture.Invariant) * 255);
+			return Color.FromArgb(alpha, byte.Parse(parts[0].Trim(), Culture.Invariant), byte.Parse(parts[1].Trim(), Culture.Invariant), byte.Parse(parts[2].Trim(), Culture.Invariant));
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]public  override Boolean CanConvert(Type objectType) {
