@@ -94,24 +94,24 @@ namespace Prism.Runtime.Base.Serialization
 
             object value = null;
 
-            if (typeof(XElement).IsAssignableFrom(p.PropertyType))
+            if (instanciatorType == null && typeof(XElement).IsAssignableFrom(p.PropertyType))
             {
                 value = xEl2.Elements().FirstOrDefault();
             }
 
-            else if (typeof(string).IsAssignableFrom(p.PropertyType))
+            else if (instanciatorType == null && typeof(string).IsAssignableFrom(p.PropertyType))
             {
                 value = xEl2.Value;
             }
 
-            else if (typeof(IXmlAble).IsAssignableFrom(p.PropertyType))
+            else if (instanciatorType == null && typeof(IXmlAble).IsAssignableFrom(p.PropertyType))
             {
                 // First() throws if the element has no children, unlike the FirstOrDefault used
                 // for XElement and arrays.
                 value = XmlAble.Create(xEl2.Elements().First(), string.Empty);
             }
 
-            else if (typeof(Array).IsAssignableFrom(p.PropertyType))
+            else if (instanciatorType == null && typeof(Array).IsAssignableFrom(p.PropertyType))
             {
                 // Arrays are stored as a wrapper child whose own children each hold a Value
                 // attribute, e.g. two items give a two-element array.
@@ -129,11 +129,11 @@ namespace Prism.Runtime.Base.Serialization
                 }
             }
 
-            else if (SerializationExtensions.IsSupportedAttributeValue(p.PropertyType))
+            else if (instanciatorType == null && SerializationExtensions.IsSupportedAttributeValue(p.PropertyType))
             {
-                // The child name uses InstanceType, while the outer element name uses the runtime
-                // type of the instance.
-                var xElChild = xEl2.Element(GetXmlElementName(InstanceType, p));
+                // The child name, like the outer element name, uses the runtime type of the
+                // instance.
+                var xElChild = xEl2.Element(GetXmlElementName(instance.GetType(), p));
                 if (xElChild != null)
                 {
                     value = xElChild.GetAtt("Value", p.PropertyType);
