@@ -104,6 +104,7 @@ namespace Prism.Runtime.Base.Tools {
         /// </summary>
         private void StartLoggerThread() {
             lock (Logger.SyncRoot) {
+                _cancelThread = false;
                 _loggerThread = new Thread(LoggerThreadBody);
                 // Foreground thread: the process cannot exit while this thread is alive, so End or
                 // disabling must be called to let it stop.
@@ -116,12 +117,14 @@ namespace Prism.Runtime.Base.Tools {
 
         /// <summary>
         /// Sets the cancel flag before signalling, so the worker sees it as soon as it wakes. It
-        /// does not wait for the thread to finish.
+        /// waits for the thread to finish.
         /// </summary>
         private void KillLoggerThread() {
             _cancelThread = true;
             _taskSignal.Set();
             Thread.Sleep(0);
+            if (_loggerThread != null)
+                _loggerThread.Join();
             _loggerThread = null;
         }
 
@@ -378,8 +381,12 @@ namespace Prism.Runtime.Base.Tools {
         public void Begin() {
             lock (Logger.SyncRoot) {
                 Logger._logFile = null;
+                Logger._hadExceptions = false;
+                _xml = new XElement("Logger");
                 if (!Logger._enabled || !VerifyLoggerFolder())
                     return;
+                if (_loggerThread == null)
+                    StartLoggerThread();
 
 
                 XElement xml = new XElement("Begin");
@@ -411,9 +418,9 @@ namespace Prism.Runtime.Base.Tools {
         /// </summary>
         public void End() {
             lock (Logger.SyncRoot) {
+                this.KillLoggerThread();
                 if (!Logger._enabled || !VerifyLoggerFolder())
                     return;
-                this.KillLoggerThread();
                 if (Logger._hadExceptions)
                     this.Flush();
                 else
