@@ -93,10 +93,10 @@ namespace Prism.Runtime.Base.Tools {
             }
 
             if (memberExpr != null) {
-                // If the member is a field rather than a property, pi is null and reading Name
-                // throws.
+                // If the member is a field rather than a property, pi is null and null is
+                // returned.
                 PropertyInfo pi = memberExpr.Member as PropertyInfo;
-                return pi.Name;
+                return pi != null ? pi.Name : null;
             }
 
             return null;
@@ -126,7 +126,7 @@ namespace Prism.Runtime.Base.Tools {
 
             if (memberExpr != null) {
                 PropertyInfo pi = memberExpr.Member as PropertyInfo;
-                return pi.Name;
+                return pi != null ? pi.Name : null;
             }
 
             return null;
@@ -203,8 +203,12 @@ namespace Prism.Runtime.Base.Tools {
             instance = root;
 
             for (Int32 i = 0; i < parts.Length; i++) {
-                // Uses the runtime type of each step. A null value in the middle of the path makes
-                // GetType throw instead of returning false.
+                // Uses the runtime type of each step. A null value in the middle of the path
+                // returns false.
+                if (instance == null) {
+                    property = null;
+                    return false;
+                }
                 property = instance.GetType().GetProperty(parts[i]);
                 if (property == null)
                     return false;
