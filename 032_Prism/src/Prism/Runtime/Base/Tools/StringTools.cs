@@ -28,13 +28,13 @@ namespace Prism.Runtime.Base.Tools
 		{
 			if (string.IsNullOrEmpty(s))
 				return 0;
-			fixed (char* str = s.ToCharArray())
+			fixed (char* str = s)
 			{
 				char* chPtr = str;
 				int num = 0x15051505;
 				// The loop reads two chars per int, four chars per pass; an odd-length string's
 				// last int also reads the pair ending in the terminating null char that fixed
-				// arrays of char carry.
+				// strings carry.
 				int num2 = num;
 				int* numPtr = (int*)chPtr;
 				for (int i = s.Length; i > 0; i -= 4)
@@ -101,7 +101,8 @@ namespace Prism.Runtime.Base.Tools
 		public static string Hash(string s)
 		{
 			if (string.IsNullOrEmpty(s)) return string.Empty;
-			byte[] bytes = _md5.ComputeHash(System.Text.UnicodeEncoding.Unicode.GetBytes(s));
+			byte[] bytes;
+			lock (_md5) bytes = _md5.ComputeHash(System.Text.UnicodeEncoding.Unicode.GetBytes(s));
 			StringBuilder sb = new StringBuilder(bytes.Length * 2);
 			for (int i = 0; i < bytes.Length; i++)
 			{
@@ -115,7 +116,8 @@ namespace Prism.Runtime.Base.Tools
 		{
 			if (string.IsNullOrEmpty(s)) return string.Empty;
 
-			byte[] bytes = _md5.ComputeHash(System.Text.UnicodeEncoding.Unicode.GetBytes(s));
+			byte[] bytes;
+			lock (_md5) bytes = _md5.ComputeHash(System.Text.UnicodeEncoding.Unicode.GetBytes(s));
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < bytes.Length; i++)
 			{
@@ -152,7 +154,7 @@ namespace Prism.Runtime.Base.Tools
 				return name;
 
 			int counter = 1;
-			string result = name;
+			string result = System.String.Format(name, System.String.Empty);
 			// Matching is case-insensitive, so "Item" and "item" count as taken; the loop ends
 			// only when the candidate is absent.
 			while (existing.FirstOrDefault((s) => s.Equals(result, System.StringComparison.OrdinalIgnoreCase)) != null)
