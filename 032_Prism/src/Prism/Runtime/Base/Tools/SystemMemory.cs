@@ -46,7 +46,7 @@ namespace Prism.Runtime.Base.Tools
             catch (Exception ex)
             {
                 Logger.Instance.AppendException(ex, RuntimeInfo.Create(),
-                    "SystemMemory.GetProcessMemory() for process " + p.ProcessName);
+                    "SystemMemory.GetProcessMemory() for process " + p.Id);
                 return long.MaxValue;
             }
         }
