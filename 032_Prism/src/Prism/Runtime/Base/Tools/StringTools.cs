@@ -208,7 +208,7 @@ namespace Prism.Runtime.Base.Tools
 				return false;
 
 			for (int i = 0; i < array1.Length; i++)
-				if (!(array1[i].Equals(array2[i], System.StringComparison.OrdinalIgnoreCase)))
+				if (!string.Equals(array1[i], array2[i], System.StringComparison.OrdinalIgnoreCase))
 					return false;
 
 			return true;

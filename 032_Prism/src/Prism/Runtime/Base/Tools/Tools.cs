@@ -304,7 +304,7 @@ namespace Prism.Runtime.Base.Tools
                 T vB = b[i];
                 if ((vA == null && vB != null) ||
                     (vA != null && vB == null) ||
-                    !vA.Equals(vB))
+                    (vA != null && !vA.Equals(vB)))
                 {
                     return false;
                 }
