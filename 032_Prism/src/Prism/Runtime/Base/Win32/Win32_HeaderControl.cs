@@ -29,7 +29,7 @@ namespace Prism.Runtime.Base.Win32
 		/// <summary>
 		/// HDF_LEFT is 0, so the mask is just HDF_CENTER | HDF_RIGHT's bit span, 0x3.
 		/// </summary>
-		HDF_JUSTIFYMASK = HDF_CENTER | HDF_LEFT,
+		HDF_JUSTIFYMASK = HDF_CENTER | HDF_RIGHT,
 		/// <summary>
 		/// ANDing a format with this mask (0xFFFC) clears the two alignment bits and keeps every
 		/// other bit.
