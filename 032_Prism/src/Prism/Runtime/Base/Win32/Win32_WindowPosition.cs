@@ -18,7 +18,7 @@ namespace Prism.Runtime.Base.Win32
 			NoCopyBits = 0x0100,
 			NoMove = 0x0002,
 			NoOwnerZOrder = 0x0200,
-			NoReposition = 0x0008,
+			NoReposition = 0x0200,
 			NoSize = 0x0001,
 			NoZOrder = 0x0004,
 			ShowWindow = 0x0040
