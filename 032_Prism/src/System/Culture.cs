@@ -19,17 +19,21 @@ namespace System
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Execute(this CultureInfo culture, Action body)
         {
-            // Saved so the caller's culture comes back afterwards. There is no try/finally, so if
-            // body throws, the thread keeps the culture that was set here.
+            // Saved so the caller's culture comes back afterwards, also when body throws.
             CultureInfo culture_self = CultureInfo.CurrentCulture;
 
             // set culture
             Thread.CurrentThread.CurrentCulture = culture;
 
-            body();
-
-            // restore culture
-            Thread.CurrentThread.CurrentCulture = culture_self;
+            try
+            {
+                body();
+            }
+            finally
+            {
+                // restore culture
+                Thread.CurrentThread.CurrentCulture = culture_self;
+            }
         }
 
         public static CultureInfo Current {
