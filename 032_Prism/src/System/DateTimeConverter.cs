@@ -211,6 +211,11 @@ namespace System
             {
                 // The quarter applies only when the parsed month is January. The date moves to the
                 // quarter's first day and drops the time, e.g. q = 3 gives July 1.
+                if (q.Value < 1 || q.Value > 4)
+                {
+                    return false;
+                }
+
                 dtime = new DateTime(dtime.Year, 1 + ((q.Value - 1) * 3), 1);
             }
 
