@@ -219,6 +219,7 @@ namespace System.Dynamic
                     // inline.
                     if (property.Value is string || property.Value is Char) { sb.Append("\""); sb.Append(property.Value); sb.Append("\""); }
                     else if (property.Value is dobject) sb.Append(property.Value);
+                    else if (property.Value != null) sb.Append(property.Value);
                     sb.Append(",");
                 }
                 // Every pair writes at least the quoted key, a colon and a comma, so the length is
