@@ -543,10 +543,10 @@ namespace System.Dynamic
             }
             else if (typeof(T) == typeof(DateTime))
             {
-                value = (DateTime)Get(instance, property);
+                value = Get(instance, property);
             }
 
-            return (T)value;
+            return value == null ? default(T) : (T)value;
         }
 
         /// <summary>
@@ -859,7 +859,7 @@ namespace System.Dynamic
             {
                 return (char)input;
             }
-            else if (input is string)
+            else if (input is string && ((string)input).Length > 0)
             {
                 // Only the first character is taken, so "abc" gives 'a'.
                 return ((string)input)[0];
@@ -959,7 +959,7 @@ namespace System.Dynamic
             }
             else if (typeof(T) == typeof(int))
             {
-                return (T)(object)ToInt(input);
+                return (T)(object)ToInt(input).GetValueOrDefault();
             }
             else if (typeof(T) == typeof(CultureInfo))
             {
@@ -967,11 +967,11 @@ namespace System.Dynamic
             }
             else if (typeof(T) == typeof(bool))
             {
-                return (T)(object)ToBool(input);
+                return (T)(object)ToBool(input).GetValueOrDefault();
             }
             else if (typeof(T) == typeof(char))
             {
-                return (T)(object)ToChar(input);
+                return (T)(object)ToChar(input).GetValueOrDefault();
             }
 
             // Unsupported target types yield default(T) instead of throwing.
