@@ -23,7 +23,7 @@ namespace System
                 for (int j = 0; j < toRemove.Length; j++)
                 {
                     var s2 = toRemove[j];
-                    if (i + s2.Length <= s.Length)
+                    if (s2.Length > 0 && i + s2.Length <= s.Length)
                     {
                         var l = i;
                         bool found = true;
@@ -63,6 +63,16 @@ namespace System
 
 
 
+        private static int MatchedPrefix(string t, int i, string s, int stat)
+        {
+            for (var k = stat; k > 0; k--)
+            {
+                if (string.CompareOrdinal(t, i - k + 1, s, 0, k) == 0)
+                    return k;
+            }
+            return 0;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool ContainsAny(this string t, params string[] strings)
         {
@@ -84,7 +94,7 @@ namespace System
                     if (t[i] == s[stat])
                         stat++;
                     else
-                        stat = t[i] == s[0] ? 1 : 0;
+                        stat = MatchedPrefix(t, i, s, stat);
 
                     stats[j] = stat;
 
