@@ -90,28 +90,32 @@ namespace System.Threading
         /// </summary>
         private void OnCleanUp()
         {
-            // check if we have items for deletion
-            if (_requestForRemoval != null && _requestForRemoval.Length > 0)
+            lock (_syncroot)
             {
-                // Disposal is deferred to the next tick to give a thread still holding the object
-                // time to finish with it.
-                foreach(var rm in _requestForRemoval)
-                    TryDispose(rm);
-                
-                _requestForRemoval = null;
-            }
+                if (_pool == null) return;
+                // check if we have items for deletion
+                if (_requestForRemoval != null && _requestForRemoval.Length > 0)
+                {
+                    // Disposal is deferred to the next tick to give a thread still holding the object
+                    // time to finish with it.
+                    foreach(var rm in _requestForRemoval)
+                        TryDispose(rm);
+                    
+                    _requestForRemoval = null;
+                }
 
-            // select items for deletion
-            _requestForRemoval = _pool.Values.Where(item => DateTime.Now.Subtract(item.LastUsed) > _cleanupInterval).ToArray();
+                // select items for deletion
+                _requestForRemoval = _pool.Values.Where(item => DateTime.Now.Subtract(item.LastUsed) > _cleanupInterval).ToArray();
 
-            // mark items that they are up for deletion. we won't do it right away because we can't be sure there isn't something unfinished.
-            foreach (var item in _requestForRemoval)
-            {
-                // The item is marked and removed together, so a later Get on that thread builds a
-                // new object instead of reusing the old one.
-                item.MarkedForDeletion = true;
-                PoolItem removed;
-                _pool.TryRemove(item.Thread, out removed);
+                // mark items that they are up for deletion. we won't do it right away because we can't be sure there isn't something unfinished.
+                foreach (var item in _requestForRemoval)
+                {
+                    // The item is marked and removed together, so a later Get on that thread builds a
+                    // new object instead of reusing the old one.
+                    item.MarkedForDeletion = true;
+                    PoolItem removed;
+                    _pool.TryRemove(item.Thread, out removed);
+                }
             }
         }
 
@@ -134,6 +138,12 @@ namespace System.Threading
                 foreach (var item in copy)
                 {
                     TryDispose(item.Value);
+                }
+                if (_requestForRemoval != null)
+                {
+                    foreach (var rm in _requestForRemoval)
+                        TryDispose(rm);
+                    _requestForRemoval = null;
                 }
                 // After this point Get fails, because the pool no longer exists.
                 _pool = null;
