@@ -431,7 +431,7 @@ namespace System.Xml.Linq
 				att = root.GetAttBool(attName);
 			else if (typeof(bool?).IsAssignableFrom(expectedType))
 				att = root.GetAttNullableBool(attName);
-			else if (typeof(int?).IsAssignableFrom(expectedType))
+			else if (typeof(int?) == expectedType)
 				att = root.GetAttNullableInt(attName);
 			else if (typeof(Color).IsAssignableFrom(expectedType))
 				att = root.GetAttColor(attName);
@@ -1013,7 +1013,10 @@ namespace System.Xml.Linq
 		public static XmlTextReader CreateXmlReader(out System.IO.MemoryStream underlyingStream)
 		{
 			underlyingStream = new System.IO.MemoryStream();
-			return CreateXmlReader(underlyingStream);
+			XmlTextReader x = new XmlTextReader(underlyingStream);
+			x.XmlResolver = null;
+			x.WhitespaceHandling = WhitespaceHandling.Significant;
+			return x;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
