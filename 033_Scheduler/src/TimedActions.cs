@@ -68,15 +68,18 @@ namespace Scheduler
         /// <param name="action">the action to add in the TimedActions action list</param>
         public void AddAction(TimedActionBase action)
         {
-            if (_actions.ContainsKey(action.Key))
+            lock (_lock)
             {
-                var lastExec = action.LastExecutionTime;
-                action.LastExecutionTime = lastExec;
-                _actions[action.Key] = action;
-            }
-            else
-            {
-                _actions.Add(action.Key, action);
+                if (_actions.ContainsKey(action.Key))
+                {
+                    var lastExec = action.LastExecutionTime;
+                    action.LastExecutionTime = lastExec;
+                    _actions[action.Key] = action;
+                }
+                else
+                {
+                    _actions.Add(action.Key, action);
+                }
             }
         }
 
@@ -86,13 +89,16 @@ namespace Scheduler
         /// <param name="key">the key of the action to remove from the TimedActions action list</param>
         public bool RemoveAction(string key)
         {
-            if (!_actions.ContainsKey(key))
+            lock (_lock)
             {
-                return false;
-            }
+                if (!_actions.ContainsKey(key))
+                {
+                    return false;
+                }
 
-            _actions.Remove(key);
-            return true;
+                _actions.Remove(key);
+                return true;
+            }
         }
 
         /// <summary>
@@ -102,18 +108,24 @@ namespace Scheduler
         public bool RemoveAction(TimedActionBase action)
         {
             if (action == null) return false;
-            if (!_actions.ContainsKey(action.Key))
+            lock (_lock)
             {
-                return false;
-            }
+                if (!_actions.ContainsKey(action.Key))
+                {
+                    return false;
+                }
 
-            _actions.Remove(action.Key);
-            return true;
+                _actions.Remove(action.Key);
+                return true;
+            }
         }
 
         public void RemoveAll()
         {
-            _actions.Clear();
+            lock (_lock)
+            {
+                _actions.Clear();
+            }
         }
 
         /// <summary>
@@ -151,8 +163,11 @@ namespace Scheduler
                                                                 // Remove the action from the queue.
                                                                 if (invalidAction.Action != null)
                                                                 {
-                                                                    // This runs on a pool thread outside the lock.
-                                                                    _actions.Remove(invalidAction.Action.Key);
+                                                                    // This runs on a pool thread, so it takes the lock.
+                                                                    lock (_lock)
+                                                                    {
+                                                                        _actions.Remove(invalidAction.Action.Key);
+                                                                    }
                                                                 }
                                                             }
                                                         });
