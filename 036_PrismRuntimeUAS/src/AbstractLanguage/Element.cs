@@ -311,20 +311,27 @@ namespace Prism.Runtime.UAS.AbstractLanguage
                 sb.Append(this.Expression);
                 if (this.NumberOfParameters > 0) 
                 {
-                    // Parameters are replaced in list order, so "@x" is replaced before "@xy" if x
-                    // comes first, corrupting "@xy"; a value containing "@" text can also be hit
-                    // by later replacements.
+                    // Parameters are replaced longest name first, so "@x" cannot corrupt "@xy";
+                    // a value containing "@" text can also be hit by later replacements.
+                    int[] order = new int[this.NumberOfParameters];
+                    int[] keys = new int[this.NumberOfParameters];
                     for (int i = 1; i < this.NumberOfParameters + 1; i++)
+                    {
+                        order[i - 1] = i - 1;
+                        keys[i - 1] = -this.parameters[i - 1].Name.Length;
+                    }
+                    Array.Sort(keys, order);
+                    for (int k = 0; k < order.Length; k++)
                     {                   
-                        sb.Replace("@" + this.parameters[i - 1].Name,this.parameters[i - 1].StringValue());                   
+                        sb.Replace("@" + this.parameters[order[k]].Name,this.parameters[order[k]].StringValue());                   
                     }
                 }
                 if (this.NumberOfTags > 0) 
                 {
-                    for (int i = 1; i < this.NumberOfTags + 1; i++)
+                    for (int i = this.NumberOfTags; i > 0; i--)
                     {
-                        // "@Tag1" is also a prefix of "@Tag10", so with ten or more tags the
-                        // lower-numbered replacement runs first over the longer one.
+                        // Tags are replaced highest number first, so "@Tag1" cannot corrupt
+                        // "@Tag10".
                         sb.Replace("@Tag" + i, this.Tags[i - 1].Value);
                     }
                 }
@@ -441,7 +448,10 @@ namespace Prism.Runtime.UAS.AbstractLanguage
                 cloneElement.Tags.Add(tempTag);
             }
 
-            cloneElement.Name = this.Name;
+            if (this.Name != null)
+            {
+                cloneElement.Name = this.Name;
+            }
             cloneElement.Expression = this.Expression;
             cloneElement.Type = this.Type;
             cloneElement.NumberOfParameters = this.NumberOfParameters;
@@ -532,7 +542,10 @@ namespace Prism.Runtime.UAS.AbstractLanguage
                 cloneElement.Tags.Add(tempTag);
             }
 
-            cloneElement.Name = this.Name;
+            if (this.Name != null)
+            {
+                cloneElement.Name = this.Name;
+            }
             cloneElement.Expression = this.Expression;
             cloneElement.Type = this.Type;
             cloneElement.NumberOfParameters = this.NumberOfParameters;
