@@ -114,15 +114,25 @@ namespace Prism.Runtime.UAS.AbstractLanguage
 			IElement element=(IElement)namer[uniqueName];
             namer.Remove(uniqueName);
             // An unknown name gives a null element, and removing null from the list has no effect.
-            // Ordinals are not renumbered here.
-            indexer.Remove(element);            		
+            // Later ordinals are renumbered from the removed position.
+            int index = indexer.IndexOf(element);
+            indexer.Remove(element);
+            if (index >= 0)
+            {
+                UpdateOrdinals(index,index);
+            }
 		}
 
 		public void Remove(IElement member)
 		{
             string name = member.UniqueName.ToLower();
 			namer.Remove(name);
-			indexer.Remove(member);			
+			int index = indexer.IndexOf(member);
+			indexer.Remove(member);
+			if (index >= 0)
+			{
+				UpdateOrdinals(index,index);
+			}
 		}
 
 		public void Add(IElement member)
@@ -176,6 +186,10 @@ namespace Prism.Runtime.UAS.AbstractLanguage
 			}						
 			
 			IElement element = this[index];
+			if (targetIndex<0 || targetIndex >=this.Count) 
+			{
+				throw(new IndexOutOfRangeException(targetIndex.ToString()+" is out of bounds"));
+			}
 			// Removing first means targetIndex is taken against the shortened list.
 			this.Remove(index);
 			this.Insert(targetIndex,element);
@@ -198,6 +212,8 @@ namespace Prism.Runtime.UAS.AbstractLanguage
 			// briefly in the list twice.
 			this[firstIndex]= this[secondIndex];
 			this[secondIndex]=temp;
+			this[firstIndex].Ordinal=firstIndex;
+			this[secondIndex].Ordinal=secondIndex;
 
 		}
 		
