@@ -170,8 +170,8 @@ namespace Prism.Runtime.UAS.AbstractLanguage
                         string tagName = tagReader.Value;
                         Tag tTag = new Tag(tagName);
                         // Moves into the tag's content; an empty tag leaves Value unset.
-                        tagReader.Read();
-                        if (tagReader.NodeType != XmlNodeType.EndElement)
+                        tagReader.MoveToElement();
+                        if (!tagReader.IsEmptyElement && tagReader.Read() && tagReader.NodeType != XmlNodeType.EndElement)
                         {
                             tTag.Value = tagReader.Value;
                         }
@@ -209,9 +209,9 @@ namespace Prism.Runtime.UAS.AbstractLanguage
 
                         Parameter param = new Parameter(paramName, paramType, paramOptional, paramStructure);                        
 
-                        paramReader.Read();                        
+                        paramReader.MoveToElement();                        
 
-                        if (paramReader.NodeType != XmlNodeType.EndElement && !paramReader.EOF)
+                        if (!paramReader.IsEmptyElement && paramReader.Read() && paramReader.NodeType != XmlNodeType.EndElement && !paramReader.EOF)
                         {
                             string xml = paramReader.ReadOuterXml();
 							// A nested value is read by a reader picked through ReaderFactory from
