@@ -105,6 +105,7 @@ namespace Prism.Runtime.UAS.Providers.MetaDataInformation
                             if (tempUniqueNamePart.Length > 0)
                             {
                                 tempUniqueNameParts.Add(tempUniqueNamePart.ToString());
+                                tempUniqueNamePart = new StringBuilder();
                             }
                             index++;
                         }
