@@ -228,6 +228,7 @@ namespace Prism.Runtime.UAS.Providers.MetaDataInformation
                     if (tempNamePart.Length > 0)
                     {
                         tempNameParts.Add(tempNamePart.ToString());
+                        tempNamePart = new System.Text.StringBuilder();
                     }
                     index++;
                 }
@@ -330,10 +331,18 @@ namespace Prism.Runtime.UAS.Providers.MetaDataInformation
             }
             if (ParseDayString(uniqueNameParts[index], out day))
             {
-                // Throws ArgumentOutOfRangeException, instead of returning false, when the day or
-                // month is out of range, for example 31 February.
-                dateTime = new System.DateTime(year, month, day);
-                return true;
+                // The constructor throws ArgumentOutOfRangeException when the day or month is out
+                // of range, for example 31 February, and false is then returned.
+                try
+                {
+                    dateTime = new System.DateTime(year, month, day);
+                    return true;
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    dateTime = new DateTime(0);
+                    return false;
+                }
             }
 
             return false;
