@@ -20,7 +20,7 @@ namespace Prism.Web
 {
 	/// <summary>
 	/// Builds client resources from registered manifests, keyed by manifest type, and caches the
-	/// rendered text per type in a process-wide store.
+	/// rendered text per type and culture in a process-wide store.
 	/// </summary>
 	public class ClientApplication
 	{
@@ -209,7 +209,7 @@ namespace Prism.Web
 			PrismNullArgumentException.VerifyNotNull(writer, "writer");
 			if (_cache != null)
 			{
-				string c = _cache.Get<string>(type);
+				string c = _cache.Get<string>(type + "|" + CultureInfo.CurrentCulture.Name);
 				object o = c;
 				if (c != null)
 				{
@@ -239,7 +239,7 @@ namespace Prism.Web
 						var builder = new StringBuilder();
 						using (var mwriter = new StringWriter(builder))
 							m.WriteTo(mwriter, false);
-						_cache.Set(type, builder.ToString());
+						_cache.Set(type + "|" + culture.Name, builder.ToString());
 					}
 					catch {}
 				}));
