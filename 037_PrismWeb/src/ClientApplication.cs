@@ -73,8 +73,9 @@ namespace Prism.Web
 				foreach (var manifest in _registeredManifests)
 				{
 					// Each root is added before its Reload, so a manifest can resolve itself and
-					// the roots before it in the new map.
-					m[manifest.Type] = manifest;
+					// the roots before it in the new map; a type an earlier root holds stays with
+					// it, and Load merges into it or replaces it through Override.
+					m.TryAdd(manifest.Type, manifest);
 					manifest.Reload(m);
 				}
 				_manifests = m;

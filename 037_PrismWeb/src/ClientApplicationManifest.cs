@@ -313,8 +313,12 @@ namespace Prism.Web
 			}
 			if (!string.IsNullOrEmpty(this._type))
 			{
-				// A later manifest with the same type replaces the earlier entry in the bucket.
-				bucket[this._type] = this;
+				// A later manifest with the same type replaces the earlier entry in the bucket only
+				// when it sets Override.
+				if (this._override || !bucket.ContainsKey(this._type))
+				{
+					bucket[this._type] = this;
+				}
 			}
 			if (root.Name.LocalName.Equals("App", StringComparison.OrdinalIgnoreCase))
 			{
