@@ -142,9 +142,9 @@ namespace Maestro.Server {
             dataToBeSent.NumberOfItems = numberOfItems;
             dataToBeSent.Items = finalSelectedResult.ToArray();
 
-            // Adds the selected count back, so the pager message uses the offset the client sent
-            // and not the shifted read position.
-            offset += nSelectedCategories;
+            // Adds the selected count back on later pages, so the pager message uses the offset the
+            // client sent and not the shifted read position.
+            if (!firstPage) offset += nSelectedCategories;
             dataToBeSent.Message = IxvizaHelpers.GeneratePagerMessage(offset, count, numberOfItems, isAllItem);
             dataToBeSent.FilterResults = false;
             return dataToBeSent;

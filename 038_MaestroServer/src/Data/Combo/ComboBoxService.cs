@@ -174,8 +174,9 @@ namespace Maestro.Server.Data.Combo
             }
 
             result.Items = resultsList.ToArray();
-            // Adds the offset back so the pager message counts from the client's own position.
-            startIndex += selectedItemsCount;
+            // Adds the offset back on later pages so the pager message counts from the client's
+            // own position.
+            if ( !isFirstRequest ) startIndex += selectedItemsCount;
 
             result.Message = IxvizaHelpers.GeneratePagerMessage(
                 startIndex,

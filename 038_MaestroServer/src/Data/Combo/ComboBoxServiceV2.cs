@@ -181,7 +181,7 @@ namespace Maestro.Server.Data.Combo
             retVal.Items = itemList.ToArray();
 
             // Adds the shift back, so the pager message sees the offset the client sent.
-            _newIndex += selectedItemsCount;
+            if (!firstPage) _newIndex += selectedItemsCount;
             retVal.Message = IxvizaHelpers.GeneratePagerMessage(_newIndex, NUMBER_OF_ITEMS_TO_RETREIVE, totalCountInDS, hasIsAll);
 
             return retVal;
