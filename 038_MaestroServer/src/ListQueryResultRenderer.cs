@@ -67,9 +67,9 @@ namespace Maestro.Server {
             var dict = new Dictionary<string, string>();
             var finalSelectedResultDict = new Dictionary<string, string>();
             foreach (var selectedCategoryString in queryResult.SelectedDataItems) {
-                // Dictionary.Add throws when SelectedDataItems holds the same value twice, unlike
-                // the Distinct copy above.
-                dict.Add(selectedCategoryString, selectedCategoryString);
+                // The indexer keeps one entry when SelectedDataItems holds the same value twice,
+                // like the Distinct copy above.
+                dict[selectedCategoryString] = selectedCategoryString;
             }
 
             var nSelectedCategories = dict.Count;
@@ -182,9 +182,8 @@ namespace Maestro.Server {
                     item = new ListBoxItemData();
                     item.Text = listarrayresults[i].Caption;
                     item.Value = listarrayresults[i].ValueAsDataItem;
-                    // Selection is looked up by caption here, whereas the unfiltered path looks it
-                    // up by value.
-                    item.Selected = finalSelectedResultDict.ContainsKey(item.Text);
+                    // Selection is looked up by value here, as in the unfiltered path.
+                    item.Selected = finalSelectedResultDict.ContainsKey(item.Value);
                     if (listarrayresults[i].IsSetItem == true) {
                         isAllItem = true;
                         item.IsAll = true;
@@ -200,9 +199,9 @@ namespace Maestro.Server {
                 }
             }
 
-            // Any page that returned items resets EndOfItems to false, even when the loop above
-            // set it to true on reaching the end.
-            if (numberOfItemsActual == 0) {
+            // A page that returned items sets EndOfItems to false, unless the loop above set it to
+            // true on reaching the end.
+            if (numberOfItemsActual == 0 || dataToBeSent.EndOfItems) {
                 dataToBeSent.EndOfItems = true;
             }
             else {

@@ -109,10 +109,9 @@ namespace Maestro.Server.Data.Combo
             var selectedQueryItems = new Dictionary<string, string>();
             var selectedResultItems = new Dictionary<string, string>();
 
-            // Dictionary.Add throws on duplicate selected entries, and the outer catch turns that
-            // into a 500.
+            // The indexer keeps one entry when SelectedDataItems holds the same value twice.
             foreach ( var t in queryResult.SelectedDataItems )
-                selectedQueryItems.Add( t, t );
+                selectedQueryItems[ t ] = t;
 
             var selectedItemsCount = selectedQueryItems.Count;
 
@@ -246,7 +245,7 @@ namespace Maestro.Server.Data.Combo
                 result.EndOfItems = true;
                 result.Items = new List<RadComboBoxItemData>( 0 ).ToArray();
             } else {
-                result.EndOfItems = false;
+                // EndOfItems stays as the loop left it, true once the end was reached.
                 // Selected matches are moved to the top of the page.
                 result.Items = results.OrderByDescending(
                     itm => ( bool )

@@ -104,11 +104,10 @@ namespace Maestro.Server.Data.Combo
             var selectedHash = new Dictionary<string, string>();
             var incomingHash = new Dictionary<string, string>();
 
-            // Duplicate values in SelectedDataItems make Add throw, which surfaces as an internal
-            // server error.
+            // The indexer keeps one entry when SelectedDataItems holds the same value twice.
             foreach (var t in queryResult.SelectedDataItems)
             {
-                selectedHash.Add(t, t);
+                selectedHash[t] = t;
             }
             int selectedItemsCount = selectedHash.Count;
             if (selectedHash.Count > 0 && !firstPage)
