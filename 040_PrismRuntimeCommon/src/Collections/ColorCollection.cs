@@ -128,9 +128,8 @@ namespace Prism.Runtime.Common.Collections
         //    Replaces a color with a new color
         public void Replace(object name, Color newColor)
         {
-            // Replaces the first colour equal to the named one, which can be an earlier duplicate
-            // rather than the named slot.
-            BReplace(newColor, this[(int) oNames[name]]);
+            // Replaces the colour stored at the named slot.
+            BSetElementAt((int) oNames[name], newColor);
         }
 
         //    Clears the ColorCollection
