@@ -110,14 +110,26 @@ namespace Prism.Runtime.Common.Collections
             }
 
             // The hashtable is read under the normalized key so that case-folded keys are found.
-            if (!hashtable.ContainsKey(key))
+            bool keyHeld = hashtable.ContainsKey(key);
+            if (keyHeld)
             {
                 IDictionaryElement ide = list[index] as IDictionaryElement;
                 IDictionaryElement ide2 =hashtable[key] as IDictionaryElement;
-                if(ide!=ide2)
+                // The same instance may come from another index, as when Sort swaps two elements.
+                if(ide!=ide2 && ide2!=element)
                 {
                     throw new InvalidOperationException(CollectionExceptionStrings.KeyAlreadyExistsInCollection(element.Key.ToString()));
                 }
+            }
+            // A new key takes the old element's entry. Keys already held keep theirs, as when Sort
+            // swaps two elements and one of them stands at both indexes between the two calls.
+            IDictionaryElement oldElement = list[index] as IDictionaryElement;
+            if (!keyHeld && oldElement != null && oldElement.Key != null)
+            {
+                object oldKey = oldElement.Key;
+                if (!this.caseSensitive && oldKey is string)
+                    oldKey = ((string)(oldKey)).ToLower();
+                hashtable.Remove(oldKey);
             }
             list[index] = element;
             hashtable[key] = element;
