@@ -157,7 +157,7 @@ namespace Prism.Runtime.Common.Controls
 
         private void HorizontalLine_Paint(object sender, PaintEventArgs e)
         {
-            CommonDrawingFunctions.DrawHorizontalXPLine(e.Graphics, this.Left, this.Right, this.Top + 1);
+            CommonDrawingFunctions.DrawHorizontalXPLine(e.Graphics, 0, this.Width, 1);
         }
    }
 }
