@@ -122,10 +122,11 @@ namespace Prism.Runtime.Common.Controls.Forms
 		                break;
                     
                     case WM_NCHITTEST:
-                        // m.Result is read before base.WndProc fills in the hit-test result.
+                        // base.WndProc fills in the hit-test result before m.Result is read.
+                        base.WndProc(ref m);
                         if (m.Result.ToInt32() == HTCLIENT)
                             m.Result = new System.IntPtr(HTCAPTION);
-                        break;
+                        return;
                 }
 
 		    base.WndProc(ref m);
