@@ -100,14 +100,15 @@ namespace Prism.Runtime.Common.Controls.Forms
                         m.Result = new IntPtr(1);
                     }
                     break;
-                // Runs before base.WndProc, so m.Result is still its incoming value, not the
-                // hit-test result the default handler computes.
+                // Runs base.WndProc first, so m.Result holds the hit-test result the default
+                // handler computes.
                 case WM_NCHITTEST:
+                    base.WndProc(ref m);
                     if (m.Result.ToInt32() == 1)
                     {
                         m.Result = new IntPtr(2);
                     }
-                    break;
+                    return;
                 // No handling here; the message goes on to the base like any other.
                 case WM_NCLBUTTONDBCLICK:
                     break;
