@@ -644,9 +644,10 @@ namespace Prism.Runtime.Common.Controls.Forms
                 // current window pixels, and is copied back in one step to avoid flicker.
                 IntPtr toDC = Win32GDI.CreateCompatibleDC(hDC);
                 IntPtr hBitMap = Win32GDI.CreateCompatibleBitmap(hDC, rectBounds.Width, rectBounds.Height);
+                IntPtr hOldBitMap = IntPtr.Zero;
                 try
                 {
-                    Win32GDI.SelectObject(toDC, hBitMap);
+                    hOldBitMap = Win32GDI.SelectObject(toDC, hBitMap);
                     // 0xcc0020 is the SRCCOPY raster operation, a plain copy.
                     Win32GDI.BitBlt(toDC, 0, 0, rectBounds.Width, rectBounds.Height, hDC, 0, 0, (int)0xcc0020);
                     using (Graphics g = Graphics.FromHdc(toDC))
@@ -657,6 +658,10 @@ namespace Prism.Runtime.Common.Controls.Forms
                 }
                 finally
                 {
+                    if (hOldBitMap != IntPtr.Zero)
+                    {
+                        Win32GDI.SelectObject(toDC, hOldBitMap);
+                    }
                     Win32GDI.DeleteObject(hBitMap);
                     Win32GDI.DeleteDC(toDC);
                 }
