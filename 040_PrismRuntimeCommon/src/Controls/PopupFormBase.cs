@@ -162,7 +162,7 @@ namespace Prism.Runtime.Common.Controls
                 this.CreateHandle();
 
             // add a message filter, so we can hide on various events...
-            if (this._handleHideOnClicks)
+            if (this._handleHideOnClicks && !this._isShown)
                 Application.AddMessageFilter(this._msgFilter);
 
             // if we're auto-setting our bounds, do so...
@@ -300,6 +300,8 @@ namespace Prism.Runtime.Common.Controls
             base.Dispose(disposing);
             if (disposing)
             {
+                if (this._isShown && this._handleHideOnClicks)
+                    Application.RemoveMessageFilter(this._msgFilter);
                 if (this._borderPen != null)
                 {
                     this._borderPen.Dispose();
