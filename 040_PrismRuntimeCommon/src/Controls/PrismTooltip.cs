@@ -706,10 +706,15 @@ using Prism.Runtime.Base.Win32;
 			_wpfTooltip.Placement = System.Windows.Controls.Primitives.PlacementMode.Mouse;
 
 			// Replace HTML with XAML.
-			int tagEndIndex = data.BodyText.IndexOf(">") + 1;
-			// Removes the length of the closing "</div>", so the content ends just before that
-			// tag.
-			int bodyTextLength = data.BodyText.Length - 7; // </div>
+			int tagEndIndex = 0;
+			// For div-wrapped text, removes the length of the closing "</div>", so the content ends
+			// just before that tag.
+			int bodyTextLength = data.BodyText.Length;
+			if (data.BodyText.StartsWith("<div", StringComparison.Ordinal) && data.BodyText.EndsWith("</div>", StringComparison.Ordinal))
+			{
+				tagEndIndex = data.BodyText.IndexOf(">") + 1;
+				bodyTextLength -= 6; // </div>
+			}
 			string processed = data.BodyText.Substring(tagEndIndex, bodyTextLength - tagEndIndex);
 			processed = @"<TextBlock xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" xmlns:x=""http://schemas.microsoft.com/winfx/2006/xaml"">" + processed + "</TextBlock>";
 			processed = processed.Replace("<b>", "");
