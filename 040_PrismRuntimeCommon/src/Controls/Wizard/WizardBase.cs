@@ -360,6 +360,8 @@ namespace Prism.Runtime.Common.Controls.Wizard
 			// returned.
 			if (!view.BeforeMoveTo())
 			{
+				_mainPanel.ResumeLayout(false);
+				this.ResumeLayout(false);
 				return false;
 			}
 			// Must be set before UpdateButtonsState, which reads the view through ActiveView.
