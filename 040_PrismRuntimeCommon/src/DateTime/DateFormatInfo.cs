@@ -650,14 +650,13 @@ namespace Prism.Runtime.Common.DateTime
         /// <returns></returns>
 		public object Clone()
 		{
-			// The initializer runs each format setter, so the caption is rebuilt several times,
-			// and the last rebuild leaves out the year and quarter parts. nowDate is not copied,
-			// so those rebuilds format the default DateTime. The clone's isEmpty is false. The
-			// four pattern flags are assigned last, and since each setter clears the others, only
-			// the last one assigned that is true survives.
+			// The initializer runs each format setter, so the caption is rebuilt several times.
+			// nowDate is copied before the setters run, so those rebuilds format the same date.
+			// The clone's isEmpty is false. The four pattern flags are copied as they are.
 			return new DateFormatInfo
 			{
 				FormatCaption = this.FormatCaption,
+				nowDate = this.nowDate,
 				isMultiFormat = this.IsMultiFormat,
 				ParticipatingDateIntervals = this.ParticipatingDateIntervals,
 				YearFormat = this.YearFormat,
@@ -668,10 +667,10 @@ namespace Prism.Runtime.Common.DateTime
 				HourFormat = this.HourFormat,
 				MinuteFormat = this.MinuteFormat,
 				SecondFormat = this.SecondFormat,
-				IsMonthDayPattern = this.isMonthDayPattern, 
-				IsLongDatePattern=this.isLongDatePattern, 
-				IsShortDatePattern=this.isShortDatePattern, 
-				IsYearMonthPattern = this.IsYearMonthPattern,
+				isMonthDayPattern = this.isMonthDayPattern, 
+				isLongDatePattern=this.isLongDatePattern, 
+				isShortDatePattern=this.isShortDatePattern, 
+				isYearMonthPattern = this.IsYearMonthPattern,
 				SmallestDateIntervalInFormat= SmallestDateIntervalInFormat
 			};
 		}
@@ -731,12 +730,20 @@ namespace Prism.Runtime.Common.DateTime
         }
 
         /// <summary>
-        /// Rebuilds only the month to second parts. Year and quarter are left out, so after a
-        /// setter runs the caption differs from the one the constructors build.
+        /// Rebuilds the caption from the year to the second parts, in interval order.
         /// </summary>
         private void RefreshFormatCaption()
         {
             FormatCaption = string.Empty;
+            if ((ParticipatingDateIntervals & DateInterval.Year) == DateInterval.Year)
+            {
+                FormatCaption += nowDate.ToString(YearFormat) + " ";
+            }
+            if ((ParticipatingDateIntervals & DateInterval.Quarter) == DateInterval.Quarter)
+            {
+                string quarter_label = "Q" + ((nowDate.Month + 2) / 3);
+                FormatCaption += (QuarterFormat == "Q" ? quarter_label : quarter_label + ", " + nowDate.ToString(QuarterFormat)) + " ";
+            }
             if ((ParticipatingDateIntervals & DateInterval.Month) == DateInterval.Month)
             {
                 FormatCaption += nowDate.ToString(MonthFormat) + " ";
