@@ -844,7 +844,7 @@ namespace Prism.Runtime.Common.Drawing
 	/// <param name="hdc">HDC to paint on.</param>
 	/// <param name="rect">Rectangle for the background</param>
 	[DllImport("uxTheme")]
-	public static extern void DrawThemeParentBackground(IntPtr hwnd, IntPtr hdc, RECT rect);
+	public static extern void DrawThemeParentBackground(IntPtr hwnd, IntPtr hdc, ref RECT rect);
 	}
 			
 	
