@@ -65,11 +65,17 @@ namespace Prism.Runtime.Common.Graphs
         /// </summary>
         public static void InitGraph(INode node)
         {
+            InitGraphHelper(node, new HashSet<INode>());
+        }
+
+        private static void InitGraphHelper(INode node, HashSet<INode> seen)
+        {
             foreach (INode child in node.GraphChildren)
             {
                 child.Visited = false;
                 child.NodeColor = NodeColors.white;
-                InitGraph(child);
+                if (seen.Add(child))
+                    InitGraphHelper(child, seen);
             }
         }
 
@@ -83,6 +89,11 @@ namespace Prism.Runtime.Common.Graphs
 
         private static bool CircularReferenceHelper(INode node, INode start)
         {
+            return CircularReferenceHelper(node, start, new HashSet<INode>());
+        }
+
+        private static bool CircularReferenceHelper(INode node, INode start, HashSet<INode> seen)
+        {
             if (node.GraphChildren.Count == 0)
                 return false;
             foreach (INode child in node.GraphChildren)
@@ -90,7 +101,7 @@ namespace Prism.Runtime.Common.Graphs
                 // Reference comparison with the start node.
                 if (child == start)
                     return true;
-                if (CircularReferenceHelper(child, start))
+                if (seen.Add(child) && CircularReferenceHelper(child, start, seen))
                     return true;
             }
             return false;
