@@ -24,7 +24,7 @@ namespace Prism.Runtime.Base.Tools
                         keyStr += keyStr;
                     }
                     tripleDes.Key = HexToByte(keyStr.Substring(0, keyLen * 2));
-                    tripleDes.IV = GetRandomByteKey(8);
+                    tripleDes.IV = IV;
                     _tripleDes = tripleDes;
                 }
                 return _tripleDes;
@@ -163,7 +163,7 @@ namespace Prism.Runtime.Base.Tools
             XDocument xdoc = null;
             try
             {
-                using (var fs = File.Open(xmlFilePath, FileMode.Open))
+                using (var fs = File.Open(xmlFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     using (var cs = new CryptoStream(fs, TripleDes.CreateDecryptor(TripleDes.Key, IV), CryptoStreamMode.Read))
                     {
