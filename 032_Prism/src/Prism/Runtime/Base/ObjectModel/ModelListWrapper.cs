@@ -258,17 +258,6 @@ namespace Prism.Runtime.Base.ObjectModel {
         }
 
         /// <summary>
-        /// Removes the list of items from the target collection, based off a
-        /// matching source object and prunes them from the keyed mapping.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RemoveFromTarget(IEnumerable<SourceType> items) {
-            // Each removed source item is resolved to its own target through the mapping.
-            foreach (SourceType sourceValue in items)
-                RemoveFromTarget(sourceValue);
-        }
-
-        /// <summary>
         /// Removes the target items at the given index of the source removal, and
         /// keeps the mapping pointed at a remaining copy of each source item.
         /// </summary>
@@ -282,19 +271,6 @@ namespace Prism.Runtime.Base.ObjectModel {
                 else
                     _map[sourceValue] = _target.Target[remaining];
             }
-        }
-
-        /// <summary>
-        /// Removes a specific object stored in the collection, using
-        /// the provided source type object as the pruning key.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RemoveFromTarget(SourceType sourceValue) {
-            // The indexer throws KeyNotFoundException for a source item that was never mapped.
-            // List.Remove drops the first element equal to the mapped target.
-            _target.Target.Remove(_map[sourceValue]);
-            // Dropped only after the target removal, which still needed the lookup.
-            _map.Remove(sourceValue);
         }
 
         /// <summary>
