@@ -198,9 +198,9 @@ namespace LanveRel.InformationSourceManager
 
         private static void HandleMissingComponent(InformationSourceDocument isdoc)
         {
-            // Re-enters itself through the document's SynchronizationContext and returns. The
-            // check result decides which path runs the database and UI work below.
-            if (isdoc.CheckThreadAccess())
+            // Off the document's thread it re-enters itself through the document's
+            // SynchronizationContext and returns, so the database and UI work below run there.
+            if (!isdoc.CheckThreadAccess())
             {
                 isdoc.SynchronizationContext.Send(d => HandleMissingComponent((InformationSourceDocument)d), isdoc);
                 return;

@@ -211,9 +211,9 @@ namespace LanveRel.InformationSourceManager.Abacus
 
         /// <summary>
         /// Setting the end recomputes the duration from LatestValidTime, which falls back to
-        /// StartTime when the end is DateTime.MinValue.
+        /// StartTime when the end is DateTime.MinValue, and the parents' durations up to the root.
         /// </summary>
-        public DateTime EndTime { get { return _endTime; } set { if (UpdateOnChangeAndRaise(ref _endTime, value, "EndTime")) UpdateDuration(LatestValidTime, true, true, Rank); } }
+        public DateTime EndTime { get { return _endTime; } set { if (UpdateOnChangeAndRaise(ref _endTime, value, "EndTime")) UpdateDuration(LatestValidTime, true, true, 0); } }
 
         public bool IsFetchedWhileBuilt { get { return _isFetchedWhileBuilt; } set { UpdateOnChangeAndRaise(ref _isFetchedWhileBuilt, value, "IsFetchedWhileBuilt"); } }
 

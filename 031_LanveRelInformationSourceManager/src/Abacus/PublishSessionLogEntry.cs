@@ -144,7 +144,6 @@ namespace LanveRel.InformationSourceManager.Abacus
                 // Checking for equality first returns exactly 100 when the run is complete, before
                 // any floating-point division is done.
                 if (IndexingTotalToReach.Value == IndexingSoFar.Value) return 100;
-                if (IndexingTotalToReach <= 0) return 0;
                 // Rounded up so partial progress never shows as 0%. For example, 1 of 1,000 gives
                 // 0.1, which is shown as 1.
                 return (int)Math.Ceiling(100.0 * ((double)IndexingSoFar.Value / (double)IndexingTotalToReach.Value));

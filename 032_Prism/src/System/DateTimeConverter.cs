@@ -213,6 +213,7 @@ namespace System
                 // quarter's first day and drops the time, e.g. q = 3 gives July 1.
                 if (q.Value < 1 || q.Value > 4)
                 {
+                    dtime = default(DateTime);
                     return false;
                 }
 

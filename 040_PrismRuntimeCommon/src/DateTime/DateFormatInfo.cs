@@ -652,10 +652,10 @@ namespace Prism.Runtime.Common.DateTime
 		{
 			// The initializer runs each format setter, so the caption is rebuilt several times.
 			// nowDate is copied before the setters run, so those rebuilds format the same date.
-			// The clone's isEmpty is false. The four pattern flags are copied as they are.
+			// The clone's isEmpty is false. The four pattern flags are copied as they are. The caption
+			// is copied last, so it equals the original's.
 			return new DateFormatInfo
 			{
-				FormatCaption = this.FormatCaption,
 				nowDate = this.nowDate,
 				isMultiFormat = this.IsMultiFormat,
 				ParticipatingDateIntervals = this.ParticipatingDateIntervals,
@@ -671,7 +671,8 @@ namespace Prism.Runtime.Common.DateTime
 				isLongDatePattern=this.isLongDatePattern, 
 				isShortDatePattern=this.isShortDatePattern, 
 				isYearMonthPattern = this.IsYearMonthPattern,
-				SmallestDateIntervalInFormat= SmallestDateIntervalInFormat
+				SmallestDateIntervalInFormat= SmallestDateIntervalInFormat,
+				FormatCaption = this.FormatCaption
 			};
 		}
 

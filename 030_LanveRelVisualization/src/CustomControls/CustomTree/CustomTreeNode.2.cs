@@ -919,13 +919,6 @@ namespace LanveRel.Visualization.CustomControls.CustomTree
 
         }
         /// <summary>
-        /// Constructs CustomTreeNodes with wrapped CustomTreeNodeCollection
-        /// </summary>
-        /// <param name="c">collection</param>
-        internal CustomTreeNodes(CustomTreeNodeCollection c)
-            : base(c)
-        { }
-        /// <summary>
         /// Sorts the collection withing the root node
         /// </summary>
         /// <param name="c">comparison object</param>

@@ -154,6 +154,8 @@ namespace Prism.Runtime.Base.Tools
 				return name;
 
 			int counter = 1;
+			// The plain name is tried first, with "{0}" filled with an empty string, so "Col{0}"
+			// becomes "Col".
 			string result = System.String.Format(name, System.String.Empty);
 			// Matching is case-insensitive, so "Item" and "item" count as taken; the loop ends
 			// only when the candidate is absent.
@@ -162,10 +164,6 @@ namespace Prism.Runtime.Base.Tools
 				result = System.String.Format(name, counter.ToString());
 				counter++;
 			}
-			// When the plain name is free, the "{0}" is filled with an empty string, so "Col{0}"
-			// becomes "Col".
-			if (counter == 1)
-				result = System.String.Format(name, System.String.Empty);
 			return result;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]

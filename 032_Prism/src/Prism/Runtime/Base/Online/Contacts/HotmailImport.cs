@@ -39,44 +39,45 @@ namespace Prism.Runtime.Base.Online.Contacts
                 httpReq.Headers.Add("Authorization", strAuth);
 
                 using (WebResponse wr = httpReq.GetResponse())
-
-                // ContentLength is -1 when the length is unknown, so only a response known to be
-                // empty is skipped.
-                if (wr.ContentLength != 0)
                 {
-                    XmlDocument xDoc = new XmlDocument();
-                    // With no resolver, the XML loader does not fetch external entities or DTDs
-                    // named in the response.
-                    xDoc.XmlResolver = null;
-                    xDoc.Load(wr.GetResponseStream());
-                    XmlNodeList xnEmail = xDoc.SelectNodes("/LiveContacts/Contacts/Contact");
-                    foreach(XmlNode xn in xnEmail)
+                    // ContentLength is -1 when the length is unknown, so only a response known to be
+                    // empty is skipped.
+                    if (wr.ContentLength != 0)
                     {
-                        XmlNode xnFirstName = xn.SelectSingleNode("Profiles/Personal/FirstName");
-                        XmlNode xnLastName = xn.SelectSingleNode("Profiles/Personal/LastName");
-                        XmlNode xnAddress = xn.SelectSingleNode("Emails/Email/Address");
-
-                        string Email = "";
-                        string DisplayName ="";
-
-                        if(xnFirstName != null)
-                            DisplayName = xnFirstName.InnerText;
-
-                        // With only a last name the display name starts with a space, e.g. "
-                        // Smith".
-                        if(xnLastName != null)
-                            DisplayName = DisplayName + " " + xnLastName.InnerText;
-
-                        // Only the first address of each contact is used; contacts without one are
-                        // dropped.
-                        if(xnAddress != null)
+                        XmlDocument xDoc = new XmlDocument();
+                        // With no resolver, the XML loader does not fetch external entities or DTDs
+                        // named in the response.
+                        xDoc.XmlResolver = null;
+                        xDoc.Load(wr.GetResponseStream());
+                        XmlNodeList xnEmail = xDoc.SelectNodes("/LiveContacts/Contacts/Contact");
+                        foreach(XmlNode xn in xnEmail)
                         {
-                            Email = xnAddress.InnerText;
-                            Contact c = new Contact(Email, DisplayName, "");
-                            contacts.AddContact(c);
-                        }
-                    }
+                            XmlNode xnFirstName = xn.SelectSingleNode("Profiles/Personal/FirstName");
+                            XmlNode xnLastName = xn.SelectSingleNode("Profiles/Personal/LastName");
+                            XmlNode xnAddress = xn.SelectSingleNode("Emails/Email/Address");
 
+                            string Email = "";
+                            string DisplayName ="";
+
+                            if(xnFirstName != null)
+                                DisplayName = xnFirstName.InnerText;
+
+                            // With only a last name the display name starts with a space, e.g. "
+                            // Smith".
+                            if(xnLastName != null)
+                                DisplayName = DisplayName + " " + xnLastName.InnerText;
+
+                            // Only the first address of each contact is used; contacts without one are
+                            // dropped.
+                            if(xnAddress != null)
+                            {
+                                Email = xnAddress.InnerText;
+                                Contact c = new Contact(Email, DisplayName, "");
+                                contacts.AddContact(c);
+                            }
+                        }
+
+                    }
                 }
             
             }
