@@ -199,13 +199,10 @@ namespace Maestro.Server {
                 }
             }
 
-            // A page that returned items sets EndOfItems to false, unless the loop above set it to
-            // true on reaching the end.
-            if (numberOfItemsActual == 0 || dataToBeSent.EndOfItems) {
+            // A page without items ends the list; otherwise EndOfItems stays as the loop above left
+            // it, true once the end was reached.
+            if (numberOfItemsActual == 0) {
                 dataToBeSent.EndOfItems = true;
-            }
-            else {
-                dataToBeSent.EndOfItems = false;
             }
 
             dataToBeSent.PageOffset = offset;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Text;
 using System.IO;
 using Prism.Runtime.Common.Graphs;
@@ -313,17 +314,9 @@ namespace Prism.Runtime.UAS.AbstractLanguage
                 {
                     // Parameters are replaced longest name first, so "@x" cannot corrupt "@xy";
                     // a value containing "@" text can also be hit by later replacements.
-                    int[] order = new int[this.NumberOfParameters];
-                    int[] keys = new int[this.NumberOfParameters];
-                    for (int i = 1; i < this.NumberOfParameters + 1; i++)
-                    {
-                        order[i - 1] = i - 1;
-                        keys[i - 1] = -this.parameters[i - 1].Name.Length;
-                    }
-                    Array.Sort(keys, order);
-                    for (int k = 0; k < order.Length; k++)
+                    foreach (Parameter parameter in Enumerable.Range(0, this.NumberOfParameters).Select(i => this.parameters[i]).OrderByDescending(p => p.Name.Length))
                     {                   
-                        sb.Replace("@" + this.parameters[order[k]].Name,this.parameters[order[k]].StringValue());                   
+                        sb.Replace("@" + parameter.Name,parameter.StringValue());                   
                     }
                 }
                 if (this.NumberOfTags > 0) 

@@ -84,12 +84,7 @@ namespace Prism.Runtime.Common.Graphs
         /// </summary>
         public static bool CircularReference(INode node)
         {
-            return CircularReferenceHelper(node, node);
-        }
-
-        private static bool CircularReferenceHelper(INode node, INode start)
-        {
-            return CircularReferenceHelper(node, start, new HashSet<INode>());
+            return CircularReferenceHelper(node, node, new HashSet<INode>());
         }
 
         private static bool CircularReferenceHelper(INode node, INode start, HashSet<INode> seen)
