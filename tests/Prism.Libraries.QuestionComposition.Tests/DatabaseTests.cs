@@ -66,6 +66,20 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void ColumnSetAtAnIndexTakesTheOldKeysPlace()
+        {
+            var columns = new TableSchema() { TableName = "sales" }.DataColumns;
+            columns.Add(new DataColumn("sold", "sold", SqlDbType.SmallDateTime, 4));
+            columns.Add(new DataColumn("product", "product", SqlDbType.NVarChar, 40));
+
+            columns[0] = new DataColumn("region", "region", SqlDbType.NVarChar, 40);
+
+            Assert.Equal(0, columns.IndexOf("region"));
+            Assert.False(columns.Contains("sold"));
+            Assert.Equal(1, columns.IndexOf("product"));
+        }
+
+        [Fact]
         public void SmallDateTimeRowReadsBack()
         {
             var schema = new TableSchema() { TableName = "sales" };
