@@ -36,6 +36,7 @@ namespace Prism.Runtime.Common.Graphs
 		{
 			internalGraph.RemoveVertex(vertex);
 			vertices.Remove(vertex);
+			edges.RemoveAll(e => EqualityComparer<TVertex>.Default.Equals(e.Source, vertex) || EqualityComparer<TVertex>.Default.Equals(e.Target, vertex));
 		}
 
 		public List<Edge<TVertex, TEdgeTag>> Edges
