@@ -702,7 +702,7 @@ namespace Prism.Runtime.Common.Lexing
 			{
 				// Math.Max keeps the end no earlier than the removal offset, so at least the token
 				// at the edit point is replaced even if the fresh run ends before it.
-				NewEndIndex = Math.Max(newTokens.LastToken.Offset + newTokens.LastToken.Text.Length - 1 - length, offset);
+				NewEndIndex = Math.Max(newTokens.LastToken.Offset + newTokens.LastToken.Text.Length - 1 + length, offset);
 			}
 
 			Token lastOldToken = Tokens.FindTokenAt(NewEndIndex);
