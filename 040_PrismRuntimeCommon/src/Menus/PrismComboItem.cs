@@ -50,10 +50,11 @@ namespace Prism.Runtime.Common.Menus
                     oComboItems = value;
                 }
 
-                // AddRange appends to the control's list without clearing it first. Setting the
-                // property twice on a live control adds the entries twice.
+                // The control's list is cleared before the entries are added, so setting the
+                // property again on a live control replaces the entries.
                 if (UIItem != null && UIItem is ComboBoxItem)
                 {
+                    (UIItem as ComboBoxItem).Items.Clear();
                     (UIItem as ComboBoxItem).Items.AddRange(oComboItems);
                 }
             }
