@@ -138,6 +138,9 @@ namespace Prism.Runtime.Common.Menus
       // Sets the control text from the stored Text, then records the item as UIItem so later
       // setters reach this control.
       result.ControlText = Text;
+      result.TextBox.TextAlign = _hAlign;
+      result.TextBox.ForeColor = _foreColor;
+      result.TextBox.Width = _textboxWidth;
       UIItem = result;
 
       return result;
@@ -159,6 +162,10 @@ namespace Prism.Runtime.Common.Menus
       p.ExecutionCallback = this.ExecutionCallback;
       p.Text = Text;
       p._restriction = this._restriction;
+      p._hAlign = _hAlign;
+      p._foreColor = _foreColor;
+      p._textboxWidth = _textboxWidth;
+      p._textChangedHandler = _textChangedHandler;
      
       if (Items != null)
       {
