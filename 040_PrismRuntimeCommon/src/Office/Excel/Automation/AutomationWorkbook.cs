@@ -57,7 +57,16 @@ namespace Prism.Runtime.Common.Office.Excel.Automation
 			// The sheet and named range lists are cleared so they are read again from the newly
 			// opened workbook.
 			excelApplication = new ExcelApplication();
-			excelWorkbook = excelApplication.OpenWorkbook(fileName);
+			try
+			{
+				excelWorkbook = excelApplication.OpenWorkbook(fileName);
+			}
+			catch
+			{
+				excelApplication.Release();
+				excelApplication = null;
+				throw;
+			}
 			worksheets = null;
 			namedRanges = null;
 		}
