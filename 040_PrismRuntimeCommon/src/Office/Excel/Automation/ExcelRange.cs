@@ -171,10 +171,9 @@ namespace Prism.Runtime.Common.Office.Excel.Automation
             if ( isDate && isInteger && (intValue < 1900 || intValue > 2100) )
               isDate = false;
 
-            // The flags are overwritten on each sampled cell, so only the last non-empty sampled
-            // value decides the column type.
-            isDateTime = isDate;
-            isNumeric = isInteger || IsDecimal(cellValue, out doubleValue);
+            // The flags stay set only while every non-empty sampled value agrees with them.
+            isDateTime = isDate && (valuesChecked == 0 || isDateTime);
+            isNumeric = (isInteger || IsDecimal(cellValue, out doubleValue)) && (valuesChecked == 0 || isNumeric);
             valuesChecked++;
           }
 
