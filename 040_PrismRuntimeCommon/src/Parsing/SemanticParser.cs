@@ -340,6 +340,7 @@ namespace Prism.Runtime.Common.Parsing
 				// Parsing the state.
 				SemanticParserStateChangerCollection	changers	= parserState.StateChangers.GetByTokenName(tokens[tokenIndex].Key);
 				bool									stateChanged		= false;
+				bestMatchParseTreeNode = null;
 
 				for (int i = 0; (i < changers.Count) && !stateChanged; i++)
 				{
