@@ -429,10 +429,11 @@ namespace Prism.Runtime.Common.Serialization.Compound
             while (iter.MoveNext())
             {
                 CFolder cFolder = (CFolder)iter.Current;
+                string folderName = cFolder.Name;
                 // Deactivate each subfolder so any reference still held to it sees null storage
                 // and name.
                 cFolder.IsActive = false;
-                CFolders.RemoveItem(cFolder.Name, isEqual2);
+                CFolders.RemoveItem(folderName, isEqual2);
                 iter = CFolders.GetEnumerator();
             }
 
