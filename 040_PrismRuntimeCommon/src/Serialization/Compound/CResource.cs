@@ -177,7 +177,7 @@ namespace Prism.Runtime.Common.Serialization.Compound
         xrd = stream.CreateXmlReader();
         // Returns null when the root element is not Data.
         data = XDocument.Load(xrd)
-                .Element("Data");
+                .Elements("Data").Elements().FirstOrDefault();
       }
       finally 
       {
@@ -208,7 +208,7 @@ namespace Prism.Runtime.Common.Serialization.Compound
         stream = File.OpenRead();
         xrd = stream.CreateXmlReader();
         data = XDocument.Load(xrd)
-                .Element("Data");
+                .Elements("Data").Elements().FirstOrDefault();
       }
       finally 
       {
