@@ -47,8 +47,8 @@ namespace Prism.Runtime.Common.ValueMasks
 		#region Public members
 		public override string GetValue(string value)
 		{
-			// The value is used as the format string, so braces in it are read as placeholders.
-			return String.Format(cultureInfo, value);
+			// The value is passed as an argument, so braces in it are kept as text.
+			return String.Format(cultureInfo, "{0}", value);
 		}
 		public CultureInfo CultureInfo
 		{
