@@ -159,7 +159,9 @@ namespace Prism.Runtime.Common.ValueMasks
 
 		public override object Clone()
 		{
-			return new CurrencyMask(cultureInfo, cultureInfo.NumberFormat.CurrencySymbol, this.DecimalPlaces, this.NegativePattern);
+			CurrencyMask clone = (CurrencyMask)this.MemberwiseClone();
+			clone.cultureInfo = (CultureInfo)cultureInfo.Clone();
+			return clone;
 		}
 	}
 }

@@ -353,9 +353,7 @@ namespace Prism.Runtime.Common.ValueMasks
 
 		public override object Clone()
 		{
-			// Shares the same CultureInfo instance, so format changes on the clone also change
-			// this mask.
-			return new NumberMask(cultureInfo, DecimalPlaces, UseTousandSeperators, NegativePattern);
+			return new NumberMask(cultureInfo.Clone() as CultureInfo, DecimalPlaces, UseTousandSeperators, NegativePattern);
 		}
 	}
 }
