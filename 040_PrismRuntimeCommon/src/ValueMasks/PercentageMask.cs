@@ -86,7 +86,7 @@ namespace Prism.Runtime.Common.ValueMasks
 
 		public override object Clone()
 		{
-			return new PercentageMask(cultureInfo, cultureInfo.NumberFormat.PercentSymbol, this.DecimalPlaces, this.NegativePattern);
+			return new PercentageMask(cultureInfo.Clone() as CultureInfo, cultureInfo.NumberFormat.PercentSymbol, this.DecimalPlaces, this.NegativePattern);
 		}
 	}
 }
