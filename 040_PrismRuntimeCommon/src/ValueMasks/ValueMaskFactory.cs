@@ -155,7 +155,7 @@ namespace Prism.Runtime.Common.ValueMasks
 			if (ValueMaskFactory.factory == null)
 				factory = new ValueMaskFactory();
 			if (newMask)
-				return (table[category] as IValueMask).Clone() as IValueMask;
+				return table[category] == null ? CreateMask(category) : (table[category] as IValueMask).Clone() as IValueMask;
 			else
 				return (table[category] as IValueMask);
 		}
