@@ -770,7 +770,7 @@ namespace Prism.Setup.UX.Converter
             // Only the first string among the values is checked as the e-mail.
             string m_email = values.OfType<string>().First();
             //Validate the input format email pattern
-            return (!string.IsNullOrWhiteSpace(m_email) && !Validators.EmailValidator.IsMailValid(m_email));
+            return (!string.IsNullOrWhiteSpace(m_email) && Validators.EmailValidator.IsMailValid(m_email));
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
