@@ -90,10 +90,10 @@ namespace Prism.Setup.UX.Dependencies
         public static DependencyProperty LinkForegroundProperty = DependencyProperty.RegisterAttached("LinkForeground", typeof(Brush), typeof(DependencyProperties));
         public static Brush GetLinkForeground(DependencyObject d) { if (d == null) { return Brushes.Transparent; } return (Brush)d.GetValue(LinkForegroundProperty); }
         /// <summary>
-        /// The property is registered as Brush, but this setter takes a double, so a call would
-        /// fail the type check in SetValue.
+        /// The property is registered as Brush, and this setter takes a Brush, so a call passes
+        /// the type check in SetValue.
         /// </summary>
-        public static void SetLinkForeground(DependencyObject d, double value) { if (d == null) { return; } d.SetValue(LinkForegroundProperty, value); }
+        public static void SetLinkForeground(DependencyObject d, Brush value) { if (d == null) { return; } d.SetValue(LinkForegroundProperty, value); }
 
 
         /// <summary>
