@@ -145,7 +145,8 @@ namespace Prism.Setup.UX.FeatureTree
                                            select FeatureItem;
                     foreach (Feature feature in selectedFeatures)
                     {
-                        selectedTestList.AddRange(feature.Tests);
+                        if (feature.Tests != null)
+                            selectedTestList.AddRange(feature.Tests);
                     }
                 }
             }
