@@ -606,9 +606,12 @@ namespace Prism.Setup.UX.ViewModel
             var it = ViewModel.FirstOrDefault((g) => IsMatch(g.Name, InstallationNameServer));
             IsServerSupported = (it != null && it.IsChecked);
 
-            // The server type is always reset to Server on load. Any Local selection stored in the
-            // tree is not read back.
-            RenneTiaServerType = RenneTiaServerTypes.Server;
+            // The server type is Local when the local feature is selected in the tree, and Server
+            // otherwise.
+            Feature ftLocal = features
+                .Where((f) => IsMatch(f.GroupName, GroupAbacus))
+                .FirstOrDefault((f) => IsMatch(f, FeatureIDPrismServerLocal));
+            RenneTiaServerType = (ftLocal != null && ftLocal.Selected) ? RenneTiaServerTypes.Local : RenneTiaServerTypes.Server;
 
             // check bigdata feature
             Feature ftBigData = features.FirstOrDefault((f) => IsMatch(f, FeatureIDPrismServerBigData));
