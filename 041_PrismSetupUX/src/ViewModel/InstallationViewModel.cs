@@ -340,7 +340,7 @@ namespace Prism.Setup.UX.ViewModel
         {
             get
             {
-                return _isIISError;
+                return _isInstalationError;
             }
             set
             {
@@ -1993,10 +1993,9 @@ namespace Prism.Setup.UX.ViewModel
                         }
                     }
                 }
-                // Dictionary.Add throws if the same package is planned twice without the
-                // dictionary being cleared. _packageListPre in DetectedPackage follows the same
-                // rule.
-                _packageList.Add(e.PackageId, e.State);
+                // A package that is planned again replaces its earlier entry. _packageListPre in
+                // DetectedPackage still uses Add.
+                _packageList[e.PackageId] = e.State;
             }
         }
 
@@ -2104,7 +2103,6 @@ namespace Prism.Setup.UX.ViewModel
 
                 var targetPrismServerAppDataDir = Path.Combine(_logsDirectory, "App_Data");
                 var targetPrismServerResourcesDir = Path.Combine(_logsDirectory, "Resources");
-                var targetRootResoursesDir = Path.Combine(_logsDirectory, "RootResourses");
 
                 WixUx.Model.Engine.Log(LogLevel.Verbose, string.Format("BackUpOldPrism ,PrismWebAppData:{0}  PrismWebResources:{1} PrismWebAppDataTarget:{2}  PrismWebResourcesTarget:{3}", prismServerAppDataDir, prismServerResourcesDir, targetPrismServerAppDataDir, targetPrismServerResourcesDir));
                 if (Directory.Exists(prismServerDir))
@@ -2112,7 +2110,8 @@ namespace Prism.Setup.UX.ViewModel
                     WixUx.Model.Engine.Log(LogLevel.Verbose, "BackUpOldPrism : " + prismServerDir);
                     Directory.CreateDirectory(targetPrismServerAppDataDir);
                     // The copy skips any bin subdirectory.
-                    CopyAll(new System.IO.DirectoryInfo(prismServerAppDataDir), new System.IO.DirectoryInfo(targetRootResoursesDir), "bin", true);
+                    CopyAll(new System.IO.DirectoryInfo(prismServerAppDataDir), new System.IO.DirectoryInfo(targetPrismServerAppDataDir), "bin", true);
+                    CopyAll(new System.IO.DirectoryInfo(prismServerResourcesDir), new System.IO.DirectoryInfo(targetPrismServerResourcesDir), "bin", true);
 
 
                 }
@@ -2410,11 +2409,11 @@ namespace Prism.Setup.UX.ViewModel
             {
                 State = InstallationState.Uninstaled;
                 InstallationReportModel.SendTrackAsync("info", string.Empty, "stp_uninstall", null);
-                // Outside full UI, uninstall always quits with code 0, even if apply failed.
+                // Outside full UI, uninstall quits with the apply status.
                 if (WixUx.Model.Command.Display != Display.Full)
                 {
                     CopyLogs();
-                    WixUx.Model.Engine.Quit(0);
+                    WixUx.Model.Engine.Quit(Hresult.Succeeded(e.Status) ? 0 : e.Status);
                 }
                 if (Hresult.Succeeded(e.Status))
                 {
@@ -2452,7 +2451,7 @@ namespace Prism.Setup.UX.ViewModel
                  if (WixUx.Model.Command.Display != Display.Full)
                 {
                     CopyLogs();
-                    WixUx.Model.Engine.Quit(0);
+                    WixUx.Model.Engine.Quit(Hresult.Succeeded(e.Status) ? 0 : e.Status);
                 }
                 State = Hresult.Succeeded(e.Status) ? InstallationState.Applied : InstallationState.Failed;
                 
