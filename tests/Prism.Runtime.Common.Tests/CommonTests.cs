@@ -29,6 +29,22 @@ namespace Prism.Runtime.Common.Tests
                     keys.Add(t.Tokens[i].Key + ":" + t.Tokens[i].Text);
             Assert.Equal(new[] { "Sum:sum", "Plus:+", Tokenizer.DEFAULT_DIGIT_KEY + ":7" }, keys.ToArray());
         }
+
+        // Removing the operator between two digits rescans the digit after it; that old token is
+        // replaced, not kept beside its fresh copy.
+        [Fact]
+        public void Tokenizer_RemovingAnOperatorReplacesTheRescannedTokens()
+        {
+            Tokenizer t = new Tokenizer();
+            t.NonWordTokenDefinitions.Add(new TokenDef("Plus", "+", false));
+            t.Insert(0, "1+2+3");
+            t.Remove(1);
+
+            List<string> texts = new List<string>();
+            for (int i = 0; i < t.Tokens.Count; i++)
+                texts.Add(t.Tokens[i].Text + "@" + t.Tokens[i].Offset);
+            Assert.Equal(new[] { "1@0", "2@1", "+@2", "3@3" }, texts.ToArray());
+        }
     }
 
     public class ValueMaskTests
@@ -59,6 +75,19 @@ namespace Prism.Runtime.Common.Tests
             Assert.NotSame(first, ValueMaskFactory.GetMask(MaskCategory.DateTime, true));
             Assert.IsType<NumberMask>(ValueMaskFactory.GetMask(MaskCategory.Numeric, true));
         }
+
+        // The mask dialog takes a fresh mask for the chosen category and edits it; the cached mask
+        // keeps its format, and a category without a cached mask gets a new one.
+        [Fact]
+        public void Factory_FreshMaskIsEditedApartFromTheCache()
+        {
+            string cached = ValueMaskFactory.GetMask(MaskCategory.Number).GetValue("1.5");
+            NumberMask edited = (NumberMask)ValueMaskFactory.GetMask(MaskCategory.Number, true);
+            edited.DecimalPlaces = edited.DecimalPlaces + 3;
+            Assert.Equal(cached, ValueMaskFactory.GetMask(MaskCategory.Number).GetValue("1.5"));
+
+            Assert.NotNull(ValueMaskFactory.GetMask(MaskCategory.Scientific, true));
+        }
     }
 
     public class GraphTests
@@ -75,6 +104,21 @@ namespace Prism.Runtime.Common.Tests
             Assert.True(g.VerticesReachable(new List<string> { "a", "c" }));
             Assert.False(g.VerticesReachable(new List<string> { "a", "d" }));
             Assert.Equal(2, g.GetGetAllDisjoinedGraph().Count);
+        }
+
+        // DataSource drops a table from a cloned graph and clones the result again.
+        [Fact]
+        public void UndirectedGraph_RemovedVertexTakesItsEdges()
+        {
+            UndirctedGraph<string, int> g = new UndirctedGraph<string, int>();
+            foreach (string v in new[] { "a", "b", "c" })
+                g.AddVertex(v);
+            g.AddEdge("a", "b", 1, new EdgeWeight(1));
+            g.AddEdge("b", "c", 2, new EdgeWeight(1));
+            g.RemoveVertex("c");
+
+            Assert.Single(g.Edges);
+            Assert.Single(g.Clone().Edges);
         }
     }
 
