@@ -106,7 +106,7 @@ namespace Prism.Runtime.Common.Tests
             Assert.Equal(2, g.GetGetAllDisjoinedGraph().Count);
         }
 
-        // DataSource drops a table from a cloned graph and clones the result again.
+        // A removed vertex leaves no edge behind, in the graph or in its clone.
         [Fact]
         public void UndirectedGraph_RemovedVertexTakesItsEdges()
         {
