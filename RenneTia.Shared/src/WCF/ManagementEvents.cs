@@ -103,6 +103,9 @@ namespace RenneTia.Shared.WCF
     public class ManagementEventsClient : IDisposable
     {
         private static readonly TimeSpan PingInterval = TimeSpan.FromSeconds(30);
+        // The first ping waits a moment, so callers attach their handlers after CreateClient
+        // returns and still see BeforeClientInitialized and Faulted.
+        private static readonly TimeSpan FirstPingDelay = TimeSpan.FromSeconds(1);
         private readonly DuplexChannelFactory<IManagementEventsService> _factory;
         private readonly object _lock = new object();
         private IManagementEventsService _channel;
@@ -118,7 +121,7 @@ namespace RenneTia.Shared.WCF
             EventSource = eventSource ?? new ManagementEventsSubscriber();
             var binding = WcfBindings.GetBinding<IManagementEventsService>(bindingType);
             _factory = new DuplexChannelFactory<IManagementEventsService>(new InstanceContext(EventSource), binding, address);
-            _pingTimer = new Timer(o => Ping(), null, TimeSpan.Zero, PingInterval);
+            _pingTimer = new Timer(o => Ping(), null, FirstPingDelay, PingInterval);
         }
 
         public ManagementEventsSubscriber EventSource { get; private set; }
