@@ -325,6 +325,8 @@ namespace PrismRuntimeBaseTests
             {
                 watcher.Changed += (o, e) => Interlocked.Increment(ref raised);
                 watcher.EnableRaisingEvents = true;
+                // The watcher subscribes to its events on the thread pool; the burst waits for it.
+                Thread.Sleep(1000);
                 for (int i = 0; i < 3; i++)
                 {
                     File.WriteAllText(Path.Combine(folder, "f" + i + ".txt"), "x");
