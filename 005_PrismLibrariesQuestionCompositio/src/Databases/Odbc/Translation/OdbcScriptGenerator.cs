@@ -50,7 +50,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             {
                 IElement element = base.ColumnConstantTranslator(constantValue);
 
-                //There is a problem with both ODBC and ADO.NET to identify between StringVarChar and StringVarNChar (See bug 15491), so this way we ensure a match to StringVarNChar
+                //There is a problem with both ODBC and ADO.NET to identify between StringVarChar and StringVarNChar, so this way we ensure a match to StringVarNChar
                 if (element is IStaticStringElement)
                 {
                     IStaticStringElement stringElement = (IStaticStringElement)element;
