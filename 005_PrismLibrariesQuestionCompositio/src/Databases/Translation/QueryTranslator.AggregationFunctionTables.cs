@@ -16,7 +16,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
         #region CreateAggregationFunctionTable
 
         /// <summary>
-        /// DateDiff_12qb00 (<Start>, <End>, <unit>) (optional -> , DateExpression)<para/>
+        /// DateDiff (<Start>, <End>, <unit>) (optional -> , DateExpression)<para/>
         /// CDT Function table:<para/>
         /// 1___________2___________3___________4___________5___________6<para/>
         /// L:  timestamp             timestamp               n           timestamp<para/>
