@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using Prism.Runtime.UAS.Providers;
 using Prism.Runtime.Base;
-using zed = Prism.Libraries.QuestionComposition.Data;
+using PrismData = Prism.Libraries.QuestionComposition.Data;
 
 namespace Prism.Libraries.QuestionComposition.UalClient
 {
@@ -35,7 +35,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
     /// Execute the Uqap query array 
     /// </summary>
     /// <param name="queries">UASQuery array to be executed</param>        
-    public void Execute(zed.QueryCollection queries)
+    public void Execute(PrismData.QueryCollection queries)
     {
       throw new NotImplementedException();
     }
@@ -44,7 +44,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient
     /// Execute the Uqap query array 
     /// </summary>
     /// <param name="queries">UASQuery array to be executed</param>        
-    public void Execute(zed.IQuery[] queries)
+    public void Execute(PrismData.IQuery[] queries)
     {
       throw new NotImplementedException();
     }

@@ -3,7 +3,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
     using System;
     using System.Collections.Generic;
 
-    using zed = Prism.Libraries.QuestionComposition.Data;
+    using PrismData = Prism.Libraries.QuestionComposition.Data;
     using dbTypes = Prism.Libraries.QuestionComposition.Databases;
     using Startup = Prism.Runtime.Base.AppStatics;
     using Prism.Libraries.QuestionComposition.Databases;
@@ -348,7 +348,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
             private string ual_id;
             private string rtbl_name;
             private string rcol_name;
-            private zed.AggregationTypes agg_type;
+            private PrismData.AggregationTypes agg_type;
 
             public MeasureColumnRow()
             {
@@ -356,7 +356,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
                 this.ual_id = null;                
                 this.rtbl_name = null;
                 this.rcol_name = null;
-                this.agg_type = zed.AggregationTypes.None;
+                this.agg_type = PrismData.AggregationTypes.None;
             }
 
             public MeasureColumnRow(IDataRow row)
@@ -367,7 +367,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
                 this.rcol_name = (string)row[3];
                 // The aggregation type is stored as its underlying enum value and is cast straight
                 // back, so the enum numbering must stay stable across stored data.
-                this.agg_type = (zed.AggregationTypes)row[4];
+                this.agg_type = (PrismData.AggregationTypes)row[4];
             }
 
             public string Ds_ID
@@ -418,7 +418,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
                 }
             }
 
-            public zed.AggregationTypes Agg_Type
+            public PrismData.AggregationTypes Agg_Type
             {
                 get
                 {
@@ -457,7 +457,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
             throw new NotImplementedException();
         }
 
-        private List<UalTable> GetMeasureTables(ISlicerEnumerator scope, zed.IMember measure)
+        private List<UalTable> GetMeasureTables(ISlicerEnumerator scope, PrismData.IMember measure)
         {
             throw new NotImplementedException();
         }
@@ -543,7 +543,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
         /// Returns the first manifest row for the data source, or null if it has never been
         /// registered.
         /// </summary>
-        private DataSourceRow GetDataSourceRow(zed.DataSource dataSource)
+        private DataSourceRow GetDataSourceRow(PrismData.DataSource dataSource)
         {
             StorageManifest manifest;
 
@@ -560,7 +560,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
         /// check for an existing row, so callers check with GetDataSourceRow first, as StoreQuery
         /// does, to avoid duplicates.
         /// </summary>
-        private DataSourceRow RegisterDataSource(zed.DataSource dataSource)
+        private DataSourceRow RegisterDataSource(PrismData.DataSource dataSource)
         {
             string ds_id = GenerateDataSourceID(dataSource);
             string svr_id = dataSource.ParentConnection.Server;
@@ -578,7 +578,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
         /// The id is plain concatenation with no separator. For example, server "ab", database "c"
         /// and server "a", database "bc" give the same id for the same table.
         /// </summary>
-        private string GenerateDataSourceID(zed.DataSource dataSource)
+        private string GenerateDataSourceID(PrismData.DataSource dataSource)
         {
             return dataSource.ParentConnection.Server + dataSource.ParentConnection.Database + dataSource.PhysicalName;
         }
@@ -623,7 +623,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
         /// Opens an analytic database connection for the query's data source and closes it in the
         /// finally block, even if registration or table lookup throws.
         /// </summary>
-        public void StoreQuery(zed.IQuery query, StoreQueryCallback onErrorCallback)
+        public void StoreQuery(PrismData.IQuery query, StoreQueryCallback onErrorCallback)
         {
             if (query == null)
                 throw new NotImplementedException();
@@ -633,7 +633,7 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
 
             List<ErroneousRowItem> errors = new List<ErroneousRowItem>();
 
-            zed.Query qObj = query.GetQueryObject();
+            PrismData.Query qObj = query.GetQueryObject();
             UalConnection con = qObj.DataSource.ParentConnection;
             IAnalyticDatabase database = (IAnalyticDatabase)QuestionComposition.UalClient.DatabaseManager.GetDatabaseOld(con.UalProviderName, con.Server, con.Database, con.UserName, con.Password, qObj.DataSource.MetadataDefinition.Culture);
 
@@ -665,29 +665,29 @@ namespace Prism.Libraries.QuestionComposition.UalClient.Storage.TemporaryStorage
 
         }
 
-        public void SerializeResults(zed.IQuery query, XmlTextWriter xtw)
+        public void SerializeResults(PrismData.IQuery query, XmlTextWriter xtw)
         {
             throw new NotImplementedException();
         }
 
-        public IDbReader ExecuteQuery(zed.IQuery query)
+        public IDbReader ExecuteQuery(PrismData.IQuery query)
         {
             throw new NotImplementedException();
         }
 
-        public void StoreQuery(zed.Query query)
+        public void StoreQuery(PrismData.Query query)
         {
             
             throw new NotImplementedException();
         }
 
 
-        public IDbReader ExecuteReader(zed.Query query)
+        public IDbReader ExecuteReader(PrismData.Query query)
         {
             throw new Exception("The method or operation is not implemented.");
         }
 
-        public zed.MemberCollection GetMissingMeasures(ISlicerEnumerator scope, zed.IMemberEnumerator measures)
+        public PrismData.MemberCollection GetMissingMeasures(ISlicerEnumerator scope, PrismData.IMemberEnumerator measures)
         {
             throw new Exception("The method or operation is not implemented.");
         }
