@@ -105,7 +105,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
         /// </summary>
         private object GetValueMeasuresMiddle(int index)
         {
-            // The position comes from the tuple cursor kept by Read2, not from iteration.
+            // The position comes from the tuple cursor kept by ReadMeasuresMiddle, not from iteration.
             int rowCol = firstTupleIndex + inTupleIndex;
 
             if (index == fieldCount - 1)
@@ -126,7 +126,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
         private object GetValueMeasuresLast(int index)
         {
             // Shadows the field; this mode works out the measure from iteration alone and never
-            // uses the Read2 cursor.
+            // uses the ReadMeasuresMiddle cursor.
             int measureIndex;
             int row = Math.DivRem(iteration, measureCount, out measureIndex);
 
@@ -196,7 +196,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
         /// <summary>
         /// Shared by the modes that derive the position from iteration alone.
         /// </summary>
-        private bool Read1()
+        private bool ReadByIteration()
         {
             iteration++;
 
@@ -213,7 +213,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
         /// Walks runs of consecutive pivot rows with the same value in the column just before the
         /// measure column. Each run is replayed once per measure, then the cursor moves past it.
         /// </summary>
-        private bool Read2()
+        private bool ReadMeasuresMiddle()
         {
             iteration++;
 
@@ -316,7 +316,7 @@ namespace Prism.Libraries.QuestionComposition.Databases
             {
                 totalIterations = pivot.Rows.Count;
                 getValueMethod = GetValueNoMeasures;
-                readMethod = Read1;
+                readMethod = ReadByIteration;
             }
             else
             {
@@ -334,17 +334,17 @@ namespace Prism.Libraries.QuestionComposition.Databases
                 else if (querySchema.MeasuresPositionInAxis == querySchema.MeasuresAxisDimCount - 1)
                 {
                     getValueMethod = GetValueMeasuresLast;
-                    readMethod = Read1;
+                    readMethod = ReadByIteration;
                 }
                 else if (measureColumnIndex == 0)
                 {
                     getValueMethod = GetValueMeasuresFirst;
-                    readMethod = Read1;
+                    readMethod = ReadByIteration;
                 }
                 else
                 {
                     getValueMethod = GetValueMeasuresMiddle;
-                    readMethod = Read2;
+                    readMethod = ReadMeasuresMiddle;
                 }
             }
 
