@@ -1259,7 +1259,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 
 				// The unprotected copy is opened with the current thread culture, not this
 				// connection's Culture, unlike the unprotected path in Workbook.
-				return new Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.Excel2003.Excel2003Workbook(SpreadsheetGear.Factory.GetWorkbook(this.tempFileName, (CultureInfo)System.Globalization.CultureInfo.CurrentCulture));
+				return new Prism.Libraries.QuestionComposition.Databases.Excel.ExcelObjectModel.Excel2003.Excel2003Workbook(SpreadsheetGear.Factory.GetWorkbook(this.tempFileName, System.Globalization.CultureInfo.CurrentCulture));
 			}
 
 			private void DeleteTempFile()
@@ -1305,7 +1305,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 			{
 				if (String.IsNullOrEmpty(this.password))
 				{
-					SpreadsheetGear.IWorkbook gearWorkbook = SpreadsheetGear.Factory.GetWorkbook(this.fileName, (CultureInfo)this.Culture);
+					SpreadsheetGear.IWorkbook gearWorkbook = SpreadsheetGear.Factory.GetWorkbook(this.fileName, this.Culture);
 					// Formulas are recalculated after loading so that cell values reflect current
 					// results.
 					gearWorkbook.WorkbookSet.Calculate();

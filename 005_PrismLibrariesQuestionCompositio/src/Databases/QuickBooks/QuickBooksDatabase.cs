@@ -140,7 +140,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.QuickBooks
                 object tableName = dataTable.Rows[i]["TableName"];
                 // Every row is tagged "TABLE", including the rows that GetAllRawTables reads from
                 // sys_views, so the else branch is never reached.
-                object tableType = (string)"TABLE";
+                object tableType = "TABLE";
                 string schemaName = dataTable.Rows[i]["SchemaName"] as string;
                 if (tableName != null && tableName != DBNull.Value)
                 {

@@ -1135,7 +1135,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             SqlColumn colPer = new SqlColumn(Helpers.GetQualifiedName(Guid.NewGuid().ToString()), innerTable, col2.Level);
             colPer.NumericExpression = hundOpr;
 
-            ComparisonExpression filterClause = new ComparisonExpression(ComparisonOperator.LessThanOrEqualTo, colPer, SqlColumn.GetConstantColumn(null, (double)((double)count)));
+            ComparisonExpression filterClause = new ComparisonExpression(ComparisonOperator.LessThanOrEqualTo, colPer, SqlColumn.GetConstantColumn(null, (double)count));
             innerTable.WhereClause = filterClause;
 
             return new SlicerTranslationInfo(innerTable);

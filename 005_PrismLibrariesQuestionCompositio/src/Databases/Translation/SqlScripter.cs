@@ -2186,7 +2186,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 // Strings and other values are quoted through their ToString text. DateTimes are
                 // written as literals that already carry their own quotes, so UseQuat is turned
                 // off for them.
-                staticString.Value = (string)constantValue.ToString();
+                staticString.Value = constantValue.ToString();
                 constantValueElement = staticString;
             }
 

@@ -247,7 +247,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
             if (originalValue is Byte)
                 return (double)((byte)originalValue);
             if (originalValue is decimal)
-                return (double)decimal.ToDouble((decimal)originalValue);
+                return decimal.ToDouble((decimal)originalValue);
 
 
 
@@ -439,36 +439,36 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
             if (originalValue is Double)
             {
                 double d = (double)originalValue;
-                if (d > Byte.MaxValue) return (Byte)(Byte.MaxValue);
-                if (d < Byte.MinValue) return (Byte)(Byte.MinValue);
+                if (d > Byte.MaxValue) return Byte.MaxValue;
+                if (d < Byte.MinValue) return Byte.MinValue;
                 return Convert.ToByte(d);
             }
             if (originalValue is Single)
             {
                 float d = (float)originalValue;
-                if (d > Byte.MaxValue) return (Byte)(Byte.MaxValue);
-                if (d < Byte.MinValue) return (Byte)(Byte.MinValue);
+                if (d > Byte.MaxValue) return Byte.MaxValue;
+                if (d < Byte.MinValue) return Byte.MinValue;
                 return Convert.ToByte(d);
             }
             if (originalValue is Int32)
             {
                 int d = (int)originalValue;
-                if (d > Byte.MaxValue) return (Byte)(Byte.MaxValue);
-                if (d < Byte.MinValue) return (Byte)(Byte.MinValue);
+                if (d > Byte.MaxValue) return Byte.MaxValue;
+                if (d < Byte.MinValue) return Byte.MinValue;
                 return Convert.ToByte(d);
             }
             if (originalValue is Int16)
             {
                 short d = (short)originalValue;
-                if (d > Byte.MaxValue) return (Byte)(Byte.MaxValue);
-                if (d < Byte.MinValue) return (Byte)(Byte.MinValue);
+                if (d > Byte.MaxValue) return Byte.MaxValue;
+                if (d < Byte.MinValue) return Byte.MinValue;
                 return Convert.ToByte(d);
             }
             if (originalValue is Int64)
             {
                 long d = (long)originalValue;
-                if (d > Byte.MaxValue) return (Byte)(Byte.MaxValue);
-                if (d < Byte.MinValue) return (Byte)(Byte.MinValue);
+                if (d > Byte.MaxValue) return Byte.MaxValue;
+                if (d < Byte.MinValue) return Byte.MinValue;
                 return Convert.ToByte(d);
             }
             if (originalValue is decimal)
@@ -492,29 +492,29 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
             if (originalValue is Double)
             {
                 double d = (double)originalValue;
-                if (d >= Int16.MaxValue) return (Int16)(Int16.MaxValue);
-                if (d <= Int16.MinValue) return (Int16)(Int16.MinValue);
+                if (d >= Int16.MaxValue) return Int16.MaxValue;
+                if (d <= Int16.MinValue) return Int16.MinValue;
                 return Convert.ToInt16(d);
             }
             if (originalValue is Int32)
             {
                 int d = (int)originalValue;
-                if (d > Int16.MaxValue) return (Int16)(Int16.MaxValue);
-                if (d < Int16.MinValue) return (Int16)(Int16.MinValue);
+                if (d > Int16.MaxValue) return Int16.MaxValue;
+                if (d < Int16.MinValue) return Int16.MinValue;
                 return Convert.ToInt16(d);
             }
             if (originalValue is Single)
             {
                 float d = (float)originalValue;
-                if (d > Int16.MaxValue) return (Int16)(Int16.MaxValue);
-                if (d < Int16.MinValue) return (Int16)(Int16.MinValue);
+                if (d > Int16.MaxValue) return Int16.MaxValue;
+                if (d < Int16.MinValue) return Int16.MinValue;
                 return Convert.ToInt16(d);
             }
             if (originalValue is Int64)
             {
                 long d = (long)originalValue;
-                if (d > Int16.MaxValue) return (Int16)(Int16.MaxValue);
-                if (d < Int16.MinValue) return (Int16)(Int16.MinValue);
+                if (d > Int16.MaxValue) return Int16.MaxValue;
+                if (d < Int16.MinValue) return Int16.MinValue;
                 return Convert.ToInt16(d);
             }
             if (originalValue is Byte)

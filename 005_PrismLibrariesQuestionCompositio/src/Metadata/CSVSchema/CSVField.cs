@@ -250,8 +250,8 @@ namespace Prism.Libraries.QuestionComposition.Metadata.CSVSchema
             // do not survive when fieldQuoted is false.
             this.fieldQuotation = new FieldQuotation();
 
-            this.FieldName = (string)root.Attribute("FieldName").Value;
-            this.FieldType = (string)root.Attribute("FieldType").Value;
+            this.FieldName = root.Attribute("FieldName").Value;
+            this.FieldType = root.Attribute("FieldType").Value;
             if (root.Attribute("FieldCaption") != null && root.Attribute("FieldCaption").Value.Length > 0)
             {
                 this.FieldCaption = root.Attribute("FieldCaption").Value;
