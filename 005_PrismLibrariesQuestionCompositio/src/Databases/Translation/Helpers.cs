@@ -521,10 +521,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation {
                 if( level.ParentDimension is ITimeDimension ) {
                     // CreateDimensionTable is expected to expose these fixed keys; time dimensions
                     // use the value column, and others use the key column.
-                    lastColumn = baseTable.Columns["value_7690"];
+                    lastColumn = baseTable.Columns[SqlTable.DIMTABLE_VALUE];
                 }
                 else {
-                    lastColumn = baseTable.Columns["key_7690"];
+                    lastColumn = baseTable.Columns[SqlTable.DIMTABLE_KEY];
                 }
                 lastColumn.Alias = Helpers.GetQualifiedName( Runtime.Base.Tools.StringTools.GetPhysicalName( key ) );
                 lastColumn.Key = key;

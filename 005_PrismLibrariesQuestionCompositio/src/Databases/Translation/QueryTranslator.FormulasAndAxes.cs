@@ -407,7 +407,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                             col2 = aggregationTable.FromTable.Columns[col.Key.ToString()];
 
                             // "key_7690" is a pseudonym for the primary key of dimensions
-                            var newCol = tabDimExt.Columns["key_7690"];
+                            var newCol = tabDimExt.Columns[SqlTable.DIMTABLE_KEY];
 
                             // The join is added only once. A repeated slicer on the same hierarchy
                             // reuses the table found in the join path.

@@ -436,7 +436,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 dimension.LastLevel, null, out dimTableCopyKeyCol, tData);
 
             fromTableCopyDimCol = table.FromTable.Columns[dimCol.Key.ToString()];
-            column = dimTableCopy.Columns["key_7690"];
+            column = dimTableCopy.Columns[SqlTable.DIMTABLE_KEY];
 
             SqlTableJoinInfo joinInfo = new SqlTableJoinInfo(dimTableCopy);
             joinInfo.JoinLeftColumns.Add(new SqlColumn(fromTableCopyDimCol.Alias, table.FromTable, fromTableCopyDimCol.Level));

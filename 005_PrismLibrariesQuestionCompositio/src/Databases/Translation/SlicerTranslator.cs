@@ -1996,22 +1996,22 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                             if (level.LevelType == LevelTypes.Time_Years)
                             {
                                 lVal = member.DateTimeInfo.Year;
-                                colName = "year_7690";
+                                colName = SqlTable.DIMTABLE_YEAR_AGG;
                             }
                             else if (level.LevelType == LevelTypes.Time_Quarters)
                             {
                                 lVal = member.DateTimeInfo.Quarter;
-                                colName = "quarter_7690";
+                                colName = SqlTable.DIMTABLE_QUARTER_AGG;
                             }
                             else if (level.LevelType == LevelTypes.Time_Months)
                             {
                                 lVal = member.DateTimeInfo.Month;
-                                colName = "month_7690";
+                                colName = SqlTable.DIMTABLE_MONTH_AGG;
                             }
                             else if (level.LevelType == LevelTypes.Time_Days)
                             {
                                 lVal = member.DateTimeInfo.Day;
-                                colName = "day_7690";
+                                colName = SqlTable.DIMTABLE_DAY_AGG;
                             }
                             else
                             {
@@ -2063,50 +2063,50 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         object val = null;
 
                         if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_Years
-                            && baseTable.Columns.Contains("year_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_YEAR_AGG))
                         {
-                            slicerCol = baseTable.Columns["year_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_YEAR_AGG];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_Quarters
-                            && baseTable.Columns.Contains("quarter_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_QUARTER_AGG))
                         {
-                            slicerCol = baseTable.Columns["quarter_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_QUARTER_AGG];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_Months
-                            && baseTable.Columns.Contains("month_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_MONTH_AGG))
                         {
-                            slicerCol = baseTable.Columns["month_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_MONTH_AGG];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_Days
-                            && baseTable.Columns.Contains("day_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_DAY_AGG))
                         {
-                            slicerCol = baseTable.Columns["day_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_DAY_AGG];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_Hours
-                            && baseTable.Columns.Contains("hour_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_HOUR_AGG))
                         {
-                            slicerCol = baseTable.Columns["hour_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_HOUR_AGG];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_DaysOfWeek
-                            && baseTable.Columns.Contains("dayofweek_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_DAYOFWEEK_AGG))
                         {
-                            slicerCol = baseTable.Columns["dayofweek_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_DAYOFWEEK_AGG];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentLevel.LevelType == LevelTypes.Time_Weeks
-                            && baseTable.Columns.Contains("fiscalweek_7690"))
+                            && baseTable.Columns.Contains(SqlTable.DIMTABLE_FISCALWEEK_AGG))
                         {
-                            slicerCol = baseTable.Columns["fiscalweek_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_FISCALWEEK_AGG];
                             val = double.Parse(member.Name);
                         }
-                        else if (baseTable.Columns.Contains("value_7690"))
+                        else if (baseTable.Columns.Contains(SqlTable.DIMTABLE_VALUE))
                         {
-                            slicerCol = baseTable.Columns["value_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_VALUE];
                             if (((IMemberExpression)member).ParentDimension.IsNumeric)
                             {
                                 val = double.Parse(member.Name);
@@ -2116,9 +2116,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                                 val = member.Name;
                             }
                         }
-                        else if (baseTable.Columns.Contains("key_7690"))
+                        else if (baseTable.Columns.Contains(SqlTable.DIMTABLE_KEY))
                         {
-                            slicerCol = baseTable.Columns["key_7690"];
+                            slicerCol = baseTable.Columns[SqlTable.DIMTABLE_KEY];
                             val = double.Parse(member.Name);
                         }
                         else if (((IMemberExpression)member).ParentDimension.IsNumeric)
