@@ -913,7 +913,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 								DataColumn dc;
 								if (hasDoubles[c])
 								{
-									dc = new DataColumn(colName, fieldName, SqlDbType.Decimal, 15, 5);
+									dc = new DataColumn(colName, fieldName, SqlDbType.Decimal, DECIMAL_PRECISION, DECIMAL_SCALE);
 									if (columnsDics.ContainsKey(fieldName))
 									{
 										tableSchema.DataColumns.Add(dc);
@@ -1078,7 +1078,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Excel
 								DataColumn dc;
 								if (hasDoubles[c])
 								{
-									dc = new DataColumn(colName, fieldName, SqlDbType.Decimal, 15, 5);
+									dc = new DataColumn(colName, fieldName, SqlDbType.Decimal, DECIMAL_PRECISION, DECIMAL_SCALE);
 									tableSchema.DataColumns.Add(dc);
 								}
 								else if (hasInts[c])
