@@ -35,8 +35,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
         private const int MAX_COLUMN_SIZE = 8000;
         private const int MAX_INDEX_SIZE = 900;
         /// <summary>
-        /// Ordinals of the schema and name columns in the "Tables" schema rows. GetBasicSchemas
-        /// reads the same positions as literals 1, 2 and 3, so the two must stay in step.
+        /// Ordinals of the schema, name and type columns in the "Tables" schema rows, as
+        /// GetBasicSchemas reads them.
         /// </summary>
         private const int COLUMN_INDEX_TABLE_SCHEMA = 1;
         private const int COLUMN_INDEX_TABLE_NAME = 2;
@@ -153,9 +153,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
             List<TableSchema> schemas = new List<TableSchema>();
             for (int i = 0; i < tables.Rows.Count; i++)
             {
-                object oTableName = tables.Rows[i][2];
-                object oTableType = tables.Rows[i][3];
-                string specialConnectionString = tables.Rows[i][1] as string;
+                object oTableName = tables.Rows[i][COLUMN_INDEX_TABLE_NAME];
+                object oTableType = tables.Rows[i][COLUMN_INDEX_TABLE_TYPE];
+                string specialConnectionString = tables.Rows[i][COLUMN_INDEX_TABLE_SCHEMA] as string;
                 // Rows whose name is null or DBNull are dropped, so the result can be shorter than
                 // the input and can be empty.
                 if (oTableName != null && oTableName != DBNull.Value)
