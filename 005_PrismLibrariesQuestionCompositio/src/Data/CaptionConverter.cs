@@ -106,8 +106,7 @@ namespace Prism.Libraries.QuestionComposition.Data
           { c = converterDictionary[b]; }
           chars_value[i] = c;
         }
-          string tmpStr = new string(chars_value);
-          return tmpStr;
+          return new string(chars_value);
       }
       else
         return value;

@@ -58,20 +58,16 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL.Translation
                 switch (name.ToLower())
                 {
                     case "select":
-                        Select element0 = new Select("Select");
-                        return element0;
+                        return new Select("Select");
 
                     case "staticstringelement":
-                        StaticStringElement tagedElement0 = new StaticStringElement("", "StaticStringElement");
-                        return tagedElement0;
+                        return new StaticStringElement("", "StaticStringElement");
 
                     case "staticnumericelement":
-                        StaticNumericElement tagedElement1 = new StaticNumericElement(0, "StaticNumericElement");
-                        return tagedElement1;
+                        return new StaticNumericElement(0, "StaticNumericElement");
 
                     case "calculatedcolumn":
-                        CalculatedColumn tagedElement3 = new CalculatedColumn(null, "CalculatedColumn");
-                        return tagedElement3;
+                        return new CalculatedColumn(null, "CalculatedColumn");
 
                     default:
                         // Any other name must match an embedded resource "<name>.xml"; a missing

@@ -666,8 +666,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
 
         public string Serialize()
         {
-            string s = null;
-            return s;
+            return null;
         }
 
         #endregion		
