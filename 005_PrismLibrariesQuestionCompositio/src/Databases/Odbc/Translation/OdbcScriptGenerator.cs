@@ -77,10 +77,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc.Translation
             if (!(element is IStaticStringElement) && binaryNumeric.Operator == NumericOperator.Divide && element != null)
             {
                 IElement divisor = element.Parameters[1].Value;
-                IElement nullIDDZfunction = this.ElementFactory.CreateElement("NullIffZero");
-                nullIDDZfunction.Parameters[0].Value = divisor;
+                IElement nullIffZero = this.ElementFactory.CreateElement("NullIffZero");
+                nullIffZero.Parameters[0].Value = divisor;
 
-                element.Parameters[1].Value = nullIDDZfunction;
+                element.Parameters[1].Value = nullIffZero;
             }
 
             return element;

@@ -83,10 +83,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Oledb.Translation
                 (transtatedElement != null))
             {
                 IElement divideValue = transtatedElement.Parameters[1].Value;
-                IElement returnedElementVal = ElementFactory.CreateElement("NullIffZero");
-                returnedElementVal.Parameters[0].Value = divideValue;
+                IElement nullIffZero = ElementFactory.CreateElement("NullIffZero");
+                nullIffZero.Parameters[0].Value = divideValue;
 
-                transtatedElement.Parameters[1].Value = returnedElementVal;
+                transtatedElement.Parameters[1].Value = nullIffZero;
             }
 
             return transtatedElement;

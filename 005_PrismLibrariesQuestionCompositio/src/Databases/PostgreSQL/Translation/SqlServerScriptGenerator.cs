@@ -89,10 +89,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.PostgreSQL.Translation
             {
                 // Parameter 1 is taken as the divisor; wrapping it makes a zero divisor yield NULL
                 // instead of a divide-by-zero error, so the quotient can be NULL.
-                IElement temp1 = result.Parameters[1].Value;
-                IElement temp2 = ElementFactory.CreateElement("NullIffZero");
-                temp2.Parameters[0].Value = temp1;
-                result.Parameters[1].Value = temp2;
+                IElement divisor = result.Parameters[1].Value;
+                IElement nullIffZero = ElementFactory.CreateElement("NullIffZero");
+                nullIffZero.Parameters[0].Value = divisor;
+                result.Parameters[1].Value = nullIffZero;
             }
 
             return result;
