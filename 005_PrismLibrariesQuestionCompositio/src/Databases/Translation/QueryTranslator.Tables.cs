@@ -93,7 +93,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             }
 
             // Group the measures in order to leave no duplicate measures
-            IAssignableEnumerator measures2b;
+            IAssignableEnumerator basicMeasures;
             {
                 string aggHashCode;
                 Dictionary<string, IAssignable> aggregationDict = new Dictionary<string, IAssignable>();
@@ -106,23 +106,23 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                         if (!aggregationDict.ContainsKey(aggHashCode)) { aggregationDict.Add(aggHashCode, aggs[j]); }
                     }
                 }
-                measures2b = new AssignableCollection();
+                basicMeasures = new AssignableCollection();
                 // The dictionary holds one entry per hash, so a basic measure used by several
                 // formulas is computed once.
                 foreach (KeyValuePair<string, IAssignable> item in aggregationDict)
                 {
-                    (measures2b as AssignableCollection).Add(item.Value);
+                    (basicMeasures as AssignableCollection).Add(item.Value);
                 }
                 // If no basic measures could be extracted, the simplified measures are used as
                 // they are. The main loop then always has something to iterate when any measure
                 // was requested.
-                if (measures2b.Count == 0) { measures2b = measures; }
+                if (basicMeasures.Count == 0) { basicMeasures = measures; }
             }
 
             // Get the list of column indices and column IDs indicating where to get each measure in the final table
             SortedDictionary<int, string> measureDict = new SortedDictionary<int, string>();
 
-            // Start looping between the items in the measures2b list
+            // Start looping between the items in the basicMeasures list
             Dictionary<string, string> calculationsDict = new Dictionary<string, string>();
             Dictionary<string, SqlTable> aggDict = new Dictionary<string, SqlTable>();
             Dictionary<string, SqlTable> dict = new Dictionary<string, SqlTable>();
@@ -130,9 +130,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             List<IAssignable> added = new List<IAssignable>();
             {
                 List<string> modelTables = new List<string>();
-                for (int i = 0; i < measures2b.Count; i++)
+                for (int i = 0; i < basicMeasures.Count; i++)
                 {
-                    IAssignable ens = measures2b[i];
+                    IAssignable ens = basicMeasures[i];
 
                     // Determine whether the measure is a fundamental measure
                     if (IsFundamentalMeasure(ens, baseTable, alwaysForceDims, axesDimensions, tData, out List<string> modelLevelIDs, out evalFilters))
@@ -444,10 +444,10 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
             SqlColumnCollection columns = mti.ResultTable.Columns.RemoveMeasures();
             foreach (KeyValuePair<int, string> pair in measureDict)
             {
-                // measureDict is keyed by the index into measures2b, so the key is rebuilt from
+                // measureDict is keyed by the index into basicMeasures, so the key is rebuilt from
                 // that list and not from the requested measures. Duplicates that share a key are
                 // added only once.
-                string columnKey = Helpers.CreateHashCode(measures2b[pair.Key]);
+                string columnKey = Helpers.CreateHashCode(basicMeasures[pair.Key]);
                 if (!mti.ResultTable.Columns.Contains(columnKey))
                 {
                     // The column is cloned from the set RemoveMeasures returned, so the original
