@@ -58,7 +58,7 @@ namespace Prism.Runtime.Common.Controls.MessageFilters
                 case 256:// keydown
                     // Escape hides the popup and is consumed, so the focused control never sees
                     // it.
-                    if(HandleEscKey && (IntPtr)m.WParam == (IntPtr)27)
+                    if(HandleEscKey && m.WParam == (IntPtr)27)
                     {
                         _hideable.HidePopup();
                         return true;
