@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Prism.Runtime.Base.Win32;
 
 namespace Prism.Runtime.Common.Controls.MessageFilters
 {
@@ -55,7 +56,7 @@ namespace Prism.Runtime.Common.Controls.MessageFilters
 
             switch (m.Msg)
             {
-                case 256:// keydown
+                case VWin32.WM_KEYDOWN:// keydown
                     // Escape hides the popup and is consumed, so the focused control never sees
                     // it.
                     if(HandleEscKey && m.WParam == (IntPtr)27)
@@ -64,7 +65,7 @@ namespace Prism.Runtime.Common.Controls.MessageFilters
                         return true;
                     }
                     break;
-                case 512: // mouse movement:
+                case VWin32.WM_MOUSEMOVE: // mouse movement:
                     // Cursor.Position gives screen coordinates; the message's lParam would be
                     // relative to whichever window received it. Moves outside the popup are
                     // swallowed so windows beneath get no hover.
@@ -75,9 +76,9 @@ namespace Prism.Runtime.Common.Controls.MessageFilters
                     break;
                 // Non-client presses outside hide the popup but still pass through, so caption and
                 // border actions elsewhere still work.
-                case 161: // mouse down - non client
-                case 164:
-                case 167:
+                case VWin32.WM_NCLBUTTONDOWN: // mouse down - non client
+                case VWin32.WM_NCRBUTTONDOWN:
+                case VWin32.WM_NCMBUTTONDOWN:
                     if (HandleMouseEvents && !_hideable.IsOverHideableOrChildren(Cursor.Position))
                     {
                         _hideable.HidePopup();
@@ -85,9 +86,9 @@ namespace Prism.Runtime.Common.Controls.MessageFilters
                     break;
                 // Client presses outside hide the popup and are consumed, so the click does not
                 // also act on the control beneath.
-                case 513: //left mouse down
-                case 516: // right
-                case 519: // middle
+                case VWin32.WM_LBUTTONDOWN: //left mouse down
+                case VWin32.WM_RBUTTONDOWN: // right
+                case VWin32.WM_MBUTTONDOWN: // middle
                     if (HandleMouseEvents && !_hideable.IsOverHideableOrChildren(Cursor.Position))
                     {
                         _hideable.HidePopup();
