@@ -226,11 +226,11 @@ namespace Prism.Runtime.Common.Controls.Forms
                 // Left and top are read from the separator's position set in SetBoundsCore, so
                 // these values hold only after bounds have been set. The left inset is reused for
                 // the right and bottom padding.
-                int y1 = (int)Math.Ceiling(_verticalSep.Left);
-                int x1 = (int)Math.Ceiling(_verticalSep.Top);
-                int x2 = y1;
-                int y2 = y1;
-                return new System.Windows.Forms.Padding(y1, x1, x2, y2);
+                int left = (int)Math.Ceiling(_verticalSep.Left);
+                int top = (int)Math.Ceiling(_verticalSep.Top);
+                int right = left;
+                int bottom = left;
+                return new System.Windows.Forms.Padding(left, top, right, bottom);
             }
         }
 
@@ -241,14 +241,14 @@ namespace Prism.Runtime.Common.Controls.Forms
         {
             get
             {
-                var y1 = (int)Math.Ceiling(_verticalSep.Left);
-                var x1 = y1;
-                var y2 = (int)Math.Ceiling(_verticalSep.Top);
+                var left = (int)Math.Ceiling(_verticalSep.Left);
+                var x = left;
+                var top = (int)Math.Ceiling(_verticalSep.Top);
                 // With the separator at (4, 20) on a 422 by 392 frame this gives (4, 20, 414,
                 // 368), the same area as the white body.
-                var width = (int)Math.Round(this.Width - y1 * 2);
-                var height = (int)Math.Round(_body.Bottom - y2 - y1);
-                return new System.Drawing.Rectangle(x1, y2, width, height);
+                var width = (int)Math.Round(this.Width - left * 2);
+                var height = (int)Math.Round(_body.Bottom - top - left);
+                return new System.Drawing.Rectangle(x, top, width, height);
             }
         }
 
