@@ -405,7 +405,7 @@ namespace Prism.Runtime.Common.Controls.Forms
                         // Routing through WM_SYSCOMMAND keeps the normal close path, so
                         // FormClosing handlers can still cancel; CloseButtonClicked is raised
                         // after that message returns.
-                        VWin32.SendMessage(this.Handle, (int)Win32.WM.SYSCOMMAND, (int)Win32.SC.CLOSE, 0);
+                        VWin32.SendMessage(this.Handle, Win32.WM.SYSCOMMAND, (int)Win32.SC.CLOSE, 0);
                         args.Handled = true;
                         if (CloseButtonClicked != null)
                         {
@@ -415,14 +415,14 @@ namespace Prism.Runtime.Common.Controls.Forms
                     break;
                 case NCHITTESTResult.HTMINBUTTON:
                     {
-                        VWin32.SendMessage(this.Handle, (int)Win32.WM.SYSCOMMAND, (int)Win32.SC.MINIMIZE, 0);
+                        VWin32.SendMessage(this.Handle, Win32.WM.SYSCOMMAND, (int)Win32.SC.MINIMIZE, 0);
                         args.Handled = true;
                     }
                     break;
                 case NCHITTESTResult.HTMAXBUTTON:
                     {
                         int command = (this.WindowState == FormWindowState.Maximized) ? (int)Win32.SC.RESTORE : (int)Win32.SC.MAXIMIZE;
-                        VWin32.SendMessage(this.Handle, (int)Win32.WM.SYSCOMMAND, command, 0);
+                        VWin32.SendMessage(this.Handle, Win32.WM.SYSCOMMAND, command, 0);
                         args.Handled = true;
                     }
                     break;
@@ -649,12 +649,12 @@ namespace Prism.Runtime.Common.Controls.Forms
                 {
                     hOldBitMap = Win32GDI.SelectObject(toDC, hBitMap);
                     // 0xcc0020 is the SRCCOPY raster operation, a plain copy.
-                    Win32GDI.BitBlt(toDC, 0, 0, rectBounds.Width, rectBounds.Height, hDC, 0, 0, (int)0xcc0020);
+                    Win32GDI.BitBlt(toDC, 0, 0, rectBounds.Width, rectBounds.Height, hDC, 0, 0, 0xcc0020);
                     using (Graphics g = Graphics.FromHdc(toDC))
                     {
                         OnNonClientAreaPaint(new NonClientPaintEventArgs(g, rectBounds, rgn));
                     }
-                    Win32GDI.BitBlt(hDC, 0, 0, rectBounds.Width, rectBounds.Height, toDC, 0, 0, (int)0xcc0020);
+                    Win32GDI.BitBlt(hDC, 0, 0, rectBounds.Width, rectBounds.Height, toDC, 0, 0, 0xcc0020);
                 }
                 finally
                 {
@@ -828,10 +828,10 @@ namespace Prism.Runtime.Common.Controls.Forms
                     // because the frame hit-tests relative to the window corner.
                     m.Result = new IntPtr((int)OnNonClientAreaHitTest(this.PointToWindow(new Point(m.LParam.ToInt32()))));
                     return;
-                case (int)Win32.WM.NCCALCSIZE:
+                case Win32.WM.NCCALCSIZE:
                     WmNCCalcSize(ref m);
                     return;
-                case (int)Win32.WM.NCPAINT:
+                case Win32.WM.NCPAINT:
                     PaintNonClientArea(m.WParam);
                     // Returning 1 without calling the base stops Windows from painting the
                     // standard frame.
@@ -882,10 +882,10 @@ namespace Prism.Runtime.Common.Controls.Forms
                         OnNonClientMouseUp(ncargs);
                     }
                     break;
-                case (int)Win32.WM.ERASEBKGND:
+                case Win32.WM.ERASEBKGND:
                     m.Result = new IntPtr(1);
                     return;
-                case (int)Win32.WM.NCACTIVATE:
+                case Win32.WM.NCACTIVATE:
                     // With ShowDeactivatedState off, the frame always looks active.
                     _picture.Active = ((!_showDeactivatedState) || ((int)m.WParam == 1));
                     // While an owned popup is open, deactivation is refused so the frame keeps
@@ -900,7 +900,7 @@ namespace Prism.Runtime.Common.Controls.Forms
                         PaintNonClientArea(((IntPtr)1));
                     }
                     break;
-                case (int)Win32.WM.ACTIVATE:
+                case Win32.WM.ACTIVATE:
                     if (_hasOpenPopup && (m.WParam == (IntPtr)0))
                     {
                         m.Result = new IntPtr(1);
