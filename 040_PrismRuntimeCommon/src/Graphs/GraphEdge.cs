@@ -72,9 +72,9 @@ namespace Prism.Runtime.Common.Graphs
                 return false;
             }
             GraphEdge<TVertex, TTag> edge = (GraphEdge<TVertex, TTag>)obj;
-            if (((TVertex)this.Source).Equals(edge.Source)
-                && ((TVertex)this.Target).Equals(edge.Target)
-                && ((TTag)this.Tag).Equals(edge.Tag))
+            if (this.Source.Equals(edge.Source)
+                && this.Target.Equals(edge.Target)
+                && this.Tag.Equals(edge.Tag))
             {
                 return true;
             }
