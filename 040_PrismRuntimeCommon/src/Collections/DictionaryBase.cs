@@ -187,7 +187,7 @@ namespace Prism.Runtime.Common.Collections
             // which need not match element.Key.
             if (!caseSensitive)
             {
-                key = ((string)(key)).ToLower();                
+                key = key.ToLower();                
             }
 
             if (hashtable.ContainsKey(key))
