@@ -826,14 +826,14 @@ namespace Prism.Runtime.Common.Menus
             {
                 ButtonItem tmp = item as ButtonItem;
                 result = new PrismContextMenuItem(tmp.Text, key);
-                (result as PrismContextMenuItem).oChecked = tmp.Checked;
-                (result as PrismContextMenuItem).oImage = tmp.Image;
-                (result as PrismContextMenuItem).GetFromToolbarsManager = true;
+                result.oChecked = tmp.Checked;
+                result.oImage = tmp.Image;
+                result.GetFromToolbarsManager = true;
                 // A button counts as a state control if it is checked now or checks itself on
                 // click.
                 if (tmp.Checked || tmp.AutoCheckOnClick)
                 {
-                    (result as PrismContextMenuItem).IsStateControl = true;
+                    result.IsStateControl = true;
                 }
             }
             else if (item is ComboBoxItem)
@@ -858,14 +858,14 @@ namespace Prism.Runtime.Common.Menus
                 // Labels are the only kind marked as not manager-backed. They are rebuilt from
                 // this object's own caption instead.
                 result = new PrismLabelItem(tmp.Text, key);
-                (result as PrismContextMenuItem).GetFromToolbarsManager = false;
-                (result as PrismContextMenuItem).oImage = tmp.Image;
+                result.GetFromToolbarsManager = false;
+                result.oImage = tmp.Image;
             }
             else if (item is TextBoxItem)
             {
                 TextBoxItem tmp = item as TextBoxItem;
                 result = new PrismTextboxItem(tmp.Text, key);
-                (result as PrismContextMenuItem).GetFromToolbarsManager = true;
+                result.GetFromToolbarsManager = true;
                 (result as PrismTextboxItem).Text = tmp.TextBox.Text;
             }
             else
