@@ -386,7 +386,7 @@ namespace Prism.Runtime.Base.Tools
 			// ! # $ % & ' ( ) * + , - . /
 			else if ((i >= 32) && (i <= 47))
 			{
-				return (char)(_aValue + (int)(i - 32));
+				return (char)(_aValue + (i - 32));
 			}
 
 			// 0
@@ -398,7 +398,7 @@ namespace Prism.Runtime.Base.Tools
 			// 1 ... 9 : ; < = > ? @
 			else if ((i > 48) && (i < _AValue))
 			{
-				return (char)(_aValue + (int)(i - 48));
+				return (char)(_aValue + (i - 48));
 			}
 
 			// [ \ ] ^ _ `
@@ -406,7 +406,7 @@ namespace Prism.Runtime.Base.Tools
 			{
 				// '[' (91) gives 'b', and '`' (96) gives 'g'; 'a' itself is caught by the first
 				// test.
-				return (char)(_aValue + (int)(i - _ZValue));
+				return (char)(_aValue + (i - _ZValue));
 			}
 
 
