@@ -57,14 +57,12 @@ namespace Prism.Runtime.Base.Tools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static UInt64 GetPhysicalMemory()
         {
-            UInt64 result = _computerInfo.TotalPhysicalMemory;
-            return result;
+            return _computerInfo.TotalPhysicalMemory;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static UInt64 GetAvailableMemory()
         {
-            UInt64 result = _computerInfo.AvailablePhysicalMemory;
-            return result;
+            return _computerInfo.AvailablePhysicalMemory;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
