@@ -79,9 +79,7 @@ namespace Prism.Runtime.Base.Online.Contacts
                 String p = (String)enumerator.Current;
                 _newuserlist.Add(p);
             }
-            bool eo = _everyOne;
-            Rights _new = new Rights(eo, _newuserlist);
-            return _new;
+            return new Rights(_everyOne, _newuserlist);
         }
 
 
