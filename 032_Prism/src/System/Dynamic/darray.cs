@@ -251,8 +251,7 @@ namespace System.Dynamic
             sb.Append("]");
 
             // Return properties and array items as a single string.
-            string s = sb.ToString();
-            return s;
+            return sb.ToString();
         }
 
         /// <summary>
