@@ -140,8 +140,7 @@ namespace Prism.Runtime.Base.Tools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static object InvokeNonCircular(this Delegate d, params object[] args)
         {
-            object result = d.Method.Invoke(d.Target, args);
-            return result;
+            return d.Method.Invoke(d.Target, args);
         }
     }
 }
