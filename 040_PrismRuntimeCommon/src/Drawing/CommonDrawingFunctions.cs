@@ -134,25 +134,25 @@ namespace Prism.Runtime.Common.Drawing
             #endregion alpha
 
             #region beta
-            Int32 beatta = 0;
+            Int32 beta = 0;
             if (y < rec.Y)
             {
-                beatta = rec.Y - y;
+                beta = rec.Y - y;
             }
             else if (y > rec.Bottom)
             {
-                beatta = y - rec.Bottom;
+                beta = y - rec.Bottom;
             }
             else
             {
-                beatta = 0;
+                beta = 0;
             }
             #endregion beta
 
             // This is the Euclidean distance from the point to the nearest point of the rectangle,
             // rounded to the nearest integer. Example: for rec (0,0,10,10) and point (13,14),
             // alpha is 3 and beta is 4, so the result is 5.
-            return (Int32)Math.Round(Math.Sqrt(Math.Pow(alpha, 2) + Math.Pow(beatta, 2)));
+            return (Int32)Math.Round(Math.Sqrt(Math.Pow(alpha, 2) + Math.Pow(beta, 2)));
         }
 
         /// <summary>
