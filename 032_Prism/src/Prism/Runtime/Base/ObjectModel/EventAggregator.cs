@@ -29,7 +29,7 @@ namespace Prism.Runtime.Base.ObjectModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DequeuePendingEvents()
         {
-            TEventArgs[] qevets;
+            TEventArgs[] queuedEvents;
             lock (_locker)
             {
                 if (!IsLoaded)
@@ -38,9 +38,9 @@ namespace Prism.Runtime.Base.ObjectModel
                 }
                 // A snapshot is taken and the queue replaced under the lock, so each queued item
                 // goes out in exactly one batch.
-                qevets = _eventQueue.ToArray();
+                queuedEvents = _eventQueue.ToArray();
                 _eventQueue = new ConcurrentQueue<TEventArgs>();
-                PushEvents(qevets);
+                PushEvents(queuedEvents);
             }
         }
 
