@@ -102,30 +102,30 @@ namespace Prism.Runtime.Common.Controls.Forms
             // Fixed layout in frame units: 1 is the header inset, 4 the side and bottom margin, 20
             // the header height that the client area starts below. For a 422 by 392 frame, width =
             // 422 - 8 = 414 and height = 392 - 20 - 4 = 368.
-            var x = 1;
-            var y = 4;
-            var yy = 20;
+            var headerInset = 1;
+            var margin = 4;
+            var headerHeight = 20;
             var yHeight = 4;
-            var width = (int)Math.Round(newBounds.Width - y * 2);
-            var height = (int)Math.Round(newBounds.Height - yy - y);
+            var width = (int)Math.Round(newBounds.Width - margin * 2);
+            var height = (int)Math.Round(newBounds.Height - headerHeight - margin);
             // The overlay and the base body both span the whole frame from the origin, so the grey
             // inactive overlay covers everything drawn beneath it.
             _deactivated.Bounds = _body.Bounds = new FRectangle(Vector.Empty, newBounds.Size);
             this._borderLight.Bounds = new FRectangle(1, 1, newBounds.Width - 2, newBounds.Height - 2);
             // One unit larger on every side than the white body, so this outline sits just outside
             // it.
-            this._borderLightInner.Bounds = new FRectangle(y - 1, yy - 1, width + 2, height + 2);
-            this._header.Bounds = new FRectangle(x, x, newBounds.Width - x * 2, yy);
-            this._verticalSep.Bounds = new FRectangle(y, yy, width - 2, yHeight);
-            this._bodyWhite.Bounds = new FRectangle(y, yy, width, height);
+            this._borderLightInner.Bounds = new FRectangle(margin - 1, headerHeight - 1, width + 2, height + 2);
+            this._header.Bounds = new FRectangle(headerInset, headerInset, newBounds.Width - headerInset * 2, headerHeight);
+            this._verticalSep.Bounds = new FRectangle(margin, headerHeight, width - 2, yHeight);
+            this._bodyWhite.Bounds = new FRectangle(margin, headerHeight, width, height);
             // The close button stays pinned 4 units from the right and top edges whatever the
             // frame width.
-            this._xbutton.Location = new Vector(newBounds.Width - this._xbutton.Width - y, y);
+            this._xbutton.Location = new Vector(newBounds.Width - this._xbutton.Width - margin, margin);
             // Placed at the button's centre, so this has to run after the button is moved.
             this._x.Location = new Vector(this._xbutton.Left + this._xbutton.Width / 2f, this._xbutton.Top + this._xbutton.Height / 2f);
             // The subtitle sits 4 units left of the close button and halfway down the 20-unit
             // header.
-            this._subtitle.Location = new Vector(this._xbutton.Left - 4, yy/2);
+            this._subtitle.Location = new Vector(this._xbutton.Left - 4, headerHeight/2);
 
             
             return true;
