@@ -23,7 +23,7 @@ namespace Prism.Setup.UX.ViewModel
 		/// <summary>
 		/// The step to return to when a cancellation is not confirmed
 		/// </summary>
-		private InstallationState _PreviewsStep = InstallationState.ProceedInstallation;
+		private InstallationState _previousStep = InstallationState.ProceedInstallation;
 
 		/// <summary>
 		/// Get the previously detected installation state
@@ -257,7 +257,7 @@ namespace Prism.Setup.UX.ViewModel
 							}
 							// Saved so ProceedCommand can return to this step if cancellation is
 							// not confirmed.
-							_PreviewsStep = InstallationViewModel.State;
+							_previousStep = InstallationViewModel.State;
 							InstallationViewModel.State = InstallationState.Cancel;
 						}, 
 						(object p) =>
@@ -283,7 +283,7 @@ namespace Prism.Setup.UX.ViewModel
 			get
 			{
 				_proceedCommand = new RelayCommand(
-					(object param) => InstallationViewModel.State = _PreviewsStep);
+					(object param) => InstallationViewModel.State = _previousStep);
 				return _proceedCommand;
 			}
 		}
