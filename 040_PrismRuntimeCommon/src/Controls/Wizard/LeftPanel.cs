@@ -68,7 +68,7 @@ namespace Prism.Runtime.Common.Controls.Wizard
 		{
 			// Message 0x14 is rewritten to 0x00 before the base handler sees it, so the base class
 			// never acts on that message.
-			if (m.Msg == 0x14)
+			if (m.Msg == Win32.WM.ERASEBKGND)
 			{
 				m.Msg = 0x00;
 			}

@@ -139,7 +139,7 @@ namespace Prism.Runtime.Common.Controls.Wizard
 		/// <param name="m">The Windows Message to process.</param>
 		protected override void WndProc(ref Message m)
 		{
-			if (m.Msg == 0x14)
+			if (m.Msg == Win32.WM.ERASEBKGND)
 			{
 				m.Msg = 0x00;
 			}
