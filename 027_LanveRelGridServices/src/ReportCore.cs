@@ -10,7 +10,8 @@ using Prism.Libraries.QuestionComposition.UalClient;
 namespace LanveRel.GridServices
 {
     /// <summary>
-    /// State of the report shared by the Report partial files (Report.cs, Report.2.cs - Report.7.cs,
+    /// State of the report shared by the Report partial files (Report.cs, Report.Metadata.cs,
+    /// Report.Slicers.cs, Report.DragDrop.cs, Report.Population.cs, Report.Refresh.cs, Report.Sets.cs,
     /// ReportManipulation.cs) and set up by PivotGrid, TableGrid and ListboxGrid: the matrix, query,
     /// layout, styles and appearance, the attached grid data, the population state and the events.
     /// </summary>
@@ -43,7 +44,7 @@ namespace LanveRel.GridServices
         // plus this size, and an end index of -1 (nothing planned) empties the report
         protected int incrementSize = 1;
 
-        // refresh from a reader (Report.6.cs)
+        // refresh from a reader (Report.Refresh.cs)
         protected int valueCounter;
         protected ArrayList intermediateValuesList;
         protected Hashtable tempTableOfColumnTuples;
