@@ -56,9 +56,9 @@ namespace Prism.Dravovex
 
 		public static double GetPitagorasDelta(Vector a, Vector b)
 		{
-			double xx = Math.Abs(a.X - b.X);
-			double xy = Math.Abs(a.Y - b.Y);
-			return Math.Sqrt(xx * xx + xy * xy);
+			double dx = Math.Abs(a.X - b.X);
+			double dy = Math.Abs(a.Y - b.Y);
+			return Math.Sqrt(dx * dx + dy * dy);
 		}
 
 		public static double GetPitagorasDelta(Vector v)
