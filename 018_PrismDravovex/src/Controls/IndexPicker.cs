@@ -27,50 +27,50 @@ namespace Prism.Dravovex.Controls
 
     private static void IndicesCount_ValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      IndexPicker vse = This(d);
+      IndexPicker picker = This(d);
 
       Int32 newCount = (Int32)e.NewValue;
 
       // Zero or negative count clears the selection whatever the selection mode.
       if (newCount <= 0)
       {
-        vse.SelectedIndex = -1;
+        picker.SelectedIndex = -1;
         return;
       }
 
       // True when the current selection still fits in the new count, for example count 5 with
       // selected index 3.
-      Boolean newGrows = newCount >= vse.SelectedIndex;
+      Boolean newGrows = newCount >= picker.SelectedIndex;
 
-      switch (vse.IndexSelectionMode)
+      switch (picker.IndexSelectionMode)
       {
         case IndexSelectionMode.Clear:
-          Unselect(vse);
+          Unselect(picker);
           break;
 
         case IndexSelectionMode.First:
-          SelectFirst(vse);
+          SelectFirst(picker);
           break;
 
         case IndexSelectionMode.Last:
-          SelectLast(vse);
+          SelectLast(picker);
           break;
 
         case IndexSelectionMode.ClearOnlyIfNotAvailable:
           // The "OnlyIfNotAvailable" modes return when the current index still fits, keeping the
           // selection unchanged.
           if (newGrows) return;
-          Unselect(vse);
+          Unselect(picker);
           break;
 
         case IndexSelectionMode.FirstOnlyIfNotAvailable:
           if (newGrows) return;
-          SelectFirst(vse);
+          SelectFirst(picker);
           break;
 
         case IndexSelectionMode.LastOnlyIfNotAvailable:
           if (newGrows) return;
-          SelectLast(vse);
+          SelectLast(picker);
           break;
       }
     }
@@ -93,11 +93,11 @@ namespace Prism.Dravovex.Controls
 
     private static void SelectedIndex_ValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      IndexPicker vse = This(d);
+      IndexPicker picker = This(d);
 
       Int32 newIndex = (Int32)e.NewValue;
 
-      vse.OnSelectedIndexChanged(newIndex);
+      picker.OnSelectedIndexChanged(newIndex);
     }
 
     public Int32 SelectedIndex
@@ -153,7 +153,7 @@ namespace Prism.Dravovex.Controls
 
       Int32 start = selectedIndex;
       Int32 end = selectedIndex;
-      Boolean swip = true;
+      Boolean widenRight = true;
 
       Int32 taken = parsedIndicesCount;
 
@@ -162,7 +162,7 @@ namespace Prism.Dravovex.Controls
       // 6..10.
       while (--taken > 0)
       {
-        if (swip)
+        if (widenRight)
         {
           if (end < count) end++;
           else if (start > 1) start--;
@@ -170,7 +170,7 @@ namespace Prism.Dravovex.Controls
         else if (start > 1) start--;
         else if (end < count) end++;
 
-        swip = !swip;
+        widenRight = !widenRight;
       }
 
       while (start <= end) indicesList.Add(start++);
