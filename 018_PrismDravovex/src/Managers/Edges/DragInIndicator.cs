@@ -21,10 +21,10 @@ namespace Prism.Dravovex.Managers.Edges
     /// <summary>
     /// A change to IsDragEdgeOver is what opens or closes the tooltip, via IsDragEdgeOverChanged.
     /// </summary>
-    private static DependencyPropertyKey IsDragEdgeOverPropertyKey = DependencyProperty.RegisterReadOnly("IsDragEdgeOver", typeof(bool), typeof(DragInIndicator), new PropertyMetadata((bool)false, new PropertyChangedCallback(DragInIndicator.IsDragEdgeOverChanged)));
+    private static DependencyPropertyKey IsDragEdgeOverPropertyKey = DependencyProperty.RegisterReadOnly("IsDragEdgeOver", typeof(bool), typeof(DragInIndicator), new PropertyMetadata(false, new PropertyChangedCallback(DragInIndicator.IsDragEdgeOverChanged)));
     public static DependencyProperty IsDragEdgeOverProperty = IsDragEdgeOverPropertyKey.DependencyProperty;
 
-    private static DependencyPropertyKey IsValidSinkPropertyKey = DependencyProperty.RegisterReadOnly("IsValidSink", typeof(bool), typeof(DragInIndicator), new PropertyMetadata((bool)false));
+    private static DependencyPropertyKey IsValidSinkPropertyKey = DependencyProperty.RegisterReadOnly("IsValidSink", typeof(bool), typeof(DragInIndicator), new PropertyMetadata(false));
     public static DependencyProperty IsValidSinkProperty = IsValidSinkPropertyKey.DependencyProperty;
 
     private static DependencyPropertyKey DragOverNotificationMessagePropertyKey = DependencyProperty.RegisterReadOnly("DragOverNotificationMessage", typeof(string), typeof(DragInIndicator), new PropertyMetadata(null));

@@ -58,7 +58,7 @@ namespace Prism.Dravovex.Managers.Snapping
         /// </summary>
         public static DependencyProperty IsSnapperHostProperty =
                 DependencyProperty.RegisterAttached("IsSnapperHost", typeof(bool), typeof(Snapper),
-                        new FrameworkPropertyMetadata((bool)false, new PropertyChangedCallback(IsSnapperHostChanged)));
+                        new FrameworkPropertyMetadata(false, new PropertyChangedCallback(IsSnapperHostChanged)));
         /// <summary>
         /// Setting true attaches a fresh Snapper. Setting false stores null, which detaches the old
         /// one.
