@@ -946,14 +946,14 @@ namespace LanveRel.GridServices
         /// </summary>
         public void SelectRangesFromDeserialization(Hashtable items)
         {
-            IDictionaryEnumerator lator = items.GetEnumerator();
+            IDictionaryEnumerator enumerator = items.GetEnumerator();
             SlicerRange srange = null;
             MemberRangeStruct memRange = null;
             MemberRange mRange = null;
             MatrixRangeCollection selectedRanges = new MatrixRangeCollection(items.Count);
-            while (lator.MoveNext())
+            while (enumerator.MoveNext())
             {
-                memRange = lator.Value as MemberRangeStruct;
+                memRange = enumerator.Value as MemberRangeStruct;
                 srange = this.SlicerRanges.FindSlicerRangeByDimensionality(memRange.DimensionUniqueName);
                 if (srange.Children.ContainsKey(memRange.UniqueName))
                 {

@@ -114,20 +114,20 @@ namespace LanveRel.GridServices.Serialization
 
         public void DeserializeRangeFormats(XmlTextReader reader)
         {
-            RangeFormatCollectionReader clcrr = new RangeFormatCollectionReader();
-            clcrr.ReadElement(reader);
+            RangeFormatCollectionReader formatsReader = new RangeFormatCollectionReader();
+            formatsReader.ReadElement(reader);
 
             IRangeFormat crf = null;
-            for(int i=0; i < clcrr.Items.Count; i++)
+            for(int i=0; i < formatsReader.Items.Count; i++)
             {
                 // A null item (an element without attributes, or an unknown range type) is passed
                 // on to AddExistingFormat as is.
-                crf = clcrr.Items[i] as IRangeFormat;
+                crf = formatsReader.Items[i] as IRangeFormat;
                 this.appearance.AddExistingFormat(crf, false);
             }
             // Ranks continue after the loaded formats, so with 3 formats read the next new format
             // gets rank 4, and the generation restarts at 1.
-            this.appearance.CurrentRank = clcrr.Items.Count + 1;
+            this.appearance.CurrentRank = formatsReader.Items.Count + 1;
             this.appearance.CurrentGeneration = 1;
         }
 
