@@ -3657,7 +3657,7 @@ namespace LanveRel.GridServices.Appearance
 				    this.dateFormatInfo.SecondFormat = dateFormatInfo.SecondFormat;
 			    }
             } // Eo not isMultiFormat
-            string indi, dapr, mamr, pinr;
+            string twoDigitYear, fourDigitYear, shortYear, formattedYear;
             foreach (MemberRange mRange in this.report.Matrix.GetRanges().OfType<MemberRange>())
             {
                 member = mRange.Member;
@@ -3688,18 +3688,18 @@ namespace LanveRel.GridServices.Appearance
                     // and the formatted year. Example: quarter 3 with the "Q" pattern gives "Q3".
                     if (dateFormatInfo.QuarterFormat == "yy")
                     {
-                        indi = dt.ToString(dateFormatInfo.QuarterFormat);
-                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + indi;
+                        twoDigitYear = dt.ToString(dateFormatInfo.QuarterFormat);
+                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + twoDigitYear;
                     }
                     else if (dateFormatInfo.QuarterFormat == "yyyy")
                     {
-                        dapr = dt.ToString(dateFormatInfo.QuarterFormat);
-                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + dapr;
+                        fourDigitYear = dt.ToString(dateFormatInfo.QuarterFormat);
+                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + fourDigitYear;
                     }
                     else if (dateFormatInfo.QuarterFormat == "%y")
                     {
-                        mamr = dt.ToString(dateFormatInfo.QuarterFormat);
-                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + mamr;
+                        shortYear = dt.ToString(dateFormatInfo.QuarterFormat);
+                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + shortYear;
                     }
                     else if (dateFormatInfo.QuarterFormat == "Q")
                     {
@@ -3707,8 +3707,8 @@ namespace LanveRel.GridServices.Appearance
                     }
                     else
                     {
-                        pinr = dt.ToString(dateFormatInfo.QuarterFormat);
-                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + pinr;
+                        formattedYear = dt.ToString(dateFormatInfo.QuarterFormat);
+                        bindableValue = "Q" + member.DateTimeInfo.Quarter.ToString() + " ," + formattedYear;
                     }
                 }
                 else if (member.ParentLevel.LevelType == LevelTypes.Time_Months && dateFormatInfo.HasMonth)
