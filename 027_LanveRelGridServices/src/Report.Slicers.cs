@@ -340,7 +340,7 @@ namespace LanveRel.GridServices
 				referenceKeyList = new string[1];
 				referenceKeyList[0] = slicerRange.Key;
 
-				Set olSet = new Set(newSlicer);
+				Set newSet = new Set(newSlicer);
 				Set oldSet = null;
 				// The last set whose slicer matches the replaced one wins. The new set takes its
 				// owner, so the set keeps its place in the matrix.
@@ -348,8 +348,8 @@ namespace LanveRel.GridServices
 					if ((matrix.Sets[i] as Set).Slicer.UniqueID.Equals(slicerRange.Slicer.UniqueID))
 						oldSet = matrix.Sets[i] as Set;
 
-				olSet.Owner = oldSet.Owner;
-				matrix.Sets.Replace(oldSet, olSet);
+				newSet.Owner = oldSet.Owner;
+				matrix.Sets.Replace(oldSet, newSet);
 			}
 			#endregion
 			matrix.RefreshRanges();
