@@ -240,7 +240,7 @@ namespace LanveRel.GridServices
 		/// <summary>
 		/// This overload has an empty body, so adding an IAssignable does nothing.
 		/// </summary>
-		public void Add(IAssignable ass)
+		public void Add(IAssignable assignable)
 		{
 		}
 
