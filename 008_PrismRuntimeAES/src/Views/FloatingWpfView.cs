@@ -49,13 +49,13 @@ namespace Prism.Runtime.AES.Views {
 		static void TitleChangedHandler(DependencyObject d, DependencyPropertyChangedEventArgs e) {
 			FloatingWpfView view = (FloatingWpfView)d;
 			// A set HostControl is used instead of the WPF Window lookup.
-			System.Windows.Forms.Control aos = view.GetValue(HostControlProperty) as System.Windows.Forms.Control;
+			System.Windows.Forms.Control hostControl = view.GetValue(HostControlProperty) as System.Windows.Forms.Control;
 			string text = (string)e.NewValue;
 			// change title directly
-			if (aos != null) {
+			if (hostControl != null) {
 				// FindForm returns null if the host control isn't on a form yet, which would throw
 				// here.
-				aos.FindForm().Text = text; // title as properties
+				hostControl.FindForm().Text = text; // title as properties
 			} else {
 				Window win = Window.GetWindow(view);
 				if(win != null) win.Title = text;
