@@ -492,9 +492,9 @@ namespace Prism.Runtime.AES
                 if (environment == ActiveEnvironment) {
                     // If no other environment remains, none is activated and ActiveEnvironment
                     // still refers to the closed one.
-                    Environment ate = _environments.FirstOrDefault<Environment>();
-                    if (ate != null) {
-                        ate.Activate();
+                    Environment nextActive = _environments.FirstOrDefault<Environment>();
+                    if (nextActive != null) {
+                        nextActive.Activate();
                     }
                 }
                 // now close it after next activate, so the active one is already another environment
