@@ -1462,7 +1462,7 @@ namespace LanveRel.InformationSourceWizard.Views.ManageDataSourceContent
             for (rowIndex = 0; rowIndex < gridHistory.Rows.Count; rowIndex++)
             {
                 row = gridHistory.Rows[rowIndex];
-                if ((bool) row.Cells[0].Value)
+                if ((bool) row.Cells[COLUMN_DELETE].Value)
                 {
                     param.Value.Append(row.Tag as IMember);
                 }
