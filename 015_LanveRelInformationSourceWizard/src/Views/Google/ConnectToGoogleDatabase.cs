@@ -651,13 +651,13 @@ namespace LanveRel.InformationSourceWizard.Views.Google
         private void lblCheckAll_Click(object sender, EventArgs e)
         {
             foreach (DataGridViewRow row in gridSelections.Rows)
-                (row.Cells[0] as DataGridViewCheckBoxCell).Value = true;
+                (row.Cells[COLUMN_INDEX_CHECK] as DataGridViewCheckBoxCell).Value = true;
         }
 
         private void lblUncheckAll_Click(object sender, EventArgs e)
         {
             foreach (DataGridViewRow row in gridSelections.Rows)
-                (row.Cells[0] as DataGridViewCheckBoxCell).Value = false;
+                (row.Cells[COLUMN_INDEX_CHECK] as DataGridViewCheckBoxCell).Value = false;
         }
 
         private void btnConnect_Click(object sender, EventArgs e)
