@@ -324,8 +324,7 @@ namespace Prism.Dravovex.Controls
 
 		protected override Size MeasureOverride(Size constraint)
 		{
-			var result = base.MeasureOverride(constraint);
-			return result;
+			return base.MeasureOverride(constraint);
 		}
 
 		protected override Size ArrangeOverride(Size arrangeBounds)

@@ -37,14 +37,12 @@ namespace Prism.Dravovex.Controls
 
         protected override AutomationPeer OnCreateAutomationPeer()
         {
-            AutomationPeer peer = base.OnCreateAutomationPeer();
-            return peer;
+            return base.OnCreateAutomationPeer();
         }
 
         protected override bool IsItemItsOwnContainerOverride(object item)
         {
-            bool result = base.IsItemItsOwnContainerOverride(item);
-            return result;
+            return base.IsItemItsOwnContainerOverride(item);
         }
 
         protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
