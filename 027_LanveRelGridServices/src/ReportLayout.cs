@@ -195,8 +195,7 @@ namespace LanveRel.GridServices {
             // Styles without a dedicated writer fall back to the generic LayoutWriter.
             if (layoutSerializer == null)
                 layoutSerializer = new LayoutWriter(this);
-            string result = layoutSerializer.Serialize();
-            return result;
+            return layoutSerializer.Serialize();
         }
     }
 }

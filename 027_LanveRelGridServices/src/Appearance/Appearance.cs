@@ -3888,8 +3888,7 @@ namespace LanveRel.GridServices.Appearance
 		public string Serialize()
 		{
 			AppearanceWriter aw = new AppearanceWriter(this);
-			String xml = aw.Serialize();
-			return xml;
+			return aw.Serialize();
 		}
 	} // Eo class Appearance
 } // Eo namespace LanveRel.GridServices.Appearance
