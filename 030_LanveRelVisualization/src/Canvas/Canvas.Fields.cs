@@ -12,7 +12,7 @@ using Prism.Runtime.Common.Timers;
 namespace LanveRel.Visualization.Canvas
 {
 	/// <summary>
-	/// State fields of Canvas used by the other Canvas pieces (Canvas.cs .. Canvas.7.cs), grouped
+	/// State fields of Canvas used by the other Canvas pieces, grouped
 	/// by the feature that reads them.
 	/// </summary>
 	public partial class Canvas
