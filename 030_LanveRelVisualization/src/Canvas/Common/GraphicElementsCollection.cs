@@ -238,7 +238,7 @@ namespace LanveRel.Visualization.Canvas.Common
 			foreach (GraphicElementBase e in oList)
 				if (e.Canvas == canvas)
 				if (e.IntersectWith(r))
-					rez.Add((GraphicElementBase)e);
+					rez.Add(e);
 
 			return rez;
 		}
@@ -250,7 +250,7 @@ namespace LanveRel.Visualization.Canvas.Common
 
 			for (int i = 0; i < oList.Count; i++)
 			{
-				GraphicElementBase g = this[i] as GraphicElementBase;
+				GraphicElementBase g = this[i];
 				if (g == null)
 					continue;
 
@@ -312,7 +312,7 @@ namespace LanveRel.Visualization.Canvas.Common
 			get
 			{
 				if (Count <= 0) return null;
-				return this[Count - 1] as GraphicElementBase;
+				return this[Count - 1];
 			}
 		}
 		
@@ -321,47 +321,47 @@ namespace LanveRel.Visualization.Canvas.Common
 			get
 			{
 				if (Count <= 0) return null;
-				return this[0] as GraphicElementBase;
+				return this[0];
 			}
 		}
 
 		internal GraphicElementBase BottomMostElement()
 		{
 			if (IsEmpty) return null;
-			GraphicElementBase result = this[0] as GraphicElementBase;
+			GraphicElementBase result = this[0];
 			for (int i = 1; i < oList.Count; i++)
 				if (this[i].Bottom > result.Bottom)
-					result = this[i] as GraphicElementBase;
+					result = this[i];
 			return result;
 		}
 		
 		internal GraphicElementBase TopMostElement()
 		{
 			if (IsEmpty) return null;
-			GraphicElementBase result = this[0] as GraphicElementBase;
+			GraphicElementBase result = this[0];
 			for (int i = 1; i < oList.Count; i++)
 				if (this[i].Top < result.Top)
-					result = this[i] as GraphicElementBase;
+					result = this[i];
 			return result;
 		}
 		
 		internal GraphicElementBase LeftMostElement()
 		{
 			if (IsEmpty) return null;
-			GraphicElementBase result = this[0] as GraphicElementBase;
+			GraphicElementBase result = this[0];
 			for (int i = 1; i < oList.Count; i++)
 				if (this[i].Left < result.Left)
-					result = this[i] as GraphicElementBase;
+					result = this[i];
 			return result;
 		}
 		
 		internal GraphicElementBase RightMostElement()
 		{
 			if (IsEmpty) return null;
-			GraphicElementBase result = this[0] as GraphicElementBase;
+			GraphicElementBase result = this[0];
 			for (int i = 1; i < oList.Count; i++)
 				if (this[i].Right > result.Right)
-					result = this[i] as GraphicElementBase;
+					result = this[i];
 			return result;
 		}
 
@@ -507,7 +507,7 @@ namespace LanveRel.Visualization.Canvas.Common
 		// Перемещает из индекса в индекс
 		public virtual void Move(int prevIndex, int newIndex)
 		{
-			Move(this[prevIndex] as GraphicElementBase, newIndex);
+			Move(this[prevIndex], newIndex);
 		}
 
 		public virtual void UpdateElementEID(GraphicElementBase element, string prevEID)
