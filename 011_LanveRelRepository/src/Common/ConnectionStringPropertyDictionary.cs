@@ -49,7 +49,7 @@ namespace LanveRel.Repository.Common {
 				MatchCollection m = Regex.Matches(connectionStringToParse,CONNECTION_STRING_PATTERN);
 
 				for(int i=0;i<m.Count;i++) {
-					Match match = (Match)m[i];
+					Match match = m[i];
 					Group section = match.Groups["Section"];
 					// Names and values are trimmed, so "Data Source = x ;" yields the name "Data
 					// Source" and the value "x".

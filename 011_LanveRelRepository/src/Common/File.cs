@@ -98,7 +98,7 @@ namespace LanveRel.Repository.Common {
 		/// </summary>
 		public PropertyDictionary Properties {
 			get {
-				return properties as PropertyDictionary;
+				return properties;
 			}
 		}
 

@@ -64,7 +64,7 @@ namespace LanveRel.Repository.Common {
 		/// <i>Redirection of <see cref="Repository.Common.FolderItemBase.Properties"></see></i>
 		/// </summary>
 		public PropertyDictionary Properties {
-			get { return properties as PropertyDictionary; }
+			get { return properties; }
 		}
 		#endregion
 
