@@ -440,8 +440,7 @@ namespace LanveRel.Visualization.Canvas.Common
 		public virtual object Clone()
 		{
 			// The clone is shallow: the same element objects are shared by both collections.
-			GraphicElementsCollection tmp = new GraphicElementsCollection(this);
-			return tmp;
+			return new GraphicElementsCollection(this);
 		}
 		internal void MoveToFront(GraphicElementBase element)
 		{

@@ -172,8 +172,7 @@ namespace LanveRel.Visualization.Canvas.Common
 		
 		public override object Clone()
 		{
-			MovableGraphicElements tmp = new MovableGraphicElements(this);
-			return tmp;
+			return new MovableGraphicElements(this);
 		}
 		
 		public MovableGraphicElement this[string eid]

@@ -185,8 +185,7 @@ namespace LanveRel.Visualization.Canvas.Layers
                 // Bounds are rounded up, so a path 10.2 wide reports a width of 11; gradient
                 // layers rebuild when this changes.
                 Rectangle rec = Rectangle.Ceiling(oPath.GetBounds());
-                Size s = rec.Size;
-                return s;
+                return rec.Size;
             }
         }
         public GraphicsPath GraphicsPath

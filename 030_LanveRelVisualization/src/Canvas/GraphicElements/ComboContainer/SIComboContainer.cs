@@ -1002,8 +1002,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ComboContainer
         // colours do not show up during those passes.
         if ((oCanvas == null) || IsRendering)
           return false;
-        bool t = oMouseOver || ((oView != null) && oView.MouseOver);
-        return t;
+        return oMouseOver || ((oView != null) && oView.MouseOver);
       }
     }
 

@@ -119,8 +119,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ComboContainer
             
             // Row height and the parent combo's AutoScale setting are passed through so the
             // element lays itself out.
-            SIImageTextItem		ite = new SIImageTextItem(oParent.Canvas, item.Image, oImageSize, item.Text, oRowHeight, oParent.ParentCombo.AutoScale);
-			return ite;
+            return new SIImageTextItem(oParent.Canvas, item.Image, oImageSize, item.Text, oRowHeight, oParent.ParentCombo.AutoScale);
 		}
 
 		#endregion // End of public methods

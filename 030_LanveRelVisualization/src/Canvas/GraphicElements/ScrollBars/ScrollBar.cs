@@ -278,8 +278,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.ScrollBars
 		internal Row Clone()
 		{
 			// Keeps column widths, Y and height, but the clone starts with no elements.
-			Row r = new Row(oRows, oY, oCols, this.oHeight);
-			return r;
+			return new Row(oRows, oY, oCols, this.oHeight);
 		}		
 	}
 
