@@ -699,9 +699,9 @@ namespace LanveRel.RepositoryServices
 				return;
 			}
 			// The list is not checked for null entries; a null one throws here.
-			foreach (IFile f0 in files)
+			foreach (IFile file in files)
 			{
-				f0.RemoveFromRepository(false);
+				file.RemoveFromRepository(false);
 			}
 			lock (this)
 			{

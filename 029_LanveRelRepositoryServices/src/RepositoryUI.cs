@@ -42,10 +42,10 @@ namespace LanveRel.RepositoryServices
 			if (string.IsNullOrEmpty(caption))
 				return true;
 
-			string caption2 = "Confirm Removal";
-			string text2 = "Are you sure you want to delete '" + caption + "'?\n\n";
+			string title = "Confirm Removal";
+			string message = "Are you sure you want to delete '" + caption + "'?\n\n";
 
-			return (env.FrameManager.ShowQuestionMessageBox(text2, caption2,
+			return (env.FrameManager.ShowQuestionMessageBox(message, title,
 				MessageBoxButtons.YesNo) == DialogResult.Yes);
 		}
 		public static bool ConfirmRemoval(Environment env, IFile file)
@@ -77,10 +77,10 @@ namespace LanveRel.RepositoryServices
 			if (string.IsNullOrEmpty(caption))
 				return false;
 
-			string caption2 = "Confirm Replace";
-			string text2 = "The Repository contains an element named '" + caption + "' Would you like to replace the existing element?\n\n";
+			string title = "Confirm Replace";
+			string message = "The Repository contains an element named '" + caption + "' Would you like to replace the existing element?\n\n";
 
-			return (env.FrameManager.ShowQuestionMessageBox(text2, caption2,
+			return (env.FrameManager.ShowQuestionMessageBox(message, title,
 				MessageBoxButtons.YesNo) == DialogResult.Yes);
 		}
 	}
