@@ -838,8 +838,8 @@ namespace LanveRel.UALFormulaEditor
 			}
 			else
 			{
-				var setenv2 = GetEnvironment().CreateCommand("SetEnvironmentLockState") as SetEnvironmentLockStateCommand;
-				setenv2.Execute(EnvironmentLockState.Unlocked);
+				var setEnv = GetEnvironment().CreateCommand("SetEnvironmentLockState") as SetEnvironmentLockStateCommand;
+				setEnv.Execute(EnvironmentLockState.Unlocked);
 				this.SetFormulaMode(FormulaFocusMode.MakeActive);
 				_env.GetEnvironmentWindow().Focus();
 			}
