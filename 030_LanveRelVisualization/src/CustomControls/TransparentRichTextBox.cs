@@ -24,7 +24,7 @@ namespace LanveRel.Visualization.CustomControls
 			// Swallow the mouse wheel while Ctrl is held.
 
 			int msg = m.Msg;
-			if (msg == 522) 
+			if (msg == VWin32.WM_MOUSEWHEEL) 
 			{
 				if ((Control.ModifierKeys & Keys.Control ) != 0)
 					return;

@@ -215,7 +215,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
     protected override void WndProc(ref Message m) {
       // Ctrl+Shift release picks the alignment from which Ctrl key is down, mirrored when the box
       // is right to left.
-      if((ctrlDown)&&(shiftDown)&&(m.Msg==0x101)) {
+      if((ctrlDown)&&(shiftDown)&&(m.Msg==VWin32.WM_KEYUP)) {
         bool ctrlDownRight=(VWin32.GetKeyState(0xA1)<0);
         bool ctrlDownLeft=(VWin32.GetKeyState(0xA0)<0);
         if((ctrlDownLeft)&&(!ctrlDownRight)) {
@@ -235,14 +235,14 @@ namespace LanveRel.Visualization.Canvas.GraphicElements {
 
       // Modifier state is tracked from raw key messages because the alignment check above runs
       // before base processing.
-      if(m.Msg==0x100) {
+      if(m.Msg==VWin32.WM_KEYDOWN) {
         if((int)m.WParam==0x10) {
           shiftDown=true;
         }
         if((int)m.WParam==0x11) {
           ctrlDown=true;
         }
-      } else if(m.Msg==0x101) {
+      } else if(m.Msg==VWin32.WM_KEYUP) {
         if((int)m.WParam==0x10) {
           shiftDown=false;
         }

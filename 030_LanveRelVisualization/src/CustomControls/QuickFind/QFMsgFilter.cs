@@ -5,6 +5,7 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
     using System.Windows.Forms;
 
     using Prism.Runtime.Base.Exceptions;
+    using Prism.Runtime.Base.Win32;
 
     /// <summary>
     /// Filters all messages in the application to detect hiding events.
@@ -47,7 +48,7 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
 
             switch (m.Msg)
             {
-                case 0x100: // WM_KEYDOWN
+                case VWin32.WM_KEYDOWN:
                     // Escape?
                     if ((int)m.WParam == 0x1B)
                     {
@@ -58,8 +59,8 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
                     }
                     break;
 
-                case 0x0200: // WM_MOUSEMOVE
-                case 0x020A: // WM_MOUSEWHEEL
+                case VWin32.WM_MOUSEMOVE:
+                case VWin32.WM_MOUSEWHEEL:
                     // Block all except form
                     if (_qf.Thread.IsBusy)
                     {
@@ -72,8 +73,8 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
                     }
                     break;
 
-                case 0x00A1: // WM_NCLBUTTONDOWN
-                case 0x0201: // WM_LBUTTONDOWN
+                case VWin32.WM_NCLBUTTONDOWN:
+                case VWin32.WM_LBUTTONDOWN:
                     // QF busy?
                     if (_qf.Thread.IsBusy)
                     {
@@ -101,10 +102,10 @@ namespace LanveRel.Visualization.CustomControls.QuickFind
                     }
                     break;
 
-                case 0x00A4: // WM_NCRBUTTONDOWN
-                case 0x00A7: // WM_NCMBUTTONDOWN
-                case 0x0204: // WM_RBUTTONDOWN
-                case 0x0207: // WM_MBUTTONDOWN
+                case VWin32.WM_NCRBUTTONDOWN:
+                case VWin32.WM_NCMBUTTONDOWN:
+                case VWin32.WM_RBUTTONDOWN:
+                case VWin32.WM_MBUTTONDOWN:
                     // QF busy?
                     if (_qf.Thread.IsBusy)
                     {

@@ -999,7 +999,7 @@ namespace LanveRel.Visualization.Canvas.GraphicElements.RichEdit
 				}
 
 				//forward
-				VWin32.PostMessage(oCanvas.InnerTXTextWrap.RTB.Handle, 513, new IntPtr(wpar), new IntPtr(lpar));
+				VWin32.PostMessage(oCanvas.InnerTXTextWrap.RTB.Handle, VWin32.WM_LBUTTONDOWN, new IntPtr(wpar), new IntPtr(lpar));
 			}
 		}
 		protected override void OnMouseMoveOnGE(MouseEventArgs e)
