@@ -754,22 +754,21 @@ namespace LanveRel.Visualization.Canvas
 		#region Stub
 
 		/// <summary>
-		/// hight holds the width ratio and width holds the height ratio; the Size is rebuilt in
-		/// that same order, so each axis lands in the right place. Ratios strictly between -1 and 1
+		/// Each side is divided by gridSize and rounded on its own. Ratios strictly between -1 and 1
 		/// are forced to 0, so anything under one grid cell collapses. With grid 8, 7 becomes 0, 12
 		/// becomes 16, and 20 also becomes 16 because halves round to even. gridSize must not be 0.
 		/// </summary>
 		public static Size FitToGridSize(Size s, int gridSize)
 		{
-			float hight = (float)s.Width / (float)gridSize;
-			float width = (float)s.Height / (float)gridSize;
+			float widthRatio = (float)s.Width / (float)gridSize;
+			float heightRatio = (float)s.Height / (float)gridSize;
 
-			if (-1 < hight && hight < 1) hight = 0;
-			if (-1 < width && width < 1) width = 0;
+			if (-1 < widthRatio && widthRatio < 1) widthRatio = 0;
+			if (-1 < heightRatio && heightRatio < 1) heightRatio = 0;
 
 			return new Size(
-				(int)(Math.Round((double)hight) * gridSize),
-				(int)(Math.Round((double)width) * gridSize));
+				(int)(Math.Round((double)widthRatio) * gridSize),
+				(int)(Math.Round((double)heightRatio) * gridSize));
 		}
 
 		/// <summary>
@@ -778,11 +777,11 @@ namespace LanveRel.Visualization.Canvas
 		/// </summary>
 		public static int FitToGridSize(int v, int gridSize)
 		{
-			float hight = (float)v / (float)gridSize;
+			float ratio = (float)v / (float)gridSize;
 
-			if (-1 < v && v < 1) hight = 0;
+			if (-1 < v && v < 1) ratio = 0;
 
-			return (int)(Math.Round((double)hight) * gridSize);
+			return (int)(Math.Round((double)ratio) * gridSize);
 		}
 
 		/// <summary>
@@ -791,23 +790,22 @@ namespace LanveRel.Visualization.Canvas
 		/// </summary>
 		public static int CeilToGridSize(int v, int gridSize)
 		{
-			float hight = (float)v / (float)gridSize;
+			float ratio = (float)v / (float)gridSize;
 
-			if (-1 < hight && hight < 1) hight = 0;
+			if (-1 < ratio && ratio < 1) ratio = 0;
 
-			return ((int)Math.Ceiling((double)hight)) * gridSize;
+			return ((int)Math.Ceiling((double)ratio)) * gridSize;
 		}
 
 		/// <summary>
 		/// There is no sub-cell guard here, so with grid 8 a width of 5 becomes 8 and 9 becomes 16.
-		/// As in FitToGridSize(Size), hight carries the width and width carries the height.
 		/// </summary>
 		public static Size CeilToGridSize(Size s, int gridSize)
 		{
-			int hight = ((int)Math.Ceiling((double)((float)s.Width / (float)gridSize))) * gridSize;
-			int width = ((int)Math.Ceiling((double)((float)s.Height / (float)gridSize))) * gridSize;
+			int width = ((int)Math.Ceiling((double)((float)s.Width / (float)gridSize))) * gridSize;
+			int height = ((int)Math.Ceiling((double)((float)s.Height / (float)gridSize))) * gridSize;
 
-			return new Size(hight, width);
+			return new Size(width, height);
 		}
 
 		/// <summary>
@@ -816,15 +814,15 @@ namespace LanveRel.Visualization.Canvas
 		/// </summary>
 		public static Point FitToGridSize(Point p, int gridSize)
 		{
-			float hight = (float)p.X / (float)gridSize;
-			float width = (float)p.Y / (float)gridSize;
+			float xRatio = (float)p.X / (float)gridSize;
+			float yRatio = (float)p.Y / (float)gridSize;
 
-			if (-1 < hight && hight < 1) hight = 0;
-			if (-1 < width && width < 1) width = 0;
+			if (-1 < xRatio && xRatio < 1) xRatio = 0;
+			if (-1 < yRatio && yRatio < 1) yRatio = 0;
 
 			return new Point(
-				(int)(Math.Round((double)hight) * gridSize),
-				(int)(Math.Round((double)width) * gridSize));
+				(int)(Math.Round((double)xRatio) * gridSize),
+				(int)(Math.Round((double)yRatio) * gridSize));
 		}
 		#endregion
 
