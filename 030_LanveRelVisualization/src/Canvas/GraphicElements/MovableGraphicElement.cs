@@ -589,11 +589,11 @@ namespace LanveRel.Visualization.Canvas.GraphicElements
 						// This is the inverse of the width rule. The title height is removed
 						// before applying the ratio: height 220, title 20 and ratio 1.5 give width
 						// 300. The width is not clamped again afterwards.
-						int width = oSize.Height;
+						int height = oSize.Height;
 						if(this is ITitled)
-							width -= (this as ITitled).TitleHeight;
+							height -= (this as ITitled).TitleHeight;
 						
-						oSize.Width =(int)Math.Round(width*ProportionalRatio);
+						oSize.Width =(int)Math.Round(height*ProportionalRatio);
 					}
 					#endregion
 				}
