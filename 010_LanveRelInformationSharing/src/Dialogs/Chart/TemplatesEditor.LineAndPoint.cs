@@ -16,7 +16,6 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		/// </summary>
 		private string SetLineChartProperties(Dundas.Charting.WinControl.Chart chart, int num4)
 		{
-			int num = num4;
 			// Overflow checking covers the marker and dash counters in the 2D presets. They only
 			// grow by one per series, so overflow would need more than int.MaxValue series.
 			checked
@@ -74,9 +73,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 					// The 3D presets assume a chart area named Default exists. Lighting and the
 					// series filter below look it up by that name.
 					chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
-					num = num4;
-					int num2 = num;
-					switch (num2)
+					switch (num4)
 					{
 					case 0:
 						{
@@ -301,9 +298,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 				}
 				else
 				{
-					num = num4;
-					int num2 = num;
-					switch (num2)
+					switch (num4)
 					{
 					case 0:
 						{
@@ -541,7 +536,6 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 		/// </summary>
 		private string SetPointBubbleChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
 		{
-			int num = num2;
 			checked
 			{
 				IEnumerator enumerator = chart.Series.GetEnumerator();
@@ -583,9 +577,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 					// The point and bubble 3D presets also rely on an area named Default for
 					// lighting and series filtering.
 					chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
-					num = num2;
-					int num3 = num;
-					switch (num3)
+					switch (num2)
 					{
 					case 0:
 						{
@@ -679,9 +671,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 				}
 				else
 				{
-					num = num2;
-					int num3 = num;
-					switch (num3)
+					switch (num2)
 					{
 					case 0:
 						{
