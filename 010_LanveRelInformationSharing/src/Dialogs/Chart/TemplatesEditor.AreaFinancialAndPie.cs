@@ -8,12 +8,12 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
     public partial class TemplatesEditor : ChartTabBase
     {
         /// <summary>
-        /// Restyles the chart as an area template picked by num2, honouring the 3D checkbox, and
+        /// Restyles the chart as an area template picked by templateIndex, honouring the 3D checkbox, and
         /// returns the template's display name. With 3D on, valid templates are 0 to 5; with it
         /// off, 0 to 4. Any other value returns an empty string, but the reset steps below have
         /// already been applied by then.
         /// </summary>
-        private string SetAreaChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetAreaChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // Clears attributes and styling left by earlier templates so they do not carry into
             // this one. Every series is reset, including those outside the "Default" area, even
@@ -50,7 +50,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             {
                 chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
 
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -143,7 +143,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -207,18 +207,18 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         return "Area with Margin";
                 }
             }
-            // Reached only when num2 matches no case for the current 3D state. Callers can treat
+            // Reached only when templateIndex matches no case for the current 3D state. Callers can treat
             // the empty string as "no template applied", although the reset steps have already
             // changed the chart.
             return "";
         }
 
         /// <summary>
-        /// Restyles the chart as a stock or candlestick template for num2 0 to 3 and returns its
+        /// Restyles the chart as a stock or candlestick template for templateIndex 0 to 3 and returns its
         /// display name, or an empty string for any other value. Both 2D and 3D accept the same
         /// range.
         /// </summary>
-        private string SetFinancialChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetFinancialChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // ShowMarkerLines is not deleted here, so a value set by the area drop-lines template
             // stays on the series.
@@ -247,7 +247,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             {
                 chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
 
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -306,7 +306,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -365,10 +365,10 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
         /// <summary>
         /// Restyles the chart as a pie or doughnut template and returns its display name. With 3D
-        /// on, num2 may be 0 to 3; with it off, 0 to 2. Any other value returns an empty string
+        /// on, templateIndex may be 0 to 3; with it off, 0 to 2. Any other value returns an empty string
         /// after the reset steps.
         /// </summary>
-        private string SetPieChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetPieChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // OpenCloseStyle and ShowMarkerLines are not deleted here, so values from earlier
             // financial or area templates remain on the series.
@@ -406,7 +406,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                     chart.ChartAreas[i].Area3DStyle.WallWidth = 5;
                 }
 
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -468,7 +468,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)

@@ -15,7 +15,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         /// Sets the Column Chart properties. 
         /// chart Object and the chart type.
         /// string.
-        private string SetColumnChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetColumnChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // Set properties that may have been changed by other style types
             foreach (Series ColSeries in chart.Series)
@@ -55,7 +55,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 	chart.ChartAreas[a].Area3DStyle.PointGapDepth = 50;
                 	chart.ChartAreas[a].Area3DStyle.WallWidth = 5;
             	}
-                switch (num2)
+                switch (templateIndex)
                 {
                     // Clustered is set to false only here; cases 1 and 2 never set it, so a
                     // stacked style keeps whatever clustering an earlier choice left on the areas.
@@ -151,7 +151,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series ColSeries in chart.Series)
@@ -238,7 +238,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         break;
                 }
             }
-            // Reached only when num2 falls outside 0 to 5 in the chosen branch; the reset steps
+            // Reached only when templateIndex falls outside 0 to 5 in the chosen branch; the reset steps
             // above have still run, so series keep their old chart type while attributes, borders,
             // markers and axis reversal are cleared.
             return "";
@@ -247,7 +247,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         /// Sets the Bar Chart properties.
         /// Chart object and the chart type.
         /// string 
-        private string SetBarChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetBarChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // Set properties that may have been changed by other style types
             foreach (Series BarSeries in chart.Series)
@@ -286,7 +286,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 chart.ChartAreas["Default"].Area3DStyle.PointDepth = 50;
                 chart.ChartAreas["Default"].Area3DStyle.PointGapDepth = 50;
                 chart.ChartAreas["Default"].Area3DStyle.WallWidth = 5;
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0: // 3D Bar
                         for (int a = 0; a < chart.ChartAreas.Count; a++)
@@ -371,7 +371,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series BarSeries in chart.Series)
@@ -452,7 +452,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         break;
                 }
             }
-            // Reached only when num2 falls outside 0 to 5; the resets above, including the
+            // Reached only when templateIndex falls outside 0 to 5; the resets above, including the
             // horizontal-center gradient, have already been applied even though no chart type is
             // set.
             return "";

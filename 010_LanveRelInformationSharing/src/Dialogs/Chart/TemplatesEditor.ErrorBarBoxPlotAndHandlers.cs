@@ -17,7 +17,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 {
     public partial class TemplatesEditor : ChartTabBase
     {
-        private string SetErrorbBarChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetErrorbBarChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             foreach (Dundas.Charting.WinControl.Series oSeries in chart.Series)
             {
@@ -59,7 +59,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
             chart.ChartAreas["Default"].AxisY.LineColor = Color.FromArgb(120, Color.Black);
 
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     {
@@ -159,7 +159,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
         }
 
-        private string SetBoxPlotChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private string SetBoxPlotChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             foreach (Dundas.Charting.WinControl.Series oSeries in chart.Series)
             {
@@ -201,7 +201,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
             chart.ChartAreas["Default"].AxisY.LineColor = Color.FromArgb(120, Color.Black);
 
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     {

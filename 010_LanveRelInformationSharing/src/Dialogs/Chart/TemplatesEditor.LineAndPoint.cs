@@ -8,13 +8,13 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 	public partial class TemplatesEditor : ChartTabBase
 	{
 		/// <summary>
-		/// Applies line-family preset num4 to every series and chart area and returns the preset's
+		/// Applies line-family preset templateIndex to every series and chart area and returns the preset's
 		/// display name. It resets shared properties first, so each preset only sets what differs
 		/// from that baseline. In 3D the valid presets are 0 to 5, and in 2D they are also 0 to 5.
 		/// For any other value the baseline reset and the 3D flag are still applied, and an empty
 		/// string is returned.
 		/// </summary>
-		private string SetLineChartProperties(Dundas.Charting.WinControl.Chart chart, int num4)
+		private string SetLineChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
 		{
 			// Overflow checking covers the marker and dash counters in the 2D presets. They only
 			// grow by one per series, so overflow would need more than int.MaxValue series.
@@ -73,7 +73,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 					// The 3D presets assume a chart area named Default exists. Lighting and the
 					// series filter below look it up by that name.
 					chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
-					switch (num4)
+					switch (templateIndex)
 					{
 					case 0:
 						{
@@ -298,7 +298,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 				}
 				else
 				{
-					switch (num4)
+					switch (templateIndex)
 					{
 					case 0:
 						{
@@ -523,18 +523,18 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 						}
 					}
 				}
-				// This is reached only when num4 matches no preset case. Callers get an empty
+				// This is reached only when templateIndex matches no preset case. Callers get an empty
 				// name.
 				return "";
 			}
 		}
 		/// <summary>
-		/// Applies point or bubble preset num2 and returns its display name. The baseline reset
+		/// Applies point or bubble preset templateIndex and returns its display name. The baseline reset
 		/// matches the line presets but leaves empty-point styling untouched. Valid presets are 0
 		/// to 2 in both 3D and 2D; any other value returns an empty string after the reset and 3D
 		/// flag are applied.
 		/// </summary>
-		private string SetPointBubbleChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+		private string SetPointBubbleChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
 		{
 			checked
 			{
@@ -577,7 +577,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 					// The point and bubble 3D presets also rely on an area named Default for
 					// lighting and series filtering.
 					chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
-					switch (num2)
+					switch (templateIndex)
 					{
 					case 0:
 						{
@@ -671,7 +671,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 				}
 				else
 				{
-					switch (num2)
+					switch (templateIndex)
 					{
 					case 0:
 						{

@@ -17,13 +17,13 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         ///  Sets radar chart properties
         /// </summary>
         /// <param name="chart">Reference to the chart object</param>
-        /// <param name="num2">Template type</param>
+        /// <param name="templateIndex">Template type</param>
         /// <returns>Name of the template</returns>
-        private String SetRadarChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private String SetRadarChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // Clears the styling that earlier templates left on every series before the new
             // template is applied. Without this step, attributes from a previous choice such as
-            // the polygon area style would carry over into the new one. This runs even when num2
+            // the polygon area style would carry over into the new one. This runs even when templateIndex
             // matches no template, so an unknown value still leaves the series reset and returns
             // an empty name.
             foreach (Series series in chart.Series)
@@ -56,7 +56,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             chart.ChartAreas["Default"].AxisY.LineColor = Color.FromArgb(120, Color.Black);
             // Each case changes only series bound to the area named Default. Series in other areas
             // keep the reset styling but keep their previous chart type.
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     foreach (Series series in chart.Series)
@@ -139,7 +139,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         }
                     }
                     return "Radar Line Marker Polygon";
-                // Any num2 outside 0 to 5 returns an empty name, after the reset has already been
+                // Any templateIndex outside 0 to 5 returns an empty name, after the reset has already been
                 // applied.
                 default:
                     return "";
@@ -150,9 +150,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         ///  Sets Polar chart properties
         /// </summary>
         /// <param name="chart">Reference to the chart object</param>
-        /// <param name="num2">Template type</param>
+        /// <param name="templateIndex">Template type</param>
         /// <returns>Name of the template</returns>
-        private String SetPolarChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private String SetPolarChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
 
             // Same reset as the radar template: every series is cleared so a previous template
@@ -178,7 +178,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 chart.ChartAreas[index2].AxisY2.Reverse = false;
             }
             chart.ChartAreas["Default"].AxisY.LineColor = Color.FromArgb(120, Color.Black);
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     foreach (Series series in chart.Series)
@@ -230,7 +230,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         }
                     }
                     return "Polar Marker Polygon";
-                // Any num2 outside 0 to 3 returns an empty name, after the reset has already been
+                // Any templateIndex outside 0 to 3 returns an empty name, after the reset has already been
                 // applied.
                 default:
                     return "";
@@ -241,9 +241,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         ///  Sets funnel chart properties
         /// </summary>
         /// <param name="chart">Reference to the chart object</param>
-        /// <param name="num2">Template type</param>
+        /// <param name="templateIndex">Template type</param>
         /// <returns>Name of the template</returns>
-        private String SetFunnelChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private String SetFunnelChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // The reset also clears the funnel-specific attributes, so switching between funnel
             // templates does not mix label, gap or style settings.
@@ -284,7 +284,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             // Unlike the radar and polar templates, the funnel styles below are written to every
             // series, whatever area it is bound to.
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     foreach (Series series in chart.Series)
@@ -329,7 +329,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         series["FunnelOutsideLabelPlacement"] = "Right";
                     }
                     return "Funnel Outside Column Labels";
-                // Any num2 outside 0 to 5 returns an empty name, after the reset has already been
+                // Any templateIndex outside 0 to 5 returns an empty name, after the reset has already been
                 // applied.
                 default:
                     return "";
@@ -340,9 +340,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         ///  Sets pyramid chart properties
         /// </summary>
         /// <param name="chart">Reference to the chart object</param>
-        /// <param name="num2">Template type</param>
+        /// <param name="templateIndex">Template type</param>
         /// <returns>Name of the template</returns>
-        private String SetPyramidChartProperties(Dundas.Charting.WinControl.Chart chart, int num2)
+        private String SetPyramidChartProperties(Dundas.Charting.WinControl.Chart chart, int templateIndex)
         {
             // The reset also clears the pyramid-specific attributes, including the 3D drawing
             // style, so the cylinder look is removed unless a template sets it again.
@@ -380,7 +380,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 }
                 series.Font = new Font(series.Font.FontFamily, 6);
             }
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     foreach (Series series in chart.Series)
@@ -459,7 +459,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                         }
                     }
                     return "Pyramid Outside Left Labels";
-                // Any num2 outside 0 to 5 returns an empty name, after the reset has already been
+                // Any templateIndex outside 0 to 5 returns an empty name, after the reset has already been
                 // applied.
                 default:
                     return "";

@@ -16,11 +16,11 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
         #region SetHighPerformanceChartProperties.
 
         /// <summary>
-        /// Applies a fast-line template to the chart and returns its display name. Only num2 == 0
+        /// Applies a fast-line template to the chart and returns its display name. Only templateIndex == 0
         /// is recognised; any other value still runs the reset steps below but changes no chart
         /// type and returns an empty string.
         /// </summary>
-        private string SetHighPerformanceChartProperties(Chart chart, int num2)
+        private string SetHighPerformanceChartProperties(Chart chart, int templateIndex)
         {
             foreach (Series series in chart.Series)
             {
@@ -57,7 +57,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
             // Only series bound to the "Default" area get the new chart type; series in other
             // areas keep their type but still receive the reset above.
-            switch (num2)
+            switch (templateIndex)
             {
                 case 0:
                     foreach (Series series in chart.Series)
@@ -79,11 +79,11 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
         /// <summary>
         /// Applies a range or spline-range template to the chart, in 3D or flat form depending on
-        /// ThreeDCheckBox, and returns its display name. The 3D form accepts num2 0 to 5 and the
+        /// ThreeDCheckBox, and returns its display name. The 3D form accepts templateIndex 0 to 5 and the
         /// flat form only 0 to 2; any other value leaves the reset applied and returns an empty
         /// string.
         /// </summary>
-        private string SetRangeChartProperties(Chart chart, int num2)
+        private string SetRangeChartProperties(Chart chart, int templateIndex)
         {
             foreach (Series series in chart.Series)
             {
@@ -120,7 +120,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 // changes in the cases below apply to every area.
                 chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
 
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -221,7 +221,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {                     
                     case 0:
                         foreach (Series series in chart.Series)
@@ -273,10 +273,10 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
 
         /// <summary>
         /// Applies a Gantt or range-column template and returns its display name. Both the 3D and
-        /// flat forms accept num2 0 to 5, but the same index gives a different template in each;
+        /// flat forms accept templateIndex 0 to 5, but the same index gives a different template in each;
         /// for example 1 is "Clustered Gantt" in 3D and "Gantt Side By Side" when flat.
         /// </summary>
-        private string SetGanttRangeColumnChartProperties(Chart chart, int num2)
+        private string SetGanttRangeColumnChartProperties(Chart chart, int templateIndex)
         {
             foreach (Series series in chart.Series)
             {
@@ -313,7 +313,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             {
                 chart.ChartAreas["Default"].Area3DStyle.Light = LightStyle.Realistic;
 
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -409,7 +409,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             }
             else
             {
-                switch (num2)
+                switch (templateIndex)
                 {
                     case 0:
                         foreach (Series series in chart.Series)
@@ -489,7 +489,7 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
                 }
             }
 
-            // Returned for any unmatched num2; the reset, the margin and the 3D setting have
+            // Returned for any unmatched templateIndex; the reset, the margin and the 3D setting have
             // already been applied to the chart at this point.
             return "";
         }
