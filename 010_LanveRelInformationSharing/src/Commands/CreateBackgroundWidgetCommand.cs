@@ -45,7 +45,7 @@ namespace LanveRel.InformationSharing.Commands
 
         public override void ExecutionBody()
         {
-            IDocument container = ((GridDocument)(Document as GridDocument)).Parent;
+            IDocument container = (Document as GridDocument).Parent;
             if (container is SheetDocument)
             {
                 SheetDocument parent = container as SheetDocument;
@@ -63,7 +63,7 @@ namespace LanveRel.InformationSharing.Commands
             // its first panel range. Undo is off on that inner command, so it leaves no separate
             // undo entry.
             AddSetCommand cmd = 
-                ((GridDocument)newWidget).CreateContextCommand("AddSet")
+                newWidget.CreateContextCommand("AddSet")
                 as AddSetCommand;
             cmd.SupportUndo = false;
             ReportPanel panel = (newWidget

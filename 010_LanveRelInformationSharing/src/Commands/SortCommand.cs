@@ -426,7 +426,7 @@ namespace LanveRel.InformationSharing.Commands
             if (pr.DimensionRanges.Count > 0)
                 innerDim = (pr.DimensionRanges[pr.DimensionRanges.Count - 1] as DimensionRange).Dimensionality;//get last dimension in vertical panel
 
-            string key = ((MatrixRangeCollection)columnTuple).ToString();
+            string key = columnTuple.ToString();
             for (int i = 0; i < gridDocument.Report.Matrix.SortingInfoCollection.Count; i++)
             {
                 si = gridDocument.Report.Matrix.SortingInfoCollection[i];
@@ -601,7 +601,7 @@ namespace LanveRel.InformationSharing.Commands
         {
             GridDocument gridDocument = _document as GridDocument;
             SortingInformation si = null;
-            string key = ((MatrixRangeCollection)columnTuple).ToString();
+            string key = columnTuple.ToString();
             for (int i = 0; i < gridDocument.Report.Matrix.SortingInfoCollection.Count; i++)
             {
                 si = gridDocument.Report.Matrix.SortingInfoCollection[i];
@@ -639,7 +639,7 @@ namespace LanveRel.InformationSharing.Commands
             SortingInformation si = null;
             int index = -1;
             bool removed = false;
-            string key = ((MatrixRangeCollection)columnTuple).ToString();
+            string key = columnTuple.ToString();
             for (int i = 0; i < gridDocument.Report.Matrix.SortingInfoCollection.Count; i++)
             {
                 si = gridDocument.Report.Matrix.SortingInfoCollection[i];

@@ -1799,7 +1799,7 @@ namespace LanveRel.InformationSharing.Documents {
             else
             {
                 RefreshCommand cmd = this.CreateContextCommand("IntelliApp_RefreshElement") as RefreshCommand;
-                ((RefreshCommand)cmd).OnExecutionFinished += new CommandExecuteFinishedDelegate(RefreshCommandForBatch_OnExecutionFinished);
+                cmd.OnExecutionFinished += new CommandExecuteFinishedDelegate(RefreshCommandForBatch_OnExecutionFinished);
                 cmd.SupportUI = false;
                 ((DocCommand)cmd).SupportUndo = false;
                 cmd.UpdatePrismMetadata = false;

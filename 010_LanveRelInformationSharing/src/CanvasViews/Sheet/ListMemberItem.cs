@@ -57,7 +57,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				eg.Graphics.FillRectangle(backgroundBrush, backRectangle);
 			}
 			
-			if(item.Selected && ((ListItemBase)item).List.DisplaySelection)
+			if(item.Selected && item.List.DisplaySelection)
 			{
 				var color = CColors.GetNiceLookingSelectionColor(backDef.Theme.Origin);
 				

@@ -68,8 +68,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 		private void UpdateDefaultValue(string s)
 		{
 			((StringTextBoxDocument)_host).SelectionPanel.DefaultReset = s;
-			((PrismTextboxItem)_defClearValue).Text = ((StringTextBoxDocument)_host).SelectionPanel.DefaultReset.ToString();
-			((TextBoxItem)((PrismTextboxItem)_defClearValue).UIItem).TextBox.Text = _defClearValue.Text;
+			_defClearValue.Text = ((StringTextBoxDocument)_host).SelectionPanel.DefaultReset.ToString();
+			((TextBoxItem)_defClearValue.UIItem).TextBox.Text = _defClearValue.Text;
 			((StringTextboxView)((StringTextBoxDocument)_host).View).Invalidate();
 		}
 		public override void UpdateItems()

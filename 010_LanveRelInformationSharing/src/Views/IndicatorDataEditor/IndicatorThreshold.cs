@@ -644,7 +644,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				RemoveButton.Enabled = true;
 			else
 				RemoveButton.Enabled = false;
-			((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+			(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 		}
 
 		private void gradientColorPicker1_SelectedColorChangedEvent(Color selectedColor) {
@@ -659,7 +659,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				((RangeItem)oSelectedNode.Tag).EndColor = gradientColorPicker1.EndColor;
 			}
 			oRanges.Invalidate();
-			((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+			(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 		}
 
 		private void oEndRangeNumericEditor_LostFocus(object sender, System.EventArgs e)
@@ -698,7 +698,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				// Any hand-edited bound turns the scheme into "Custom", which stops
 				// UpdateAllRanges from overwriting it.
 				RangesScheme.Text = "Custom";
-				((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+				(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 			}
 			else
 				oEndRangeNumericEditor.ForeColor = Color.Red;
@@ -724,7 +724,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				}
 				oSelectedNode.Caption = GetValuesRepresentation((float)ri.Min,(float)ri.Max);
 				RangesScheme.Text = "Custom";
-				((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+				(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 			}
 			else
 				oStartRangeNumericEditor.ForeColor = Color.Red;
@@ -778,7 +778,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					EnableRangeDetails(true);
 					
 				}
-				((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+				(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 			}
 		}
 
@@ -831,7 +831,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 							{
 								ri.StartColor = colorDialog.Color;
 								ri.EndColor = colorDialog.Color;
-								((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+								(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 							}
 						}
 					}
@@ -1197,7 +1197,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					UpdateAllRanges();
 
 				if (changed)
-					((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+					(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 			}
 		}
 
@@ -1331,7 +1331,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 			if(oAutoEnabled)
 				UpdateAllRanges();
 			EnableRangeDetails(true);
-			((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+			(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 		}
 
 		private void EnableRanges(bool enabled)
@@ -1400,7 +1400,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					if(MinValue >= MaxValue)
 						MaxValue = MinValue+1;
 					(Parent.Parent.Parent as IndicatorMainControl).oIndicatorThreshold.SetStartEndValues((float)MaxValue,(float)MinValue);
-					((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+					(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 				}
 				else if(!(StartNumericUpDown.Text.Equals(MinValue.ToString())))
 					StartNumericUpDown.Text = MinValue.ToString();
@@ -1427,7 +1427,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					if(MaxValue <= MinValue)
 						MinValue = MaxValue-1;
 					(Parent.Parent.Parent as IndicatorMainControl).oIndicatorThreshold.SetStartEndValues((float)MaxValue,(float)MinValue);
-					((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+					(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 				}
 				else if(!(EndNumericUpDown.Text.Equals(MaxValue.ToString())))
 					EndNumericUpDown.Text = MaxValue.ToString();
@@ -1445,7 +1445,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 				return;
 
 			(Parent.Parent.Parent as IndicatorMainControl).oIndicatorThreshold.SetStartEndValues((float)MaxValue,(float)MinValue);
-			((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+			(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 		}
 
 		private void ValueMultipierComboBox_TextChanged(object sender, EventArgs e)
@@ -1463,7 +1463,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					// does not run again for its own change.
 					Multiplier = val;
 					SetStartEndValues(this.MaxValue,this.MinValue);
-					((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+					(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 				}
 				else
 				{
@@ -1474,7 +1474,7 @@ namespace LanveRel.InformationSharing.Views.IndicatorDataEditor
 					{
 						Multiplier = f;
 						SetStartEndValues(this.MaxValue,this.MinValue);
-						((IndicatorMainControl)(Parent.Parent.Parent as IndicatorMainControl)).EnableApplyButton(true);
+						(Parent.Parent.Parent as IndicatorMainControl).EnableApplyButton(true);
 					}
 				}
 			}

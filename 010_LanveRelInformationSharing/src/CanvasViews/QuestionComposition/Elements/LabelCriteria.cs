@@ -313,8 +313,8 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
 			{
 				// Assumes the document's operator is an EqualsToOperator whose first parameter
 				// holds a function; otherwise this throws.
-				EqualsToOperator eto = (EqualsToOperator)(CriteriaDocument.Operator as EqualsToOperator);
-				IFunction func = ((EqualsToOperator)eto).Parameters[0].Value.AsIAssignable as IFunction;
+				EqualsToOperator eto = CriteriaDocument.Operator as EqualsToOperator;
+				IFunction func = eto.Parameters[0].Value.AsIAssignable as IFunction;
 				((IParameterized)func).Parameters["Dimension Expression"].Assign(dimension);
 
 				_caption.Text = dimension.Caption +" Label";
