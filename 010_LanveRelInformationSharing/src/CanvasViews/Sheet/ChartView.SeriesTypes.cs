@@ -162,7 +162,7 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 					base.Series[0].Points[k].Color =
 						Color.FromArgb(
 						(int)Math.Floor((double)
-						((int)245)),
+						245),
 						cc);
 					base.Series[0].Points[k]
 						.BackGradientType =
@@ -278,7 +278,7 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 			currentSeries.Color =
 				Color.FromArgb(
 				(int)Math.Floor((double)
-				((int)240)),
+				240),
 				seriesColor);
 			currentSeries.BackGradientType = GradientType.None;
 			return;

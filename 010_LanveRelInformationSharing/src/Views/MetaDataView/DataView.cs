@@ -57,7 +57,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 	[Prism.Runtime.AES.CommandListener(typeof(PrismDocumentLoadedCommand))]
 	[Prism.Runtime.AES.CommandListener(typeof(UpdateConnectionInformationCommand))]
 	[Prism.Runtime.AES.ViewHostType(PrismEnvironmentType.Taskpane)]
-	[Prism.Runtime.AES.TaskpaneViewIndex((int)0)]
+	[Prism.Runtime.AES.TaskpaneViewIndex(0)]
 	public class DataView : Prism.Runtime.AES.Views.View, ITaskPaneView, Prism.Runtime.AES.Host.IHierarchy
 	{
 		#region Constants

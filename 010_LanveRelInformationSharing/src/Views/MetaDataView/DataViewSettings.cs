@@ -42,7 +42,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 			}
 		}
 
-		[DefaultValue((int)362, PrismEnvironmentType.All)]
+		[DefaultValue(362, PrismEnvironmentType.All)]
 		[EnvSettingsProperty]
 		public int DLEPanelHeight
 		{
