@@ -419,7 +419,7 @@ namespace LanveRel.InformationSharing.Common.CommonControls
             int tmp = (int)oAllowedTypes;
             int flag;
 
-            flag = 32;
+            flag = (int)ParameterValueTypes.Measure;
             if ((tmp & flag) == flag)
             {
                 MeasureVariable mv = new MeasureVariable(cMeasureVarCaption);
@@ -429,8 +429,8 @@ namespace LanveRel.InformationSharing.Common.CommonControls
                 mv.Dimensionality = oHostingQuestion.DataSourceDocument.DataSource.MeasureDimensions[0];
                 oTypeCombo.Items.Add(mv);
             }
-            flag = 256;
-            int flagEnum = 4096;
+            flag = (int)ParameterValueTypes.String;
+            int flagEnum = (int)ParameterValueTypes.StringExpression;
             // Either of two bits offers the same string entry, so one item is added even when both
             // bits are set.
             if ((tmp & flag) == flag || (tmp & flagEnum) == flagEnum)
@@ -438,16 +438,16 @@ namespace LanveRel.InformationSharing.Common.CommonControls
                 StringVariable sv = new StringVariable(cStringVarCaption);
                 oTypeCombo.Items.Add(sv);
             }
-            flag = 128;
-            flagEnum = 2048;
+            flag = (int)ParameterValueTypes.Number;
+            flagEnum = (int)ParameterValueTypes.NumericExpression;
             if ((tmp & flag) == flag || (tmp &  flagEnum) == flagEnum)
             {
                 NumericVariable nv = new NumericVariable(cNumericVarCaption);
                 oTypeCombo.Items.Add(nv);
             }
 
-            flag = 8;
-            flagEnum = 32768;
+            flag = (int)ParameterValueTypes.Level;
+            flagEnum = (int)ParameterValueTypes.LevelExpression;
             // && binds tighter than ||, so this entry is added when a data source is set and the
             // first bit is allowed, or whenever the second bit is allowed, with or without a data
             // source.
@@ -459,8 +459,8 @@ namespace LanveRel.InformationSharing.Common.CommonControls
                 LevelVariable lv = new LevelVariable(varTitle);
                 oTypeCombo.Items.Add(lv);
             }
-            flag = 1;
-            flagEnum = 8192;
+            flag = (int)ParameterValueTypes.Slicer;
+            flagEnum = (int)ParameterValueTypes.SlicerExpression;
             // Same precedence as the level entry: the second bit adds the slicer entry even when
             // no data source is set.
             if (dsInitialized && (tmp & flag) == flag || (tmp & flagEnum) == flagEnum)
