@@ -909,8 +909,7 @@ namespace LanveRel.InformationSharing.Views.SlicerView
                 // Records the item under the mouse as the target of the next command. This returns
                 // no items of its own, so the menu holds only what the element adds.
                 this.oContextMenuElement = this.CurrentObject as IContextMenuOwner;
-                ItemsCollection result = null;
-                return result;
+                return null;
             }
         }
         #endregion
