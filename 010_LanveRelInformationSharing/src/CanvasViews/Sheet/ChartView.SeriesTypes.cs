@@ -774,18 +774,18 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 		internal static bool HasPieOrDuognut(SeriesCollection sc)
 		{
 			int
-				flag = 0;
-			while (flag < sc.Count)
+				index = 0;
+			while (index < sc.Count)
 			{
 				if (
-					(sc[flag].Type
+					(sc[index].Type
 						== SeriesChartType.Pie)
-					|| (sc[flag].Type
+					|| (sc[index].Type
 						== SeriesChartType.Doughnut))
 				{
 					return true;
 				}
-				flag++;
+				index++;
 			}
 			return false;
 		}
