@@ -567,22 +567,22 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 for (int j = 0; j < Series[i].Points.Count; ++j)
                 {
-                    int xx = GetXValue(Series[i].Points[j]);
-                    if (xx != int.MinValue)
+                    int pointXValue = GetXValue(Series[i].Points[j]);
+                    if (pointXValue != int.MinValue)
                     {
                         // This early exit assumes each series holds its X values in ascending
                         // order. A larger value ends the search of that series.
-                        if (xx > xVal)
+                        if (pointXValue > xVal)
                         {
                             break;
                         }
 
-                        if (xx == xVal)
+                        if (pointXValue == xVal)
                         {
                             res.Add(Series[i].Points[j]);
                             // At most one point is taken per series. The index is left unchanged
                             // when nothing matches.
-                            index = xx;
+                            index = pointXValue;
 
                             break;
                         }
@@ -603,20 +603,20 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             {
                 for (int j = 0; j < Series[i].Points.Count; ++j)
                 {
-                    int xx = GetXValue(Series[i].Points[j]);
-                    if (xx != int.MinValue)
+                    int pointXValue = GetXValue(Series[i].Points[j]);
+                    if (pointXValue != int.MinValue)
                     {
-                        if (xx > xVal)
+                        if (pointXValue > xVal)
                         {
                             break;
                         }
 
-                        if (xx == xVal)
+                        if (pointXValue == xVal)
                         {
                             res.Add(new KeyValuePair<Dundas.Charting.WinControl.Series, Dundas.Charting.WinControl.DataPoint>(Series[i], Series[i].Points[j]));
                             // Same search as GetDataPointsFromXValue, but each match is paired
                             // with its series.
-                            index = xx;
+                            index = pointXValue;
 
                             break;
                         }
