@@ -93,8 +93,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             RemoveGroup(GroupName_Settings);
             TextButtonDocument d = _host as TextButtonDocument;
             if (d == null) return;
-            var ii = d.Root;
-            if (ii == null) return;
+            var root = d.Root;
+            if (root == null) return;
             if (d.Action == null) return;
 			
 			// The early return above means the action is never null here, so these two items
@@ -110,7 +110,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             // previous action do not pile up.
             RemoveGroup(GroupName_Parameters);
 			
-			var viewMenu = ii.IntelliApp.IntelliMenuCreator.CreateMenuItems(d.Action);
+			var viewMenu = root.IntelliApp.IntelliMenuCreator.CreateMenuItems(d.Action);
             if (viewMenu != null && viewMenu.Count > 0)
             {
                 var gp=AddGroup(GroupName_Parameters);
