@@ -746,13 +746,13 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 					!= s)
 				{
 					SeriesChartType
-						tt = series.Type;
+						cloneType = series.Type;
 					series.Type = s.Type;
 					HandleSeriesTypeChanged(
 						(Series)ChartDoc
 							.ClonedSeries[s.Name],
 						previoustype);
-					series.Type = tt;
+					series.Type = cloneType;
 				}
 
 			return rebuild;
