@@ -150,11 +150,11 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 					if (!retval)
 					{
 						Random
-							r2 = new Random();
+							random = new Random();
 						cc = Color.FromArgb(
-							r2.Next(255),
-							r2.Next(255),
-							r2.Next(255));
+							random.Next(255),
+							random.Next(255),
+							random.Next(255));
 					}
 
 					// Slices get alpha 245 and series get alpha 240 further down, so a pie point
@@ -268,11 +268,11 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 			if (!retval1)
 			{
 				Random
-					r2 = new Random();
+					random = new Random();
 				seriesColor = Color.FromArgb(
-					r2.Next(255),
-					r2.Next(255),
-					r2.Next(255));
+					random.Next(255),
+					random.Next(255),
+					random.Next(255));
 			}
 
 			currentSeries.Color =
@@ -361,11 +361,11 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 					if (!retval)
 					{
 						Random
-							r2 = new Random();
+							random = new Random();
 						cc = Color.FromArgb(
-							r2.Next(255),
-							r2.Next(255),
-							r2.Next(255));
+							random.Next(255),
+							random.Next(255),
+							random.Next(255));
 					}
 
 					base.Series[0].Points[k].Color = Color.FromArgb(245, cc);
@@ -422,11 +422,11 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 				if (!retval)
 				{
 					Random
-						r2 = new Random();
+						random = new Random();
 					seriesColor = Color.FromArgb(
-						r2.Next(255),
-						r2.Next(255),
-						r2.Next(255));
+						random.Next(255),
+						random.Next(255),
+						random.Next(255));
 				}
 
 				// Series get alpha 235 here, against 245 for pie points.
