@@ -34,17 +34,17 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.DataReaders
 			if (!(parent is MemberNode))
 				throw Prism.Runtime.Base.Exceptions.TypeErrorException.Generate(parent.GetType(), typeof(MemberNode));
 
-			Libraries.QuestionComposition.Data.IMember m1 = (parent as MemberNode).Member as Libraries.QuestionComposition.Data.IMember;
-			Libraries.QuestionComposition.Data.ILevel l2 = m1.ParentLevel;
-			Libraries.QuestionComposition.Data.IDimension d1 = m1.ParentDimension;
+			Libraries.QuestionComposition.Data.IMember member = (parent as MemberNode).Member as Libraries.QuestionComposition.Data.IMember;
+			Libraries.QuestionComposition.Data.ILevel memberLevel = member.ParentLevel;
+			Libraries.QuestionComposition.Data.IDimension dimension = member.ParentDimension;
 
 			// Ordinal + 1 picks the next level down, e.g. a member on level 2 loads level 3. A
 			// member on the last level has no next level to index.
-			Libraries.QuestionComposition.Data.ILevel l1 = d1.Levels[l2.Ordinal + 1];
+			Libraries.QuestionComposition.Data.ILevel childLevel = dimension.Levels[memberLevel.Ordinal + 1];
 			// The slicer limits the child level query to descendants of this member alone.
-			Libraries.QuestionComposition.Data.Slicers.ISlicer sl1 = Libraries.QuestionComposition.Data.Slicers.MemberSlicer.CreateFromMember(m1);
+			Libraries.QuestionComposition.Data.Slicers.ISlicer memberSlicer = Libraries.QuestionComposition.Data.Slicers.MemberSlicer.CreateFromMember(member);
 
-			LevelQueryWrap lqw = new LevelQueryWrap(_dexplorer.Env, l1, sl1);
+			LevelQueryWrap lqw = new LevelQueryWrap(_dexplorer.Env, childLevel, memberSlicer);
 
 			ProcessQueryWrap(parent, lqw, callback);
 		}
