@@ -686,17 +686,17 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
             {
                 for (int i = 0; i < dimNode.Nodes.Count; i++)
                 {
-                    DimensionNode n2 = dimNode.Nodes[i] as DimensionNode;
-                    if (n2 == null)
+                    DimensionNode childDimNode = dimNode.Nodes[i] as DimensionNode;
+                    if (childDimNode == null)
                         continue;
-                    if (!n2.IsExpanded)
+                    if (!childDimNode.IsExpanded)
                     {//expand and collapse ot generete set node
-                        n2.Expand();
-                        n2.Collapse();
+                        childDimNode.Expand();
+                        childDimNode.Collapse();
                     }
                     // Set captions match without regard to case, unlike the dimension caption
                     // lookup above.
-                    setNode = n2.SetsNode.Nodes.GetNodeByCaptionNonCaseSensitive(caption) as SetNode;
+                    setNode = childDimNode.SetsNode.Nodes.GetNodeByCaptionNonCaseSensitive(caption) as SetNode;
                     if (setNode != null)
                         break;
                 }
