@@ -12,7 +12,7 @@ namespace LanveRel.Abacus.UI.Resources.Localized
             get { return "LanveRel.Abacus.UI.Resources.Functions.xml"; }
         }
 
-        // H11: the welcome screen's two RSS feed addresses (quick start, online help) are in no
+        // The welcome screen's two RSS feed addresses (quick start, online help) are in no
         // source; they come from the appSettings keys of the same names (empty when not set, so
         // the feeds stay empty).
         public static string resx_qstart

@@ -432,7 +432,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.View
             // always receives a DataTable.
             if (dataTable == null)
             {
-                // Fix for IG-645: [Transform tabels] If I don't execute a query after history changes, I lose these changes when closing the editor dialog
+                // Keeps history changes made without executing a query when the editor dialog is closed
                 if (this.vmTableEditor.Table.DataTable != null)
                 {
                     dataTable = vmTableEditor.Table.DataTable;
@@ -440,7 +440,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.View
                 else
                 {
                     // Execution never took place, we have no datatable to commit. 
-                    // This happend due to  IG-593: [Table Editor][Exeption when I rename table result][recreation]
+                    // This happens when a table result is renamed and recreated
                     dataTable = new DataTable(vmTableEditor.Table.Name);
                 }
             }
@@ -734,7 +734,7 @@ namespace LanveRel.Abacus.UI.TableEditor.TableEditor.View
             if (inRename)
                 window.IsRenameNeeded = true;
             (window.vmTableEditor as vmSqlTableEditor).IsNameless = inRename;
-            // This is a hack. A workaround for the following issue IG-583: [Table Editor][Exception in Table Editing]
+            // This is a hack. A workaround for an exception in table editing
             if (inRename)
             {
                 // Focus is moved on a short timer rather than right away. The callback returns
