@@ -88,8 +88,7 @@ namespace LanveRel.Abacus.UI
         /// </summary>
         private object Cmd_CreateNewEnvironment_Execute(object param)
         {
-            var env = new RenneTiaManagerEnvironment();
-            return env;
+            return new RenneTiaManagerEnvironment();
         }
 	}
 

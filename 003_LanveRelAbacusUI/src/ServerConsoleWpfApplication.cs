@@ -100,8 +100,7 @@ namespace LanveRel.Abacus.UI
         {
             // envType is ignored here too, so every requested environment type gives a
             // ServerConsoleEnvironment.
-            ServerConsoleEnvironment res = new ServerConsoleEnvironment();
-            return res;
+            return new ServerConsoleEnvironment();
         }
 
         #endregion  //Methods

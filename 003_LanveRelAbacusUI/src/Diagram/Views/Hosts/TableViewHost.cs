@@ -99,8 +99,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views.Hosts
 			// The compact style always scales as Small; only the full style uses the base scaling.
 			if (!this.TableView.IsFullStyle)
 				return ScaleType.Small;
-			var result = base.GetCurrentScale(position);
-			return result;
+			return base.GetCurrentScale(position);
 		}
 
 		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
@@ -128,14 +127,12 @@ namespace LanveRel.Abacus.UI.Diagram.Views.Hosts
 
 		protected override Size MeasureOverride(Size constraint)
 		{
-			var result = base.MeasureOverride(constraint);
-			return result;
+			return base.MeasureOverride(constraint);
 		}
 
 		protected override Size ArrangeOverride(Size arrangeBounds)
 		{
-			var result = base.ArrangeOverride(arrangeBounds);
-			return result;
+			return base.ArrangeOverride(arrangeBounds);
 		}
 		#endregion Overrides
 
