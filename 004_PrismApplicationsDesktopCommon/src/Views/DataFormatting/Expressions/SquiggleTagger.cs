@@ -135,8 +135,7 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.Expressions
                 TextPosition startPosition = new TextPosition(sourceRange.StartLine, sourceRange.StartColumn);
                 TextPosition endPosition = new TextPosition(sourceRange.EndLine, sourceRange.EndColumn);
                 TextPositionRange positionRange = new TextPositionRange(startPosition, endPosition);
-                TextRange textRange = Document.CurrentSnapshot.PositionRangeToTextRange(positionRange);
-                return textRange;
+                return Document.CurrentSnapshot.PositionRangeToTextRange(positionRange);
             }
             catch
             {
