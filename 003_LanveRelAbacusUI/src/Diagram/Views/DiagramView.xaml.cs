@@ -988,7 +988,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
             if (_rowLogger.Height.Value < SPLITTER_MIN_HEIGHT)
             {
                 collapseHint.Visibility = Visibility.Visible;
-                collapseHint.Message = (string)LanveRel.Abacus.UI.Resources.Localized.Diagram.SplitterReleaseToCollapse;
+                collapseHint.Message = LanveRel.Abacus.UI.Resources.Localized.Diagram.SplitterReleaseToCollapse;
                 _logViewHost.Opacity = 0.3;
             }
             else
