@@ -151,10 +151,10 @@ namespace LanveRel.Abacus.UI.Browser.Controls
         public Result TryEditCloud(bool recoverOldTextOnFailure)
         {
             // names already used by sibling views are not allowed
-            bool res1 = View.SiblingViewsNames.Contains(Text);
+            bool isNameTaken = View.SiblingViewsNames.Contains(Text);
 
             // if any of these is true we have and error. For now no ErrorMessage box will be shown.
-            if (res1)
+            if (isNameTaken)
             {
                 // With recoverOldTextOnFailure false, Text keeps the rejected name so the user can
                 // keep editing it.
