@@ -413,12 +413,12 @@ namespace LanveRel.Abacus.UI.TableEditor.PagedTables.ViewModel
                 return 0;
             }
             
-            int temInc = 0;
+            int partialPage = 0;
             if (rows % rowsPerPage > 0)
             {
-                temInc++;
+                partialPage++;
             }
-            return (int)(rows / rowsPerPage + temInc);
+            return (int)(rows / rowsPerPage + partialPage);
         }
 
         #endregion
