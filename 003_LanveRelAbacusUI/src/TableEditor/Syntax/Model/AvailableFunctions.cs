@@ -170,11 +170,11 @@ namespace LanveRel.Abacus.UI.TableEditor.Syntax.Model
                     }
                     else
                     {
-                        int i1 = currentToolTip.IndexOf(" ");
-                        int val = int.Parse(currentToolTip.Substring(0, i1));
+                        int spaceIndex = currentToolTip.IndexOf(" ");
+                        int val = int.Parse(currentToolTip.Substring(0, spaceIndex));
                         descriptions[func.Name] =
                             (++val).ToString() +
-                            currentToolTip.Remove(0, i1) + "\n\n" +
+                            currentToolTip.Remove(0, spaceIndex) + "\n\n" +
                             func.DisplayAs(AvailableDisplay.ToolTipForm, -1);
                     }
                 }
