@@ -600,8 +600,8 @@ namespace LanveRel.Abacus.UI.Diagram.Views
             var maximizeAnimY = maximizeAnim.Clone();
             var minimizeAnimY = minimizeAnim.Clone();
 
-            var tl1s = new List<Timeline>(new Timeline[] { maximizeAnim, minimizeAnim, maximizeAnimY, minimizeAnimY, shadowOpacity });
-            foreach (var one in tl1s)
+            var timelines = new List<Timeline>(new Timeline[] { maximizeAnim, minimizeAnim, maximizeAnimY, minimizeAnimY, shadowOpacity });
+            foreach (var one in timelines)
                 Storyboard.SetTarget(one, tmpImage);
             Storyboard.SetTargetProperty(maximizeAnim, new PropertyPath("(Image.RenderTransform).(ScaleTransform.ScaleX)"));
             Storyboard.SetTargetProperty(minimizeAnim, new PropertyPath("(Image.RenderTransform).(ScaleTransform.ScaleX)"));
@@ -609,7 +609,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
             Storyboard.SetTargetProperty(minimizeAnimY, new PropertyPath("(Image.RenderTransform).(ScaleTransform.ScaleY)"));
             Storyboard.SetTargetProperty(shadowOpacity, new PropertyPath("(Image.Effect).(DropShadowEffect.Opacity)"));
 
-            sb.Children.AddRange(tl1s);
+            sb.Children.AddRange(timelines);
 
             BeginAndRemove(sb, new[] { tmpImage }, tvh);
         }
@@ -754,8 +754,8 @@ namespace LanveRel.Abacus.UI.Diagram.Views
                     To = h + 50
                 };
 
-                var tl2s = new List<Timeline>(new Timeline[] { colorAnim1, colorAnim2, bigThickAnim, bigMoveAnimX, bigMoveAnimY, bigSizeAnimX, bigSizeAnimY });
-                foreach (var one in tl2s)
+                var timelines = new List<Timeline>(new Timeline[] { colorAnim1, colorAnim2, bigThickAnim, bigMoveAnimX, bigMoveAnimY, bigSizeAnimX, bigSizeAnimY });
+                foreach (var one in timelines)
                     Storyboard.SetTarget(one, bg);
 
                 Storyboard.SetTargetProperty(colorAnim1, new PropertyPath("(Rectangle.Stroke).(SolidColorBrush.Color)"));
@@ -765,7 +765,7 @@ namespace LanveRel.Abacus.UI.Diagram.Views
                 Storyboard.SetTargetProperty(bigMoveAnimX, new PropertyPath("(Canvas.Left)"));
                 Storyboard.SetTargetProperty(bigSizeAnimX, new PropertyPath("(Rectangle.Width)"));
                 Storyboard.SetTargetProperty(bigSizeAnimY, new PropertyPath("(Rectangle.Height)"));
-                sb.Children.AddRange(tl2s);
+                sb.Children.AddRange(timelines);
             }
             BeginAndRemove(sb, tempRects, null);
         }
