@@ -474,7 +474,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                                 collapseTos.Items.Add(new PrismLabelItem(LanveRel.IntelliAppServices.iMenu.Resources.WidgetDrills.CollapseToParent));
                             }
 
-                            collapseTos.Items.Add(new LanveRel.IntelliAppServices.iMenu.WidgetDrills.CollapseToItem(item, item) { FuckFuckFuckFuckenGridChartImplementationFixProperty = affectedDocument });
+                            collapseTos.Items.Add(new LanveRel.IntelliAppServices.iMenu.WidgetDrills.CollapseToItem(item, item) { WidgetToRefresh = affectedDocument });
 
                             collapseItems[item] = true;
                         }

@@ -18,10 +18,10 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
         /// refreshed explicitly; without one, it collapses with true.
         /// </summary>
         protected override void ExecutionBody() {
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
+            if (WidgetToRefresh != null) {
                 Item.Collapse(false, true);
 
-                var cmd = FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+                var cmd = WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Item.Collapse(true, true);

@@ -12,10 +12,10 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
         /// <summary>
         /// Same as the two-argument form, plus the widget used for refreshing.
         /// </summary>
-        public CollapseToItem(SetItem item, SetItem lastToCollapse, IWidget fuckfuckfuckPivotChart)
+        public CollapseToItem(SetItem item, SetItem lastToCollapse, IWidget widgetToRefresh)
             : this(item, lastToCollapse) {
 
-            FuckFuckFuckFuckenGridChartImplementationFixProperty = fuckfuckfuckPivotChart;
+            WidgetToRefresh = widgetToRefresh;
         }
 
         public CollapseToItem(SetItem item, SetItem lastToCollapse) 
@@ -50,7 +50,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
         /// test, an unexpanded ancestor, holds. Returns an empty list when the item has no expanded
         /// parent.
         /// </summary>
-        public static IEnumerable<CollapseToItem> CreateItems(SetItem item, IWidget fuckPivotChart) {
+        public static IEnumerable<CollapseToItem> CreateItems(SetItem item, IWidget widgetToRefresh) {
 
             if(CanCollapseTo(item) == false)
                 return new List<CollapseToItem>(0);
@@ -59,7 +59,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             var result = new List<CollapseToItem>();
 
             Tools.DrillUpHelper(parent,
-                (curr) => { result.Add(new CollapseToItem(item, curr, fuckPivotChart)); },
+                (curr) => { result.Add(new CollapseToItem(item, curr, widgetToRefresh)); },
                 (curr) => curr.IsExpanded == false);
 
             return result;
@@ -69,8 +69,8 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             // Collapses only the chosen ancestor; the items under it go with it.
             LastToCollapse.Collapse(false, true);
 
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
-                var cmd = FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+            if (WidgetToRefresh != null) {
+                var cmd = WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 this.Item.Host.Host.Refresh();

@@ -32,10 +32,10 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
         {
             // The first DrillUp flag is false when the hosting element refreshes itself by
             // command.
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null)
+            if (WidgetToRefresh != null)
             {
                 ((SetItem)Item.Parent).DrillUp(false, true);
-                ((IContext)FuckFuckFuckFuckenGridChartImplementationFixProperty).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+                ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
             }
             else
             {

@@ -12,9 +12,9 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
     {
         public SetItem LastToDrillUp { get; private set; }
 
-        public DrillUpToItem(SetItem item, SetItem lastToDrillUp, IWidget fuckfuckfuckPivotChart) : this(item, lastToDrillUp)
+        public DrillUpToItem(SetItem item, SetItem lastToDrillUp, IWidget widgetToRefresh) : this(item, lastToDrillUp)
         {
-            FuckFuckFuckFuckenGridChartImplementationFixProperty = fuckfuckfuckPivotChart;
+            WidgetToRefresh = widgetToRefresh;
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
         }
        
         public static IEnumerable<DrillUpToItem> CreateItems(SetItem item)   { return CreateItems(item, null); }
-        public static IEnumerable<DrillUpToItem> CreateItems(SetItem item, IWidget fuckPivotChart)
+        public static IEnumerable<DrillUpToItem> CreateItems(SetItem item, IWidget widgetToRefresh)
         {
             // Returns an empty list rather than null, so callers can add the result directly.
             if (!DrillUpItem.CanDrillUp(item)) return new List<DrillUpToItem>(0);
@@ -49,7 +49,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             Tools.DrillUpHelper(currentPredecessor,
                                 (curr) =>
                                     {
-                                        result.Add(new DrillUpToItem(item, curr, fuckPivotChart));
+                                        result.Add(new DrillUpToItem(item, curr, widgetToRefresh));
                                     },
                                 (curr) =>
                                     {
@@ -72,7 +72,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
             // With a widget set, refreshes it through its context command; otherwise refreshes the
             // host.
-            if(FuckFuckFuckFuckenGridChartImplementationFixProperty != null) ((IContext)FuckFuckFuckFuckenGridChartImplementationFixProperty).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+            if(WidgetToRefresh != null) ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
             else
                 Item.Host.Host.Refresh();
         }

@@ -37,10 +37,10 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
             // With a hosting element, the last Expand flag is false and the element is refreshed
             // by command. Without one, the flag is true and is left to trigger the refresh.
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null)
+            if (WidgetToRefresh != null)
             {
                 Item.Expand(Selection, sets, true, false, false);
-                ((IContext)FuckFuckFuckFuckenGridChartImplementationFixProperty).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+                ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
             }
             else
             {

@@ -25,7 +25,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
         public PrismContextMenuItem InsertAfterItem { get; private set; }
         public PrismContextMenuItem InsertBeforeItem { get; private set; }
         public HideSets         HideItem         { get; private set; }
-        public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }
+        public IWidget WidgetToRefresh { get; set; }
 
         protected IEnumerable<SetItem>                    Selection     { get; private set; }
         protected Dictionary<IDimension, IDimension>      WidgetDimensionsMap { get; private set; }
@@ -38,7 +38,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
         public FieldsNavigationItem(IEnumerable<SetItem> selection) : this(selection, null) { }
 
-        public FieldsNavigationItem(IEnumerable<SetItem> selection, IWidget fuckfuck)
+        public FieldsNavigationItem(IEnumerable<SetItem> selection, IWidget widgetToRefresh)
             : base(Resources.WidgetDrills.Navigation)
         {
             // The selection must be non-null and hold at least one item, since later steps read
@@ -47,7 +47,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             PrismNullArgumentException.VerifyNotNull(selection.FirstOrDefault(), "item.Count");
 
             Selection     = selection;
-            FuckFuckFuckFuckenGridChartImplementationFixProperty = fuckfuck;
+            WidgetToRefresh = widgetToRefresh;
             //for axies of widget
             WidgetDimensions = selection.First().Host.Host.Panels.Where<DataPanel>(p =>
                 {
@@ -70,12 +70,12 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             if(DrillUpItem.CanDrillUp(item))
             {
                 drillUpItem        = new DrillUpItem(item);
-                drillUpItem.FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty;
+                drillUpItem.WidgetToRefresh = WidgetToRefresh;
 
                 drillUpToItem      = new PrismContextMenuItem(Resources.WidgetDrills.DrillUpTo);
                 drillUpToItem.Items.Add(new PrismLabelItem(Resources.WidgetDrills.DrillUpInHierarchy));
                 // Passing the widget lets each drill-up-to entry refresh it instead of the host.
-                drillUpToItem.Items.Add(DrillUpToItem.CreateItems(item, FuckFuckFuckFuckenGridChartImplementationFixProperty).Cast<PrismContextMenuItem>());
+                drillUpToItem.Items.Add(DrillUpToItem.CreateItems(item, WidgetToRefresh).Cast<PrismContextMenuItem>());
             }
 
             if(drillUpToItem != null || drillUpItem != null)
@@ -104,7 +104,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
                 if(WidgetDimensions.Intersect(set).Count() == 0)
                 {
                     expandItem = new ExpandItem(item, null, nonLeafHierarchy.Key, nonLeafHierarchy.Value);
-                    expandItem.FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty;
+                    expandItem.WidgetToRefresh = WidgetToRefresh;
                 }
             }
 
@@ -130,7 +130,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
                             if (invalidDrill) return;
 
-                            currExpandToItems.Add(new ExpandToItem(item, null, kvp.Key, kvp.Value, Tools.GetDrillDownToParents(curr, kvp.Value)){FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty});
+                            currExpandToItems.Add(new ExpandToItem(item, null, kvp.Key, kvp.Value, Tools.GetDrillDownToParents(curr, kvp.Value)){WidgetToRefresh = WidgetToRefresh});
                         },
                         (curr) =>
                             {
@@ -154,7 +154,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             if(item.IsExpanded)
             {
                 collapseItem       = new CollapseItem(item);
-                collapseItem.FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty;
+                collapseItem.WidgetToRefresh = WidgetToRefresh;
             }
 
             PrismContextMenuItem   collapseToParentItem = null;
@@ -163,7 +163,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             {
                 collapseToParentItem = new PrismContextMenuItem(Resources.WidgetDrills.CollapseToParent);
                 collapseToParentItem.Items.Add(new PrismLabelItem(Resources.WidgetDrills.CollapseToParentLbl));
-                collapseToParentItem.Items.Add(CollapseToItem.CreateItems(item, FuckFuckFuckFuckenGridChartImplementationFixProperty).Cast<PrismContextMenuItem>());
+                collapseToParentItem.Items.Add(CollapseToItem.CreateItems(item, WidgetToRefresh).Cast<PrismContextMenuItem>());
             }
 
             if(expandItem != null || collapseItem != null || expandToItem != null || collapseToParentItem != null)
@@ -190,8 +190,8 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
                 foreach (var h in hierarchies)
                 {
-                    InsertAfterItem.Items.Add(new InsertSet(item.Host,     itemIndex + 1, h.Root.Set){FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty});
-                    InsertBeforeItem.Items.Add(new InsertSet(item.Host,     itemIndex,     h.Root.Set){FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty});
+                    InsertAfterItem.Items.Add(new InsertSet(item.Host,     itemIndex + 1, h.Root.Set){WidgetToRefresh = WidgetToRefresh});
+                    InsertBeforeItem.Items.Add(new InsertSet(item.Host,     itemIndex,     h.Root.Set){WidgetToRefresh = WidgetToRefresh});
                 }
             }
 
@@ -204,13 +204,13 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
                 ReplaceItem                     = new PrismContextMenuItem(Resources.WidgetDrills.Replace);
 
                 foreach (var h in hierarchies)
-                    ReplaceItem.Items.Add(new ReplaceSet(item.Host, item, h.Root.Set){FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty});
+                    ReplaceItem.Items.Add(new ReplaceSet(item.Host, item, h.Root.Set){WidgetToRefresh = WidgetToRefresh});
             }
 
             if(HideSets.CanHide(item))
             {
                 HideItem         = new HideSets(item.Host, Prism.Runtime.Base.Tools.Collections.CreateList(item));
-                HideItem.FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty;
+                HideItem.WidgetToRefresh = WidgetToRefresh;
                 // Starts a new group only when an insert or replace entry is shown above it.
                 HideItem.IsFirstInGroup = (ReplaceItem != null || InsertAfterItem != null);
             }
@@ -235,7 +235,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             if(rootCount > 0 && Selection.First().Host.Count - rootCount > 0)
             {
                 hideItem         = new HideSets(Selection.First().Host, Selection);
-                hideItem.FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty;
+                hideItem.WidgetToRefresh = WidgetToRefresh;
             }
 
             if(hideItem != null)

@@ -53,7 +53,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             return IsRootHide(item);
         }
 
-        public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }
+        public IWidget WidgetToRefresh { get; set; }
         public DataPanel Panel { get; private set; }
         public IEnumerable<SetItem> Selection { get; private set; }
 
@@ -93,8 +93,8 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
                     RootHideCore(item);
             }
 
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
-                var cmd = (Prism.Runtime.AES.Commands.ICommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+            if (WidgetToRefresh != null) {
+                var cmd = (Prism.Runtime.AES.Commands.ICommand)WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();

@@ -29,7 +29,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             this.Tooltip = Resources.WidgetDrills.HideSets_Tooltip;
         }
 
-        public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }
+        public IWidget WidgetToRefresh { get; set; }
         public DataPanel Panel { get; private set; }
         public int Index { get; private set; }
         public Set Item { get; private set; }
@@ -41,8 +41,8 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             // before execution, it may no longer be valid.
             Panel.Insert(Index, Item);
 
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
-                var cmd = (Prism.Runtime.AES.Commands.ICommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+            if (WidgetToRefresh != null) {
+                var cmd = (Prism.Runtime.AES.Commands.ICommand)WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();

@@ -12,7 +12,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 {
 	public class MembersNavigationItem : PrismContextMenuItem
 	{
-		public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }
+		public IWidget WidgetToRefresh { get; set; }
 
 		protected IEnumerable<IMember> SelectedMembers { get; private set; }
 
@@ -32,7 +32,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
 		private IEnumerable<KeyValuePair<Hierarchy, HierarchyItem>> _participatingHierarchies;
 
-		public MembersNavigationItem(SetItem item, IEnumerable<IMember> memberSelection, bool isExpandSupported, IWidget drekdrek)
+		public MembersNavigationItem(SetItem item, IEnumerable<IMember> memberSelection, bool isExpandSupported, IWidget widgetToRefresh)
 			: base(Resources.WidgetDrills.Navigation)
 		{
 			PrismNullArgumentException.VerifyNotNull(item, "item");
@@ -50,7 +50,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 				item.Host.Host.Panels.Where<DataPanel>(p => !p.ID.Equals("BG") &&
 				!(p is MeasuresPanel && ((MeasuresPanel)p).IsReadonly)).SelectMany(p => p.GetDimensions());
 
-			FuckFuckFuckFuckenGridChartImplementationFixProperty = drekdrek;
+			WidgetToRefresh = widgetToRefresh;
 
 			CreateItems();
 		}
@@ -90,11 +90,11 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 				{
 					ei = new ExpandItem(Item, SelectedMembers, dimless.Key, dimless.Value)
 					{
-						FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty,
+						WidgetToRefresh = WidgetToRefresh,
 					};
 					di = new DrillDownItem(Item, SelectedMembers, dimless.Key, dimless.Value)
 					{
-						FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty,
+						WidgetToRefresh = WidgetToRefresh,
 					};
 				}
 			}
@@ -138,11 +138,11 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
 						currExpandToItems.Add(new ExpandToItem(Item, SelectedMembers, kvp.Key, kvp.Value, Tools.GetDrillDownToParents(curr, kvp.Value))
 						{
-							FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty
+							WidgetToRefresh = WidgetToRefresh
 						});
 						currDrillDownToItems.Add(new DrillDownToItem(Item, SelectedMembers, kvp.Key, kvp.Value, Tools.GetDrillDownToParents(curr, kvp.Value))
 						{
-							FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty
+							WidgetToRefresh = WidgetToRefresh
 						});
 					},
 					curr => invalidDrill);
@@ -176,7 +176,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 			if (Item.IsExpanded)
 				dc = new CollapseItem(Item)
 				{
-					FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty
+					WidgetToRefresh = WidgetToRefresh
 				};
 
 			if (CollapseToItem.CanCollapseTo(Item))
@@ -184,7 +184,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 				collapseToParent = new PrismContextMenuItem(Resources.WidgetDrills.CollapseToParent);
 				collapseToParent.Items.Add(new PrismLabelItem(Resources.WidgetDrills.CollapseToParentLbl));
 				collapseToParent.Items.Add(
-					CollapseToItem.CreateItems(Item, FuckFuckFuckFuckenGridChartImplementationFixProperty).Cast<
+					CollapseToItem.CreateItems(Item, WidgetToRefresh).Cast<
 						PrismContextMenuItem>());
 			}
 
@@ -192,12 +192,12 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 			{
 				du = new DrillUpItem(Item)
 				{
-					FuckFuckFuckFuckenGridChartImplementationFixProperty = FuckFuckFuckFuckenGridChartImplementationFixProperty
+					WidgetToRefresh = WidgetToRefresh
 				};
 				drillUpTo = new PrismContextMenuItem(Resources.WidgetDrills.DrillUpTo);
 				drillUpTo.Items.Add(new PrismLabelItem(Resources.WidgetDrills.DrillUpInHierarchy));
 				drillUpTo.Items.Add(
-					DrillUpToItem.CreateItems(Item, FuckFuckFuckFuckenGridChartImplementationFixProperty).Cast<
+					DrillUpToItem.CreateItems(Item, WidgetToRefresh).Cast<
 						PrismContextMenuItem>());
 			}
 

@@ -27,7 +27,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             this.Tooltip = Resources.WidgetDrills.Replace;
         }
 
-        public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }
+        public IWidget WidgetToRefresh { get; set; }
         public DataPanel Panel { get; private set; }
         public SetItem SetItem { get; private set; }
         public Set Item { get; private set; }
@@ -46,8 +46,8 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             Panel.Remove(root);
             Panel.Insert(index, Item);
 
-            if (FuckFuckFuckFuckenGridChartImplementationFixProperty != null) {
-                var cmd = (Prism.Runtime.AES.Commands.ICommand)FuckFuckFuckFuckenGridChartImplementationFixProperty.CreateContextCommand("IntelliApp_RefreshElement");
+            if (WidgetToRefresh != null) {
+                var cmd = (Prism.Runtime.AES.Commands.ICommand)WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();

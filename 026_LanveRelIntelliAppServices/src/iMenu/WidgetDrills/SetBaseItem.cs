@@ -47,7 +47,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
         /// When set, subclasses refresh through this widget's context command instead of refreshing
         /// the panel host.
         /// </summary>
-        public IWidget FuckFuckFuckFuckenGridChartImplementationFixProperty { get; set; }
+        public IWidget WidgetToRefresh { get; set; }
         public Hierarchy Hierarchy { get; internal set; }
         public HierarchyItem HierarchyItem { get; internal set; }
         public SetItem Item { get; private set; }
