@@ -40,7 +40,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             if (WidgetToRefresh != null)
             {
                 Item.DrillDown(Selection, sets, true, false, false);
-                ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+                WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement").Execute();
             }
             else
             {

@@ -35,7 +35,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             if (WidgetToRefresh != null)
             {
                 ((SetItem)Item.Parent).DrillUp(false, true);
-                ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+                WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement").Execute();
             }
             else
             {

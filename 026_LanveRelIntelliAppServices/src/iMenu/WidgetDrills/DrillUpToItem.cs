@@ -72,7 +72,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
 
             // With a widget set, refreshes it through its context command; otherwise refreshes the
             // host.
-            if(WidgetToRefresh != null) ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+            if(WidgetToRefresh != null) WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement").Execute();
             else
                 Item.Host.Host.Refresh();
         }

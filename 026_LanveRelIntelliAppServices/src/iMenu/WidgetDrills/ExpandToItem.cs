@@ -86,7 +86,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills
             // The refresh goes through the hosting element's context command when there is one.
             // Otherwise the host's host is refreshed directly.
             if (WidgetToRefresh != null)
-                ((IContext)WidgetToRefresh).CreateContextCommand("IntelliApp_RefreshElement").Execute();
+                WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement").Execute();
             else
                 Item.Host.Host.Refresh();
         }

@@ -42,7 +42,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             Panel.Insert(Index, Item);
 
             if (WidgetToRefresh != null) {
-                var cmd = (Prism.Runtime.AES.Commands.ICommand)WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
+                var cmd = WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();

@@ -47,7 +47,7 @@ namespace LanveRel.IntelliAppServices.iMenu.WidgetDrills {
             Panel.Insert(index, Item);
 
             if (WidgetToRefresh != null) {
-                var cmd = (Prism.Runtime.AES.Commands.ICommand)WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
+                var cmd = WidgetToRefresh.CreateContextCommand("IntelliApp_RefreshElement");
                 cmd.Execute();
             } else {
                 Panel.Host.Refresh();
