@@ -190,10 +190,10 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
         internal static MergedColumn Create(Column c1, Column c2, XElement attachedData)
         {
             // work with the shorter name
-            Column shorterAssert = ((c1.Name.Length > c2.Name.Length) ? c2 : c1);
+            Column shorterNamed = ((c1.Name.Length > c2.Name.Length) ? c2 : c1);
 
             MergedColumn c = new MergedColumn(c1, c2,
-                MetadataNames.GetValidCloudMetadataName(c1.Cloud, shorterAssert.Name ), attachedData);
+                MetadataNames.GetValidCloudMetadataName(c1.Cloud, shorterNamed.Name ), attachedData);
 
             return c;
         }
@@ -728,15 +728,15 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
         public static bool TryConnectByName(Table table, IEnumerable<Table> tables, bool allowMultiConnections)
         {
-            bool anficonnected = false;
+            bool anyConnected = false;
 
             foreach (Table tt in tables.Where(tt => tt != table /*do not connect to itself*/))
             {
                 // |= rather than || so every other table is tried even after a success.
-                anficonnected |= TryConnectByName(table, tt, allowMultiConnections);
+                anyConnected |= TryConnectByName(table, tt, allowMultiConnections);
             }
 
-            return anficonnected;
+            return anyConnected;
         }
 
         public static bool TryConnectByName(Table t1, Table t2, bool allowMultiConnections)
@@ -746,7 +746,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
             if (t1 == t2) { return false; }
         
-            bool anficonnected = false;
+            bool anyConnected = false;
             Column other;
 
             foreach (Column c in t1.Columns)
@@ -759,7 +759,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                     && !c.ConnectedColumns.Contains(other))
                 {
                     c.Merge(other);
-                    anficonnected = true;
+                    anyConnected = true;
 
                     // Without multi-connections only the first matching column pair is merged per
                     // table pair.
@@ -768,7 +768,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
                 }
             }
 
-            return anficonnected;
+            return anyConnected;
         }
 	}
 }
