@@ -27,16 +27,16 @@ namespace LanveRel.IntelliAppServices.Data.QueryOperations
     {
       // args must be a Tuple of DataPanelItem and IAssignable. Any other type gives a
       // NullReferenceException on the next line.
-      var sotulpe = args as Tuple<DataPanelItem, IAssignable>;
+      var itemAndAssignable = args as Tuple<DataPanelItem, IAssignable>;
 
-      if (sotulpe.Item1 is SetItem)
+      if (itemAndAssignable.Item1 is SetItem)
       {
-        if (data.Panels.EnumerateNonBackgroundItems().OfType<SetItem>().Where(item => item.Key == sotulpe.Item1.Key).Count() > 1)
+        if (data.Panels.EnumerateNonBackgroundItems().OfType<SetItem>().Where(item => item.Key == itemAndAssignable.Item1.Key).Count() > 1)
         {
-          sotulpe.Item2.UniqueID = Guid.NewGuid().ToString();
+          itemAndAssignable.Item2.UniqueID = Guid.NewGuid().ToString();
         }
       }
-      return sotulpe.Item2;
+      return itemAndAssignable.Item2;
     }
 
   }

@@ -182,9 +182,9 @@ namespace LanveRel.IntelliAppServices.Data.Results
         public override bool IntersectWith(SetItem dataItem, IEnumerable<object> data, out IEnumerable<object> intersection, out IEnumerable<object> missing)
         {
             List<object> missO = new List<object>();
-            List<object> intersecteg = new List<object>();
+            List<object> intersecting = new List<object>();
             missing = missO;
-            intersection = intersecteg;
+            intersection = intersecting;
             Dictionary<string, bool> q = new Dictionary<string, bool>();
             foreach (ListRow row in _rows)
             {
@@ -200,7 +200,7 @@ namespace LanveRel.IntelliAppServices.Data.Results
                 }
                 if (isIntersected)
                 {
-                    intersecteg.Add(o);
+                    intersecting.Add(o);
                     continue;
                 }
                 missO.Add(o);

@@ -46,10 +46,10 @@ namespace LanveRel.IntelliAppServices.Data.Time
         public static IMemberExpression CreateFirstExp(IDimension dimension, SimpleTimeFilterMenu.TimeLevels level)
         {
             PrismNullArgumentException.VerifyNotNull(dimension, "dimension");
-            FirstMemberFunction lastMemberTmp = new FirstMemberFunction();
-            lastMemberTmp.Parameters["Dimension Expression"]
+            FirstMemberFunction firstMemberTmp = new FirstMemberFunction();
+            firstMemberTmp.Parameters["Dimension Expression"]
                 .Assign(GetTimeLevel(dimension, level));
-            return lastMemberTmp;
+            return firstMemberTmp;
         }
 
         /// <summary>

@@ -125,10 +125,10 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
             // string label filters
             if (DimensionSettings.IsTextDimension(ualslicer.Dimensionality) && filter.Value.Count == 1)
             {
-                var eqltso = filter.Value[0] as EqualsToOperator;
-                if (eqltso != null)
+                var equalsTo = filter.Value[0] as EqualsToOperator;
+                if (equalsTo != null)
                 {
-                    var strfunc = eqltso.Parameters[0].Value.OfType<IFunction>().FirstOrDefault<IFunction>();
+                    var strfunc = equalsTo.Parameters[0].Value.OfType<IFunction>().FirstOrDefault<IFunction>();
                     if (strfunc != null && FuncTypesToFilter.ContainsKey(strfunc.GetType()))
                         return CreateLabelFilters(context, ualslicer, strfunc, jaqlslicer);
                 }
