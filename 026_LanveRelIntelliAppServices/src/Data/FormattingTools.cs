@@ -88,7 +88,7 @@ namespace LanveRel.IntelliAppServices.Data {
 
 			// Skips unresolvable refs and IDs already collected; the check runs lazily, during the
 			// add loop further down.
-			var filtered = resolvedRefs.Where(resolved => resolved != null && !resolvedMembers.ContainsKey(resolved.UniqueID));//prism#0017296               
+			var filtered = resolvedRefs.Where(resolved => resolved != null && !resolvedMembers.ContainsKey(resolved.UniqueID));
 
 			var resolvableMembers = filtered.OfType<IMember>();
 
@@ -145,7 +145,7 @@ namespace LanveRel.IntelliAppServices.Data {
 
 				// The ContainsKey check also sees members added for earlier items, so the first
 				// item to reference a member owns it.
-				var filtered = resolvedRefs.Where(resolved => resolved != null && !resolvedMembers.ContainsKey(resolved.UniqueID));//prism#0017296               
+				var filtered = resolvedRefs.Where(resolved => resolved != null && !resolvedMembers.ContainsKey(resolved.UniqueID));
 
 				var resolvableMembers = filtered.OfType<IMember>();
 
