@@ -158,8 +158,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
                     result = Resolve(low, high, (float)((value - low.EvaluatedValue) / (high.EvaluatedValue - low.EvaluatedValue)));
             }
 
-            ContinuousFormatEvaluationResult<TValue> res = new ContinuousFormatEvaluationResult<TValue>(result);
-            return res;
+            return new ContinuousFormatEvaluationResult<TValue>(result);
 
         }
 

@@ -83,8 +83,7 @@ namespace LanveRel.InformationSourceManager.DataFormatting
             // A null input becomes an empty list so the constructor never sees null.
             if(formats == null)
                 formats = new List<VisualFormat>(0);
-            DataFormatter ret = new DataFormatter(formats);
-            return ret;
+            return new DataFormatter(formats);
         }
 
         public void Dispose()

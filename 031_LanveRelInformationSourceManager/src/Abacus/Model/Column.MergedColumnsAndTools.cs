@@ -722,8 +722,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
         internal static ViewColumn CreateViewColumn(XElement root, ViewTable t)
         {
-            ViewColumn c = null ;
-            return c;
+            return null;
         }
 
         public static bool TryConnectByName(Table table, IEnumerable<Table> tables, bool allowMultiConnections)
