@@ -97,8 +97,7 @@ namespace LanveRel.IntelliAppServices.Collections
     {
       get
       {
-        var w = table[key] as IWidget;
-        return w;
+        return table[key] as IWidget;
       }
     }
 

@@ -561,9 +561,7 @@ namespace LanveRel.IntelliAppServices.Data.Panels
             if (assignable == null)
                 return false;
 
-            bool ret = this.Remove(assignable.UniqueID);
-
-            return ret;
+            return this.Remove(assignable.UniqueID);
         }
 
         /// <summary>
