@@ -55,7 +55,7 @@ namespace LanveRel.IntelliAppServices.Data
 			{
 				if (!(reader.Value is string))
 				{
-					result=(double)Convert.ToDouble(reader.Value);
+					result=Convert.ToDouble(reader.Value);
 				}
 				else
 				{

@@ -405,7 +405,7 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
             }
             else if (assignable is StaticNumber)
             {
-                o = (double)(double)(StaticNumber)assignable;
+                o = (double)(StaticNumber)assignable;
             }
             else if (assignable is StaticString)
             {
