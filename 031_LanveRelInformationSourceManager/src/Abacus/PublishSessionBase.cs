@@ -62,7 +62,7 @@ namespace LanveRel.InformationSourceManager.Abacus
         /// <summary>
         /// Locker to serialize rend of session and FetchPreparedSessions calls
         /// </summary>
-        private object _locker = (int)5;
+        private object _locker = 5;
         /// <summary>
         /// MinValue marks that the server clock has not been queried yet; the first tick replaces
         /// it with zero or the measured gap, so the query runs only once.
