@@ -361,10 +361,10 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
             // The excluded part is built as a dimension slicer. Push and pop must stay paired
             // around the factory call.
             context.PushExpectedUalType(types.dimension);
-            IAssignable a1 = UalFactory.GetAssignable(exceptslicers, context);
+            IAssignable excluded = UalFactory.GetAssignable(exceptslicers, context);
             context.PopExpectedUalType();
 
-            ualslicer.Parameters["Exception"].Assign(a1);
+            ualslicer.Parameters["Exception"].Assign(excluded);
 
             return ualslicer;
         }
@@ -810,12 +810,12 @@ namespace Prism.Libraries.QuestionComposition.Data.DynamicUal
             context.PushInputSlicer(null);
             // The attribute slicers are built with a null input, because they define scope and not
             // a member subset.
-            IEnumerable<IAssignable> a1 = UalFactory.GetAssignables(ValidateProperty(slicer, context, filtertypes.attributes), context);
+            IEnumerable<IAssignable> attributeScope = UalFactory.GetAssignables(ValidateProperty(slicer, context, filtertypes.attributes), context);
             context.PopInputSlicer();
 
             EqualsToOperator eo = new EqualsToOperator();
             // The filter keeps members that have a value within the attribute scope.
-            eo.Parameters[0].Assign(HasValueFunction.CreateFromMeasuredValue(new MeasuredValue((IMember)null, a1)));
+            eo.Parameters[0].Assign(HasValueFunction.CreateFromMeasuredValue(new MeasuredValue((IMember)null, attributeScope)));
             eo.Parameters[1].Assign((StaticBoolean)true);
             ualslicer.Parameters["FilterCriteria"].Assign(eo);
             context.PopExpectedUalType();
