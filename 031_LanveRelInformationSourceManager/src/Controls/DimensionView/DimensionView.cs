@@ -631,12 +631,12 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 			// = 5. CheckAggregatingMeasures decodes the same bits, so the two must change
 			// together.
 			_currentDimensionSettings.AggregatingMeasures = (AggTypes) (byte) (
-				(((this.chkBoxCount.Checked)			? 1 : 0) | 
-				 ((this.chkBoxDistinctCount.Checked)	? 2 : 0) | 
-				 ((this.chkBoxSum.Checked)				? 4 : 0) | 
-				 ((this.chkBoxAverage.Checked)			? 8 : 0) | 
-				 ((this.chkBoxMin.Checked)				? 16 : 0) |
-				 ((this.chkBoxMax.Checked)				? 32 : 0)));
+				(((this.chkBoxCount.Checked)			? (byte)AggTypes.Count : 0) | 
+				 ((this.chkBoxDistinctCount.Checked)	? (byte)AggTypes.DistinctCount : 0) | 
+				 ((this.chkBoxSum.Checked)				? (byte)AggTypes.Sum : 0) | 
+				 ((this.chkBoxAverage.Checked)			? (byte)AggTypes.Average : 0) | 
+				 ((this.chkBoxMin.Checked)				? (byte)AggTypes.Min : 0) |
+				 ((this.chkBoxMax.Checked)				? (byte)AggTypes.Max : 0)));
 		}
 
 		private void SaveCaptionsGroup()
@@ -695,12 +695,12 @@ namespace LanveRel.InformationSourceManager.Controls.DimensionView
 		{
 			// Reverses the bit layout used in SaveAggregatingMeasures, one mask per check box. For
 			// example, a stored value of 5 checks Count and Sum and clears the others.
-			this.chkBoxCount.Checked			= ((((byte)this._currentDimensionSettings.AggregatingMeasures & 1) == 0) ? false : true);
-			this.chkBoxDistinctCount.Checked	= ((((byte)this._currentDimensionSettings.AggregatingMeasures & 2) == 0) ? false : true);
-			this.chkBoxSum.Checked				= ((((byte)this._currentDimensionSettings.AggregatingMeasures & 4) == 0) ? false : true);
-			this.chkBoxAverage.Checked			= ((((byte)this._currentDimensionSettings.AggregatingMeasures & 8) == 0) ? false : true);
-			this.chkBoxMin.Checked				= ((((byte)this._currentDimensionSettings.AggregatingMeasures & 16) == 0) ? false : true);
-			this.chkBoxMax.Checked				= ((((byte)this._currentDimensionSettings.AggregatingMeasures & 32) == 0) ? false : true);
+			this.chkBoxCount.Checked			= ((((byte)this._currentDimensionSettings.AggregatingMeasures & (byte)AggTypes.Count) == 0) ? false : true);
+			this.chkBoxDistinctCount.Checked	= ((((byte)this._currentDimensionSettings.AggregatingMeasures & (byte)AggTypes.DistinctCount) == 0) ? false : true);
+			this.chkBoxSum.Checked				= ((((byte)this._currentDimensionSettings.AggregatingMeasures & (byte)AggTypes.Sum) == 0) ? false : true);
+			this.chkBoxAverage.Checked			= ((((byte)this._currentDimensionSettings.AggregatingMeasures & (byte)AggTypes.Average) == 0) ? false : true);
+			this.chkBoxMin.Checked				= ((((byte)this._currentDimensionSettings.AggregatingMeasures & (byte)AggTypes.Min) == 0) ? false : true);
+			this.chkBoxMax.Checked				= ((((byte)this._currentDimensionSettings.AggregatingMeasures & (byte)AggTypes.Max) == 0) ? false : true);
 		} // CheckAggregatingMeasures
 
 		private void TextualAggregation()
