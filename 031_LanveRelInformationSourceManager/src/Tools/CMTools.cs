@@ -340,7 +340,7 @@ namespace LanveRel.InformationSourceManager.Tools
 
             // This is a shallow clone, so the copy shares reference-typed state such as the
             // Formula with the original. Only the caption and unique name are replaced below.
-            CalculatedMember duplicated = (CalculatedMember)member.ShallowClone();
+            CalculatedMember duplicated = member.ShallowClone();
 
             // The new title is generated against the captions already cached for the parent
             // dimension. The unique name is then derived from that new caption.

@@ -585,7 +585,7 @@ namespace LanveRel.InformationSourceManager.Tools
 			rankingSlicer.Caption = string.Format(ResourceCaptions.TopRankingBase, count,
 												  input.Caption, by.Caption);
 
-			return (TopRankingSlicer)FilterTools.AssignRankingSlicer(rankingSlicer, input, count, by);
+			return FilterTools.AssignRankingSlicer(rankingSlicer, input, count, by);
 		}
 
 		/// <summary>

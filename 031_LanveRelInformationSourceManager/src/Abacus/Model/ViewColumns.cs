@@ -92,7 +92,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             if (kvp.Value == null)
                 return -1;
 
-            return (int)kvp.Key;
+            return kvp.Key;
         }
         /// <summary>
         /// Null or empty names always give false; other names are compared ignoring case.

@@ -81,7 +81,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             if (kvp.Value == null)
                 return -1;
 
-            return (int)kvp.Key;
+            return kvp.Key;
         }
 
         public ViewTable this[string name]
