@@ -930,7 +930,7 @@ namespace LanveRel.IntelliAppServices.Parameters
                 if (set.Dimensionality == null)
                     continue;
 
-                Set Nset = (Set)set.DeepClone();
+                Set Nset = set.DeepClone();
                 if (Nset.IsGroup)
                     Nset.IsCustomGroup = true;
                 // A missing caption is filled from the slicer's initial title and copied to the

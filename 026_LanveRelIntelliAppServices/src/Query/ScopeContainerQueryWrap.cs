@@ -475,7 +475,7 @@ namespace LanveRel.IntelliAppServices.Query
 
         private static IEnumerable<Set> GetQueryElements(IEnumerable<Set> e)
         {
-            return e.Where(s => IsValidQueryElement(s)).Select(s => (Set)s.DeepClone());
+            return e.Where(s => IsValidQueryElement(s)).Select(s => s.DeepClone());
         }
 
         private static bool IsValidQueryElement(Set s)

@@ -71,7 +71,7 @@ namespace LanveRel.IntelliAppServices.Tools
 			// MemberSlicer is tested before ISlicer, so its emptiness depends only on its first
 			// parameter being assigned, not on IsValid.
 			if (query is MemberSlicer)
-				return !(((MemberSlicer)(query as MemberSlicer)).Parameters[0].IsAssigned);
+				return !((query as MemberSlicer).Parameters[0].IsAssigned);
 
 			if (query is ISlicer)
 				return !((query as ISlicer).IsValid);

@@ -387,11 +387,11 @@ namespace LanveRel.IntelliAppServices.Tools
 			}
 			if (a.Slicer is EmptySlicer)
 			{
-				return (Set)b.DeepClone();
+				return b.DeepClone();
 			}
 			if (b.Slicer is EmptySlicer)
 			{
-				return (Set)a.DeepClone();
+				return a.DeepClone();
 			}
 
 			if(a.IsDimension || b.IsDimension)
@@ -508,7 +508,7 @@ namespace LanveRel.IntelliAppServices.Tools
 
 			if (b.Slicer is EmptySlicer)
 			{
-				return (Set)a.DeepClone();
+				return a.DeepClone();
 			}
 
             
