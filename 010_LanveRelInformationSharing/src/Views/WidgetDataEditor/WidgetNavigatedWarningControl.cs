@@ -14,17 +14,17 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
     public partial class WidgetNavigatedWarningControl : UserControl
     {
         /// <summary>
-        /// Formats the label text with the title of drekCombina, so that argument must not be null
+        /// Formats the label text with the title of widgetToRefresh, so that argument must not be null
         /// even though only w is checked.
         /// </summary>
-        public WidgetNavigatedWarningControl(IWidgetV2 w, IWidget drekCombina) : this()
+        public WidgetNavigatedWarningControl(IWidgetV2 w, IWidget widgetToRefresh) : this()
         {
 
             PrismNullArgumentException.VerifyNotNull(w, "w");
 
             Widget = w;
-            DrekCombina = drekCombina;
-            label1.Text = string.Format(label1.Text, DrekCombina.Title);
+            WidgetToRefresh = widgetToRefresh;
+            label1.Text = string.Format(label1.Text, WidgetToRefresh.Title);
         }
 
         public WidgetNavigatedWarningControl()
@@ -32,7 +32,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             InitializeComponent();
         }
 
-        public IWidget DrekCombina { get; private set; }
+        public IWidget WidgetToRefresh { get; private set; }
         public IWidgetV2 Widget { get; private set; }
 
         private void reset_Click(object sender, EventArgs e)
@@ -42,7 +42,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
 
         /// <summary>
         /// Collapses expanded items and drills up drilled ones on every non-leaf set item in all
-        /// panels, then refreshes only the state of drekCombina.
+        /// panels, then refreshes only the state of widgetToRefresh.
         /// </summary>
         public void ResetWidget()
         {
@@ -66,7 +66,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             }
 
             // Runs only after the loop, so the refresh sees all items already reset.
-            RefreshCommand.ExecuteUpdateStateOnly(DrekCombina);
+            RefreshCommand.ExecuteUpdateStateOnly(WidgetToRefresh);
         }
     }
 }
