@@ -596,7 +596,7 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
 
         internal CloudToDatasourceIdTypes CloudToDatasourceIdTypes { get; private set; }
 
-        internal bool IsDrek { get; private set; }
+        internal bool IdIsName { get; private set; }
 
         public PluginPartRefs PreProcessPluginParts { get; private set; }
         public PluginPartRefs PostProcessPluginParts { get; private set; }
@@ -686,12 +686,12 @@ namespace LanveRel.InformationSourceManager.Abacus.Model
             this._mergedColumnEdges = new CloudMergedColumnEdges(this);
 
             // basic attributes
-            IsDrek = false;
+            IdIsName = false;
             this.ID = root.GetAttString("ID");
             _name = root.GetAttString("Name");
             if (this.ID == _name)
             {
-                IsDrek = true;
+                IdIsName = true;
             }
             this.Version = root.GetAttVersion("Version", new Version(1, 0));
             _description = root.GetAttString("Desc");
