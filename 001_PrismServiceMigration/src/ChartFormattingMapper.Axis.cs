@@ -7,7 +7,6 @@ using Prism.Libraries.QuestionComposition;
 using System.Drawing.Imaging;
 using Prism.Dravovex;
 using System.Dynamic;
-using dyanmicA = dynamic;
 using LanveRel.Visualization;
 using Dundas.Charting.WinControl;
 
@@ -27,7 +26,7 @@ namespace Prism.Service.Migration
         /// </summary>
         private static object ConvertChartAxis(ChartDocument desktopDoc, Axis axis, bool isPrimary, bool forceReverse, bool forceOpposite)
         {
-            dyanmicA a = newd.Activate().axis();
+            dynamic a = newd.Activate().axis();
 
             a.reversed = axis.Reverse;
 
@@ -69,7 +68,7 @@ namespace Prism.Service.Migration
             {
                 a.type = "logarithmic";
             }
-            dyanmicA t = ConvertAxisTitle(axis);
+            dynamic t = ConvertAxisTitle(axis);
 
             // A null title or null labels result leaves the web chart's default in place.
             if (t != null)
@@ -80,7 +79,7 @@ namespace Prism.Service.Migration
             a.lineColor = axis.LineColor.ToWebColorString();
             a.lineWidth = axis.LineWidth;
 
-            dyanmicA labeling = ConvertAxisLabels(desktopDoc, axis);
+            dynamic labeling = ConvertAxisLabels(desktopDoc, axis);
 
             if (labeling != null)
             {
