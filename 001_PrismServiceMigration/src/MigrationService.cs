@@ -126,7 +126,7 @@ namespace Prism.Service.Migration
         webSheet.Title = desktopSheet.Title;
         webSheet.Name = desktopSheet.Name;
 
-        //Temporary fx for Bug#12364: Desktop Migration - not able to open some 7.3.5 migrated snapshots
+        //Temporary fix: Desktop Migration - not able to open some 7.3.5 migrated snapshots
         //we need to avoid duplicated keys (there's a clone of each color entry along the custom definitions (keyed by name)
         webSheet.Theme.CustomDefinitions.Clear();
 
