@@ -28,9 +28,7 @@ namespace Maestro.Server
         /// </summary>
         Control InstatiateMeasure(PivotGridFieldValueTemplateContainer c, obj fieldData)
         {
-            Control retVal = null;
-
-            return retVal;
+            return null;
         }
 
         /// <summary>
