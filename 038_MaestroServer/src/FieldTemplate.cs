@@ -26,7 +26,7 @@ namespace Maestro.Server
         /// <summary>
         /// Always returns null.
         /// </summary>
-        Control InstatiateMeasure(PivotGridFieldValueTemplateContainer c, obj fieldData)
+        Control InstantiateMeasure(PivotGridFieldValueTemplateContainer c, obj fieldData)
         {
             return null;
         }
