@@ -1101,7 +1101,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                 // Static subtotals use solve order 99999999 minus the axis position, so earlier
                 // positions solve later. Every subtotal aggregates the original set, not the
                 // previous union.
-                unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr0.ParentDimension, "[" + unique + "]", 99999999 - positionInAxis, calcMbr0.AggregationType, setExpression));
+                unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr0.ParentDimension, "[" + unique + "]", TranslationHelper.VERY_LARGE_SOLVEORDER - positionInAxis, calcMbr0.AggregationType, setExpression));
                 // The GUID member name is bound to the calculation's caption, so results show the
                 // user's label instead of the generated name.
                 translationInfo.MetadataBinder.BindToMemberCaption(unique, calcMbr0);
@@ -1117,7 +1117,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                 string unique = System.Guid.NewGuid().ToString();
                 IElement unionElement = MDXElementFactory.CreateElement("Union");
                 unionElement.Parameters[0].Value = result;
-                unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr.ParentDimension, "[" + unique + "]", 99999999 - positionInAxis, calcMbr.AggregationType, setExpression));               
+                unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr.ParentDimension, "[" + unique + "]", TranslationHelper.VERY_LARGE_SOLVEORDER - positionInAxis, calcMbr.AggregationType, setExpression));               
                 translationInfo.MetadataBinder.BindToMemberCaption(unique, calcMbr);
                 
                 result = unionElement;
@@ -1153,7 +1153,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                 unionElement.Parameters[0].Value = setExpression;
                 // Dynamic subtotals add the axis position, the opposite of the static case, so
                 // later positions solve later.
-                unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr.ParentDimension, "[" + unique + "]", 99999999 + positionInAxis, calcMbr.AggregationType, setExpression));
+                unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr.ParentDimension, "[" + unique + "]", TranslationHelper.VERY_LARGE_SOLVEORDER + positionInAxis, calcMbr.AggregationType, setExpression));
 
 
                 translationInfo.MetadataBinder.BindToMemberCaption(unique, calcMbr);
@@ -1171,7 +1171,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
                     string unique = System.Guid.NewGuid().ToString();
                     IElement unionElement = MDXElementFactory.CreateElement("Union");
                     unionElement.Parameters[0].Value = result;
-                    unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr.ParentDimension, "[" + unique + "]", 99999999 + positionInAxis, calcMbr.AggregationType, setExpression));
+                    unionElement.Parameters[1].Value = TranslationHelper.CreateSetFromMember(Aggregate(calcMbr.ParentDimension, "[" + unique + "]", TranslationHelper.VERY_LARGE_SOLVEORDER + positionInAxis, calcMbr.AggregationType, setExpression));
 
                     translationInfo.MetadataBinder.BindToMemberCaption(unique, calcMbr);
 

@@ -270,7 +270,7 @@ namespace Prism.Runtime.UAS.Providers.MultiDimensional.Mdx2.Translation
 
                 // The very high solve order lets the virtual member evaluate after the other
                 // calculated members.
-                calculatedMemberTranslationResult.Tags["SolveOrder"].Value = ", SOLVEORDER =" + 99999999.ToString();
+                calculatedMemberTranslationResult.Tags["SolveOrder"].Value = ", SOLVEORDER =" + TranslationHelper.VERY_LARGE_SOLVEORDER.ToString();
                 tInfo.MdxCalculatedMembers.Add(calculatedMemberTranslationResult);
             }
             // 
