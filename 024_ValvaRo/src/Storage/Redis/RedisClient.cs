@@ -158,8 +158,8 @@ namespace ValvaRo.Storage.Redis
 				throw new ArgumentNullException("key");
 			if (value == null)
 				throw new ArgumentNullException("value");
-			// The limit is 1073741824 bytes (2^30), the same value as RedisConstants.GB.
-			if (value.Length > 1073741824)
+			// The limit is RedisConstants.GB, 1073741824 bytes (2^30).
+			if (value.Length > RedisConstants.GB)
 				throw new ArgumentException("value exceeds 1G", "value");
 
 			return _s.SendCommandExpectBinary(RedisCommands.GETSET, key, value);
@@ -371,7 +371,7 @@ namespace ValvaRo.Storage.Redis
 				throw new ArgumentNullException("value");
 
 			// Here Length counts UTF-16 chars, not the UTF-8 bytes that are actually sent.
-			if (value.Length > 1073741824)
+			if (value.Length > RedisConstants.GB)
 				throw new ArgumentException("value exceeds 1G", "value");
 
 			Set(RedisSocket.Encode(key), RedisSocket.Encode(value), ttlsec);
@@ -390,7 +390,7 @@ namespace ValvaRo.Storage.Redis
 			if (value == null)
 				throw new ArgumentNullException("value");
 
-			if (value.Length > 1073741824)
+			if (value.Length > RedisConstants.GB)
 				throw new ArgumentException("value exceeds 1G", "value");
 
 			_s.SendCommandExpectSuccess(RedisCommands.SET, key, value);
@@ -410,7 +410,7 @@ namespace ValvaRo.Storage.Redis
 			if (value == null)
 				throw new ArgumentNullException("value");
 
-			if (value.Length > 1073741824)
+			if (value.Length > RedisConstants.GB)
 				throw new ArgumentException("value exceeds 1G", "value");
 
 			_s.SendCommandExpectSuccess(RedisCommands.SETNX, key, value);
@@ -429,7 +429,7 @@ namespace ValvaRo.Storage.Redis
 			if (value == null)
 				throw new ArgumentNullException("value");
 
-			if (value.Length > 1073741824)
+			if (value.Length > RedisConstants.GB)
 				throw new ArgumentException("value exceeds 1G", "value");
 
 			// SETEX rejects a zero or negative time, so a ttlsec below 1 stores the value with no
