@@ -26,7 +26,7 @@ namespace ValvaRo.Storage.Redis
             PrismNullArgumentException.VerifyNotNullOrEmpty(hostAddress, "hostAddress");
             // The client is created here with a fixed address and port, so it exists from
             // construction onward.
-            _client = new RedisClient("127.0.0.1",6379);
+            _client = new RedisClient("127.0.0.1",RedisClient.DefaultPort);
             _hostAddress = hostAddress;
             _dbid = dbid;
         }
