@@ -25,8 +25,8 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 
         public void Update(IUserModel u)
         {
-            var u2 = (ORMUserModel)u;
-            var user = RepositoryBase<MaestroObjectContextManager>.UserRepository.Find(Int32.Parse(u2.id));
+            var ormUser = (ORMUserModel)u;
+            var user = RepositoryBase<MaestroObjectContextManager>.UserRepository.Find(Int32.Parse(ormUser.id));
             if (user == null)
             {
                 throw UserNotFoundException.GenerateDefault();
@@ -36,7 +36,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
 
             dynamic xt = user.comment.JsonToDynamic();
 
-            dynamic utmProfile = u2.DynamicModel;
+            dynamic utmProfile = ormUser.DynamicModel;
             foreach (var module in utmProfile.GetMemberNames())
             {
                 if (module == "rules")
@@ -74,42 +74,42 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 else if (module == "ext")
                 {
                     var extModule = utmProfile[module];
-                    foreach (var extProporty in extModule.GetMemberNames())
+                    foreach (var extProperty in extModule.GetMemberNames())
                     {
-                        if (extProporty == "active")
+                        if (extProperty == "active")
                         {
-                            xt["IsActive"] = extModule[extProporty];
+                            xt["IsActive"] = extModule[extProperty];
                         }
-                        else if (extProporty == "accountactivationdigest")
+                        else if (extProperty == "accountactivationdigest")
                         {
-                            xt["AccountActivationDigest"] = extModule[extProporty];
+                            xt["AccountActivationDigest"] = extModule[extProperty];
                         }
-                        else if (extProporty == "passwordrecoverydigest")
+                        else if (extProperty == "passwordrecoverydigest")
                         {
-                            xt["PasswordRecoveryDigest"] = extModule[extProporty];
+                            xt["PasswordRecoveryDigest"] = extModule[extProperty];
                         }
-                        else if (extProporty == "jobtitle")
+                        else if (extProperty == "jobtitle")
                         {
-                            xt["JobTitle"] = extModule[extProporty];
+                            xt["JobTitle"] = extModule[extProperty];
                         }
-                        else if (extProporty == "gender")
+                        else if (extProperty == "gender")
                         {
-                            xt["Gender"] = extModule[extProporty];
+                            xt["Gender"] = extModule[extProperty];
                         }
-                        else if (extProporty == "department")
+                        else if (extProperty == "department")
                         {
-                            xt["Department"] = extModule[extProporty];
+                            xt["Department"] = extModule[extProperty];
                         }
                         else
                         {
-                            xt[extProporty] = extModule[extProporty];
+                            xt[extProperty] = extModule[extProperty];
                         }
                     }
                 }
             }
 
-            if (u2["loginattempts"] != null)
-                dobject.Set(xt, "loginattempts", u2["loginattempts"]);
+            if (ormUser["loginattempts"] != null)
+                dobject.Set(xt, "loginattempts", ormUser["loginattempts"]);
 
             string email = dobject.GetString(utmProfile, "email");
             string first_name = dobject.GetString(utmProfile, "firstname");
@@ -141,7 +141,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 else if (!authDetails.password.IsNullOrEmpty() && !token.IsNullOrEmpty())
                 {
                     string c_password_hash = MD5.Hash(authDetails.password + token);
-                    if ((InManagementMode != true || (InManagementMode == true && Session.CurrentUser.UserID == u2.id)) && c_password_hash != c_password)
+                    if ((InManagementMode != true || (InManagementMode == true && Session.CurrentUser.UserID == ormUser.id)) && c_password_hash != c_password)
                     {
                         throw PasswordInvalidException.GenerateDefaultInvalidCurrent();
                     }
