@@ -30,8 +30,7 @@ namespace Prism.Runtime.UAS.AbstractLanguage
 		
 		public object Clone()
 		{
-			ElementValidation oNewValidation = new ElementValidation(valid);
-			return oNewValidation;
+			return new ElementValidation(valid);
 		}
 
 		#endregion
