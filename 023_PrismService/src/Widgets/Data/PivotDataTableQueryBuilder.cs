@@ -94,7 +94,7 @@ namespace Prism.Service.Widgets.Data
 							   select item ).FirstOrDefault();
 			if ( sortedItem == null ) return;
 
-			// Rule 2a: Case 49422
+			// Rule 2a
 			// Don't keep group when it's a multiple dimension level item
 			if ( sortedItem.Host.Count > 1 && sortedItem.SortInfo.IsKeepingGroups )
 				return;
@@ -185,7 +185,7 @@ namespace Prism.Service.Widgets.Data
 		/// </summary>
 		protected override void AppendSlicerToForegroundCore( IIntelliQuery iquery, SetItem item, ISlicer preProcessedSlicer, QuerySectionCollection affectedSection )
 		{
-			// Case 50034: exceptions were being throws by ResolvingVisitor when the resolvedSlicer
+			// Exceptions were being thrown by ResolvingVisitor when the resolvedSlicer
 			// was empty
 			if (item.Set.Slicer is EmptySlicer)
 				return;
@@ -243,7 +243,7 @@ namespace Prism.Service.Widgets.Data
 			baseQ.ReturnTimeLevelColumns = false;
 			baseQ.QueryReaderType = QueryReaderType.DataReader;
 
-			// Try to find a row field that is sorted and apply Query.SQLSort. [#11373]
+			// Try to find a row field that is sorted and apply Query.SQLSort.
 			TryApplyRowFieldSort( baseQ, Host.Panels.Get<RowsPanel>(), Host.Panels.Get<ColumnsPanel>(), q );
 
 			return baseQ;
