@@ -274,16 +274,16 @@ namespace Prism.Shell.Commands.Psm
                 // underscore comes before the single name, and the raw names come last.
                 List<Tuple<string, string>> l = new List<Tuple<string, string>>();
 
-                string nnn = StringTools.GetPhysicalName(New);
-                string nnN = StringTools.GetPhysicalName(New.ToUpper());
-                string ppp = StringTools.GetPhysicalName(Prev);
-                string ppP = StringTools.GetPhysicalName(Prev.ToUpper());
+                string newPhysical = StringTools.GetPhysicalName(New);
+                string newPhysicalUpper = StringTools.GetPhysicalName(New.ToUpper());
+                string prevPhysical = StringTools.GetPhysicalName(Prev);
+                string prevPhysicalUpper = StringTools.GetPhysicalName(Prev.ToUpper());
 
-                l.Add(new Tuple<string, string>(ppp + "_" + ppp, nnn + "_" + nnn));
-                l.Add(new Tuple<string, string>(ppP + "_" + ppP, nnN + "_" + nnN));
+                l.Add(new Tuple<string, string>(prevPhysical + "_" + prevPhysical, newPhysical + "_" + newPhysical));
+                l.Add(new Tuple<string, string>(prevPhysicalUpper + "_" + prevPhysicalUpper, newPhysicalUpper + "_" + newPhysicalUpper));
 
-                l.Add(new Tuple<string, string>(ppp, nnn));
-                l.Add(new Tuple<string, string>(ppP, nnN));
+                l.Add(new Tuple<string, string>(prevPhysical, newPhysical));
+                l.Add(new Tuple<string, string>(prevPhysicalUpper, newPhysicalUpper));
 
                 l.Add(new Tuple<string, string>(Prev, New));
 
