@@ -282,7 +282,7 @@ namespace Prism.Service.Widgets.Data
 		protected override IQuery BuildNextQueryCore(IIntelliQuery q)
 		{
 			// Streaming reader so SetResultCore can pull rows one at a time into the table.
-			var qz = new Query(Host.Datasource.DataSource)
+			var ualQuery = new Query(Host.Datasource.DataSource)
 						 {
 							 ReturnTimeLevelColumns = false,
 							 IsFilteringMeasures = false,
@@ -292,8 +292,8 @@ namespace Prism.Service.Widgets.Data
 			// ApplyPanels, which adds columns to its result.
 			var session = new Session(new DataTableResult(Host, new DataTable(((IDocument)Host.Host).DID)));
 			q.Session = session;
-			ApplyPanels(session, q, qz);
-			return qz;
+			ApplyPanels(session, q, ualQuery);
+			return ualQuery;
 		}
 
 		/// <summary>
