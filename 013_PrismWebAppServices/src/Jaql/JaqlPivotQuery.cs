@@ -145,12 +145,12 @@ namespace Prism.Web.AppServices.Jaql
         ///<param name="columnmap">Headers reordering map</param>
         void WriteHeaders(IResultWriter writer, Dictionary<int, int> columnmap)
         {
-            var lst = Rows  != null ? Rows : Enumerable.Empty<JaqlQueryElementBase>();
-            var l2 = Columns != null ? Columns : Enumerable.Empty<JaqlQueryElementBase>();
-            var l3 = Measures != null ? Measures : Enumerable.Empty<JaqlQueryElementBase>();
+            var rows = Rows  != null ? Rows : Enumerable.Empty<JaqlQueryElementBase>();
+            var columns = Columns != null ? Columns : Enumerable.Empty<JaqlQueryElementBase>();
+            var measures = Measures != null ? Measures : Enumerable.Empty<JaqlQueryElementBase>();
             // Union drops duplicate element instances, so the header count can shrink if the same
             // element appears in two lists.
-            var headers = lst.Union(l2).Union(l3).Select(item => item.Assignable.GetCaption()).ToArray();
+            var headers = rows.Union(columns).Union(measures).Select(item => item.Assignable.GetCaption()).ToArray();
             var rheaders = ReorderColumns(headers, new object[headers.Length], columnmap).Cast<string>();
             writer.WriteHeaders(rheaders);
         }
