@@ -636,23 +636,23 @@ namespace Prism.Service.Widgets.Data
             DataTableValue dtObj = (DataTableValue)obj;
 
             // Null and DBNull are treated as equal and sort before every other value.
-            bool ndv = this.Value == null || this.Value == DBNull.Value;
-            bool adv = dtObj.Value == null || dtObj.Value == DBNull.Value;
+            bool thisIsNull = this.Value == null || this.Value == DBNull.Value;
+            bool otherIsNull = dtObj.Value == null || dtObj.Value == DBNull.Value;
 
-            if (ndv)
+            if (thisIsNull)
             {
-                if (adv)
+                if (otherIsNull)
                 {
                     return 0;
                 }
             }
 
-            if (ndv)
+            if (thisIsNull)
             {
                 return -1;
             }
 
-            if (adv)
+            if (otherIsNull)
             {
                 return 1;
             }
