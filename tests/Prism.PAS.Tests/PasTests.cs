@@ -34,6 +34,19 @@ namespace Prism.PAS.Tests
         }
 
         [Fact]
+        public void LdapSettingsCollection_KeysSettingsByServerName()
+        {
+            var settings = new LdapSettingsCollection();
+            settings.Add(new LdapSettings { ServerName = "ldap1" });
+            settings.Add(new LdapSettings { ServerName = "ldap2" });
+            Assert.Equal("ldap2", settings["ldap2"].ServerName);
+
+            settings.Remove("ldap1");
+            Assert.Equal(1, settings.Count);
+            Assert.Null(settings["ldap1"]);
+        }
+
+        [Fact]
         public void LocalProvider_AcceptsStoredPasswordAndRefusesWrongOne()
         {
             // Stored as UserManager.CreateUser stores it.

@@ -44,10 +44,10 @@ namespace Prism.PAS.Configuration
         /// Gets the element key.
         /// </summary>
         /// <param name="element">The element.</param>
-        /// <returns>Always null.</returns>
+        /// <returns>The element's server name.</returns>
         protected override object GetElementKey(ConfigurationElement element)
         {
-            return null;
+            return ((LdapSettings)element).ServerName;
         }
 
         /// <summary>
