@@ -174,6 +174,18 @@ namespace LanveRel.Abacus.UI.Tests
             }
         }
 
+        // Job: build a cube - the process info made for the cube names that cube.
+        [Fact]
+        public void ProcessInfoMadeForACubeNamesThatCube()
+        {
+            var cloud = AbacusEnvironment.CreateOfflineCloud(ManagerApp.NewEnvironment());
+            cloud.Cloud.Name = "Sales";
+
+            var info = new CloudProcessInfo(cloud, RenneTia.Shared.Types.ProcessType.FullUpdateExisting, false).GetAbacusProcessInfo();
+
+            Assert.Equal("Sales", info.CloudName);
+        }
+
         // Job: list a server's cubes - a server that cannot be reached fails the fetch, and the
         // server is not left busy.
         [Fact]

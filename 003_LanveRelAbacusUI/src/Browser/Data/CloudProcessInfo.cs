@@ -56,8 +56,7 @@ namespace LanveRel.Abacus.UI.Browser.Data
             // the cloud afterwards.
             PrismNullArgumentException.VerifyNotNull(cloud, "cloud");
             PrismNullArgumentException.VerifyNotNull(cloud.Environment, "cloud.Environment");
-            // Cloud itself is not stored by this constructor, so GetAbacusProcessInfo() needs
-            // Cloud set separately or use of the overload taking a cloud.
+            Cloud = cloud;
             Environment = cloud.Environment;
             ProcessType = processType;
             ShowPreProcessWindow = showPreProcessWindow;
