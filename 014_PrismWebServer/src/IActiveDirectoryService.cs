@@ -10,8 +10,8 @@ namespace Prism.Web.Server
     [ServiceContract]
     public interface IActiveDirectoryService
     {
-        [OperationContract, WebGet(UriTemplate = "/getchildren?f={folder}&t={type}&h={host}&d={domain}&u={user}&p={password}", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("Get the children of certain folder")]
-        System.IO.Stream GetFolderChildren(string folder, string type, string host, string domain, string user, string password);
+        [OperationContract, WebInvoke(Method = "POST", UriTemplate = "/getchildren?f={folder}&t={type}&h={host}&d={domain}", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("Get the children of certain folder; the body carries the user and password")]
+        System.IO.Stream GetFolderChildren(string folder, string type, string host, string domain, System.IO.Stream credentials);
 
         [OperationContract, WebInvoke(Method = "POST", UriTemplate = "/setsettings", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("set the active directory configuration")]
         void SetActiveDirectorySettings(System.IO.Stream input);
