@@ -16,8 +16,8 @@ namespace Prism.Web.Server
         [OperationContract, WebInvoke(Method = "POST", UriTemplate = "/setsettings", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("set the active directory configuration")]
         void SetActiveDirectorySettings(System.IO.Stream input);
 
-        [OperationContract, WebGet(UriTemplate = "/getsettings?h={host}&d={domain}&u={user}&p={password}", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("load the active directory configuration from config")]
-        System.IO.Stream GetActiveDirectorySettings(string host, string domain, string user, string password);
+        [OperationContract, WebInvoke(Method = "POST", UriTemplate = "/getsettings?h={host}&d={domain}", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("load the active directory configuration from config; the body carries the user and password")]
+        System.IO.Stream GetActiveDirectorySettings(string host, string domain, System.IO.Stream credentials);
 
         [OperationContract, WebGet(UriTemplate = "/reset", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare), Description("reset the active directory configuration")]
         void ResetDirectorySettings();
