@@ -392,6 +392,12 @@ namespace Prism.Web.Server
                 return;
             }
  
+            if (!ValidateLinkToken(dobject.GetString(args, "token"), user))
+            {
+                Return(HttpStatusCode.Unauthorized);
+                return;
+            }
+ 
             var data = newd.Activate().data();
             data.ext = newd.Activate().ext();
             data.ext.active = true;
@@ -407,6 +413,26 @@ namespace Prism.Web.Server
                 Session.ActiveSession.End(System.Web.HttpContext.Current);
                 Session.ActiveSession.Start(System.Web.HttpContext.Current, user.username, user.id, true);
                 Return(HttpStatusCode.OK);
+            }
+        }
+ 
+        /// <summary>
+        /// The token of the activation or recovery link (as the link or the form's address carries it,
+        /// '*' standing for '/') is valid when it names the user's e-mail, has not expired, and the user's
+        /// activation (inactive account) or recovery digest is still pending for that e-mail.
+        /// </summary>
+        private static bool ValidateLinkToken(string token, IUserModel user)
+        {
+            try
+            {
+                string[] parts = Symmetric.DecryptData(token.Replace('*', '/')).Split('|');
+                string digest = user.Get<string>(user.active == false ? "accountactivationdigest" : "passwordrecoverydigest");
+                return parts.Length == 2 && parts[1] == user.email && long.Parse(parts[0]) >= DateTime.Now.Ticks
+                    && !String.IsNullOrEmpty(digest) && Symmetric.DecryptData(digest) == user.email;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
  
