@@ -11,6 +11,7 @@ using System.Windows.Input;
 using System.Xml.Linq;
 using LanveRel.InformationSourceManager.DataFormatting;
 using LanveRel.InformationSourceManager.Expressions.Syntax;
+using Prism.Applications.Desktop.Common.AppWindow.Menus;
 using Prism.Applications.Desktop.Common.Commands;
 using Prism.Applications.Desktop.Common.Execution;
 using Prism.Applications.Desktop.Common.Models.Publish;
@@ -66,6 +67,20 @@ namespace Prism.Applications.Desktop.Common.Tests
                 AlignJobTests.NewSheet(out env);
                 using (var pane = new Prism.Applications.Desktop.Common.AppWindow.FormulaPane(env, new System.Windows.Forms.Splitter()))
                     Assert.False(pane.Visible);
+            });
+        }
+
+        // Dashboard window start: the zoom and page items of its bars take their keyboard shortcuts.
+        [Fact]
+        public void WindowItemsGetTheirKeyboardShortcuts()
+        {
+            AlignJobTests.Run(() =>
+            {
+                Prism.Runtime.AES.Host.Environment env;
+                AlignJobTests.NewSheet(out env);
+                var shortcuts = ((PrismDocumentControl)env.GetEnvironmentWindow()).DNBManager.AutoDispatchShortcuts;
+                Assert.True(shortcuts.Contains(MenuTranslator.K_ZoomIn1));
+                Assert.True(shortcuts.Contains(MenuTranslator.K_Page_MoveNext));
             });
         }
     }

@@ -543,6 +543,13 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
             {
                 CreateMenuHandlers_Internal(bar.Items[t]);
             }
+
+            // The windows walk their context menu bar last, so by then every item is mapped.
+            if (bar == _contextMenuBar)
+            {
+                this.InitTools();
+                this.InitKeyboardSupport(_dnbmanager);
+            }
         }
 
         public BaseItem GetFirstItem(string key)
@@ -1502,8 +1509,8 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
         #region Constructor / Destructor
 
         /// <summary>
-        /// Order matters: handlers and shortcuts look items up by key, so the item map must be
-        /// filled before InitTools and InitKeyboardSupport run.
+        /// Order matters: handlers and shortcuts look items up by key, so InitTools and
+        /// InitKeyboardSupport run from CreateHandlers, once the bars have filled the item map.
         /// </summary>
         internal MenuTranslator(IDNBHostEnvironmentWindow parent)
         {
@@ -1533,8 +1540,6 @@ namespace Prism.Applications.Desktop.Common.AppWindow.Menus
             this.RegisterDNBManagerEvents(parent.DNBManager);
             this.RegisterCommandManagerEvents(_env.CommandManager);
             this.CreateCustomHandlers(_env.CommandManager);
-            this.InitTools();
-            this.InitKeyboardSupport(parent.DNBManager);
         }
 
         #endregion
