@@ -89,7 +89,8 @@ namespace Prism.Applications.Desktop.Common.Views.DataFormatting.VisualFormat.Co
 			var txtValue = sender as TextBox;
 			// PropertyChanged pushes and validates every keystroke, not only on focus loss.
 			var b = new Binding("Value") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged };
-			b.ValidationRules.Add(ValueValidator);
+			if (ValueValidator != null)
+				b.ValidationRules.Add(ValueValidator);
 			txtValue.SetBinding(TextBox.TextProperty, b);
 		}
 
