@@ -356,6 +356,18 @@ namespace Prism.Runtime.AES.Tests
             Assert.IsType<ScheduleIntervals>(read.ScheduleInfo);
         }
 
+        // An interval of whole days keeps its days when stored and read back.
+        [Fact]
+        public void Interval_schedule_keeps_its_days_when_read_back()
+        {
+            XElement stored = new CountingAction(new ScheduleIntervals(2, 1, 0, 0)).GetXml();
+            var read = new CountingAction(new ScheduleIntervals(0, 0, 0, 1));
+            read.LoadXml(stored);
+
+            DateTime last = new DateTime(2024, 1, 1, 10, 0, 0);
+            Assert.Equal(new DateTime(2024, 1, 3, 11, 0, 0), read.ScheduleInfo.NextExecution(last));
+        }
+
         [Fact]
         public void Prerequisites_stop_at_the_first_failure()
         {

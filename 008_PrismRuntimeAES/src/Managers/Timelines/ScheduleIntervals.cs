@@ -9,13 +9,14 @@ namespace Prism.Runtime.AES.Managers.Timelines
     /// </summary>
     public class ScheduleIntervals : ScheduleInfoBase
     {
+        protected const string _xmlScheduledDays = "ScheduledDays";
         protected const string _xmlScheduledHour = "ScheduledHour";
         protected const string _xmlScheduledMinute = "ScheduledMinute";
         protected const string _xmlScheduledSecond = "ScheduledSecond";
 
         /// <summary>
-        /// Days is written and read by neither WriteScheduleInfo nor ReadScheduleInfo, so after a
-        /// save and reload it keeps the value set at construction.
+        /// A schedule saved without the days attribute keeps the value set at construction when
+        /// read.
         /// </summary>
         private int _days = 0;
         private int _hour = 0;
@@ -55,6 +56,10 @@ namespace Prism.Runtime.AES.Managers.Timelines
 
         public override void ReadScheduleInfo(System.Xml.XmlReader reader)
         {
+            if (reader.MoveToAttribute(_xmlScheduledDays))
+            {
+                _days = Int32.Parse(reader.Value);
+            }
 
             if (!reader.MoveToAttribute(_xmlScheduledHour))
             {
@@ -83,6 +88,7 @@ namespace Prism.Runtime.AES.Managers.Timelines
         {
             writer.WriteAttributeString(_xmlScheduleInfoType, ScheduleTypes.INTERVALS.ToString());
 
+            writer.WriteAttributeString(_xmlScheduledDays, _days.ToString());
             writer.WriteAttributeString(_xmlScheduledHour, _hour.ToString());
             writer.WriteAttributeString(_xmlScheduledMinute, _minute.ToString());
             writer.WriteAttributeString(_xmlScheduledSecond, _second.ToString());
