@@ -19,14 +19,13 @@ namespace Prism.Runtime.AES.Views {
 	public class FloatingWpfView : System.Windows.Controls.UserControl, IFloatingView {
 		#region DEPENDENCIES
 		/// <summary>
-		/// SubTitle shares the title change handler, so setting SubTitle also overwrites the window
-		/// title.
+		/// SubTitle leaves the window title alone; a host frame reads it when the view is hosted.
 		/// </summary>
 		public static readonly DependencyProperty SubTitleProperty = DependencyProperty.Register(
 			"SubTitle",
 			typeof(string),
 			typeof(FloatingWpfView),
-			new FrameworkPropertyMetadata(string.Empty, TitleChangedHandler, DefaultCoherceStringHandler));
+			new FrameworkPropertyMetadata(string.Empty, null, DefaultCoherceStringHandler));
 		public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
 			"Title",
 			typeof(string), 
