@@ -709,7 +709,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                     if (oNewDragItems[i] is ISlicer)
                     {
                         ISlicer test = oNewDragItems[i] as ISlicer;
-                        if (test.Caption.Equals(cMemberSlicerCaption))
+                        if (cMemberSlicerCaption.Equals(test.Caption))
                         {
                             test.Caption = null;
                         }
@@ -794,7 +794,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                     s.Dimensionality != _host.Dimensionality &&
                     s.Dimensionality.DimensionType != DimensionTypes.Measure)
                 {
-                    if(s.Caption == null)
+                    if(s.Caption == null && s is MemberSlicer)
                     {
                         s.Caption = cMemberSlicerCaption;
                     }
@@ -812,7 +812,7 @@ namespace LanveRel.InformationSharing.CanvasViews.QuestionComposition.Elements
                         ss[i].Dimensionality != _host.Dimensionality &&
                         ss[i].Dimensionality.DimensionType != DimensionTypes.Measure)
                     {
-                        if (ss[i].Caption == null)
+                        if (ss[i].Caption == null && ss[i] is MemberSlicer)
                         {
                             ss[i].Caption = cMemberSlicerCaption;
                         }
