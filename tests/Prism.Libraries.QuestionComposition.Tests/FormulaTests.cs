@@ -2,7 +2,9 @@ using System.Globalization;
 using System.Threading;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
+using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Management;
+using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Parsing.Calculations;
 using Prism.Libraries.QuestionComposition.Serialization;
 using Prism.Libraries.QuestionComposition.UalClient;
@@ -61,6 +63,23 @@ namespace Prism.Libraries.QuestionComposition.Tests
         public void NegativeFractionKeepsItsFraction()
         {
             Assert.Equal(-2.5, (double)(StaticNumber)BuildRoot("-2.5"));
+        }
+
+        [Fact]
+        public void LatestMonthBuildsOnTheMonthLevel()
+        {
+            var def = new MetaDataDefinition("Calendar", "sales", DatabaseManager.PROVIDER_SQLITE, "db", "sales", null);
+            MetaDataDimension time = def.CreateDimension("time", "Time", DimensionTypes.Time);
+            time.CreateLevel("year", "Year", LevelTypes.Time_Years);
+            time.CreateLevel("month", "Month", LevelTypes.Time_Months);
+            def.CreateDimension("Measures", "Measures", DimensionTypes.Measure)
+                .CreateLevel("Measures", "Measures", LevelTypes.Measures_Level).CreateMeasure("amount", "Amount", AggregationTypes.Sum);
+            var source = new DataSource(TranslationTests.SalesQuestion().DataSource.ParentConnection, def);
+            var tree = new CalcParseTree(source);
+            tree.BoundObjectDefinitions.Add("Time", source.FindVisibleDimensionByBaseColumn("time"));
+            tree.FormulaString.Insert(0, "LatestMonth([Time])");
+
+            Assert.NotNull(tree.Build());
         }
 
         [Fact]

@@ -39,9 +39,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
                 return new AssemblyResult(node, BuildMessage.NotTheRightTimeLevelType(dimension2.Caption, "Quarters"));
             }
             LastMemberFunction lastMemberFunction = new LastMemberFunction();
-            // The rewrite depends on the parameter name "Level Expression" matching what
+            // The rewrite depends on the parameter name "Dimension Expression" matching what
             // LastMemberFunction registers.
-            lastMemberFunction.Parameters["Level Expression"].Assign(new IAssignable[] { dimension2.QuarterLevel });
+            lastMemberFunction.Parameters["Dimension Expression"].Assign(new IAssignable[] { dimension2.QuarterLevel });
             return new AssemblyResult(lastMemberFunction);
         }
 

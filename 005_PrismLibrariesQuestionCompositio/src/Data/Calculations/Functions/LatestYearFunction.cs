@@ -44,9 +44,9 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
                     return new AssemblyResult(node, BuildMessage.NotTheRightTimeLevelType(((IMetadataElement) yearDimension).Caption, "Years"));
                 }
                 LastMemberFunction result = new LastMemberFunction();
-                // The rewrite depends on the parameter name "Level Expression" matching what
+                // The rewrite depends on the parameter name "Dimension Expression" matching what
                 // LastMemberFunction registers.
-                result.Parameters["Level Expression"].Assign(new IAssignable[] { yearDimension.YearLevel });
+                result.Parameters["Dimension Expression"].Assign(new IAssignable[] { yearDimension.YearLevel });
                 return new AssemblyResult(result);
             }
             return result2;
