@@ -3,6 +3,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations.Functions;
 using Prism.Libraries.QuestionComposition.Data.Expressions;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
+using Prism.Libraries.QuestionComposition.Data.Parameterization.Variables;
 using Xunit;
 
 namespace Prism.Libraries.QuestionComposition.Tests
@@ -34,6 +35,15 @@ namespace Prism.Libraries.QuestionComposition.Tests
         {
             var plus = new PlusOperator();
             Assert.Throws<ArgumentNullException>(() => plus.Parameters["Operator Left"].Assign((IAssignable[])null));
+        }
+
+        [Fact]
+        public void ClonedLevelVariableKeepsItsDimension()
+        {
+            IDimension region = TranslationTests.SalesQuestion().Rows[0].Slicers[0].Dimensionality;
+            var clone = (MemberVariable)new MemberVariable(region.LastLevel).DeepClone();
+
+            Assert.Same(region, clone.Dimensionality);
         }
 
         [Fact]

@@ -309,8 +309,8 @@ namespace Prism.Libraries.QuestionComposition.Data.Parameterization.Variables
             //create a new instance
             return new MemberVariable(oValueCopy, oCaption, oDescription)
             {
-                Level = oLevelCopy,
                 Dimensionality = oDimensionalityCopy,
+                Level = oLevelCopy,
                 DefaultValue = oDefaultValue
             };
 
