@@ -18,9 +18,7 @@ namespace Prism.Libraries.QuestionComposition.Data.MetaDataConsumers
 
 		public void OnNewMemberAttribute(string memberAttributeName, string memberAttributeUniqueName, string memberAttributeCaption, object memberAttributeValue, int oleDbDataType, object tag)
 		{
-			// Caption and unique name go to the delegate in the other order from how they arrive
-			// here; the delegate's parameters have to match that order.
-			method(memberAttributeName, memberAttributeCaption, memberAttributeUniqueName, memberAttributeValue, oleDbDataType, tag);
+			method(memberAttributeName, memberAttributeUniqueName, memberAttributeCaption, memberAttributeValue, oleDbDataType, tag);
 		}
 	}
 }
