@@ -33,6 +33,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 		#region Fields
 		private MetaDataDimension metadata;
 		private bool isReal;
+		private volatile bool levelsPending;
 		#endregion
 
 		#region Constructors
@@ -171,6 +172,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 
 		private void CreateLevelsFromMetadata()
 		{
+            this.levelsPending = true;
             this.levels = new LevelReadOnlyCollection();
 
             // Measure dimensions get no All level. For the others it takes index 0, so regular
@@ -186,6 +188,7 @@ namespace Prism.Libraries.QuestionComposition.Data
                     }
                     break;
             }
+            this.levelsPending = false;
 		}
 
 		private string GetHierarchyName() {
@@ -300,7 +303,7 @@ namespace Prism.Libraries.QuestionComposition.Data
 		/// </summary>
 		public override LevelReadOnlyCollection Levels {
 			get {
-				if (this.levels == null) {
+				if (this.levels == null || this.levelsPending) {
                     lock (this.dataSource.SyncRoot) {
                         if (this.levels == null) {
                             this.CreateLevelsFromMetadata();
