@@ -83,6 +83,17 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
 
         [Fact]
+        public void SliceAverageTakesALevel()
+        {
+            Query question = TranslationTests.SalesQuestion();
+            var tree = new CalcParseTree(question.DataSource);
+            tree.BoundObjectDefinitions.Add("Region", question.Rows[0].Slicers[0].Dimensionality.LastLevel);
+            tree.FormulaString.Insert(0, "SAvg([Region])");
+
+            Assert.NotNull(tree.Build());
+        }
+
+        [Fact]
         public void MeasuredValueTakesAnAbsoluteReference()
         {
             Assert.True(Parses("(&[Amount], [Region])"));

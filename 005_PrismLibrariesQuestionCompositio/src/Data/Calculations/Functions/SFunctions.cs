@@ -79,7 +79,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (Parameters["Dimension Expression"].IsAssigned == false)
 					return null;
 				else
-					return (IDimension)Parameters["Dimension Expression"].Value.AsIAssignable;
+					return Parameters["Dimension Expression"].Value.AsIAssignable as IDimension ?? ((ILevel)Parameters["Dimension Expression"].Value.AsIAssignable).ParentDimension;
 			}
 		}
 
@@ -140,7 +140,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (Parameters["Dimension Expression"].IsAssigned == false)
 					return null;
 				else
-					return (IDimension)Parameters["Dimension Expression"].Value.AsIAssignable;
+					return Parameters["Dimension Expression"].Value.AsIAssignable as IDimension ?? ((ILevel)Parameters["Dimension Expression"].Value.AsIAssignable).ParentDimension;
 			}
 		}
 
@@ -201,7 +201,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (Parameters["Dimension Expression"].IsAssigned == false)
 					return null;
 				else
-					return (IDimension)Parameters["Dimension Expression"].Value.AsIAssignable;
+					return Parameters["Dimension Expression"].Value.AsIAssignable as IDimension ?? ((ILevel)Parameters["Dimension Expression"].Value.AsIAssignable).ParentDimension;
 			}
 		}
 
@@ -258,7 +258,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (Parameters["Dimension Expression"].IsAssigned == false)
 					return null;
 				else
-					return (IDimension)Parameters["Dimension Expression"].Value.AsIAssignable;
+					return Parameters["Dimension Expression"].Value.AsIAssignable as IDimension ?? ((ILevel)Parameters["Dimension Expression"].Value.AsIAssignable).ParentDimension;
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace Prism.Libraries.QuestionComposition.Data.Calculations.Functions
 				if (Parameters["Dimension Expression"].IsAssigned == false)
 					return null;
 				else
-					return (IDimension)Parameters["Dimension Expression"].Value.AsIAssignable;
+					return Parameters["Dimension Expression"].Value.AsIAssignable as IDimension ?? ((ILevel)Parameters["Dimension Expression"].Value.AsIAssignable).ParentDimension;
 			}
 		}
 
