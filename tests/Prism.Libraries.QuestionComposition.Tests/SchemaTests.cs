@@ -1,5 +1,7 @@
+using System;
 using System.Data;
 using Prism.Libraries.QuestionComposition.Databases;
+using Prism.Libraries.QuestionComposition.Databases.Serialization;
 using Xunit;
 
 namespace Prism.Libraries.QuestionComposition.Tests
@@ -26,6 +28,16 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.False(TableSchemaDifferencesHandler.IsEqualOrCastable(typeof(long), typeof(int)));
             Assert.False(TableSchemaDifferencesHandler.IsEqualOrCastable(typeof(string), typeof(int)));
             Assert.False(TableSchemaDifferencesHandler.IsSupported(SqlDbType.Structured));
+        }
+
+        [Fact]
+        public void StoredIndexKeepsItsTable()
+        {
+            var schema = new TableSchema("p", "db", "orders", DateTime.MinValue, DateTime.MinValue, "", null);
+            schema.Indexes.Add(new TableIndex("ix_region", "orders"));
+
+            var back = (TableSchema)new TableSchemaReader().Read(new TableSchemaWriter().Write(schema));
+            Assert.Equal("orders", back.Indexes[0].TableName);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 				// TableIndex, so other implementations throw InvalidCastException.
 				TableIndex ti = (TableIndex)o;
 				xtw.WriteAttributeString(ATTR_NAME, ti.Name);
-				xtw.WriteAttributeString(ATTR_TABLENAME, ti.Name);
+				xtw.WriteAttributeString(ATTR_TABLENAME, ti.TableName);
 				// Booleans go out through ToString, so these attributes read "True" or "False".
 				xtw.WriteAttributeString(ATTR_ISCLUSTERED, ti.IsClustered.ToString());
 				xtw.WriteAttributeString(ATTR_ISUNIQUE, ti.IsUnique.ToString());
