@@ -39,5 +39,14 @@ namespace Prism.Libraries.QuestionComposition.Tests
             var back = (TableSchema)new TableSchemaReader().Read(new TableSchemaWriter().Write(schema));
             Assert.Equal("orders", back.Indexes[0].TableName);
         }
+
+        [Fact]
+        public void StoredSchemaKeepsItsCrossClientFlag()
+        {
+            var schema = new TableSchema("p", "db", "orders", DateTime.MinValue, DateTime.MinValue, "", null);
+            schema.CrossClient = true;
+
+            Assert.True(((TableSchema)new TableSchemaReader().Read(new TableSchemaWriter().Write(schema))).CrossClient);
+        }
     }
 }

@@ -31,8 +31,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
             }
             if (!string.IsNullOrEmpty(startElementAttributes["CROSSCLIENT"]))
             {
-                // If parsing fails or the attribute is absent, isCrossClient stays false; it is
-                // parsed but never given to the schema.
+                // If parsing fails or the attribute is absent, isCrossClient stays false.
                 bool.TryParse(startElementAttributes["CROSSCLIENT"], out isCrossClient);
             }
             long ticks;
@@ -58,6 +57,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
             }
             TableSchema ts = new TableSchema(pn, dn, tn, lastModified, createdOn, desc, sn);
             ts.AccumulatingFieldName = accFieldName;
+            ts.CrossClient = isCrossClient;
             // Cols and Idxs must follow in that order; ReadStartElement throws if the next element
             // has another name.
             if (this.xtr.IsEmptyElement)
