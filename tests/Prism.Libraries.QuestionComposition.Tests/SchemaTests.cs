@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.IO;
+using System.Xml;
 using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.Serialization;
 using Xunit;
@@ -47,6 +49,24 @@ namespace Prism.Libraries.QuestionComposition.Tests
             schema.CrossClient = true;
 
             Assert.True(((TableSchema)new TableSchemaReader().Read(new TableSchemaWriter().Write(schema))).CrossClient);
+        }
+
+        [Fact]
+        public void StoredTableReadsBack()
+        {
+            var schema = new TableSchema("p", "db", "sales", DateTime.MinValue, DateTime.MinValue, "", null);
+            schema.DataColumns.Add(new Databases.DataColumn("units", "units", SqlDbType.Int, 4));
+            var table = new DbTable(schema);
+            table.Rows.Add(new object[] { 7 });
+
+            Assert.Equal("7", ReadBack(table).Rows[0][0]);
+        }
+
+        private static DbTable ReadBack(DbTable table)
+        {
+            var xml = new StringWriter();
+            new XmlTableWriter(new XmlTextWriter(xml)).Write(table);
+            return (DbTable)new XmlTableReader(new XmlTextReader(new StringReader(xml.ToString()))).Read();
         }
     }
 }

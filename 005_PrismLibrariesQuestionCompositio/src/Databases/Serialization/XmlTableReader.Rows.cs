@@ -7,7 +7,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 	{
 		/// <summary>
 		/// Reads the Data element written by XmlTableWriter.WriteRows: the STblInfo element, then
-		/// one Rw element per row whose attributes "0", "1", ... hold the values in column order.
+		/// one Rw element per row whose attributes "_0", "_1", ... hold the values in column order.
 		/// An empty attribute is a null value. Text columns hold the ordinals the writer put in
 		/// place of their values.
 		/// </summary>
@@ -29,7 +29,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 					object[] items = new object[this.xtr.AttributeCount];
 					for (int i = 0; i < items.Length; i++)
 					{
-						string value = this.xtr.GetAttribute(i.ToString());
+						string value = this.xtr.GetAttribute(XmlTableWriter.A_INDEX + i);
 						items[i] = (value == null || value == XmlTableWriter.NULL) ? null : value;
 					}
 					rows.Add(items);

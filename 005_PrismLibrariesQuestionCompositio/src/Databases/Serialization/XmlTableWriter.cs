@@ -26,6 +26,11 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 		public const string A_DESC = "DSC";
 		public const string A_CREATEDON = "CDATE";
 		public const string A_LASTMODIFIED = "MDATE";
+		/// <summary>
+		/// Prefix of the STblInfo and Rw attribute names, which are "_0", "_1", ... by column,
+		/// since an XML name cannot begin with a digit.
+		/// </summary>
+		public const string A_INDEX = "_";
 
 		/// <summary>
 		/// The null value.
@@ -78,9 +83,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 			{
 				dc = table.TableSchema.DataColumns[i];
 				if(dc.IsText)
-					xtw.WriteAttributeString(i.ToString(), true.ToString());
+					xtw.WriteAttributeString(A_INDEX + i, true.ToString());
 				else
-					xtw.WriteAttributeString(i.ToString(), false.ToString());
+					xtw.WriteAttributeString(A_INDEX + i, false.ToString());
 			}
 			xtw.WriteEndElement();
 			// Reads the table to its end; the reader cannot be used for the same rows again
@@ -94,9 +99,9 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 				{
 
 					if(table.IsNull(i))
-						xtw.WriteAttributeString(i.ToString(), NULL);
+						xtw.WriteAttributeString(A_INDEX + i, NULL);
 					else if(textMappings[i] == null)
-						xtw.WriteAttributeString(i.ToString(), table.GetValue(i).ToString());
+						xtw.WriteAttributeString(A_INDEX + i, table.GetValue(i).ToString());
 					else
 					{
 						object val = table.GetValue(i);
@@ -108,7 +113,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 							textMappings[i].Add(strVal, res);
 							textMappingIndices[i]++;
 						}
-						xtw.WriteAttributeString(i.ToString(), res);
+						xtw.WriteAttributeString(A_INDEX + i, res);
 					}
 				}
 				xtw.WriteEndElement();
