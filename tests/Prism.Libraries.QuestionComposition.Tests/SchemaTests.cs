@@ -62,6 +62,17 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.Equal("7", ReadBack(table).Rows[0][0]);
         }
 
+        [Fact]
+        public void StoredTableKeepsItsTextValues()
+        {
+            var schema = new TableSchema("p", "db", "sales", DateTime.MinValue, DateTime.MinValue, "", null);
+            schema.DataColumns.Add(new Databases.DataColumn("region", "region", SqlDbType.NVarChar, 20));
+            var table = new DbTable(schema);
+            table.Rows.Add(new object[] { "North" });
+
+            Assert.Equal("North", ReadBack(table).Rows[0][0]);
+        }
+
         private static DbTable ReadBack(DbTable table)
         {
             var xml = new StringWriter();

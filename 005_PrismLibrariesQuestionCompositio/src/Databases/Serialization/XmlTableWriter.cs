@@ -27,8 +27,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 		public const string A_CREATEDON = "CDATE";
 		public const string A_LASTMODIFIED = "MDATE";
 		/// <summary>
-		/// Prefix of the STblInfo and Rw attribute names, which are "_0", "_1", ... by column,
-		/// since an XML name cannot begin with a digit.
+		/// Prefix of the STblInfo and Rw attribute names ("_0", "_1", ...), since an XML name
+		/// cannot begin with a digit.
 		/// </summary>
 		public const string A_INDEX = "_";
 
@@ -65,7 +65,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 		{
 			xtw.WriteStartElement(N_DATA);
 			// Text columns are stored by per-column ordinal instead of their value: the first
-			// distinct value becomes "0", the next "1", and a repeat reuses its number.
+			// distinct value becomes "0", the next "1", and a repeat reuses its number. STables,
+			// after the rows, gives the value of each ordinal.
 			Dictionary<string, string>[] textMappings = new Dictionary<string, string>[table.TableSchema.DataColumns.Count];
 			int[] textMappingIndices = new int[table.TableSchema.DataColumns.Count];
 			int i = 0;
@@ -118,6 +119,17 @@ namespace Prism.Libraries.QuestionComposition.Databases.Serialization
 				}
 				xtw.WriteEndElement();
 			}
+			// One Rw per column; for a text column, attribute "_n" holds the value of ordinal n.
+			xtw.WriteStartElement(N_STABLES);
+			for(i = 0; i < textMappings.Length; i++)
+			{
+				xtw.WriteStartElement(N_ROW);
+				if(textMappings[i] != null)
+					foreach(KeyValuePair<string, string> mapping in textMappings[i])
+						xtw.WriteAttributeString(A_INDEX + mapping.Value, mapping.Key);
+				xtw.WriteEndElement();
+			}
+			xtw.WriteEndElement();
 			xtw.WriteEndElement();
 		}
 
