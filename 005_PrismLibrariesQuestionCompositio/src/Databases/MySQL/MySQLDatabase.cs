@@ -1070,7 +1070,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 Dimension dimension = (Dimension)member.ParentDimension;
                 Level hier = (Level)member.ParentLevel;
 
-                SqlConnection conn = (SqlConnection)database.GetOpenConnection();
+                MySqlConnection conn = (MySqlConnection)database.GetOpenConnection();
                 metadataProvider.Connection = conn;
                 metadataProvider.GetAncestorMember(dataSource, dimension, hier, member, level, consumer);
                 database.CloseConnection(conn);
@@ -1081,7 +1081,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 var consumer = new MemberConsumer(callback1, callback2);
                 DataSource dataSource = dimension.ParentDataSource;
 
-                SqlConnection conn = (SqlConnection)database.GetOpenConnection();
+                MySqlConnection conn = (MySqlConnection)database.GetOpenConnection();
                 metadataProvider.Connection = conn;
                 metadataProvider.GetDefaultMemberForDimension(dataSource, dimension, consumer);
                 database.CloseConnection(conn);
@@ -1092,7 +1092,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 var consumer = new MeasureConsumer(callback);
                 DataSource dataSource = dimension.ParentDataSource;
 
-                SqlConnection conn = (SqlConnection)database.GetOpenConnection();
+                MySqlConnection conn = (MySqlConnection)database.GetOpenConnection();
                 metadataProvider.Connection = conn;
                 metadataProvider.GetDefaultMemberForMeasureDimension(dataSource, dimension, consumer);
                 database.CloseConnection(conn);
@@ -1104,7 +1104,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 DataSource dataSource = level.ParentDimension.ParentDataSource;
                 Dimension dimension = (Dimension)level.ParentDimension;
 
-                SqlConnection conn = (SqlConnection)database.GetOpenConnection();
+                MySqlConnection conn = (MySqlConnection)database.GetOpenConnection();
                 metadataProvider.Connection = conn;
                 metadataProvider.GetAvailableMemberAttributesForLevel(dataSource, dimension, level, consumer);
                 database.CloseConnection(conn);
@@ -1117,7 +1117,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.MySQL
                 Dimension dimension = (Dimension)member.ParentDimension;
                 Level hier = (Level)member.ParentLevel;
 
-                SqlConnection conn = (SqlConnection)database.GetOpenConnection();
+                MySqlConnection conn = (MySqlConnection)database.GetOpenConnection();
                 metadataProvider.Connection = conn;
                 metadataProvider.GetMemberAttributes(dataSource, dimension, hier, member, consumer);
                 database.CloseConnection(conn);
