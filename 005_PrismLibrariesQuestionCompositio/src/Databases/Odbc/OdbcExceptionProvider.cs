@@ -1,11 +1,11 @@
 using System;
-using System.Data.OleDb;
+using System.Data.Odbc;
 using Prism.Libraries.QuestionComposition.Databases.Exceptions;
 
 namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 {
     /// <summary>
-    /// Sorts OLE DB failures into the connector's exception kinds; only the native code of the
+    /// Sorts ODBC failures into the connector's exception kinds; only the native code of the
     /// first error in the collection is looked at.
     /// </summary>
     internal class OdbcExceptionProvider : IExceptionProvider
@@ -59,21 +59,21 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
             }
         }
 
-        public DatabaseException Connectivity(OleDbException exception)
+        public DatabaseException Connectivity(OdbcException exception)
         {
             if(exception == null)
             {
                 throw new ArgumentNullException ("exception");
             }
 
-            // An OleDbException with no error records has no native code to test, so it falls back
+            // An OdbcException with no error records has no native code to test, so it falls back
             // to the generic kind.
             if(exception.Errors.Count == 0)
             {
                 return UnexpectedError (exception);
             }
 
-            OleDbError error = exception.Errors [0];
+            OdbcError error = exception.Errors [0];
 
             // Checks run in order and the first match wins; the codes are disjoint, so reordering
             // them does not change the result.
@@ -106,7 +106,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
             return UnexpectedError (exception);
         }
 
-        public DatabaseException QueryExecution(OleDbException exception)
+        public DatabaseException QueryExecution(OdbcException exception)
         {
             if(exception == null)
             {
@@ -118,7 +118,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 
         }
 
-        public DatabaseException QueryFetching(OleDbException exception)
+        public DatabaseException QueryFetching(OdbcException exception)
         {
             if(exception == null)
             {
@@ -131,14 +131,14 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 
 
         /// <summary>
-        /// Non-OLE DB exceptions are handled here; anything that is neither OLE DB nor an access
+        /// Non-ODBC exceptions are handled here; anything that is neither ODBC nor an access
         /// violation becomes the unknown-login kind.
         /// </summary>
         DatabaseException IExceptionProvider.Connectivity(Exception exception)
         {
-            if(exception is OleDbException)
+            if(exception is OdbcException)
             {
-                return Connectivity ((OleDbException)exception);
+                return Connectivity ((OdbcException)exception);
             }
 
             if(exception is System.AccessViolationException)
@@ -151,21 +151,21 @@ namespace Prism.Libraries.QuestionComposition.Databases.Odbc
 
         DatabaseException IExceptionProvider.QueryExecution(Exception exception)
         {
-            if(exception is OleDbException)
+            if(exception is OdbcException)
             {
-                return QueryExecution ((OleDbException)exception);
+                return QueryExecution ((OdbcException)exception);
             }
 
-            // Every non-OLE DB exception during execution is reported with the unknown-login kind,
+            // Every non-ODBC exception during execution is reported with the unknown-login kind,
             // not as a query error.
             return UnknownLoginFailure (exception);
         }
 
         DatabaseException IExceptionProvider.QueryFetching(Exception exception)
         {
-            if(exception is OleDbException)
+            if(exception is OdbcException)
             {
-                return QueryFetching ((OleDbException)exception);
+                return QueryFetching ((OdbcException)exception);
             }
 
             return UnknownLoginFailure (exception);
