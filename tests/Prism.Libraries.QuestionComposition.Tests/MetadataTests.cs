@@ -59,6 +59,21 @@ namespace Prism.Libraries.QuestionComposition.Tests
             Assert.True(level.Measures.ContainsRealColumn("unit_price"));
         }
 
+        // A data source over a server definition that names no provider serves its measure as a
+        // server measure: read-only and under its plain column.
+        [Fact]
+        public void ServerDefinitionWithoutProviderGivesServerMeasures()
+        {
+            var def = new MetaDataDefinition("Cube", "Cube", "db", true, null);
+            def.CreateDimension("Measures", "Measures", DimensionTypes.Measure)
+                .CreateLevel("Measures", "Measures", LevelTypes.Measures_Level).CreateMeasure("amount", "Amount", AggregationTypes.Sum);
+            var source = new DataSource(TranslationTests.SalesQuestion().DataSource.ParentConnection, def);
+
+            var amount = (Measure)source.MeasureDimensions[0].LastLevel.Members[0];
+            Assert.True(amount.ReadOnly);
+            Assert.Equal("amount", amount.BaseColumn);
+        }
+
         [Fact]
         public void UnquotedCsvFieldSurvivesXmlText()
         {

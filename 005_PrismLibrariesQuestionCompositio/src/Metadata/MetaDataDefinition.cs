@@ -510,9 +510,9 @@ namespace Prism.Libraries.QuestionComposition.Metadata
         {
             get
             {
-                // The flag is recomputed from Provider on every read, so a value written through
-                // the setter is overwritten whenever the getter runs. With no provider the result
-                // is always false.
+                // With a provider the flag is recomputed from it on every read, so a value written
+                // through the setter is overwritten whenever the getter runs. With no provider the
+                // stored flag stands.
                 if (Provider != null)
                 {
                     // The match ignores case because of the upper-casing. For example, "msolap9"
@@ -525,8 +525,6 @@ namespace Prism.Libraries.QuestionComposition.Metadata
                     else
                         metadataOnServer = false;
                 }
-                else
-                    metadataOnServer = false;
 
                 return metadataOnServer;
 
