@@ -674,7 +674,8 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 SlicerCollection collection = new SlicerCollection();
                 collection.Add(slicer);
 
-                SlicerTranslationInfo slicerTranslationData = null;
+                Helpers.AddDimensionColumns(slicer.Dimensionality, table, tData);
+                SlicerTranslationInfo slicerTranslationData = SlicerTranslator.ApplySlicer(slicer, background, table, tData);
 
                 bool simpleTable = slicerTranslationData.IsSimpleTable;
                 returnTable = slicerTranslationData.ResultTable;

@@ -32,7 +32,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Translation
                 ColumnAggregation newAggregation;
                 // An unassigned aggregation on a base measure falls back to Sum; any unrecognised
                 // type means no aggregation.
-                if (measureMeasure.AggregationType == AggregationTypes.Default) { newAggregation = ColumnAggregation.Sum; }
+                if (measureMeasure.AggregationType == AggregationTypes.Default || measureMeasure.AggregationType == AggregationTypes.Sum) { newAggregation = ColumnAggregation.Sum; }
                 else if (measureMeasure.AggregationType == AggregationTypes.Avg) { newAggregation = ColumnAggregation.Avg; }
                 else if (measureMeasure.AggregationType == AggregationTypes.Min) { newAggregation = ColumnAggregation.Min; }
                 else if (measureMeasure.AggregationType == AggregationTypes.Max) { newAggregation = ColumnAggregation.Max; }
