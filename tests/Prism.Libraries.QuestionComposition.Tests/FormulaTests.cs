@@ -45,6 +45,18 @@ namespace Prism.Libraries.QuestionComposition.Tests
         }
     
         [Fact]
+        public void InsertedFormulaTakesAnEdit()
+        {
+            var formula = new FormulaString();
+            formula.Insert(0, "[Amount] + 23");
+            formula.Remove(12);
+
+            Assert.Equal("[Amount] + 2", formula.Value);
+            Assert.Equal("[Amount] + 2", formula.Tokens.GetText());
+            Assert.True(new CalcParseTree().Parse(formula));
+        }
+
+        [Fact]
         public void InverseTrigFunctionSurvivesXmlRoundTrip()
         {
             string xml = new FunctionWriter().Write(new ACosFunction(), new SerializationContext(), SerializationType.Deep);

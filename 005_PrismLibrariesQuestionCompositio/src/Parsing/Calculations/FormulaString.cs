@@ -116,9 +116,89 @@ namespace Prism.Libraries.QuestionComposition.Parsing.Calculations
         /// <param name="subString">The string to insert.</param>
         public void Insert(int offset, string subString)
         {
-            // Only the text buffer changes here; the tokenizer and regions are not updated on
-            // insert.
+            // The tokenizer takes the text at its expanded offset and the regions are rebuilt from
+            // its tokens; a region before or after the inserted text that is unchanged is kept, with
+            // its collapsed state.
+            int expandedOffset = ConvertGivenOffsetToOffsetInFullExpandMode(offset);
             stringBuilder.Insert(offset, subString);
+            tokenizer.Insert(expandedOffset, subString);
+
+            FormulaStringRegionCollection newRegions = new FormulaStringRegionCollection();
+            FormulaStringRegionCollection movedRegions = new FormulaStringRegionCollection();
+            int tokenIndex = 0;
+            while (tokenIndex < tokenizer.Tokens.Count)
+            {
+                Token token = tokenizer.Tokens[tokenIndex];
+                int endTokenIndex = ForwardFindMetaDataExpression(token.Offset);
+                FormulaStringRegion region;
+                if (endTokenIndex > -1)
+                {
+                    TokenCollection regionTokens = tokenizer.Tokens.GetRange(tokenIndex, endTokenIndex - tokenIndex + 1);
+                    region = new FormulaStringRegion(regionTokens.GetText(), GetCollapsedTextForMetaDataExpression(tokenIndex, endTokenIndex), true,
+                                                     token.Offset,
+                                                     tokenizer.Tokens[endTokenIndex].Offset + tokenizer.Tokens[endTokenIndex].Text.Length - 1,
+                                                     regionTokens);
+                    tokenIndex = endTokenIndex + 1;
+                }
+                else
+                {
+                    region = new FormulaStringRegion(token.Text, token.Offset, token.Offset + token.Text.Length - 1, tokenizer.Tokens.GetRange(tokenIndex, 1));
+                    tokenIndex++;
+                }
+
+                // A region after the inserted text stood subString.Length characters earlier.
+                int shift = (region.ExpandedStartOffset >= expandedOffset + subString.Length) ? subString.Length : 0;
+                FormulaStringRegion existingRegion = null;
+                if (shift > 0 || region.ExpandedEndOffset < expandedOffset)
+                {
+                    existingRegion = this.Regions.FindRegionByExpandedOffset(region.ExpandedStartOffset - shift);
+                }
+
+                if (existingRegion != null && (existingRegion.ExpandedText == region.ExpandedText) && (existingRegion.ExpandedStartOffset + shift == region.ExpandedStartOffset) && (existingRegion.IsCollapsible == region.IsCollapsible))
+                {
+                    if (shift > 0)
+                    {
+                        movedRegions.Add(existingRegion);
+                    }
+                    region = existingRegion;
+                }
+                else
+                {
+                    region.OnCollapse += new RegionEventHandler(FormulaString_OnCollapse);
+                    region.OnExpand += new RegionEventHandler(FormulaString_OnExpand);
+                }
+
+                newRegions.Add(region);
+            }
+
+            for (int i = 0; i < this.Regions.Count; i++)
+            {
+                if (!newRegions.Contains(this.Regions[i]))
+                {
+                    this.Regions[i].OnCollapse -= new RegionEventHandler(FormulaString_OnCollapse);
+                    this.Regions[i].OnExpand -= new RegionEventHandler(FormulaString_OnExpand);
+                }
+            }
+
+            for (int i = 0; i < movedRegions.Count; i++)
+            {
+                movedRegions[i].AdjustExpandedOffsetBy(subString.Length);
+            }
+
+            // The regions are laid out one after another from the start, so their display offsets
+            // leave no gaps.
+            int startOffset = 0;
+            for (int i = 0; i < newRegions.Count; i++)
+            {
+                newRegions[i].SetStartOffset(startOffset);
+                startOffset = newRegions[i].EndOffset + 1;
+            }
+
+            this.Regions.Clear();
+            this.Regions.InsertRange(0, newRegions);
+
+            toString = null;
+            toExpandedString = null;
         }
 
         /// <summary>
