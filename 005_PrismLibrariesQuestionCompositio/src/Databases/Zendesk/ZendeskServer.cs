@@ -188,7 +188,7 @@ namespace Prism.Libraries.QuestionComposition.Databases.Zendesk
         // Creates the connection to the DB
         public override IDbConnection GetPreparedConnection()
         {
-            return new SqlConnection(connectionString);
+            return new ZendeskConnection(new ZendeskConnectionProperties(ZendeskConnectionProperties.PROVIDER_NAME, ServerLocation, String.Empty, userName, password, CultureInfo.CurrentCulture), ServerLocation);
         }
 
         protected override IExceptionProvider GetExceptionProvider()
