@@ -45,6 +45,19 @@ namespace Prism.Runtime.Common.Tests
                 texts.Add(t.Tokens[i].Text + "@" + t.Tokens[i].Offset);
             Assert.Equal(new[] { "1@0", "2@1", "+@2", "3@3" }, texts.ToArray());
         }
+
+        // Removing the whole text leaves nothing to rescan, so every old token goes, not just the
+        // first one.
+        [Fact]
+        public void Tokenizer_RemovingTheWholeTextLeavesNoTokens()
+        {
+            Tokenizer t = new Tokenizer();
+            t.NonWordTokenDefinitions.Add(new TokenDef("Plus", "+", false));
+            t.Insert(0, "1+2");
+            t.Remove(0, 3);
+
+            Assert.Equal(0, t.Tokens.Count);
+        }
     }
 
     public class ValueMaskTests

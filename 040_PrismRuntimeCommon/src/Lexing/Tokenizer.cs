@@ -693,10 +693,10 @@ namespace Prism.Runtime.Common.Lexing
 			int NewEndIndex;
 
 			// The fresh run can be empty when the removal leaves nothing to scan from startIndex
-			// to the end of the text.
+			// to the end of the text; then every old token up to the last removed character goes.
 			if(newTokens.LastToken == null)
 			{
-				NewEndIndex = offset;
+				NewEndIndex = offset + length - 1;
 			}
 			else
 			{
