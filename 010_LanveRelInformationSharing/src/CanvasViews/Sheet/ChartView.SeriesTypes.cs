@@ -963,10 +963,10 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 		private void OnChangeChartDefaultFont(Font font)
 		{
 			base.Legend.Font = font;
-			base.ChartAreas[base.Series[1].ChartArea].AxisX.LabelStyle.Font = font;
-			base.ChartAreas[base.Series[1].ChartArea].AxisX2.LabelStyle.Font = font;
-			base.ChartAreas[base.Series[1].ChartArea].AxisY.LabelStyle.Font = font;
-			base.ChartAreas[base.Series[1].ChartArea].AxisY2.LabelStyle.Font = font;
+			base.ChartAreas[base.Series[0].ChartArea].AxisX.LabelStyle.Font = font;
+			base.ChartAreas[base.Series[0].ChartArea].AxisX2.LabelStyle.Font = font;
+			base.ChartAreas[base.Series[0].ChartArea].AxisY.LabelStyle.Font = font;
+			base.ChartAreas[base.Series[0].ChartArea].AxisY2.LabelStyle.Font = font;
 		}
 		private void oChartListener_OnChangeChartMaxAxisValue(double maxValue)
 		{
@@ -995,7 +995,7 @@ using LegendStyle = Dundas.Charting.WinControl.LegendStyle;
 		}
 		public PrismChartTypes GetChartType()
 		{
-			return (PrismChartTypes)Enum.Parse(typeof(PrismChartTypes), base.Series[1].Type.ToString());
+			return (PrismChartTypes)Enum.Parse(typeof(PrismChartTypes), base.Series[0].Type.ToString());
 		}
 		private void doc_DocumentRemoved(object sender, EventArgs e)
 		{
