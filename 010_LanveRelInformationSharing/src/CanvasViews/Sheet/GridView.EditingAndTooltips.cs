@@ -287,7 +287,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 					var wd = gdoc.GetWidgetData();
 					// Measure sets are excluded so a rename of a dimension field never renames the
 					// measures set.
-					var setItem = wd.Panels.EnumerateNonBackgroundItems().OfType<SetItem>().FirstOrDefault(item => item.Dimensionality == dfrange.Dimensionality && !item.IsMeasures);
+					var setItem = wd.Panels.EnumerateNonBackgroundItems().OfType<SetItem>().FirstOrDefault(item => dfrange != null && item.Dimensionality == dfrange.Dimensionality && !item.IsMeasures);
 
 					if (setItem != null)
 					{
