@@ -311,13 +311,13 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             _switchToDatePicker = new PrismContextMenuItem("Date Picker");
             _switchToDatePicker.ExecutionCallback = delegate(object o, EventArgs e)
             {
-                _host.CreateContextCommand("Combo_SwitchToDatetimeRange").Execute();
+                _host.CreateContextCommand("Combo_SwitchToDatetime").Execute();
             };
             _preferences.Items.Add(_switchToDatePicker);
             _switchToDateRangePicker = new PrismContextMenuItem("Date Range Picker");
             _switchToDateRangePicker.ExecutionCallback = delegate(object o, EventArgs e)
             {
-                _host.CreateContextCommand("Combo_SwitchToDatetime").Execute();
+                _host.CreateContextCommand("Combo_SwitchToDatetimeRange").Execute();
             };
             _preferences.Items.Add(_switchToDateRangePicker);
 
