@@ -60,5 +60,36 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.IsType<ChartView>(chart.View);
             });
         }
+
+        // Job: a pivot's placeholder in the query error state offers "Click here to Refresh": a
+        // click on the link runs the pivot's query again.
+        [Fact]
+        public void PivotQueryErrorLink_RunsTheQueryAgain()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                LanveRel.InformationSourceManager.Documents.DataSourceDocument dsd;
+                var pivot = DataViewJobTests.SalesPivot(app, out dsd);
+                Show((SheetDocument)pivot.Parent);
+                // the placeholder as the grid view makes it, on the pivot's canvas
+                var empty = new GridEmptyElement(((LanveRel.Visualization.Canvas.GraphicElements.Grid.GridContainer)((GridView)pivot.View).Host).Canvas, pivot);
+                empty.Type = GridEmptyElement.ElementType.QueryError;
+                int queries = 0;
+                System.EventHandler started = (s, e) => queries++;
+                var thread = pivot.IntelliApp.QueryManager.QueryThread;
+                thread.ExecutionStarted += started;
+                try
+                {
+                    empty.LinkElement.TriggerMouseUp(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 0, 0, 0));
+                    SharingApp.WaitFor(() => queries > 0, "the pivot's query did not run");
+                    DataViewJobTests.Filled(pivot, "|Amount;Region|Amount;East|15;North|3;West|7");
+                }
+                finally
+                {
+                    thread.ExecutionStarted -= started;
+                }
+            });
+        }
     }
 }

@@ -121,8 +121,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
             if (e.Button != MouseButtons.Left)
                 return;
 
-            // Only the empty-layout state acts on a click; the query error link text offers a
-            // refresh, but clicking it does nothing here.
+            // The empty-layout state opens the data editor and the query error state refreshes,
+            // as its link text offers.
             switch (_type)
             {
                 case ElementType.EmptyAxes:
@@ -131,7 +131,10 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
                         }
                         break;
                 case ElementType.NoResults:
+                        break;
                 case ElementType.QueryError:
+                        _host.CreateContextCommand("IntelliApp_RefreshElement").Execute();
+                        break;
                 case ElementType.Refreshing:
                         break;
                     default:
