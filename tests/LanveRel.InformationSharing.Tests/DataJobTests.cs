@@ -85,5 +85,24 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.Equal(new[] { "East=15", "North=3", "West=7" }, answer.OrderBy(r => r).ToArray());
             });
         }
+
+        // The chart editor's data items on the source's dimensions: a foreach over them gives the
+        // items in the order they were added.
+        [Fact]
+        public void ChartEditorDataItems_EnumerateTheItemsInOrder()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var ds = ImportCsv(Dashboards.NewEnvironment(app), "Region,Product,Amount\nEast,Widget,10\n").DataSource;
+                var items = new CanvasViews.Sheet.Chart.ChartEditorDataItems();
+                foreach (var caption in new[] { "Region", "Product" })
+                    items.Add(new CanvasViews.Sheet.Chart.ChartEditorDataItem(DescendantsSlicer.Create(ds.Dimensions.Cast<IDimension>().First(d => d.Caption == caption).LastLevel), caption));
+                var listed = new System.Collections.Generic.List<string>();
+                foreach (CanvasViews.Sheet.Chart.ChartEditorDataItem item in items)
+                    listed.Add(item.UniqueID);
+                Assert.Equal(new[] { "Region", "Product" }, listed);
+            });
+        }
     }
 }

@@ -370,9 +370,8 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet.Chart
         /// Enumerates items
         public IEnumerator GetEnumerator()
         {
-            // This enumerates the key table, so items come as DictionaryEntry pairs keyed by
-            // lower-cased ID, not as ChartEditorDataItem and not in list order.
-            return oHashItems.GetEnumerator();
+            // Items come as ChartEditorDataItem in list order.
+            return oItems.GetEnumerator();
         }
     }
 }
