@@ -225,6 +225,7 @@ namespace LanveRel.InformationSharing.CanvasViews.Sheet
 				Rectangle rect = columnPanelRange.GetRectangle();
 				for (int i = rect.Top; i < rect.Bottom; ++i)
 				{
+					Header = _host.Report.Matrix.RowHeaders[i];
 					if (i > _host.Rows.Count)
 					{
 						break;
