@@ -127,9 +127,14 @@ namespace LanveRel.InformationSharing.Commands
             // originalPanels keeps the panel order as it was before any set is replaced.
             this.originalPanels = new WidgetPanel[panels.Length];
             gDoc.Panels.CopyTo(panels, 0);
-            // Both arrays are filled from gDoc.Panels, so they hold the same WidgetPanel objects;
-            // replacing a set through panels also changes what originalPanels points to.
+            // Both arrays are filled from gDoc.Panels, whose panels may share the grid's own set
+            // lists; originalPanels gets copies of those lists, so replacing a set through panels
+            // leaves it as it was.
             gDoc.Panels.CopyTo(originalPanels, 0);
+            for (int k = 0; k < originalPanels.Length; k++)
+            {
+                originalPanels[k].Sets = originalPanels[k].Sets.Clone() as System.Collections.ArrayList;
+            }
 
             // Collect the set selected
             Prism.Libraries.QuestionComposition.Data.Sets.Set selectedSet = ((object[])result_args.ReturnValues)[0] as Prism.Libraries.QuestionComposition.Data.Sets.Set;
