@@ -346,7 +346,8 @@ namespace LanveRel.InformationSharing.Commands
                     {
                         // This removes the dimension's first textual entry. The loop then looks
                         // for a second one and replaces it at the same index, so the entry keeps
-                        // its place in the collection order.
+                        // its place in the collection order; with no second one, the redo entry
+                        // is added at the end, as the sort itself added it.
                         RemoveTextualSortingInfo(redoSortinginfo.DimensionForTextualSort);
 
                         for (int i = 0; i < gridDocument.Report.Matrix.SortingInfoCollection.Count; i++)
@@ -363,6 +364,10 @@ namespace LanveRel.InformationSharing.Commands
                             gridDocument.Report.Matrix.SortingInfoCollection.RemoveAt(index);
                             gridDocument.Report.Matrix.SortingInfoCollection.Insert(index, redoSortinginfo.Clone() as SortingInformation);
 
+                        }
+                        else
+                        {
+                            gridDocument.Report.Matrix.SortingInfoCollection.Add(redoSortinginfo.Clone() as SortingInformation);
                         }
                     }
                 }
