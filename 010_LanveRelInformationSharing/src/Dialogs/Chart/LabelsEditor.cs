@@ -610,6 +610,9 @@ namespace LanveRel.InformationSharing.Dialogs.Chart
             WordWrapCheckBox.Enabled = AutomaticlyFitToAxisCheckBox.Checked;
             if (AutomaticlyFitToAxisCheckBox.Checked)
             {
+                // The boxes are set from the axis flags with handlers suppressed, so that no box
+                // rebuilds the flags from the others' old states before they are read.
+                bLoading = false;
                 DecreaseFontCheckBox.Checked = !((oSelectedAxis.LabelsAutoFitStyle & LabelsAutoFitStyle.DecreaseFont) == 0);
                 IncreaseFontCheckBox.Checked = !((oSelectedAxis.LabelsAutoFitStyle & LabelsAutoFitStyle.IncreaseFont) == 0);
                 WordWrapCheckBox.Checked = !((oSelectedAxis.LabelsAutoFitStyle & LabelsAutoFitStyle.WordWrap) == 0);
