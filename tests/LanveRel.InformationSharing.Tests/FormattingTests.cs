@@ -33,5 +33,30 @@ namespace LanveRel.InformationSharing.Tests
             Assert.Equal(HAlign.Stretch, vm.Alignment);
             Assert.Equal("Stretch", vm.Selected);
         }
+
+        // Job: the appearance dialog opened on a style whose values show as currency with three
+        // decimals: the values page's mask and preview are that currency mask.
+        [Fact]
+        public void AppearanceDialog_CurrencyStyle_ValuesPageTakesItsMask()
+        {
+            SharingApp.Start().Run(() =>
+            {
+                var currency = (Prism.Runtime.Common.ValueMasks.CurrencyMask)Prism.Runtime.Common.ValueMasks.ValueMaskFactory.GetMask(Prism.Runtime.Common.ValueMasks.MaskCategory.Currency, true);
+                currency.DecimalPlaces = 3;
+                currency.SymbolIndex = 2;
+                currency.Symbol = "€";
+                currency.NegativePattern = Prism.Runtime.Common.ValueMasks.NumberNegativePattern.Brackets;
+                var style = new LanveRel.GridServices.Style();
+                style.Mask = currency;
+                using (var dialog = new Dialogs.AppearanceDialog())
+                {
+                    dialog.CurrentStyle = style;
+                    var mask = Assert.IsType<Prism.Runtime.Common.ValueMasks.CurrencyMask>(((Dialogs.Mask)dialog.Pages[0]).ValueMask);
+                    Assert.Equal(3, mask.DecimalPlaces);
+                    Assert.Equal("€", mask.Symbol);
+                    Assert.Equal(Prism.Runtime.Common.ValueMasks.NumberNegativePattern.Brackets, mask.NegativePattern);
+                }
+            });
+        }
     }
 }

@@ -226,8 +226,8 @@ namespace LanveRel.InformationSharing.Dialogs
 
 		public void GenerateDialogUIFromGivenMask(IValueMask mask)
 		{
-			// Set visibility first. The value assignments below raise change events, which rebuild
-			// the mask from the dialog.
+			// Set visibility first. The mask is rebuilt from the dialog at the end, once the values
+			// and the category are in place.
 			ActivateCategory(mask.Category);
 
 			// Clear the current selection so that only the node chosen below stays selected in the
@@ -244,11 +244,15 @@ namespace LanveRel.InformationSharing.Dialogs
 					break;
 				case MaskCategory.Number:
                     NumberMask numberMask = mask as NumberMask;
-                    // Each assignment here can raise a change handler that regenerates
-                    // currentValueMask and marks the page modified.
+                    // Each assignment here can raise a change handler that marks the page
+                    // modified; the mask is built once the node is selected below.
                     selectDecimalPlaces.Value = numberMask.DecimalPlaces;
                     selectThousands.Checked = numberMask.UseTousandSeperators;
                     selectNegativeMask.SelectedIndex = TranslateNegativePatternToListIndex(numberMask.NegativePattern);
+                    // The mask reads the negative style from negativeControl, so its node follows
+                    // the list.
+                    negativeControl.SelectedNodes[0].Selected = false;
+                    negativeControl.Nodes[selectNegativeMask.SelectedIndex].Select();
                     categoriesControl.Nodes[1].Select();
 					break;
 				case MaskCategory.Currency:
@@ -256,6 +260,8 @@ namespace LanveRel.InformationSharing.Dialogs
 					selectDecimalPlaces.Value = currencyMask.DecimalPlaces;
                     selectThousands.Checked = currencyMask.UseTousandSeperators;
                     selectNegativeMask.SelectedIndex = TranslateNegativePatternToListIndex(currencyMask.NegativePattern);
+                    negativeControl.SelectedNodes[0].Selected = false;
+                    negativeControl.Nodes[selectNegativeMask.SelectedIndex].Select();
                     selectSymbol.SelectedIndex = currencyMask.SymbolIndex;
 					categoriesControl.Nodes[2].Select();
 					break;
@@ -282,6 +288,9 @@ namespace LanveRel.InformationSharing.Dialogs
 				default:
 					break;
 			}
+			// The value assignments above ran while no category was selected, so the mask is
+			// built from the dialog once the category node is selected again.
+			GenerateValueMaskFromDialog();
         }
 
         public void UpdatePreviewLabel()
