@@ -49,6 +49,33 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: a chart saved with the dashboard and opened again: its own grid keeps its title
+        // and numbers its next formula after the ones it already has.
+        [Fact]
+        public void Chart_SaveAndOpen_GridKeepsTitleAndFormulaCounter()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = Dashboards.NewEnvironment(app);
+                var doc = Dashboards.New(env);
+                var chart = Dashboards.AddWidget<ChartDocument>((SheetDocument)doc.Children[0], 5);
+                Assert.Equal("Formula0", chart.LinkedGridDocument.GenerateNewFormulaName());
+                string file = Dashboards.TempFile(".psm");
+                try
+                {
+                    Dashboards.Save(doc, file);
+                    var copy = ((IDocument)Dashboards.Open(env, file).Children[0]).Children.Cast<IDocument>().OfType<ChartDocument>().Single();
+                    Assert.Equal(chart.LinkedGridDocument.Title, copy.LinkedGridDocument.Title);
+                    Assert.Equal("Formula1", copy.LinkedGridDocument.GenerateNewFormulaName());
+                }
+                finally
+                {
+                    Dashboards.Delete(file);
+                }
+            });
+        }
+
         // Job: printing "pages 3 to 4" of a dashboard with two sheets prints nothing and ends the
         // job, instead of failing.
         [Fact]

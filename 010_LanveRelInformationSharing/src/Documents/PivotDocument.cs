@@ -76,6 +76,8 @@ namespace LanveRel.InformationSharing.Documents
         public PivotDocument( Prism.Runtime.AES.Host.Environment env, string did, string title, int formulaCounter )
             : base( env, did )
         {
+            Title = title;
+            newFormulaCounter = formulaCounter;
             report = new PivotGrid();
             report.FormatProvider = this;
             report.PlaceholderResolver = this;

@@ -68,6 +68,8 @@ namespace LanveRel.InformationSharing.Documents
         public TableDocument( Prism.Runtime.AES.Host.Environment env, string did, string title, int formulaCounter )
             : base( env, did )
         {
+            Title = title;
+            newFormulaCounter = formulaCounter;
             report = new TableGrid();
             memberRangesDocument = new MemberRangesDocument( "selected member ranges", this );
         }
