@@ -118,7 +118,7 @@ namespace LanveRel.InformationSharing
 		}
 
 		/// <summary>
-		/// The match is on PivotDocument, the same test as ActivateFirstPivotWidget.
+		/// Function gets first chart widget in a sheet and activates it
 		/// </summary>
 		public static bool ActivateFirstChartWidget(string documentTitle, string pageTitle)
 		{
@@ -127,7 +127,7 @@ namespace LanveRel.InformationSharing
 			
 			for (int i = 0; i < pageDocument.Children.Count; i++)
 			{
-				if (pageDocument.Children[i] is PivotDocument)
+				if (pageDocument.Children[i] is ChartDocument)
 				{
 					xtitle = pageDocument.Children[i].Title;
 					ActivateElement(documentTitle, pageTitle, xtitle, true);

@@ -116,6 +116,25 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: the test helpers - on a sheet with a pivot and then a chart, "activate the first
+        // chart widget" puts the chart in context.
+        [Fact]
+        public void QA_ActivateFirstChartWidget_ActivatesTheChart()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = Dashboards.New(Dashboards.NewEnvironment(app));
+                doc.Title = Guid.NewGuid().ToString("N");
+                var sheet = (SheetDocument)doc.Children[0];
+                var pivot = Dashboards.AddWidget<PivotDocument>(sheet, 0);
+                var chart = Dashboards.AddWidget<ChartDocument>(sheet, 5);
+                Assert.True(QA.ActivateFirstChartWidget(doc.Title, sheet.Title));
+                Assert.True(chart.IsInContext);
+                Assert.False(pivot.IsInContext);
+            });
+        }
+
         // Error path: a file that is not a dashboard opens nothing and leaves no document behind.
         [Fact]
         public void Open_FileThatIsNotADashboard_OpensNothing()
