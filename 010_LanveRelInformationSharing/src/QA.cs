@@ -143,10 +143,10 @@ namespace LanveRel.InformationSharing
 			PageDocument pageDocument = GetPageDocument(documentTitle, pageTitle, true);
 			string xtitle = "";
 			
-			// Only the first PivotDocument found is activated.
+			// Only the first MembersComboBoxDocument found is activated.
 			for (int i = 0; i < pageDocument.Children.Count; i++)
 			{
-				if (pageDocument.Children[i] is PivotDocument)
+				if (pageDocument.Children[i] is MembersComboBoxDocument)
 				{
 					xtitle = pageDocument.Children[i].Title;
 					ActivateElement(documentTitle, pageTitle, xtitle, true);

@@ -135,6 +135,26 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: the test helpers - on a sheet with a pivot and then a members combo, "activate the
+        // first combo widget" puts the combo in context.
+        [Fact]
+        public void QA_ActivateFirstComboWidget_ActivatesTheCombo()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                DocumentGenerationJobTests.RegisterWidgets();
+                var doc = Dashboards.New(Dashboards.NewEnvironment(app));
+                doc.Title = Guid.NewGuid().ToString("N");
+                var sheet = (SheetDocument)doc.Children[0];
+                var pivot = Dashboards.AddWidget<PivotDocument>(sheet, 0);
+                var combo = Dashboards.AddWidget<MembersComboBoxDocument>(sheet, 0);
+                Assert.True(QA.ActivateFirstComboWidget(doc.Title, sheet.Title));
+                Assert.True(combo.IsInContext);
+                Assert.False(pivot.IsInContext);
+            });
+        }
+
         // Error path: a file that is not a dashboard opens nothing and leaves no document behind.
         [Fact]
         public void Open_FileThatIsNotADashboard_OpensNothing()
