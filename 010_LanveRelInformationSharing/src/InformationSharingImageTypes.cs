@@ -1,13 +1,13 @@
 namespace LanveRel.InformationSharing
 {
     /// <summary>
-    /// The values are explicit and not contiguous, so each name keeps its byte regardless of order.
+    /// Each value is the index of its image in InformationSharingImages' list.
     /// </summary>
     public enum InformationSharingImageTypes : byte
     {
-        ParameterLarge = 6,
-        ParameterSmall = 7,
-        ActionLarge = 9,
-        ActionSmall = 10
+        ParameterLarge = 0,
+        ParameterSmall = 1,
+        ActionLarge = 2,
+        ActionSmall = 3
     }
 }
