@@ -23,6 +23,19 @@ namespace LanveRel.InformationSharing.Tests
             Assert.Equal(string.Empty, vm.UalExpressionViewModel.Expression);
         }
 
+        // Job: format cells - a font size the user changes and then sets back to its default, as
+        // the style groups give it, is not an update to write into the style bag.
+        [Fact]
+        public void FormatCells_FontSizeSetBackToItsDefault_IsNotUpdated()
+        {
+            var vm = new FontSizePropertyVM(StyleProperties.FontSizeProperty);
+            vm.DefaultValue = StyleProperties.FontSizeProperty.Metadata.DefaultValue;
+            vm.Value = 12f;
+            Assert.True(vm.IsUpdated);
+            vm.Value = 9.5f;
+            Assert.False(vm.IsUpdated);
+        }
+
         // Job: replace data sources - the backup and remove-original choices are kept in the
         // resource store, and the next replacement dialog opens with them.
         [Fact]

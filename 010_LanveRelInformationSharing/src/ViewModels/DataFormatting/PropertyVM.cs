@@ -89,9 +89,8 @@ namespace LanveRel.InformationSharing.ViewModels.DataFormatting
         {
             get
             {
-                // Reference comparison on object, so boxed values that are equal but distinct
-                // count as updated.
-                return !(this.Value == this.DefaultValue);
+                // Values are compared with Equals, so an equal boxed value is not an update.
+                return !object.Equals(this.Value, this.DefaultValue);
             }
         }
 
