@@ -544,8 +544,8 @@ namespace LanveRel.InformationSharing.Serialization
                     QuerySection qSec = new QuerySection();
                     qSec.Slicers.Add(values["DateTime:QueryElementRowSlicer"] as ISlicer);
                     qElem.Rows.Add(qSec);
-                    // Without a measured value, the dynamic input slicers go to the rows and the
-                    // static input slicers go to the scope.
+                    // Without a measured value, the dynamic and the static input slicers go to
+                    // the scope, as the document builds its own query.
                     if (doc.MeasuredValue == null)
                     {
                         if (doc.Inputs[PanelType.WidgetInputs].DynamicInput.HasData)
@@ -555,8 +555,8 @@ namespace LanveRel.InformationSharing.Serialization
                             {
                                 qSec = new QuerySection();
                                 qSec.Slicers.Add(col[i]);
+                                qElem.Scope.AddRange(qSec.Slicers);
                             }
-                            qElem.Rows.Add(qSec);
                         }
                         if (doc.Inputs[PanelType.WidgetInputs].StaticInput.HasData)
                         {
