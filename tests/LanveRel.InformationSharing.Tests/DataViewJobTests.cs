@@ -199,6 +199,23 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: explore a dimension - the dimension explorer of a CSV source's Region, made and
+        // released again before its popup is shown (the popup's window calls have no entry point here).
+        [Fact]
+        public void DimensionExplorer_OnARegion_IsReleased()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = ViewJobTests.NewDashboard(app).GetEnvironment();
+                var dsd = DataJobTests.ImportCsv(env, "Region,Amount\nEast,10\nWest,7\n");
+                var region = dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region");
+                var explorer = new Views.DimensionExplorer.DimensionExplorer(dsd, region, null, env, new LanveRel.IntelliAppServices.Query.QueryThread(env));
+                explorer.Dispose();
+                Assert.Throws<ObjectDisposedException>(() => explorer.Handle);
+            });
+        }
+
         // Job: the data editor (the data view's widget data editor) - a measure picked into the
         // pivot's measures list, Update binds it to the pivot's columns.
         [Fact]

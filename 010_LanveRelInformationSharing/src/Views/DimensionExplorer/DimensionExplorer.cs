@@ -57,6 +57,7 @@ namespace LanveRel.InformationSharing.Views.DimensionExplorer
             this._qthread = qthread;
             // May be null; show and hide both check for it before raising popup events.
             this._window = this._env.GetEnvironmentWindow();
+            this._msgFilter = new AutoHideMessageFilter(this);
 
             // The form is created eagerly, so Handle and IsOverHideableOrChildren can use it right
             // after construction.
