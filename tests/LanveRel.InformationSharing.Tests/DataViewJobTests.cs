@@ -216,6 +216,22 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: the data source combo's tooltip - a CSV source whose file is there shows its
+        // server, file and table, and no missing-file note.
+        [Fact]
+        public void DatasourceTooltip_OfACsvSourceWhoseFileIsThere_ShowsItsDetails()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var dsd = DataJobTests.ImportCsv(ViewJobTests.NewDashboard(app).GetEnvironment(), "Region,Amount\nEast,10\n");
+                var tip = new Views.MetaDataView.DataSourceCombo.DatasourceTooltip(dsd);
+                Assert.DoesNotContain("not found", tip.BodyText);
+                Assert.Contains("Server Address", tip.BodyText);
+                Assert.Contains("Table Name", tip.BodyText);
+            });
+        }
+
         // Job: the data editor (the data view's widget data editor) - a measure picked into the
         // pivot's measures list, Update binds it to the pivot's columns.
         [Fact]

@@ -406,7 +406,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView
 						TooltipData.AppendNewLine( sb );
 						TooltipData.AppendNewLine( sb );
 					}
-					if ( ProvidersService.IsFileProvider( dsdoc ) )
+					if ( ProvidersService.IsFileProvider( dsdoc ) && !System.IO.File.Exists( dsdoc.Database ) )
 					{
 						TooltipData.AppendBodyText( sb, "note: source file not found." );
 					}
