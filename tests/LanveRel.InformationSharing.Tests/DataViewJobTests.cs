@@ -199,6 +199,36 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: jump to a saved item in the data explorer - a calculation of the Region dimension
+        // (not a measure calculation) has no calculation node there, so the explorer stays as it is.
+        [Fact]
+        public void DataExplorer_JumpToARegionCalculation_LeavesTheExplorerAsItIs()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var env = ViewJobTests.NewDashboard(app).GetEnvironment();
+                var dsd = DataJobTests.ImportCsv(env, "Region,Amount\nEast,10\nWest,7\n");
+                var pane = new Form();
+                try
+                {
+                    var tree = DataView(env, dsd, pane).DataExplorer.Tree;
+                    var region = dsd.DataSource.Dimensions.Cast<IDimension>().First(d => d.Caption == "Region");
+                    var jump = app.Messenger.GetMessageParameters(Views.MetaDataView.JumpTo.Key);
+                    jump.SetValue(Views.MetaDataView.JumpTo.PARAM_TAG, new Prism.Libraries.QuestionComposition.Data.Calculations.CalculatedMember(region.LastLevel, "Region share"));
+                    jump.SetValue(Views.MetaDataView.JumpTo.PARAM_ENV, env);
+                    bool finished = false;
+                    app.Messenger.ExecuteMessage(jump, env, (source, e) => finished = true);
+                    Assert.True(finished);
+                    Assert.Empty(tree.SelectedNodes);
+                }
+                finally
+                {
+                    pane.Hide();
+                }
+            });
+        }
+
         // Job: explore a dimension - the dimension explorer of a CSV source's Region, made and
         // released again before its popup is shown (the popup's window calls have no entry point here).
         [Fact]

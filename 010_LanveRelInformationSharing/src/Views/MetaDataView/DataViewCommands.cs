@@ -93,8 +93,8 @@ namespace LanveRel.InformationSharing.Views.MetaDataView {
 				if (tag is Set) {
 					if ((tag as Set).DataSource == dV.DataExplorer.ActiveDatasource.DataSource)
 						node = dV.DataExplorer.GetSetNode((tag as Set).Dimensionality.Caption, (tag as Set).Caption);
-				} else if ((tag is CalculatedMember) && ((tag as CalculatedMember).ParentDimension.DimensionType == Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measure)) {
-					if ((tag as CalculatedMember).ParentDataSource == dV.DataExplorer.ActiveDatasource.DataSource)
+				} else if (tag is CalculatedMember) {
+					if (((tag as CalculatedMember).ParentDimension.DimensionType == Prism.Libraries.QuestionComposition.Data.DimensionTypes.Measure) && ((tag as CalculatedMember).ParentDataSource == dV.DataExplorer.ActiveDatasource.DataSource))
 						node = dV.DataExplorer.GetCalculationNode(((tag) as CalculatedMember).Caption);
 				} else if (tag is QuestionDocument) {
 					if ((tag as QuestionDocument).DataSourceDocument == dV.DataExplorer.ActiveDatasource)
