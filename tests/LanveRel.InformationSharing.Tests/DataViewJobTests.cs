@@ -229,6 +229,38 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: remove a saved question - a question saved to the repository on the data source is
+        // listed under Questions in the data explorer; selected there, it may be removed (Delete).
+        [Fact]
+        public void DataExplorer_SavedQuestionSelected_MayBeRemoved()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = ViewJobTests.NewDashboard(app);
+                var env = doc.GetEnvironment();
+                var dsd = DataJobTests.ImportCsv(env, "Region,Amount\nEast,10\nWest,7\n");
+                var question = new QuestionDocument("Sales by region", doc);
+                question.DataSourceDID = dsd.DID;
+                Assert.True(LanveRel.RepositoryServices.RepositoryDocument.GetInstance().WriteToRepository(LanveRel.RepositoryServices.RepositoryTypes.Query, null, question));
+                var pane = new Form();
+                try
+                {
+                    var explorer = DataView(env, dsd, pane).DataExplorer;
+                    var questions = (LanveRel.Visualization.CustomControls.CustomTree.CustomTreeNode)explorer.Tree.Nodes.GetNodeByKey(Views.MetaDataView.Nodes.QuestionsNode.GetKey(dsd.DID));
+                    questions.Expand();
+                    SharingApp.WaitFor(() => questions.Nodes.Count == 1, "the question was not listed");
+                    explorer.Tree.Select(questions.Nodes[0], questions.Nodes[0], true, false);
+                    var filter = Assert.IsType<Views.MetaDataView.SelectionFilters.QuestionSelectionFilter>(explorer.Tree.SelectionFilter);
+                    Assert.True(filter.AllowRemoval(explorer.Tree, explorer.Tree.SelectedNodes));
+                }
+                finally
+                {
+                    pane.Hide();
+                }
+            });
+        }
+
         // Job: explore a dimension - the dimension explorer of a CSV source's Region, made and
         // released again before its popup is shown (the popup's window calls have no entry point here).
         [Fact]

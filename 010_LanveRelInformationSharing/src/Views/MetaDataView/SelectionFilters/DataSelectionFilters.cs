@@ -862,7 +862,7 @@ namespace LanveRel.InformationSharing.Views.MetaDataView.SelectionFilters
             {
                 return;
             }
-            _generatedSelection = null;
+            _generatedSelection = nodes[0].Tag;
         }
         #endregion
 
