@@ -261,6 +261,44 @@ namespace LanveRel.InformationSharing.Tests
             });
         }
 
+        // Job: the data editor shows where a drop replaces - the pivot's measure in the data
+        // editor's measures list, marked as replaced (as a drag over a one-measure panel marks it),
+        // is painted on the replace background.
+        [Fact]
+        public void DataEditor_ReplacedMeasure_IsPaintedOnTheReplaceBackground()
+        {
+            var app = SharingApp.Start();
+            app.Run(() =>
+            {
+                var doc = ViewJobTests.NewDashboard(app);
+                var env = doc.GetEnvironment();
+                var dsd = DataJobTests.ImportCsv(env, "Region,Amount\nEast,10\nWest,7\n");
+                var pivot = Dashboards.AddWidget<PivotDocument>((SheetDocument)doc.Children[0], 0);
+                Bind(pivot, dsd, "Region", "Amount");
+                Filled(pivot, "|Amount;Region|Amount;East|10;West|7");
+                var pane = new Form();
+                try
+                {
+                    var editor = DataView(env, dsd, pane).DLE;
+                    editor.Widget = pivot;
+                    var measures = editor.MeasuresTree;
+                    var row = measures.Nodes[0];
+                    ((Views.WidgetDataEditor.EditorViewCustomTreeNodeImplementation)row.Implementation).Replaced = true;
+                    using (var shot = new System.Drawing.Bitmap(measures.Width, measures.Height))
+                    {
+                        measures.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, shot.Width, shot.Height));
+                        var colours = Enumerable.Range(0, shot.Height).SelectMany(y => Enumerable.Range(0, shot.Width).Select(x => shot.GetPixel(x, y))).ToArray();
+                        // the replace background's orange (its fill is the highlight's)
+                        Assert.Contains(colours, c => c.R > 235 && c.G > 175 && c.G < 240 && c.B < 150);
+                    }
+                }
+                finally
+                {
+                    pane.Hide();
+                }
+            });
+        }
+
         // Job: explore a dimension - the dimension explorer of a CSV source's Region, made and
         // released again before its popup is shown (the popup's window calls have no entry point here).
         [Fact]

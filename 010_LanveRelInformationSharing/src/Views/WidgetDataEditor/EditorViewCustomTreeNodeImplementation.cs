@@ -83,7 +83,7 @@ namespace LanveRel.InformationSharing.Views.WidgetDataEditor
             if (oReplaced)
             {
 
-                oItemBackground.Background.Style = @"Replaced";
+                oItemBackground.Background.Style = @"Replace";
 
             }
             else if (MouseOver)
