@@ -47,6 +47,7 @@ namespace Prism.Shell.Commands.RenneTia
 			// In async mode the build is left running and the command returns at once.
 			if (this.IsAsync) return;
 
+			_waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
 			// The session is created and subscribed on a separate STA thread; its events drive the
 			// log output and the completion signal.
 			ThreadTools.RunSTA("BuildListenerThread", 
@@ -60,7 +61,6 @@ namespace Prism.Shell.Commands.RenneTia
 				null, null);
 
             // Blocks the command thread until BuildListener_HandleBuildEnded calls EndWait.
-            _waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             _waitHandle.WaitOne();
             _waitHandle.Close();
             _waitHandle = null;
