@@ -239,11 +239,12 @@ namespace Prism.Web.AppServices.Jaql
             writer.WriteStartValues(false);
             var cnt = reader.FieldCount;
             // Two buffers are used because reordering writes into a separate output array; with no
-            // map the values buffer is discarded in favour of ovalues.
-            var ovalues = new object[cnt];
-            var values = new object[cnt];
+            // map the values buffer is discarded in favour of ovalues. Each row takes new buffers,
+            // as a writer may keep the array it is given.
             while(reader.Read())
             {
+                var ovalues = new object[cnt];
+                var values = new object[cnt];
                 reader.GetValues(ovalues);
                 values = ReorderColumns(ovalues, values, columnMap);
                 if(IsMaskedResponse)
