@@ -72,5 +72,15 @@ namespace LanveRel.InformationSharing.Tests
                 Assert.All(buttons, b => Assert.Contains(b.Image, loaded.Values.Cast<object>()));
             });
         }
+
+        // Job: a parameter shown in a question's editors takes its image by type from the images that
+        // InformationSharingImages reads from 035's InformationSharingGeneral table (the small image
+        // scaled from the large).
+        [Fact]
+        public void ParameterImage_ComesByTypeFromTheInformationSharingTable()
+        {
+            var image = InformationSharingImages.GetImage(InformationSharingImageTypes.ParameterSmall);
+            Assert.Equal(InformationSharingImages.cSmallImageSize, image.Size);
+        }
     }
 }
