@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.Dynamic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -16,6 +17,7 @@ using Prism.Libraries.QuestionComposition.Databases;
 using Prism.Libraries.QuestionComposition.Databases.CSV;
 using Prism.Libraries.QuestionComposition.Metadata;
 using Prism.Libraries.QuestionComposition.Metadata.CSVSchema;
+using Prism.Web.AppServices.Jaql;
 using Xunit;
 
 namespace Prism.Service.Tests
@@ -91,6 +93,20 @@ namespace Prism.Service.Tests
             // The scatter's points go out as JSON: each point's fields with their captions.
             var points = JArray.Parse((string)ServiceStorage.GetWidgetQueryResult(dashboard.Widgets.OfType<ScatterChartDocument>().Single()));
             Assert.Equal(new[] { "Gadget=8", "Widget=17" }, points.Select(p => string.Join("=", p.Values().Select(v => (string)v["Caption"]))).OrderBy(p => p));
+        }
+
+        // JAQL query job: a pivot query's rows written through the dynamic result writer keep each
+        // row's own values.
+        [Fact]
+        public void JaqlPivotQueryRowsThroughTheDynamicWriterKeepTheirValues()
+        {
+            var source = CsvSales();
+            var query = JaqlQuery.Create(obj.FromJson("{\"datasource\":\"" + source.DID + "\",\"isMaskedResponse\":false,\"metadata\":[{\"dim\":\"Region\"},{\"dim\":\"Amount\",\"agg\":\"sum\"}]}"));
+            Assert.IsAssignableFrom<JaqlPivotQuery>(query);
+            var writer = new DyamicResultWriter(query);
+            QueryService.ExecuteJaql(query, writer);
+            var rows = ((System.Collections.IEnumerable)((dynamic)writer.Result)["values"]).Cast<object[]>().Select(r => string.Join(",", r)).ToArray();
+            Assert.Equal(new[] { "East,15", "North,3", "West,7" }, rows);
         }
     }
 }
