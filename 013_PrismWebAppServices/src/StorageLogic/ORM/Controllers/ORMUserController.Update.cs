@@ -131,8 +131,7 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 //mitigate the double hashing problem; keep it compatible with old code
                 if (dobject.IsNullObject(xt.IsMd5Password) && !String.IsNullOrEmpty(authDetails.password) && user.id != 4)
                 {
-                    string strPassword = Symmetric.DecryptData(authDetails.password);
-                    password = MD5.Hash(strPassword);
+                    if (token.IsNullOrEmpty()) password = MD5.Hash(password);
                 }
                 else if (authDetails.password.IsNullOrEmpty() && token.IsNullOrEmpty())
                 {
