@@ -71,4 +71,16 @@ public class StorageControllerTests
 		Assert.Equal(0, gateway.UserPsmxs.Count());
 		Assert.Equal(0, gateway.UserPsmxWidgets.Count());
 	}
+
+	// Job: user dashboards (MongoUserDashboardController): a stored copy with no layout yet opens
+	// with a canvas layout.
+	[Fact]
+	public void AUserDashboardWithoutALayoutOpensOnACanvas()
+	{
+		var gateway = Gateway();
+		ObjectId user = ObjectId.GenerateNewId(), shared = ObjectId.GenerateNewId();
+		gateway.UserPsmxs.Insert(new BsonDocument { { "_id", ObjectId.GenerateNewId() }, { "user", user }, { "source", shared }, { "tags", new BsonArray() } });
+		var dashboard = new MongoUserDashboardController(gateway).GetDashboard(user.ToString(), shared.ToString(), false);
+		Assert.Equal("canvas", dashboard.Layout.type);
+	}
 }

@@ -17,8 +17,8 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
         private MongoDashboard _owner;
 
         /// <summary>
-        /// The owner's constructor puts this together before adding "layout", so reading type here
-        /// on a fresh document runs into the missing "layout" element.
+        /// The owner's constructor puts this together after adding "layout", so a fresh document
+        /// gets the canvas type here.
         /// </summary>
         internal MongoDashboardLayout(MongoDashboard owner)
         {
@@ -77,12 +77,12 @@ namespace Prism.Web.AppServices.StorageLogic.Mongo.Models
         {
             this.type = "dashboard";
 
-            _layout = new MongoDashboardLayout(this);
-
             if (document.Contains("layout") == false)
             {
                 document["layout"] = new BsonDocument();
             }
+
+            _layout = new MongoDashboardLayout(this);
         }
 
         public string psmx
