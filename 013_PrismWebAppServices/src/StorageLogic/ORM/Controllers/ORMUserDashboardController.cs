@@ -38,10 +38,10 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 // copy is built from the stored state.
                 Repositories.UserDashboardRepository.ObjectContext.Refresh(RefreshMode.StoreWins, dashboard);
 
-                // A missing rule only blocks access for "private" containers; any other share
-                // token falls through to the public branch or straight to building the copy.
+                // A missing rule blocks access to any container that is not "public"; a public
+                // one falls through to the public branch, which creates the rule.
                 var dashCont = Repositories.DashboardContainersRuleRepository.FindForUser(userid, dashboard.psm_dsb_container.id);
-                if (dashCont == null && dashboard.psm_dsb_container.share_token == "private")
+                if (dashCont == null && dashboard.psm_dsb_container.share_token != "public")
                     throw new WebProtocolException(HttpStatusCode.Unauthorized);
 
                 /*
@@ -64,8 +64,6 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                     dashCont.psm_usersReference.Load(MergeOption.OverwriteChanges);
                 }
                 
-                // When the token is neither "private" nor "public" and no rule exists, dashCont is
-                // still null here.
                 retDashboard = ORMDashboardHelper.BuildUserDashboard(dashboard, dashCont.psm_users);
             }
             else
