@@ -1,6 +1,7 @@
 using System.Data;
 using System.IO;
 using System.IO.Compression;
+using LanveRel.InformationSourceManager.DataFormatting;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Prism.Service.Serialization;
@@ -30,6 +31,19 @@ namespace Prism.Service.Tests
             var full = JObject.Parse(JsonConvert.SerializeObject(table, DataTableConverter.Instance));
             Assert.Equal("2024", (string)full["data"][0][0]["text"]);
             Assert.Equal(2024, (int)full["data"][0][0]["data"]);
+        }
+
+        [Fact]
+        public void CellStyleGoesOutWithItsFontFamily()
+        {
+            var style = new DataBoundStyle();
+            style.SetValue(StyleProperties.FontFamilyNameProperty, "Arial");
+            var table = new DataTable("t");
+            table.Columns.Add("year", typeof(object)).ExtendedProperties["MD"] = "{\"title\":\"Year\"}";
+            table.Rows.Add(new DataTableValue(2024, "2024", false) { StyleXml = style.GetXml().ToString() });
+
+            var full = JObject.Parse(JsonConvert.SerializeObject(table, DataTableConverter.Instance));
+            Assert.Equal("Arial", (string)full["data"][0][0]["style"]["font-family"]);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace Prism.Service.Serialization
         if (prop.Property == StyleProperties.ForegroundColorProperty) r["color"] = prop.Value;
         else if (prop.Property == StyleProperties.BackgroundColorProperty) r["background-color"] = prop.Value;
         else if (prop.Property == StyleProperties.FontSizeProperty) r["font-size"] = prop.Value.ToString() + "pt";
-        else if (prop.Property == StyleProperties.FontSizeProperty) r["font-family"] = prop.Value;
+        else if (prop.Property == StyleProperties.FontFamilyNameProperty) r["font-family"] = prop.Value;
         else if (prop.Property == StyleProperties.TextStyleProperty)
         {
           tstyle = (TextStyle)prop.Value;
