@@ -37,7 +37,7 @@ namespace Prism.Dravovex.Controls
         /// </summary>
         public static readonly RoutedEvent AllowDragEvent = EventManager.RegisterRoutedEvent(
                                        "AllowDrag", RoutingStrategy.Tunnel, typeof(AllowDragHandler), typeof(FrameworkElement));
-        public event RootsEventHandler AllowDrag
+        public event AllowDragHandler AllowDrag
         {
             add { AddHandler(AllowDragEvent, value); }
             remove { RemoveHandler(AllowDragEvent, value); }
