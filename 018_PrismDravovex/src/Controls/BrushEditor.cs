@@ -242,6 +242,7 @@ namespace Prism.Dravovex.Controls {
         p.SuspendClosure = true;
       }
       // ShowDialog returns a nullable bool. Cancel gives false, so nothing changes.
+      try {
       if (dlg.ShowDialog(host).Value) {
         System.Windows.Media.Imaging.BitmapImage bitmapImage = new System.Windows.Media.Imaging.BitmapImage(
               new Uri(dlg.FileName, UriKind.Absolute)
@@ -255,11 +256,13 @@ namespace Prism.Dravovex.Controls {
         // the vmImageBrush binding does.
         SelectedImageBrush.ImageSource = bmp;
       }
-      // Runs whether or not a file was chosen. Activate comes before lifting the suspension so
-      // focus is back before closure rules apply again.
+      } finally {
+      // Runs whether or not a file was chosen or could be read. Activate comes before lifting the
+      // suspension so focus is back before closure rules apply again.
       if (p != null) {
         p.Activate();
         p.SuspendClosure = false;
+      }
       }
     }
     #endregion
