@@ -395,19 +395,15 @@ namespace Prism.Dravovex.Controls
 
 		public static readonly DependencyProperty IsAdvancedModeProperty;
 
-		/// <summary>
-		/// This reads and writes the favourite index property, not IsAdvancedModeProperty, and is
-		/// typed int.
-		/// </summary>
-		public int IsAdvancedMode
+		public bool IsAdvancedMode
 		{
 			get
 			{
-				return (int)base.GetValue(ColorSelector.SelectedFavoriteColorIndexProperty);
+				return (bool)base.GetValue(ColorSelector.IsAdvancedModeProperty);
 			}
 			set
 			{
-				base.SetValue(ColorSelector.SelectedFavoriteColorIndexProperty, value);
+				base.SetValue(ColorSelector.IsAdvancedModeProperty, value);
 			}
 		}
 
