@@ -82,8 +82,8 @@ namespace Prism.Dravovex.Animations
 		}
 
 		/// <summary>
-		/// Each call counts one frame. After TotalTicks frames, the clock is sought to its end so
-		/// progress reaches 1.
+		/// Each call counts one frame, and progress is the share of TotalTicks counted so far. After
+		/// TotalTicks frames, the clock is sought to its end so progress reaches 1.
 		/// </summary>
 		double GetFunctionValue(AnimationClock clock)
 		{
@@ -105,7 +105,7 @@ namespace Prism.Dravovex.Animations
 					}
 				}
 			}
-			return f.GetValue(clock.CurrentProgress.Value);
+			return f.GetValue(IsTickBased && !_requestToEnd ? (double)_currTick / TotalTicks : clock.CurrentProgress.Value);
 		}
 
 		protected override double GetCurrentValueCore(double defaultOriginValue, double defaultDestinationValue, AnimationClock clock)
