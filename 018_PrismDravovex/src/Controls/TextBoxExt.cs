@@ -354,10 +354,10 @@ namespace Prism.Dravovex.Controls
 				case TextInputType.Negatives:
 				{
 					double selectDouble;
-					// The < 0 test applies only to the trailing-separator branch, because && binds
-					// tighter than ||; "5" is accepted here through the plain parse.
+					// Positive values are rejected; "-0" stays allowed so that "-0.5" can be typed
+					// one character at a time.
 					return alltext == "-"
-					       || double.TryParse(alltext, out selectDouble) || alltext[alltext.Length - 1] == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] && alltext.Length > 1
+					       || double.TryParse(alltext, out selectDouble) && selectDouble <= 0 || alltext[alltext.Length - 1] == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] && alltext.Length > 1
 					       && double.TryParse(alltext.Substring(0, alltext.Length - 1), out selectDouble) && selectDouble < 0;
 				}
 				case TextInputType.NonNegativeIntegers:
