@@ -44,8 +44,8 @@ namespace Prism.Dravovex.Windows.Floating
             _ctrlHost = new WindowsFormsHost();
             _ctrlHost.Background = System.Windows.Media.Brushes.White;
 
-            // Only FloatingView instances are sized, linked to this frame and placed in the host.
-            // Other controls leave the host empty.
+            // Only FloatingView instances are sized and linked to this frame; every control is
+            // placed in the host.
             if (view is FloatingView)
             {
                 FloatingView floatingView = view as FloatingView;
@@ -55,8 +55,8 @@ namespace Prism.Dravovex.Windows.Floating
 
                 // Gives the view a reference back to the frame that hosts it.
                 floatingView.Window = this;
-                _ctrlHost.Child = view as System.Windows.Forms.Control;
             }
+            _ctrlHost.Child = view as System.Windows.Forms.Control;
 
             Content = _ctrlHost;
 
