@@ -552,7 +552,7 @@ namespace Prism.Dravovex.Managers.Scaling
 
         /// <summary>
         /// Removes the overlay, releases mouse capture and ends the snap session before ScaleEnd is
-        /// raised, so handlers see the state after the resize.
+        /// raised, so handlers see the state after the resize; Relocated is cleared after them.
         /// </summary>
         private void OnScaleEnd()
         {
@@ -563,7 +563,6 @@ namespace Prism.Dravovex.Managers.Scaling
                 this.AdornerLayer.Remove(_adorner);
                 _adorner = null;
             }
-            _relocated = false;
             _scaling = false; 
             Mouse.Capture(null); 
 
@@ -571,6 +570,7 @@ namespace Prism.Dravovex.Managers.Scaling
 
             if (ScaleEnd != null)
                 ScaleEnd(this, EventArgs.Empty);
+            _relocated = false;
         }
 
         /// <summary>
