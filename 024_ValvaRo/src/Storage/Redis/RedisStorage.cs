@@ -24,9 +24,12 @@ namespace ValvaRo.Storage.Redis
         public RedisStorage(string hostAddress, byte dbid)
         {
             PrismNullArgumentException.VerifyNotNullOrEmpty(hostAddress, "hostAddress");
-            // The client is created here with a fixed address and port, so it exists from
-            // construction onward.
-            _client = new RedisClient("127.0.0.1",RedisClient.DefaultPort);
+            // The client is created here for the given "host" or "host:port", so it exists from
+            // construction onward; a database other than the default is selected at once.
+            var address = hostAddress.Split(':');
+            _client = new RedisClient(address[0], address.Length > 1 ? int.Parse(address[1]) : RedisClient.DefaultPort);
+            if (dbid != DefaultDb)
+                _client.Db = dbid;
             _hostAddress = hostAddress;
             _dbid = dbid;
         }
