@@ -29,9 +29,10 @@ namespace Maestro.Web.UI
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
-            // Reads _Host and the picker's client id, so Init must have set both before this runs.
-            _Host.Dock.Attributes.Add("calendar_cid", SDatePicker.ClientID);
             this.Controls.Add(SDatePicker);
+            // Reads _Host and the picker's client id, so Init must have set both before this runs;
+            // the picker is in the tree first, so its client id carries the container prefix.
+            _Host.Dock.Attributes.Add("calendar_cid", SDatePicker.ClientID);
         }
 
         public void Init(IWidgetHost host)
