@@ -54,6 +54,8 @@ namespace Maestro.Web.UI
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
+            // The combo joins the tree first, so its client id carries the container prefix.
+            this.Controls.Add(cbSelection);
             // OnInit reads _Host, so Init(host) must have run before the control joins the page,
             // or _Host.Dock is null here.
             cbSelection.Attributes.Add("container_cid", _Host.Dock.ClientID);
@@ -61,7 +63,6 @@ namespace Maestro.Web.UI
             // The dock carries the combo's client id too, so scripts starting from the container
             // can find the combo.
             _Host.Dock.Attributes.Add("selectionBox_cid", cbSelection.ClientID);
-            this.Controls.Add(cbSelection);
         }
 
         public void Init(IWidgetHost host)
