@@ -75,6 +75,7 @@ namespace LanveRel.IntelliAppServices.iMenu
       // If no scope container is found, the menu keeps only whatever items it already had.
       _globalScopeHost = ScopeContainer.GetFirstScopeContainerHost(host);
       if(_globalScopeHost == null) return; // Should never happen.   
+      _mvscopeModel = MeasuredValueScopeModel.Create(InformationSourceManagerDocument.GetManager().GetDataSource(host.DataSourceDID).DataSource, _member, false);
 
       #region Header
 
