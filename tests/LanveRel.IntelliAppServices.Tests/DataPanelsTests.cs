@@ -5,6 +5,7 @@ using System.Xml;
 using LanveRel.IntelliAppServices.Data;
 using LanveRel.IntelliAppServices.Data.Builders;
 using LanveRel.IntelliAppServices.Data.Panels;
+using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.UalClient.CachedExecution;
 using Xunit;
 
@@ -27,6 +28,14 @@ namespace LanveRel.IntelliAppServices.Tests
 
             Assert.True(panel.SelectNothing(SelectionChangedSources.ui, false, false, false));
             Assert.True(panel.ClearSelection(SelectionChangedSources.ui, false, false, false));
+        }
+
+        [Fact]
+        public void AnItemBuiltWithAKeyClonesWithThatKey()
+        {
+            var panel = new DataPanel(new WidgetData());
+
+            Assert.Equal("Region", new DataPanelItem(panel, "Region").Clone(panel).Key);
         }
 
         [Fact]
