@@ -7,6 +7,7 @@ using LanveRel.IntelliAppServices.Data.Builders;
 using LanveRel.IntelliAppServices.Data.Panels;
 using LanveRel.IntelliAppServices.Data.Panels.Items;
 using Prism.Libraries.QuestionComposition.UalClient.CachedExecution;
+using Prism.Runtime.Base.Exceptions;
 using Xunit;
 
 namespace LanveRel.IntelliAppServices.Tests
@@ -36,6 +37,17 @@ namespace LanveRel.IntelliAppServices.Tests
             var panel = new DataPanel(new WidgetData());
 
             Assert.Equal("Region", new DataPanelItem(panel, "Region").Clone(panel).Key);
+        }
+
+        [Fact]
+        public void AnItemRefusedForItsKeyLeavesTheItemsAsTheyWere()
+        {
+            var panel = new DataPanel(new WidgetData());
+            var items = new DataPanelItems(panel) { new DataPanelItem(panel, "A"), new DataPanelItem(panel, "B") };
+
+            Assert.Throws<KeyAlreadyExistsException>(() => items[1] = new DataPanelItem(panel, "A"));
+            Assert.Equal("B", items[1].Key);
+            Assert.True(items.ContainsKey("B"));
         }
 
         [Fact]

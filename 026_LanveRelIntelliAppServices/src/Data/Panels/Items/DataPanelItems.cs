@@ -422,14 +422,14 @@ namespace LanveRel.IntelliAppServices.Data.Panels.Items
 
         protected override void SetItem(int index, DataPanelItem item)
         {
-            // The old key is dropped before the new item is checked, so replacing an item with one
-            // of the same key passes. If a check fails, the list already holds the new item but
-            // the map lacks it.
+            // The key check is skipped for the replaced item's own key, so replacing an item with
+            // one of the same key passes. The checks run before anything changes, so a rejected
+            // item leaves both the list and the map untouched.
+            if (item.Key != this[index].Key) VerifyKeyNonExistance(item);
+            VerifyItemDatasource(item);
+
             _map.Remove(this[index].Key);
             base.SetItem(index, item);
-
-            VerifyKeyNonExistance(item);
-            VerifyItemDatasource(item);
 
             _map[item.Key] = item;
         }
