@@ -108,6 +108,23 @@ namespace Prism.Service.Tests
         }
 
         [Fact]
+        public void SettingATextBoxIsAnnouncedAsAChange()
+        {
+            Assert.NotNull(ServiceHost.Sales);
+            var doc = new LanveRel.InformationSharing.Documents.PrismDocument(new ServiceEnvironment()) { Title = "Sales" };
+            new StringBoxDocument("Name", new LanveRel.InformationSharing.Documents.SheetDocument("Overview", doc));
+            var dashboard = DashboardManager.CreateDashboard(System.Guid.NewGuid().ToString(), ServiceHost.Xml(doc), "bob", true);
+            var box = dashboard.Widgets.OfType<StringBoxDocument>().Single();
+            SelectionChangedArgs change = null;
+            System.EventHandler<SelectionChangedArgs> handler = (s, e) => change = e;
+            box.SelectionPanel.SelectionChanged += handler;
+
+            ServiceHost.Run("SetSelection", dashboard, "{\"widgetdid\":\"" + box.DID + "\",\"selection\":\"East\"}");
+            Assert.Equal(SelectionChangedArgs.SelectionChangedTypes.Changed, change.Change);
+            System.GC.KeepAlive(handler);
+        }
+
+        [Fact]
         public void HierarchyCommandsDrillDownAndUpOrRefuse()
         {
             var dashboard = ServiceHost.NewDashboard();

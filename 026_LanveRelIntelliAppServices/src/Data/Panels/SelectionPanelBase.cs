@@ -292,10 +292,10 @@ namespace LanveRel.IntelliAppServices.Data.Panels
             if (Host.IsLoading)
                 return;
 
-            // Every change is reported with the type Cleared, whatever the source or the method
+            // Every change is reported with the type Changed, whatever the source or the method
             // that led here. Listeners therefore cannot tell select-all, set, select-nothing and
             // clear apart from this argument.
-            OnSelectionChanged(new SelectionChangedArgs(Host, source, SelectionChangedArgs.SelectionChangedTypes.Cleared));
+            OnSelectionChanged(new SelectionChangedArgs(Host, source, SelectionChangedArgs.SelectionChangedTypes.Changed));
             RaisePropertyChanged("Selection");
 
             // The query manager is called last, after local listeners and bindings have seen the
