@@ -131,7 +131,8 @@ namespace Prism.Web.AppServices.StorageLogic.ORM.Controllers
                 //mitigate the double hashing problem; keep it compatible with old code
                 if (dobject.IsNullObject(xt.IsMd5Password) && !String.IsNullOrEmpty(authDetails.password) && user.id != 4)
                 {
-                    if (token.IsNullOrEmpty()) password = MD5.Hash(password);
+                    string strPassword = Symmetric.DecryptData(authDetails.password);
+                    password = MD5.Hash(token.IsNullOrEmpty() ? password : strPassword);
                 }
                 else if (authDetails.password.IsNullOrEmpty() && token.IsNullOrEmpty())
                 {
