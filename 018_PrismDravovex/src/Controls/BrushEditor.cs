@@ -243,26 +243,26 @@ namespace Prism.Dravovex.Controls {
       }
       // ShowDialog returns a nullable bool. Cancel gives false, so nothing changes.
       try {
-      if (dlg.ShowDialog(host).Value) {
-        System.Windows.Media.Imaging.BitmapImage bitmapImage = new System.Windows.Media.Imaging.BitmapImage(
-              new Uri(dlg.FileName, UriKind.Absolute)
-            );
-        // The decoded image is copied into a WriteableBitmap, and that copy becomes the brush's
-        // image source.
-        System.Windows.Media.Imaging.WriteableBitmap bmp = new System.Windows.Media.Imaging.WriteableBitmap(bitmapImage);
+        if (dlg.ShowDialog(host).Value) {
+          System.Windows.Media.Imaging.BitmapImage bitmapImage = new System.Windows.Media.Imaging.BitmapImage(
+                new Uri(dlg.FileName, UriKind.Absolute)
+              );
+          // The decoded image is copied into a WriteableBitmap, and that copy becomes the brush's
+          // image source.
+          System.Windows.Media.Imaging.WriteableBitmap bmp = new System.Windows.Media.Imaging.WriteableBitmap(bitmapImage);
 
-        // This changes the existing brush in place rather than assigning a new one, so no property
-        // change callback fires. SelectedImageBrush is null here unless it was given a value, as
-        // the vmImageBrush binding does.
-        SelectedImageBrush.ImageSource = bmp;
-      }
+          // This changes the existing brush in place rather than assigning a new one, so no property
+          // change callback fires. SelectedImageBrush is null here unless it was given a value, as
+          // the vmImageBrush binding does.
+          SelectedImageBrush.ImageSource = bmp;
+        }
       } finally {
-      // Runs whether or not a file was chosen or could be read. Activate comes before lifting the
-      // suspension so focus is back before closure rules apply again.
-      if (p != null) {
-        p.Activate();
-        p.SuspendClosure = false;
-      }
+        // Runs whether or not a file was chosen or could be read. Activate comes before lifting the
+        // suspension so focus is back before closure rules apply again.
+        if (p != null) {
+          p.Activate();
+          p.SuspendClosure = false;
+        }
       }
     }
     #endregion
