@@ -310,8 +310,8 @@ namespace LanveRel.IntelliAppServices.Data.Panels.Items
         {
             // The runtime type is recreated through its (DataPanel, IAssignable) constructor, so
             // every subclass needs a public constructor with that signature. The assignable is
-            // deep-cloned, so the copy never shares it with this item. An item with no assignable
-            // is recreated through its (DataPanel, string) constructor with its key.
+            // deep-cloned, so the copy never shares it with this item. A DataPanelItem itself with no
+            // assignable is recreated through its (DataPanel, string) constructor with its key.
             var item = Activator.CreateInstance( GetType(), new object[] {panel, _assignable != null ? (object) Assignable.DeepClone() : Key}) as DataPanelItem;
             item.Caption = Caption;
             if ( HasFormats) item.Formats.AddRange( Formats.Clone());
