@@ -1,10 +1,6 @@
 using System;
 using System.Configuration;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Prism.Runtime.Base;
@@ -117,37 +113,15 @@ namespace ValvaRo.Tests
             Assert.Throws<PrismNullArgumentException>(() => new RedisStorage("", 0));
         }
 
-        private static Process StartServer(out int port)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var server = Process.Start(new ProcessStartInfo("redis-server", "--port " + port + " --save \"\" --appendonly no") { UseShellExecute = false, RedirectStandardOutput = true });
-            for (var i = 0; i < 50; i++)
-                try { new TcpClient("127.0.0.1", port).Close(); break; }
-                catch (SocketException) { Thread.Sleep(100); }
-            return server;
-        }
-
         [Fact]
         public void RedisStorage_UsesTheGivenHostAndDatabase()
         {
-            int port;
-            var server = StartServer(out port);
-            try
+            using (var storage = new RedisStorage("127.0.0.1:" + RedisClient.DefaultPort, 1))
+                storage.SetString("valvaro:test:db", "one");
+            using (var client = new RedisClient("127.0.0.1", RedisClient.DefaultPort) { Db = 1 })
             {
-                using (var storage = new RedisStorage("127.0.0.1:" + port, 1))
-                    storage.SetString("valvaro:test:db", "one");
-                using (var client = new RedisClient("127.0.0.1", port))
-                {
-                    client.Db = 1;
-                    Assert.Equal("one", client.GetString("valvaro:test:db"));
-                }
-            }
-            finally
-            {
-                server.Kill();
+                Assert.Equal("one", client.GetString("valvaro:test:db"));
+                client.Remove("valvaro:test:db");
             }
         }
     }
